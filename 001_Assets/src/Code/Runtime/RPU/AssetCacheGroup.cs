@@ -1,0 +1,14 @@
+namespace RPU
+{
+    public enum AssetCacheGroup
+    {
+        DontDestroy,
+        DestroyLoadLevel,
+        UserControl,
+        Temporal,
+
+        None,
+
+        MAX_COUNT = None
+    }
+}

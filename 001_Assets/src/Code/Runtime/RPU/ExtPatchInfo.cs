@@ -1,0 +1,4 @@
+namespace RPU
+{
+    public delegate bool ExtPatchInfo( string keyPath, out float version, out int size, out string versionDir );
+}

@@ -1,0 +1,7 @@
+using System.Collections;
+using UnityEngine;
+
+namespace RPU
+{
+    public delegate IEnumerator WWWDownloadCallback( WWW www, bool error );
+}

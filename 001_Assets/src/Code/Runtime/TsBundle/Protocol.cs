@@ -1,0 +1,11 @@
+namespace TsBundle
+{
+    public enum Protocol
+    {
+        FILE = 0,
+        HTTP,
+        FTP,
+
+        MAX,
+    }
+}

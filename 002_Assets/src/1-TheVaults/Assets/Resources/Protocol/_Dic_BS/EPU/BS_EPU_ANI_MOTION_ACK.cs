@@ -1,0 +1,18 @@
+namespace PROTOCOL.BATTLE
+{
+    using Core.Memory;
+
+    public class BS_EPU_ANI_MOTION_ACK : IPoolable
+    {
+        public long Unique = -1;
+
+        public void OnAcquire()
+        {
+            Unique = -1;
+        }
+
+        public void OnRelease()
+        {
+        }
+    }
+}

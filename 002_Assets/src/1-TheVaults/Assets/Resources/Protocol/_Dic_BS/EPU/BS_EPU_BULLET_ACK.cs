@@ -1,0 +1,23 @@
+using Core.Memory;
+
+namespace PROTOCOL.BATTLE
+{
+    public class BS_EPU_BULLET_ACK : IPoolable
+    {
+        public long Unique = -1;
+        public long TargetUnique = -1;
+        public int BulletIndex;
+
+        public void OnAcquire()
+        {
+            Unique = -1;
+            TargetUnique = -1;
+            BulletIndex = 0;
+        }
+
+        public void OnRelease()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using Core.Memory;
+
+namespace PROTOCOL.GAME {
+    public class GS_ITEM_RANDOM_OPTION_CHANGE_REVERT_REQ : IPoolable
+    {
+        public long i64HeroID;
+        public short i16PosType = -1; 
+        public short i16ItemPos = -1;
+        public long i64ItemID;
+        public byte byRevert;
+
+        public GS_ITEM_RANDOM_OPTION_CHANGE_REVERT_REQ() {}
+    
+        public void OnAcquire()
+        {
+            i64HeroID = 0;
+            i16PosType = -1;
+            i16ItemPos = -1;
+            i64ItemID = 0;
+            byRevert = 0;
+        }
+
+        public void OnRelease() { }
+    }
+}

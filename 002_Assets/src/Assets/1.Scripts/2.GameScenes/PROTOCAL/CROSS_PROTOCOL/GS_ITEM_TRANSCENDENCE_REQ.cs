@@ -1,0 +1,23 @@
+using Core.Memory;
+
+namespace PROTOCOL.GAME {
+    public class GS_ITEM_TRANSCENDENCE_REQ : IPoolable
+    {
+        public long i64HeroID;
+        public short i16PosType = -1; 
+        public short i16ItemPos = -1;
+        public short i16MakeEvolutionGroup;
+
+        public GS_ITEM_TRANSCENDENCE_REQ() {}
+    
+        public void OnAcquire()
+        {
+            i64HeroID = 0;
+            i16PosType = -1;
+            i16ItemPos = -1;
+            i16MakeEvolutionGroup = 0;
+        }
+
+        public void OnRelease() { }
+    }
+}

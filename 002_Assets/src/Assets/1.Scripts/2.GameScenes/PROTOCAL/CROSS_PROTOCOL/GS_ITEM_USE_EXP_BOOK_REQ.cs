@@ -1,0 +1,22 @@
+using Core.Memory;
+
+namespace PROTOCOL.GAME {
+    public class GS_ITEM_USE_EXP_BOOK_REQ : IPoolable {
+        public long i64HeroID;
+        public short i16PosType = -1; 
+        public short i16ItemPos = -1;
+        public long i64ItemNum;
+
+        public GS_ITEM_USE_EXP_BOOK_REQ() {}
+    
+        public void OnAcquire()
+        {
+            i64HeroID = 0;
+            i16PosType = -1;
+            i16ItemPos = -1;
+            i64ItemNum = 0;
+        }
+
+        public void OnRelease() { }
+    }
+}

@@ -1,0 +1,235 @@
+using UnityEngine;
+
+public static class Define_Item
+{   
+    public enum eCOMPARE
+    {
+        eITEMLIST,
+        eEQUIPLIST,
+    }
+
+    public const int MAX_ITEMRANK = 6;
+
+    public const string strEmptySprite = "Win_T_Empty";
+
+    public const string strEmptyItem = "EmptyItem";
+
+    public static Teldetec.COMMON.eITEM_POSTYPE GetItemPosTypeByItemType(Teldetec.COMMON.eItem_Type itemtype)
+    {
+        Teldetec.COMMON.eITEM_POSTYPE reIndex = Teldetec.COMMON.eITEM_POSTYPE.INVALID;
+
+        switch (itemtype)
+        {
+
+            case Teldetec.COMMON.eItem_Type.WEAPON_DEFAULT:
+            case Teldetec.COMMON.eItem_Type.WEAPON_SWORD_DEFAULT:
+            case Teldetec.COMMON.eItem_Type.WEAPON_AXE_DEFAULT:
+            case Teldetec.COMMON.eItem_Type.WEAPON_CROSSBOW_DEFAULT:
+            case Teldetec.COMMON.eItem_Type.WEAPON_STAFF_DEFAULT:
+            case Teldetec.COMMON.eItem_Type.WEAPON_GUN_DEFAULT:
+            case Teldetec.COMMON.eItem_Type.ARMOR_HELM:
+            case Teldetec.COMMON.eItem_Type.ARMOR_ARMOR:
+            case Teldetec.COMMON.eItem_Type.ARMOR_GLOVE:
+            case Teldetec.COMMON.eItem_Type.ARMOR_SHOES:
+            case Teldetec.COMMON.eItem_Type.ARMOR_SHEILD:
+                reIndex = Teldetec.COMMON.eITEM_POSTYPE.EQUIP;
+                break;
+
+            case Teldetec.COMMON.eItem_Type.ACCESSORIS_LRING:
+            case Teldetec.COMMON.eItem_Type.ACCESSORIS_RRING:
+                reIndex = Teldetec.COMMON.eITEM_POSTYPE.ACCESSORY;
+                break;
+
+            default:
+                reIndex = Teldetec.COMMON.eITEM_POSTYPE.INVENTORY;
+                break;
+        }
+
+        return reIndex;
+    }
+
+    public static Teldetec.COMMON.eEQUIPITEM_POSTYPE GetEquipPosTypeByItemType(Teldetec.COMMON.eItem_Type itemtype)
+    {
+        Teldetec.COMMON.eEQUIPITEM_POSTYPE eEquipItemPosType = Teldetec.COMMON.eEQUIPITEM_POSTYPE.WEAPON;
+
+        switch (itemtype)
+        {
+            case Teldetec.COMMON.eItem_Type.WEAPON_DEFAULT:
+                eEquipItemPosType = Teldetec.COMMON.eEQUIPITEM_POSTYPE.WEAPON;
+                break;
+            case Teldetec.COMMON.eItem_Type.WEAPON_SWORD_DEFAULT:
+                eEquipItemPosType = Teldetec.COMMON.eEQUIPITEM_POSTYPE.WEAPON;
+                break;
+            case Teldetec.COMMON.eItem_Type.WEAPON_AXE_DEFAULT:
+                eEquipItemPosType = Teldetec.COMMON.eEQUIPITEM_POSTYPE.WEAPON;
+                break;
+            case Teldetec.COMMON.eItem_Type.WEAPON_CROSSBOW_DEFAULT:
+                eEquipItemPosType = Teldetec.COMMON.eEQUIPITEM_POSTYPE.WEAPON;
+                break;
+            case Teldetec.COMMON.eItem_Type.WEAPON_STAFF_DEFAULT:
+                eEquipItemPosType = Teldetec.COMMON.eEQUIPITEM_POSTYPE.WEAPON;
+                break;
+            case Teldetec.COMMON.eItem_Type.WEAPON_GUN_DEFAULT:
+                eEquipItemPosType = Teldetec.COMMON.eEQUIPITEM_POSTYPE.SUBWEAPON;
+                break;
+            case Teldetec.COMMON.eItem_Type.ARMOR_HELM:
+                eEquipItemPosType = Teldetec.COMMON.eEQUIPITEM_POSTYPE.HELM;
+                break;
+            case Teldetec.COMMON.eItem_Type.ARMOR_GLOVE:
+                eEquipItemPosType = Teldetec.COMMON.eEQUIPITEM_POSTYPE.GLOVE;
+                break;
+            case Teldetec.COMMON.eItem_Type.ARMOR_ARMOR:
+                eEquipItemPosType = Teldetec.COMMON.eEQUIPITEM_POSTYPE.ARMOR;
+                break;
+            case Teldetec.COMMON.eItem_Type.ARMOR_SHOES:
+                eEquipItemPosType = Teldetec.COMMON.eEQUIPITEM_POSTYPE.SHOES;
+                break;
+            case Teldetec.COMMON.eItem_Type.ARMOR_SHEILD:
+                eEquipItemPosType = Teldetec.COMMON.eEQUIPITEM_POSTYPE.SHEILD_DEFAULT;
+                break;           
+            case Teldetec.COMMON.eItem_Type.ACCESSORIS_LRING:
+                eEquipItemPosType = Teldetec.COMMON.eEQUIPITEM_POSTYPE.ACCESSORIS_LRING;
+                break;
+            case Teldetec.COMMON.eItem_Type.ACCESSORIS_RRING:
+                eEquipItemPosType = Teldetec.COMMON.eEQUIPITEM_POSTYPE.ACCESSORIS_RRING;
+                break;
+            default: 
+                Debug.LogError(MelreLix.StringBuilder.StringFormat("GetEquipPosTypeByItemType NO ITEMTYPE {0}", itemtype));
+                break;
+        }
+
+        return eEquipItemPosType;
+    }
+
+    public static Teldetec.COMMON.eItem_Type GetItemTypeByEquipPosType(Teldetec.COMMON.eEQUIPITEM_POSTYPE eEquipItemPosType)
+    {
+        switch (eEquipItemPosType)
+        {
+            case Teldetec.COMMON.eEQUIPITEM_POSTYPE.WEAPON:
+                return Teldetec.COMMON.eItem_Type.WEAPON_DEFAULT;                
+
+            case Teldetec.COMMON.eEQUIPITEM_POSTYPE.SUBWEAPON:
+                return Teldetec.COMMON.eItem_Type.WEAPON_GUN_DEFAULT;
+
+            case Teldetec.COMMON.eEQUIPITEM_POSTYPE.ACCESSORIS_LRING:
+                return Teldetec.COMMON.eItem_Type.ACCESSORIS_LRING;
+
+            case Teldetec.COMMON.eEQUIPITEM_POSTYPE.ACCESSORIS_RRING:
+                return Teldetec.COMMON.eItem_Type.ACCESSORIS_RRING;
+
+            case Teldetec.COMMON.eEQUIPITEM_POSTYPE.GLOVE:
+                return Teldetec.COMMON.eItem_Type.ARMOR_GLOVE;
+
+            case Teldetec.COMMON.eEQUIPITEM_POSTYPE.SHOES:
+                return Teldetec.COMMON.eItem_Type.ARMOR_SHOES;
+
+            case Teldetec.COMMON.eEQUIPITEM_POSTYPE.ARMOR:
+                return Teldetec.COMMON.eItem_Type.ARMOR_ARMOR;
+
+            case Teldetec.COMMON.eEQUIPITEM_POSTYPE.HELM:
+                return Teldetec.COMMON.eItem_Type.ARMOR_HELM;
+
+            case Teldetec.COMMON.eEQUIPITEM_POSTYPE.SHEILD_DEFAULT:
+                return Teldetec.COMMON.eItem_Type.ARMOR_SHEILD;
+
+            default:
+                break;
+        }
+
+        return Teldetec.COMMON.eItem_Type.COMMON_MAX;
+    }
+
+    public static string GetWeaponTypeToString(Teldetec.COMMON.eWEAPON_TYPE weaponType)
+    {
+        string strIndex = string.Empty;
+
+        switch (weaponType)
+        {
+            case Teldetec.COMMON.eWEAPON_TYPE.STAFF:
+                {
+                    strIndex = foundation.NrTSingleton<TableText>.Instance.GetText("interface", "1030");
+                }
+                break;
+
+            case Teldetec.COMMON.eWEAPON_TYPE.GUN:
+                {
+                    strIndex = foundation.NrTSingleton<TableText>.Instance.GetText("interface", "1032");
+                }
+                break;
+
+            case Teldetec.COMMON.eWEAPON_TYPE.SLASH:
+                {
+                    strIndex = foundation.NrTSingleton<TableText>.Instance.GetText("interface", "1035");
+                }
+                break;
+
+            case Teldetec.COMMON.eWEAPON_TYPE.CROSSBOW:
+                {
+                    strIndex = foundation.NrTSingleton<TableText>.Instance.GetText("interface", "1039");
+                }
+                break;
+
+            case Teldetec.COMMON.eWEAPON_TYPE.PIERCE:
+                {
+                    strIndex = foundation.NrTSingleton<TableText>.Instance.GetText("interface", "1040");
+                }
+                break;
+
+            case Teldetec.COMMON.eWEAPON_TYPE.AXE:
+                {
+                    strIndex = foundation.NrTSingleton<TableText>.Instance.GetText("interface", "1041");
+                }
+                break;
+        }
+
+        return strIndex;
+    }
+
+    public static string GetPortraitBGNameByHeroRarity(byte heroRarity)
+    {
+        string returnStr = string.Empty;
+
+        switch (heroRarity)
+        {
+            case 0://브론즈
+                returnStr = "HeroFrame2";      
+                break;
+            case 1://실버
+                returnStr = "Hero_Frame_Silver";  
+                break;
+            case 2://골드
+                returnStr = "Hero_Frame_Gold";               
+                break;
+        }
+        return returnStr;
+    }
+
+    public static long GetPointHeroRarity(byte heroRarity, int BaseRarity, int PotentialPoint)
+    {
+        long rePoint = 0;
+
+        int nTmpRarity = heroRarity - BaseRarity;
+        if (nTmpRarity < 0) nTmpRarity = 0;
+
+        rePoint = PotentialPoint;
+
+        switch (heroRarity)
+        {
+            case 1://실버
+                if (nTmpRarity == 1)
+                    rePoint = rePoint / foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(Teldetec.COMMON.eCommonConstantType.SILVER_HERO_POINT);
+                break;
+
+            case 2://골드
+                if (nTmpRarity == 2)
+                {
+                    rePoint = rePoint / foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(Teldetec.COMMON.eCommonConstantType.SILVER_HERO_POINT);
+                    rePoint = rePoint / foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(Teldetec.COMMON.eCommonConstantType.GOLD_HERO_POINT);
+                }
+                else if (nTmpRarity == 1)
+                    rePoint = rePoint / foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(Teldetec.COMMON.eCommonConstantType.GOLD_HERO_POINT);
+                break;
+          }
+        return rePoint;
+    }
+}

@@ -1,0 +1,31 @@
+using System;
+
+namespace PROTOCOL.GAME
+{
+	public class GS_BATTLE_ROOM_CREATE_CHECK_REQ : global::Core.Memory.IPoolable
+	{
+		public int ScenarioID;
+
+		public int BattleMapID;
+
+		public int FloorUnique;
+
+		public short DifficultyLevel;
+
+		public GS_BATTLE_ROOM_CREATE_CHECK_REQ()
+		{
+		}
+
+		public void OnAcquire()
+		{
+			this.ScenarioID = 0;
+			this.BattleMapID = 0;
+			this.FloorUnique = 0;
+			this.DifficultyLevel = 0;
+		}
+
+		public void OnRelease()
+		{
+		}
+	}
+}

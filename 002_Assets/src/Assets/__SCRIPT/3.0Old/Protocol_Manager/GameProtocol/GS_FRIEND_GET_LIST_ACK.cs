@@ -1,0 +1,19 @@
+using Core.Memory;
+using Teldetec.COMMON;
+
+namespace PROTOCOL.GAME
+{
+    public class GS_FRIEND_GET_LIST_ACK : SUB_PACKET, IPoolable
+    {
+        public int iResult = -1;
+
+        public void OnAcquire()
+        {
+            this.iResult = -1;
+        }
+
+        public void OnRelease()
+        {
+        }
+    }
+};

@@ -1,0 +1,28 @@
+using System;
+using Core.Memory;
+
+namespace PROTOCOL.BATTLE
+{
+    public class BS_EPU_ADDPHYHPDRAIN_NFY : IPoolable
+    {
+        public Int64 CharUnique;
+        public double fHP;
+        public Double addHP;
+
+        public BS_EPU_ADDPHYHPDRAIN_NFY()
+        {
+        }
+
+
+        public void OnAcquire()
+        {
+            CharUnique = 0;
+            fHP = 0;
+            addHP = 0;
+        }
+
+        public void OnRelease()
+        {
+        }
+    }
+}

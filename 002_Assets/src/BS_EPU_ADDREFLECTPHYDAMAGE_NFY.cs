@@ -1,0 +1,27 @@
+using System;
+using Core.Memory;
+
+namespace PROTOCOL.BATTLE
+{
+    public class BS_EPU_ADDREFLECTPHYDAMAGE_NFY : IPoolable
+    {
+        public Int64 CharUnique;
+        public double fHP;
+        public Double ReflectDamage;
+
+        public BS_EPU_ADDREFLECTPHYDAMAGE_NFY()
+        {
+        }
+
+        public void OnAcquire()
+        {
+            CharUnique = 0;
+            fHP = 0;
+            ReflectDamage = 0;
+        }
+
+        public void OnRelease()
+        {
+        }
+    }
+}

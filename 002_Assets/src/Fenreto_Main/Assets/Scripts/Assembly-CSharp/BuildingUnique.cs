@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BuildingUnique : MonoBehaviour
+{
+	public int BuildUnique;
+}

@@ -1,0 +1,91 @@
+using UnityEngine;
+using Protocol;
+using System.Collections.Generic;
+using MelreLix.TimesUtility;
+
+public class CheckPacketInfo
+{
+	private bool										_Enable = true;
+	private CDelayTime							_CheckTime = new CDelayTime();
+
+	public CheckPacketInfo()
+	{
+		Init();
+	}
+
+	public void Init()
+	{
+		_Enable = true;
+		_CheckTime.Stop();
+	}
+	
+	public bool CheckEnable()
+	{
+		if (_Enable == false)
+			return false;
+		
+		if (true == _CheckTime.isPlay())
+		{
+			if (_CheckTime.CheckTime() == false)
+			{
+				return false;
+			}
+			_CheckTime.Stop();
+		}
+		
+		return true;
+	}
+
+	public void SetEnable( bool bEnable )
+	{
+		_Enable = bEnable;
+
+		if ( false == _Enable )
+		{
+			_CheckTime.Stop();
+			_CheckTime.Set(0.5f);
+			_CheckTime.Play();
+		}
+	}
+}
+
+public class CheckPacketManager : foundation.NrTSingleton<CheckPacketManager>
+{
+	private Dictionary<PROTOCOL.GAME.ID.ePACKET_ID, CheckPacketInfo> _dicPacketEnable;
+
+	public bool CheckPacketEnable(PROTOCOL.GAME.ID.ePACKET_ID packet, bool bNotify = true)
+	{
+		bool isPossible = true;
+		
+		if (false == _dicPacketEnable.ContainsKey(packet))
+			isPossible = false;
+		
+		if (isPossible)
+			isPossible = _dicPacketEnable[packet].CheckEnable();
+		
+		if (isPossible == false)
+		{
+			if ( bNotify )
+				UIFormManager.Instance.OpenNotify(foundation.NrTSingleton<TableText>.Instance.GetTextByNotify("63"), 2.5f);
+		}
+		
+		return isPossible;
+	}
+
+	public void SetPacketEnable(PROTOCOL.GAME.ID.ePACKET_ID packet, bool enable)
+	{
+		if (false == _dicPacketEnable.ContainsKey(packet))
+			return;
+
+		if ( enable )
+		{
+			TsPlatform.Operator.DismissCircleProgreesDlg();
+		}
+		else
+		{
+			TsPlatform.Operator.ShowCircleProgreesDlg( false );
+		}
+		
+		_dicPacketEnable[packet].SetEnable( enable );
+	}
+}

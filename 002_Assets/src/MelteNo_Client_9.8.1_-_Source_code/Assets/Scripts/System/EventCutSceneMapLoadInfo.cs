@@ -1,0 +1,18 @@
+using UnityEngine;
+using Teldetec.Framework.ResourceLoad;
+
+public class EventCutSceneMapLoadInfo
+{
+	public string				MapPath;
+	public GameObject			MapObject;
+
+	public EventCutSceneMapLoadInfo()
+	{
+	}
+
+	public void Initialize()
+	{
+		MapPath			= string.Empty;
+		MapObject		= null;
+	}
+}

@@ -1,0 +1,5 @@
+using MelreLix;
+
+public class UIRaid_BattleFriend : UIForm
+{
+}

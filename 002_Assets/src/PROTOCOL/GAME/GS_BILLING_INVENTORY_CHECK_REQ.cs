@@ -1,0 +1,36 @@
+using UnityEngine;
+using System;
+using Core.Memory;
+using Teldetec.Framework.Stage;
+using Teldetec.MasterData;
+using Teldetec.COMMON;
+using PROTOCOL;
+using STAGE.STAGEMANAGER;
+using OPTION.OPTIONMANAGER;
+
+//==============================================================
+namespace PROTOCOL.GAME
+{
+    public class GS_BILLING_INVENTORY_CHECK_REQ : Core.Memory.IPoolable
+    {
+        public long i64ItemMallIndex; //몰인덱스.
+        public char[] productID = new char[60];
+
+        public GS_BILLING_INVENTORY_CHECK_REQ()
+        {
+        }
+
+        public void OnAcquire()
+        {
+            i64ItemMallIndex = 0;
+            for (int i = 0; i < 60; i++)
+            {
+                productID[i] = '\0';
+            }
+        }
+        public void OnRelease()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using System;
+using Teldetec.COMMON;
+using Core.Memory;
+using UnityEngine;
+
+namespace PROTOCOL.GAME
+{
+    public class GS_GUILD_RANK_WEEKLY_REWARD_SEND_MAIL_REQ : Core.Memory.IPoolable
+    {
+        public int RankType;
+
+        public GS_GUILD_RANK_WEEKLY_REWARD_SEND_MAIL_REQ()
+        {
+        }
+
+        public void OnAcquire()
+        {
+            this.RankType = 0;
+        }
+
+        public void OnRelease()
+        {
+        }
+    }
+}

@@ -1,0 +1,37 @@
+using UnityEngine;
+using System;
+using Core.Memory;
+using Teldetec.Framework.Stage;
+using Teldetec.MasterData;
+using Teldetec.COMMON;
+using PROTOCOL;
+using STAGE.STAGEMANAGER;
+using OPTION.OPTIONMANAGER;
+
+//==============================================================
+namespace PROTOCOL.GAME
+{
+    public class GS_SCHEDULE_WEEKLY_REWARD_BATTLE_STOP_NFY : Core.Memory.IPoolable
+    {
+        public long BattleStartTime;
+        public byte byIsSTOP;
+        public int RankType;
+        
+
+        public GS_SCHEDULE_WEEKLY_REWARD_BATTLE_STOP_NFY()
+        {
+        }
+
+        public void OnAcquire()
+        {
+            this.BattleStartTime = 0;
+            this.RankType = 0;
+            this.byIsSTOP = 0;
+        }
+
+        public void OnRelease()
+        {
+
+        }
+    }
+}

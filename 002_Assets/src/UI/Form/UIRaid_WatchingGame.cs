@@ -1,0 +1,3 @@
+public class UIRaid_WatchingGame : UIForm
+{
+} // public class UIRaid_WatchingGame : UIForm
