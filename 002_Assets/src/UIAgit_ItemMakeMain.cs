@@ -17,11 +17,11 @@ public class UIAgit_ItemMakeMain : UIForm
     
     public override void BindUIControls()
 	{
-        this.BindControl(out _btnClose, "Button_Close");
+        this.BindControl(ref _btnClose, "Button_Close");
 
         for (int i = 0; i < MAX_SLOT; ++i)
         {
-            this.BindControl(out _trItemSlot[i], string.Format("Btn_Slot_{0}", (i+1)));
+            this.BindControl(ref _trItemSlot[i], string.Format("Btn_Slot_{0}", (i+1)));
             _tItemSlot[i] = _trItemSlot[i].gameObject.GetComponent<UIAgit_ItemSlot>();
             if (_tItemSlot[i] == null)
             {

@@ -55,34 +55,34 @@ public class UIAgit_ItemMake_MovePanel : CMovePanel
     }
     void _bindUIControls(UIForm form)
     {
-        form.BindControl(out _trMovePanel, "DLG_forge_Make");
-        form.BindControl(_trMovePanel, out _btnClose, "Button_Close");
-        form.BindControl(_trMovePanel, out _svMakeItem, "Slot List");
-        form.BindControl(_trMovePanel, out _gridMakeItem, "Grid_MakeList");
+        form.BindControl(ref _trMovePanel, "DLG_forge_Make");
+        form.BindControl(_trMovePanel, ref _btnClose, "Button_Close");
+        form.BindControl(_trMovePanel, ref _svMakeItem, "Slot List");
+        form.BindControl(_trMovePanel, ref _gridMakeItem, "Grid_MakeList");
 
-        form.BindControl(_trMovePanel, out _btnSortItemType[(int)eSortItemType.eAll], "Btn_Tab_All");
-        form.BindControl(_trMovePanel, out _btnSortItemType[(int)eSortItemType.eWeapon], "Btn_Tab_Weapon");
-        form.BindControl(_trMovePanel, out _btnSortItemType[(int)eSortItemType.eArmor], "Btn_Tab_Armor");
-        form.BindControl(_trMovePanel, out _btnSortItemType[(int)eSortItemType.eAccesory], "Btn_Tab_Accesory");
+        form.BindControl(_trMovePanel, ref _btnSortItemType[(int)eSortItemType.eAll], "Btn_Tab_All");
+        form.BindControl(_trMovePanel, ref _btnSortItemType[(int)eSortItemType.eWeapon], "Btn_Tab_Weapon");
+        form.BindControl(_trMovePanel, ref _btnSortItemType[(int)eSortItemType.eArmor], "Btn_Tab_Armor");
+        form.BindControl(_trMovePanel, ref _btnSortItemType[(int)eSortItemType.eAccesory], "Btn_Tab_Accesory");
 
-        form.BindControl(_trMovePanel, out _spSortItemType[(int)eSortItemType.eAll], "Btn_Tab_All_BG");
-        form.BindControl(_trMovePanel, out _spSortItemType[(int)eSortItemType.eWeapon], "Btn_Tab_Weapon_BG");
-        form.BindControl(_trMovePanel, out _spSortItemType[(int)eSortItemType.eArmor], "Btn_Tab_Armor_BG");
-        form.BindControl(_trMovePanel, out _spSortItemType[(int)eSortItemType.eAccesory], "Btn_Tab_Accesory_BG");
+        form.BindControl(_trMovePanel, ref _spSortItemType[(int)eSortItemType.eAll], "Btn_Tab_All_BG");
+        form.BindControl(_trMovePanel, ref _spSortItemType[(int)eSortItemType.eWeapon], "Btn_Tab_Weapon_BG");
+        form.BindControl(_trMovePanel, ref _spSortItemType[(int)eSortItemType.eArmor], "Btn_Tab_Armor_BG");
+        form.BindControl(_trMovePanel, ref _spSortItemType[(int)eSortItemType.eAccesory], "Btn_Tab_Accesory_BG");
 
-        form.BindControl(_trMovePanel, out _btnSortItemRank[(int)eSortItemGrade.eGrade_1], "Btn_Making_List_Star_1");
-        form.BindControl(_trMovePanel, out _btnSortItemRank[(int)eSortItemGrade.eGrade_2], "Btn_Making_List_Star_2");
-        form.BindControl(_trMovePanel, out _btnSortItemRank[(int)eSortItemGrade.eGrade_3], "Btn_Making_List_Star_3");
-        form.BindControl(_trMovePanel, out _btnSortItemRank[(int)eSortItemGrade.eGrade_4], "Btn_Making_List_Star_4");
-        form.BindControl(_trMovePanel, out _btnSortItemRank[(int)eSortItemGrade.eGrade_5], "Btn_Making_List_Star_5");
-        form.BindControl(_trMovePanel, out _btnSortItemRank[(int)eSortItemGrade.eGrade_6], "Btn_Making_List_Star_6");
+        form.BindControl(_trMovePanel, ref _btnSortItemRank[(int)eSortItemGrade.eGrade_1], "Btn_Making_List_Star_1");
+        form.BindControl(_trMovePanel, ref _btnSortItemRank[(int)eSortItemGrade.eGrade_2], "Btn_Making_List_Star_2");
+        form.BindControl(_trMovePanel, ref _btnSortItemRank[(int)eSortItemGrade.eGrade_3], "Btn_Making_List_Star_3");
+        form.BindControl(_trMovePanel, ref _btnSortItemRank[(int)eSortItemGrade.eGrade_4], "Btn_Making_List_Star_4");
+        form.BindControl(_trMovePanel, ref _btnSortItemRank[(int)eSortItemGrade.eGrade_5], "Btn_Making_List_Star_5");
+        form.BindControl(_trMovePanel, ref _btnSortItemRank[(int)eSortItemGrade.eGrade_6], "Btn_Making_List_Star_6");
 
-        form.BindControl(_trMovePanel, out _spSortItemRank[(int)eSortItemGrade.eGrade_1], "Background_Star_1_BG");
-        form.BindControl(_trMovePanel, out _spSortItemRank[(int)eSortItemGrade.eGrade_2], "Background_Star_2_BG");
-        form.BindControl(_trMovePanel, out _spSortItemRank[(int)eSortItemGrade.eGrade_3], "Background_Star_3_BG");
-        form.BindControl(_trMovePanel, out _spSortItemRank[(int)eSortItemGrade.eGrade_4], "Background_Star_4_BG");
-        form.BindControl(_trMovePanel, out _spSortItemRank[(int)eSortItemGrade.eGrade_5], "Background_Star_5_BG");
-        form.BindControl(_trMovePanel, out _spSortItemRank[(int)eSortItemGrade.eGrade_6], "Background_Star_6_BG");
+        form.BindControl(_trMovePanel, ref _spSortItemRank[(int)eSortItemGrade.eGrade_1], "Background_Star_1_BG");
+        form.BindControl(_trMovePanel, ref _spSortItemRank[(int)eSortItemGrade.eGrade_2], "Background_Star_2_BG");
+        form.BindControl(_trMovePanel, ref _spSortItemRank[(int)eSortItemGrade.eGrade_3], "Background_Star_3_BG");
+        form.BindControl(_trMovePanel, ref _spSortItemRank[(int)eSortItemGrade.eGrade_4], "Background_Star_4_BG");
+        form.BindControl(_trMovePanel, ref _spSortItemRank[(int)eSortItemGrade.eGrade_5], "Background_Star_5_BG");
+        form.BindControl(_trMovePanel, ref _spSortItemRank[(int)eSortItemGrade.eGrade_6], "Background_Star_6_BG");
     }
     void _bindUIEvents(UIForm form)
     {

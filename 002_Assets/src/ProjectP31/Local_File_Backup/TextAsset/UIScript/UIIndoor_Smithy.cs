@@ -191,7 +191,7 @@ public class UIIndoorSmithy : UIForm
 		TsAudioManager.Instance.AudioContainer.RequestAudioClip(
 			"AMB", "WORKSHOP", "OPEN",
 			true,
-			Teldetec.MVC.NrAudioClipDownloaded.OnAudioDownloadLoop_Building);
+			NrAudioClipDownloaded.OnAudioDownloadLoop_Building);
 
 		// NPC 대화 사운드
 		TableNPC_Talk_Audio.Instance.PlayTalkAudio(

@@ -16,7 +16,7 @@ public class UIFriend : UIForm
 
     public override void BindUIControls()
     {
-        BindControl(out _btnHelpInfo, "Btn_HelpInfo");
+        BindControl(ref _btnHelpInfo, "Btn_HelpInfo");
     }
 
     public override void BindUIEvents()

@@ -46,11 +46,11 @@ public class UIFriendAdd_Popup : UIForm
     public override void BindUIControls()
     {
         base.BindUIControls();
-        BindControl(out _inputName, "Input_Name");
-        BindControl(out _labelErrorMessage, "Label_ErrorMessage");
-        BindControl(out _buttonCancel, "Btn_Cancel");
-        BindControl(out _buttonRequest, "Btn_Request");
-        BindControl(out _buttonClose, "Btn_Close");
+        BindControl(ref _inputName, "Input_Name");
+        BindControl(ref _labelErrorMessage, "Label_ErrorMessage");
+        BindControl(ref _buttonCancel, "Btn_Cancel");
+        BindControl(ref _buttonRequest, "Btn_Request");
+        BindControl(ref _buttonClose, "Btn_Close");
     }
 
     public override void BindUIEvents()
@@ -123,7 +123,7 @@ public class UIFriendAdd_Popup : UIForm
             NGUITools.SetActive(_labelErrorMessage.gameObject, true);
             _labelErrorMessage.text = "자기 자신을 친구초대할 수 없습니다.";
 
-            foundation.TsAudioManager.Container.RequestAudioClip("UI_COMMON", "FAIL", "COMMON", new TsBundle.PostProcPerItem(NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay));
+            TsAudioManager.Container.RequestAudioClip("UI_COMMON", "FAIL", "COMMON", new TsBundle.PostProcPerItem(NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay));
 
             return;
         }

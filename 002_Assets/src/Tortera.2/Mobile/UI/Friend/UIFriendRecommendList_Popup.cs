@@ -22,11 +22,11 @@ public class UIFriendRecommandList_Popup : UIForm
     public override void BindUIControls()
     {
         base.BindUIControls();
-        BindControl(out _btnClose, "Btn_Close");
+        BindControl(ref _btnClose, "Btn_Close");
 
-        BindControl(out _trParent, "Recommend_List");
-        BindControl (_trParent, out _scrollview, "Scroll View_List");
-        BindControl(_trParent, out _gridList, "Grid");
+        BindControl(ref _trParent, "Recommend_List");
+        BindControl (_trParent, ref _scrollview, "Scroll View_List");
+        BindControl(_trParent, ref _gridList, "Grid");
     }
 
     public override void BindUIEvents()

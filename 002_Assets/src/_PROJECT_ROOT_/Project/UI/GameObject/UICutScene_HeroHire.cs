@@ -27,11 +27,11 @@ public class UICutScene_HeroHire : UIForm
 
 	public override void BindUIControls()
 	{
-		BindControl (out _btnBG, "Btn_BG");
-		BindControl (out _labelName, "Label_Name");
+		BindControl (ref _btnBG, "Btn_BG");
+		BindControl (ref _labelName, "Label_Name");
 
-		BindControl (out _viewportTopLeft, "viewportTopLeft");
-		BindControl (out _viewportBottomRight, "viewportBottomRight");
+		BindControl (ref _viewportTopLeft, "viewportTopLeft");
+		BindControl (ref _viewportBottomRight, "viewportBottomRight");
 	}
 	
 	public override void BindUIEvents()

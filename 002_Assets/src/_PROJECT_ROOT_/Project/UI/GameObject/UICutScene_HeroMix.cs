@@ -26,13 +26,13 @@ public class UICutScene_HeroMix : UIForm
 
 	public override void BindUIControls()
 	{
-		BindControl (out _uiTextureBG, "Texture");
-		BindControl (out _btnBG, "Btn_BG");
+		BindControl (ref _uiTextureBG, "Texture");
+		BindControl (ref _btnBG, "Btn_BG");
 
-		BindControl (out _viewportTopLeft, "viewportTopLeft");
-		BindControl (out _viewportBottomRight, "viewportBottomRight");
+		BindControl (ref _viewportTopLeft, "viewportTopLeft");
+		BindControl (ref _viewportBottomRight, "viewportBottomRight");
 
-		BindControl (out _starParent, "Star");
+		BindControl (ref _starParent, "Star");
 
 		_tStartDirect.Set(1.5f);
 		_tTimeToCloseDlg.Set(3.0f);

@@ -44,7 +44,7 @@ public class UIChattingSubMenu : UIForm
 	public override void Open()
 	{
 		base.Open();
-		TsAudioManager.Container.RequestAudioClip("UI_COMMON", "BUTTON", "TOUCH", foundation.NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay);
+		TsAudioManager.Container.RequestAudioClip("UI_COMMON", "BUTTON", "TOUCH", NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay);
 	}
 
 	public void BtnClick_UserDetail()

@@ -236,7 +236,7 @@ public class UIRuneDetailInfo : UIForm {
 			}
 
 			
-			foundation.NrTSingleton<Teldetec.GaneText.TextParser>.Instance.ReplaceParam(
+			foundation.NrTSingleton<TextParser>.Instance.ReplaceParam(
 				ref m_strText,
 				foundation.NrTSingleton<Teldetec.COMMON.TableText>.Instance.GetTextByRuneExpain(runeText.ToString()),
 				"param1",

@@ -103,7 +103,7 @@ public class UIExpedition_Quest : MonoBehaviour
     {
         if (_onClick != null)
         {
-            TsAudioManager.Container.RequestAudioClip("UI_COMMON", "BUTTON", "TOUCH", TsBundle.NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay);
+            TsAudioManager.Container.RequestAudioClip("UI_COMMON", "BUTTON", "TOUCH", NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay);
             _onClick(m_clExpeditionData);
         }
     }

@@ -42,27 +42,27 @@ public class UIEnterBattle_MazeBattle : UIForm
 
 	public override void BindUIControls()
 	{
-		BindControl<UIButton>(out this._btnClose, "Btn_Exit");
-		BindControl<UILabel>(out this._lbStageName, "Label_Win_Title");
-		BindControl<UILabel>(out this._lbNeedBattlePower, "Label_SuggestedAP");
-		BindControl<UILabel>(out this._lbTeamBattlePower, "Label_CurrentAp");
-		BindControl<Transform>(out this._tfSoldierCard[0], "SolCard_Slot1");
-		BindControl<Transform>(out this._tfSoldierCard[1], "SolCard_Slot2");
-		BindControl<Transform>(out this._tfSoldierCard[2], "SolCard_Slot3");
-		BindControl<Transform>(out this._tfSoldierCard[3], "SolCard_Slot4");
-		BindControl<UISummonerUseItem>(out this._uiSummonerUseItem, "Teams");
-		BindControl<Transform>(out this._tInventoryItem, "Reward_Item");
-		BindControl<UILabel>(out this._lbRewardItemName, "Label_itemname");
+		BindControl<UIButton>(ref this._btnClose, "Btn_Exit");
+		BindControl<UILabel>(ref this._lbStageName, "Label_Win_Title");
+		BindControl<UILabel>(ref this._lbNeedBattlePower, "Label_SuggestedAP");
+		BindControl<UILabel>(ref this._lbTeamBattlePower, "Label_CurrentAp");
+		BindControl<Transform>(ref this._tfSoldierCard[0], "SolCard_Slot1");
+		BindControl<Transform>(ref this._tfSoldierCard[1], "SolCard_Slot2");
+		BindControl<Transform>(ref this._tfSoldierCard[2], "SolCard_Slot3");
+		BindControl<Transform>(ref this._tfSoldierCard[3], "SolCard_Slot4");
+		BindControl<UISummonerUseItem>(ref this._uiSummonerUseItem, "Teams");
+		BindControl<Transform>(ref this._tInventoryItem, "Reward_Item");
+		BindControl<UILabel>(ref this._lbRewardItemName, "Label_itemname");
 
-		BindControl<UIButton>(out this._btnTeamEdit, "Btn_TeamManage");
-		BindControl<UIButton>(out this._btnAutoTeam, "Btn_TeamEdit_Auto");
-		BindControl<UIButton>(out this._btnStartMazeBattle, "Btn_Single_Enter");
-		BindControl<UIButton>(out this._btnRepeatBattle, "Btn_Again");
-		BindControl<UISprite>(out this._spStageInfo, "Sprite_hurdle");
-		BindControl<UILabel>(out this._lbStageInfo, "Label_Info");
+		BindControl<UIButton>(ref this._btnTeamEdit, "Btn_TeamManage");
+		BindControl<UIButton>(ref this._btnAutoTeam, "Btn_TeamEdit_Auto");
+		BindControl<UIButton>(ref this._btnStartMazeBattle, "Btn_Single_Enter");
+		BindControl<UIButton>(ref this._btnRepeatBattle, "Btn_Again");
+		BindControl<UISprite>(ref this._spStageInfo, "Sprite_hurdle");
+		BindControl<UILabel>(ref this._lbStageInfo, "Label_Info");
 
-		BindControl<UISprite>(out this._spElement, "Sprite_Element");
-		BindControl<UILabel>(out this._lbElement, "Label_Element");
+		BindControl<UISprite>(ref this._spElement, "Sprite_Element");
+		BindControl<UILabel>(ref this._lbElement, "Label_Element");
 	}
 
 	public override void BindUIEvents()

@@ -1,0 +1,137 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace ScrollGrid
+{
+	// A scroll list that makes only the item objects that fit the panel (plus a few lines) and hands each one
+	// the data index that scrolls into view ("SetGridData" with { idx, data }). Forms fill it with Init, then
+	// InsertRange / RemoveRange, and move to an item with CenterOnTarget.
+	public class CustomGrid : MonoBehaviour
+	{
+		public SerializeInfo _serializeInfo = new SerializeInfo();
+
+		public DataManager _dataManager = null;
+		public RollingObjManager _rollingObjManager = null;
+		public StandardObjManager _standardObjManager = null;
+		public Initializer _initializer = null;
+		public Interface _interface = null;
+
+		private ScrollViewLimitOverChecker _limitOverChecker = null;
+		private MemoryCleaner _memoryCleaner = null;
+
+		private UIPanel _panel = null;
+		private Vector2 _prevClipOffset = Vector2.zero;
+		private SCROLL_DIR _prevScrollDir = SCROLL_DIR.NOT;
+
+		private void Awake()
+		{
+			Initialize();
+		}
+
+		public void Initialize()
+		{
+			if (_initializer != null)
+				return;
+
+			_dataManager = new DataManager(null);
+			_standardObjManager = new StandardObjManager(this);
+			_initializer = new Initializer(this);
+			_interface = Interface.Create(this);
+			_memoryCleaner = new MemoryCleaner();
+		}
+
+		public void Init(List<object> dataList = null, GameObject objPrefab = null)
+		{
+			Initialize();
+
+			if (dataList == null)
+				dataList = new List<object>();
+
+			_initializer.Init(dataList, objPrefab);
+
+			_panel = NGUITools.FindInParents<UIPanel>(gameObject);
+			if (_panel != null)
+				_prevClipOffset = _panel.clipOffset;
+		}
+
+		public void InsertRange(int index, List<object> dataList)
+		{
+			Initialize();
+			_dataManager.InsertRange(index, dataList);
+
+			if (_rollingObjManager != null)
+				_initializer.ResetAdd();
+		}
+
+		public void RemoveRange(int index, int count)
+		{
+			Initialize();
+			_dataManager.RemoveRange(index, count);
+
+			if (_rollingObjManager != null)
+				_initializer.ResetRemove();
+		}
+
+		public void CenterOnTarget(int dataIdx, bool centerOn = false)
+		{
+			if (_rollingObjManager == null)
+				return;
+
+			MovePanelSetter.MoveToTarget(this, dataIdx, centerOn);
+		}
+
+		public void Reposition()
+		{
+			if (_rollingObjManager != null)
+				_rollingObjManager.Reposition(_serializeInfo);
+		}
+
+		public void SetLimitOverCallback(ScrollViewLimitOverChecker.FrontOverCallback frontOverCallback, ScrollViewLimitOverChecker.RearOverCallback rearOverCallback)
+		{
+			if (_limitOverChecker == null)
+				_limitOverChecker = new ScrollViewLimitOverChecker(gameObject);
+
+			_limitOverChecker.SetLimitOverCallback(frontOverCallback, rearOverCallback);
+		}
+
+		// Follows the panel's scrolling: objects that left the view take the data coming into it.
+		private void Update()
+		{
+			if (_limitOverChecker != null)
+				_limitOverChecker.Update();
+
+			if (_rollingObjManager == null || _panel == null)
+				return;
+
+			Vector2 clipOffset = _panel.clipOffset;
+			SCROLL_DIR scrollDir = SCROLL_DIR.NOT;
+
+			if (_serializeInfo.arrangement == Arrangement.Vertical)
+			{
+				if (clipOffset.y < _prevClipOffset.y)
+					scrollDir = SCROLL_DIR.UP;
+				else if (clipOffset.y > _prevClipOffset.y)
+					scrollDir = SCROLL_DIR.DOWN;
+			}
+			else
+			{
+				if (clipOffset.x > _prevClipOffset.x)
+					scrollDir = SCROLL_DIR.LEFT;
+				else if (clipOffset.x < _prevClipOffset.x)
+					scrollDir = SCROLL_DIR.RIGHT;
+			}
+
+			_prevClipOffset = clipOffset;
+
+			if (scrollDir != SCROLL_DIR.NOT)
+			{
+				_rollingObjManager.SortObjListByDirection(scrollDir);
+				if (0 < _rollingObjManager.ObjDoRolling(_dataManager._TotalDataList, scrollDir, ref _serializeInfo))
+					_rollingObjManager.Reposition(_serializeInfo);
+			}
+
+			_memoryCleaner.CleanPerform(scrollDir, _prevScrollDir);
+			_prevScrollDir = scrollDir;
+		}
+	}
+}
