@@ -63,7 +63,7 @@ public class UITeamEdit_InviteFriend : UIForm
                 req.InviteUserID = m_ListInviteUserInfo[i].i64UserID;
                 Teldetec.COMMON.COMMON_Type.CharChar(m_ListInviteUserInfo[i].strName, ref req.name);
 
-                PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.HTH_RAID_PARTY_INVITE_REQ, req);
+                PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_RAID_PARTY_INVITE_REQ, req);
             }
         }
         string message0 = NrTSingleton<TableText>.Instance.GetTextByInterface("2599");

@@ -412,12 +412,12 @@ public class CMailManager
     {
         User.Instance.MailManager.UpdateMailState = eUpdateMailState.None;
         User.Instance.MailManager.ResetUpdateDelay(mailtype, 0);
-        NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(ePACKET_ID.GS2U_MAIL_GETLIST_REQ, true);
+        NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(ePACKET_ID.GS_MAIL_GETLIST_REQ, true);
     }
 
     public bool Request_MailDelete(long mailid, eMailType mailtype = eMailType.SYSTEM)
     {
-        if (NrTSingleton<CheckPacketManager>.Instance.CheckPacketEnable(ePACKET_ID.GS2U_MAIL_DELETE_REQ, true) == false)
+        if (NrTSingleton<CheckPacketManager>.Instance.CheckPacketEnable(ePACKET_ID.GS_MAIL_DELETE_REQ, true) == false)
             return false;
         
         GS_MAIL_DELETE_REQ packet = Core.Memory.ObjectPools.Acquire<GS_MAIL_DELETE_REQ>();
@@ -425,17 +425,17 @@ public class CMailManager
         packet.MailID = mailid;
         packet.MailType = (short)mailtype;
         
-        SendPacket.GetInstance().SendObject(ePACKET_ID.GS2U_MAIL_DELETE_REQ, packet);
+        SendPacket.GetInstance().SendObject(ePACKET_ID.GS_MAIL_DELETE_REQ, packet);
 
         Core.Memory.ObjectPools.Release(packet);
         
-        NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(ePACKET_ID.GS2U_MAIL_DELETE_REQ, false);
+        NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(ePACKET_ID.GS_MAIL_DELETE_REQ, false);
         return true;
     }
 
     public bool Request_Mail_GetList(eMailType mailtype)
     {
-        if (NrTSingleton<CheckPacketManager>.Instance.CheckPacketEnable(ePACKET_ID.GS2U_MAIL_GETLIST_REQ, true) == false)
+        if (NrTSingleton<CheckPacketManager>.Instance.CheckPacketEnable(ePACKET_ID.GS_MAIL_GETLIST_REQ, true) == false)
             return false;
 
         Debug.Log(string.Format("Request_Mail_GetList - {0}", mailtype));
@@ -444,17 +444,17 @@ public class CMailManager
         pinfo.IsNext = true;
         pinfo.NowPageIndex = 0;
 
-        SendPacket.GetInstance().SendObject(ePACKET_ID.GS2U_MAIL_GETLIST_REQ, pinfo);
+        SendPacket.GetInstance().SendObject(ePACKET_ID.GS_MAIL_GETLIST_REQ, pinfo);
         
         Core.Memory.ObjectPools.Release(pinfo);
-        NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(ePACKET_ID.GS2U_MAIL_GETLIST_REQ, false);
+        NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(ePACKET_ID.GS_MAIL_GETLIST_REQ, false);
         return true;
     }
 
 
     public bool Request_TakeGift(clMailInfo mailinfo, bool isall = false)
     {
-        if (NrTSingleton<CheckPacketManager>.Instance.CheckPacketEnable(ePACKET_ID.GS2U_MAIL_RECEIVE_REWARD_REQ, !isall) == false)
+        if (NrTSingleton<CheckPacketManager>.Instance.CheckPacketEnable(ePACKET_ID.GS_MAIL_RECEIVE_REWARD_REQ, !isall) == false)
             return false;
         if (mailinfo.BaseData.MailID == 0L)
         {
@@ -472,23 +472,23 @@ public class CMailManager
         sendPacket.ItemUnique = mailinfo.ItemData.ItemUnique;
         sendPacket.IsAll = isall;
 
-        SendPacket.GetInstance().SendObject(ePACKET_ID.GS2U_MAIL_RECEIVE_REWARD_REQ, sendPacket);
+        SendPacket.GetInstance().SendObject(ePACKET_ID.GS_MAIL_RECEIVE_REWARD_REQ, sendPacket);
         
         Core.Memory.ObjectPools.Release(sendPacket);
-        NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(ePACKET_ID.GS2U_MAIL_RECEIVE_REWARD_REQ, false);
+        NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(ePACKET_ID.GS_MAIL_RECEIVE_REWARD_REQ, false);
         return true;
     }
 
     public bool Request_MailRead(clMailInfo mailinfo)
     {
-        if (NrTSingleton<CheckPacketManager>.Instance.CheckPacketEnable(ePACKET_ID.GS2U_MAIL_READ_REQ, true) == false)
+        if (NrTSingleton<CheckPacketManager>.Instance.CheckPacketEnable(ePACKET_ID.GS_MAIL_READ_REQ, true) == false)
             return false;
 
         PROTOCOL.GAME.GS_MAIL_READ_REQ pInfo = Core.Memory.ObjectPools.Acquire<PROTOCOL.GAME.GS_MAIL_READ_REQ>();
         pInfo.MailID = mailinfo.BaseData.MailID;
         pInfo.MailType = mailinfo.BaseData.MailType;
 
-        SendPacket.GetInstance().SendObject(ePACKET_ID.GS2U_MAIL_READ_REQ, pInfo);
+        SendPacket.GetInstance().SendObject(ePACKET_ID.GS_MAIL_READ_REQ, pInfo);
         Core.Memory.ObjectPools.Release(pInfo);
 
         UIMailInfo ui_mailinfo = UIFormManager.Instance.GetUIForm<UIMailInfo>("Lobby_Community_MailInfo", "UI Root (2D)", TsLoadRequest.LoadType.None);
@@ -498,7 +498,7 @@ public class CMailManager
             UIFormManager.Instance.OpenUIForm<UIMailInfo>("Lobby_Community_MailInfo", TsLoadRequest.LoadType.None, "UI Root (2D)");
         }
 
-        NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(ePACKET_ID.GS2U_MAIL_READ_REQ, false);
+        NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(ePACKET_ID.GS_MAIL_READ_REQ, false);
         return true;
     }
 
@@ -517,25 +517,25 @@ public class CMailManager
     }
     public bool Request_MailDeleteAll(eMailType mailtype)
     {
-        if (NrTSingleton<CheckPacketManager>.Instance.CheckPacketEnable(ePACKET_ID.GS2U_MAIL_DELETE_ALL_REQ, true) == false)
+        if (NrTSingleton<CheckPacketManager>.Instance.CheckPacketEnable(ePACKET_ID.GS_MAIL_DELETE_ALL_REQ, true) == false)
             return false;
 
         GS_MAIL_DELETE_ALL_REQ pinfo = Core.Memory.ObjectPools.Acquire<GS_MAIL_DELETE_ALL_REQ>();
         pinfo.UserID = 0;
         pinfo.MailType = (short)mailtype;
 
-        SendPacket.GetInstance().SendObject(ePACKET_ID.GS2U_MAIL_DELETE_ALL_REQ, pinfo);
+        SendPacket.GetInstance().SendObject(ePACKET_ID.GS_MAIL_DELETE_ALL_REQ, pinfo);
         
         Core.Memory.ObjectPools.Release(pinfo);
 
-        NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(ePACKET_ID.GS2U_MAIL_DELETE_ALL_REQ, false);
+        NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(ePACKET_ID.GS_MAIL_DELETE_ALL_REQ, false);
         return true;
     }
 
     public bool Request_NewMailCount()
     {
         var sendPacket = Core.Memory.ObjectPools.Acquire<PROTOCOL.GAME.GS_MAIL_NEWCOUNT_GET_REQ>();
-        SendPacket.GetInstance().SendObject(ePACKET_ID.GS2U_MAIL_NEWCOUNT_GET_REQ, sendPacket);
+        SendPacket.GetInstance().SendObject(ePACKET_ID.GS_MAIL_NEWCOUNT_GET_REQ, sendPacket);
         Core.Memory.ObjectPools.Release(sendPacket);
         return true;
     }

@@ -1240,7 +1240,7 @@ public class UIBattleTeamEdit : UIForm
 
                 Debug.LogError("GS_RAID_PARTY_CREATE_REQ : " + req.BattleMapID + " , " + req.FloorID + " , " + req.DifficultyLevel);
 
-                SendPacket.GetInstance().SendObject(ID.ePACKET_ID.C2G_RAID_PARTY_CREATE_REQ, req);
+                SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_RAID_PARTY_CREATE_REQ, req);
 
                 ObjectPools.Release(req);
             }
@@ -1863,12 +1863,12 @@ public class UIBattleTeamEdit : UIForm
                         req.i64Unique = _raidPartyUnique;
                         req.OutUserID = User.Instance.UserID;
                         TKMarshal.StringChar(User.Instance.Name, ref req.OutUserName);
-                        SendPacket.GetInstance().SendObject(ID.ePACKET_ID.C2G_RAIDPARTY_OUT_REQ, req);
+                        SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_RAIDPARTY_OUT_REQ, req);
                         ObjectPools.Release(req);                  
 
                         GS_RAIDCANCEL_REQ cancelReq = ObjectPools.Acquire<GS_RAIDCANCEL_REQ>();
                         cancelReq.param = 0;
-                        SendPacket.GetInstance().SendObject(ID.ePACKET_ID.C2G_RAIDCANCEL_REQ, cancelReq);
+                        SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_RAIDCANCEL_REQ, cancelReq);
                         ObjectPools.Release(cancelReq);                                            
 
                         Close();
@@ -1928,7 +1928,7 @@ public class UIBattleTeamEdit : UIForm
 
                     GS_RAIDCANCEL_REQ raidCancelReq = ObjectPools.Acquire<GS_RAIDCANCEL_REQ>();
                     raidCancelReq.param = 0;
-                    SendPacket.GetInstance().SendObject(ID.ePACKET_ID.C2G_RAIDCANCEL_REQ, raidCancelReq);
+                    SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_RAIDCANCEL_REQ, raidCancelReq);
                     ObjectPools.Release(raidCancelReq);
 
                     clHeroInfo teamLeader = ObjectPools.Acquire<clHeroInfo>();
@@ -2631,7 +2631,7 @@ public class UIBattleTeamEdit : UIForm
                         req.PartyUnique = _raidPartyUnique;
                         req.state = (Int16)RAIDPARTY_MEMBER_STATE.RAIDPARTY_STATE_WAIT;
                         req.byStartNow = 0;                        
-                        SendPacket.GetInstance().SendObject(ID.ePACKET_ID.C2G_RAID_PARTY_USER_STATE_CHANGE_REQ, req);
+                        SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_RAID_PARTY_USER_STATE_CHANGE_REQ, req);
                         ObjectPools.Release(req);
                     }
                     else
@@ -2759,7 +2759,7 @@ public class UIBattleTeamEdit : UIForm
         {
             GS_RAIDCANCEL_REQ req = ObjectPools.Acquire<GS_RAIDCANCEL_REQ>();
             req.param = 0;
-            SendPacket.GetInstance().SendObject(ID.ePACKET_ID.C2G_RAIDCANCEL_REQ, req);
+            SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_RAIDCANCEL_REQ, req);
             ObjectPools.Release(req);
 
             _btnBattleStart.onClick.Clear();
@@ -3003,7 +3003,7 @@ public class UIBattleTeamEdit : UIForm
 							req.PartyUnique = _raidPartyUnique;
 							req.state = (Int16)RAIDPARTY_MEMBER_STATE.RAIDPARTY_STATE_WAIT;
 							req.byStartNow = 0;
-							SendPacket.GetInstance().SendObject(ID.ePACKET_ID.C2G_RAID_PARTY_USER_STATE_CHANGE_REQ, req);
+							SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_RAID_PARTY_USER_STATE_CHANGE_REQ, req);
 							ObjectPools.Release(req);
 						}
 						else
@@ -3114,7 +3114,7 @@ public class UIBattleTeamEdit : UIForm
         {
             req.state = (int)RAIDPARTY_MEMBER_STATE.RAIDPARTY_STATE_NORMAL;
         }
-        SendPacket.GetInstance().SendObject(ID.ePACKET_ID.C2G_RAID_PARTY_USER_STATE_CHANGE_REQ, req);
+        SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_RAID_PARTY_USER_STATE_CHANGE_REQ, req);
         ObjectPools.Release(req);
     }
 
@@ -4538,7 +4538,7 @@ public class UIBattleTeamEdit : UIForm
             GS_CHANGE_CUR_USE_RUNEPAGEINDEX_REQ req = ObjectPools.Acquire<GS_CHANGE_CUR_USE_RUNEPAGEINDEX_REQ>();
             req.i16CurUseRunePageIndex = i16CurUseRunePageIndex;
 
-            SendPacket.GetInstance().SendObject(ID.ePACKET_ID.C2G_CHANGE_CUR_USE_RUNEPAGEINDEX_REQ, req);
+            SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_CHANGE_CUR_USE_RUNEPAGEINDEX_REQ, req);
             ObjectPools.Release(req);
 
             m_bSendChangeCurUseRunePageIndex = true;
@@ -4624,7 +4624,7 @@ public class UIBattleTeamEdit : UIForm
         req.i64Unique = _raidPartyUnique;
         req.OutUserID = _outRaidMemberData.UserID;
         req.OutUserName = _outRaidMemberData.name;
-        SendPacket.GetInstance().SendObject(ID.ePACKET_ID.C2G_RAIDPARTY_OUT_REQ, req);
+        SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_RAIDPARTY_OUT_REQ, req);
         ObjectPools.Release(req);
     }
 	
@@ -4790,7 +4790,7 @@ public class UIBattleTeamEdit : UIForm
         {
             req.IsAi = false;
         }
-        SendPacket.GetInstance().SendObject(ID.ePACKET_ID.C2G_PARTY_AI_SLOT_CHANGE_REQ, req);
+        SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_PARTY_AI_SLOT_CHANGE_REQ, req);
         ObjectPools.Release(req);
     }
 

@@ -518,7 +518,7 @@ public class UILobby : MonoBehaviour
 		GS_RAID_PARTY_INVITE_REFUSAL_REQ refusal = Core.Memory.ObjectPools.Acquire<GS_RAID_PARTY_INVITE_REFUSAL_REQ>();
 		refusal.PartyUnique = this._raidUnique;
 		refusal.PartyResResult = 270;
-		SendPacket.GetInstance().SendObject(ID.ePACKET_ID.RAID_PARTY_INVITE_REFUSAL_REQ, refusal);
+		SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_RAID_PARTY_INVITE_REFUSAL_REQ, refusal);
 		Core.Memory.ObjectPools.Release( refusal );
 	}
 
@@ -540,7 +540,7 @@ public class UILobby : MonoBehaviour
 		refusal.BattleMapID	= this._raidMapid;
 		
 
-		SendPacket.GetInstance().SendObject(ID.ePACKET_ID.RAID_PARTY_ADD_REQ, refusal);
+		SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_RAID_PARTY_ADD_REQ, refusal);
 		Core.Memory.ObjectPools.Release( refusal );
 	}
 	

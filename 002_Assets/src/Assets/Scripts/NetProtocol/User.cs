@@ -372,33 +372,33 @@ public partial class User : MonoBehaviour
 	}
 	public bool Send_GS_CAMP_UPGRADE_REQ(byte byGrade)
 	{
-		if (!User.Instance.IsSendPacket(ePACKET_ID.CG_CAMP_UPGRADE_REQ, true))
+		if (!User.Instance.IsSendPacket(ePACKET_ID.GS_CAMP_UPGRADE_REQ, true))
 		{
 			return false;
 		}
 		GS_CAMP_UPGRADE_REQ gS_CAMP_UPGRADE_REQ = ObjectPools.Acquire<GS_CAMP_UPGRADE_REQ>();
 		gS_CAMP_UPGRADE_REQ.byGrade = byGrade;
-		SendPacket.GetInstance().SendObject(ePACKET_ID.CG_CAMP_UPGRADE_REQ, gS_CAMP_UPGRADE_REQ);
+		SendPacket.GetInstance().SendObject(ePACKET_ID.GS_CAMP_UPGRADE_REQ, gS_CAMP_UPGRADE_REQ);
 		ObjectPools.Release(gS_CAMP_UPGRADE_REQ);
-		User.Instance.SetSendPacket(ePACKET_ID.CG_CAMP_UPGRADE_REQ, 1f);
+		User.Instance.SetSendPacket(ePACKET_ID.GS_CAMP_UPGRADE_REQ, 1f);
 		return true;
 	}
 	public bool Send_GS_CAMP_SLOT_OPEN_REQ(byte bySlotIndex)
 	{
-		if (!User.Instance.IsSendPacket(ePACKET_ID.CG_CAMP_SLOT_OPEN_REQ, true))
+		if (!User.Instance.IsSendPacket(ePACKET_ID.GS_CAMP_SLOT_OPEN_REQ, true))
 		{
 			return false;
 		}
 		GS_CAMP_SLOT_OPEN_REQ gS_CAMP_SLOT_OPEN_REQ = ObjectPools.Acquire<GS_CAMP_SLOT_OPEN_REQ>();
 		gS_CAMP_SLOT_OPEN_REQ.bySlotIndex = bySlotIndex;
-		SendPacket.GetInstance().SendObject(ePACKET_ID.CG_CAMP_SLOT_OPEN_REQ, gS_CAMP_SLOT_OPEN_REQ);
+		SendPacket.GetInstance().SendObject(ePACKET_ID.GS_CAMP_SLOT_OPEN_REQ, gS_CAMP_SLOT_OPEN_REQ);
 		ObjectPools.Release(gS_CAMP_SLOT_OPEN_REQ);
-		User.Instance.SetSendPacket(ePACKET_ID.CG_CAMP_SLOT_OPEN_REQ, 1f);
+		User.Instance.SetSendPacket(ePACKET_ID.GS_CAMP_SLOT_OPEN_REQ, 1f);
 		return true;
 	}
 	public bool Send_GS_CAMP_SET_REQ(byte bySlotIndex, long i64HeroID, byte byHeroPosType)
 	{
-		if (!User.Instance.IsSendPacket(ePACKET_ID.CG_CAMP_SET_REQ, true))
+		if (!User.Instance.IsSendPacket(ePACKET_ID.GS_CAMP_SET_REQ, true))
 		{
 			return false;
 		}
@@ -406,9 +406,9 @@ public partial class User : MonoBehaviour
 		gS_CAMP_SET_REQ.bySlotIndex = bySlotIndex;
 		gS_CAMP_SET_REQ.byHeroPosType = byHeroPosType;
 		gS_CAMP_SET_REQ.i64HeroID = i64HeroID;
-		SendPacket.GetInstance().SendObject(ePACKET_ID.CG_CAMP_SET_REQ, gS_CAMP_SET_REQ);
+		SendPacket.GetInstance().SendObject(ePACKET_ID.GS_CAMP_SET_REQ, gS_CAMP_SET_REQ);
 		ObjectPools.Release(gS_CAMP_SET_REQ);
-		User.Instance.SetSendPacket(ePACKET_ID.CG_CAMP_SET_REQ, 0.2f);
+		User.Instance.SetSendPacket(ePACKET_ID.GS_CAMP_SET_REQ, 0.2f);
 		return true;
 	}
 	public long GetItemNumByUnique(int i32ItemUnique)
@@ -708,7 +708,7 @@ public partial class User : MonoBehaviour
 		gS_ABUSE_LOG_REQ.AbuseType = (byte)detailType;
 		gS_ABUSE_LOG_REQ.FinalDistance = finalDistance;
 		TKString.StringChar(msg, ref gS_ABUSE_LOG_REQ.LogMsg);
-		SendPacket.GetInstance().SendObject(ePACKET_ID.CG_ABUSE_LOG_REQ, gS_ABUSE_LOG_REQ);
+		SendPacket.GetInstance().SendObject(ePACKET_ID.GS_ABUSE_LOG_REQ, gS_ABUSE_LOG_REQ);
 		ObjectPools.Release(gS_ABUSE_LOG_REQ);
 		return true;
 	}

@@ -92,15 +92,15 @@ public class UIGameNameCreation : UIForm
                 if (PROTOCOL.BaseNet_Game.GetInstance().IsSocketConnected())
                 {
 
-                    if (CheckPacketManager.Instance.CheckPacketEnable(PROTOCOL.GAME.ID.ePACKET_ID.USER_NAME_CHECK) == false)
+                    if (CheckPacketManager.Instance.CheckPacketEnable(PROTOCOL.GAME.ID.ePACKET_ID.GS_USER_NAME_CHECK_REQ) == false)
                         return;
 
 					PROTOCOL.GAME.GS_USER_NAME_CHECK_REQ pakcet = Core.Memory.ObjectPools.Acquire<PROTOCOL.GAME.GS_USER_NAME_CHECK_REQ>();
 					TKMarshal.StringChar(_input_GameName.value, ref pakcet.name);
-                    PROTOCOL.SendPacket.GetInstance().SendObject((int)PROTOCOL.GAME.ID.ePACKET_ID.USER_NAME_CHECK, pakcet);
+                    PROTOCOL.SendPacket.GetInstance().SendObject((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_USER_NAME_CHECK_REQ, pakcet);
 					Core.Memory.ObjectPools.Release(pakcet);
 
-                    CheckPacketManager.Instance.SetPacketEnable(PROTOCOL.GAME.ID.ePACKET_ID.USER_NAME_CHECK, false);
+                    CheckPacketManager.Instance.SetPacketEnable(PROTOCOL.GAME.ID.ePACKET_ID.GS_USER_NAME_CHECK_REQ, false);
                 }
                 else
                 {
@@ -114,7 +114,7 @@ public class UIGameNameCreation : UIForm
             if (PROTOCOL.BaseNet_Game.GetInstance().IsSocketConnected())
             {
 
-                if (CheckPacketManager.Instance.CheckPacketEnable(PROTOCOL.GAME.ID.ePACKET_ID.USER_NAME_SET) == false)
+                if (CheckPacketManager.Instance.CheckPacketEnable(PROTOCOL.GAME.ID.ePACKET_ID.GS_USER_NAME_SET_REQ) == false)
                     return;
 
 				if(!TsPlatform.IsEditor && TsPlatform.IsAndroid)
@@ -125,10 +125,10 @@ public class UIGameNameCreation : UIForm
 				PROTOCOL.GAME.GS_USER_NAME_SET_REQ pakcet = Core.Memory.ObjectPools.Acquire<PROTOCOL.GAME.GS_USER_NAME_SET_REQ>();
 				TKMarshal.StringChar(_input_GameName.value, ref pakcet.Name);
 				pakcet.LeaderKind = heroKind;
-                 PROTOCOL.SendPacket.GetInstance().SendObject((int)PROTOCOL.GAME.ID.ePACKET_ID.USER_NAME_SET, pakcet);
+                 PROTOCOL.SendPacket.GetInstance().SendObject((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_USER_NAME_SET_REQ, pakcet);
 				Core.Memory.ObjectPools.Release(pakcet);
 
-                CheckPacketManager.Instance.SetPacketEnable(PROTOCOL.GAME.ID.ePACKET_ID.USER_NAME_SET, false);
+                CheckPacketManager.Instance.SetPacketEnable(PROTOCOL.GAME.ID.ePACKET_ID.GS_USER_NAME_SET_REQ, false);
             }
             else
             {
@@ -142,20 +142,20 @@ public class UIGameNameCreation : UIForm
     {
         if (_isCheckName == false)
         {
-            if (CheckPacketManager.Instance.CheckPacketEnable(PROTOCOL.GAME.ID.ePACKET_ID.USER_NAME_CHECK) == false)
+            if (CheckPacketManager.Instance.CheckPacketEnable(PROTOCOL.GAME.ID.ePACKET_ID.GS_USER_NAME_CHECK_REQ) == false)
                 return;
 
             PROTOCOL.GAME.GS_USER_NAME_CHECK_REQ pakcet = Core.Memory.ObjectPools.Acquire<PROTOCOL.GAME.GS_USER_NAME_CHECK_REQ>();
             TKMarshal.StringChar(_input_GameName.value, ref pakcet.name);
-            PROTOCOL.SendPacket.GetInstance().SendObject((int)PROTOCOL.GAME.ID.ePACKET_ID.USER_NAME_CHECK, pakcet);
+            PROTOCOL.SendPacket.GetInstance().SendObject((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_USER_NAME_CHECK_REQ, pakcet);
             Core.Memory.ObjectPools.Release(pakcet);
 
-            CheckPacketManager.Instance.SetPacketEnable(PROTOCOL.GAME.ID.ePACKET_ID.USER_NAME_CHECK, false);
+            CheckPacketManager.Instance.SetPacketEnable(PROTOCOL.GAME.ID.ePACKET_ID.GS_USER_NAME_CHECK_REQ, false);
 
         }
         else
         {
-            if (CheckPacketManager.Instance.CheckPacketEnable(PROTOCOL.GAME.ID.ePACKET_ID.USER_NAME_SET) == false)
+            if (CheckPacketManager.Instance.CheckPacketEnable(PROTOCOL.GAME.ID.ePACKET_ID.GS_USER_NAME_SET_REQ) == false)
                 return;
 
             int heroKind = UIFormManager.Instance.GetUIForm<UIHeroSelect_Menu>("Hero_Select_Menu", "UI Root (2D)").GetHeroKind();
@@ -163,10 +163,10 @@ public class UIGameNameCreation : UIForm
             PROTOCOL.GAME.GS_USER_NAME_SET_REQ pakcet = Core.Memory.ObjectPools.Acquire<PROTOCOL.GAME.GS_USER_NAME_SET_REQ>();
             TKMarshal.StringChar(_input_GameName.value, ref pakcet.Name);
             pakcet.LeaderKind = heroKind;
-            PROTOCOL.SendPacket.GetInstance().SendObject((int)PROTOCOL.GAME.ID.ePACKET_ID.USER_NAME_SET, pakcet);
+            PROTOCOL.SendPacket.GetInstance().SendObject((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_USER_NAME_SET_REQ, pakcet);
             Core.Memory.ObjectPools.Release(pakcet);
 
-            CheckPacketManager.Instance.SetPacketEnable(PROTOCOL.GAME.ID.ePACKET_ID.USER_NAME_SET, false);
+            CheckPacketManager.Instance.SetPacketEnable(PROTOCOL.GAME.ID.ePACKET_ID.GS_USER_NAME_SET_REQ, false);
         }
     }
 	private void BtnClick_Close()

@@ -159,7 +159,7 @@ public class UIGuildPeople_Invite : UIForm
     {
         PROTOCOL.GAME.GS_OTHER_USER_DETAIL_INFO_REQ _Packet = Core.Memory.ObjectPools.Acquire<PROTOCOL.GAME.GS_OTHER_USER_DETAIL_INFO_REQ>();
         _Packet.i64TargetUserID = _GuildInviteUserData.i64UserID;
-        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.S_CA_HERO_DETAIL_INFO_REQ, _Packet);
+        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_HERO_DETAIL_INFO_REQ, _Packet);
         Core.Memory.ObjectPools.Release(_Packet);
 
         // 영웅 // 무기 // 방어구 // 장신구 선택정보를 보여주기 위해서 유저아이디 정보를 기억해둔다

@@ -70,7 +70,7 @@ namespace PROTOCOL
 
 					GAME.GS_NET_CHECK_REQ obj = Core.Memory.ObjectPools.Acquire<GAME.GS_NET_CHECK_REQ>();
 					obj.Ticks = LastSendTicks;
-					PROTOCOL.SendPacket.GetInstance().SendObject(GAME.ID.ePACKET_ID.S2C_NET_CHECK_REQ, obj);
+					PROTOCOL.SendPacket.GetInstance().SendObject(GAME.ID.ePACKET_ID.GS_NET_CHECK_REQ, obj);
 					Core.Memory.ObjectPools.Release(obj);
 				}
 			}

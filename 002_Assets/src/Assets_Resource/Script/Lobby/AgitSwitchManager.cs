@@ -54,6 +54,6 @@ public class AgitSwitchManager
 		PROTOCOL.GAME.GS_AGIT_MOVE_PLACE_REQ send = new PROTOCOL.GAME.GS_AGIT_MOVE_PLACE_REQ();
 		send.byPlayerLocation = ( byte )location;	
 		
-		PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.PACKET_ID_GS_AGIT_MOVE_PLACE_REQ, send );
+		PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_AGIT_MOVE_PLACE_REQ, send );
 	}
 }

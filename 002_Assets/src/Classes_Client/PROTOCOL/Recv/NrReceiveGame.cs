@@ -129,7 +129,7 @@ namespace PROTOCOL
                     UINoticeMessageManager.Instance.SetNotify(strNotify , 2.5f , 0.0f );
             }
             
-            foundation.NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(ePACKET_ID.S_G_ACHIEVEMENT_REWARD_ACK, true);
+            foundation.NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(ePACKET_ID.GS_ACHIEVEMENT_REWARD_ACK, true);
 
             return size;
         }

@@ -261,7 +261,7 @@ public class UIRaid_MatchingStandby : UIForm
         PROTOCOL.GAME.GS_RAIDCANCEL_REQ packet = Core.Memory.ObjectPools.Acquire<PROTOCOL.GAME.GS_RAIDCANCEL_REQ>();
         packet.param = 0;
 
-        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.C2GS_RAIDCANCEL_REQ, packet);
+        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_RAIDCANCEL_REQ, packet);
 
         Core.Memory.ObjectPools.Release(packet);
     }

@@ -254,7 +254,7 @@ namespace PROTOCOL
                 }
             }
 
-            foundation.NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(ePACKET_ID.UZ_USER_NAME_SET_REQ);
+            foundation.NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(ePACKET_ID.GS_USER_NAME_SET_REQ);
 
             return iOutIndex;
         }
@@ -333,7 +333,7 @@ namespace PROTOCOL
                 packet.data.EventIdx = 99;
                 packet.data.TriggerIdx = 0;
                 packet.data.TutorialStep = long.MaxValue;
-                SendPacket.GetInstance().SendObject(ePACKET_ID.UZ_EVENTTRIGGER_DATA_REQ, packet);
+                SendPacket.GetInstance().SendObject(ePACKET_ID.GS_EVENTTRIGGER_DATA_REQ, packet);
                 ObjectPools.Release(packet);
             }
 

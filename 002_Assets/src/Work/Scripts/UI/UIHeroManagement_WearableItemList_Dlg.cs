@@ -468,7 +468,7 @@ public class UIHeroManagement_WearableItemList_Dlg : CMovePanel
 		}
 
 		clReqMsg.i16ItemPosType = (short)eItemPosType;
-		PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.PID_GS_ITEM_STATEATB_GROUP_DEL_NEW_REQ, clReqMsg );
+		PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_ITEM_STATEATB_GROUP_DEL_NEW_REQ, clReqMsg );
 		Core.Memory.ObjectPools.Release( clReqMsg );
 	}
 

@@ -17,13 +17,13 @@ public partial class User : MonoBehaviour
 
 	public void Send_GS_SCHEDULE_DATA_REFRESH_REQ()
 	{
-		if (Instance.IsSendPacket(ID.ePACKET_ID.eGS_SCHEDULE_DATA_REFRESH_REQ, true) == false)
+		if (Instance.IsSendPacket(ID.ePACKET_ID.GS_SCHEDULE_DATA_REFRESH_REQ, true) == false)
 			return;
 
 		var _Send = Core.Memory.ObjectPools.Acquire<GS_SCHEDULE_DATA_REFRESH_REQ>();
-		SendPacket.GetInstance().SendObject(ID.ePACKET_ID.eGS_SCHEDULE_DATA_REFRESH_REQ, _Send);
+		SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_SCHEDULE_DATA_REFRESH_REQ, _Send);
 		Core.Memory.ObjectPools.Release(_Send);
-        Instance.SetSendPacket(ID.ePACKET_ID.eGS_SCHEDULE_DATA_REFRESH_REQ);
+        Instance.SetSendPacket(ID.ePACKET_ID.GS_SCHEDULE_DATA_REFRESH_REQ);
 	}
 
 	// 일정 패키지 구입 개수 가져오기
@@ -67,7 +67,7 @@ public partial class User : MonoBehaviour
 			return false;
 		}
 
-		if (Instance.IsSendPacket(ID.ePACKET_ID.eGS_GUILD_NOTICE_BOARD_SET_REQ, true) == false)
+		if (Instance.IsSendPacket(ID.ePACKET_ID.GS_GUILD_NOTICE_BOARD_SET_REQ, true) == false)
 			return false;
 
 		// 금지어 체크
@@ -75,9 +75,9 @@ public partial class User : MonoBehaviour
 
 		var _Send = Core.Memory.ObjectPools.Acquire<GS_GUILD_NOTICE_BOARD_SET_REQ>();
 		TKMarshal.StringChar(strText, ref _Send.strText);
-		SendPacket.GetInstance().SendObject(ID.ePACKET_ID.eGS_GUILD_NOTICE_BOARD_SET_REQ, _Send);
+		SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_GUILD_NOTICE_BOARD_SET_REQ, _Send);
 		Core.Memory.ObjectPools.Release(_Send);
-        Instance.SetSendPacket(ID.ePACKET_ID.eGS_GUILD_NOTICE_BOARD_SET_REQ);
+        Instance.SetSendPacket(ID.ePACKET_ID.GS_GUILD_NOTICE_BOARD_SET_REQ);
 
 		return true;
 	}
@@ -96,7 +96,7 @@ public partial class User : MonoBehaviour
 			return false;
 		}
 
-		if (Instance.IsSendPacket(ID.ePACKET_ID.eGS_WEAPON_TYPE_CHANGE_REQ, true) == false)
+		if (Instance.IsSendPacket(ID.ePACKET_ID.GS_WEAPON_TYPE_CHANGE_REQ, true) == false)
 			return false;
 
 		var _Send = Core.Memory.ObjectPools.Acquire<GS_WEAPON_TYPE_CHANGE_REQ>();
@@ -105,9 +105,9 @@ public partial class User : MonoBehaviour
 		_Send.i16PosType = _Item.i16PosType;
 		_Send.i16ItemPos = _Item.i16ItemPos;
 		_Send.i64ItemID = _Item.i64ItemID;
-		SendPacket.GetInstance().SendObject(ID.ePACKET_ID.eGS_WEAPON_TYPE_CHANGE_REQ, _Send);
+		SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_WEAPON_TYPE_CHANGE_REQ, _Send);
 		Core.Memory.ObjectPools.Release(_Send);
-        Instance.SetSendPacket(ID.ePACKET_ID.eGS_WEAPON_TYPE_CHANGE_REQ, 0.2f);
+        Instance.SetSendPacket(ID.ePACKET_ID.GS_WEAPON_TYPE_CHANGE_REQ, 0.2f);
 
 		return true;
 	}
@@ -504,7 +504,7 @@ public partial class User : MonoBehaviour
 
 	public bool Send_GS_ITEM_EXCHANGE_INFO_REQ()
 	{
-		if (IsSendPacket(ID.ePACKET_ID.eGS_ITEM_EXCHANGE_INFO_REQ, true) == false)
+		if (IsSendPacket(ID.ePACKET_ID.GS_ITEM_EXCHANGE_INFO_REQ, true) == false)
 		{
 			UIFormManager.Instance.OpenNotify(NrTSingleton<TableText>.Instance.GetTextByNotify("63"), 2.5f);
 			return false;
@@ -512,10 +512,10 @@ public partial class User : MonoBehaviour
 
 		var _Send = Core.Memory.ObjectPools.Acquire<GS_ITEM_EXCHANGE_INFO_REQ>();
         _Send.i16ExchangeIndex = 0;
-		SendPacket.GetInstance().SendObject(ID.ePACKET_ID.eGS_ITEM_EXCHANGE_INFO_REQ, _Send);
+		SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_ITEM_EXCHANGE_INFO_REQ, _Send);
 		Core.Memory.ObjectPools.Release(_Send);
 
-		SetSendPacket(ID.ePACKET_ID.eGS_ITEM_EXCHANGE_INFO_REQ);
+		SetSendPacket(ID.ePACKET_ID.GS_ITEM_EXCHANGE_INFO_REQ);
 
 		return true;
 	}
@@ -793,7 +793,7 @@ public partial class User : MonoBehaviour
         private void _Send_GS_CHAT_NEXT_BLOCK_REQ()
         {
             var _send = Core.Memory.ObjectPools.Acquire<GS_CHAT_NEXT_BLOCK_REQ>();
-            SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.eGS_CHAT_NEXT_BLOCK_REQ, _send);
+            SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_CHAT_NEXT_BLOCK_REQ, _send);
             Core.Memory.ObjectPools.Release(_send);
         }
     }

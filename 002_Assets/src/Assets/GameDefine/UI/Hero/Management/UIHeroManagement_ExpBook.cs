@@ -599,7 +599,7 @@ public class UIHeroManagement_ExpBook : UIForm
 		}
 
 		//패킷 락
-		if( false == foundation.NrTSingleton<CheckPacketManager>.Instance.CheckPacketEnable(PROTOCOL.GAME.ID.ePACKET_ID.PKID_GS_ITEM_USE_EXP_BOOK_RES, true) )
+		if( false == foundation.NrTSingleton<CheckPacketManager>.Instance.CheckPacketEnable(PROTOCOL.GAME.ID.ePACKET_ID.GS_ITEM_USE_EXP_BOOK_REQ, true) )
 		{
 			return;
 		}
@@ -612,11 +612,11 @@ public class UIHeroManagement_ExpBook : UIForm
 		pData.i16PosType = pItem.i16PosType;
 		pData.i16ItemPos = pItem.i16ItemPos;
 		pData.i64ItemNum = m_nUseEXPBookNumber;
-		PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.PKID_GS_ITEM_USE_EXP_BOOK_RES, pData );
+		PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_ITEM_USE_EXP_BOOK_REQ, pData );
 		Core.Memory.ObjectPools.Release( pData );
 
 		//패킷 언락
-		foundation.NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(PROTOCOL.GAME.ID.ePACKET_ID.PKID_GS_ITEM_USE_EXP_BOOK_RES, false);
+		foundation.NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(PROTOCOL.GAME.ID.ePACKET_ID.GS_ITEM_USE_EXP_BOOK_REQ, false);
 	}
 
 	public void SetEXPBookUseResult( bool bLevelUp )

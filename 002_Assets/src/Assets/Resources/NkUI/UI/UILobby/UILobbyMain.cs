@@ -789,7 +789,7 @@ public class UILobbyMain : UIForm
     {
         GS_LOGOUT_REQ req = new GS_LOGOUT_REQ();
         req.param = 0;
-        SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.eGS_LOGOUT_REQ, req);
+        SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_LOGOUT_REQ, req);
 
         //로그아웃이라 연결된 게임서버와의 연결을 끊는 정책 
         var baseNet = BaseNet_Game.GetInstance();

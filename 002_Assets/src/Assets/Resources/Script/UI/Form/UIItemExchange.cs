@@ -172,7 +172,7 @@ public class UIItemExchange : UIForm
         pkExchageReq.i16ExchangeIndex = i16ExchangeIndex;
         pkExchageReq.i64ItemNum = i64ExchangeItemNum;
 
-        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.ePACKET_ID_GS_ITEM_EXCHANGE_REQ, pkExchageReq);
+        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_ITEM_EXCHANGE_REQ, pkExchageReq);
         Core.Memory.ObjectPools.Release(pkExchageReq);
     }
 

@@ -264,7 +264,7 @@ public class UISmithy_Item_Option_OptionWindow_CMovePanel : CMovePanel
 
     void _onStartOption()
     {
-        if (false == User.Instance.IsSendPacket(ePACKET_ID.GU_ITEM_RANDOM_OPTION_CHANGE_ACK, true))
+        if (false == User.Instance.IsSendPacket(ePACKET_ID.GS_ITEM_RANDOM_OPTION_CHANGE_ACK, true))
         {
             return;
         }
@@ -301,9 +301,9 @@ public class UISmithy_Item_Option_OptionWindow_CMovePanel : CMovePanel
         req.i16ItemPos = (short)_clItem_BaseItem.i16ItemPos;
         req.i16PosType = (short)_clItem_BaseItem.i16PosType;
         req.i64ItemID = _clItem_BaseItem.i64ItemID;
-        SendPacket.GetInstance().SendObject(ePACKET_ID.GU_ITEM_RANDOM_OPTION_CHANGE_ACK, req);
+        SendPacket.GetInstance().SendObject(ePACKET_ID.GS_ITEM_RANDOM_OPTION_CHANGE_ACK, req);
 
-        User.Instance.SetSendPacket(ePACKET_ID.GU_ITEM_RANDOM_OPTION_CHANGE_ACK, 1.0f);
+        User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_RANDOM_OPTION_CHANGE_ACK, 1.0f);
     }
 
     public bool IsMaterialItem(int i32ItemUnique)
@@ -638,14 +638,14 @@ public class UISmithy_Item_Option_OptionWindow_CMovePanel : CMovePanel
         req.i64HeroID = _i64HeroID;
         req.i16ItemPos = (short)_clItem_BaseItem.i16ItemPos;
         req.i16PosType = (short)_clItem_BaseItem.i16PosType;
-        SendPacket.GetInstance().SendObject(ePACKET_ID.GU_ITEM_RANDOM_OPTION_LOCK_ACK, req);
+        SendPacket.GetInstance().SendObject(ePACKET_ID.GS_ITEM_RANDOM_OPTION_LOCK_ACK, req);
 
-        User.Instance.SetSendPacket(ePACKET_ID.GU_ITEM_RANDOM_OPTION_LOCK_ACK, 1.0f);
+        User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_RANDOM_OPTION_LOCK_ACK, 1.0f);
     }
 
     void _onOptionLock_1()
     {
-        if (false == User.Instance.IsSendPacket(ePACKET_ID.GU_ITEM_RANDOM_OPTION_LOCK_ACK, true))
+        if (false == User.Instance.IsSendPacket(ePACKET_ID.GS_ITEM_RANDOM_OPTION_LOCK_ACK, true))
         {
             return;
         }
@@ -659,7 +659,7 @@ public class UISmithy_Item_Option_OptionWindow_CMovePanel : CMovePanel
 
     void _onOptionLock_2()
     {
-        if (false == User.Instance.IsSendPacket(ePACKET_ID.GU_ITEM_RANDOM_OPTION_LOCK_ACK, true))
+        if (false == User.Instance.IsSendPacket(ePACKET_ID.GS_ITEM_RANDOM_OPTION_LOCK_ACK, true))
         {
             return;
         }
@@ -673,7 +673,7 @@ public class UISmithy_Item_Option_OptionWindow_CMovePanel : CMovePanel
 
     void _onOptionLock_3()
     {
-        if (false == User.Instance.IsSendPacket(ePACKET_ID.GU_ITEM_RANDOM_OPTION_LOCK_ACK, true))
+        if (false == User.Instance.IsSendPacket(ePACKET_ID.GS_ITEM_RANDOM_OPTION_LOCK_ACK, true))
         {
             return;
         }
@@ -687,7 +687,7 @@ public class UISmithy_Item_Option_OptionWindow_CMovePanel : CMovePanel
 
     void _onOptionCancelLock_1()
     {
-        if (false == User.Instance.IsSendPacket(ePACKET_ID.GU_ITEM_RANDOM_OPTION_LOCK_ACK, true))
+        if (false == User.Instance.IsSendPacket(ePACKET_ID.GS_ITEM_RANDOM_OPTION_LOCK_ACK, true))
         {
             return;
         }
@@ -701,7 +701,7 @@ public class UISmithy_Item_Option_OptionWindow_CMovePanel : CMovePanel
 
     void _onOptionCancelLock_2()
     {
-        if (false == User.Instance.IsSendPacket(ePACKET_ID.GU_ITEM_RANDOM_OPTION_LOCK_ACK, true))
+        if (false == User.Instance.IsSendPacket(ePACKET_ID.GS_ITEM_RANDOM_OPTION_LOCK_ACK, true))
         {
             return;
         }
@@ -715,7 +715,7 @@ public class UISmithy_Item_Option_OptionWindow_CMovePanel : CMovePanel
 
     void _onOptionCancelLock_3()
     {
-        if (false == User.Instance.IsSendPacket(ePACKET_ID.GU_ITEM_RANDOM_OPTION_LOCK_ACK, true))
+        if (false == User.Instance.IsSendPacket(ePACKET_ID.GS_ITEM_RANDOM_OPTION_LOCK_ACK, true))
         {
             return;
         }

@@ -143,7 +143,7 @@ public class UIWeekBossList
     void callback_BuyPoint(UnityEngine.GameObject obj)
     {
         PROTOCOL.GAME.GS_DAYRAIDCNT_USEPOINT_BUY_REQ sendPacket = Core.Memory.ObjectPools.Acquire<PROTOCOL.GAME.GS_DAYRAIDCNT_USEPOINT_BUY_REQ>();
-        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GM2GS_REQ_DAYRAIDCNT_CHANGE_GEM_TO_POINT_REQ, sendPacket);
+        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_DAYRAIDCNT_CHANGE_GEM_TO_POINT_REQ, sendPacket);
         Core.Memory.ObjectPools.Release(sendPacket);
     }
 

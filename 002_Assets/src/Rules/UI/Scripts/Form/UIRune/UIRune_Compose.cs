@@ -124,7 +124,7 @@ public class UIRune_Compose
 			pkgReq.i32RuneUnique[i]		= _listComposeRuneInfo[i].i32RuneUnique;
 		}
 
-		((SendPacket)(SendPacket.GetInstance())).SendObject(ID.ePACKET_ID.GAME_RUNE_COMPOSE_REQ, pkgReq);
+		((SendPacket)(SendPacket.GetInstance())).SendObject(ID.ePACKET_ID.GS_RUNE_COMPOSE_REQ, pkgReq);
 
 		Core.Memory.ObjectPools.Release (pkgReq);
 	}

@@ -118,7 +118,7 @@ public class UIRune_Evolve
 		// 패킷
 		GS_RUNE_EVOLUTION_REQ pkgReq		= Core.Memory.ObjectPools.Acquire<GS_RUNE_EVOLUTION_REQ>();
 		pkgReq.i32RuneUnique				= _listEvolveRuneInfo[0].i32RuneUnique;
-		((SendPacket)(SendPacket.GetInstance())).SendObject(ID.ePACKET_ID.GAME_RUNE_EVOLUTION_REQ, pkgReq);
+		((SendPacket)(SendPacket.GetInstance())).SendObject(ID.ePACKET_ID.GS_RUNE_EVOLUTION_REQ, pkgReq);
 		
 		Core.Memory.ObjectPools.Release (pkgReq);
 	}

@@ -197,7 +197,7 @@ namespace PROTOCOL
             {
                 GS_LOGOUT_REQ req = new GS_LOGOUT_REQ();
                 req.param = 0;
-                SendPacket.GetInstance().SendObject( ePACKET_ID.GSP_LOGOUT_REQ, req );
+                SendPacket.GetInstance().SendObject( ePACKET_ID.GS_LOGOUT_REQ, req );
 
 
                 BaseNet_Game.GetInstance().SetNotifyMsg( false );
@@ -286,7 +286,7 @@ namespace PROTOCOL
                 User.Instance.AchievementManager.Receive_AllAchievementInfo_Get(0);
             }
 
-            CheckPacketManager.Instance.SetPacketEnable(ePACKET_ID.GSP_MISSION_CHECK_REQ, true);
+            CheckPacketManager.Instance.SetPacketEnable(ePACKET_ID.GS_MISSION_CHECK_REQ, true);
 
             return iBufferLen;
         }
