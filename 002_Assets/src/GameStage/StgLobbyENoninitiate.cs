@@ -10,6 +10,9 @@ using Define;
 
 
 using InHouse.Framework;
+
+
+using StageAid = InHouse.Framework.StageAid;
 using InHouse.Framework.StageAid;
 using Teldetec.Framework.Relay;
 using Teldetec.MBThrift;

@@ -2499,7 +2499,7 @@ public class Play_Data : MonoBehaviour
                 {
                     if (!_CharInfo.IsCharAtb(eCharAtb.BARROW))
                     {
-                        if (InHouse.Framework.StageSystem.GetCurrentStageID() != (int)InHouse.Framework.StageSystem.StageType.FAREND)
+                        if (InHouse.Framework.StageSystem.GetCurrentStageID() != (int)Stage.eSTAGELIST.FriendDungeon)
                         {
                             _uiName.uiSpriteHP.spriteName = "Friends_Hp_Gauge";
 

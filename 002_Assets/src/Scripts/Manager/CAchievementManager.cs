@@ -556,7 +556,7 @@ public class CAchievementManager
 		int CurStageID = StageSystem.GetCurrentStageID();
 
         // Screen_Lobby을 벗어나면 패스.
-        if (CurStageID != (int)StageSystem.STAGE_ID.Id.LOBBY) // 8
+        if (CurStageID != (int)Stage.eSTAGELIST.Lobby) // 8
             return false;
 
         // Loading UI가 켜져 있으면 패스.

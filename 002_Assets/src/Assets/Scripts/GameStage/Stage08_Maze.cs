@@ -11,6 +11,7 @@ using EPU.Plugins;
 using EPU.Example;
 using foundation;
 using InHouse.Framework;
+using StageAid = InHouse.Framework.StageAid;
 using InHouse.Framework.StageAid;
 using Tables;
 using Core;

@@ -1,4 +1,5 @@
 using InHouse.Framework;
+using StageAid = InHouse.Framework.StageAid;
 using System.Collections;
 using System.Collections.Generic;
 using Teldetec.COMMON;

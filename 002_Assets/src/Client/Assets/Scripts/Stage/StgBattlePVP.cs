@@ -17,12 +17,12 @@ public class StgBattlePVP : StageBase
 {
 	bool _bStgInit = false;
 
-	public override int GetStageID() { return (int)StageSystem.StageID.ePVPBattle; }
+	public override int GetStageID() { return (int)Stage.eSTAGELIST.BattlePVP; }
 
 
 	public override void OnPrepareSceneChange()
 	{
-		if (StageSystem.GetCurrentStageID() == (int)StageSystem.StageID.eLobby)
+		if (StageSystem.GetCurrentStageID() == (int)Stage.eSTAGELIST.Lobby)
 		{
 			_bStgInit = true;
 		}

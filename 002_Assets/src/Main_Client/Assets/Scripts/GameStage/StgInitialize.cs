@@ -77,7 +77,7 @@ namespace GameStage
 		{
             InHouse.Framework.StageAid.Progress.AddLoadingQuotas(6);
 	        yield return true;            
-			var strRootPath = TsBundle.Option.GetRootPathWithoutProtocol(TsBundle.Protocol.Resources);
+			var strRootPath = TsBundle.Option.GetRootPathWithoutProtocol(TsBundle.Protocol.FILE);
 			
             TableText.Instance.LoadTextList_TXT(strRootPath);
 			TableBuildInfo.Instance.LoadTXT(strRootPath, "ndt/buildinfo");

@@ -10,6 +10,7 @@ namespace GameStage
 	using START;
     using InHouse;
     using InHouse.Framework;
+    using StageAid = InHouse.Framework.StageAid;
 
     public class StgNewCharacter : StageBase
 	{
@@ -18,7 +19,7 @@ namespace GameStage
 
 		public override int  GetStageID()
 		{		
-			return (int)StageDef.STG_NEW_CHARACTER;
+			return (int)Stage.eSTAGELIST.NewCharacter;
 		}		
 
 		protected override void OnUpdateAfterStagePrework()

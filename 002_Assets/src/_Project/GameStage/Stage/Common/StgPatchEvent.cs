@@ -9,6 +9,7 @@ namespace GameStage
 	using Teldetec.Framework.Loader;
     using InHouse;
     using InHouse.Framework;
+    using StageAid = InHouse.Framework.StageAid;
 
     public class StgPatchEvent : StageBase
 	{
@@ -17,7 +18,7 @@ namespace GameStage
 
 		public override int  GetStageID()
 		{		
-			return (int)StageDef.STG_PATCH_EVENT;
+			return (int)Stage.eSTAGELIST.PatchEvent;
 		}		
 
 		public override void OnPrepareSceneChange()
@@ -82,7 +83,7 @@ namespace GameStage
 		IEnumerator _LoadNDT()
 		{
 			yield return true;
-			string strRootPath = TsBundle.Option.GetRootPathWithoutProtocol(TsBundle.Protocol.File);
+			string strRootPath = TsBundle.Option.GetRootPathWithoutProtocol(TsBundle.Protocol.FILE);
 
 			foundation.NrTSingleton<TableText>.Instance.LoadTextList_TXT(strRootPath);
 			foundation.NrTSingleton<TableEffect_Unit>.Instance.LoadTXT(strRootPath, @"ndt/effect_unit");

@@ -271,7 +271,7 @@ namespace GameStage
 		IEnumerator _DonwloadStringXML(string resPath, TsBundle.PostProcPerItem callback)
 		{
 			yield return true;
-			yield return new WaitTask(_LoadAsset(resPath, TsBundle.ItemType.STRING, callback, null, true));
+			yield return new WaitTask(_LoadAsset(resPath, TsBundle.ItemType.USER_STRING, callback, null, true));
 
 		}
 		private static IEnumerator _LoadAsset(string path, TsBundle.ItemType type, TsBundle.PostProcPerItem callback, object obj, bool unloadAfterDownload, string stackName = null)
@@ -280,7 +280,7 @@ namespace GameStage
 			wItem.SetItemType(type);
 			wItem.SetCallback(callback, obj);
 			wItem.SetProtocol(TsBundle.Protocol.HTTP);
-			TsImmortal.bundleService.RequestDownloadCoroutine(wItem, TsBundle.DownGroup.MapCreate, unloadAfterDownload);
+			TsImmortal.bundleService.RequestDownloadCoroutine(wItem, TsBundle.DownGroup.RUNTIME, unloadAfterDownload);
 
 			while (!wItem.isCompleteAsyncOp)
 			{

@@ -1,0 +1,65 @@
+using System;
+using System.Collections;
+using UnityEngine;
+using InHouse.Framework.StageAid;
+
+namespace GameStage
+{
+	// The tasks that most stages run on entering: prepare the loading, leave the previous scene,
+	// clean memory, load a map scene, and finish the loading.
+	public static class CommonTasks
+	{
+		public static IEnumerator Initializing(float fExpectSec)
+		{
+			Progress.AddLoadingQuotas(1);
+			yield return true;
+			Progress.IncreaseProgress(1f);
+		}
+
+		// Leaves the objects of the previous stage's scene (those kept with DontDestroyOnLoad stay).
+		public static IEnumerator LoadEmptyScene()
+		{
+			Progress.AddLoadingQuotas(1);
+			yield return true;
+			Application.LoadLevel("Empty");
+			yield return true;
+			Progress.IncreaseProgress(1f);
+		}
+
+		public static IEnumerator MemoryCleaning(bool bUnloadUnusedAssets = true, bool bGCCollect = true)
+		{
+			yield return true;
+			if (bUnloadUnusedAssets)
+				Resources.UnloadUnusedAssets();
+			if (bGCCollect)
+				GC.Collect();
+		}
+
+		// Loads a map scene bundle (through the bundle service) and waits until it is there.
+		public static IEnumerator LoadLevelSubScene(string path, string stackName, bool bUnloadAfterDownload = false)
+		{
+			Progress.AddLoadingQuotas(1);
+			TsBundle.WWWItem wItem = TsBundle.Holder.TryGetOrCreateBundle(path, stackName);
+			wItem.SetItemType(TsBundle.ItemType.SCENE);
+			wItem.SetSceneName(System.IO.Path.GetFileNameWithoutExtension(path));
+			wItem.SetCallback(null, null);
+			TsImmortal.bundleService.RequestDownloadCoroutine(wItem, TsBundle.DownGroup.RUNTIME, bUnloadAfterDownload);
+			while (!wItem.isCompleteAsyncOp)
+				yield return true;
+			Progress.IncreaseProgress(1f);
+		}
+
+		public static void LoadLoadingPage()
+		{
+			Progress.StepUpMain(1);
+		}
+
+		public static IEnumerator FinishLoading(Action callback = null)
+		{
+			yield return true;
+			Progress.End();
+			if (callback != null)
+				callback();
+		}
+	}
+}

@@ -1,0 +1,56 @@
+using System.Collections;
+using System.IO;
+using System.Net.Http;
+using System.Threading.Tasks;
+using UnityEngine;
+using TsBundle;
+
+// Downloads the items that the game asks for, one coroutine each: FILE items from the local
+// patch folder, HTTP items from the patch server. Lives on the immortal object (TsImmortal).
+public class TsBundleService : MonoBehaviour
+{
+	static HttpClient s_http;
+
+	public void RequestDownloadCoroutine(WWWItem wItem, DownGroup group, bool unloadAfterDownload = false)
+	{
+		StartCoroutine(_Download(wItem));
+	}
+
+	IEnumerator _Download(WWWItem wItem)
+	{
+		if (wItem.isCompleteAsyncOp)
+		{
+			wItem.CompleteAgain();
+			yield break;
+		}
+
+		byte[] bytes = null;
+		if (wItem.protocol == TsBundle.Protocol.HTTP)
+		{
+			string url = TsBundle.Option.GetProtocolRootPath(TsBundle.Protocol.HTTP) + wItem.assetPath;
+			if (s_http == null)
+			{
+				s_http = new HttpClient();
+				s_http.Timeout = System.TimeSpan.FromSeconds(10);
+			}
+			Task<byte[]> task = s_http.GetByteArrayAsync(url);
+			while (!task.IsCompleted)
+				yield return null;
+			if (task.Status == TaskStatus.RanToCompletion)
+				bytes = task.Result;
+			else
+				Debug.LogWarning("TsBundleService: download failed " + url);
+		}
+		else
+		{
+			string path = TsBundle.Option.GetRootPathWithoutProtocol(TsBundle.Protocol.FILE) + wItem.assetPath;
+			yield return null;
+			if (File.Exists(path))
+				bytes = File.ReadAllBytes(path);
+			else
+				Debug.LogWarning("TsBundleService: no file " + path);
+		}
+
+		wItem.Complete(bytes, null, null);
+	}
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+namespace TsBundle
+{
+	// What a finished download gives to its callback.
+	public interface IDownloadedItem
+	{
+		string assetPath { get; }
+		string assetName { get; }
+		ItemType itemType { get; }
+		bool isCompleteAsyncOp { get; }
+
+		bool canAccessString { get; }
+		string safeString { get; }
+		bool canAccessBytes { get; }
+		byte[] safeBytes { get; }
+		bool canAccessAssetBundle { get; }
+		AssetBundle safeBundle { get; }
+		Object mainAsset { get; }
+	}
+}

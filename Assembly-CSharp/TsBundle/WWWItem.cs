@@ -1,0 +1,75 @@
+using UnityEngine;
+
+namespace TsBundle
+{
+	// One bundle or file to download: its path under the protocol's root, what kind of item it is,
+	// and the callback that gets it once downloaded.
+	public class WWWItem : IDownloadedItem
+	{
+		string _assetPath;
+		string _stackName;
+		ItemType _itemType = ItemType.UNDEFINED;
+		Protocol _protocol = Protocol.FILE;
+		PostProcPerItem _callback;
+		object _callbackParam;
+		string _sceneName;
+
+		bool _isComplete;
+		string _string;
+		byte[] _bytes;
+		AssetBundle _bundle;
+		Object _mainAsset;
+
+		public WWWItem(string assetPath, string stackName)
+		{
+			_assetPath = assetPath;
+			_stackName = stackName;
+		}
+
+		public string assetPath { get { return _assetPath; } }
+		public string assetName { get { return System.IO.Path.GetFileNameWithoutExtension(_assetPath); } }
+		public string stackName { get { return _stackName; } }
+		public ItemType itemType { get { return _itemType; } }
+		public Protocol protocol { get { return _protocol; } }
+		public string sceneName { get { return _sceneName; } }
+		public object indexParam { get { return _callbackParam; } }
+		public bool isCompleteAsyncOp { get { return _isComplete; } }
+
+		public bool canAccessString { get { return _string != null; } }
+		public string safeString { get { return _string ?? string.Empty; } }
+		public bool canAccessBytes { get { return _bytes != null; } }
+		public byte[] safeBytes { get { return _bytes; } }
+		public bool canAccessAssetBundle { get { return _bundle != null; } }
+		public AssetBundle safeBundle { get { return _bundle; } }
+		public Object mainAsset { get { return _mainAsset; } }
+
+		public void SetItemType(ItemType itemType) { _itemType = itemType; }
+		public void SetProtocol(Protocol protocol) { _protocol = protocol; }
+		public void SetSceneName(string sceneName) { _sceneName = sceneName; }
+
+		public void SetCallback(PostProcPerItem callback, object param)
+		{
+			_callback = callback;
+			_callbackParam = param;
+		}
+
+		// The download has ended: keep what it gave and hand it to the callback.
+		public void Complete(byte[] bytes, AssetBundle bundle, Object mainAsset)
+		{
+			_bytes = bytes;
+			_string = bytes == null ? null : System.Text.Encoding.UTF8.GetString(bytes);
+			_bundle = bundle;
+			_mainAsset = mainAsset;
+			_isComplete = true;
+
+			if (_callback != null)
+				_callback(this, _callbackParam);
+		}
+
+		// An item downloaded before: hand it again to the callback set since.
+		public void CompleteAgain()
+		{
+			Complete(_bytes, _bundle, _mainAsset);
+		}
+	}
+}
