@@ -7,6 +7,9 @@ public class GameMain : MonoBehaviour
 {
 	static GameMain s_instance;
 
+	// The first stage, as the scene sets it.
+	public string FirstStage = "GameStage.StgStart";
+
 	StageSystem _stageSystem;
 
 	public static GameMain Instance { get { return s_instance; } }
@@ -16,7 +19,11 @@ public class GameMain : MonoBehaviour
 		s_instance = this;
 		DontDestroyOnLoad(gameObject);
 		_stageSystem = new StageSystem();
-		StageSystem.MoveStage<GameStage.StgStart>();
+		System.Type firstStage = System.Type.GetType(FirstStage);
+		if (firstStage == null)
+			Debug.LogError("GameMain: the first stage " + FirstStage + " is not in the build");
+		else
+			StageSystem.MoveStage(firstStage);
 	}
 
 	void Update()

@@ -50,9 +50,14 @@ namespace InHouse.Framework
 		// Leaves every stage of the stack and goes to T.
 		public static void MoveStage<T>() where T : StageBase, new()
 		{
+			MoveStage(typeof(T));
+		}
+
+		public static void MoveStage(Type stageType)
+		{
 			StageSystem sys = _Get();
 			sys._request = eRequest.Move;
-			sys._nextStageType = typeof(T);
+			sys._nextStageType = stageType;
 		}
 
 		// Goes to T, keeping the current stage under it for PopStage. With bExitCurrent false the
