@@ -8,7 +8,6 @@ public partial class UIEventListener : MonoBehaviour
 	public delegate void FloatDelegate(GameObject go, float delta);
 	public delegate void VectorDelegate(GameObject go, Vector2 delta);
 	public delegate void ObjectDelegate(GameObject go, GameObject obj);
-	public delegate void KeyCodeDelegate(GameObject go, KeyCode key);
 
 	public object parameter;
 
@@ -25,7 +24,6 @@ public partial class UIEventListener : MonoBehaviour
 	public VoidDelegate onDragOut;
 	public VoidDelegate onDragEnd;
 	public ObjectDelegate onDrop;
-	public KeyCodeDelegate onKey;
 
 	void OnSubmit() { if (onSubmit != null) onSubmit(gameObject); }
 	void OnClick() { if (onClick != null) onClick(gameObject); }
