@@ -52,8 +52,10 @@ public class TsAudioContainer
         string path = SOUND_PATH + _lastRequest;
         AudioClip clip = Resources.Load(path, typeof(AudioClip)) as AudioClip;
 
-        if (callback != null)
-            callback(new TsBundle.ResourceDownloadedItem(path, TsBundle.ItemType.USER_AUDIO, clip), requestData);
+        TsBundle.WWWItem item = new TsBundle.WWWItem(path, null);
+        item.SetItemType(TsBundle.ItemType.USER_AUDIO);
+        item.SetCallback(callback, requestData);
+        item.Complete(null, null, clip);
         return true;
     }
 }

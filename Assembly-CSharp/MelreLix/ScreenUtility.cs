@@ -55,8 +55,10 @@ namespace MelreLix
             Texture2D texture = Resources.Load(strResPath, typeof(Texture2D)) as Texture2D;
             if (uiTexture != null && texture != null)
                 uiTexture.mainTexture = texture;
-            if (callback != null)
-                callback(new TsBundle.ResourceDownloadedItem(strPath, TsBundle.ItemType.USER_ASSETB, texture), uiTexture);
+            TsBundle.WWWItem item = new TsBundle.WWWItem(strPath, null);
+            item.SetItemType(TsBundle.ItemType.USER_ASSETB);
+            item.SetCallback(callback, uiTexture);
+            item.Complete(null, null, texture);
             return texture;
         }
 

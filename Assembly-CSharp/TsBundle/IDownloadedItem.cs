@@ -2,19 +2,20 @@ using UnityEngine;
 
 namespace TsBundle
 {
-    // One loaded resource as the loader hands it to a PostProcPerItem callback.
-    public interface IDownloadedItem
-    {
-        string assetPath { get; }
-        ItemType itemType { get; }
-        int indexParam { get; }
-        Object mainAsset { get; }
-        bool canAccessAssetBundle { get; }
-        AssetBundle safeBundle { get; }
-        bool canAccessBytes { get; }
-        byte[] safeBytes { get; }
-        bool canAccessString { get; }
-        string safeString { get; }
-        bool unloadImmediate { get; set; }
-    }
+	// What a finished download gives to its callback.
+	public interface IDownloadedItem
+	{
+		string assetPath { get; }
+		string assetName { get; }
+		ItemType itemType { get; }
+		bool isCompleteAsyncOp { get; }
+
+		bool canAccessString { get; }
+		string safeString { get; }
+		bool canAccessBytes { get; }
+		byte[] safeBytes { get; }
+		bool canAccessAssetBundle { get; }
+		AssetBundle safeBundle { get; }
+		Object mainAsset { get; }
+	}
 }
