@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using ValtaNix;
-using Teldetec.Framework.Stage;
-using Teldetec.Framework.FileContainer;
-using BundleTool;
 using System.Runtime.InteropServices;
 
 using DarkTonic.MasterAudio;

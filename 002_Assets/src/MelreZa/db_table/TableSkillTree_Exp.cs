@@ -1,9 +1,6 @@
 using System;
 using UnityEngine;
 using ValtaNix;
-using Teldetec.Framework.Stage;
-using Teldetec.Framework.FileContainer;
-using BundleTool;
 
 using DarkTonic.MasterAudio;
 

@@ -5,42 +5,6 @@ using System.Text;
 using ValtaNix;
 using foundation;
 
-public class NrTableHero_Unlock_Info
-{	
-	public int 					iIndex;
-	public short				i16UnlockUnique;
-	public short 				i16Category;
-
-	public int					i32CharKind;
-	public int					i32CharKindOrigin;
-
-	public short 				i16NextHeroUnlock;
-	public res.eHERO_USE_TYPE	eGameUse;
-
-	public byte[]				byIsCompleted 			= new byte[(int)Teldetec.Framework.Define.Define._HERO_UNLOCK_UNIQUE_CONDITION.MAX];
-	public byte[]				byValue					= new byte[(int)Teldetec.Framework.Define.Define._HERO_UNLOCK_UNIQUE_CONDITION.MAX];
-	public short[]				i16ConditionUnique		= new short[(int)Teldetec.Framework.Define.Define._HERO_UNLOCK_UNIQUE_CONDITION.MAX];
-	public Teldetec.Framework.Define.Define._HERO_UNLOCK_UNIQUE_CONDITION[] eCondition = new Teldetec.Framework.Define.Define._HERO_UNLOCK_UNIQUE_CONDITION[(int)Teldetec.Framework.Define.Define._HERO_UNLOCK_UNIQUE_CONDITION.MAX];
-
-	public int[]				i32LinkCharKind			= new int[(int)Teldetec.Framework.Define.Define._HERO_UNLOCK_UNIQUE_CONDITION.MAX];
-	public short[]				i16LinkUnlockUnique		= new short[(int)Teldetec.Framework.Define.Define._HERO_UNLOCK_UNIQUE_CONDITION.MAX];
-	public uint[]				ui32LinkCharCombiIndex	= new uint[(int)Teldetec.Framework.Define.Define._HERO_UNLOCK_UNIQUE_CONDITION.MAX];
-
-    public void SetData ( NDataReader.Row row )
-	{
-		row.GetColumn( (int)0, ref iIndex );
-		row.GetColumn( (int)1, ref i16UnlockUnique );
-		row.GetColumn( (int)2, ref i16Category );
-
-		row.GetColumn( (int)3, ref i32CharKind );
-		row.GetColumn( (int)4, ref i32CharKindOrigin );
-	}
-	public override string ToString()
-	{
-		return string.Format("[Table_Hero_Unlock_Info: iIndex={0}, i16UnlockUnique={1}, i16Category={2}, i32CharKind={3}, i32CharKindOrigin={4}]", iIndex, i16UnlockUnique, i16Category, i32CharKind, i32CharKindOrigin);
-	}
-}
-
 public class TableHero_Unlock_Info : NrTSingleton<TableHero_Unlock_Info>
 {
 	private bool	_isLoaded = false;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ValtaNix;
 using foundation;
 using Teldetec.COMMON;
-using Teldetec.Framework.Define;
 using ICSharpCode.SharpZipLib.BZip2;
 
 

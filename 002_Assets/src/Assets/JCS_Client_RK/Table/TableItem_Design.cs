@@ -4,7 +4,6 @@ using ValtaNix;
 using System;
 using foundation;
 using Teldetec.COMMON;
-using Teldetec.Framework.Define;
 
 public class NrTableItem_Design
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using ValtaNix;
 using System;
 using foundation;
-using Teldetec.Framework.Stage;
 using Teldetec.COMMON;
 
 public class NrTableItem_Evolution_Group_Link

@@ -2,8 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using foundation;
-using Teldetec.IO;
-using Teldetec.Patch;
 using MelreLix;
 
 public class Item_Evolution_Group_Link

@@ -2,7 +2,6 @@ using UnityEngine;
 using foundation;
 using Define = Teldetec.Define;
 using NDefine = Teldetec.Define.NDefine;
-using Teldetec.Patch;
 
 public class NrTableItem_Good
 {

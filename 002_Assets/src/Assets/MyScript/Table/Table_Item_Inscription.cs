@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using foundation;
-using Teldetec.IO;
-using Teldetec.Patch;
 using MelreLix;
 
 public class NrTableItem_Inscription

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using foundation;
-using Teldetec.IO;
-using Teldetec.Patch;
 
 public class NrTableItem_Material
 {

@@ -1,7 +1,5 @@
 using UnityEngine;
 using foundation;
-using Teldetec.IO;
-using Teldetec.Patch;
 
 public class NrTableItem_Option {
 	public   int Qualitylevel ;

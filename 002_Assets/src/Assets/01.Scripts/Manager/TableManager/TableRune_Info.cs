@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using ValtaNix;
 using Teldetec.Memory;
-using Teldetec.Framework.Stage;
-using Teldetec.Framework.FileContainer;
 
 //////////////////////////////////////////////////////////////////////////////////
 /// have Table_Rune_Info dataMember

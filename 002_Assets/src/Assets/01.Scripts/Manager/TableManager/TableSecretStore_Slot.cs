@@ -3,11 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using ValtaNix;
 using Teldetec.Memory;
-using Teldetec.Framework.Stage;
-using Teldetec.Framework.FileContainer;
-using XmlSetting;
 using Teldetec.COMMON;
-using BundleTool;
 
 public class NrTableSecretStore_Slot
 {

@@ -1,7 +1,6 @@
 using ValtaNix;
 using foundation;
 using Teldetec.COMMON;
-using Teldetec.COMMON.COMMON_Type;
 using UnityEngine;
 
 public class NrTableHero_Unlock_Info

@@ -1,5 +1,4 @@
 using Teldetec.COMMON;
-using Teldetec.COMMON.COMMON_Type;
 using ValtaNix;
 using System.Collections;
 using System.Collections.Generic;
@@ -174,9 +173,9 @@ public class TableHero_Unlock_Condition : NrTSingleton<TableHero_Unlock_Conditio
     {
         switch (i32Difficulty)
         {
-            case (int)DIFFICULTY.DIFF_NORMAL:   return NrTSingleton<TableText>.Instance.GetTextByInterface("1499"); 
-            case (int)DIFFICULTY.DIFF_HARD:     return NrTSingleton<TableText>.Instance.GetTextByInterface("1500");
-            case (int)DIFFICULTY.DIFF_HELL:     return NrTSingleton<TableText>.Instance.GetTextByInterface("1501");
+            case (int)eBATTLE_DIFFICULTYLEVEL.NORMAL:   return NrTSingleton<TableText>.Instance.GetTextByInterface("1499"); 
+            case (int)eBATTLE_DIFFICULTYLEVEL.HARD:     return NrTSingleton<TableText>.Instance.GetTextByInterface("1500");
+            case (int)eBATTLE_DIFFICULTYLEVEL.VERYHARD:     return NrTSingleton<TableText>.Instance.GetTextByInterface("1501");
         }
 
         return string.Empty;

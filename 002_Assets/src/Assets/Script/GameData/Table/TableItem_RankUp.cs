@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using foundation;
-using Teldetec.FrameCs;
 using Teldetec.Memory;
 using ValtaNix;
 

@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-using Teldetec.Framework.Stage;
-using Teldetec.MasterData;
 using Teldetec.COMMON;
 using foundation;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Teldetec.COMMON;
-using Teldetec.DB;
 using UnityEngine;
 
 public class TableManager : foundation.NrTSingleton<TableManager>

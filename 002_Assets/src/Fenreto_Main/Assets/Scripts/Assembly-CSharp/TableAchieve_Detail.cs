@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Teldetec.Framework.SequenceCommand;
 using foundation;
 using ValtaNix;
 using Teldetec.COMMON;
