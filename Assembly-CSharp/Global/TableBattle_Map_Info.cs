@@ -45,8 +45,10 @@ public class TableBattle_Map_Info : NrTSingleton<TableBattle_Map_Info>
 		if (_isLoaded)
 			return;
 
+		// the same reading as MonoPatch.Helper_TxtToGameData: <root><path in lower case>.ndt
 		NDataReader dr = new NDataReader();
-		if (MonoPatch.Helper_TxtToGameData(strRootPath, filepath, ref dr))
+		dr.UseFileNameEncryption = true;
+		if (dr.LoadFrom(dr.GetFileString(strRootPath + filepath.ToLower() + ".ndt")))
 			CommonParse(dr);
 
 		_isLoaded = true;

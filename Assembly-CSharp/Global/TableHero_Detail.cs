@@ -42,8 +42,10 @@ public class TableHero_Detail : NrTSingleton<TableHero_Detail>
 		if (_isLoaded)
 			return;
 
+		// the same reading as MonoPatch.Helper_TxtToGameData: <root><path in lower case>.ndt
 		NDataReader dr = new NDataReader();
-		if (MonoPatch.Helper_TxtToGameData(strRootPath, filepath, ref dr))
+		dr.UseFileNameEncryption = true;
+		if (dr.LoadFrom(dr.GetFileString(strRootPath + filepath.ToLower() + ".ndt")))
 			CommonParse(dr);
 
 		_isLoaded = true;
