@@ -59,7 +59,7 @@ public abstract partial class UITweener : MonoBehaviour
 
 	protected virtual void Update()
 	{
-		float delta = Time.deltaTime;
+		float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
 		if (!mStarted)
 		{
 			delta = 0f;
