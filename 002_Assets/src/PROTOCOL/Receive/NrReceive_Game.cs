@@ -15,7 +15,7 @@ namespace PROTOCOL
 	/// <summary>
 	/// 게임서버에서부터의 받기 패킷 클래스
 	/// </summary>
-	internal class NrReceiveGame : BaseReceive
+	internal partial class NrReceiveGame : BaseReceive
 	{
 		public static int GS_MAIL_RECEIVE_REWARD_ACK(byte[] btBuffer, int iIndex)
 		{

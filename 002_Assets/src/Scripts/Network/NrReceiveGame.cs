@@ -7,7 +7,7 @@ using Teldetec.COMMON;
 
 namespace PROTOCOL
 {
-	internal class NrReceiveGame : BaseReceive
+	internal partial class NrReceiveGame : BaseReceive
 	{
         public static int GS_RUNE_EVOLUTION_ACK(byte[] btBuffer, int iIndex)
         {

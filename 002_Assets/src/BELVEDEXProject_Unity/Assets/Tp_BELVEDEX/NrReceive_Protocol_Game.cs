@@ -15,7 +15,7 @@ using UnityEngine;
 
 namespace PROTOCOL
 {
-    internal class NrReceiveGame : BaseReceive
+    internal partial class NrReceiveGame : BaseReceive
     {
         public static int GS_DEPRAVITY_TEMPLE_START_ACK(byte[] btBuffer, int iIndex)
         {

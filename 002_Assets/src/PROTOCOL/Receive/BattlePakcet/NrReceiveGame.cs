@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace PROTOCOL
 {
-	internal class NrReceiveGame : BaseReceive
+	internal partial class NrReceiveGame : BaseReceive
 	{
 		public static int GS_BATTLE_ROOM_AGAIN_ACK(byte[] btBuffer, int iIndex)
 		{

@@ -9,7 +9,7 @@ using Teldetec.COMMON;
 
 namespace PROTOCOL
 {
-    class NrReceiveBattle : BaseReceive
+    partial class NrReceiveBattle : BaseReceive
     {
         public static int BS_ALL_REMAIN_SKILL_NFY(byte[] btBuffer, int iIndex)
         {

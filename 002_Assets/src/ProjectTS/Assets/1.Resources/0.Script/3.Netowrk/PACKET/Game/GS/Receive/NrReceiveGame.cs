@@ -8,7 +8,7 @@ using MelreLix;
 
 namespace PROTOCOL
 {
-    class NrReceiveGame : BaseReceive
+    partial class NrReceiveGame : BaseReceive
     {
         public static int GS_GUILD_LEVEL_SET_ACK(byte[] btBuffer, int iIndex)
         {
