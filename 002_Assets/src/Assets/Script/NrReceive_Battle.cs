@@ -4,12 +4,9 @@ using System.Collections.Generic;
 using Teldetec.COMMON;
 using foundation;
 
-using SERVER;
 using PROTOCOL.GAME;
 using PROTOCOL.BASE;
-using PROTOCOL.ERROR;
 using PROTOCOL.BATTLE;
-using PROTOCOL.LOBBY;
 using PROTOCOL.BATTLE.ID;
 using Core.Memory;
 

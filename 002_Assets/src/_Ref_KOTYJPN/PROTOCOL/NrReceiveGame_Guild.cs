@@ -2,7 +2,6 @@ using UnityEngine;
 using PROTOCOL;
 using Teldetec.Framework.Stage;
 using Teldetec.Memory;
-using Teldetec.Framework.Stage.UIBlock;
 using PROTOCOL.GAME;
 using Teldetec.GameCommon;
 using Teldetec.COMMON;

@@ -3,7 +3,6 @@ using System;
 using System.Xml.Serialization;
 using System.Collections.Generic; 
 
-using nuserdefine;
 using Core.Memory;
 
 namespace Teldetec.COMMON

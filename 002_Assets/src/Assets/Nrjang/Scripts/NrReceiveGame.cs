@@ -1,5 +1,4 @@
 using Teldetec.COMMON;
-using Teldetec.CryptPacket;
 using PROTOCOL;
 using PROTOCOL.GAME;
 using System.Collections.Generic;

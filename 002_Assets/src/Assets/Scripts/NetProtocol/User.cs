@@ -1,17 +1,12 @@
 using System;
-using Teldetec.BattleServer;
 using Teldetec.COMMON;
 using Teldetec.Framework.Stage;
 using Core.Memory;
 using foundation;
 using PROTOCOL;
-using PROTOCOL.BattleServer;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
-using ServerCommon;
 using UnityEngine;
-using UnityForms;
-using 國服新增功能;
 
 public partial class User : MonoBehaviour
 {

@@ -11,7 +11,6 @@ using Core.Utility;
 using PROTOCOL;
 using PROTOCOL.GAME;
 using Teldetec.COMMON;
-using LobbyWeb;
 using foundation;
 
 namespace PROTOCOL

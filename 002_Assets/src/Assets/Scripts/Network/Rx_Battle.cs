@@ -1,19 +1,13 @@
 using System.Collections.Generic;
-using Teldetec.Foundation.Controller;
-using GameStage.Define;
 using UnityEngine;
-using Core.Define;
 using Core.Memory;
 using Teldetec.COMMON;
-using Definebal;
 using PROTOCOL;
 using PROTOCOL.BATTLE;
 using foundation;
 using Stage;
 using GameStage;
 using InHouse.Framework;
-using Teldetec.Logic.Base;
-using Main.Monitor;
 
 namespace PROTOCOL
 {

@@ -1,5 +1,4 @@
 using System;
-using P31;
 using Teldetec.COMMON;
 using Core.Memory;
 

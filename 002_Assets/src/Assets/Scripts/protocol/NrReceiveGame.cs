@@ -2,7 +2,6 @@ using UnityEngine;
 using Teldetec.Memory;
 using PROTOCOL;
 using PROTOCOL.GAME;
-using PROTOCOL.GAME.Item;
 using Teldetec.Asset;
 using Teldetec.Framework;
 using Teldetec.Framework.Stage;
@@ -11,15 +10,7 @@ using Teldetec.COMMON;
 using System;
 using System.Collections.Generic;
 using PROTOCOL.GAME.ID;
-using Teldetec.Framework.Log;
-using Teldetec.UI.Msg;
-using PROTOCOL.GAME.Secret;
 using foundation;
-using PROTOCOL.GAME.DayRaid;
-using PROTOCOL.GAME.Raid;
-using PROTOCOL.GAME.NewDepravityTemple;
-using PROTOCOL.GAME.Quest;
-using PROTOCOL.GAME.Achievement;
 
 namespace PROTOCOL
 {

@@ -1,10 +1,6 @@
 using UnityEngine;
 using Teldetec.COMMON;
 using Core.Memory;
-using USERINFO;
-using USER_INFO;
-using CODEDEFINE.Defines;
-using CODEDEFINE.Types;
 
 
 namespace PROTOCOL.GAME {

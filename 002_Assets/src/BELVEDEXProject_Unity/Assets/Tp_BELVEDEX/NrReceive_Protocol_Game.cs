@@ -4,7 +4,6 @@ using InHouse.Framework;
 using GameStage;
 using ICSharpCode.SharpZipLib;
 using Teldetec.COMMON;
-using Teldetec.Frame;
 using PROTOCOL;
 using PROTOCOL.GAME;
 using System;

@@ -1,13 +1,9 @@
 using PROTOCOL.GAME;
-using PROTOCOL.GAME.DB;
 using PROTOCOL.GAME.ID;
 using Teldetec.COMMON;
-using Teldetec.COMMON.HERO;
 using foundation;
 using System;
 using UnityEngine;
-using Teldetec.COMMON.ACHIEVEMENT;
-using RestClientControl;
 using TapjoyUnity;
 
 namespace PROTOCOL

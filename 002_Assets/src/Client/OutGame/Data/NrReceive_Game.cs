@@ -3,10 +3,8 @@ using PROTOCOL.GAME;
 using System;
 using UnityEngine;
 using Teldetec.Memory;
-using Teldetec.GOP;
 using Teldetec.COMMON;
 using MelreLix;
-using GrandCentralState;
 using foundation;
 
 namespace PROTOCOL

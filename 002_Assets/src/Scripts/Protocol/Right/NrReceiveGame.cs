@@ -5,18 +5,13 @@ using System.Text;
 using PROTOCOL;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
-using Teldetec.System;
-using Teldetec.NET;
 using Teldetec.Framework.Stage;
 using Teldetec.Framework.UI;
 using UnityEngine;
-using PROTOCOL.GATE.TOOL;
-using PROTOCOL.Define;
 using Teldetec.COMMON;
 using IgaworksUnityAOS;
 using InHouse.Framework;
 
-using NGUI_Define;
 
 namespace PROTOCOL
 {

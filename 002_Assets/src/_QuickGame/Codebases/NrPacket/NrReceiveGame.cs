@@ -1,4 +1,3 @@
-using foundation.Module;
 using foundation;
 using Teldetec.COMMON;
 using PROTOCOL;

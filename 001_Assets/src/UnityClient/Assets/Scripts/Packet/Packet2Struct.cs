@@ -2,7 +2,6 @@ using System;
 using System.Net.Sockets;
 using UnityEngine;
 using Teldetec.Framework.Stage;
-using Teldetec.NetWork;
 
 namespace Teldetec.COMMON
 {

@@ -3,8 +3,6 @@ using PROTOCOL;
 using PROTOCOL.BATTLE;
 using foundation;
 using Teldetec.Memory;
-using Teldetec.FrameworkExt;
-using Teldetec.DataSystem;
 using Teldetec.COMMON;
 
 namespace PROTOCOL

@@ -5,7 +5,6 @@ namespace PROTOCOL
 	using Teldetec.COMMON;
 	using PROTOCOL;
 	using System.Collections.Generic;
-	using Tapjoy;
 	using TsBundle;
 	using UnityEngine;
 

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
-using ARTNet;
 using foundation;
-using DataStructList;
 using PROTOCOL;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;

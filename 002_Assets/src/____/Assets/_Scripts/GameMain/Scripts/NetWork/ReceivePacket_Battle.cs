@@ -2,7 +2,6 @@ using UnityEngine;
 using Teldetec.Memory;
 using Teldetec.COMMON;
 using foundation;
-using ProtocolBuffer;
 using System.Collections.Generic;
 using MelreLix;
 

@@ -3,21 +3,16 @@ using UnityEngine;
 
 using Protocol;
 using Teldetec.Memory;
-using Teldetec.Crypto;
 
 using PROTOCOL;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
 
 using Teldetec.Framework.Stage;
-using Teldetec.Framework.Layer;
-using Teldetec.Framework.Effect;
 
 using Teldetec.IAP;
-using Teldetec.GameStatus;
 
 using SERVICE;
-using SERVICE.LobbyMessage;
 
 using TABLE;
 

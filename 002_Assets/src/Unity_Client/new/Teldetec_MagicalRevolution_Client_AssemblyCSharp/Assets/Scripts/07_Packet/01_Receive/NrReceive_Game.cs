@@ -1,5 +1,4 @@
 using UnityEngine;
-using core;
 using foundation;
 using Core.Memory;
 using Teldetec.Framework.Stage;

@@ -6,10 +6,8 @@ using ProtoBuf;
 using Teldetec.Framework.Stage;
 using MelreLix;
 using Core;
-using Teldetec.Framework.Net;
 using Teldetec.COMMON;
 using Teldetec.Framework;
-using Teldetec.Domain;
 using PROTOCOL;
 
 namespace PROTOCOL
