@@ -4,7 +4,6 @@ using InHouse.Framework;
 using GameStage;
 using ICSharpCode.SharpZipLib;
 using Teldetec.COMMON;
-using Teldetec.Frame;
 using PROTOCOL;
 using PROTOCOL.GAME;
 using System;
@@ -15,7 +14,7 @@ using UnityEngine;
 
 namespace PROTOCOL
 {
-    internal class NrReceiveGame : BaseReceive
+    internal partial class NrReceiveGame : BaseReceive
     {
         public static int GS_DEPRAVITY_TEMPLE_START_ACK(byte[] btBuffer, int iIndex)
         {

@@ -3,13 +3,11 @@ using PROTOCOL;
 using PROTOCOL.BATTLE;
 using foundation;
 using Teldetec.Memory;
-using Teldetec.FrameworkExt;
-using Teldetec.DataSystem;
 using Teldetec.COMMON;
 
 namespace PROTOCOL
 {
-    class NrReceiveBattle : BaseReceive
+    partial class NrReceiveBattle : BaseReceive
     {
         public static int BS_ALL_REMAIN_SKILL_NFY(byte[] btBuffer, int iIndex)
         {
