@@ -1,7 +1,6 @@
 using System;
 using System.Xml.Schema;
 using System.Xml.Serialization;
-using NDebug;
 
 namespace NPatch
 {
