@@ -43,6 +43,7 @@ namespace UnityEngine
             Time.inFixedTimeStep = false;
             StepCoroutines(typeof(WaitForFixedUpdate));
             foreach (MonoBehaviour mb in live) if (IsRunning(mb) && mb.m_Started) CallMessage(mb, "Update", null, false);
+            StepAgents(Time.deltaTime);
             StepCoroutines(null);
             foreach (MonoBehaviour mb in live) if (IsRunning(mb) && mb.m_Started) CallMessage(mb, "LateUpdate", null, false);
             RunInvokes();
@@ -84,6 +85,7 @@ namespace UnityEngine
             }
             GameObject.s_All.Clear();
             s_Behaviours.Clear();
+            s_Agents.Clear();
             s_Coroutines.Clear();
             s_Invokes.Clear();
             s_Destroys.Clear();
@@ -97,6 +99,15 @@ namespace UnityEngine
         }
 
         internal static void Register(MonoBehaviour mb) { s_Behaviours.Add(mb); }
+
+        static readonly List<NavMeshAgent> s_Agents = new List<NavMeshAgent>();
+        internal static void RegisterAgent(NavMeshAgent a) { s_Agents.Add(a); }
+        static void StepAgents(float dt)
+        {
+            if (s_Agents.Count == 0) return;
+            s_Agents.RemoveAll(a => a.m_Destroyed);
+            foreach (NavMeshAgent a in s_Agents.ToArray()) a.StepAgent(dt);
+        }
 
         internal static void AtEndOfFrame(Action a) { s_EndOfFrame.Add(a); }
 
