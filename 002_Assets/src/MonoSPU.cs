@@ -605,7 +605,7 @@ public class MonoSPU : MonoBehaviour
             dHp = fHP;
         }
 
-        if (User.Instance.eRoomType == eBattleRoomType.PVP && m_actor.PlayData.HP <= 10.0f)
+        if (User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_PVP && m_actor.PlayData.HP <= 10.0f)
         {
             m_actor.PlayData.HP = 10.0f;
         }
@@ -776,7 +776,7 @@ public class MonoSPU : MonoBehaviour
             if (srcActor.PlayData.CharInfo.IsLeader() == true)
                 weapon = StringBuilder.StringFormat("{0}{1}", weapon, "_HERO");
             effect.SetWeapon(weapon);
-            if (User.Instance.IsBattleType(eBattleRoomType.RAID) == true && targetActor.PlayData.CharInfo.eChartype == eCharType.MONSTER)
+            if (User.Instance.IsBattleType(eBattleRoomType.eBattleRoomType_RAID) == true && targetActor.PlayData.CharInfo.eChartype == eCharType.MONSTER)
             {
                 targetActor.MonoSPU.HitEffect(effect.baseData.EffectInfo.fLifeTime);
             }
@@ -2546,7 +2546,7 @@ public class MonoSPU : MonoBehaviour
         }
         
         _eGetOutType = (SkillGetOutType)(int)lists[7];
-        if (User.Instance.eRoomType == eBattleRoomType.RAID || User.Instance.IsRaidTutorial() == true)
+        if (User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_RAID || User.Instance.IsRaidTutorial() == true)
         {
             if (m_actor.UserID == User.Instance.UserID)
             {
@@ -2771,7 +2771,7 @@ public class MonoSPU : MonoBehaviour
         }
 
         // 투구제스쳐
-        if (User.Instance.eRoomType == eBattleRoomType.RAID || User.Instance.IsRaidTutorial() == true)
+        if (User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_RAID || User.Instance.IsRaidTutorial() == true)
         {
             if (m_actor.UserID == User.Instance.UserID)
             {
@@ -2911,7 +2911,7 @@ public class MonoSPU : MonoBehaviour
             _problemEffect = null;
         }
 
-		if (User.Instance.eRoomType == eBattleRoomType.RAID
+		if (User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_RAID
 			&& User.Instance.GuildBattleType == eGuildBattleTYpe.None
 			&& m_actor.UserID == 0
 			&& m_actor.PlayData.CharInfo.eChartype == eCharType.MONSTER)

@@ -30,7 +30,7 @@ public class NrTableDepravity_Temple_Info
 
     public bool IsWeekRewardStage()
     {
-        if(StageType == eDT_StageType.eWeekRewardStage)
+        if(StageType == eDT_StageType.weekreward)
         {
             return true;
         }
@@ -105,14 +105,14 @@ public class TableDepravity_Temple_Info : NrTSingleton<TableDepravity_Temple_Inf
                 continue;
             }
 
-            if(_listTableDepravityTempleInfo[i].StageType != eDT_StageType.eWeekRewardStage)
+            if(_listTableDepravityTempleInfo[i].StageType != eDT_StageType.weekreward)
             {
                 _listTableDepravityTempleInfo[i + 1].i16PrevIndex = _listTableDepravityTempleInfo[i].i16BattleIndex;
             }
 
             _listTableDepravityTempleInfo[i].i16NextIndex = _listTableDepravityTempleInfo[i + 1].i16BattleIndex;
 
-            if (_listTableDepravityTempleInfo[i + 1].StageType == eDT_StageType.eWeekRewardStage)
+            if (_listTableDepravityTempleInfo[i + 1].StageType == eDT_StageType.weekreward)
             {
                 if(i + 2 >= _listTableDepravityTempleInfo.Count)
                 {
@@ -125,7 +125,7 @@ public class TableDepravity_Temple_Info : NrTSingleton<TableDepravity_Temple_Inf
 
         for (int i = _listTableDepravityTempleInfo.Count - 1; i >= 0; --i)
         {
-            if(_listTableDepravityTempleInfo[i].StageType != eDT_StageType.eWeekRewardStage)
+            if(_listTableDepravityTempleInfo[i].StageType != eDT_StageType.weekreward)
             {
                 _listTableDepravityTempleInfo[i].i16NextIndex = 0;
                 break;

@@ -43,7 +43,7 @@ public class NrTableDepravity_Temple_Reward
 
     public bool IsWeekRewardStage()
     {
-        if (StageType == eDT_StageType.eWeekRewardStage)
+        if (StageType == eDT_StageType.weekreward)
         {
             return true;
         }

@@ -545,7 +545,7 @@ public class SkillManager : MonoBehaviour {
             if(iter == null)
                 continue;
             
-            if (iter.Skill_Info.eSkillType != Teldetec.COMMON.SkillType.Dash)
+            if (iter.Skill_Info.eSkillType != Teldetec.COMMON.SkillType.DASH)
                 continue;
 
             return skillList[i];

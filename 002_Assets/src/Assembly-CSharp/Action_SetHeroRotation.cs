@@ -1,6 +1,6 @@
 using EventTriggerSystem;
 using UnityEngine;
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 using InHouse.Framework;
 
 public class Action_SetHeroRotation : EventTriggerSystem.Action

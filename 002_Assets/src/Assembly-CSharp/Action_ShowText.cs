@@ -1,4 +1,4 @@
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 using EventTriggerSystem;
 
 /// <summary>

@@ -1304,7 +1304,7 @@ public class UIBattleFinishNormal_Renew : UIForm
                         NrTableDepravity_Temple_Info tableDepravityInfo = NrTSingleton<TableDepravity_Temple_Info>.Instance.GetNextBattleInfoByBattleIndex(SpawnManager.Instance.BattleInfoIndex);
                         if (tableDepravityInfo != null && User.Instance.m_NewDepravityTempleManager.IsPlayStage(tableDepravityInfo.i16AreaID, tableDepravityInfo.i32StageID))
                         {
-                            List<long> listDeadHeroID = this.GetDeadHeroID_List(eBattleStateType.DEPRAVITY_TEMPLE);
+                            List<long> listDeadHeroID = this.GetDeadHeroID_List(eBattleStateType.eBattleStateType_DepravityTemple);
                             if (uIDepravityTemplePopup.bContinuousBattleEndCheck && listDeadHeroID.Count > 0)
                             {
                                 User.Instance.EnableRepeatBattle(false);
@@ -1983,7 +1983,7 @@ public class UIBattleFinishNormal_Renew : UIForm
 
     public void ReloadTeamEdit_DT()
     {
-        List<long> listExceptHero = this.GetDeadHeroID_List(eBattleStateType.DEPRAVITY_TEMPLE);
+        List<long> listExceptHero = this.GetDeadHeroID_List(eBattleStateType.eBattleStateType_DepravityTemple);
         List<clHeroInfo> listNewHero = new List<clHeroInfo>();
         for (short i = 0; i < 100; i++)
         {
@@ -2024,7 +2024,7 @@ public class UIBattleFinishNormal_Renew : UIForm
         }
 
         User.clBattleState_Info battleStateInfo = new User.clBattleState_Info();
-        battleStateInfo.i32BattleStateType = (int)eBattleStateType.DEPRAVITY_TEMPLE;
+        battleStateInfo.i32BattleStateType = (int)eBattleStateType.eBattleStateType_DepravityTemple;
         battleStateInfo.AddHeroID(listNewHero);
         for (int i = 0; i < battleStateInfo.arrI64HeroID.Length; i++)
         {

@@ -402,7 +402,7 @@ namespace GameStage
             new GameObject("UILobby", typeof(UILobby));
             UILobby.Instance.OpenUI();
 
-            User.Instance.eCurrentLocation = ePlayerLocation.LOBBY;                                 //!< 신 진입 확인
+            User.Instance.eCurrentLocation = ePlayerLocation.Location_Lobby;                                 //!< 신 진입 확인
 
             GameObject input = new GameObject("InputLobby", typeof(InputLobby));                    //!< 입력 핸들러 생성
             input.transform.parent = InputTouch.Instance.transform;
@@ -662,7 +662,7 @@ namespace GameStage
 
                 if (uiMain != null)
                 {
-                    uiMain.SwitchUI_PlayerLocation(ePlayerLocation.LOBBY);
+                    uiMain.SwitchUI_PlayerLocation(ePlayerLocation.Location_Lobby);
                 }
 
                 Camera.main.transform.position = _vInitCameraPos;
@@ -754,7 +754,7 @@ namespace GameStage
             }
 
 
-            if (PackagePopupManager.Instance.Process_PopupView(ePOPUP_VIEW_LOCATION.LOBBY, false) == false)
+            if (PackagePopupManager.Instance.Process_PopupView(ePOPUP_VIEW_LOCATION.Lobby, false) == false)
             {
                 EventManager.Instance.EventVerify(typeof(Event_StageIn));
                 EventManager.Instance.ActiveUpdate = true;
@@ -790,7 +790,7 @@ namespace GameStage
         {
             yield return true;
 
-            if (BillingManager.eBillingType == eBillingManager_Type.Google)
+            if (BillingManager.eBillingType == eBillingManager_Type.BillingManager_Google)
             {
                 if (GameObject.Find("BillingManager_Google") == null)
                 {
@@ -804,7 +804,7 @@ namespace GameStage
                     TsLog.Log("Create BillingManager_Google");
                 }
             }
-            else if (BillingManager.eBillingType == eBillingManager_Type.OneStore)
+            else if (BillingManager.eBillingType == eBillingManager_Type.BillingManager_OneStore)
             {
                 if (GameObject.Find("BillingManager_OneStore") == null)
                 {

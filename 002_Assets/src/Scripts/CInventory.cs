@@ -1265,7 +1265,7 @@ public class CInventory
 					{
 						if (Define_Item.GetEquipPosTypeByItemType(itemInfo.eItemType) == eEquipItemPosType)
 						{
-							if (eEquipItemPosType != COMMON.eEQUIPITEM_POSTYPE.eEQUIPITEM_POSTYPE_WEAPON || equipItemInfo == null || itemInfo.GetWeaponType() == equipItemInfo.GetWeaponType())
+							if (eEquipItemPosType != COMMON.eEQUIPITEM_POSTYPE.WEAPON || equipItemInfo == null || itemInfo.GetWeaponType() == equipItemInfo.GetWeaponType())
 							{
 								isBetter = this._IsItemByHeroInfo(COMMON.eITEM_POSTYPE.eITEM_POSTYPE_INVEN, itemsByItemPosType[i], _HeroInfo);
 								if (_EquipItem != null && _EquipItem.i32ItemUnique > 0)
@@ -1798,7 +1798,7 @@ public class CInventory
 			{
 				if (Define_Item.GetEquipPosTypeByItemType(itemInfo.eItemType) == eEquipItemPosType)
 				{
-					if (eWeaponType == COMMON.eWEAPON_TYPE.eWEAPON_TYPE_NONE || eWeaponType == itemInfo.GetWeaponType())
+					if (eWeaponType == COMMON.eWEAPON_TYPE.WEAPON_NONE || eWeaponType == itemInfo.GetWeaponType())
 					{
 						if (!itemInfo.IsItemAtb(2048L) || User.Instance.HerosInvetory.IsLeader(i64HeroID))
 						{

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using MelreLix;
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 using Core.NavMeshPlus;
 using foundation;
 using Teldetec.COMMON;
@@ -96,7 +96,7 @@ public class NormalBoss_AppearAction : MonoBehaviour
         InputTouch.Instance.SetEnable(false);
         UIFormManager.Instance.EnableUITouch(false);
 
-        if(User.Instance.eRoomType != eBattleRoomType.eMaze && User.Instance.eRoomType != eBattleRoomType.ePVPSingleKnockOutLeader)
+        if(User.Instance.eRoomType != eBattleRoomType.eBattleRoomType_MAZE && User.Instance.eRoomType != eBattleRoomType.ePVPSingleKnockOutLeader)
         {
             NrTableBattle_Map_Area MapScaleData = foundation.NrTSingleton<TableBattle_Map_Area>.Instance.Get(SpawnManager.Instance.CurrentScenarioID, SpawnManager.Instance.CurrentBattleMapID, User.Instance.RandomMapIndex);
             _LookAtMyAlly(MapScaleData.Camera_View);
@@ -592,7 +592,7 @@ public class NormalBoss_AppearAction : MonoBehaviour
             Battle.Instance.StopTimer = false;
 
             // 미로 전투 일 경우에만 tap to start 
-            if (User.Instance.IsBattleType(eBattleRoomType.eMaze))
+            if (User.Instance.IsBattleType(eBattleRoomType.eBattleRoomType_MAZE))
             {
                 if(Battle.Instance.MazeBattleInfo.eClearCondition == eCLEARCONDITION.eCLEARCONDITION_DEFEAT_BOSS )
                 {
@@ -632,7 +632,7 @@ public class NormalBoss_AppearAction : MonoBehaviour
 
     void OnDestroy()
     {
-        User.Instance.EventScene = eBattleRoomEventScene.eEventScene_None;
+        User.Instance.EventScene = eBattleRoomEventScene.NONE;
 
         if (_uiLists != null)
         {
@@ -656,7 +656,7 @@ public class NormalBoss_AppearAction : MonoBehaviour
             bShowTimer = true;
         }
         
-        if(User.Instance.IsBattleType(eBattleRoomType.eMaze))
+        if(User.Instance.IsBattleType(eBattleRoomType.eBattleRoomType_MAZE))
         {
             if( Battle.Instance.MazeBattleInfo.eClearCondition == eCLEARCONDITION.eCLEARCONDITION_REMAIN_TIME )
             {
@@ -693,9 +693,9 @@ public class NormalBoss_AppearAction : MonoBehaviour
             CameraBattle.Instance.SetAutoCameraMoveUse(true);
         }
 
-        if (User.Instance.eRoomType == eBattleRoomType.eNewPlayerHelper || User.Instance.eRoomType == eBattleRoomType.eMaze)
+        if (User.Instance.eRoomType == eBattleRoomType.eNewPlayerHelper || User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_MAZE)
         {
-            Battle.Instance.SetEventScene(eBattleRoomEventScene.eEventScene_None);
+            Battle.Instance.SetEventScene(eBattleRoomEventScene.NONE);
         }
 
         Time.timeScale = 1.0f;       

@@ -6,7 +6,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using foundation = Teldetec.Framework.Foundation;
 
 public class TableText : foundation.NrTSingleton<TableText>
 {

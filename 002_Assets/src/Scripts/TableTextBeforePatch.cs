@@ -1,7 +1,6 @@
 using ValtaNix;
 using Teldetec.COMMON;
 using UnityEngine;
-using foundation = Teldetec.Framework.Foundation;
 
 public class TableTextBeforePatch : foundation.NrTSingleton<TableTextBeforePatch>
 {

@@ -2,7 +2,6 @@ using ValtaNix;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using foundation = Teldetec.Framework.Foundation;
 using MelreLix;
 
 public class NrTableUIPopupList

@@ -4,7 +4,6 @@ using Teldetec.COMMON;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using foundation = Teldetec.Framework.Foundation;
 
 public class NrTableUserLevelExp
 {

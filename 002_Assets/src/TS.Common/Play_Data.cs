@@ -817,7 +817,7 @@ public class Play_Data : MonoBehaviour
 
             if (heroDetail != null)
             {
-                if (User.Instance.eRoomType != eBattleRoomType.NONE)
+                if (User.Instance.eRoomType != eBattleRoomType.eBattleRoomType_NONE)
                 {
                     _LoadTrailEffect(kind);
                 }
@@ -1610,7 +1610,7 @@ public class Play_Data : MonoBehaviour
     public void AddActiveBuffIcon(long skillunique, float applyTime, eAllyType Target_allyType)
     {
         //  적은 보스 몹만..
-        if (User.Instance.UserID != this.GetActor.UserID && (_CharInfo == null || (int)_CharInfo.eEnemyKind < (int)eEnemyKind.BOSS))
+        if (User.Instance.UserID != this.GetActor.UserID && (_CharInfo == null || (int)_CharInfo.eEnemyKind < (int)eEnemyKind.Boss))
         {
             return;
         }
@@ -1656,7 +1656,7 @@ public class Play_Data : MonoBehaviour
     public void AddPassiveBuffIcon(long skillunique, float applyTime, eAllyType Target_allyType)
     {
         //  적은 보스 몹만..
-        if (User.Instance.UserID != this.GetActor.UserID && (_CharInfo == null || (int)_CharInfo.eEnemyKind < (int)eEnemyKind.BOSS))
+        if (User.Instance.UserID != this.GetActor.UserID && (_CharInfo == null || (int)_CharInfo.eEnemyKind < (int)eEnemyKind.Boss))
         {
             return;
         }
@@ -1711,7 +1711,7 @@ public class Play_Data : MonoBehaviour
         else
         {
             //  적 인 경우
-            if (_CharInfo != null && (int)_CharInfo.eEnemyKind >= (int)eEnemyKind.BOSS)
+            if (_CharInfo != null && (int)_CharInfo.eEnemyKind >= (int)eEnemyKind.Boss)
             {
                 _uiBattleMain = UIFormManager.Instance.GetUIForm<UIBattle_Main>("Battle_Main", "UI Root (2D)", TsLoadRequest.LoadType.None);
             }
@@ -1757,7 +1757,7 @@ public class Play_Data : MonoBehaviour
                 else
                 {
                     //  적 인 경우
-                    if (_CharInfo != null && (int)_CharInfo.eEnemyKind >= (int)eEnemyKind.BOSS)
+                    if (_CharInfo != null && (int)_CharInfo.eEnemyKind >= (int)eEnemyKind.Boss)
                     {
                         _uiBattleMain.SetBossBuffIcon(i, spriteName);
                     }
@@ -1832,7 +1832,7 @@ public class Play_Data : MonoBehaviour
         else
         {
             //  적 인 경우
-            if (_CharInfo != null && (int)_CharInfo.eEnemyKind >= (int)eEnemyKind.BOSS)
+            if (_CharInfo != null && (int)_CharInfo.eEnemyKind >= (int)eEnemyKind.Boss)
             {
                 _uiBattleMain = UIFormManager.Instance.GetUIForm<UIBattle_Main>("Battle_Main", "UI Root (2D)", TsLoadRequest.LoadType.None);
                 if (_uiBattleMain == null)
@@ -2166,7 +2166,7 @@ public class Play_Data : MonoBehaviour
         if (User.Instance.UserID != this.GetActor.UserID)
         {
             //  적 인 경우
-            if (_CharInfo == null || _CharInfo.eEnemyKind < eEnemyKind.BOSS)
+            if (_CharInfo == null || _CharInfo.eEnemyKind < eEnemyKind.Boss)
             {
                 return;
             }
@@ -2212,7 +2212,7 @@ public class Play_Data : MonoBehaviour
         _cUnbeatableTime.Set(time);
         _cUnbeatableTime.Play();
 
-        DefenseType = eDefenseType.UNBEATABLE;
+        DefenseType = eDefenseType.eUnbeatable;
     }
 
     void _CheckUnbeatable()
@@ -2366,13 +2366,13 @@ public class Play_Data : MonoBehaviour
 
         _uiBattleMain = UIFormManager.Instance.OpenUIForm<UIBattle_Main>("Battle_Main", TsLoadRequest.LoadType.None, "UI Root (2D)");
 
-        if (_CharInfo.eEnemyKind == eEnemyKind.WORLD_BOSS)
+        if (_CharInfo.eEnemyKind == eEnemyKind.WorldBoss)
         {
             _uiBattleMain.Hide();
         }
         _uiBattleMain.SetMaxHP(_fHP);
 
-        if (_CharInfo.eEnemyKind == eEnemyKind.BOSS)
+        if (_CharInfo.eEnemyKind == eEnemyKind.Boss)
         {
             SFXEffect.BaseData sfxData = EffectUtility.MakeEffectBaseData(gameObject, "ETC_FX_BOSS_AURA");
             _fxBossAura = EffectManager.Instance.CreateEffect(sfxData, new SFXEffect.CallBack(EffectUtility.OnCallbak));
@@ -2528,7 +2528,7 @@ public class Play_Data : MonoBehaviour
         _uiName.uiSpriteHP.color = Color.white;
 
         string bone = string.Empty;
-        if (CharInfo.eEnemyKind == eEnemyKind.WORLD_BOSS)
+        if (CharInfo.eEnemyKind == eEnemyKind.WorldBoss)
         {
             bone = "dmname1";
         }
@@ -2562,23 +2562,23 @@ public class Play_Data : MonoBehaviour
             _uiName.uiSpriteHPBar.alpha = 0f;
         }
 
-        if (_CharInfo.eEnemyKind == eEnemyKind.BOSS)
+        if (_CharInfo.eEnemyKind == eEnemyKind.Boss)
         {
             _uiName.bIsBoss = true;
 
         }
-        else if (_CharInfo.eEnemyKind == eEnemyKind.WEEKBOSS)
+        else if (_CharInfo.eEnemyKind == eEnemyKind.WeekBoss)
         {
             _uiName.bIsWeekBoss = true;
 
         }
-        else if (_CharInfo.eEnemyKind == eEnemyKind.WORLD_BOSS)
+        else if (_CharInfo.eEnemyKind == eEnemyKind.WorldBoss)
         {
             _uiName.bIsWorldBoss = true;
         }
 
         if (bNameEnable == true ||
-            GetActor.AllyType == User.Instance.MyAllyType && User.Instance.eRoomType == eBattleRoomType.DEPRAVITYTEMPLE && !_CharInfo.IsCharAtb(eCharAtb.BARROW) ||
+            GetActor.AllyType == User.Instance.MyAllyType && User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE && !_CharInfo.IsCharAtb(eCharAtb.BARROW) ||
             (IsFighting == false))
         {
             _uiName.SetHPEnabled(false);
@@ -2602,7 +2602,7 @@ public class Play_Data : MonoBehaviour
     public void SetDamage(double hp, HitType type, bool bIsSelected = false)
     {
         //  회복 불가 상태 관련 작업.
-        if (GetActor.ProblemState == StateType.STATE_DETOX && type == HitType.HIT_HEAL) // 회복 불가 상태일때 회복기이면. 데미지 표시 하지 않음.
+        if (GetActor.ProblemState == StateType.STATE_DETOX && type == HitType.HEAL) // 회복 불가 상태일때 회복기이면. 데미지 표시 하지 않음.
         {
             hp = 0.0f;
         }
@@ -2617,17 +2617,17 @@ public class Play_Data : MonoBehaviour
         }
 
         //  적 인 경우. 보스 체력바.
-        if (_CharInfo.eEnemyKind == eEnemyKind.BOSS)
+        if (_CharInfo.eEnemyKind == eEnemyKind.Boss)
         {
             _uiName.bIsBoss = true;
 
         }
-        else if (_CharInfo.eEnemyKind == eEnemyKind.WEEKBOSS)
+        else if (_CharInfo.eEnemyKind == eEnemyKind.WeekBoss)
         {
             _uiName.bIsWeekBoss = true;
 
         }
-        else if (_CharInfo.eEnemyKind == eEnemyKind.WORLD_BOSS)
+        else if (_CharInfo.eEnemyKind == eEnemyKind.WorldBoss)
         {
             _uiName.bIsWorldBoss = true;
         }
@@ -2642,7 +2642,7 @@ public class Play_Data : MonoBehaviour
     public void SetHP(double hp, HitType hitType = HitType.HIT_NONE)
     {
         //  회복 불가 상태 관련 작업.
-        if (GetActor.ProblemState == StateType.STATE_DETOX && hitType == HitType.HIT_HEAL) // 회복 불가 상태일때 회복기이면. 체력 호출 차단.
+        if (GetActor.ProblemState == StateType.STATE_DETOX && hitType == HitType.HEAL) // 회복 불가 상태일때 회복기이면. 체력 호출 차단.
         {
             return;
         }
@@ -2662,7 +2662,7 @@ public class Play_Data : MonoBehaviour
                 _uiCharacters.SetHP_MyChar(BattleSlot, hpannount, hitType);
             }
 
-            if (_CharInfo.eEnemyKind >= eEnemyKind.BOSS && null != _uiBattleMain)
+            if (_CharInfo.eEnemyKind >= eEnemyKind.Boss && null != _uiBattleMain)
             {
                 _uiBattleMain.SetHP(hp);
             }
@@ -2702,7 +2702,7 @@ public class Play_Data : MonoBehaviour
 
     public void SetSkillGague(float Time)
     {
-        if (_CharInfo.eEnemyKind >= eEnemyKind.BOSS && null != _uiBattleMain)
+        if (_CharInfo.eEnemyKind >= eEnemyKind.Boss && null != _uiBattleMain)
         {
             _uiBattleMain.SetSkillGague(Time);
         }
@@ -2728,7 +2728,7 @@ public class Play_Data : MonoBehaviour
         else
         {
             //  적 인 경우
-            if (_CharInfo != null && (int)_CharInfo.eEnemyKind >= (int)eEnemyKind.BOSS)
+            if (_CharInfo != null && (int)_CharInfo.eEnemyKind >= (int)eEnemyKind.Boss)
             {
                 if (_uiBattleMain == null)
                 {
@@ -2875,7 +2875,7 @@ public class Play_Data : MonoBehaviour
         }
 
         _sharedEffect = null;
-        if (CharInfo.eEnemyKind == eEnemyKind.WORLD_BOSS)
+        if (CharInfo.eEnemyKind == eEnemyKind.WorldBoss)
         {
             return;
         }
@@ -2911,7 +2911,7 @@ public class Play_Data : MonoBehaviour
 
     public void SetDefaultGrid(bool bActive)
     {
-        if (User.Instance.eRoomType == eBattleRoomType.PVP)
+        if (User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_PVP)
         {
             return;
         }
@@ -2930,7 +2930,7 @@ public class Play_Data : MonoBehaviour
 
     public void SetDefaultGrid_PVP(bool isActive)
     {
-        if (User.Instance.eRoomType != eBattleRoomType.PVP)
+        if (User.Instance.eRoomType != eBattleRoomType.eBattleRoomType_PVP)
         {
             return;
         }
@@ -2943,7 +2943,7 @@ public class Play_Data : MonoBehaviour
 
     void _CreateDefaultGrid(string fxName, bool isShow)
     {
-        if (CharInfo.eEnemyKind == eEnemyKind.WORLD_BOSS)
+        if (CharInfo.eEnemyKind == eEnemyKind.WorldBoss)
         {
             return;
         }
@@ -3184,15 +3184,15 @@ public class Play_Data : MonoBehaviour
     {
         switch (weaponType)
         {
-            case eWEAPON_TYPE.SWORD:
+            case eWEAPON_TYPE.WEAPON_SWORD:
                 return "SWORD";
-            case eWEAPON_TYPE.SPEAR:
+            case eWEAPON_TYPE.WEAPON_SPEAR:
                 return "SPEAR";
-            case eWEAPON_TYPE.AXE:
+            case eWEAPON_TYPE.WEAPON_AXE:
                 return "AXE";
             case eWEAPON_TYPE.ARROW:
                 return "BOW";
-            case eWEAPON_TYPE.STAFF:
+            case eWEAPON_TYPE.WEAPON_STAFF:
                 return "STAFF";
             default:
                 return string.Empty;
@@ -3439,13 +3439,13 @@ public class Play_Data : MonoBehaviour
         }
 
         //  00000080 : 스턴 저항
-        if (_CharInfo.IsCharAtb(eCharAtb.VOODOO_101) && code.HitCharStateType == StateType.STATE_STUN)
+        if (_CharInfo.IsCharAtb(eCharAtb.VOODOO_101) && code.HitCharStateType == StateType.Stun)
         {
             bRet = true;
         }
 
         //  00000100 : 슬립 저항
-        if (_CharInfo.IsCharAtb(eCharAtb.VOODOO_102) && code.HitCharStateType == StateType.STATE_SLEEP)
+        if (_CharInfo.IsCharAtb(eCharAtb.VOODOO_102) && code.HitCharStateType == StateType.Sleep)
         {
             bRet = true;
         }
@@ -3457,49 +3457,49 @@ public class Play_Data : MonoBehaviour
         }
 
         //  00000400 : 띄우기 저항
-        if (_CharInfo.IsCharAtb(eCharAtb.VOODOO_104) && code.HitCharStateType == StateType.STATE_AIRBORNE)
+        if (_CharInfo.IsCharAtb(eCharAtb.VOODOO_104) && code.HitCharStateType == StateType.Airborne)
         {
             bRet = true;
         }
 
         //  00000800 : 넉백 저항
-        if (_CharInfo.IsCharAtb(eCharAtb.VOODOO_105) && code.HitCharStateType == StateType.STATE_KNOCKBACK)
+        if (_CharInfo.IsCharAtb(eCharAtb.VOODOO_105) && code.HitCharStateType == StateType.Knockback)
         {
             bRet = true;
         }
 
         //  00001000 : 공포 저항
-        if (_CharInfo.IsCharAtb(eCharAtb.VOODOO_106) && code.HitCharStateType == StateType.STATE_TERROR)
+        if (_CharInfo.IsCharAtb(eCharAtb.VOODOO_106) && code.HitCharStateType == StateType.Terror)
         {
             bRet = true;
         }
 
         //  00002000 : 침묵 저항
-        if (_CharInfo.IsCharAtb(eCharAtb.VOODOO_107) && code.HitCharStateType == StateType.STATE_SILENCE)
+        if (_CharInfo.IsCharAtb(eCharAtb.VOODOO_107) && code.HitCharStateType == StateType.Silence)
         {
             bRet = true;
         }
 
         //  00004000 : 속박 저항
-        if (_CharInfo.IsCharAtb(eCharAtb.VOODOO_108) && code.HitCharStateType == StateType.STATE_OPPRESSION)
+        if (_CharInfo.IsCharAtb(eCharAtb.VOODOO_108) && code.HitCharStateType == StateType.Oppression)
         {
             bRet = true;
         }
 
         //  00008000 : 당겨지기 저항
-        if (_CharInfo.IsCharAtb(eCharAtb.VOODOO_109) && code.HitCharStateType == StateType.STATE_PULL)
+        if (_CharInfo.IsCharAtb(eCharAtb.VOODOO_109) && code.HitCharStateType == StateType.Pull)
         {
             bRet = true;
         }
 
         //  00010000 : 구속 저항
-        if (_CharInfo.IsCharAtb(eCharAtb.VOODOO_110) && code.HitCharStateType == StateType.STATE_BIND)
+        if (_CharInfo.IsCharAtb(eCharAtb.VOODOO_110) && code.HitCharStateType == StateType.Bind)
         {
             bRet = true;
         }
 
         //  00020000 : 감전 저항
-        if (_CharInfo.IsCharAtb(eCharAtb.VOODOO_111) && code.HitCharStateType == StateType.STATE_SHOCK)
+        if (_CharInfo.IsCharAtb(eCharAtb.VOODOO_111) && code.HitCharStateType == StateType.Shock)
         {
             bRet = true;
         }
@@ -3553,13 +3553,13 @@ public class Play_Data : MonoBehaviour
         }
 
         //  00000002 : 스턴 무효화
-        if (_CharInfo.IsCharAtb(eCharAtb.INVALIDATION_ITEM_101) && code.HitCharStateType == StateType.STATE_STUN)
+        if (_CharInfo.IsCharAtb(eCharAtb.INVALIDATION_ITEM_101) && code.HitCharStateType == StateType.Stun)
         {
             return false;
         }
 
         //  00000004 : 슬립 무효화
-        if (_CharInfo.IsCharAtb(eCharAtb.INVALIDATION_ITEM_102) && code.HitCharStateType == StateType.STATE_SLEEP)
+        if (_CharInfo.IsCharAtb(eCharAtb.INVALIDATION_ITEM_102) && code.HitCharStateType == StateType.Sleep)
         {
             return false;
         }
@@ -3571,49 +3571,49 @@ public class Play_Data : MonoBehaviour
         }
 
         //  00000010 : 띄우기 무효화
-        if (_CharInfo.IsCharAtb(eCharAtb.INVALIDATION_ITEM_104) && code.HitCharStateType == StateType.STATE_AIRBORNE)
+        if (_CharInfo.IsCharAtb(eCharAtb.INVALIDATION_ITEM_104) && code.HitCharStateType == StateType.Airborne)
         {
             return false;
         }
 
         //  00000020 : 넉백 무효화
-        if (_CharInfo.IsCharAtb(eCharAtb.INVALIDATION_ITEM_105) && code.HitCharStateType == StateType.STATE_KNOCKBACK)
+        if (_CharInfo.IsCharAtb(eCharAtb.INVALIDATION_ITEM_105) && code.HitCharStateType == StateType.Knockback)
         {
             return false;
         }
 
         //  00000040 : 공포 무효화
-        if (_CharInfo.IsCharAtb(eCharAtb.INVALIDATION_ITEM_106) && code.HitCharStateType == StateType.STATE_TERROR)
+        if (_CharInfo.IsCharAtb(eCharAtb.INVALIDATION_ITEM_106) && code.HitCharStateType == StateType.Terror)
         {
             return false;
         }
 
         //  00000080 : 침묵 무효화
-        if (_CharInfo.IsCharAtb(eCharAtb.INVALIDATION_ITEM_107) && code.HitCharStateType == StateType.STATE_SILENCE)
+        if (_CharInfo.IsCharAtb(eCharAtb.INVALIDATION_ITEM_107) && code.HitCharStateType == StateType.Silence)
         {
             return false;
         }
 
         //  00000100 : 속박 무효화
-        if (_CharInfo.IsCharAtb(eCharAtb.INVALIDATION_ITEM_108) && code.HitCharStateType == StateType.STATE_OPPRESSION)
+        if (_CharInfo.IsCharAtb(eCharAtb.INVALIDATION_ITEM_108) && code.HitCharStateType == StateType.Oppression)
         {
             return false;
         }
 
         //  00000200 : 당겨지기 무효화
-        if (_CharInfo.IsCharAtb(eCharAtb.INVALIDATION_ITEM_109) && code.HitCharStateType == StateType.STATE_PULL)
+        if (_CharInfo.IsCharAtb(eCharAtb.INVALIDATION_ITEM_109) && code.HitCharStateType == StateType.Pull)
         {
             return false;
         }
 
         //  00000400 : 구속 무효화
-        if (_CharInfo.IsCharAtb(eCharAtb.INVALIDATION_ITEM_110) && code.HitCharStateType == StateType.STATE_BIND)
+        if (_CharInfo.IsCharAtb(eCharAtb.INVALIDATION_ITEM_110) && code.HitCharStateType == StateType.Bind)
         {
             return false;
         }
 
         //  00000800 : 감전 무효화
-        if (_CharInfo.IsCharAtb(eCharAtb.INVALIDATION_ITEM_111) && code.HitCharStateType == StateType.STATE_SHOCK)
+        if (_CharInfo.IsCharAtb(eCharAtb.INVALIDATION_ITEM_111) && code.HitCharStateType == StateType.Shock)
         {
             return false;
         }
@@ -3661,43 +3661,43 @@ public class Play_Data : MonoBehaviour
 
     public int GetResist(StateType stateType)
     {
-        if (stateType == StateType.STATE_SILENCE)
+        if (stateType == StateType.Silence)
         {
             return RESIST_Silence;
         }
-        else if (stateType == StateType.STATE_OPPRESSION)
+        else if (stateType == StateType.Oppression)
         {
             return RESIST_Oppression;
         }
-        else if (stateType == StateType.STATE_KNOCKBACK)
+        else if (stateType == StateType.Knockback)
         {
             return RESIST_Knockback;
         }
-        else if (stateType == StateType.STATE_PULL)
+        else if (stateType == StateType.Pull)
         {
             return RESIST_Pull;
         }
-        else if (stateType == StateType.STATE_STUN)
+        else if (stateType == StateType.Stun)
         {
             return RESIST_Stun;
         }
-        else if (stateType == StateType.STATE_BIND)
+        else if (stateType == StateType.Bind)
         {
             return RESIST_Bind;
         }
-        else if (stateType == StateType.STATE_AIRBORNE)
+        else if (stateType == StateType.Airborne)
         {
             return RESIST_Airborne;
         }
-        else if (stateType == StateType.STATE_TERROR)
+        else if (stateType == StateType.Terror)
         {
             return RESIST_Terror;
         }
-        else if (stateType == StateType.STATE_SLEEP)
+        else if (stateType == StateType.Sleep)
         {
             return RESIST_Sleep;
         }
-        else if (stateType == StateType.STATE_SHOCK)
+        else if (stateType == StateType.Shock)
         {
             return RESIST_Shock;
         }
@@ -3722,7 +3722,7 @@ public class Play_Data : MonoBehaviour
 
     public void SetDotDamage(Play_Data.Base baseData)
     {
-        if ((baseData.eHitType == HitType.HIT_NONE || baseData.eHitType == HitType.HIT_CRITICAL))
+        if ((baseData.eHitType == HitType.HIT_NONE || baseData.eHitType == HitType.CRITICAL))
         {
             double dotdmg = (double)baseData.fDotDamage;
 
@@ -3748,8 +3748,8 @@ public class Play_Data : MonoBehaviour
                     // hp drain 은 최소 1 이 들어감
                     ItemHPDrain = Math.Max(1, ItemHPDrain);
 
-                    baseData.TargetActor.PlayData.SetDamage(ItemHPDrain, HitType.HIT_HEAL);
-                    baseData.TargetActor.MonoSpuSingle.SetHP(-ItemHPDrain, HitType.HIT_HEAL);
+                    baseData.TargetActor.PlayData.SetDamage(ItemHPDrain, HitType.HEAL);
+                    baseData.TargetActor.MonoSpuSingle.SetHP(-ItemHPDrain, HitType.HEAL);
                 }
             }
 
@@ -3784,7 +3784,7 @@ public class Play_Data : MonoBehaviour
             this.GetActor.MonoSpuSingle.SetSKillHit(-1, baseData.siSkillUnique, dotdmg, baseData.eHitType);
             this.GetActor.MonoSpuSingle.SetHP(dotdmg, baseData.eHitType);// = (float)hp; //  XXX : 전설. 특정 상황에선 데미지가 양수로 들어와서 HP를 회복해버림
         }
-        else if (baseData.eHitType == HitType.HIT_HEAL)
+        else if (baseData.eHitType == HitType.HEAL)
         {
             this.GetActor.MonoSpuSingle.SetSKillHit(-1, baseData.siSkillUnique, baseData.fDotHeal, baseData.eHitType);
             this.GetActor.MonoSpuSingle.SetHP(-(float)baseData.fDotHeal, baseData.eHitType);
@@ -3796,7 +3796,7 @@ public class Play_Data : MonoBehaviour
             {
                 m_Aggressive.Set(baseData.TargetActor.CharUnique, baseData.fAggro);
             }
-            else if (baseData.eHitType == HitType.HIT_HEAL)
+            else if (baseData.eHitType == HitType.HEAL)
             {
                 List<Actor> actorlist = ActorManager.Instance.GetEnemyActorList(this._MyActor.AllyType);
 
@@ -3964,7 +3964,7 @@ public class Play_Data : MonoBehaviour
             fReduceProblem = 0f;
             fReduceProblemTime = 0f;
 
-            eHitType = HitType.HIT_MISS;
+            eHitType = HitType.MISS;
             eStateType = StateType.WORD;
 
             fDotDamage = 0f;

@@ -161,7 +161,7 @@ public class SkillTreeManager : foundation.NrTSingleton<SkillTreeManager>
 	{		
 		float fValue = actor.PlayData.AttackSpeed +  ((actor.PlayData._OriginalAbilities.AttackSpeed/100f) * addAttackSpeed);
 
-		actor.PlayData.AttackSpeed = Math.Min(foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.GetFloatValue(eBattleConstantType.Max_AttackSpeed), Math.Max(0f, fValue));
+		actor.PlayData.AttackSpeed = Math.Min(foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.GetFloatValue(eBattleConstantType.MAX_ATTACK_SPEED), Math.Max(0f, fValue));
 	}
 
 	private void SkillTreeApplySkillCriChance(Actor actor, float skillCriChange)
@@ -198,7 +198,7 @@ public class SkillTreeManager : foundation.NrTSingleton<SkillTreeManager>
 	{
 		float fValue = actor.PlayData.MoveSpeed +  ((actor.PlayData._OriginalAbilities.MoveSpeed/100f) * addValue);
 		
-		actor.PlayData.MoveSpeed = Math.Min(foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.GetFloatValue(eBattleConstantType.Max_MoveSpeed), Math.Max(0f, fValue));
+		actor.PlayData.MoveSpeed = Math.Min(foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.GetFloatValue(eBattleConstantType.MAX_MOVE_SPEED), Math.Max(0f, fValue));
 	}
 
 
@@ -315,7 +315,7 @@ public class SkillTreeManager : foundation.NrTSingleton<SkillTreeManager>
 
 	private float SkillTreeApplyRateAddPhyCriDamage(Actor actor, HitType eHitType, float damage, float Value)
 	{
-		if(eHitType == HitType.Critical)
+		if(eHitType == HitType.CRITICAL)
 			return ((float)(0.01*Value))*damage;
 
 		return 0.0f;
@@ -323,7 +323,7 @@ public class SkillTreeManager : foundation.NrTSingleton<SkillTreeManager>
 
 	private float SkillTreeApplyRateAddSKillCriDamage(Actor actor, HitType eHitType, float damage, float Value)
 	{
-		if(eHitType == HitType.Critical)
+		if(eHitType == HitType.CRITICAL)
 			return ((float)(0.01*Value))*damage;
 		return 0.0f;
 	}

@@ -63,5 +63,10 @@ namespace NPatch
 		STARTPRETASK,				// 본 패치에 들어가기 전 실행해야할 패치가 있다.
 		ENDALLTASK,
 		ENDNPATCH,
+		CHECKING,
+		DOWNLOADING,
+		FINISH,
+		FINISHED,
+		PREPACKEND,
 	}
 }

@@ -609,7 +609,7 @@ public partial class User : MonoBehaviour
 
         switch (eCombinationSkillIndex)
         {
-            case eCOMBINATION_SKILL_INDEX.eCOMBINATION_SKILL_INDEX_SWORD:
+            case eCOMBINATION_SKILL_INDEX.SWORD:
                 byCombinationSkillLevel = (byte)subData.n8SubData_0;
                 break;
             case eCOMBINATION_SKILL_INDEX.eCOMBINATION_SKILL_INDEX_ONEHAND:
@@ -641,12 +641,12 @@ public partial class User : MonoBehaviour
 
     public eCOMBINATION_SKILL_INDEX ConvertWeponToCombination(eWEAPON_TYPE WeponType)
     {
-        var eCombinationSkillIndex = eCOMBINATION_SKILL_INDEX.eCOMBINATION_SKILL_INDEX_NONE;
+        var eCombinationSkillIndex = eCOMBINATION_SKILL_INDEX.NONE;
 
         switch (WeponType)
         {
-            case eWEAPON_TYPE.eWEAPON_TYPE_SWORD:
-                eCombinationSkillIndex = eCOMBINATION_SKILL_INDEX.eCOMBINATION_SKILL_INDEX_SWORD;
+            case eWEAPON_TYPE.WEAPON_SWORD:
+                eCombinationSkillIndex = eCOMBINATION_SKILL_INDEX.SWORD;
                 break;
 
             case eWEAPON_TYPE.eWEAPON_TYPE_ONEHAND:
@@ -672,14 +672,14 @@ public partial class User : MonoBehaviour
     // 리더 진각
     public void SetLeaderSkill(long[] i64LeaderSkill)
     {
-	    for( int i=0; i<(int)eLEADER_SKILL_INDEX.eLEADER_SKILL_MAX; ++i )
+	    for( int i=0; i<(int)eLEADER_SKILL_INDEX.MAX; ++i )
 		    m_i64LeaderSkill[i]	= i64LeaderSkill[i];
     }
 
     public void SetLeaderSkill(eLEADER_SKILL_INDEX eLeaderSkillIndex, long i64LeaderSkill)
     {
-	    if( eLeaderSkillIndex	<= eLEADER_SKILL_INDEX.eLEADER_SKILL_NONE	||
-            eLeaderSkillIndex   >= eLEADER_SKILL_INDEX.eLEADER_SKILL_MAX )
+	    if( eLeaderSkillIndex	<= eLEADER_SKILL_INDEX.NONE	||
+            eLeaderSkillIndex   >= eLEADER_SKILL_INDEX.MAX )
             return;
 
         m_i64LeaderSkill[(int)eLeaderSkillIndex] = i64LeaderSkill;
@@ -687,8 +687,8 @@ public partial class User : MonoBehaviour
 
     public long GetLeaderSkill(eLEADER_SKILL_INDEX eLeaderSkillIndex)
     {
-	    if( eLeaderSkillIndex	<= eLEADER_SKILL_INDEX.eLEADER_SKILL_NONE	||
-            eLeaderSkillIndex   >= eLEADER_SKILL_INDEX.eLEADER_SKILL_MAX )
+	    if( eLeaderSkillIndex	<= eLEADER_SKILL_INDEX.NONE	||
+            eLeaderSkillIndex   >= eLEADER_SKILL_INDEX.MAX )
 		    return 0;
 
         return m_i64LeaderSkill[(int)eLeaderSkillIndex];
@@ -696,14 +696,14 @@ public partial class User : MonoBehaviour
 
     public void SetLeaderConstellation(clHeroConstellation[] heroConstellation)
     {
-        for (int i = 0; i < (int)eLEADER_SKILL_INDEX.eLEADER_SKILL_MAX; ++i)
+        for (int i = 0; i < (int)eLEADER_SKILL_INDEX.MAX; ++i)
             m_clLeaderConstellation[i].Add(heroConstellation[i]);
     }
 
     public void InitLeaderConstellation(long heroID, int charKind)
     {
         // 전체 리더들 중 변경하려는 인벤에 있는 리더를 찾는다.
-        for (int i = 0; i < (int)eLEADER_SKILL_INDEX.eLEADER_SKILL_MAX; ++i)
+        for (int i = 0; i < (int)eLEADER_SKILL_INDEX.MAX; ++i)
         {
             if (m_clLeaderConstellation[i].i64HeroID == heroID && m_clLeaderConstellation[i].i32LeaderCharKind == charKind)
             {
@@ -722,7 +722,7 @@ public partial class User : MonoBehaviour
     public void SetLeaderConstellation(long heroID, int charKind, clHeroConstellation heroConstellation)
     {
         // 전체 리더들 중 변경하려는 인벤에 있는 리더를 찾는다.
-        for (int i = 0; i < (int)eLEADER_SKILL_INDEX.eLEADER_SKILL_MAX; ++i)
+        for (int i = 0; i < (int)eLEADER_SKILL_INDEX.MAX; ++i)
         {
             if (m_clLeaderConstellation[i].i64HeroID == heroID && m_clLeaderConstellation[i].i32LeaderCharKind == charKind)
             {
@@ -736,7 +736,7 @@ public partial class User : MonoBehaviour
     public void GetLeaderConstellation(long heroID, int charKind, ref clHeroConstellation heroConstellation)
     {
         // 전체 리더들 중 인벤에 있는 리더를 찾는다.
-        for (int i = 0; i < (int)eLEADER_SKILL_INDEX.eLEADER_SKILL_MAX; ++i)
+        for (int i = 0; i < (int)eLEADER_SKILL_INDEX.MAX; ++i)
         {
             if (m_clLeaderConstellation[i].i64HeroID == heroID && m_clLeaderConstellation[i].i32LeaderCharKind == charKind)
             {
@@ -869,7 +869,7 @@ public partial class User : MonoBehaviour
                 UIAttendanceReward pAttendanceRewardUI = UIFormManager.Instance.FindUIForm<UIAttendanceReward>("Attendance_Reward");
                 if (pAttendanceRewardUI != null && pAttendanceRewardUI.gameObject.activeSelf)
                 {
-                    if (IsAttendanceSchedule((byte)eATTENDANCE_TYPE.eATTENDANCE_TYPE_NORMAL) == false && pAttendanceRewardUI.AttendanceType == (byte)eATTENDANCE_TYPE.eATTENDANCE_TYPE_NORMAL)
+                    if (IsAttendanceSchedule((byte)eATTENDANCE_TYPE.NORMAL) == false && pAttendanceRewardUI.AttendanceType == (byte)eATTENDANCE_TYPE.NORMAL)
                     {
                         pAttendanceRewardUI.Close();
                     }
@@ -885,12 +885,12 @@ public partial class User : MonoBehaviour
         }
 
         // 노말은 계속 갱신돼야하기 때문에 이벤트 스케쥴에 과거 것이 아닌 것일 수도 있으니 따로 체크한다.
-        if (IsAttendanceSchedule((byte)eATTENDANCE_TYPE.eATTENDANCE_TYPE_NORMAL) == false)
+        if (IsAttendanceSchedule((byte)eATTENDANCE_TYPE.NORMAL) == false)
         {
             UIAttendanceReward pAttendanceRewardUI = UIFormManager.Instance.FindUIForm<UIAttendanceReward>("Attendance_Reward");
             if (pAttendanceRewardUI != null && pAttendanceRewardUI.gameObject.activeSelf)
             {
-                if (IsAttendanceSchedule((byte)eATTENDANCE_TYPE.eATTENDANCE_TYPE_NORMAL) == false && pAttendanceRewardUI.AttendanceType == (byte)eATTENDANCE_TYPE.eATTENDANCE_TYPE_NORMAL)
+                if (IsAttendanceSchedule((byte)eATTENDANCE_TYPE.NORMAL) == false && pAttendanceRewardUI.AttendanceType == (byte)eATTENDANCE_TYPE.NORMAL)
                 {
                     pAttendanceRewardUI.Close();
                 }

@@ -342,11 +342,11 @@ namespace PROTOCOL
                 {
                     User.Instance.Send_GS_LOBBYROOM_MYIN_REQ(false);
                 }
-                else if (User.Instance.GuildBattleType == eGuildBattleType.GUILD_BATTLE_TYPE_NONE)
+                else if (User.Instance.GuildBattleType == eGuildBattleType.NONE)
                 {
                     UIBattle.Instance.OpenRaidEnterUI();
                 }
-                else if (User.Instance.GuildBattleType == eGuildBattleType.GUILD_BATTLE_TYPE_CONQUER)
+                else if (User.Instance.GuildBattleType == eGuildBattleType.CONQUER)
                 {
                     if (User.Instance.GetGuildID() <= 0)
                     {

@@ -460,7 +460,7 @@ public class PassiveManager : NrTSingleton<PassiveManager>
 			return false;
 		}
 		
-		if( _actor.m_BattlePassiveSkill.PassiveSkill[index].bySubCondition_Type == PassiveConditionType.PASSIVE_NONE ) {
+		if( _actor.m_BattlePassiveSkill.PassiveSkill[index].bySubCondition_Type == PassiveConditionType.NONE ) {
 			return true;
 		}
 		

@@ -1,5 +1,5 @@
 using ActorState;
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 using FX;
 using foundation;
 using GameTable;

@@ -99,8 +99,8 @@ public class UILobbyChallenge : UIForm
 		SetLockedChildObject(m_btnDepravityTemple, ref DepravityTemple_Sprite_Locked, ref DepravityTemple_Sprite);
 		SetLockedChildObject(m_btCamp,ref Camp_Sprite_Locked,ref Camp_Sprite);
 
-		SetLockedLabelTexts(ref WorldRaidSprite_Locked, Teldetec.COMMON.eHEROCONTENTLIMIT.WORLD_RAID);
-        SetLockedLabelTexts(ref WeeklyRaidSprite_Locked, Teldetec.COMMON.eHEROCONTENTLIMIT.DAY_RAID);
+		SetLockedLabelTexts(ref WorldRaidSprite_Locked, Teldetec.COMMON.eHEROCONTENTLIMIT.WORLDRAID);
+        SetLockedLabelTexts(ref WeeklyRaidSprite_Locked, Teldetec.COMMON.eHEROCONTENTLIMIT.DAYRAID);
 		SetLockedLabelTexts(ref Maze_Sprite_Locked, Teldetec.COMMON.eHEROCONTENTLIMIT.MAZE);
         SetLockedLabelTexts(ref PVP_HeroDuel_Sprite_Locked, Teldetec.COMMON.eHEROCONTENTLIMIT.PVP);
         SetLockedLabelTexts(ref Expedition_Sprite_Locked, Teldetec.COMMON.eHEROCONTENTLIMIT.EXPEDITION);
@@ -215,7 +215,7 @@ public class UILobbyChallenge : UIForm
 		}
 		else
 		{
-            if (User.Instance.HeroContentLimitByType(Teldetec.COMMON.eHEROCONTENTLIMIT.WORLD_RAID) == true)
+            if (User.Instance.HeroContentLimitByType(Teldetec.COMMON.eHEROCONTENTLIMIT.WORLDRAID) == true)
             {
                 if (WorldRaidSprite_Locked != null)
                 {
@@ -238,7 +238,7 @@ public class UILobbyChallenge : UIForm
 		}
 		else
 		{
-            if (User.Instance.HeroContentLimitByType(Teldetec.COMMON.eHEROCONTENTLIMIT.DAY_RAID) == true)
+            if (User.Instance.HeroContentLimitByType(Teldetec.COMMON.eHEROCONTENTLIMIT.DAYRAID) == true)
             {
                 if (WeeklyRaidSprite_Locked != null)
                 {
@@ -368,7 +368,7 @@ public class UILobbyChallenge : UIForm
 								int i32DayOfWeek = 0)
 	{
 		// 월드 레이드
-		if(raidmapType == Teldetec.COMMON.RaidMapOpenType.RAID_WORLD )
+		if(raidmapType == Teldetec.COMMON.RaidMapOpenType.eRaidWorldType )
 		{
 			if (m_dicWorldRaid_Normal.ContainsKey(raidMapID) == false)
 			{
@@ -380,7 +380,7 @@ public class UILobbyChallenge : UIForm
 			}
 			m_WorldRaidMapID_Hard = 900;
 		}
-		else if(raidmapType == Teldetec.COMMON.RaidMapOpenType.RAID_DAY )
+		else if(raidmapType == Teldetec.COMMON.RaidMapOpenType.eRaidDayType )
 		{
 			if(i32DayOfWeek == 0 || i32DayOfWeek == 6)
 			{
@@ -418,7 +418,7 @@ public class UILobbyChallenge : UIForm
 
         UILobbyMain lobby = UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3");
         if (lobby != null)
-            lobby.SwitchUI_PlayerLocation(Teldetec.COMMON.ePlayerLocation.NONE);
+            lobby.SwitchUI_PlayerLocation(Teldetec.COMMON.ePlayerLocation.Location_None);
 
         User.Instance.Send_GS_RAIDMAPOPEN_REQ(Teldetec.COMMON.RaidMapOpenType.GUILD_RAID);
 
@@ -679,7 +679,7 @@ public class UILobbyChallenge : UIForm
 			m_lbNotifyCount[(int)eCHALLENGE_MENU.RAID_WORLD].gameObject.SetActive(false);
 		}
 
-        if (User.Instance.HeroContentLimitByType(Teldetec.COMMON.eHEROCONTENTLIMIT.WORLD_RAID) == true)
+        if (User.Instance.HeroContentLimitByType(Teldetec.COMMON.eHEROCONTENTLIMIT.WORLDRAID) == true)
         {
             m_lbNotifyCount[(int)eCHALLENGE_MENU.RAID_WORLD].gameObject.SetActive(false);
         }
@@ -703,7 +703,7 @@ public class UILobbyChallenge : UIForm
 			m_lbNotifyCount[(int)eCHALLENGE_MENU.RAID_DAY].gameObject.SetActive(false);
 		}
 
-        if (User.Instance.HeroContentLimitByType(Teldetec.COMMON.eHEROCONTENTLIMIT.DAY_RAID) == true)
+        if (User.Instance.HeroContentLimitByType(Teldetec.COMMON.eHEROCONTENTLIMIT.DAYRAID) == true)
         {
             m_lbNotifyCount[(int)eCHALLENGE_MENU.RAID_DAY].gameObject.SetActive(false);
         }

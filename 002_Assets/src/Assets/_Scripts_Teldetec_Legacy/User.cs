@@ -432,12 +432,12 @@ public partial class User : MonoBehaviour
     {
         switch (eStoreSelectWeapon)
         {
-            case eSTORE_SELECT_WEAPON.SELECT_WEAPON_SWORD:
+            case eSTORE_SELECT_WEAPON.SWORD:
                 return StringBuilder.StringFormat("bundle/ui_image/bg/texture_box_sword{0}.assetbundle", new object[1]
                 {
                     (object)TsPlatform.GetPlatformPostfix()
                 });
-            case eSTORE_SELECT_WEAPON.SELECT_WEAPON_SPEAR:
+            case eSTORE_SELECT_WEAPON.SPEAR:
                 return StringBuilder.StringFormat("bundle/ui_image/bg/texture_box_spear{0}.assetbundle", new object[1]
                 {
                     (object)TsPlatform.GetPlatformPostfix()
@@ -447,7 +447,7 @@ public partial class User : MonoBehaviour
                 {
                     (object)TsPlatform.GetPlatformPostfix()
                 });
-            case eSTORE_SELECT_WEAPON.SELECT_WEAPON_BOW:
+            case eSTORE_SELECT_WEAPON.BOW:
                 return StringBuilder.StringFormat("bundle/ui_image/bg/texture_box_bow{0}.assetbundle", new object[1]
                 {
                     (object)TsPlatform.GetPlatformPostfix()
@@ -457,7 +457,7 @@ public partial class User : MonoBehaviour
                 {
                     (object)TsPlatform.GetPlatformPostfix()
                 });
-            case eSTORE_SELECT_WEAPON.SELECT_WEAPON_RANDOM:
+            case eSTORE_SELECT_WEAPON.RANDOM:
                 return StringBuilder.StringFormat("bundle/ui_image/bg/texture_box_random{0}.assetbundle", new object[1]
                 {
                     (object)TsPlatform.GetPlatformPostfix()
@@ -471,12 +471,12 @@ public partial class User : MonoBehaviour
     {
         switch (eStoreSelectWeapon)
         {
-            case eSTORE_SELECT_WEAPON.SELECT_WEAPON_SWORD:
+            case eSTORE_SELECT_WEAPON.SWORD:
                 return StringBuilder.StringFormat("bundle/ui_image/bg/texture_box_swords{0}.assetbundle", new object[1]
                 {
                     (object)TsPlatform.GetPlatformPostfix()
                 });
-            case eSTORE_SELECT_WEAPON.SELECT_WEAPON_SPEAR:
+            case eSTORE_SELECT_WEAPON.SPEAR:
                 return StringBuilder.StringFormat("bundle/ui_image/bg/texture_box_spears{0}.assetbundle", new object[1]
                 {
                     (object)TsPlatform.GetPlatformPostfix()
@@ -486,7 +486,7 @@ public partial class User : MonoBehaviour
                 {
                     (object)TsPlatform.GetPlatformPostfix()
                 });
-            case eSTORE_SELECT_WEAPON.SELECT_WEAPON_BOW:
+            case eSTORE_SELECT_WEAPON.BOW:
                 return StringBuilder.StringFormat("bundle/ui_image/bg/texture_box_bows{0}.assetbundle", new object[1]
                 {
                     (object)TsPlatform.GetPlatformPostfix()
@@ -496,7 +496,7 @@ public partial class User : MonoBehaviour
                 {
                     (object)TsPlatform.GetPlatformPostfix()
                 });
-            case eSTORE_SELECT_WEAPON.SELECT_WEAPON_RANDOM:
+            case eSTORE_SELECT_WEAPON.RANDOM:
                 return StringBuilder.StringFormat("bundle/ui_image/bg/texture_box_randoms{0}.assetbundle", new object[1]
                 {
                     (object)TsPlatform.GetPlatformPostfix()

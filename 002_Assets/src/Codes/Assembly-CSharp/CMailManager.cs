@@ -9,16 +9,16 @@ using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
 
 using Core;
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 
 public class CMailManager
 {
     private UIMail _uiMail;
     private Dictionary<eMailType, List<clMailInfo>> _dicMailInfo = new Dictionary<eMailType, List<clMailInfo>>();
-    private int[] _iMailCount = new int[(int)eMailType.MAX];
-    private bool[] _bNewMailNotify = new bool[(int)eMailType.MAX];
+    private int[] _iMailCount = new int[(int)eMailType.Max];
+    private bool[] _bNewMailNotify = new bool[(int)eMailType.Max];
     private string _PlayerPrefKey_NewMail = string.Empty;
-    private CDelayTime[] _timeMailListUpdate = new CDelayTime[(int)eMailType.MAX];
+    private CDelayTime[] _timeMailListUpdate = new CDelayTime[(int)eMailType.Max];
     #region Property
 
     public eUpdateMailState UpdateMailState { get; set; }
@@ -26,7 +26,7 @@ public class CMailManager
     #endregion
     #region GiftData
     int _TakeGiftAll_Index = 0;
-    eMailType _TakeGiftAll_Type = eMailType.MESSAGE;
+    eMailType _TakeGiftAll_Type = eMailType.Message;
     bool _bTakeGiftAll = false;
     bool _bDelayTakeGiftAll = false;
     bool _bShowMsgBox = false;
@@ -41,7 +41,7 @@ public class CMailManager
 
     public CMailManager()
     {
-        for (int i = 0; i < (int)eMailType.MAX; ++i)
+        for (int i = 0; i < (int)eMailType.Max; ++i)
         {
             var list = new List<clMailInfo>();
             _dicMailInfo.Add((eMailType)i, list);
@@ -95,8 +95,8 @@ public class CMailManager
     {
         if (_dicMailInfo[eMailType.SYSTEM] != null)
             _dicMailInfo[eMailType.SYSTEM].Clear();
-        if (_dicMailInfo[eMailType.MESSAGE] != null)
-            _dicMailInfo[eMailType.MESSAGE].Clear();
+        if (_dicMailInfo[eMailType.Message] != null)
+            _dicMailInfo[eMailType.Message].Clear();
         if (_dicMailInfo[eMailType.ITEM] != null)
             _dicMailInfo[eMailType.ITEM].Clear();
         if (_dicMailInfo[eMailType.FRIEND] != null)
@@ -105,7 +105,7 @@ public class CMailManager
             _dicMailInfo[eMailType.ADMIN].Clear();
 
         _timeMailListUpdate[(int)eMailType.SYSTEM].Set(1f); _timeMailListUpdate[(int)eMailType.SYSTEM].Play();
-        _timeMailListUpdate[(int)eMailType.MESSAGE].Set(1f); _timeMailListUpdate[(int)eMailType.MESSAGE].Play();
+        _timeMailListUpdate[(int)eMailType.Message].Set(1f); _timeMailListUpdate[(int)eMailType.Message].Play();
         _timeMailListUpdate[(int)eMailType.ITEM].Set(1f); _timeMailListUpdate[(int)eMailType.ITEM].Play();
         _timeMailListUpdate[(int)eMailType.FRIEND].Set(1f); _timeMailListUpdate[(int)eMailType.FRIEND].Play();
         _timeMailListUpdate[(int)eMailType.ADMIN].Set(1f); _timeMailListUpdate[(int)eMailType.ADMIN].Play();
@@ -127,7 +127,7 @@ public class CMailManager
     public void AddMailInfo(clMailInfo info, int index)
     {
         eMailType type = (eMailType)(int)info.BaseData.MailType;
-        if (info.BaseData.MailType < 0 || info.BaseData.MailType >= (int)eMailType.MAX)
+        if (info.BaseData.MailType < 0 || info.BaseData.MailType >= (int)eMailType.Max)
         {
             Debug.LogError("AddMailInfo : " + info.BaseData.MailType); return;
         }
@@ -278,7 +278,7 @@ public class CMailManager
     public void SetNewMailNotify(eMailType mailtype, bool bNew)
     {
         bool bNewTotal = false;
-        for (int i = 0; i < (int)(eMailType.MAX); ++i)
+        for (int i = 0; i < (int)(eMailType.Max); ++i)
         {
             if (mailtype == eMailType.ALL || (int)mailtype == i)
             {
@@ -294,7 +294,7 @@ public class CMailManager
     {
         bool bNewTotal = false;
 
-        for (int i = 0; i < (int)(eMailType.MAX); ++i)
+        for (int i = 0; i < (int)(eMailType.Max); ++i)
         {
             _bNewMailNotify[i] = (newMailCount[i] > 0 ? true : false);
             bNewTotal |= _bNewMailNotify[i];
@@ -308,7 +308,7 @@ public class CMailManager
         if (mailtype == eMailType.ALL)
         {
             bool bNewTotal = false;
-            for (int i = 0; i < (int)(eMailType.MAX); ++i)
+            for (int i = 0; i < (int)(eMailType.Max); ++i)
             {
                 bNewTotal |= _bNewMailNotify[i];
             }

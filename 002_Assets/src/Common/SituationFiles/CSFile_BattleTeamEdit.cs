@@ -317,7 +317,7 @@ public class UIBattleTeamEdit : UIForm
     private bool _isRaidMultiMode = false;
     private bool _isRaidInvite = false;
     private bool _isRaidTeamEdit = false;
-    private eRaidPartyMemberState_Type _eRaidReadyState = eRaidPartyMemberState_Type.NONE;
+    private eRaidPartyMemberState_Type _eRaidReadyState = eRaidPartyMemberState_Type.eNONE;
     private cl_RAIDPARTY_MEMBER_DATA[] _tRaidPartyMemberData = new cl_RAIDPARTY_MEMBER_DATA[4];
     private cl_RAIDPARTY_MEMBER_DATA _outRaidMemberData;
     private UIMatchingUserInfo[] _uiMatchingUserInfo = new UIMatchingUserInfo[4];
@@ -434,7 +434,7 @@ public class UIBattleTeamEdit : UIForm
 
         _raidPartyUnique = 0;
         _isRaidPartyMaker = false;
-        _eRaidReadyState = eRaidPartyMemberState_Type.NONE;
+        _eRaidReadyState = eRaidPartyMemberState_Type.eNONE;
         _eCameraPosBySelectedSlot = eCameraPosBySelectedSlot.eNone;
 
         NrTSingleton<NrChattingManager>.Instance.SetActiveAllChattingUI(false);
@@ -542,11 +542,11 @@ public class UIBattleTeamEdit : UIForm
                     if (null != uiLobbyMain)
                     {
                         uiLobbyMain.Open();
-                        uiLobbyMain.SwitchUI_PlayerLocation(ePlayerLocation.eLobby);
+                        uiLobbyMain.SwitchUI_PlayerLocation(ePlayerLocation.Location_Lobby);
 
                         uiLobbyMain.SetBottomRightMenu(true, 0f);
 
-                        uiLobbyMain.SwitchUI_PlayerLocation(ePlayerLocation.eAgit);
+                        uiLobbyMain.SwitchUI_PlayerLocation(ePlayerLocation.Location_Agit);
 
                         UILobbyUserInfo statusUI = UIFormManager.Instance.OpenUIForm<UILobbyUserInfo>("Lobby_UserInfo", TsLoadRequest.LoadType.None, "UI Root (2D)");
 
@@ -906,7 +906,7 @@ public class UIBattleTeamEdit : UIForm
     
     private void _onClickCancelChangePosition()
     {
-        if (_eBattleType == eBattleRoomType.SCENARIO || _eBattleType == eBattleRoomType.GUARDIAN_BATTLE || _eBattleType == eBattleRoomType.GUILD_PVP_DEFENCE || _eBattleType == eBattleRoomType.MAZE_BATTLE || _eBattleType == eBattleRoomType.DEPRAVITY_TEMPLE)
+        if (_eBattleType == eBattleRoomType.SCENARIO || _eBattleType == eBattleRoomType.GUARDIAN_BATTLE || _eBattleType == eBattleRoomType.GUILD_PVP_DEFENCE || _eBattleType == eBattleRoomType.eBattleRoomType_MAZE || _eBattleType == eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE)
         {
             if (_bChangePosition)
             {
@@ -924,7 +924,7 @@ public class UIBattleTeamEdit : UIForm
         _btnSingleStart.gameObject.SetActive(false);
         _btnGuildStart.gameObject.SetActive(false);
 
-        if ( eBattleRoomType.GUILD_WAR == battleType )
+        if ( eBattleRoomType.eBattleRoomType_GUILDWAR == battleType )
         {
             SetStartButton(eStartButtonState.eGuildWarMatching);
         }
@@ -1135,7 +1135,7 @@ public class UIBattleTeamEdit : UIForm
         if (false == NrTSingleton<ContentLimit>.Instance.IsRuneLimit())
         {
             // 영웅 관리에서는 갈 수 없도록. 
-            if (_eBattleType == eBattleRoomType.SCENARIO || _eBattleType == eBattleRoomType.RAID_MULTI || _eBattleType == eBattleRoomType.MAZE_BATTLE)
+            if (_eBattleType == eBattleRoomType.SCENARIO || _eBattleType == eBattleRoomType.RAID_MULTI || _eBattleType == eBattleRoomType.eBattleRoomType_MAZE)
             {
                 NGUITools.SetActive(m_RunePageSelect.gameObject, true);
             }
@@ -1694,7 +1694,7 @@ public class UIBattleTeamEdit : UIForm
     // Guild War
     public void InitTeamEditInGuildWar( Byte byGuildWarPosIndex, GameObject map_TeamEdit )
     {
-        InitTeamEdit( eBattleRoomType.GUILD_WAR, false, 0, 0, 0, 0, map_TeamEdit, true, true, eStateTeamEditPanel.eMain );
+        InitTeamEdit( eBattleRoomType.eBattleRoomType_GUILDWAR, false, 0, 0, 0, 0, map_TeamEdit, true, true, eStateTeamEditPanel.eMain );
     }
 
     // Guild War Other UserTeamEdit Update
@@ -1794,7 +1794,7 @@ public class UIBattleTeamEdit : UIForm
                         return;
                     }
                 }
-                else if (_eBattleType == eBattleRoomType.MAZE_BATTLE)
+                else if (_eBattleType == eBattleRoomType.eBattleRoomType_MAZE)
                 {
                     clHeroInfo teamLeader = ObjectPools.Acquire<clHeroInfo>();
                     User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(eBattleStateType.BATTLESTATE_TYPE_MAZE, 1, ref teamLeader);
@@ -1817,7 +1817,7 @@ public class UIBattleTeamEdit : UIForm
 
                     ObjectPools.Release(teamLeader);
                 }
-                else if (_eBattleType == eBattleRoomType.DEPRAVITY_TEMPLE)
+                else if (_eBattleType == eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE)
                 {
                     var uiTemple = UIFormManager.Instance.FindUIForm<UIDepravityTemplePopup>("Depravity_Temple_Popup");
                     if (uiTemple != null)
@@ -1987,10 +1987,10 @@ public class UIBattleTeamEdit : UIForm
                         var uiController = UIFormManager.Instance.GetUIForm<UILobbyMain>("Lobby_Main3", "UI Root (2D)", TsLoadRequest.LoadType.None);
                         if (uiController != null)
                         {
-                            User.Instance.eCurrentLocation = ePlayerLocation.eLobby;
+                            User.Instance.eCurrentLocation = ePlayerLocation.Location_Lobby;
 
                             uiController.Open();
-                            uiController.SwitchUI_PlayerLocation(ePlayerLocation.eLobby);
+                            uiController.SwitchUI_PlayerLocation(ePlayerLocation.Location_Lobby);
 
                             uiController.SetBottomRightMenu(true, 0f);
                         }
@@ -2002,7 +2002,7 @@ public class UIBattleTeamEdit : UIForm
                     if (uiStatus != null)
                     {
                         uiStatus.Open();
-                        uiStatus.SwitchUIMoveAgit(ePlayerLocation.eLobby);
+                        uiStatus.SwitchUIMoveAgit(ePlayerLocation.Location_Lobby);
                     }
 
                     UIPVP_LobbyMain pvpLobby = UIFormManager.Instance.OpenUIForm<UIPVP_LobbyMain>("PVP_LOBBY_MAIN", TsLoadRequest.LoadType.None, "UI Root (2D)");
@@ -2018,19 +2018,19 @@ public class UIBattleTeamEdit : UIForm
                     if (uiStatus != null)
                     {
                         uiStatus.Open();
-                        uiStatus.SwitchUIMoveAgit(ePlayerLocation.eLobby);
+                        uiStatus.SwitchUIMoveAgit(ePlayerLocation.Location_Lobby);
                     }
 
                     UIFormManager.Instance.OpenUIForm<UIPVP_Guild>("Guild_PVP", TsLoadRequest.LoadType.None, "UI Root (2D)");
 
                 }
-                else if (_eBattleType == eBattleRoomType.MAZE_BATTLE)
+                else if (_eBattleType == eBattleRoomType.eBattleRoomType_MAZE)
                 {
                     UILobbyUserInfo uiStatus = UIFormManager.Instance.GetUIForm<UILobbyUserInfo>("Lobby_UserInfo", "UI Root (2D)", TsLoadRequest.LoadType.None);
                     if (uiStatus != null)
                     {
                         uiStatus.Open();
-                        uiStatus.SwitchUIMoveAgit(ePlayerLocation.eMazeBattle);
+                        uiStatus.SwitchUIMoveAgit(ePlayerLocation.Location_MazeBattle);
                     }
 
                     UIFormManager.Instance.OpenUIForm<UIMazeBattle_StageSelect>("Lobby_MazeBattle_StageSelect", TsLoadRequest.LoadType.None, "UI Root (2D)");
@@ -2048,9 +2048,9 @@ public class UIBattleTeamEdit : UIForm
                         var uiController = UIFormManager.Instance.GetUIForm<UILobbyMain>("Lobby_Main3", "UI Root (2D)", TsLoadRequest.LoadType.None);
                         if (uiController != null)
                         {
-                            User.Instance.eCurrentLocation = ePlayerLocation.eLobby;
+                            User.Instance.eCurrentLocation = ePlayerLocation.Location_Lobby;
                             uiController.Open();
-                            uiController.SwitchUI_PlayerLocation(ePlayerLocation.eLobby);
+                            uiController.SwitchUI_PlayerLocation(ePlayerLocation.Location_Lobby);
                             uiController.SetBottomRightMenu(true, 0f);
                         }
                     }
@@ -2064,7 +2064,7 @@ public class UIBattleTeamEdit : UIForm
                         }
                     }
                 }
-                else if (_eBattleType == eBattleRoomType.DEPRAVITY_TEMPLE)
+                else if (_eBattleType == eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE)
                 {
                     UIDepravityTemple uiTemple = UIFormManager.Instance.FindUIForm<UIDepravityTemple>("Depravity_Temple");
                     if (uiTemple != null)
@@ -2840,7 +2840,7 @@ public class UIBattleTeamEdit : UIForm
 
     public void BtnClick_GuildWarMatching()
     {
-        if ( this._eBattleType == eBattleRoomType.GUILD_WAR )
+        if ( this._eBattleType == eBattleRoomType.eBattleRoomType_GUILDWAR )
         {
             Debug.LogWarning( "BtnClick_BattleStart 22" );
             if ( false == CheckTeamMember() )
@@ -3098,7 +3098,7 @@ public class UIBattleTeamEdit : UIForm
         GS_RAID_PARTY_USER_STATE_CHANGE_REQ req = ObjectPools.Acquire<GS_RAID_PARTY_USER_STATE_CHANGE_REQ>();
         req.PartyUnique = _raidPartyUnique;
 
-        if (_eRaidReadyState == eRaidPartyMemberState_Type.NONE)
+        if (_eRaidReadyState == eRaidPartyMemberState_Type.eNONE)
         {
             cl_BATTLESTATE_HERO heroinfo = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.BATTLESTATE_TYPE_RAID_ENTER);
             
@@ -3110,7 +3110,7 @@ public class UIBattleTeamEdit : UIForm
 
             req.state = (int)RAIDPARTY_MEMBER_STATE.RAIDPARTY_STATE_WAIT;
         }
-        else if (_eRaidReadyState == eRaidPartyMemberState_Type.READY)
+        else if (_eRaidReadyState == eRaidPartyMemberState_Type.eReady)
         {
             req.state = (int)RAIDPARTY_MEMBER_STATE.RAIDPARTY_STATE_NORMAL;
         }
@@ -3201,11 +3201,11 @@ public class UIBattleTeamEdit : UIForm
     private int GetBattleMaxHeroCount()
     {
         int iMaxHeroCount = 0;
-        if (_eBattleType == eBattleRoomType.SCENARIO || _eBattleType == eBattleRoomType.GUARDIAN_BATTLE  || _eBattleType == eBattleRoomType.MAZE_BATTLE)
+        if (_eBattleType == eBattleRoomType.SCENARIO || _eBattleType == eBattleRoomType.GUARDIAN_BATTLE  || _eBattleType == eBattleRoomType.eBattleRoomType_MAZE)
         {
             iMaxHeroCount = 4;
         }
-        else if ( eBattleRoomType.GUILD_WAR == _eBattleType
+        else if ( eBattleRoomType.eBattleRoomType_GUILDWAR == _eBattleType
                 || eBattleRoomType.GUILD_WAR_AMBUSH_DEFENDER == _eBattleType )
         {
             iMaxHeroCount = 5;
@@ -3214,7 +3214,7 @@ public class UIBattleTeamEdit : UIForm
         {
             iMaxHeroCount = 10;
         }
-        else if(_eBattleType == eBattleRoomType.DEPRAVITY_TEMPLE || _eBattleType == eBattleRoomType.GUILD_PVP_DEFENCE)
+        else if(_eBattleType == eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE || _eBattleType == eBattleRoomType.GUILD_PVP_DEFENCE)
         {
             iMaxHeroCount = 10;
         }
@@ -3235,7 +3235,7 @@ public class UIBattleTeamEdit : UIForm
         {
             iMaxSurfaceCount = 10;
         }
-        else if (_eBattleType == eBattleRoomType.DEPRAVITY_TEMPLE || _eBattleType == eBattleRoomType.GUILD_PVP_DEFENCE)
+        else if (_eBattleType == eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE || _eBattleType == eBattleRoomType.GUILD_PVP_DEFENCE)
         {
             iMaxSurfaceCount = 10;
         }
@@ -3267,7 +3267,7 @@ public class UIBattleTeamEdit : UIForm
                     _Surface[i].transform.position = new Vector3(_vecSurfacePosRaid[i].x, _Surface[i].transform.position.y, _vecSurfacePosRaid[i].z);
                 }               
             }
-            else if(_eBattleType == eBattleRoomType.DEPRAVITY_TEMPLE || _eBattleType == eBattleRoomType.GUILD_PVP_DEFENCE)
+            else if(_eBattleType == eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE || _eBattleType == eBattleRoomType.GUILD_PVP_DEFENCE)
             {
                 _Surface[i].transform.position = new Vector3(_vecSurfacePos_7Slot[i].x, _Surface[i].transform.position.y, _vecSurfacePos_7Slot[i].z);
             }
@@ -3352,7 +3352,7 @@ public class UIBattleTeamEdit : UIForm
             maxSurfaceIndex = 1;
         }
 
-        if (_eBattleType == eBattleRoomType.DEPRAVITY_TEMPLE || _eBattleType == eBattleRoomType.GUILD_PVP_DEFENCE)
+        if (_eBattleType == eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE || _eBattleType == eBattleRoomType.GUILD_PVP_DEFENCE)
         {
             maxSurfaceIndex = 10;
         }
@@ -3446,7 +3446,7 @@ public class UIBattleTeamEdit : UIForm
                         continue;
                     }
                 }
-                else if((_eBattleType != eBattleRoomType.DEPRAVITY_TEMPLE && _eBattleType != eBattleRoomType.GUILD_PVP_DEFENCE) && i >= 4)
+                else if((_eBattleType != eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE && _eBattleType != eBattleRoomType.GUILD_PVP_DEFENCE) && i >= 4)
                 {
                     continue;
                 }
@@ -3611,7 +3611,7 @@ public class UIBattleTeamEdit : UIForm
                     _uiHeroAttribute[slot].transform.localPosition = _vecAttributePosRaid[slot + 1];
                 }                
             }
-            else if( _eBattleType == eBattleRoomType.DEPRAVITY_TEMPLE || _eBattleType == eBattleRoomType.GUILD_PVP_DEFENCE)
+            else if( _eBattleType == eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE || _eBattleType == eBattleRoomType.GUILD_PVP_DEFENCE)
             {
                 _uiHeroAttribute[slot].transform.localPosition = _vecAttributePos_7Slot[slot];
             }
@@ -3620,7 +3620,7 @@ public class UIBattleTeamEdit : UIForm
                 _uiHeroAttribute[slot].transform.localPosition = _vecAttributePos[slot + 1];
             }
 
-            if(_eBattleType == eBattleRoomType.DEPRAVITY_TEMPLE || _eBattleType == eBattleRoomType.GUILD_PVP_DEFENCE)
+            if(_eBattleType == eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE || _eBattleType == eBattleRoomType.GUILD_PVP_DEFENCE)
             {
                 if (slot == 0)
                 {
@@ -3703,14 +3703,14 @@ public class UIBattleTeamEdit : UIForm
         {
             iMaxSlot = COMMON_Type.eEditSlot.EDITSLOT_SOLDIER_TWO;
         }
-        else if(_eBattleType == eBattleRoomType.DEPRAVITY_TEMPLE || _eBattleType == eBattleRoomType.GUILD_PVP_DEFENCE)
+        else if(_eBattleType == eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE || _eBattleType == eBattleRoomType.GUILD_PVP_DEFENCE)
         {
             iMaxSlot = COMMON_Type.eEditSlot.EDITSLOT_SOLDIER_JMC;
         }
 
         for (int i = 0; i < (int)iMaxSlot; i++)
         {
-            if (bIsEnable && (_eBattleType != eBattleRoomType.DEPRAVITY_TEMPLE && _eBattleType != eBattleRoomType.GUILD_PVP_DEFENCE) && i == 0)
+            if (bIsEnable && (_eBattleType != eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE && _eBattleType != eBattleRoomType.GUILD_PVP_DEFENCE) && i == 0)
                 continue;
 
             if (_eBattleType == eBattleRoomType.GUILD_PVP_DEFENCE && i == 0)
@@ -3739,7 +3739,7 @@ public class UIBattleTeamEdit : UIForm
         {
             maxMember = 10;
         }
-        else if (_eBattleType == eBattleRoomType.DEPRAVITY_TEMPLE || _eBattleType == eBattleRoomType.GUILD_PVP_DEFENCE)
+        else if (_eBattleType == eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE || _eBattleType == eBattleRoomType.GUILD_PVP_DEFENCE)
         {
             maxMember = 10;
         }
@@ -3801,7 +3801,7 @@ public class UIBattleTeamEdit : UIForm
     {
         byte posNum = (byte)( slot + 1 );    
 
-         if(_eBattleType == eBattleRoomType.DEPRAVITY_TEMPLE || _eBattleType == eBattleRoomType.GUILD_PVP_DEFENCE)
+         if(_eBattleType == eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE || _eBattleType == eBattleRoomType.GUILD_PVP_DEFENCE)
         {
         }
          else if (posNum > 4)
@@ -3817,7 +3817,7 @@ public class UIBattleTeamEdit : UIForm
         if (_bChangePosition)
         {
             if(_eBattleType == eBattleRoomType.GUILD_PVP_DEFENCE
-                 || _eBattleType == eBattleRoomType.DEPRAVITY_TEMPLE)
+                 || _eBattleType == eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE)
             {
                 if ( posNum == 1 )
                 {
@@ -3842,7 +3842,7 @@ public class UIBattleTeamEdit : UIForm
 
             for (int i = 0; i < state.arrI64HeroID.Length; ++i)
             {
-                if (this._eBattleType != eBattleRoomType.DEPRAVITY_TEMPLE &&
+                if (this._eBattleType != eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE &&
                     this._eBattleType != eBattleRoomType.GUILD_PVP_DEFENCE &&
                     slot == 0)
                 {
@@ -3855,7 +3855,7 @@ public class UIBattleTeamEdit : UIForm
                 }
                 else
                 {
-					if(_eBattleType == eBattleRoomType.DEPRAVITY_TEMPLE || _eBattleType == eBattleRoomType.GUILD_PVP_DEFENCE)
+					if(_eBattleType == eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE || _eBattleType == eBattleRoomType.GUILD_PVP_DEFENCE)
 					{
 						if ( i >= 1 && i == iChangePos )
 						{
@@ -3889,7 +3889,7 @@ public class UIBattleTeamEdit : UIForm
         }
         else
         {
-            if (_eBattleType == eBattleRoomType.SCENARIO || _eBattleType == eBattleRoomType.GUARDIAN_BATTLE || _eBattleType == eBattleRoomType.RAID_MULTI || _eBattleType == eBattleRoomType.MAZE_BATTLE  || _eBattleType == eBattleRoomType.DEPRAVITY_TEMPLE || _eBattleType == eBattleRoomType.GUILD_PVP_DEFENCE)
+            if (_eBattleType == eBattleRoomType.SCENARIO || _eBattleType == eBattleRoomType.GUARDIAN_BATTLE || _eBattleType == eBattleRoomType.RAID_MULTI || _eBattleType == eBattleRoomType.eBattleRoomType_MAZE  || _eBattleType == eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE || _eBattleType == eBattleRoomType.GUILD_PVP_DEFENCE)
             {
                 if (_Surface[slot].SerialNumber > 0)
                 {
@@ -4820,13 +4820,13 @@ public class UIBattleTeamEdit : UIForm
             case eBattleRoomType.GUARDIAN_BATTLE:
                 return NrTSingleton<TableText>.Instance.GetTextByInterface("989");
 
-            case eBattleRoomType.MAZE_BATTLE:		// 미로전투
+            case eBattleRoomType.eBattleRoomType_MAZE:		// 미로전투
                 return NrTSingleton<TableText>.Instance.GetTextByInterface("990");
 
             case eBattleRoomType.GUILD_PVP_DEFENCE:
                 return NrTSingleton<TableText>.Instance.GetTextByInterface("2296");
 
-            case eBattleRoomType.DEPRAVITY_TEMPLE:
+            case eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE:
                 return NrTSingleton<TableText>.Instance.GetTextByInterface("1268");
 
             default:

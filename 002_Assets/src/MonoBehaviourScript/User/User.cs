@@ -648,7 +648,7 @@ public partial class User : MonoBehaviour
         GS_BATTLE_ROOM_OUT_REQ tSendData = Core.Memory.ObjectPools.Acquire<GS_BATTLE_ROOM_OUT_REQ>();
 
 
-        if (Instance.eRoomType == eBattleRoomType.BATTLEROOM_TYPE_MAZE)
+        if (Instance.eRoomType == eBattleRoomType.eBattleRoomType_MAZE)
         {
             tSendData.LogbIsAutoBattle = (int)LogbIsAutoBattle_Maze;
         }

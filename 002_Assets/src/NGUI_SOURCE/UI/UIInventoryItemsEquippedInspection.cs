@@ -50,13 +50,13 @@ public class UIInventoryItemsEquippedInspection : MonoBehaviour
 		
 		switch( iteminfo.GetItemRankType() )
 		{
-		case Teldetec.COMMON.eITEM_RANK_TYPE.ITEM_RANK_TYPE_WEAPON:
+		case Teldetec.COMMON.eITEM_RANK_TYPE.WEAPON:
 			_uiSpriteWeaponBG.spriteName = "Default_01";
 			break;
 		case Teldetec.COMMON.eITEM_RANK_TYPE.ITEM_RANK_TYPE_ARMOR:
 			_uiSpriteArmorBG.spriteName = "Default_01";
 			break;
-		case Teldetec.COMMON.eITEM_RANK_TYPE.ITEM_RANK_TYPE_ACCESSORY:
+		case Teldetec.COMMON.eITEM_RANK_TYPE.ACCESSORY:
 			_uiSpriteAcc1BG.spriteName = "Default_01";
 			break;
 		}

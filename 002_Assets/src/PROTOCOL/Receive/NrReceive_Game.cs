@@ -254,7 +254,7 @@ namespace PROTOCOL
 			if (1 == kAck.RaidOpenState)
 			{
 				UILobbyChallenge kChallenge = UIFormManager.Instance.GetUIForm<UILobbyChallenge>("Lobby_Challenge", "UI Root (2D)", TsLoadRequest.LoadType.None);
-				kChallenge.SetOpenRaidStage(RaidMapOpenType.RAID_MAP_TYPE_WORLD, kAck.MapID, (RaidMapState)kAck.RaidOpenState, 0);
+				kChallenge.SetOpenRaidStage(RaidMapOpenType.eRaidWorldType, kAck.MapID, (RaidMapState)kAck.RaidOpenState, 0);
 			}
 
 			return iUseSize;

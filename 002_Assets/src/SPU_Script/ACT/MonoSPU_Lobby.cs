@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using MelreLix;
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 using InHouse.Framework;
 using PROTOCOL;
 using PROTOCOL.GAME;

@@ -132,7 +132,7 @@ namespace GameStage
 			Progress.AddLoadingQuotas(1);
 			yield return true;
 
-			User.Instance.eRoomType = eBattleRoomType.DEFENSE;
+			User.Instance.eRoomType = eBattleRoomType.eBattleRoomType_DEFENSE;
 			new GameObject("_Battle", typeof(Battle));
 						
 			new GameObject("UIBattle", typeof(UIBattle));

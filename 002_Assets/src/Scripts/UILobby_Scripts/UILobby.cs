@@ -247,7 +247,7 @@ public class UILobby : MonoBehaviour
 		
 		if (bActive && User.Instance.IsMyAgit() == false)
 		{
-			if( User.Instance.eCurrentLocation != ePlayerLocation.GUILD_CAMP )
+			if( User.Instance.eCurrentLocation != ePlayerLocation.Location_GuildCamp )
 			{
 				if(User.Instance.eCurrentLocation == ePlayerLocation.LOBBY_MAP )
 				{
@@ -264,7 +264,7 @@ public class UILobby : MonoBehaviour
 		{
 			if ((User.Instance.eCurrentLocation == ePlayerLocation.AGIT_VISIT) ||
 				    (User.Instance.eCurrentLocation == ePlayerLocation.AGIT_VISIT_BUILDING) ||
-				    (User.Instance.eCurrentLocation == ePlayerLocation.AGIT)||
+				    (User.Instance.eCurrentLocation == ePlayerLocation.Location_Agit)||
 				    (User.Instance.eCurrentLocation == ePlayerLocation.AGIT_CONSTRUCT)||
 				    (User.Instance.eCurrentLocation == ePlayerLocation.AGIT_DESTROY)||
 				    (User.Instance.eCurrentLocation == ePlayerLocation.AGIT_VISIT)||
@@ -551,8 +551,8 @@ public class UILobby : MonoBehaviour
 
 	public void SwitchUIMoveAgit(ePlayerLocation location)
 	{
-		if ( (location == ePlayerLocation.AGIT)||
-				(location == ePlayerLocation.GUILD_CAMP) )
+		if ( (location == ePlayerLocation.Location_Agit)||
+				(location == ePlayerLocation.Location_GuildCamp) )
 		{
 			UIFormManager.Instance.CloseUIForm<UIContentsNotification>("ContentsNotification");
 		}
@@ -1013,7 +1013,7 @@ public class UILobby : MonoBehaviour
 		UIFormManager.Instance.CloseUIForm<UIIndoorBarracks>			( "Lobby_InDoor_Barracks" );
 		UIFormManager.Instance.CloseUIForm<UIIndoorGuildCamp>			( "Lobby_InDoor_GuildCamp" );
 
-		if (User.Instance.eCurrentLocation == ePlayerLocation.AGIT)
+		if (User.Instance.eCurrentLocation == ePlayerLocation.Location_Agit)
 		{
 			UIMyAgitMain tMyAgitMain = UIFormManager.Instance.FindUIForm<UIMyAgitMain>("Agit_Main_MyAgit");
 			if (tMyAgitMain != null)
@@ -1021,7 +1021,7 @@ public class UILobby : MonoBehaviour
 				tMyAgitMain.Open();
 			}
 		}
-		else if (User.Instance.eCurrentLocation != ePlayerLocation.GUILD_CAMP)
+		else if (User.Instance.eCurrentLocation != ePlayerLocation.Location_GuildCamp)
 		{			
 			UIFormManager.Instance.OpenUIForm<UIContentsNotification>("ContentsNotification", TsLoadRequest.LoadType.None, "UI Root (2D)");
 

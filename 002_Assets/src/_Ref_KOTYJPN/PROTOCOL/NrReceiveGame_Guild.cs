@@ -20,7 +20,7 @@ namespace PROTOCOL
 
 			User.Instance.GuildInfo.Init();
 
-			if(kPACKET.i32Result == (int)eRESULT.OK)
+			if(kPACKET.i32Result == (int)eRESULT.R_OK)
 			{
 				User.Instance.SetGuildID( kPACKET._GuildBaseInfo.i64GuildID );
 
@@ -71,7 +71,7 @@ namespace PROTOCOL
 			int iOffset = 0;
 			GAME.GS_GUILD_DELETE_ACK kPACKET = (GAME.GS_GUILD_DELETE_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iOffset, typeof(GAME.GS_GUILD_DELETE_ACK));
 
-			if(kPACKET.i32Result == (int)eRESULT.OK)
+			if(kPACKET.i32Result == (int)eRESULT.R_OK)
 			{
 				User.Instance.SetGuildID(0);
 				User.Instance.GuildInfo.Init();
@@ -137,7 +137,7 @@ namespace PROTOCOL
 			int iOffset = 0;
 			GAME.GS_GUILD_MEMBER_APPLICANT_ACK kPACKET = (GAME.GS_GUILD_MEMBER_APPLICANT_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iOffset, typeof(GAME.GS_GUILD_MEMBER_APPLICANT_ACK));
 
-			if(kPACKET.i32Result == (int)eRESULT.OK)
+			if(kPACKET.i32Result == (int)eRESULT.R_OK)
 			{
 				if(kPACKET._GuildApplicantInfo.i64UserID != User.Instance.UserID)
 				{
@@ -168,7 +168,7 @@ namespace PROTOCOL
 					{
 						// 가입 신청 제한 시간
 						long i64DelayTimeTicks = System.TimeSpan.TicksPerDay*10;
-						i64DelayTimeTicks += User.Instance.GetUserSubDataValue(eUSERSUBDATA_TYPE.eUSERSUBDATA_GUILD_JOIN_DELAY);
+						i64DelayTimeTicks += User.Instance.GetUserSubDataValue(eUSERSUBDATA_TYPE.GUILD_JOIN_DELAY);
 						if (i64DelayTimeTicks > COMMON_Type.GetNowTimeTicks())
 						{
 							UIFormManager.Instance.OpenNotify(User.Instance.GetGuildJoinDelayText(i64DelayTimeTicks), 2.5f, 0f);
@@ -211,7 +211,7 @@ namespace PROTOCOL
 			int iOffset = 0;
 			GAME.GS_GUILD_MEMBER_APPLICANT_CANCEL_ACK kPACKET = (GAME.GS_GUILD_MEMBER_APPLICANT_CANCEL_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iOffset, typeof(GAME.GS_GUILD_MEMBER_APPLICANT_CANCEL_ACK));
 
-			if(kPACKET.i32Result == (int)eRESULT.OK)
+			if(kPACKET.i32Result == (int)eRESULT.R_OK)
 			{
 				User.Instance.GuildInfo.DeleteGuildApplicantInfo(kPACKET.i64UserID);
 
@@ -249,7 +249,7 @@ namespace PROTOCOL
 			int iOffset = 0;
 			GAME.GS_GUILD_MEMBER_JOIN_ACK kPACKET = (GAME.GS_GUILD_MEMBER_JOIN_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iOffset, typeof(GAME.GS_GUILD_MEMBER_JOIN_ACK));
 
-			if(kPACKET.i32Result == (int)eRESULT.OK)
+			if(kPACKET.i32Result == (int)eRESULT.R_OK)
 			{
 				User.Instance.GuildInfo.DeleteGuildApplicantInfo( kPACKET.i64TargetUserID );
 				User.Instance.GuildInfo.AddGuildMemberInfo( kPACKET._GuildMemberInfo );
@@ -314,7 +314,7 @@ namespace PROTOCOL
 					{					
 						break;
 					}
-					case eGUILD_JOIN_TYPE.eGUILD_JOIN_TYPE_INVITE:
+					case eGUILD_JOIN_TYPE.INVITE_JOIN:
 					{
 						break;
 					}
@@ -342,7 +342,7 @@ namespace PROTOCOL
 			int iOffset = 0;
 			GAME.GS_GUILD_MEMBER_DELETE_ACK kPACKET = (GAME.GS_GUILD_MEMBER_DELETE_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iOffset, typeof(GAME.GS_GUILD_MEMBER_DELETE_ACK));
 
-			if(kPACKET.i32Result == (int)eRESULT.OK)
+			if(kPACKET.i32Result == (int)eRESULT.R_OK)
 			{
 				User.Instance.GuildInfo.SetGuildContribute(kPACKET.i64GuildContribute_After, kPACKET.i64TotalContribute_After);
 
@@ -480,7 +480,7 @@ namespace PROTOCOL
 			int iOffset = 0;
 			GAME.GS_GUILD_MEMBER_REFUSE_ACK kPACKET = (GAME.GS_GUILD_MEMBER_REFUSE_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iOffset, typeof(GAME.GS_GUILD_MEMBER_REFUSE_ACK));
 
-			if(kPACKET.i32Result == (int)eRESULT.OK)
+			if(kPACKET.i32Result == (int)eRESULT.R_OK)
 			{
 				// 신청자 정보 삭제
 				User.Instance.GuildInfo.DeleteGuildApplicantInfo(kPACKET.i64TargetUserID);
@@ -508,7 +508,7 @@ namespace PROTOCOL
 			int iOffset = 0;
 			GAME.GS_GUILD_MEMBER_GRADE_CHANGE_ACK kPACKET = (GAME.GS_GUILD_MEMBER_GRADE_CHANGE_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iOffset, typeof(GAME.GS_GUILD_MEMBER_GRADE_CHANGE_ACK));
 
-			if(kPACKET.i32Result == (int)eRESULT.OK)
+			if(kPACKET.i32Result == (int)eRESULT.R_OK)
 			{
 				// 길드 등급 변경 알림.
 				User.Instance.GuildInfo.AddGuildHistoryInfo(kPACKET._GuildHistoryInfo, kPACKET.i64RegDate_Update);
@@ -576,7 +576,7 @@ namespace PROTOCOL
 			int iOffset = 0;
 			GAME.GS_GUILD_LIST_ACK kPACKET = (GAME.GS_GUILD_LIST_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iOffset, typeof(GAME.GS_GUILD_LIST_ACK));
 			
-			if(kPACKET.i32Result == (int)eRESULT.OK)	// 성공
+			if(kPACKET.i32Result == (int)eRESULT.R_OK)	// 성공
 			{
 				UIGuildInfo_Window kGulidUI = UIFormManager.Instance.FindUIForm<UIGuildInfo_Window>("GuildInfo_Window");
 				if(kGulidUI != null)
@@ -630,7 +630,7 @@ namespace PROTOCOL
 			int iOffset = 0;
 			GAME.GS_GUILD_INFO_ACK kPACKET = (GAME.GS_GUILD_INFO_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iOffset, typeof(GAME.GS_GUILD_INFO_ACK));
 
-			if(kPACKET.i32Result == (int)eRESULT.OK)
+			if(kPACKET.i32Result == (int)eRESULT.R_OK)
 			{
 				User.Instance.SetGuildID( kPACKET._GuildBaseInfo.i64GuildID );
 				User.Instance.GuildInfo.AddInfo( kPACKET._GuildBaseInfo, kPACKET._GuildMemberInfo, kPACKET._GuildApplicantInfo, kPACKET._GuildMakeItemData, kPACKET._GuildHistoryInfo );
@@ -654,7 +654,7 @@ namespace PROTOCOL
 			int iOffset = 0;
 			GAME.GS_GUILD_BASE_INFO_ACK kPACKET = (GAME.GS_GUILD_BASE_INFO_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iOffset, typeof(GAME.GS_GUILD_BASE_INFO_ACK));
 
-			if(kPACKET.i32Result == (int)eRESULT.OK)	// 성공
+			if(kPACKET.i32Result == (int)eRESULT.R_OK)	// 성공
 			{
 			}
 			else
@@ -671,7 +671,7 @@ namespace PROTOCOL
 			int iOffset = 0;
 			GAME.GS_GUILD_MEMBER_CONTRIBUTE_SET_ACK kPACKET = (GAME.GS_GUILD_MEMBER_CONTRIBUTE_SET_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iOffset, typeof(GAME.GS_GUILD_MEMBER_CONTRIBUTE_SET_ACK));
 
-			if(kPACKET.i32Result == (int)eRESULT.OK)
+			if(kPACKET.i32Result == (int)eRESULT.R_OK)
 			{	// 성공
 				User.Instance.GuildInfo.SetGuildContribute(kPACKET.i64AfterGuildContribute, kPACKET.i64AfterTotalGuildContribute);
 				User.Instance.GuildInfo.SetGuildMemberContribute(kPACKET.i64UserID, kPACKET.i64AfterContribute, kPACKET.i64AfterTotalContribute);

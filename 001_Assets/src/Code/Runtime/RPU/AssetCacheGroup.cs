@@ -10,5 +10,8 @@ namespace RPU
         None,
 
         MAX_COUNT = None
+        ,
+        IGNORE,
+        Max,
     }
 }

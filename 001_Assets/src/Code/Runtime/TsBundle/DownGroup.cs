@@ -6,5 +6,18 @@ namespace TsBundle
         RETRY,              // < RETRY 다운로드 되는 그룹
         BGLOAD,             // < 백그라운드 다운로드 되는 그룹
         MAXCNT
+        ,
+        BACKGROUND,
+        Critical,
+        DEFAULT,
+        Default,
+        FIRST,
+        FOREGROUND,
+        Foreground,
+        High,
+        LobbyContents,
+        MapCreate,
+        PRIORITY,
+        TYPE0,
     }
 }

@@ -7,5 +7,6 @@ namespace TsBundle
         FTP,
 
         MAX,
+        Resources,
     }
 }

@@ -155,7 +155,7 @@ public class UIBattle : MonoBehaviour
 
 	public void Init(bool destroySkillIcon)
 	{
-		if (User.Instance.eRoomType != eBattleRoomType.ROOM_TYPE_TUTORIAL && !User.Instance.BattleReLaod.IsFinishBattle)
+		if (User.Instance.eRoomType != eBattleRoomType.eBattleRoomType_TUTORIAL && !User.Instance.BattleReLaod.IsFinishBattle)
 		{
 			if (User.Instance.eRoomType != eBattleRoomType.ROOM_TYPE_WATCHING)
 			{
@@ -296,7 +296,7 @@ public class UIBattle : MonoBehaviour
 				_forcusActor.PlayData.SetActiveDirectionGrid(false);
 			}
 		}
-		else if (User.Instance.eRoomType == eBattleRoomType.ROOM_TYPE_PVP)
+		else if (User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_PVP)
 		{
 			if (BossActor == null)
 			{
@@ -314,7 +314,7 @@ public class UIBattle : MonoBehaviour
 				_forcusActor.ActorController.DrawDirectionGrid(BossActor.Position);
 			}
 		}
-		else if (User.Instance.IsBattletypeScenario() || User.Instance.eRoomType == eBattleRoomType.ROOM_TYPE_TUTORIAL)
+		else if (User.Instance.IsBattletypeScenario() || User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_TUTORIAL)
 		{
 			if (ActorManager.Instance.GetUIBattleFinishNormal_Renew != null && ActorManager.Instance.GetUIBattleFinishNormal_Renew.Visible)
 			{
@@ -512,7 +512,7 @@ public class UIBattle : MonoBehaviour
 					Invoke("OpenFailPopupUI", 1.5f);
 				}
 			}
-			else if (User.Instance.IsBattleType(eBattleRoomType.MazeBattle))
+			else if (User.Instance.IsBattleType(eBattleRoomType.eBattleRoomType_MAZE))
 			{
 				uIBattleFinishNormal_Renew.SetButtonActive(false, false, false, true);
 				if (!FinishResult)
@@ -520,7 +520,7 @@ public class UIBattle : MonoBehaviour
 					OpenFailPopupUI();
 				}
 			}
-			else if (User.Instance.IsBattleType(eBattleRoomType.ROOM_TYPE_PVP))
+			else if (User.Instance.IsBattleType(eBattleRoomType.eBattleRoomType_PVP))
 			{
 				uIBattleFinishNormal_Renew.ClickReBattle = BtnClick_ReBattle;
 				uIBattleFinishNormal_Renew.SetButtonActive(true, true, false);
@@ -529,7 +529,7 @@ public class UIBattle : MonoBehaviour
 					OpenFailPopupUI();
 				}
 			}
-			else if (User.Instance.IsBattleType(eBattleRoomType.DepravityTemple))
+			else if (User.Instance.IsBattleType(eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE))
 			{
 				uIBattleFinishNormal_Renew.ClickConfirm = BtnClick_DepravityTemple;
 				bool flag = false;
@@ -605,7 +605,7 @@ public class UIBattle : MonoBehaviour
 
 	private void _onRetry()
 	{
-		if (User.Instance.IsBattleType(eBattleRoomType.ROOM_TYPE_PVP))
+		if (User.Instance.IsBattleType(eBattleRoomType.eBattleRoomType_PVP))
 		{
 		}
 	}
@@ -986,7 +986,7 @@ public class UIBattle : MonoBehaviour
 
 	private void BtnClick_Ok()
 	{
-		if (User.Instance.eRoomType == eBattleRoomType.ROOM_TYPE_PVP)
+		if (User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_PVP)
 		{
 			var sendObject = Core.Memory.ObjectPools.Acquire<BS_BATTLE_ROOM_OUT_REQ>();
 			sendObject.Battleunique = User.Instance.BattleRoomUnique;
@@ -1036,7 +1036,7 @@ public class UIBattle : MonoBehaviour
 			UIFormManager.Instance.CloseUIForm<UIBattleFinishNormal_Renew>("Battle_Normal_Finish2");
 			OpenTeamEditScene();
 		}
-		else if (User.Instance.IsBattleType(eBattleRoomType.ROOM_TYPE_PVP))
+		else if (User.Instance.IsBattleType(eBattleRoomType.eBattleRoomType_PVP))
 		{
 			IsReBattle_Challenge = true;
 			Time.timeScale = 1f;

@@ -106,18 +106,18 @@ public class UIAttendance : UIForm
 
 	public void SetAttendanceInfo()
 	{
-		NrTableAttendance_Schedule_Info tbAttendance_Schedule_Info	= User.Instance.GetNextAttendanceScheduleInfo((byte)eATTENDANCE_TYPE.eATTENDANCE_TYPE_NORMAL);
+		NrTableAttendance_Schedule_Info tbAttendance_Schedule_Info	= User.Instance.GetNextAttendanceScheduleInfo((byte)eATTENDANCE_TYPE.NORMAL);
 
 		if(tbAttendance_Schedule_Info == null)
 		{
-			Debug.LogError(MelreLix.StringBuilder.StringFormat("SetAttendanceInfo :{0}",eATTENDANCE_TYPE.eATTENDANCE_TYPE_NORMAL));
+			Debug.LogError(MelreLix.StringBuilder.StringFormat("SetAttendanceInfo :{0}",eATTENDANCE_TYPE.NORMAL));
 			return;
 		}
 
 		List< ATTENDANCE_REWARD_INFO >	_ListAttendanceReward	= User.Instance.GetListAttendance_Reward(tbAttendance_Schedule_Info.i16AttendanceIndex);
 		if(_ListAttendanceReward == null)
 		{
-			Debug.LogError(MelreLix.StringBuilder.StringFormat("SetAttendanceInfo :{0} :{1}",eATTENDANCE_TYPE.eATTENDANCE_TYPE_NORMAL,tbAttendance_Schedule_Info.i16AttendanceIndex));
+			Debug.LogError(MelreLix.StringBuilder.StringFormat("SetAttendanceInfo :{0} :{1}",eATTENDANCE_TYPE.NORMAL,tbAttendance_Schedule_Info.i16AttendanceIndex));
 			return;
 		}
 
@@ -125,7 +125,7 @@ public class UIAttendance : UIForm
 
 		SetAttendanceInfo_Normal(_ListAttendanceReward,		byDay);
 
-		byte byType = (byte)eATTENDANCE_TYPE.eATTENDANCE_TYPE_NORMAL, byDay_001 = 0;
+		byte byType = (byte)eATTENDANCE_TYPE.NORMAL, byDay_001 = 0;
 		short i16Index = 0;
 
 		if(User.Instance.IsAttendanceReward(ref byType, ref byDay_001,ref i16Index))
@@ -158,7 +158,7 @@ public class UIAttendance : UIForm
 		List<object>			_listObject	= new List<object>();
 		m_ListNormal.Clear();
 
-		int i32LastDay = User.Instance.GetAttendance_MaxRewardDayByType((byte)eATTENDANCE_TYPE.eATTENDANCE_TYPE_NORMAL);
+		int i32LastDay = User.Instance.GetAttendance_MaxRewardDayByType((byte)eATTENDANCE_TYPE.NORMAL);
 		for(int ii=0; ii<_ListAttendanceRewardInfo.Count; ++ii)
 		{
 			UIAttendance_Reward_Day_New.clUIAttendance_Reward_New kReward_Day_New = new UIAttendance_Reward_Day_New.clUIAttendance_Reward_New();
@@ -183,7 +183,7 @@ public class UIAttendance : UIForm
 	{
 		byte byDay					= 0;
 
-		ATTENDANCE_DATA _ATTENDANCE_DATA	= User.Instance.GetAttendanceDataByType((byte)eATTENDANCE_TYPE.eATTENDANCE_TYPE_NORMAL);
+		ATTENDANCE_DATA _ATTENDANCE_DATA	= User.Instance.GetAttendanceDataByType((byte)eATTENDANCE_TYPE.NORMAL);
 		if(_ATTENDANCE_DATA != null)
 		{
 			byDay					= _ATTENDANCE_DATA.byDay;

@@ -87,7 +87,7 @@ public class UIPVP_RewardInfo
 	public void CheckGetReward()
 	{
 		long checkAtb				= (long)COMMON_Type.GetOneDayRewardByIndex(m_byteRewardIndex);
-		if(User.Instance.IsOnedayRewardCheckATB(checkAtb,eONEDAY_BATTLE_TYPE.ONEDAY_BATTLE_PVP))
+		if(User.Instance.IsOnedayRewardCheckATB(checkAtb,eONEDAY_BATTLE_TYPE.ePVP))
 		{
 			m_spRewardIcon.color					= new Color(0x76/255.0f, 0x76/255.0f, 0x76/255.0f, 1.0f);
 			m_spRewardComplete.gameObject.SetActive(true);

@@ -91,11 +91,11 @@ namespace MelreLix
         public static string ConvertStringToStore(string strValue)
         {
             string tempResult = string.Empty;
-            if (BillingManager.eBillingType == Teldetec.COMMON.eBillingManager_Type.Google)
+            if (BillingManager.eBillingType == Teldetec.COMMON.eBillingManager_Type.BillingManager_Google)
             {
                 tempResult = StringBuilder.StringFormat ("\\ {0}", strValue);
             }
-            else if (BillingManager.eBillingType == Teldetec.COMMON.eBillingManager_Type.iOS)
+            else if (BillingManager.eBillingType == Teldetec.COMMON.eBillingManager_Type.BillingManager_IOS)
             {
                 tempResult = StringBuilder.StringFormat("$ {0}", strValue);
             }

@@ -20,7 +20,7 @@ public class NrTableCommon_Constant
 
     public void Init()
     {
-        CommonConstantType = eCommonConstantType.None;
+        CommonConstantType = eCommonConstantType.eCommonConstant_NONE;
         Value = 0.0f;
     }
 
@@ -94,7 +94,7 @@ public class TableCommon_Constant : NrTSingleton<TableCommon_Constant>
             NrTableCommon_Constant table = new NrTableCommon_Constant();
             table.SetData(row);
 
-            if (table.CommonConstantType <= eCommonConstantType.None || (int)table.CommonConstantType >= COMMON_CONSTANT_MAX)
+            if (table.CommonConstantType <= eCommonConstantType.eCommonConstant_NONE || (int)table.CommonConstantType >= COMMON_CONSTANT_MAX)
             {
                 continue;
             }
@@ -123,7 +123,7 @@ public class TableCommon_Constant : NrTSingleton<TableCommon_Constant>
 
     public NrTableCommon_Constant Get_CommonConstantInfo(eCommonConstantType eType)
     {
-        if (eType <= eCommonConstantType.None || (int)eType >= COMMON_CONSTANT_MAX)
+        if (eType <= eCommonConstantType.eCommonConstant_NONE || (int)eType >= COMMON_CONSTANT_MAX)
         {
             UnityEngine.Debug.LogError("Get_CommonConstantInfo Fail :" + eType);
             return null;
@@ -134,7 +134,7 @@ public class TableCommon_Constant : NrTSingleton<TableCommon_Constant>
 
     public float GetCommonConstantByType(eCommonConstantType eType)
     {
-        if (eType <= eCommonConstantType.None || (int)eType >= COMMON_CONSTANT_MAX)
+        if (eType <= eCommonConstantType.eCommonConstant_NONE || (int)eType >= COMMON_CONSTANT_MAX)
         {
             UnityEngine.Debug.LogError("GetCommonConstantByType Fail :" + eType);
             return 0.0f;
@@ -145,7 +145,7 @@ public class TableCommon_Constant : NrTSingleton<TableCommon_Constant>
 
     public int GetCommonConstantValueByType(eCommonConstantType eType)
     {
-        if (eType <= eCommonConstantType.None || (int)eType >= COMMON_CONSTANT_MAX)
+        if (eType <= eCommonConstantType.eCommonConstant_NONE || (int)eType >= COMMON_CONSTANT_MAX)
         {
             UnityEngine.Debug.LogError("GetCommonConstantValueByType Fail :" + eType);
             return 0;
@@ -156,7 +156,7 @@ public class TableCommon_Constant : NrTSingleton<TableCommon_Constant>
 
     public void AddData(COMMON_CONSTANT_DATA kData)
     {        
-        if (kData.i16CommonConstantType <= (short)eCommonConstantType.None || kData.i16CommonConstantType >= COMMON_CONSTANT_MAX)
+        if (kData.i16CommonConstantType <= (short)eCommonConstantType.eCommonConstant_NONE || kData.i16CommonConstantType >= COMMON_CONSTANT_MAX)
         {
             UnityEngine.Debug.LogError("TableCommon_Constant AddData Fail : " + (eCommonConstantType)kData.i16CommonConstantType);
             return;

@@ -212,7 +212,7 @@ public class TableItem_Equipment : NrTSingleton<TableItem_Equipment>
 			m_DicItem_Equipment[_tableitem_Equipment.i16EvolutionGroup].Add(_tableitem_Equipment);
 
 
-			if (_Item_Equipment.GetItemRankType() == eITEM_RANK_TYPE.weapon)
+			if (_Item_Equipment.GetItemRankType() == eITEM_RANK_TYPE.WEAPON)
 			{
 				if (false == m_DicItem_Equipment_Grade_Group.ContainsKey(_Item_Equipment.byItemGrade))
 				{

@@ -282,7 +282,7 @@ namespace PROTOCOL
         {
             int iRemnant = 0;
             var _info = (GS_ALL_RANK_BATTLE_DATA_NFY)(ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iRemnant, typeof(GS_ALL_RANK_BATTLE_DATA_NFY)));
-            for (int j = 0; j < (int)eBattleRANK_Type.MAX - 1; ++j)
+            for (int j = 0; j < (int)eBattleRANK_Type.eRANK_Type_MAX - 1; ++j)
             {
                 User.Instance.Rank_BattleInfo[j].Set(_info._Info[j].BATTLEDATA);
             }
@@ -403,15 +403,15 @@ namespace PROTOCOL
                     User.Instance.MailManager.SetNewMailNotify((eMailType) clmail.BaseData.MailType, true);
                 }
 
-                if(_info.RankType > (int)eBattleRANK_Type.NONE && 
-                    _info.RankType < (int)eBattleRANK_Type.MAX)
+                if(_info.RankType > (int)eBattleRANK_Type.eRANK_Type_NONE && 
+                    _info.RankType < (int)eBattleRANK_Type.eRANK_Type_MAX)
                     User.Instance.m_RANKREARD_CHECK_DATA[(_info.RankType - 1)].Check = (int)Define.ePVP_RANKREWARD_CHECKSTATE.REWARD_RECV_OK;
             }
             else if(_info.Result == (short) eRESULT.ERR_WEEKLY_RANK_REWARD_NOT_EXIST)
             {
                 User.Instance.m_RANKREARD_CHECK_DATA[(_info.RankType - 1)].Check = (int)Define.ePVP_RANKREWARD_CHECKSTATE.REWARD_RECV_OK;
             }
-            else if(_info.Result == (short)eRESULT.ERR_MAIL_FULL)
+            else if(_info.Result == (short)eRESULT.R_FAIL_MAIL_FULL)
             {
                 UIFormManager.Instance.OpenNotify(TableText.Instance.GetTextByNotify("208"), 2.5f, 0f);
             }
@@ -425,7 +425,7 @@ namespace PROTOCOL
             var _info = (GS_ONEDAY_REWARD_GET_ACK)(ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iRemnant, typeof(GS_ONEDAY_REWARD_GET_ACK)));
 
             int _key = _info.Info.OneDayBattleType - 1;
-            if (_key >= 0 && _key < (int)eONEDAY_BATTLE_TYPE.MAX)
+            if (_key >= 0 && _key < (int)eONEDAY_BATTLE_TYPE.eMAX)
             {
                 User.Instance.OneDay_BattleRewardInfo[_key].Set(_info.Info);
             }
@@ -439,7 +439,7 @@ namespace PROTOCOL
                     _ui.InitOneDayRewardData();
                 }
             }
-            else if (_info.Info.OneDayBattleType == (int)eONEDAY_BATTLE_TYPE.GUILD_PVP)
+            else if (_info.Info.OneDayBattleType == (int)eONEDAY_BATTLE_TYPE.eGUILD_PVP)
             {
                 UIPVP_Guild _ui = UIFormManager.Instance.FindUIForm<UIPVP_Guild>("Guild_PVP");
 
@@ -469,7 +469,7 @@ namespace PROTOCOL
             if (_info.Result == (int)eRESULT.SUCC)
             {
                 int _key = _info.Info.OneDayBattleType - 1;
-                if (_key >= 0 && _key < (int)eONEDAY_BATTLE_TYPE.MAX)
+                if (_key >= 0 && _key < (int)eONEDAY_BATTLE_TYPE.eMAX)
                 {
                     User.Instance.OneDay_BattleRewardInfo[_key].Set(_info.Info);
                 }
@@ -586,7 +586,7 @@ namespace PROTOCOL
             {
                 UIFormManager.Instance.OpenNotify(TableText.Instance.GetTextByNotify("220"), 2.5f, 0f);
             }
-            else if (_info.Result == (short)eRESULT.ERR_MAIL_FULL)
+            else if (_info.Result == (short)eRESULT.R_FAIL_MAIL_FULL)
             {
                 UIFormManager.Instance.OpenNotify(TableText.Instance.GetTextByNotify("208"), 2.5f, 0f);
             }

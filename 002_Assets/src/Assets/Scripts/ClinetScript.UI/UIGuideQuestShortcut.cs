@@ -228,14 +228,14 @@ public class UIGuideQuestShortcut : UIForm
     {
         RemoveEffectReciveButton();
 
-        eQUEST_TYPE questtype = eQUEST_TYPE.GUIDE_QUEST;
+        eQUEST_TYPE questtype = eQUEST_TYPE.QUEST_GUIDE;
         if (_NowGuideQuestType == eGuideQuestType.Guild)
         {
-            questtype = eQUEST_TYPE.GUIDE_GUILD_QUEST;
+            questtype = eQUEST_TYPE.QUEST_GUIDE_GUILD;
         }
         else
         {
-            questtype = eQUEST_TYPE.GUIDE_QUEST;
+            questtype = eQUEST_TYPE.QUEST_GUIDE;
         }
         GUIDE_QUEST_INFO quest_info = User.Instance.GuideQuestManager.GetQuestInfo(questtype);
         if (quest_info == null) return;
@@ -254,14 +254,14 @@ public class UIGuideQuestShortcut : UIForm
     {
         RemoveEffectReciveButton();
 
-        eQUEST_TYPE questtype = eQUEST_TYPE.GUIDE_QUEST;
+        eQUEST_TYPE questtype = eQUEST_TYPE.QUEST_GUIDE;
         if (_NowGuideQuestType == eGuideQuestType.Guild)
         {
-            questtype = eQUEST_TYPE.GUIDE_GUILD_QUEST;
+            questtype = eQUEST_TYPE.QUEST_GUIDE_GUILD;
         }
         else
         {
-            questtype = eQUEST_TYPE.GUIDE_QUEST;
+            questtype = eQUEST_TYPE.QUEST_GUIDE;
         }
         GUIDE_QUEST_INFO quest_info = User.Instance.GuideQuestManager.GetQuestInfo(questtype);
 
@@ -328,7 +328,7 @@ public class UIGuideQuestShortcut : UIForm
     public void BtnClick_GuideQuestInfo(UIGuideQuestShortcutInfo _UIGuideQuestShortcutInfo)
     {
         List<NrTableGuide_Quest> list = null;
-        if (_UIGuideQuestShortcutInfo.QuestType == eQUEST_TYPE.GUIDE_GUILD_QUEST)
+        if (_UIGuideQuestShortcutInfo.QuestType == eQUEST_TYPE.QUEST_GUIDE_GUILD)
         {
             list = foundation.NrTSingleton<TableGuide_Guild_Quest>.Instance.GetGroup(m_i16QuestGroupIndex);
         }
@@ -443,17 +443,17 @@ public class UIGuideQuestShortcut : UIForm
 
     public void RefreshList()
     {
-        eQUEST_TYPE questtype = eQUEST_TYPE.GUIDE_QUEST;
+        eQUEST_TYPE questtype = eQUEST_TYPE.QUEST_GUIDE;
         int maxGuide = 0;
 
         if (_NowGuideQuestType == eGuideQuestType.Guild)
         {
-            questtype = eQUEST_TYPE.GUIDE_GUILD_QUEST;
+            questtype = eQUEST_TYPE.QUEST_GUIDE_GUILD;
             maxGuide = foundation.NrTSingleton<TableGuide_Guild_Quest>.Instance.GetMaxGuideQuest();
         }
         else
         {
-            questtype = eQUEST_TYPE.GUIDE_QUEST;
+            questtype = eQUEST_TYPE.QUEST_GUIDE;
             maxGuide = foundation.NrTSingleton<TableGuide_Quest>.Instance.GetMaxGuideQuest();
         }
 
@@ -467,7 +467,7 @@ public class UIGuideQuestShortcut : UIForm
 
         if (quest_info.QuestNumber > maxGuide)        //모든 퀘스트 완료됬다면 마지막그룹으로 표시
         {
-            if (questtype == eQUEST_TYPE.GUIDE_GUILD_QUEST)
+            if (questtype == eQUEST_TYPE.QUEST_GUIDE_GUILD)
                 QuestGroupIndex = foundation.NrTSingleton<TableGuide_Guild_Quest>.Instance.GetMaxGuideQuestGroup();
             else
                 QuestGroupIndex = foundation.NrTSingleton<TableGuide_Quest>.Instance.GetMaxGuideQuestGroup();
@@ -475,7 +475,7 @@ public class UIGuideQuestShortcut : UIForm
         else
         {
             NrTableGuide_Quest tableInfo = null;
-            if (questtype == eQUEST_TYPE.GUIDE_GUILD_QUEST)
+            if (questtype == eQUEST_TYPE.QUEST_GUIDE_GUILD)
                 tableInfo = foundation.NrTSingleton<TableGuide_Guild_Quest>.Instance.Get(quest_info.QuestNumber);
             else
                 tableInfo = foundation.NrTSingleton<TableGuide_Quest>.Instance.Get(quest_info.QuestNumber);
@@ -501,16 +501,16 @@ public class UIGuideQuestShortcut : UIForm
     public bool SetGuide_Quest(System.Int16 QuestGroupIndex)
     {
         List<NrTableGuide_Quest> list = null;
-        eQUEST_TYPE questtype = eQUEST_TYPE.GUIDE_QUEST;
+        eQUEST_TYPE questtype = eQUEST_TYPE.QUEST_GUIDE;
         if (_NowGuideQuestType == eGuideQuestType.Guild)
         {
             list = foundation.NrTSingleton<TableGuide_Guild_Quest>.Instance.GetGroup(QuestGroupIndex);
-            questtype = eQUEST_TYPE.GUIDE_GUILD_QUEST;
+            questtype = eQUEST_TYPE.QUEST_GUIDE_GUILD;
         }
         else
         {
             list = foundation.NrTSingleton<TableGuide_Quest>.Instance.GetGroup(QuestGroupIndex);
-            questtype = eQUEST_TYPE.GUIDE_QUEST;
+            questtype = eQUEST_TYPE.QUEST_GUIDE;
         }
         if (list == null || list.Count <= 0)
             return false;

@@ -145,7 +145,7 @@ public static class Define_Item
 
         switch (weaponType)
         {
-            case Teldetec.COMMON.eWEAPON_TYPE.STAFF:
+            case Teldetec.COMMON.eWEAPON_TYPE.WEAPON_STAFF:
                 {
                     strIndex = foundation.NrTSingleton<TableText>.Instance.GetText("interface", "1030");
                 }
@@ -175,7 +175,7 @@ public static class Define_Item
                 }
                 break;
 
-            case Teldetec.COMMON.eWEAPON_TYPE.AXE:
+            case Teldetec.COMMON.eWEAPON_TYPE.WEAPON_AXE:
                 {
                     strIndex = foundation.NrTSingleton<TableText>.Instance.GetText("interface", "1041");
                 }

@@ -246,7 +246,7 @@ namespace GameStage
 
             yield return true;
 
-            User.Instance.eRoomType = eBattleRoomType.Maze;
+            User.Instance.eRoomType = eBattleRoomType.eBattleRoomType_MAZE;
 
             new GameObject("_Battle", typeof(Battle));
             new GameObject("UIBattle", typeof(UIBattle));
@@ -526,7 +526,7 @@ namespace GameStage
 
             Battle.Instance.InitEntryArry();
 
-            cl_BATTLESTATE_HERO tBattleHero = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.Maze);
+            cl_BATTLESTATE_HERO tBattleHero = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.eBattleStateType_MazeBattle);
             var tMapArea = foundation.NrTSingleton<TableBattle_Map_Area>.Instance.Get(SpawnManager.Instance.CurrentScenarioID, SpawnManager.Instance.CurrentBattleMapID, User.Instance.RandomMapIndex);
 
             for (byte bySlot = 1; bySlot <= 4; ++bySlot)

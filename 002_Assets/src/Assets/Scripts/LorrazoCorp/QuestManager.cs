@@ -28,21 +28,21 @@ public partial class QuestManager
 		_dicConvertTermValue.Add(eQUEST_CATEGORY.CATEGORY_MAIN_STORY, _ConvertTermValue_BATTLE);
 		_dicConvertTermValue.Add(eQUEST_CATEGORY.CATEGORY_MAIN_RAID, _ConvertTermValue_RAID);
 		_dicConvertTermValue.Add(eQUEST_CATEGORY.CATEGORY_MAIN_PVP, _ConvertTermValue_PVP);
-		_dicConvertTermValue.Add(eQUEST_CATEGORY.CATEGORY_MAZE, _ConvertTermValue_MAZE);
+		_dicConvertTermValue.Add(eQUEST_CATEGORY.MAZE, _ConvertTermValue_MAZE);
 		_dicConvertTermValue.Add(eQUEST_CATEGORY.CATEGORY_CRAFT, _ConvertTermValue_ITEM);
-		_dicConvertTermValue.Add(eQUEST_CATEGORY.CATEGORY_MONSTER, _ConvertTermValue_MONSTER);
-		_dicConvertTermValue.Add(eQUEST_CATEGORY.CATEGORY_HERO, _ConvertTermValue_HERO);
-		_dicConvertTermValue.Add(eQUEST_CATEGORY.CATEGORY_QUEST, _ConvertTermValue_QUEST);
-		_dicConvertTermValue.Add(eQUEST_CATEGORY.CATEGORY_CAMP, _ConvertTermValue_CAMP);
-		_dicConvertTermValue.Add(eQUEST_CATEGORY.CATEGORY_FRIEND, _ConvertTermValue_FRIEND);
-		_dicConvertTermValue.Add(eQUEST_CATEGORY.CATEGORY_SKILL, _ConvertTermValue_SKILL);
-		_dicConvertTermValue.Add(eQUEST_CATEGORY.CATEGORY_EVENT, _ConvertTermValue_Event);
+		_dicConvertTermValue.Add(eQUEST_CATEGORY.MONSTER, _ConvertTermValue_MONSTER);
+		_dicConvertTermValue.Add(eQUEST_CATEGORY.HERO, _ConvertTermValue_HERO);
+		_dicConvertTermValue.Add(eQUEST_CATEGORY.QUEST, _ConvertTermValue_QUEST);
+		_dicConvertTermValue.Add(eQUEST_CATEGORY.CAMP, _ConvertTermValue_CAMP);
+		_dicConvertTermValue.Add(eQUEST_CATEGORY.FRIEND, _ConvertTermValue_FRIEND);
+		_dicConvertTermValue.Add(eQUEST_CATEGORY.SKILL, _ConvertTermValue_SKILL);
+		_dicConvertTermValue.Add(eQUEST_CATEGORY.EVENT, _ConvertTermValue_Event);
 		_dicConvertTermValue.Add(eQUEST_CATEGORY.CATEGORY_DepravityTempeh, _ConvertTermValue_DEPRAVITY_TEMPLE);
-		_dicConvertTermValue.Add(eQUEST_CATEGORY.CATEGORY_EXPEDITION, _ConvertTermValue_EXPEDITION);
-		_dicConvertTermValue.Add(eQUEST_CATEGORY.CATEGORY_Guild, _ConvertTermValue_Guild);
-		_dicConvertTermValue.Add(eQUEST_CATEGORY.CATEGORY_Guild_Raid, _ConvertTermValue_Guild_Raid);
-		_dicConvertTermValue.Add(eQUEST_CATEGORY.CATEGORY_Guild_PVP, _ConvertTermValue_Guild_PVP);
-		_dicConvertTermValue.Add(eQUEST_CATEGORY.CATEGORY_ETC, _ConvertTermValue_ETC);
+		_dicConvertTermValue.Add(eQUEST_CATEGORY.EXPEDITION, _ConvertTermValue_EXPEDITION);
+		_dicConvertTermValue.Add(eQUEST_CATEGORY.GUILD, _ConvertTermValue_Guild);
+		_dicConvertTermValue.Add(eQUEST_CATEGORY.GUILD_RAID, _ConvertTermValue_Guild_Raid);
+		_dicConvertTermValue.Add(eQUEST_CATEGORY.GUILD_PVP, _ConvertTermValue_Guild_PVP);
+		_dicConvertTermValue.Add(eQUEST_CATEGORY.ETC, _ConvertTermValue_ETC);
 	}
 	
 	public void ConvertTermValue(Teldetec.COMMON.eQUEST_CATEGORY QuestCategory, ref int[] QuestClearTermValue, ref string[] _tempQuestClearTermValue)

@@ -357,14 +357,14 @@ public partial class User : MonoBehaviour
 		byte b = (byte)sUBDATA_UNION.n8SubData_2;
 		byte b2 = (byte)sUBDATA_UNION.n8SubData_3;
 		ObjectPools.Release(sUBDATA_UNION);
-		if (eCampSlot == eCAMP_SLOT.CAMP_SLOT_2)
+		if (eCampSlot == eCAMP_SLOT.SLOT_2)
 		{
 			if (b == 0)
 			{
 				return false;
 			}
 		}
-		else if (eCampSlot == eCAMP_SLOT.CAMP_SLOT_3 && b2 == 0)
+		else if (eCampSlot == eCAMP_SLOT.SLOT_3 && b2 == 0)
 		{
 			return false;
 		}
@@ -584,7 +584,7 @@ public partial class User : MonoBehaviour
 		{
 			return false;
 		}
-		if (rankType == eBattleRANK_Type.RAID && !this.IsBattleRank(eBattleRANK_Type.RAID))
+		if (rankType == eBattleRANK_Type.eRANK_Type_RAID && !this.IsBattleRank(eBattleRANK_Type.eRANK_Type_RAID))
 		{
 			return false;
 		}
@@ -593,26 +593,26 @@ public partial class User : MonoBehaviour
 		{
 			num = 3;
 		}
-		return (rankType == eBattleRANK_Type.AI_PVP && User.Instance.i32MaxAIPVP_UserNum >= num) || (rankType == eBattleRANK_Type.RAID && User.Instance.i32MaxRaid_UserNum >= num);
+		return (rankType == eBattleRANK_Type.AI_PVP && User.Instance.i32MaxAIPVP_UserNum >= num) || (rankType == eBattleRANK_Type.eRANK_Type_RAID && User.Instance.i32MaxRaid_UserNum >= num);
 	}
 	public bool IsOnedayRewardCheckATB(long _ATB, eONEDAY_BATTLE_TYPE onedayType)
 	{
-		return onedayType > eONEDAY_BATTLE_TYPE.NONE && onedayType < eONEDAY_BATTLE_TYPE.MAX && 0L != (this.OneDay_BattleRewardInfo[(int)(onedayType - 1)].RewardCheckATB & _ATB);
+		return onedayType > eONEDAY_BATTLE_TYPE.eNONE && onedayType < eONEDAY_BATTLE_TYPE.eMAX && 0L != (this.OneDay_BattleRewardInfo[(int)(onedayType - 1)].RewardCheckATB & _ATB);
 	}
 	public void SetOnedayRewardATB(long _ATB, eONEDAY_BATTLE_TYPE onedayType)
 	{
-		if (onedayType <= eONEDAY_BATTLE_TYPE.NONE || onedayType >= eONEDAY_BATTLE_TYPE.MAX)
+		if (onedayType <= eONEDAY_BATTLE_TYPE.eNONE || onedayType >= eONEDAY_BATTLE_TYPE.eMAX)
 		{
 			return;
 		}
 		this.OneDay_BattleRewardInfo[(int)(onedayType - 1)].RewardCheckATB = _ATB;
-		if (onedayType == eONEDAY_BATTLE_TYPE.ONEDAY_PVP)
+		if (onedayType == eONEDAY_BATTLE_TYPE.ePVP)
 		{
 			UIPVP_LobbyMain uIForm = UIFormManager.Instance.GetUIForm<UIPVP_LobbyMain>("PVP_LOBBY_MAIN", "UI Root (2D)", TsLoadRequest.LoadType.None);
 			uIForm.InitRewardButton();
 			return;
 		}
-		if (onedayType == eONEDAY_BATTLE_TYPE.ONEDAY_GUILD_PVP)
+		if (onedayType == eONEDAY_BATTLE_TYPE.eGUILD_PVP)
 		{
 			UIPVP_Guild uIForm2 = UIFormManager.Instance.GetUIForm<UIPVP_Guild>("Guild_PVP", "UI Root (2D)", TsLoadRequest.LoadType.None);
 			uIForm2.InitRewardButton();

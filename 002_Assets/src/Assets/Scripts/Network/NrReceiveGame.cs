@@ -102,7 +102,7 @@ namespace PROTOCOL
                     if (User.Instance.IsBattletypeScenario())
                         IsShowTime = true;
 
-                    if (User.Instance.IsBattleType(eBattleRoomType.MAZE) == true
+                    if (User.Instance.IsBattleType(eBattleRoomType.eBattleRoomType_MAZE) == true
                         && Battle.Instance.MazeBattleInfo.eClearCondition == Teldetec.COMMON.eCLEARCONDITION.TIME)
                         IsShowTime = true;
 
@@ -231,7 +231,7 @@ namespace PROTOCOL
                 
                 
             }
-            else if (sPacket.i32Result == (int)eRESULT.ATTENDANCE_REWARD_FAIL)
+            else if (sPacket.i32Result == (int)eRESULT.R_FAIL_ATTENDANCE_REWARD)
             {
                 switch (sPacket.i32SubResult)
                 {

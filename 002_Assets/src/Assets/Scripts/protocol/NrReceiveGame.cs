@@ -40,7 +40,7 @@ namespace PROTOCOL
                 iAddIndex += iPacketSize;
             }
 
-            if (kPacket.i32Result == (int)eRESULT.OK)
+            if (kPacket.i32Result == (int)eRESULT.R_OK)
             {
                 //보조 UI 닫기 
                 UIFormManager.Instance.CloseUIForm<UISmithyItemDetail>("BUILDING_INDOOR_SMITHY_ITEMDETAIL");
@@ -155,7 +155,7 @@ namespace PROTOCOL
             int iPacketSize = 0;
             GS_DAYRAIDCNT_USEPOINT_BUY_ACK kPacket = (GS_DAYRAIDCNT_USEPOINT_BUY_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iPacketSize, typeof(GS_DAYRAIDCNT_USEPOINT_BUY_ACK));
 
-            if (kPacket.iResult == (int)eRESULT.OK)
+            if (kPacket.iResult == (int)eRESULT.R_OK)
             {
                 UserDayRaidData kData = User.Instance.m_UserDayRaidManager.GetData();
                 kData.DayRaidNum = kPacket.DayRaidNum;
@@ -196,7 +196,7 @@ namespace PROTOCOL
 
             switch ((eRESULT)kPacket.result)
             {
-                case eRESULT.OK:
+                case eRESULT.R_OK:
                     {
                         UIRaid_Battle_Start_Vote kUI = UIFormManager.Instance.OpenUIForm<UIRaid_Battle_Start_Vote>("Battle_Raid_StartNow", TsLoadRequest.LoadType.None);
                         kUI.ResetVoteData();
@@ -413,7 +413,7 @@ namespace PROTOCOL
                 rewardItemList.Add(item);
             }
 
-            if (kPacket.result == (int)eRESULT.OK)
+            if (kPacket.result == (int)eRESULT.R_OK)
             {
                 User.Instance.m_NewDepravityTempleManager.SetDayRewardCheck(1);
                 UIFormManager.Instance.OpenNotify(TableText.instance.GetText("165"), 2.5f);
@@ -446,7 +446,7 @@ namespace PROTOCOL
             int iPacketSize = 0;
             GS_DEPRAVITY_TEMPLE_RESTART_ACK kPacket = (GS_DEPRAVITY_TEMPLE_RESTART_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iPacketSize, typeof(GS_DEPRAVITY_TEMPLE_RESTART_ACK));
 
-            if (kPacket.result == (int)eRESULT.OK)
+            if (kPacket.result == (int)eRESULT.R_OK)
             {
                 User.Instance.SetHearts(kPacket.Heart);
                 User.Instance.m_NewDepravityTempleManager.DepravityTemple_ReStartSet(kPacket);
@@ -471,7 +471,7 @@ namespace PROTOCOL
             int iPacketSize = 0;
             GS_DEPRAVITY_TEMPLE_FRIEND_HERO_ACK kPacket = (GS_DEPRAVITY_TEMPLE_FRIEND_HERO_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iPacketSize, typeof(GS_DEPRAVITY_TEMPLE_FRIEND_HERO_ACK));
 
-            if (kPacket.result == (int)eRESULT.OK)
+            if (kPacket.result == (int)eRESULT.R_OK)
             {
                 User.Instance.m_NewDepravityTempleManager.DepravityTemple_SelectFriendSet(kPacket);
 
@@ -527,7 +527,7 @@ namespace PROTOCOL
         {
             int iPacketSize = 0;
             GS_ACHIEVEMENT_EVENT_INFO_ACK kPacket = (GS_ACHIEVEMENT_EVENT_INFO_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iPacketSize, typeof(GS_ACHIEVEMENT_EVENT_INFO_ACK));
-            if (kPacket.Result == (int)eRESULT.OK)
+            if (kPacket.Result == (int)eRESULT.R_OK)
             {
                 User.Instance.AchievementManager.SetAchievementEventInfo(kPacket);
 
@@ -548,7 +548,7 @@ namespace PROTOCOL
         {
             int iPacketSize = 0;
             GS_COMPLETE_ACHIEVEMENT_EVENT_ACK kPacket = (GS_COMPLETE_ACHIEVEMENT_EVENT_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iPacketSize, typeof(GS_COMPLETE_ACHIEVEMENT_EVENT_ACK));
-            if (kPacket.i32Result == (int)eRESULT.OK)
+            if (kPacket.i32Result == (int)eRESULT.R_OK)
             {
                 User.Instance.AchievementManager.SetAchievementEventData_FinalReward(kPacket.Event_Info);
 
@@ -690,7 +690,7 @@ namespace PROTOCOL
         {
             int iPacketSize = 0;
             PROTOCOL.GAME.GS_USER_CONSENT_SET_ACK kPacket = (PROTOCOL.GAME.GS_USER_CONSENT_SET_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iPacketSize, typeof(PROTOCOL.GAME.GS_USER_CONSENT_SET_ACK));
-            if (kPacket.result == (int)eRESULT.OK)
+            if (kPacket.result == (int)eRESULT.R_OK)
             {
                 User.Instance.byconsent = kPacket.byconsent;
                 UIFormManager.Instance.OpenNotify(NrTSingleton<TableText>.Instance.GetTextByNotify("403"), 2.5f);

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 
 using foundation;
 
@@ -404,7 +404,7 @@ public class WaveSystem
                         enemy.Drop_Item = enemyInfo.Drop_Item;
                         enemy.ZONE_IDX = enemyInfo.ENEMY_ZONE_IDX;
 
-                        if (enemyInfo.CREATE_TYPE == Teldetec.COMMON.eENEMY_CREATE_TYPE.ePATROL)
+                        if (enemyInfo.CREATE_TYPE == Teldetec.COMMON.eENEMY_CREATE_TYPE.PATROL)
                         {
                             for (int k = 0; k < 5; ++k)
                             {
@@ -514,7 +514,7 @@ public class WaveSystem
         _startTime = Time.realtimeSinceStartup;
 
         //이벤트 던전이면
-        if (User.Instance.IsBattleType(Teldetec.COMMON.eBattleRoomType.ROOM_MAZE))
+        if (User.Instance.IsBattleType(Teldetec.COMMON.eBattleRoomType.eBattleRoomType_MAZE))
         {
             if (Battle.Instance.MazeBattleInfo.eClearCondition == Teldetec.COMMON.eCLEARCONDITION.TIMELY)
             {
@@ -595,7 +595,7 @@ public class WaveSystem
 
             _CountDown();
 
-            if (User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.ROOM_DEFENSE)
+            if (User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.eBattleRoomType_DEFENSE)
             {
                 if (_cWaitEnemyTime.CheckTime() && _bWaveStart && _bCreateEnemy)
                 {
@@ -610,7 +610,7 @@ public class WaveSystem
             {
                 bool IsSameZone = _bBossWave ? true : (_createEnemys[i].ZONE_IDX == _siCurrentZone);
 
-                if (User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.ROOM_MAZE)
+                if (User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.eBattleRoomType_MAZE)
                     IsSameZone = true;
 
                 if (_createEnemys[i].CREATE_TYPE == Teldetec.COMMON.eENEMY_CREATE_TYPE.eON_WITH_OTHER_MONSTER_DIE
@@ -1220,7 +1220,7 @@ public class WaveSystem
             if (!rCharInfo.IsCharAtb(Teldetec.COMMON.eMONSTERATB.TOWER_1))
                 actor_enemy.MonoApuBoss.SearchConditionType = MonoAPUBoss.eSearchConditionType.eSEARCH_AGGRESSIVE_BIG;
         }
-        else if (enemy.CREATE_TYPE == Teldetec.COMMON.eENEMY_CREATE_TYPE.ePATROL)
+        else if (enemy.CREATE_TYPE == Teldetec.COMMON.eENEMY_CREATE_TYPE.PATROL)
         {
             actor_enemy.MonoSpuSingle.SetPatrolInfo(ref enemy.PATROL_INDEX, enemy.INVOKE_INDEX, enemy.INVOKE_TIME);
         }
@@ -1289,7 +1289,7 @@ public class WaveSystem
                 return;
             }
 
-            if (User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.ROOM_DEFENSE)
+            if (User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.eBattleRoomType_DEFENSE)
             {
                 int count = 0;
                 for (int i = 0; i < _waveUnit.WAVE_COUNT; ++i)

@@ -195,7 +195,7 @@ namespace PROTOCOL
 			ArrangeStage();
 			if (User.Instance.BattleReLaod.IsReLoad == false)
 			{
-				if (User.Instance.IsBattletypeScenario() == true || User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.Type_Tutorial || InHouse.Framework.StageSystem.GetCurrentStageID() == 18)
+				if (User.Instance.IsBattletypeScenario() == true || User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.eBattleRoomType_TUTORIAL || InHouse.Framework.StageSystem.GetCurrentStageID() == 18)
 				{
                     InHouse.Framework.StageSystem.PopStage();
 				}

@@ -23,7 +23,7 @@ public class AgitSwitchManager
 
 			TsAudioManager.Instance.AudioContainer.RequestAudioClip("BGM", "GUILD-VILLAGE", "START", true, new TsBundle.PostProcPerItem(NrAudioClipDownloaded.OnAudioDownloadLoop_BGM));
 		}
-		else if (location == Teldetec.COMMON.ePlayerLocation.LOBBY)
+		else if (location == Teldetec.COMMON.ePlayerLocation.Location_Lobby)
 		{
 			if( uIMyAgitMain.isActiveAndEnabled == true )
 			{

@@ -22,10 +22,10 @@ public class Action_TutorialStep_InitRaidTeam : ITutorialStep
         clHeroInfo refHeroInfo = Core.Memory.ObjectPools.Acquire<clHeroInfo>();
         NrTableCharInfo charInfo = null;
 
-        cl_BATTLESTATE_HERO heroBattleState = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.BATTLE_STATE_RAID);
+        cl_BATTLESTATE_HERO heroBattleState = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.eBattleStateType_RaidBattle);
 
         User.clBattleState_Info saveHero = new User.clBattleState_Info();
-        saveHero.i32BattleStateType = (int)eBattleStateType.BATTLE_STATE_RAID;
+        saveHero.i32BattleStateType = (int)eBattleStateType.eBattleStateType_RaidBattle;
 
         for (int i = 0; i < (int)eSelect_Hero_In_Battle.e선택한최대영웅수; ++i)
         {
@@ -43,7 +43,7 @@ public class Action_TutorialStep_InitRaidTeam : ITutorialStep
 
             refHeroInfo.Init();
 
-            User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(eBattleStateType.BATTLE_STATE_RAID, n, ref refHeroInfo);
+            User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(eBattleStateType.eBattleStateType_RaidBattle, n, ref refHeroInfo);
 
             if (refHeroInfo == null)
             {

@@ -149,11 +149,11 @@ public class Action_Tutorial_BattleTeamCount : EventTriggerSystem.Action
 
     private void SetRaidBattleTeam()
     {
-        cl_BATTLESTATE_HERO heroBattleState = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.BATTLE_STATE_RAID);
+        cl_BATTLESTATE_HERO heroBattleState = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.eBattleStateType_RaidBattle);
         heroBattleState.i64HeroID[0] = User.Instance.HerosInvetory.GetHeroIDByUnique((short)BattleTeamUnique_1);
 
         User.clBattleState_Info saveHero = new User.clBattleState_Info();
-        saveHero.i32BattleStateType = (int)eBattleStateType.BATTLE_STATE_RAID;
+        saveHero.i32BattleStateType = (int)eBattleStateType.eBattleStateType_RaidBattle;
         saveHero.arrI64HeroID[1] = heroBattleState.i64HeroID[1];
         User.Instance.Send_GS_BATTLESTATE_HERO_REQ(saveHero);
 
@@ -163,7 +163,7 @@ public class Action_Tutorial_BattleTeamCount : EventTriggerSystem.Action
 
         clHeroInfo refHeroInfo = Core.Memory.ObjectPools.Acquire<clHeroInfo>();
 
-        User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(eBattleStateType.BATTLE_STATE_RAID, 1, ref refHeroInfo);
+        User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(eBattleStateType.eBattleStateType_RaidBattle, 1, ref refHeroInfo);
 
         if (refHeroInfo.Kind == 0)
         {

@@ -120,7 +120,7 @@ namespace PROTOCOL
                     case eRESULT.FAIL_NOT_ACHIEVEMENT_REWARD: strNotify = NrTSingleton<TableText>.Instance.GetTextByNotify("211"); break; // 보상을 받을 수 없습니다.
                     case eRESULT.FAIL_UNABLE_ITEM_DEC:        strNotify = NrTSingleton<TableText>.Instance.GetTextByNotify("64");  break; // 인벤토리에 여유공간이 부족합니다.
                     case eRESULT.INSUFFICENT_POTENTIAL:       strNotify = NrTSingleton<TableText>.Instance.GetTextByNotify("63");  break; // 잠재력이 부족합니다.
-                    case eRESULT.FAIL_ACHIEVEMENT_EMPTY:      strNotify = "FAIL_ACHIEVEMENT_EMPTY";                                         break;
+                    case eRESULT.R_FAIL_ACHIEVEMENT_EMPTY:      strNotify = "FAIL_ACHIEVEMENT_EMPTY";                                         break;
                     case eRESULT.ALREADY_COLLECT_COMPLETE_ITEM: UIFormManager.Instance.OpenMsgBox(NrTSingleton<TableText>.Instance.GetTextByInterface("934"), NrTSingleton<TableText>.Instance.GetTextByInterface("96"), null);  break; //이미 포인트를 획득하셨습니다.
                     
                 }
@@ -302,7 +302,7 @@ namespace PROTOCOL
 
             if ( 0 == battle_room_in_check_nfy.Result )
             {
-                if(battle_room_in_check_nfy.BattleType == (byte)(eBattleRoomType.RAID))
+                if(battle_room_in_check_nfy.BattleType == (byte)(eBattleRoomType.eBattleRoomType_RAID))
                 {
                     User.Instance.RaidUnique = 0;
                     User.Instance._ConnectBattleServer = User.eConnectBattleServer.eRaidBattleServer;
@@ -392,7 +392,7 @@ namespace PROTOCOL
                 if ( (eRESULT)stBillingCheckAck.Result != eRESULT.FAIL_BILLING_HASH_CHK_ERROR )//해킹 추적(동일계정으로 컴퓨터에서 결재시도)한 유저는 소모,재조정 필요없음 
                 {
                     NrTableItem_Store shopProduct = NrTSingleton<TableItem_Store>.Instance.GetItem_Store((short)stBillingCheckAck.i64ItemMallIndex);
-                    if ( null != shopProduct && BillingManager.eBillingType == eBillingManager_Type.GOOGLE_BILLING )
+                    if ( null != shopProduct && BillingManager.eBillingType == eBillingManager_Type.BillingManager_Google )
                     {
                         BillingManager_Google billingManager = BillingManager_Google.Instance.GetComponent<BillingManager_Google>();
                         if ( null != billingManager )
@@ -438,7 +438,7 @@ namespace PROTOCOL
             if ( (eRESULT)billingMakeItemNfy.iResult != eRESULT.SUCC )  // 구매 실패일때만 이쪽을 타게됨.
             {
                 NrTableItem_Store shopProduct = NrTSingleton<TableItem_Store>.Instance.GetItem_Store(billingMakeItemNfy.i16MallIndex);
-                if ( null != shopProduct && BillingManager.eBillingType == eBillingManager_Type.GOOGLE_BILLING )
+                if ( null != shopProduct && BillingManager.eBillingType == eBillingManager_Type.BillingManager_Google )
                 {
                     BillingManager_Google billingManager = BillingManager_Google.Instance.GetComponent<BillingManager_Google>();
                     if ( null != billingManager )
@@ -601,7 +601,7 @@ namespace PROTOCOL
                     }
                     
                     // for tapjoy
-                    if ( BillingManager.eBillingType == eBillingManager_Type.GOOGLE_BILLING)
+                    if ( BillingManager.eBillingType == eBillingManager_Type.BillingManager_Google)
                         Tapjoy.TrackPurchase(strItemName, "KRW", (double)shopProduct.cost_aos, null);
                     else if ( BillingManager.eBillingType == eBillingManager_Type.APPLE)
                         Tapjoy.TrackPurchase(strItemName, "USD", (double)shopProduct.cost_ios, null);

@@ -103,7 +103,7 @@ public class UIHelpInfo : UIForm
                 return;
 
         // 서브메뉴일 경우에는 펼쳐있는 메인메뉴를 접도록 한다.
-        if (HelpData.HelpType == eHELP_TYPE.Main)
+        if (HelpData.HelpType == eHELP_TYPE.MAIN)
         {
             // 같은 메인메뉴면 리스트를 펼친 상태에 따라 펼치거나 접어준다.
             if (m_nSelectParentIdx != nUniqueIdx ||
@@ -129,10 +129,10 @@ public class UIHelpInfo : UIForm
 
         switch (HelpData.HelpType)
         {
-            case eHELP_TYPE.Main:
+            case eHELP_TYPE.MAIN:
                 m_nSelectParentIdx = HelpData.nUniqueIdx;
                 break;
-            case eHELP_TYPE.Sub:
+            case eHELP_TYPE.SUB:
                 m_nSelectParentIdx = NrTSingleton<TableHelp_Info>.Instance.GetParentUniqueIdx(HelpData.nSort);
                 break;
         }

@@ -68,7 +68,7 @@ public class UIHelpInfoList : MonoBehaviour
 
         switch(TitleInfo.HelpType)
         {
-            case eHELP_TYPE.Main:
+            case eHELP_TYPE.MAIN:
                 // 서브버튼 OFF
                 m_SubTitleBtn.gameObject.SetActive(false); 
 
@@ -76,7 +76,7 @@ public class UIHelpInfoList : MonoBehaviour
                 m_CurTitleName = m_MainTitleName;
                 m_CurTitleToggle = m_MainTitleToggle;
             break;
-            case eHELP_TYPE.Sub:
+            case eHELP_TYPE.SUB:
                 // 메인버튼 OFF
                 m_MainTitleBtn.gameObject.SetActive(false); 
 

@@ -473,7 +473,7 @@ namespace PROTOCOL
 				{
 					if(dieActor.PlayData.CharInfo != null)
 					{
-						if (dieActor.PlayData.CharInfo.eEnemyKind == eEnemyKind.World_Boss)
+						if (dieActor.PlayData.CharInfo.eEnemyKind == eEnemyKind.WorldBoss)
 						{
 							WorldBoss_FinishAction action = Camera.main.gameObject.GetComponent<WorldBoss_FinishAction>();
 							if (action == null)
@@ -627,7 +627,7 @@ namespace PROTOCOL
 					dir.y = 0.0f;
 					actor.gameObject.transform.localRotation = Quaternion.LookRotation(dir);
 				}
-				if (actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.World_Boss)
+				if (actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.WorldBoss)
 				{
 					actor.transform.localRotation = Quaternion.Euler(TableRaid_Boss_Pos.Instance.Get(actor.PlayData.Kind).Phase2_Rotation[0]);
 				}
@@ -645,7 +645,7 @@ namespace PROTOCOL
                     //터치제어
                     InputTouch.Instance.SetEnable(false);
                 }
-				if (User.Instance.eRoomType == eBattleRoomType.Raid)
+				if (User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_RAID)
 				{
 					UIBattle_Main uiBattleMain = UIFormManager.Instance.FindUIForm<UIBattle_Main>("Battle_Main");
 					if (uiBattleMain != null)

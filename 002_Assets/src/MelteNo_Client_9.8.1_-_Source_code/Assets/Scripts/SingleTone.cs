@@ -1,7 +1,7 @@
 using UnityEngine;
 using Protocol;
 using System.Collections.Generic;
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 
 public class CheckPacketInfo
 {

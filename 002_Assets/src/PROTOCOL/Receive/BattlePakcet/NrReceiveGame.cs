@@ -346,7 +346,7 @@ namespace PROTOCOL
 			if (gS_BATTLE_ROOM_USER_EVENTSCENE_NFY.UserID == 0)
 			{
 				User.Instance.EventScene = (eBattleRoomEventScene)gS_BATTLE_ROOM_USER_EVENTSCENE_NFY.byBattleEventScene;
-				if (User.Instance.EventScene != eBattleRoomEventScene.None)
+				if (User.Instance.EventScene != eBattleRoomEventScene.NONE)
 				{
 					foundation.NrTSingleton<NrChattingManager>.Instance.SetActiveAllChattingUI(false);
 					CameraBattle.Instance.SetAutoCameraMoveUse(false);
@@ -414,7 +414,7 @@ namespace PROTOCOL
 					}
 					UIBattle.Instance.UseRevivalSkill = true;
 				}
-				else if (User.Instance.EventScene == eBattleRoomEventScene.None)
+				else if (User.Instance.EventScene == eBattleRoomEventScene.NONE)
 				{
 					UIFormManager.Instance.OpenUIForm<UINames>("NAMES", TsLoadRequest.LoadType.None, "UI Root (2D)");
 					UIFormManager.Instance.OpenUIForm<UICharacters>("CHARACTERS", TsLoadRequest.LoadType.None, "UI Root (2D)");
@@ -437,7 +437,7 @@ namespace PROTOCOL
 								{
 									continue;
 								}
-								if (actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.BOSS)
+								if (actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.Boss)
 								{
 									Transform child = ScreenUtility.GetChild(actor.Root3DGameObject.transform, "dmaction1");
 									child.gameObject.SetActive(false);

@@ -65,7 +65,7 @@ public class TableSkillTree_Info : NrTSingleton<TableSkillTree_Info>
 			if (!m_dicGroupTierMaxInfo.ContainsKey(cTableInfo.TreeGroup))
 				m_dicGroupTierMaxInfo.Add(cTableInfo.TreeGroup, 0);
 			
-			if (cTableInfo.eSkillTreeButtonType != Teldetec.COMMON.eSKILL_TREE_BUTTON_TYPE.GOLD_SKILL)
+			if (cTableInfo.eSkillTreeButtonType != Teldetec.COMMON.eSKILL_TREE_BUTTON_TYPE.GOLD)
 				m_dicGroupTierMaxInfo[cTableInfo.TreeGroup] += (short)cTableInfo.TierMax;
 		}
 	}
@@ -102,7 +102,7 @@ public class TableSkillTree_Info : NrTSingleton<TableSkillTree_Info>
 	public bool IsGoldChangeSkill( short skillUnique )
 	{
 		if (m_dicChangeSkillUniqueInfo.ContainsKey(skillUnique)
-			&& m_dicChangeSkillUniqueInfo[skillUnique] == (byte)Teldetec.COMMON.eSKILL_TREE_BUTTON_TYPE.GOLD_SKILL)
+			&& m_dicChangeSkillUniqueInfo[skillUnique] == (byte)Teldetec.COMMON.eSKILL_TREE_BUTTON_TYPE.GOLD)
 			return true;
 		else
 			return false;

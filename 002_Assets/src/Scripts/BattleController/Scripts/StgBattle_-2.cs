@@ -26,8 +26,8 @@ namespace GameStage
     public class StgBattle : InHouse.Framework.StageBase
     {
         string _strMapPath = string.Empty;
-        Teldetec.COMMON.eWEAPON_TYPE _leaderWeaponType = eWEAPON_TYPE.eWEAPON_TYPE_SWORD;
-        Teldetec.COMMON.eWEAPON_TYPE _partnerWeaponType = eWEAPON_TYPE.eWEAPON_TYPE_SWORD;
+        Teldetec.COMMON.eWEAPON_TYPE _leaderWeaponType = eWEAPON_TYPE.WEAPON_SWORD;
+        Teldetec.COMMON.eWEAPON_TYPE _partnerWeaponType = eWEAPON_TYPE.WEAPON_SWORD;
 
         public StgBattle() { }
 
@@ -484,15 +484,15 @@ namespace GameStage
 
             switch (weaponType)
             {
-                case eWEAPON_TYPE.eWEAPON_TYPE_SWORD: // 근거리
+                case eWEAPON_TYPE.WEAPON_SWORD: // 근거리
                     baseData = EffectUtility.MakeEffectBaseData(new Vector3(10000, 10000, 10000), "FX_CAST_TAG_SWORD");
                     EffectManager.Instance.CreateEffectPool(baseData, EffectUtility.OnCallbak, "FX_CAST_TAG_SWORD", 1, true);
                     break;
-                case eWEAPON_TYPE.eWEAPON_TYPE_SPEAR:
+                case eWEAPON_TYPE.WEAPON_SPEAR:
                     baseData = EffectUtility.MakeEffectBaseData(new Vector3(10000, 10000, 10000), "FX_CAST_TAG_SPEAR");
                     EffectManager.Instance.CreateEffectPool(baseData, EffectUtility.OnCallbak, "FX_CAST_TAG_SPEAR", 1, true);
                     break;
-                case eWEAPON_TYPE.eWEAPON_TYPE_AXE:
+                case eWEAPON_TYPE.WEAPON_AXE:
                     baseData = EffectUtility.MakeEffectBaseData(new Vector3(10000, 10000, 10000), "FX_CAST_TAG_AXE");
                     EffectManager.Instance.CreateEffectPool(baseData, EffectUtility.OnCallbak, "FX_CAST_TAG_AXE", 1, true);
                     break;
@@ -500,7 +500,7 @@ namespace GameStage
                     baseData = EffectUtility.MakeEffectBaseData(new Vector3(10000, 10000, 10000), "FX_CAST_TAG_ARROW");
                     EffectManager.Instance.CreateEffectPool(baseData, EffectUtility.OnCallbak, "FX_CAST_TAG_ARROW", 1, true);
                     break;
-                case eWEAPON_TYPE.eWEAPON_TYPE_STAFF: // 원거리
+                case eWEAPON_TYPE.WEAPON_STAFF: // 원거리
                     baseData = EffectUtility.MakeEffectBaseData(new Vector3(10000, 10000, 10000), "FX_CAST_TAG_STAFF");
                     EffectManager.Instance.CreateEffectPool(baseData, EffectUtility.OnCallbak, "FX_CAST_TAG_STAFF", 1, true);
                     break;
@@ -617,7 +617,7 @@ namespace GameStage
                     0, 0,
                     true, heroInfo.GetLevel(),
                     characterInstantiatePosition, Battle.Instance.DummyTeamUnique, heroInfo.GetGrade(), heroInfo.byRarity, isFighting, equipItem, 0.0f, 0, 0,
-                    User.Instance.MyAllyType, null, true, true, eElementType.ELEMENT_TYPE_MAX);
+                    User.Instance.MyAllyType, null, true, true, eElementType.MAX);
             }
 
             InHouse.Framework.StageAid.Progress.IncreaseProgress();
@@ -758,7 +758,7 @@ namespace GameStage
             if (_UIBattle_Main != null) _UIBattle_Main.SetTimeInfo();
 
             //Tag Active 컨텐츠 정보
-            bool activeTag = (Hero_Contentlimit.Instance.CheckContentLimit(eHEROCONTENTLIMIT.TAG, (int)User.Instance.GetLeaderLevel(),
+            bool activeTag = (Hero_Contentlimit.Instance.CheckContentLimit(eHEROCONTENTLIMIT.Tag, (int)User.Instance.GetLeaderLevel(),
                 User.Instance.i32NowScenarioID, User.Instance.i32NowMapID, User.Instance.i32NowFloorID, User.Instance.i16NowDifficultyLevel));
 
             UICharacters _UICharacters = UIFormManager.Instance.OpenUIForm<UICharacters>("CHARACTERS");

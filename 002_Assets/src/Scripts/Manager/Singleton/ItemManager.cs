@@ -294,19 +294,19 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
         string rt = string.Empty;
         switch (eWeaponType)
         {
-            case eWEAPON_TYPE.SWORD:
+            case eWEAPON_TYPE.WEAPON_SWORD:
                 rt = "icon_sword";
                 break;
-            case eWEAPON_TYPE.SPEAR:
+            case eWEAPON_TYPE.WEAPON_SPEAR:
                 rt = "icon_spear";
                 break;
-            case eWEAPON_TYPE.AXE:
+            case eWEAPON_TYPE.WEAPON_AXE:
                 rt = "icon_axe";
                 break;
-            case eWEAPON_TYPE.BOW:
+            case eWEAPON_TYPE.WEAPON_BOW:
                 rt = "icon_bow";
                 break;
-            case eWEAPON_TYPE.STAFF:
+            case eWEAPON_TYPE.WEAPON_STAFF:
                 rt = "icon_staff";
                 break;
         }
@@ -681,22 +681,22 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
         string rt = string.Empty;
         switch (eWeaponType)
         {
-            case eWEAPON_TYPE.AXE:
+            case eWEAPON_TYPE.WEAPON_AXE:
                 rt = "Win_I_InvenSlot_Axe";
                 break;
-            case eWEAPON_TYPE.BOW:
+            case eWEAPON_TYPE.WEAPON_BOW:
                 rt = "Win_I_InvenSlot_Bow";
                 break;
-            case eWEAPON_TYPE.NONE:
+            case eWEAPON_TYPE.WEAPON_NONE:
                 rt = "Win_I_InvenSlot_Empty";
                 break;
-            case eWEAPON_TYPE.SPEAR:
+            case eWEAPON_TYPE.WEAPON_SPEAR:
                 rt = "Win_I_InvenSlot_Spear";
                 break;
-            case eWEAPON_TYPE.STAFF:
+            case eWEAPON_TYPE.WEAPON_STAFF:
                 rt = "Win_I_InvenSlot_Staff";
                 break;
-            case eWEAPON_TYPE.SWORD:
+            case eWEAPON_TYPE.WEAPON_SWORD:
                 rt = "Win_I_InvenSlot_Sword";
                 break;
         }
@@ -1178,7 +1178,7 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
     /// <returns></returns>
     public eDropItemType GetItemDropType(int iUnique)
     {
-        eDropItemType eResultType = eDropItemType.NONE;
+        eDropItemType eResultType = eDropItemType.eNONE;
         if (iUnique == 999999)
             return eDropItemType.GLOD;
 
@@ -1219,14 +1219,14 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
     /// <returns></returns>
     public eDropItemType GetItemDropType(eItem_Type eItemType)
     {
-        eDropItemType eResultType = eDropItemType.NONE;
+        eDropItemType eResultType = eDropItemType.eNONE;
 
         switch (eItemType.GetItemRankType())
         {
             case eITEM_RANK_TYPE.WEAPON:
             case eITEM_RANK_TYPE.ARMOR:
             case eITEM_RANK_TYPE.ACC:
-                eResultType = eDropItemType.EQUIP;
+                eResultType = eDropItemType.eEQUIP;
                 break;
             default:
                 eResultType = eDropItemType.BUNDLE;
@@ -1467,13 +1467,13 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
             case eHERO_DETAIL_STAT.PHY_CRI_DMAGE:
                 rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.AddRateDamageToHp);
                 break;
-            case eHERO_DETAIL_STAT.MOVE_SPEED:
+            case eHERO_DETAIL_STAT.MOVESPEED:
                 rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.AddMDamageToHp);
                 break;
-            case eHERO_DETAIL_STAT.HIT_RATE:
+            case eHERO_DETAIL_STAT.HITRATE:
                 rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.PHY_Damage_Ignore);
                 break;
-            case eHERO_DETAIL_STAT.EVADE_RATE:
+            case eHERO_DETAIL_STAT.EVADERATE:
                 rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.MAG_Damage_Ignore);
                 break;
             case eHERO_DETAIL_STAT.M_DEFENSE_IGNORE:
@@ -1521,7 +1521,7 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
                 rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.AddMaGDefense);
                 break;
             case eHERO_DETAIL_STAT.MAG_REFLECT_DAMAGE:
-                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.AddMaxHP);
+                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.ADD_MAX_HP);
                 break;
             case eHERO_DETAIL_STAT.TEAM_AP_UP:
                 rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.AddRatePDefense);
@@ -1679,7 +1679,7 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
         #region Make 옵션 적용 리스트
 
         DyItemOptionMakeActorApplyFuns = new Dictionary<byte, _ItemOptionApplyMakeActorDelegate>();
-        DyItemOptionMakeActorApplyFuns.Add((byte)eItemOption_Type.AddMaxHP, ItemOptionApplyAddMaxHP);
+        DyItemOptionMakeActorApplyFuns.Add((byte)eItemOption_Type.ADD_MAX_HP, ItemOptionApplyAddMaxHP);
         DyItemOptionMakeActorApplyFuns.Add((byte)eItemOption_Type.Add_PDefense, ItemOptionApplyAddPhyDefense);
         DyItemOptionMakeActorApplyFuns.Add((byte)eItemOption_Type.AddAttackSpeed, ItemOptionApplyReateAddAttackSpeed);
         DyItemOptionMakeActorApplyFuns.Add((byte)eItemOption_Type.AddCri_Chance, ItemOptionApplyRateAddPhyCriChance);
@@ -1735,7 +1735,7 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
         #region SkillMake 옵션 적용 리스트
         DyItemOptionSkillMakeApplyFuns = new Dictionary<byte, _ItemOptionApplySkillMakeDelegate>();
         DyItemOptionSkillMakeApplyFuns.Add((byte)eItemOption_Type.AddRateCool_Time, ItemOptionApplyRateReduceCoolTime);
-        DyItemOptionSkillMakeApplyFuns.Add((byte)eItemOption_Type.AddSkillLevel, ItemOptionApplyAddSkillLevel);
+        DyItemOptionSkillMakeApplyFuns.Add((byte)eItemOption_Type.ADD_SKILL_LEVEL, ItemOptionApplyAddSkillLevel);
         DyItemOptionSkillMakeApplyFuns.Add((byte)eItemOption_Type.AddMCri_Chance, ItemOptionApplyRateAddSkillCriChance);
 
         #endregion
@@ -2513,7 +2513,7 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
         
         //MaxHP초과하지 않도록 함.
         _actor.PlayData.SetDamage(drainValue, HitType.HEAL, false);
-        _actor.MonoSpuSingle.SetHP(-drainValue, HitType.HEAL, StateType.NONE_STATE);
+        _actor.MonoSpuSingle.SetHP(-drainValue, HitType.HEAL, StateType.NONE);
 
         return 0f;
     }

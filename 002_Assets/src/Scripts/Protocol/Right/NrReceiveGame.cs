@@ -342,8 +342,8 @@ namespace PROTOCOL
             if (User.Instance.IsNewGameName)
                 EventManager.Instance.SetEventKIND(User.Instance.m_EventTrigger);
 
-            User.Instance.GuideQuestManager.UpdateGuideQuest(recvData.GuideQuest, eQUEST_TYPE.eQUEST_TYPE_GUIDE);
-            User.Instance.GuideQuestManager.UpdateGuideQuest(recvData.GuideQuest_Guild, eQUEST_TYPE.eQUEST_TYPE_GUIDE_GUILD);
+            User.Instance.GuideQuestManager.UpdateGuideQuest(recvData.GuideQuest, eQUEST_TYPE.QUEST_GUIDE);
+            User.Instance.GuideQuestManager.UpdateGuideQuest(recvData.GuideQuest_Guild, eQUEST_TYPE.QUEST_GUIDE_GUILD);
 
             for (i = 0; i < 5; i++)
             {

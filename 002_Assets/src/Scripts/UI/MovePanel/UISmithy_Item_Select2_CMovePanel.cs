@@ -32,7 +32,7 @@ public class UISmithy_Item_Select2_CMovePanel : CMovePanel
     private List<clHeroInfo> m_listHeroInfo = new List<clHeroInfo>();
     private List<clHeroInfo> m_listHeroInfo_Camp = new List<clHeroInfo>();
     private eSORT_WAY _eSortWay = eSORT_WAY.eDESC;
-    private eFILTER_SORT_OPTION _eFilterOption = eFILTER_SORT_OPTION.eLEVEL;
+    private eFILTER_SORT_OPTION _eFilterOption = eFILTER_SORT_OPTION.LEVEL;
 
     #region ## 초기화 ##
     public void Init(UIForm form)
@@ -305,7 +305,7 @@ public class UISmithy_Item_Select2_CMovePanel : CMovePanel
                         if(itemTable == null )
                             continue;
 
-                        if (itemTable.GetItemRankType() != eITEM_RANK_TYPE.eWEAPON)
+                        if (itemTable.GetItemRankType() != eITEM_RANK_TYPE.WEAPON)
                             continue;
 
                         m_ListItem.Add(invenItems[i]);
@@ -437,7 +437,7 @@ public class UISmithy_Item_Select2_CMovePanel : CMovePanel
                         if (itemTable == null)
                             continue;
 
-                        if (itemTable.GetItemRankType() != eITEM_RANK_TYPE.eACCESSORY)
+                        if (itemTable.GetItemRankType() != eITEM_RANK_TYPE.ACCESSORY)
                             continue;
 
                         m_ListItem.Add(invenItems[i]);
@@ -514,7 +514,7 @@ public class UISmithy_Item_Select2_CMovePanel : CMovePanel
                         if (itemTable == null)
                             continue;
 
-                        if (itemTable.GetItemRankType() != eITEM_RANK_TYPE.eCOSTUME)
+                        if (itemTable.GetItemRankType() != eITEM_RANK_TYPE.COSTUME)
                             continue;
 
                         m_ListItem.Add(invenItems[i]);
@@ -538,7 +538,7 @@ public class UISmithy_Item_Select2_CMovePanel : CMovePanel
                     if (costumeShield != null && costumeShield.i64ItemID > 0)
                     {
                         itemTable = ItemManager.Instance.GetItemInfo(costumeShield.i32ItemUnique);
-                        if (itemTable != null && itemTable.GetItemRankType() == eITEM_RANK_TYPE.eCOSTUME)
+                        if (itemTable != null && itemTable.GetItemRankType() == eITEM_RANK_TYPE.COSTUME)
                         {
                             UIInventory_Item.InventoryItemInfo InvenItemInfo = new UIInventory_Item.InventoryItemInfo();
 
@@ -552,7 +552,7 @@ public class UISmithy_Item_Select2_CMovePanel : CMovePanel
                     if (costumeWeapon != null && costumeWeapon.i64ItemID > 0)
                     {
                         itemTable = ItemManager.Instance.GetItemInfo(costumeWeapon.i32ItemUnique);
-                        if (itemTable != null && itemTable.GetItemRankType() == eITEM_RANK_TYPE.eCOSTUME)
+                        if (itemTable != null && itemTable.GetItemRankType() == eITEM_RANK_TYPE.COSTUME)
                         {
                             UIInventory_Item.InventoryItemInfo InvenItemInfo = new UIInventory_Item.InventoryItemInfo();
 
@@ -630,7 +630,7 @@ public class UISmithy_Item_Select2_CMovePanel : CMovePanel
             form.SelectHeroSerial = i64HeroID;
             form.SetInfo(item.Item,
                 item.EquipItemPosType,
-                eWEAPON_TYPE.NONE,
+                eWEAPON_TYPE.WEAPON_NONE,
                 UIItemDetailViewManager.eWINDOW_STATE.NORMAL,
                 UIItemDetailViewManager.eWindowPosition.eNormal,
                 eUI_FORM.eINVENTORYMGR,
@@ -723,19 +723,19 @@ public class UISmithy_Item_Select2_CMovePanel : CMovePanel
         {
             _gridEquipItem._dataManager._TotalDataList.Sort(MelreLix.SortUtility.SortByHeroInfoAttack);
         }
-        else if (eFilterOption == eFILTER_SORT_OPTION.eFIGHTPOWER)
+        else if (eFilterOption == eFILTER_SORT_OPTION.FIGHT_POWER)
         {
             _gridEquipItem._dataManager._TotalDataList.Sort(MelreLix.SortUtility.SortByHeroInfoFightPower);
         }
-        else if (eFilterOption == eFILTER_SORT_OPTION.eLEVEL)
+        else if (eFilterOption == eFILTER_SORT_OPTION.LEVEL)
         {
             _gridEquipItem._dataManager._TotalDataList.Sort(MelreLix.SortUtility.SortByHeroInfoLevel);
         }
-        else if (eFilterOption == eFILTER_SORT_OPTION.eGRADE)
+        else if (eFilterOption == eFILTER_SORT_OPTION.GRADE)
         {
             _gridEquipItem._dataManager._TotalDataList.Sort(MelreLix.SortUtility.SortByHeroInfoGrade);
         }
-        else if (eFilterOption == eFILTER_SORT_OPTION.eRarity)
+        else if (eFilterOption == eFILTER_SORT_OPTION.RARITY)
         {
             _gridEquipItem._dataManager._TotalDataList.Sort(MelreLix.SortUtility.SortByHeroInfoRarity);
         }
@@ -830,25 +830,25 @@ public class UISmithy_Item_Select2_CMovePanel : CMovePanel
     //전투력
     private void _onSortFilter_FightPower()
     {
-        _onSort(_eSortWay, eFILTER_SORT_OPTION.eFIGHTPOWER);
+        _onSort(_eSortWay, eFILTER_SORT_OPTION.FIGHT_POWER);
     }
 
     //레벨
     private void _onSortFilter_Level()
     {
-        _onSort(_eSortWay, eFILTER_SORT_OPTION.eLEVEL);
+        _onSort(_eSortWay, eFILTER_SORT_OPTION.LEVEL);
     }
 
     //등급
     private void _onSortFilter_Grade()
     {
-        _onSort(_eSortWay, eFILTER_SORT_OPTION.eGRADE);
+        _onSort(_eSortWay, eFILTER_SORT_OPTION.GRADE);
     }
 
     //희귀도
     private void _onSortFilter_Rarity()
     {
-        _onSort(_eSortWay, eFILTER_SORT_OPTION.eRarity);
+        _onSort(_eSortWay, eFILTER_SORT_OPTION.RARITY);
     }
 
     #endregion

@@ -121,7 +121,7 @@ public class UIRaid_Invitation : UIForm
         for (byte j = 0; j < 2; j++)
         { 
             BattleHeroInfo.Init();
-            User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(Teldetec.COMMON.eBattleStateType.RAID, (byte)(j + 1), ref BattleHeroInfo);
+            User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(Teldetec.COMMON.eBattleStateType.eBattleStateType_RaidBattle, (byte)(j + 1), ref BattleHeroInfo);
 
             if (BattleHeroInfo != null)
             {
@@ -146,7 +146,7 @@ public class UIRaid_Invitation : UIForm
 
     private bool _CheckTeamMember()
     {
-        cl_BATTLESTATE_HERO battleInfo = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.RAID);
+        cl_BATTLESTATE_HERO battleInfo = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.eBattleStateType_RaidBattle);
 
         if (battleInfo != null)
         {

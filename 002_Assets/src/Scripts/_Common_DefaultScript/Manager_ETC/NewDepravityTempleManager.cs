@@ -450,7 +450,7 @@ public class NewDepravityTempleManager
 		if( battleInfo == null )
 			return false;
 
-		if( battleInfo.StageType != eDT_StageType.BOSS )
+		if( battleInfo.StageType != eDT_StageType.boss )
 			return false;
 
 		if(Area < m_DepravityTempleBaseData.LastArea)
@@ -606,7 +606,7 @@ public class NewDepravityTempleManager
 		if( tableInfo == null )
 			return false;
 
-		if( tableInfo.StageType != eDT_StageType.BOSS )
+		if( tableInfo.StageType != eDT_StageType.boss )
 			return false;
 
 		if(!IsOpenWeekReward(tableInfo.i16AreaID, tableInfo.i32StageID))

@@ -184,7 +184,7 @@ public class UIHeroManagement_WearableItemList_Dlg : CMovePanel
 			Core.Memory.ObjectPools.Release( heroItem );
 			Teldetec.COMMON.ITEM_INFO						tempItemInfo = null;
 
-			if( equipItemPosType == Teldetec.COMMON.eEQUIPITEM_POSTYPE.EQUIPITEM_POSTYPE_WEAPON )
+			if( equipItemPosType == Teldetec.COMMON.eEQUIPITEM_POSTYPE.WEAPON )
 			{
 				Teldetec.COMMON.ITEM[] arrItem = User.Instance.ItemInventory.GetItemsByItemPosType( Teldetec.COMMON.eITEM_POSTYPE.ITEM_POS_INVENTORY );
 
@@ -198,7 +198,7 @@ public class UIHeroManagement_WearableItemList_Dlg : CMovePanel
 						if( arrItem[i].i32ItemUnique <= 0 ) continue;
 						tempItemInfo = NrTSingleton<ItemManager>.Instance.GetItemInfo( arrItem[i].i32ItemUnique );
 						if( tempItemInfo == null ) continue;
-						if( tempItemInfo.GetItemRankType() != Teldetec.COMMON.eITEM_RANK_TYPE.ITEM_RANK_TYPE_WEAPON ) continue;
+						if( tempItemInfo.GetItemRankType() != Teldetec.COMMON.eITEM_RANK_TYPE.WEAPON ) continue;
 						
 						// 대표 영웅 전용 장비 확인
 						if( tempItemInfo.IsItemAtb( ITEM_ATB_HERO_ALONE )
@@ -221,7 +221,7 @@ public class UIHeroManagement_WearableItemList_Dlg : CMovePanel
 
 			}
 			// 옷 방어구 - 서브 무기 유저 자리
-			else if( equipItemPosType == Teldetec.COMMON.eEQUIPITEM_POSTYPE.EQUIPITEM_POSTYPE_ARMOR ||
+			else if( equipItemPosType == Teldetec.COMMON.eEQUIPITEM_POSTYPE.ARMOR ||
 			         equipItemPosType == Teldetec.COMMON.eEQUIPITEM_POSTYPE.EQUIPITEM_POSTYPE_SUBWEAPON_B ||
 			         equipItemPosType == Teldetec.COMMON.eEQUIPITEM_POSTYPE.EQUIPITEM_POSTYPE_SUBWEAPON_L||
 			         equipItemPosType == Teldetec.COMMON.eEQUIPITEM_POSTYPE.EQUIPITEM_POSTYPE_SUBWEAPON_G )
@@ -275,7 +275,7 @@ public class UIHeroManagement_WearableItemList_Dlg : CMovePanel
 						if( tempItemInfo.eItemType != eTempItemType ) continue;			// 장비 아이템 타입이 아니면 제외
 						if( tempItemInfo.i16UseLevel > heroLevel ) continue;			// 레벨에 못미치면 제외
 						// 아이템의 Rank 가 액세서리인지 판별
-						if( tempItemInfo.GetItemRankType() != Teldetec.COMMON.eITEM_RANK_TYPE.ITEM_RANK_TYPE_ACCESSORY ) continue;
+						if( tempItemInfo.GetItemRankType() != Teldetec.COMMON.eITEM_RANK_TYPE.ACCESSORY ) continue;
 
 						// 대표 영웅 전용 장비 확인
 						if( tempItemInfo.IsItemAtb( ITEM_ATB_HERO_ALONE )
@@ -372,7 +372,7 @@ public class UIHeroManagement_WearableItemList_Dlg : CMovePanel
 	private void RemoveItem()
 	{
 		_selectedHeroInfo.OnAcquire();
-		_equipItemPosType = Teldetec.COMMON.eEQUIPITEM_POSTYPE.EQUIPITEM_POSTYPE_WEAPON;
+		_equipItemPosType = Teldetec.COMMON.eEQUIPITEM_POSTYPE.WEAPON;
 	}
 
 	//========================================================================================

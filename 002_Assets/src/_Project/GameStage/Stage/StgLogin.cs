@@ -26,7 +26,7 @@ namespace GameStage
       {
           Debug.Log(string.Format("{0}.OnEnter", this.GetType().Name));
 
-          TsLoader.localRoot = TsBundle.Option.GetRootPathWithoutProtocol(TsBundle.Protocol.File);
+          TsLoader.localRoot = TsBundle.Option.GetRootPathWithoutProtocol(TsBundle.Protocol.FILE);
           TsLoaderManager.Instance.ObjectLoadType = TsLoadRequest.LoadType.AssetBundleLoad;
 
           // 씬 시작 태스크

@@ -304,7 +304,7 @@ namespace PROTOCOL
                         UIFormManager.Instance.ShowUIForm<UILobbyChallenge>("Lobby_Challenge");
                         UIFormManager.Instance.ShowUIForm<UILobbyContent_Achievement>("Lobby_Content_Achievement");
                         if (UILobbyMain != null)
-                            UILobbyMain.SwitchUI_PlayerLocation(ePlayerLocation.CHALLENGE);
+                            UILobbyMain.SwitchUI_PlayerLocation(ePlayerLocation.Location_Challenge);
                     }
                     else if (User.Instance.BackGroundContentsType == Define.eContentsType.GUILD)
                     {

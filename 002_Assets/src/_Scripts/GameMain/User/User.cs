@@ -779,7 +779,7 @@ public partial class User : MonoBehaviour
 		string strMessage = string.Empty;
 		switch( _MailInfo.BaseData.i16MailSubType )
 		{
-		case (short)eMAIL_SUB_TYPE.MAIL_SUB_TYPE_NORMAL:
+		case (short)eMAIL_SUB_TYPE.NORMAL:
 			{
 				if( _MailInfo.BaseData.MessageIndex == 0 )
 				{
@@ -791,7 +791,7 @@ public partial class User : MonoBehaviour
 				}
 			}			
 			break;
-		case (short)eMAIL_SUB_TYPE.MAIL_SUB_TYPE_GUILD_INVITE:
+		case (short)eMAIL_SUB_TYPE.GUILD_INVITE:
 			{				
 				strMessage = StringBuilder.Replace( NrTSingleton<TableText>.Instance.GetTextByMailText( "118" ), "@GUILDNAME@",TKString.NEWString( _MailInfo.MessageData.Message ), "@NAME@", Instance.Name );			
 			}

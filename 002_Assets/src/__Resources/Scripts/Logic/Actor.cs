@@ -3,7 +3,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using MelreLix;
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 using Teldetec.Memory;
 using Teldetec.COMMON;
 using InHouse.Framework;
@@ -792,7 +792,7 @@ public class Actor : MonoBehaviour
 				ItemLastTime = Battle.Instance.PlayTimeSec;
 				
 				// 몬스터도 일반 회복만 일어나도록 수정.
-				if (this.PlayData.HP < this.PlayData.MAX_HP && this.ProblemState != StateType.SILENCE)
+				if (this.PlayData.HP < this.PlayData.MAX_HP && this.ProblemState != StateType.Silence)
 				{
 					int nItemApply		= foundation.NrTSingleton< ItemManager >.Instance.ActorItemOptionTimeApply( this );
 					int nPlayDataApply	= this.PlayData.HPRegen;
@@ -2224,12 +2224,12 @@ public class Actor : MonoBehaviour
 			targetActor.MonoSpuSingle.ChangeState(MonoSpuSingle.spuStay);	// 붙잡기 해제
 		}
 		// 기절
-		else if( skill_tb.IsEraseAtb((Int64)SKILL_PROBLEM_ATB.STUN) && targetActor.MonoSpuSingle.eStateType == StateType.STUN )
+		else if( skill_tb.IsEraseAtb((Int64)SKILL_PROBLEM_ATB.STUN) && targetActor.MonoSpuSingle.eStateType == StateType.Stun )
 		{
 			targetActor.MonoSpuSingle.ChangeState(MonoSpuSingle.spuStay);	// 기절 해제
 		}
 		// 수면
-		else if( skill_tb.IsEraseAtb((Int64)SKILL_PROBLEM_ATB.SLEEP) && targetActor.MonoSpuSingle.eStateType == StateType.SLEEP )
+		else if( skill_tb.IsEraseAtb((Int64)SKILL_PROBLEM_ATB.SLEEP) && targetActor.MonoSpuSingle.eStateType == StateType.Sleep )
 		{
 			targetActor.MonoSpuSingle.ChangeState(MonoSpuSingle.spuStay);	// 수면 해제
 		}
@@ -2258,7 +2258,7 @@ public class Actor : MonoBehaviour
 			}
 		}
 		// 속박
-		else if( skill_tb.IsEraseAtb((Int64)SKILL_PROBLEM_ATB.BIND) && targetActor.ProblemState == StateType.BIND )
+		else if( skill_tb.IsEraseAtb((Int64)SKILL_PROBLEM_ATB.BIND) && targetActor.ProblemState == StateType.Bind )
 		{
 			targetActor.InitProblemState();
 			if( null != targetActor.MonoSpuSingle._problemEffect )
@@ -2267,7 +2267,7 @@ public class Actor : MonoBehaviour
 			}
 		}
 		// 침묵
-		else if( skill_tb.IsEraseAtb((Int64)SKILL_PROBLEM_ATB.SILENCE) && targetActor.ProblemState == StateType.SILENCE )
+		else if( skill_tb.IsEraseAtb((Int64)SKILL_PROBLEM_ATB.SILENCE) && targetActor.ProblemState == StateType.Silence )
 		{
 			targetActor.InitProblemState();
 			if( null != targetActor.MonoSpuSingle._problemEffect )

@@ -13,7 +13,7 @@ internal partial class NrReceiveBattle : BaseReceive
         PROTOCOL.BATTLE.BS_BATTLE_ROOM_STATE_NFY msgAck =(PROTOCOL.BATTLE.BS_BATTLE_ROOM_STATE_NFY)ReceivePakcet.DeserializePacket( btBuffer, iIndex, out iIndex, typeof(PROTOCOL.BATTLE.BS_BATTLE_ROOM_STATE_NFY) );
         
         User.Instance.RoomState = (Teldetec.COMMON.eBattleRoomState)msgAck.byBattleRoomState;
-        if (msgAck.byBattleRoomState == (byte)Teldetec.COMMON.eBattleRoomState.START )
+        if (msgAck.byBattleRoomState == (byte)Teldetec.COMMON.eBattleRoomState.eBattleRoomState_Start )
         {
             User.Instance.dicWallAni.Clear();
             NrTableBattleInfo table = foundation.NrTSingleton<TableBattleInfo>.Instance.Get(SpawnManager.Instance.CurrentScenarioID , SpawnManager.Instance.CurrentBattleMapID , SpawnManager.Instance.CurrentFloorUnique, SpawnManager.Instance.CurrentBattleMapDifficultLevel);

@@ -106,12 +106,20 @@ namespace Teldetec.COMMON
 		AUTO_JOIN	= 1,
 		INVITE_JOIN	= 2,
 		MAX,
+		eGUILD_JOIN_TYPE_FREE_JOIN,
+		eGUILD_JOIN_TYPE_PERMIT_APPLICANT,
 }
 	public enum eGUILD_SEARCH_TPYE
 	{
 		NORMAL,
 		RANK,
 		MAX
+		,
+		GUILD_SEARCH_LEADER_TYPE,
+		GUILD_SEARCH_NAME_TYPE,
+		NAME,
+		eGUILD_SEARCH_BY_GUILD_LIST,
+		eGUILD_SEARCH_BY_GUILD_NAME,
 	}
 
 	public enum eGetItem
@@ -131,6 +139,23 @@ namespace Teldetec.COMMON
 		RAID,
 
 		eGuildBattleType_MAX
+		,
+		BanEtaliasRule,
+		GBT_RAID,
+		GUILD_BATTLE_LAIDS,
+		GUILD_BATTLE_SUPPRESSION,
+		GUILD_DAYRAID,
+		Guild_Normal,
+		Guild_Peak,
+		IntiligeTylerRule,
+		Invalidation,
+		NON_GUILD_BATTLE,
+		NORMAL,
+		WorldBoss,
+		_NONE_GUILD_BATTLE_ID,
+		count,
+		eGuildBattleType_Attack,
+		eGuildBattleType_Normal,
 	}
 
 	public enum eGuildRankType
@@ -174,6 +199,29 @@ namespace Teldetec.COMMON
 		//addtype 하신다면...꼭 컨텐츠 COmmon유틸에 잠금여부 확인하는방법 추가해주세요
 		MAX
 		
+		,
+		HERO_CONTENTLIMIT_EQUIPMENT_SHOP,
+		HERO_CONTENTLIMIT_FRIEND,
+		HERO_CONTENTLIMIT_PACKAGE_EVENT,
+		HERO_CONTENTLIMIT_SECRET_SHOP,
+		HerolimitType_ScenarioBattle,
+		LIMIT_MARBLE_CLOSE,
+		LIMIT_TOWER_HARD_MODE_CLOSE,
+		MAZE,
+		PACAKGE,
+		QUESTGUIDE,
+		REIAD,
+		REIADDAILY,
+		SHOW_BONUSPACKAGE,
+		S_TEMPLE,
+		TEMPLE,
+		UI_EXHIBIT,
+		UNUSUAL_STATE,
+		USER_PVP,
+		eHERO_ACHIEVEMENT,
+		eH_CONTENTLIMIT_BATTLE_TAG,
+		eH_CONTENTLIMIT_INGAME_AUTOBATTLE,
+		eSkillManage,
 	}
 
 	public enum eHEROCONTENTLIMIT_TYPE
@@ -190,6 +238,17 @@ namespace Teldetec.COMMON
 		NORMAL = 0,
 		CAMP,
 		MAX,
+		HEROPOS_DEFAULT,
+		HEROPOS_INVENTORY,
+		HEROPOS_READY,
+		HERO_POST_TYPE_CAMP,
+		HERO_POST_TYPE_INDOOR,
+		INVENTORY,
+		INVENY,
+		INVEN_HERO,
+		POSTYPE_CAMP,
+		POSTYPE_HERO,
+		eHEROPOSTYPE_NONE,
 	}
 	public enum eHERO_DETAIL_STAT
 	{
@@ -247,6 +306,100 @@ namespace Teldetec.COMMON
 		ATTACK_TO_WORLDBOSS,
 		ATTACK_TO_PLAYER,
 		MAX
+		,
+		ACCURACY,
+		ADDCOMBOATK,
+		ADDDAMGE,
+		ADDPHYCRIDAMAGE,
+		ADDPHYHPDRAIN,
+		ADDSKILLCRIDAMAGE,
+		ADDSKILLHPDRAIN,
+		ATTACK_ALL_ADD,
+		BOSS_DAMAGE,
+		BOSS_DEFENSE,
+		COMBOATKPROB,
+		CRITICAL,
+		CRITICAL_RESIST,
+		CRIT_RATE,
+		DEFENCE_ALL_ADD,
+		DEFENCE_M_ADD,
+		DEFENCE_M_ALL_ADD,
+		DEFENCE_P_ADD,
+		DEFENSE_FLAT,
+		ELEMENTDAMAGE,
+		ELEMENTRESIST,
+		ELEMENT_DARK,
+		ELEMENT_EARTH,
+		ELEMENT_FIRE,
+		ELEMENT_LIGHT,
+		ELEMENT_WATER,
+		ELITE_DAMAGE,
+		ELITE_DEFENSE,
+		EXP_UP,
+		GOLD_UP,
+		HIT_RECOVER_ABSORPTION,
+		HIT_RECOVER_MAT,
+		HIT_RECOVER_MAX_HP,
+		HP,
+		HP_ADD,
+		HP_DRAIN_RATE,
+		IGNOREPHYDEFDAMAGE,
+		IGNORESKILLDEFDAMAGE,
+		MAG_ATTACK_SPEED,
+		MAG_CRIRATE,
+		MAG_CRI_DMAGE,
+		MAG_DEFENSE,
+		MAG_DEFENSE_FLAT,
+		MAG_REFLECT_DAMAGE,
+		MAT_FLAT,
+		MAX_ATTACK,
+		MAX_HP_FLAT,
+		MIN_ATTACK,
+		MOVE_DASH_SPEED,
+		MP,
+		M_CRIRATE_RDUCTION,
+		M_CRITICAL_RESIST,
+		M_DEFENSE_IGNORE,
+		PHY_ATTACK,
+		PHY_ATTACK_SPEED,
+		PHY_CRIRATE,
+		PHY_CRIRATE_RDUCTION,
+		PHY_CRI_DMAGE,
+		PHY_DEFENSE,
+		PHY_DMG_RDUCTION,
+		PHY_REFLECT_DAMAGE,
+		P_CRI_R,
+		P_DEFENSE_IGNORE,
+		REDUCEPHYCRICHANCE,
+		REDUCESKILLCRICHANCE,
+		REFLECTPHYDAMAGE,
+		REFLECTSKILLDAMAGE,
+		REGEN_HP,
+		REGEN_MP,
+		RESIST_AIRBONE,
+		TEAM_AP_UP,
+		TEAM_DP_UP,
+		TEAM_MP_UP,
+		TEAM_MR_UP,
+		T_Dash_Jump,
+		T_Mr_Jump,
+		T_Rolling_Rate,
+		T_Rolling_Speed,
+		T_Stun_Ato,
+		T_Stun_Time,
+		eHERO_DETAIL_STAT_ATT_M_DEFENSE_POWER_FLAT,
+		eHERO_DETAIL_STAT_ATT_M_DEFENSE_POWER_RATE,
+		eHERO_DETAIL_STAT_ATT_P_ATTACK_POWER_RATE,
+		eHERO_DETAIL_STAT_ATT_P_DEFENSE_POWER_FLAT,
+		eHERO_DETAIL_STAT_ATT_P_DEFENSE_POWER_RATE,
+		eHERO_DETAIL_STAT_HP,
+		eSTAT_ATTACK_PERCENT,
+		eSTAT_DEFENCE,
+		eSTAT_DEFENCE_PERCENT,
+		eSTAT_MAGIC_DEF,
+		eSTAT_MAGIC_DEF_PERCENT,
+		eSTAT_MAX_HP_PERCENT,
+		eUnknow,
 	}
 	public enum eHERO_SORT
 	{
@@ -257,12 +410,22 @@ namespace Teldetec.COMMON
 		FIGHTPOWER_DESC,
 		FIGHTPOWER_ASC,
 		MAX
+		,
+		LEVEL,
+		eToFightingPowerASC,
+		eToFightingPowerDSC,
+		eToGradeASC,
+		eToGradeDSC,
+		eToLevelASC,
+		eToLevelDSC,
 	}
     public enum eITEMSUBDATA_TYPE
     {
         RANK_EXP,
 
         MAX
+        ,
+        RANK,
     }
 	public enum eITEM_EXCHANGE_LIMIT_TYPE
     {
@@ -270,6 +433,9 @@ namespace Teldetec.COMMON
         DAY,
         
         MAX
+        ,
+        DAILY,
+        LIMITED_COUNT,
     }
 	public enum eITEM_MOVE_CONTENT
 	{
@@ -280,6 +446,16 @@ namespace Teldetec.COMMON
 		AUTO_UNEQUIP,
 
 		MAX,
+		CHANGE,
+		DEFAULT,
+		EQUIP,
+		EQUIP_POS_TO_INVEN_POS,
+		HERO_EQUIP,
+		HERO_UNEQUIP,
+		ITEM_MOVE_CONTENT_NONE,
+		NONE,
+		NONE_TYPE,
+		eITEM_MOVE_CONTENT_WEAPON_RELEASE,
 	}
 	public enum eITEM_POSTYPE
 	{
@@ -293,6 +469,69 @@ namespace Teldetec.COMMON
 		HEROEQUIPPED = 20,
 		USEREQUIPPED = 30,
 		MAX
+		,
+		ACCESSORY,
+		ARMOR,
+		BASIC,
+		BUY_HERO,
+		CASH,
+		COSTUME,
+		DEFAULT,
+		DEVIL,
+		EIPT_EQUIP,
+		EPOSTYPE_CHAR_PACK_EQUIP,
+		EPOSTYPE_CHAR_PACK_SKILL,
+		EQUIP,
+		EQUIPMENT,
+		EQUIP_ITEM,
+		HERO,
+		INVEN,
+		INVENTORY,
+		ITEMPOSTYPE_HERO_EQUIPITEM,
+		ITEM_BAG_SLOT,
+		ITEM_POSTYPE_BATTLE,
+		ITEM_POSTYPE_EQUIPHERO,
+		ITEM_POSTYPE_HAVE,
+		ITEM_POSTYPE_INVEN2,
+		ITEM_POSTYPE_INVENTORY,
+		ITEM_POSTYPE_USE,
+		ITEM_POS_INVENTORY,
+		ITEM_POS_PET,
+		I_POS_COSTUME_WEAPON,
+		I_POS_MATERIAL,
+		MAX_ITEM_NORAML,
+		NONE,
+		NONEQUIP,
+		NORMAL,
+		POSTYPE_EQUIP,
+		POSTYPE_INVENTORY,
+		POSTYPE_INVENTORY_SOL,
+		POSTYPE_ITEM,
+		POS_NORMAL,
+		PRIVATEWARE,
+		SMPLPOINT,
+		USE_POS,
+		WEAPON,
+		_INVENTORY,
+		bagslot,
+		eEQUIP_WEAPON,
+		eINVEN,
+		eITEM_POSTYPE_BASIC_FIRST,
+		eITEM_POSTYPE_BASIC_THIRD,
+		eITEM_POSTYPE_CONSUMABLE,
+		eITEM_POSTYPE_COSTUME,
+		eITEM_POSTYPE_INVENTORY,
+		eITEM_POSTYPE_NONE,
+		eNORMALSKILL,
+		ePOSTYPE_ACCESSORY,
+		ePOSTYPE_AVATA,
+		ePOSTYPE_EQUIP,
+		ePOSTYPE_SUIT,
+		ePOS_NONE,
+		ePosType_Equip,
+		ePosType_Material,
+		ePosType_Max,
+		eUSE,
 	}
 	public enum eITEM_RANK_TYPE
 	{
@@ -302,6 +541,26 @@ namespace Teldetec.COMMON
 		ACCESSORY,
 		COSTUME,
 		MAX,
+		ACC,
+		ARMOR,
+		ASSIS,
+		COMMON,
+		CORE,
+		DEFENCE,
+		FILTER_ATTACK,
+		ITEM_RANKTYPE_NONE,
+		ITEM_RANK_TYPE_ARMOR,
+		NORMAL,
+		NOTICE,
+		OVER,
+		RARE,
+		SHIELD,
+		UNCOMMNMON,
+		XP_ITEM,
+		eDEFENCE,
+		eITEM_RANK_NORMALA,
+		eITEM_RANK_TYPE_ARMOR,
+		eRT_MAGIC,
 	}
     public enum eITEM_SALE_KIND
     {
@@ -312,6 +571,8 @@ namespace Teldetec.COMMON
         BOOTS,
         ACCESSORY,		
         MAX		
+        ,
+        HELMAT,
     }
 	public enum eITEM_SET_OPTION_PIECE
 	{		
@@ -371,12 +632,151 @@ namespace Teldetec.COMMON
 		ADD_RESIST_PROVOKE, // 도발 저항 n
 		ADD_RESIST_DEBUFF, // 디버프 저항 n
 		MAX,
+		AddAttackSpeed,
+		AddCri_Chance,
+		AddEVASION,
+		AddHIT,
+		AddMCri_Chance,
+		AddMDamageToHp,
+		AddMaGDefense,
+		AddRateBoss_Damage,
+		AddRateCool_Time,
+		AddRateCriDefense,
+		AddRateCri_Damage,
+		AddRateDamage,
+		AddRateDamageToHp,
+		AddRateDefense,
+		AddRateElite_Damage,
+		AddRateExp,
+		AddRateGold,
+		AddRateMCriDefense,
+		AddRateMCri_Damage,
+		AddRateMaGDefense,
+		AddRatePDamage,
+		AddRatePDefense,
+		AddRateReflect_Damage,
+		AddRateReflect_PDamage,
+		AddRateTeam_PDamage,
+		AddRegenHp,
+		Add_PDefense,
+		Big_Boss_Damage,
+		Big_Boss_Reduce,
+		Boss_Damage,
+		Dash_Jump,
+		Elite_Damage,
+		Elite_Reduce,
+		Exp_Up,
+		Gold_Up,
+		ItemOption_Accurate,
+		ItemOption_AdditionalComboDamage,
+		ItemOption_AdditionalDamage,
+		ItemOption_ComboAttackChance,
+		ItemOption_Defense_Flat,
+		ItemOption_ElementResist,
+		ItemOption_ElementalDamage,
+		ItemOption_Evde,
+		ItemOption_HPDrain_Mag,
+		ItemOption_HPDrain_Phy,
+		ItemOption_HPRecover,
+		ItemOption_IgnorePhyDefDamage,
+		ItemOption_IgnoreSkillDefDamage,
+		ItemOption_MAT_Flat,
+		ItemOption_M_Critical,
+		ItemOption_M_CriticalResist,
+		ItemOption_MagDefense_Flat,
+		ItemOption_MaxHP_Flat,
+		ItemOption_P_Critical,
+		ItemOption_PhyCriticalDamage,
+		ItemOption_PhyCriticalResist,
+		ItemOption_ReduceCoolTime,
+		ItemOption_ReduceHitDamage,
+		ItemOption_ReducePhyCriticalChance,
+		ItemOption_ReduceProblem,
+		ItemOption_ReduceProblemTime,
+		ItemOption_ReduceSkillCriticalChance,
+		ItemOption_ReflectPhyDamage,
+		ItemOption_ReflectSkillDamage,
+		ItemOption_Resist_Airbone,
+		ItemOption_Resist_Bind,
+		ItemOption_Resist_Debuff,
+		ItemOption_Resist_KnockBack,
+		ItemOption_Resist_Norecover,
+		ItemOption_Resist_Oppression,
+		ItemOption_Resist_Provoke,
+		ItemOption_Resist_Pull,
+		ItemOption_Resist_Shock,
+		ItemOption_Resist_Silence,
+		ItemOption_Resist_Sleep,
+		ItemOption_Resist_Stun,
+		ItemOption_Resist_Terror,
+		ItemOption_SkillCriticalDamage,
+		MAG_Damage_Ignore,
+		MoveSpeed,
+		PHY_Damage_Ignore,
+		Problem_Reduce,
+		Problem_Time_Reduce,
+		REDCUE_PROBLEM,
+		REDCUE_PROBLEM_TIME,
+		Rolling_Rate,
+		Rolling_Speed,
+		Skill_Jump,
+		UNIT_DAMAGE_UP,
+		eItemOption_Type_AbnormalDefPlus,
+		eItemOption_Type_Act_Attack,
+		eItemOption_Type_Act_Def,
+		eItemOption_Type_Act_Heal,
+		eItemOption_Type_AddATK,
+		eItemOption_Type_AddCritical,
+		eItemOption_Type_AddDEF,
+		eItemOption_Type_AddElementalDamage,
+		eItemOption_Type_AddElementalDefense,
+		eItemOption_Type_AddHP,
+		eItemOption_Type_AddMP,
+		eItemOption_Type_AddMaxHP30Per,
+		eItemOption_Type_AddMaxHP50Per,
+		eItemOption_Type_AddMaxMP30Per,
+		eItemOption_Type_AddMaxMP50Per,
+		eItemOption_Type_AddPhysicalDamage,
+		eItemOption_Type_AddPhysicalDefense,
+		eItemOption_Type_AllBackStab,
+		eItemOption_Type_AttackSpeedUp,
+		eItemOption_Type_BarrierPlus,
+		eItemOption_Type_Critical,
+		eItemOption_Type_CriticalPreventReflective,
+		eItemOption_Type_Diligc,
+		eItemOption_Type_Doubledamages_Up,
+		eItemOption_Type_ExpGainPlus,
+		eItemOption_Type_ExpGainPlusPremiumChar,
+		eItemOption_Type_FlyingMonsterATK,
+		eItemOption_Type_GoldGainPlus,
+		eItemOption_Type_GroundMonsterATK,
+		eItemOption_Type_HPAbsorption,
+		eItemOption_Type_HealAmp,
+		eItemOption_Type_InstantHPRecovery,
+		eItemOption_Type_Magnification_Attack,
+		eItemOption_Type_Magnification_DefenseATK,
+		eItemOption_Type_Magnification_UpHP,
+		eItemOption_Type_Magnification_UpMP,
+		eItemOption_Type_MoveSpeedUp,
+		eItemOption_Type_PetAddATK,
+		eItemOption_Type_PetAddDEF,
+		eItemOption_Type_PetAddHP,
+		eItemOption_Type_PetAddMP,
+		eItemOption_Type_PotionHPRate,
+		eItemOption_Type_PotionMPRate,
+		eItemOption_Type_ReviveHP,
+		eItemOption_Type_SuccessElixir,
+		eItemOption_Type_UniqueMonsterATK,
+		eItemOption_Type_Vampire,
 	}
 	public enum eItem_Rarity
 	{
 		NORMAL 	= 0,
 		RARE,
 		MAX	= 2,
+		DP0,
+		ITEM_GRADE_WHITE,
+		SET,
 	}
 	public enum eItem_Type
 	{
@@ -403,6 +803,118 @@ namespace Teldetec.COMMON
 		WILL,
 		FRIENDSHIPPOINT,
 		MAX,		
+		ACCESSORIS_LRING,
+		ACCESSORIS_RRING,
+		ACCESSORY_1,
+		ACC_Armor,
+		ACC_Boat,
+		ACC_Cape,
+		ACC_Glove,
+		ACC_Helm,
+		ACC_Leg_Armor,
+		ACC_Necklace,
+		ACC_Pendant,
+		ACC_Ring,
+		ACC_Shoes,
+		AMULET,
+		ARMOR_ARMOR,
+		ARMOR_GLOVE,
+		ARMOR_HELM,
+		ARMOR_SHEILD,
+		ARMOR_SHOES,
+		ArmorHeadUpper,
+		ArmorLeftLower,
+		ArmorLeftUpper,
+		ArmorRightUpper,
+		CHEER,
+		COMMON_MAX,
+		Costume_Production,
+		Costume_Recovery,
+		ELEMENTPOISION,
+		ENCHANT_VALUE,
+		ENHENCE_MATERIAL,
+		EQUIP_ARTIFACTITEM,
+		EQUIP_MATERIAL_POTATAIO,
+		EXP,
+		GOLD,
+		GetItemRankType,
+		ITEMTYPE_EQUIP_BODY,
+		ITEMTYPE_EQUIP_BOW,
+		ITEMTYPE_EQUIP_CLOAK,
+		ITEMTYPE_EQUIP_FAIRY,
+		ITEMTYPE_EQUIP_FOOT,
+		ITEMTYPE_EQUIP_HELMET,
+		ITEMTYPE_EQUIP_MACE,
+		ITEMTYPE_EQUIP_MANA,
+		ITEMTYPE_EQUIP_STAFF,
+		ITEMTYPE_EQUIP_STICK,
+		ITEMTYPE_EQUIP_SWORD,
+		ITEMTYPE_GACHA_AVATAR,
+		ITEMTYPE_GACHA_MONSTER,
+		ITEM_CLASS_EQUIP,
+		ITEM_CLASS_GUILD_MOVE_TICKET,
+		ITEM_RIDING_PET_SP,
+		ITEM_TYPE_26,
+		ITEM_TYPE_EXTEND_WEAPON1,
+		ITEM_TYPE_NORMAL_ARMOR,
+		ITEM_TYPE_NORMAL_ARMOR2,
+		ITEM_TYPE_NORMAL_GLOVE,
+		ITEM_TYPE_NORMAL_HAMMER,
+		ITEM_TYPE_NORMAL_HELMET,
+		ITEM_TYPE_NORMAL_PISTOL,
+		ITEM_TYPE_NORMAL_SPEAR,
+		ITEM_TYPE_NORMAL_SWORD,
+		ITEM_TYPE_NORMAL_WAND,
+		ITEM_TYPE_POTION,
+		ITEM_TYPE_SACRED_SWORD,
+		ITEM_TYPE_SACRED_WEAPON1,
+		ITEM_TYPE_SACRED_WEAPON2,
+		ITEM_TYPE_STICKER,
+		ItemType_Miscellaneous,
+		JEWEL,
+		JEWELRY_GEM,
+		Jewelry,
+		MATERIAL_REGIST,
+		MAXCOUNT,
+		MarkingNewItem,
+		NECKLACE,
+		NONE,
+		None,
+		OPTION_SMITHY,
+		Orb,
+		REINFORCE_STONE,
+		SKILL,
+		SUPPLIES,
+		Shield,
+		USE_STAMP,
+		WEAPON,
+		WEAPON_AXE,
+		WEAPON_AXE_DEFAULT,
+		WEAPON_BOW,
+		WEAPON_CROSSBOW_DEFAULT,
+		WEAPON_DEFAULT,
+		WEAPON_GUN_DEFAULT,
+		WEAPON_OP,
+		WEAPON_SPEAR,
+		WEAPON_STAFF,
+		WEAPON_STAFF_DEFAULT,
+		WEAPON_SWORD,
+		WEAPON_SWORD_DEFAULT,
+		Weapon,
+		Weapon_Axe,
+		Weapon_Bow,
+		Weapon_Gatling,
+		Weapon_Melee1H,
+		Weapon_Melee2H,
+		Weapon_Sniper,
+		Weapon_Spear,
+		Weapon_Staff,
+		Weapon_Sword,
+		_CASH_DOTEVIL,
+		eITEM_HERO_EFFECT_UP,
+		eITEM_RIDE_PET_DE,
+		eITEM_RIDE_PET_LETHA,
+		eITEM_RIDE_PET_TITLE,
 	}
 
 	public enum eLEADER_SKILL_INDEX
@@ -423,6 +935,7 @@ namespace Teldetec.COMMON
         CAMP_MAX = 10,
         EXPEDITION = 11,
         MAX,
+        CAMP_SLOT_1,
     }
 
 	public enum eLobbyEnterMessage
@@ -431,6 +944,14 @@ namespace Teldetec.COMMON
 		BattleOut,
 		BattleFailRetry,
 		BattlePause
+		,
+		BATTLE_NOCONNECTION,
+		BATTLE_TIMEOVER,
+		ENTER_DUNGEON,
+		ENTER_PVP,
+		ENTER_RAID,
+		INVALID,
+		SINGLE_NOCONNECTION_TIMEOUT,
 	}
 	public enum eMAIL_SUB_TYPE
 	{		
@@ -452,6 +973,13 @@ namespace Teldetec.COMMON
 		MAKE_WEAPON_BOW,
 		MAKE_WEAPON_STAFF,		
 		MAX,
+		ACCESSORY_COMMON,
+		ACCESSORY_JEWELRY,
+		EQUIPMENT,
+		IRREGULAR,
+		ITEM_SKILL_NO,
+		SHAPE,
+		_NULL,
 	}
 	public enum eMASTER_LEVEL
 	{
@@ -473,6 +1001,7 @@ namespace Teldetec.COMMON
 		WEEKLY,
 		MONTHLY,
 		MAX,
+		eMISSION_TYPE_COUNT,
 	}
 	public enum eMailInfoType
 	{
@@ -480,6 +1009,16 @@ namespace Teldetec.COMMON
 		WriteMail,
         WriteMail_Guild,
 		Max
+		,
+		MAIL_SEND,
+		MIT_NONE,
+		MIT_READ,
+		MIT_WRITE,
+		MIT_WRITE_GUILD,
+		NEWMAIL,
+		SEND,
+		TITLE,
+		eMailSendRequest,
 	}
 	public enum eMailType
 	{
@@ -489,6 +1028,23 @@ namespace Teldetec.COMMON
 		Gift_RandomBox,
 		Gift_Normal,
 		Max
+		,
+		ADMIN,
+		ALL,
+		CashItem,
+		FRIEND,
+		ITEM,
+		MT_NORMAL,
+		MYMAIL,
+		REC_MAIL,
+		SYSTEM,
+		eCount,
+		eGeneral,
+		eGift,
+		eMMS,
+		ePoint,
+		eRandomBox,
+		whisper,
 	}
 	public enum eMapType
 	{
@@ -497,6 +1053,8 @@ namespace Teldetec.COMMON
 		BOSS,
 		PHASE,
 		MAX
+		,
+		INDOOR,
 	}
 
 	public enum eNEW_DEPRAVITY_TEMPLE_ISDAYREWARD
@@ -516,6 +1074,16 @@ namespace Teldetec.COMMON
 		eGUILD_RAID,
 		eRAID,
         eMAX
+        ,
+        BASIC_MATCHING,
+        CHALLENGEMODE_REWARD,
+        GUILD_BATTLE,
+        GUILD_BATTLE_TYPE2,
+        ONEDAY_REWARD_RAID,
+        ONEDAY_VALSIEGE,
+        PVP_REWARD,
+        RESEARCH_RAID,
+        eONEDAY_BATTLE_PVP_AI_RANK,
     }
     public enum eONEDAY_REWARD_INDEX
     {
@@ -541,6 +1109,11 @@ namespace Teldetec.COMMON
 		WIZARD,
 		HEALER,
 		MAX
+		,
+		DETECTER,
+		DIGGER,
+		FIGHTER,
+		HELPER,
 	}
 	public enum ePACKAGE_GROWTH_STATE
 	{
@@ -548,6 +1121,13 @@ namespace Teldetec.COMMON
 		NextTarget,
 		NoReady,
 		MAX
+		,
+		GET,
+		NOT_RECEIVE_POSIBLE,
+		OPENED,
+		RECEIVE,
+		RECEIVE_COMPLITE,
+		RECEIVE_POSIBLE,
 	}
 
 	public enum ePACKAGE_POPUP_TYPE
@@ -557,6 +1137,15 @@ namespace Teldetec.COMMON
         GROWTH,
         LEVEL,
         MAX
+        ,
+        Day30,
+        Growth_All,
+        NONE,
+        PKT_GOLD_1,
+        PackageStore,
+        PremiumShop,
+        TYPE_30DAY,
+        eTYPE_NOTIFY,
     }
 	public enum ePACKAGE_TYPE
 	{
@@ -564,6 +1153,25 @@ namespace Teldetec.COMMON
 		DAYS_30,
 		GROWTH,
 		MAX
+		,
+		BASIC,
+		DAY30,
+		DAY_30,
+		DIRECT_30DAY,
+		EVENT,
+		GACHA,
+		HEIGHT,
+		MONTHLY,
+		NONE,
+		PACKAGE_30DAY,
+		PACKAGE_TYPE_NONE,
+		PERIOD,
+		PERMANENT,
+		PKT_30DAY,
+		PKT_GROWTH,
+		PKT_MAX,
+		SINGLE,
+		eIn,
 	}
 	public enum ePOPUP_TYPE
     {
@@ -579,6 +1187,14 @@ namespace Teldetec.COMMON
         POPUP_30DAY_REWARD,
         FINISH,
         MAX
+        ,
+        GROWTH_PACKAGE,
+        POPUP_30DAY,
+        POPUP_PACKAGE,
+        POPUP_PACKAGE_PART,
+        TutorialScenario,
+        eMARKET_SINGLE,
+        eTYPE_30DAY,
 	}
 
 	public enum ePOPUP_VIEW_LOCATION
@@ -586,6 +1202,10 @@ namespace Teldetec.COMMON
 		Lobby = 0,
 		Store,
 		MAX
+		,
+		None,
+		OPEN,
+		PVL_CLOSE,
 	}
 
 	public enum ePlayerLocation
@@ -608,6 +1228,49 @@ namespace Teldetec.COMMON
 		Location_SecretStore,
 		Location_Unknown,
 		MAX
+		,
+		AGIT_CONSTRUCT,
+		AGIT_DESTROY,
+		AGIT_GUARD_BUILD,
+		AGIT_VISIT,
+		AGIT_VISIT_BUILDING,
+		BARRACKS_MAIN,
+		BATTLE_STAGE_SEL,
+		BLACKSMITH,
+		BUILDING,
+		Building_Content,
+		GUILD,
+		INDOOR,
+		INDOOR_OBJ_CENTER,
+		LOBBY_AGIT,
+		LOBBY_BARRACKS,
+		LOBBY_BATTLE,
+		LOBBY_FRIEND,
+		LOBBY_GUILD_CAMP,
+		LOBBY_INDOOR,
+		LOBBY_INN,
+		LOBBY_IN_BUILDING,
+		LOBBY_MAP,
+		LOBBY_PVP,
+		LOBBY_RAID,
+		LOCATION_TOWN,
+		MATCH_SELECT,
+		MERCENARY,
+		MULTIPLAY,
+		MY_AGIT,
+		PLAYERLOCATION_BASE,
+		PLAYER_LOCATION_INDOOR_1LEVEL,
+		ROAD_IN,
+		RUN,
+		Stage,
+		TOP,
+		TOWN,
+		eCharSelect,
+		eLocation_ArenaBattle,
+		eLocation_Dungeon,
+		eLocation_RaidBattle,
+		eLocation_Stage,
+		eLocation_World,
 	}
 	public enum ePvP_AI_SELECT_ENEMY_HERO
 	{
@@ -645,6 +1308,11 @@ namespace Teldetec.COMMON
 		GUILD_PVP,
 		ETC,
 		MAX,
+		CATEGORY_CRAFT,
+		CATEGORY_DepravityTempeh,
+		CATEGORY_MAIN_PVP,
+		CATEGORY_MAIN_RAID,
+		CATEGORY_MAIN_STORY,
 	}
 	public enum eQUEST_CONTENTS_STATE
     {
@@ -710,6 +1378,14 @@ namespace Teldetec.COMMON
         QUEST_ACHIEVEMENT,
         QUEST_GUIDE_GUILD,
         MAX
+        ,
+        GUIDEQUEST,
+        GUILD,
+        HERO_COLLECT,
+        MAIN,
+        QUEST_TYPE_GUILD,
+        QUEST_TYPE_MANAGEMENT,
+        SUBGUIDEQUEST,
     }
 	public enum eRANKREWARD_CHECK
 	{
@@ -727,6 +1403,7 @@ namespace Teldetec.COMMON
 		HIT,
 		END,
 		MAX,
+		eROOTMOTION_MOVETYPE_0,
 	}
 	public enum eRaidPartyMemberState_Type
 	{
@@ -740,6 +1417,9 @@ namespace Teldetec.COMMON
 		Multi = 0,
 		Single,
 		Event,
+		GENERAL,
+		RaidPartyType_,
+		RaidPartyType_FriendRaid,
 	}
 	public enum eSCENARIO_NUM
 	{
@@ -768,6 +1448,8 @@ namespace Teldetec.COMMON
 		DASH,
 		FINISHATTACK,
 		MAX	= 7,
+		SKILL_INDEX_DECOY,
+		SKILL_INDEX_EVASION,
 	}
 	public enum eSKILL_TREE_BUTTON_TYPE
     {
@@ -777,18 +1459,48 @@ namespace Teldetec.COMMON
         SILVER,
         HIDDEN,
         GOLD,
+        PARENTTIER,
+        THIRD,
+        TIER,
+        eSTBT_BRONZE,
+        eSTBT_CYCLE,
+        eSTBT_NONE,
+        eSTBT_SILVER,
+        eSTBT_SQUARE,
+        eSTBT_START,
     }
 	public enum eSORT_WAY
     {
         ASCENDING = 0,//오름차순
         DESCENDING,//내림차순
         MAX
+        ,
+        ASC,
+        DESC,
+        DOWN,
+        MAXCOUNT,
+        SORT_DOWN,
+        SORT_ORDER,
+        SORT_UP,
+        SORT_WAY_DOWN,
+        SORT_WAY_NONE,
+        SORT_WAY_UP,
+        UP,
+        eASC,
+        eDESC,
+        eDown,
+        eMaxCount,
+        eSORT_WAY_HIGH,
+        eSORT_WAY_LOW,
+        eUp,
     }
 	public enum eSTORE_BUY_TYPE
 	{
 		ITEM = 0,
 		HERO,
 		MAX
+		,
+		GOLDHERO,
 	}
 	public enum eSTORE_SELECT_WEAPON
 	{
@@ -799,6 +1511,12 @@ namespace Teldetec.COMMON
 		STAFF,
 		RANDOM,
 		MAX
+		,
+		POINT,
+		SELECT_WEAPON_AX,
+		SELECT_WEAPON_WAND,
+		STORE_SELECT_WEAPON_NONE,
+		eSSW_MAX,
 	}
 	public enum eSTORE_TAP
 	{
@@ -815,18 +1533,52 @@ namespace Teldetec.COMMON
 		EVENT = 10,//EVNET
 		CRYSTAL,//크리스탈
 		MAX
+		,
+		Adventure,
+		DIA,
+		ECASH_GOLD,
+		ENUM_GOLD,
+		ENUM_HEART,
+		EST_HEART,
+		EST_MONEY,
+		GEM,
+		HEART,
+		HEROUPGRADE,
+		Item,
+		MONEY,
+		MyAgit,
+		SEL_GOLD,
+		SEL_HEART_SHOP,
+		STORE_TAP_Hero,
+		STORE_TAP_Package_Hero,
+		STORE_TAP_Package_Package,
+		STORE_TAP_Package_Plane,
+		STORE_TAP_Recommend,
+		STORE_TAP_Resource,
+		TAP_OFFERTYPE_MONEY,
+		Tap_4,
+		eSTORE_COIN,
+		eSTORE_TAP_CHANGE_MONEY,
+		eSTORE_TAP_HEART,
+		eSTORE_TAP_HEARTSHOP,
+		eST_GEMSHOP,
 	}
 	public enum eScenarioType
 	{
 		NONE = 0, 
 		START,
 		END
+		,
+		COUNT,
+		REPEAT,
 	}
 	public enum eSecretStoreCostItemType
 	{
 		GOLD, // 골드
 		HEART, // 하트
 		eMAX
+		,
+		HEARTS,
 	}
 
 	public enum eSetType
@@ -845,6 +1597,12 @@ namespace Teldetec.COMMON
 		STAR = 15,
 
 
+		AMULET,
+		MAX,
+		NECKLACE,
+		PANTS,
+		RING,
+		WEAPON,
 	}
 	public enum eSkillCameraActionStep
 	{
@@ -890,6 +1648,43 @@ namespace Teldetec.COMMON
 		REDUCE_COOLTIME,
 		HIDDEN,
 		MAX
+		,
+		ABSORPTION_UP,
+		Active_4,
+		COMBO_SKILL_BONUS_DAMAGE,
+		COOLDOWN_REDUCTION,
+		DEBUFF_HALVED_PROC_CHANCE,
+		ELEMENTAL_DAMAGE_BONUS,
+		ELEMENTAL_RESIST,
+		ELEMENT_DARK,
+		ELEMENT_EARTH,
+		ELEMENT_FIRE,
+		ELEMENT_LIGHT,
+		ELEMENT_WATER,
+		HEALTH_BOOST,
+		HIT_RECOVER_OF_ABSORPTION,
+		HIT_RECOVER_OF_MAT,
+		HIT_RECOVER_OF_MAX_HP,
+		MAGIC_ABSORPTION,
+		MAGIC_CRITICAL_DAMAGE_UP,
+		MAGIC_CRITICAL_RESIST,
+		MAGIC_PENETRATION,
+		MAGIC_REFLECTION,
+		PHYSICAL_ABSORPTION,
+		PHYSICAL_CRITICAL,
+		PHYSICAL_EVASION_UP,
+		PHYSICAL_HIT_ACCURACY_UP,
+		PHYSICAL_PENETRATION,
+		PHYSICAL_REFLECTION,
+		PHYSICS_CRITICAL_DAMAGE_UP,
+		RESIST_CRITICAL_DAMAGE,
+		SKILL_0,
+		SKILL_CRITICAL,
+		SkillTreeTierType_Aura_First,
+		SkillTreeTierType_Aura_Last,
+		TERMINATION,
+		eSKILL_TREE_TIER_TYPE_BASE_START,
+		ttSkill1,
 	}
 	public enum eStageBossType
 	{
@@ -897,6 +1692,8 @@ namespace Teldetec.COMMON
 		midboss,
 		finalboss,
 		MAX
+		,
+		STAGE_BOSS_TYPE_BOSS,
 	}
 	public enum eStage_Specialize
 	{
@@ -905,6 +1702,10 @@ namespace Teldetec.COMMON
 		EXP,
 		HERO,
 		MAX,
+		STAGE_Bonus_Specialize,
+		STAGE_Not,
+		STAGE_Relic_Specialize,
+		STAGE_Spoils_Specialize,
 	}
 
 	public enum eStateText
@@ -924,6 +1725,12 @@ namespace Teldetec.COMMON
 		NORMAL_ENABLE, // 일반구매 가능
 		NORMAL_DISABLE, // 일반구매 불가		
 		MAX
+		,
+		FINITE_FREE_LIMIT,
+		FINITE_PAY,
+		INFINITE_FREE,
+		INFINITE_PAY_LIMIT,
+		LIMITED_OTR,
 	}
 	public enum eStore_Schedule_Type
 	{
@@ -941,6 +1748,19 @@ namespace Teldetec.COMMON
 		COOLTIME, // 쿨타임 주기 일자별
 		
 		MAX
+		,
+		CHARGE_PACKAGE,
+		DAILY,
+		DAY_10,
+		DAY_2,
+		DAY_3,
+		DAY_5,
+		DAY_6,
+		FREEBUY,
+		MONTHLY,
+		WEEKLY,
+		WEEKLY_4_DAYS,
+		WEEKLY_5_DAYS,
 	}
 	/// <summary>
 	/// 서버와 클라 공용.
@@ -953,6 +1773,10 @@ namespace Teldetec.COMMON
 		ADD, // 추가 소환
 		RENEW, // 일일 갱신
 		MAX
+		,
+		SINGLE,
+		SUMMON,
+		SUMMON_COLLECT,
 	}
 	public enum eTEAM_EDIT
 	{
@@ -969,6 +1793,17 @@ namespace Teldetec.COMMON
 		LEADER_MANAGEMENT,
 		HERO_MANAGEMENT,
 		MAX,
+		BATTLE_RESULT_REWARD,
+		SMITHY_DIRECTION,
+		UI_FORM_LOBBY,
+		eAchievement,
+		eINVENTORYMGR,
+		eUIF_INVENTORY_EQUIP,
+		eUIForm_NONE,
+		eUI_FORM_ENCHANT,
+		eUI_FORM_EVOLUTION,
+		eUI_FORM_HEROINFO,
+		eUI_FORM_STRENGTHEN,
 	}
 
 	public enum eUSERSUBDATA_TYPE
@@ -993,6 +1828,15 @@ namespace Teldetec.COMMON
 		COMBINATION_SKILLLEVEL,
 
         MAX
+        ,
+        AGIT_ITEM_MAKE_SLOT_LOCK_RELEASE_TIME,
+        AGIT_ITEM_MAKE_SLOT_LOCK_RELEASE_TIME_2,
+        CAMP,
+        GUILD_JOIN_DELAY_TIME,
+        LAST_GUILD_RELEASE_TIME,
+        OPTIONMASK,
+        US_ATB_CAMP,
+        eUSERSUBDATA_TYPE_COMBINATION_SKILL,
     }
 	public enum eUSER_COMMON_ATB_TYPE
 	{
@@ -1002,6 +1846,13 @@ namespace Teldetec.COMMON
 		SHOW_COSTUME_CAP,
 		SHOW_COSTUME_DRESS,
 		MAX
+		,
+		USER_COMMON_ATB_FLAG_AUTO_SKILL_USE,
+		USER_COMMON_ATB_FLAG_COSTUME_CAP_USE,
+		USER_COMMON_ATB_FLAG_COSTUME_DRESS_USE,
+		USER_COMMON_ATB_FLAG_FREE_ACTIONPOWER_USE,
+		eUSER_COMMON_ATB_TYPE_COSTUME_CAP_ATTACH,
+		eUSER_COMMON_ATB_TYPE_COSTUME_DRESS_ATTACH,
 	}
 	public enum eUSER_DETAIL_TYPE
     {
@@ -1014,6 +1865,8 @@ namespace Teldetec.COMMON
 		eNONE = 0,
 		eOK,
 		eNO,
+		VS_NO,
+		VS_YES,
 	}
 	public enum eWEAPON_TYPE
 	{
@@ -1028,11 +1881,50 @@ namespace Teldetec.COMMON
 		WEAPON_BUTTING,
 		WEAPON_SPIT,
 		MAX_WEAPON_NUM
+		,
+		ALL,
+		ARROW,
+		AX,
+		BATTLE_AXE,
+		CLOSE_RANGED,
+		CROSSBOW,
+		GREAT_SWORD,
+		GUN,
+		LANCE,
+		MAGIC,
+		MAX,
+		PIERCE,
+		QUARTEF_STAFF,
+		SIDE_BLADE,
+		SLASH,
+		STAR,
+		TWO_HAND,
+		WEAPON_MAGIC,
+		WEAPON_TYPE_CROSSBOW,
+		WEAPON_TYPE_HALFBERD,
+		eASSASSIN,
+		eBIG_UNKNOWN,
+		eMACE,
+		eSHOTTER,
+		eWEAPON_MAX,
+		eWEAPON_TYPE_ACCESSORY,
+		eWEAPON_TYPE_ARMOR,
+		eWEAPON_TYPE_ARROW,
+		eWEAPON_TYPE_CHAINSAW,
+		eWEAPON_TYPE_HAMMER,
+		eWEAPON_TYPE_HELMET,
+		eWEAPON_TYPE_MAGIC,
+		eWEAPON_TYPE_ONEHAND,
+		eWEAPON_TYPE_SHIELD,
 	}
 	public enum eWaveMoveType
 	{
 		STAY = 0,
 		MOVE
+		,
+		GATE,
+		eMOVE_SWITCH,
+		eNO_MOVE,
 	}
 	public enum eWorldRaidType
 	{

@@ -373,11 +373,11 @@ public class UISoldierCard : MonoBehaviour
 		string szType = string.Empty;
 		switch(eWeaponType)
 		{
-		case eWEAPON_TYPE.SWORD:	szType = "Sword";		break;
+		case eWEAPON_TYPE.WEAPON_SWORD:	szType = "Sword";		break;
 		case eWEAPON_TYPE.AX:		szType = "Axe";			break;
 		case eWEAPON_TYPE.LANCE:	szType = "Spear";		break;
-		case eWEAPON_TYPE.BOW:		szType = "Arrow";		break;
-		case eWEAPON_TYPE.STAFF:	szType = "Stick";		break;
+		case eWEAPON_TYPE.WEAPON_BOW:		szType = "Arrow";		break;
+		case eWEAPON_TYPE.WEAPON_STAFF:	szType = "Stick";		break;
 		}
 		return szType;
 	}

@@ -232,7 +232,7 @@ public class ActorInstanceCreator : MonoBehaviour
 		if (_actor.AllyType != eAllyType.eETLAYTYPE_PRELOAD && _actor.AllyType != eAllyType.eETLAYTYPE_ENEMY && _actor.PlayData.CharInfo.eEnemyKind != eEnemyKind.eEnemyKind_Burprup)
 		{
 			bool isPlayer = false;
-			if(User.Instance.eRoomType == eBattleRoomType.PVP)
+			if(User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_PVP)
 			{
 				if(_actor.UserID != 0)
 					isPlayer = true;
@@ -374,7 +374,7 @@ public class ActorInstanceCreator : MonoBehaviour
 					_actor.MonoApu.SearchConditionType = MonoAPU.eSearchConditionType.eSEARCH_GUARD_CONTROL_HERO;
 				}
 				// Battle Single에서는 MonoAPUBoss를 안달아서.. 수정
-				else if(User.Instance.eRoomType == eBattleRoomType.MAZE)
+				else if(User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_MAZE)
 				{
 					if (User.Instance.GetAutoBattle_Maze() == BATTLE_AUTOTYPE.BATTLE_AUTOTYPE_OFF)
 						_actor.MonoApu.ActionType = MonoAPU.eActionType.eNO_USE;
@@ -416,7 +416,7 @@ public class ActorInstanceCreator : MonoBehaviour
 				}
 
 				// PVP TEST는 빠르게 반응할 필요가 있다..
-				if (User.Instance.IsBattlePVP() || User.Instance.eRoomType == eBattleRoomType.MAZE || User.Instance.IsBattlePVP_Practice())
+				if (User.Instance.IsBattlePVP() || User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_MAZE || User.Instance.IsBattlePVP_Practice())
 				{
 					_actor.MonoApuBoss.SearchConditionType = MonoAPUBoss.eSearchConditionType.eSEARCH_AGGRESSIVE_BIG;
 				}
@@ -452,7 +452,7 @@ public class ActorInstanceCreator : MonoBehaviour
 		// 적군은 위치 중앙을 보게...
 		if (_actor.AllyType != User.Instance.MyAllyType && !ActorCreateAgent.PreLoadEnemy)
 		{
-			if (_actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.eEnemyKind_Normal || _actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.eEnemyKind_TalkMonster)
+			if (_actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.Normal || _actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.eEnemyKind_TalkMonster)
 			{
 				NrTableBattle_Map_Area map = NrTSingleton<TableBattle_Map_Area>.Instance.Get(SpawnManager.Instance.CurrentScenarioID, SpawnManager.Instance.CurrentBattleMapID, User.Instance.RandomMapIndex);
 				if (map != null)
@@ -524,7 +524,7 @@ public class ActorInstanceCreator : MonoBehaviour
 			else
 			{
 				// 정예몹, 소환수, 보스 탈 경우 그림자 만들기, 그 외 일반몹은 안만든다.
-				if (_actor.PlayData.CharInfo.eEnemyKind != eEnemyKind.eEnemyKind_Normal || _actor.PlayData.CharInfo.eEnemyKind != eEnemyKind.eEnemyKind_Elite)
+				if (_actor.PlayData.CharInfo.eEnemyKind != eEnemyKind.Normal || _actor.PlayData.CharInfo.eEnemyKind != eEnemyKind.eEnemyKind_Elite)
 				{
 					if (_actor.AllyType != eAllyType.eETLAYTYPE_PRELOAD && NrTSingleton<QualityManager>.Instance.GetQuality() <= QualityManager.eQuality.QT_MID)
 					{

@@ -41,9 +41,9 @@ public class UIHeroManagement_SubMenu_CMovePanel : CMovePanel
 	void _onClickPromotion()
 	{
 		// Hero Promotion 기능 제한 확인.
-		if ( NrTSingleton<Hero_Contentlimit>.Instance.CheckContentLimit(Teldetec.COMMON.eHEROCONTENTLIMIT.ePromotion) == true )
+		if ( NrTSingleton<Hero_Contentlimit>.Instance.CheckContentLimit(Teldetec.COMMON.eHEROCONTENTLIMIT.Promotion) == true )
 		{
-			UIFormManager.Instance.OpenNotify( NrTSingleton<Hero_Contentlimit>.Instance.GetString(Teldetec.COMMON.eHEROCONTENTLIMIT.ePromotion), 2.5f ); 
+			UIFormManager.Instance.OpenNotify( NrTSingleton<Hero_Contentlimit>.Instance.GetString(Teldetec.COMMON.eHEROCONTENTLIMIT.Promotion), 2.5f ); 
 
 			return;
 		}

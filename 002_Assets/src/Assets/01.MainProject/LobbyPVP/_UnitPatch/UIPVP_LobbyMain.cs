@@ -662,7 +662,7 @@ public class UIPVP_LobbyMain : UIForm
                     }
                     else
                     {
-                        _uiSoldierCard[i].SetHeroElement(eElementType.eElementType_NONE);
+                        _uiSoldierCard[i].SetHeroElement(eElementType.NONE);
                     }
                     ObjectPools.Release(pSaveInfo);
                 }

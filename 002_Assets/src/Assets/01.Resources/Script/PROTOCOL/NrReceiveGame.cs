@@ -171,7 +171,7 @@ namespace PROTOCOL
                             short _pos = _isBan == true? aPacket.i16ItemPos_src: aPacket.i16ItemPos_Origin;
                             if (_pos <= (int) Teldetec.COMMON.eEQUIPITEM_POSTYPE.POSTYPE_PROTECT
                                 || _pos == (int) Teldetec.COMMON.eEQUIPITEM_POSTYPE.POSTYPE_AMULET
-                                || _pos == (int) Teldetec.COMMON.eEQUIPITEM_POSTYPE.POSTYPE_RING
+                                || _pos == (int) Teldetec.COMMON.eEQUIPITEM_POSTYPE.RING
                                 )
                             {
                                 Teldetec.COMMON.clCHAR_EQUIPITEM_DATA _equipItemData = User.Instance.ItemInventory
@@ -207,7 +207,7 @@ namespace PROTOCOL
                                     bool bInDepravityHeroIDEquip = false;
                                     var depravityTeamEdit = UIFormManager.Instance.FindUIForm<UIBattleTeamEdit2>("HeroList_TeamEdit2");
                                     if (depravityTeamEdit != null && depravityTeamEdit.gameObject.activeSelf &&
-                                        depravityTeamEdit.BattleRoomType == Teldetec.COMMON.eBattleRoomType.BattleRoomType_DEPRAVITY_TEMPLE)
+                                        depravityTeamEdit.BattleRoomType == Teldetec.COMMON.eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE)
                                     {
                                         bInDepravityHeroIDEquip = true;
                                     }
@@ -353,7 +353,7 @@ namespace PROTOCOL
                 }
                 
                 if ((aPacket.i64HeroID == User.Instance.GetLeaderHeroID()) && (_changeItemRankUp == true) && _workItem != null &&
-                    _workItem.i16ItemPos == (int) Teldetec.COMMON.eEQUIPITEM_POSTYPE.POSTYPE_WEAPON && 
+                    _workItem.i16ItemPos == (int) Teldetec.COMMON.eEQUIPITEM_POSTYPE.WEAPON && 
                     _workItem.i16PosType == (int) Teldetec.COMMON.eITEM_POSTYPE.POSTYPE_EQUIP)
                 {
                     Actor _lobbyCharacter = ActorManager.Instance.GetActor(User.Instance.LobbyCharacterUnique);

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using System.Collections.Generic;
 
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 using Core.Memory;
 using foundation;
 using InHouse.Framework;

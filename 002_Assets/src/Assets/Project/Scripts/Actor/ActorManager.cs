@@ -708,7 +708,7 @@ public class ActorManager
         {
             if (null == actorList[i])
                 continue;
-            if (actorList[i].PlayData.CREATE_TYPE == eENEMY_CREATE_TYPE.SUMMON_ENEMY)
+            if (actorList[i].PlayData.CREATE_TYPE == eENEMY_CREATE_TYPE.SUMMON)
                 continue;
             if (actorList[i].IsSummon == true)
                 continue;
@@ -1346,7 +1346,7 @@ public class ActorManager
 
 	public string GetWeaponType(Teldetec.COMMON.eWEAPON_TYPE eWeaponType)
 	{
-		if(eWeaponType == eWEAPON_TYPE.NONE)
+		if(eWeaponType == eWEAPON_TYPE.WEAPON_NONE)
 			Debug.LogError("GetWeaponType Fail eWEAPON_TYPE : " + eWeaponType);			
 		return _strWeaponType[(int)eWeaponType];
 	}

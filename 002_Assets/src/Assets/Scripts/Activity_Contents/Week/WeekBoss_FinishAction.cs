@@ -1,7 +1,7 @@
 using GameStructure;
 using UnityEngine;
 using MelreLix;
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 
 public class WeekBoss_FinishAction : MonoBehaviour
 {

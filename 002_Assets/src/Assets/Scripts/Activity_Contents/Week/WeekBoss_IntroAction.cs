@@ -1,5 +1,5 @@
 using MelreLix;
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 using Teldetec.COMMON;
 using UnityEngine;
 using GameStructure;
@@ -393,10 +393,10 @@ class WeekBoss_IntroAction : MonoBehaviour
 
 		BS_BATTLE_ROOM_USER_EVENTSCENE_REQ kPacket = Core.Memory.ObjectPools.Acquire<BS_BATTLE_ROOM_USER_EVENTSCENE_REQ>();
 		kPacket.BattleRoomUnique = User.Instance.BattleRoomUnique;
-		kPacket.byEventScene = (byte)eBattleRoomEventScene.ROOM_EVENT_SCENE_NONE;
+		kPacket.byEventScene = (byte)eBattleRoomEventScene.NONE;
 		SendBattlePacket.GetInstance().SendObject(268435765, kPacket);
 		Core.Memory.ObjectPools.Release(kPacket);
-		User.Instance.EventScene = eBattleRoomEventScene.ROOM_EVENT_SCENE_NONE;
+		User.Instance.EventScene = eBattleRoomEventScene.NONE;
 
 		_bossActor.SetShadowActive(true);
 

@@ -158,11 +158,11 @@ public class NrTableItem_Store
 		{
 			pid = pid_aos;
 		}
-		else if( BillingManager.eBillingType == eBillingManager_Type.OneStore )
+		else if( BillingManager.eBillingType == eBillingManager_Type.BillingManager_OneStore )
 		{
 			pid = pid_one;
 		}
-		else if( BillingManager.eBillingType == eBillingManager_Type.iOS )
+		else if( BillingManager.eBillingType == eBillingManager_Type.BillingManager_IOS )
 		{
 			pid = pid_ios;
 		}
@@ -177,12 +177,12 @@ public class NrTableItem_Store
 			if(cost_aos > 0)
 				return true;
 		}
-		else if(BillingManager.eBillingType == eBillingManager_Type.OneStore)
+		else if(BillingManager.eBillingType == eBillingManager_Type.BillingManager_OneStore)
 		{
 			if(cost_one > 0)
 				return true;
 		}
-		else if(BillingManager.eBillingType == eBillingManager_Type.iOS)
+		else if(BillingManager.eBillingType == eBillingManager_Type.BillingManager_IOS)
 		{
 			if(cost_ios > 0)
 				return true;
@@ -370,12 +370,12 @@ public class TableItem_Store : NrTSingleton<TableItem_Store>
 				if(!String.IsNullOrEmpty(itemValue.pid_aos) && String.Equals(itemValue.pid_aos, Pid) == true)
 					ItemIndex = itemValue.i16Index;
 			}
-			else if(BillingManager.eBillingType == eBillingManager_Type.OneStore)
+			else if(BillingManager.eBillingType == eBillingManager_Type.BillingManager_OneStore)
 			{
 				if(!String.IsNullOrEmpty(itemValue.pid_one) && String.Equals(itemValue.pid_one, Pid) == true)
 					ItemIndex = itemValue.i16Index;
 			}
-			else if(BillingManager.eBillingType == eBillingManager_Type.iOS)
+			else if(BillingManager.eBillingType == eBillingManager_Type.BillingManager_IOS)
 			{
 				if(!String.IsNullOrEmpty(itemValue.pid_ios) && String.Equals(itemValue.pid_ios, Pid) == true)
 					ItemIndex = itemValue.i16Index;

@@ -22,7 +22,7 @@ public class UIPVP_MatchingStandby : UIForm
 		public void Init()
 		{
 			this.i64UserID = 0L;
-			this.i32BattleAlly = Teldetec.COMMON.eAllyType.NONE;
+			this.i32BattleAlly = Teldetec.COMMON.eAllyType.None;
 			this.sp_HeroIcons = null;
 			this.l_HeroNames = null;
 			this.tfWaits = null;

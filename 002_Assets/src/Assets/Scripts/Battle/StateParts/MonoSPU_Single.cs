@@ -16,7 +16,7 @@ public partial class MonoSPU_Single : MonoBehaviour {
         {
             return;
         }
-        if (m_actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.eEnemyKind_WorldBoss && m_actor.PlayData.HP <= (m_actor.PlayData.MAX_HP * 0.5) && !Battle.Instance.WorldBossPhase)
+        if (m_actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.WorldBoss && m_actor.PlayData.HP <= (m_actor.PlayData.MAX_HP * 0.5) && !Battle.Instance.WorldBossPhase)
         {
             Battle.Instance.WorldBossPhase = true;
             ScreenUtility.FadeOut(1f, RaidWarp);
@@ -41,7 +41,7 @@ public partial class MonoSPU_Single : MonoBehaviour {
                 {
                     continue;
                 }
-                if (actorSingle.PlayData.CharInfo.eEnemyKind == eEnemyKind.eEnemyKind_WorldBoss)
+                if (actorSingle.PlayData.CharInfo.eEnemyKind == eEnemyKind.WorldBoss)
                 {
                     actorSingle.MonoApuBoss.ActionType = MonoAPUBoss.eActionType.eNO_USE;
                 }
@@ -267,7 +267,7 @@ public partial class MonoSPU_Single : MonoBehaviour {
         {
             //갈림길(특성 무기)
             eBattleConstantType battle_constant = COMMON_Type.GetWeaponTypeByBattleConstantType(targetActor.PlayData.CharInfo.eWeaponType);
-            if (battle_constant != eBattleConstantType.None)
+            if (battle_constant != eBattleConstantType.eBattleConstant_NONE)
             {
                 final_damage *= NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(battle_constant).Value;
             }
@@ -378,7 +378,7 @@ public partial class MonoSPU_Single : MonoBehaviour {
 
         m_actor.PlayData.SetHP(finalhp, hitType);
 
-        if (stateType != StateType.EscapeRegion && stateType != StateType.KnockBack && stateType != StateType.Taunt &&
+        if (stateType != StateType.EscapeRegion && stateType != StateType.Knockback && stateType != StateType.Taunt &&
             m_actor.PlayData.HP <= 0)
         {
             // 데미지에 의한 죽었을 때
@@ -543,7 +543,7 @@ public partial class MonoSPU_Single : MonoBehaviour {
         }
         if (hit != null)
         {
-            if (targetActor.PlayData.CharInfo.eEnemyKind == eEnemyKind.eEnemyKind_WorldBoss)
+            if (targetActor.PlayData.CharInfo.eEnemyKind == eEnemyKind.WorldBoss)
             {
                 hit.baseData.Position = targetActor.GetTargetPoint(sourceActor.Position, sourceActor.TargetPointIndex);
             }
@@ -784,13 +784,13 @@ public partial class MonoSPU_Single : MonoBehaviour {
         Vector3 targetDir = targetActor.GetNearTargetPoint(m_actor.Position, bIsCloseRange, ref m_actor.TargetPointIndex) - m_actor.Position;
         targetDir.y = 0f;
         attack_distance = targetDir.magnitude;
-        if (targetActor.PlayData.CharInfo.eEnemyKind != eEnemyKind.eEnemyKind_WorldBoss)
+        if (targetActor.PlayData.CharInfo.eEnemyKind != eEnemyKind.WorldBoss)
         {
             //보스를 뺀 이유 : 보스는 콜리더에서 원거리의 포인터를 가지고 있는것이 아니라 지형잡고 있다고 함.
             attack_distance -= targetActor.PlayData.CharInfo.fCapsuleRadius * targetActor.PlayData.CharInfo.fScale;
         }
         //공격자의 콜리더 만큼 차감
-        if (m_actor.PlayData.CharInfo.eEnemyKind != eEnemyKind.eEnemyKind_WorldBoss)
+        if (m_actor.PlayData.CharInfo.eEnemyKind != eEnemyKind.WorldBoss)
         {
             attack_distance -= m_actor.PlayData.CharInfo.fCapsuleRadius * m_actor.PlayData.CharInfo.fScale;
         }

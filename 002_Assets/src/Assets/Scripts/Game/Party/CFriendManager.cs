@@ -8,7 +8,7 @@ using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
 using Core.Memory;
 using foundation;
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 using MelreLix;
 using Define;
 using TsBundle;
@@ -32,16 +32,16 @@ public class CFriendManager
 
 	private Dictionary<eFriendSortType, Delegate_FriendSort> _dicFriendSort = new Dictionary<eFriendSortType, Delegate_FriendSort>();
 
-	public int FriendCount { get { return _FriendCount[(int)eFRIEND_STATE.FRIEND]; } }
+	public int FriendCount { get { return _FriendCount[(int)eFRIEND_STATE.eFRIEND_STATE_FRIEND]; } }
 	public int FriendRequestCount { get { return _FriendCount[(int)eFriendListType.FriendRequest]; } }
 
 	public CFriendManager()
 	{
 		_Friend_UserInfo.Init();
 
-		_dicFriendSort.Add(eFriendSortType.eFriendSortType_Name, _SortByName);
+		_dicFriendSort.Add(eFriendSortType.SORT_NAME, _SortByName);
 		_dicFriendSort.Add(eFriendSortType.eFriendSortType_LastLoginday, _SortByLoginDate);
-		_dicFriendSort.Add(eFriendSortType.eFriendSortType_Power, _SortByPower);
+		_dicFriendSort.Add(eFriendSortType.SORT_POWER, _SortByPower);
 	}
 
 	public eFriendSortType FriendSortType { get; set; }
@@ -50,7 +50,7 @@ public class CFriendManager
 	#region 초기화
 	public void Initialize()
 	{
-		FriendSortType = eFriendSortType.eFriendSortType_Name;
+		FriendSortType = eFriendSortType.SORT_NAME;
 		SortDirection = true; // true : 내림차순, false : 오름차순
 
 		_dicFriendInfo.Add(eFriendListType.Friend, new List<UIFriendListItem.FriendItemInfo>());
@@ -221,7 +221,7 @@ public class CFriendManager
 		//	_timeUpdate_Recommandlist.CheckTime은 장시간 앱을 돌릴 경우 sconds * xxx이 int의 max값에 도달하여 long으로 강제 변환해주면 에러가 나서 필요해
 		//	친구리스트를 요청주기보다 짧은시간내에 다시 친구리스트를 요청하려 할 때 if문의 2번째 조건은 true가 되기때문에 먼저 추천친구개수 개수를 체크하도록 변경.
 		//	_maxRecommandListCount는 내부에서 0으로 변경하지 않기때문에 처음 접속할 때는 0, 첫 친구리스트 요청 결과가 있으면 있는 수 만큼.
-		if (_FriendCount[(int)eFRIEND_STATE.NONE] < _maxRecommandListCount)
+		if (_FriendCount[(int)eFRIEND_STATE.eFRIEND_STATE_NONE] < _maxRecommandListCount)
 		{
 			return true;
 		}
@@ -407,7 +407,7 @@ public class CFriendManager
 			_dicFriendInfo[eFriendListType.Recommand][i].Init();
 		}
 
-		_FriendCount[(int)eFRIEND_STATE.NONE] = 0;
+		_FriendCount[(int)eFRIEND_STATE.eFRIEND_STATE_NONE] = 0;
 	}
 
 	//	friendzonedata의 recommandlist 포인터로 받음
@@ -418,7 +418,7 @@ public class CFriendManager
 
 		_dicFriendInfo[eFriendListType.Recommand][index].Set(info);
 
-		_FriendCount[(int)eFRIEND_STATE.NONE]++;
+		_FriendCount[(int)eFRIEND_STATE.eFRIEND_STATE_NONE]++;
 	}
 	
 	public UIFriendListItem.FriendItemInfo GetRecommandInfo(short index)
@@ -455,11 +455,11 @@ public class CFriendManager
 			// 입력받은 이름과 추천친구의 이름이 일치하는지
 			if (name.CompareTo(target) == 0)
 			{
-				_FriendCount[(int)eFRIEND_STATE.NONE]--;
+				_FriendCount[(int)eFRIEND_STATE.eFRIEND_STATE_NONE]--;
 
 				//	uifriend의 list 갱신
 				//	uifriend는 delete는 friendid버전과 str버전이있음.
-				_uiFriend.DeleteFriendInfo(0, eFRIEND_STATE.NONE, target);
+				_uiFriend.DeleteFriendInfo(0, eFRIEND_STATE.eFRIEND_STATE_NONE, target);
 				bfind = true;
 				break;
 			}
@@ -467,7 +467,7 @@ public class CFriendManager
 
 		if (bfind == false)
 		{
-			_uiFriend.DeleteFriendInfo(0, eFRIEND_STATE.NONE, name);
+			_uiFriend.DeleteFriendInfo(0, eFRIEND_STATE.eFRIEND_STATE_NONE, name);
 		}
 	}
 
@@ -554,7 +554,7 @@ public class CFriendManager
 		string result = string.Empty;
 		switch (location)
 		{
-			case ePlayerLocation.eLocation_Lobby:
+			case ePlayerLocation.Location_Lobby:
 				result = NrTSingleton<TableText>.Instance.GetTextByInterface("6");
 				break;
 			case ePlayerLocation.eLocation_Stage:
@@ -621,7 +621,7 @@ public class CFriendManager
 			return;
 		}
 
-		if (_dicAllFriend[friendid].FriendInfo.FriendState != (int)eFRIEND_STATE.FRIEND)
+		if (_dicAllFriend[friendid].FriendInfo.FriendState != (int)eFRIEND_STATE.eFRIEND_STATE_FRIEND)
 		{
 			return;
 		}
@@ -636,13 +636,13 @@ public class CFriendManager
 		eFriendListType type = eFriendListType.END;
 		switch (state)
 		{
-			case eFRIEND_STATE.FRIEND:
+			case eFRIEND_STATE.eFRIEND_STATE_FRIEND:
 				type = eFriendListType.Friend;
 				break;
-			case eFRIEND_STATE.REQUEST:
+			case eFRIEND_STATE.eFRIEND_STATE_REQUEST:
 				type = eFriendListType.ReceiveFriendRequest;
 				break;
-			case eFRIEND_STATE.ACCEPT:
+			case eFRIEND_STATE.eFRIEND_STATE_ACCEPT:
 				type = eFriendListType.FriendRequest;
 				break;
 			case eFRIEND_STATE.REJECT:
@@ -740,7 +740,7 @@ public class CFriendManager
 		}
 
 		eFRIEND_STATE state = (eFRIEND_STATE)info.FriendState;
-		if (state == eFRIEND_STATE.NONE || state == eFRIEND_STATE.REJECT || state == eFRIEND_STATE.ACCEPT)
+		if (state == eFRIEND_STATE.eFRIEND_STATE_NONE || state == eFRIEND_STATE.REJECT || state == eFRIEND_STATE.eFRIEND_STATE_ACCEPT)
 		{
 			//	추천친구와 내가 보낸 친구요청에 대한 알림표시는 필요없음
 			return;
@@ -783,16 +783,16 @@ public class CFriendManager
 		eFriendListType type = eFriendListType.END;
 		switch (state)
 		{
-			case eFRIEND_STATE.FRIEND:
+			case eFRIEND_STATE.eFRIEND_STATE_FRIEND:
 				type = eFriendListType.Friend;
 				break;
-			case eFRIEND_STATE.NONE:
+			case eFRIEND_STATE.eFRIEND_STATE_NONE:
 				type = eFriendListType.Recommand;
 				break;
-			case eFRIEND_STATE.ACCEPT:
+			case eFRIEND_STATE.eFRIEND_STATE_ACCEPT:
 				type = eFriendListType.FriendRequest;
 				break;
-			case eFRIEND_STATE.REQUEST:
+			case eFRIEND_STATE.eFRIEND_STATE_REQUEST:
 				type = eFriendListType.ReceiveFriendRequest;
 				break;
 		}
@@ -902,13 +902,13 @@ public class CFriendManager
 		{
 			switch (state)
 			{
-				case eFRIEND_STATE.NONE:
+				case eFRIEND_STATE.eFRIEND_STATE_NONE:
 					title = NrTSingleton<TableText>.Instance.GetTextByInterface("1838");	//	notice: ["add friend error"]
 					break;
-				case eFRIEND_STATE.ACCEPT:
+				case eFRIEND_STATE.eFRIEND_STATE_ACCEPT:
 					title = NrTSingleton<TableText>.Instance.GetTextByInterface("1834");	//	notice: ["accept error"]
 					break;
-				case eFRIEND_STATE.REQUEST:
+				case eFRIEND_STATE.eFRIEND_STATE_REQUEST:
 					title = NrTSingleton<TableText>.Instance.GetTextByInterface("1836");	//	notice: ["reject error"]
 					break;
 				case eFRIEND_STATE.REJECT:

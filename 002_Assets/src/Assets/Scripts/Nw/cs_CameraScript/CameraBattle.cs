@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 
 public class CameraBattle : MonoBehaviour
 {
@@ -402,7 +402,7 @@ public class CameraBattle : MonoBehaviour
 
 		// 레이드이고 내 캐릭터가 다 사망했으면 
 		// 제일 높은 딜량을 가진 캐릭터가 카메라를 가진다 
-		if (User.Instance.IsBattleType(Teldetec.COMMON.eBattleRoomType.ROOMTYPE_RAID) && ActorManager.Instance.IsDieMyActors())
+		if (User.Instance.IsBattleType(Teldetec.COMMON.eBattleRoomType.eBattleRoomType_RAID) && ActorManager.Instance.IsDieMyActors())
 		{
 			UIBattle_Raid_Main_Contribute tMainForm = UIFormManager.Instance.GetUIForm<UIBattle_Raid_Main_Contribute>("Battle_Raid_Main_Contribute", "UI Root (2D)", TsLoadRequest.LoadType.None);
 
@@ -942,7 +942,7 @@ public class CameraBattle : MonoBehaviour
 
 		// 비교 적으로 레이드에서 보는 화면이 넓다 
 		// 레이드 상에서 줌인 아웃과, PVE pvp 화면 줌인 아웃이 다르게 처리 될 수 있도록 수정 
-		if (User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.ROOMTYPE_RAID)
+		if (User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.eBattleRoomType_RAID)
 		{
 			_tMin = _fRaidMinZoom;
 			_tMax = _fRaidMaxZoom;	

@@ -621,7 +621,7 @@ public class UserSkill
             if (actorTarget == null) { return; }
 
             if (_battle_skill_info.eSkillType == Teldetec.COMMON.SkillType.NORMAL_ATTACK ||
-                   _battle_skill_info.eSkillType == Teldetec.COMMON.SkillType.DAMAGE_SKILL ||
+                   _battle_skill_info.eSkillType == Teldetec.COMMON.SkillType.DAMAGE ||
                  _battle_skill_info.eSkillType == Teldetec.COMMON.SkillType.INSTANTANEOUS_USE)
             {
                 effectBase = EffectUtility.MakeEffectBaseData(actorTarget.gameObject, HitCharEff);
@@ -635,8 +635,8 @@ public class UserSkill
                 effectBase = EffectUtility.MakeEffectBaseData(actorTarget.gameObject, HitCharEff);
 
             }
-            else if ((_battle_skill_info.eSkillType == Teldetec.COMMON.SkillType.BUFF_SKILL) ||
-                (_battle_skill_info.eSkillType == Teldetec.COMMON.SkillType.DEBUFF_SKILL))
+            else if ((_battle_skill_info.eSkillType == Teldetec.COMMON.SkillType.BUFF) ||
+                (_battle_skill_info.eSkillType == Teldetec.COMMON.SkillType.DEBUFF))
             {
                 effectBase = EffectUtility.MakeEffectBaseData(actorTarget.gameObject, HitCharEff);
             }
@@ -706,7 +706,7 @@ public class UserSkill
         bool bUseAlly = false;
         if (_battle_skill_info.eSkillType == Teldetec.COMMON.SkillType.LINK_ATTACK_SKILL ||
             _battle_skill_info.eSkillType == Teldetec.COMMON.SkillType.RESURRECTION ||
-            _battle_skill_info.eSkillType == Teldetec.COMMON.SkillType.BUFF_SKILL ||
+            _battle_skill_info.eSkillType == Teldetec.COMMON.SkillType.BUFF ||
             _battle_skill_info.eSkillType == Teldetec.COMMON.SkillType.TOGLE_ATTRIBUTE_TAKE_DAMAGE ||
             _battle_skill_info.eSkillType == Teldetec.COMMON.SkillType.AREA_BELOW_TARGET)
             bUseAlly = true;
@@ -1312,15 +1312,15 @@ public class UserSkill
             switch (_battle_skill_info.eSkillType)
             {
                 case Teldetec.COMMON.SkillType.NORMAL_ATTACK:
-                case Teldetec.COMMON.SkillType.DAMAGE_SKILL:
+                case Teldetec.COMMON.SkillType.DAMAGE:
                 case Teldetec.COMMON.SkillType.INSTANTANEOUS_USE:
                     _DamageTo(targetActor);
                     break;
                 case Teldetec.COMMON.SkillType.LINK_ATTACK_SKILL:
                     _HealTo(targetActor);
                     break;
-                case Teldetec.COMMON.SkillType.BUFF_SKILL:
-                case Teldetec.COMMON.SkillType.DEBUFF_SKILL:
+                case Teldetec.COMMON.SkillType.BUFF:
+                case Teldetec.COMMON.SkillType.DEBUFF:
                     _BuffNDeBuffTo(targetActor, _skillUsePos, Play_Data.eBnDTpye.TIME, checkapplyproblem);
 
                     break;
@@ -1429,7 +1429,7 @@ public class UserSkill
             dir = Teldetec.COMMON.COMMON_Type.Math_Line3(targetActor.Position.x, targetActor.Position.z, pos.x, pos.z, 3f);
             dir.y = pos.y;
         }
-        else if (_battle_skill_code.HitCharStateType == Teldetec.COMMON.StateType.PROVOKE ||
+        else if (_battle_skill_code.HitCharStateType == Teldetec.COMMON.StateType.Provoke ||
             _battle_skill_code.HitCharStateType == Teldetec.COMMON.StateType.UNTARGETABLE)
             return true;
 

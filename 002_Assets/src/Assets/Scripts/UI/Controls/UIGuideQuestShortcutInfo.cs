@@ -100,17 +100,17 @@ public class UIGuideQuestShortcutInfo : MonoBehaviour
         if (_ShortcutInfo._Guide_Quest.QuestNumber < questInfo.QuestNumber)
         {
             m_lbComplete.gameObject.SetActive(true);
-            SetButtonColor(m_btClick, User.Instance.GuideQuestManager.GetColorByState(eGUIDE_QUEST_STATE.Complete));
+            SetButtonColor(m_btClick, User.Instance.GuideQuestManager.GetColorByState(eGUIDE_QUEST_STATE.COMPLETE));
         }
         else if (_ShortcutInfo._Guide_Quest.QuestNumber == questInfo.QuestNumber)
         {
             m_lbIng.gameObject.SetActive(true);
-            SetButtonColor(m_btClick, User.Instance.GuideQuestManager.GetColorByState(eGUIDE_QUEST_STATE.Ing));
+            SetButtonColor(m_btClick, User.Instance.GuideQuestManager.GetColorByState(eGUIDE_QUEST_STATE.ING));
         }
         else
         {
             m_lbWaiting.gameObject.SetActive(true);
-            SetButtonColor(m_btClick, User.Instance.GuideQuestManager.GetColorByState(eGUIDE_QUEST_STATE.Wait));
+            SetButtonColor(m_btClick, User.Instance.GuideQuestManager.GetColorByState(eGUIDE_QUEST_STATE.WAIT));
         }
     }
 

@@ -168,7 +168,7 @@ public class UIInventory_Item : MonoBehaviour
                 spriteName = "Win_I_InvenSlot_Acc2";
                 break;
             // 장갑
-            case eEQUIPITEM_POSTYPE.EQUIPITEM_GLOVE:
+            case eEQUIPITEM_POSTYPE.GLOVE:
                 spriteName = "Win_I_InvenSlot_Glove";
                 break;
             // 투구
@@ -179,7 +179,7 @@ public class UIInventory_Item : MonoBehaviour
             case eEQUIPITEM_POSTYPE.EQUIPITEM_ACCESSARY1:
                 spriteName = "Win_I_InvenSlot_Acc1";
                 break;
-            case eEQUIPITEM_POSTYPE.EQUIPITEM_WEAPON:
+            case eEQUIPITEM_POSTYPE.WEAPON:
                 spriteName = "Win_I_InvenSlot_Sword";
                 break;
 

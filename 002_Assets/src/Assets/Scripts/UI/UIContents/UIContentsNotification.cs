@@ -1,5 +1,5 @@
 using MelreLix;
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 using foundation;
 using System;
 using System.Collections.Generic;

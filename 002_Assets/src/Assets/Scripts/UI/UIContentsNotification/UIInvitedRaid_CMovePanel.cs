@@ -95,7 +95,7 @@ public class UIInvitedRaid_CMovePanel : CMovePanel
 
         string textTitle = string.Empty;
 
-        if ((eRaidPartyType)_raidInviteInfo.RaidType == eRaidPartyType.EVENT_RAID)//이벤트 레이드면?
+        if ((eRaidPartyType)_raidInviteInfo.RaidType == eRaidPartyType.Event)//이벤트 레이드면?
         {
             string eventRaidMapName = string.Empty;
             string difficulty = string.Empty;
@@ -166,14 +166,14 @@ public class UIInvitedRaid_CMovePanel : CMovePanel
     {
         if (this._checkTeamMember())
         {
-            if ((eRaidPartyType)_raidInviteInfo.RaidType == eRaidPartyType.EVENT_RAID)//이벤트 레이드면?
+            if ((eRaidPartyType)_raidInviteInfo.RaidType == eRaidPartyType.Event)//이벤트 레이드면?
             {
                 GS_ADDRAIDBATTLEROOM_REQ bodyPacket = ObjectPools.Acquire<GS_ADDRAIDBATTLEROOM_REQ>();
                 bodyPacket.BattleMapID = _raidInviteInfo.MapID;
                 bodyPacket.FloorID = _raidInviteInfo.FloorID;
                 bodyPacket.DifficultyLevel = _raidInviteInfo.DifficultID;
                 bodyPacket.ClientNowTimeTick = System.DateTime.Now.Ticks;
-                bodyPacket.byRaidPartyType =   (byte)eRaidPartyType.EVENT_RAID;                
+                bodyPacket.byRaidPartyType =   (byte)eRaidPartyType.Event;                
                 bodyPacket.RaidUnique = _raidInviteInfo.RaidUnique;
 
 
@@ -236,7 +236,7 @@ public class UIInvitedRaid_CMovePanel : CMovePanel
     #endregion
     private bool _checkTeamMember()
     {
-        cl_BATTLESTATE_HERO raidTeam = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.RAID);
+        cl_BATTLESTATE_HERO raidTeam = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.eBattleStateType_RaidBattle);
         if (raidTeam != null)
         {
             if (raidTeam.i64HeroID[0] > 0 && raidTeam.i64HeroID[1] > 0)

@@ -280,7 +280,7 @@ public class UIInventory_Equip2 : UIForm
 			return;
 
 		User.Instance.Send_GS_ITEM_MOVE_REQ(_selectedSoldierCard.HeroSerialNumber, (byte)Teldetec.COMMON.ITEM_BELONG_TYPE.eBELONG_TYPE_CHAR,
-			(short)equipItemPosType, _selectedUseItem, Teldetec.COMMON.eITEM_MOVE_CONTENT.eCONTENT_NORMAL);
+			(short)equipItemPosType, _selectedUseItem, Teldetec.COMMON.eITEM_MOVE_CONTENT.NORMAL);
 	}
 
 	private void BtnClick_ChangeLeader()

@@ -295,7 +295,7 @@ public class UIRaidInfo
 		{
 			teamEdit.JustShow();
 			
-			teamEdit.OpenHeroList(Teldetec.COMMON.eBattleRoomType.BATTLE_TYPE_RAID);
+			teamEdit.OpenHeroList(Teldetec.COMMON.eBattleRoomType.eBattleRoomType_RAID);
 		}
 	}
 
@@ -342,7 +342,7 @@ public class UIRaidInfo
         if (mapinfo.eMapType == Teldetec.COMMON.eBATTLE_MAPTYPE.BATTLE_MAPTYPE_RAID)
         {
 			if(!Teldetec.COMMON.COMMON_Type.IsHardMode(_i32MapID))
-				if (User.Instance.GetActionPower(Teldetec.COMMON.eACTIONPOWER_TYPE.ACTIONPOWER_TYPE_RAID) <= 0)
+				if (User.Instance.GetActionPower(Teldetec.COMMON.eACTIONPOWER_TYPE.RAID) <= 0)
             	{
                 
 					UIFormManager.Instance.OpenNotify(NrTSingleton<TableText>.Instance.GetText("notify", ((int)ePVP_FAIL_TYPE.PVP_NO_ACTIONPOWER_RAID).ToString()), 2.5f);
@@ -429,7 +429,7 @@ public class UIRaidInfo
 		if (mapinfo.eMapType == Teldetec.COMMON.eBATTLE_MAPTYPE.BATTLE_MAPTYPE_RAID)
 		{
 			if(!Teldetec.COMMON.COMMON_Type.IsHardMode(_i32MapID))
-				if (User.Instance.GetActionPower(Teldetec.COMMON.eACTIONPOWER_TYPE.ACTIONPOWER_TYPE_RAID) <= 0)
+				if (User.Instance.GetActionPower(Teldetec.COMMON.eACTIONPOWER_TYPE.RAID) <= 0)
 				{
 					UIFormManager.Instance.OpenNotify(NrTSingleton<TableText>.Instance.GetText("notify", ((int)ePVP_FAIL_TYPE.PVP_NO_ACTIONPOWER_RAID).ToString()), 2.5f);
 					TsAudioManager.Container.RequestAudioClip("UI_COMMON","FAIL","COMMON",NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay);
@@ -547,7 +547,7 @@ public class UIRaidInfo
 					}
 					else
 					{
-						_uiSoldierCard[i].SetHeroElement(Teldetec.COMMON.eElementType.None);
+						_uiSoldierCard[i].SetHeroElement(Teldetec.COMMON.eElementType.NONE);
 					}
 
 					Core.Memory.ObjectPools.Release(subLeaderHeroInfo);

@@ -7,11 +7,11 @@ using foundation;
 public class TableBattle_ConstantInfo : NrTSingleton<TableBattle_ConstantInfo>
 {
 	public NrTableBattle_ConstantInfo[] m_BattleConstantInfo = new
-		NrTableBattle_ConstantInfo[(int)eBattleConstantType.BATTLE_CONSTANT_MAX];
+		NrTableBattle_ConstantInfo[(int)eBattleConstantType.eBattleConstant_Max];
 	
 	TableBattle_ConstantInfo()
 	{
-		for (int i = 0; i < (int)eBattleConstantType.BATTLE_CONSTANT_MAX; i++)
+		for (int i = 0; i < (int)eBattleConstantType.eBattleConstant_Max; i++)
 		{
 			m_BattleConstantInfo[i] = new NrTableBattle_ConstantInfo();
 		}
@@ -24,7 +24,7 @@ public class TableBattle_ConstantInfo : NrTSingleton<TableBattle_ConstantInfo>
 
 	public NrTableBattle_ConstantInfo Get_BattleConstantInfo(eBattleConstantType type)
 	{
-        if (eBattleConstantType.BATTLE_CONSTANT_UNKNOWN >= type || eBattleConstantType.BATTLE_CONSTANT_MAX <= type)
+        if (eBattleConstantType.BATTLE_CONSTANT_UNKNOWN >= type || eBattleConstantType.eBattleConstant_Max <= type)
         {
             return null;
         }
@@ -33,7 +33,7 @@ public class TableBattle_ConstantInfo : NrTSingleton<TableBattle_ConstantInfo>
 
 	public long GetValue(eBattleConstantType type)
 	{
-        if (eBattleConstantType.BATTLE_CONSTANT_UNKNOWN >= type || eBattleConstantType.BATTLE_CONSTANT_MAX <= type)
+        if (eBattleConstantType.BATTLE_CONSTANT_UNKNOWN >= type || eBattleConstantType.eBattleConstant_Max <= type)
         {
             return 0;
         }
@@ -42,7 +42,7 @@ public class TableBattle_ConstantInfo : NrTSingleton<TableBattle_ConstantInfo>
 
     public float GetFloatValue(eBattleConstantType type)
     {
-        if (eBattleConstantType.BATTLE_CONSTANT_UNKNOWN >= type || eBattleConstantType.BATTLE_CONSTANT_MAX <= type)
+        if (eBattleConstantType.BATTLE_CONSTANT_UNKNOWN >= type || eBattleConstantType.eBattleConstant_Max <= type)
         {
             return 0;
         }
@@ -73,7 +73,7 @@ public class TableBattle_ConstantInfo : NrTSingleton<TableBattle_ConstantInfo>
 
 	public void AddData(BATTLE_CONSTANT_DATA kData)
 	{
-		if (0 >= kData.i16BattleConstantType || (int)eBattleConstantType.BATTLE_CONSTANT_MAX <= kData.i16BattleConstantType)
+		if (0 >= kData.i16BattleConstantType || (int)eBattleConstantType.eBattleConstant_Max <= kData.i16BattleConstantType)
 		{
 			Debug.LogError("TableBattle_ConstantInfo AddData Fail : " + (eBattleConstantType)kData.i16BattleConstantType);
 			return;

@@ -397,7 +397,7 @@ public class TableBattle_Map_Area : NrTSingleton<TableBattle_Map_Area>
 		Dictionary<int, NrTableBattle_Map_Area> kNrTableBattle_Map_Area = _tableBattleMapAreaList[scenarioID][mapID];
 		foreach (var iter in kNrTableBattle_Map_Area.Values)
 		{
-			if (iter.Map_Type == eMapType.BOSS_MAP)
+			if (iter.Map_Type == eMapType.BOSS)
 			{
 				if(iMin > iter.Area_Unique)
 				{
@@ -431,7 +431,7 @@ public class TableBattle_Map_Area : NrTSingleton<TableBattle_Map_Area>
 		Dictionary<int, NrTableBattle_Map_Area> kNrTableBattle_Map_Area = _tableBattleMapAreaList[scenarioID][mapID];
 		foreach (var iter in kNrTableBattle_Map_Area.Values)
 		{
-			if (iter.Map_Type == eMapType.PHASE_MAP)
+			if (iter.Map_Type == eMapType.PHASE)
 			{
 				iMax = iter.Area_Unique;
 			}

@@ -324,7 +324,7 @@ namespace PROTOCOL
             Actor actor = ActorManager.Instance.GetActor(receivedPacket.i64CharUnique);
             if (actor != null)
             {
-                if (User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.raid ||
+                if (User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.eBattleRoomType_RAID ||
                     User.Instance.IsRaidTutorial())
                 {
                     //대시 요청이 강제 결과
@@ -671,7 +671,7 @@ namespace PROTOCOL
             UIBattle_Raid_Main_Contribute contribute_ui = UIFormManager.Instance.GetUIForm<UIBattle_Raid_Main_Contribute>("Battle_Raid_Main_Contribute");
             if (contribute_ui != null)
             {
-                if( User.Instance.GuildBattleType != eGuildBattleType.None )
+                if( User.Instance.GuildBattleType != eGuildBattleType.NONE )
                     contribute_ui.SetContribute(_contribute_list);
             }
 

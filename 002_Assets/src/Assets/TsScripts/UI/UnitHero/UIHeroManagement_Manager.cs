@@ -1040,7 +1040,7 @@ public class UIHeroManagement_Manager : foundation.NrTSingleton<UIHeroManagement
 		if( uiLobbyMain != null )
 		{
 			uiLobbyMain.Open();
-			uiLobbyMain.SwitchUI_PlayerLocation( Teldetec.COMMON.ePlayerLocation.ePLAYER_LOCATION_LOBBY );
+			uiLobbyMain.SwitchUI_PlayerLocation( Teldetec.COMMON.ePlayerLocation.Location_Lobby );
 		}
 		
 		_onClose();

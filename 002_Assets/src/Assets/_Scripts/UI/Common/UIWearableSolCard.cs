@@ -61,10 +61,10 @@ public class UIWearableSolCard : MonoBehaviour {
 			GameObject obj = ResourcesUtility.AddChildPrefab("Mobile/UI/Controls/InventoryItem", this._goItemPosition.transform, false );
 			obj.transform.localPosition = Vector3.zero;
 			_uiInventoryItem = obj.GetComponent<UIInventory_Item>();
-			this._uiInventoryItem.Initialize(eEQUIPITEM_POSTYPE.POSTYPE_MAX);
+			this._uiInventoryItem.Initialize(eEQUIPITEM_POSTYPE.MAX);
 			if(_equipItem.i32ItemUnique != 0)
 			{
-				this._uiInventoryItem.SetData(_equipItem,false,false,eEQUIPITEM_POSTYPE.POSTYPE_MAX);
+				this._uiInventoryItem.SetData(_equipItem,false,false,eEQUIPITEM_POSTYPE.MAX);
 				this._uiInventoryItem.gameObject.SetActive(true);
 			}
 			BoxCollider bc = obj.GetComponent<BoxCollider>();
@@ -103,7 +103,7 @@ public class UIWearableSolCard : MonoBehaviour {
 		_btnClick.onClick.Add(new EventDelegate(new EventDelegate.Callback(this.BtnClick_WearableSolCard)));
 		
 		if(this._uiInventoryItem != null)
-			this._uiInventoryItem.Initialize(eEQUIPITEM_POSTYPE.POSTYPE_MAX);
+			this._uiInventoryItem.Initialize(eEQUIPITEM_POSTYPE.MAX);
 	}
 	
 	public void SetGridData(object[] obj)
@@ -159,7 +159,7 @@ public class UIWearableSolCard : MonoBehaviour {
 				if(equipItemDataInfo != null)
 				{
 					this._labelEquipName.text = StringBuilder.StringFormat("[FBC432]{0}",equipItemDataInfo.strName);
-					if(equipPosType == eEQUIPITEM_POSTYPE.POSTYPE_WEAPON)
+					if(equipPosType == eEQUIPITEM_POSTYPE.WEAPON)
 					{
 						this._labelEquipText.text = StringBuilder.StringFormat(foundation.NrTSingleton<TableText>.Instance.GetText("interface","1130") + "    " + this._equipItem.GetAttackValue());
 					}
@@ -174,7 +174,7 @@ public class UIWearableSolCard : MonoBehaviour {
 
 					if(this._uiInventoryItem != null)
 					{
-						this._uiInventoryItem.SetData(equipItemData,false,false,eEQUIPITEM_POSTYPE.POSTYPE_MAX);
+						this._uiInventoryItem.SetData(equipItemData,false,false,eEQUIPITEM_POSTYPE.MAX);
 						this._uiInventoryItem.gameObject.SetActive(true);
 					}
 				}
@@ -190,14 +190,14 @@ public class UIWearableSolCard : MonoBehaviour {
 			}
 			switch(equipPosType)
 			{
-			case eEQUIPITEM_POSTYPE.POSTYPE_WEAPON:
+			case eEQUIPITEM_POSTYPE.WEAPON:
 				NrTableCharInfo info = foundation.NrTSingleton<TableCharInfo>.Instance.Get(_heroInfo.Kind);
 				_spriteEquipIcon.spriteName = foundation.NrTSingleton<ItemManager>.Instance.GetWeaponBGName(info.eWeaponType);
 				break;
 			case eEQUIPITEM_POSTYPE.POSTYPE_HEAD:
 				_spriteEquipIcon.spriteName = "Win_I_InvenSlot_Hermet";
 				break;
-			case eEQUIPITEM_POSTYPE.POSTYPE_ARMOR:
+			case eEQUIPITEM_POSTYPE.ARMOR:
 				_spriteEquipIcon.spriteName = "Win_I_InvenSlot_Armor";
 				break;
 			case eEQUIPITEM_POSTYPE.POSTYPE_ARM:

@@ -134,7 +134,7 @@ public class UIWearableItemList_Dlg : CMovePanel
 			eItem_Type equipItemType = Define_Item.GetItemTypeByEquipPosType(equipItemPosType);
 			ObjectPools.Release(equipItem);
 			ITEM_INFO itemInfo = null; 
-			if( equipItemPosType == eEQUIPITEM_POSTYPE.POSTYPE_WEAPON )
+			if( equipItemPosType == eEQUIPITEM_POSTYPE.WEAPON )
 			{
 				ITEM[]  equipableItems = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.POSTYPE_INVENTORY);
 				int heroLevel = User.Instance.HerosInvetory.GetHeroLevel(heroinfo.i64HeroID);
@@ -167,7 +167,7 @@ public class UIWearableItemList_Dlg : CMovePanel
 				}
 				this.Send_GS_ITEM_STATEATB_GROUP_DEL_NEW_REQ(equipableItems,eITEM_POSTYPE.POSTYPE_INVENTORY);
 			}
-			else if( equipItemPosType == eEQUIPITEM_POSTYPE.POSTYPE_HEAD || equipItemPosType == eEQUIPITEM_POSTYPE.POSTYPE_ARMOR ||
+			else if( equipItemPosType == eEQUIPITEM_POSTYPE.POSTYPE_HEAD || equipItemPosType == eEQUIPITEM_POSTYPE.ARMOR ||
 				equipItemPosType == eEQUIPITEM_POSTYPE.POSTYPE_ARM || equipItemPosType == eEQUIPITEM_POSTYPE.POSTYPE_LEG )
 			{
 				ITEM[]  equipableItems = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.POSTYPE_INVENTORY);
@@ -261,7 +261,7 @@ public class UIWearableItemList_Dlg : CMovePanel
 		}
 
 		this._selectedHeroInfo.OnAcquire();
-		this._equipItemPosType = eEQUIPITEM_POSTYPE.POSTYPE_WEAPON;
+		this._equipItemPosType = eEQUIPITEM_POSTYPE.WEAPON;
 	}
 
 	private void AddItem(ITEM item,short itemInvenIdx,bool IsItemEquip)

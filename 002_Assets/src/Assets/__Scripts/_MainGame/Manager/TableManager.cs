@@ -225,7 +225,7 @@ public class TableManager : foundation.NrTSingleton<TableManager>
 
     public eBattleConstantType GetBattleConstantTypeByString(string strCompare)
     {
-        return eBattleConstantType.MAX;
+        return eBattleConstantType.eBattleConstant_Max;
     }
 
     public eMapType GetMapTypeByString(string strCompare)
@@ -460,13 +460,13 @@ public class TableManager : foundation.NrTSingleton<TableManager>
 
     public eBulletMoveType GetBulletMoveTypeByString(string strCompare)
     {
-        for (int i = 0; i < (int)eBulletMoveType.MAX; ++i)
+        for (int i = 0; i < (int)eBulletMoveType.eBULLET_MOVE_TYPE_MAX; ++i)
         {
             if (m_strBulletMoveType[i].Equals(strCompare) == true)
                 return (eBulletMoveType)i;
         }
 
-        return eBulletMoveType.MAX;
+        return eBulletMoveType.eBULLET_MOVE_TYPE_MAX;
     }
 
     public eBulletHitType GetBulletHitTypeByString(string strCompare)
@@ -526,13 +526,13 @@ public class TableManager : foundation.NrTSingleton<TableManager>
 
     public eGuildBattleType GetGuildBattleTypeByString(string strCompare)
     {
-        for (int i = 0; i < (int)eGuildBattleType.MAX; ++i)
+        for (int i = 0; i < (int)eGuildBattleType.eGuildBattleType_MAX; ++i)
         {
             if (m_strGuildBattleType[i].Equals(strCompare) == true)
                 return (eGuildBattleType)i;
         }
 
-        return eGuildBattleType.MAX;
+        return eGuildBattleType.eGuildBattleType_MAX;
     }
 
     public eOccupational GetOccupationalByString(string strCompare)
@@ -570,7 +570,7 @@ public class TableManager : foundation.NrTSingleton<TableManager>
 
     public eCommonConstantType GetCommonConstantTypeByString(string strCompare)
     {
-        return eCommonConstantType.MAX;
+        return eCommonConstantType.eCommonConstant_Max;
     }
 
     public COMMON_Type.eCONTENTNOTICE GetContentNoticeByString(string strCompare)

@@ -561,7 +561,7 @@ public class UIIndoorInn : UIForm
     {
         switch ((eRESULT)i32Result)
         {
-            case eRESULT.OK: // 성공
+            case eRESULT.R_OK: // 성공
                 {
                     if ( null != clItemData && clItemData.clItem.i32ItemUnique > 0 )
                     {

@@ -173,7 +173,7 @@ public class Battle : MonoBehaviour
 
         m_i32KillBossKind_DT = 0;
 
-        if (User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.DepravityTemple)
+        if (User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE)
         {
             m_i64DT_RemainingTime = 0;
             NrTableBattleRoom_EndTime battleEndInfo = foundation.NrTSingleton<TableBattleRoom_EndTime>.Instance.Get(SpawnManager.Instance.CurrentBattleMapID,
@@ -565,7 +565,7 @@ public class Battle : MonoBehaviour
                 }
             }
         }
-        else if (User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.DepravityTemple)
+        else if (User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE)
         {
             if (IsFinishBattle && IsFinishReq)
             {
@@ -932,7 +932,7 @@ public class Battle : MonoBehaviour
                             ActorManager.Instance.GetUIBattle_Main.SetMazeTimer(MazeBattleInfo.i64Param[0] - m_i64PlayTimeSec);
                         }
                     }
-                    else if(User.Instance.IsBattleType(Teldetec.COMMON.eBattleRoomType.DepravityTemple))
+                    else if(User.Instance.IsBattleType(Teldetec.COMMON.eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE))
                     {
 
 
@@ -1002,7 +1002,7 @@ public class Battle : MonoBehaviour
 
     public double Recommend_BattlePower(Actor atkActor, double damage)
     {
-        if (User.Instance.eRoomType != Teldetec.COMMON.eBattleRoomType.None)
+        if (User.Instance.eRoomType != Teldetec.COMMON.eBattleRoomType.eBattleRoomType_NONE)
             return damage;
 
         if (_isRBTeamFightPower)

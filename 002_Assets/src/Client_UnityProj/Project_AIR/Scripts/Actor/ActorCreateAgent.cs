@@ -84,9 +84,9 @@ public class ActorCreateAgent
             {
                 BattleState = eBattleStateType.BATTLE_TYPE_FEARDUNGEON;
             }
-            else if (User.Instance.eRoomType == eBattleRoomType.BATTLE_ROOM_DEPRAVITY_TEMPLE)
+            else if (User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE)
             {
-                BattleState = eBattleStateType.BATTLE_TYPE_DEPRAVITY_TEMPLE;
+                BattleState = eBattleStateType.eBattleStateType_DepravityTemple;
             }
 
             cl_BATTLESTATE_HERO temp1 = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(BattleState);
@@ -151,7 +151,7 @@ public class ActorCreateAgent
             pSkill = actor.SkillMgr.GetSkillByIndex(i);
             if (pSkill == null) // 스킬 none인경우
                 continue;
-            if (pSkill.Skill_Info.eSkillType != SkillType.SKILL_TYPE_SUMMON)
+            if (pSkill.Skill_Info.eSkillType != SkillType.SUMMON)
                 pSkill.CoolTimeCharge();
         }
 
@@ -189,7 +189,7 @@ public class ActorCreateAgent
 
         actor.m_BattlePassiveSkill.PassiveSkillSet(table.i16SkillUnique, actor, false, 0, null);
 
-        if ( ( int )table.eEnemyKind >= ( int )eEnemyKind.TYPE_BOSS )
+        if ( ( int )table.eEnemyKind >= ( int )eEnemyKind.Boss )
         {
             actor.PlayData.CreateBossHP();
         }
@@ -328,7 +328,7 @@ public class ActorCreateAgent
         actor.m_isDieActionEnd = false;
         actor.StartInvoke_MonoAPU();
 
-        if (actor.AllyType != eAllyType.ALLY_TEAM_NPC && actor.PlayData.CharInfo.eEnemyKind != eEnemyKind.TYPE_NONE && actor.Root3DGameObject != null)
+        if (actor.AllyType != eAllyType.ALLY_TEAM_NPC && actor.PlayData.CharInfo.eEnemyKind != eEnemyKind.None && actor.Root3DGameObject != null)
         {
             actor.PlayData.CreateHpAndName(actor.Root3DGameObject.transform, actor.UserID, false, actor.PlayData.BattleSlot, false);
         }
@@ -383,8 +383,8 @@ public class ActorCreateAgent
             actor.MonoApuBoss.ActionType = MonoAPUBoss.eActionType.eATTACK;
         }
 
-        if ( actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.TYPE_NORMAL ||
-            actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.TYPE_BOSS)
+        if ( actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.Normal ||
+            actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.Boss)
         {
             NrTableBattle_Map_Area tableMapArea = NrTSingleton<TableBattle_Map_Area>.Instance.Get(SpawnManager.Instance.CurrentScenarioID, SpawnManager.Instance.CurrentBattleMapID, User.Instance.RandomMapIndex);
             if (tableMapArea != null)
@@ -614,7 +614,7 @@ public class ActorCreateAgent
             pSkill = actor.SkillMgr.GetSkillByIndex(i);
             if (pSkill == null) // 스킬 none인경우
                 continue;
-            if (pSkill.Skill_Info.eSkillType != SkillType.SKILL_TYPE_SUMMON)
+            if (pSkill.Skill_Info.eSkillType != SkillType.SUMMON)
                 pSkill.CoolTimeCharge();
         }
 
@@ -691,13 +691,13 @@ public class ActorCreateAgent
             actor.PlayData.GRADE = Grade;
             actor.ZoneIndex = zoneIndex;
 
-            if (actor.AllyType != eAllyType.ALLY_TEAM_NPC && actor.PlayData.CharInfo.eEnemyKind != eEnemyKind.TYPE_NONE)
+            if (actor.AllyType != eAllyType.ALLY_TEAM_NPC && actor.PlayData.CharInfo.eEnemyKind != eEnemyKind.None)
             {
                 actor.PlayData.CreateHpAndName(actor.Root3DGameObject.transform, actor.UserID, false, actor.PlayData.BattleSlot, false);
             }
 
             if (table.eEnemyKind != eEnemyKind.TYPE_SAMSARA_SUMMON &&
-                table.eEnemyKind != eEnemyKind.TYPE_NONE &&
+                table.eEnemyKind != eEnemyKind.None &&
                 table.eEnemyKind != eEnemyKind.TYPE_ARDEAN_CIRCLE &&
                 !table.IsCharAtb(16))
             {
@@ -721,8 +721,8 @@ public class ActorCreateAgent
             actor.SetShadowActive(true); // 그림자 사용하기
 
             actor.gameObject.SetActive(true);
-            if (table.eEnemyKind == eEnemyKind.TYPE_NORMAL ||
-                table.eEnemyKind == eEnemyKind.TYPE_BOSS)
+            if (table.eEnemyKind == eEnemyKind.Normal ||
+                table.eEnemyKind == eEnemyKind.Boss)
             {
                 NrTableBattle_Map_Area tableMapArea = NrTSingleton<TableBattle_Map_Area>.Instance.Get(SpawnManager.Instance.CurrentScenarioID, SpawnManager.Instance.CurrentBattleMapID, User.Instance.RandomMapIndex);
                 if (tableMapArea != null)//카메라 시점하고 같은 방향으로만 움직이게 
@@ -796,7 +796,7 @@ public class ActorCreateAgent
             }
         }
 
-        if ((int)table.eEnemyKind >= (int)eEnemyKind.TYPE_BOSS)
+        if ((int)table.eEnemyKind >= (int)eEnemyKind.Boss)
         {
             actor.PlayData.CreateBossHP();
         }

@@ -33,9 +33,9 @@ public class NrAchieve_Detail
 	
 	public NrAchieve_Detail()
 	{
-		AchievementType = eACHIEVEMENT_TYPE.Max;
-		QuestCategory = eQUEST_CATEGORY.Max;
-		AchievementTerm = eACHIEVEMENT_TERM.Max;
+		AchievementType = eACHIEVEMENT_TYPE.MAX;
+		QuestCategory = eQUEST_CATEGORY.MAX;
+		AchievementTerm = eACHIEVEMENT_TERM.MAX;
 		TextType = string.Empty;
 		TitleKey = string.Empty;
 		DescKey = string.Empty;
@@ -51,7 +51,7 @@ public class NrAchieve_Detail
 		row.GetColumn(0, out	Index);
 		row.GetColumn(1, ref	strAchieveType);
 		AchievementType				= TableManager.Instance.GetAchievementTypeByString(strAchieveType);
-		if (AchievementType == eACHIEVEMENT_TYPE.Max)
+		if (AchievementType == eACHIEVEMENT_TYPE.MAX)
 		{
 			byte.TryParse(strAchieveType, out Event_Index);
 		}
@@ -241,16 +241,16 @@ public class TableAchieve_Detail : NrTSingleton<TableAchieve_Detail>
 	public NrAchieve_Detail GetDaily_AllComplete()
 	{
 		NrAchieve_Detail rtData = null;
-		if (_dicAchievement_Type.ContainsKey(eACHIEVEMENT_TYPE.Daily) == false)
+		if (_dicAchievement_Type.ContainsKey(eACHIEVEMENT_TYPE.DAILY) == false)
 		{
 			return rtData;
 		}
 
-		for (int db = 0; db < _dicAchievement_Type[eACHIEVEMENT_TYPE.Daily].Count; ++db)
+		for (int db = 0; db < _dicAchievement_Type[eACHIEVEMENT_TYPE.DAILY].Count; ++db)
 		{
-			if (_dicAchievement_Type[eACHIEVEMENT_TYPE.Daily][db].AchievementTerm == eACHIEVEMENT_TERM.AllComplete)
+			if (_dicAchievement_Type[eACHIEVEMENT_TYPE.DAILY][db].AchievementTerm == eACHIEVEMENT_TERM.all_complete)
 			{
-				rtData = _dicAchievement_Type[eACHIEVEMENT_TYPE.Daily][db];
+				rtData = _dicAchievement_Type[eACHIEVEMENT_TYPE.DAILY][db];
 				break;
 			}
 		}

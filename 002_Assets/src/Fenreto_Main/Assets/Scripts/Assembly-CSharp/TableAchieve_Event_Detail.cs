@@ -139,7 +139,7 @@ public class TableAchieve_Event_Detail : NrTSingleton<TableAchieve_Event_Detail>
 		for (int i = 0; i < _listAllData.Count; ++i)
 		{
 			NrAchieve_Detail data = _listAllData[i];
-			if (data.AchievementType != eACHIEVEMENT_TYPE.Max)
+			if (data.AchievementType != eACHIEVEMENT_TYPE.MAX)
 			{
 				continue;
 			}

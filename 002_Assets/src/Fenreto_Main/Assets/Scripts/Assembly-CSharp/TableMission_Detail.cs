@@ -123,16 +123,16 @@ public class TableMission_Detail : NrTSingleton<TableMission_Detail>
     public NrAchieve_Detail GetDaily_AllComplete()
     {
         NrAchieve_Detail rtData = null;
-        if (_dicMission_Type.ContainsKey(eACHIEVEMENT_TYPE.Daily) == false)
+        if (_dicMission_Type.ContainsKey(eACHIEVEMENT_TYPE.DAILY) == false)
         {
             return rtData;
         }
 
-        for (int db = 0; db < _dicMission_Type[eACHIEVEMENT_TYPE.Daily].Count; ++db)
+        for (int db = 0; db < _dicMission_Type[eACHIEVEMENT_TYPE.DAILY].Count; ++db)
         {
-            if (_dicMission_Type[eACHIEVEMENT_TYPE.Daily][db].AchievementTerm == eACHIEVEMENT_TERM.AllComplete)
+            if (_dicMission_Type[eACHIEVEMENT_TYPE.DAILY][db].AchievementTerm == eACHIEVEMENT_TERM.all_complete)
             {
-                rtData = _dicMission_Type[eACHIEVEMENT_TYPE.Daily][db];
+                rtData = _dicMission_Type[eACHIEVEMENT_TYPE.DAILY][db];
                 break;
             }
         }

@@ -12,7 +12,7 @@ using WebService.Game.Packet.Contents;
 using foundation;
 using Teldetec.COMMON;
 using MelreLix;
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 using System.Linq;
 using System;
 
@@ -231,7 +231,7 @@ public class UIBattlePVP :  MonoBehaviour
 			main.InitBattleMain( true );
 		}
 
-		if ( User.Instance.eRoomType != eBattleRoomType.PVP_PRACTICE )
+		if ( User.Instance.eRoomType != eBattleRoomType.eBattleRoomType_PVP_PRACTICE )
 		{
 			UIFormManager.Instance.OpenUIForm<UICharacters>("CHARACTERS", TsLoadRequest.LoadType.None, "UI Root (2D)").Initialize();
 		}
@@ -251,7 +251,7 @@ public class UIBattlePVP :  MonoBehaviour
 		_goEdit			= GameObject.Find( "@map_edit" );
 		SetActiveTeamEdit( false );
 
-		if (User.Instance.GuildBattleType == eGuildBattleType.GUILD_BATTLE_PVP ||
+		if (User.Instance.GuildBattleType == eGuildBattleType.PVP ||
 		    User.Instance.GuildBattleType == eGuildBattleType.GUILD_BATTLE_SUPPRESSION ||
 		    User.Instance.GuildBattleType == eGuildBattleType.GUILD_BATTLE_LAIDS)
 			_goGuildCamp	= GameObject.Find( "@map_guild_camp" );

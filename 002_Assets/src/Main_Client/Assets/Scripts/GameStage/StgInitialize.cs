@@ -268,7 +268,7 @@ namespace GameStage
                     StageSystem.MoveStage<StgNewCharacter>();
                 }
                 else if ( User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.GUILD ||
-                          User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.PVE )
+                          User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.eBattleRoomType_PVE )
 				{
 					BaseNet_Battle.GetInstance().ConnectBattleServer( User.Instance.BattleServerIP, User.Instance.BattleServerPort );
 			    }

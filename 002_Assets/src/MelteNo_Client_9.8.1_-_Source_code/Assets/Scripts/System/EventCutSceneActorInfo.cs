@@ -1,6 +1,6 @@
 using UnityEngine;
 using Teldetec.Framework.ResourceLoad;
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 
 public class EventCutSceneActorInfo
 {

@@ -163,7 +163,7 @@ public class UIMazeBattle_StageSelect : UIForm
         UILobbyUserInfo uiLobbyUserInfo = UIFormManager.Instance.OpenUIForm<UILobbyUserInfo>("Lobby_UserInfo", TsLoadRequest.LoadType.None, "UI Root (2D)");
         if (uiLobbyUserInfo != null)
         {
-            uiLobbyUserInfo.SetActionPower(eACTIONPOWER_TYPE.eACTIONPOWER_TYPE_MAZE, false);
+            uiLobbyUserInfo.SetActionPower(eACTIONPOWER_TYPE.MAZE, false);
         }
 
         UILobbyContent_Achievement uiLobbyContent_Achievement = UIFormManager.Instance.FindUIForm<UILobbyContent_Achievement>("Lobby_Content_Achievement");

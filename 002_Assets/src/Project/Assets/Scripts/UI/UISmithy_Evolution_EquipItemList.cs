@@ -218,7 +218,7 @@ public class UISmithy_Evolution_EquipItemList : CMovePanel
                                 {
                                     if (itemInfo.i16EvolutionGroup > 0)
                                     {
-                                        if (itemInfo.GetItemRankType() == eITEM_RANK_TYPE.eITEM_RANK_TYPE_WEAPON)
+                                        if (itemInfo.GetItemRankType() == eITEM_RANK_TYPE.WEAPON)
                                         {
                                             NrTableItem_Evolution_Group_Link item_Evolution_Group_Link = NrTSingleton<TableItem_Evolution_Group_Link>.Instance.GetItem_Evolution_Group_Link(itemInfo.i16EvolutionGroup, TableItem_Evolution_Group_Link.eGROUP_TYPE.EVOL);
                                             if (item_Evolution_Group_Link != null)
@@ -329,7 +329,7 @@ public class UISmithy_Evolution_EquipItemList : CMovePanel
                                 ITEM_INFO itemInfo3 = NrTSingleton<ItemManager>.Instance.GetItemInfo(itemsByItemPosType3[num2].i32ItemUnique);
                                 if (itemInfo3 != null)
                                 {
-                                    if (itemInfo3.GetItemRankType() == eITEM_RANK_TYPE.eITEM_RANK_TYPE_ACCESSORY)
+                                    if (itemInfo3.GetItemRankType() == eITEM_RANK_TYPE.ACCESSORY)
                                     {
                                         if (itemInfo3.i16EvolutionGroup > 0)
                                         {
@@ -420,7 +420,7 @@ public class UISmithy_Evolution_EquipItemList : CMovePanel
             {
                 switch (itemInfo.GetItemRankType())
                 {
-                    case eITEM_RANK_TYPE.eITEM_RANK_TYPE_WEAPON:
+                    case eITEM_RANK_TYPE.WEAPON:
                         {
                             _onSortWeapon();
                             break;
@@ -430,7 +430,7 @@ public class UISmithy_Evolution_EquipItemList : CMovePanel
                             _onSortDefence();
                             break;
                         }
-                    case eITEM_RANK_TYPE.eITEM_RANK_TYPE_ACCESSORY:
+                    case eITEM_RANK_TYPE.ACCESSORY:
                         {
                             _onSortAccessory();
                             break;

@@ -486,7 +486,7 @@ public class UIUserSkillIcon : MonoBehaviour
 
         if (actor.ProblemState == Teldetec.COMMON.StateType.NOT_USE_SKILL ||
             actor.ProblemState == Teldetec.COMMON.StateType.SILENCED ||
-            actor.ProblemState == Teldetec.COMMON.StateType.STUN ||
+            actor.ProblemState == Teldetec.COMMON.StateType.Stun ||
             actor.ProblemState == Teldetec.COMMON.StateType.STONE)
         {
             UIBattle_Skill_Message msgSkill = UIFormManager.Instance.GetUIForm<UIBattle_Skill_Message>("Skill_Message");
@@ -502,7 +502,7 @@ public class UIUserSkillIcon : MonoBehaviour
                 {
                     msg = TableText.Instance.GetTextByNotify("307");
                 }
-                else if (actor.ProblemState == Teldetec.COMMON.StateType.STUN)
+                else if (actor.ProblemState == Teldetec.COMMON.StateType.Stun)
                 {
                     msg = TableText.Instance.GetTextByNotify("308");
                 }

@@ -132,9 +132,9 @@ public class UIHeroManagement_EntranceMenu : CMovePanel
 	// 스킬 강화
 	private	void	_onClickHeroSkill()
 	{ 	
-		if( foundation.NrTSingleton<Hero_Contentlimit>.Instance.CheckContentLimit( Teldetec.COMMON.eHEROCONTENTLIMIT.SKILLUP ) )
+		if( foundation.NrTSingleton<Hero_Contentlimit>.Instance.CheckContentLimit( Teldetec.COMMON.eHEROCONTENTLIMIT.SkillUp ) )
 		{
-			UIFormManager.Instance.OpenNotify( foundation.NrTSingleton<Hero_Contentlimit>.Instance.GetString( Teldetec.COMMON.eHEROCONTENTLIMIT.SKILLUP),2.5f);
+			UIFormManager.Instance.OpenNotify( foundation.NrTSingleton<Hero_Contentlimit>.Instance.GetString( Teldetec.COMMON.eHEROCONTENTLIMIT.SkillUp),2.5f);
 			return;
 		}
 

@@ -4,7 +4,7 @@ using UnityEngine;
 using MelreLix;
 using MelreLix.Move_Tool;
 using MelreLix.Animation_Tool;
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 using foundation;
 using Teldetec.Framework;
 using Teldetec.COMMON;

@@ -132,7 +132,7 @@ public class TableItem_OptionGroup : NrTSingleton<TableItem_OptionGroup>
             NrTableItem_OptionGroup data = new NrTableItem_OptionGroup();
             data.SetData(row);
 
-            if (data.eItemOptionType <= eItemOption_Type.eItemOption_Type_None || data.eItemOptionType >= eItemOption_Type.eItemOption_Type_Max)
+            if (data.eItemOptionType <= eItemOption_Type.NONE || data.eItemOptionType >= eItemOption_Type.MAX)
             {
                 Debug.LogError("TableItem_OptionGroup Fail OptionGroupUnique : " + data.OptionGroupUnique + " OptionTypeCode:" + data.eItemOptionType);
             }

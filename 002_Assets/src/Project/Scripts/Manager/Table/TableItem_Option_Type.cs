@@ -66,7 +66,7 @@ public class TableItem_Option_Type : NrTSingleton<TableItem_Option_Type>
             NrTableItem_Option_Type data = new NrTableItem_Option_Type();
             data.SetData(row);
 
-            if (data.eItemOptionType != eItemOption_Type.eItemOption_Type_None && !_tableItemOptionTypeList.ContainsKey((byte)data.eItemOptionType))
+            if (data.eItemOptionType != eItemOption_Type.NONE && !_tableItemOptionTypeList.ContainsKey((byte)data.eItemOptionType))
             {
                 _tableItemOptionTypeList.Add((byte)data.eItemOptionType, data);
             }

@@ -1,6 +1,6 @@
 using UnityEngine;
 using foundation;
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 using Teldetec.COMMON;
 using PROTOCOL;
 using PROTOCOL.GAME;

@@ -48,8 +48,8 @@ public class UISuppressionInfo
 		_goRewardItemObject = ResourceCache.LoadFromResources( "Mobile/UI/Controls/Show_ItemList" ) as GameObject;
 
 		string strText = string.Empty;
-		eONEDAY_REWARD_INDEX idx = TableGuildContentsReward.Instance.GetGuildOneDay_RewardATB( eONEDAY_BATTLE_TYPE.eONEDAY_BATTLE_TYPE_RAID, 0 );
-		NrTableGuildContentsReward RewardFirstInfo = ( NrTableGuildContentsReward )TableGuildContentsReward.Instance.GetGuildOneDay_RewardInfoByAtb( eONEDAY_BATTLE_TYPE.eONEDAY_BATTLE_TYPE_RAID, ( int )idx );
+		eONEDAY_REWARD_INDEX idx = TableGuildContentsReward.Instance.GetGuildOneDay_RewardATB( eONEDAY_BATTLE_TYPE.eRAID, 0 );
+		NrTableGuildContentsReward RewardFirstInfo = ( NrTableGuildContentsReward )TableGuildContentsReward.Instance.GetGuildOneDay_RewardInfoByAtb( eONEDAY_BATTLE_TYPE.eRAID, ( int )idx );
 		if( RewardFirstInfo != null )
 		{
 			long rewardval = RewardFirstInfo.i64Item_num[ 0 ];
@@ -218,11 +218,11 @@ public class UISuppressionInfo
 	{
 		switch( type )
 		{
-		case eElementType.ELEMENT_TYPE_FIRE:
-		case eElementType.ELEMENT_TYPE_WATER:
+		case eElementType.FIRE:
+		case eElementType.WATER:
 		case eElementType.ELEMENT_TYPE_ELECTRICITY:
 		case eElementType.ELEMENT_TYPE_IRON:
-		case eElementType.ELEMENT_TYPE_EARTH:
+		case eElementType.EARTH:
 			this.sp_QuestElement.spriteName	= ItemManager.GetElementIconName(type );
 			this.lb_QuestElement.text			= ItemManager.GetElementText( type );
 			break;
@@ -268,7 +268,7 @@ public class UISuppressionInfo
 	
 	public eElementType GetElementType()
 	{ 
-		eElementType type = eElementType.ELEMENT_TYPE_FIRE;
+		eElementType type = eElementType.FIRE;
 		NrTableBattleInfo battleInfo = TableBattleInfo.Instance.Get( _i32ScenarioID , _i32MapID , _i32Floor , ( short )( ( int )_eRaidLevel + 1 ) );
 		if( battleInfo == null )
 			return type;

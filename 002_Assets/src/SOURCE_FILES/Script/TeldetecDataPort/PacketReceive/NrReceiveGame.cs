@@ -17,7 +17,7 @@ partial class NrReceiveGame : BaseReceive
 		int iLength = 0;
 		PROTOCOL.GAME.GS_AGIT_ITEM_MAKE_COMPLETE_ACK accept_packet = (PROTOCOL.GAME.GS_AGIT_ITEM_MAKE_COMPLETE_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iLength, typeof(PROTOCOL.GAME.GS_AGIT_ITEM_MAKE_COMPLETE_ACK));
 		
-		if(accept_packet.i32Result != (int)eRESULT.OK)
+		if(accept_packet.i32Result != (int)eRESULT.R_OK)
 		{
 			UnityEngine.Debug.LogError( "GS_AGIT_ITEM_MAKE_COMPLETE_ACK Result :" + (eRESULT)accept_packet.i32Result +
 				" SubResult:" + accept_packet.i32SubResult +
@@ -29,7 +29,7 @@ partial class NrReceiveGame : BaseReceive
 				" ItemRank_Make:" + accept_packet._Itemdata.clItem.byItemRank);
 		}
 
-		if(accept_packet.i32Result == (int)eRESULT.OK)
+		if(accept_packet.i32Result == (int)eRESULT.R_OK)
 		{
 			byte byWorkType = ITEM_MAKE_COMMON_TYPE.GetAgitWorkTypeBySlotIndex(accept_packet.bySlotIndex);
 			User.Instance.InitAgitWorkData(byWorkType);
@@ -37,7 +37,7 @@ partial class NrReceiveGame : BaseReceive
 			Agit_Item_Make agitItemMake = User.Instance.GetAgitItemMake(accept_packet.bySlotIndex);
 			if(agitItemMake != null)
 			{
-				if(User.Instance.eCurrentLocation == ePlayerLocation.eAGIT)
+				if(User.Instance.eCurrentLocation == ePlayerLocation.Location_Agit)
 				{
 					ITEM_INFO itemInfo = foundation.NrTSingleton<ItemManager>.Instance.GetItemInfo(agitItemMake.i32ItemUnique);
 					if(itemInfo != null)
@@ -69,7 +69,7 @@ partial class NrReceiveGame : BaseReceive
 			{
 				User.Instance.SetAgitInventoryItem(accept_packet._Itemdata.clItem.i32ItemUnique, accept_packet._Itemdata.clItem.i64ItemNum, accept_packet._Itemdata.clItem.i64StateAtb);
 			}
-			else if(info2.eItemType != eItem_Type.ITEM_TYPE_RUNE)
+			else if(info2.eItemType != eItem_Type.RUNE)
 			{
 				User.Instance.ItemInventory.AddItem(accept_packet._Itemdata.clItem);
 			}
@@ -94,7 +94,7 @@ partial class NrReceiveGame : BaseReceive
 		int iLength = 0;
 		PROTOCOL.GAME.GS_AGIT_ITEM_MAKE_SLOT_OPEN_ACK accept_packet = (PROTOCOL.GAME.GS_AGIT_ITEM_MAKE_SLOT_OPEN_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iLength, typeof(PROTOCOL.GAME.GS_AGIT_ITEM_MAKE_SLOT_OPEN_ACK));
 		
-		if(accept_packet.i32Result != (int)eRESULT.OK)
+		if(accept_packet.i32Result != (int)eRESULT.R_OK)
 		{
 			UnityEngine.Debug.LogError( "GS_AGIT_ITEM_MAKE_SLOT_OPEN_ACK Result :" + (eRESULT)accept_packet.i32Result +
 				" SubResult:" + accept_packet.i32SubResult +
@@ -104,7 +104,7 @@ partial class NrReceiveGame : BaseReceive
 				" Hearts_After:" + accept_packet.i64Hearts_After);
 		}
 		
-		if(accept_packet.i32Result == (int)eRESULT.OK)
+		if(accept_packet.i32Result == (int)eRESULT.R_OK)
 		{
 			User.Instance.SetUserSubData((eUSERSUBDATA_TYPE)accept_packet.i16UserSubDataType, accept_packet.i64UserSubDataValue);
 			User.Instance.SetHearts(accept_packet.i64Hearts_After, true);
@@ -122,7 +122,7 @@ partial class NrReceiveGame : BaseReceive
 		int iLength = 0;
 		PROTOCOL.GAME.GS_AGIT_STRATEGY_START_ACK accept_packet = (PROTOCOL.GAME.GS_AGIT_STRATEGY_START_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iLength, typeof(PROTOCOL.GAME.GS_AGIT_STRATEGY_START_ACK));
 		
-		if(accept_packet.i32Result != (int)eRESULT.OK)
+		if(accept_packet.i32Result != (int)eRESULT.R_OK)
 		{
 			UnityEngine.Debug.LogError( "GS_AGIT_STRATEGY_START_ACK Result :" + (eRESULT)accept_packet.i32Result +
 				" SubResult:" + accept_packet.i32SubResult +
@@ -131,7 +131,7 @@ partial class NrReceiveGame : BaseReceive
 				" Wood_After:" + accept_packet.i64Wood_After);
 		}
 		
-		if(accept_packet.i32Result == (int)eRESULT.OK)
+		if(accept_packet.i32Result == (int)eRESULT.R_OK)
 		{
 			User.Instance.SetAgitWorkData(accept_packet._Agit_Work_Data);
 			User.Instance.SetAgitIron(accept_packet.i64Iron_After, true);
@@ -153,7 +153,7 @@ partial class NrReceiveGame : BaseReceive
 			" StrategyOption:" + (eAGIT_STRATEGY_OPTION)accept_packet.byAgitStrategyOption +
 			" Level:" + accept_packet.byLevel);
 
-		if(accept_packet.i32Result == (int)eRESULT.OK)
+		if(accept_packet.i32Result == (int)eRESULT.R_OK)
 		{
 			Agit_Strategy_Data strategy = User.Instance.GetAgitStrategyData(accept_packet.byAgitStrategyOption);
 			if(strategy != null)
@@ -178,7 +178,7 @@ partial class NrReceiveGame : BaseReceive
 
 		int iCheckLength = iLength;
 		
-		if(accept_packet.i32Result != (int)eRESULT.OK)
+		if(accept_packet.i32Result != (int)eRESULT.R_OK)
 		{
 			UnityEngine.Debug.LogError( "GS_AGIT_WORK_COMMUNITY_SUPPORT_ACK Result:" + accept_packet.i32Result +
 				" WorkID_Count:" + accept_packet.i32WorkID_Count);
@@ -235,7 +235,7 @@ partial class NrReceiveGame : BaseReceive
 		PROTOCOL.GAME.GS_GM_AGIT_ALL_FINISH_ACK accept_packet = (PROTOCOL.GAME.GS_GM_AGIT_ALL_FINISH_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iLength, typeof(PROTOCOL.GAME.GS_GM_AGIT_ALL_FINISH_ACK));
 
 		UnityEngine.Debug.LogError("GS_GM_AGIT_ALL_FINISH_ACK Result :" + (eRESULT)accept_packet.i32Result);
-		if(accept_packet.i32Result == (int)eRESULT.OK)
+		if(accept_packet.i32Result == (int)eRESULT.R_OK)
 		{
 			Agit_Work_Data data = null;
 			for(byte i = 0; i < (byte)eAGIT_WORK_TYPE.MAX; ++i)
@@ -329,7 +329,7 @@ partial class NrReceiveGame : BaseReceive
 		int iLength = 0;
 		PROTOCOL.GAME.GS_GM_MAZE_BATTLE_RESET_ACK accept_packet = (PROTOCOL.GAME.GS_GM_MAZE_BATTLE_RESET_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iLength, typeof(PROTOCOL.GAME.GS_GM_MAZE_BATTLE_RESET_ACK));
 	
-		if(accept_packet.i32Result == (int)eRESULT.OK)
+		if(accept_packet.i32Result == (int)eRESULT.R_OK)
 		{
 			User.Instance.MazeBattleDataReset(accept_packet.i32FloorID);
 			UnityEngine.Debug.Log("GS_GM_MAZE_BATTLE_RESET_ACK : " + accept_packet.i32Result + " FloorID : " + accept_packet.i32FloorID);
@@ -347,7 +347,7 @@ partial class NrReceiveGame : BaseReceive
 		int iLength = 0;
 		PROTOCOL.GAME.GS_GM_MAZE_BATTLE_CLEAR_ACK accept_packet = (PROTOCOL.GAME.GS_GM_MAZE_BATTLE_CLEAR_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iLength, typeof(PROTOCOL.GAME.GS_GM_MAZE_BATTLE_CLEAR_ACK));
 	
-		if(accept_packet.i32Result == (int)eRESULT.OK)
+		if(accept_packet.i32Result == (int)eRESULT.R_OK)
 		{
 			User.Instance.SetMazeBattleData(accept_packet.i32FloorID, 1);
 			UnityEngine.Debug.Log("GS_GM_MAZE_BATTLE_CLEAR_ACK : " + accept_packet.i32Result + " FloorID : " + accept_packet.i32FloorID);
@@ -384,7 +384,7 @@ partial class NrReceiveGame : BaseReceive
 		int iLength = 0;
 		PROTOCOL.GAME.GS_GM_STORE_DATA_SET_ACK accept_packet = (PROTOCOL.GAME.GS_GM_STORE_DATA_SET_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iLength, typeof(PROTOCOL.GAME.GS_GM_STORE_DATA_SET_ACK));
 		
-		if(accept_packet.i32Result == (int)eRESULT.OK)
+		if(accept_packet.i32Result == (int)eRESULT.R_OK)
 		{
 			if(accept_packet._StoreData.i16StoreIndex == 0) //인덱스가 0으로 오면 일괄처리
 			{
@@ -467,7 +467,7 @@ partial class NrReceiveGame : BaseReceive
 		int iLength = 0;
 		PROTOCOL.GAME.GS_GM_ATTENDANCE_RESET_ACK accept_packet = (PROTOCOL.GAME.GS_GM_ATTENDANCE_RESET_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iLength, typeof(PROTOCOL.GAME.GS_GM_ATTENDANCE_RESET_ACK));
 
-		if(accept_packet.i32Result == (int)eRESULT.OK)
+		if(accept_packet.i32Result == (int)eRESULT.R_OK)
 		{
 			ATTENDANCE_DATA attend = User.Instance.GetAttendanceDataByType(accept_packet.byAttendanceType);
 			if(attend != null)
@@ -489,7 +489,7 @@ partial class NrReceiveGame : BaseReceive
 		int iLength = 0;
 		PROTOCOL.GAME.GS_GM_HERO_POTENTIAL_ACK accept_packet = (PROTOCOL.GAME.GS_GM_HERO_POTENTIAL_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iLength, typeof(PROTOCOL.GAME.GS_GM_HERO_POTENTIAL_ACK));
 		
-		if(accept_packet.i32Result == (int)eRESULT.OK)
+		if(accept_packet.i32Result == (int)eRESULT.R_OK)
 		{
 			clHeroInfo herodata = User.Instance.HerosInvetory.GetHeroInfoByID(accept_packet.i64HeroID);
 
@@ -509,7 +509,7 @@ partial class NrReceiveGame : BaseReceive
 		int iLength = 0;
 		PROTOCOL.GAME.GS_GM_HERO_CONSTELLATION_INIT_ACK accept_packet = (PROTOCOL.GAME.GS_GM_HERO_CONSTELLATION_INIT_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iLength, typeof(PROTOCOL.GAME.GS_GM_HERO_CONSTELLATION_INIT_ACK));
 		
-		if(accept_packet.i32Result == (int)eRESULT.OK)
+		if(accept_packet.i32Result == (int)eRESULT.R_OK)
 		{
 			clHeroConstellation constellation = ObjectPools.Acquire<clHeroConstellation>();
 			User.Instance.HerosInvetory.GetHeroConstellationbyHeroID(accept_packet.i64HeroID, ref constellation);
@@ -535,7 +535,7 @@ partial class NrReceiveGame : BaseReceive
 		int iLength = 0;
 		PROTOCOL.GAME.GS_GM_HERO_CONSTELLATION_FULL_ACK accept_packet = (PROTOCOL.GAME.GS_GM_HERO_CONSTELLATION_FULL_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iLength, typeof(PROTOCOL.GAME.GS_GM_HERO_CONSTELLATION_FULL_ACK));
 
-		if(accept_packet.i32Result == (int)eRESULT.OK)
+		if(accept_packet.i32Result == (int)eRESULT.R_OK)
 		{
 			User.Instance.HerosInvetory.SetHeroConstellation(accept_packet.i64HeroID, accept_packet.HeroConstellation);
 			if(User.Instance.HerosInvetory.IsLeader(accept_packet.i64HeroID))
@@ -554,7 +554,7 @@ partial class NrReceiveGame : BaseReceive
 		int iLength = 0;
 		PROTOCOL.GAME.GS_GM_HERO_RARITY_DOWN_ACK accept_packet = (PROTOCOL.GAME.GS_GM_HERO_RARITY_DOWN_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iLength, typeof(PROTOCOL.GAME.GS_GM_HERO_RARITY_DOWN_ACK));
 
-		if(accept_packet.i32Result == (int)eRESULT.OK)
+		if(accept_packet.i32Result == (int)eRESULT.R_OK)
 		{
 			User.Instance.HerosInvetory.SetRarity(accept_packet.i64HeroID, accept_packet.byCurRarity);
 			User.Instance.HerosInvetory.InitHeroConstellation(accept_packet.i64HeroID);

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using MelreLix;
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 using Teldetec.COMMON;
 using Core.NavMeshPlus;
 using foundation;
@@ -506,7 +506,7 @@ public partial class MonoSPU_Single : MonoBehaviour
         if (m_actor.PlayData.CharInfo.eEnemyKind >= eEnemyKind.Boss)
         {
             if (User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.Adventure_Single
-                || User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.Raid_Room)
+                || User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.eBattleRoomType_RAID)
             {
                 UIBattle.Instance.BossActor = m_actor;
                 SetFinishBattle(true, m_actor.CharUnique, false, 0f);
@@ -577,7 +577,7 @@ public partial class MonoSPU_Single : MonoBehaviour
         if (m_actor.AllyType == User.Instance.MyAllyType)
         {
             if (User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.Adventure_Single
-                || User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.Raid_Room)//내캐릭터가 죽었을경우 
+                || User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.eBattleRoomType_RAID)//내캐릭터가 죽었을경우 
             {
                 bool bDie = true;
                 if (User.Instance.FocusUnique == m_actor.CharUnique) //내가 누른 동료라면

@@ -246,7 +246,7 @@ public class APUPattern
 	// 순간이동 공격
 	public void Pattern_Warp_Attack(Actor actor, Vector3 target_pos, short index)
 	{
-		actor.PlayData.DefenseType = eDefenseType.NORMAL;
+		actor.PlayData.DefenseType = eDefenseType.eNormal;
 		UseSkill(actor, target_pos, index);
 	}
 

@@ -709,7 +709,7 @@ public class UIMissionList : UIForm {
 
 		if (_toggleMission[0].value)
 		{
-			_onSort(eMISSION_TYPE.eMISSION_TYPE_DAILY); 
+			_onSort(eMISSION_TYPE.DAILY); 
 		}else{
 
 			User.Instance.SetToggleLabel( _toggleMission , _lbMission , 0);
@@ -849,15 +849,15 @@ public class UIMissionList : UIForm {
 
 	private void _onSortDaily()
 	{
-		_onSort( eMISSION_TYPE.eMISSION_TYPE_DAILY );
+		_onSort( eMISSION_TYPE.DAILY );
 	}
 	private void _onSortWeekly()
 	{
-		_onSort( eMISSION_TYPE.eMISSION_TYPE_WEEKLY );
+		_onSort( eMISSION_TYPE.WEEKLY );
 	}
 	private void _onSortMonthly()
 	{
-		_onSort( eMISSION_TYPE.eMISSION_TYPE_MONTHLY );
+		_onSort( eMISSION_TYPE.MONTHLY );
 	}
 
 	private void _onSort( eMISSION_TYPE type )

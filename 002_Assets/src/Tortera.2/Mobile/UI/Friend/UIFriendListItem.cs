@@ -1,7 +1,7 @@
 using UnityEngine;
 using Teldetec.COMMON;
 using foundation;
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 
 public class UIFriendListItem : MonoBehaviour
 {
@@ -138,15 +138,15 @@ public class UIFriendListItem : MonoBehaviour
 
     public void SetInfo()
     {
-        if (FriendState == eFRIEND_STATE.FRIEND)
+        if (FriendState == eFRIEND_STATE.eFRIEND_STATE_FRIEND)
         {
             _SetInfo_Friend(_FriendInfo.FriendInfo);
         }
-        else if (FriendState == eFRIEND_STATE.REQUEST)
+        else if (FriendState == eFRIEND_STATE.eFRIEND_STATE_REQUEST)
         {
             _SetInfo_Request(_FriendInfo.FriendInfo);
         }
-        else if (FriendState == eFRIEND_STATE.ACCEPT)
+        else if (FriendState == eFRIEND_STATE.eFRIEND_STATE_ACCEPT)
         {
             _SetInfo_Accept(_FriendInfo.FriendInfo);
         }
@@ -450,13 +450,13 @@ public class UIFriendListItem : MonoBehaviour
         strMessage = strMessage.Replace("@targetname@", _labelName.text);
         switch( FriendState )
         {
-            case eFRIEND_STATE.FRIEND:
+            case eFRIEND_STATE.eFRIEND_STATE_FRIEND:
                 strMessage = strMessage.Replace("@targettab@", NrTSingleton<TableText>.Instance.GetTextByInterface("199"));
                 break;
-            case eFRIEND_STATE.ACCEPT:
+            case eFRIEND_STATE.eFRIEND_STATE_ACCEPT:
                 strMessage = strMessage.Replace("@targettab@", NrTSingleton<TableText>.Instance.GetTextByInterface("1810"));
                 break;
-            case eFRIEND_STATE.REQUEST:
+            case eFRIEND_STATE.eFRIEND_STATE_REQUEST:
                 strMessage = strMessage.Replace("@targettab@", NrTSingleton<TableText>.Instance.GetTextByInterface("353"));
                 break;
         }

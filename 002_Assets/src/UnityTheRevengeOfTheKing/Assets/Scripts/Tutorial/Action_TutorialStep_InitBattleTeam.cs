@@ -38,7 +38,7 @@ public class Action_TutorialStep_InitBattleTeam : ITutorialStep
 			}
 			long unique = Battle.Instance.NewCharactersUnique();
 			Vector3 position = Core.NavMeshPlus.NavGridMain.GetWorldPosition(mapArea.Entry_1);
-			ActorCreateAgent.CreatePlayer(1, unique, heroInfo.Kind, User.Instance.UserID, User.Instance.Name, 0.0, 0.0, true, 25, position, 0, heroInfo.GetGrade(), heroInfo.byRarity, true, equipItems, 0f, 0L, 0L, User.Instance.MyAllyType, null, true, true, Teldetec.COMMON.eElementType.ELEMENT_NONE);
+			ActorCreateAgent.CreatePlayer(1, unique, heroInfo.Kind, User.Instance.UserID, User.Instance.Name, 0.0, 0.0, true, 25, position, 0, heroInfo.GetGrade(), heroInfo.byRarity, true, equipItems, 0f, 0L, 0L, User.Instance.MyAllyType, null, true, true, Teldetec.COMMON.eElementType.NONE);
 			_LeaderUnique = unique;
 		}
 		heroInfo = User.Instance.HerosInvetory.GetHeroInfoByID(battleStateHero.i64HeroID[1]);
@@ -66,7 +66,7 @@ public class Action_TutorialStep_InitBattleTeam : ITutorialStep
 			}
 			long subUnique = Battle.Instance.NewCharactersUnique();
 			Vector3 subPosition = Vector3.one * 500f;
-			ActorCreateAgent.CreatePlayer(2, subUnique, heroInfo.Kind, User.Instance.UserID, User.Instance.Name, 0.0, 0.0, true, 25, subPosition, 0, heroInfo.GetGrade(), heroInfo.byRarity, false, equipItems, 0f, 0L, 0L, User.Instance.MyAllyType, null, true, true, Teldetec.COMMON.eElementType.ELEMENT_NONE);
+			ActorCreateAgent.CreatePlayer(2, subUnique, heroInfo.Kind, User.Instance.UserID, User.Instance.Name, 0.0, 0.0, true, 25, subPosition, 0, heroInfo.GetGrade(), heroInfo.byRarity, false, equipItems, 0f, 0L, 0L, User.Instance.MyAllyType, null, true, true, Teldetec.COMMON.eElementType.NONE);
 		}
 	}
 	public bool Execute()

@@ -1,5 +1,5 @@
 using UnityEngine;
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 using MelreLix;
 
 public class UICutScene_HeroHire : UIForm

@@ -82,7 +82,7 @@ namespace GameStage
 		IEnumerator _LoadNDT()
 		{
 			yield return true;
-			string strRootPath = TsBundle.Option.GetRootPathWithoutProtocol(TsBundle.Protocol.File);
+			string strRootPath = TsBundle.Option.GetRootPathWithoutProtocol(TsBundle.Protocol.FILE);
 
 			foundation.NrTSingleton<TableText>.Instance.LoadTextList_TXT(strRootPath);
 			foundation.NrTSingleton<TableEffect_Unit>.Instance.LoadTXT(strRootPath, @"ndt/effect_unit");

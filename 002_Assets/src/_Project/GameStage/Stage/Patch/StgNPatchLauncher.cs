@@ -92,7 +92,7 @@ namespace GameStage
             //////////////////////////////////////////////////////////////////////////
 
             // Load NDT
-            string strRootPath = TsBundle.Option.GetRootPathWithoutProtocol(TsBundle.Protocol.File);
+            string strRootPath = TsBundle.Option.GetRootPathWithoutProtocol(TsBundle.Protocol.FILE);
             foundation.NrTSingleton<TableLoading_Data>.Instance.LoadTXT(strRootPath, @"ndt/lodingpage");
 
             // NPage Launcher
@@ -131,7 +131,7 @@ namespace GameStage
 
             if (TsPlatform.IsEditor)
             {
-                string root_local = TsBundle.Option.GetRootPathWithoutProtocol(TsBundle.Protocol.File);
+                string root_local = TsBundle.Option.GetRootPathWithoutProtocol(TsBundle.Protocol.FILE);
 
                 if (Directory.Exists(root_local))
                 {
@@ -140,7 +140,7 @@ namespace GameStage
                     TsBundle.Option.localWWW = true;
                     TsBundle.Option.SetLoadFromCacheOrDownload(false);
 
-                    string strRootPath = TsBundle.Option.GetRootPathWithoutProtocol(TsBundle.Protocol.File);
+                    string strRootPath = TsBundle.Option.GetRootPathWithoutProtocol(TsBundle.Protocol.FILE);
 
                     foundation.NrTSingleton<TableLoading_Data>.Instance.LoadTXT(strRootPath, @"ndt/lodingpage");
 
@@ -170,7 +170,7 @@ namespace GameStage
                 }
 
 
-                string root_local = TsBundle.Option.GetRootPathWithoutProtocol(TsBundle.Protocol.File);
+                string root_local = TsBundle.Option.GetRootPathWithoutProtocol(TsBundle.Protocol.FILE);
                 string root_url = TsBundle.Option.GetProtocolRootPath(TsBundle.Protocol.HTTP);
 
                 NPatchLauncherBehaviour.PatchStart(

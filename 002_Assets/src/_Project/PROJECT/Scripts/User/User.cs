@@ -1,6 +1,6 @@
 using System;
 using MelreLix;
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 using foundation;
 using Teldetec.COMMON;
 using PROTOCOL;
@@ -170,11 +170,11 @@ public partial class User : MonoBehaviour
 		}
 		else if (COMMON_Type.IsAtb(i32Atb, 0x04))
 		{
-			return eFILTER_SORT_OPTION.eFILTER_SORT_OPTION_GRADE;
+			return eFILTER_SORT_OPTION.GRADE;
 		}
 		else if (COMMON_Type.IsAtb(i32Atb, 0x08))
 		{
-			return eFILTER_SORT_OPTION.eFILTER_SORT_OPTION_LEVEL;
+			return eFILTER_SORT_OPTION.LEVEL;
 		}
 		else if (COMMON_Type.IsAtb(i32Atb, 0x10))
 		{
@@ -219,7 +219,7 @@ public partial class User : MonoBehaviour
 			{
 				// 각 분대 캐릭터리스트
 				case "HeroSortCampAdd":
-					return eSORT_WAY.eSORT_WAY_DESCENDING;
+					return eSORT_WAY.DESCENDING;
 				case Define.HERO_SORT_SQUAD_ADD:
 				case Define.HERO_SORT_RAID_BOSS_ADD:
 				case Define.HERO_SORT_UPGRADE_ADD:
@@ -233,20 +233,20 @@ public partial class User : MonoBehaviour
 				case Define.HERO_SORT_DEPLOY_ADD_4:
 				case Define.HERO_SORT_DEPLOY_ADD_5:
 				default:
-					return eSORT_WAY.eSORT_WAY_ASCENDING;
+					return eSORT_WAY.ASCENDING;
 			}
 		}
 		else if (COMMON_Type.IsAtb(i32Atb, 0x01))
 		{
-			return eSORT_WAY.eSORT_WAY_DESCENDING;
+			return eSORT_WAY.DESCENDING;
 		}
 		else if (COMMON_Type.IsAtb(i32Atb, 0x02))
 		{
-			return eSORT_WAY.eSORT_WAY_ASCENDING;
+			return eSORT_WAY.ASCENDING;
 		}
 		else
 		{
-			return eSORT_WAY.eSORT_WAY_ASCENDING;
+			return eSORT_WAY.ASCENDING;
 		}
 	}
 
@@ -255,10 +255,10 @@ public partial class User : MonoBehaviour
 		Int32 i32Atb = 0;
 		switch (eFilterSortOption)
 		{
-			case eFILTER_SORT_OPTION.eFILTER_SORT_OPTION_GRADE:
+			case eFILTER_SORT_OPTION.GRADE:
 				i32Atb = 0x04;
 				break;
-			case eFILTER_SORT_OPTION.eFILTER_SORT_OPTION_LEVEL:
+			case eFILTER_SORT_OPTION.LEVEL:
 				i32Atb = 0x08;
 				break;
 			case eFILTER_SORT_OPTION.eFILTER_SORT_OPTION_CAMP:
@@ -292,10 +292,10 @@ public partial class User : MonoBehaviour
 		Int32 i32Atb = 0;
 		switch (eSortWay)
 		{
-			case eSORT_WAY.eSORT_WAY_DESCENDING:
+			case eSORT_WAY.DESCENDING:
 				i32Atb = 0x01;
 				break;
-			case eSORT_WAY.eSORT_WAY_ASCENDING:
+			case eSORT_WAY.ASCENDING:
 				i32Atb = 0x02;
 				break;
 		}
@@ -365,13 +365,13 @@ public partial class User : MonoBehaviour
 	{
 		switch (eSortWay)
 		{
-			case eSORT_WAY.eSORT_WAY_DESCENDING:
+			case eSORT_WAY.DESCENDING:
 				// 내림차순
 				return NrTSingleton<TableText>.Instance.GetTextByInterface("1880");
-			case eSORT_WAY.eSORT_WAY_ASCENDING:
+			case eSORT_WAY.ASCENDING:
 				// 오름차순
 				return NrTSingleton<TableText>.Instance.GetTextByInterface("1881");
-			case eSORT_WAY.eSORT_WAY_MAX:
+			case eSORT_WAY.MAX:
 				// 내림차순
 				return NrTSingleton<TableText>.Instance.GetTextByInterface("1880");
 			default:
@@ -383,10 +383,10 @@ public partial class User : MonoBehaviour
 	{
 		switch (eFilterSortOption)
 		{
-			case eFILTER_SORT_OPTION.eFILTER_SORT_OPTION_GRADE:
+			case eFILTER_SORT_OPTION.GRADE:
 				// 등급
 				return NrTSingleton<TableText>.Instance.GetTextByInterface("184");
-			case eFILTER_SORT_OPTION.eFILTER_SORT_OPTION_LEVEL:
+			case eFILTER_SORT_OPTION.LEVEL:
 				// 레벨
 				return NrTSingleton<TableText>.Instance.GetTextByInterface("1063");
 			case eFILTER_SORT_OPTION.eFILTER_SORT_OPTION_CAMP:

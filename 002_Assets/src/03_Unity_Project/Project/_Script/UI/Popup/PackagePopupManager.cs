@@ -55,18 +55,18 @@ public class PackagePopupManager
 
     private PackagePopupManager()
     {
-        _strBasePlayerPrefs_PopupView[(int)ePACKAGE_POPUP_TYPE.TYPE_PREMIUM] = "Popup_Package_Premium";
+        _strBasePlayerPrefs_PopupView[(int)ePACKAGE_POPUP_TYPE.PREMIUM] = "Popup_Package_Premium";
         _strBasePlayerPrefs_PopupView[(int)ePACKAGE_POPUP_TYPE.TYPE_30DAY] = "Popup_Package_30Day";
-        _strBasePlayerPrefs_PopupView[(int)ePACKAGE_POPUP_TYPE.TYPE_GROWTH] = "Popup_Package_Growth";
-        _strBasePlayerPrefs_PopupView[(int)ePACKAGE_POPUP_TYPE.TYPE_LEVEL] = "Popup_Package_Level";
+        _strBasePlayerPrefs_PopupView[(int)ePACKAGE_POPUP_TYPE.GROWTH] = "Popup_Package_Growth";
+        _strBasePlayerPrefs_PopupView[(int)ePACKAGE_POPUP_TYPE.LEVEL] = "Popup_Package_Level";
 
         _dicOpenPopup.Add(ePOPUP_TYPE.POPUP_30DAY, _OpenPopup_30Day);
-        _dicOpenPopup.Add(ePOPUP_TYPE.POPUP_GROWTH, _OpenPopup_Growth);
-        _dicOpenPopup.Add(ePOPUP_TYPE.POPUP_ATTENDANCE_SPECIAL, _OpenPopup_Attendance_Special);
-        _dicOpenPopup.Add(ePOPUP_TYPE.POPUP_ATTENDANCE, _OpenPopup_Attendance);
+        _dicOpenPopup.Add(ePOPUP_TYPE.GROWTH, _OpenPopup_Growth);
+        _dicOpenPopup.Add(ePOPUP_TYPE.ATTENDANCE_SPECIAL, _OpenPopup_Attendance_Special);
+        _dicOpenPopup.Add(ePOPUP_TYPE.ATTENDANCE, _OpenPopup_Attendance);
         _dicOpenPopup.Add(ePOPUP_TYPE.POPUP_PACKAGE, _OpenPopup_Package);
         _dicOpenPopup.Add(ePOPUP_TYPE.POPUP_PACKAGE_PART, _OpenPopup_Package);
-        _dicOpenPopup.Add(ePOPUP_TYPE.POPUP_FINISH, OpenPopup_Finish);
+        _dicOpenPopup.Add(ePOPUP_TYPE.FINISH, OpenPopup_Finish);
     }
 
     private static PackagePopupManager _instance = null;
@@ -119,7 +119,7 @@ public class PackagePopupManager
         //팝업 오픈 작업 완료 팝업을 가장 마지막 번호로
         foreach (KeyValuePair<ePOPUP_VIEW_LOCATION, List<OpenPopupInfo>> pair in _dicPopupOpenSequence)
         {
-            OpenPopupInfo popup_info = new OpenPopupInfo(_dicOpenPopup[ePOPUP_TYPE.POPUP_FINISH], null);
+            OpenPopupInfo popup_info = new OpenPopupInfo(_dicOpenPopup[ePOPUP_TYPE.FINISH], null);
             pair.Value.Add(popup_info);
         }
     }
@@ -174,11 +174,11 @@ public class PackagePopupManager
         IsOpenPopup = true;
 
         //로비
-        if (location == ePOPUP_VIEW_LOCATION.LOBBY)
+        if (location == ePOPUP_VIEW_LOCATION.Lobby)
             _PopupView_Lobby();
 
         //상점
-        else if (location == ePOPUP_VIEW_LOCATION.STORE)
+        else if (location == ePOPUP_VIEW_LOCATION.Store)
             _PopupView_Store();
 
         return true;
@@ -223,7 +223,7 @@ public class PackagePopupManager
         if (popup_info == null)
             return false;
         
-        if (IsPopup_View(ePACKAGE_POPUP_TYPE.TYPE_PREMIUM) == true)
+        if (IsPopup_View(ePACKAGE_POPUP_TYPE.PREMIUM) == true)
             return false;
 
         if (popup_info.IsFirstView == false)
@@ -256,7 +256,7 @@ public class PackagePopupManager
         if (_uiPackagePopup == null)
             return false;
 
-        _uiPackagePopup.OpenPackageType_TableInfo(ePACKAGE_POPUP_TYPE.TYPE_PREMIUM, popup_info.PopupTableInfo, _NextPopupOpen);
+        _uiPackagePopup.OpenPackageType_TableInfo(ePACKAGE_POPUP_TYPE.PREMIUM, popup_info.PopupTableInfo, _NextPopupOpen);
         popup_info.IsFirstView = false;
         return true;
     }
@@ -295,14 +295,14 @@ public class PackagePopupManager
             return false;
         }
 
-        if (IsPopup_View(ePACKAGE_POPUP_TYPE.TYPE_GROWTH) == true)
+        if (IsPopup_View(ePACKAGE_POPUP_TYPE.GROWTH) == true)
             return false;
 
         if (popup_info.IsFirstView == false)
             return false;
 
         //성장형 패키지를 구매중이라면 팝업을 띄우지 않는다.
-        PACKAGE_TYPE_INFO growth_info = User.Instance.PackageData.GetTypeInfo(ePACKAGE_TYPE.PACKAGE_GROWTH);
+        PACKAGE_TYPE_INFO growth_info = User.Instance.PackageData.GetTypeInfo(ePACKAGE_TYPE.GROWTH);
         bool bFinishGrowth = false;
         if (growth_info.i32NowPackageID > 0)
         {
@@ -328,7 +328,7 @@ public class PackagePopupManager
         if (_uiPackagePopup == null)
             return false;
 
-        _uiPackagePopup.OpenPackageType_TableInfo(ePACKAGE_POPUP_TYPE.TYPE_GROWTH, popup_info.PopupTableInfo, _NextPopupOpen);
+        _uiPackagePopup.OpenPackageType_TableInfo(ePACKAGE_POPUP_TYPE.GROWTH, popup_info.PopupTableInfo, _NextPopupOpen);
         popup_info.IsFirstView = false;
         return true;
     }
@@ -394,7 +394,7 @@ public class PackagePopupManager
 
     public bool OpenPopup_Finish(OpenPopupInfo popup_info)
     {
-        if (_nowLocation == ePOPUP_VIEW_LOCATION.LOBBY)
+        if (_nowLocation == ePOPUP_VIEW_LOCATION.Lobby)
         {
             //앱이 켜진 후 맨 첫 렌더링 시에만 끄고 다시 켜도 호출되지 않도록 false
             if (TsPlatform.IsAppStart == true)
@@ -413,7 +413,7 @@ public class PackagePopupManager
             if (EventManager.Instance.IsEventActive == false)
                 User.Instance.ShowQuestComplete();
         }            
-        else if (_nowLocation == ePOPUP_VIEW_LOCATION.STORE)
+        else if (_nowLocation == ePOPUP_VIEW_LOCATION.Store)
         {
 
         }
@@ -515,7 +515,7 @@ public class PackagePopupManager
             }
             else if (item_info.IsItemAtb(65536L))
             {
-                type = ePACKAGE_TYPE.PACKAGE_GROWTH;
+                type = ePACKAGE_TYPE.GROWTH;
             }
         }
 
@@ -527,7 +527,7 @@ public class PackagePopupManager
             }
             else if (item_bonus_info.IsItemAtb(65536L))
             {
-                type = ePACKAGE_TYPE.PACKAGE_GROWTH;
+                type = ePACKAGE_TYPE.GROWTH;
             }    
         }
         return type;
@@ -544,7 +544,7 @@ public class PackagePopupManager
         bool isSystemMsg = true;
         bool isNotifyMsg = false;
 
-        if (type == ePACKAGE_TYPE.PACKAGE_GROWTH)
+        if (type == ePACKAGE_TYPE.GROWTH)
             title = NrTSingleton<TableText>.Instance.GetTextByInterface("2226");
         else if (type == ePACKAGE_TYPE.PACKAGE_30DAY)
             title = NrTSingleton<TableText>.Instance.GetTextByInterface("2225");

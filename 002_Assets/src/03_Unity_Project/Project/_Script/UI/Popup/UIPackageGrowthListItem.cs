@@ -131,7 +131,7 @@ public class UIPackageGrowthListItem : MonoBehaviour
 
     void _onClick_Reward()
     {
-        PackagePopupManager.Instance.Send_PackageReward(Teldetec.COMMON.ePACKAGE_TYPE.PACKAGE_GROWTH);
+        PackagePopupManager.Instance.Send_PackageReward(Teldetec.COMMON.ePACKAGE_TYPE.GROWTH);
     }
 
     public class PackageGrowthListItemInfo

@@ -680,7 +680,7 @@ public class UIMail_Dlg : CMovePanel
 		// 메일 보내기 모드로 팝업 열어준다.
 		UIMailInfo UIMailInfo = UIFormManager.Instance.GetUIForm<UIMailInfo>("Lobby_Community_MailInfo", "UI Root (2D)", TsLoadRequest.LoadType.None);
 		if(UIMailInfo != null){
-			UIMailInfo.SetMailInfo(Teldetec.COMMON.eMailInfoType.eWrite, null);
+			UIMailInfo.SetMailInfo(Teldetec.COMMON.eMailInfoType.WriteMail, null);
 
 			UIFormManager.Instance.OpenUIForm<global::UIMailInfo>("Lobby_Community_MailInfo", TsLoadRequest.LoadType.None, "UI Root (2D)");
 		}

@@ -43,8 +43,8 @@ public class UIActionPower : MonoBehaviour
         _isInit = true;
         m_i64UpdateTimeSecSystem[(int)eACTIONPOWER_TYPE.eBase] = 60 * foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.Base_ActionPower_UpdateTime);
         m_i64UpdateTimeSecSystem[(int)eACTIONPOWER_TYPE.eKey]  = 60 * foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.Key_ActionPower_UpdateTime);
-        m_i64UpdateTimeSecSystem[(int)eACTIONPOWER_TYPE.ePVP]  = 60 * foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.PVP_ActionPower_UpdateTime);
-        m_i64UpdateTimeSecSystem[(int)eACTIONPOWER_TYPE.eMaze] = 60 * foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.Maze_ActionPower_UpdateTime);
+        m_i64UpdateTimeSecSystem[(int)eACTIONPOWER_TYPE.PVP]  = 60 * foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.PVP_ActionPower_UpdateTime);
+        m_i64UpdateTimeSecSystem[(int)eACTIONPOWER_TYPE.MAZE] = 60 * foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.Maze_ActionPower_UpdateTime);
         m_i64UpdateTimeSecSystem[(int)eACTIONPOWER_TYPE.eGacha]= 60 * foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.Gacha_ActionPower_UpdateTime);
     }
 
@@ -111,7 +111,7 @@ public class UIActionPower : MonoBehaviour
         {
             switch (eActionPowerType)
             {
-                case eACTIONPOWER_TYPE.ePVP:
+                case eACTIONPOWER_TYPE.PVP:
                     {
                         _spIcon.spriteName = "icon_PVP";
                     }
@@ -123,7 +123,7 @@ public class UIActionPower : MonoBehaviour
                     }
                     break;
 
-                case eACTIONPOWER_TYPE.eMaze:
+                case eACTIONPOWER_TYPE.MAZE:
                     {
                         _spIcon.spriteName = "icon_maze";
                     }
@@ -150,7 +150,7 @@ public class UIActionPower : MonoBehaviour
         {
             switch (eActionPowerType)
             {
-                case eACTIONPOWER_TYPE.ePVP:
+                case eACTIONPOWER_TYPE.PVP:
                     {
                         _spIcon.spriteName = "icon_PVP";
                     }
@@ -162,7 +162,7 @@ public class UIActionPower : MonoBehaviour
                     }
                     break;
 
-                case eACTIONPOWER_TYPE.eMaze:
+                case eACTIONPOWER_TYPE.MAZE:
                     {
                         _spIcon.spriteName = "icon_maze";
                     }

@@ -1,6 +1,6 @@
 using UnityEngine;
 using MelreLix;
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 
 public class UITextNarration : UIForm
 {

@@ -1,5 +1,5 @@
 using System.Text;
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 using Teldetec.COMMON;
 using UnityEngine;
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 
 using ValtaNix;
 using ValtaNix.Pool;
@@ -382,7 +382,7 @@ public partial class MonoSPU_Single : MonoBehaviour {
 				var ef = EffectManager.Instance.GetEffectPool(sCasting, 0);
 				if(ef != null)
 				{					
-					if(m_Skill.Skill_Code.CastingEffect_Pos == CastingEffectPos.Char)
+					if(m_Skill.Skill_Code.CastingEffect_Pos == CastingEffectPos.CHAR)
 					{
 						ef.baseData.ParentGameObject = m_actor.gameObject;						
 					}

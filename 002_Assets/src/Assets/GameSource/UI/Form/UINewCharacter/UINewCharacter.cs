@@ -24,7 +24,7 @@ public class UINewCharacter : UIForm
 	private Transform _viewportBottomRight = null;
 	private AudioSource _eventAudioSource = null;
 	private Camera _mainCamera = null;
-	private LeaderModel[] _leaderModelInfo = new LeaderModel[(int)eBodyStyle.MAX];
+	private LeaderModel[] _leaderModelInfo = new LeaderModel[(int)eBodyStyle.eMax];
 	private TimesUtility.CDelayTime _tAniTime = new TimesUtility.CDelayTime();
 
 	private eBodyStyle _eBodyStyle;
@@ -98,7 +98,7 @@ public class UINewCharacter : UIForm
 
 		_mainCamera = Camera.main;
 
-		for (int i = 0; i < (int)eBodyStyle.MAX; i++)
+		for (int i = 0; i < (int)eBodyStyle.eMax; i++)
 		{
 			_leaderModelInfo[i] = new LeaderModel();
 			_LoadLeaderModel(_leaderModelInfo[i], (eBodyStyle)i);
@@ -132,7 +132,7 @@ public class UINewCharacter : UIForm
 	{
 		bool isFinishLoad_t = true;
 
-		for (int i = 0; i < (int)eBodyStyle.MAX; i++)
+		for (int i = 0; i < (int)eBodyStyle.eMax; i++)
 		{
 			if (!_leaderModelInfo[i].IsFinishLoad)
 			{
@@ -423,7 +423,7 @@ public class UINewCharacter : UIForm
 
 	public void CreateEffect()
 	{
-		for (int i = 0; i < (int)eBodyStyle.MAX; i++)
+		for (int i = 0; i < (int)eBodyStyle.eMax; i++)
 		{
 			// 캐릭터 로드가 끝나지 않았을 때는 무시.
 			if (_leaderModelInfo[i] == null) continue;

@@ -603,7 +603,7 @@ public class UILobbyMain : UIForm
             return;
         }
 
-        UILobby.Instance.OpenIndoor( (eBuildingType)buildingInfo.iUnique, eENTERCONTENT.ENTERCONTENT_NONE );
+        UILobby.Instance.OpenIndoor( (eBuildingType)buildingInfo.iUnique, eENTERCONTENT.NONE );
     }
 
     public void BtnClick_OpenInventory()
@@ -757,7 +757,7 @@ public class UILobbyMain : UIForm
             SpawnManager.Instance.CurrentScenarioID = nScenarioID;
         }
 
-        UILobby.Instance.OpenIndoor(eBuildingType.SCENARIO, eENTERCONTENT.ENTERCONTENT_NONE);
+        UILobby.Instance.OpenIndoor(eBuildingType.SCENARIO, eENTERCONTENT.NONE);
     }
 
     public void BtnClick_OpenChallange()
@@ -1643,7 +1643,7 @@ public class UILobbyMain : UIForm
     void _openPack_Growth()
     {
         NrTablePopup_Info info = null;
-        PACKAGE_TYPE_INFO type_Info = User.Instance.PackageData.GetTypeInfo( ePACKAGE_TYPE.eTYPE_GROWTH );
+        PACKAGE_TYPE_INFO type_Info = User.Instance.PackageData.GetTypeInfo( ePACKAGE_TYPE.GROWTH );
 
         if( type_Info.i32NowPackageID > 0 )
         {
@@ -1682,7 +1682,7 @@ public class UILobbyMain : UIForm
         UIPackagePopup ui = UIFormManager.Instance.OpenUIForm<UIPackagePopup>( "Package_Popup" );
         if (ui != null)
         {
-            ui.OpenPackageType_TableInfo(ePACKAGE_POPUP_TYPE.eTYPE_GROWTH, info);
+            ui.OpenPackageType_TableInfo(ePACKAGE_POPUP_TYPE.GROWTH, info);
         }
     }
 

@@ -14,7 +14,7 @@ namespace PROTOCOL
         {
             int iUsedSize = 0;
             GS_GUILD_INVITE_JOIN_ACK send = (GS_GUILD_INVITE_JOIN_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iUsedSize, typeof(GS_GUILD_INVITE_JOIN_ACK));
-            if (send.i32Result == (int)eRESULT.OK)
+            if (send.i32Result == (int)eRESULT.R_OK)
             {
                
             }
@@ -44,7 +44,7 @@ namespace PROTOCOL
 
             
             Debug.LogError("GS_GUILDWAR_JOIN_ACK Result : " + (eRESULT)send.i32Result +" SubResult:"+send.i32SubResult +" WarID:"+send.i16WarID);
-            if (send.i32Result == (int)eRESULT.OK)
+            if (send.i32Result == (int)eRESULT.R_OK)
             {            
                 User.Instance.GuildInfo.SetWarID(send.i16WarID);
             }
@@ -68,7 +68,7 @@ namespace PROTOCOL
 
             Debug.LogError("GS_GUILDWAR_STATE_INFO_ACK Result:" + (eRESULT)send.i32Result +" SubResult:"+send.i32SubResult +" :" + sString + " WarRatingPoint_Enemy:"+send.i16WarRatingPoint_Enemy+" :"+eGrade);
                       
-            if (send.i32Result == (int)eRESULT.OK)
+            if (send.i32Result == (int)eRESULT.R_OK)
             {
                 for (int i = 0; i < 5; i++)
                 {
@@ -103,7 +103,7 @@ namespace PROTOCOL
             GS_GUILDWAR_DEFENSE_GET_ACK send = (GS_GUILDWAR_DEFENSE_GET_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iUsedSize, typeof(GS_GUILDWAR_DEFENSE_GET_ACK));
           
             Debug.LogError("GS_GUILDWAR_DEFENSE_GET_ACK Result : " + (eRESULT)send.i32Result + " SubResult:" + send.i32SubResult + " WarID:" + send.i16WarID);
-            if (send.i32Result == (int)eRESULT.OK || send.i32Result == -1)
+            if (send.i32Result == (int)eRESULT.R_OK || send.i32Result == -1)
             {
                 for (int i = 0; i < 40; i++)
                 {
@@ -141,7 +141,7 @@ namespace PROTOCOL
             GS_GUILDWAR_ENEMY_DEFENSE_GET_ACK send = (GS_GUILDWAR_ENEMY_DEFENSE_GET_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iUsedSize, typeof(GS_GUILDWAR_ENEMY_DEFENSE_GET_ACK));
 
             Debug.LogError("GS_GUILDWAR_ENEMY_DEFENSE_GET_ACK Result : " + (eRESULT)send.i32Result + " SubResult:" + send.i32SubResult+ " EnemyGuildID:"+send.i64EnemyGuildID);
-            if (send.i32Result == (int)eRESULT.OK || send.i32Result == -1)
+            if (send.i32Result == (int)eRESULT.R_OK || send.i32Result == -1)
             {
                 for (int i = 0; i < 40; i++)
                 {
@@ -250,7 +250,7 @@ namespace PROTOCOL
                 UIFormManager.Instance.EnableUITouch(true);
             }
            
-            if(send.result == (int)eRESULT.OK)
+            if(send.result == (int)eRESULT.R_OK)
             {
                 if(send.i32GuildBattleType == (int)COMMON_Type.eGUILDBATTLETYPE.eGBT_WITHDRAGON)
                 {
@@ -395,7 +395,7 @@ namespace PROTOCOL
             int iUsedSize = 0;
             GS_HERO_UNLOCK_SET_ACK send = (GS_HERO_UNLOCK_SET_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iUsedSize, typeof(GS_HERO_UNLOCK_SET_ACK));
             string s = string.Empty;
-            if (send.i32Result == (int)eRESULT.OK)
+            if (send.i32Result == (int)eRESULT.R_OK)
             {
                 if (send.i64NeedMoney > 0)
                 {
@@ -469,7 +469,7 @@ namespace PROTOCOL
                 TsAudioManager.Container.RequestAudioClip("UI_COMMON", "FAIL", "COMMON", NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay);
             }
 
-            if (send.i32Result == (int)eRESULT.OK)
+            if (send.i32Result == (int)eRESULT.R_OK)
             {
             }
             else
@@ -485,7 +485,7 @@ namespace PROTOCOL
             int iUsedSize = 0;
             GS_HERO_DELETE_SET_ACK send = (GS_HERO_DELETE_SET_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iUsedSize, typeof(GS_HERO_DELETE_SET_ACK));
 
-            if (send.i32Result == (int)eRESULT.OK)
+            if (send.i32Result == (int)eRESULT.R_OK)
             {
                 User.Instance.HerosInvetory.InitHeroByHeroSN(send.i64HeroID);
             }
@@ -499,7 +499,7 @@ namespace PROTOCOL
             int iUsedSize = 0;
             GS_HERO_EXP_SET_ACK send = (GS_HERO_EXP_SET_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iUsedSize, typeof(GS_HERO_EXP_SET_ACK));
 
-            if (send.i32Result == (int)eRESULT.OK)
+            if (send.i32Result == (int)eRESULT.R_OK)
             {
                 User.Instance.HerosInvetory.SetHeroExpByID(send.i64HeroID, send.i64AfterExp, send.i16Level, send.byGrade);
                 if (User.Instance.HerosInvetory.IsLeader(send.i64HeroID))
@@ -524,11 +524,11 @@ namespace PROTOCOL
             int iUsedSize = 0;
             GS_HERO_FIGHTPOWER_SET_ACK send = (GS_HERO_FIGHTPOWER_SET_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iUsedSize, typeof(GS_HERO_FIGHTPOWER_SET_ACK));
 
-            if (send.i32Result == (int)eRESULT.OK)
+            if (send.i32Result == (int)eRESULT.R_OK)
             {
                 User.Instance.HerosInvetory.SetFightPower(send.i64HeroID, send.i32FightPower);
             }
-            if (send.i32Result == (int)eRESULT.OK)
+            if (send.i32Result == (int)eRESULT.R_OK)
             {
                 Debug.Log("GS_HERO_FIGHTPOWER_SET_ACK Result : " + send.i32Result + " HeroSN : " + send.i64HeroID + " FightPower : " + send.i32FightPower);
             }
@@ -545,7 +545,7 @@ namespace PROTOCOL
             GS_RAID_PARTY_CREATE_ACK send = (GS_RAID_PARTY_CREATE_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iUsedSize, typeof(GS_RAID_PARTY_CREATE_ACK));
 
             Debug.LogError("GS_RAID_PARTY_CREATE_ACK. Result : " + send.result);
-            if (send.result == (int)eRESULT.OK)
+            if (send.result == (int)eRESULT.R_OK)
             {
                 if (send.Unique > 0)
                 {

@@ -108,7 +108,7 @@ namespace PROTOCOL {
             int iRead = 0;
             global::PROTOCOL.GAME.GS_AGIT_PRODUCTION_CRYSTAL_ACK pPacket = (global::PROTOCOL.GAME.GS_AGIT_PRODUCTION_CRYSTAL_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iRead, typeof(global::PROTOCOL.GAME.GS_AGIT_PRODUCTION_CRYSTAL_ACK));
 
-            if (pPacket.i32Result != (int)eRESULT.OK)
+            if (pPacket.i32Result != (int)eRESULT.R_OK)
             {
                 Debug.LogError("GS_AGIT_PRODUCTION_CRYSTAL_ACK Result :" + (eRESULT)pPacket.i32Result + " SubResut:" + pPacket.i32SubResult);
             }
@@ -129,7 +129,7 @@ namespace PROTOCOL {
             int iRead = 0;
             global::PROTOCOL.GAME.GS_AGIT_PRODUCTION_IRON_ACK pPacket = (global::PROTOCOL.GAME.GS_AGIT_PRODUCTION_IRON_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iRead, typeof(global::PROTOCOL.GAME.GS_AGIT_PRODUCTION_IRON_ACK));
 
-            if (pPacket.i32Result != (int)eRESULT.OK)
+            if (pPacket.i32Result != (int)eRESULT.R_OK)
             {
                 Debug.LogError("GS_AGIT_PRODUCTION_IRON_ACK Result :" + (eRESULT)pPacket.i32Result + " SubResut:" + pPacket.i32SubResult + " buildingTpye:" + (Teldetec.COMMON.eAGIT_BUILDING_TYPE)pPacket.byBuildingType + " Iron_After:" + pPacket.i64Iron_After + " ProductionTime : " + pPacket.i64ProductionTime);
             }
@@ -137,7 +137,7 @@ namespace PROTOCOL {
             Int64 nAcquireResourceAmount = 0;
 
             Agit_Building agit_building = User.Instance.GetAgitBuilding(pPacket.byBuildingType);
-            if (agit_building != null && pPacket.i32Result == (int)eRESULT.OK)
+            if (agit_building != null && pPacket.i32Result == (int)eRESULT.R_OK)
             {
                 nAcquireResourceAmount = pPacket.i64Iron_After - User.Instance.GetCash(UILobbyUserInfo.eResourceType.Iron);
                 agit_building.i64ProductionTime = pPacket.i64ProductionTime;
@@ -162,7 +162,7 @@ namespace PROTOCOL {
             int iRead = 0;
             global::PROTOCOL.GAME.GS_AGIT_PRODUCTION_WOOD_ACK pPacket = (global::PROTOCOL.GAME.GS_AGIT_PRODUCTION_WOOD_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iRead, typeof(global::PROTOCOL.GAME.GS_AGIT_PRODUCTION_WOOD_ACK));
 
-            if (pPacket.i32Result != (int)eRESULT.OK)
+            if (pPacket.i32Result != (int)eRESULT.R_OK)
             {
                 Debug.LogError("GS_AGIT_PRODUCTION_WOOD_ACK Result :" + (eRESULT)pPacket.i32Result + " SubResut:" + pPacket.i32SubResult + " buildingTpye:" + (Teldetec.COMMON.eAGIT_BUILDING_TYPE)pPacket.byBuildingType + " Wood_After:" + pPacket.i64Wood_After);
             }
@@ -170,7 +170,7 @@ namespace PROTOCOL {
             Int64 nAcquireResourceAmount = 0;
 
             Agit_Building agit_building = User.Instance.GetAgitBuilding(pPacket.byBuildingType);
-            if (agit_building != null && pPacket.i32Result == (int)eRESULT.OK)
+            if (agit_building != null && pPacket.i32Result == (int)eRESULT.R_OK)
             {
                 nAcquireResourceAmount = pPacket.i64Wood_After - User.Instance.GetCash(UILobbyUserInfo.eResourceType.Wood);
                 agit_building.i64ProductionTime = pPacket.i64ProductionTime;
@@ -195,13 +195,13 @@ namespace PROTOCOL {
             int iRead = 0;
             global::PROTOCOL.GAME.GS_AGIT_UPGRADE_START_ACK pPacket = (global::PROTOCOL.GAME.GS_AGIT_UPGRADE_START_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iRead, typeof(global::PROTOCOL.GAME.GS_AGIT_UPGRADE_START_ACK));
 
-            if (pPacket.i32Result != (int)eRESULT.OK)
+            if (pPacket.i32Result != (int)eRESULT.R_OK)
             {
                 Debug.LogError("GS_AGIT_UPGRADE_START_ACK Result :" + (eRESULT)pPacket.i32Result + " SubResut:" + pPacket.i32SubResult + " buildingTpye:" + (Teldetec.COMMON.eAGIT_BUILDING_TYPE)pPacket.byBuildingType
                                     + " Iron_After:" + pPacket.i64Iron_After + " Wood_After:" + pPacket.i64Wood_After);
             }
 
-            if (pPacket.i32Result == (int)eRESULT.OK)
+            if (pPacket.i32Result == (int)eRESULT.R_OK)
             {
                 string pstrPushMessage = NrTSingleton<LocalPushManager>.Instance.GetPushMessageByBuildingType(pPacket.byBuildingType);
                 if (pstrPushMessage != null)
@@ -227,12 +227,12 @@ namespace PROTOCOL {
             int iRead = 0;
             global::PROTOCOL.GAME.GS_AGIT_UPGRADE_COMPLETE_ACK pPacket = (global::PROTOCOL.GAME.GS_AGIT_UPGRADE_COMPLETE_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iRead, typeof(global::PROTOCOL.GAME.GS_AGIT_UPGRADE_COMPLETE_ACK));
 
-            if (pPacket.i32Result != (int)eRESULT.OK)
+            if (pPacket.i32Result != (int)eRESULT.R_OK)
             {
                 Debug.LogError("GS_AGIT_UPGRADE_COMPLETE_ACK Result :" + (eRESULT)pPacket.i32Result + " SubResut:" + pPacket.i32SubResult + " buildingTpye:" + (Teldetec.COMMON.eAGIT_BUILDING_TYPE)pPacket.byBuildingType);
             }
 
-            if (pPacket.i32Result == (int)eRESULT.OK)
+            if (pPacket.i32Result == (int)eRESULT.R_OK)
             {
                 byte byAgitWorkType = Teldetec.COMMON.COMMON_Type.GetAgitWorkTypeByBuildingType(pPacket.byBuildingType);
                 User.Instance.InitAgitWorkData(byAgitWorkType); // 만들어진 건물의 진행 상태 정보를 갱신.
@@ -294,18 +294,18 @@ namespace PROTOCOL {
             int iRead = 0;
             global::PROTOCOL.GAME.GS_AGIT_INVENTORY_ADD_ACK pPacket = (global::PROTOCOL.GAME.GS_AGIT_INVENTORY_ADD_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iRead, typeof(global::PROTOCOL.GAME.GS_AGIT_INVENTORY_ADD_ACK));
 
-            if (pPacket.i32Result != (int)eRESULT.OK)
+            if (pPacket.i32Result != (int)eRESULT.R_OK)
             {
                 Debug.LogError("GS_AGIT_INVENTORY_ADD_ACK Result :" + (eRESULT)pPacket.i32Result + " ItemUnique:" + pPacket.i32ItemUnique + " ItemNum:" + pPacket.i64ItemNum + " StateAtb:" + pPacket.i64StateAtb );
             }
             Int64 nItemNum = 0;
 
-            if (pPacket.i32Result == (int)eRESULT.OK)
+            if (pPacket.i32Result == (int)eRESULT.R_OK)
             {
                 switch((Teldetec.COMMON.eAGIT_INVEN_ADD_TYPE)pPacket.byAgitInvenAddType)
                 {
                     case Teldetec.COMMON.eAGIT_INVEN_ADD_TYPE.PRODUCTION: // 충전소 수집 시점 갱신
-                        if(pPacket.i32Result_Production == (int)eRESULT.OK )
+                        if(pPacket.i32Result_Production == (int)eRESULT.R_OK )
                         {
                             Agit_Building agit_building = User.Instance.GetAgitBuilding((byte)Teldetec.COMMON.eAGIT_BUILDING_TYPE.CRYSTAL);
                             if (agit_building != null)
@@ -354,7 +354,7 @@ namespace PROTOCOL {
             int iRead = 0;
             global::PROTOCOL.GAME.GS_AGIT_RESEARCH_START_ACK pPacket = (global::PROTOCOL.GAME.GS_AGIT_RESEARCH_START_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iRead, typeof(global::PROTOCOL.GAME.GS_AGIT_RESEARCH_START_ACK));
 
-            if (pPacket.i32Result != (int)eRESULT.OK)
+            if (pPacket.i32Result != (int)eRESULT.R_OK)
             {
                 Debug.LogError("GS_AGIT_RESEARCH_START_ACK Result :" + (eRESULT)pPacket.i32Result + " SubResut:" + pPacket.i32SubResult + " buildingTpye:" + (Teldetec.COMMON.eAGIT_BUILDING_TYPE)pPacket.byBuildingType
                                                 + " ResearchType:" + pPacket.byResearchType + " Research:" + pPacket.i16Research
@@ -362,7 +362,7 @@ namespace PROTOCOL {
                                                 + " Iron_After:" + pPacket.i64Iron_After + " Wood_After:" + pPacket.i64Wood_After);
             }
 
-            if (pPacket.i32Result == (int)eRESULT.OK)
+            if (pPacket.i32Result == (int)eRESULT.R_OK)
             {
                 string pstrPushMessage = NrTSingleton<LocalPushManager>.Instance.GetPushMessageByResearchType(pPacket.byBuildingType, pPacket.i16Research);
                 if (pstrPushMessage != null)
@@ -387,13 +387,13 @@ namespace PROTOCOL {
             int iRead = 0;
             global::PROTOCOL.GAME.GS_AGIT_RESEARCH_COMPLETE_ACK pPacket = (global::PROTOCOL.GAME.GS_AGIT_RESEARCH_COMPLETE_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iRead, typeof(global::PROTOCOL.GAME.GS_AGIT_RESEARCH_COMPLETE_ACK));
 
-            if (pPacket.i32Result != (int)eRESULT.OK)
+            if (pPacket.i32Result != (int)eRESULT.R_OK)
             {
                 Debug.LogError("GS_AGIT_RESEARCH_COMPLETE_ACK Result :" + (eRESULT)pPacket.i32Result + " SubResut:" + pPacket.i32SubResult + " buildingTpye:" + (Teldetec.COMMON.eAGIT_BUILDING_TYPE)pPacket.byBuildingType
                                                 + " ResearchType:" + pPacket.byResearchType + " Research:" + pPacket.i16Research);
             }
 
-            if (pPacket.i32Result == (int)eRESULT.OK)
+            if (pPacket.i32Result == (int)eRESULT.R_OK)
             {
                 byte byAgitWorkType = Teldetec.COMMON.COMMON_Type.GetAgitWorkTypeByResearchType(pPacket.byBuildingType, pPacket.byResearchType);
                 User.Instance.InitAgitWorkData(byAgitWorkType); // 만들어진 건물의 진행 상태 정보를 갱신.
@@ -430,12 +430,12 @@ namespace PROTOCOL {
             int iRead = 0;
             global::PROTOCOL.GAME.GS_AGIT_BUILDING_SET_ACK pPacket = (global::PROTOCOL.GAME.GS_AGIT_BUILDING_SET_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iRead, typeof(global::PROTOCOL.GAME.GS_AGIT_BUILDING_SET_ACK));
 
-            if (pPacket.i32Result != (int)eRESULT.OK)
+            if (pPacket.i32Result != (int)eRESULT.R_OK)
             {
                 Debug.LogError("GS_AGIT_BUILDING_SET_ACK Result :" + (eRESULT)pPacket.i32Result + " buildingTpye:" + (Teldetec.COMMON.eAGIT_BUILDING_TYPE)pPacket._Agit_Building.byBuildingType + " Level:" + pPacket._Agit_Building.byLevel);
             }
 
-            if (pPacket.i32Result == (int)eRESULT.OK)
+            if (pPacket.i32Result == (int)eRESULT.R_OK)
             {
                 Agit_Building tmpBuilding = User.Instance.GetAgitBuilding(pPacket._Agit_Building.byBuildingType);
                 if (tmpBuilding != null)
@@ -451,13 +451,13 @@ namespace PROTOCOL {
             int iRead = 0;
             global::PROTOCOL.GAME.GS_AGIT_MAKE_SKILL_START_ACK pPacket = (global::PROTOCOL.GAME.GS_AGIT_MAKE_SKILL_START_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iRead, typeof(global::PROTOCOL.GAME.GS_AGIT_MAKE_SKILL_START_ACK));
 
-            if (pPacket.i32Result != (int)eRESULT.OK)
+            if (pPacket.i32Result != (int)eRESULT.R_OK)
             {
                 Debug.LogError("GS_AGIT_MAKE_SKILL_START_ACK Result :" + (eRESULT)pPacket.i32Result + " SubResult:" + pPacket.i32SubResult + " MakeSkillTpye:" + (Teldetec.COMMON.eMAKE_SKILL_TYPE)pPacket.byMakeSkillType
                                                 + " CompleteTime" + pPacket._Agit_Work_Data.i64CompleteTime + " Iron_After:" + pPacket.i64Iron_After + " Wood_After:" + pPacket.i64Wood_After);
             }
 
-            if (pPacket.i32Result == (int)eRESULT.OK)
+            if (pPacket.i32Result == (int)eRESULT.R_OK)
             {
                 User.Instance.SetAgitWorkData(pPacket._Agit_Work_Data);     // 건물의 진행 상타 정보를 갱신
                 User.Instance.SetAgitIron(pPacket.i64Iron_After, true);     // 철 보유 정보 갱신.
@@ -485,12 +485,12 @@ namespace PROTOCOL {
             int iRead = 0;
             global::PROTOCOL.GAME.GS_AGIT_MAKE_SKILL_COMPLETE_ACK pPacket = (global::PROTOCOL.GAME.GS_AGIT_MAKE_SKILL_COMPLETE_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iRead, typeof(global::PROTOCOL.GAME.GS_AGIT_MAKE_SKILL_COMPLETE_ACK));
 
-            if (pPacket.i32Result != (int)eRESULT.OK)
+            if (pPacket.i32Result != (int)eRESULT.R_OK)
             {
                 Debug.LogError("GS_AGIT_MAKE_SKILL_COMPLETE_ACK Result :" + (eRESULT)pPacket.i32Result + " SubResult:" + pPacket.i32SubResult + " MakeSkillTpye:" + (Teldetec.COMMON.eMAKE_SKILL_TYPE)pPacket.byMakeSkillType + " MakeSkillLevel:" + pPacket.byMakeSkillLevel);
             }
 
-            if (pPacket.i32Result == (int)eRESULT.OK)
+            if (pPacket.i32Result == (int)eRESULT.R_OK)
             {
                 byte byAgitWorkType = Teldetec.COMMON.COMMON_Type.GetAgitWorkTypeByMakeSkillType(pPacket.byMakeSkillType);
                 User.Instance.InitAgitWorkData(byAgitWorkType); // 만들어진 건물의 진행 상태 정보를 갱신.
@@ -526,7 +526,7 @@ namespace PROTOCOL {
             int iRead = 0;
             global::PROTOCOL.GAME.GS_AGIT_ITEM_MAKE_START_ACK pPacket = (global::PROTOCOL.GAME.GS_AGIT_ITEM_MAKE_START_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iRead, typeof(global::PROTOCOL.GAME.GS_AGIT_ITEM_MAKE_START_ACK));
 
-            if (pPacket.i32Result != (int)eRESULT.OK)
+            if (pPacket.i32Result != (int)eRESULT.R_OK)
             {
                 Debug.LogError("GS_AGIT_ITEM_MAKE_START_ACK Result :" + (eRESULT)pPacket.i32Result + " SubResult:" + pPacket.i32SubResult + " SlotIndex:" + pPacket.bySlotIndex
                                                 + " ItemUnique:" + pPacket.i32ItemUnique + " ItemNum:" + pPacket.i64ItemNum);
@@ -534,7 +534,7 @@ namespace PROTOCOL {
 
             UIFormManager.Instance.CloseUIForm<UIAgit_ItemMake>(UIFormManager.UIType.Agit_Menu_Forge_Make);
             
-            if (pPacket.i32Result == (int)eRESULT.OK)
+            if (pPacket.i32Result == (int)eRESULT.R_OK)
             {
                 Teldetec.COMMON.ITEM_INFO newItemInfo = NrTSingleton<ItemManager>.Instance.GetItemInfo((int)pPacket.i32ItemUnique);
 

@@ -75,7 +75,7 @@ public class ContentView_Raid
 	/// </summary>
 	private bool _checkTeamMember()
 	{
-		cl_BATTLESTATE_HERO BattleState	= User.Instance.HerosInvetory.GET_BATTLESTATE_HERO( eBattleStateType.RAID );
+		cl_BATTLESTATE_HERO BattleState	= User.Instance.HerosInvetory.GET_BATTLESTATE_HERO( eBattleStateType.eBattleStateType_RaidBattle );
 		if ( null != BattleState )
 		{
 			if ( BattleState.i64HeroID[0] > 0 && BattleState.i64HeroID[1] > 0 )

@@ -377,8 +377,8 @@ public class NavGridAgent
 
 		if (bAttack) {
             if (  eWeaponType == eWEAPON_TYPE.eWEAPON_TYPE_MAGIC ||
-                  eWeaponType == eWEAPON_TYPE.eWEAPON_TYPE_BOW ||
-                 (eWeaponType == eWEAPON_TYPE.eWEAPON_TYPE_PUNCH) ||
+                  eWeaponType == eWEAPON_TYPE.WEAPON_BOW ||
+                 (eWeaponType == eWEAPON_TYPE.WEAPON_PUNCH) ||
                  (eWeaponType == eWEAPON_TYPE.eWEAPON_TYPE_SHIELD) ||
                  (eWeaponType == eWEAPON_TYPE.eWEAPON_TYPE_HAMMER) ||
                  (eWeaponType == eWEAPON_TYPE.eWEAPON_TYPE_CHAINSAW)

@@ -89,7 +89,7 @@ namespace PROTOCOL
 			else if (packet.result == (int)eRESULT.CHAT_LEVEL_ERROR)
 			{
 			}
-			else if (packet.result == (int)eRESULT.OK)
+			else if (packet.result == (int)eRESULT.R_OK)
 			{
 			}
 			return i32Offset;
@@ -202,7 +202,7 @@ namespace PROTOCOL
 		{
 			int i32Offset = 0;
 			PROTOCOL.GAME.GS_RAIDCANCEL_ACK packet = (PROTOCOL.GAME.GS_RAIDCANCEL_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out i32Offset, typeof(PROTOCOL.GAME.GS_RAIDCANCEL_ACK));
-			if (packet.result == (int)eRESULT.OK)
+			if (packet.result == (int)eRESULT.R_OK)
 			{
 				UIRaid_Matching ui = UIFormManager.Instance.GetUIForm<UIRaid_Matching>("Battle_Raid_Matching");
 				if (ui != null && ui.Visible == true)
@@ -288,7 +288,7 @@ namespace PROTOCOL
 			int i32Offset = 0;
 			PROTOCOL.GAME.GS_BATTLESTATE_HERO_ACK packet = (PROTOCOL.GAME.GS_BATTLESTATE_HERO_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out i32Offset, typeof(PROTOCOL.GAME.GS_BATTLESTATE_HERO_ACK));
 			Debug.LogError("GS_BATTLESTATE_HERO_ACK.iResult : " + packet.iResult);
-			if (packet.iResult == (int)eRESULT.OK)
+			if (packet.iResult == (int)eRESULT.R_OK)
 			{
 				User.Instance.HerosInvetory.SET_BATTLESTATE_HERO(packet.BattleStateHero);
 				User.Instance.HerosInvetory.SortListHero();
@@ -302,7 +302,7 @@ namespace PROTOCOL
                     if (eBattleStateType.ePVE == eBattleType ||
                         eBattleStateType.ePVP_Guild == eBattleType ||
                         eBattleStateType.ePVP == eBattleType ||
-                        eBattleStateType.eMazeBattle == eBattleType)
+                        eBattleStateType.eBattleStateType_MazeBattle == eBattleType)
                         HeroMaxCount = 4;
                     else if (eBattleStateType.eRaidBoss == eBattleType)
                         HeroMaxCount = 2;
@@ -367,7 +367,7 @@ namespace PROTOCOL
                     if (uipvp != null)
                         uipvp.SetPVPTeamInfo();
                 }
-                if (packet.BattleStateHero.BattlestateType == (int)eBattleStateType.eDepravityTemple)
+                if (packet.BattleStateHero.BattlestateType == (int)eBattleStateType.eBattleStateType_DepravityTemple)
                 {
                     UIDepravityTemplePopup uiPopup = UIFormManager.Instance.FindUIForm<UIDepravityTemplePopup>("Depravity_Temple_Popup");
                     if (uiPopup != null)
@@ -375,7 +375,7 @@ namespace PROTOCOL
                 }
 
 				//maze
-                if (packet.BattleStateHero.BattlestateType == (int)eBattleStateType.eMazeBattle)
+                if (packet.BattleStateHero.BattlestateType == (int)eBattleStateType.eBattleStateType_MazeBattle)
                 {
                     UIEnterBattle_MazeBattle mazebattle = UIFormManager.Instance.FindUIForm<UIEnterBattle_MazeBattle>("Maze_Battle_EnterInfo");
                     if (mazebattle != null)
@@ -423,7 +423,7 @@ namespace PROTOCOL
 			UIPVP_MatchingStandby uiPVPStandby = UIFormManager.Instance.GetUIForm<UIPVP_MatchingStandby>("Battle_PVP_Matching_StandBy");
 			if (uiPVPStandby != null)
 			{
-				if (packet.result == (int)eRESULT.OK)
+				if (packet.result == (int)eRESULT.R_OK)
 				{
 					// 0 : OK
 					//현재 CLIENT 시각
@@ -689,7 +689,7 @@ namespace PROTOCOL
 				cl_GS_FriendInfo FriendInfo = (cl_GS_FriendInfo)ReceivePakcet.DeserializePacket(btBuffer, iIndex + subPacketSize, out i32Offset, typeof(cl_GS_FriendInfo));
 
 				subPacketSize += i32Offset;
-				if (packet.iResult == (int)eRESULT.OK)
+				if (packet.iResult == (int)eRESULT.R_OK)
 				{
 				}
 				else

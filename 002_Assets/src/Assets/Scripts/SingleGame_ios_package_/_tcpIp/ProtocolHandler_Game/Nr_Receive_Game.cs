@@ -461,14 +461,14 @@ namespace PROTOCOL
 					UIEnterBattle_MazeBattle uiMaze = UIFormManager.Instance.FindUIForm<UIEnterBattle_MazeBattle>("Maze_Battle_EnterInfo");
 					if(uiMaze != null && !uiMaze.gameObject.activeInHierarchy && User.Instance.IsRepeatBattle() == true)
 					{
-						User.Instance.IsReLoadBattleStage(eACTIONPOWER_TYPE.ACTIONPOWER_MAZE);
+						User.Instance.IsReLoadBattleStage(eACTIONPOWER_TYPE.MAZE);
 					}
 				}
 				
 				UIBattle_Repeat_Info uiBattle_Repeat_Info = UIFormManager.Instance.FindUIForm<UIBattle_Repeat_Info>("Battle_Repeat_Info");
 				if( uiBattle_Repeat_Info != null && User.Instance.IsRepeatBattle() == true  )
 				{
-					uiBattle_Repeat_Info.UpdateActionPowerText( eACTIONPOWER_TYPE.ACTIONPOWER_MAZE );
+					uiBattle_Repeat_Info.UpdateActionPowerText( eACTIONPOWER_TYPE.MAZE );
 				}
 			}
 			else

@@ -109,7 +109,7 @@ public class UILobby_Camp_Main : UIForm
                 {
                     if (0 == by8SubData_3)
                     {
-                        eCampSlotState      = eCAMP_SLOT_STATE.eSLOT_LOCK;
+                        eCampSlotState      = eCAMP_SLOT_STATE.LOCK;
                     }
                 }
                 else
@@ -117,13 +117,13 @@ public class UILobby_Camp_Main : UIForm
                 {
                     if (0 == by8SubData_4)
                     {
-                        eCampSlotState      = eCAMP_SLOT_STATE.eSLOT_LOCK;
+                        eCampSlotState      = eCAMP_SLOT_STATE.LOCK;
                     }
                 }
             }
             else
             {
-                eCampSlotState          = eCAMP_SLOT_STATE.eSLOT_USE;
+                eCampSlotState          = eCAMP_SLOT_STATE.USE;
             }
 
             m_Camp_Slot_Data[i].SetData(i, eCampSlotState, TempCampHeroData);
@@ -197,7 +197,7 @@ public class UILobby_Camp_Main : UIForm
                 }
                 break;
 
-            case eCAMP_SLOT_STATE.eSLOT_LOCK:		// 슬롯 오픈 
+            case eCAMP_SLOT_STATE.LOCK:		// 슬롯 오픈 
                 {
                     UILobby_Camp_Slot_Confirm TempUI = UIFormManager.Instance.OpenUIForm<UILobby_Camp_Slot_Confirm>("Camp_Slot_Confirm");
                     if ( null != TempUI )
@@ -211,7 +211,7 @@ public class UILobby_Camp_Main : UIForm
                 }
                 break;
 
-            case eCAMP_SLOT_STATE.eSLOT_USE:			// 영웅 빼기
+            case eCAMP_SLOT_STATE.USE:			// 영웅 빼기
                 {
                     User.Instance.Send_GS_CAMP_SET_REQ(_Camp_Slot_Data.m_bySlotIndex, _Camp_Slot_Data.m_HeroInfo.i64HeroID, 0);
                 }

@@ -20,13 +20,13 @@ using Table;
 public class UIIndoorStore : UIForm
 {
 	// 스토어 탭 버튼
-	private UIButton[] m_btTabs = new UIButton[(int)eSTORE_TAP.Max];
+	private UIButton[] m_btTabs = new UIButton[(int)eSTORE_TAP.MAX];
 	// 스토어 탭 토글
-	private UIToggle[] m_tgTabs = new UIToggle[(int)eSTORE_TAP.Max];
+	private UIToggle[] m_tgTabs = new UIToggle[(int)eSTORE_TAP.MAX];
 	// 스토어 탭 레이블
-	private UILabel[] m_lbTabs = new UILabel[(int)eSTORE_TAP.Max];
+	private UILabel[] m_lbTabs = new UILabel[(int)eSTORE_TAP.MAX];
 	// 스토어 어텐던스 탭 버튼 New 마크
-	private UISprite[] m_spNew = new UISprite[(int)eSTORE_TAP.Max];
+	private UISprite[] m_spNew = new UISprite[(int)eSTORE_TAP.MAX];
 
 	private Transform m_trDLG_Shop;
 	private Transform m_trBtn_Tabs;
@@ -39,7 +39,7 @@ public class UIIndoorStore : UIForm
 
 	private UIButton _btnHelpInfo;
 
-	private eSTORE_TAP m_eStoreTap = eSTORE_TAP.Max;
+	private eSTORE_TAP m_eStoreTap = eSTORE_TAP.MAX;
 
 	private string m_strText = string.Empty;
 
@@ -56,7 +56,7 @@ public class UIIndoorStore : UIForm
 	private CustomGrid _cgTabs;
 	private GameObject _objHeroEquipItem;
 
-	private EventDelegate.Callback[] m_EventDelegate = new EventDelegate.Callback[(int)eSTORE_TAP.Max];
+	private EventDelegate.Callback[] m_EventDelegate = new EventDelegate.Callback[(int)eSTORE_TAP.MAX];
 
 	private List<object> m_ListStore = new List<object>();
 	private List<NrTableItem_Store_Tap_Info> m_ListItem_Store_Tap_Info = new List<NrTableItem_Store_Tap_Info>();
@@ -100,18 +100,18 @@ public class UIIndoorStore : UIForm
 	}
 
 	public override void BindUIEvents() {
-		m_EventDelegate[(int)eSTORE_TAP.Package] = BtnClick_Package;
-		m_EventDelegate[(int)eSTORE_TAP.BonusPackage] = BtnClick_BonusPackage;
+		m_EventDelegate[(int)eSTORE_TAP.PACKAGE] = BtnClick_Package;
+		m_EventDelegate[(int)eSTORE_TAP.BONUSPACKAGE] = BtnClick_BonusPackage;
 		m_EventDelegate[(int)eSTORE_TAP.Item] = BtnClick_PackItem;
-		m_EventDelegate[(int)eSTORE_TAP.Gold] = BtnClick_Gold;
-		m_EventDelegate[(int)eSTORE_TAP.Hearts] = BtnClick_Hearts;
-		m_EventDelegate[(int)eSTORE_TAP.Etc] = BtnClick_Etc;
-		m_EventDelegate[(int)eSTORE_TAP.Raid] = BtnClick_Raid;
+		m_EventDelegate[(int)eSTORE_TAP.GOLD] = BtnClick_Gold;
+		m_EventDelegate[(int)eSTORE_TAP.HEARTS] = BtnClick_Hearts;
+		m_EventDelegate[(int)eSTORE_TAP.ETC] = BtnClick_Etc;
+		m_EventDelegate[(int)eSTORE_TAP.RAID] = BtnClick_Raid;
 		m_EventDelegate[(int)eSTORE_TAP.PVP] = BtnClick_PVP;
-		m_EventDelegate[(int)eSTORE_TAP.Guild] = BtnClick_Guild;
-		m_EventDelegate[(int)eSTORE_TAP.Event] = BtnClick_Event;
-		m_EventDelegate[(int)eSTORE_TAP.Honor] = BtnClick_Honor;
-		m_EventDelegate[(int)eSTORE_TAP.Crystal] = BtnClick_Crystal;
+		m_EventDelegate[(int)eSTORE_TAP.GUILD] = BtnClick_Guild;
+		m_EventDelegate[(int)eSTORE_TAP.EVENT] = BtnClick_Event;
+		m_EventDelegate[(int)eSTORE_TAP.HONOR] = BtnClick_Honor;
+		m_EventDelegate[(int)eSTORE_TAP.CRYSTAL] = BtnClick_Crystal;
 		
 		BindEvent(_btnHelpInfo, BtnClick_HelpInfo);
 	}
@@ -138,7 +138,7 @@ public class UIIndoorStore : UIForm
 			kLobbyMain_UI.SwitchUI_PlayerLocation(Teldetec.COMMON.ePlayerLocation.Building_Content);
 		}
 
-		m_eStoreTap = eSTORE_TAP.Max;
+		m_eStoreTap = eSTORE_TAP.MAX;
 		m_strText = NrTSingleton<TableText>.Instance.GetTextByInterface("1008");
 
 		if (!UIFormManager.Instance.IsTitleGameObjectData(gameObject.name))
@@ -213,7 +213,7 @@ public class UIIndoorStore : UIForm
 		_listButtonInfo.Clear();
 		NrTableItem_Store_Tap_Info item_Store_Tap_Info = null;
 		m_ListItem_Store_Tap_Info.Clear();
-		for (short i = 0; i < (short)eSTORE_TAP.Max; ++i)
+		for (short i = 0; i < (short)eSTORE_TAP.MAX; ++i)
 		{
 			if (i == (short)eSTORE_TAP.Adventure)
 			{
@@ -302,7 +302,7 @@ public class UIIndoorStore : UIForm
 
 	public void BtnClick_Package()
 	{
-		SelectTap(eSTORE_TAP.Package);
+		SelectTap(eSTORE_TAP.PACKAGE);
 	}
 
 	public void BtnClick_BonusPackage()
@@ -322,7 +322,7 @@ public class UIIndoorStore : UIForm
 			}
 		}
 
-		SelectTap(eSTORE_TAP.BonusPackage);
+		SelectTap(eSTORE_TAP.BONUSPACKAGE);
 	}
 
 	public void BtnClick_PackItem()
@@ -331,22 +331,22 @@ public class UIIndoorStore : UIForm
 	}
 	public void BtnClick_Gold()
 	{
-		SelectTap(eSTORE_TAP.Gold);
+		SelectTap(eSTORE_TAP.GOLD);
 	}
 
 	public void BtnClick_Hearts()
 	{
-		SelectTap(eSTORE_TAP.Hearts);
+		SelectTap(eSTORE_TAP.HEARTS);
 	}
 
 	public void BtnClick_Etc()
 	{
-		SelectTap(eSTORE_TAP.Etc);
+		SelectTap(eSTORE_TAP.ETC);
 	}
 
 	public void BtnClick_Raid()
 	{
-		SelectTap(eSTORE_TAP.Raid);
+		SelectTap(eSTORE_TAP.RAID);
 	}
 
 	public void BtnClick_PVP()
@@ -356,21 +356,21 @@ public class UIIndoorStore : UIForm
 
 	public void BtnClick_Guild()
 	{
-		SelectTap(eSTORE_TAP.Guild);
+		SelectTap(eSTORE_TAP.GUILD);
 	}
 
 	public void BtnClick_Event()
 	{
-		SelectTap(eSTORE_TAP.Event);
+		SelectTap(eSTORE_TAP.EVENT);
 	}
 
 	public void BtnClick_Honor()
 	{
-		SelectTap(eSTORE_TAP.Honor);
+		SelectTap(eSTORE_TAP.HONOR);
 	}
 	public void BtnClick_Crystal()
 	{
-		SelectTap(eSTORE_TAP.Crystal);
+		SelectTap(eSTORE_TAP.CRYSTAL);
 	}
 	
 	#endregion
@@ -378,7 +378,7 @@ public class UIIndoorStore : UIForm
 	// 어텐던스 탭 버튼의 신규 아이콘 갱신.
 	private void _CheckNoticeTap()
 	{
-		for (eSTORE_TAP i = 0; i < eSTORE_TAP.Max; ++i)
+		for (eSTORE_TAP i = 0; i < eSTORE_TAP.MAX; ++i)
 		{
 			bool isShowTapNew = _IsShowNoticeTap(i);
 			_ShowAttendanceTapButton(isShowTapNew, i);
@@ -420,7 +420,7 @@ public class UIIndoorStore : UIForm
 	private void _ShowAttendanceTapButton(bool isShow, eSTORE_TAP tapType)
 	{
 		// 숫자가 넘어오면 화면 앞의 버튼 정보에서 벗어난 수 이므로 리턴.
-		if (tapType >= eSTORE_TAP.Max)
+		if (tapType >= eSTORE_TAP.MAX)
 			return;
 
 		if (m_spNew[(int)tapType] != null)
@@ -436,7 +436,7 @@ public class UIIndoorStore : UIForm
 		m_eStoreTap = eStoreTap;
 
 		// 보너스 패키지 팝업 관련
-		if (m_eStoreTap == eSTORE_TAP.BonusPackage)
+		if (m_eStoreTap == eSTORE_TAP.BONUSPACKAGE)
 		{
 			m_scrollViewBanner.gameObject.SetActive(false);
 			m_scrollView_Page.gameObject.SetActive(false);
@@ -552,7 +552,7 @@ public class UIIndoorStore : UIForm
 		}
 
 		// 변경 된 후 해당 상품 탭을 초기화 시켜야 해당 탭의 신규 표시가 보이지 않음.
-		NrTSingleton<TableItem_Store_Tap_Info>.Instance.SetOpenTap(eSTORE_TAP.Max);
+		NrTSingleton<TableItem_Store_Tap_Info>.Instance.SetOpenTap(eSTORE_TAP.MAX);
 		// 스토어 탭에 따른 리스트 갱신 끝.
 
 		// 재화 종류 변경.
@@ -682,7 +682,7 @@ public class UIIndoorStore : UIForm
 		}
 
 		// 변경 된 후 해당 상품 탭을 초기화 시켜야 해당 탭의 신규 표시가 보이지 않음.
-		NrTSingleton<TableItem_Store_Tap_Info>.Instance.SetOpenTap(eSTORE_TAP.Max);
+		NrTSingleton<TableItem_Store_Tap_Info>.Instance.SetOpenTap(eSTORE_TAP.MAX);
 		// 스토어 탭에 따른 리스트 갱신 끝.
 
 		// 재화 종류 변경.
@@ -701,16 +701,16 @@ public class UIIndoorStore : UIForm
 			case eSTORE_TAP.Item:
 				User.Instance.SetActionPower_ForStore(UILobbyUserInfo.eResourceType.FriendPoint);
 				break;
-			case eSTORE_TAP.Gold:
+			case eSTORE_TAP.GOLD:
 				User.Instance.SetActionPower_ForStore(UILobbyUserInfo.eResourceType.FriendPoint);
 				break;
-			case eSTORE_TAP.Etc:
+			case eSTORE_TAP.ETC:
 				User.Instance.SetActionPower_ForStore(UILobbyUserInfo.eResourceType.CrystalPoint);
 				break;
-			case eSTORE_TAP.Honor:
+			case eSTORE_TAP.HONOR:
 				User.Instance.SetActionPower_ForStore(UILobbyUserInfo.eResourceType.PVPPoint);
 				break;
-			case eSTORE_TAP.Crystal:
+			case eSTORE_TAP.CRYSTAL:
 				User.Instance.SetActionPower_ForStore(UILobbyUserInfo.eResourceType.CrystalPoint);
 				break;
 			default:
@@ -752,9 +752,9 @@ public class UIIndoorStore : UIForm
 					return;
 				}
 
-				if (PackagePopupManager.Instance.GetPackageType_StoreItem(i16Index) == ePACKAGE_TYPE.eGrowth)
+				if (PackagePopupManager.Instance.GetPackageType_StoreItem(i16Index) == ePACKAGE_TYPE.GROWTH)
 				{
-					PACKAGE_TYPE_INFO type_info = User.Instance.PackageData.GetTypeInfo(ePACKAGE_TYPE.eGrowth);
+					PACKAGE_TYPE_INFO type_info = User.Instance.PackageData.GetTypeInfo(ePACKAGE_TYPE.GROWTH);
 					if (type_info != null)
 					{
 						if (User.Instance.PackageData.IsFinish_Growth() == false)
@@ -1061,7 +1061,7 @@ public class UIIndoorStore : UIForm
 		}
 
 		_banner_target_itemindex = itemindex;
-		m_eStoreTap = eSTORE_TAP.Max;
+		m_eStoreTap = eSTORE_TAP.MAX;
 		m_EventDelegate[tableItem_Store.i16StoreTap].Invoke();
 	}
 

@@ -149,17 +149,17 @@ public class UIHeroManagement_ExpBook_HeroList : CMovePanel
 
     private void BtnClick_FilterLevel()
     {
-        this.FilterSelect(eFILTER_SORT_OPTION.eFILTER_SORT_OPTION_LEVEL);
+        this.FilterSelect(eFILTER_SORT_OPTION.LEVEL);
     }
 
     private void BtnClick_FilterGrade()
     {
-        this.FilterSelect(eFILTER_SORT_OPTION.eFILTER_SORT_OPTION_GRADE);
+        this.FilterSelect(eFILTER_SORT_OPTION.GRADE);
     }
 
     private void BtnClick_FilterRarity()
     {
-        this.FilterSelect(eFILTER_SORT_OPTION.eFILTER_SORT_OPTION_RARITY);
+        this.FilterSelect(eFILTER_SORT_OPTION.RARITY);
     }
 
     public void Init(UIForm UIParent)
@@ -175,7 +175,7 @@ public class UIHeroManagement_ExpBook_HeroList : CMovePanel
     public void Open(bool bSortInit)
     {
         this._eSortWay = User.Instance.GetHeroSortWayOption("HeroSortExpBook");
-        this._eFilterOption = eFILTER_SORT_OPTION.eFILTER_SORT_OPTION_MAX;
+        this._eFilterOption = eFILTER_SORT_OPTION.MAX;
         eFILTER_SORT_OPTION hSortFilter = User.Instance.GetHeroFilterSortOption("HeroSortExpBook");
         if (this._eSortWay == eSORT_WAY.eSORT_WAY_HIGH)
         {
@@ -265,19 +265,19 @@ public class UIHeroManagement_ExpBook_HeroList : CMovePanel
                         }
                         else
                         {
-                            if (_eHeroSortFilter == eFILTER_SORT_OPTION.eFILTER_SORT_OPTION_LEVEL)
+                            if (_eHeroSortFilter == eFILTER_SORT_OPTION.LEVEL)
                             {
                                 this.m_HeroProductsCG._dataManager._TotalDataList.Sort(new Comparison<object>(SortUtility.SortByHeroInfoLevel));
                             }
                             else
                             {
-                                if (_eHeroSortFilter == eFILTER_SORT_OPTION.eFILTER_SORT_OPTION_GRADE)
+                                if (_eHeroSortFilter == eFILTER_SORT_OPTION.GRADE)
                                 {
                                     this.m_HeroProductsCG._dataManager._TotalDataList.Sort(new Comparison<object>(SortUtility.SortByHeroInfoGrade));
                                 }
                                 else
                                 {
-                                    if (_eHeroSortFilter == eFILTER_SORT_OPTION.eFILTER_SORT_OPTION_RARITY)
+                                    if (_eHeroSortFilter == eFILTER_SORT_OPTION.RARITY)
                                     {
                                         this.m_HeroProductsCG._dataManager._TotalDataList.Sort(new Comparison<object>(SortUtility.SortByHeroInfoRarity));
                                     }

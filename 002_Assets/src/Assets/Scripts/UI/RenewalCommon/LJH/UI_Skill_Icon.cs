@@ -2,7 +2,7 @@ using Teldetec.COMMON;
 using System;
 using UnityEngine;
 using MelreLix;
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 using Core.Memory;
 
 #region [class - UISkillIcon]

@@ -1,4 +1,4 @@
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 using foundation;
 using Teldetec.COMMON;
 using ResData;
@@ -98,7 +98,7 @@ public class HeroSelect_Menu_Left : CMovePanel
         {
             switch (_eCurrentWeaponType)
             {
-                case eWEAPON_TYPE.WEAPON_TYPE_AXE:
+                case eWEAPON_TYPE.WEAPON_AXE:
                     BtnClick_WeaponAxe();
                     break;
                 case eWEAPON_TYPE.WEAPON_TYPE_CROSSBOW:
@@ -107,10 +107,10 @@ public class HeroSelect_Menu_Left : CMovePanel
                 case eWEAPON_TYPE.WEAPON_TYPE_HALFBERD:
                     BtnClick_WeaponSpear();
                     break;
-                case eWEAPON_TYPE.WEAPON_TYPE_STAFF:
+                case eWEAPON_TYPE.WEAPON_STAFF:
                     BtnClick_WeaponStaff();
                     break;
-                case eWEAPON_TYPE.WEAPON_TYPE_SWORD:
+                case eWEAPON_TYPE.WEAPON_SWORD:
                     BtnClick_WeaponSword();
                     break;
             }
@@ -126,8 +126,8 @@ public class HeroSelect_Menu_Left : CMovePanel
     {
         _eSelectWeaponType = WeaponType.eSword;
 
-        int i32FemaleHeroKind = foundation.NrTSingleton<TableHeroStatus>.Instance.Get(eWEAPON_TYPE.WEAPON_TYPE_SWORD).FemaleCharKind;
-        int i32MaleHeroKind = foundation.NrTSingleton<TableHeroStatus>.Instance.Get(eWEAPON_TYPE.WEAPON_TYPE_SWORD).MaleCharKind;
+        int i32FemaleHeroKind = foundation.NrTSingleton<TableHeroStatus>.Instance.Get(eWEAPON_TYPE.WEAPON_SWORD).FemaleCharKind;
+        int i32MaleHeroKind = foundation.NrTSingleton<TableHeroStatus>.Instance.Get(eWEAPON_TYPE.WEAPON_SWORD).MaleCharKind;
 
         _i32HeroKind = (_eBodyStyle == eBodyStyle.BODY_WOMAN) ? i32FemaleHeroKind : i32MaleHeroKind;
 
@@ -153,8 +153,8 @@ public class HeroSelect_Menu_Left : CMovePanel
     {
         _eSelectWeaponType = WeaponType.eAxe;
 
-        int i32FemaleHeroKind = foundation.NrTSingleton<TableHeroStatus>.Instance.Get(eWEAPON_TYPE.WEAPON_TYPE_AXE).FemaleCharKind;
-        int i32MaleHeroKind = foundation.NrTSingleton<TableHeroStatus>.Instance.Get(eWEAPON_TYPE.WEAPON_TYPE_AXE).MaleCharKind;
+        int i32FemaleHeroKind = foundation.NrTSingleton<TableHeroStatus>.Instance.Get(eWEAPON_TYPE.WEAPON_AXE).FemaleCharKind;
+        int i32MaleHeroKind = foundation.NrTSingleton<TableHeroStatus>.Instance.Get(eWEAPON_TYPE.WEAPON_AXE).MaleCharKind;
 
         _i32HeroKind = (_eBodyStyle == eBodyStyle.BODY_WOMAN) ? i32FemaleHeroKind : i32MaleHeroKind;
 
@@ -181,8 +181,8 @@ public class HeroSelect_Menu_Left : CMovePanel
     {
         _eSelectWeaponType = WeaponType.eStaff;
 
-        int i32FemaleHeroKind = foundation.NrTSingleton<TableHeroStatus>.Instance.Get(eWEAPON_TYPE.WEAPON_TYPE_STAFF).FemaleCharKind;
-        int i32MaleHeroKind = foundation.NrTSingleton<TableHeroStatus>.Instance.Get(eWEAPON_TYPE.WEAPON_TYPE_STAFF).MaleCharKind;
+        int i32FemaleHeroKind = foundation.NrTSingleton<TableHeroStatus>.Instance.Get(eWEAPON_TYPE.WEAPON_STAFF).FemaleCharKind;
+        int i32MaleHeroKind = foundation.NrTSingleton<TableHeroStatus>.Instance.Get(eWEAPON_TYPE.WEAPON_STAFF).MaleCharKind;
 
         _i32HeroKind = (_eBodyStyle == eBodyStyle.BODY_WOMAN) ? i32FemaleHeroKind : i32MaleHeroKind;
 
@@ -247,14 +247,14 @@ public class HeroSelect_Menu_Left : CMovePanel
         UIHeroSelect_Menu uiMenu = _uiForm as UIHeroSelect_Menu;
         uiMenu._AddHeadLookAt();
 
-        eWEAPON_TYPE weaponType = eWEAPON_TYPE.WEAPON_TYPE_SWORD;
+        eWEAPON_TYPE weaponType = eWEAPON_TYPE.WEAPON_SWORD;
         switch (_eSelectWeaponType)
         {
-            case WeaponType.eSword: weaponType = eWEAPON_TYPE.WEAPON_TYPE_SWORD; break;
-            case WeaponType.eAxe: weaponType = eWEAPON_TYPE.WEAPON_TYPE_AXE; break;
+            case WeaponType.eSword: weaponType = eWEAPON_TYPE.WEAPON_SWORD; break;
+            case WeaponType.eAxe: weaponType = eWEAPON_TYPE.WEAPON_AXE; break;
             case WeaponType.eBow: weaponType = eWEAPON_TYPE.WEAPON_TYPE_CROSSBOW; break;
             case WeaponType.eSpear: weaponType = eWEAPON_TYPE.WEAPON_TYPE_HALFBERD; break;
-            case WeaponType.eStaff: weaponType = eWEAPON_TYPE.WEAPON_TYPE_STAFF; break;
+            case WeaponType.eStaff: weaponType = eWEAPON_TYPE.WEAPON_STAFF; break;
         }
 
         //메인 메뉴

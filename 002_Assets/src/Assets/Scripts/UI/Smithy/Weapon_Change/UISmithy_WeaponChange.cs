@@ -177,7 +177,7 @@ public class UISmithy_WeaponChange : UIForm
         {
             if (User.Instance.Hearts < _clTable.i64ItemNum_Need)
             {
-                User.Instance.OpenMessageBox_ForEnterShop(eSTORE_TAP.TAP_GOLD);
+                User.Instance.OpenMessageBox_ForEnterShop(eSTORE_TAP.GOLD);
                 return;
             }
         }

@@ -162,7 +162,7 @@ public class UIDungeonIcon : MonoBehaviour
         this._floorID = battleInfo.FloorID;
         this._difficultyLv = battleInfo.Difficulty_level;
         this._isBoss = (battleInfo.StageBossType == Teldetec.COMMON.eStageBossType.STAGE_BOSS_TYPE_BOSS) ? true : false;
-        this._isMiddleBoss = (battleInfo.StageBossType == Teldetec.COMMON.eStageBossType.STAGE_BOSS_TYPE_MID_BOSS) ? true : false;
+        this._isMiddleBoss = (battleInfo.StageBossType == Teldetec.COMMON.eStageBossType.midboss) ? true : false;
 
         this._tranBoss.gameObject.SetActive(false);
         this._tranMiddleBoss.gameObject.SetActive(false);
@@ -313,7 +313,7 @@ public class UIDungeonIcon : MonoBehaviour
                 this._uiLabel_RewardInfo.gameObject.SetActive(true);
             }
         }
-        else if (TableData.StageType == Teldetec.COMMON.eDT_StageType.DT_BOSS) // 보스
+        else if (TableData.StageType == Teldetec.COMMON.eDT_StageType.boss) // 보스
         {
             this._tranBoss.gameObject.SetActive(true);
             this._uiIcon_Boss.gameObject.SetActive(true);

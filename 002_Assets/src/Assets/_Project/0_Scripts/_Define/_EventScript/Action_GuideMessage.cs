@@ -1,6 +1,6 @@
 using UnityEngine;
 using MelreLix;
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 using foundation;
 
 public class Action_GuideMessage : EventTriggerSystem.Action

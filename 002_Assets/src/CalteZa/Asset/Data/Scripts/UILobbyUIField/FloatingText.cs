@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 
 public class FloatingText : MonoBehaviour
 {

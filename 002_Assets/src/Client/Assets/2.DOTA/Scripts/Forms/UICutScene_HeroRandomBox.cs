@@ -726,8 +726,8 @@ public class UICutScene_HeroRandomBox : UIForm
 
 		switch( eWeaponType ) {
 		case eWEAPON_TYPE.eMACE: weaponName = "Sword"; break;
-		case eWEAPON_TYPE.eAXE: weaponName = "Axe"; break;
-		case eWEAPON_TYPE.eSPEAR: weaponName = "Spear"; break;
+		case eWEAPON_TYPE.WEAPON_AXE: weaponName = "Axe"; break;
+		case eWEAPON_TYPE.WEAPON_SPEAR: weaponName = "Spear"; break;
 		case eWEAPON_TYPE.eSHOTTER: weaponName = "Arrow"; break;
 		case eWEAPON_TYPE.eASSASSIN: weaponName = "Stick"; break;
 		}

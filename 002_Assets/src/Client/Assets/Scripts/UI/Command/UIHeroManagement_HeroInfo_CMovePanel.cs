@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using MelreLix;
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 using Core.Memory;
 using foundation;
 using Teldetec.COMMON;
@@ -412,9 +412,9 @@ public class UIHeroManagement_HeroInfo_CMovePanel : CMovePanel
     }
     void _onClickPromotion()
     {
-        if (NrTSingleton<Hero_Contentlimit>.Instance.CheckContentLimit(eHEROCONTENTLIMIT.PROMOTION))
+        if (NrTSingleton<Hero_Contentlimit>.Instance.CheckContentLimit(eHEROCONTENTLIMIT.Promotion))
         {
-            UIFormManager.Instance.OpenNotify(NrTSingleton<Hero_Contentlimit>.Instance.GetString(eHEROCONTENTLIMIT.PROMOTION), 2.5f, 0);
+            UIFormManager.Instance.OpenNotify(NrTSingleton<Hero_Contentlimit>.Instance.GetString(eHEROCONTENTLIMIT.Promotion), 2.5f, 0);
             return;
         }
 
@@ -432,7 +432,7 @@ public class UIHeroManagement_HeroInfo_CMovePanel : CMovePanel
         if (_clHeroInfo.i64HeroID == 0)
             return;
 
-        if (User.Instance.SendHeroAutoEquip(_clHeroInfo.i64HeroID, eEQUIPITEM_POSTYPE.eEQUIPITEM_POSTYPE_WEAPON, true, IsDepravityTempleInfo()))
+        if (User.Instance.SendHeroAutoEquip(_clHeroInfo.i64HeroID, eEQUIPITEM_POSTYPE.WEAPON, true, IsDepravityTempleInfo()))
         {
             UIHeroManagement_HeroInfo uiHeroManager = UIFormManager.Instance.FindUIForm<UIHeroManagement_HeroInfo>("HeroDetailInfo_dlg_4") as UIHeroManagement_HeroInfo;
             if (uiHeroManager != null)
@@ -445,7 +445,7 @@ public class UIHeroManagement_HeroInfo_CMovePanel : CMovePanel
 
     void _onClickAutoUnEquip()
     {
-        if (User.Instance.SendHeroAutoUnEquip(_clHeroInfo.i64HeroID, eEQUIPITEM_POSTYPE.eEQUIPITEM_POSTYPE_WEAPON, true))
+        if (User.Instance.SendHeroAutoUnEquip(_clHeroInfo.i64HeroID, eEQUIPITEM_POSTYPE.WEAPON, true))
         {
             UIHeroManagement_HeroInfo uiHeroManager = UIFormManager.Instance.FindUIForm<UIHeroManagement_HeroInfo>("HeroDetailInfo_dlg_4") as UIHeroManagement_HeroInfo;
             if (uiHeroManager != null)
@@ -649,7 +649,7 @@ public class UIHeroManagement_HeroInfo_CMovePanel : CMovePanel
         _selectedTab = eHeroTab;
         {
             bool bActive = true;
-            for (int i = 0; i < (int)eEQUIPITEM_POSTYPE.eEQUIPITEM_POSTYPE_MAX; i++)
+            for (int i = 0; i < (int)eEQUIPITEM_POSTYPE.MAX; i++)
             {
                 bActive = true;
                 if (_selectedTab != UIHeroManagement_HeroInfo_CMovePanel.eHERO_INFO_TAB.eCostume)
@@ -703,7 +703,7 @@ public class UIHeroManagement_HeroInfo_CMovePanel : CMovePanel
                     continue;
                 }
 
-                if (temp_Item_Info.GetItemRankType() != eITEM_RANK_TYPE.eITEM_RANK_TYPE_WEAPON)
+                if (temp_Item_Info.GetItemRankType() != eITEM_RANK_TYPE.WEAPON)
                 {
                     continue;
                 }
@@ -777,7 +777,7 @@ public class UIHeroManagement_HeroInfo_CMovePanel : CMovePanel
                     continue;
                 }
 
-                if (temp_Item_Info.GetItemRankType() != eITEM_RANK_TYPE.eITEM_RANK_TYPE_COSTUME)
+                if (temp_Item_Info.GetItemRankType() != eITEM_RANK_TYPE.COSTUME)
                 {
                     continue;
                 }
@@ -931,7 +931,7 @@ public class UIHeroManagement_HeroInfo_CMovePanel : CMovePanel
         if (uiItemDetailView != null)
         {
             uiItemDetailView.SelectHeroSerial = _clHeroInfo.i64HeroID;
-            uiItemDetailView.SetInfo( item, Define_Item.GetEquipPosTypeByItemType(tempItemInfo.eItemType), eWEAPON_TYPE.eWEAPON_TYPE_NONE, UIItemDetailViewManager.eWINDOW_STATE.NORMAL);
+            uiItemDetailView.SetInfo( item, Define_Item.GetEquipPosTypeByItemType(tempItemInfo.eItemType), eWEAPON_TYPE.WEAPON_NONE, UIItemDetailViewManager.eWINDOW_STATE.NORMAL);
         }
     }
 
@@ -1436,7 +1436,7 @@ public class UIHeroManagement_HeroInfo_CMovePanel : CMovePanel
     {
         UIBattleTeamEdit2 uiBattleTeam = UIFormManager.Instance.FindUIForm<UIBattleTeamEdit2>("HeroList_TeamEdit2");
         if ((null != uiBattleTeam) && uiBattleTeam.gameObject.activeSelf &&
-            (uiBattleTeam.BattleRoomType == eBattleRoomType.eBattleRoomType_DepravityTemple))
+            (uiBattleTeam.BattleRoomType == eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE))
         {
             return true;
         }
@@ -1562,7 +1562,7 @@ public class UIHeroManagement_HeroInfo_CMovePanel : CMovePanel
             }
             else
             {
-                if( item.EquipItemPosType == eEQUIPITEM_POSTYPE.eEQUIPITEM_POSTYPE_WEAPON )
+                if( item.EquipItemPosType == eEQUIPITEM_POSTYPE.WEAPON )
                 {
                     _onOpenWeapon();
                 }
@@ -2075,7 +2075,7 @@ public class UIHeroManagement_HeroInfo_CMovePanel : CMovePanel
                 ScreenUtility.ChangeLayerWithAllChildren(goItem.transform, (int)TsLayer.VIEW_UI);
 
                 _item = goItem.GetComponent<UIInventory_Item>();
-                _item.Initialize(eEQUIPITEM_POSTYPE.eEQUIPITEM_POSTYPE_MAX);
+                _item.Initialize(eEQUIPITEM_POSTYPE.MAX);
                 _item.EquipItemPosType = pos;
 
                 Transform tfSetItem = tf.FindChild(StringBuilder.StringFormat("Sprite_Set{0}", (int)pos + 1));
@@ -2096,13 +2096,13 @@ public class UIHeroManagement_HeroInfo_CMovePanel : CMovePanel
         {
             if (_item != null)
             {
-                _item.Initialize(eEQUIPITEM_POSTYPE.eEQUIPITEM_POSTYPE_MAX);
+                _item.Initialize(eEQUIPITEM_POSTYPE.MAX);
             }
         }
 
         public void SetInfo(ITEM item, bool IsEquipItem)
         {
-            _item.SetData(item, false, IsEquipItem, eEQUIPITEM_POSTYPE.eEQUIPITEM_POSTYPE_MAX);
+            _item.SetData(item, false, IsEquipItem, eEQUIPITEM_POSTYPE.MAX);
 
             if (_btn == null)
             {

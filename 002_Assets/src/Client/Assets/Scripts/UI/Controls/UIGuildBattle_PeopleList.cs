@@ -27,11 +27,11 @@ public class UIGuildBattle_PeopleList : UIForm
     List<object> _lisGuildPeopleInfo = new List<object>();
     List<UIGuildPeoples_List.clGuildPeople> _listGuildPeopleToSort = new List<UIGuildPeoples_List.clGuildPeople>();
 
-    eGuildBattleType _guildBattleType = eGuildBattleType.MaxType;
+    eGuildBattleType _guildBattleType = eGuildBattleType.eGuildBattleType_MAX;
     GUILD_BATTLE_USER_INFO[] _selectGuildUser = new GUILD_BATTLE_USER_INFO[(int)eGuildBattleRank.BestMemverMaxCount];
 
     eSORT_WAY _eSortWay = eSORT_WAY.DESCENDING;
-    eFILTER_SORT_OPTION _eFilterOption = eFILTER_SORT_OPTION.Level;
+    eFILTER_SORT_OPTION _eFilterOption = eFILTER_SORT_OPTION.LEVEL;
 
     public override void BindUIControls ()
     {
@@ -49,18 +49,18 @@ public class UIGuildBattle_PeopleList : UIForm
         BindControl<UIButton> (ref _btnSortFilter[(int)eFILTER_SORT_OPTION.Defence], "Btn_Defence");
         BindControl<UIButton> (ref _btnSortFilter[(int)eFILTER_SORT_OPTION.Attack], "Btn_Attack");
         BindControl<UIButton> (ref _btnSortFilter[(int)eFILTER_SORT_OPTION.FightingPower], "Btn_FightingPower");
-        BindControl<UIButton> (ref _btnSortFilter[(int)eFILTER_SORT_OPTION.Level], "Btn_Level");
-        BindControl<UIButton> (ref _btnSortFilter[(int)eFILTER_SORT_OPTION.Grade], "Btn_Grade");
-        BindControl<UIButton> (ref _btnSortFilter[(int)eFILTER_SORT_OPTION.Rarity], "Btn_Rarity");
+        BindControl<UIButton> (ref _btnSortFilter[(int)eFILTER_SORT_OPTION.LEVEL], "Btn_Level");
+        BindControl<UIButton> (ref _btnSortFilter[(int)eFILTER_SORT_OPTION.GRADE], "Btn_Grade");
+        BindControl<UIButton> (ref _btnSortFilter[(int)eFILTER_SORT_OPTION.RARITY], "Btn_Rarity");
 
         BindControl<UIToggle> (ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.Health], "Btn_Life");
         BindControl<UIToggle> (ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.MagicDefence], "Btn_MagicDefence");
         BindControl<UIToggle> (ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.Defence], "Btn_Defence");
         BindControl<UIToggle> (ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.Attack], "Btn_Attack");
         BindControl<UIToggle> (ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.FightingPower], "Btn_FightingPower");
-        BindControl<UIToggle> (ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.Level], "Btn_Level");
-        BindControl<UIToggle> (ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.Grade], "Btn_Grade");
-        BindControl<UIToggle> (ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.Rarity], "Btn_Rarity");
+        BindControl<UIToggle> (ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.LEVEL], "Btn_Level");
+        BindControl<UIToggle> (ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.GRADE], "Btn_Grade");
+        BindControl<UIToggle> (ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.RARITY], "Btn_Rarity");
 
         BindControl<UILabel> (ref _lbSortWay_Up, "Label_Up");
         BindControl<UILabel> (ref _lbFilterOption, "Label_Order");
@@ -80,9 +80,9 @@ public class UIGuildBattle_PeopleList : UIForm
         BindEvent(_btnSortFilter[(int)eFILTER_SORT_OPTION.Defence], _onSortFilter_DiffensePhysical);
         BindEvent(_btnSortFilter[(int)eFILTER_SORT_OPTION.Attack], _onSortFilter_AttackPoint);
         BindEvent(_btnSortFilter[(int)eFILTER_SORT_OPTION.FightingPower], _onSortFilter_FightPower);
-        BindEvent(_btnSortFilter[(int)eFILTER_SORT_OPTION.Level], _onSortFilter_Level);
-        BindEvent(_btnSortFilter[(int)eFILTER_SORT_OPTION.Grade], _onSortFilter_Grade);
-        BindEvent (_btnSortFilter[(int)eFILTER_SORT_OPTION.Rarity], _onSortFilter_Rarity);
+        BindEvent(_btnSortFilter[(int)eFILTER_SORT_OPTION.LEVEL], _onSortFilter_Level);
+        BindEvent(_btnSortFilter[(int)eFILTER_SORT_OPTION.GRADE], _onSortFilter_Grade);
+        BindEvent (_btnSortFilter[(int)eFILTER_SORT_OPTION.RARITY], _onSortFilter_Rarity);
     }
 
     public override void Init ()
@@ -463,11 +463,11 @@ public class UIGuildBattle_PeopleList : UIForm
             _grGuildPeopleList._dataManager._TotalDataList.Sort(MelreLix.SortUtility.SortByHeroInfoAttack);
         else if (eFilterOption == eFILTER_SORT_OPTION.FightingPower)
             _grGuildPeopleList._dataManager._TotalDataList.Sort(MelreLix.SortUtility.SortByHeroInfoFightPower);
-        else if (eFilterOption == eFILTER_SORT_OPTION.Level)
+        else if (eFilterOption == eFILTER_SORT_OPTION.LEVEL)
             _grGuildPeopleList._dataManager._TotalDataList.Sort(MelreLix.SortUtility.SortByHeroInfoLevel);
-        else if (eFilterOption == eFILTER_SORT_OPTION.Grade)
+        else if (eFilterOption == eFILTER_SORT_OPTION.GRADE)
             _grGuildPeopleList._dataManager._TotalDataList.Sort(MelreLix.SortUtility.SortByHeroInfoGrade);
-        else if (eFilterOption == eFILTER_SORT_OPTION.Rarity)
+        else if (eFilterOption == eFILTER_SORT_OPTION.RARITY)
             _grGuildPeopleList._dataManager._TotalDataList.Sort(MelreLix.SortUtility.SortByHeroInfoRarity);
 
         if (eSortWay == eSORT_WAY.ASCENDING)
@@ -557,17 +557,17 @@ public class UIGuildBattle_PeopleList : UIForm
 
     void _onSortFilter_Level()
     {
-        _onSort(_eSortWay, eFILTER_SORT_OPTION.Level);
+        _onSort(_eSortWay, eFILTER_SORT_OPTION.LEVEL);
     }
 
     void _onSortFilter_Grade()
     {
-        _onSort(_eSortWay, eFILTER_SORT_OPTION.Grade);
+        _onSort(_eSortWay, eFILTER_SORT_OPTION.GRADE);
     }
 
     void _onSortFilter_Rarity()
     {
-        _onSort(_eSortWay, eFILTER_SORT_OPTION.Rarity);
+        _onSort(_eSortWay, eFILTER_SORT_OPTION.RARITY);
     }
 
     #endregion

@@ -2,7 +2,7 @@ using UnityEngine;
 using EventTriggerSystem;
 using Teldetec.COMMON;
 using Teldetec.Spreadsheet;
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 using System.Collections.Generic;
 using foundation;
 

@@ -23,7 +23,7 @@ public class UIEnterBattle_Raid : UIForm
     UILabel m_lbWeekFinalRank;
     UIButton _btnHelpInfo;
 
-    Teldetec.COMMON.eBATTLE_MAPTYPE m_eBATTLE_MAPTYPE = Teldetec.COMMON.eBATTLE_MAPTYPE._MAX;
+    Teldetec.COMMON.eBATTLE_MAPTYPE m_eBATTLE_MAPTYPE = Teldetec.COMMON.eBATTLE_MAPTYPE.MAX;
 
     UIRaidRank _uiRaidRank;
     UIRaidInfo _uiRaidInfo;
@@ -134,7 +134,7 @@ public class UIEnterBattle_Raid : UIForm
     }
     public void AddBackButton()
     {
-        if (m_eBATTLE_MAPTYPE == Teldetec.COMMON.eBATTLE_MAPTYPE.SCENARIO)
+        if (m_eBATTLE_MAPTYPE == Teldetec.COMMON.eBATTLE_MAPTYPE.scenario)
         {
             if (UIFormManager.Instance.IsTitleGameObjectData(this.gameObject.name) == false)
             {
@@ -222,7 +222,7 @@ public class UIEnterBattle_Raid : UIForm
         {
             nNotifyID = (int)NOTIFY.eHelpInfoType.HELP_WORLD_RAID;
         }
-        else if (m_eBATTLE_MAPTYPE == Teldetec.COMMON.eBATTLE_MAPTYPE.SCENARIO)
+        else if (m_eBATTLE_MAPTYPE == Teldetec.COMMON.eBATTLE_MAPTYPE.scenario)
         {
             nNotifyID = (int)NOTIFY.eHelpInfoType.HELP_DAY_RAID;
         }

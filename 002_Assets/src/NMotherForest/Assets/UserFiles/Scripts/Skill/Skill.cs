@@ -543,9 +543,9 @@ public class Skill
 			{
 				return;
 			}
-			if (this._battle_skill_info.eSkillType == SkillType.SKILL_TYPE_MULTI_DAMAGE)
+			if (this._battle_skill_info.eSkillType == SkillType.MULTIDAMAGE)
 			{
-				if (this._battle_skill_info.eProjectorType == ProjectorType.PROJECTOR_LINE_BOMB || this._battle_skill_info.eProjectorType == ProjectorType.PROJECTOR_BOX || this._battle_skill_info.eProjectorType == ProjectorType.PROJECTOR_SECTOR || this._battle_skill_info.eProjectorType == ProjectorType.PROJECTOR_DOUBLE_CIRCLE || this._battle_skill_info.eProjectorType == ProjectorType.PROJECTOR_PARTICLE)
+				if (this._battle_skill_info.eProjectorType == ProjectorType.PROJECTOR_LINE_BOMB || this._battle_skill_info.eProjectorType == ProjectorType.PROJECTOR_BOX || this._battle_skill_info.eProjectorType == ProjectorType.SECTOR || this._battle_skill_info.eProjectorType == ProjectorType.PROJECTOR_DOUBLE_CIRCLE || this._battle_skill_info.eProjectorType == ProjectorType.PROJECTOR_PARTICLE)
 				{
 					float num = 0f;
 					Vector3 drawGridPoint = this.GetDrawGridPoint(v, ref num);
@@ -556,7 +556,7 @@ public class Skill
 					this.DrawGridEffect(v, 0f);
 				}
 			}
-			else if (this._battle_skill_info.eProjectorType == ProjectorType.PROJECTOR_LINE_BOMB || this._battle_skill_info.eProjectorType == ProjectorType.PROJECTOR_BOX || this._battle_skill_info.eProjectorType == ProjectorType.PROJECTOR_SECTOR || this._battle_skill_info.eProjectorType == ProjectorType.PROJECTOR_DOUBLE_CIRCLE || this._battle_skill_info.eProjectorType == ProjectorType.PROJECTOR_PARTICLE)
+			else if (this._battle_skill_info.eProjectorType == ProjectorType.PROJECTOR_LINE_BOMB || this._battle_skill_info.eProjectorType == ProjectorType.PROJECTOR_BOX || this._battle_skill_info.eProjectorType == ProjectorType.SECTOR || this._battle_skill_info.eProjectorType == ProjectorType.PROJECTOR_DOUBLE_CIRCLE || this._battle_skill_info.eProjectorType == ProjectorType.PROJECTOR_PARTICLE)
 			{
 				float num2 = 0f;
 				Vector3 drawGridPoint2 = this.GetDrawGridPoint(v, ref num2);
@@ -570,7 +570,7 @@ public class Skill
 				this._RaidBossProjector_Count++;
 			}
 		}
-		else if (this._battle_skill_info.eProjectorType == ProjectorType.PROJECTOR_LINE_BOMB || this._battle_skill_info.eProjectorType == ProjectorType.PROJECTOR_BOX || this._battle_skill_info.eProjectorType == ProjectorType.PROJECTOR_SECTOR || this._battle_skill_info.eProjectorType == ProjectorType.PROJECTOR_DOUBLE_CIRCLE || this._battle_skill_info.eProjectorType == ProjectorType.PROJECTOR_PARTICLE || this._battle_skill_info.eTargetType == TargetType.TAGET_PROJECTOR)
+		else if (this._battle_skill_info.eProjectorType == ProjectorType.PROJECTOR_LINE_BOMB || this._battle_skill_info.eProjectorType == ProjectorType.PROJECTOR_BOX || this._battle_skill_info.eProjectorType == ProjectorType.SECTOR || this._battle_skill_info.eProjectorType == ProjectorType.PROJECTOR_DOUBLE_CIRCLE || this._battle_skill_info.eProjectorType == ProjectorType.PROJECTOR_PARTICLE || this._battle_skill_info.eTargetType == TargetType.TAGET_PROJECTOR)
 		{
 			float num3 = 0f;
 			Vector3 drawGridPoint3 = this.GetDrawGridPoint(v, ref num3);
@@ -720,7 +720,7 @@ public class Skill
 							case ProjectorType.PROJECTOR_LINE_BOMB:
 								targetActorList[i].PlayData.LineEnable = this.TargetCollect_Line(v, targetActorList[i].Position);
 								break;
-							case ProjectorType.PROJECTOR_SECTOR:
+							case ProjectorType.SECTOR:
 							case ProjectorType.PROJECTOR_DOUBLE_CIRCLE:
 							case ProjectorType.PROJECTOR_PARTICLE:
 								if (this._RaidBossProjector_Count > 0)
@@ -1340,14 +1340,14 @@ public class Skill
 			gameObject = actor.gameObject;
 			switch (this._battle_skill_info.eSkillType)
 			{
-			case SkillType.SKILL_TYPE_HEAL:
+			case SkillType.HEAL:
 				origin = actor.Position;
 				break;
 			case SkillType.SKILL_TYPE_PROVOCATION:
 				gameObject = actor.gameObject;
 				lifeTime = this._battle_skill_code.HitCharStateTime;
 				break;
-			case SkillType.SKILL_TYPE_REVIVAL:
+			case SkillType.REVIVAL:
 				origin = actor.Position;
 				break;
 			}
@@ -1490,7 +1490,7 @@ public class Skill
 	public bool IsSkillType_UseAlly()
 	{
 		bool result = false;
-		if (this._battle_skill_info.eSkillType == SkillType.SKILL_TYPE_HEAL || this._battle_skill_info.eSkillType == SkillType.SKILL_TYPE_REVIVAL || this._battle_skill_info.eSkillType == SkillType.SKILL_TYPE_MAGIC_BUFF || this._battle_skill_info.eSkillType == SkillType.SKILL_TYPE_FIELD_BUFF || this._battle_skill_info.eSkillType == SkillType.SKILL_TYPE_MAGIC_FIELD_WEAPON)
+		if (this._battle_skill_info.eSkillType == SkillType.HEAL || this._battle_skill_info.eSkillType == SkillType.REVIVAL || this._battle_skill_info.eSkillType == SkillType.SKILL_TYPE_MAGIC_BUFF || this._battle_skill_info.eSkillType == SkillType.SKILL_TYPE_FIELD_BUFF || this._battle_skill_info.eSkillType == SkillType.SKILL_TYPE_MAGIC_FIELD_WEAPON)
 		{
 			result = true;
 		}
@@ -1499,7 +1499,7 @@ public class Skill
 
 	public bool IsMultiDamage()
 	{
-		return this._battle_skill_info.eSkillType == SkillType.SKILL_TYPE_MULTI_DAMAGE || this._battle_skill_info.eSkillType == SkillType.SKILL_TYPE_MULTI_CIRCLE_DAMAGE;
+		return this._battle_skill_info.eSkillType == SkillType.MULTIDAMAGE || this._battle_skill_info.eSkillType == SkillType.SKILL_TYPE_MULTI_CIRCLE_DAMAGE;
 	}
 
 	public float GetSkillBulletRange()
@@ -1780,7 +1780,7 @@ public class Skill
 			{
 				vector = this._battle_skill_position.RaidBossDrawPos[i];
 			}
-			ActorCreateAgent.CreateSummon(this._actor.UserID, num, this._battle_skill_detail.siSummonUnique, vector, (short)this.m_iSkillLevel, 0.0, this._actor.CharUnique, this._actor.PlayData.GRADE, this._actor.PlayData.Rarity, this._battle_skill_detail.siSummonLifeTime, this._actor.AllyType, this._battle_skill_info.siBattleSkillCodeUnique, eElementType.None);
+			ActorCreateAgent.CreateSummon(this._actor.UserID, num, this._battle_skill_detail.siSummonUnique, vector, (short)this.m_iSkillLevel, 0.0, this._actor.CharUnique, this._actor.PlayData.GRADE, this._actor.PlayData.Rarity, this._battle_skill_detail.siSummonLifeTime, this._actor.AllyType, this._battle_skill_info.siBattleSkillCodeUnique, eElementType.NONE);
 		}
 	}
 
@@ -1860,7 +1860,7 @@ public class Skill
 		foundation.NrTSingleton<PassiveManager>.Instance.PassiveSkillHitApply(this._actor);
 		if (CBattleManager.Instance.IsMagCritiCal(num11))
 		{
-			hitType = HitType.eCRITICAL;
+			hitType = HitType.CRITICAL;
 			foundation.NrTSingleton<PassiveManager>.Instance.PassiveSkillHitCriticalApply(this._actor);
 			float num12 = foundation.NrTSingleton<ItemManager>.Instance.ActorSkillCriAttackApply(this._actor, hitType, num6);
 			float addValue = foundation.NrTSingleton<SkillTreeManager>.Instance.ActorAttackCriDamageSkillTreeApply(this._actor, hitType, num6);
@@ -1886,7 +1886,7 @@ public class Skill
 		if (targetActor.PlayData.CharInfo.eChartype == eCharType.Player)
 		{
 			eBattleConstantType weaponTypeByBattleConstantType = COMMON_Type.GetWeaponTypeByBattleConstantType(targetActor.PlayData.CharInfo.eWeaponType);
-			if (weaponTypeByBattleConstantType != eBattleConstantType.NONE)
+			if (weaponTypeByBattleConstantType != eBattleConstantType.eBattleConstant_NONE)
 			{
 				num10 *= (double)foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(weaponTypeByBattleConstantType).Value;
 			}
@@ -1909,8 +1909,8 @@ public class Skill
 			{
 				double num23 = Math.Min(this._actor.PlayData.MAX_HP - this._actor.PlayData.HP, num18);
 				num18 = Math.Max(1.0, num18);
-				this._actor.PlayData.SetDamage(num18, HitType.eHEAL, false);
-				this._actor.MonoSpuSingle.SetHP(-num18, HitType.eHEAL, StateType.NONE);
+				this._actor.PlayData.SetDamage(num18, HitType.HEAL, false);
+				this._actor.MonoSpuSingle.SetHP(-num18, HitType.HEAL, StateType.NONE);
 			}
 		}
 		num9 -= num10;
@@ -1985,7 +1985,7 @@ public class Skill
 
 	private void _HealTo(Actor targetActor)
 	{
-		HitType hitType = HitType.eHEAL;
+		HitType hitType = HitType.HEAL;
 		foundation.NrTSingleton<PassiveManager>.Instance.PassiveSkillHitApply(this._actor);
 		foundation.NrTSingleton<PassiveManager>.Instance.PassiveSkillDefenseApply(this._actor, targetActor, hitType);
 		float skillDamage_P_atk = COMMON_Type.GetSkillDamage_P_atk(this._actor.PlayData.MinAttack, this._actor.PlayData.BUFF_MinAttack, this.Skill_Level, this._battle_skill_detail.damage_p_atk, this._battle_skill_detail.fInc_damage_p_atk);
@@ -2019,7 +2019,7 @@ public class Skill
 			this.Buff_DrainTargetUnique = targetActor.CharUnique;
 		}
 		this._actor.ApplyBnD(this._siSkillUnique, this.m_iSkillGrade, this.m_iSkillLevel, targetActor, pos, type, bProblem, this.Buff_DrainTargetUnique, false);
-		foundation.NrTSingleton<PassiveManager>.Instance.PassiveSkillDefenseApply(this._actor, targetActor, HitType.eBUFF);
+		foundation.NrTSingleton<PassiveManager>.Instance.PassiveSkillDefenseApply(this._actor, targetActor, HitType.BUFF);
 	}
 
 	private void _ProvokeTo(Actor targetActor)
@@ -2218,7 +2218,7 @@ public class Skill
 				}
 				if (this._battle_skill_info.eTargetType == TargetType.TARGET_CONE || this._battle_skill_info.eTargetType == TargetType.TARGET_CIRCLE)
 				{
-					if (this._battle_skill_info.eSkillType == SkillType.SKILL_TYPE_REVIVAL)
+					if (this._battle_skill_info.eSkillType == SkillType.REVIVAL)
 					{
 						this.DeadTargetCollect_Client(this._skillUsePos);
 					}
@@ -2257,7 +2257,7 @@ public class Skill
 								{
 									if (actor3.PlayData.HP <= 0.0)
 									{
-										if (this._battle_skill_info.eSkillType != SkillType.SKILL_TYPE_REVIVAL)
+										if (this._battle_skill_info.eSkillType != SkillType.REVIVAL)
 										{
 											continue;
 										}
@@ -2273,7 +2273,7 @@ public class Skill
 										case SkillType.SKILL_TYPE_FATALITY:
 											this._DamageTo(actor3, bProblem2);
 											break;
-										case SkillType.SKILL_TYPE_HEAL:
+										case SkillType.HEAL:
 											this._HealTo(actor3);
 											break;
 										case SkillType.SKILL_TYPE_MAGIC_BUFF:
@@ -2286,7 +2286,7 @@ public class Skill
 										case SkillType.SKILL_TYPE_PROVOCATION:
 											this._ProvokeTo(actor3);
 											break;
-										case SkillType.SKILL_TYPE_REVIVAL:
+										case SkillType.REVIVAL:
 											this._RevivalTo(actor3);
 											break;
 										}
@@ -2407,7 +2407,7 @@ public class Skill
 					if (this.IsSkillType_UseAlly() || actor.PlayData.DefenseType != eDefenseType.Non_Attackable)
 					{
 						this.ApplyEffect(this._targetActorLists[i], actor.Position);
-						if (this._battle_skill_info.eSkillType == SkillType.SKILL_TYPE_HEAL)
+						if (this._battle_skill_info.eSkillType == SkillType.HEAL)
 						{
 							this._HealTo(actor);
 						}
@@ -2537,7 +2537,7 @@ public class Skill
 		Vector3 position2 = Vector3.zero;
 		if (this._battle_skill_code.HitCharStateType == StateType.PROBLEM_KNOCKBACK)
 		{
-			if (this._battle_skill_info.eProjectorType != ProjectorType.PROJECTOR_LINE_BOMB && this._battle_skill_info.eProjectorType != ProjectorType.PROJECTOR_SECTOR)
+			if (this._battle_skill_info.eProjectorType != ProjectorType.PROJECTOR_LINE_BOMB && this._battle_skill_info.eProjectorType != ProjectorType.SECTOR)
 			{
 				if ((this._skillUsePos - targetActor.Position).sqrMagnitude >= 0.01f)
 				{
@@ -2553,7 +2553,7 @@ public class Skill
 		}
 		else if (this._battle_skill_code.HitCharStateType == StateType.PROBLEM_KNOCKBACK_ANOTHER)
 		{
-			if (this._battle_skill_info.eProjectorType != ProjectorType.PROJECTOR_LINE_BOMB && this._battle_skill_info.eProjectorType != ProjectorType.PROJECTOR_SECTOR)
+			if (this._battle_skill_info.eProjectorType != ProjectorType.PROJECTOR_LINE_BOMB && this._battle_skill_info.eProjectorType != ProjectorType.SECTOR)
 			{
 				float sqrMagnitude = (this._skillUsePos - targetActor.Position).sqrMagnitude;
 				if (sqrMagnitude <= 0.25f)

@@ -27,7 +27,7 @@ public class UIIndoorStoreConfirm : UIForm
 
 	UILabel				_labelAddition				= null;
 
-	eSTORE_SELECT_WEAPON m_eStoreSelectWeapon		= eSTORE_SELECT_WEAPON.eSTORE_SELECT_MAX;
+	eSTORE_SELECT_WEAPON m_eStoreSelectWeapon		= eSTORE_SELECT_WEAPON.MAX;
 	NrTableItem_Store	m_Item_Store				= null;
 	string				m_strText					= string.Empty;
 	long				m_i64ItemNum				= 1;
@@ -75,7 +75,7 @@ public class UIIndoorStoreConfirm : UIForm
 		m_fCheckTime									= 0.0f;
 		m_btBuy.isEnabled								= true;
 
-		m_eStoreSelectWeapon							= eSTORE_SELECT_WEAPON.eSTORE_SELECT_MAX;
+		m_eStoreSelectWeapon							= eSTORE_SELECT_WEAPON.MAX;
 	}
 
 	public void SetStoreItemInfo(	short i16Index,
@@ -396,7 +396,7 @@ public class UIIndoorStoreConfirm : UIForm
         UIIndoorStore _shop = UIFormManager.Instance.FindUIForm<UIIndoorStore>("Lobby_Indoor_Shop2");
         if(null != _shop)
         {
-			_shop.SelectTap( eSTORE_TAP.eSTORE_TAP_GOLD );
+			_shop.SelectTap( eSTORE_TAP.GOLD );
         }
 
         Close();

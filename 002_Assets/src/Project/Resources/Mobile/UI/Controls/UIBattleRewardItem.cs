@@ -255,7 +255,7 @@ public class UIBattleRewardItem : MonoBehaviour
             UIItemDetailViewManager window = UIFormManager.Instance.OpenUIForm<UIItemDetailViewManager>("Popup_ItemDetailView", TsLoadRequest.LoadType.None, "UI Root (2D)");
             if(null != window)
             {
-                window.SetInfo(_tDropItemInfo.tItem, posType, eWEAPON_TYPE.NONE, UIItemDetailViewManager.eWINDOW_STATE.REWARD, UIItemDetailViewManager.eWindowPosition.eNormal, eUI_FORM.BATTLE_RESULT_REWARD);
+                window.SetInfo(_tDropItemInfo.tItem, posType, eWEAPON_TYPE.WEAPON_NONE, UIItemDetailViewManager.eWINDOW_STATE.REWARD, UIItemDetailViewManager.eWindowPosition.eNormal, eUI_FORM.BATTLE_RESULT_REWARD);
                 window.ShowHideNewAndLock(0, false);
             }
         }

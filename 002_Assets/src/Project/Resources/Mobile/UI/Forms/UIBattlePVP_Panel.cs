@@ -1,7 +1,7 @@
 using System.Collections;
 using Teldetec.COMMON;
 using UnityEngine;
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 using MelreLix;
 using foundation;
 using MelreLix.trace;

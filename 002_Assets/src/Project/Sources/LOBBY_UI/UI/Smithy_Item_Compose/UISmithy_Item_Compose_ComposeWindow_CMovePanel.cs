@@ -161,7 +161,7 @@ public class UISmithy_Item_Compose_ComposeWindow_CMovePanel : CMovePanel
 
         if (_i64Money_Cost > User.Instance.Money())
         {
-            User.Instance.OpenMessageBox_ForEnterShop(eSTORE_TAP.STORE_TAP_GOLD);
+            User.Instance.OpenMessageBox_ForEnterShop(eSTORE_TAP.GOLD);
             return;
         }
 

@@ -856,7 +856,7 @@ public partial class MonoSPU_Single : MonoBehaviour
         if (m_actor.PlayData.DefenseType == eDefenseType.DefenseType_None)
             return;
 
-        if (fDamage == 0 && type != HitType.eHitType_Miss)
+        if (fDamage == 0 && type != HitType.MISS)
             return;
 
         Actor enemyActor = ActorManager.Instance.GetActor(srcActorID);
@@ -937,7 +937,7 @@ public partial class MonoSPU_Single : MonoBehaviour
 
             if (COMMON_Type.IsMyChar(User.Instance.UserID, enemyActor.UserID, User.Instance.eRoomType, enemyActor.PlayData.BattleSlot))
             {
-                if (type == HitType.eHitType_Critical)
+                if (type == HitType.CRITICAL)
                 {
                     CameraBattle.Instance.GetCameraShake.Shaking(CameraShake.eShakingPower.MIDDLE, true, CameraShake.eShakeRot.Rot_X);
                 }
@@ -963,7 +963,7 @@ public partial class MonoSPU_Single : MonoBehaviour
                 }
             }
 
-            if (type == HitType.eHitType_Critical || type == HitType.eHitType_FinalStrikeCritical)
+            if (type == HitType.CRITICAL || type == HitType.eHitType_FinalStrikeCritical)
             {
                 SFXEffect fx = EffectManager.Instance.GetEffectPool("FX_HIT_BLOOD_CRITICAL", 0f, true);
                 if (fx != null)
@@ -980,13 +980,13 @@ public partial class MonoSPU_Single : MonoBehaviour
                 }
             }
 
-            if (COMMON_Type.IsMyChar(User.Instance.UserID, enemyActor.UserID, User.Instance.eRoomType, enemyActor.PlayData.BattleSlot) && type != HitType.eHitType_Miss)
+            if (COMMON_Type.IsMyChar(User.Instance.UserID, enemyActor.UserID, User.Instance.eRoomType, enemyActor.PlayData.BattleSlot) && type != HitType.MISS)
             {
                 ActorManager.Instance.GetUIBattle_Main.AddComboNum();
             }
         }
 
-        if (m_actor.PlayData.HP > 0 && type == HitType.eHitType_Critical)
+        if (m_actor.PlayData.HP > 0 && type == HitType.CRITICAL)
         {
             DamageMotion();
         }

@@ -237,7 +237,7 @@ public class UIDepravityTemplePopup : UIForm
         for (int i = 0; i < MaxSoldierCount; ++i)
         {
             heroInfo.OnAcquire();
-            User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(Teldetec.COMMON.eBattleStateType.BattleState_Depravity_Temple, (byte)(i + 1), ref heroInfo);
+            User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(Teldetec.COMMON.eBattleStateType.eBattleStateType_DepravityTemple, (byte)(i + 1), ref heroInfo);
 
             if(heroInfo != null && 0 < heroInfo.i64HeroID)
             {
@@ -308,7 +308,7 @@ public class UIDepravityTemplePopup : UIForm
     {
         switch ((Teldetec.COMMON.eElementType)type)
         {
-        case Teldetec.COMMON.eElementType.eELEMENT_NONE:
+        case Teldetec.COMMON.eElementType.NONE:
         case Teldetec.COMMON.eElementType.eELEMENT_DIVA:
         case Teldetec.COMMON.eElementType.eELEMENT_JETITO:
         case Teldetec.COMMON.eElementType.eELEMENT_ORACLE:
@@ -373,7 +373,7 @@ public class UIDepravityTemplePopup : UIForm
             return false;
         }
 
-        cl_BATTLESTATE_HERO battleTeam = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(Teldetec.COMMON.eBattleStateType.BattleState_Depravity_Temple);
+        cl_BATTLESTATE_HERO battleTeam = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(Teldetec.COMMON.eBattleStateType.eBattleStateType_DepravityTemple);
         if (battleTeam == null)
         {
             Debug.LogError("Not Exist Depravity temple Party!!");
@@ -431,14 +431,14 @@ public class UIDepravityTemplePopup : UIForm
 
     private void _StartAfterSortSlot(GameObject go)
     {
-        cl_BATTLESTATE_HERO battleTeam = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(Teldetec.COMMON.eBattleStateType.BattleState_Depravity_Temple);
+        cl_BATTLESTATE_HERO battleTeam = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(Teldetec.COMMON.eBattleStateType.eBattleStateType_DepravityTemple);
         if (battleTeam == null)
             return;
 
         battleTeam.RemoveEmptySlot();
 
         User.clBattleState_Info info = new User.clBattleState_Info();
-        info.i32BattleStateType = (int)Teldetec.COMMON.eBattleStateType.BattleState_Depravity_Temple;
+        info.i32BattleStateType = (int)Teldetec.COMMON.eBattleStateType.eBattleStateType_DepravityTemple;
         info.AddHeroID(battleTeam);
         User.Instance.Send_GS_BATTLESTATE_HERO_REQ(info);
     }
@@ -470,7 +470,7 @@ public class UIDepravityTemplePopup : UIForm
         if (null != uiBattleTeamEdit)
         {
             uiBattleTeamEdit.JustShow();
-            uiBattleTeamEdit.OpenHeroList(Teldetec.COMMON.eBattleRoomType.eBattleRoomType_DepravityTemple);
+            uiBattleTeamEdit.OpenHeroList(Teldetec.COMMON.eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE);
         }
     }
 
@@ -510,7 +510,7 @@ public class UIDepravityTemplePopup : UIForm
         }
         
         User.clBattleState_Info stateInfo = new User.clBattleState_Info();
-        stateInfo.i32BattleStateType = (int)Teldetec.COMMON.eBattleStateType.BattleState_Depravity_Temple;
+        stateInfo.i32BattleStateType = (int)Teldetec.COMMON.eBattleStateType.eBattleStateType_DepravityTemple;
         stateInfo.AddHeroID(list);
         for (int i = 0; i < stateInfo.arrI64HeroID.Length; ++i)
         {

@@ -118,7 +118,7 @@ public class UIItemDetailManager : UIForm
         base.Open();
     }
 
-    public void SetInfo(ITEM item, eEQUIPITEM_POSTYPE equipPosType, eWEAPON_TYPE eWeaponType, UIItemDetailManager.eWindowState windowState, UIItemDetailManager.eWindowPosition ePos = UIItemDetailManager.eWindowPosition.eNormal, eUI_FORM eUIForm = eUI_FORM.eUI_FORM_MAX)
+    public void SetInfo(ITEM item, eEQUIPITEM_POSTYPE equipPosType, eWEAPON_TYPE eWeaponType, UIItemDetailManager.eWindowState windowState, UIItemDetailManager.eWindowPosition ePos = UIItemDetailManager.eWindowPosition.eNormal, eUI_FORM eUIForm = eUI_FORM.MAX)
     {
         UIItemDetailView_New uIItemDetailView_New = null;
         if (windowState == UIItemDetailManager.eWindowState.eEquiped)
@@ -150,8 +150,8 @@ public class UIItemDetailManager : UIForm
     }
     public void SetItemCompare(ITEM clickItem, ITEM equipedItem, eWEAPON_TYPE eWeaponType, eEQUIPITEM_POSTYPE equipPosType)
     {
-        this.SetInfo(clickItem, equipPosType, eWeaponType, UIItemDetailManager.eWindowState.eInventoryEquip, UIItemDetailManager.eWindowPosition.eItemCompare, eUI_FORM.eUI_FORM_MAX);
-        this.SetInfo(equipedItem, equipPosType, eWeaponType, UIItemDetailManager.eWindowState.eEquiped, UIItemDetailManager.eWindowPosition.eEquipCompare, eUI_FORM.eUI_FORM_MAX);
+        this.SetInfo(clickItem, equipPosType, eWeaponType, UIItemDetailManager.eWindowState.eInventoryEquip, UIItemDetailManager.eWindowPosition.eItemCompare, eUI_FORM.MAX);
+        this.SetInfo(equipedItem, equipPosType, eWeaponType, UIItemDetailManager.eWindowState.eEquiped, UIItemDetailManager.eWindowPosition.eEquipCompare, eUI_FORM.MAX);
         this._itemDetailPopup[0].SetCompareItem(equipedItem);
     }
     public void SetCompareAbillity(ITEM_ABILITY changeItemAbility, ITEM_ABILITY originItemAbility)

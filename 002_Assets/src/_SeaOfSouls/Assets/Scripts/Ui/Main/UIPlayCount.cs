@@ -150,7 +150,7 @@ public class UIPlayCount : UIForm
 	void _WarpReq()
 	{
 
-		if (User.Instance.eRoomType == eBattleRoomType.BATTLE_PVP || User.Instance.eRoomType == eBattleRoomType.BATTLE_PVP_REPLAY)
+		if (User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_PVP || User.Instance.eRoomType == eBattleRoomType.BATTLE_PVP_REPLAY)
 		{
 			Battle.Instance.BattleWaveWarpChar();
 		}
@@ -273,7 +273,7 @@ public class UIPlayCount : UIForm
 				}
 			}
 		}
-		else if (User.Instance.eRoomType == eBattleRoomType.BATTLE_RAID)
+		else if (User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_RAID)
 		{
 			Battle.Instance.StartBattle();
 

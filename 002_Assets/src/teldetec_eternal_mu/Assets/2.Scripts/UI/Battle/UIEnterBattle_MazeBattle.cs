@@ -396,7 +396,7 @@ public class UIEnterBattle_MazeBattle : UIForm
 		if( uiBattleTeamEdit != null )
 		{
 			uiBattleTeamEdit.JustShow();
-			uiBattleTeamEdit.OpenHeroList( eBattleRoomType.MAZE );
+			uiBattleTeamEdit.OpenHeroList( eBattleRoomType.eBattleRoomType_MAZE );
 		}
 	}
 

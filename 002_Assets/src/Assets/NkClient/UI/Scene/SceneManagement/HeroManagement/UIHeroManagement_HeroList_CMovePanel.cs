@@ -45,7 +45,7 @@ public class UIHeroManagement_HeroList_CMovePanel : CMovePanel
     List<clHeroInfo> m_listHeroInfo_Camp = new List<clHeroInfo>();
 
     eSORT_WAY _eSortWay = eSORT_WAY.SORT_WAY_DOWN;				//병사리스트의 정렬순서값
-    eFILTER_SORT_OPTION _eFilterOption = eFILTER_SORT_OPTION.FILTER_LEVEL;	//병사리스트의 정렬옵션값
+    eFILTER_SORT_OPTION _eFilterOption = eFILTER_SORT_OPTION.LEVEL;	//병사리스트의 정렬옵션값
 
     public void Init(UIForm form)
     {
@@ -358,11 +358,11 @@ public class UIHeroManagement_HeroList_CMovePanel : CMovePanel
             _grHeroList._dataManager._TotalDataList.Sort(SortUtility.SortByHeroInfoAttack); //카드인벤토리 공격력순으로 데이터 정렬  
         else if (eFilterOption == eFILTER_SORT_OPTION.FILTER_FIGHTING_POWER)
             _grHeroList._dataManager._TotalDataList.Sort(SortUtility.SortByHeroInfoFightPower); //카드인벤토리 전투력순으로 데이터 정렬  
-        else if (eFilterOption == eFILTER_SORT_OPTION.FILTER_LEVEL)
+        else if (eFilterOption == eFILTER_SORT_OPTION.LEVEL)
             _grHeroList._dataManager._TotalDataList.Sort(SortUtility.SortByHeroInfoLevel); //카드인벤토리 레벨순(경과시간)으로 데이터 정렬  
-        else if (eFilterOption == eFILTER_SORT_OPTION.FILTER_GRADE)
+        else if (eFilterOption == eFILTER_SORT_OPTION.GRADE)
             _grHeroList._dataManager._TotalDataList.Sort(SortUtility.SortByHeroInfoGrade); //카드인벤토리 등급순(종료시간)으로 데이터 정렬  
-        else if (eFilterOption == eFILTER_SORT_OPTION.FILTER_RARITY)
+        else if (eFilterOption == eFILTER_SORT_OPTION.RARITY)
             _grHeroList._dataManager._TotalDataList.Sort(SortUtility.SortByHeroInfoRarity); //카드인벤토리 희귀도순으로 데이터 정렬
 
         if (eSortWay == eSORT_WAY.SORT_WAY_UP) //데이터 정렬순서 설정
@@ -450,14 +450,14 @@ public class UIHeroManagement_HeroList_CMovePanel : CMovePanel
     }
     private void _onSortFilter_Level()
     {
-        _onSort(_eSortWay, eFILTER_SORT_OPTION.FILTER_LEVEL);
+        _onSort(_eSortWay, eFILTER_SORT_OPTION.LEVEL);
     }
     private void _onSortFilter_Grade()
     {
-        _onSort(_eSortWay, eFILTER_SORT_OPTION.FILTER_GRADE);
+        _onSort(_eSortWay, eFILTER_SORT_OPTION.GRADE);
     }
     private void _onSortFilter_Rarity()
     {
-        _onSort(_eSortWay, eFILTER_SORT_OPTION.FILTER_RARITY);
+        _onSort(_eSortWay, eFILTER_SORT_OPTION.RARITY);
     }
 }

@@ -81,7 +81,7 @@ public class UIBattleTeamEdit2 : UIForm
 	private UIButton		_btnSortRarity;
 	
 	
-	private UIToggle[]	_toggleFilterOption	= new UIToggle[(int)eFILTER_SORT_OPTION.eMax];
+	private UIToggle[]	_toggleFilterOption	= new UIToggle[(int)eFILTER_SORT_OPTION.MAX];
 	private UIToggle	_toggleSortType;
 	
 	private UISoldierCard[]	_soldierCard = new UISoldierCard[(int)COMMON_Type.eEditSlot.Seven_Max];
@@ -265,14 +265,14 @@ public class UIBattleTeamEdit2 : UIForm
 		BindControl(_filterOption, ref _filterOptionCollider, "Sprite_Slot");
 		
 		// 沥氰 滚瓢
-		BindControl(ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.eLevel], "Btn_Level");						// 饭骇
+		BindControl(ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.LEVEL], "Btn_Level");						// 饭骇
 		BindControl(ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.eLife], "Btn_Life");						// 眉仿仿利
 		BindControl(ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.eAttack], "Btn_Attack");					// 傍拜仿利
 		BindControl(ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.eDefence], "Btn_Defence");				// 规绢仿利
 		BindControl(ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.eMagicDefence], "Btn_MagicDefence");		// 付过规绢仿利
 		BindControl(ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.eFight], "Btn_FightingPower");				// 傈捧仿利
-		BindControl(ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.eGrade], "Btn_Grade");						// 碌鞭
-		BindControl(ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.eRarity], "Btn_Rarity");					// " "
+		BindControl(ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.GRADE], "Btn_Grade");						// 碌鞭
+		BindControl(ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.RARITY], "Btn_Rarity");					// " "
 	}
 
 	public override void BindUIEvents()
@@ -466,7 +466,7 @@ public class UIBattleTeamEdit2 : UIForm
 		{
 			_tfTeamFour.gameObject.SetActive(true);
 		}
-		else if ( _eBattleRoomType == eBattleRoomType.DepravityTemple )
+		else if ( _eBattleRoomType == eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE )
 		{
 			_tfTeamTree.gameObject.SetActive(true);
 		}
@@ -483,7 +483,7 @@ public class UIBattleTeamEdit2 : UIForm
 		// 技泼茄 规俊 蝶扼 甸绢啊绰 粱 ui包访档 沥府茄促.(肚 阜啊甫 公锭 利栏肺)
 		switch (_eBattleRoomType)
 		{
-		case eBattleRoomType.Raid:
+		case eBattleRoomType.eBattleRoomType_RAID:
 			{
 				UIEnterBattle_MazeBattle uIEnterBattle_MazeBattle = UIFormManager.Instance.FindUIForm<UIEnterBattle_MazeBattle>("Maze_Battle_EnterInfo");
 				if(uIEnterBattle_MazeBattle != null && uIEnterBattle_MazeBattle.gameObject.activeInHierarchy)
@@ -495,7 +495,7 @@ public class UIBattleTeamEdit2 : UIForm
 				}
 			}
 			break;
-		case eBattleRoomType.DepravityTemple :
+		case eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE :
 			{
 				UIDepravityTemplePopup uIDepravityTemplePopup = UIFormManager.Instance.FindUIForm<UIDepravityTemplePopup>("Depravity_Temple_Popup");
 				if(uIDepravityTemplePopup != null && uIDepravityTemplePopup.gameObject.activeInHierarchy)
@@ -569,16 +569,16 @@ public class UIBattleTeamEdit2 : UIForm
 		case eBattleRoomType.GUILD_SUPPRESSION:
 			return NrTSingleton<TableText>.Instance.GetTextByInterface("988");
 			
-		case eBattleRoomType.GUILD_WAR:
+		case eBattleRoomType.eBattleRoomType_GUILDWAR:
 			return NrTSingleton<TableText>.Instance.GetTextByInterface("989");
 			
-		case eBattleRoomType.Raid:
+		case eBattleRoomType.eBattleRoomType_RAID:
 			return NrTSingleton<TableText>.Instance.GetTextByInterface("990");
 			
 		case eBattleRoomType.PersonalWarFive:
 			return NrTSingleton<TableText>.Instance.GetTextByInterface("2399");
 
-		case eBattleRoomType.DepravityTemple:
+		case eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE:
 			return NrTSingleton<TableText>.Instance.GetTextByInterface("2400");
 			
 		default:
@@ -725,7 +725,7 @@ public class UIBattleTeamEdit2 : UIForm
 				_i32MyFightPower += heroInfo.GetFightPower();
 				
 				// 1000绞备屈捞
-				if (_eBattleRoomType == eBattleRoomType.DepravityTemple &&
+				if (_eBattleRoomType == eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE &&
 					User.Instance.m_NewDepravityTempleManager.IsDeadHero(heroInfo.i64HeroID))
 				{
 					_soldierCard[i].SetDeadState(true);
@@ -737,7 +737,7 @@ public class UIBattleTeamEdit2 : UIForm
 				
 				// 秦措 某腐磐 加己俊 蝶侩秦辑 懦狼 檬扁拳
 				NrTableCharInfo cInfo = NrTSingleton<TableCharInfo>.Instance.Get(heroInfo.Kind);
-				if (cInfo != null && cInfo.ElementType == eElementType.None)
+				if (cInfo != null && cInfo.ElementType == eElementType.NONE)
 				{
 					clHeroInfo heroInfoTemp1 = User.Instance.HerosInvetory.GetHeroInfoByID(battleState.i64HeroID[0]);
 					clHeroInfo heroInfoTemp2 = User.Instance.HerosInvetory.GetHeroInfoByID(battleState.i64HeroID[1]);
@@ -862,7 +862,7 @@ public class UIBattleTeamEdit2 : UIForm
 			clData._HeroSortData.i32HeroRarity		= clInfo.byRarity;
 			clData.IsDead							= false;
 			
-			if (_eBattleRoomType == eBattleRoomType.DepravityTemple &&
+			if (_eBattleRoomType == eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE &&
 				User.Instance.m_NewDepravityTempleManager.IsDeadHero(clInfo.i64HeroID))
 			{
 				clData.IsDead = true;
@@ -1378,7 +1378,7 @@ public class UIBattleTeamEdit2 : UIForm
 			{
 				battleState.arrI64HeroID[i] = _i64SelectSoldierCardHeroID;
 			}
-			else if (_eBattleRoomType == eBattleRoomType.DepravityTemple)
+			else if (_eBattleRoomType == eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE)
 			{
 				// n000 绞备屈 傈捧夸没矫 裹困俊 蝶扼 傈捧 slot 以 荐沥.
 				if (i >= 0 && i == selectedHeroIndex)
@@ -1655,7 +1655,7 @@ public class UIBattleTeamEdit2 : UIForm
 			_toggleSortType.value = false;
 		}
 		
-		for (int i = 0; i < (int)eFILTER_SORT_OPTION.eMax; ++i)
+		for (int i = 0; i < (int)eFILTER_SORT_OPTION.MAX; ++i)
 		{
 			if (i == (int)_eFilterOption)
 			{
@@ -1729,7 +1729,7 @@ public class UIBattleTeamEdit2 : UIForm
 
 	private void Event_FilterLevel()
 	{
-		_eFilterOption = eFILTER_SORT_OPTION.eLevel;
+		_eFilterOption = eFILTER_SORT_OPTION.LEVEL;
 		
 		_SelectFilter();
 	}
@@ -1737,14 +1737,14 @@ public class UIBattleTeamEdit2 : UIForm
 	
 	private void Event_FilterGrade()
 	{
-		_eFilterOption = eFILTER_SORT_OPTION.eGrade;
+		_eFilterOption = eFILTER_SORT_OPTION.GRADE;
 		
 		_SelectFilter();
 	}
 	
 	private void Event_FilterRarity()
 	{
-		_eFilterOption = eFILTER_SORT_OPTION.eRarity;
+		_eFilterOption = eFILTER_SORT_OPTION.RARITY;
 		
 		_SelectFilter();
 	}
@@ -1864,15 +1864,15 @@ public class UIBattleTeamEdit2 : UIForm
 		{
 			_grHeroList._dataManager._TotalDataList.Sort(MelreLix.SortUtility.SortByHeroInfoFightPower);
 		}
-		else if (sortFilter == eFILTER_SORT_OPTION.eLevel)
+		else if (sortFilter == eFILTER_SORT_OPTION.LEVEL)
 		{
 			_grHeroList._dataManager._TotalDataList.Sort(MelreLix.SortUtility.SortByHeroInfoLevel);
 		}
-		else if (sortFilter == eFILTER_SORT_OPTION.eGrade)
+		else if (sortFilter == eFILTER_SORT_OPTION.GRADE)
 		{
 			_grHeroList._dataManager._TotalDataList.Sort(MelreLix.SortUtility.SortByHeroInfoGrade);
 		}
-		else if (sortFilter == eFILTER_SORT_OPTION.eRarity)
+		else if (sortFilter == eFILTER_SORT_OPTION.RARITY)
 		{
 			_grHeroList._dataManager._TotalDataList.Sort(MelreLix.SortUtility.SortByHeroInfoRarity);
 		}
@@ -1945,7 +1945,7 @@ public class UIBattleTeamEdit2 : UIForm
 	// 恩怎 沥焊牢啊?
 	private bool _IsThreeTeam()
 	{
-		if (_eBattleRoomType == eBattleRoomType.DepravityTemple)
+		if (_eBattleRoomType == eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE)
 		{
 			return true;
 		}

@@ -4,7 +4,7 @@ using Teldetec.Framework.Stage;
 using Teldetec.Framework.Stage.FSM;
 using Teldetec.Framework;
 using MelreLix;
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 using Teldetec.Framework.Define;
 using Teldetec.Character;
 using Teldetec.UI;

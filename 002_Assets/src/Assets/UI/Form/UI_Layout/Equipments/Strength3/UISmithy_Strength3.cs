@@ -1552,7 +1552,7 @@ public class UISmithy_Strength3 : UIForm
 
 		if (User.Instance.Money() < _StrengthCost.GetCost())
 		{
-			User.Instance.OpenMessageBox_ForEnterShop(eSTORE_TAP.Gold);
+			User.Instance.OpenMessageBox_ForEnterShop(eSTORE_TAP.GOLD);
 			return;
 		}
 		

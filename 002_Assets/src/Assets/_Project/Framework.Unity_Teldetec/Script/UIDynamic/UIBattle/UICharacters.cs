@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Teldetec.COMMON;
 using System.Collections.Generic;
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 using foundation;
 
 public class UICharacters : UIForm
@@ -1045,10 +1045,10 @@ public class UICharacters : UIForm
 		switch( mainTagActor.PlayData.CharInfo.eWeaponType )
 		{
 		case eWEAPON_TYPE.BATTLE_AXE:	strFXKey = "FX_CAST_TAG_AXE"; break;
-		case eWEAPON_TYPE.SWORD : strFXKey = "FX_CAST_TAG_SWORD"; break;
+		case eWEAPON_TYPE.WEAPON_SWORD : strFXKey = "FX_CAST_TAG_SWORD"; break;
 		case eWEAPON_TYPE.QUARTEF_STAFF: strFXKey= "FX_CAST_TAG_SPEAR"; break;
-		case eWEAPON_TYPE.BOW : strFXKey = "FX_CAST_TAG_STAFF"; break;
-		case eWEAPON_TYPE.STAFF : strFXKey = "FX_CAST_TAG_ARROW";break;
+		case eWEAPON_TYPE.WEAPON_BOW : strFXKey = "FX_CAST_TAG_STAFF"; break;
+		case eWEAPON_TYPE.WEAPON_STAFF : strFXKey = "FX_CAST_TAG_ARROW";break;
 		}
 		SFXEffect fx = EffectManager.Instance.GetEffectPool(strFXKey,0);
 		if( fx != null)

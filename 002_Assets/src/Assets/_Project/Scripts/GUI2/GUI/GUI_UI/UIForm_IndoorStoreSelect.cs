@@ -7,16 +7,16 @@ public class UIIndoorStoreSelect : UIForm
 	private Transform		m_tfWindow;
 	private Transform		m_tfSelectWeapon;
 
-	private UIButton[]		m_btSelectWeapon		= new UIButton[(byte)eSTORE_SELECT_WEAPON.eSTORE_SELECT_MAX];
-	private UILabel[]		m_lbSelectWeapon		= new UILabel[(byte)eSTORE_SELECT_WEAPON.eSTORE_SELECT_MAX];
-	private UITexture[]		m_txSelectWeapon		= new UITexture[(byte)eSTORE_SELECT_WEAPON.eSTORE_SELECT_MAX];
-	private UISprite[]		m_spSelectWeapon		= new UISprite[(byte)eSTORE_SELECT_WEAPON.eSTORE_SELECT_MAX];
+	private UIButton[]		m_btSelectWeapon		= new UIButton[(byte)eSTORE_SELECT_WEAPON.MAX];
+	private UILabel[]		m_lbSelectWeapon		= new UILabel[(byte)eSTORE_SELECT_WEAPON.MAX];
+	private UITexture[]		m_txSelectWeapon		= new UITexture[(byte)eSTORE_SELECT_WEAPON.MAX];
+	private UISprite[]		m_spSelectWeapon		= new UISprite[(byte)eSTORE_SELECT_WEAPON.MAX];
 
 	private UIButton		m_btBuy;
 	private UIButton		m_btCancel;
 
 	private short			m_i16Index;
-	private eSTORE_SELECT_WEAPON	m_eStoreSelectWeapon		= eSTORE_SELECT_WEAPON.eSTORE_SELECT_MAX;
+	private eSTORE_SELECT_WEAPON	m_eStoreSelectWeapon		= eSTORE_SELECT_WEAPON.MAX;
 	private string			m_strText							= string.Empty;
 
 	#region UIForm virtual methodsV
@@ -25,13 +25,13 @@ public class UIIndoorStoreSelect : UIForm
 		BindControl(ref m_tfWindow,				"Select_Window");
 
 		BindControl(m_tfWindow,			ref m_tfSelectWeapon,	"ItemSelect");
-		BindControl(m_tfSelectWeapon,	ref m_btSelectWeapon[(byte)eSTORE_SELECT_WEAPON.eSTORE_SELECT_SWORD],	"Shop_BuyItem2_Sword");
-		BindControl(m_tfSelectWeapon,	ref m_btSelectWeapon[(byte)eSTORE_SELECT_WEAPON.eSTORE_SELECT_SPEAR],	"Shop_BuyItem2_Spear");
-		BindControl(m_tfSelectWeapon,	ref m_btSelectWeapon[(byte)eSTORE_SELECT_WEAPON.eSTORE_SELECT_AXE],		"Shop_BuyItem2_Axe");
-		BindControl(m_tfSelectWeapon,	ref m_btSelectWeapon[(byte)eSTORE_SELECT_WEAPON.eSTORE_SELECT_BOW],		"Shop_BuyItem2_Bow");
-		BindControl(m_tfSelectWeapon,	ref m_btSelectWeapon[(byte)eSTORE_SELECT_WEAPON.eSTORE_SELECT_STAFF],	"Shop_BuyItem2_Staff");
-		BindControl(m_tfSelectWeapon,	ref m_btSelectWeapon[(byte)eSTORE_SELECT_WEAPON.eSTORE_SELECT_RANDOM],	"Shop_BuyItem2_AllRandom");
-		for(int ii = 0; ii < (byte)eSTORE_SELECT_WEAPON.eSTORE_SELECT_MAX; ++ii)
+		BindControl(m_tfSelectWeapon,	ref m_btSelectWeapon[(byte)eSTORE_SELECT_WEAPON.SWORD],	"Shop_BuyItem2_Sword");
+		BindControl(m_tfSelectWeapon,	ref m_btSelectWeapon[(byte)eSTORE_SELECT_WEAPON.SPEAR],	"Shop_BuyItem2_Spear");
+		BindControl(m_tfSelectWeapon,	ref m_btSelectWeapon[(byte)eSTORE_SELECT_WEAPON.AXE],		"Shop_BuyItem2_Axe");
+		BindControl(m_tfSelectWeapon,	ref m_btSelectWeapon[(byte)eSTORE_SELECT_WEAPON.BOW],		"Shop_BuyItem2_Bow");
+		BindControl(m_tfSelectWeapon,	ref m_btSelectWeapon[(byte)eSTORE_SELECT_WEAPON.STAFF],	"Shop_BuyItem2_Staff");
+		BindControl(m_tfSelectWeapon,	ref m_btSelectWeapon[(byte)eSTORE_SELECT_WEAPON.RANDOM],	"Shop_BuyItem2_AllRandom");
+		for(int ii = 0; ii < (byte)eSTORE_SELECT_WEAPON.MAX; ++ii)
 		{
 			BindControl(m_btSelectWeapon[ii].transform,	ref m_lbSelectWeapon[ii],	"Label_ProductName");
 			BindControl(m_btSelectWeapon[ii].transform,	ref m_txSelectWeapon[ii],	"ItemIcon");
@@ -43,12 +43,12 @@ public class UIIndoorStoreSelect : UIForm
 
 	public override void BindUIEvents()
 	{
-		BindEvent(m_btSelectWeapon[(byte)eSTORE_SELECT_WEAPON.eSTORE_SELECT_SWORD],	BtnClick_Sword);
-		BindEvent(m_btSelectWeapon[(byte)eSTORE_SELECT_WEAPON.eSTORE_SELECT_SPEAR],	BtnClick_Spear);
-		BindEvent(m_btSelectWeapon[(byte)eSTORE_SELECT_WEAPON.eSTORE_SELECT_AXE],	BtnClick_Axe);
-		BindEvent(m_btSelectWeapon[(byte)eSTORE_SELECT_WEAPON.eSTORE_SELECT_BOW],	BtnClick_Bow);
-		BindEvent(m_btSelectWeapon[(byte)eSTORE_SELECT_WEAPON.eSTORE_SELECT_STAFF],	BtnClick_Staff);
-		BindEvent(m_btSelectWeapon[(byte)eSTORE_SELECT_WEAPON.eSTORE_SELECT_RANDOM],	BtnClick_Random);
+		BindEvent(m_btSelectWeapon[(byte)eSTORE_SELECT_WEAPON.SWORD],	BtnClick_Sword);
+		BindEvent(m_btSelectWeapon[(byte)eSTORE_SELECT_WEAPON.SPEAR],	BtnClick_Spear);
+		BindEvent(m_btSelectWeapon[(byte)eSTORE_SELECT_WEAPON.AXE],	BtnClick_Axe);
+		BindEvent(m_btSelectWeapon[(byte)eSTORE_SELECT_WEAPON.BOW],	BtnClick_Bow);
+		BindEvent(m_btSelectWeapon[(byte)eSTORE_SELECT_WEAPON.STAFF],	BtnClick_Staff);
+		BindEvent(m_btSelectWeapon[(byte)eSTORE_SELECT_WEAPON.RANDOM],	BtnClick_Random);
 		BindEvent(m_btBuy,			BtnClick_Buy);
 		BindEvent(m_btCancel,		BtnClick_Cancel);
 	}
@@ -63,9 +63,9 @@ public class UIIndoorStoreSelect : UIForm
 		base.Open();
 
 		m_i16Index				= 0;
-		m_eStoreSelectWeapon	= eSTORE_SELECT_WEAPON.eSTORE_SELECT_MAX;
+		m_eStoreSelectWeapon	= eSTORE_SELECT_WEAPON.MAX;
 
-		for(int ii = 0 ; ii < (byte)eSTORE_SELECT_WEAPON.eSTORE_SELECT_MAX; ++ii)
+		for(int ii = 0 ; ii < (byte)eSTORE_SELECT_WEAPON.MAX; ++ii)
 		{
 			m_spSelectWeapon[ii].gameObject.SetActive(false);
 		}
@@ -76,37 +76,37 @@ public class UIIndoorStoreSelect : UIForm
 
 	public void BtnClick_Sword()
 	{
-		SelectWeapon(eSTORE_SELECT_WEAPON.eSTORE_SELECT_SWORD);
+		SelectWeapon(eSTORE_SELECT_WEAPON.SWORD);
 	}
 
 	public void BtnClick_Spear()
 	{
-		SelectWeapon(eSTORE_SELECT_WEAPON.eSTORE_SELECT_SPEAR);
+		SelectWeapon(eSTORE_SELECT_WEAPON.SPEAR);
 	}
 
 	public void BtnClick_Axe()
 	{
-		SelectWeapon(eSTORE_SELECT_WEAPON.eSTORE_SELECT_AXE);
+		SelectWeapon(eSTORE_SELECT_WEAPON.AXE);
 	}
 
 	public void BtnClick_Bow()
 	{
-		SelectWeapon(eSTORE_SELECT_WEAPON.eSTORE_SELECT_BOW);
+		SelectWeapon(eSTORE_SELECT_WEAPON.BOW);
 	}
 
 	public void BtnClick_Staff()
 	{
-		SelectWeapon(eSTORE_SELECT_WEAPON.eSTORE_SELECT_STAFF);
+		SelectWeapon(eSTORE_SELECT_WEAPON.STAFF);
 	}
 
 	public void BtnClick_Random()
 	{
-		SelectWeapon(eSTORE_SELECT_WEAPON.eSTORE_SELECT_RANDOM);
+		SelectWeapon(eSTORE_SELECT_WEAPON.RANDOM);
 	}
 
 	public void BtnClick_Buy()
 	{
-		if(eSTORE_SELECT_WEAPON.eSTORE_SELECT_MAX <= m_eStoreSelectWeapon)
+		if(eSTORE_SELECT_WEAPON.MAX <= m_eStoreSelectWeapon)
 		{
 			UIFormManager.Instance.OpenNotify(NrTSingleton<TableText>.Instance.GetTextByNotify("268"), 2.5f, 0);
 			return;
@@ -123,15 +123,15 @@ public class UIIndoorStoreSelect : UIForm
 
 	public void SelectWeapon(eSTORE_SELECT_WEAPON eStoreSelectWeapon)
 	{
-		if(eStoreSelectWeapon < eSTORE_SELECT_WEAPON.eSTORE_SELECT_SWORD ||
-		   eStoreSelectWeapon >= eSTORE_SELECT_WEAPON.eSTORE_SELECT_MAX)
+		if(eStoreSelectWeapon < eSTORE_SELECT_WEAPON.SWORD ||
+		   eStoreSelectWeapon >= eSTORE_SELECT_WEAPON.MAX)
 		{
 			return;
 		}
 
 		m_eStoreSelectWeapon		= eStoreSelectWeapon;
 
-		for(int ii = 0 ; ii < (byte)eSTORE_SELECT_WEAPON.eSTORE_SELECT_MAX; ++ii)
+		for(int ii = 0 ; ii < (byte)eSTORE_SELECT_WEAPON.MAX; ++ii)
 		{
 			if(m_eStoreSelectWeapon == (eSTORE_SELECT_WEAPON)ii)
 			{
@@ -160,7 +160,7 @@ public class UIIndoorStoreSelect : UIForm
 		}
 		Texture2D texture			= null;
 
-		for(int ii = 0 ; ii < (byte)eSTORE_SELECT_WEAPON.eSTORE_SELECT_MAX; ++ii)
+		for(int ii = 0 ; ii < (byte)eSTORE_SELECT_WEAPON.MAX; ++ii)
 		{
 			m_lbSelectWeapon[ii].text	= NrTSingleton<TableText>.Instance.GetTextByInterface((i32BaseTextInterface + ii).ToString());
 

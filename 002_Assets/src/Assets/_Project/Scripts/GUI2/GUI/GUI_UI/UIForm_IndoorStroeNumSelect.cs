@@ -22,7 +22,7 @@ public class UIIndoorStoreNumSelect : UIForm
 	private NrTableItem_Store m_Item_Store;
 	private ITEM_INFO m_ItemInfo;
 	private ITEM_INFO m_ItemInfo_Need;
-	private eSTORE_SELECT_WEAPON m_eStoreSelectWeapon = eSTORE_SELECT_WEAPON.eSTORE_SELECT_MAX;
+	private eSTORE_SELECT_WEAPON m_eStoreSelectWeapon = eSTORE_SELECT_WEAPON.MAX;
 	private string m_strText = string.Empty;
 
 	private long	m_i64ItemNum		= 1;
@@ -68,7 +68,7 @@ public class UIIndoorStoreNumSelect : UIForm
 
 		m_fCheckTime			= 0f;
 		m_btBuy.isEnabled		= true;
-		m_eStoreSelectWeapon	= eSTORE_SELECT_WEAPON.eSTORE_SELECT_MAX;
+		m_eStoreSelectWeapon	= eSTORE_SELECT_WEAPON.MAX;
 	}
 	#endregion UIForm virtual methodsV
 

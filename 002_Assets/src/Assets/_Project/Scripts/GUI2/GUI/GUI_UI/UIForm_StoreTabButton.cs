@@ -6,7 +6,7 @@ public class UIStore_TabButton : MonoBehaviour
 	public class StoreTabButtonInfo
 	{
 		public EventDelegate.Callback	OnClick;
-		public eSTORE_TAP				eStoreTap		= eSTORE_TAP.eSTORE_TAP_MAX;
+		public eSTORE_TAP				eStoreTap		= eSTORE_TAP.MAX;
 		public string					Text_Button;
 		public bool						IsNewNotify		= false;
 

@@ -4,7 +4,7 @@ using UnityEngine;
 using MelreLix;
 using MelreLix.Move_Tool;
 using MelreLix.Animation_Tool;
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 using foundation;
 using Teldetec.Framework;
 using Teldetec.COMMON;
@@ -177,7 +177,7 @@ public class UISecretStore : UIForm
         UILobbyMain uiLobbyMain = UIFormManager.Instance.GetUIForm<UILobbyMain>("Lobby_Main3");
         if (uiLobbyMain != null && uiLobbyMain.Visible == true)
         {
-            uiLobbyMain.SwitchUI_PlayerLocation(ePlayerLocation.PLAYER_LOCATION_SECRET_STORE);
+            uiLobbyMain.SwitchUI_PlayerLocation(ePlayerLocation.Location_SecretStore);
         }        
         
         if (UIFormManager.Instance.IsTitleGameObjectData(this.gameObject.name) == false)

@@ -175,7 +175,7 @@ public class UILobbyMap : UIForm
         SetLockedChildObject(_btnBuilding[(int)Define.eBuildingType.BARRACKS], ref Barrack_Sprite_Locked);
         SetLockedChildObject(_btnBuilding[(int)Define.eBuildingType.BLACKSMITH], ref BlackSmith_Sprite_Locked);
 		SetLockedLabelTexts(ref Barrack_Sprite_Locked, Teldetec.COMMON.eHEROCONTENTLIMIT.BARRACKS);
-		SetLockedLabelTexts (ref BlackSmith_Sprite_Locked, Teldetec.COMMON.eHEROCONTENTLIMIT.BLACKSMITH);
+		SetLockedLabelTexts (ref BlackSmith_Sprite_Locked, Teldetec.COMMON.eHEROCONTENTLIMIT.BlackSmith);
     }
     public void SetLockedChildObject(UIButton _control, ref GameObject childObj)
     {
@@ -317,7 +317,7 @@ public class UILobbyMap : UIForm
             }
         }
 
-        eHEROCONTENTLIMIT blacksmithlimit = eHEROCONTENTLIMIT.BLACKSMITH;
+        eHEROCONTENTLIMIT blacksmithlimit = eHEROCONTENTLIMIT.BlackSmith;
         int _nLeaderLevel = (int)User.Instance.GetLeaderLevel();
         int _nWorldID = User.Instance.i32NowScenarioID;
         int _nStageID = User.Instance.i32NowMapID;

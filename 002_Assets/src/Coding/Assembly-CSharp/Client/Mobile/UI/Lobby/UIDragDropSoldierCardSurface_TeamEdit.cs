@@ -108,7 +108,7 @@ public class UIDragDropSoldierCardSurface_TeamEdit : MonoBehaviour
 
         if (COMMON_Type.IsBattletypeScenario(battleType) == true ||
             battleType == eBattleRoomType.BATTLE_ROOM_1VS1 || 
-            battleType == eBattleRoomType.BATTLE_ROOM_TUTORIAL)
+            battleType == eBattleRoomType.eBattleRoomType_TUTORIAL)
         {
             iLastSlot = COMMON_Type.eEditSlot.TEAMEDIT_SCENARIO_RIVAL_END;
         }
@@ -269,7 +269,7 @@ public class UIDragDropSoldierCardSurface_TeamEdit : MonoBehaviour
         if (MySlot == -1)
         {
             if (uiBttleTeamEdit.eBattleType == eBattleRoomType.BATTLE_ROOM_REVENGE ||
-                uiBttleTeamEdit.eBattleType == eBattleRoomType.BATTLE_ROOM_TUTORIAL)
+                uiBttleTeamEdit.eBattleType == eBattleRoomType.eBattleRoomType_TUTORIAL)
             {
                 if (uiBttleTeamEdit.IsChangePosition == true)
                 {
@@ -577,7 +577,7 @@ public class UIDragDropSoldierCardSurface_TeamEdit : MonoBehaviour
         float fRotZ = 180;
 
         if (COMMON_Type.IsBattletypeScenario(_battleRoomType) == true ||
-            _battleRoomType == eBattleRoomType.BATTLE_ROOM_TUTORIAL ||
+            _battleRoomType == eBattleRoomType.eBattleRoomType_TUTORIAL ||
             _battleRoomType == eBattleRoomType.BATTLE_ROOM_1VS1)
         {
             switch (MySlot)

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using MelreLix;
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 using Teldetec.Framework.Stage;
 using Teldetec.COMMON;
 using foundation;
@@ -88,19 +88,19 @@ public class UIHeroManagement_HeroSkill : UIForm
     //==========================================
     // Skill_Group
     //==========================================
-    NrTableBattle_Skill_Info[] m_CombinationInfo = new NrTableBattle_Skill_Info[(int)eCOMBINATION_SKILL_INDEX.COMBINATION_MAX_SKILL];
-    int[] m_i32CombinationLevels = new int[(int)eCOMBINATION_SKILL_INDEX.COMBINATION_MAX_SKILL];
-    int[] m_i32CombinationMaxLevels = new int[(int)eCOMBINATION_SKILL_INDEX.COMBINATION_MAX_SKILL];
+    NrTableBattle_Skill_Info[] m_CombinationInfo = new NrTableBattle_Skill_Info[(int)eCOMBINATION_SKILL_INDEX.MAX];
+    int[] m_i32CombinationLevels = new int[(int)eCOMBINATION_SKILL_INDEX.MAX];
+    int[] m_i32CombinationMaxLevels = new int[(int)eCOMBINATION_SKILL_INDEX.MAX];
     UILabel[] m_lbTap = new UILabel[(int)eSKILL_TAP_LEADER.MAX];
 
-    UnityEngine.Transform[] m_trCombination = new UnityEngine.Transform[(int)eCOMBINATION_SKILL_INDEX.COMBINATION_MAX_SKILL];
-    UISprite[] m_spCombination_Selected = new UISprite[(int)eCOMBINATION_SKILL_INDEX.COMBINATION_MAX_SKILL];
-    UISprite[] m_spCombination_Unlock = new UISprite[(int)eCOMBINATION_SKILL_INDEX.COMBINATION_MAX_SKILL];
-    UISprite[] m_spCombination_Unlock_Need_Grade = new UISprite[(int)eCOMBINATION_SKILL_INDEX.COMBINATION_MAX_SKILL];
-    UISprite[] m_spCombination_Empty = new UISprite[(int)eCOMBINATION_SKILL_INDEX.COMBINATION_MAX_SKILL];
-    UISprite[] m_spCombination_Icon = new UISprite[(int)eCOMBINATION_SKILL_INDEX.COMBINATION_MAX_SKILL];
-    UILabel[] m_lbCombination_Level = new UILabel[(int)eCOMBINATION_SKILL_INDEX.COMBINATION_MAX_SKILL];
-    UIButton[] m_btCombination = new UIButton[(int)eCOMBINATION_SKILL_INDEX.COMBINATION_MAX_SKILL];
+    UnityEngine.Transform[] m_trCombination = new UnityEngine.Transform[(int)eCOMBINATION_SKILL_INDEX.MAX];
+    UISprite[] m_spCombination_Selected = new UISprite[(int)eCOMBINATION_SKILL_INDEX.MAX];
+    UISprite[] m_spCombination_Unlock = new UISprite[(int)eCOMBINATION_SKILL_INDEX.MAX];
+    UISprite[] m_spCombination_Unlock_Need_Grade = new UISprite[(int)eCOMBINATION_SKILL_INDEX.MAX];
+    UISprite[] m_spCombination_Empty = new UISprite[(int)eCOMBINATION_SKILL_INDEX.MAX];
+    UISprite[] m_spCombination_Icon = new UISprite[(int)eCOMBINATION_SKILL_INDEX.MAX];
+    UILabel[] m_lbCombination_Level = new UILabel[(int)eCOMBINATION_SKILL_INDEX.MAX];
+    UIButton[] m_btCombination = new UIButton[(int)eCOMBINATION_SKILL_INDEX.MAX];
 
     //==========================================
     // 점검 말풍선
@@ -162,7 +162,7 @@ public class UIHeroManagement_HeroSkill : UIForm
         BindControl(m_btBattleTap.transform, ref m_lbTap[(int)eSKILL_TAP_LEADER.BATTLE], "Label_Battle", 0);
         BindControl(m_btCombinationTap.transform, ref m_lbTap[(int)eSKILL_TAP_LEADER.COMBINATION], "Label_Battle", 0);
 
-        for (int i = 0; i < (int)eCOMBINATION_SKILL_INDEX.COMBINATION_MAX_SKILL; ++i)
+        for (int i = 0; i < (int)eCOMBINATION_SKILL_INDEX.MAX; ++i)
         {
             BindControl(ref m_trCombination[i], StringBuilder.StringFormat("Combination_Skill0{0}", i + 1));
             BindControl(m_trCombination[i], ref m_spCombination_Selected[i], "Selected", 0);
@@ -194,11 +194,11 @@ public class UIHeroManagement_HeroSkill : UIForm
         BindEvent(m_btCombinationTap, BtnClick_CombinationTap);
 
         // combination
-        BindEvent(m_btCombination[(int)eCOMBINATION_SKILL_INDEX.SWORD_COMBINATION_SKILL], BtnClick_Combination_SWORD);
-        BindEvent(m_btCombination[(int)eCOMBINATION_SKILL_INDEX.SPEAR_COMBINATION_SKILL], BtnClick_Combination_SPEAR);
-        BindEvent(m_btCombination[(int)eCOMBINATION_SKILL_INDEX.AXE_COMBINATION_SKILL], BtnClick_Combination_AXE);
-        BindEvent(m_btCombination[(int)eCOMBINATION_SKILL_INDEX.BOW_COMBINATION_SKILL], BtnClick_Combination_BOW);
-        BindEvent(m_btCombination[(int)eCOMBINATION_SKILL_INDEX.STAFF_COMBINATION_SKILL], BtnClick_Combination_STAFF);
+        BindEvent(m_btCombination[(int)eCOMBINATION_SKILL_INDEX.SWORD], BtnClick_Combination_SWORD);
+        BindEvent(m_btCombination[(int)eCOMBINATION_SKILL_INDEX.SPEAR], BtnClick_Combination_SPEAR);
+        BindEvent(m_btCombination[(int)eCOMBINATION_SKILL_INDEX.AXE], BtnClick_Combination_AXE);
+        BindEvent(m_btCombination[(int)eCOMBINATION_SKILL_INDEX.BOW], BtnClick_Combination_BOW);
+        BindEvent(m_btCombination[(int)eCOMBINATION_SKILL_INDEX.STAFF], BtnClick_Combination_STAFF);
 
         BindEvent(_btnHelpInfo          , BtnClick_HelpInfo);
     }
@@ -295,27 +295,27 @@ public class UIHeroManagement_HeroSkill : UIForm
 
     void BtnClick_Combination_SWORD()
     {
-        SetSelete_Combination((int)eCOMBINATION_SKILL_INDEX.SWORD_COMBINATION_SKILL);
+        SetSelete_Combination((int)eCOMBINATION_SKILL_INDEX.SWORD);
     }
 
     void BtnClick_Combination_SPEAR()
     {
-        SetSelete_Combination((int)eCOMBINATION_SKILL_INDEX.SPEAR_COMBINATION_SKILL);
+        SetSelete_Combination((int)eCOMBINATION_SKILL_INDEX.SPEAR);
     }
 
     void BtnClick_Combination_AXE()
     {
-        SetSelete_Combination((int)eCOMBINATION_SKILL_INDEX.AXE_COMBINATION_SKILL);
+        SetSelete_Combination((int)eCOMBINATION_SKILL_INDEX.AXE);
     }
 
     void BtnClick_Combination_BOW()
     {
-        SetSelete_Combination((int)eCOMBINATION_SKILL_INDEX.BOW_COMBINATION_SKILL);
+        SetSelete_Combination((int)eCOMBINATION_SKILL_INDEX.BOW);
     }
 
     void BtnClick_Combination_STAFF()
     {
-        SetSelete_Combination((int)eCOMBINATION_SKILL_INDEX.STAFF_COMBINATION_SKILL);
+        SetSelete_Combination((int)eCOMBINATION_SKILL_INDEX.STAFF);
     }
     
     public void SetHero(long i64HeroID)
@@ -352,7 +352,7 @@ public class UIHeroManagement_HeroSkill : UIForm
             m_trHaveSkill.gameObject.SetActive(false);
 
             SetSelete_SkillTap(true);
-            m_i16ClickedIndex_Combination = (int)eCOMBINATION_SKILL_INDEX.SWORD_COMBINATION_SKILL;
+            m_i16ClickedIndex_Combination = (int)eCOMBINATION_SKILL_INDEX.SWORD;
         }
         else
         {
@@ -497,7 +497,7 @@ public class UIHeroManagement_HeroSkill : UIForm
         if(!User.Instance.HerosInvetory.IsLeader(m_i64HeroID))
             return;
 
-        for(int i=0; i<(int)eCOMBINATION_SKILL_INDEX.COMBINATION_MAX_SKILL; ++i)
+        for(int i=0; i<(int)eCOMBINATION_SKILL_INDEX.MAX; ++i)
         {
             if(m_CharInfo.i16Combination_SkillUnique[i] == 0)
                 continue;
@@ -781,7 +781,7 @@ public class UIHeroManagement_HeroSkill : UIForm
 
     void SetSelete_Combination(int index)
     {
-        for (int i = 0; i < (int)eCOMBINATION_SKILL_INDEX.COMBINATION_MAX_SKILL; ++i)
+        for (int i = 0; i < (int)eCOMBINATION_SKILL_INDEX.MAX; ++i)
         {
             if (i == index)
             {

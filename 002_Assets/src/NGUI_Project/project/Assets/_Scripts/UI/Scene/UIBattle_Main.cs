@@ -496,12 +496,12 @@ public class UIBattle_Main : UIForm
 		}
 		_cAttackDelayTime.Set(0.2f);
 		_cAttackDelayTime.Play();
-		if (User.Instance.IsBattleType(eBattleRoomType.Maze))
+		if (User.Instance.IsBattleType(eBattleRoomType.eBattleRoomType_MAZE))
 		{
 			m_tfMazeTimer.gameObject.SetActive(true);
 			switch (Battle.Instance.MazeBattleInfo.eClearCondition)
 			{
-			case eCLEARCONDITION.BOSS_KILL:
+			case eCLEARCONDITION.BOSSKILL:
 				m_spMazeTimer.spriteName = "bat_T_BossKill";
 				break;
 			case eCLEARCONDITION.CLEAR_WAVE:
@@ -525,7 +525,7 @@ public class UIBattle_Main : UIForm
 		_uiBtn_NormalAttack.gameObject.SetActive(true);
 		_uiJoyStick.gameObject.SetActive(true);
 		_uiJoyStick.InitJoyStickPosition();
-		if (User.Instance.eRoomType == eBattleRoomType.RAID)
+		if (User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_RAID)
 		{
 			eMapType mapType = NrTSingleton<TableBattle_Map_Area>.Instance.Get(SpawnManager.Instance.CurrentScenarioID, SpawnManager.Instance.CurrentBattleMapID, User.Instance.RandomMapIndex).Map_Type;
 			if (_uiBtn_CameraChage.gameObject.activeSelf && mapType == eMapType.INDOOR)
@@ -551,12 +551,12 @@ public class UIBattle_Main : UIForm
 				_uiBtn_NormalAttack.gameObject.SetActive(false);
 				_uiJoyStick.gameObject.SetActive(false);
 			}
-			else if (User.Instance.eRoomType == eBattleRoomType.PVP)
+			else if (User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_PVP)
 			{
 				_uiRadioChat_OnOff.gameObject.SetActive(false);
 			}
 		}
-		else if (User.Instance.eRoomType == eBattleRoomType.Defense)
+		else if (User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_DEFENSE)
 		{
 			_uiRadioChat_OnOff.gameObject.SetActive(false);
 			_tfSuppliesSkillInfo.gameObject.SetActive(false);
@@ -580,7 +580,7 @@ public class UIBattle_Main : UIForm
 					_uiBtnRepeatBattle.gameObject.SetActive(true);
 				}
 			}
-			else if (User.Instance.IsBattleType(eBattleRoomType.Maze))
+			else if (User.Instance.IsBattleType(eBattleRoomType.eBattleRoomType_MAZE))
 			{
 				int nextFloorMazeBattle = User.Instance.GetNextFloorMazeBattle();
 				MAZE_BATTLE_DATA mazeBattleData = User.Instance.GetMazeBattleData(User.Instance.GetMazeBattleInfo().i32FloorID);
@@ -719,15 +719,15 @@ public class UIBattle_Main : UIForm
 
 	public void SetAutoBattle(BATTLE_AUTOTYPE autoType)
 	{
-		if (User.Instance.eRoomType == eBattleRoomType.Maze)
+		if (User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_MAZE)
 		{
 			User.Instance.LogbIsAutoBattle_Maze = autoType;
 		}
-		if (User.Instance.eRoomType == eBattleRoomType.PVP)
+		if (User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_PVP)
 		{
 			User.Instance.LogbIsAutoBattle_PvP = autoType;
 		}
-		else if (User.Instance.eRoomType == eBattleRoomType.RAID)
+		else if (User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_RAID)
 		{
 			User.Instance.LogbIsAutoBattle_Raid = autoType;
 		}
@@ -761,12 +761,12 @@ public class UIBattle_Main : UIForm
 
 	public UISkillIcon CreateSkillIcon(short index, long unique, SkillType eSkillType, DashType eDashType)
 	{
-		if (index >= 3 && eSkillType != SkillType.SKILL_DASH)
+		if (index >= 3 && eSkillType != SkillType.DASH)
 		{
 			return null;
 		}
 		string skillParentName = StringBuilder.StringFormat("Anchor-BottomRight/skill{0}", index);
-		if (eSkillType == SkillType.SKILL_DASH || eDashType == DashType.DASH)
+		if (eSkillType == SkillType.DASH || eDashType == DashType.DASH)
 		{
 			skillParentName = "Anchor-BottomRight/skill_dash";
 		}
@@ -929,7 +929,7 @@ public class UIBattle_Main : UIForm
 			{
 				continue;
 			}
-			if (skillIcon.MySkill.GetSkillType() != SkillType.SKILL_DASH)
+			if (skillIcon.MySkill.GetSkillType() != SkillType.DASH)
 			{
 				continue;
 			}
@@ -973,7 +973,7 @@ public class UIBattle_Main : UIForm
 		{
 			User.Instance.Send_BS_PVP_BATTLE_ROOM_DESTORY_REQ();
 		}
-		else if (User.Instance.eRoomType == eBattleRoomType.Defense)
+		else if (User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_DEFENSE)
 		{
 			PROTOCOL.GAME.GS_DEFENSE_BATTLE_FINISH_REQ req = ObjectPools.Acquire<PROTOCOL.GAME.GS_DEFENSE_BATTLE_FINISH_REQ>();
 			PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_DEFENSE_BATTLE_FINISH_REQ, req);
@@ -1144,7 +1144,7 @@ public class UIBattle_Main : UIForm
 		if (repeatInfo != null)
 		{
 			eACTIONPOWER_TYPE ePowerType = eACTIONPOWER_TYPE.ROUND;
-			if (User.Instance.eRoomType == eBattleRoomType.Maze)
+			if (User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_MAZE)
 			{
 				ePowerType = eACTIONPOWER_TYPE.MAZEBATTLE;
 			}
@@ -1194,7 +1194,7 @@ public class UIBattle_Main : UIForm
 
 	public void BtnClick_RadioChat()
 	{
-		if (User.Instance.eRoomType != 0 && User.Instance.eRoomType != eBattleRoomType.RAID)
+		if (User.Instance.eRoomType != 0 && User.Instance.eRoomType != eBattleRoomType.eBattleRoomType_RAID)
 		{
 			return;
 		}
@@ -1351,7 +1351,7 @@ public class UIBattle_Main : UIForm
 				imageEffect.enabled = true;
 			}
 			bool isDesaturate = false;
-			if (User.Instance.eRoomType == eBattleRoomType.RAID && ActorManager.Instance.IsDieMyActors())
+			if (User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_RAID && ActorManager.Instance.IsDieMyActors())
 			{
 				isDesaturate = true;
 			}
@@ -1563,7 +1563,7 @@ public class UIBattle_Main : UIForm
 		UISkillIcon skillIcon = null;
 		if (Input.GetKeyDown(KeyCode.A))
 		{
-			skillIcon = GetVisibleSkillIconBySKillType(User.Instance.FocusUnique, SkillType.SKILL_DASH);
+			skillIcon = GetVisibleSkillIconBySKillType(User.Instance.FocusUnique, SkillType.DASH);
 		}
 		if (Input.GetKeyDown(KeyCode.S))
 		{
@@ -1815,7 +1815,7 @@ public class UIBattle_Main : UIForm
 		{
 			m_tfTimer.gameObject.SetActive(bShow);
 		}
-		else if (User.Instance.IsBattleType(eBattleRoomType.Maze) && Battle.Instance.MazeBattleInfo.eClearCondition == eCLEARCONDITION.CLEAR_TIMEATTACK)
+		else if (User.Instance.IsBattleType(eBattleRoomType.eBattleRoomType_MAZE) && Battle.Instance.MazeBattleInfo.eClearCondition == eCLEARCONDITION.CLEAR_TIMEATTACK)
 		{
 			m_tfMazeTimer.gameObject.SetActive(bShow);
 		}
@@ -1834,7 +1834,7 @@ public class UIBattle_Main : UIForm
 			}
 			SetTimeText(0L);
 		}
-		if (User.Instance.IsBattleType(eBattleRoomType.Maze) && Battle.Instance.MazeBattleInfo.eClearCondition == eCLEARCONDITION.CLEAR_TIMEATTACK)
+		if (User.Instance.IsBattleType(eBattleRoomType.eBattleRoomType_MAZE) && Battle.Instance.MazeBattleInfo.eClearCondition == eCLEARCONDITION.CLEAR_TIMEATTACK)
 		{
 			SetMazeTimer(Battle.Instance.MazeBattleInfo.i64Param[0]);
 		}
@@ -1905,7 +1905,7 @@ public class UIBattle_Main : UIForm
 
 	public void StartRaidTime(long startBattleTime)
 	{
-		if (User.Instance.eRoomType != eBattleRoomType.RAID)
+		if (User.Instance.eRoomType != eBattleRoomType.eBattleRoomType_RAID)
 		{
 			return;
 		}
@@ -1924,7 +1924,7 @@ public class UIBattle_Main : UIForm
 
 	private void _UpdtaeRaidTime()
 	{
-		if (User.Instance.eRoomType == eBattleRoomType.RAID && _updateRaidTime.CheckDotInterval())
+		if (User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_RAID && _updateRaidTime.CheckDotInterval())
 		{
 			long correctTimeTicks = COMMON_Type.GetCorrectTimeTicks();
 			long remainTicks = correctTimeTicks - m_i64StartTimeSec;
@@ -2150,7 +2150,7 @@ public class UIBattle_Main : UIForm
 		int count = SkillIcons.Count;
 		for (int k = 0; k < count; k++)
 		{
-			if (SkillIcons[k].MySkill.GetSkillType() == SkillType.SKILL_DASH)
+			if (SkillIcons[k].MySkill.GetSkillType() == SkillType.DASH)
 			{
 				SkillIcons[k].transform.parent.gameObject.SetActive(value: true);
 				if (!bIsOn)

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Teldetec.COMMON;
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 using System.Collections.Generic;
 public class MonoAPUBoss : MonoBehaviour
 {
@@ -106,7 +106,7 @@ public class MonoAPUBoss : MonoBehaviour
             else
                 SearchConditionType = eSearchConditionType.eSEARCH_COGNITION;
         }
-        else if (User.Instance.eRoomType == eBattleRoomType.eRaid || User.Instance.eRoomType == eBattleRoomType.ePowerUp)
+        else if (User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_RAID || User.Instance.eRoomType == eBattleRoomType.ePowerUp)
             SearchConditionType = eSearchConditionType.eSEARCH_AGGRESSIVE_BIG;
 
         _usedPattern.Clear();
@@ -490,7 +490,7 @@ public class MonoAPUBoss : MonoBehaviour
             }
             else
             {
-                m_actor.MonoSpuSingle.ChangeState(m_actor.MonoSpuSingle.spuProblem, StateType.GROGGY,1f, 0, Char_Define.eCharAnimationType.BStay1,0,m_targetActor.Position, Vector3.zero, SkillGetOutType.Skill_GetOutType_None,0,0);
+                m_actor.MonoSpuSingle.ChangeState(m_actor.MonoSpuSingle.spuProblem, StateType.Groggy,1f, 0, Char_Define.eCharAnimationType.BStay1,0,m_targetActor.Position, Vector3.zero, SkillGetOutType.NONE,0,0);
             }
             return;
         }
@@ -526,7 +526,7 @@ public class MonoAPUBoss : MonoBehaviour
 
     void SEARCH_SKILLTARGET()
     {
-        if (_skill.Skill_Info.eSkillTarget == SKILL_TARGET.NONE)
+        if (_skill.Skill_Info.eSkillTarget == SKILL_TARGET.none)
             return;
         else if (_skill.Skill_Info.eSkillTarget == SKILL_TARGET.LONG)
             BASE_SEARCH(eSearchConditionType.eSEARCH_LONG, true);
@@ -547,7 +547,7 @@ public class MonoAPUBoss : MonoBehaviour
             bool isOutCondition = m_actor == null || m_actor.PlayData == null ||
                 m_actor.PlayData.isDie() ||
                 (!m_actor.PlayData.IsFighting) ||
-                User.Instance.EventScene != eBattleRoomEventScene.eNONE ||
+                User.Instance.EventScene != eBattleRoomEventScene.NONE ||
                 m_actor.MonoSpuSingle.StateID == MonoSPU_Single.eStateID.CASTING ||
                 m_actor.MonoSpuSingle.StateID == MonoSPU_Single.eStateID.SKILL ||
 

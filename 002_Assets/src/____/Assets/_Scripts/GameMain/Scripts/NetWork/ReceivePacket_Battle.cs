@@ -164,7 +164,7 @@ namespace PROTOCOL
                                 {
                                     continue;
                                 }
-                                if (enemy.PlayData.CharInfo.eEnemyKind == eEnemyKind.WEEK_BOSS)
+                                if (enemy.PlayData.CharInfo.eEnemyKind == eEnemyKind.WeekBoss)
                                 {
                                     Transform dmAction = ScreenUtility.GetChild(enemy.Root3DGameObject.transform, "dmaction1");
                                     dmAction.gameObject.SetActive(false);

@@ -321,7 +321,7 @@ public class HeroSelect_Menu_Right : CMovePanel
             {
                 if (kChar.szSkillTreeGroup.Equals("none") == false)
                 {
-                    User.Instance.IsChangeSkillUnique(heroInfo.i64HeroID, _i32HeroKind, kChar.szSkillTreeGroup, (eSkillTreeTierType)((int)eSkillTreeTierType.TIER_ATTACK + i), ref i16SkillUnique);
+                    User.Instance.IsChangeSkillUnique(heroInfo.i64HeroID, _i32HeroKind, kChar.szSkillTreeGroup, (eSkillTreeTierType)((int)eSkillTreeTierType.ATTACK + i), ref i16SkillUnique);
                 }
             }
 
@@ -409,7 +409,7 @@ public class HeroSelect_Menu_Right : CMovePanel
             switch (charinfo.eWeaponType)
             {
                 case eWEAPON_TYPE.GREAT_SWORD: strText = "2050"; break;
-                case eWEAPON_TYPE.SWORD: strText = "2051"; break;
+                case eWEAPON_TYPE.WEAPON_SWORD: strText = "2051"; break;
                 case eWEAPON_TYPE.SIDE_BLADE: strText = "2052"; break;
                 case eWEAPON_TYPE.MAGIC: strText = "2053"; break;
                 case eWEAPON_TYPE.GUN: strText = "2054"; break;

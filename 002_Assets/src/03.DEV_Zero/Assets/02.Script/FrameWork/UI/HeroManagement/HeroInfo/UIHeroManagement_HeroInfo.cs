@@ -288,9 +288,9 @@ public class UIHeroManagement_HeroInfo : UIForm
         {
             eType = Teldetec.COMMON.eBattleStateType.GUILD_PVP;
         }
-        else if (_eBattleRoomType == Teldetec.COMMON.eBattleRoomType.RAID)
+        else if (_eBattleRoomType == Teldetec.COMMON.eBattleRoomType.eBattleRoomType_RAID)
         {
-            eType = Teldetec.COMMON.eBattleStateType.RAID;
+            eType = Teldetec.COMMON.eBattleStateType.eBattleStateType_RaidBattle;
         }        
         else if (_eBattleRoomType == Teldetec.COMMON.eBattleRoomType.QUEST)
         {

@@ -2,7 +2,7 @@ using UnityEngine;
 using EventTriggerSystem;
 using Teldetec.COMMON;
 using Teldetec.Memory;
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 
 public class Action_Actor_SetDamage : Action
 {

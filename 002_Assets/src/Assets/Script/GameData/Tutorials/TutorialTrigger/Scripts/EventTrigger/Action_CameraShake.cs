@@ -1,6 +1,6 @@
 using UnityEngine;
 using EventTriggerSystem;
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 
 public class Action_CameraShake : Action
 {

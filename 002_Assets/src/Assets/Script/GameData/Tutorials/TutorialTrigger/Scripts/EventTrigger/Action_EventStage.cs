@@ -1,6 +1,6 @@
 using UnityEngine;
 using EventTriggerSystem;
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 using Teldetec.COMMON;
 using Teldetec.Memory;
 using Teldetec.OBJ_Pool;

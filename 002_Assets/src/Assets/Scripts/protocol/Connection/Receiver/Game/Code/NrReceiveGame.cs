@@ -62,7 +62,7 @@ namespace PROTOCOL
             PROTOCOL.GAME.GS_DUNGEON_ELEMENT_DATA_ACK pkDungeonAck =
                     (PROTOCOL.GAME.GS_DUNGEON_ELEMENT_DATA_ACK)ReceivePakcet.DeserializePacket( btBuffer, iIndex, out iBufferLen, typeof( PROTOCOL.GAME.GS_DUNGEON_ELEMENT_DATA_ACK ) );
 
-            if (pkDungeonAck.result == (Int16)eRESULT.OK)
+            if (pkDungeonAck.result == (Int16)eRESULT.R_OK)
             {
                 for( int i = 0; i < 1; ++i)
                 {
@@ -112,7 +112,7 @@ namespace PROTOCOL
                 mailInfos.Add(mailInfo);
             }
 
-            if (pkReceive.Result == (short)eRESULT.OK)
+            if (pkReceive.Result == (short)eRESULT.R_OK)
             {
                 UIGuild_Weekly_Rewards rewards = UIFormManager.Instance.OpenUIForm<UIGuild_Weekly_Rewards>("Guild_Weekly_Rewards");
                 if (rewards != null)
@@ -245,7 +245,7 @@ namespace PROTOCOL
 
             Debug.LogError("GS_AUTHPLATFORM_CHANGE_ACK=" + pkAck.result);
 
-            if (pkAck.result == (short)eRESULT.OK)
+            if (pkAck.result == (short)eRESULT.R_OK)
             {
                 if (pkAck.byAuthPlatfromType == (byte)eGPGS_TYPE.GP)
                 {
@@ -281,7 +281,7 @@ namespace PROTOCOL
             GS_MISSION_CHECK_ACK pkResult =
                 (GS_MISSION_CHECK_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iBufferLen, typeof(GS_MISSION_CHECK_ACK));
             
-            if (pkResult.result != (int)eRESULT.OK)
+            if (pkResult.result != (int)eRESULT.R_OK)
             {
                 User.Instance.AchievementManager.Receive_AllAchievementInfo_Get(0);
             }
@@ -363,7 +363,7 @@ namespace PROTOCOL
 
             Debug.LogError("GS_BATTLE_FINISH_RAID_NFY="+pkResult.BattleResult);
 
-            if (pkResult.iResult == (int)eRESULT.OK)
+            if (pkResult.iResult == (int)eRESULT.R_OK)
             {
                 for (int i = 0; i < 7; ++i)
                 {
@@ -413,7 +413,7 @@ namespace PROTOCOL
                     continue;
                 }
 
-                if (pkResult.iResult == (int)eRESULT.OK)
+                if (pkResult.iResult == (int)eRESULT.R_OK)
                 {
                     iMoney = 0;
                     iHeart = 0;
@@ -428,7 +428,7 @@ namespace PROTOCOL
                 }
             }
 
-            if (pkResult.iResult == (int)eRESULT.OK)
+            if (pkResult.iResult == (int)eRESULT.R_OK)
             {
                 UIBattle.Instance.SortMoney();
             }
@@ -448,7 +448,7 @@ namespace PROTOCOL
                 {
                     if (dieActor.PlayData.CharInfo != null)
                     {
-                        if (dieActor.PlayData.CharInfo.eEnemyKind == eEnemyKind.WORLD_BOSS)
+                        if (dieActor.PlayData.CharInfo.eEnemyKind == eEnemyKind.WorldBoss)
                         {
                             WorldBoss_FinishAction action = Camera.main.gameObject.GetComponent<WorldBoss_FinishAction>();
                             if (action == null)
@@ -456,7 +456,7 @@ namespace PROTOCOL
                                 action = Camera.main.gameObject.AddComponent<WorldBoss_FinishAction>();
                             }
                         }
-                        else if (dieActor.PlayData.CharInfo.eEnemyKind == eEnemyKind.WEEK_BOSS)
+                        else if (dieActor.PlayData.CharInfo.eEnemyKind == eEnemyKind.WeekBoss)
                         {
                             if (UIBattle.Instance.BossActor != null)
                             {
@@ -516,7 +516,7 @@ namespace PROTOCOL
 
             UIPVP_GuildBattleMatch match = UIFormManager.Instance.GetUIForm<UIPVP_GuildBattleMatch>("Guild_PVP_BattleMatch");
 
-            if (rs.i32Result == (int)eRESULT.OK)
+            if (rs.i32Result == (int)eRESULT.R_OK)
             {
                 match.SetEnemyData(rs);
             }
@@ -559,7 +559,7 @@ namespace PROTOCOL
 
             UIPVP_LobbyBattleMatch uiLobbyMatch = UIFormManager.Instance.GetUIForm<UIPVP_LobbyBattleMatch>("PVP_LOBBY_BattleMatch");
 
-            if (pkAck.i32Result == (int)eRESULT.OK)
+            if (pkAck.i32Result == (int)eRESULT.R_OK)
             {
                 uiLobbyMatch.SetEnemyData(pkAck);
             }
@@ -654,7 +654,7 @@ namespace PROTOCOL
             PROTOCOL.GAME.GS_USER_SECRETSTORE_ITEMLIST_RENEWAL_ACK pkAck =
             (PROTOCOL.GAME.GS_USER_SECRETSTORE_ITEMLIST_RENEWAL_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iBufferLen, typeof(PROTOCOL.GAME.GS_USER_SECRETSTORE_ITEMLIST_RENEWAL_ACK));
 
-            if (pkAck.i32Result == (int)eRESULT.OK)
+            if (pkAck.i32Result == (int)eRESULT.R_OK)
             {
                 User.Instance.m_SecretStorManager.SetSecretStoreData(pkAck.USER_SECRETSTORE);
                 if (pkAck.UseItemUnique == (int)INDOOR_RENEWAL_COST_TYPE.CASH)

@@ -462,7 +462,7 @@ public class CBattleManager
                     dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.PHYSICS_CRITICAL_DAMAGE_UP);
                 }
                 break;
-            case Teldetec.COMMON.eHERO_DETAIL_STAT.M_CRITICAL:
+            case Teldetec.COMMON.eHERO_DETAIL_STAT.MCRITICAL:
                 {
                     dbStatValue = _HeroDetail.M_Critical;
 					dbStatValue += NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ItemOption_M_Critical);
@@ -498,7 +498,7 @@ public class CBattleManager
                     dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.PHYSICAL_HIT_ACCURACY_UP);
                 }
                 break;
-            case Teldetec.COMMON.eHERO_DETAIL_STAT.ATTACK_SPEED:
+            case Teldetec.COMMON.eHERO_DETAIL_STAT.ATTACKSPEED:
                 {
                     NrTableCharInfo sCharInfo = NrTSingleton<TableCharInfo>.Instance.Get(_HeroDetail.i32CharKind);
                     if (sCharInfo == null)
@@ -580,7 +580,7 @@ public class CBattleManager
                     dbStatValue += _HeroDetail.ReflectSkillDamage;
                 }
                 break;
-            case Teldetec.COMMON.eHERO_DETAIL_STAT.REDUCEHITDAMAGE:
+            case Teldetec.COMMON.eHERO_DETAIL_STAT.REDUCE_HIT_DAMAGE:
                 {
 					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ItemOption_ReduceHitDamage);
                     dbStatValue += _HeroDetail.ReduceHitDamage;
@@ -612,7 +612,7 @@ public class CBattleManager
                     dbStatValue += _HeroDetail.HPRegen;
                 }
                 break;
-			case Teldetec.COMMON.eHERO_DETAIL_STAT.MOVE_SPEED:
+			case Teldetec.COMMON.eHERO_DETAIL_STAT.MOVESPEED:
 				{
 					dbStatValue = _HeroDetail.fmove_speed;
 				}
@@ -633,7 +633,7 @@ public class CBattleManager
 					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ItemOption_MAT_Flat);
                 }
                 break;
-            case Teldetec.COMMON.eHERO_DETAIL_STAT.REDUCECOOLTIME:
+            case Teldetec.COMMON.eHERO_DETAIL_STAT.REDUCE_COOLTIME:
                 {
 					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ItemOption_ReduceCoolTime);
                     dbStatValue += _HeroDetail.ReduceCoolTime;
@@ -674,7 +674,7 @@ public class CBattleManager
                     dbStatValue += _HeroDetail.ReduceProblem;
                 }
                 break;
-            case Teldetec.COMMON.eHERO_DETAIL_STAT.REDUCE_PROBLEMTIME:
+            case Teldetec.COMMON.eHERO_DETAIL_STAT.REDUCE_PROBLEM_TIME:
                 {
 					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ItemOption_ReduceProblemTime);
                     dbStatValue += _HeroDetail.ReduceProblemTime;
@@ -816,7 +816,7 @@ public class CBattleManager
             switch (eHeroDetailStat)
             {
                 case Teldetec.COMMON.eHERO_DETAIL_STAT.CRITICAL:
-                case Teldetec.COMMON.eHERO_DETAIL_STAT.M_CRITICAL:
+                case Teldetec.COMMON.eHERO_DETAIL_STAT.MCRITICAL:
                 case Teldetec.COMMON.eHERO_DETAIL_STAT.ADDPHYCRIDAMAGE:
                 case Teldetec.COMMON.eHERO_DETAIL_STAT.ADDSKILLCRIDAMAGE:
                 case Teldetec.COMMON.eHERO_DETAIL_STAT.ADDDAMGE:
@@ -826,18 +826,18 @@ public class CBattleManager
                 case Teldetec.COMMON.eHERO_DETAIL_STAT.ADDSKILLHPDRAIN:
                 case Teldetec.COMMON.eHERO_DETAIL_STAT.REFLECTPHYDAMAGE:
                 case Teldetec.COMMON.eHERO_DETAIL_STAT.REFLECTSKILLDAMAGE:
-                case Teldetec.COMMON.eHERO_DETAIL_STAT.REDUCEHITDAMAGE:
+                case Teldetec.COMMON.eHERO_DETAIL_STAT.REDUCE_HIT_DAMAGE:
                 case Teldetec.COMMON.eHERO_DETAIL_STAT.EVADERATE:
                 case Teldetec.COMMON.eHERO_DETAIL_STAT.REDUCEPHYCRICHANCE:
                 case Teldetec.COMMON.eHERO_DETAIL_STAT.REDUCESKILLCRICHANCE:
                 case Teldetec.COMMON.eHERO_DETAIL_STAT.ELEMENTRESIST:
                 case Teldetec.COMMON.eHERO_DETAIL_STAT.MAX_HP_FLAT:
                 case Teldetec.COMMON.eHERO_DETAIL_STAT.MAT_FLAT:
-                case Teldetec.COMMON.eHERO_DETAIL_STAT.REDUCECOOLTIME:
+                case Teldetec.COMMON.eHERO_DETAIL_STAT.REDUCE_COOLTIME:
                 case Teldetec.COMMON.eHERO_DETAIL_STAT.ADDCOMBOATK:
                 case Teldetec.COMMON.eHERO_DETAIL_STAT.M_CRITICAL_RESIST:
                 case Teldetec.COMMON.eHERO_DETAIL_STAT.ELEMENTDAMAGE:
-                case Teldetec.COMMON.eHERO_DETAIL_STAT.REDUCE_PROBLEMTIME:
+                case Teldetec.COMMON.eHERO_DETAIL_STAT.REDUCE_PROBLEM_TIME:
                 case Teldetec.COMMON.eHERO_DETAIL_STAT.ELEMENT_FIRE:
                 case Teldetec.COMMON.eHERO_DETAIL_STAT.ELEMENT_WATER:
                 case Teldetec.COMMON.eHERO_DETAIL_STAT.ELEMENT_EARTH:
@@ -871,12 +871,12 @@ public class CBattleManager
                     {
                         return SetStatValueText((int)dbStatValue);
                     }
-                case Teldetec.COMMON.eHERO_DETAIL_STAT.MOVE_SPEED:
+                case Teldetec.COMMON.eHERO_DETAIL_STAT.MOVESPEED:
                 case Teldetec.COMMON.eHERO_DETAIL_STAT.REDUCE_PROBLEM:
                     {
                         return SetStatValueText(dbStatValue);
                     }
-                case Teldetec.COMMON.eHERO_DETAIL_STAT.ATTACK_SPEED:
+                case Teldetec.COMMON.eHERO_DETAIL_STAT.ATTACKSPEED:
                     {
                         return SetStatValueText_N2(dbStatValue);
                     }

@@ -134,7 +134,7 @@ public class UISmithy_SetChange_CMovePanel : CMovePanel
 	{
 		for (int i = 0; i < (int)(eItemSlot.MAX); i++)
 		{
-			_uiInventoryItem[i].Initialize(eEQUIPITEM_POSTYPE.EQUIPITEM_POSTYPE_MAX);
+			_uiInventoryItem[i].Initialize(eEQUIPITEM_POSTYPE.MAX);
 		}
 
 		_clItem_BaseItem.Init();
@@ -202,7 +202,7 @@ public class UISmithy_SetChange_CMovePanel : CMovePanel
 				{
 					_lbMaterialCnt.text = MelreLix.StringBuilder.StringFormat("{0}/{1}", _i64MaterialNum_Need, _i64MaterialNum_Need);
 					_clItem_Material.i64ItemNum = _i64MaterialNum_Need;
-					_uiInventoryItem[(int)eItemSlot.MATERIAL_ITEM].SetData(_clItem_Material, false, false, eEQUIPITEM_POSTYPE.EQUIPITEM_POSTYPE_MAX);
+					_uiInventoryItem[(int)eItemSlot.MATERIAL_ITEM].SetData(_clItem_Material, false, false, eEQUIPITEM_POSTYPE.MAX);
 				}
 
 			}
@@ -420,12 +420,12 @@ public class UISmithy_SetChange_CMovePanel : CMovePanel
 		TsAudioManager.Container.RequestAudioClip("UI_COMMON", "BUTTON", "TOUCH", NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay);
 		
 	
-		_uiInventoryItem[(int)eItemSlot.BASE_ITEM].SetData(clItem, false, false, eEQUIPITEM_POSTYPE.EQUIPITEM_POSTYPE_MAX);
+		_uiInventoryItem[(int)eItemSlot.BASE_ITEM].SetData(clItem, false, false, eEQUIPITEM_POSTYPE.MAX);
 		
 		_clItem_BaseItem.AddItem(clItem);
 
 		TsAudioManager.Container.RequestAudioClip("UI_COMMON", "BUTTON", "TOUCH", NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay);
-		_uiInventoryItem[(int)eItemSlot.MATERIAL_ITEM].Initialize(eEQUIPITEM_POSTYPE.EQUIPITEM_POSTYPE_MAX);
+		_uiInventoryItem[(int)eItemSlot.MATERIAL_ITEM].Initialize(eEQUIPITEM_POSTYPE.MAX);
 
 		ITEM_INFO _item_Info_Base = foundation.NrTSingleton<ItemManager>.Instance.GetItemInfo(clItem.i32ItemUnique);
 		if (null == _item_Info_Base)
@@ -511,7 +511,7 @@ public class UISmithy_SetChange_CMovePanel : CMovePanel
 		if (_clItem_Material != null)
 		{
 			_clItem_Material.DelStateAtb(1L);
-			_uiInventoryItem[(int)eItemSlot.MATERIAL_ITEM].SetData(_clItem_Material, false, false, eEQUIPITEM_POSTYPE.EQUIPITEM_POSTYPE_MAX);
+			_uiInventoryItem[(int)eItemSlot.MATERIAL_ITEM].SetData(_clItem_Material, false, false, eEQUIPITEM_POSTYPE.MAX);
 		}
 
 		_setMaterialInfo();

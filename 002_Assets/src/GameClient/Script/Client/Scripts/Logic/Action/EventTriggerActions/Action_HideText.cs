@@ -1,7 +1,7 @@
 using UnityEngine;
 
 using MelreLix;
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 
 public class Action_HideText : EventTriggerSystem.Action {
 	public TutorialManager.eMessageType HideType = TutorialManager.eMessageType.Max;

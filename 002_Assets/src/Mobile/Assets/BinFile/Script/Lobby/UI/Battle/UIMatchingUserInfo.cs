@@ -174,7 +174,7 @@ public class UIMatchingUserInfo : MonoBehaviour
 			{
 				num += clRaidMemberData.HeroInfo[j].GetFightPower();
 				this._uiHeroAttribute[j].SetFightPower(clRaidMemberData.HeroInfo[j].GetFightPower());
-				this._uiHeroAttribute[j].SetTeamInfo(j + 1, false, Teldetec.COMMON.eBattleRoomType.BATTLE_TYPE_RAID, strUserName);
+				this._uiHeroAttribute[j].SetTeamInfo(j + 1, false, Teldetec.COMMON.eBattleRoomType.eBattleRoomType_RAID, strUserName);
 			}
 		}
 		if (num != 0)

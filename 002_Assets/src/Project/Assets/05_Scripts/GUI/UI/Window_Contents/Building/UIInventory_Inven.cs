@@ -484,7 +484,7 @@ public class UIInventory_Inven : CMovePanel
 
         m_eTapType = eTAP_TYPE.HELMET;
         SetButtonFeedback(_btnItemSortHelmet, _lbItemSortHelmet);
-        BtnClick_ItemSort(eITEM_POSTYPE.EQUIP, eItem_Type.Helmet);
+        BtnClick_ItemSort(eITEM_POSTYPE.EQUIP, eItem_Type.HELMET);
     }
 
     public void BtnClick_ItemSortArmor()
@@ -507,7 +507,7 @@ public class UIInventory_Inven : CMovePanel
 
         m_eTapType = eTAP_TYPE.GLOVE;
         SetButtonFeedback(_btnItemSortGlove, _lbItemSortGlove);
-        BtnClick_ItemSort(eITEM_POSTYPE.EQUIP, eItem_Type.Glove);
+        BtnClick_ItemSort(eITEM_POSTYPE.EQUIP, eItem_Type.GLOVE);
     }
 
     public void BtnClick_ItemSortBoots()
@@ -518,7 +518,7 @@ public class UIInventory_Inven : CMovePanel
         }
         m_eTapType = eTAP_TYPE.BOOTS;
         SetButtonFeedback(_btnItemSortBoots, _lbItemSortBoots);
-        BtnClick_ItemSort(eITEM_POSTYPE.EQUIP, eItem_Type.Boots);
+        BtnClick_ItemSort(eITEM_POSTYPE.EQUIP, eItem_Type.BOOTS);
     }
 
     public void BtnClick_ItemSortAccesory()
@@ -919,7 +919,7 @@ public class UIInventory_Inven : CMovePanel
     public void CheckNewAddItem(eItem_Type eItemType)
     {
         bool bNew = false;
-        if (eItemType == eItem_Type.NONE || eItemType == eItem_Type.Material)
+        if (eItemType == eItem_Type.NONE || eItemType == eItem_Type.MATERIAL)
         {
             bNew = User.Instance.ItemInventory.IsNewAddItemByItemPosType(eITEM_POSTYPE.NONEQUIP, eItemType);
         }
@@ -1018,16 +1018,16 @@ public class UIInventory_Inven : CMovePanel
             case eItem_Type.Weapon_Melee1H:
             case eItem_Type.Weapon_Melee2H:
                 return eTAP_TYPE.WEAPON;
-            case eItem_Type.Helmet:
+            case eItem_Type.HELMET:
                 return eTAP_TYPE.HELMET;
             case eItem_Type.Shield:
                 return eTAP_TYPE.ARMOR;
-            case eItem_Type.Glove:
+            case eItem_Type.GLOVE:
                 return eTAP_TYPE.GLOVE;
-            case eItem_Type.Boots:
+            case eItem_Type.BOOTS:
                 return eTAP_TYPE.BOOTS;
             case eItem_Type.Jewelry:
-            case eItem_Type.Ring:
+            case eItem_Type.RING:
                 return eTAP_TYPE.ACCESSORY;
             case eItem_Type.Costume_Production:
             case eItem_Type.Costume_Recovery:
@@ -1044,13 +1044,13 @@ public class UIInventory_Inven : CMovePanel
             case eTAP_TYPE.WEAPON:
                 return eItem_Type.Weapon;
             case eTAP_TYPE.HELMET:
-                return eItem_Type.Helmet;
+                return eItem_Type.HELMET;
             case eTAP_TYPE.ARMOR:
                 return eItem_Type.Shield;
             case eTAP_TYPE.GLOVE:
-                return eItem_Type.Glove;
+                return eItem_Type.GLOVE;
             case eTAP_TYPE.BOOTS:
-                return eItem_Type.Boots;
+                return eItem_Type.BOOTS;
             case eTAP_TYPE.ACCESSORY:
                 return eItem_Type.Jewelry;
             case eTAP_TYPE.COSTUME:

@@ -156,7 +156,7 @@ public class UICutScene_ItemMake : UIForm
 
         if (null != itemDetail)
         {
-            itemDetail.SetInfo(_clItem, Define_Item.GetEquipPosTypeByItemType(_clItemInfo.eItemType), eWEAPON_TYPE.NONE,
+            itemDetail.SetInfo(_clItem, Define_Item.GetEquipPosTypeByItemType(_clItemInfo.eItemType), eWEAPON_TYPE.WEAPON_NONE,
                                UIItemDetailViewManager.eWINDOW_STATE.SMITHY, UIItemDetailViewManager.eWindowPosition.eNormal, eUI_FORM.SMITHY_DIRECTION, 0);
         }
     }

@@ -140,7 +140,7 @@ public class UICutScene_ItemRandom : UIForm
                     eEQUIPITEM_POSTYPE pos = Define_Item.GetEquipPosTypeByItemType(itemInfo.eItemType);
                     itemDetail.SetInfo(_itemData,
                                         pos,
-                                        eWEAPON_TYPE.NONE,
+                                        eWEAPON_TYPE.WEAPON_NONE,
                                         UIItemDetailViewManager.eWINDOW_STATE.SMITHY,
                                         UIItemDetailViewManager.eWindowPosition.eNormal,
                                         eUI_FORM.SMITHY_DIRECTION,

@@ -19,7 +19,7 @@ namespace PROTOCOL
             int iSize = 0;
             var pakcet = (GS_HERO_CONSTELLATION_TIER_UP_ACK)DeserializePacket(btBuffer, iIndex, out iSize, typeof(GS_HERO_CONSTELLATION_TIER_UP_ACK));
 
-            if (pakcet.Result == (int)eRESULT.OK)
+            if (pakcet.Result == (int)eRESULT.R_OK)
             {
                 User.Instance.HerosInvetory.SetHeroConstellation(pakcet.HeroID, pakcet.TierIndex, (byte)pakcet.TierCount);
                 User.Instance.HerosInvetory.SetHeroConstellationLvbyHeroID(pakcet.HeroID, pakcet.ConstellationLv, pakcet.TotalUsePotential);
@@ -75,10 +75,10 @@ namespace PROTOCOL
 			int iSize = 0;
 			GS_SKILL_LEVEL_UP_ACK pakcet = (GS_SKILL_LEVEL_UP_ACK)DeserializePacket(btBuffer, iIndex, out iSize, typeof(GS_SKILL_LEVEL_UP_ACK));
 
-            if (pakcet.i32Result == (int)eRESULT.OK)
+            if (pakcet.i32Result == (int)eRESULT.R_OK)
             {
                 User.Instance.HerosInvetory.SetSkillLevel(pakcet.i64HeroID, pakcet.i64SkillLevel);
-                for (int i = 0; i < (int)eLEADER_SKILL_INDEX.MAX_LEADER_SKILL; i++)
+                for (int i = 0; i < (int)eLEADER_SKILL_INDEX.MAX; i++)
                 {
                     if (pakcet.i64LeaderSkill[i] <= 0)
                         continue;
@@ -127,7 +127,7 @@ namespace PROTOCOL
 			int iSize = 0;
 			GS_SKILL_POINT_RESET_ACK pakcet = (GS_SKILL_POINT_RESET_ACK)DeserializePacket(btBuffer, iIndex, out iSize, typeof(GS_SKILL_POINT_RESET_ACK));
 
-			if (pakcet.i32Result == (int)eRESULT.OK)
+			if (pakcet.i32Result == (int)eRESULT.R_OK)
 			{
 				clHeroInfo heroInfo = User.Instance.HerosInvetory.GetHeroInfoByID(pakcet.i64HeroID);
 				if (heroInfo != null)
@@ -170,7 +170,7 @@ namespace PROTOCOL
 			int iSize = 0;
 			GS_LEADER_EVOLUTION_ACK pakcet = (GS_LEADER_EVOLUTION_ACK)DeserializePacket(btBuffer, iIndex, out iSize, typeof(GS_LEADER_EVOLUTION_ACK));
 
-			if (pakcet.i32Result == (int)eRESULT.OK)
+			if (pakcet.i32Result == (int)eRESULT.R_OK)
 			{
 				clHeroInfo heroInfo = User.Instance.HerosInvetory.GetLeaderHeroInfo();
 				if (heroInfo != null)
@@ -208,7 +208,7 @@ namespace PROTOCOL
 			int iSize = 0;
 			GS_ITEM_LOCK_ACK pakcet = (GS_ITEM_LOCK_ACK)DeserializePacket(btBuffer, iIndex, out iSize, typeof(GS_ITEM_LOCK_ACK));
 
-			if (pakcet.i32Result == (int)eRESULT.OK )
+			if (pakcet.i32Result == (int)eRESULT.R_OK )
 			{
                 ITEM _oItem = null;
 
@@ -258,7 +258,7 @@ namespace PROTOCOL
 			int iSize = 0;
 			GS_ITEM_STATEATB_DEL_NEW_ACK pakcet = (GS_ITEM_STATEATB_DEL_NEW_ACK)DeserializePacket(btBuffer, iIndex, out iSize, typeof(GS_ITEM_STATEATB_DEL_NEW_ACK));
 
-			if (pakcet.i32Result == (int)eRESULT.OK )
+			if (pakcet.i32Result == (int)eRESULT.R_OK )
 			{
 				User.Instance.ItemInventory.DelItemStateAtbByItemPosType((eITEM_POSTYPE)pakcet.i16ItemPosType, pakcet.i64DelStateAtb);
 
@@ -293,7 +293,7 @@ namespace PROTOCOL
 			int iSize = 0;
 			GS_ITEM_STATEATB_GROUP_DEL_NEW_ACK pakcet = (GS_ITEM_STATEATB_GROUP_DEL_NEW_ACK)DeserializePacket(btBuffer, iIndex, out iSize, typeof(GS_ITEM_STATEATB_GROUP_DEL_NEW_ACK));
 
-			if (pakcet.i32Result == (int)eRESULT.OK )
+			if (pakcet.i32Result == (int)eRESULT.R_OK )
 			{
 				int i16Count = 0;
 				for (int i = 0; i < (int)SmithyListConfig.MAX_ITEM_SELECT_COUNT; i++)
@@ -339,13 +339,13 @@ namespace PROTOCOL
 			int iSize = 0;
 			GS_BUY_GOLD_ACK pakcet = (GS_BUY_GOLD_ACK)DeserializePacket(btBuffer, iIndex, out iSize, typeof(GS_BUY_GOLD_ACK));
 
-			if (pakcet.i32Result == (int)eRESULT.OK)
+			if (pakcet.i32Result == (int)eRESULT.R_OK)
 			{
                 User.Instance.SetMoney(pakcet.i64AfterMoney);
                 User.Instance.SetHearts(pakcet.i64AfterHearts);
             }
 
-			if (pakcet.i32Result == (int)eRESULT.OK)
+			if (pakcet.i32Result == (int)eRESULT.R_OK)
 			{
                 Debug.Log($"GS_BUY_GOLD_ACK Result : {pakcet.i32Result} SubResult:{pakcet.i32SubResult} Unique : {pakcet.i32Unique} AfterMoney:{pakcet.i64AfterMoney} AfterHearts:{pakcet.i64AfterHearts}");
             }
@@ -372,7 +372,7 @@ namespace PROTOCOL
 				NrTSingleton<ItemManager>.Instance.AddBuyGoldInfo(_BuyData);
 			}
 
-			if ( pakcet.i32Result != (int)eRESULT.OK )
+			if ( pakcet.i32Result != (int)eRESULT.R_OK )
 			{
                 UIFormManager.Instance.ShowNotifyByReuslt((eRESULT)pakcet.i32Result);
 			}
@@ -389,7 +389,7 @@ namespace PROTOCOL
 			int iSize = 0;
 			GS_UPGRADE_ITEM_GRADE_ACK pakcet = (GS_UPGRADE_ITEM_GRADE_ACK)DeserializePacket(btBuffer, iIndex, out iSize, typeof(GS_UPGRADE_ITEM_GRADE_ACK));
 
-			if (pakcet.i32Result == (int)eRESULT.OK )
+			if (pakcet.i32Result == (int)eRESULT.R_OK )
 			{
 				User.Instance.SetMoney(pakcet.i64AfterMoney);
 
@@ -445,7 +445,7 @@ namespace PROTOCOL
                 ObjectPools.Release(item);
 			}
 
-			if (pakcet.i32Result == (int)eRESULT.OK )
+			if (pakcet.i32Result == (int)eRESULT.R_OK )
 			{
                 Debug.Log($"GS_UPGRADE_ITEM_GRADE_ACK Result : {pakcet.i32Result} Success : {pakcet.iSuccess} AftetGrade:{pakcet.iAfterItemGrade} AftetMoney:{pakcet.i64AfterMoney}");
             }
@@ -463,7 +463,7 @@ namespace PROTOCOL
 			int iSize = 0;
 			GS_ITEM_INSCRIPTION_ACK pakcet = (GS_ITEM_INSCRIPTION_ACK)DeserializePacket(btBuffer, iIndex, out iSize, typeof(GS_ITEM_INSCRIPTION_ACK));
 
-			if (pakcet.i32Result == (int)eRESULT.OK )
+			if (pakcet.i32Result == (int)eRESULT.R_OK )
 			{
 				ITEM item = ObjectPools.Acquire<ITEM>();
 				if (pakcet.i64HeroID == 0)

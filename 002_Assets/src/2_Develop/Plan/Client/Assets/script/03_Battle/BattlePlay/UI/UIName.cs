@@ -272,7 +272,7 @@ public class UIName : MonoBehaviour
         {
             SetTextType(name, type, allyType, false, textColor);
 
-            if (type == Teldetec.COMMON.HitType.State)
+            if (type == Teldetec.COMMON.HitType.STATE)
                 NormalText();
             else
                 FloatingText(allyType);
@@ -496,7 +496,7 @@ public class UIName : MonoBehaviour
                 ts_from = new Vector3(2.2f, 2.2f, 1.0f);
                 ts_to = new Vector3(1.0f, 1.0f, 1.0f);
                 break;
-            case Teldetec.COMMON.HitType.Critical:
+            case Teldetec.COMMON.HitType.CRITICAL:
                 for (int i = 0; i < text.Length; ++i)
                 {
                     strb.Append(text[i]);
@@ -547,7 +547,7 @@ public class UIName : MonoBehaviour
                 ts_from = new Vector3(3.0f, 3.0f, 1.0f);
                 ts_to = new Vector3(3.0f, 3.0f, 1.0f);
                 break;
-            case Teldetec.COMMON.HitType.Miss:
+            case Teldetec.COMMON.HitType.MISS:
                 hp_text = "miss";
 
                 _fontColor = new Color((float)255 / 255, (float)255 / 255, (float)255 / 255);
@@ -571,7 +571,7 @@ public class UIName : MonoBehaviour
                 ts_from = new Vector3(0.1f, 0.1f, 1.0f);
                 ts_to = new Vector3(0.4f, 0.4f, 1.0f);
                 break;
-            case Teldetec.COMMON.HitType.State:
+            case Teldetec.COMMON.HitType.STATE:
                 _fontColor = new Color((float)255 / 255, (float)255 / 255, (float)255 / 255, (float)255 / 255);
 
                 SetTextColorToSkill(text, textColor);
@@ -585,7 +585,7 @@ public class UIName : MonoBehaviour
                 ts_from = new Vector3(4.0f, 4.0f, 1.0f);
                 ts_to = new Vector3(2.0f, 2.0f, 1.0f);
                 break;
-            case Teldetec.COMMON.HitType.Heal:
+            case Teldetec.COMMON.HitType.HEAL:
                 for (int i = 0; i < text.Length; ++i)
                 {
                     strb.Append(text[i]);

@@ -700,7 +700,7 @@ public partial class MonoSPU_Single : MonoBehaviour {		//1.공격
 	{
 		var monoSPUSingle = targetActor.MonoSpuSingle;
 
-		if (hitType == HitType.HIT_TYPE_MISS) return;
+		if (hitType == HitType.MISS) return;
 		//Mineマインは当たっても吹き飛ばない
 		if (targetActor.AllyType == User.Instance.MyAllyType) {
 			return;
@@ -738,7 +738,7 @@ public partial class MonoSPU_Single : MonoBehaviour {		//1.공격
 				Vector3 v_Position = COMMON_Type.Math_Line3(targetActor.Position.x, targetActor.Position.z, m_actor.Position.x, m_actor.Position.z, m_HitTime);
 				v_Position.y = targetActor.Position.y;
 				targetActor.MonoSpuSingle.ChangeState(
-					targetActor.MonoSpuSingle.spuProblem, StateType.KNOCKBACK,  2.0f, 
+					targetActor.MonoSpuSingle.spuProblem, StateType.Knockback,  2.0f, 
 					0, Char_Define.eCharAnimationType.Damage1, 0, m_actor.Position, v_Position, 0,0,0);
 			}
 		}
@@ -755,7 +755,7 @@ public partial class MonoSPU_Single : MonoBehaviour {		//1.공격
 					Vector3 v_Position = COMMON_Type.Math_Line3(targetActor.Position.x, targetActor.Position.z, _startPos.x, _startPos.z, aniRoot.Position[aniRoot.Position.Count - 1].z);
 					v_Position.y = targetActor.Position.y;
 					targetActor.MonoSpuSingle.ChangeState(
-						targetActor.MonoSpuSingle.spuProblem, StateType.KNOCKBACK,  0.5f,
+						targetActor.MonoSpuSingle.spuProblem, StateType.Knockback,  0.5f,
 						0, Char_Define.eCharAnimationType.Damage1, 0, m_actor.Position, v_Position,0,0,0);
 				}
 			}
@@ -764,7 +764,7 @@ public partial class MonoSPU_Single : MonoBehaviour {		//1.공격
 			Vector3 v_Position = COMMON_Type.Math_Line3(targetActor.Position.x, targetActor.Position.z, m_actor.Position.x, m_actor.Position.z, 1.0f);
 			v_Position.y = targetActor.Position.y;
 			targetActor.MonoSpuSingle.ChangeState(
-				targetActor.MonoSpuSingle.spuProblem, StateType.KNOCKBACK,  0.5f,
+				targetActor.MonoSpuSingle.spuProblem, StateType.Knockback,  0.5f,
 				0, Char_Define.eCharAnimationType.Damage1, 0, m_actor.Position, v_Position,0,0,0);
 		}
 	}

@@ -486,7 +486,7 @@ namespace PROTOCOL
 				User.Instance.RaidUnique = ClassProtocol.unique;
 				User.Instance._ConnectBattleServer = User.eConnectBattleServer.eRaidBattleServer;
 
-				User.Instance.eRoomType = eBattleRoomType.Raid;
+				User.Instance.eRoomType = eBattleRoomType.eBattleRoomType_RAID;
 				User.Instance.BattleServerIP = TKMarshal.NEWString(ClassProtocol.BattleServerIP);
 				User.Instance.BattleServerPort = ClassProtocol.Port;
 				
@@ -519,7 +519,7 @@ namespace PROTOCOL
 				User.Instance.PVPUnique = ClassProtocol.unique;
 				User.Instance._ConnectBattleServer = User.eConnectBattleServer.ePvPBattleServer;
 
-				User.Instance.eRoomType = eBattleRoomType.PVP;
+				User.Instance.eRoomType = eBattleRoomType.eBattleRoomType_PVP;
 				User.Instance.BattleServerIP = TKMarshal.NEWString(ClassProtocol.BattleServerIP);
 				User.Instance.BattleServerPort = ClassProtocol.Port;
 				NrAttemptLogin.Instance.ConnectBattleServer();

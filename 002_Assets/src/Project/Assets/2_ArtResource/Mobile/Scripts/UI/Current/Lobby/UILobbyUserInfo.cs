@@ -394,11 +394,11 @@ public class UILobbyUserInfo : UIForm
                 return;
             }
 
-            SetOpenBuiding(info, COMMON.eSTORE_TAP.eSTORE_TAP_GOLD);
+            SetOpenBuiding(info, COMMON.eSTORE_TAP.GOLD);
             return;
         }
 
-        OpenShotTap(COMMON.eSTORE_TAP.eSTORE_TAP_GOLD);
+        OpenShotTap(COMMON.eSTORE_TAP.GOLD);
     }
 
     public void SetOpenBuiding( NrTableBuildInfo buildInfo, COMMON.eSTORE_TAP eStoreTap)

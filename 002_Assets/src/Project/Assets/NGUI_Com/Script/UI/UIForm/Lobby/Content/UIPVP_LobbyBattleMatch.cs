@@ -303,7 +303,7 @@ public class UIPVP_LobbyBattleMatch : UIForm
 
 		SetMyData();
 
-		m_SelectEnemy = ePvP_AI_SELECT_ENEMY_HERO.eAI_SELECT_ENEMY_HERO_1;
+		m_SelectEnemy = ePvP_AI_SELECT_ENEMY_HERO.eSELECT_ENEMY_HERO_1;
 
 		_SetEffect();
 
@@ -583,7 +583,7 @@ public class UIPVP_LobbyBattleMatch : UIForm
 	public void SetEnemyData(GS_AI_PVP_BATTLE_MATCHING_ACK enemyData)
 	{
 		Debug.LogError("SetEnemyData");
-		_eBattleRoomType = eBattleRoomType.PVP;
+		_eBattleRoomType = eBattleRoomType.eBattleRoomType_PVP;
 		RANK_USER_BATTLEDATA_INFO _enemyUserBattleData = enemyData.PVP_RANK_DATA[0];
 		AI_HERO_DATA _enemyHeroData = enemyData.PvP_AI_ENEMY_HERO_DATA[0];
 
@@ -892,7 +892,7 @@ public class UIPVP_LobbyBattleMatch : UIForm
 
 	private void _CheckMatchingStateFunc_StartDelay()
 	{
-		if (_eBattleRoomType == eBattleRoomType.PVP)
+		if (_eBattleRoomType == eBattleRoomType.eBattleRoomType_PVP)
 		{
 			BtnClick_StartBattle();
 		}

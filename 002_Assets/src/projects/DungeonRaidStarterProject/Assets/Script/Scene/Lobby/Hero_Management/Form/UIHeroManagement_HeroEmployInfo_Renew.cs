@@ -1,6 +1,6 @@
 using System;
 using MelreLix;
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 using Core.Memory;
 using foundation;
 using Teldetec.COMMON;

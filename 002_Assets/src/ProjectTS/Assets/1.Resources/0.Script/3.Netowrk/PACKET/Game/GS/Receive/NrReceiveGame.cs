@@ -124,7 +124,7 @@ namespace PROTOCOL
         {
             int iIndexSerial = 0;
             GS_GUILD_MAKE_ITEM_COMPLETE_ACK sValue = (GS_GUILD_MAKE_ITEM_COMPLETE_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex,  out iIndexSerial, typeof(GS_GUILD_MAKE_ITEM_COMPLETE_ACK));
-            if (sValue.i32Result == (int)eRESULT.OK)
+            if (sValue.i32Result == (int)eRESULT.R_OK)
             {
                 User.Instance.GuildInfo.InitGuildMakeItemDataAll();
                 for (int i = 0; i < 30; ++i)

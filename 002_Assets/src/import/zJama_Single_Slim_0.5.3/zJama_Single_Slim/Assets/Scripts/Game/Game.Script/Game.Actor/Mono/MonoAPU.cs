@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Teldetec.COMMON;
 using foundation;
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 using DataAccess;
 using Core.NavMeshPlus;
 
@@ -820,7 +820,7 @@ public class MonoAPU : MonoBehaviour
 
                 switch (m_usingSkill.Skill_Info.eTargetType)
                 {
-                    case TargetType.TARGET_MULTI:
+                    case TargetType.MULTI:
                         _pattern.UseMuliType(m_actor, TargetPosition, m_usingSkill.MyListIndex);
                         break;
                     case TargetType.TARGET_ONETOUCH:
@@ -829,7 +829,7 @@ public class MonoAPU : MonoBehaviour
                     case TargetType.TARGET_SELFTOUCH:
                         _pattern.UseSelfTouchType(m_actor, TargetPosition, m_usingSkill.MyListIndex);
                         break;
-                    case TargetType.TARGET_SINGLE:
+                    case TargetType.SINGLE:
                         _pattern.UseSingleType(m_actor, TargetPosition, m_usingSkill.MyListIndex);
                         break;
                     default:
@@ -870,7 +870,7 @@ public class MonoAPU : MonoBehaviour
                 }
                 else
                 {
-                    m_actor.MonoSpuSingle.ChangeState(m_actor.MonoSpuSingle.spuProblem, StateType.ACTOR_TARGET_FIND, 1.0f, 0, Char_Define.eCharAnimationType.BStay1, 0, m_targetActor.Position, Vector3.zero, SkillGetOutType.None, 0, 0);
+                    m_actor.MonoSpuSingle.ChangeState(m_actor.MonoSpuSingle.spuProblem, StateType.ACTOR_TARGET_FIND, 1.0f, 0, Char_Define.eCharAnimationType.BStay1, 0, m_targetActor.Position, Vector3.zero, SkillGetOutType.NONE, 0, 0);
                 }
 
                 SearchConditionType = eSearchConditionType.eSEARCH_AGGRESSIVE_BIG;

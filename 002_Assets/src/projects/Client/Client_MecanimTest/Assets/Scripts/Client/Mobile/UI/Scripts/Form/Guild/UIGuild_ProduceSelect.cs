@@ -725,7 +725,7 @@ public class UIGuild_ProduceSelect : UIForm {
 	public void ResultMakeItemStart( eRESULT eResult, cl_GuildMakeItemData _GuildMakeItemData )
 	{
 		m_btMakeState[(int)eMAKE_STATE.ENTER].isEnabled = true;
-		if( eResult == eRESULT.OK )
+		if( eResult == eRESULT.R_OK )
 		{
 			// 성공
 			OnClick_Close();
@@ -741,7 +741,7 @@ public class UIGuild_ProduceSelect : UIForm {
 	public void ResultMakeItemCancel( eRESULT eResult)
 	{
 		m_btMakeState[(int)eMAKE_STATE.CANCEL].isEnabled = true;
-		if( eResult == eRESULT.OK )
+		if( eResult == eRESULT.R_OK )
 		{
 			InitMakeItemInfo();
 			SetMakeItemInfo(null);
@@ -752,7 +752,7 @@ public class UIGuild_ProduceSelect : UIForm {
 	public void ResultMyMakeItemComplete( eRESULT eResult)
 	{
 		m_btMakeState[(int)eMAKE_STATE.GET].isEnabled = true;
-		if( eResult == eRESULT.OK )
+		if( eResult == eRESULT.R_OK )
 		{	// 제작이 완료된 아이템 
 			InitMakeItemInfo();
 			SetMakeItemInfo(null);
@@ -763,7 +763,7 @@ public class UIGuild_ProduceSelect : UIForm {
 
 	public void ResultMemberMakeItemComplete( eRESULT eResult)
 	{
-		if( eResult == eRESULT.OK )
+		if( eResult == eRESULT.R_OK )
 		{
 			
 			SetMakeItemInfoGuildMember();
