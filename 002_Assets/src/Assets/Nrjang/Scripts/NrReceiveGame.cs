@@ -7,7 +7,7 @@ using Teldetec.Memory;
 using UnityEngine;
 using foundation;
 using InHouse.Framework;
-using Teldetec.COMMON.COMMON_Type;
+using static Teldetec.COMMON.COMMON_Type;
 
 namespace PROTOCOL
 {

@@ -1,7 +1,7 @@
 using ValtaNix;
 using foundation;
 using Teldetec.COMMON;
-using Teldetec.COMMON.COMMON_Type;
+using static Teldetec.COMMON.COMMON_Type;
 using UnityEngine;
 
 public class NrTableHero_Unlock_Info

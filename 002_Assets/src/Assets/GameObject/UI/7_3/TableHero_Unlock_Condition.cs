@@ -1,5 +1,5 @@
 using Teldetec.COMMON;
-using Teldetec.COMMON.COMMON_Type;
+using static Teldetec.COMMON.COMMON_Type;
 using ValtaNix;
 using System.Collections;
 using System.Collections.Generic;

@@ -3,7 +3,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using Teldetec.COMMON;
-using Teldetec.COMMON.COMMON_Type;
+using static Teldetec.COMMON.COMMON_Type;
 using Teldetec.Framework.ResolutionManager;
 using Teldetec.Memory;
 using Teldetec.UI.Contents;
