@@ -18,8 +18,6 @@ namespace Teldetec.COMMON
 		SKILL_Dash,
 		SKILL_DEBUFF_FIELD_MOVE,
 		
-		MAX
-		,
 		BOMB,
 		SKILL_PATTERN_TYPE_DASH,
 		SKILL_PATTERN_TYPE_GROGGY,
@@ -35,6 +33,7 @@ namespace Teldetec.COMMON
 		SKILL_PATTERN_TYPE_WARP_ATTACK,
 		SKILL_PATTERN_TYPE_WARP_STAY,
 		_12,
+		MAX
 	}
 	
 	public enum BATTLE_AUTOTYPE
@@ -42,8 +41,6 @@ namespace Teldetec.COMMON
 		NONE,
 		AUTO_BATTLE,
 		AUTO_SKILL,		
-		MAX
-		,
 		AUTOBATTLE_OFF,
 		AUTOBATTLE_ON,
 		AUTOBATTLE_SKILL,
@@ -62,6 +59,7 @@ namespace Teldetec.COMMON
 		NORMAL,
 		NOTUSE,
 		eAUTONONE,
+		MAX
 	}
 	
 	public enum CastingEffectPos
@@ -81,9 +79,8 @@ namespace Teldetec.COMMON
 	{
 		HERO,
 		MONSTER,
-		MAX
-		,
 		DASH,
+		MAX
 	}
 	
 	public enum HitType
@@ -168,8 +165,6 @@ namespace Teldetec.COMMON
 		COND_DIE_TO_LIFETIME,				// 시간에 의해 죽었을 때
 		COND_DIE,							// 죽었을 때.
 		COND_CREATE_CHARACTER,				// 캐릭터가 탄생했을 때
-		MAX
-		,
 		ALWAYS,
 		PASSIVE_ACTION_DAMAGE,
 		PASSIVE_ACTION_P_CRITICAL,
@@ -197,6 +192,7 @@ namespace Teldetec.COMMON
 		PASSIVE_STOP_USE,
 		PASSIVE_TAG_USE,
 		PASSIVE_TARGET,
+		MAX
 	};
 	
 	public enum PassiveEffectType
@@ -227,8 +223,6 @@ namespace Teldetec.COMMON
 		PS_ADD_HP_REGEN,					// Hp 지속 회복 추가		(*a*)
 		PS_ADD_REDUCE_PROBLEM,				// 상태이상 감소
 		PS_RATE_REDUCE_PROBLEM_TIME,		// 상태이상 시간 감소
-		MAX
-		,
 		PASSIVE_ADD_DAMAGE,
 		PASSIVE_ADD_HP_GEN,
 		PASSIVE_ADD_M_CRI_DAMAGE,
@@ -247,6 +241,7 @@ namespace Teldetec.COMMON
 		PASSIVE_REDUCE_PROBLEM,
 		PASSIVE_REDUCE_PROBLEM_TIME,
 		PASSIVE_REDUCE_P_CRI_HIT_CHANCE,
+		MAX
 	};
 	
 	public enum PassiveTargetType
@@ -256,20 +251,17 @@ namespace Teldetec.COMMON
 		WE,
 		ENEMY,
 		PARENT,				// 내가 먼저니라 타겟이 됐을 때
-		MAX
-		,
 		ALLENEMY,
 		ALLMY,
 		ALLMY_BUT_CHAR,
 		SUMMON,
+		MAX
 	};
 
 	public enum Pose
 	{
 		Base,
 		Guard,
-		MAX
-		,
 		BATTLE,
 		Back,
 		Battle,
@@ -281,6 +273,7 @@ namespace Teldetec.COMMON
 		None,
 		Normal,
 		STF,
+		MAX
 	};
 	
 	public enum ProjectorType
@@ -296,8 +289,6 @@ namespace Teldetec.COMMON
 		SECTOR2,		//. 부채꼴2
 		SECTOR3,
 		DASH,
-		MAX
-		,
 		COMMON_SKILL_GRID,
 		DASH_SKILL,
 		DONUT_HALF,
@@ -322,6 +313,7 @@ namespace Teldetec.COMMON
 		SECTOR3_SKILL,
 		SECTOR_SKILL,
 		TrangleLine,
+		MAX
 	}
 	
 	public enum RaidMapOpenTestControl
@@ -355,12 +347,11 @@ namespace Teldetec.COMMON
 		short_distance,
 		user,	
 		low_hp,	
-		MAX
-		,
 		FRIEND_HP,
 		LONG,
 		PLAYER,
 		SHOT,
+		MAX
 	}
 
 	public enum SkillGetOutType
@@ -369,12 +360,11 @@ namespace Teldetec.COMMON
 		Touch,		//. 만지면 도망감.
 		Shake,		//. 흔들면 도망감.
 		Tag,		//. Tag하면 도망감. -테이블 추가 설정이 필요함.
-		MAX
-		,
 		ESCAPE_AUTO,
 		ESCAPE_USER,
 		SkillGetOutType_HitClose,
 		SkillGetOutType_HitOpen,
+		MAX
 	}
 	
 	public enum SkillType
@@ -414,8 +404,6 @@ namespace Teldetec.COMMON
 		
 		MULTISHOT_TARGET,
 		
-		MAX
-		,
 		AREA_BELOW_TARGET,
 		AREA_BELOW_TARGET_PARENT,
 		ATTACK_CHARGE_TOGLE_SKILL,
@@ -497,6 +485,7 @@ namespace Teldetec.COMMON
 		TOGLE_ATTRIBUTE_AND_PARTICLECOLLISION,
 		TOGLE_ATTRIBUTE_TAKE_DAMAGE,
 		TRANSFORM,
+		MAX
 	};
 
 	public enum SkillUseType
@@ -505,8 +494,6 @@ namespace Teldetec.COMMON
 		HERO_PASSIVE,
 		HERO_COMBINATION,
 		FINISH_ATTACK_SKILL,
-		MAX
-		,
 		AI,
 		ALL_TARGET,
 		Ally,
@@ -527,6 +514,7 @@ namespace Teldetec.COMMON
 		TYPE_3,
 		Type0,
 		ePASSIVE,
+		MAX
 	}
 
 	public enum StateType
@@ -551,8 +539,6 @@ namespace Teldetec.COMMON
 		Shock,
 		Provoke,
 		Debuff,
-		MAX
-		,
 		ACTOR_COMA,
 		ACTOR_TARGET_FIND,
 		Already_RunAway,
@@ -625,6 +611,7 @@ namespace Teldetec.COMMON
 		s_Taunt,
 		s_Terror,
 		s_UpperSmash,
+		MAX
 	};	
 
 	public enum TargetType
@@ -640,8 +627,6 @@ namespace Teldetec.COMMON
 		NONTARGET_MULTISHOT_HIT,	//	논타겟 스킬( 충돌무시 ) 여러개 생성, 잠시 멈췄다가
 		NONTARGET_MULTISHOT_PASS,	//	논타겟 스킬( 충돌무시 ) 여러개 생성, 잠시 멈췄다가 충돌무시
 		NONTARGET_FOLLOW_ACTOR,
-		MAX
-		,
 		ALLY_ALL,
 		AREA_TARGET_NOT_EFFECT,
 		AREA_TARGET_SKILL,
@@ -682,6 +667,7 @@ namespace Teldetec.COMMON
 		TOUCH_ALLY,
 		TOUCH_ENEMY,
 		Zone1,
+		MAX
 	};
 	
 	public enum UseType
@@ -726,10 +712,9 @@ namespace Teldetec.COMMON
 		depravity_temple_challenge_achieve,
 		expedition_challenge_achieve,
 		secret_store_reset,
-		MAX
-		,
 		EMPTY,
 		ONEWAY,
+		MAX
 	}
 
 	public enum eACHIEVEMENT_TYPE
@@ -746,8 +731,6 @@ namespace Teldetec.COMMON
 		WEEKLY,
 		MONTHLY,
 		UIMISSION_MAX,
-		MAX
-		,
 		ACTION,
 		AGIT_BUILDING_LEVEL,
 		AGIT_BUILDING_LEVEL_COUNT,
@@ -805,6 +788,7 @@ namespace Teldetec.COMMON
 		TOTAL_RANKING_MAX_FLOOR,
 		TOTAL_WEEK_BATTLECLEAR,
 		WORLD_BOSS_DAMAGE,
+		MAX
 	}
 
 	public enum eACTIONPOWER_TYPE
@@ -896,9 +880,8 @@ namespace Teldetec.COMMON
 		NONE,
 		PRODUCTION,
 		BATTLE,
-		MAX
-		,
 		CRAFTING,
+		MAX
 	}
 
 	public enum eAGIT_RESEARCH

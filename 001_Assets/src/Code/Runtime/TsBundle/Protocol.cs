@@ -6,7 +6,7 @@ namespace TsBundle
         HTTP,
         FTP,
 
-        MAX,
         Resources,
+        MAX,
     }
 }

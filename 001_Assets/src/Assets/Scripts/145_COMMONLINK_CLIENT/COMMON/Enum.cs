@@ -105,21 +105,20 @@ namespace Teldetec.COMMON
 		JOIN = 0,
 		AUTO_JOIN	= 1,
 		INVITE_JOIN	= 2,
-		MAX,
 		eGUILD_JOIN_TYPE_FREE_JOIN,
 		eGUILD_JOIN_TYPE_PERMIT_APPLICANT,
+		MAX,
 }
 	public enum eGUILD_SEARCH_TPYE
 	{
 		NORMAL,
 		RANK,
-		MAX
-		,
 		GUILD_SEARCH_LEADER_TYPE,
 		GUILD_SEARCH_NAME_TYPE,
 		NAME,
 		eGUILD_SEARCH_BY_GUILD_LIST,
 		eGUILD_SEARCH_BY_GUILD_NAME,
+		MAX
 	}
 
 	public enum eGetItem
@@ -138,8 +137,6 @@ namespace Teldetec.COMMON
 		PVP,
 		RAID,
 
-		eGuildBattleType_MAX
-		,
 		BanEtaliasRule,
 		GBT_RAID,
 		GUILD_BATTLE_LAIDS,
@@ -156,6 +153,7 @@ namespace Teldetec.COMMON
 		count,
 		eGuildBattleType_Attack,
 		eGuildBattleType_Normal,
+		eGuildBattleType_MAX
 	}
 
 	public enum eGuildRankType
@@ -197,9 +195,6 @@ namespace Teldetec.COMMON
 		Secret_Store,
 		Scenario_3,
 		//addtype 하신다면...꼭 컨텐츠 COmmon유틸에 잠금여부 확인하는방법 추가해주세요
-		MAX
-		
-		,
 		HERO_CONTENTLIMIT_EQUIPMENT_SHOP,
 		HERO_CONTENTLIMIT_FRIEND,
 		HERO_CONTENTLIMIT_PACKAGE_EVENT,
@@ -222,6 +217,8 @@ namespace Teldetec.COMMON
 		eH_CONTENTLIMIT_BATTLE_TAG,
 		eH_CONTENTLIMIT_INGAME_AUTOBATTLE,
 		eSkillManage,
+		MAX
+		
 	}
 
 	public enum eHEROCONTENTLIMIT_TYPE
@@ -237,7 +234,6 @@ namespace Teldetec.COMMON
 	{
 		NORMAL = 0,
 		CAMP,
-		MAX,
 		HEROPOS_DEFAULT,
 		HEROPOS_INVENTORY,
 		HEROPOS_READY,
@@ -249,6 +245,7 @@ namespace Teldetec.COMMON
 		POSTYPE_CAMP,
 		POSTYPE_HERO,
 		eHEROPOSTYPE_NONE,
+		MAX,
 	}
 	public enum eHERO_DETAIL_STAT
 	{
@@ -305,8 +302,6 @@ namespace Teldetec.COMMON
 		SKILL_DEFFENSE_PENETRATE,
 		ATTACK_TO_WORLDBOSS,
 		ATTACK_TO_PLAYER,
-		MAX
-		,
 		ACCURACY,
 		ADDCOMBOATK,
 		ADDDAMGE,
@@ -400,6 +395,7 @@ namespace Teldetec.COMMON
 		eSTAT_MAGIC_DEF_PERCENT,
 		eSTAT_MAX_HP_PERCENT,
 		eUnknow,
+		MAX
 	}
 	public enum eHERO_SORT
 	{
@@ -409,8 +405,6 @@ namespace Teldetec.COMMON
 		GRADE_ASC,
 		FIGHTPOWER_DESC,
 		FIGHTPOWER_ASC,
-		MAX
-		,
 		LEVEL,
 		eToFightingPowerASC,
 		eToFightingPowerDSC,
@@ -418,24 +412,23 @@ namespace Teldetec.COMMON
 		eToGradeDSC,
 		eToLevelASC,
 		eToLevelDSC,
+		MAX
 	}
     public enum eITEMSUBDATA_TYPE
     {
         RANK_EXP,
 
-        MAX
-        ,
         RANK,
+        MAX
     }
 	public enum eITEM_EXCHANGE_LIMIT_TYPE
     {
         NONE,
         DAY,
         
-        MAX
-        ,
         DAILY,
         LIMITED_COUNT,
+        MAX
     }
 	public enum eITEM_MOVE_CONTENT
 	{
@@ -445,7 +438,6 @@ namespace Teldetec.COMMON
 		AUTO_EQUIP,
 		AUTO_UNEQUIP,
 
-		MAX,
 		CHANGE,
 		DEFAULT,
 		EQUIP,
@@ -456,6 +448,7 @@ namespace Teldetec.COMMON
 		NONE,
 		NONE_TYPE,
 		eITEM_MOVE_CONTENT_WEAPON_RELEASE,
+		MAX,
 	}
 	public enum eITEM_POSTYPE
 	{
@@ -468,8 +461,6 @@ namespace Teldetec.COMMON
 
 		HEROEQUIPPED = 20,
 		USEREQUIPPED = 30,
-		MAX
-		,
 		ACCESSORY,
 		ARMOR,
 		BASIC,
@@ -532,6 +523,7 @@ namespace Teldetec.COMMON
 		ePosType_Material,
 		ePosType_Max,
 		eUSE,
+		MAX
 	}
 	public enum eITEM_RANK_TYPE
 	{
@@ -540,7 +532,6 @@ namespace Teldetec.COMMON
 		DEFENSE,
 		ACCESSORY,
 		COSTUME,
-		MAX,
 		ACC,
 		ARMOR,
 		ASSIS,
@@ -561,6 +552,7 @@ namespace Teldetec.COMMON
 		eITEM_RANK_NORMALA,
 		eITEM_RANK_TYPE_ARMOR,
 		eRT_MAGIC,
+		MAX,
 	}
     public enum eITEM_SALE_KIND
     {
@@ -570,9 +562,8 @@ namespace Teldetec.COMMON
         GLOVE,
         BOOTS,
         ACCESSORY,		
-        MAX		
-        ,
         HELMAT,
+        MAX		
     }
 	public enum eITEM_SET_OPTION_PIECE
 	{		
@@ -631,7 +622,6 @@ namespace Teldetec.COMMON
 		ADD_RESIST_NORECOVER, // 회복불가 저항 n
 		ADD_RESIST_PROVOKE, // 도발 저항 n
 		ADD_RESIST_DEBUFF, // 디버프 저항 n
-		MAX,
 		AddAttackSpeed,
 		AddCri_Chance,
 		AddEVASION,
@@ -768,6 +758,7 @@ namespace Teldetec.COMMON
 		eItemOption_Type_SuccessElixir,
 		eItemOption_Type_UniqueMonsterATK,
 		eItemOption_Type_Vampire,
+		MAX,
 	}
 	public enum eItem_Rarity
 	{
@@ -802,7 +793,6 @@ namespace Teldetec.COMMON
 		AGIT_MATERIAL,
 		WILL,
 		FRIENDSHIPPOINT,
-		MAX,		
 		ACCESSORIS_LRING,
 		ACCESSORIS_RRING,
 		ACCESSORY_1,
@@ -915,6 +905,7 @@ namespace Teldetec.COMMON
 		eITEM_RIDE_PET_DE,
 		eITEM_RIDE_PET_LETHA,
 		eITEM_RIDE_PET_TITLE,
+		MAX,		
 	}
 
 	public enum eLEADER_SKILL_INDEX
@@ -934,8 +925,8 @@ namespace Teldetec.COMMON
         CAMP = 1, //1 ~ 10 까지 로컬푸시 예약 ID
         CAMP_MAX = 10,
         EXPEDITION = 11,
-        MAX,
         CAMP_SLOT_1,
+        MAX,
     }
 
 	public enum eLobbyEnterMessage
@@ -972,7 +963,6 @@ namespace Teldetec.COMMON
 		MAKE_WEAPON_AXE,
 		MAKE_WEAPON_BOW,
 		MAKE_WEAPON_STAFF,		
-		MAX,
 		ACCESSORY_COMMON,
 		ACCESSORY_JEWELRY,
 		EQUIPMENT,
@@ -980,6 +970,7 @@ namespace Teldetec.COMMON
 		ITEM_SKILL_NO,
 		SHAPE,
 		_NULL,
+		MAX,
 	}
 	public enum eMASTER_LEVEL
 	{
@@ -1000,16 +991,14 @@ namespace Teldetec.COMMON
 		DAILY = 0,
 		WEEKLY,
 		MONTHLY,
-		MAX,
 		eMISSION_TYPE_COUNT,
+		MAX,
 	}
 	public enum eMailInfoType
 	{
 		ReadMail,		
 		WriteMail,
         WriteMail_Guild,
-		Max
-		,
 		MAIL_SEND,
 		MIT_NONE,
 		MIT_READ,
@@ -1019,6 +1008,7 @@ namespace Teldetec.COMMON
 		SEND,
 		TITLE,
 		eMailSendRequest,
+		Max
 	}
 	public enum eMailType
 	{
@@ -1027,8 +1017,6 @@ namespace Teldetec.COMMON
 		Gift_Point,
 		Gift_RandomBox,
 		Gift_Normal,
-		Max
-		,
 		ADMIN,
 		ALL,
 		CashItem,
@@ -1045,6 +1033,7 @@ namespace Teldetec.COMMON
 		ePoint,
 		eRandomBox,
 		whisper,
+		Max
 	}
 	public enum eMapType
 	{
@@ -1052,9 +1041,8 @@ namespace Teldetec.COMMON
 		NONE,
 		BOSS,
 		PHASE,
-		MAX
-		,
 		INDOOR,
+		MAX
 	}
 
 	public enum eNEW_DEPRAVITY_TEMPLE_ISDAYREWARD
@@ -1108,26 +1096,24 @@ namespace Teldetec.COMMON
 		RANGE_DEALER,
 		WIZARD,
 		HEALER,
-		MAX
-		,
 		DETECTER,
 		DIGGER,
 		FIGHTER,
 		HELPER,
+		MAX
 	}
 	public enum ePACKAGE_GROWTH_STATE
 	{
 		Completed = 0,
 		NextTarget,
 		NoReady,
-		MAX
-		,
 		GET,
 		NOT_RECEIVE_POSIBLE,
 		OPENED,
 		RECEIVE,
 		RECEIVE_COMPLITE,
 		RECEIVE_POSIBLE,
+		MAX
 	}
 
 	public enum ePACKAGE_POPUP_TYPE
@@ -1136,8 +1122,6 @@ namespace Teldetec.COMMON
         DAYS_30,
         GROWTH,
         LEVEL,
-        MAX
-        ,
         Day30,
         Growth_All,
         NONE,
@@ -1146,14 +1130,13 @@ namespace Teldetec.COMMON
         PremiumShop,
         TYPE_30DAY,
         eTYPE_NOTIFY,
+        MAX
     }
 	public enum ePACKAGE_TYPE
 	{
 		PREMIUM,
 		DAYS_30,
 		GROWTH,
-		MAX
-		,
 		BASIC,
 		DAY30,
 		DAY_30,
@@ -1172,6 +1155,7 @@ namespace Teldetec.COMMON
 		PKT_MAX,
 		SINGLE,
 		eIn,
+		MAX
 	}
 	public enum ePOPUP_TYPE
     {
@@ -1186,8 +1170,6 @@ namespace Teldetec.COMMON
         PREMIUM,
         POPUP_30DAY_REWARD,
         FINISH,
-        MAX
-        ,
         GROWTH_PACKAGE,
         POPUP_30DAY,
         POPUP_PACKAGE,
@@ -1195,17 +1177,17 @@ namespace Teldetec.COMMON
         TutorialScenario,
         eMARKET_SINGLE,
         eTYPE_30DAY,
+        MAX
 	}
 
 	public enum ePOPUP_VIEW_LOCATION
 	{
 		Lobby = 0,
 		Store,
-		MAX
-		,
 		None,
 		OPEN,
 		PVL_CLOSE,
+		MAX
 	}
 
 	public enum ePlayerLocation
@@ -1227,8 +1209,6 @@ namespace Teldetec.COMMON
 		location_Hero,
 		Location_SecretStore,
 		Location_Unknown,
-		MAX
-		,
 		AGIT_CONSTRUCT,
 		AGIT_DESTROY,
 		AGIT_GUARD_BUILD,
@@ -1271,6 +1251,7 @@ namespace Teldetec.COMMON
 		eLocation_RaidBattle,
 		eLocation_Stage,
 		eLocation_World,
+		MAX
 	}
 	public enum ePvP_AI_SELECT_ENEMY_HERO
 	{
@@ -1307,12 +1288,12 @@ namespace Teldetec.COMMON
 		GUILD_RAID,
 		GUILD_PVP,
 		ETC,
-		MAX,
 		CATEGORY_CRAFT,
 		CATEGORY_DepravityTempeh,
 		CATEGORY_MAIN_PVP,
 		CATEGORY_MAIN_RAID,
 		CATEGORY_MAIN_STORY,
+		MAX,
 	}
 	public enum eQUEST_CONTENTS_STATE
     {
@@ -1377,8 +1358,6 @@ namespace Teldetec.COMMON
         QUEST_GUIDE,
         QUEST_ACHIEVEMENT,
         QUEST_GUIDE_GUILD,
-        MAX
-        ,
         GUIDEQUEST,
         GUILD,
         HERO_COLLECT,
@@ -1386,6 +1365,7 @@ namespace Teldetec.COMMON
         QUEST_TYPE_GUILD,
         QUEST_TYPE_MANAGEMENT,
         SUBGUIDEQUEST,
+        MAX
     }
 	public enum eRANKREWARD_CHECK
 	{
@@ -1402,8 +1382,8 @@ namespace Teldetec.COMMON
 		START,
 		HIT,
 		END,
-		MAX,
 		eROOTMOTION_MOVETYPE_0,
+		MAX,
 	}
 	public enum eRaidPartyMemberState_Type
 	{
@@ -1473,8 +1453,6 @@ namespace Teldetec.COMMON
     {
         ASCENDING = 0,//오름차순
         DESCENDING,//내림차순
-        MAX
-        ,
         ASC,
         DESC,
         DOWN,
@@ -1493,14 +1471,14 @@ namespace Teldetec.COMMON
         eSORT_WAY_HIGH,
         eSORT_WAY_LOW,
         eUp,
+        MAX
     }
 	public enum eSTORE_BUY_TYPE
 	{
 		ITEM = 0,
 		HERO,
-		MAX
-		,
 		GOLDHERO,
+		MAX
 	}
 	public enum eSTORE_SELECT_WEAPON
 	{
@@ -1510,13 +1488,12 @@ namespace Teldetec.COMMON
 		BOW,
 		STAFF,
 		RANDOM,
-		MAX
-		,
 		POINT,
 		SELECT_WEAPON_AX,
 		SELECT_WEAPON_WAND,
 		STORE_SELECT_WEAPON_NONE,
 		eSSW_MAX,
+		MAX
 	}
 	public enum eSTORE_TAP
 	{
@@ -1532,8 +1509,6 @@ namespace Teldetec.COMMON
 		GUILD = 8, // 길드
 		EVENT = 10,//EVNET
 		CRYSTAL,//크리스탈
-		MAX
-		,
 		Adventure,
 		DIA,
 		ECASH_GOLD,
@@ -1562,15 +1537,15 @@ namespace Teldetec.COMMON
 		eSTORE_TAP_HEART,
 		eSTORE_TAP_HEARTSHOP,
 		eST_GEMSHOP,
+		MAX
 	}
 	public enum eScenarioType
 	{
 		NONE = 0, 
 		START,
-		END
-		,
 		COUNT,
 		REPEAT,
+		END
 	}
 	public enum eSecretStoreCostItemType
 	{
@@ -1647,8 +1622,6 @@ namespace Teldetec.COMMON
 		SKILL_CRI_DAMAGE,
 		REDUCE_COOLTIME,
 		HIDDEN,
-		MAX
-		,
 		ABSORPTION_UP,
 		Active_4,
 		COMBO_SKILL_BONUS_DAMAGE,
@@ -1685,15 +1658,15 @@ namespace Teldetec.COMMON
 		TERMINATION,
 		eSKILL_TREE_TIER_TYPE_BASE_START,
 		ttSkill1,
+		MAX
 	}
 	public enum eStageBossType
 	{
 		none = 0,
 		midboss,
 		finalboss,
-		MAX
-		,
 		STAGE_BOSS_TYPE_BOSS,
+		MAX
 	}
 	public enum eStage_Specialize
 	{
@@ -1701,11 +1674,11 @@ namespace Teldetec.COMMON
 		ITEM,
 		EXP,
 		HERO,
-		MAX,
 		STAGE_Bonus_Specialize,
 		STAGE_Not,
 		STAGE_Relic_Specialize,
 		STAGE_Spoils_Specialize,
+		MAX,
 	}
 
 	public enum eStateText
@@ -1724,13 +1697,12 @@ namespace Teldetec.COMMON
 		// 일반 구매제한
 		NORMAL_ENABLE, // 일반구매 가능
 		NORMAL_DISABLE, // 일반구매 불가		
-		MAX
-		,
 		FINITE_FREE_LIMIT,
 		FINITE_PAY,
 		INFINITE_FREE,
 		INFINITE_PAY_LIMIT,
 		LIMITED_OTR,
+		MAX
 	}
 	public enum eStore_Schedule_Type
 	{
@@ -1747,8 +1719,6 @@ namespace Teldetec.COMMON
 		MONTH, // 매달
 		COOLTIME, // 쿨타임 주기 일자별
 		
-		MAX
-		,
 		CHARGE_PACKAGE,
 		DAILY,
 		DAY_10,
@@ -1761,6 +1731,7 @@ namespace Teldetec.COMMON
 		WEEKLY,
 		WEEKLY_4_DAYS,
 		WEEKLY_5_DAYS,
+		MAX
 	}
 	/// <summary>
 	/// 서버와 클라 공용.
@@ -1772,11 +1743,10 @@ namespace Teldetec.COMMON
 		NONE = 0,
 		ADD, // 추가 소환
 		RENEW, // 일일 갱신
-		MAX
-		,
 		SINGLE,
 		SUMMON,
 		SUMMON_COLLECT,
+		MAX
 	}
 	public enum eTEAM_EDIT
 	{
@@ -1792,7 +1762,6 @@ namespace Teldetec.COMMON
 		INVENTORY = 0,
 		LEADER_MANAGEMENT,
 		HERO_MANAGEMENT,
-		MAX,
 		BATTLE_RESULT_REWARD,
 		SMITHY_DIRECTION,
 		UI_FORM_LOBBY,
@@ -1804,6 +1773,7 @@ namespace Teldetec.COMMON
 		eUI_FORM_EVOLUTION,
 		eUI_FORM_HEROINFO,
 		eUI_FORM_STRENGTHEN,
+		MAX,
 	}
 
 	public enum eUSERSUBDATA_TYPE
@@ -1827,8 +1797,6 @@ namespace Teldetec.COMMON
 		CAMP_INFO,
 		COMBINATION_SKILLLEVEL,
 
-        MAX
-        ,
         AGIT_ITEM_MAKE_SLOT_LOCK_RELEASE_TIME,
         AGIT_ITEM_MAKE_SLOT_LOCK_RELEASE_TIME_2,
         CAMP,
@@ -1837,6 +1805,7 @@ namespace Teldetec.COMMON
         OPTIONMASK,
         US_ATB_CAMP,
         eUSERSUBDATA_TYPE_COMBINATION_SKILL,
+        MAX
     }
 	public enum eUSER_COMMON_ATB_TYPE
 	{
@@ -1845,14 +1814,13 @@ namespace Teldetec.COMMON
 		AUTOSKILL,
 		SHOW_COSTUME_CAP,
 		SHOW_COSTUME_DRESS,
-		MAX
-		,
 		USER_COMMON_ATB_FLAG_AUTO_SKILL_USE,
 		USER_COMMON_ATB_FLAG_COSTUME_CAP_USE,
 		USER_COMMON_ATB_FLAG_COSTUME_DRESS_USE,
 		USER_COMMON_ATB_FLAG_FREE_ACTIONPOWER_USE,
 		eUSER_COMMON_ATB_TYPE_COSTUME_CAP_ATTACH,
 		eUSER_COMMON_ATB_TYPE_COSTUME_DRESS_ATTACH,
+		MAX
 	}
 	public enum eUSER_DETAIL_TYPE
     {

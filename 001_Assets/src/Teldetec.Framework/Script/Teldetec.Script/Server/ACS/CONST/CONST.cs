@@ -59,8 +59,6 @@ namespace Teldetec.COMMON
 		STRATEGY_RATE_ADD_EVASION,
 		STRATEGY_ADD_MAX_HP,
 		STRATEGY_RATE_ADD_MOVE_SPEED,
-		MAX
-		,
 		AGIT_STRATEGY_BENEFIT_1,
 		AGIT_STRATEGY_BENEFIT_2,
 		AGIT_STRATEGY_BOW,
@@ -106,6 +104,7 @@ namespace Teldetec.COMMON
 		UPGRADE_STORAGE,
 		UPGRADE_WORKSHOP,
 		WAPONLIGHT_UPGRADE,
+		MAX
 	}
 	public enum eAPK_TYPE_TYPE : int
 	{
@@ -161,8 +160,6 @@ namespace Teldetec.COMMON
 		NPC,
 		Patch_NPC,
 		DummyGuildMember,
-		eAllyType_END
-		,
 		ACTOR_DISP,
 		ACTOR_PC,
 		AI_ENEMY,
@@ -201,6 +198,7 @@ namespace Teldetec.COMMON
 		eETLAYTYPE_PRELOAD,
 		eNet,
 		eRIGHT,
+		eAllyType_END
 	}
 	public enum eAttack_Stat : int
 	{
@@ -208,8 +206,6 @@ namespace Teldetec.COMMON
 		DEX,
 		VIT,
 		INT,
-		MAX
-		,
 		AGILITY,
 		BULLET,
 		DEF,
@@ -222,15 +218,15 @@ namespace Teldetec.COMMON
 		RUNNING,
 		STAT,
 		STRENGTH,
+		MAX
 	}
 	public enum eBATTLE_DIFFICULTYLEVEL : int
 	{
 		NORMAL = 1,
 		HARD,
 		VERYHARD,
-		MAX
-		,
 		EASY,
+		MAX
 	}
 	public enum eBATTLE_MAPTYPE : int
 	{
@@ -242,8 +238,6 @@ namespace Teldetec.COMMON
 		defense,
 		eventraid,
 		temple,
-		MAX
-		,
 		BATTLE_MAPTYPE_RAID,
 		BATTLE_SCENARIO_RAID,
 		DUNGEON,
@@ -260,6 +254,7 @@ namespace Teldetec.COMMON
 		_0_NORMAL,
 		_1_WEEKBOSS,
 		_2_WORLDBOSS,
+		MAX
 	}
 	public enum eBattleConstantType
 	{
@@ -404,8 +399,6 @@ namespace Teldetec.COMMON
 		HP_DRAIN_LIMIT_ATTACK, //흡혈 최대 제한치_일반공격
 		HP_DRAIN_LIMIT_SKILL, //흡혈 최대 제한치_스킬
 
-		eBattleConstant_Max
-		,
 		AGGRESSIVE_ATTACK_SET_LIMIT,
 		AGGRESSIVE_ATTACK_SET_RATE,
 		AGGRESSIVE_HEAL_SET_LIMIT,
@@ -484,6 +477,7 @@ namespace Teldetec.COMMON
 		camera_wide_shot,
 		engae_camera_zoom,
 		engae_camera_zoom_close,
+		eBattleConstant_Max
 	}
 	public enum eBattleRANK_Type : int
 	{
@@ -491,8 +485,6 @@ namespace Teldetec.COMMON
 		eRANK_Type_PVP,
 		eRANK_Type_RAID,
 		eRANK_Type_Maxslot = eRANK_Type_RAID,
-		eRANK_Type_MAX
-		,
 		AI_PVP,
 		BATTLE_RANK_4,
 		BATTLE_RANK_BATTLE_HERO,
@@ -500,6 +492,7 @@ namespace Teldetec.COMMON
 		NORMAL,
 		UnderValue,
 		eBattleRANK_Type_PVP_AI,
+		eRANK_Type_MAX
 	}
 	public enum eBattleRaidUserState : int
 	{
@@ -550,7 +543,6 @@ namespace Teldetec.COMMON
 		eBattleRoomState_Start_Phase1_End,
 		eBattleRoomState_Start_Phase2,
 		eBattleRoomState_Start_Phase2_End,
-		eBattleRoomState_End,
 		ATTACK_TROOP,
 		MONSTER_DROP_ITEM,
 		Observer,
@@ -561,6 +553,7 @@ namespace Teldetec.COMMON
 		TUTORIAL_GIFT02,
 		_2_RESOURCE_LOAD_OK,
 		_3_START_PLAY,
+		eBattleRoomState_End,
 	}
 	public enum eBattleRoomType : int
 	{
@@ -722,8 +715,6 @@ namespace Teldetec.COMMON
 		eBattleStateType_GuildPVPBattle,
 		eBattleStateType_DepravityTemple,
 		eBattleStateType_GuildRaidBattle,
-		eBattleStateType_MAX
-		,
 		AI_PVP,
 		Attack,
 		BATTLE,
@@ -787,6 +778,7 @@ namespace Teldetec.COMMON
 		ePVP,
 		ePVP_Guild,
 		eRaidBoss,
+		eBattleStateType_MAX
 	}
 	public enum eBillingManager_Type : int
 	{
@@ -831,9 +823,8 @@ namespace Teldetec.COMMON
 	{
 		e01,
 		e02,
-		MAX
-		,
 		COUNT,
+		MAX
 	}
 	public enum eBulletHitType : int
 	{
@@ -841,10 +832,9 @@ namespace Teldetec.COMMON
 		HIT,
 		PASS,
 		SPLASH,
-		MAX
-		,
 		AREA_ATTACK,
 		BASE,
+		MAX
 	}
 	public enum eBulletMoveType : int
 	{
@@ -852,11 +842,10 @@ namespace Teldetec.COMMON
 		eBULLET_MOVE_TYPE_LINE,
 		eBULLET_MOVE_TYPE_CURVE,
 		eBULLET_MOVE_TYPE_PASS,
-		eBULLET_MOVE_TYPE_MAX
-		,
 		NONTARGET_LINE,
 		TARGETED_CURVE,
 		TARGETED_LINE,
+		eBULLET_MOVE_TYPE_MAX
 	}
 	public enum eCAMP_SLOT : int
 	{
@@ -871,11 +860,10 @@ namespace Teldetec.COMMON
 		EMPTY,
 		LOCK,
 		USE,
-		MAX
-		,
 		CAMP_SLOT_BASIC,
 		CAMP_SLOT_HERO,
 		eSLOT_NONE,
+		MAX
 	}
 	public enum eCLEARCONDITION : int
 	{
@@ -883,8 +871,6 @@ namespace Teldetec.COMMON
 		BOSSKILL,
 		WAVECOUNT,
 		TIMEATTACK,
-		MAX
-		,
 		ALLMONSTER,
 		CLEAR,
 		CLEAR_TIMEATTACK,
@@ -897,6 +883,7 @@ namespace Teldetec.COMMON
 		TIMELY,
 		eCLEARCONDITION_DEFEAT_BOSS,
 		eCLEARCONDITION_REMAIN_TIME,
+		MAX
 	}
 	public enum eCOMBINATION_SKILL_INDEX
 	{
@@ -906,12 +893,11 @@ namespace Teldetec.COMMON
 		AXE,
 		BOW,
 		STAFF,
-		MAX
-		,
 		eCOMBINATION_SKILL_INDEX_ACCESSORY,
 		eCOMBINATION_SKILL_INDEX_ARMOR,
 		eCOMBINATION_SKILL_INDEX_HELMET,
 		eCOMBINATION_SKILL_INDEX_ONEHAND,
+		MAX
 	}
 	public enum eCOMMUNITY_TYPE : int
 	{
@@ -950,8 +936,6 @@ namespace Teldetec.COMMON
 		NPC,
 		Patch_NPC,
 		DummyGuildMember,
-		MAX
-		,
 		BOSS,
 		Boss,
 		CHAR_TYPE_ALLY,
@@ -963,6 +947,7 @@ namespace Teldetec.COMMON
 		NORMAL,
 		REMOTE,
 		eCHARTYPE_BOSS,
+		MAX
 	}
 	public enum eCommonConstantType
 	{
@@ -1185,8 +1170,6 @@ namespace Teldetec.COMMON
 		// 상수 잠재력 서버로 이동
 		POTENTIAL_REDUCATION, // 히든 능력치 강화시 재료 필요 잠재력 감소량
 		Leader_Potential_reduction, // 리더 잠재수치 사용량
-		eCommonConstant_Max
-		,
 		AGIT_WORK_MAX_SUPPORT_COUNT,
 		AbilityOpenGrade,
 		BOOK_INDICATE_IDLETIME,
@@ -1286,6 +1269,7 @@ namespace Teldetec.COMMON
 		eRAIDBATTLE_WISE_COUNTDOWN_TIME,
 		eRAIDBATTLE_WISE_STAND_TIME_OUT,
 		i32USER_MAX_LEVEL,
+		eCommonConstant_Max
 	}
 
 	public enum eConstellationType : int
@@ -1331,19 +1315,17 @@ namespace Teldetec.COMMON
 	{
 		MAG, // 마법
 		PHY, // 물리
-		MAX
-		,
 		FINISH_ATK,
 		NEAR_ATK,
+		MAX
 	}
 	public enum eDT_StageType : int
 	{
 		normal,		//일반 스테이지
 		weekreward, // 주간 보상 스테이지
 		boss,		// 보스 보상 스테이지
-		MAX
-		,
 		DT_REWARD_BOX,
+		MAX
 	}
 	public enum eDefenseType
 	{
@@ -1419,13 +1401,13 @@ namespace Teldetec.COMMON
 		CAMP,
 		STORE_GOLD,
 		GUILD_MAKEITEM,
-		MAX,
 		BARRACKS,
 		GUARD_OPEN,
 		GUILD_ITEM_MAKE,
 		OPEN,
 		PACKAGE,
 		PUSH_ENTER,
+		MAX,
 	}
 	public enum eEQUIPITEM_POSTYPE : int
 	{
@@ -1439,8 +1421,6 @@ namespace Teldetec.COMMON
 		BRACELET,
 		CAP,
 		DRESS,
-		MAX
-		,
 		ACCESSORIS_LRING,
 		ACCESSORIS_RRING,
 		AMULET,
@@ -1503,15 +1483,15 @@ namespace Teldetec.COMMON
 		eEQUIPITEM_POS_NONE,
 		eEQUIP_POSTYPE_BATTLE_STATE,
 		eEquipItem_InventoryNomal,
+		MAX
 	}
 	public enum eEVENT_DETAIL_TYPE : int
 	{
 		BUFF_EXP,
 		BUFF_PROP,
-		MAX
-		,
 		eEVENT_DETAIL_EXP,
 		eEVENT_DETAIL_TREASUREBOX,
+		MAX
 	}
 	public enum eEXPEDITION_GROUP : int
 	{
@@ -1529,8 +1509,6 @@ namespace Teldetec.COMMON
 		FIRE,
 		AIR,
 		EARTH,
-		MAX
-		,
 		EET_DARK,
 		EET_FIRE,
 		EET_GRASS,
@@ -1552,6 +1530,7 @@ namespace Teldetec.COMMON
 		eELEMENT_DIVA,
 		eELEMENT_JETITO,
 		eELEMENT_ORACLE,
+		MAX
 	}
 	public enum eEnemyKind : int
 	{
@@ -1651,8 +1630,6 @@ namespace Teldetec.COMMON
 		GRADE,
 		RARITY,
 		CONSTELLATION,
-		MAX
-		,
 		ATTACK,
 		Attack,
 		ByAttackPoint,
@@ -1705,6 +1682,7 @@ namespace Teldetec.COMMON
 		eMAGICDEF,
 		eMagicDefence,
 		eMaxCount,
+		MAX
 	}
 	public enum eFRIEND_STATE : int
 	{
@@ -1713,8 +1691,6 @@ namespace Teldetec.COMMON
 		eFRIEND_STATE_ACCEPT = 2,
 		eFRIEND_STATE_REQUEST = 3,
 		eFRIEND_STATE_DELETE = 4,
-		eFRIEND_STATE_MAX
-		,
 		FRIEND_STATE_ALL,
 		FRIEND_STATE_FIND_NONE,
 		FRIEND_STATE_NOSEND,
@@ -1724,27 +1700,26 @@ namespace Teldetec.COMMON
 		FRIEND_STATE_SEND_ERROR,
 		NOT_FRIEND,
 		REJECT,
+		eFRIEND_STATE_MAX
 	}
 	public enum eFriendSortType : int
 	{
 		SORT_NAME,
 		SORT_LOGIN_DATE,
 		SORT_POWER,
-		MAX
-		,
 		SortByLoginDate,
 		SortByName,
 		SortByPower,
 		eFriendSortType_LastLoginday,
+		MAX
 	}
 	public enum eGUIDE_QUEST_STATE : int
 	{
 		WAIT = 0,	// 대시보드 생성 시 (대기)
 		ING,		// 스타트미션 클릭 시 (진행)
 		COMPLETE,	// 스타트미션 완료시 (완료)
-		MAX
-		,
 		NonTrophy,
 		NotProgress,
+		MAX
 	}
 }
