@@ -6,7 +6,6 @@ using System;
 using System.Xml.Serialization;
 
 using Def;
-using TKString = Teldetec.Basic.Utils.TKString;
 
 using Teldetec.COMMON;
 

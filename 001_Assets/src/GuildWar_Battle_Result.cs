@@ -6,7 +6,6 @@ using System;
 using System.Xml.Serialization;
 
 using Def;
-using Teldetec.Basic.Utils;
 using Teldetec.COMMON;
 
 #if USED_EDATA

@@ -1,4 +1,3 @@
-using Teldetec.Basic.Utils;
 using System;
 using Core.Memory;
 

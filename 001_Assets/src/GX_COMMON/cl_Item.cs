@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 
-using Teldetec.Basic.Utils;
 using Core.Memory;
 
 namespace Teldetec.COMMON

@@ -168,14 +168,15 @@ namespace Teldetec.COMMON
         }
 
         // ---- strings and attribute bits -------------------------------------------------------------
-        public static void InItChar(ref string str)
+        public static void InItChar(ref char[] str)
         {
-            str = string.Empty;
+            if (str != null)
+                Array.Clear(str, 0, str.Length);
         }
 
-        public static void CharChar(string src, ref string dest)
+        public static void CharChar(char[] src, ref char[] dest)
         {
-            dest = src ?? string.Empty;
+            TKMarshal.CharChar(src, ref dest);
         }
 
         public static bool IsAtb(long i64Atb, long i64Check)
