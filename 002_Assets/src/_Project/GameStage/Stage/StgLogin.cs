@@ -11,7 +11,7 @@ namespace GameStage
   {
       public override int GetStageID()
       {
-          return (int)StageDef.STG_LOGIN;
+          return (int)Stage.eSTAGELIST.Login;
       }
 
       protected override void OnUpdateAfterStagePrework()

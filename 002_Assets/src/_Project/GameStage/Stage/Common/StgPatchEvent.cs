@@ -9,6 +9,7 @@ namespace GameStage
 	using Teldetec.Framework.Loader;
     using InHouse;
     using InHouse.Framework;
+    using StageAid = InHouse.Framework.StageAid;
 
     public class StgPatchEvent : StageBase
 	{
@@ -17,7 +18,7 @@ namespace GameStage
 
 		public override int  GetStageID()
 		{		
-			return (int)StageDef.STG_PATCH_EVENT;
+			return (int)Stage.eSTAGELIST.PatchEvent;
 		}		
 
 		public override void OnPrepareSceneChange()

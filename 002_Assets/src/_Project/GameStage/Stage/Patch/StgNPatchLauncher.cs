@@ -12,7 +12,7 @@ namespace GameStage
     {
         public override int GetStageID()
         {
-            return (int)StageDef.STG_NPATCH_LAUNCHER;
+            return (int)Stage.eSTAGELIST.NPatchLauncher;
         }
         public override void OnPrepareSceneChange()
         {
