@@ -1,10 +1,6 @@
 using ValtaNix;
 using foundation;
 using Teldetec.COMMON;
-<<<<<<< HEAD
-using static Teldetec.COMMON.COMMON_Type;
-=======
->>>>>>> main
 using UnityEngine;
 
 public class NrTableHero_Unlock_Info

@@ -1,8 +1,4 @@
 using Teldetec.COMMON;
-<<<<<<< HEAD
-using static Teldetec.COMMON.COMMON_Type;
-=======
->>>>>>> main
 using ValtaNix;
 using System.Collections;
 using System.Collections.Generic;
