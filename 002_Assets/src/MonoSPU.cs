@@ -1804,7 +1804,7 @@ public class MonoSPU : MonoBehaviour
 		if(m_actor.PlayData.CharInfo.eEnemyKind >= eEnemyKind.BOSS_GOLEM)
 		{
 			m_actor.PlayData.TargetActor.PlayData.LineEnable = false;
-			HighlightingSystem.SetOutline(m_actor.PlayData.TargetActor.GetSkinnedMeshRenderer(), Color.red, false );
+			MelreLix.HighlightingSystem.SetOutline(m_actor.PlayData.TargetActor.GetSkinnedMeshRenderer(), Color.red, false );
 		}
   
         m_actor.PlayData.TargetActor = null;       

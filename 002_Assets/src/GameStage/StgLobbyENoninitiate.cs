@@ -359,7 +359,7 @@ namespace GameStage
                     }
                 }
 
-                HighlightingSystem.AddHighlightingMobile(true, 14, 2);
+                MelreLix.HighlightingSystem.AddHighlightingMobile(true, 14, 2);
 
             }
 

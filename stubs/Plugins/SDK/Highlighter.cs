@@ -5,9 +5,6 @@ namespace HighlightingSystem
 {
 	public partial class Highlighter : MonoBehaviour
 	{
-		public int _downsampleFactor = 4;
-		public int iterations = 2;
-
 		public bool isOn { get; private set; }
 		public bool isFlashing { get; private set; }
 		public Color flashingColorMin { get; private set; }

@@ -266,7 +266,7 @@ public class MonoSPU_Lobby : MonoBehaviour {
 
 			if (_colliderList.Count > 1)
 			{
-				if (HighlightingSystem.UseHighlightingSystem == false)
+				if (MelreLix.HighlightingSystem.UseHighlightingSystem == false)
 				{
 					for (int i = _colliderList.Count, j = 0; j < i; j++)
 						OutlineOnOff(_colliderList[j], false);
@@ -276,7 +276,7 @@ public class MonoSPU_Lobby : MonoBehaviour {
 
 			if (near_collider != null)
 			{
-				if (HighlightingSystem.UseHighlightingSystem == false)
+				if (MelreLix.HighlightingSystem.UseHighlightingSystem == false)
 					OutlineOnOff(near_collider, true);
 
 				int buildingUnique = near_collider.gameObject.GetComponent<BuildingUnique>().BuildUnique;
@@ -295,8 +295,8 @@ public class MonoSPU_Lobby : MonoBehaviour {
 						buildingAnim.CrossFade("open_action", 0f);
 				}
 
-				if (HighlightingSystem.UseHighlightingSystem == true)
-					HighlightingSystem.SetOutlineFlashing(collider.gameObject, new Color(1f, 0.58f, 0f), true, 0.4f);
+				if (MelreLix.HighlightingSystem.UseHighlightingSystem == true)
+					MelreLix.HighlightingSystem.SetOutlineFlashing(collider.gameObject, new Color(1f, 0.58f, 0f), true, 0.4f);
 			}
 		}
 		else if (collider is BoxCollider)
@@ -334,7 +334,7 @@ public class MonoSPU_Lobby : MonoBehaviour {
 			_colliderList.Remove(collider);
 			if (_colliderList.Contains(collider) == false)
 			{
-				if (HighlightingSystem.UseHighlightingSystem == false)
+				if (MelreLix.HighlightingSystem.UseHighlightingSystem == false)
 					OutlineOnOff(collider, false);
 
 				if (_colliderList.Count == 0)
@@ -351,8 +351,8 @@ public class MonoSPU_Lobby : MonoBehaviour {
 					buildingAnim.CrossFade("close_action", 0f);
 			}
 			
-			if (HighlightingSystem.UseHighlightingSystem == true)
-				HighlightingSystem.SetOutlineFlashing(collider.gameObject, new Color(1f, 0.58f, 0f), false, 0.4f);
+			if (MelreLix.HighlightingSystem.UseHighlightingSystem == true)
+				MelreLix.HighlightingSystem.SetOutlineFlashing(collider.gameObject, new Color(1f, 0.58f, 0f), false, 0.4f);
 		}
 		else if (collider is BoxCollider)
 		{

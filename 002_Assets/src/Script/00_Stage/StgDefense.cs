@@ -205,7 +205,7 @@ namespace GameStage
 				{
 					// 카메라 컴포넌트 붙이기
 					Camera.main.gameObject.AddComponent<CameraBattle>();
-					HighlightingSystem.AddHighlightingMobile(true //모바일사용여부 
+					MelreLix.HighlightingSystem.AddHighlightingMobile(true //모바일사용여부 
 						, 4
 						, 2
 						);

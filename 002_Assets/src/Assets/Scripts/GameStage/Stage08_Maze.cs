@@ -314,7 +314,7 @@ namespace GameStage
                 {
                     Camera.main.gameObject.AddComponent<CameraBattle>();
                     Camera.main.gameObject.AddComponent<TsFadeRayCaster>();
-                    HighlightingSystem.AddHighlightingMobile(true, 4, 2);
+                    MelreLix.HighlightingSystem.AddHighlightingMobile(true, 4, 2);
                     CameraBattle.Instance.ChangeLimitArea((iRoomIdx - 1) / 2);
 
                     var camLobby = Camera.main.gameObject.GetComponent<CameraLobby>();

@@ -243,7 +243,7 @@ namespace GameStage
 					Camera.main.gameObject.AddComponent<TsFadeRayCaster>();
 
 					// 2.5 : one action 아웃라인
-					HighlightingSystem.AddHighlightingMobile();
+					MelreLix.HighlightingSystem.AddHighlightingMobile();
 
 					CameraBattle.Instance.ChangeLimitArea((nMapIndex-1) / 2);
 

@@ -318,7 +318,7 @@ public class StgBattlePVP : StageBase
 			{
 				Camera.main.gameObject.AddComponent<CameraBattle>();
 				Camera.main.gameObject.AddComponent<TsFadeRayCaster>();  // 페이드 레이캐스팅 처리를 위한 콤포넌트
-				HighlightingSystem.AddHighlightingMobile(true, 4, 2);
+				MelreLix.HighlightingSystem.AddHighlightingMobile(true, 4, 2);
 				CameraBattle.Instance.ChangeLimitArea((raondomMapIndex - 1) / 2);
 
 				CameraLobby camLobby = Camera.main.gameObject.GetComponent<CameraLobby>();

@@ -758,7 +758,7 @@ public class Skill
 							{
 								targetActorList[i].PlayData.PreLineEnable = targetActorList[i].PlayData.LineEnable;
 								color = this._GetMatColor();
-								HighlightingSystem.SetOutline(targetActorList[i].GetSkinnedMeshRenderer(), color, targetActorList[i].PlayData.LineEnable, this._OutLineAmount);
+								MelreLix.HighlightingSystem.SetOutline(targetActorList[i].GetSkinnedMeshRenderer(), color, targetActorList[i].PlayData.LineEnable, this._OutLineAmount);
 							}
 						}
 					}
@@ -852,7 +852,7 @@ public class Skill
 					{
 						targetActorList[i].PlayData.LineEnable = false;
 						targetActorList[i].PlayData.PreLineEnable = false;
-						HighlightingSystem.SetOutline(targetActorList[i].GetSkinnedMeshRenderer(), ShaderUtility.OUTLINE_COLOR_GREEN, false, this._OutLineAmount);
+						MelreLix.HighlightingSystem.SetOutline(targetActorList[i].GetSkinnedMeshRenderer(), ShaderUtility.OUTLINE_COLOR_GREEN, false, this._OutLineAmount);
 					}
 				}
 			}
