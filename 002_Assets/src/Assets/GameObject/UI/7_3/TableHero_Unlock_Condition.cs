@@ -1,4 +1,8 @@
 using Teldetec.COMMON;
+<<<<<<< HEAD
+using static Teldetec.COMMON.COMMON_Type;
+=======
+>>>>>>> main
 using ValtaNix;
 using System.Collections;
 using System.Collections.Generic;
