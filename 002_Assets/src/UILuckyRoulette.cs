@@ -1,31 +1,12 @@
 using UnityEngine;
 using Teldetec.Framework.Stage;
-using Teldetec.Framework.Core;
 using Teldetec.Memory;
-using Teldetec.GUI;
-using Teldetec.Data;
 using Teldetec.COMMON;
 using foundation;
 using MelreLix;
-using ProtocolType;
-using ProtocolType.GameS2C;
-using ProtocolType.GameC2S;
-using ProtocolType.Common;
-using ProtocolType.Define;
 using PROTOCOL;
 using PROTOCOL.GAME.ID;
-using PROTOCOL.GAME.Base;
-using PROTOCOL.GAME.S2C;
-using Teldetec.Collection;
-using PROTOCOL.GAME.Define;
-using ProtocolType.GameC2LS2C;
-using Teldetec.TEXTLOADER;
-using Teldetec.Database.CSV;
-using ProtocolType.GameDefine;
-using ProtocolType.LoginS2C;
-using Teldetec.Base;
 using Teldetec.Framework;
-using Teldetec.Net;
 
 
 public class UILuckyRoulette : UIForm

@@ -1,23 +1,10 @@
 using UnityEngine;
 using Teldetec.Framework.Stage;
-using Teldetec.Framework.Core;
 using Teldetec.Memory;
-using Teldetec.GUI;
-using Teldetec.Data;
 using Teldetec.COMMON;
 using foundation;
 using UnityEngine.UIExtension;
-using Teldetec.Collection;
-using ProtocolType;
 using PROTOCOL.GAME.ID;
-using PROTOCOL.GAME.Base;
-using PROTOCOL.GAME.S2C;
-using ProtocolType.GameS2C;
-using ProtocolType.GameDefine;
-using Teldetec.Database.CSV;
-using ProtocolType.Common;
-using Teldetec.Base;
-using Teldetec.TEXTLOADER;
 
 public class UIRoulette : MonoBehaviour
 {

@@ -387,14 +387,15 @@ public class UIFormManager
             CloseUIForm<UIForm>(MESSAGEBOX);
     }
 
-    public CMessageBox OpenUseArtPopup(long i64Price, string title, string note, Action<GameObject> ok, long i64HaveCost = 0, string okText = "")
+    // The confirmation before spending art (the paid currency): the price, what the player holds, and the OK button.
+    public CMessageBox OpenUseArtPopup(long i64Price, string title, string note, Action<GameObject> ok, long i64HaveCost, string okText, string strIconName = "")
     {
-        return OpenMsgBox(title, note, ok, null, okText, string.Empty);
+        return OpenMsgBox(title, note + "\n" + i64Price + " / " + i64HaveCost, ok, null, okText, string.Empty);
     }
 
     public CMessageBox OpenUseArtPopup(long i64Price, string title, string note, Action<GameObject> ok, string okText)
     {
-        return OpenMsgBox(title, note, ok, null, okText, string.Empty);
+        return OpenMsgBox(title, note + "\n" + i64Price, ok, null, okText, string.Empty);
     }
 
     // A line of text at the top of the screen for showTime seconds; the notice form has three lines, used in turn.

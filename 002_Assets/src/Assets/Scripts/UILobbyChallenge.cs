@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Core;
-using Core.Utility;
 using foundation;
 using InHouse.Framework;
 using UnityEngine;

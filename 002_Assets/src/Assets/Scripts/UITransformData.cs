@@ -1,5 +1,4 @@
 using UnityEngine;
-using EditObject;
 
 public class UITransformData : MonoBehaviour
 {

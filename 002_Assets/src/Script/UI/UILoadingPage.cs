@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using foundation;
-using foundation.dotNET_util;
 
 public class UILoadingPage : UIForm {
 	private UILabel _uiLabelPercent;

@@ -3,7 +3,6 @@ using Core;
 using Core.Memory;
 using foundation;
 using Teldetec.COMMON;
-using Teldetec.Framework.Logic;
 using Teldetec.Memory;
 using PROTOCOL;
 using PROTOCOL.GAME;

@@ -1,11 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using AssetBundles;
-using AssetLoad;
 
 using UnityEngine;
-using foundation.activity;
 using foundation;
 using Protocol;
 using Core.Memory;

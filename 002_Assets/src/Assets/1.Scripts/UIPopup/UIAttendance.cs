@@ -7,7 +7,6 @@ using Teldetec.Framework.Stage;
 using foundation;
 using Teldetec.COMMON;
 using MelreLix;
-using Teldetec.Random;
 
 public class UIAttendance : UIForm
 {

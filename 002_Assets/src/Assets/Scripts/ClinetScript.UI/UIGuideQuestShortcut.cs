@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using Teldetec.Memory;
-using Teldetec.Framework.Setting;
 using Teldetec.COMMON;
 
 using StatusDefine = Teldetec.COMMON.StatusDefine;

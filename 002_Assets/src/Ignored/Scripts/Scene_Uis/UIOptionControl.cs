@@ -1,7 +1,6 @@
 using UnityEngine;
 using foundation;
 using PROTOCOL;
-using PostAsset;
 using MelreLix;
 using Core.Memory;
 using InHouse.Framework;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ARTEffect;
 using InHouse.Framework;
 
 public class UINPatchLauncher : UIForm

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ARTEffect;
 
 public class UIPlayMenu : MonoBehaviour
 {

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 
 using MelreLix;
 
-using ClientCommon;
 using TsBundle;
 using Teldetec.Memory;
 using Teldetec.COMMON;

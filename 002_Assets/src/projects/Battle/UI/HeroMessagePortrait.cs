@@ -1,4 +1,3 @@
-using Char_Define;
 using UnityEngine;
 using foundation;
 

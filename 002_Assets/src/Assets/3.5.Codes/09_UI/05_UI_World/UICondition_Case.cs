@@ -1,10 +1,7 @@
 using UnityEngine;
 using System;
 using Teldetec.Framework.Stage;
-using Teldetec.Framework.Mobile;
-using Teldetec.Framework.Stage.MobileP31;
 using Teldetec.Memory;
-using Teldetec.Framework.Zalvevio;
 using MelreLix;
 
 public class UICondition_Case : MonoBehaviour

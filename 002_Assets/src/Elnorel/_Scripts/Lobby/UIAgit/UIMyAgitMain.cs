@@ -2,12 +2,9 @@ using System.Collections.Generic;
 using UnityEngine;
 using System;
 using foundation;
-using foundation.State;
-using Teldetec.Framework.Define;
 using Teldetec.Framework.Stage;
 using MelreLix;
 using Teldetec.COMMON;
-using MissionLib.DataInstance;
 
 public class UIMyAgitMain : UIForm
 {

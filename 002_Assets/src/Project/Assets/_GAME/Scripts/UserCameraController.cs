@@ -4,9 +4,6 @@ using foundation;
 using PROTOCOL;
 using PROTOCOL.BATTLE;
 using Teldetec.Framework.Stage;
-using Teldetec.Auto;
-using Teldetec.IO;
-using Teldetec.Data;
 using Object = UnityEngine.Object;
 
 public class UIUserSkillIcon : MonoBehaviour

@@ -1,9 +1,6 @@
 using UnityEngine;
 using foundation;
-using ARUWidgets;
 using MelreLix;
-using MelreLix.Data;
-using MelreLix.String;
 
 public class UIHardMode_RewardInfo
 {

@@ -5,7 +5,6 @@ using Teldetec.COMMON;
 using foundation;
 using MelreLix;
 using Teldetec.Memory;
-using nUser2;
 
 public class UISuppressionInfo
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Teldetec.COMMON.Define;
 using foundation;
 
 public class UIChattingSubMenu : UIForm 

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Teldetec.GameData;
-using Teldetec.GameData.Table;
 
 public class UIGiveHero : MonoBehaviour 
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ClientCommon;
 using Teldetec.Memory;
 using Teldetec.Framework.Stage;
 using foundation;

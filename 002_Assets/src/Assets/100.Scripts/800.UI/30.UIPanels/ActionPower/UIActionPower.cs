@@ -1,5 +1,4 @@
 using UnityEngine;
-using MelreLix.ResourceUtility;
 using MelreLix;
 using Teldetec.COMMON;
 

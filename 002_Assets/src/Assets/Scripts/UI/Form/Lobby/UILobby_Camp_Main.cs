@@ -1,5 +1,4 @@
 using Teldetec.COMMON;
-using TsCommon;
 using UnityEngine;
 
 public class UILobby_Camp_Main : UIForm

@@ -1,7 +1,6 @@
 using static MelreLix.TimesUtility;
 using foundation;
 using Teldetec.COMMON;
-using ResData;
 using UnityEngine;
 
 public class HeroSelect_Menu_Left : CMovePanel

@@ -1,5 +1,4 @@
 using System;
-using UICommonFunc;
 using UnityEngine;
 
 public class UIGrid_CustomSort : UIGrid

@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using InHouse.Framework;
 using Teldetec.COMMON;
-using Teldetec.COMMON.Define;
-using Teldetec.COMMON.PROTOCOL;
 using PROTOCOL;
 using PROTOCOL.GAME;
 using foundation;

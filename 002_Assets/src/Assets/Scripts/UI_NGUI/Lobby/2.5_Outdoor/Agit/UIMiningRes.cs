@@ -1,15 +1,9 @@
 using UnityEngine;
-using AssemblyCSharp;
 using Teldetec.Framework.Stage;
-using Teldetec.Framework.Stage.FSM;
 using Teldetec.Framework;
 using MelreLix;
 using static MelreLix.TimesUtility;
-using Teldetec.Framework.Define;
-using Teldetec.Character;
-using Teldetec.UI;
 using foundation;
-using Teldetec.Data.Parse;
 
 //광석 채굴 UI 
 public class UIMiningRes

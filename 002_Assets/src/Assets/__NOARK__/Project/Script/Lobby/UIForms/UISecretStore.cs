@@ -2,8 +2,6 @@ using System;
 using Teldetec.Framework.Stage;
 using UnityEngine;
 using MelreLix;
-using MelreLix.Move_Tool;
-using MelreLix.Animation_Tool;
 using static MelreLix.TimesUtility;
 using foundation;
 using Teldetec.Framework;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using MelreLix;
 using Teldetec.COMMON;
-using Teldetec.MemoryOptimize;
 
 public class UILobbyMap : UIForm
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Teldetec.COMMON;
-using Teldetec.COMMON.Define;
 using foundation;
 
 public class UIChattingMessage : MonoBehaviour 

@@ -64,7 +64,7 @@ public class UIName : MonoBehaviour
     {
         _Floating = Teldetec.Memory.ResourceCache.LoadFromResources("Mobile/UI/Prefabs/Floating") as GameObject;
 
-        _Parent = MelreLix.UIFormManager.Instance.FindUIForm<UINames>("NAMES");
+        _Parent = UIFormManager.Instance.FindUIForm<UINames>("NAMES");
 
         transform.position = Vector3.one * 500.0f;
     }
@@ -346,7 +346,7 @@ public class UIName : MonoBehaviour
             return;
         if (CameraBattle.Instance.UseCameraZoomIn() == true)
             return;
-        UINames floationText = MelreLix.UIFormManager.Instance.FindUIForm<UINames>("NAMES");
+        UINames floationText = UIFormManager.Instance.FindUIForm<UINames>("NAMES");
         if (null == floationText) return;
 
         FloatingText floationCtrl = floationText.GetFloationText(isCritical);
@@ -401,7 +401,7 @@ public class UIName : MonoBehaviour
         if (CameraBattle.Instance.UseCameraZoomIn() == true)
             return;
 
-        UINames floationText = MelreLix.UIFormManager.Instance.FindUIForm<UINames>("NAMES");
+        UINames floationText = UIFormManager.Instance.FindUIForm<UINames>("NAMES");
         if (null == floationText) return;
 
         FloatingText floationCtrl = floationText.GetFloationText(false);

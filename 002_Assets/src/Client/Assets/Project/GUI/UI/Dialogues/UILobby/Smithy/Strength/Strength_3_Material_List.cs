@@ -1,16 +1,10 @@
 using UnityEngine;
 using Teldetec.Framework.Stage;
 using Teldetec.Memory;
-using Teldetec.GUI;
 using System.Collections.Generic;
 using System;
-using Teldetec.GUIDefine;
-using Teldetec.GUI.CustomWidget;
-using Teldetec.Networks;
-using Teldetec.Protocol;
 using Teldetec.COMMON;
 using Teldetec.Framework;
-using Teldetec.Helper;
 using foundation;
 
 public class clStrength_MaterialItem_List : CMovePanel
