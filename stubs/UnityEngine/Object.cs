@@ -124,8 +124,12 @@ namespace UnityEngine
             {
                 if (kv.Value is Component && !(kv.Value is Transform)) RemapFields(kv.Value, map);
             }
+            // placed before its behaviours wake, as Unity does
+            bool active = clone.m_ActiveSelf;
+            clone.m_ActiveSelf = false;
             if (parent != null) clone.transform.SetParent(parent, false);
             if (placed) { clone.transform.position = position; clone.transform.rotation = rotation; }
+            clone.m_ActiveSelf = active;
             clone.RefreshActivation();
             if (srcComp != null) return map[srcComp];
             return clone;

@@ -113,6 +113,27 @@ namespace UnityEngine
             r.m_Asset = Load(path, type);
             return r;
         }
+        /// <summary>Every loaded object of the type: scene objects (active or not), loaded assets and open bundles.</summary>
+        public static Object[] FindObjectsOfTypeAll(Type type)
+        {
+            List<Object> r = new List<Object>();
+            foreach (GameObject go in GameObject.s_All.ToArray())
+            {
+                if (go.m_Destroyed) continue;
+                if (type.IsInstanceOfType(go)) r.Add(go);
+                foreach (Component c in go.m_Components) if (!c.m_Destroyed && type.IsInstanceOfType(c)) r.Add(c);
+            }
+            foreach (Object o in s_Cache.Values) if (o && type.IsInstanceOfType(o) && !r.Contains(o)) r.Add(o);
+            foreach (AssetBundle b in AssetBundle.s_Loaded) if (type.IsInstanceOfType(b)) r.Add(b);
+            return r.ToArray();
+        }
+        public static T[] FindObjectsOfTypeAll<T>() where T : Object
+        {
+            Object[] all = FindObjectsOfTypeAll(typeof(T));
+            T[] r = new T[all.Length];
+            for (int i = 0; i < all.Length; i++) r[i] = (T)all[i];
+            return r;
+        }
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
         public static void UnloadAsset(Object assetToUnload) { }
         public static T GetBuiltinResource<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }

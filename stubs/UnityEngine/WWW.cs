@@ -220,8 +220,11 @@ namespace UnityEngine
     /// <summary>A bundle's assets are not rebuilt: every asset asked for is a blank placeholder of the asked type.</summary>
     public partial class AssetBundle : Object
     {
+        internal static readonly List<AssetBundle> s_Loaded = new List<AssetBundle>();
         readonly Dictionary<string, Object> m_Assets = new Dictionary<string, Object>();
         bool m_Unloaded;
+
+        AssetBundle() { s_Loaded.Add(this); }
 
         internal static AssetBundle FromUrl(string url)
         {
@@ -267,7 +270,12 @@ namespace UnityEngine
         public Object[] LoadAllAssets(Type type) { return LoadAllAssets(); }
         public Object[] LoadAll() { return LoadAllAssets(); }
         public Object[] LoadAll(Type type) { return LoadAllAssets(); }
-        public void Unload(bool unloadAllLoadedObjects) { m_Unloaded = true; if (unloadAllLoadedObjects) m_Assets.Clear(); }
+        public void Unload(bool unloadAllLoadedObjects)
+        {
+            m_Unloaded = true;
+            s_Loaded.Remove(this);
+            if (unloadAllLoadedObjects) m_Assets.Clear();
+        }
     }
 
     public sealed partial class Caching
