@@ -18,4 +18,5 @@ public static class NDataReaderRowExtensions
 	public static bool GetColumn(this NDataReader.Row row, int index, out ulong value) { value = 0; return row.GetColumn(index, ref value); }
 	public static bool GetColumn(this NDataReader.Row row, int index, out float value) { value = 0; return row.GetColumn(index, ref value); }
 	public static bool GetColumn(this NDataReader.Row row, int index, out double value) { value = 0; return row.GetColumn(index, ref value); }
+	public static bool GetColumn<T>(this NDataReader.Row row, int index, out T value) { value = default(T); return row.GetColumn<T>(index, ref value); }
 }

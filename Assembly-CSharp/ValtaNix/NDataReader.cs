@@ -129,13 +129,52 @@ namespace ValtaNix
 			public bool GetColumn(int index, ref float value) { double v; if (!_Double(index, out v)) return false; value = (float)v; return true; }
 			public bool GetColumn(int index, ref double value) { double v; if (!_Double(index, out v)) return false; value = v; return true; }
 
-			/// <summary>An enum column, written by the value's name or number.</summary>
-			public bool GetColumn<T>(int index, ref T value) where T : struct, Enum
+			/// <summary>A column as T: text, a number type, bool, or an enum written by its name or number.</summary>
+			public bool GetColumn<T>(int index, ref T value)
 			{
-				T v;
-				if (!Enum.TryParse<T>(GetColumn(index), true, out v))
+				object converted;
+				if (!_Convert(typeof(T), index, out converted))
 					return false;
-				value = v;
+				value = (T)converted;
+				return true;
+			}
+
+			bool _Convert(Type type, int index, out object converted)
+			{
+				converted = null;
+				if (type == typeof(string))
+				{
+					if (index < 0 || index >= _columns.Length)
+						return false;
+					converted = _columns[index];
+					return true;
+				}
+				if (type.IsEnum)
+				{
+					string s = GetColumn(index);
+					if (s.Length == 0)
+						return false;
+					object e;
+					if (!Enum.TryParse(type, s, true, out e))
+						return false;
+					converted = e;
+					return true;
+				}
+				if (type == typeof(float) || type == typeof(double) || type == typeof(decimal))
+				{
+					double d;
+					if (!_Double(index, out d))
+						return false;
+					converted = Convert.ChangeType(d, type, CultureInfo.InvariantCulture);
+					return true;
+				}
+				long l;
+				if (!_Long(index, out l))
+					return false;
+				if (type == typeof(bool))
+					converted = l != 0;
+				else
+					converted = Convert.ChangeType(l, type, CultureInfo.InvariantCulture);
 				return true;
 			}
 		}

@@ -1,0 +1,126 @@
+using System;
+using System.IO;
+using Teldetec.COMMON;
+using ValtaNix;
+using Xunit;
+
+// The master data: the tables the client loads at the start of the game (StgInitialize), from the
+// shipped files under Resources/, and the lookups by key that the other parts make.
+public class TablesTests
+{
+	// StgInitialize loads every table from the Resources root: <root>ndt/<table>.ndt
+	static readonly string Root = Path.Combine(AppContext.BaseDirectory, "Resources") + "/";
+
+	static void LoadMasterData()
+	{
+		NTextManager.Instance._contextLoader = new ValtaNix.ContextLoader.AtFile();
+		NTextManager.Instance.LoadFromGroupListContext(MonoPatchText("ndt/textgrouplist"), Root, true, "[TextFiles]");
+		TableCharInfo.Instance.LoadTXT(Root, "ndt/charinfo");
+		TableCharAniInfo.Instance.LoadTXT(Root, "ndt/charaniinfo");
+		TableBattle_Skill_Info.Instance.LoadTXT(Root, "ndt/battle_skill_info");
+		TableBattle_Skill_Detail.Instance.LoadTXT(Root, "ndt/battle_skill_detail");
+		TableHero_Detail.Instance.LoadTXT(Root, "ndt/hero_detail");
+		TableBattle_Map_Info.Instance.LoadTXT(Root, "ndt/map/battle_map_info");
+		TableCharInfo.Instance.LoadAniInfo();
+	}
+
+	static string MonoPatchText(string path)
+	{
+		return new NDataReader { UseFileNameEncryption = true }.GetFileString(Root + path + ".ndt");
+	}
+
+	[Fact]
+	public void LoadsMasterDataAndFindsHeroesSkillsAndStagesByKey()
+	{
+		LoadMasterData();
+
+		NrTableCharInfo knight = TableCharInfo.Instance.Get(1001);
+		Assert.Equal("hero_knight", knight.charKey);
+		Assert.Equal(eOccupational.TANKER, knight.Occupational);
+		Assert.Equal(new short[] { 101 }, knight.i16SkillUnique);
+		Assert.Equal(1.2f, knight._CharAniInfo.AniTime("attack"));
+		Assert.Equal(1002, TableCharInfo.Instance.GetCharKindByHeroCode("HERO_ARCHER"));
+		Assert.Equal("Wizard", TableCharInfo.Instance.GetCharNameByCharKind(1003));
+
+		Assert.Equal(1500f, TableHero_Detail.Instance.Get(knight.siUnique, 2).HP);
+
+		NrTableBattle_Skill_Info charge = TableBattle_Skill_Info.Instance.Get(103);
+		Assert.Equal(SkillUseType.HERO_COMBINATION, charge.eSkillUseType);
+		Assert.True(charge.IsDashSkill());
+		Assert.Equal(3, TableBattle_Skill_Detail.Instance.Get(102, 1).siMultiShot_Count);
+
+		Assert.Equal("Dark Forest", TableBattle_Map_Info.Instance.GetBattleMapName(1, 2));
+		Assert.Equal(new[] { 301 }, TableBattle_Map_Info.Instance.tableWorldMapID_List.ToArray());
+	}
+
+	[Fact]
+	public void UnknownKeysFindNothing()
+	{
+		LoadMasterData();
+
+		Assert.Null(TableCharInfo.Instance.Get(9999));
+		Assert.Equal(0, TableCharInfo.Instance.GetCharKindByHeroCode("nobody"));
+		Assert.Equal(string.Empty, TableCharInfo.Instance.GetCharNameByCharKind(9999));
+		Assert.Null(TableHero_Detail.Instance.Get(1001, 9));
+		Assert.Null(TableBattle_Skill_Detail.Instance.Get(101, 0));
+	}
+
+	[Fact]
+	public void TextsBeforeThePatchComeFromTheShippedResources()
+	{
+		TableTextBeforePatch.Instance.LoadTextList_TXT();
+
+		Assert.True(TableTextBeforePatch.Instance.GetLoad);
+		Assert.Equal("Notice", TableTextBeforePatch.Instance.GetText("25"));
+		Assert.Equal(string.Empty, TableTextBeforePatch.Instance.GetText("no such key"));
+	}
+
+	[Fact]
+	public void ReaderTakesRowsOfOneSectionAndSkipsCommentsAndHeaders()
+	{
+		NDataReader dr = new NDataReader();
+		Assert.True(dr.LoadFrom("version = 1.2.3\r\n[Table]\r\n#ID\tNAME\tTYPE\r\n// note\r\n7\tseven\tBUFF\r\n\r\n8\teight\tHEAL\r\n[Other]\r\n9\tnine\r\n"));
+
+		string version = null;
+		Assert.True(dr.ReadKeyData("version", ref version));
+		Assert.Equal("1.2.3", version);
+
+		Assert.True(dr.BeginSection("[Table]"));
+		int count = 0;
+		foreach (NDataReader.Row row in dr)
+		{
+			int id = 0;
+			SkillType type = SkillType.DAMAGE;
+			row.GetColumn(0, ref id);
+			row.GetColumn(2, ref type);
+			Assert.Equal(count == 0 ? 7 : 8, id);
+			Assert.Equal(count == 0 ? SkillType.BUFF : SkillType.HEAL, type);
+			++count;
+		}
+		Assert.Equal(2, count);
+		Assert.False(dr.BeginSection("[Missing]"));
+	}
+
+	[Fact]
+	public void EmptyOrMissingColumnsLeaveTheDefault()
+	{
+		NDataReader dr = new NDataReader();
+		dr.LoadFrom("[Table]\n5\t\tx\n");
+		dr.BeginSection("[Table]");
+		foreach (NDataReader.Row row in dr)
+		{
+			int a = -1;
+			string s = "default";
+			float f = 2.5f;
+			Assert.False(row.GetColumn(1, ref a));
+			Assert.False(row.GetColumn(7, ref s));
+			Assert.False(row.GetColumn(2, ref f));
+			Assert.Equal(-1, a);
+			Assert.Equal("default", s);
+			Assert.Equal(2.5f, f);
+			row.GetColumn<int>(0, out a);
+			Assert.Equal(5, a);
+		}
+		Assert.False(new NDataReader().Load(Root + "ndt/no_such_table.ndt"));
+	}
+}
