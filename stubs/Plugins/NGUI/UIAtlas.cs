@@ -3,4 +3,5 @@ using UnityEngine;
 
 public partial class UIAtlas : MonoBehaviour
 {
+	public Material spriteMaterial;
 }

@@ -31,6 +31,7 @@ public partial class UILabel : UIWidget
 	public Color gradientTop = Color.white;
 	public Color gradientBottom = new Color(0.7f, 0.7f, 0.7f);
 	public UIFont bitmapFont;
+	public bool supportEncoding = true;
 
 	public string text
 	{

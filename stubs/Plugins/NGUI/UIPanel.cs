@@ -26,6 +26,27 @@ public partial class UIPanel : UIRect
 		get { return new Vector4(mClipRange.x + mClipOffset.x, mClipRange.y + mClipOffset.y, mClipRange.z, mClipRange.w); }
 	}
 
+	// World-space corners of the clipped area: bottom-left, top-left, top-right, bottom-right.
+	public Vector3[] worldCorners
+	{
+		get
+		{
+			Vector4 cr = finalClipRegion;
+			float x0 = cr.x - 0.5f * cr.z;
+			float y0 = cr.y - 0.5f * cr.w;
+			float x1 = x0 + cr.z;
+			float y1 = y0 + cr.w;
+			Vector3 origin = transform.position;
+			return new Vector3[]
+			{
+				origin + new Vector3(x0, y0, 0f),
+				origin + new Vector3(x0, y1, 0f),
+				origin + new Vector3(x1, y1, 0f),
+				origin + new Vector3(x1, y0, 0f),
+			};
+		}
+	}
+
 	public Vector2 GetViewSize()
 	{
 		return new Vector2(mClipRange.z, mClipRange.w);
