@@ -3,5 +3,4 @@ using UnityEngine;
 
 public partial class UIAtlas : MonoBehaviour
 {
-	public Material spriteMaterial;
 }
