@@ -1,9 +1,10 @@
-<<<<<<< HEAD
+using System.Collections.Generic;
 using System.Text;
 using foundation;
 
 /// <summary>
 /// Fills the parameters of a table text: "{name}" in the text is replaced by the value given after "name".
+/// ReplaceParam(ref result, text, "name", value, ...); the text and the pairs may also come in one object array.
 /// </summary>
 public class TextParser : NrTSingleton<TextParser>
 {
@@ -11,24 +12,41 @@ public class TextParser : NrTSingleton<TextParser>
 	{
 	}
 
-	/// <summary>strResult = strSource with each "{key}" replaced by its value; the pairs are key, value, key, value, ...</summary>
-	public void ReplaceParam(ref string strResult, string strSource, params object[] keyValues)
+	/// <summary>strResult = the text with each "{key}" replaced by its value; args are the text, then key, value, key, value, ...</summary>
+	public void ReplaceParam(ref string strResult, params object[] args)
 	{
-		if (strSource == null)
+		List<object> list = new List<object>();
+		_Flatten(args, list);
+
+		if (list.Count == 0 || list[0] == null)
 		{
 			strResult = string.Empty;
 			return;
 		}
 
-		StringBuilder sb = new StringBuilder(strSource);
-		for (int i = 0; i + 1 < keyValues.Length; i += 2)
+		StringBuilder sb = new StringBuilder(list[0].ToString());
+		for (int i = 1; i + 1 < list.Count; i += 2)
 		{
-			if (keyValues[i] == null)
+			if (list[i] == null)
 				continue;
-			string value = keyValues[i + 1] == null ? string.Empty : keyValues[i + 1].ToString();
-			sb.Replace("{" + keyValues[i].ToString() + "}", value);
+			string value = list[i + 1] == null ? string.Empty : list[i + 1].ToString();
+			sb.Replace("{" + list[i].ToString() + "}", value);
 		}
 		strResult = sb.ToString();
+	}
+
+	static void _Flatten(object[] args, List<object> list)
+	{
+		if (args == null)
+			return;
+		for (int i = 0; i < args.Length; i++)
+		{
+			object[] inner = args[i] as object[];
+			if (inner != null)
+				_Flatten(inner, list);
+			else
+				list.Add(args[i]);
+		}
 	}
 
 	/// <summary>The text without its NGUI color codes ("[ffffff]", "[-]").</summary>
@@ -67,59 +85,4 @@ public class TextParser : NrTSingleton<TextParser>
 		}
 		return true;
 	}
-=======
-using System.Collections.Generic;
-using System.Text.RegularExpressions;
-
-// Fills the {name} parameters of a text from the text table: ReplaceParam(ref result, text, "name", value, ...).
-// The text and the pairs may also come together in one object array.
-public class TextParser : foundation.NrTSingleton<TextParser>
-{
-    private TextParser()
-    {
-    }
-
-    public void ReplaceParam(ref string strResult, params object[] args)
-    {
-        List<object> list = new List<object>();
-        _Flatten(args, list);
-
-        if (list.Count == 0)
-        {
-            strResult = string.Empty;
-            return;
-        }
-
-        string strText = (list[0] != null) ? list[0].ToString() : string.Empty;
-        for (int i = 1; i + 1 < list.Count; i += 2)
-        {
-            string strName = (list[i] != null) ? list[i].ToString() : string.Empty;
-            string strValue = (list[i + 1] != null) ? list[i + 1].ToString() : string.Empty;
-            strText = strText.Replace("{" + strName + "}", strValue);
-        }
-        strResult = strText;
-    }
-
-    private static void _Flatten(object[] args, List<object> list)
-    {
-        if (args == null)
-            return;
-        for (int i = 0; i < args.Length; i++)
-        {
-            object[] inner = args[i] as object[];
-            if (inner != null)
-                _Flatten(inner, list);
-            else
-                list.Add(args[i]);
-        }
-    }
-
-    // The text without its NGUI colour codes ([fff1da], [-]).
-    public string RemoveString(string strText)
-    {
-        if (string.IsNullOrEmpty(strText))
-            return strText;
-        return Regex.Replace(strText, @"\[([0-9a-fA-F]{6}|-)\]", string.Empty);
-    }
->>>>>>> main
 }
