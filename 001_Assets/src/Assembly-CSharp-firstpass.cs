@@ -362,7 +362,7 @@ namespace Core.NavMeshPlus {
     using System;
     using UnityEngine;
 
-    public enum AgentSearchAlgorithm { IDAStar, AStar };
+    public enum AgentSearchAlgorithm { IDAStar, AStar, ZigZag };
 
     public enum BitFlag { WALKABLE = 0x00010000, BORDER = 0x00020000, VISITED = 0x00040000, CAMEFROM = 0x03000000 };
 

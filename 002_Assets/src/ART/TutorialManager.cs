@@ -7,7 +7,7 @@ using Core;
 using Teldetec.Memory;
 using Actor_Unit_Define;
 using foundation;
-using Char_Define;
+using static Char_Define;
 using EventTriggerSystem;
 using EPUEventNew;
 

@@ -673,7 +673,7 @@ public class Actor : MonoBehaviour
 		{
 			this.animator.enabled = true;
 			
-			if (eCharAniType == Char_Define.eCharAnimationType.none)
+			if (eCharAniType == Char_Define.eCharAnimationType.None)
 			{
 				Debug.LogError("SetAnimation :" + eCharAniType);
 			}

@@ -1,4 +1,4 @@
-using Char_Define;
+using static Char_Define;
 using UnityEngine;
 using foundation;
 

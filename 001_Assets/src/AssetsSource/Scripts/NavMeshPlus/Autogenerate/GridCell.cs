@@ -2,27 +2,12 @@ using System;
 using UnityEngine;
 namespace Core.NavMeshPlus
 {
-    /// <summary>
-    /// @brief
-    /// x 좌표의 +방향 = XP
-    /// </summary>
-    public enum NeighborIndex
-    {
-        XP,
-        XM,
-        YP,
-        YM,
-        XYPP,
-        XYPM,
-        XYMP,
-        XYMM
-    }
     [Serializable]
     /// <summary>
     /// @brief
     /// GridCells안에서 만들어진 구역별 단위 (sideLength 만큼 생성)
     /// </summary>
-    public class GridCell
+    public partial class GridCell
     {
         /// <summary>
         /// @brief

@@ -30,7 +30,7 @@ internal class SummonCreateEnemyData
         }
         return null;
     }
-    public void SummonEnemySet(Teldetec.Framework.Stage.Wave.EnemyInfo enemyInfo)
+    public void SummonEnemySet(Wave.EnemyInfo enemyInfo)
     {
         SummonEnemy emptySummonEnemy = EmptySummonEnemy();
         if (emptySummonEnemy == null)

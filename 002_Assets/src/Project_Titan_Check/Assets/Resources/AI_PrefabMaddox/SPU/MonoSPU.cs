@@ -9,7 +9,7 @@ using ProjBase.NP.tables;
 using foundation;
 using Teldetec.Framework.Stage;
 using SPU.Plugins;
-using Char_Define;
+using static Char_Define;
 using Teldetec.Framework.Stage.PvP;
 using Cs.UI;
 using System;
