@@ -9,10 +9,7 @@ using Core.NavMeshPlus;
 using MelreLix;
 using foundation;
 using ValtaNix;
-using Teldetec.FrameWork;
-using Teldetec.UI;
 using Teldetec.COMMON;
-using Teldetec.OBJECT;
 using PROTOCOL;
 using PROTOCOL.BATTLE;
 

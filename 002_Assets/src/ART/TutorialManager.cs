@@ -5,11 +5,9 @@ using UnityEngine;
 using MelreLix;
 using Core;
 using Teldetec.Memory;
-using Actor_Unit_Define;
 using foundation;
 using static Char_Define;
 using EventTriggerSystem;
-using EPUEventNew;
 
 /// <summary>
 /// Tutorial 관리자

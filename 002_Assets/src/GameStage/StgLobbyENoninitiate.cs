@@ -6,19 +6,16 @@ using MelreLix;
 using Core;
 using Core.NavMeshPlus;
 
-using Define;
+using static Define;
 
 
 using InHouse.Framework;
 using InHouse.Framework.StageAid;
-using Teldetec.Framework.Relay;
-using Teldetec.MBThrift;
 using Teldetec.Memory;
 
 
 using Teldetec.COMMON;
 
-using TABLE;
 
 using GameStage;
 using foundation;

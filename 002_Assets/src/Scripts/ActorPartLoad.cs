@@ -7,7 +7,6 @@ using TsBundle;
 using Teldetec.Memory;
 using Teldetec.Framework;
 using Teldetec.Framework.Stage;
-using Teldetec.Framework.ConfigVars;
 using Teldetec.COMMON;
 
 public partial class ActorPartLoad : MonoBehaviour 

@@ -11,7 +11,6 @@ using foundation;
 
 using Teldetec.COMMON;
 using Teldetec.Framework.Stage;
-using Teldetec.COMMON.UI;
 using PROTOCOL;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;

@@ -8,17 +8,11 @@ using InHouse.Framework;
 using InHouse.Framework.StageAid;
 
 using Teldetec.COMMON;
-using Teldetec.COMMON.UI;
 using Teldetec.Framework.Stage;
 
 using PROTOCOL;
 using PROTOCOL.GAME;
-using Teldetec.Framework.TsSingleton;
-using UIViewer;
 
-using SBGraphicLayer;
-using SBGraphicLayer.EventCamera;
-using SBGraphicLayer.Cinematic;
 using foundation;
 using Core.NavMeshPlus;
 

@@ -8,11 +8,9 @@ using MelreLix;
 using TapjoyUnity;
 using EPU;
 using EPU.Plugins;
-using EPU.Example;
 using foundation;
 using InHouse.Framework;
 using InHouse.Framework.StageAid;
-using Tables;
 using Core;
 using Core.NavMeshPlus;
 

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using foundation;
 using InHouse.Framework;
 using InHouse.Framework.StageAid;
-using Teldetec.Net;
 using EPU.Plugins;
 
 namespace GameStage

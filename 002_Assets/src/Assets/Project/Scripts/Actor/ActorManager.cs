@@ -5,7 +5,6 @@ using InHouse;
 using PROTOCOL.GAME;
 using MelreLix;
 using foundation;
-using AnimState;
 
 /// <summary>
 /// 캐릭터 관리자

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Teldetec.Framework.ResourceLoad;
 
 public class EventCutSceneMapInfo
 {

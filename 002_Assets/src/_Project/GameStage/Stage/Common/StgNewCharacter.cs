@@ -7,7 +7,6 @@ namespace GameStage
 	using PROTOCOL;
 	using PROTOCOL.GAME;
 	using PROTOCOL.GAME.Constants;
-	using START;
     using InHouse;
     using InHouse.Framework;
 

@@ -3,26 +3,11 @@ using System.Collections.Generic;
 using MelreLix.TimesUtility;
 
 using ValtaNix;
-using ValtaNix.Pool;
 
 using Teldetec.COMMON;
-using Teldetec.MEMORY;
 
-using Zios;
-using Chart;
 using Core.NavMeshPlus;
-using UI.BattleUI;
-using Monster;
-using Character;
-using User;
-using Battle;
-using Cash;
 
-using GameStatus;
-using TBClass;
-using SPUtility;
-using Environment;
-using UpdateHelper;
 using foundation;
 using foundation.gesture_new;
 

@@ -1,5 +1,4 @@
 using System;
-using ARTCOMMON;
 using Teldetec.COMMON;
 using foundation;
 using UnityEngine;

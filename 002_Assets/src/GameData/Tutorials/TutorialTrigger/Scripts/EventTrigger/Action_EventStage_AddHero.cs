@@ -1,7 +1,6 @@
 using UnityEngine;
 using EventTriggerSystem;
 using Teldetec.COMMON;
-using Teldetec.Spreadsheet;
 using MelreLix.TimesUtility;
 using System.Collections.Generic;
 using foundation;

@@ -3,23 +3,12 @@ using System.Collections.Generic;
 using Core.NavMeshPlus;
 using Teldetec.COMMON;
 using MelreLix;
-using Cs.Scene;
-using ProjBase.NP.Constants;
-using ProjBase.NP.tables;
 using foundation;
 using Teldetec.Framework.Stage;
 using SPU.Plugins;
 using static Char_Define;
-using Teldetec.Framework.Stage.PvP;
-using Cs.UI;
 using System;
-using Cs.UnityBridgeLib.Memory;
-using Mkey;
-using Chat;
-using User_Define;
-using Cs.UnityBridgeLib;
 using System.Text;
-using Core.MoveBase;
 using CDelayTime = MelreLix.TimesUtility.CDelayTime;
 
 public partial class MonoSPU_Single : MonoBehaviour

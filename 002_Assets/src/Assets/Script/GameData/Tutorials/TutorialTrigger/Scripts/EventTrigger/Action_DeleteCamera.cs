@@ -1,5 +1,4 @@
 using UnityEngine;
-using Teldetec.Spreadsheet;
 using EventTriggerSystem;
 
 public class Action_DeleteCamera : Action

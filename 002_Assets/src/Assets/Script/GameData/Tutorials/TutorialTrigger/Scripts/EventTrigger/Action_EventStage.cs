@@ -3,8 +3,6 @@ using EventTriggerSystem;
 using MelreLix.TimesUtility;
 using Teldetec.COMMON;
 using Teldetec.Memory;
-using Teldetec.OBJ_Pool;
-using Teldetec.Spreadsheet;
 using foundation;
 
 public class Action_EventStage : Action

@@ -4,7 +4,6 @@ using Teldetec.COMMON;
 using foundation;
 using MelreLix;
 using Core.NavMeshPlus;
-using enums;
 
 public partial class MonoSPU_Single : MonoBehaviour {		//1.공격
 	#region [Method]

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Teldetec.COMMON;
 using foundation;
 using MelreLix.TimesUtility;
-using DataAccess;
 using Core.NavMeshPlus;
 
 public class MonoAPU : MonoBehaviour
