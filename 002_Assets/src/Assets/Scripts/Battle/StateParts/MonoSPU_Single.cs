@@ -413,7 +413,7 @@ public partial class MonoSPU_Single : MonoBehaviour {
 
         if (m_actor.PlayData.HP <= 0)
         {
-            if (_eStateID != eStateID.DIE && _eStateID != eStateID.NULL)
+            if (_eStateID != eStateID.DIE && _eStateID != eStateID.NONE)
             {
                 ChangeState(this.spuDie);
             }

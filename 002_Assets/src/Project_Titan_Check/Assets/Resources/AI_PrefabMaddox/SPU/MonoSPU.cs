@@ -569,29 +569,29 @@ public partial class MonoSPU_Single : MonoBehaviour
     {
         spuNone = new SPU.Plugins.StateDelegate((int)eStateID.NONE, EnterNone, null, ExitNone);
         spuStay = new SPU.Plugins.StateDelegate((int)eStateID.STAY, EnterStay, UpdateStay, ExitStay);
-        spuAttackStay = new SPU.Plugins.StateDelegate((int)eStateID.ATTACKSTAY, EnterAttackStay, UpdateAttackStay, ExitAttackStay);
-        spuNonTargetAttack = new SPU.Plugins.StateDelegate((int)eStateID.NONTARGETATTACK, EnterNonTargetAttack, UpdateNonTargetAttack, ExitNonTargetAttack);
+        spuAttackStay = new SPU.Plugins.StateDelegate((int)eStateID.ATTACK_STAY, EnterAttackStay, UpdateAttackStay, ExitAttackStay);
+        spuNonTargetAttack = new SPU.Plugins.StateDelegate((int)eStateID.NONTARGET_ATTACK, EnterNonTargetAttack, UpdateNonTargetAttack, ExitNonTargetAttack);
         spuAttack = new SPU.Plugins.StateDelegate((int)eStateID.ATTACK, EnterAttack, UpdateAttack, ExitAttack);
 
         spuMoveTo = new SPU.Plugins.StateDelegate((int)eStateID.MOVETO, EnterMoveTo, UpdateMoveTo, ExitMoveTo);
-        spuForceMoveTo = new SPU.Plugins.StateDelegate((int)eStateID.FORCE_MOVETO, EnterForceMove, UpdateForceMove, ExitForceMove);
+        spuForceMoveTo = new SPU.Plugins.StateDelegate((int)eStateID.FORCEMOVE, EnterForceMove, UpdateForceMove, ExitForceMove);
         spuMoveFollow = new SPU.Plugins.StateDelegate((int)eStateID.MOVEFOLLOW, EnterMoveFollow, UpdateMoveFollow, ExitMoveFollow);
 
         spuCasting = new SPU.Plugins.StateDelegate((int)eStateID.CASTING, EnterCasting, UpdateCasting, ExitCasting);
         spuSkill = new SPU.Plugins.StateDelegate((int)eStateID.SKILL, EnterSkill, UpdateSkill, ExitSkill);
         spuProblem = new SPU.Plugins.StateDelegate((int)eStateID.PROBLEM, EnterProblem, UpdateProblem, ExitProblem);
         spuDie = new SPU.Plugins.StateDelegate((int)eStateID.DIE, EnterDie, UpdateDie, ExitDie);
-        spuMoveSkill = new SPU.Plugins.StateDelegate((int)eStateID.MOVESKILL, EnterMoveSKill, UpdateMoveSkill, ExitMoveSKill);
+        spuMoveSkill = new SPU.Plugins.StateDelegate((int)eStateID.MOVETOSKILL, EnterMoveSKill, UpdateMoveSkill, ExitMoveSKill);
 
-        spuMoveToBackPos = new SPU.Plugins.StateDelegate((int)eStateID.BACKMOVETO, EnterBackMoveTo, UpdateBackMoveTo, ExitBackMoveTo);
+        spuMoveToBackPos = new SPU.Plugins.StateDelegate((int)eStateID.MOVETOBACK, EnterBackMoveTo, UpdateBackMoveTo, ExitBackMoveTo);
         spuPlayAni = new SPU.Plugins.StateDelegate((int)eStateID.PLAYANIMATION, EnterPlayAni, UpdatePlayAni, null);
-        spuAniMotion = new SPU.Plugins.StateDelegate((int)eStateID.ANIMOTION, EnterAniMotion, UpdateAniMotion, ExitAniMotion);
+        spuAniMotion = new SPU.Plugins.StateDelegate((int)eStateID.ANI_MOTION, EnterAniMotion, UpdateAniMotion, ExitAniMotion);
 
         spuDash = new SPU.Plugins.StateDelegate((int)eStateID.DASH, EnterDash, UpdateDash, ExitDash);
-        spuAniWarp = new SPU.Plugins.StateDelegate((int)eStateID.WARP, EnterAniWarp, UpdateAniWarp, ExitAniWarp);
+        spuAniWarp = new SPU.Plugins.StateDelegate((int)eStateID.ANI_WARP, EnterAniWarp, UpdateAniWarp, ExitAniWarp);
 
         spuMovePatrol = new SPU.Plugins.StateDelegate((int)eStateID.MOVEPATROL, EnterMovePatrol, UpdateMovePatrol, ExitMovePatrol);
-        spuUserSkill = new SPU.Plugins.StateDelegate((int)eStateID.USER_SKILL, EnterUserSkill, UpdateUserSkill, ExitUserSkill);
+        spuUserSkill = new SPU.Plugins.StateDelegate((int)eStateID.USERSKILL, EnterUserSkill, UpdateUserSkill, ExitUserSkill);
 
 
 

@@ -857,7 +857,7 @@ public partial class MonoSPU_Single : MonoBehaviour {		//1.공격
 			}
 			else
 			{
-				if (_ePreStateID == eStateID.PATROL)
+				if (_ePreStateID == eStateID.MOVEPATROL)
 				{
 					if (_PatrolDirection == true)
 					{
