@@ -10,6 +10,9 @@ using static Define;
 
 
 using InHouse.Framework;
+
+
+using StageAid = InHouse.Framework.StageAid;
 using InHouse.Framework.StageAid;
 using Teldetec.Memory;
 

@@ -10,6 +10,7 @@ using EPU;
 using EPU.Plugins;
 using foundation;
 using InHouse.Framework;
+using StageAid = InHouse.Framework.StageAid;
 using InHouse.Framework.StageAid;
 using Core;
 using Core.NavMeshPlus;

@@ -9,6 +9,7 @@ namespace GameStage
 	using PROTOCOL.GAME.Constants;
     using InHouse;
     using InHouse.Framework;
+    using StageAid = InHouse.Framework.StageAid;
 
     public class StgNewCharacter : StageBase
 	{
@@ -17,7 +18,7 @@ namespace GameStage
 
 		public override int  GetStageID()
 		{		
-			return (int)StageDef.STG_NEW_CHARACTER;
+			return (int)Stage.eSTAGELIST.NewCharacter;
 		}		
 
 		protected override void OnUpdateAfterStagePrework()

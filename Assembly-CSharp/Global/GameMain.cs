@@ -1,0 +1,39 @@
+using UnityEngine;
+using InHouse.Framework;
+
+// The object of the first scene: creates the stage system, goes to the first stage (StgStart)
+// and steps the stages each frame.
+public class GameMain : MonoBehaviour
+{
+	static GameMain s_instance;
+
+	// The first stage, as the scene sets it.
+	public string FirstStage = "GameStage.StgStart";
+
+	StageSystem _stageSystem;
+
+	public static GameMain Instance { get { return s_instance; } }
+
+	void Awake()
+	{
+		s_instance = this;
+		DontDestroyOnLoad(gameObject);
+		_stageSystem = new StageSystem();
+		System.Type firstStage = System.Type.GetType(FirstStage);
+		if (firstStage == null)
+			Debug.LogError("GameMain: the first stage " + FirstStage + " is not in the build");
+		else
+			StageSystem.MoveStage(firstStage);
+	}
+
+	void Update()
+	{
+		_stageSystem.Update();
+	}
+
+	// The "close game" button of the system message boxes.
+	public void Btn_CloseGame(GameObject go)
+	{
+		Application.Quit();
+	}
+}
