@@ -6,6 +6,7 @@ namespace TsBundle
         HTTP,
         FTP,
 
+        Resources,
         MAX,
     }
 }

@@ -1,5 +1,5 @@
 using UnityEngine;
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 
 public class EventCutSceneActorInfo
 {

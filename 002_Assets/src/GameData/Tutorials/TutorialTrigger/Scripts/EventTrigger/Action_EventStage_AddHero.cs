@@ -1,7 +1,7 @@
 using UnityEngine;
 using EventTriggerSystem;
 using Teldetec.COMMON;
-using MelreLix.TimesUtility;
+using static MelreLix.TimesUtility;
 using System.Collections.Generic;
 using foundation;
 
