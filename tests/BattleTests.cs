@@ -1,0 +1,151 @@
+using System.Collections.Generic;
+using Core.NavMeshPlus;
+using EventTriggerSystem;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Battle part: event triggers, grid path search, tutorial steps, unit states, waves.</summary>
+[Collection("Engine")]
+public class BattleTests
+{
+    // ---------------------------------------------------------------- event triggers
+
+    const string DelayTrigger =
+        "<EventTriggers>" +
+        "<Trigger Name=\"wait\" Enable=\"True\" TriggerAlways=\"False\">" +
+        "<Event Type=\"Event_Loop\" />" +
+        "<Action Type=\"Action_DelayTime\"><Field Name=\"DelayTime\" Value=\"0.5\" /></Action>" +
+        "</Trigger>" +
+        "</EventTriggers>";
+
+    static EventKind Kind(int episode, int number)
+    {
+        EventKind kind = new EventKind();
+        kind.SetEventKind(episode, number);
+        return kind;
+    }
+
+    [Fact]
+    public void EventTrigger_GameEventStartsTheTriggerAndItsActionsRunFrameByFrameToTheEnd()
+    {
+        PlayerLoop.Reset();
+        EventTriggerManager manager = EventTriggerManager.Instance;
+        manager.InitEventData();
+        EventKind kind = Kind(1, 1);
+        Assert.True(manager.AddTriggerGroup(kind, EventTriggerEditUtil.LoadText(DelayTrigger)));
+
+        List<EventTrigger> ended = new List<EventTrigger>();
+        manager.onTriggerEnd = t => ended.Add(t);
+        manager.onTriggerStart = null;
+        manager.onTriggerEvent = null;
+        manager.SetActive(kind, true);
+
+        manager.OnEvent(1, typeof(Event_Loop));
+        Assert.True(manager.IsTriggerAction());
+
+        float start = Time.time;
+        Assert.True(PlayerLoop.RunUntil(() => { manager.Update(); return ended.Count > 0; }, 100));
+        Assert.Equal("wait", ended[0].Name);
+        Assert.InRange(Time.time - start, 0.45f, 0.7f);
+        Assert.False(manager.IsTriggerAction());
+    }
+
+    [Fact]
+    public void EventTrigger_EventsOfAnotherEpisodeAndPausedEventsStartNothing()
+    {
+        PlayerLoop.Reset();
+        EventTriggerManager manager = EventTriggerManager.Instance;
+        manager.InitEventData();
+        EventKind kind = Kind(2, 1);
+        manager.AddTriggerGroup(kind, EventTriggerEditUtil.LoadText(DelayTrigger));
+        manager.onTriggerEvent = null;
+        manager.SetActive(kind, true);
+
+        manager.OnEvent(3, typeof(Event_Loop));
+        Assert.False(manager.IsTriggerAction());
+
+        manager.EventPause(true);
+        manager.OnEvent(2, typeof(Event_Loop));
+        Assert.False(manager.IsTriggerAction());
+
+        manager.EventUnPause();
+        manager.OnEvent(2, typeof(Event_Loop));
+        Assert.True(manager.IsTriggerAction());
+    }
+
+    [Fact]
+    public void EventTrigger_FileKeepsItemFieldsAndUnknownItemsAreLeftOut()
+    {
+        EventTrigger[] triggers = EventTriggerEditUtil.LoadText(
+            "<EventTriggers><Trigger Name=\"a\">" +
+            "<Action Type=\"Action_DelayTime\"><Field Name=\"DelayTime\" Value=\"1.25\" /></Action>" +
+            "<Action Type=\"Action_NoSuchThing\" />" +
+            "</Trigger></EventTriggers>");
+
+        Assert.Single(triggers);
+        Assert.Single(triggers[0].ActionList);
+        Assert.Equal(1.25f, ((Action_DelayTime)triggers[0].ActionList[0]).DelayTime);
+        Assert.Null(EventTriggerEditUtil.LoadText("<EventTriggers><Trigger"));
+    }
+
+    // ---------------------------------------------------------------- grid path search
+
+    // 8 x 8 cells of 1 m; a wall on x = 3 from y = 0 to y = 6 leaves a gap at the top row.
+    static GridCells MakeGrid(string name)
+    {
+        GridCells cells = new GridCells();
+        cells.sideLength = 8;
+        cells.cellSize = 1f;
+        cells.groupName = name;
+        cells.cells = new GridCell[64];
+        for (int i = 0; i < 64; ++i)
+        {
+            cells.cells[i] = new GridCell();
+            cells.cells[i].isNavigable = !(i % 8 == 3 && i / 8 < 7);
+        }
+        cells.InitializeGridCell(0, 4);
+        cells.InitializeRuntimeData();
+        NavGridMain.AddContext(cells);
+        NavGridSearch.expectedSearchDepth = 64;
+        NavGridSearch.InitializeStaticData();
+        return cells;
+    }
+
+    [Fact]
+    public void NavGrid_PathGoesAroundTheWallThroughTheGap()
+    {
+        GridCells cells = MakeGrid("battle-path");
+        Stack<Vector3> detours = new Stack<Vector3>();
+        Point end = new Point(0, 0);
+
+        bool found = NavGridMain.FindPath(new Vector3(1.5f, 0f, 1.5f), new Vector3(6.5f, 0f, 1.5f), AgentSearchAlgorithm.AStar, 0, detours, false, ref end);
+
+        Assert.True(found);
+        Assert.NotEmpty(detours);
+        float top = 0f;
+        foreach (Vector3 p in detours)
+        {
+            Point pnt;
+            Assert.True(cells.GetGridCoord(p.x, p.z, out pnt));
+            Assert.True(cells.GetNavigable(pnt));
+            top = Mathf.Max(top, p.z);
+        }
+        Assert.True(top >= 7f);
+    }
+
+    [Fact]
+    public void NavGrid_StandingActorBlocksItsCellUntilItMovesOn()
+    {
+        MakeGrid("battle-obstacle");
+        GameObject go = new GameObject("actor");
+        go.transform.position = new Vector3(5.5f, 0f, 5.5f);
+        NavGridWideObstacle obstacle = go.AddComponent<NavGridWideObstacle>();
+
+        Assert.True(obstacle.GetEnableObstacle(go.transform.position));
+        obstacle.EnableObstacle(true);
+        Assert.False(obstacle.GetEnableObstacle(go.transform.position));
+        obstacle.EnableObstacle(false);
+        Assert.True(obstacle.GetEnableObstacle(go.transform.position));
+        Assert.False(obstacle.GetEnableObstacle(new Vector3(3.5f, 0f, 2.5f)));
+    }
+}
