@@ -356,7 +356,7 @@ namespace GameStage
                     }
                 }
 
-                HighlightingSystem.AddHighlightingMobile(true, 14, 2);
+                MelreLix.HighlightingSystem.AddHighlightingMobile(true, 14, 2);
 
             }
 
