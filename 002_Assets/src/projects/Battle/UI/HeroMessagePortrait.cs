@@ -1,3 +1,4 @@
+using static Char_Define;
 using UnityEngine;
 using foundation;
 
