@@ -1,0 +1,177 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Teldetec.COMMON;
+using PROTOCOL.GAME.ID;
+
+/// <summary>
+/// The player of this client: who he is, what he holds, where he is and what battle room he is in.
+/// Nine files of the project each add a part of it; this part holds the instance and the state those parts share.
+/// </summary>
+public partial class User : MonoBehaviour
+{
+    public enum eConnectBattleServer { eNone = 0, eRaidBattleServer, ePvPBattleServer, eGuildPvPBattleServer }
+    public enum eLobbyContent { eNone = 0, eLobby, eGuildCamp, eAgit }
+
+    private static User s_Instance;
+
+    /// <summary>The one player object, made on first use and kept across scenes.</summary>
+    public static User Instance
+    {
+        get
+        {
+            if (ReferenceEquals(s_Instance, null))
+            {
+                GameObject go = new GameObject("User");
+                s_Instance = go.AddComponent<User>();
+                UnityEngine.Object.DontDestroyOnLoad(go);
+            }
+            return s_Instance;
+        }
+    }
+
+    // ---- who the player is ----------------------------------------------------------------------
+    public long UserID = 0;
+    public string Name = string.Empty;
+    public long SSNID = 0;
+    public byte byPortrait = 0;
+    public byte byIsPushOff = 0;
+    public byte byNightPushOff = 0;
+
+    private long m_Money = 0;
+    private long m_i64Hearts = 0;
+    private long m_i64GuildID = 0;
+    private long m_i64AgitWood = 0;
+    private long m_i64AgitIron = 0;
+
+    public long Money() { return m_Money; }
+    public long Hearts { get { return m_i64Hearts; } }
+    public long GetGuildID() { return m_i64GuildID; }
+    public void SetGuildID(long i64GuildID) { m_i64GuildID = i64GuildID; }
+    public long GetAgitWood() { return m_i64AgitWood; }
+    public long GetAgitIron() { return m_i64AgitIron; }
+    public void SetAgitWood(long i64Wood, bool isUpdateNow) { m_i64AgitWood = i64Wood; }
+    public void SetAgitIron(long i64Iron, bool isUpdateNow) { m_i64AgitIron = i64Iron; }
+
+    // ---- where the player is ----------------------------------------------------------------------
+    public ePlayerLocation eCurrentLocation = ePlayerLocation.Location_None;
+    public long LobbyUnique = 0;
+    public long LobbyGuildID = 0;
+    public long LobbyCharacterUnique = -1;
+    public int i32NowScenarioID = 0;
+    public int i32NowMapID = 0;
+    public int i32NowFloorID = 0;
+    public short i16NowDifficultyLevel = 0;
+    public int ZoneIndex = 0;
+    public int RandomMapIndex = 0;
+    public short LastBattleIndex = 0;
+    public eSTORE_TAP EnterShopTap = eSTORE_TAP.PACKAGE;
+    public float LoadTime = 0f;
+
+    public string GameServerIP = string.Empty;
+    public int GameServerPort = 0;
+    public string BattleServerIP = string.Empty;
+    public int BattleServerPort = 0;
+    public eConnectBattleServer _ConnectBattleServer = eConnectBattleServer.eNone;
+
+    // ---- flags of the client's flow -----------------------------------------------------------
+    public bool IsNewUser = false;
+    public bool IsNewGameName = false;
+    public bool IsUserInfo = false;
+    public bool IsAutoLogin = false;
+    public bool IsTableLoadComplete = false;
+    public bool IsEnterBuilding = false;
+    public bool IsEventRaid = false;
+    public bool IsCreateBattleChar = false;
+    public bool IsBattleCharPack = false;
+    public bool IsFirstHeroGet = false;
+    public bool IsOptionBtn = false;
+    public bool IsShowGuildCamp = false;
+    public bool Attendance = false;
+    public bool UseItem = false;
+    public bool UseTicket = false;
+    public bool GotoLobby = false;
+    public bool AutoBuyGoldUIOpen = false;
+    public bool ShowFPS = false;
+    public bool ShowChatGuildMakeItemSupport = false;
+
+    // ---- the battle room the player is in -------------------------------------------------------
+    public eBattleRoomType eRoomType = eBattleRoomType.eBattleRoomType_NONE;
+    public eBattleRoomState RoomState = eBattleRoomState.eBattleRoomState_None;
+    public eBattleRoomEventScene EventScene = eBattleRoomEventScene.NONE;
+    public eAllyType MyAllyType = eAllyType.None;
+    public long BattleRoomUnique = -1;
+    public long FocusUnique = 0;
+    public long RaidUnique = 0;
+    public long PVPUnique = 0;
+    public long BattleStartTimeTicks = 0;
+    public int i32MaxRaid_UserNum = 0;
+    public int i32MaxAIPVP_UserNum = 0;
+    public int i32AIPVP_Rank = 0;
+    public short i16HeroGetConditionUnique = 0;
+    public BATTLE_AUTOTYPE IsAutoBattle = BATTLE_AUTOTYPE.NONE;
+    public BATTLE_AUTOTYPE LogbIsAutoBattle = BATTLE_AUTOTYPE.NONE;
+    public BATTLE_AUTOTYPE LogbIsAutoBattle_PvP = BATTLE_AUTOTYPE.NONE;
+    public BATTLE_AUTOTYPE LogbIsAutoBattle_Maze = BATTLE_AUTOTYPE.NONE;
+    public BATTLE_AUTOTYPE LogbIsAutoBattle_Raid = BATTLE_AUTOTYPE.NONE;
+
+    public bool IsBattleType(eBattleRoomType eType) { return eRoomType == eType; }
+    public bool IsBattleSingle() { return COMMON_Type.IsBattleSingle(eRoomType); }
+    public bool IsBattleMulti() { return COMMON_Type.IsBattleMulti(eRoomType); }
+    public bool IsBattlePVP() { return eRoomType == eBattleRoomType.eBattleRoomType_PVP || eRoomType == eBattleRoomType.eBattleRoomType_PVP_3VS3; }
+    public bool IsBattlePVP_Practice() { return eRoomType == eBattleRoomType.eBattleRoomType_PVP_PRACTICE; }
+    public bool IsBattleGuildPVP() { return COMMON_Type.IsBattleGuildPVP(eRoomType); }
+    public bool IsBattletypeScenario() { return COMMON_Type.IsBattletypeScenario(eRoomType); }
+    public bool IsAutoTypeBattle() { return IsAutoBattle != BATTLE_AUTOTYPE.NONE; }
+
+    // ---- packets waiting for their answer ---------------------------------------------------------
+    private readonly Dictionary<ePACKET_ID, float> m_dicSendPacketTime = new Dictionary<ePACKET_ID, float>();
+
+    /// <summary>A request may be sent again once the answer came or its wait ran out.</summary>
+    public bool IsSendPacket(ePACKET_ID ePacketID)
+    {
+        float fUntil;
+        if (!m_dicSendPacketTime.TryGetValue(ePacketID, out fUntil))
+            return false;
+        return Time.realtimeSinceStartup < fUntil;
+    }
+
+    public void SetSendPacket(ePACKET_ID ePacketID, float fWaitTime)
+    {
+        if (fWaitTime <= 0f)
+            m_dicSendPacketTime.Remove(ePacketID);
+        else
+            m_dicSendPacketTime[ePacketID] = Time.realtimeSinceStartup + fWaitTime;
+    }
+
+    // ---- the server's sub data of the user ----------------------------------------------------------
+    private readonly Dictionary<eUSERSUBDATA_TYPE, long> m_dicUserSubData = new Dictionary<eUSERSUBDATA_TYPE, long>();
+
+    public void SetUserSubData(eUSERSUBDATA_TYPE eType, long i64Value) { m_dicUserSubData[eType] = i64Value; }
+
+    public long GetUserSubDataValue(eUSERSUBDATA_TYPE eType)
+    {
+        long i64Value;
+        return m_dicUserSubData.TryGetValue(eType, out i64Value) ? i64Value : 0;
+    }
+
+    // ---- hero unlock conditions (how far each condition has come) -----------------------------------
+    private readonly Dictionary<short, long> m_dicHeroUnlockCondition = new Dictionary<short, long>();
+
+    public long GetHeroUnlockCondition(short i16ConditionUnique)
+    {
+        long i64Value;
+        return m_dicHeroUnlockCondition.TryGetValue(i16ConditionUnique, out i64Value) ? i64Value : 0;
+    }
+
+    public void SetHeroUnlockCondition(short i16ConditionUnique, long i64Value) { m_dicHeroUnlockCondition[i16ConditionUnique] = i64Value; }
+
+    public void ClearHeroUnlockCondition() { m_dicHeroUnlockCondition.Clear(); }
+
+    /// <summary>0 when the condition has reached its value, else how much is still missing.</summary>
+    public long IsHeroUnlockConditionComplete(short i16ConditionUnique, long i64ConditionValue)
+    {
+        long i64Rest = i64ConditionValue - GetHeroUnlockCondition(i16ConditionUnique);
+        return i64Rest > 0 ? i64Rest : 0;
+    }
+}
