@@ -141,10 +141,10 @@ public class UIChattingBox : CMovePanel
 	private Dictionary<Define.eChattingTabType, Queue<UIChattingMessage.clChattingMessageInfo>> _dicChattingQueue = new Dictionary<Define.eChattingTabType, Queue<UIChattingMessage.clChattingMessageInfo>>();
 	private bool _isViewItemMakeSuport = true;
 	private bool _isViewItemGet = true;
-	private Define.eChattingTabType _eChattingTabType = Define.eChattingTabType.MAX;
+	private Define.eChattingTabType _eChattingTabType = Define.eChattingTabType.eMax_Tab;
 	private Vector3	_vecOrigin = new Vector3(0.0f, 0.0f, 0.0f);
 	private Vector3	_vecHide = new Vector3(0.0f,5000.0f ,0.0f);
-	private Define.eChattingTabType _eSelectedTabType = Define.eChattingTabType.MAX;
+	private Define.eChattingTabType _eSelectedTabType = Define.eChattingTabType.eMax_Tab;
 
 	#endregion VARIABLE
 
@@ -167,7 +167,7 @@ public class UIChattingBox : CMovePanel
 
 	public bool IsUpdate
 	{
-		get { return _eChattingTabType == Define.eChattingTabType.MAX ? false : true ; }
+		get { return _eChattingTabType == Define.eChattingTabType.eMax_Tab ? false : true ; }
 	}
 
 	#endregion PROPERTY
@@ -184,7 +184,7 @@ public class UIChattingBox : CMovePanel
 		uiForm.BindControl<UIButton>(_trMovePanel, ref _btnBackArea, "SpriteBG", 0);
 
 		// 탭별 컨트롤.
-		for (int i = 0; i < (int)Define.eChattingTabType.MAX; i++)
+		for (int i = 0; i < (int)Define.eChattingTabType.eMax_Tab; i++)
 		{
 			int tabNumber = i + 1;
 			uiForm.BindControl<UIButton>(_trMovePanel, ref _btnChatting[i], string.Format("Button_Tab{0:00}", tabNumber), 0);
@@ -196,7 +196,7 @@ public class UIChattingBox : CMovePanel
 		uiForm.BindControl<UIInput>(_trMovePanel, ref _inputChattingMessage, "Label_InputChat", 0);
 		uiForm.BindControl<UIButton>(_trMovePanel, ref _btnSendMessage, "Btn_SendMessage", 0);
 
-		for (int i = 0; i < (int)Define.eChattingTabType.MAX; i++)
+		for (int i = 0; i < (int)Define.eChattingTabType.eMax_Tab; i++)
 		{
 			uiForm.BindControl<UIScrollViewEx>(_trMovePanel, ref _scrollviewChattingView[i], string.Format("Scroll View_ChatView_{0:00}", i + 1), 0);
 		}
@@ -215,11 +215,11 @@ public class UIChattingBox : CMovePanel
 	private void SetEvents(UIForm uiForm)
 	{
 		uiForm.BindEvent(_btnBackArea, new EventDelegate.Callback(BtnClick_Close));
-		uiForm.BindEvent(_btnChatting[(int)Define.eChattingTabType.NORMAL], new EventDelegate.Callback(SetChattingTypeNormal));
-		uiForm.BindEvent(_btnChatting[(int)Define.eChattingTabType.WHISPER], new EventDelegate.Callback(SetChattingTypeWhisper));
-		uiForm.BindEvent(_btnChatting[(int)Define.eChattingTabType.TOWN], new EventDelegate.Callback(SetChattingTypeTown));
-		uiForm.BindEvent(_btnChatting[(int)Define.eChattingTabType.GROUP], new EventDelegate.Callback(SetChattingTypeGuild));
-		uiForm.BindEvent(_btnChatting[(int)Define.eChattingTabType.SYSTEM], new EventDelegate.Callback(SetChattingTypeSystem));
+		uiForm.BindEvent(_btnChatting[(int)Define.eChattingTabType.eNormal_Tab], new EventDelegate.Callback(SetChattingTypeNormal));
+		uiForm.BindEvent(_btnChatting[(int)Define.eChattingTabType.eWhisper_Tab], new EventDelegate.Callback(SetChattingTypeWhisper));
+		uiForm.BindEvent(_btnChatting[(int)Define.eChattingTabType.eTown_Tab], new EventDelegate.Callback(SetChattingTypeTown));
+		uiForm.BindEvent(_btnChatting[(int)Define.eChattingTabType.eGuild_Tab], new EventDelegate.Callback(SetChattingTypeGuild));
+		uiForm.BindEvent(_btnChatting[(int)Define.eChattingTabType.eSystem_Tab], new EventDelegate.Callback(SetChattingTypeSystem));
 		uiForm.BindEvent(_btnSendMessage, new EventDelegate.Callback(btn_SendMessage));
 		uiForm.BindEvent(m_btShowChatGuildMakeItemSupport, new EventDelegate.Callback(OnClick_ShowChatGuildMakeItemSupport));
 		uiForm.BindEvent(_tgIsViewItemMakeSupport, new EventDelegate.Callback(_setViewItemMakeSupport));
@@ -239,12 +239,12 @@ public class UIChattingBox : CMovePanel
 		_inputChattingMessage.defaultText = foundation.NrTSingleton<TableText>.Instance.GetTextByInterface("1812");
 		m_goChatting = Teldetec.Memory.ResourceCache.LoadFromResources("Mobile/UI/Controls/ChattingMessage") as GameObject;
 
-		for (int i = 0; i < (int)Define.eChattingTabType.MAX; i++)
+		for (int i = 0; i < (int)Define.eChattingTabType.eMax_Tab; i++)
 		{
 			m_ListChattingObject[i] = new List<object>();
 		}
 
-		for (int i = 0; i < (int)Define.eChattingTabType.MAX; i++)
+		for (int i = 0; i < (int)Define.eChattingTabType.eMax_Tab; i++)
 		{
 			if (!_dicChattingQueue.ContainsKey((Define.eChattingTabType)i))
 			{
@@ -290,7 +290,7 @@ public class UIChattingBox : CMovePanel
 
 		_isShow = true;
 		base.Show();
-		_eSelectedTabType = Define.eChattingTabType.MAX;
+		_eSelectedTabType = Define.eChattingTabType.eMax_Tab;
 
 		UIChattingWindow uiChat = UIFormManager.Instance.FindUIForm<UIChattingWindow>("Lobby_Community_Chatting");
 		if (uiChat != null)
@@ -308,11 +308,11 @@ public class UIChattingBox : CMovePanel
 		// 길드가 없으면 길드 탭 비활성화.
 		if (User.Instance.GetGuildID() <= 0)
 		{
-			_btnChatting[(int)Define.eChattingTabType.GROUP].isEnabled = false;
+			_btnChatting[(int)Define.eChattingTabType.eGuild_Tab].isEnabled = false;
 		}
 		else
 		{
-			_btnChatting[(int)Define.eChattingTabType.GROUP].isEnabled = true;
+			_btnChatting[(int)Define.eChattingTabType.eGuild_Tab].isEnabled = true;
 		}
 
 		SetChattingType(_eChattingType);
@@ -328,7 +328,7 @@ public class UIChattingBox : CMovePanel
 
 		_isShow = false;
 		base.Hide();
-		_eSelectedTabType = Define.eChattingTabType.MAX;
+		_eSelectedTabType = Define.eChattingTabType.eMax_Tab;
 
 		UIChattingWindow uiChat = UIFormManager.Instance.FindUIForm<UIChattingWindow>("Lobby_Community_Chatting");
 		if (uiChat != null)
@@ -363,14 +363,14 @@ public class UIChattingBox : CMovePanel
 	#region Method
 	public void UpdateScrollView()
 	{
-		if (_eChattingTabType == Define.eChattingTabType.MAX)
+		if (_eChattingTabType == Define.eChattingTabType.eMax_Tab)
 		{
 			return;
 		}
 
 		_setChattingList(_eChattingTabType);
 
-		_eChattingTabType = Define.eChattingTabType.MAX;
+		_eChattingTabType = Define.eChattingTabType.eMax_Tab;
 	}
 
 	/// <summary>
@@ -378,7 +378,7 @@ public class UIChattingBox : CMovePanel
 	/// </summary>
 	public void ManualStart()
 	{
-		for (int i = 0; i < (int)Define.eChattingTabType.MAX; i++)
+		for (int i = 0; i < (int)Define.eChattingTabType.eMax_Tab; i++)
 		{
 			if (_gridChatMessage[i] != null)
 			{
@@ -399,10 +399,10 @@ public class UIChattingBox : CMovePanel
 
 	public void OnDestroy()
 	{
-		for (int i = 0; i < (int)Define.eChattingTabType.MAX; i++)
+		for (int i = 0; i < (int)Define.eChattingTabType.eMax_Tab; i++)
 		{
 			int count = 0;
-			if (i == (int)Define.eChattingTabType.NORMAL)
+			if (i == (int)Define.eChattingTabType.eNormal_Tab)
 			{
 				count = CHAT_MAX_COUNT_NORMAL;
 			}
@@ -468,27 +468,27 @@ public class UIChattingBox : CMovePanel
 	
 	private void SetChattingTypeNormal()
 	{
-		SetChattingType(Define.eChattingTabType.NORMAL);
+		SetChattingType(Define.eChattingTabType.eNormal_Tab);
 	}
 
 	private void SetChattingTypeWhisper()
 	{
-		SetChattingType(Define.eChattingTabType.WHISPER);
+		SetChattingType(Define.eChattingTabType.eWhisper_Tab);
 	}
 
 	private void SetChattingTypeTown()
 	{
-		SetChattingType(Define.eChattingTabType.TOWN);
+		SetChattingType(Define.eChattingTabType.eTown_Tab);
 	}
 
 	private void SetChattingTypeGuild()
 	{
-		SetChattingType(Define.eChattingTabType.GROUP);
+		SetChattingType(Define.eChattingTabType.eGuild_Tab);
 	}
 
 	private void SetChattingTypeSystem()
 	{
-		SetChattingType(Define.eChattingTabType.SYSTEM);
+		SetChattingType(Define.eChattingTabType.eSystem_Tab);
 	}
 
 	private void SetChattingType(Define.eChattingTabType type)
@@ -563,7 +563,7 @@ public class UIChattingBox : CMovePanel
 			}
 		}
 
-		if (eType == Define.eChattingTabType.SYSTEM)
+		if (eType == Define.eChattingTabType.eSystem_Tab)
 		{
 			_trSystemMessage.gameObject.SetActive(true);
 			_inputChattingMessage.gameObject.SetActive(false);
@@ -590,7 +590,7 @@ public class UIChattingBox : CMovePanel
 			UIChattingMessage.clChattingMessageInfo[] queueArray = _dicChattingQueue[eType].ToArray();
 			for (int index = 0; index < queueArray.Length; index++)
 			{
-				if (eType == Define.eChattingTabType.SYSTEM)
+				if (eType == Define.eChattingTabType.eSystem_Tab)
 				{
 					if ((!_tgIsViewItemGet.value && queueArray[index].eSystemChatType == eSYSTEM_CHAT_TYPE.ITEM_GET)
 						|| (!_tgIsViewItemMakeSupport.value && queueArray[index].eSystemChatType == eSYSTEM_CHAT_TYPE.GUILD_SUPPORT))
@@ -670,7 +670,7 @@ public class UIChattingBox : CMovePanel
 
 		if (eSystemChatType == eSYSTEM_CHAT_TYPE.GM)
 		{
-			chatInfo.eChattingType = Define.eChattingTabType.SYSTEM;
+			chatInfo.eChattingType = Define.eChattingTabType.eSystem_Tab;
 			chatInfo.strUserName = string.Empty;
 			chatInfo.strMessage = string.Format("({0}) {1}", foundation.NrTSingleton<TableText>.Instance.GetTextByInterface("2559"), chatMessage);
 		}
@@ -693,7 +693,7 @@ public class UIChattingBox : CMovePanel
 					continue;
 				}
 				
-				if (eType == Define.eChattingTabType.SYSTEM)
+				if (eType == Define.eChattingTabType.eSystem_Tab)
 				{
 					if ((!_tgIsViewItemGet.value && queueArray[index].eSystemChatType == eSYSTEM_CHAT_TYPE.ITEM_GET)
 						|| (!_tgIsViewItemMakeSupport.value && queueArray[index].eSystemChatType == eSYSTEM_CHAT_TYPE.GUILD_SUPPORT))
@@ -722,37 +722,37 @@ public class UIChattingBox : CMovePanel
 
 	public void AddNormalTab(Define.eChattingTabType eType, string userName, string chatMessage)
 	{
-		if (_listChatting[(int)Define.eChattingTabType.NORMAL] == null)
+		if (_listChatting[(int)Define.eChattingTabType.eNormal_Tab] == null)
 		{
-			TsLog.LogError("_listChatting[{0}] is null", Define.eChattingTabType.NORMAL.ToString());
+			TsLog.LogError("_listChatting[{0}] is null", Define.eChattingTabType.eNormal_Tab.ToString());
 			return;
 		}
 
-		int count = _listChatting[(int)Define.eChattingTabType.NORMAL].Count;
+		int count = _listChatting[(int)Define.eChattingTabType.eNormal_Tab].Count;
 
 		// 보여줄 최대 메세지 갯수를 넘으면..
 		if (count >= CHAT_MAX_COUNT_NORMAL)
 		{
-			if (_count[(int)Define.eChattingTabType.NORMAL] >= CHAT_MAX_COUNT_NORMAL)
+			if (_count[(int)Define.eChattingTabType.eNormal_Tab] >= CHAT_MAX_COUNT_NORMAL)
 			{
-				_count[(int)Define.eChattingTabType.NORMAL] = 0;
+				_count[(int)Define.eChattingTabType.eNormal_Tab] = 0;
 			}
 
 			// 메세지 재활용함.
-			_listChatting[(int)Define.eChattingTabType.NORMAL][_count[(int)Define.eChattingTabType.NORMAL]].SetChattingMessage(eType, userName, chatMessage, _scrollviewChattingView[(int)eType].panel.finalClipRegion.z);
-			_listChatting[(int)Define.eChattingTabType.NORMAL][_count[(int)Define.eChattingTabType.NORMAL]].gameObject.name = string.Format("{0:00000}", (_maxName[(int)Define.eChattingTabType.NORMAL] + 1));
-			NGUITools.SetActive(_listChatting[(int)Define.eChattingTabType.NORMAL][_count[(int)Define.eChattingTabType.NORMAL]].gameObject, true);
+			_listChatting[(int)Define.eChattingTabType.eNormal_Tab][_count[(int)Define.eChattingTabType.eNormal_Tab]].SetChattingMessage(eType, userName, chatMessage, _scrollviewChattingView[(int)eType].panel.finalClipRegion.z);
+			_listChatting[(int)Define.eChattingTabType.eNormal_Tab][_count[(int)Define.eChattingTabType.eNormal_Tab]].gameObject.name = string.Format("{0:00000}", (_maxName[(int)Define.eChattingTabType.eNormal_Tab] + 1));
+			NGUITools.SetActive(_listChatting[(int)Define.eChattingTabType.eNormal_Tab][_count[(int)Define.eChattingTabType.eNormal_Tab]].gameObject, true);
 
-			_maxName[(int)Define.eChattingTabType.NORMAL]++;
+			_maxName[(int)Define.eChattingTabType.eNormal_Tab]++;
 
-			AddListChattingCount(Define.eChattingTabType.NORMAL);
+			AddListChattingCount(Define.eChattingTabType.eNormal_Tab);
 		}
 		else
 		{
-			int childCount = _gridChatMessage[(int)Define.eChattingTabType.NORMAL].transform.childCount;
+			int childCount = _gridChatMessage[(int)Define.eChattingTabType.eNormal_Tab].transform.childCount;
 			if (count < childCount)
 			{
-				GameObject chatObj = _gridChatMessage[(int)Define.eChattingTabType.NORMAL].transform.GetChild(count).gameObject;
+				GameObject chatObj = _gridChatMessage[(int)Define.eChattingTabType.eNormal_Tab].transform.GetChild(count).gameObject;
 				if (chatObj != null)
 				{
 					UIChattingMessage chatMessageObj = chatObj.GetComponent<UIChattingMessage>();
@@ -761,7 +761,7 @@ public class UIChattingBox : CMovePanel
 						chatMessageObj.SetChattingMessage(eType, userName, chatMessage, _scrollviewChattingView[(int)eType].panel.finalClipRegion.z);
 						NGUITools.SetActive(chatMessageObj.gameObject, true);
 
-						_listChatting[(int)Define.eChattingTabType.NORMAL].Add(chatMessageObj);
+						_listChatting[(int)Define.eChattingTabType.eNormal_Tab].Add(chatMessageObj);
 					}
 				}
 			}
@@ -770,7 +770,7 @@ public class UIChattingBox : CMovePanel
 
 	public void AddWarningMessage(string strWarningMessage)
 	{
-		for (int iTabIndex = 0; iTabIndex < (int)Define.eChattingTabType.MAX; iTabIndex++)
+		for (int iTabIndex = 0; iTabIndex < (int)Define.eChattingTabType.eMax_Tab; iTabIndex++)
 		{
 			UIChattingMessage.clChattingMessageInfo chatInfo = new UIChattingMessage.clChattingMessageInfo();
 			chatInfo.isWarningMessage = true;
@@ -832,11 +832,11 @@ public class UIChattingBox : CMovePanel
 	{
 		switch (_eChattingType)
 		{
-			case Define.eChattingTabType.NORMAL: return Define.eChat_Type.CHAT_TYPE_WORLD;
-			case Define.eChattingTabType.WHISPER: return Define.eChat_Type.CHAT_TYPE_WHISPER;
-			case Define.eChattingTabType.TOWN: return Define.eChat_Type.CHAT_TYPE_LOCAL;
-			case Define.eChattingTabType.SYSTEM: return Define.eChat_Type.CHAT_TYPE_SYSTEM;
-			case Define.eChattingTabType.GROUP: return Define.eChat_Type.CHAT_TYPE_GUILD;
+			case Define.eChattingTabType.eNormal_Tab: return Define.eChat_Type.CHAT_TYPE_WORLD;
+			case Define.eChattingTabType.eWhisper_Tab: return Define.eChat_Type.CHAT_TYPE_WHISPER;
+			case Define.eChattingTabType.eTown_Tab: return Define.eChat_Type.CHAT_TYPE_LOCAL;
+			case Define.eChattingTabType.eSystem_Tab: return Define.eChat_Type.CHAT_TYPE_SYSTEM;
+			case Define.eChattingTabType.eGuild_Tab: return Define.eChat_Type.CHAT_TYPE_GUILD;
 			default: return Define.eChat_Type.CHAT_TYPE_WORLD;
 		}
 	}
@@ -886,7 +886,7 @@ public class UIChattingBox : CMovePanel
 	{
 		base.Close();
 		_isShow = false;
-		_eSelectedTabType = Define.eChattingTabType.MAX;
+		_eSelectedTabType = Define.eChattingTabType.eMax_Tab;
 	}
 
 	#region 길드 제작 지원~ 획득 채팅 관련
@@ -906,7 +906,7 @@ public class UIChattingBox : CMovePanel
 	{
 		int saveValue = _tgIsViewItemMakeSupport.value ? (int)eTOGGLE_STATE.USE : (int)eTOGGLE_STATE.NOT_USE;
 		PlayerPrefs.SetInt(strKey_Result_IsGuildSupport, saveValue);
-		_setChattingList(Define.eChattingTabType.SYSTEM);
+		_setChattingList(Define.eChattingTabType.eSystem_Tab);
 
 	}
 
@@ -917,7 +917,7 @@ public class UIChattingBox : CMovePanel
 	{
 		int saveValue = _tgIsViewItemGet.value ? (int)eTOGGLE_STATE.USE : (int)eTOGGLE_STATE.NOT_USE;
 		PlayerPrefs.SetInt(strKey_Result_IsItemGet, saveValue);
-		_setChattingList(Define.eChattingTabType.SYSTEM);
+		_setChattingList(Define.eChattingTabType.eSystem_Tab);
 	}
 	//2019.08.21 길드제작지원 언어지원 기능
 	public void SetShowChatGuildMakeItemSupport()

@@ -84,7 +84,7 @@ public class UITalkText : MonoBehaviour
       _strActorName = strActorName;
   }
 
-  public void SetText(string str, Define.eChattingTabType chatType = Define.eChattingTabType.Normal)
+  public void SetText(string str, Define.eChattingTabType chatType = Define.eChattingTabType.eNormal_Tab)
   {
     var strResult = string.Empty;
     if (_allyType == User.Instance.MyAllyType)
@@ -169,7 +169,7 @@ public class UITalkText : MonoBehaviour
   {
     var strText = string.Empty;
     var strColor = "[FFC09A]";
-    if (chatType == Define.eChattingTabType.Normal) strColor = "[E9DFBF]";
+    if (chatType == Define.eChattingTabType.eNormal_Tab) strColor = "[E9DFBF]";
 
     if (Encoding.Default.GetByteCount(str) > 38)
     {

@@ -211,7 +211,7 @@ public class UIChattingManager
 
 		if (StageSystem.GetCurrentStageID() == 8)
 		{
-			if (eType == Define.eChattingTabType.World || eType == Define.eChattingTabType.GUILD)
+			if (eType == Define.eChattingTabType.World || eType == Define.eChattingTabType.eGuild_Tab)
 			{
 				if (!isGetItemMessage)
 				{
@@ -423,7 +423,7 @@ public class UIChattingManager
 		{
 			case Define.eChattingTabType.World: colorText = "[FFFFFF]"; break;
 			case Define.eChattingTabType.Friend: colorText = "[008BFF]"; break;
-			case Define.eChattingTabType.GUILD: colorText = "[FFC09A]"; break;
+			case Define.eChattingTabType.eGuild_Tab: colorText = "[FFC09A]"; break;
 			case Define.eChattingTabType.SERVERINFORMATION: colorText = "[FF7C00]"; break;
 			case Define.eChattingTabType.Notice: colorText = "[FBC432]"; break;
 		}
@@ -440,7 +440,7 @@ public class UIChattingManager
 		switch( eChatType ) {
 		case Define.eChattingTabType.World: retColor = Color.white; break;
 		case Define.eChattingTabType.Friend: retColor = MelreLix.ShaderUtility.NewHSV(0, 139, 255, 255); break;
-		case Define.eChattingTabType.GUILD: retColor = MelreLix.ShaderUtility.NewHSV (255, 192, 154, 255); break;
+		case Define.eChattingTabType.eGuild_Tab: retColor = MelreLix.ShaderUtility.NewHSV (255, 192, 154, 255); break;
 		case Define.eChattingTabType.SERVERINFORMATION: retColor = MelreLix.ShaderUtility.NewHSV (255, 124, 0, 255); break;
 		case Define.eChattingTabType.Notice: retColor = MelreLix.ShaderUtility.NewHSV (251, 196, 50, 255); break;
 		}
@@ -459,7 +459,7 @@ public class UIChattingManager
 		{
 		case Define.eChattingTabType.World: strChattingType = NrTSingleton<TableText>.Instance.GetText("interface", "20"); break;
 		case Define.eChattingTabType.Friend: strChattingType = NrTSingleton<TableText>.Instance.GetText("interface", "21"); break;
-		case Define.eChattingTabType.GUILD: strChattingType = NrTSingleton<TableText>.Instance.GetText("interface", "22"); break;
+		case Define.eChattingTabType.eGuild_Tab: strChattingType = NrTSingleton<TableText>.Instance.GetText("interface", "22"); break;
 		case Define.eChattingTabType.SERVERINFORMATION: strChattingType = NrTSingleton<TableText>.Instance.GetText("interface", "23"); break;
 		case Define.eChattingTabType.Notice: strChattingType = NrTSingleton<TableText>.Instance.GetText("interface", "24"); break;
 		}
@@ -478,7 +478,7 @@ public class UIChattingManager
 		{
             case Define.eChattingTabType.World: strChattingType = NrTSingleton<TableText>.Instance.GetText("interface", "20"); break;
             case Define.eChattingTabType.Friend: strChattingType = NrTSingleton<TableText>.Instance.GetText("interface", "21"); break;
-            case Define.eChattingTabType.GUILD: strChattingType = NrTSingleton<TableText>.Instance.GetText("interface", "22"); break;
+            case Define.eChattingTabType.eGuild_Tab: strChattingType = NrTSingleton<TableText>.Instance.GetText("interface", "22"); break;
             case Define.eChattingTabType.SERVERINFORMATION: strChattingType = NrTSingleton<TableText>.Instance.GetText("interface", "23"); break;
             case Define.eChattingTabType.Notice: strChattingType = NrTSingleton<TableText>.Instance.GetText("interface", "24"); break;
 		}

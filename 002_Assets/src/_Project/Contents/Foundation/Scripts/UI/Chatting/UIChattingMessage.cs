@@ -106,7 +106,7 @@ public class UIChattingMessage : MonoBehaviour
 		{
 		case Define.eChattingTabType.World:	  strText = MelreLix.StringBuilder.StringFormat("{0}[{1}]", fontColor, NrTSingleton<TableText>.Instance.GetText("interface", "20")); break;
 		case Define.eChattingTabType.Friend:  strText = MelreLix.StringBuilder.StringFormat("{0}[{1}]", fontColor, NrTSingleton<TableText>.Instance.GetText("interface", "21")); break;
-		case Define.eChattingTabType.GUILD:   strText = MelreLix.StringBuilder.StringFormat("{0}[{1}]", fontColor, NrTSingleton<TableText>.Instance.GetText("interface", "22")); break;
+		case Define.eChattingTabType.eGuild_Tab:   strText = MelreLix.StringBuilder.StringFormat("{0}[{1}]", fontColor, NrTSingleton<TableText>.Instance.GetText("interface", "22")); break;
 		case Define.eChattingTabType.SERVERINFORMATION: strText = MelreLix.StringBuilder.StringFormat("{0}[{1}]", fontColor, NrTSingleton<TableText>.Instance.GetText("interface", "23")); break;
 		case Define.eChattingTabType.Notice:  strText = MelreLix.StringBuilder.StringFormat("{0}[{1}]", fontColor, NrTSingleton<TableText>.Instance.GetText("interface", "24")); break;
 		}
