@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Teldetec.COMMON;
 using foundation;
 using static MelreLix.TimesUtility;
-using DataAccess;
 using Core.NavMeshPlus;
 
 public class MonoAPU : MonoBehaviour
