@@ -8,12 +8,10 @@ using MelreLix;
 using TapjoyUnity;
 using EPU;
 using EPU.Plugins;
-using EPU.Example;
 using foundation;
 using InHouse.Framework;
 using StageAid = InHouse.Framework.StageAid;
 using InHouse.Framework.StageAid;
-using Tables;
 using Core;
 using Core.NavMeshPlus;
 

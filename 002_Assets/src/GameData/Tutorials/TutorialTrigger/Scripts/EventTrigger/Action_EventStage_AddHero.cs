@@ -1,7 +1,6 @@
 using UnityEngine;
 using EventTriggerSystem;
 using Teldetec.COMMON;
-using Teldetec.Spreadsheet;
 using static MelreLix.TimesUtility;
 using System.Collections.Generic;
 using foundation;
