@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Text;
-using AssetBundles;
 
 using InHouse.Framework;
 using Teldetec.Framework.AssetBundle;

@@ -3,7 +3,6 @@ using MelreLix;
 using foundation;
 using System;
 using ManagedInfo;
-using P31RestKit;
 using rso.socket.protocol.game;
 
 /// <summary>
