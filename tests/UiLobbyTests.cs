@@ -29,4 +29,58 @@ public class UiLobbyTests
         Assert.False(box.Visible);
         Assert.True(box.Closing);
     }
+
+    // The back key closes the popups from the last opened one down, each through its own CallbackClose.
+    [Fact]
+    public void BackKeyClosesTheLastOpenedPopupFirst()
+    {
+        UIFormManager.Instance.RemoveListUIPopupAll();
+        UIFormManager.Instance.OpenMsgBox("Mail", "Delete all read mail?", go => { }, go => { });
+        UIFormManager.Instance.OpenSystemMsgBox("Network", "Connection lost.");
+        UIForm msgBox = UIFormManager.Instance.FindUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX);
+        UIForm systemBox = UIFormManager.Instance.FindUIForm<UISystemMessageBox>(UIFormManager.SYSTEMMESSAGEBOX);
+
+        Assert.True(UIFormManager.Instance.CallbackCloseTop());
+        Assert.False(systemBox.Visible);
+        Assert.True(msgBox.Visible);
+
+        Assert.True(UIFormManager.Instance.CallbackCloseTop());
+        Assert.False(msgBox.Visible);
+        Assert.False(UIFormManager.Instance.CallbackCloseTop());
+    }
+
+    // A screen puts its title over the last one; the title bar's back button runs that screen's close handler,
+    // which goes back to the title under it.
+    [Fact]
+    public void TitleBarBackButtonRunsTheCurrentScreensHandlerAndReturnsToTheTitleUnder()
+    {
+        UIFormManager.Instance.RemoveAllTitleData();
+        int closed = 0;
+        UIFormManager.Instance.OpenNewTitle("Lobby", null, "Lobby_Main3");
+        UIFormManager.Instance.OpenNewTitle("Mail", () => { closed++; UIFormManager.Instance.MoveBackTitle(); }, "Lobby_Community_Mail");
+        UIPanelTitle title = UIFormManager.Instance.FindUIForm<UIPanelTitle>(UIFormManager.PANELTITLE);
+        Assert.True(UIFormManager.Instance.IsTitleGameObjectData("Lobby_Community_Mail"));
+        Assert.Equal("Mail", Control<UILabel>(title, "Label_Title").text);
+
+        Control<UIButton>(title, "Btn_Back").OnClick();
+
+        Assert.Equal(1, closed);
+        Assert.Equal("Lobby", Control<UILabel>(title, "Label_Title").text);
+        Assert.False(UIFormManager.Instance.IsTitleGameObjectData("Lobby_Community_Mail"));
+        Assert.Equal(1, UIFormManager.Instance.GetTitleStackCount());
+    }
+
+    // The screen fades out through the FADE_INOUT form; its callback runs when the fade tween has ended.
+    [Fact]
+    public void FadeOutRunsItsCallbackWhenTheTweenEnds()
+    {
+        bool faded = false;
+        MelreLix.ScreenUtility.FadeOut(0.5f, () => faded = true);
+        Assert.True(UIFormManager.Instance.FindUIForm<UIFadeIO>(MelreLix.ScreenUtility.FADE_FORM).Visible);
+        Assert.False(faded);
+
+        PlayerLoop.RunUntil(() => faded, 120);
+
+        Assert.True(faded);
+    }
 }

@@ -1,3 +1,4 @@
+using foundation;
 using UnityEngine;
 
 public class UIStoreBanner : MonoBehaviour
