@@ -17,11 +17,6 @@ public partial class EventDelegate
 	public EventDelegate(Callback call) { Set(call); }
 	public EventDelegate(MonoBehaviour target, string methodName) { Set(target, methodName); }
 
-	public MonoBehaviour target { get { return mTarget; } }
-	public string methodName { get { return mMethodName; } }
-
-	public bool isValid { get { return mCachedCallback != null || (mTarget != null && !string.IsNullOrEmpty(mMethodName)); } }
-
 	public void Set(Callback call)
 	{
 		mCachedCallback = call;
@@ -63,13 +58,6 @@ public partial class EventDelegate
 			if (del.oneShot) { list.RemoveAt(i); continue; }
 			++i;
 		}
-	}
-
-	public static bool IsValid(List<EventDelegate> list)
-	{
-		if (list == null) return false;
-		for (int i = 0; i < list.Count; ++i) if (list[i] != null && list[i].isValid) return true;
-		return false;
 	}
 
 	public static EventDelegate Set(List<EventDelegate> list, Callback callback)

@@ -19,6 +19,4 @@ public static partial class Localization
 			}
 		}
 	}
-
-	public static string Get(string key) { return key; }
 }

@@ -6,7 +6,6 @@ public partial class SpringPanel : MonoBehaviour
 	public delegate void OnFinished();
 
 	public Vector3 target = Vector3.zero;
-	public float strength = 10f;
 	public OnFinished onFinished;
 
 	public static SpringPanel Begin(GameObject go, Vector3 pos, float strength)
@@ -14,7 +13,6 @@ public partial class SpringPanel : MonoBehaviour
 		SpringPanel sp = go.GetComponent<SpringPanel>();
 		if (sp == null) sp = go.AddComponent<SpringPanel>();
 		sp.target = pos;
-		sp.strength = strength;
 		sp.onFinished = null;
 		sp.enabled = true;
 		return sp;

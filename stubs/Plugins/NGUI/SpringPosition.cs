@@ -4,7 +4,6 @@ using UnityEngine;
 public partial class SpringPosition : MonoBehaviour
 {
 	public Vector3 target = Vector3.zero;
-	public float strength = 10f;
 	public bool worldSpace = false;
 
 	void Update()

@@ -3,7 +3,6 @@ using UnityEngine;
 
 public partial class UIButtonColor : UIWidgetContainer
 {
-	public GameObject tweenTarget;
 	public Color hover = new Color(225f / 255f, 200f / 255f, 150f / 255f, 1f);
 	public Color pressed = new Color(183f / 255f, 163f / 255f, 123f / 255f, 1f);
 	public Color disabledColor = Color.grey;

@@ -13,20 +13,8 @@ public partial class UICamera : MonoBehaviour
 
 	public class MouseOrTouch
 	{
-		public Vector2 pos;
-		public Vector2 lastPos;
-		public Vector2 delta;
-		public Vector2 totalDelta;
-		public Camera pressedCam;
-		public GameObject last;
-		public GameObject current;
 		public GameObject pressed;
-		public GameObject dragged;
-		public float clickTime = 0f;
 		public ClickNotification clickNotification = ClickNotification.Always;
-		public bool touchBegan = true;
-		public bool pressStarted = false;
-		public bool dragStarted = false;
 	}
 
 	public static BetterList<UICamera> list = new BetterList<UICamera>();

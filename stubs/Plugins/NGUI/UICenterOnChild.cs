@@ -3,10 +3,6 @@ using UnityEngine;
 
 public partial class UICenterOnChild : MonoBehaviour
 {
-	public delegate void OnCenterCallback(GameObject centeredObject);
-
-	public OnCenterCallback onCenter;
-
 	GameObject mCenteredObject;
 
 	public GameObject centeredObject { get { return mCenteredObject; } }
@@ -25,6 +21,5 @@ public partial class UICenterOnChild : MonoBehaviour
 	{
 		if (target == null) return;
 		mCenteredObject = target.gameObject;
-		if (onCenter != null) onCenter(mCenteredObject);
 	}
 }

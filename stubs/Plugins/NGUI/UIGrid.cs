@@ -28,24 +28,20 @@ public partial class UIGrid : UIWidgetContainer
 	public int maxPerLine = 0;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
-	public bool animateSmoothly = false;
-	public bool hideInactive = false;
-	public bool keepWithinPanel = false;
 	public OnReposition onReposition;
-	public System.Comparison<Transform> onCustomSort;
 
 	protected bool mReposition = false;
 
 	public bool repositionNow { set { if (value) { mReposition = true; enabled = true; } } }
 
-	public List<Transform> GetChildList()
+	List<Transform> GetChildList()
 	{
 		Transform myTrans = transform;
 		List<Transform> list = new List<Transform>();
 		for (int i = 0; i < myTrans.childCount; ++i)
 		{
 			Transform t = myTrans.GetChild(i);
-			if (!hideInactive || (t != null && t.gameObject.activeSelf)) list.Add(t);
+			if (t != null) list.Add(t);
 		}
 		return list;
 	}
@@ -60,8 +56,6 @@ public partial class UIGrid : UIWidgetContainer
 	}
 
 	public static int SortByName(Transform a, Transform b) { return string.Compare(a.name, b.name); }
-	public static int SortHorizontal(Transform a, Transform b) { return a.localPosition.x.CompareTo(b.localPosition.x); }
-	public static int SortVertical(Transform a, Transform b) { return b.localPosition.y.CompareTo(a.localPosition.y); }
 
 	protected virtual void Sort(BetterList<Transform> list) { }
 
@@ -83,9 +77,6 @@ public partial class UIGrid : UIWidgetContainer
 		for (int i = 0; i < children.Count; ++i) list.Add(children[i]);
 
 		if (sorting == Sorting.Alphabetic) list.Sort(SortByName);
-		else if (sorting == Sorting.Horizontal) list.Sort(SortHorizontal);
-		else if (sorting == Sorting.Vertical) list.Sort(SortVertical);
-		else if (sorting == Sorting.Custom && onCustomSort != null) list.Sort(new BetterList<Transform>.CompareFunc(onCustomSort));
 		else Sort(list);
 
 		int x = 0;

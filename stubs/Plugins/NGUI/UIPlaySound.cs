@@ -17,6 +17,4 @@ public partial class UIPlaySound : MonoBehaviour
 
 	public AudioClip audioClip;
 	public Trigger trigger = Trigger.OnClick;
-	public float volume = 1f;
-	public float pitch = 1f;
 }

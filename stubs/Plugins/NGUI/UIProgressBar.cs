@@ -6,9 +6,6 @@ public partial class UIProgressBar : UIWidgetContainer
 {
 	public static UIProgressBar current;
 
-	public UIWidget foregroundWidget;
-	public UIWidget backgroundWidget;
-	public int numberOfSteps = 0;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	protected float mValue = 1f;
@@ -34,16 +31,9 @@ public partial class UIProgressBar : UIWidgetContainer
 	public float alpha
 	{
 		get { return mAlpha; }
-		set
-		{
-			mAlpha = value;
-			if (foregroundWidget != null) foregroundWidget.alpha = value;
-			if (backgroundWidget != null) backgroundWidget.alpha = value;
-		}
+		set { mAlpha = value; }
 	}
 
-	public virtual void ForceUpdate()
-	{
-		if (foregroundWidget is UIBasicSprite) ((UIBasicSprite)foregroundWidget).fillAmount = mValue;
-	}
+	// Redraws the bar at its value (nothing is drawn here).
+	public virtual void ForceUpdate() { }
 }

@@ -12,5 +12,4 @@ public partial class UIRect : MonoBehaviour
 	}
 
 	public Transform cachedTransform { get { return transform; } }
-	public GameObject cachedGameObject { get { return gameObject; } }
 }

@@ -3,5 +3,4 @@ using UnityEngine;
 
 public partial class UIRoot : MonoBehaviour
 {
-	public int manualHeight = 720;
 }

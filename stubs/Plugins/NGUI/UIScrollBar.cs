@@ -1,5 +1,4 @@
 // Stand-in for NGUI's UIScrollBar: a slider that also has a bar size.
 public partial class UIScrollBar : UISlider
 {
-	public float barSize = 1f;
 }

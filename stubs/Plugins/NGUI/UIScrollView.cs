@@ -15,11 +15,7 @@ public partial class UIScrollView : MonoBehaviour
 
 	public Movement movement = Movement.Horizontal;
 	public UIWidget.Pivot contentPivot = UIWidget.Pivot.TopLeft;
-	public bool restrictWithinPanel = true;
-	public bool disableDragIfFits = false;
-	public UIProgressBar horizontalScrollBar;
 	public UIProgressBar verticalScrollBar;
-	public OnDragNotification onDragStarted;
 	public OnDragNotification onDragFinished;
 
 	protected float mDragX = 0f;
@@ -51,14 +47,6 @@ public partial class UIScrollView : MonoBehaviour
 
 	public virtual void UpdateScrollbars(bool recalculateBounds)
 	{
-		if (horizontalScrollBar != null) horizontalScrollBar.value = mDragX;
 		if (verticalScrollBar != null) verticalScrollBar.value = mDragY;
-	}
-
-	public virtual void MoveRelative(Vector3 relative)
-	{
-		transform.localPosition += relative;
-		UIPanel p = panel;
-		if (p != null) p.clipOffset = new Vector2(p.clipOffset.x - relative.x, p.clipOffset.y - relative.y);
 	}
 }

@@ -1,5 +1,4 @@
 // Stand-in for NGUI's UISlider: a progress bar the player can drag.
 public partial class UISlider : UIProgressBar
 {
-	public float sliderValue { get { return value; } set { this.value = value; } }
 }

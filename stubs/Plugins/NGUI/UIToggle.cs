@@ -10,7 +10,6 @@ public partial class UIToggle : UIWidgetContainer
 	public int group = 0;
 	public UIWidget activeSprite;
 	public bool startsActive = false;
-	public bool optionCanBeNone = false;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	bool mIsActive = false;
@@ -20,8 +19,6 @@ public partial class UIToggle : UIWidgetContainer
 		get { return mIsActive; }
 		set { Set(value); }
 	}
-
-	public bool isChecked { get { return value; } set { this.value = value; } }
 
 	void OnEnable() { if (!list.Contains(this)) list.Add(this); }
 	void OnDisable() { list.Remove(this); }

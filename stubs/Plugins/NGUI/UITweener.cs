@@ -30,7 +30,6 @@ public abstract partial class UITweener : MonoBehaviour
 	public float delay = 0f;
 	public float duration = 1f;
 	public bool steeperCurves = false;
-	public int tweenGroup = 0;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
 	public GameObject eventReceiver;
 	public string callWhenFinished;
@@ -54,8 +53,6 @@ public abstract partial class UITweener : MonoBehaviour
 			return mAmountPerDelta;
 		}
 	}
-
-	public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
 
 	protected virtual void Update()
 	{
@@ -113,7 +110,6 @@ public abstract partial class UITweener : MonoBehaviour
 	public void SetOnFinished(EventDelegate del) { EventDelegate.Set(onFinished, del); }
 	public void AddOnFinished(EventDelegate.Callback del) { EventDelegate.Add(onFinished, del); }
 	public void AddOnFinished(EventDelegate del) { EventDelegate.Add(onFinished, del); }
-	public void RemoveOnFinished(EventDelegate del) { if (onFinished != null) onFinished.Remove(del); }
 
 	public void Sample(float factor, bool isFinished)
 	{
@@ -158,13 +154,6 @@ public abstract partial class UITweener : MonoBehaviour
 		mStarted = false;
 		mFactor = (amountPerDelta < 0f) ? 1f : 0f;
 		Sample(mFactor, false);
-	}
-
-	public void Toggle()
-	{
-		if (mFactor > 0f) mAmountPerDelta = -amountPerDelta;
-		else mAmountPerDelta = Mathf.Abs(amountPerDelta);
-		enabled = true;
 	}
 
 	protected abstract void OnUpdate(float factor, bool isFinished);

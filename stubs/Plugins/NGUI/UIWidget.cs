@@ -67,7 +67,7 @@ public partial class UIWidget : UIRect
 
 	public Vector2 localSize { get { return new Vector2(mWidth, mHeight); } }
 
-	public Vector2 pivotOffset
+	Vector2 pivotOffset
 	{
 		get
 		{

@@ -22,7 +22,7 @@ public partial class MediaPlayerCtrl : MonoBehaviour
 	public VideoEnd OnEnd;
 	public VideoError OnVideoError;
 
-	public string m_strFileName;
+	string m_strFileName;
 
 	bool mLoaded = false;
 	bool mPlaying = false;
