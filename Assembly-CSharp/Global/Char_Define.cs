@@ -70,6 +70,15 @@ public static class Char_Define
 		CloseRange = 0x0000000000000001,
 	}
 
+	/// <summary>What an AI unit does with its target (same values as MonoAPU.eActionType).</summary>
+	public enum eActionType
+	{
+		eNO_USE = 0,
+		eATTACK,
+		eATTACKnSKILL,
+		eSUPPORT,
+	}
+
 	public enum ePortraitExpression
 	{
 		none = 0,

@@ -4,7 +4,6 @@ using MelreLix;
 using System.Collections.Generic;
 using foundation;
 
-using NaviMode = NavGridAgent.NavigationMode;
 using Teldetec.COMMON;
 
 public partial class MonoSPU_Single : MonoBehaviour {

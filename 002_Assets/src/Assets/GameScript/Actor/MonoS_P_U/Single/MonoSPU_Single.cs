@@ -9,7 +9,6 @@ using Teldetec.COMMON;
 using Core.NavMeshPlus;
 
 using foundation;
-using foundation.gesture_new;
 
 using System.Xml.Serialization;
 using System;
