@@ -25,6 +25,7 @@ namespace NPatch
 		ERR_FILEVERIFY,				// 파일검증 에러
 		ERR_TIMEOUT,				// 타임아웃
 		ERR_ETCERROR,				// 기타에러
+		FULL_MEMORY,
 
 	}
 

@@ -152,7 +152,7 @@ public class NPatchLauncherBehaviour : LauncherHandler
 		}
 		else
 		{
-			if (errorLevel == Launcher.ERRORLEVEL.FULL_MEMORY)
+			if (errorLevel == ERRORLEVEL.FULL_MEMORY)
 			{
 				UIFormManager.Instance.OpenSystemMsgBox(
 					foundation.NrTSingleton<TableTextBeforePatch>.Instance.GetText("40"),
@@ -160,7 +160,7 @@ public class NPatchLauncherBehaviour : LauncherHandler
 					null
 				);
 			}
-			else if (errorLevel == Launcher.ERRORLEVEL.FAILED_TO_DOWNLOAD_FAILED_PATCH_LIST)
+			else if (errorLevel == ERRORLEVEL.ERR_LOADPATCHLIST)
 			{
 				UnityEngine.GameObject.Destroy(NPatchLauncherBehaviour._owner);
 
