@@ -1,5 +1,4 @@
 using UnityEngine;
-using Teldetec.Framework.ResourceLoad;
 using static MelreLix.TimesUtility;
 
 public class EventCutSceneActorInfo
