@@ -1,7 +1,6 @@
 using System.Diagnostics;
 using Teldetec.COMMON;
 using UnityEngine;
-using Teldetec.Lua;
 
 public class UISmithy_Item_Option : UIForm
 {

@@ -2,7 +2,6 @@ using foundation;
 using UnityEngine;
 using System.Collections.Generic;
 using Teldetec.Memory;
-using Teldetec.GlobalStatus;
 using Teldetec.COMMON;
 
 public class UISmithy_Item_Evolution_MaterialWindow_CMovePanel : CMovePanel

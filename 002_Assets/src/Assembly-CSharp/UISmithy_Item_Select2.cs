@@ -2,8 +2,6 @@ using System;
 using UnityEngine;
 using Teldetec.COMMON;
 using foundation;
-using Hero;
-using Teldetec.VALUE;
 
 public class UISmithy_Item_Select2 : UIForm
 {

@@ -2,10 +2,10 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Teldetec.Framework.Stage;
-using Teldetec.GameCommon;
 
 using Teldetec.Memory;
 using foundation;
+using COMMON = Teldetec.COMMON;
 
 public class UISmithy_Item_Transcend_List_CMovePanel : CMovePanel
 {

@@ -1,9 +1,9 @@
 using UnityEngine;
 using Teldetec.Framework.Stage;
-using Teldetec.GameCommon;
 
 using foundation;
 using Teldetec.Memory;
+using COMMON = Teldetec.COMMON;
 
 public class UISmithy_SetChange : UIForm {
     private UIButton _btnHelpInfo;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using Teldetec.COMMON;
 using Teldetec.Framework.Stage;
-using ARTData;
 using foundation;
 using Teldetec.Memory;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Teldetec.Resources;
 using Teldetec.Framework.Stage;
 using foundation = Core;
 

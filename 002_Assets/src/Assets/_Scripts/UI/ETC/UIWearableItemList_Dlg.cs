@@ -2,7 +2,6 @@ using UnityEngine;
 using Core.Memory;
 using Teldetec.COMMON;
 using foundation;
-using KPI;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
 

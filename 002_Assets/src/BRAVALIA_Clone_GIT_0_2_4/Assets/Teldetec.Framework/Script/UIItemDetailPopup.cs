@@ -3,7 +3,6 @@ using System.Runtime.CompilerServices;
 using MelreLix;
 using Teldetec.COMMON;
 using UnityEngine;
-using Define;
 using foundation;
 
 public class UIItemDetailPopup

@@ -4,9 +4,7 @@ using MelreLix;
 using PROTOCOL;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
-using Teldetec.CData;
 using foundation;
-using Teldetec.Message;
 using Teldetec.COMMON;
 
 public class UISmithy_Stone_Evolution_Compose_CMovePanel : CMovePanel

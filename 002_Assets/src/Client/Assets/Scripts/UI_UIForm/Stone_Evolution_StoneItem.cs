@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Teldetec.CData;
 using foundation;
 using MelreLix;
 

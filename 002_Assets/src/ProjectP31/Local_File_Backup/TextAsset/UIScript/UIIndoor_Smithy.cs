@@ -2,14 +2,7 @@ using UnityEngine;
 using System.Linq;
 using foundation;
 using Teldetec.Framework.Stage;
-using Teldetec.Framework.Random;
 using Teldetec.Memory;
-using Teldetec.iTween;
-using Teldetec.UI;
-using Teldetec.Datas;
-using Teldetec.MVC.Network;
-using Teldetec.ResourceManagement;
-using Teldetec.MVC;
 
 public class UIIndoorSmithy : UIForm
 {

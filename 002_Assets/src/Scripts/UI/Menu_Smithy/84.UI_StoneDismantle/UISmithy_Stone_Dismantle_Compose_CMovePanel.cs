@@ -5,8 +5,6 @@ using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
 using Teldetec.Framework.Stage;
 using Teldetec.COMMON;
-using GameDefine;
-using GameDefine.Runtime;
 using Teldetec.Memory;
 
 

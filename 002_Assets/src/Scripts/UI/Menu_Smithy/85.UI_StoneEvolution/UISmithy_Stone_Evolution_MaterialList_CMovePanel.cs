@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using MelreLix;
-using GameDefine;
 using PROTOCOL;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;

@@ -1,14 +1,10 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using ARTSolutions;
 using MelreLix;
 using UnityEngine.EventSystems;
-using ARTHUD;
 using Teldetec.COMMON;
-using coActorData;
 using foundation;
-using foundation.tween;
 
 //! -------------------------------------------------------
 //! \brief  영웅 장비 정보 팝업 

@@ -7,15 +7,7 @@ using Teldetec.Framework;
 using Teldetec.COMMON;
 using InHouse.Framework;
 using foundation;
-using foundation.Unity;
 using ScrollGrid;
-using NrBIL;
-using NrBIL.Item;
-using Teldetec.Task;
-using Teldetec.Tutorial;
-using Teldetec.UTName;
-using Maze.Table;
-using Table;
 
 public class UIIndoorStore : UIForm
 {

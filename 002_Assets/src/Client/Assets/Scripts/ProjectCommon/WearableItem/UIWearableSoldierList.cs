@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using ScrollGrid;
-using Teldetec.Framework.ResolutionManager;
 using Teldetec.Memory;
-using Teldetec.Protocol;
 using foundation;
 using Teldetec.COMMON;
 

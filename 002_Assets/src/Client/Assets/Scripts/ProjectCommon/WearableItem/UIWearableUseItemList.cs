@@ -4,9 +4,7 @@ using System.Collections.Generic;
 
 using Teldetec.COMMON;
 using static Teldetec.COMMON.COMMON_Type;
-using Teldetec.Framework.ResolutionManager;
 using Teldetec.Memory;
-using Teldetec.UI.Contents;
 
 public class UIWearableUseItemList : UIForm
 {

@@ -1,27 +1,9 @@
 using UnityEngine;
-using Teldetec.MessageBox.Custom;
-using UIControlsMgrForNet_35;
-using UIControlsMgrForNet_35_1;
 
-using ARTNS = ART.Teldetec.Core.NCObject;
-using ART.Teldetec.Core;
-using ART.Teldetec.Animation;
 using Teldetec.Memory;
-using TeldeTec.LayoutCalibration;
-using Teldetec.UI.Control.Message;
 using PROTOCOL.GAME;
-using Teldetec.FrameWork;
-using Teldetec.Framework.UI;
-using Teldetec.UI.Control;
-using Teldetec.UI.Custom_Form;
 using Teldetec.Framework.Stage;
-using Teldetec.Datas;
 using foundation;
-using Teldetec.VoxelLighting;
-using ART;
-using ART.Tables;
-using Teldetec.MCGame;
-using Teldetec.Camera;
 using PROTOCOL;
 using Teldetec.COMMON;
 using MelreLix;

@@ -1,9 +1,5 @@
-using SMS;
 using UnityEngine;
 using System;
-using AccountData;
-using EXTERNAL_CRITICAL_DATA;
-using TABLE;
 using foundation;
 using Teldetec.Memory;
 using Teldetec.COMMON;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Teldetec.COMMON;
 using foundation;
-using UI_STATE;
 
 public class UISmithy_Item_Awake_MaterialWindow_CMovePanel : CMovePanel
 {

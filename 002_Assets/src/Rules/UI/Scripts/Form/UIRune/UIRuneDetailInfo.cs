@@ -4,22 +4,7 @@ using System.Text;
 
 using Teldetec.Framework.Stage;
 using Teldetec.Memory;
-using Teldetec.Framework.Network;
-using Teldetec.PROTOCOL.SUMMON;
-using Teldetec.PROTOCOL.GAME;
-using Teldetec.GaneConflict;
-using Teldetec.GaneText.NRect;
-using Teldetec.GaneText.NRole;
-using Teldetec.GaneText.NSkill;
-using Teldetec.GaneText.NUnit;
-using Teldetec.GaneText.NItem;
-using Teldetec.GaneText.NAttributeValue;
-using Teldetec.GaneText.NRune;
-using Teldetec.GaneText.NSystem;
-using Teldetec.SkillEffectControl;
-using Teldetec.UI;
 
-using Define;
 
 
 public class UIRuneDetailInfo : UIForm {

@@ -1,19 +1,9 @@
 using UnityEngine;
 using System;
 using Teldetec.Framework;
-using Teldetec.GaneText.NRect;
-using Teldetec.GaneText.NRole;
-using Teldetec.GaneText.NSkill;
-using Teldetec.GaneText.NUnit;
-using Teldetec.GaneText.NItem;
-using Teldetec.GaneText.NSystem;
 using Teldetec.Memory;
 using Teldetec.COMMON;
-using Teldetec.PROTOCOL.SUMMON;
-using Teldetec.PROTOCOL.GAME;
 using MelreLix;
-using Teldetec.UI;
-using Define;
 
 public class UIRuneGetInfo : UIForm {
 

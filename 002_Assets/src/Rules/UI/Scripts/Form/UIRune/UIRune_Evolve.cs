@@ -5,14 +5,8 @@ using Teldetec.Framework;
 using Teldetec.COMMON;
 using Teldetec.Framework.Stage;
 using Teldetec.Memory;
-using Teldetec.Framework.Network;
-using Teldetec.PROTOCOL.SUMMON;
-using Teldetec.PROTOCOL.GAME;
 using PROTOCOL;
-using Teldetec.GaneConflict;
-using Teldetec.PROTOCOL.Login;
 using MelreLix;
-using Teldetec.UI;
 public class UIRune_Evolve
 {
 	bool						_isInitialize		= false;

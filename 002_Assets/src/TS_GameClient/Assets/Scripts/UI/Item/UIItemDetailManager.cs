@@ -1,8 +1,6 @@
 using System;
-using ClientCommon;
 using Teldetec.COMMON;
 using Teldetec.Framework.Stage;
-using Teldetec.NetLoader;
 using UnityEngine;
 
 public class UIItemDetailManager : UIForm

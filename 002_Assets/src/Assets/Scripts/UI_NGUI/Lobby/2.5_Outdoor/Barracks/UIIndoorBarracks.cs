@@ -1,7 +1,4 @@
-using Teldetec.GameCommon;
 using Teldetec.Framework;
-using Teldetec.UI;
-using Teldetec.Framework.Stage.FSM;
 using MelreLix;
 using foundation;
 

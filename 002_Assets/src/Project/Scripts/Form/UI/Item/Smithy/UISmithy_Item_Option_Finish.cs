@@ -1,5 +1,4 @@
 using Teldetec.COMMON;
-using Teldetec.DataStruct;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
 using UnityEngine;

@@ -6,10 +6,7 @@ using System.Collections.Generic;
 using System.Text;
 using foundation;
 using Teldetec.Framework.Stage;
-using Teldetec.Framework.Utils;
-using Teldetec.Framework.Networks;
 using Teldetec.Memory;
-using Teldetec.Framework.Stage.Popup;
 using Teldetec.COMMON;
 
 public class UIIndoorStoreItem : MonoBehaviour 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using MelreLix;
-using Define;
 using foundation;
 using Core.Memory;
 using Teldetec.Memory;
