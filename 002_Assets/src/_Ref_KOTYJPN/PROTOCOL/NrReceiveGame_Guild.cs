@@ -3,7 +3,6 @@ using PROTOCOL;
 using Teldetec.Framework.Stage;
 using Teldetec.Memory;
 using PROTOCOL.GAME;
-using Teldetec.GameCommon;
 using Teldetec.COMMON;
 using foundation;
 

@@ -3,11 +3,9 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using ARTEffect;
 using MelreLix;
 using Core;
 using Core.Memory;
-using Core.Utility;
 using PROTOCOL;
 using PROTOCOL.GAME;
 using Teldetec.COMMON;

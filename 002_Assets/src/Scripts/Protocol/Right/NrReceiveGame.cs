@@ -6,7 +6,6 @@ using PROTOCOL;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
 using Teldetec.Framework.Stage;
-using Teldetec.Framework.UI;
 using UnityEngine;
 using Teldetec.COMMON;
 using IgaworksUnityAOS;

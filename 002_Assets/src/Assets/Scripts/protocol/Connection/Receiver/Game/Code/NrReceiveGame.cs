@@ -10,13 +10,9 @@ using PROTOCOL.GAME.ID;
 
 using Teldetec.Framework.Stage;
 
-using Teldetec.IAP;
 
-using SERVICE;
 
-using TABLE;
 
-using Define;
 
 using Teldetec.COMMON;
 using foundation;

@@ -5,7 +5,6 @@ using Teldetec.Framework.Stage;
 using Teldetec.COMMON;
 using PROTOCOL;
 using PROTOCOL.GAME;
-using Teldetec.Collection;
 
 namespace PROTOCOL
 {

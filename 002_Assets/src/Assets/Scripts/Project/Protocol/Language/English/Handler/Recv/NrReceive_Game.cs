@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using ClientCommon;
 using Teldetec.Memory;
 using ProtoBuf;
 using Teldetec.Framework.Stage;
