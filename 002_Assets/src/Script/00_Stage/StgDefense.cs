@@ -132,7 +132,7 @@ namespace GameStage
 			Progress.AddLoadingQuotas(1);
 			yield return true;
 
-			User.Instance.eRoomType = eBattleRoomType.DEFENSE;
+			User.Instance.eRoomType = eBattleRoomType.eBattleRoomType_DEFENSE;
 			new GameObject("_Battle", typeof(Battle));
 						
 			new GameObject("UIBattle", typeof(UIBattle));
@@ -205,7 +205,7 @@ namespace GameStage
 				{
 					// 카메라 컴포넌트 붙이기
 					Camera.main.gameObject.AddComponent<CameraBattle>();
-					HighlightingSystem.AddHighlightingMobile(true //모바일사용여부 
+					MelreLix.HighlightingSystem.AddHighlightingMobile(true //모바일사용여부 
 						, 4
 						, 2
 						);
