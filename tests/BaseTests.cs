@@ -1,0 +1,93 @@
+using System;
+using Core.Memory;
+using DraraVo;
+using DraraVo.Interstitial;
+using Teldetec.COMMON;
+using Xunit;
+
+public class BaseTests
+{
+    // ---- lottery (clRandom) ----------------------------------------------------------------------
+
+    static LotteryItem Item(long key, long prob)
+    {
+        LotteryItem item = ObjectPools.Acquire<LotteryItem>();
+        item.iKey = key;
+        item.Prob = prob;
+        return item;
+    }
+
+    [Fact]
+    public void LotteryDrawsByProbabilityAndClosesTheDraw()
+    {
+        clRandom random = foundation.NrTSingleton<clRandom>.Instance;
+        long unique = random.InitLottery();
+        random.LotteryAdd(unique, Item(11, 0));
+        random.LotteryAdd(unique, Item(22, 100));
+        random.LotteryAdd(unique, Item(33, 0));
+
+        Assert.Equal(22, random.LotteryingInt64(unique));
+        // the draw is over: its list is gone and its items went back to the pool cleared
+        Assert.False(random.LotteryAdd(unique, Item(44, 1)));
+        LotteryItem reused = ObjectPools.Acquire<LotteryItem>();
+        Assert.Equal(0, reused.Prob);
+    }
+
+    [Fact]
+    public void LotteryDrawWithItemClearTakesTheWinnerOut()
+    {
+        clRandom random = foundation.NrTSingleton<clRandom>.Instance;
+        long unique = random.InitLottery();
+        random.LotterysAdd(unique, new[] { Item(1, 50), Item(2, 50) });
+
+        long first = random.LotteryingInt64GetItemClear(unique);
+        long second = random.LotteryingInt64GetItemClear(unique);
+        Assert.Contains(first, new long[] { 1, 2 });
+        Assert.Equal(3 - first, second);
+    }
+
+    // ---- display ad through the plugin ---------------------------------------------------------
+
+    [Fact]
+    public void InterstitialAdIsShownAndClosed()
+    {
+        DraraVoPlugin.init(true, false);
+        Interstitial ad = new Interstitial("spot-lobby");
+        string events = string.Empty;
+        ad.OnInterstitialReceiveSuccess += (s, e) => events += "loaded;";
+        ad.OnInterstitialClosed += (s, e) => events += "closed;";
+
+        ad.showInterstitialAd();
+
+        Assert.Equal("loaded;closed;", events);
+    }
+
+    [Fact]
+    public void InterstitialAdWithoutSpotKeyReportsTheError()
+    {
+        Interstitial ad = new Interstitial(string.Empty);
+        DraraVo.Common.ErrorResult error = null;
+        ad.OnInterstitialReceiveFailed += (s, e) => error = e;
+
+        ad.showInterstitialAd();
+
+        Assert.NotNull(error);
+        Assert.Equal(400, error.errorCode);
+    }
+
+    [Fact]
+    public void EndingAdIsShownOnlyOnceLoaded()
+    {
+        DraraVoPlugin.init(true, false);
+        int shown = 0, failed = 0;
+        DraraVoPlugin.OnEndingAdShowed = () => shown++;
+        DraraVoPlugin.OnEndingAdFailedToShow = () => failed++;
+
+        DraraVoPlugin.showEndingAd("ending");
+        DraraVoPlugin.loadEndingAd("ending");
+        DraraVoPlugin.showEndingAd("ending");
+
+        Assert.Equal(1, failed);
+        Assert.Equal(1, shown);
+    }
+}
