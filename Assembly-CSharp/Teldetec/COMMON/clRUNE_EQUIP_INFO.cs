@@ -2,36 +2,17 @@ using System;
 
 namespace Teldetec.COMMON
 {
-    /// <summary>A rune set in one slot (i16InvenIndex) of one rune page (i16InvPage), by rune type.</summary>
+    // A rune placed in a slot of a rune page (page, type of slot, index in it, which rune, how many).
     public class clRUNE_EQUIP_INFO : Core.Memory.IPoolable
     {
-        public short i16InvPage = 0;
-        public COMMON_Type.eRUNETYPE eRuneType = COMMON_Type.eRUNETYPE.RUNETYPE_NULL;
-        public short i16InvenIndex = 0;
+        public Int16 i16InvPage = 0;
+        public COMMON_Type.eRUNETYPE eRuneType = 0;
+        public Int16 i16InvenIndex = 0;
         public int i32RuneUnique = 0;
         public long i64RuneNum = 0;
 
-        public void Init()
+        public clRUNE_EQUIP_INFO()
         {
-            i16InvPage = 0;
-            eRuneType = COMMON_Type.eRUNETYPE.RUNETYPE_NULL;
-            i16InvenIndex = 0;
-            i32RuneUnique = 0;
-            i64RuneNum = 0;
-        }
-
-        public void Set(clRUNE_EQUIP_INFO src)
-        {
-            if (src == null)
-            {
-                Init();
-                return;
-            }
-            i16InvPage = src.i16InvPage;
-            eRuneType = src.eRuneType;
-            i16InvenIndex = src.i16InvenIndex;
-            i32RuneUnique = src.i32RuneUnique;
-            i64RuneNum = src.i64RuneNum;
         }
 
         public void OnAcquire()
@@ -41,6 +22,24 @@ namespace Teldetec.COMMON
 
         public void OnRelease()
         {
+        }
+
+        public void Init()
+        {
+            i16InvPage = 0;
+            eRuneType = 0;
+            i16InvenIndex = 0;
+            i32RuneUnique = 0;
+            i64RuneNum = 0;
+        }
+
+        public void Set(clRUNE_EQUIP_INFO _Info)
+        {
+            i16InvPage = _Info.i16InvPage;
+            eRuneType = _Info.eRuneType;
+            i16InvenIndex = _Info.i16InvenIndex;
+            i32RuneUnique = _Info.i32RuneUnique;
+            i64RuneNum = _Info.i64RuneNum;
         }
     }
 }

@@ -161,7 +161,7 @@ namespace PROTOCOL
 				TKMarshal.StringChar(TsPlatform.Operator.GetMobileDeviceId(), ref SendPacket.ID);
 			}
 
-			SendLoginPacket.GetInstance().SendObject( packetID.Login.USER_LOGIN_REQ, SendPacket );
+			SendLoginPacket.GetInstance().SendObject( eLOGIN_PACKET_ID.LS_USER_LOGIN_REQ, SendPacket );
 
 			if(TsPlatform.IsDev() == false)
 			{

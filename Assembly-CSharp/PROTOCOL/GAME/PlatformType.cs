@@ -1,0 +1,9 @@
+namespace PROTOCOL.GAME
+{
+    // The device platform the login request reports (SendPacket.PlatformType).
+    public enum PlatformType
+    {
+        AND = 0,
+        IOS,
+    }
+}
