@@ -36,7 +36,7 @@ public class UIInventoryBox : UIForm
         this._tInven.Initialize();
         this._tInven.Show();
         MelreLix.ShaderUtility.EnabledBlur(true);
-        User.Instance.ContentsType = Define.eContentsType.E_INVEN;
+        User.Instance.ContentsType = Define.eContentsType.Inventory;
         this.m_bShowEffect = false;
         if (User.Instance.IsAttendanceRewardShow())
             foundation.NrTSingleton<FiveRocksEventManager>.Instance.Placement("inven_open");

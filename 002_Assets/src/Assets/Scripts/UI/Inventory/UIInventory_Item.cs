@@ -304,7 +304,7 @@ public class UIInventory_Item : MonoBehaviour
 	/// </summary>
 	/// <param name="item"></param>
     /// <param name="bNotEquip"></param>
-    public void SetData(ITEM item, bool bNotEquip, bool IsEquipItem, eEQUIPITEM_POSTYPE ItemPos = eEQUIPITEM_POSTYPE.MAX)
+    public void SetData(ITEM item, bool bNotEquip = false, bool IsEquipItem = false, eEQUIPITEM_POSTYPE ItemPos = eEQUIPITEM_POSTYPE.MAX)
     {
         Initialize( ItemPos );
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Teldetec.Framework.Stage;
-using foundation = Core;
 
 public class UIInventory_Equip2 : UIForm
 {
@@ -84,7 +83,7 @@ public class UIInventory_Equip2 : UIForm
 			Destroy(_goCharacter3DModel);
 		}
 		_goCharacter3DModel = null;
-		_eHeroItemEquipState = Define.eHeroItemEquipState.eNone;
+		_eHeroItemEquipState = Define.eHeroItemEquipState.Main;
 		_selectedUseItem = null;
 	}
 
@@ -106,7 +105,7 @@ public class UIInventory_Equip2 : UIForm
 			Destroy(_goCharacter3DModel);
 		}
 		_goCharacter3DModel = null;
-		_eHeroItemEquipState = Define.eHeroItemEquipState.eNone;
+		_eHeroItemEquipState = Define.eHeroItemEquipState.Main;
 		_selectedUseItem = null;
 	}
 
@@ -141,9 +140,9 @@ public class UIInventory_Equip2 : UIForm
 
 	public void SetHeroList()
 	{
-		foundation.NrTSingleton<ViewUIManager>.Instance.SetCamera(Define.eViewUICameraPosition.eViewUICameraPosition_EquipChange);
+		foundation.NrTSingleton<ViewUIManager>.Instance.SetCamera(Define.eViewUICameraPosition.Inventory);
 
-		_eHeroItemEquipState = Define.eHeroItemEquipState.eEquip;
+		_eHeroItemEquipState = Define.eHeroItemEquipState.ViewHeroInfo;
 		
 		if(_selectedSoldierCard != null)
 			_selectedSoldierCard.SetSelect(false);
@@ -159,7 +158,7 @@ public class UIInventory_Equip2 : UIForm
 			return;
 		}
 
-		_eHeroItemEquipState = Define.eHeroItemEquipState.eEquip;
+		_eHeroItemEquipState = Define.eHeroItemEquipState.ViewHeroInfo;
 		if (_selectedSoldierCard == null)
 		{
 			TsAudioManager.Container.RequestAudioClip("UI_COMMON", "WINDOW", "INFORMATION", new TsBundle.PostProcPerItem(NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay));
@@ -217,7 +216,7 @@ public class UIInventory_Equip2 : UIForm
 	
 	private void BtnClick_HeroDetailInfo()
 	{
-		if (_eHeroItemEquipState == Define.eHeroItemEquipState.eCheckSoldierStatus)
+		if (_eHeroItemEquipState == Define.eHeroItemEquipState.ViewHeroInfoDetail)
 		{
 			BtnClick_Back();
 			return;
@@ -225,13 +224,13 @@ public class UIInventory_Equip2 : UIForm
 		if (_selectedSoldierCard == null)
 			return;
 
-		if (_eHeroItemEquipState == Define.eHeroItemEquipState.eEquip)
+		if (_eHeroItemEquipState == Define.eHeroItemEquipState.ViewHeroInfo)
 			_eDetailInfoState = eDetailInfoState.eHeroList;
-		else if (_eHeroItemEquipState == Define.eHeroItemEquipState.eChangeItem)
+		else if (_eHeroItemEquipState == Define.eHeroItemEquipState.ItemEquip)
 			_eDetailInfoState = eDetailInfoState.eItemList;
 
 		UIFormManager.Instance.OpenNewTitle(foundation.NrTSingleton<TableText>.Instance.GetText("interface", 1002.ToString()), BtnClick_Back);
-		_eHeroItemEquipState = Define.eHeroItemEquipState.eCheckSoldierStatus;
+		_eHeroItemEquipState = Define.eHeroItemEquipState.ViewHeroInfoDetail;
 		Transform camTrans = foundation.NrTSingleton<ViewUIManager>.Instance.GetCameraTransform();
 		if(camTrans != null)
 		{
@@ -253,7 +252,7 @@ public class UIInventory_Equip2 : UIForm
 			return;
 		}
 		//장비 아이템 확인
-		_eHeroItemEquipState = Define.eHeroItemEquipState.eChangeItem;
+		_eHeroItemEquipState = Define.eHeroItemEquipState.ItemEquip;
 		UIFormManager.Instance.OpenNewTitle(foundation.NrTSingleton<TableText>.Instance.GetText("interface", 1003.ToString()), BtnClick_Back);
 		InitCameraRotation();
 	}
@@ -265,7 +264,7 @@ public class UIInventory_Equip2 : UIForm
 			return;
 		}
 		//장비 아이템 확인
-		_eHeroItemEquipState = Define.eHeroItemEquipState.eChangeItem;
+		_eHeroItemEquipState = Define.eHeroItemEquipState.ItemEquip;
 		UIFormManager.Instance.OpenNewTitle(foundation.NrTSingleton<TableText>.Instance.GetText("interface", 1003.ToString()), BtnClick_Back);
 		InitCameraRotation();
 	}
@@ -334,7 +333,7 @@ public class UIInventory_Equip2 : UIForm
 
 	private void BtnClick_EquipChange()
 	{
-		_eHeroItemEquipState = Define.eHeroItemEquipState.eEquip;
+		_eHeroItemEquipState = Define.eHeroItemEquipState.ViewHeroInfo;
 		UIFormManager.Instance.OpenNewTitle(foundation.NrTSingleton<TableText>.Instance.GetText("interface", 1001.ToString()), BtnClick_Back);
 		InitCameraRotation();
 	}
@@ -344,28 +343,28 @@ public class UIInventory_Equip2 : UIForm
 		UIFormManager.Instance.MoveBackTitle();
 		switch(_eHeroItemEquipState)
 		{
-		case Define.eHeroItemEquipState.eNone:
-		case Define.eHeroItemEquipState.eEquip:
+		case Define.eHeroItemEquipState.Main:
+		case Define.eHeroItemEquipState.ViewHeroInfo:
 			// 2014.02.24 - 서버 합본 : 이전, 아이템 강화/합성 -> 장비교체 -> 뒤로 가기로 돌아온 경우. 폼이 딱 소환되지 않으면 채팅 닫기.
 			foundation.NrTSingleton<NrChattingManager>.Instance.InitChattingUI();
 			UIFormManager.Instance.CloseUIForm<UIInventory_Equip2>("Lobby_EquipChange_2");
 			foundation.NrTSingleton<ViewUIManager>.Instance.EnableViewUI(ViewUIManager.eViewType.ViewType_Lobby, null, null);
 			UILobby.Instance.SetMainCamera(true);
 			break;
-		case Define.eHeroItemEquipState.eCheckSoldierStatus:
+		case Define.eHeroItemEquipState.ViewHeroInfoDetail:
 			switch(_eDetailInfoState)
 			{
 			case eDetailInfoState.eHeroList:
-				_eHeroItemEquipState = Define.eHeroItemEquipState.eEquip;
+				_eHeroItemEquipState = Define.eHeroItemEquipState.ViewHeroInfo;
 				break;
 			case eDetailInfoState.eItemList:
-				_eHeroItemEquipState = Define.eHeroItemEquipState.eChangeItem;
+				_eHeroItemEquipState = Define.eHeroItemEquipState.ItemEquip;
 				break;
 			}
 			InitCameraRotation();
 			break;
-		case Define.eHeroItemEquipState.eChangeItem:
-			_eHeroItemEquipState = Define.eHeroItemEquipState.eEquip;
+		case Define.eHeroItemEquipState.ItemEquip:
+			_eHeroItemEquipState = Define.eHeroItemEquipState.ViewHeroInfo;
 			break;
 		}
 	}
@@ -388,7 +387,7 @@ public class UIInventory_Equip2 : UIForm
 		// Character 둘러보기
 		TsBundle.WWWItem item = TsBundle.Holder.TryGetOrCreateBundle(bundleName, TsBundle.Option.defaultStackName);
 		item.SetCallback(_CompleteDownloadCallback, null);
-		item.SetItemType(TsBundle.ItemType.PRIORITY);
+		item.SetItemType(TsBundle.ItemType.GAMEOBJECT);
 		TsImmortal.bundleService.RequestDownloadCoroutine(item, TsBundle.DownGroup.FOREGROUND, true);
 	}
 
@@ -629,12 +628,12 @@ public class UIInventory_Equip2 : UIForm
 			GameObject camPos = new GameObject();
 			#region InitCameraRotation Position SetTween
 			camPos.transform.parent = camTrans.parent;
-			Vector3 camPose = foundation.NrTSingleton<ViewUIManager>.Instance.GetCameraPosition(Define.eViewUICameraPosition.eViewUICameraPosition_EquipChange);
+			Vector3 camPose = foundation.NrTSingleton<ViewUIManager>.Instance.GetCameraPosition(Define.eViewUICameraPosition.Inventory);
 			camPos.transform.position = camPose;
 			foundation.NrTSingleton<ViewUIManager>.Instance.SetTweenPosition(camPos.transform.localPosition, 0.5f, null);
 			#endregion InitCameraRotation Position SetTween
 			Quaternion rot = camTrans.localRotation;
-			Vector3 camRot = foundation.NrTSingleton<ViewUIManager>.Instance.GetCameraRotation(Define.eViewUICameraPosition.eViewUICameraPosition_EquipChange);
+			Vector3 camRot = foundation.NrTSingleton<ViewUIManager>.Instance.GetCameraRotation(Define.eViewUICameraPosition.Inventory);
 			rot.eulerAngles = camRot;
 			foundation.NrTSingleton<ViewUIManager>.Instance.SetTweenRotation(rot, 0.5f, null);
 		}		

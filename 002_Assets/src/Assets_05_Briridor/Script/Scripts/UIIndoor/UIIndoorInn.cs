@@ -82,7 +82,7 @@ public class UIIndoorInn : UIForm
     
     public override void Open()
     {
-        UILobby.Instance.VerifyBuildingInfo(Define.eBuildingType.BuildingType_IntentHouse);
+        UILobby.Instance.VerifyBuildingInfo(Define.eBuildingType.Pub);
 
         LightProbeSwitcher.Instance.SwitchProbe(LightProbeSwitcher.LightProbeMapKey.eLightProbeMapKey_Item_Upgrade);
 
@@ -92,7 +92,7 @@ public class UIIndoorInn : UIForm
 
         if (User.Instance.m_EventTrigger.TutorialStep != 1 )
         {
-            foundation.NrTSingleton<TableNPC_Talk_Audio>.Instance.PlayTalkAudio(Define.NPC_Building.NPC_Building_IntentHouse, Define.NPC_Building_Action.NA);
+            foundation.NrTSingleton<TableNPC_Talk_Audio>.Instance.PlayTalkAudio(Define.NPC_Building.PUB, Define.NPC_Building_Action.GREETING);
         }
 
         foundation.NrTSingleton<NrChattingManager>.Instance.SetActiveAllChattingUI( false);
@@ -109,7 +109,7 @@ public class UIIndoorInn : UIForm
 
         User.Instance.IsEnterBuilding = true;
 
-        User.Instance.ContentsType = Define.eContentsType.Contents_AwardRank;
+        User.Instance.ContentsType = Define.eContentsType.Inn;
 
         UIFormManager.Instance.OpenNewTitle(foundation.NrTSingleton<TableText>.Instance.GetTextByInterface("43"), new UIPanelTitle.ClickDelegateBack(BtnClick_Close), this.gameObject.name);
 
@@ -128,7 +128,7 @@ public class UIIndoorInn : UIForm
     
     public override void Close()
     {
-        User.Instance.ContentsType = Define.eContentsType.NONE;
+        User.Instance.ContentsType = Define.eContentsType.None;
 
         User.Instance.IsEnterBuilding = false;
 
@@ -160,7 +160,7 @@ public class UIIndoorInn : UIForm
 
         base.Close();
 
-        foundation.NrTSingleton<ViewUIManager>.Instance.OnOffRotation(Define.eViewUICameraPosition.eShopBuilding_Roulette, false);
+        foundation.NrTSingleton<ViewUIManager>.Instance.OnOffRotation(Define.eViewUICameraPosition.Pub, false);
 
         TweenPosition tween_Camera = foundation.NrTSingleton<ViewUIManager>.Instance.ViewCamera.GetComponent<TweenPosition>();
         if ( null != tween_Camera)
@@ -185,7 +185,7 @@ public class UIIndoorInn : UIForm
     {
         foundation.NrTSingleton<ViewUIManager>.Instance.EnableViewUI(ViewUIManager.eViewType.ViewType_Pub, _viewportTopLeft, _viewportBottomRight);
 
-        foundation.NrTSingleton<ViewUIManager>.Instance.OnOffRotation(Define.eViewUICameraPosition.eShopBuilding_Roulette, true);
+        foundation.NrTSingleton<ViewUIManager>.Instance.OnOffRotation(Define.eViewUICameraPosition.Pub, true);
     }
 
     public void SetBottomMenuOnOff(bool bValue)
@@ -198,7 +198,7 @@ public class UIIndoorInn : UIForm
         {
             int i32TalkIndex = 20001;
 
-            NrTableNpc_Talk tableTalk = foundation.NrTSingleton<TableNpc_Talk>.Instance.Get(i32TalkIndex, Define.eNpcTalkCondition.eCONDITION_APPEAR);
+            NrTableNpc_Talk tableTalk = foundation.NrTSingleton<TableNpc_Talk>.Instance.Get(i32TalkIndex, Define.eNpcTalkCondition.normal);
 
             string strTalk = string.Empty;
 
@@ -218,7 +218,7 @@ public class UIIndoorInn : UIForm
 
         NrAudioClipDownloaded.CloseSound_Building();
 
-        foundation.NrTSingleton<TableNPC_Talk_Audio>.Instance.PlayTalkAudio(Define.NPC_Building.NPC_Building_IntentHouse, Define.NPC_Building_Action.NA_END_02);
+        foundation.NrTSingleton<TableNPC_Talk_Audio>.Instance.PlayTalkAudio(Define.NPC_Building.PUB, Define.NPC_Building_Action.BYE);
 
 
         foundation.NrTSingleton<ViewUIManager>.Instance.ViewCamera.clearFlags = eCameraClearFlag;
@@ -276,14 +276,14 @@ public class UIIndoorInn : UIForm
 
     public void OnRoulette_Direct()
     {
-        foundation.NrTSingleton<ViewUIManager>.Instance.OnOffRotation(Define.eViewUICameraPosition.eShopBuilding_Roulette, false);
+        foundation.NrTSingleton<ViewUIManager>.Instance.OnOffRotation(Define.eViewUICameraPosition.Pub, false);
 
         SetPubState(ePubState.eRoulette, true);
     }
 
     void _onRoulette()
     {
-        foundation.NrTSingleton<ViewUIManager>.Instance.OnOffRotation(Define.eViewUICameraPosition.eShopBuilding_Roulette, false);
+        foundation.NrTSingleton<ViewUIManager>.Instance.OnOffRotation(Define.eViewUICameraPosition.Pub, false);
 
         SetPubState(ePubState.eRoulette);
     }
@@ -294,7 +294,7 @@ public class UIIndoorInn : UIForm
 
         SetPubState(ePubState.eFriend);
 
-        User.Instance.ContentsType = Define.eContentsType.Contents_AwardRank;
+        User.Instance.ContentsType = Define.eContentsType.Inn;
     }
 
     public void SetPubState(ePubState pubState, bool isMovingDirect = false)
@@ -390,7 +390,7 @@ public class UIIndoorInn : UIForm
                 {
                     _setCameraMove_Direct_Roulette();
 
-                    foundation.NrTSingleton<ViewUIManager>.Instance.OnOffRotation(Define.eViewUICameraPosition.eShopBuilding_Roulette, false);
+                    foundation.NrTSingleton<ViewUIManager>.Instance.OnOffRotation(Define.eViewUICameraPosition.Pub, false);
 
                     _uiLuckyRoulette.Open();
 
@@ -413,7 +413,7 @@ public class UIIndoorInn : UIForm
 
     void _onFInishMoveCamera_Main()
     {
-        foundation.NrTSingleton<ViewUIManager>.Instance.OnOffRotation(Define.eViewUICameraPosition.eShopBuilding_Roulette, true);
+        foundation.NrTSingleton<ViewUIManager>.Instance.OnOffRotation(Define.eViewUICameraPosition.Pub, true);
 
         TweenPosition tween_Camera = foundation.NrTSingleton<ViewUIManager>.Instance.ViewCamera.GetComponent<TweenPosition>();
 
@@ -425,16 +425,16 @@ public class UIIndoorInn : UIForm
 
     void _onFInishMoveCamera_Roulette()
     {
-        foundation.NrTSingleton<ViewUIManager>.Instance.OnOffRotation(Define.eViewUICameraPosition.eShopBuilding_Roulette, false);
+        foundation.NrTSingleton<ViewUIManager>.Instance.OnOffRotation(Define.eViewUICameraPosition.Pub, false);
         _uiLuckyRoulette.Open();
     }
 
     void _setCameraMove_Main()
     {
-        foundation.NrTSingleton<ViewUIManager>.Instance.OnOffRotation(Define.eViewUICameraPosition.eShopBuilding_Roulette, false);
+        foundation.NrTSingleton<ViewUIManager>.Instance.OnOffRotation(Define.eViewUICameraPosition.Pub, false);
 
-        Vector3 v3_Rotation = foundation.NrTSingleton<ViewUIManager>.Instance.GetCameraRotation(  Define.eViewUICameraPosition.eShopBuilding_Roulette);
-        Vector3 v3_Position = foundation.NrTSingleton<ViewUIManager>.Instance.GetCameraPosition(Define.eViewUICameraPosition.eShopBuilding_Roulette);
+        Vector3 v3_Rotation = foundation.NrTSingleton<ViewUIManager>.Instance.GetCameraRotation(  Define.eViewUICameraPosition.Pub);
+        Vector3 v3_Position = foundation.NrTSingleton<ViewUIManager>.Instance.GetCameraPosition(Define.eViewUICameraPosition.Pub);
 
 
         // 회전
@@ -490,7 +490,7 @@ public class UIIndoorInn : UIForm
 
     void _setCameraMove_Roulette()
     {
-        foundation.NrTSingleton<ViewUIManager>.Instance.OnOffRotation(Define.eViewUICameraPosition.eShopBuilding_Roulette, false);
+        foundation.NrTSingleton<ViewUIManager>.Instance.OnOffRotation(Define.eViewUICameraPosition.Pub, false);
 
         Vector3 v3_Rotation = new Vector3(0, 0, 0);
         Vector3 v3_Position = new Vector3(88214f, 2769f, 4357f);
@@ -549,7 +549,7 @@ public class UIIndoorInn : UIForm
 
     void _setCameraMove_Direct_Roulette()
     {
-        foundation.NrTSingleton<ViewUIManager>.Instance.OnOffRotation(Define.eViewUICameraPosition.eShopBuilding_Roulette, false);
+        foundation.NrTSingleton<ViewUIManager>.Instance.OnOffRotation(Define.eViewUICameraPosition.Pub, false);
 
         Vector3 v3_Rotation = new Vector3(0, 0, 0);
         Vector3 v3_Position = new Vector3(240.0389f, 2.691667f, 12.10278f);

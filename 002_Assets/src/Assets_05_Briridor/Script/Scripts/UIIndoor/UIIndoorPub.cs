@@ -64,17 +64,17 @@ public class UIIndoorPub : UIForm
 
     public override void Open()
     {
-		UILobby.Instance.VerifyBuildingInfo(Define.eBuildingType.BuildingType_IntentHouse);
+		UILobby.Instance.VerifyBuildingInfo(Define.eBuildingType.Pub);
 		TsAudioManager.Instance.AudioContainer.RequestAudioClip("AMB", "BAR", "OPEN", true, NrAudioClipDownloaded.OnAudioDownloadLoop_Building);
 
 		if( User.Instance.m_EventTrigger.TutorialStep != 1 )
 		{
-			foundation.NrTSingleton<TableNPC_Talk_Audio>.Instance.PlayTalkAudio(Define.NPC_Building.NPC_Building_Pub, Define.NPC_Building_Action.NA);
+			foundation.NrTSingleton<TableNPC_Talk_Audio>.Instance.PlayTalkAudio(Define.NPC_Building.PUB, Define.NPC_Building_Action.GREETING);
 		}
 
         _NPCIndex   = 20001;
 
-        NrTableNpc_Talk tableTalk   = foundation.NrTSingleton<TableNpc_Talk>.Instance.Get(_NPCIndex, Define.eNpcTalkCondition.eCONDITION_APPEAR);
+        NrTableNpc_Talk tableTalk   = foundation.NrTSingleton<TableNpc_Talk>.Instance.Get(_NPCIndex, Define.eNpcTalkCondition.normal);
 
 
 
@@ -88,7 +88,7 @@ public class UIIndoorPub : UIForm
 
 
 
-        User.Instance.ContentsType = Define.eContentsType.Contents_Hatch;
+        User.Instance.ContentsType = Define.eContentsType.Pub;
 
         User.Instance.IsEnterBuilding = true;
 
@@ -105,7 +105,7 @@ public class UIIndoorPub : UIForm
 
     public override void Close()
     {
-        User.Instance.ContentsType = Define.eContentsType.NONE;
+        User.Instance.ContentsType = Define.eContentsType.None;
 
         User.Instance.IsEnterBuilding = false;
 
@@ -181,7 +181,7 @@ public class UIIndoorPub : UIForm
 
         NrAudioClipDownloaded.CloseSound_Building();
 
-        foundation.NrTSingleton<TableNPC_Talk_Audio>.Instance.PlayTalkAudio(Define.NPC_Building.NPC_Building_Pub, Define.NPC_Building_Action.BYE);
+        foundation.NrTSingleton<TableNPC_Talk_Audio>.Instance.PlayTalkAudio(Define.NPC_Building.PUB, Define.NPC_Building_Action.BYE);
 
 
         UILobby.Instance.ExitBuildingFadeInOut();

@@ -650,7 +650,7 @@ public class UISmithyItemDetail : UIForm
 		NrTSingleton<UIHeroManagement_Manager>.Instance.OpenManagementMenu(UIHeroManagement_Manager.eHEROMANAGEMENT_UI_TYPE.eMANAGEMENT_HEROEXPBOOK, false, true);
 		NrTSingleton<UIHeroManagement_Manager>.Instance.IsShortCutEnter = true;
 		UIFormManager.Instance.CloseUIForm<UILobbyMain>("Lobby_Main3");
-		User.Instance.ContentsType = Define.eContentsType.HERO_MANAGEMENT;
+		User.Instance.ContentsType = Define.eContentsType.HeroManagement;
 	}
 
 	public void SetUseEquipAddEXPItem(UIInventory_Item _EquipAddEXPItem)

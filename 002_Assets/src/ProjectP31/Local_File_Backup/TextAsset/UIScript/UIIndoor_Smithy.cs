@@ -143,7 +143,7 @@ public class UIIndoorSmithy : UIForm
 		_clShortCutInfo.Init();
 		m_isFadeOut = false;
 
-		UILobby.Instance.VerifyBuildingInfo(Define.eBuildingType.EquipUpgrade);
+		UILobby.Instance.VerifyBuildingInfo(Define.eBuildingType.BlackSmith);
 
 		User.Instance.IsEnterBuilding = true;
 
@@ -188,8 +188,8 @@ public class UIIndoorSmithy : UIForm
 
 		// NPC 대화 사운드
 		TableNPC_Talk_Audio.Instance.PlayTalkAudio(
-			Define.NPC_Building.Building_Blacksmith,
-			Define.NPC_Building_Action.Enter);
+			Define.NPC_Building.BLACKSMITH,
+			Define.NPC_Building_Action.GREETING);
 
 		_NPCIndex = 20003;
 		NrTableNpc_Talk nrTableNpc_Talk = TableNpc_Talk.Instance.Get(_NPCIndex);
@@ -221,13 +221,13 @@ public class UIIndoorSmithy : UIForm
 
 		ViewUIManager.Instance.SetPostSmith();
 		
-		ViewUIManager.Instance.OnOffRotation(Define.eViewUICameraPosition.Camera_Smithy, true);
+		ViewUIManager.Instance.OnOffRotation(Define.eViewUICameraPosition.Smithy, true);
 		
 		// 대장간에서 오디오 세팅 값으로
 		UIOptionControl.RefreshSoundSetting();
 
 		// ShortCut으로 대장간에서 들어온 경우, SmithyPosition에 따라 바바로 idx페이지로 오픈 한다.
-		if (User.Instance.ShortCutInfo.eEnterBuildingType == Define.eBuildingType.EquipUpgrade
+		if (User.Instance.ShortCutInfo.eEnterBuildingType == Define.eBuildingType.BlackSmith
 			&& User.Instance.ShortCutInfo._Item != null
 			&& 0 < User.Instance.ShortCutInfo._Item.i32ItemUnique)
 		{
@@ -329,7 +329,7 @@ public class UIIndoorSmithy : UIForm
 		User.Instance.StartAutoEquipHero();
 
 		ViewUIManager.Instance.EnablePostShader();
-		ViewUIManager.Instance.OnOffRotation(Define.eViewUICameraPosition.Camera_Smithy, false);
+		ViewUIManager.Instance.OnOffRotation(Define.eViewUICameraPosition.Smithy, false);
 		
 		UIOptionControl.RefreshSoundSetting();
 		
@@ -467,7 +467,7 @@ public class UIIndoorSmithy : UIForm
 			TsBundle.Option.defaultStackName);
 
 		item.SetCallback(_CompleteNPCDownloadCallback);
-		item.SetItemType(TsBundle.ItemType.Character);
+		item.SetItemType(TsBundle.ItemType.GAMEOBJECT);
 		TsImmortal.bundleService.RequestDownloadCoroutine(item, TsBundle.DownGroup.LobbyContents, true);
 	}
 
@@ -548,7 +548,7 @@ public class UIIndoorSmithy : UIForm
 			_uiSmithyItemSelect.Show();
 			_uiSmithyItemSelect.Initialize(eInvenState);
 		}
-		ViewUIManager.Instance.OnOffRotation(Define.eViewUICameraPosition.Camera_Smithy, false);
+		ViewUIManager.Instance.OnOffRotation(Define.eViewUICameraPosition.Smithy, false);
 
 		SetBottomMenuOnOff(false);
 	}
@@ -573,7 +573,7 @@ public class UIIndoorSmithy : UIForm
 			_uiSmithyItemSelect.Show();
 			_uiSmithyItemSelect.Initialize(eInvenState);
 		}
-		ViewUIManager.Instance.OnOffRotation(Define.eViewUICameraPosition.Camera_Smithy, false);
+		ViewUIManager.Instance.OnOffRotation(Define.eViewUICameraPosition.Smithy, false);
 
 		SetBottomMenuOnOff(false);
 	}
@@ -590,7 +590,7 @@ public class UIIndoorSmithy : UIForm
 			evo.Initialize();
 		}
 
-		ViewUIManager.Instance.OnOffRotation(Define.eViewUICameraPosition.Camera_Smithy, false);
+		ViewUIManager.Instance.OnOffRotation(Define.eViewUICameraPosition.Smithy, false);
 		SetBackgroundPosition(eSmithyPosition.eStoneEvolution);
 		SetBlackSmithContents(eSmithyPosition.eStoneEvolution);
 
@@ -609,7 +609,7 @@ public class UIIndoorSmithy : UIForm
 			evo.Initialize();
 		}
 
-		ViewUIManager.Instance.OnOffRotation(Define.eViewUICameraPosition.Camera_Smithy, false);
+		ViewUIManager.Instance.OnOffRotation(Define.eViewUICameraPosition.Smithy, false);
 		SetBackgroundPosition(eSmithyPosition.eStoneEvolution);
 		SetBlackSmithContents(eSmithyPosition.eStoneEvolution);
 
@@ -646,7 +646,7 @@ public class UIIndoorSmithy : UIForm
 
 	public void BtnClick_ItemCompose(Teldetec.COMMON.ITEM clItem, long i64HeroID)
 	{
-		ViewUIManager.Instance.OnOffRotation(Define.eViewUICameraPosition.Camera_Smithy, false);
+		ViewUIManager.Instance.OnOffRotation(Define.eViewUICameraPosition.Smithy, false);
 
 		if (_uiSmithyItemSelect != null && _uiSmithyItemSelect.Visible == true)
 		{
@@ -691,7 +691,7 @@ public class UIIndoorSmithy : UIForm
 			_uiSmithyItemSelect.Close();
 		}
 
-		ViewUIManager.Instance.OnOffRotation(Define.eViewUICameraPosition.Camera_Smithy, false);
+		ViewUIManager.Instance.OnOffRotation(Define.eViewUICameraPosition.Smithy, false);
 
 		UISmithy_Item_Evolution uiItemEvolution = UIFormManager.Instance.GetUIForm<UISmithy_Item_Evolution>(
 			"Lobby_Smithy_Item_Evolution"
@@ -722,7 +722,7 @@ public class UIIndoorSmithy : UIForm
 			_uiSmithyItemSelect.Close();
 		}
 
-		ViewUIManager.Instance.OnOffRotation(Define.eViewUICameraPosition.Camera_Smithy, false);
+		ViewUIManager.Instance.OnOffRotation(Define.eViewUICameraPosition.Smithy, false);
 		UISmithy_Item_Transcend uiItemTranscend = UIFormManager.Instance.GetUIForm<UISmithy_Item_Transcend>(
 			"Smithy_Item_Transcend"
 			, "UI Root (2D)"
@@ -753,7 +753,7 @@ public class UIIndoorSmithy : UIForm
 			_uiSmithyItemSelect.Close();
 		}
 
-		ViewUIManager.Instance.OnOffRotation(Define.eViewUICameraPosition.Camera_Smithy, false);
+		ViewUIManager.Instance.OnOffRotation(Define.eViewUICameraPosition.Smithy, false);
 		UISmithy_Item_Awake uiItemAwake = UIFormManager.Instance.GetUIForm<UISmithy_Item_Awake>(
 			"Smithy_Item_Awake"
 			, "UI Root (2D)"
@@ -784,7 +784,7 @@ public class UIIndoorSmithy : UIForm
 			_uiSmithyItemSelect.Close();
 		}
 
-		ViewUIManager.Instance.OnOffRotation(Define.eViewUICameraPosition.Camera_Smithy, false);
+		ViewUIManager.Instance.OnOffRotation(Define.eViewUICameraPosition.Smithy, false);
 		UISmithy_Item_Option uiItemOption = UIFormManager.Instance.GetUIForm<UISmithy_Item_Option>(
 			"Smithy_Item_Option"
 			, "UI Root (2D)"
@@ -816,7 +816,7 @@ public class UIIndoorSmithy : UIForm
 			_uiSmithyItemSelect.Close();
 		}
 
-		ViewUIManager.Instance.OnOffRotation(Define.eViewUICameraPosition.Camera_Smithy, false);
+		ViewUIManager.Instance.OnOffRotation(Define.eViewUICameraPosition.Smithy, false);
 		UISmithy_SetChange uiItemChange = UIFormManager.Instance.GetUIForm<UISmithy_SetChange>(
 			"Smithy_Item_Set_Change"
 			, "UI Root (2D)"
@@ -847,7 +847,7 @@ public class UIIndoorSmithy : UIForm
 			_uiSmithyItemSelect.Close();
 		}
 
-		ViewUIManager.Instance.OnOffRotation(Define.eViewUICameraPosition.Camera_Smithy, false);
+		ViewUIManager.Instance.OnOffRotation(Define.eViewUICameraPosition.Smithy, false);
 		UISmithy_Item_Dismantle uiItemDismantle = UIFormManager.Instance.GetUIForm<UISmithy_Item_Dismantle>(
 			"Smithy_Item_Item_Dismantle"
 			, "UI Root (2D)"
@@ -871,7 +871,7 @@ public class UIIndoorSmithy : UIForm
 			_uiSmithyItemSelect.Close();
 		}
 
-		ViewUIManager.Instance.OnOffRotation(Define.eViewUICameraPosition.Camera_Smithy, false);
+		ViewUIManager.Instance.OnOffRotation(Define.eViewUICameraPosition.Smithy, false);
 
 		UISmithy_WeaponChange uiItemChange = UIFormManager.Instance.OpenUIForm<UISmithy_WeaponChange>(
 			"Lobby_InDoor_Smithy_WeaponChange"
@@ -916,7 +916,7 @@ public class UIIndoorSmithy : UIForm
 			return;
 		}
 
-		ViewUIManager.Instance.OnOffRotation(Define.eViewUICameraPosition.Camera_Smithy, bValue);
+		ViewUIManager.Instance.OnOffRotation(Define.eViewUICameraPosition.Smithy, bValue);
 
 		if (bValue)
 		{
@@ -949,36 +949,36 @@ public class UIIndoorSmithy : UIForm
 		switch (position)
 		{				
 			case eSmithyPosition.eMain:
-				User.Instance.ContentsType = Define.eContentsType.Smithy;
+				User.Instance.ContentsType = Define.eContentsType.BlackSmith;
 				break;
 			case eSmithyPosition.eStoneEvolution:
-				User.Instance.ContentsType = Define.eContentsType.Smithy_StoneEvolution;
+				User.Instance.ContentsType = Define.eContentsType.BlackSmith_StoneEvolution;
 				break;
 			case eSmithyPosition.eStrength:
-				User.Instance.ContentsType = Define.eContentsType.Smithy_Strength;
+				User.Instance.ContentsType = Define.eContentsType.BlackSmith_ItemStrength;
 				break;
 			case eSmithyPosition.eItemCompose:
-				User.Instance.ContentsType = Define.eContentsType.Smithy_ItemCompose;
+				User.Instance.ContentsType = Define.eContentsType.BlackSmith_ItemCompose;
 				break;
 			case eSmithyPosition.eInscription:
 				break;
 			case eSmithyPosition.eItemEvolution:
-				User.Instance.ContentsType = Define.eContentsType.Smithy_ItemEvolution;
+				User.Instance.ContentsType = Define.eContentsType.BlackSmith_ItemFusion;
 				break;
 			case eSmithyPosition.eItemTranscend:
-				User.Instance.ContentsType = Define.eContentsType.Smithy_ItemTranscend;
+				User.Instance.ContentsType = Define.eContentsType.BlackSmith_ItemTranscend;
 				break;
 			case eSmithyPosition.eItemAwake:
-				User.Instance.ContentsType = Define.eContentsType.Smithy_ItemAwake;
+				User.Instance.ContentsType = Define.eContentsType.BlackSmith_ItemAwake;
 				break;
 			case eSmithyPosition.eItemOptionChange:
-				User.Instance.ContentsType = Define.eContentsType.Smithy_ItemOptionChange;
+				User.Instance.ContentsType = Define.eContentsType.BlackSmith_ItemOptionChange;
 				break;
 			case eSmithyPosition.eItemDismantle:
-				User.Instance.ContentsType = Define.eContentsType.Smithy_ItemDismantle;
+				User.Instance.ContentsType = Define.eContentsType.BlackSmith_ItemDismantle;
 				break;
 			case eSmithyPosition.eWeaponChange:
-				User.Instance.ContentsType = Define.eContentsType.Smithy_ItemWeaponChange;
+				User.Instance.ContentsType = Define.eContentsType.BlackSmith_WeaponChange;
 				break;
 			default:
 				User.Instance.ContentsType = Define.eContentsType.None;
@@ -988,7 +988,7 @@ public class UIIndoorSmithy : UIForm
 
 	public void SetBackgroundPosition(eSmithyPosition position, bool isCameraSpeedFast = true)
 	{
-		Vector3 newVectorRotation = ViewUIManager.Instance.GetVectorCameraRotation(Define.eViewUICameraPosition.Camera_Smithy);
+		Vector3 newVectorRotation = ViewUIManager.Instance.GetVectorCameraRotation(Define.eViewUICameraPosition.Smithy);
 		Vector3 currentVectorRotation = newVectorRotation;
 
 		switch (position)
@@ -1122,7 +1122,7 @@ public class UIIndoorSmithy : UIForm
 			Destroy(tween);
 		}
 		
-		Vector3 newVectorRotation = ViewUIManager.Instance.GetVectorCameraRotation(Define.eViewUICameraPosition.Camera_Smithy);
+		Vector3 newVectorRotation = ViewUIManager.Instance.GetVectorCameraRotation(Define.eViewUICameraPosition.Smithy);
 
 		// 360도 넘어가는 부분이 있는 경우, Tween이 동해서 전체적인 CameraRotation 체크 합니다.
 		if (newVectorRotation.x > 180.0f)
@@ -1166,7 +1166,7 @@ public class UIIndoorSmithy : UIForm
 		}
 		
 		User.Instance.ShortCutInfo.Init();
-		ViewUIManager.Instance.OnOffRotation(Define.eViewUICameraPosition.Camera_Smithy, false);
+		ViewUIManager.Instance.OnOffRotation(Define.eViewUICameraPosition.Smithy, false);
 
 		m_isFadeOut = true;
 		
@@ -1176,7 +1176,7 @@ public class UIIndoorSmithy : UIForm
 		if (InHouse.Framework.StageSystem.GetCurrentStageID() == (int)EStage.STAGE_ID.STAGE_LOBBY)
 		{
 			bool BFade = true;
-			if (User.Instance.EnterLobbyState == Define.eBuildingType.Challenge)
+			if (User.Instance.EnterLobbyState == Define.eBuildingType.PVP)
 				BFade = false;
 			
 			UILobbyChallenge uiLobbyChallenge = UIFormManager.Instance.FindUIForm<UILobbyChallenge>("Lobby_Challenge");
@@ -1202,7 +1202,7 @@ public class UIIndoorSmithy : UIForm
 				UIFormManager.Instance.CloseUIForm<UIIndoorSmithy>("Lobby_InDoor_Smithy");
 			}
 
-			User.Instance.EnterLobbyState = Define.eBuildingType.STAGE_ID_MAX;
+			User.Instance.EnterLobbyState = Define.eBuildingType.BuildingTypeMAX;
 
 			UIBattleStageSelect uiStage = UIFormManager.Instance.FindUIForm<UIBattleStageSelect>("Lobby_Bat_StageSelect");
 			if (uiStage != null)
@@ -1236,8 +1236,8 @@ public class UIIndoorSmithy : UIForm
 
 		// NPC 대화 사운드
 		TableNPC_Talk_Audio.Instance.PlayTalkAudio(
-			Define.NPC_Building.Building_Blacksmith,
-			Define.NPC_Building_Action.Exit);
+			Define.NPC_Building.BLACKSMITH,
+			Define.NPC_Building_Action.BYE);
 	}
 
 	public void Close_ShortCut()

@@ -72,7 +72,7 @@ public class UISmithy_Stone_Evolution : UIForm
 		Close();
 
 		// 회전카메라 off 인게임 로비로 되돌아온다.
-		foundation.NrTSingleton<ViewUIManager>.Instance.OnOffRotation(Define.eViewUICameraPosition.eViewUICameraPosition_SmithyMain, true);
+		foundation.NrTSingleton<ViewUIManager>.Instance.OnOffRotation(Define.eViewUICameraPosition.Smithy, true);
 
 		UIFormManager.Instance.MoveBackTitle();
 

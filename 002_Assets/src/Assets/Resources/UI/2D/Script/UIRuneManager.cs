@@ -261,7 +261,7 @@ public class UIRuneManager : UIForm
 		foundation.NrTSingleton<ViewUIManager>.Instance.EnableViewUI( ViewUIManager.eViewType.ViewType_Rune );
 
 		// 화면을 덮는 웹UI 컨텐츠를 숨긴다.
-		User.Instance.ContentsType = Define.eContentsType.HIDE_ALL;
+		User.Instance.ContentsType = Define.eContentsType.RuneManagement;
 		
 		UIFormManager.Instance.OpenNewTitle( NrTSingleton<TableText>.Instance.GetTextByInterface("1460"), new UIPanelTitle.ClickDelegateBack( _onClickClose ), name, string.Empty, UIPanelTitle.eNotifyTransformePosition.eLeft );
 		
@@ -291,7 +291,7 @@ public class UIRuneManager : UIForm
 		UILobby.Instance.SetLobbyUITweenAlpha( true );
 
 		// 숨겨놓은 상단 탭을 다시 보이게 한다.
-		User.Instance.ContentsType = Define.eContentsType.NONE;
+		User.Instance.ContentsType = Define.eContentsType.None;
 	}
 
 	public void OpenInEquip()
@@ -774,7 +774,7 @@ public class UIRuneManager : UIForm
 
 		_tRuneInvenItem.InitRuneInInventory();
 		
-		User.Instance.ContentsType = Define.eContentsType.NONE;
+		User.Instance.ContentsType = Define.eContentsType.None;
 	}
 	
 	public override void CallbackClose()
@@ -1034,7 +1034,7 @@ public class UIRuneManager : UIForm
 		TsBundle.WWWItem item	= TsBundle.Holder.TryGetOrCreateBundle( strBundlePath, TsBundle.Option.defaultStackName );
 
 		item.SetCallback( _CompleteDownloadCallback, null );
-		item.SetItemType( TsBundle.ItemType.Prefab );
+		item.SetItemType( TsBundle.ItemType.GAMEOBJECT );
 
 		TsImmortal.bundleService.RequestDownloadCoroutine( item, TsBundle.DownGroup.Foreground, true );
 	}

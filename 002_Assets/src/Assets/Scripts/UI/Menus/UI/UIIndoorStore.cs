@@ -139,7 +139,7 @@ public class UIIndoorStore : UIForm
 		}
 
 		// 숍 음성 재생
-		NrTSingleton<TableNPC_Talk_Audio>.Instance.PlayTalkAudio(Define.NPC_Building.Indoor_Shop, Define.NPC_Building_Action.Open);
+		NrTSingleton<TableNPC_Talk_Audio>.Instance.PlayTalkAudio(Define.NPC_Building.SHOP, Define.NPC_Building_Action.GREETING);
 		
 		// 케시템 받을 우편 미리 받아오기
 		int mailCount = User.Instance.MailManager.GetMailCount(Teldetec.COMMON.eMailType.CashItem);
@@ -153,7 +153,7 @@ public class UIIndoorStore : UIForm
 
 		NrTSingleton<NrChattingManager>.Instance.SetActiveAllChattingUI(false);
 
-		User.Instance.ContentsType = Define.eContentsType.eCT_SHOP_OPEN;
+		User.Instance.ContentsType = Define.eContentsType.Shop;
 
 		User.Instance.IsEnterBuilding = true;
 
@@ -818,7 +818,7 @@ public class UIIndoorStore : UIForm
 		if ( StageSystem.GetCurrentStageID() == (int)Teldetec.Framework.Stage.Define.eSTAGE.BATTLE_STAGE_SELECT)
 		{
 			UIFormManager.Instance.MoveBackTitle();
-			User.Instance.ContentsType = Define.eContentsType.eCT_NONE;
+			User.Instance.ContentsType = Define.eContentsType.None;
 
 			UIBattleStageSelect kMenu = UIFormManager.Instance.FindUIForm<UIBattleStageSelect>("Lobby_Bat_StageSelect");
 			if (kMenu != null)
@@ -854,7 +854,7 @@ public class UIIndoorStore : UIForm
 
 			User.Instance.SetActionPowerRefreshInfo(0);
 
-			User.Instance.EnterLobbyState = Define.eBuildingType.eBuildingType_IndoorShop;
+			User.Instance.EnterLobbyState = Define.eBuildingType.Shop;
 
 			Close();
 		}
@@ -978,13 +978,13 @@ public class UIIndoorStore : UIForm
 
 			User.Instance.IsEnterBuilding = false;
 			User.Instance.AutoBuyGoldUIOpen = false;
-			User.Instance.ContentsType = Define.eContentsType.eCT_NONE;
+			User.Instance.ContentsType = Define.eContentsType.None;
 
 			UIHeroMessageBox kHeroMsg = UIFormManager.Instance.GetUIForm<UIHeroMessageBox>("HeroTalkBox");
 			kHeroMsg.HideMessage(TutorialManager.eMessageType.Max);
 
 			// 나갈 때 음성 재생.
-			NrTSingleton<TableNPC_Talk_Audio>.Instance.PlayTalkAudio(Define.NPC_Building.Indoor_Shop, Define.NPC_Building_Action.Close);
+			NrTSingleton<TableNPC_Talk_Audio>.Instance.PlayTalkAudio(Define.NPC_Building.SHOP, Define.NPC_Building_Action.BYE);
 
 			User.Instance.StartAutoEquipHero();
 

@@ -104,7 +104,7 @@ public class UISmithy_Evolution : UIForm
 
     private void _onClose()
     {
-        ViewUIManager.Instance.OnOffRotation(Define.eViewUICameraPosition.Smithy_Right, true);
+        ViewUIManager.Instance.OnOffRotation(Define.eViewUICameraPosition.Smithy, true);
 
         UIFormManager.Instance.MoveBackTitle();
 

@@ -50,7 +50,7 @@ public class UIWearableUseItemList : UIForm
 
     void _initialize()
     {
-        _eUserEquipItemPos = eUser_EquipItem_Pos.ITEM_0;
+        _eUserEquipItemPos = eUser_EquipItem_Pos.POS_0;
     }
 
     public bool SetItemList(ITEM[] items, eUser_EquipItem_Pos eUserEquipItemPos, Int64 excludeItemUnique = 0)
@@ -62,19 +62,19 @@ public class UIWearableUseItemList : UIForm
         ITEM item0 = null, item1 = null;
         switch (eUserEquipItemPos)
         {
-            case eUser_EquipItem_Pos.ITEM_0:
-                item0 = User.Instance.ItemInventory.GetUserEquipItem(eUser_EquipItem_Pos.ITEM_1);
-                item1 = User.Instance.ItemInventory.GetUserEquipItem(eUser_EquipItem_Pos.ITEM_2);
+            case eUser_EquipItem_Pos.POS_0:
+                item0 = User.Instance.ItemInventory.GetUserEquipItem(eUser_EquipItem_Pos.POS_1);
+                item1 = User.Instance.ItemInventory.GetUserEquipItem(eUser_EquipItem_Pos.POS_2);
                 break;
 
-            case eUser_EquipItem_Pos.ITEM_1:
-                item0 = User.Instance.ItemInventory.GetUserEquipItem(eUser_EquipItem_Pos.ITEM_0);
-                item1 = User.Instance.ItemInventory.GetUserEquipItem(eUser_EquipItem_Pos.ITEM_2);
+            case eUser_EquipItem_Pos.POS_1:
+                item0 = User.Instance.ItemInventory.GetUserEquipItem(eUser_EquipItem_Pos.POS_0);
+                item1 = User.Instance.ItemInventory.GetUserEquipItem(eUser_EquipItem_Pos.POS_2);
                 break;
 
-            case eUser_EquipItem_Pos.ITEM_2:
-                item0 = User.Instance.ItemInventory.GetUserEquipItem(eUser_EquipItem_Pos.ITEM_0);
-                item1 = User.Instance.ItemInventory.GetUserEquipItem(eUser_EquipItem_Pos.ITEM_1);
+            case eUser_EquipItem_Pos.POS_2:
+                item0 = User.Instance.ItemInventory.GetUserEquipItem(eUser_EquipItem_Pos.POS_0);
+                item1 = User.Instance.ItemInventory.GetUserEquipItem(eUser_EquipItem_Pos.POS_1);
                 break;
         }
 

@@ -56,7 +56,7 @@ public class UIIndoorBarracks : UIForm
         base.Open();
 
         NrTSingleton<ViewUIManager>.Instance.EnableViewUI(ViewUIManager.eViewType.ViewType_Barracks, _viewportTopLeft, _viewportBottomRight);
-        NrTSingleton<ViewUIManager>.Instance.OnOffRotation(Define.eViewUICameraPosition.POS_BARRACKS, true);
+        NrTSingleton<ViewUIManager>.Instance.OnOffRotation(Define.eViewUICameraPosition.Barrack, true);
 
         UILobbyMain uiLobbyMain = UIFormManager.Instance.GetUIForm<UILobbyMain>("Lobby_Main3");
         if (uiLobbyMain != null)
@@ -74,12 +74,12 @@ public class UIIndoorBarracks : UIForm
 
         if (User.Instance.m_EventTrigger.TutorialStep != 1)
         {
-            NrTSingleton<TableNPC_Talk_Audio>.Instance.PlayTalkAudio(Define.NPC_Building.BARRACKS, Define.NPC_Building_Action.OPEN);
+            NrTSingleton<TableNPC_Talk_Audio>.Instance.PlayTalkAudio(Define.NPC_Building.BARRACKS, Define.NPC_Building_Action.GREETING);
         }
 
         m_i32NPCINdex = 20004;
 
-        NrTableNpc_Talk tableNpcTalk = NrTSingleton<TableNpc_Talk>.Instance.Get(m_i32NPCINdex, Define.eNpcTalkCondition.ALWAYS);
+        NrTableNpc_Talk tableNpcTalk = NrTSingleton<TableNpc_Talk>.Instance.Get(m_i32NPCINdex, Define.eNpcTalkCondition.normal);
         m_strNPCText = NrTSingleton<TableText>.Instance.GetText(tableNpcTalk.LangType, tableNpcTalk.LangIndex);
 
         SetBottomMenuOnOff(true, true);
@@ -88,7 +88,7 @@ public class UIIndoorBarracks : UIForm
 
         NGUITools.SetActive(m_btMilitia.gameObject, false);
 
-        User.Instance.ContentsType = Define.eContentsType.BARRACKS;
+        User.Instance.ContentsType = Define.eContentsType.Barracks;
         
         User.Instance.IsEnterBuilding = true;
 
@@ -137,7 +137,7 @@ public class UIIndoorBarracks : UIForm
 
     private void _click_Close()
     {
-        NrTSingleton<ViewUIManager>.Instance.OnOffRotation(Define.eViewUICameraPosition.POS_BARRACKS, false);
+        NrTSingleton<ViewUIManager>.Instance.OnOffRotation(Define.eViewUICameraPosition.Barrack, false);
 
         UIFormManager.Instance.MoveBackTitle();
 
@@ -145,7 +145,7 @@ public class UIIndoorBarracks : UIForm
         if (uiMessageBox != null)
             uiMessageBox.HideMessage(TutorialManager.eMessageType.Max, false);
 
-        foundation.NrTSingleton<TableNPC_Talk_Audio>.Instance.PlayTalkAudio(Define.NPC_Building.BARRACKS, Define.NPC_Building_Action.CLOSE);
+        foundation.NrTSingleton<TableNPC_Talk_Audio>.Instance.PlayTalkAudio(Define.NPC_Building.BARRACKS, Define.NPC_Building_Action.BYE);
         NrAudioClipDownloaded.CloseSound_Building();
 
         bool isExitedBarracksAnim = true;
@@ -186,7 +186,7 @@ public class UIIndoorBarracks : UIForm
             NrTSingleton<ViewUIManager>.Instance.EnableViewUI(ViewUIManager.eViewType.ViewType_Lobby);
         }
 
-        User.Instance.ContentsType = Define.eContentsType.NON;
+        User.Instance.ContentsType = Define.eContentsType.None;
 
         UILobby.Instance.SetMainCamera( true );
         NrTSingleton<ViewUIManager>.Instance.ViewCamera.clearFlags = eCameraClearFlag;

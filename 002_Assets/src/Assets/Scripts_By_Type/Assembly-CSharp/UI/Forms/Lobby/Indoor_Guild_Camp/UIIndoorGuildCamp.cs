@@ -238,7 +238,7 @@ public class UIIndoorGuildCamp : UIForm
         User.Instance.Send_GS_RAIDMAPOPEN_REQ(RaidMapOpenType.GUILD);
         User.Instance.ShowGuildProduceInfo();
 
-        User.Instance.ContentsType = Define.eContentsType.RAID_CANP;
+        User.Instance.ContentsType = Define.eContentsType.Guild;
 
         CheckGuildMakeNotice();
         CheckGuildInfoNotice();
@@ -488,7 +488,7 @@ public class UIIndoorGuildCamp : UIForm
 
         if (InHouse.Framework.StageSystem.GetCurrentStageID() == 8)
         {
-            User.Instance.ContentsType = Define.eContentsType.NONE;
+            User.Instance.ContentsType = Define.eContentsType.None;
         }
 
         if (UILobby.Instance != null)
@@ -532,7 +532,7 @@ public class UIIndoorGuildCamp : UIForm
     public void Click_Close()
     {
         UIFormManager.Instance.MoveBackTitle();
-        User.Instance.ContentsType = Define.eContentsType.NONE;
+        User.Instance.ContentsType = Define.eContentsType.None;
 
         User.Instance.StartAutoEquipHero();
 
@@ -684,7 +684,7 @@ public class UIIndoorGuildCamp : UIForm
         TsBundle.WWWItem wItem = TsBundle.Holder.TryGetOrCreateBundle(assetPath, TsBundle.Option.defaultStackName);
 
         wItem.SetCallback(_CompleteNPCDownloadCallback);
-        wItem.SetItemType(TsBundle.ItemType.BUILDING);
+        wItem.SetItemType(TsBundle.ItemType.GAMEOBJECT);
 
         TsImmortal.bundleService.RequestDownloadCoroutine(wItem);
     }

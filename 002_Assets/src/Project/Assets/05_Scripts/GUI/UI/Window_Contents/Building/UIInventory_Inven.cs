@@ -788,7 +788,7 @@ public class UIInventory_Inven : CMovePanel
         _isShow = false;
         
         UIFormManager.Instance.MoveBackTitle();
-        User.Instance.ContentsType = Define.eContentsType.Normal;
+        User.Instance.ContentsType = Define.eContentsType.None;
 
         User.Instance.IsEnterBuilding = false;
         Hide();
