@@ -1,0 +1,92 @@
+using System.Collections.Generic;
+using Teldetec.COMMON;
+using UnityEngine;
+using Xunit;
+
+// The items part: inventory, smithy and rune forms as the game drives them, and the rules they rest on.
+public class ItemsTests
+{
+    static T Control<T>(UIForm form, string name) where T : Component
+    {
+        return UIForm.FindControl(form.transform, name).GetComponent<T>();
+    }
+
+    // Dismantle and the lucky roulette show what came in the item-got popup; its OK button closes it and
+    // tells the form that opened it, once.
+    [Fact]
+    public void ItemGotPopupShowsTheItemAndItsOkButtonClosesAndTellsTheOpener()
+    {
+        UILuckyRoulette_ItemGet itemGet = UIFormManager.Instance.GetUIForm<UILuckyRoulette_ItemGet>(
+            "Inn_LuckyRoulette_ItemGet", "UI Root (2D)", TsLoadRequest.LoadType.None);
+        cl_ITEM_DATA got = new cl_ITEM_DATA();
+        got.clItem.i32ItemUnique = 50001;
+        got.clItem.i64ItemNum = 3;
+        int closed = 0;
+
+        itemGet.SetItem(got);
+        itemGet.Open();
+        itemGet.OnClickClose = () => closed++;
+
+        Assert.True(itemGet.Visible);
+        Assert.Equal(50001, itemGet.ItemData.clItem.i32ItemUnique);
+        Assert.Equal("x3", Control<UILabel>(itemGet, "Label_ItemNum").text);
+
+        Control<UIButton>(itemGet, "Btn_OK").OnClick();
+        Assert.False(itemGet.Visible);
+        Assert.Equal(1, closed);
+        Assert.Null(itemGet.OnClickClose);
+    }
+
+    // The server sends rune counts after each change: they replace the held count, a rune at 0 leaves the
+    // inventory, and the "new" state bit is cleared for all runes at once.
+    [Fact]
+    public void RuneInventoryTakesTheCountsAfterEachChange()
+    {
+        CRuneInventory inven = new CRuneInventory();
+        clRUNE_INFO rune = new clRUNE_INFO();
+        rune.eRuneType = COMMON_Type.eRUNETYPE.RUNETYPE_ATTACK;
+        rune.i32RuneUnique = 7001;
+        rune.i64RuneNum = 2;
+        rune.i64StateAtb = CRuneInventory.RUNE_STATEATB_NEW;
+        inven.AddRuneInvenInfo(rune);
+        inven.AddRuneInveNum(7002, COMMON_Type.eRUNETYPE.RUNETYPE_HP, 5);
+
+        inven.DecRuneInveNum(7001, 1, CRuneInventory.RUNE_STATEATB_NEW);
+        Assert.Equal(1, inven.GetRuneInvenNum(7001));
+        Assert.True(inven.CheckNewRune());
+
+        inven.AllRuneDelStateAtb(CRuneInventory.RUNE_STATEATB_NEW);
+        Assert.False(inven.CheckNewRune());
+
+        inven.DecRuneInveNum(7002, 0);
+        List<CRuneInvenInfo> lines = null;
+        inven.GetCopyRuneInvenInfo(ref lines);
+        Assert.Single(lines);
+        Assert.Equal(7001, lines[0].RuneInfo.i32RuneUnique);
+        Assert.Equal(0, inven.GetRuneInvenNum(7002));
+    }
+
+    // A rune set in a page slot is found by page, type and slot; taking it off leaves the slot empty.
+    [Fact]
+    public void RuneEquipSlotsAreKeptByPageTypeAndSlot()
+    {
+        CRuneInventory inven = new CRuneInventory();
+        clRUNE_EQUIP_INFO equip = new clRUNE_EQUIP_INFO();
+        equip.i16InvPage = 1;
+        equip.eRuneType = COMMON_Type.eRUNETYPE.RUNETYPE_DEFENCE;
+        equip.i16InvenIndex = 2;
+        equip.i32RuneUnique = 7101;
+        equip.i64RuneNum = 1;
+
+        inven.AddRuneEquipInfo(equip);
+
+        clRUNE_EQUIP_INFO[] slots = inven.GetRuneEquipInfo(1, COMMON_Type.eRUNETYPE.RUNETYPE_DEFENCE);
+        Assert.Equal(3, slots.Length);
+        Assert.Equal(7101, slots[2].i32RuneUnique);
+        Assert.Null(inven.GetRuneEquipInfo(0, COMMON_Type.eRUNETYPE.RUNETYPE_DEFENCE));
+        Assert.Equal(7101, inven.GetRuneEquipInfoByRuneType(1, COMMON_Type.eRUNETYPE.RUNETYPE_DEFENCE, 2).i32RuneUnique);
+
+        inven.InitRuneEquipInfo(equip);
+        Assert.Null(inven.GetRuneEquipInfoByRuneType(1, COMMON_Type.eRUNETYPE.RUNETYPE_DEFENCE, 2));
+    }
+}
