@@ -307,7 +307,7 @@ public class UIItemDetailPopup
                     showEquip = true;
                     showUnequip = true;
 
-                    if (item.IsStateAtb((long)eItemStateAtb.STATE_ATB_LOCK) == true)
+                    if (item.IsStateAtb((long)eITEM_STATEATB.ITEM_STATEATB_LOCK) == true)
                     {
                         _btnEquip[0].isEnabled = false;
                     }
@@ -471,7 +471,7 @@ public class UIItemDetailPopup
         NGUITools.SetActive(_goPanel, true);
 
         // 새로운 아이템이면 해당 표식 보이기 
-        if (item.IsStateAtb((long)eItemStateAtb.STATE_ATB_NEW) == true)
+        if (item.IsStateAtb((long)eITEM_STATEATB.ITEM_STATEATB_NEW) == true)
         {
             NGUITools.SetActive(m_spNewItem.gameObject, true);
         }
@@ -481,7 +481,7 @@ public class UIItemDetailPopup
         }
 
         // 잠금인지 
-        if (item.IsStateAtb((long)eItemStateAtb.STATE_ATB_LOCK) == true)
+        if (item.IsStateAtb((long)eITEM_STATEATB.ITEM_STATEATB_LOCK) == true)
         {
             NGUITools.SetActive(m_spLockItem.gameObject, true);
         }
@@ -524,7 +524,7 @@ public class UIItemDetailPopup
     {
         if (_item != null)
         {
-            if (_item.IsStateAtb((long)eItemStateAtb.STATE_ATB_LOCK) == true)
+            if (_item.IsStateAtb((long)eITEM_STATEATB.ITEM_STATEATB_LOCK) == true)
             {
                 NGUITools.SetActive(m_lbLock.gameObject, false);
                 NGUITools.SetActive(m_lbUnlock.gameObject, true);

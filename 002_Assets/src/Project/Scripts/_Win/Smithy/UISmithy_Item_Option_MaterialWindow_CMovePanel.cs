@@ -206,7 +206,7 @@ public class UISmithy_Item_Option_MaterialWindow_CMovePanel : CMovePanel
         }
 
         // 잠김 상태인지 확인
-        if (uiInventoryItem.Item.IsStateAtb((long)eITEM_STATEATB.LOCK) == true)
+        if (uiInventoryItem.Item.IsStateAtb((long)eITEM_STATEATB.ITEM_STATEATB_LOCK) == true)
         {
             UIFormManager.Instance.OpenNotify(TableText.Instance.GetTextByNotify("196"), 2.5f);
             return;

@@ -224,7 +224,7 @@ public class UISmithy_Evolution_MaterialSelect : CMovePanel
         if (_Item_Material.i64ItemID == _Item_Dest.i64ItemID)
             return false;
 
-        if (_Item_Material.IsStateAtb(ITEM.ITEM_STATUS.LOCK))
+        if (_Item_Material.IsStateAtb((long)eITEM_STATEATB.ITEM_STATEATB_LOCK))
             return false;
 
         ITEM_INFO tableItem_Material = foundation.NrTSingleton<ItemManager>.Instance.GetItemInfo(_Item_Material.i32ItemUnique);
@@ -274,7 +274,7 @@ public class UISmithy_Evolution_MaterialSelect : CMovePanel
         }
 
         // Lock ITEM Select
-        if (_selectedMaterial_ITEM.IsStateAtb(ITEM.ITEM_STATUS.LOCK))
+        if (_selectedMaterial_ITEM.IsStateAtb((long)eITEM_STATEATB.ITEM_STATEATB_LOCK))
         {
             UIFormManager.Instance.OpenNotify(foundation.NrTSingleton<TableText>.Instance.GetTextByNotify("196"), 2.5f);
             return;

@@ -193,17 +193,17 @@ public class UISmithy_Item_Option_OptionWindow_CMovePanel : CMovePanel
                     continue;
                 }
 
-                if (i == 0 && _clItem_BaseItem.IsStateAtb((int)ITEM.eATB.ITEM_OPT1_USER_LOCKED))
+                if (i == 0 && _clItem_BaseItem.IsStateAtb((int)eITEM_STATEATB.ITEM_STATEATB_OPT1_USER_LOCKED))
                 {
                     continue;
                 }
 
-                if (i == 1 && _clItem_BaseItem.IsStateAtb((int)ITEM.eATB.ITEM_OPT2_USER_LOCKED))
+                if (i == 1 && _clItem_BaseItem.IsStateAtb((int)eITEM_STATEATB.ITEM_STATEATB_OPT2_USER_LOCKED))
                 {
                     continue;
                 }
 
-                if (i == 2 && _clItem_BaseItem.IsStateAtb((int)ITEM.eATB.ITEM_OPT3_USER_LOCKED))
+                if (i == 2 && _clItem_BaseItem.IsStateAtb((int)eITEM_STATEATB.ITEM_STATEATB_OPT3_USER_LOCKED))
                 {
                     continue;
                 }
@@ -469,7 +469,7 @@ public class UISmithy_Item_Option_OptionWindow_CMovePanel : CMovePanel
             {
                 if (i == (int)eOPTION_SLOT.OPTION_1)
                 {
-                    if (_clItem_BaseItem.IsStateAtb((int)ITEM.eATB.ITEM_OPT1_USER_LOCKED))
+                    if (_clItem_BaseItem.IsStateAtb((int)eITEM_STATEATB.ITEM_STATEATB_OPT1_USER_LOCKED))
                     {
                         _btnOption_Lock[i].gameObject.SetActive(false);
                         _btnOption_Lock[i].isEnabled = true;
@@ -489,7 +489,7 @@ public class UISmithy_Item_Option_OptionWindow_CMovePanel : CMovePanel
                 }
                 else if (i == (int)eOPTION_SLOT.OPTION_2)
                 {
-                    if (_clItem_BaseItem.IsStateAtb((int)ITEM.eATB.ITEM_OPT2_USER_LOCKED))
+                    if (_clItem_BaseItem.IsStateAtb((int)eITEM_STATEATB.ITEM_STATEATB_OPT2_USER_LOCKED))
                     {
                         _btnOption_Lock[i].gameObject.SetActive(false);
                         _btnOption_Lock[i].isEnabled = true;
@@ -509,7 +509,7 @@ public class UISmithy_Item_Option_OptionWindow_CMovePanel : CMovePanel
                 }
                 else if (i == (int)eOPTION_SLOT.OPTION_3)
                 {
-                    if (_clItem_BaseItem.IsStateAtb((int)ITEM.eATB.ITEM_OPT3_USER_LOCKED))
+                    if (_clItem_BaseItem.IsStateAtb((int)eITEM_STATEATB.ITEM_STATEATB_OPT3_USER_LOCKED))
                     {
                         _btnOption_Lock[i].gameObject.SetActive(false);
                         _btnOption_Lock[i].isEnabled = true;
@@ -591,7 +591,7 @@ public class UISmithy_Item_Option_OptionWindow_CMovePanel : CMovePanel
 
         if (null != _clItem_Material)
         {
-            _clItem_Material.DelStateAtb((int)ITEM.eATB.ITEM_SELECTED);
+            _clItem_Material.DelStateAtb((int)eITEM_STATEATB.ITEM_STATEATB_SELECTED);
             _uiInventoryItem[(int)eItemSlot.MATERIAL_ITEM].SetData(_clItem_Material);
         }
 

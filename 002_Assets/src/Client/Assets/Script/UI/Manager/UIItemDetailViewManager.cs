@@ -198,7 +198,7 @@ public class UIItemDetailViewManager : UIForm
             return;
         }
 
-        if ( User.Instance.Send_GS_ITEM_MOVE_REQ( _selectHeroSerialNum, (short)eITEM_MOVE_ACTION.EQUIP_ITEM, (short)(eEquipItemPosType), 
+        if ( User.Instance.Send_GS_ITEM_MOVE_REQ( _selectHeroSerialNum, (short)eITEM_MOVE_CONTENT.HERO_EQUIP, (short)(eEquipItemPosType), 
                                                          item, eITEM_MOVE_CONTENT.NONE_TYPE) == false)
         {
             return;
@@ -215,7 +215,7 @@ public class UIItemDetailViewManager : UIForm
             return;
         }
 
-        if ( User.Instance.Send_GS_ITEM_MOVE_REQ( _selectHeroSerialNum, (short)eITEM_MOVE_ACTION.UNEQUIP_ITEM,
+        if ( User.Instance.Send_GS_ITEM_MOVE_REQ( _selectHeroSerialNum, (short)eITEM_MOVE_CONTENT.HERO_UNEQUIP,
                                                          (short)eEQUIPITEM_POSTYPE.EQUIPITEM_POSTYPE_NONE, item,
                                                          eITEM_MOVE_CONTENT.NONE_TYPE) == false )
         {

@@ -131,7 +131,7 @@ public class UISmithy_Item_Compose_MaterialWindow_CMovePanel : CMovePanel
                     continue;
                 }
 
-                if (items[i].IsStateAtb((long)eEQUIPITEM_STATUS.Status_Locked) == true)
+                if (items[i].IsStateAtb((long)eITEM_STATEATB.ITEM_STATEATB_LOCK) == true)
                 {
                     continue;
                 }
@@ -188,7 +188,7 @@ public class UISmithy_Item_Compose_MaterialWindow_CMovePanel : CMovePanel
 
         TsAudioManager.Container.RequestAudioClip("UI_COMMON", "BUTTON", "TOUCH", NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay);
 
-        if (uiInventoryItem.Item.IsStateAtb((long)eEQUIPITEM_STATUS.Status_Locked) == true)
+        if (uiInventoryItem.Item.IsStateAtb((long)eITEM_STATEATB.ITEM_STATEATB_LOCK) == true)
         {
             UIFormManager.Instance.OpenNotify(NrTSingleton<TableText>.Instance.GetTextByNotify("196"), 2.5f, 0f);
             return;
