@@ -100,7 +100,7 @@ public class UITeamEdit_InviteFriend : UIForm
 
         m_ListUserInfo.Clear();
         #region Friend List
-        List<UIFriendListItem.FriendItemInfo> _FriendList = User.Instance.FriendManager.GetFriendListByType(Define.eFriendListType.FRIEND);
+        List<UIFriendListItem.FriendItemInfo> _FriendList = User.Instance.FriendManager.GetFriendListByType(Define.eFriendListType.FRIEND_LIST_FRIEND);
         if (_FriendList != null)
         {
             for (int i = 0; i < _FriendList.Count; ++i)

@@ -6,7 +6,7 @@ using PROTOCOL;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
 using Teldetec.COMMON;
-using Define;
+using static Define;
 using foundation;
 using MelreLix;
 using InHouse.Framework;

@@ -10,7 +10,7 @@ using Core.Memory;
 using foundation;
 using static MelreLix.TimesUtility;
 using MelreLix;
-using Define;
+using static Define;
 using TsBundle;
 
 public class CFriendManager
@@ -24,7 +24,7 @@ public class CFriendManager
 	private Dictionary<eFriendListType, List<UIFriendListItem.FriendItemInfo>> _dicFriendInfo = new Dictionary<eFriendListType, List<UIFriendListItem.FriendItemInfo>>();
 	private Dictionary<long, UIFriendListItem.FriendItemInfo> _dicAllFriend = new Dictionary<long, UIFriendListItem.FriendItemInfo>();
 	private int[] _FriendCount = new int[5];	//	친구 상태별 Count
-	private bool[] _NewFriendNotify = new bool[(int)eFriendListType.END];//	친구창에서 각 리스트별 new표시를 위한 bool값
+	private bool[] _NewFriendNotify = new bool[(int)eFriendListType.FRIEND_LIST_MAX];//	친구창에서 각 리스트별 new표시를 위한 bool값
 
 	private CDelayTime _timeUpdate_Recommandlist = new CDelayTime();
 
@@ -33,7 +33,7 @@ public class CFriendManager
 	private Dictionary<eFriendSortType, Delegate_FriendSort> _dicFriendSort = new Dictionary<eFriendSortType, Delegate_FriendSort>();
 
 	public int FriendCount { get { return _FriendCount[(int)eFRIEND_STATE.eFRIEND_STATE_FRIEND]; } }
-	public int FriendRequestCount { get { return _FriendCount[(int)eFriendListType.FriendRequest]; } }
+	public int FriendRequestCount { get { return _FriendCount[(int)eFriendListType.FRIEND_LIST_REQUEST]; } }
 
 	public CFriendManager()
 	{
@@ -53,20 +53,20 @@ public class CFriendManager
 		FriendSortType = eFriendSortType.SORT_NAME;
 		SortDirection = true; // true : 내림차순, false : 오름차순
 
-		_dicFriendInfo.Add(eFriendListType.Friend, new List<UIFriendListItem.FriendItemInfo>());
-		_dicFriendInfo.Add(eFriendListType.Recommand, new List<UIFriendListItem.FriendItemInfo>());
-		_dicFriendInfo.Add(eFriendListType.FriendRequest, new List<UIFriendListItem.FriendItemInfo>());
-		_dicFriendInfo.Add(eFriendListType.ReceiveFriendRequest, new List<UIFriendListItem.FriendItemInfo>());
+		_dicFriendInfo.Add(eFriendListType.FRIEND_LIST_FRIEND, new List<UIFriendListItem.FriendItemInfo>());
+		_dicFriendInfo.Add(eFriendListType.FRIEND_LIST_FIND, new List<UIFriendListItem.FriendItemInfo>());
+		_dicFriendInfo.Add(eFriendListType.FRIEND_LIST_REQUEST, new List<UIFriendListItem.FriendItemInfo>());
+		_dicFriendInfo.Add(eFriendListType.FRIEND_LIST_ACCEPT, new List<UIFriendListItem.FriendItemInfo>());
 
 		for (int i = 0; i < _FriendCount.Length; ++i)
 		{
 			_FriendCount[i] = 0;
 		}
 
-		_NewFriendNotify[(int)eFriendListType.Friend] = false;
-		_NewFriendNotify[(int)eFriendListType.Recommand] = false;
-		_NewFriendNotify[(int)eFriendListType.FriendRequest] = false;
-		_NewFriendNotify[(int)eFriendListType.ReceiveFriendRequest] = false;
+		_NewFriendNotify[(int)eFriendListType.FRIEND_LIST_FRIEND] = false;
+		_NewFriendNotify[(int)eFriendListType.FRIEND_LIST_FIND] = false;
+		_NewFriendNotify[(int)eFriendListType.FRIEND_LIST_REQUEST] = false;
+		_NewFriendNotify[(int)eFriendListType.FRIEND_LIST_ACCEPT] = false;
 	}
 
 	//	추천친구 리스트과 친구리스트의 뷰의 개수가 다르기 때문에 추천친구 정보는 따로 Initialize
@@ -77,7 +77,7 @@ public class CFriendManager
 		{
 			UIFriendListItem.FriendItemInfo itemInfo = new UIFriendListItem.FriendItemInfo();
 			itemInfo.Init();
-			_dicFriendInfo[eFriendListType.Recommand].Add(itemInfo);
+			_dicFriendInfo[eFriendListType.FRIEND_LIST_FIND].Add(itemInfo);
 		}
 
 		_timeUpdate_Recommandlist.Set(NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.FriendRecommandListUpdateTime));
@@ -97,10 +97,10 @@ public class CFriendManager
 
 	public void InitFriendInfo()
 	{
-		_dicFriendInfo[eFriendListType.Friend].Clear();
-		_dicFriendInfo[eFriendListType.Recommand].Clear();
-		_dicFriendInfo[eFriendListType.FriendRequest].Clear();
-		_dicFriendInfo[eFriendListType.ReceiveFriendRequest].Clear();
+		_dicFriendInfo[eFriendListType.FRIEND_LIST_FRIEND].Clear();
+		_dicFriendInfo[eFriendListType.FRIEND_LIST_FIND].Clear();
+		_dicFriendInfo[eFriendListType.FRIEND_LIST_REQUEST].Clear();
+		_dicFriendInfo[eFriendListType.FRIEND_LIST_ACCEPT].Clear();
 
 		for (int i = 0; i < _FriendCount.Length; ++i)
 		{
@@ -109,10 +109,10 @@ public class CFriendManager
 		_dicAllFriend.Clear();
 		_Friend_UserInfo.Init();
 
-		_NewFriendNotify[(int)eFriendListType.Friend] = false;
-		_NewFriendNotify[(int)eFriendListType.Recommand] = false;
-		_NewFriendNotify[(int)eFriendListType.FriendRequest] = false;
-		_NewFriendNotify[(int)eFriendListType.ReceiveFriendRequest] = false;
+		_NewFriendNotify[(int)eFriendListType.FRIEND_LIST_FRIEND] = false;
+		_NewFriendNotify[(int)eFriendListType.FRIEND_LIST_FIND] = false;
+		_NewFriendNotify[(int)eFriendListType.FRIEND_LIST_REQUEST] = false;
+		_NewFriendNotify[(int)eFriendListType.FRIEND_LIST_ACCEPT] = false;
 
 		_maxRecommandListCount = 0;
 		_timeUpdate_Recommandlist.Stop();
@@ -401,10 +401,10 @@ public class CFriendManager
 	{
 		for (short i = 0; i < _maxRecommandListCount; ++i)
 		{
-			if (_dicFriendInfo[eFriendListType.Recommand][i] == null)
+			if (_dicFriendInfo[eFriendListType.FRIEND_LIST_FIND][i] == null)
 				continue;
 
-			_dicFriendInfo[eFriendListType.Recommand][i].Init();
+			_dicFriendInfo[eFriendListType.FRIEND_LIST_FIND][i].Init();
 		}
 
 		_FriendCount[(int)eFRIEND_STATE.eFRIEND_STATE_NONE] = 0;
@@ -416,7 +416,7 @@ public class CFriendManager
 		if (index >= _maxRecommandListCount)
 			return;
 
-		_dicFriendInfo[eFriendListType.Recommand][index].Set(info);
+		_dicFriendInfo[eFriendListType.FRIEND_LIST_FIND][index].Set(info);
 
 		_FriendCount[(int)eFRIEND_STATE.eFRIEND_STATE_NONE]++;
 	}
@@ -425,12 +425,12 @@ public class CFriendManager
 	{
 		if (index < 0 || index >= _maxRecommandListCount) return null;
 
-		return _dicFriendInfo[eFriendListType.Recommand][index];
+		return _dicFriendInfo[eFriendListType.FRIEND_LIST_FIND][index];
 	}
 
 	public List<UIFriendListItem.FriendItemInfo> GetRecommandInfo()
 	{
-		return _dicFriendInfo[eFriendListType.Recommand];
+		return _dicFriendInfo[eFriendListType.FRIEND_LIST_FIND];
 	}
 
 	//	friendzonedata의 recommandlist string으로 받음
@@ -449,7 +449,7 @@ public class CFriendManager
 
 		for (int i = 0; i < _maxRecommandListCount; ++i)
 		{
-			info = _dicFriendInfo[eFriendListType.Recommand][i].FriendInfo;
+			info = _dicFriendInfo[eFriendListType.FRIEND_LIST_FIND][i].FriendInfo;
 			target = TKMarshal.NEWString(info.Name);
 
 			// 입력받은 이름과 추천친구의 이름이 일치하는지
@@ -633,17 +633,17 @@ public class CFriendManager
 
 	public void SetNewFriendNotify(eFRIEND_STATE state, bool bNotify)
 	{
-		eFriendListType type = eFriendListType.END;
+		eFriendListType type = eFriendListType.FRIEND_LIST_MAX;
 		switch (state)
 		{
 			case eFRIEND_STATE.eFRIEND_STATE_FRIEND:
-				type = eFriendListType.Friend;
+				type = eFriendListType.FRIEND_LIST_FRIEND;
 				break;
 			case eFRIEND_STATE.eFRIEND_STATE_REQUEST:
-				type = eFriendListType.ReceiveFriendRequest;
+				type = eFriendListType.FRIEND_LIST_ACCEPT;
 				break;
 			case eFRIEND_STATE.eFRIEND_STATE_ACCEPT:
-				type = eFriendListType.FriendRequest;
+				type = eFriendListType.FRIEND_LIST_REQUEST;
 				break;
 			case eFRIEND_STATE.REJECT:
 				return;
@@ -654,9 +654,9 @@ public class CFriendManager
 
 	public void SetNewFriendNotify(eFriendListType type, bool bNotify)
 	{
-		if (type == eFriendListType.END)
+		if (type == eFriendListType.FRIEND_LIST_MAX)
 		{
-			for (int i = (int)eFriendListType.Friend; i < (int)eFriendListType.END; i++)
+			for (int i = (int)eFriendListType.FRIEND_LIST_FRIEND; i < (int)eFriendListType.FRIEND_LIST_MAX; i++)
 			{
 				_NewFriendNotify[i] = bNotify;
 			}
@@ -671,9 +671,9 @@ public class CFriendManager
 	{
 		bool bReturn = false;
 
-		if (type == eFriendListType.END)
+		if (type == eFriendListType.FRIEND_LIST_MAX)
 		{
-			bReturn = (_NewFriendNotify[(int)eFriendListType.Friend] || _NewFriendNotify[(int)eFriendListType.ReceiveFriendRequest]);
+			bReturn = (_NewFriendNotify[(int)eFriendListType.FRIEND_LIST_FRIEND] || _NewFriendNotify[(int)eFriendListType.FRIEND_LIST_ACCEPT]);
 		}
 		else
 		{
@@ -757,11 +757,11 @@ public class CFriendManager
 	
 	private void _UpdateFriendList(bool AddOrDelete, UIFriendListItem.FriendItemInfo iteminfo)
 	{
-		eFriendListType type = eFriendListType.END;
+		eFriendListType type = eFriendListType.FRIEND_LIST_MAX;
 
 		type = GetFriendListTypeByFriendState((eFRIEND_STATE)iteminfo.FriendInfo.FriendState);
 
-		if (type == eFriendListType.END)
+		if (type == eFriendListType.FRIEND_LIST_MAX)
 		{
 			return;
 		}
@@ -780,20 +780,20 @@ public class CFriendManager
 	#region uifriend 함수
 	public eFriendListType GetFriendListTypeByFriendState(eFRIEND_STATE state)
 	{
-		eFriendListType type = eFriendListType.END;
+		eFriendListType type = eFriendListType.FRIEND_LIST_MAX;
 		switch (state)
 		{
 			case eFRIEND_STATE.eFRIEND_STATE_FRIEND:
-				type = eFriendListType.Friend;
+				type = eFriendListType.FRIEND_LIST_FRIEND;
 				break;
 			case eFRIEND_STATE.eFRIEND_STATE_NONE:
-				type = eFriendListType.Recommand;
+				type = eFriendListType.FRIEND_LIST_FIND;
 				break;
 			case eFRIEND_STATE.eFRIEND_STATE_ACCEPT:
-				type = eFriendListType.FriendRequest;
+				type = eFriendListType.FRIEND_LIST_REQUEST;
 				break;
 			case eFRIEND_STATE.eFRIEND_STATE_REQUEST:
-				type = eFriendListType.ReceiveFriendRequest;
+				type = eFriendListType.FRIEND_LIST_ACCEPT;
 				break;
 		}
 
@@ -955,12 +955,12 @@ public class CFriendManager
 	public bool IsAllSendPoint()
 	{
 		bool result = false;
-		for (int i = 0; i < _dicFriendInfo[eFriendListType.Friend].Count; i++)
+		for (int i = 0; i < _dicFriendInfo[eFriendListType.FRIEND_LIST_FRIEND].Count; i++)
 		{
-			if (_dicFriendInfo[eFriendListType.Friend][i] == null) continue;
-			if (_dicFriendInfo[eFriendListType.Friend][i].FriendID < 1) continue;
+			if (_dicFriendInfo[eFriendListType.FRIEND_LIST_FRIEND][i] == null) continue;
+			if (_dicFriendInfo[eFriendListType.FRIEND_LIST_FRIEND][i].FriendID < 1) continue;
 
-			result = IsSendPoint(_dicFriendInfo[eFriendListType.Friend][i].FriendInfo.SendPointTime);
+			result = IsSendPoint(_dicFriendInfo[eFriendListType.FRIEND_LIST_FRIEND][i].FriendInfo.SendPointTime);
 			
 			if(result) break;
 		}
@@ -974,12 +974,12 @@ public class CFriendManager
 	*/
 	public bool IsAllReceivePoint()
 	{
-		for (int i = 0; i < _dicFriendInfo[eFriendListType.Friend].Count; i++)
+		for (int i = 0; i < _dicFriendInfo[eFriendListType.FRIEND_LIST_FRIEND].Count; i++)
 		{
-			if (_dicFriendInfo[eFriendListType.Friend][i] == null) continue;
-			if (_dicFriendInfo[eFriendListType.Friend][i].FriendID < 1) continue;
+			if (_dicFriendInfo[eFriendListType.FRIEND_LIST_FRIEND][i] == null) continue;
+			if (_dicFriendInfo[eFriendListType.FRIEND_LIST_FRIEND][i].FriendID < 1) continue;
 		
-			if (_dicFriendInfo[eFriendListType.Friend][i].FriendInfo.ReceivePoint)
+			if (_dicFriendInfo[eFriendListType.FRIEND_LIST_FRIEND][i].FriendInfo.ReceivePoint)
 			{
 				return true;
 			}

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Teldetec.Framework.Stage;
-using Define;
+using static Define;
 
 public class BushUnique : MonoBehaviour
 {

@@ -495,6 +495,7 @@ public static class Define
 		FRIEND_LIST_FIND	= 1,
 		FRIEND_LIST_ACCEPT	= 2,
 		FRIEND_LIST_REQUEST = 3,
+		ALL					= 5,
 		FRIEND_LIST_MAX		= 4, 
 	};
 

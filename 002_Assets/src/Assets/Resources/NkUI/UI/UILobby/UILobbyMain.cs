@@ -487,7 +487,7 @@ public class UILobbyMain : UIForm
         bool bNotify = User.Instance.MailManager.GetNewMailNotify(eMailType.whisper);
         SetMailNotify(bNotify);
 
-        bNotify = User.Instance.FriendManager.GetNewFriendNotify(Define.eFriendListType.Max);
+        bNotify = User.Instance.FriendManager.GetNewFriendNotify(Define.eFriendListType.FRIEND_LIST_MAX);
         UpdateFriendNotify(); //덮어쓰기 없이 업데이트! 
 
         SetInvenNotify(User.Instance.ItemInventory.CheckNewAddItem());

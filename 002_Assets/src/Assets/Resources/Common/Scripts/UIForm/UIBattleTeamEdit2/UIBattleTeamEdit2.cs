@@ -1791,7 +1791,7 @@ public class UIBattleTeamEdit2 : UIForm
 			return;
 		}
 		
-		List<UIFriendListItem.FriendItemInfo> friendItemSortList = User.Instance.FriendManager.GetFriendListByType(Define.eFriendListType.eAll);
+		List<UIFriendListItem.FriendItemInfo> friendItemSortList = User.Instance.FriendManager.GetFriendListByType(Define.eFriendListType.ALL);
 		if (friendItemSortList == null)
 		{
 			return;

@@ -8,8 +8,8 @@ public class UIFriendDlg : CMovePanel
 {
 	#region UIComponents
 
-	Transform[]	 _trFriendList	= new Transform[(int)Define.eFriendListType.List_Alway_Max];
-	CustomGrid[] _gridFriend	= new CustomGrid[(int)Define.eFriendListType.List_Alway_Max];
+	Transform[]	 _trFriendList	= new Transform[(int)Define.eFriendListType.FRIEND_LIST_MAX];
+	CustomGrid[] _gridFriend	= new CustomGrid[(int)Define.eFriendListType.FRIEND_LIST_MAX];
 
 	UIButton _btnSendPoint_All			= null;
 	Transform _trSendPoint_All_Default	= null;
@@ -43,20 +43,20 @@ public class UIFriendDlg : CMovePanel
 
 	#region VARIABLES
 
-	List<object>[] _listFriend= new List<object>[(int)Define.eFriendListType.List_Alway_Max];
+	List<object>[] _listFriend= new List<object>[(int)Define.eFriendListType.FRIEND_LIST_MAX];
 	GameObject _objListItem	= null;
 
 	string[] _strTypeListName	= new string[4];
 
 	string[] _strToggleName		= new string[4];
 
-	Define.eFriendListType _NowListType = Define.eFriendListType.List_Friend;
+	Define.eFriendListType _NowListType = Define.eFriendListType.FRIEND_LIST_FRIEND;
 
 	// 임시 추천리스트 요청 플래그. - 테스트 사용 가능
 	bool _IsRequestRecommandList = false;
 	float _fHidePosition = 0;
 	float _fShowPosition = 0;
-	bool[] _IsUpdateList = new bool[(int)Define.eFriendListType.List_Alway_Max];
+	bool[] _IsUpdateList = new bool[(int)Define.eFriendListType.FRIEND_LIST_MAX];
 
 	bool _isShowRecommandNotify = true;
 	bool _isShow			= false;
@@ -89,10 +89,10 @@ public class UIFriendDlg : CMovePanel
 		_strTypeListName[2] = "Friend_Accept_List";
 		_strTypeListName[3] = "Friend_Request_List";
 
-		_strToggleName[(int)Define.eFriendListType.List_Friend] = "Btn_Friend";
-		_strToggleName[(int)Define.eFriendListType.List_FriendSearch] = "Btn_FriendSearch";
-		_strToggleName[(int)Define.eFriendListType.List_Accept] = "Btn_Accept";
-		_strToggleName[(int)Define.eFriendListType.List_Request] = "Btn_Request";
+		_strToggleName[(int)Define.eFriendListType.FRIEND_LIST_FRIEND] = "Btn_Friend";
+		_strToggleName[(int)Define.eFriendListType.FRIEND_LIST_FIND] = "Btn_FriendSearch";
+		_strToggleName[(int)Define.eFriendListType.FRIEND_LIST_ACCEPT] = "Btn_Accept";
+		_strToggleName[(int)Define.eFriendListType.FRIEND_LIST_REQUEST] = "Btn_Request";
 
 		SetShowHideMethod(UITweener.Method.EaseOut, UITweener.Method.EaseIn);
 	}
@@ -110,19 +110,19 @@ public class UIFriendDlg : CMovePanel
 
 	public void Open()
 	{
-		_IsUpdateList[(int)Define.eFriendListType.List_Friend] = true;
-		_IsUpdateList[(int)Define.eFriendListType.List_FriendSearch] = true;
-		_IsUpdateList[(int)Define.eFriendListType.List_Accept] = true;
-		_IsUpdateList[(int)Define.eFriendListType.List_Request] = true;
+		_IsUpdateList[(int)Define.eFriendListType.FRIEND_LIST_FRIEND] = true;
+		_IsUpdateList[(int)Define.eFriendListType.FRIEND_LIST_FIND] = true;
+		_IsUpdateList[(int)Define.eFriendListType.FRIEND_LIST_ACCEPT] = true;
+		_IsUpdateList[(int)Define.eFriendListType.FRIEND_LIST_REQUEST] = true;
 
-		for(int i = 0; i < (int)Define.eFriendListType.List_Alway_Max; i++)
+		for(int i = 0; i < (int)Define.eFriendListType.FRIEND_LIST_MAX; i++)
 		{
 			_SetNewNotify((Define.eFriendListType)i);
 			
 			_gridFriend[i].Init(_listFriend[i], _objListItem);
 			_gridFriend[i].CenterOnTarget(0, true);
 		}
-		_NowListType = Define.eFriendListType.List_Friend;
+		_NowListType = Define.eFriendListType.FRIEND_LIST_FRIEND;
 		if (_tabFriend[(int)_NowListType].value == true)
 			_Tab_FriendList();
 		else
@@ -210,7 +210,7 @@ public class UIFriendDlg : CMovePanel
 			if (isChannel == true)
 				NrTSingleton<NrChattingManager>.Instance.InitChattingUI(); 
 
-			_SetActiveList(Define.eFriendListType.List_Friend);
+			_SetActiveList(Define.eFriendListType.FRIEND_LIST_FRIEND);
 		}
 	}
 
@@ -230,7 +230,7 @@ public class UIFriendDlg : CMovePanel
 	public override void Close()
 	{
 		base.Close();
-		for(int i = 0; i < (int)Define.eFriendListType.List_Alway_Max; i++)
+		for(int i = 0; i < (int)Define.eFriendListType.FRIEND_LIST_MAX; i++)
 			_gridFriend[i].RemoveRange(0, _listFriend[i].Count);
 
 		User.Instance.ShowQuestComplete();
@@ -296,7 +296,7 @@ public class UIFriendDlg : CMovePanel
 		}
 
 		//Friend : 친구 남은 리스트
-		if (_labelExplain[(int)Define.eFriendListType.List_Friend] != null)
+		if (_labelExplain[(int)Define.eFriendListType.FRIEND_LIST_FRIEND] != null)
 		{
 			_strExplain_FriendList = NrTSingleton<TableText>.Instance.GetTextByInterface("352");
 
@@ -304,27 +304,27 @@ public class UIFriendDlg : CMovePanel
 			_strExplain_FriendList = _strExplain_FriendList.Replace("@removefriend@", iRemoveNeedLevel.ToString());
 		}
 
-		if (_trFriendList[(int)Define.eFriendListType.List_Friend] != null)
+		if (_trFriendList[(int)Define.eFriendListType.FRIEND_LIST_FRIEND] != null)
 		{
-			form.BindControl<UIButton>(_trFriendList[(int)Define.eFriendListType.List_Friend],
+			form.BindControl<UIButton>(_trFriendList[(int)Define.eFriendListType.FRIEND_LIST_FRIEND],
 				ref _btnSendPoint_All, "Btn_Friend_AllGiveYou");
-			form.BindControl<Transform>(_trFriendList[(int)Define.eFriendListType.List_Friend],
+			form.BindControl<Transform>(_trFriendList[(int)Define.eFriendListType.FRIEND_LIST_FRIEND],
 				ref _trSendPoint_All_Default, "Btn_Friend_AllGiveYouDefault");
-			form.BindControl<UIButton>(_trFriendList[(int)Define.eFriendListType.List_Friend],
+			form.BindControl<UIButton>(_trFriendList[(int)Define.eFriendListType.FRIEND_LIST_FRIEND],
 				ref _btnReceivePoint_All, "Btn_Friend_AllGiveMe");
-			form.BindControl<Transform>(_trFriendList[(int)Define.eFriendListType.List_Friend],
+			form.BindControl<Transform>(_trFriendList[(int)Define.eFriendListType.FRIEND_LIST_FRIEND],
 				ref _trReceivePoint_All_Default, "Btn_Friend_AllGiveMeDefault");
 		}
 
-		if (_trFriendList[(int)Define.eFriendListType.List_FriendSearch] != null)
+		if (_trFriendList[(int)Define.eFriendListType.FRIEND_LIST_FIND] != null)
 		{
-			form.BindControl<UIButton>(_trFriendList[(int)Define.eFriendListType.List_FriendSearch],
+			form.BindControl<UIButton>(_trFriendList[(int)Define.eFriendListType.FRIEND_LIST_FIND],
 				ref _btnFriend_Find, "Btn_Magnifier");
 
-			form.BindControl<UIButton>(_trFriendList[(int)Define.eFriendListType.List_FriendSearch],
+			form.BindControl<UIButton>(_trFriendList[(int)Define.eFriendListType.FRIEND_LIST_FIND],
 				ref _btnRecommand_Refresh, "Btn_Friend_Renew");
 
-			form.BindControl<UIInput>(_trFriendList[(int)Define.eFriendListType.List_FriendSearch],
+			form.BindControl<UIInput>(_trFriendList[(int)Define.eFriendListType.FRIEND_LIST_FIND],
 				ref _inputFindName, "SerchFriends");
 		}
 
@@ -349,9 +349,9 @@ public class UIFriendDlg : CMovePanel
 
 		form.BindControl<UILabel>(ref _labelCount, "Label_FriendNum");
 
-		if (_trFriendList[(int)Define.eFriendListType.List_Friend] != null)
+		if (_trFriendList[(int)Define.eFriendListType.FRIEND_LIST_FRIEND] != null)
 		{
-			_fShowPosition = _trFriendList[(int)Define.eFriendListType.List_Friend].localPosition.x;
+			_fShowPosition = _trFriendList[(int)Define.eFriendListType.FRIEND_LIST_FRIEND].localPosition.x;
 			_fHidePosition = 5000f;
 		}
 		_vBasePos = _trMovePanel.localPosition;
@@ -390,10 +390,10 @@ public class UIFriendDlg : CMovePanel
 		form.BindEvent(_btnBackArea, new EventDelegate.Callback(BtnClick_Close));
 
 		//Toggle - Tab
-		form.BindEvent(_tabFriend[(int)Define.eFriendListType.List_Friend], new EventDelegate.Callback(_Tab_FriendList));
-		form.BindEvent(_tabFriend[(int)Define.eFriendListType.List_FriendSearch], new EventDelegate.Callback(_Tab_FriendSearchList));
-		form.BindEvent(_tabFriend[(int)Define.eFriendListType.List_Accept], new EventDelegate.Callback(_Tab_FriendAcceptList));
-		form.BindEvent(_tabFriend[(int)Define.eFriendListType.List_Request], new EventDelegate.Callback(_Tab_FriendRequestList));
+		form.BindEvent(_tabFriend[(int)Define.eFriendListType.FRIEND_LIST_FRIEND], new EventDelegate.Callback(_Tab_FriendList));
+		form.BindEvent(_tabFriend[(int)Define.eFriendListType.FRIEND_LIST_FIND], new EventDelegate.Callback(_Tab_FriendSearchList));
+		form.BindEvent(_tabFriend[(int)Define.eFriendListType.FRIEND_LIST_ACCEPT], new EventDelegate.Callback(_Tab_FriendAcceptList));
+		form.BindEvent(_tabFriend[(int)Define.eFriendListType.FRIEND_LIST_REQUEST], new EventDelegate.Callback(_Tab_FriendRequestList));
 
 		form.BindEvent(_btnFilterOption, new EventDelegate.Callback(_BtnClick_FilterOption));
 		form.BindEvent(_btnFilterOption_Close, new EventDelegate.Callback(_BtnClick_FilterClose));
@@ -425,7 +425,7 @@ public class UIFriendDlg : CMovePanel
 			
 			for (int i = 0; i < listInfo.Count; i++)
 			{
-				if (type == Define.eFriendListType.List_FriendSearch)
+				if (type == Define.eFriendListType.FRIEND_LIST_FIND)
 				{
 					if (listInfo[i].FriendInfo.LeaderLevel == 0)
 						continue;
@@ -449,7 +449,7 @@ public class UIFriendDlg : CMovePanel
 	public void DeleteFriendInfo(long friendid, Teldetec.COMMON.eFRIEND_STATE state, string name)
 	{
 		Define.eFriendListType type = User.Instance.FriendManager.GetFriendListTypeByFriendState(state);
-		if (type == Define.eFriendListType.List_Alway_Max)
+		if (type == Define.eFriendListType.FRIEND_LIST_MAX)
 			return;
 
 		if (type != _NowListType)
@@ -485,15 +485,15 @@ public class UIFriendDlg : CMovePanel
 
 		_SetFriendCount(type);
 
-		if (type == Define.eFriendListType.List_FriendSearch &&
+		if (type == Define.eFriendListType.FRIEND_LIST_FIND &&
 			_listFriend[(int)type].Count == 0)
 		{
 			if (User.Instance.FriendManager.GetFriendCount(Teldetec.COMMON.eFRIEND_STATE.FRIEND_STATE_ALL) == 0)
 				_BtnClick_FriendRecommand();
 			else
 			{
-				_IsUpdateList[(int)Define.eFriendListType.List_FriendSearch] = true;
-				_SetFriendList(Define.eFriendListType.List_FriendSearch); 
+				_IsUpdateList[(int)Define.eFriendListType.FRIEND_LIST_FIND] = true;
+				_SetFriendList(Define.eFriendListType.FRIEND_LIST_FIND); 
 			}
 		}
 	}	
@@ -536,15 +536,15 @@ public class UIFriendDlg : CMovePanel
 
 	public void ShowFindList(Teldetec.COMMON.cl_GS_FriendInfo findinfo)
 	{
-		_gridFriend[(int)Define.eFriendListType.List_FriendSearch].RemoveRange(0, _listFriend[(int)Define.eFriendListType.List_FriendSearch].Count);
+		_gridFriend[(int)Define.eFriendListType.FRIEND_LIST_FIND].RemoveRange(0, _listFriend[(int)Define.eFriendListType.FRIEND_LIST_FIND].Count);
 		
 		UIFriendListItem.FriendItemInfo info = new UIFriendListItem.FriendItemInfo();
 		info.Set(findinfo);
 		List<object> list = new List<object>();
 		list.Add(info);
 		
-		_gridFriend[(int)Define.eFriendListType.List_FriendSearch].InsertRange(0, list);
-		_gridFriend[(int)Define.eFriendListType.List_FriendSearch].CenterOnTarget(0, true);
+		_gridFriend[(int)Define.eFriendListType.FRIEND_LIST_FIND].InsertRange(0, list);
+		_gridFriend[(int)Define.eFriendListType.FRIEND_LIST_FIND].CenterOnTarget(0, true);
 		_isShowFindList = true;
 	}
 
@@ -561,21 +561,21 @@ public class UIFriendDlg : CMovePanel
 		int iCount = 0;
 		string strLabel = string.Empty;
 
-		if (type == Define.eFriendListType.List_Friend)
+		if (type == Define.eFriendListType.FRIEND_LIST_FRIEND)
 		{
 			iMaxCount = (int)NrTSingleton<TableCommon_Constant>.Instance.Get_CommonConstantInfo(Teldetec.COMMON.eCommonConstantType.FRIEND_LIST_MAX).Value;
 			strLabel =  NrTSingleton<TableText>.Instance.GetTextByInterface("2377");
 		}
-		else if (type == Define.eFriendListType.List_FriendSearch)
+		else if (type == Define.eFriendListType.FRIEND_LIST_FIND)
 		{
 			iMaxCount = (int)NrTSingleton<TableCommon_Constant>.Instance.Get_CommonConstantInfo(Teldetec.COMMON.eCommonConstantType.FRIEND_SEARCH_LIST_MAX).Value;
 		}
-		else if (type == Define.eFriendListType.List_Accept)
+		else if (type == Define.eFriendListType.FRIEND_LIST_ACCEPT)
 		{
 			iMaxCount = (int)NrTSingleton<TableCommon_Constant>.Instance.Get_CommonConstantInfo(Teldetec.COMMON.eCommonConstantType.FRIEND_RECEVE_REQUEST_LIST_MAX).Value;
 			strLabel = NrTSingleton<TableText>.Instance.GetTextByInterface("2378");
 		}
-		else if (type == Define.eFriendListType.List_Request)
+		else if (type == Define.eFriendListType.FRIEND_LIST_REQUEST)
 		{
 			iMaxCount = (int)NrTSingleton<TableCommon_Constant>.Instance.Get_CommonConstantInfo(Teldetec.COMMON.eCommonConstantType.FRIEND_SEND_REQUEST_LIST_MAX).Value;
 			strLabel = NrTSingleton<TableText>.Instance.GetTextByInterface("2379");
@@ -657,7 +657,7 @@ public class UIFriendDlg : CMovePanel
 			return;
 		}
 
-		_gridFriend[(int)Define.eFriendListType.List_FriendSearch].RemoveRange(0, _listFriend[(int)Define.eFriendListType.List_FriendSearch].Count);
+		_gridFriend[(int)Define.eFriendListType.FRIEND_LIST_FIND].RemoveRange(0, _listFriend[(int)Define.eFriendListType.FRIEND_LIST_FIND].Count);
 
 		_IsRequestRecommandList = true;
 	}
@@ -736,7 +736,7 @@ public class UIFriendDlg : CMovePanel
 		User.Instance.SetToggleLabel(_tabFriend, _lbFriend, (int)_NowListType);
 		_SetActiveList(_NowListType);
 
-		if (_NowListType == Define.eFriendListType.List_FriendSearch &&
+		if (_NowListType == Define.eFriendListType.FRIEND_LIST_FIND &&
 			_IsRequestRecommandList == true)
 			return;
 
@@ -748,13 +748,13 @@ public class UIFriendDlg : CMovePanel
 
 	void _Tab_FriendList()
 	{
-		if (_tabFriend[(int)Define.eFriendListType.List_Friend].value == false)
+		if (_tabFriend[(int)Define.eFriendListType.FRIEND_LIST_FRIEND].value == false)
 			return;
 
-		_NowListType = Define.eFriendListType.List_Friend;
+		_NowListType = Define.eFriendListType.FRIEND_LIST_FRIEND;
 
-		if (_labelExplain[(int)Define.eFriendListType.List_Friend] != null)
-			_labelExplain[(int)Define.eFriendListType.List_Friend].text = _strExplain_FriendList;
+		if (_labelExplain[(int)Define.eFriendListType.FRIEND_LIST_FRIEND] != null)
+			_labelExplain[(int)Define.eFriendListType.FRIEND_LIST_FRIEND].text = _strExplain_FriendList;
 
 		_labelCount.gameObject.SetActive(true);
 		UpdateFriendPointButton();
@@ -764,17 +764,17 @@ public class UIFriendDlg : CMovePanel
 
 	void _Tab_FriendSearchList()
 	{
-		if (_tabFriend[(int)Define.eFriendListType.List_FriendSearch].value == false)
+		if (_tabFriend[(int)Define.eFriendListType.FRIEND_LIST_FIND].value == false)
 			return;
 
-		_NowListType = Define.eFriendListType.List_FriendSearch;
+		_NowListType = Define.eFriendListType.FRIEND_LIST_FIND;
 		
 		_isShowRecommandNotify = false;
 		_BtnClick_FriendRecommand();
 		_isShowRecommandNotify = true;
 		if (_IsRequestRecommandList == false && _isShowFindList == true)
 		{
-			_IsUpdateList[(int)Define.eFriendListType.List_FriendSearch] = true;
+			_IsUpdateList[(int)Define.eFriendListType.FRIEND_LIST_FIND] = true;
 			_isShow_ListItem = true;
 		}
 		_inputFindName.value = string.Empty;
@@ -787,10 +787,10 @@ public class UIFriendDlg : CMovePanel
 	
 	void _Tab_FriendAcceptList()
 	{
-		if (_tabFriend[(int)Define.eFriendListType.List_Accept].value == false)
+		if (_tabFriend[(int)Define.eFriendListType.FRIEND_LIST_ACCEPT].value == false)
 			return;
 
-		_NowListType = Define.eFriendListType.List_Accept;
+		_NowListType = Define.eFriendListType.FRIEND_LIST_ACCEPT;
 		
 		_labelCount.gameObject.SetActive(true);
 
@@ -799,10 +799,10 @@ public class UIFriendDlg : CMovePanel
 
 	void _Tab_FriendRequestList()
 	{
-		if (_tabFriend[(int)Define.eFriendListType.List_Request].value == false)
+		if (_tabFriend[(int)Define.eFriendListType.FRIEND_LIST_REQUEST].value == false)
 			return;
 
-		_NowListType = Define.eFriendListType.List_Request;
+		_NowListType = Define.eFriendListType.FRIEND_LIST_REQUEST;
 
 		_labelCount.gameObject.SetActive(true);
 

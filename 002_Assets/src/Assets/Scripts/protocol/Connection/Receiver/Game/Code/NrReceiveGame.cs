@@ -16,7 +16,7 @@ using SERVICE;
 
 using TABLE;
 
-using Define;
+using static Define;
 
 using Teldetec.COMMON;
 using foundation;
