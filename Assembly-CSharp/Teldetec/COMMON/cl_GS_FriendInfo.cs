@@ -2,28 +2,42 @@ using System;
 
 namespace Teldetec.COMMON
 {
-    /// <summary>A friend (or a player found or recommended) as the game server sends it.</summary>
+    // A friend (or a recommended user) as the game server reports it: the user, the leader hero shown,
+    // the friendship state and the friendship points.
     public class cl_GS_FriendInfo : Core.Memory.IPoolable
     {
-        public long FriendID = 0;
-        public long UserID = 0;
+        public long UserID;
+        public long FriendID;
         public char[] Name = new char[21];
-        public byte FriendState = 0;
-        public long FriendStateTime = 0;
-        public long LastConnectTime = 0;
-        public int CurrentLocation = 0;
-        public int LeaderKind = 0;
-        public short LeaderLevel = 0;
-        public byte LeaderGrade = 0;
-        public byte LeaderRarity = 0;
-        public long LeaderPower = 0;
-        public byte ReceivePoint = 0;
-        public long SendPointTime = 0;
+        public byte FriendState;
+        public long FriendStateTime;
+        public long LastConnectTime;
+        public int CurrentLocation;
+        public int LeaderKind;
+        public short LeaderLevel;
+        public byte LeaderGrade;
+        public byte LeaderRarity;
+        public int LeaderPower;
+        public byte ReceivePoint;
+        public long SendPointTime;
+
+        public cl_GS_FriendInfo()
+        {
+        }
+
+        public void OnAcquire()
+        {
+            Init();
+        }
+
+        public void OnRelease()
+        {
+        }
 
         public void Init()
         {
-            FriendID = 0;
             UserID = 0;
+            FriendID = 0;
             Array.Clear(Name, 0, Name.Length);
             FriendState = 0;
             FriendStateTime = 0;
@@ -38,36 +52,22 @@ namespace Teldetec.COMMON
             SendPointTime = 0;
         }
 
-        public void AddInfo(cl_GS_FriendInfo info)
+        public void AddInfo(cl_GS_FriendInfo _FriendInfo)
         {
-            if (info == null)
-            {
-                Init();
-                return;
-            }
-            FriendID = info.FriendID;
-            UserID = info.UserID;
-            TKMarshal.CharChar(info.Name, ref Name);
-            FriendState = info.FriendState;
-            FriendStateTime = info.FriendStateTime;
-            LastConnectTime = info.LastConnectTime;
-            CurrentLocation = info.CurrentLocation;
-            LeaderKind = info.LeaderKind;
-            LeaderLevel = info.LeaderLevel;
-            LeaderGrade = info.LeaderGrade;
-            LeaderRarity = info.LeaderRarity;
-            LeaderPower = info.LeaderPower;
-            ReceivePoint = info.ReceivePoint;
-            SendPointTime = info.SendPointTime;
-        }
-
-        public void OnAcquire()
-        {
-            Init();
-        }
-
-        public void OnRelease()
-        {
+            UserID = _FriendInfo.UserID;
+            FriendID = _FriendInfo.FriendID;
+            TKMarshal.CharChar(_FriendInfo.Name, ref Name);
+            FriendState = _FriendInfo.FriendState;
+            FriendStateTime = _FriendInfo.FriendStateTime;
+            LastConnectTime = _FriendInfo.LastConnectTime;
+            CurrentLocation = _FriendInfo.CurrentLocation;
+            LeaderKind = _FriendInfo.LeaderKind;
+            LeaderLevel = _FriendInfo.LeaderLevel;
+            LeaderGrade = _FriendInfo.LeaderGrade;
+            LeaderRarity = _FriendInfo.LeaderRarity;
+            LeaderPower = _FriendInfo.LeaderPower;
+            ReceivePoint = _FriendInfo.ReceivePoint;
+            SendPointTime = _FriendInfo.SendPointTime;
         }
     }
 }
