@@ -4,6 +4,9 @@ using EventTriggerSystem;
 using UnityEngine;
 using Xunit;
 
+// The engine stand-in is one world for the whole run (objects, frame clock), so the tests take turns.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 /// <summary>Battle part: event triggers, grid path search, tutorial steps, unit states, waves.</summary>
 [Collection("Engine")]
 public class BattleTests
@@ -147,5 +150,78 @@ public class BattleTests
         obstacle.EnableObstacle(false);
         Assert.True(obstacle.GetEnableObstacle(go.transform.position));
         Assert.False(obstacle.GetEnableObstacle(new Vector3(3.5f, 0f, 2.5f)));
+    }
+
+    // ---------------------------------------------------------------- waves
+
+    [Fact]
+    public void Waves_WaveFileGivesEachWaveItsWaysAndEnemies()
+    {
+        string text =
+            "[Table]\n" +
+            "0\t0\t0\t0\t1\t0\t1001\t3\t5\t1\t12\t0\t1\tnone\t0\t0\t0\t0\t0\t0\t0\t0\t0\t500\n" +
+            "0\t1\t0\t0\t2\t0\t1002\t2\t5\t1\t13\t0\t1\tnone\t0\t0\t0\t0\t0\t0\t0\t0\t0\t500\n" +
+            "1\t0\t0\t0\t3\t0\t2001\t1\t9\t2\t20\t2\t2\tbox\t0\t0\t0\t0\t0\t0\t0\t0\t0\t9000\n";
+        ValtaNix.NDataReader dr = new ValtaNix.NDataReader();
+        Assert.True(dr.LoadFrom(text));
+
+        Assert.True(WaveManager.Instance.Load(901, 1, 1, 1, dr));
+        WaveUnit unit = WaveManager.Instance.GetWaveUnit(901, 1, 1, 1);
+
+        Assert.Equal(2, unit.WAVE_COUNT);
+        Assert.Equal(2, unit.GetWaveList(0).Count());
+        Wave.EnemyInfo second = unit.GetWaveList(0).GetWave(1).GetEnemyInfo(0);
+        Assert.Equal(1002, second.ENEMY_KIND);
+        Assert.Equal(2, second.ENEMY_COUNT);
+        Wave.EnemyInfo boss = unit.GetWaveList(1).GetWave(0).GetEnemyInfo(0);
+        Assert.Equal(2, boss.ENEMY_CreateTime);
+        Assert.Equal("box", boss.Drop_Item);
+        Assert.Null(unit.GetWaveList(2));
+        Assert.Null(WaveManager.Instance.GetWaveUnit(901, 1, 1, 2));
+    }
+
+    // ---------------------------------------------------------------- unit states
+
+    [Fact]
+    public void UnitStates_ChangeLeavesTheOldStateAndAStateMayMoveOnFromItsEnter()
+    {
+        List<string> log = new List<string>();
+        SPU.Plugins.StateDelegate moveTo;
+        SPU.Plugins.StateDelegate stay = new SPU.Plugins.StateDelegate(1, lists => log.Add("enter stay"), () => { log.Add("update stay"); return true; }, () => log.Add("exit stay"));
+        SPU.Plugins.StateDelegate attack = new SPU.Plugins.StateDelegate(2, lists => { log.Add("enter attack " + lists[0]); }, null, () => log.Add("exit attack"));
+        moveTo = new SPU.Plugins.StateDelegate(4, lists => log.Add("enter move"), () => { log.Add("update move"); return true; }, null);
+        SPU.Plugins.StateDelegate reserve = new SPU.Plugins.StateDelegate(3, lists => { log.Add("enter reserve"); unit.ChageState(moveTo); }, null, () => log.Add("exit reserve"));
+
+        unit = new SPU.Plugins.StateProcessUnit(stay);
+        unit.Update();
+        unit.ChageState(attack, 7);
+        unit.ChageState(reserve);
+        unit.Update();
+
+        Assert.Equal(new[] { "update stay", "exit stay", "enter attack 7", "exit attack", "enter reserve", "exit reserve", "enter move", "update move" }, log);
+    }
+    SPU.Plugins.StateProcessUnit unit;
+
+    // ---------------------------------------------------------------- camera shake
+
+    [Fact]
+    public void CameraShake_ShakeFadesAndPutsTheCameraBackAndAWeakerOneDoesNotCutIn()
+    {
+        PlayerLoop.Reset();
+        GameObject cam = new GameObject("Main Camera");
+        CameraShake shake = cam.AddComponent<CameraShake>();
+        shake.ShakeInit();
+
+        shake.Shaking(CameraShake.eShakingPower.HIGH, true, CameraShake.eShakeRot.Rot_X, 2);
+        Assert.True(shake.HitMyChar);
+        PlayerLoop.RunFrames(3);
+        Assert.NotEqual(Quaternion.identity, cam.transform.localRotation);
+
+        shake.Shaking(CameraShake.eShakingPower.LOW, false);
+        Assert.True(shake.HitMyChar);
+
+        PlayerLoop.RunFrames(30);
+        Assert.False(shake.HitMyChar);
+        Assert.Equal(Quaternion.identity, cam.transform.localRotation);
     }
 }
