@@ -6,7 +6,7 @@ using MelreLix;
 using Core;
 using Core.NavMeshPlus;
 
-using Define;
+using static Define;
 
 
 using InHouse.Framework;
@@ -14,14 +14,11 @@ using InHouse.Framework;
 
 using StageAid = InHouse.Framework.StageAid;
 using InHouse.Framework.StageAid;
-using Teldetec.Framework.Relay;
-using Teldetec.MBThrift;
 using Teldetec.Memory;
 
 
 using Teldetec.COMMON;
 
-using TABLE;
 
 using GameStage;
 using foundation;
