@@ -83,4 +83,31 @@ public class UiLobbyTests
 
         Assert.True(faded);
     }
+
+    static Teldetec.COMMON.cl_GS_FriendInfo Friend(string name)
+    {
+        Teldetec.COMMON.cl_GS_FriendInfo info = new Teldetec.COMMON.cl_GS_FriendInfo();
+        TKMarshal.StringChar(name, ref info.Name);
+        return info;
+    }
+
+    // Job: friends. The recommended-friends popup lists the players in its grid; one asked as a friend leaves
+    // the list; the close button empties the list and closes the popup.
+    [Fact]
+    public void RecommendedFriendLeavesTheListAndCloseEmptiesIt()
+    {
+        UIFriendRecommandList_Popup popup = UIFormManager.Instance.OpenUIForm<UIFriendRecommandList_Popup>("Lobby_Community_FriendRecommendList");
+        ScrollGrid.CustomGrid grid = Control<ScrollGrid.CustomGrid>(popup, "Recommend_List/Grid");
+        grid.InsertRange(0, new List<object> { Friend("Alice"), Friend("Bob"), Friend("Carol") });
+
+        popup.RemoveList("Bob");
+
+        Assert.Equal(2, grid._dataManager._TotalDataCount);
+        Assert.Equal("Carol", TKMarshal.NEWString(((Teldetec.COMMON.cl_GS_FriendInfo)grid._dataManager._TotalDataList[1]).Name));
+
+        Control<UIButton>(popup, "Btn_Close").OnClick();
+
+        Assert.Equal(0, grid._dataManager._TotalDataCount);
+        Assert.False(popup.Visible);
+    }
 }
