@@ -2,10 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// The engine's frame loop and the UI form registry are one per process, as in the game: the test classes
-// take turns instead of stepping them from several threads at once.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 // The lobby part as the game drives it: forms opened through UIFormManager on their blank placeholders,
 // their own button handlers pressed, the visible result read back from the bound controls.
 public class UiLobbyTests
