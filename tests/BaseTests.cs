@@ -90,4 +90,28 @@ public class BaseTests
         Assert.Equal(1, failed);
         Assert.Equal(1, shown);
     }
+
+    // ---- quest terms of the achievement table -----------------------------------------------------
+
+    [Fact]
+    public void QuestTermsAreKeptAsNumbers()
+    {
+        int[] values = new int[5];
+        string[] friendTerms = { "Friend", "3", "", "", "" };
+        QuestManager.Instance.ConvertTermValue(eQUEST_CATEGORY.FRIEND, ref values, ref friendTerms);
+        Assert.Equal(new[] { 1, 3, 0, 0, 0 }, values);
+
+        string[] battleTerms = { "1001", "clear", "2", null, "" };
+        QuestManager.Instance.ConvertTermValue(eQUEST_CATEGORY.HERO, ref values, ref battleTerms);
+        Assert.Equal(new[] { 1001, 0, 2, 0, 0 }, values);
+    }
+
+    // ---- the pooled string builder every screen formats its texts with ---------------------------
+
+    [Fact]
+    public void PooledStringBuilderFormatsAndReplaces()
+    {
+        Assert.Equal("Lv.7 Hero", MelreLix.StringBuilder.StringFormat("Lv.{0} {1}", 7, "Hero"));
+        Assert.Equal("Hi Ann, 3 mails", MelreLix.StringBuilder.Replace("Hi @NAME@, @N@ mails", "@NAME@", "Ann", "@N@", "3"));
+    }
 }
