@@ -53,9 +53,9 @@ namespace Teldetec.COMMON
             ENUM_GUILD_MEMBER_CLASS_GUILD_VICE_MASTER, ENUM_GUILD_MEMBER_CLASS_GUILD_MASTER,
         }
         public enum eGUILD_MEMBER_GRADE { eGUILD_MEMBER_GRADE_NORMAL = 0, eGUILD_MEMBER_GRADE_SUBMASTER, eGUILD_MEMBER_GRADE_MASTER }
-        public enum eHEROCLASS { HEROCLASS_EMPTY = 0, MAX }
+        public enum eHEROCLASS { HEROCLASS_EMPTY = 0, Hero = 0, Troop, MAX }
         public enum eHEROEQUIPITEM_CHECKSTATE { NONE = 0, Normal = 0, EMPTY, NONE_HAVE_EQUIP, IS_EQUIP_ITEM, NOT_ENOUGH_LEVEL, Level = NOT_ENOUGH_LEVEL, Hero }
-        public enum eHERORACE { NONE = 0, MAX }
+        public enum eHERORACE { PANDRA = 0, BARASHA, ANKIRAS, LEGEND, OTHERS, MAX }
         public enum eHEROSUBDATA_USECONTENTS { NONE = 0, MAX }
         public enum eHEROUNLOCKRESULT { OK = 0, FAIL, MAX }
         public enum eHERO_RARITY

@@ -4,7 +4,6 @@ using foundation;
 using System;
 using System.Collections;
 using MelreLix;
-using TABLE;
 using PROTOCOL;
 using PROTOCOL.GAME;
 using Core.Memory;

@@ -1,5 +1,6 @@
 using foundation;
 using Teldetec.COMMON;
+using static Teldetec.COMMON.COMMON_Type;
 using UnityEngine;
 
 public class UIHeroManagement_HeroEmploy : UIForm

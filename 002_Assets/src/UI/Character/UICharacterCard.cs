@@ -1,5 +1,4 @@
 using UnityEngine;
-using StringKey;
 using Teldetec.Memory;
 
 public class UICharacterCard : MonoBehaviour

@@ -1,5 +1,4 @@
 using UnityEngine;
-using StringKey;
 
 public class UIDragCharacterCardPubTeamEdit : MonoBehaviour
 {

@@ -1,18 +1,11 @@
 using UnityEngine;
-using PartSystem;
 
 using foundation;
 using InHouse.Framework;
 using Teldetec.Framework.Stage;
-using InHouse.Framework.Extensions;
-using Teldetec.FileSet.DLL;
 using MelreLix;
 using Teldetec.Memory;
-using Teldetec.Scene;
 using Teldetec.COMMON;
-using Teldetec.FileSet;
-using Teldetec.EventSystem;
-using Teldetec.GUI;
 
 public class UIHeroManagement_Main : UIForm
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using MelreLix;
 using Teldetec.Memory;
-using Teldetec.Framework.Stage.MobileP31;
 using Teldetec.Framework;
 
 public enum eEmploySlot

@@ -5,8 +5,6 @@ using PROTOCOL.GAME;
 using System;
 using MelreLix;
 
-using Teldetec.GameLogic.UI;
-using Teldetec.MEDIADATA;
 using PROTOCOL;
 using UnityEngine;
 public class UIConstellation_Awake : UIForm

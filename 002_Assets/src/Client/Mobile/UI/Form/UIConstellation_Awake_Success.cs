@@ -6,7 +6,6 @@ using MelreLix;
 using Core.Memory;
 
 using UnityEngine;
-using Teldetec.MEDIADATA;
 
 public class UIConstellation_Awake_Success : UIForm
 {

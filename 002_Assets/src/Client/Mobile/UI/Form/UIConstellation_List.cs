@@ -4,7 +4,6 @@ using Core.Memory;
 using MelreLix;
 
 using UnityEngine;
-using Teldetec.MEDIADATA;
 
 public class UIConstellation_List : MonoBehaviour
 {

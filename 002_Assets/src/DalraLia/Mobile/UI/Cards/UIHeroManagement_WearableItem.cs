@@ -7,7 +7,6 @@ using Teldetec.Framework.Stage;
 using Teldetec.Framework;
 using Teldetec.Memory;
 using Teldetec.COMMON;
-using DataTable;
 
 public class UIHeroManagement_WearableItem : MonoBehaviour
 {

@@ -1,7 +1,5 @@
 using UnityEngine;
 using Teldetec.COMMON;
-using Teldetec.GameData;
-using Teldetec.GameData.Table;
 
 public class UIEmployCard : CEmploySlot {
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Teldetec.GameData.Table;
 using Teldetec.COMMON;
 
 public class HeroUnlockMapInfo

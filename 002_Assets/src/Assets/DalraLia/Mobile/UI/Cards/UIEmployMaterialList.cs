@@ -4,8 +4,6 @@ using UnityEngine;
 using Teldetec.Framework.Stage;
 using Teldetec.Framework;
 using Teldetec.Memory;
-using Teldetec.UI.Controller;
-using Teldetec.UI.Effect;
 using Teldetec.COMMON;
 
 public class UIEmployMaterialList : UIForm

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Teldetec.Framework.Stage;
 using foundation;
-using Teldetec.GameCommon;
 using MelreLix;
 using Core;
 using Core.Memory;

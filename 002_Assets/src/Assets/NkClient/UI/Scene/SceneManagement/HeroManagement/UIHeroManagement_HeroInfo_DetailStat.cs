@@ -1,9 +1,7 @@
 using UnityEngine;
 using Teldetec.Framework;
-using Teldetec.UI;
 using Teldetec.Memory;
 using Teldetec.COMMON;
-using AsmodeusProtocol;
 
 public class UIHeroManagement_HeroInfo_DetailStat : MonoBehaviour {
 

@@ -1,6 +1,5 @@
 using Teldetec.Framework;
 using Teldetec.Framework.Stage;
-using Teldetec.UI;
 using Teldetec.Memory;
 using Teldetec.COMMON;
 using UnityEngine;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using Teldetec.Framework;
 using Teldetec.Framework.Stage;
-using Teldetec.UI;
 using Teldetec.Memory;
 using UnityEngine;
 using Teldetec.COMMON;

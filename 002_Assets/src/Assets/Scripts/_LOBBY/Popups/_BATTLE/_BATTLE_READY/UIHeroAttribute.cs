@@ -1,8 +1,5 @@
 using UnityEngine;
 using Teldetec.Framework.Stage;
-using Teldetec.Data;
-using Teldetec.GOTHA;
-using Teldetec.GOTHA.Unity;
 using Teldetec.Framework;
 using Teldetec.Memory;
 using MelreLix;

@@ -6,7 +6,6 @@ using Teldetec.Framework.Stage;
 using Teldetec.COMMON;
 using foundation;
 
-using PACKET_COMMON;
 using PROTOCOL;
 using PROTOCOL.GAME;
 

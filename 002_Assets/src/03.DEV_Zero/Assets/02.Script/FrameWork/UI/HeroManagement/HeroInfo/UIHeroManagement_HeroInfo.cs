@@ -2,15 +2,10 @@ using UnityEngine;
 using System.Collections;
 
 using Teldetec.Framework;
-using Teldetec.Framework.Battle;
-using Teldetec.GameCommon;
 
-using TsLibs;
 using Teldetec.Framework.Stage;
 using System.Collections.Generic;
 using Teldetec.Memory;
-using Teldetec.UI;
-using Teldetec.Asset;
 using foundation;
 
 public class UIHeroManagement_HeroInfo : UIForm
