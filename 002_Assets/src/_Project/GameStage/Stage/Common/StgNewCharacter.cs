@@ -6,7 +6,6 @@ namespace GameStage
 	using Teldetec.Memory;
 	using PROTOCOL;
 	using PROTOCOL.GAME;
-	using PROTOCOL.GAME.Constants;
     using InHouse;
     using InHouse.Framework;
     using StageAid = InHouse.Framework.StageAid;
