@@ -391,7 +391,7 @@ namespace RPU
 			Private.TeldetecCache.Clear_CacheList();
 		}
 
-		[RPU.Core.Memory.Pool(128, 16)]
+		[Core.Memory.Pool(128, 16)]
 		internal class RWWW : Core.Memory.IPoolable
 		{
 			private static Progress nullProgress = new Progress();
@@ -452,7 +452,7 @@ namespace RPU
 				
 				// get ratio if external system exist. Or retrun false.
 				float dummyVersion;
-				int dummySize;
+				int dummySize = 0;
 				string dummyPath;
 				bool isExtPatchFile = GetPatchInfo != null && GetPatchInfo(keySubPath_, out dummyVersion, out dummySize, out dummyPath);				
 				progSize_ = isExtPatchFile ? dummySize : 1;

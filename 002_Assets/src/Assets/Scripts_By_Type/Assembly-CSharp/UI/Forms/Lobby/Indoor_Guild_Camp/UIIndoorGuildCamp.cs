@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using MelreLix;
+using static Define;
 using foundation;
 using Core.Memory;
 using Teldetec.Memory;
@@ -104,7 +105,7 @@ public class UIIndoorGuildCamp : UIForm
     // Guild Chatting
     public void SetGuildChatting()
     {
-        var queueChatMessage = NrTSingleton<NrChattingManager>.Instance.GetChattingMessage(Define.eChattingTabType.GUILD);
+        var queueChatMessage = NrTSingleton<NrChattingManager>.Instance.GetChattingMessage(Define.eChattingTabType.eGuild_Tab);
 
         if (queueChatMessage == null)
         {
@@ -459,7 +460,7 @@ public class UIIndoorGuildCamp : UIForm
             mainUI.SwitchUI_PlayerLocation(ePlayerLocation.GUILD);
         }
 
-        NrTSingleton<ViewUIManager>.Instance.SetCamera(eViewUICameraPosition.eViewUICameraPosition_GUILD_001);
+        NrTSingleton<ViewUIManager>.Instance.SetCamera(eViewUICameraPosition.GuildCamp);
         NrTSingleton<ViewUIManager>.Instance.SetPostHeroManagement();
         //섀도우와 바람세기만 두개일경우 세팅해준다.
         NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow(QualityManager.eShadow.QUALITY_NORMAL_004, true);
@@ -474,7 +475,7 @@ public class UIIndoorGuildCamp : UIForm
         RenderSettings.fogStartDistance = 10f;
         RenderSettings.fogEndDistance = 150f;
 
-        NrTSingleton<ViewUIManager>.Instance.OnOffRotation(eViewUICameraPosition.eViewUICameraPosition_GUILD_001, true);
+        NrTSingleton<ViewUIManager>.Instance.OnOffRotation(eViewUICameraPosition.GuildCamp, true);
     }
 
     private void _SetViewport()
@@ -505,7 +506,7 @@ public class UIIndoorGuildCamp : UIForm
         NrTSingleton<QualityManager>.Instance.ShowEnvironmentWind(QualityManager.eWind.QUALITY_NORMAL_001, true);
 
         NrTSingleton<ViewUIManager>.Instance.EnablePostShader();
-        NrTSingleton<ViewUIManager>.Instance.OnOffRotation(eViewUICameraPosition.eViewUICameraPosition_GUILD_001, false);
+        NrTSingleton<ViewUIManager>.Instance.OnOffRotation(eViewUICameraPosition.GuildCamp, false);
     }
 
     private void _closeGuildUI()
