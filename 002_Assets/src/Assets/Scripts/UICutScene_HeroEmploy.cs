@@ -1,8 +1,5 @@
-using ActorState;
 using static MelreLix.TimesUtility;
-using FX;
 using foundation;
-using GameTable;
 using System;
 using TsBundle;
 using UnityEngine;

@@ -128,14 +128,14 @@ public class UIRaid_StageSelect : UIForm
 		UILobbyUserInfo uilobbyuserInfo = UIFormManager.Instance.FindUIForm<UILobbyUserInfo>("Lobby_UserInfo");
 		if (null != uilobbyuserInfo)
 		{
-			uilobbyuserInfo.SetActionPower(COMMON.eACTIONPOWER_TYPE.RAID, true);
+			uilobbyuserInfo.SetActionPower(Teldetec.COMMON.eACTIONPOWER_TYPE.RAID, true);
 		} // if(null != uilobbyuserInfo)
 
 		UILobbyMain lobbyMainUI = UIFormManager.Instance.GetUIForm<UILobbyMain>("Lobby_Main3", "UI Root (2D)");
 		if (null != lobbyMainUI &&
 			true == lobbyMainUI.Visible)
 		{
-			lobbyMainUI.SwitchUI_PlayerLocation(COMMON.ePlayerLocation.RAID_4);
+			lobbyMainUI.SwitchUI_PlayerLocation(Teldetec.COMMON.ePlayerLocation.RAID_4);
 		} // if(null != lobbyMainUI && true == lobbyMainUI.Visible)
 
 		User.Instance.IsEnterBuilding = true;
@@ -199,7 +199,7 @@ public class UIRaid_StageSelect : UIForm
 		NGUITools.SetActive(_trEffectWorld.gameObject, false);
 	} // Initialize()
 
-	public void SetOpenRaidStage(COMMON.RaidMapOpenType raidmapType, int raidUnique)
+	public void SetOpenRaidStage(Teldetec.COMMON.RaidMapOpenType raidmapType, int raidUnique)
 	{
 	} // SetOpenRaidStage()
 
@@ -214,7 +214,7 @@ public class UIRaid_StageSelect : UIForm
 												UIPanelTitle.eNotifyTransformePosition.eLeft);
 		} // if(isNewOpen == true)
 
-		User.Instance.Send_GS_RAIDMAPOPEN_REQ(COMMON.RaidMapOpenType.WORLDBOSS_STAGE);
+		User.Instance.Send_GS_RAIDMAPOPEN_REQ(Teldetec.COMMON.RaidMapOpenType.WORLDBOSS_STAGE);
 	} // SendReqOpenStage()
 
 	public override void CallbackClose()

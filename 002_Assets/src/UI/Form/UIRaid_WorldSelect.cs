@@ -106,17 +106,17 @@ public class UIRaid_WorldSelect : UIForm
     // 하드 버튼 눌렀을 시
     private void BtnClick_Hard()
     {
-        OpenEnterBattleRaid(COMMON.eWorldRaidType.HARD);
+        OpenEnterBattleRaid(Teldetec.COMMON.eWorldRaidType.HARD);
     } // BtnClick_Hard()
     private void BtnClick_Normal()
     {
-        OpenEnterBattleRaid(COMMON.eWorldRaidType.NORMAL);
+        OpenEnterBattleRaid(Teldetec.COMMON.eWorldRaidType.NORMAL);
     } // BtnClick_Normal()
 
     // 레이드를 할 수 있는지 확인한다.
-    bool _isOpenRaid(COMMON.eWorldRaidType selectID)
+    bool _isOpenRaid(Teldetec.COMMON.eWorldRaidType selectID)
     {
-        if(selectID == COMMON.eWorldRaidType.HARD)
+        if(selectID == Teldetec.COMMON.eWorldRaidType.HARD)
         {
             if (Teldetec.COMMON.COMMON_Type.IsHardMode(UILobbyChallenge.WorldRaidMapID_Hard) == true)
             {
@@ -135,7 +135,7 @@ public class UIRaid_WorldSelect : UIForm
     }
 
     // WorldRaid 입장하기.
-    void OpenEnterBattleRaid(COMMON.eWorldRaidType selectID)
+    void OpenEnterBattleRaid(Teldetec.COMMON.eWorldRaidType selectID)
     {
         UIEnterBattle_Raid EnterRaid = UIFormManager.Instance.GetUIForm<UIEnterBattle_Raid>("PVP_RAID_ENTERBATTLE");
         if (EnterRaid != null && false == EnterRaid.isActiveAndEnabled)
@@ -145,7 +145,7 @@ public class UIRaid_WorldSelect : UIForm
                 EnterRaid.Open();
                 EnterRaid.Initialize();
 
-                if (selectID == COMMON.eWorldRaidType.HARD)
+                if (selectID == Teldetec.COMMON.eWorldRaidType.HARD)
                 {
                     EnterRaid.SetMapInfo(0, UILobbyChallenge.WorldRaidMapID_Hard, 1);
                 }

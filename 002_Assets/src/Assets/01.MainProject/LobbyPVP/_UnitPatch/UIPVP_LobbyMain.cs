@@ -7,7 +7,6 @@ using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
 using Teldetec.COMMON;
 using MelreLix;
-using MelreLix.CoroutineTasks;
 using foundation;
 using Core.Memory;
 

@@ -9,8 +9,6 @@ using Teldetec.COMMON;
 using PROTOCOL;
 using PROTOCOL.BATTLE;
 using PROTOCOL.GAME;
-using PROTOCOL.WORLD;
-using Core.GoogleImmigration;
 using Core.Memory;
 using Core;
 

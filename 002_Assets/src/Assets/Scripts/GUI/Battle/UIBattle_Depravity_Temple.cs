@@ -2,12 +2,9 @@ using UnityEngine;
 using System.Collections.Generic;
 using MelreLix;
 using Teldetec.Framework.Stage;
-using Teldetec.Framework.FSM;
 using Teldetec.Framework;
 using foundation;
-using ARTEngine.RenTex;
 using Teldetec.COMMON;
-using ARTEngine;
 
 public class UIBattle_Raid_Main_Contribute : UIForm
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using foundation;
 using MelreLix;
 using Teldetec.COMMON;
-using Teldetec.NETWORK;
 
 public class UIBattle_Repeat_Info : UIForm 
 {

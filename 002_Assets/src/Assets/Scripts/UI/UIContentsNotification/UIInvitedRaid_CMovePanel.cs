@@ -1,9 +1,7 @@
 using MelreLix;
 using Core.Memory;
 using foundation;
-using foundation.PACKET;
 using Teldetec.COMMON;
-using Teldetec.Taiko.PROTOCOL.GAME;
 using PROTOCOL;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;

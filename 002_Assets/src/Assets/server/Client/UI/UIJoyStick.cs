@@ -28,13 +28,13 @@ public class UIJoyStick : MonoBehaviour {
     private bool _isPress = false;
     private bool _isLobbyJoyStickMove = false;
 
-    private Dictionary<GameStage.ID, UpdateMoveTypeDelegate> DyUpdateMoveTypeFuns = null;
+    private Dictionary<global::Stage.eSTAGELIST, UpdateMoveTypeDelegate> DyUpdateMoveTypeFuns = null;
 
     private MelreLix.TimesUtility.CDelayTime _cSendPacketTime = new MelreLix.TimesUtility.CDelayTime();
 
     private delegate void StopMoveTypeDelegate();
 
-    private Dictionary<GameStage.ID, StopMoveTypeDelegate> DyStopMoveTypeFuns = null;
+    private Dictionary<global::Stage.eSTAGELIST, StopMoveTypeDelegate> DyStopMoveTypeFuns = null;
     private SFXEffect _FX_JoyStick = null;
     private bool _isLoadEffect = false;
 
@@ -61,49 +61,49 @@ public class UIJoyStick : MonoBehaviour {
     // initialize : auto as stage is changed
     private void _InitUpdateMoveTypeFunc()
     {
-        DyUpdateMoveTypeFuns = new Dictionary<GameStage.ID, UpdateMoveTypeDelegate>();
-        DyUpdateMoveTypeFuns.Add(GameStage.ID.BATTLE, new UpdateMoveTypeDelegate(Single_UpdateMove));
+        DyUpdateMoveTypeFuns = new Dictionary<global::Stage.eSTAGELIST, UpdateMoveTypeDelegate>();
+        DyUpdateMoveTypeFuns.Add(global::Stage.eSTAGELIST.Battle, new UpdateMoveTypeDelegate(Single_UpdateMove));
 
         // battle for dungeon
-        DyUpdateMoveTypeFuns.Add(GameStage.ID.BATTLE_MAZE, new UpdateMoveTypeDelegate(Single_UpdateMove));
+        DyUpdateMoveTypeFuns.Add(global::Stage.eSTAGELIST.BattleMaze, new UpdateMoveTypeDelegate(Single_UpdateMove));
 
         // dimension battle
-        DyUpdateMoveTypeFuns.Add(GameStage.ID.BATTLE_DT, new UpdateMoveTypeDelegate(Single_UpdateMove));
+        DyUpdateMoveTypeFuns.Add(global::Stage.eSTAGELIST.BattleDT, new UpdateMoveTypeDelegate(Single_UpdateMove));
 
         // tutorial
-        DyUpdateMoveTypeFuns.Add(GameStage.ID.TUTORIAL, new UpdateMoveTypeDelegate(Single_UpdateMove));
+        DyUpdateMoveTypeFuns.Add(global::Stage.eSTAGELIST.Tutorial, new UpdateMoveTypeDelegate(Single_UpdateMove));
 
-        DyUpdateMoveTypeFuns.Add(GameStage.ID.BATTLEPVP, new UpdateMoveTypeDelegate(Battle_UpdateMove));
-        DyUpdateMoveTypeFuns.Add(GameStage.ID.RAID, new UpdateMoveTypeDelegate(Battle_UpdateMove));
+        DyUpdateMoveTypeFuns.Add(global::Stage.eSTAGELIST.BattlePVP, new UpdateMoveTypeDelegate(Battle_UpdateMove));
+        DyUpdateMoveTypeFuns.Add(global::Stage.eSTAGELIST.Raid, new UpdateMoveTypeDelegate(Battle_UpdateMove));
 
         // 3대3 대전
-        DyUpdateMoveTypeFuns.Add(GameStage.ID.BATTLEPVP_3VS3, new UpdateMoveTypeDelegate(Battle_UpdateMove));
+        DyUpdateMoveTypeFuns.Add(global::Stage.eSTAGELIST.BattlePVP_3VS3, new UpdateMoveTypeDelegate(Battle_UpdateMove));
 
-        DyUpdateMoveTypeFuns.Add(GameStage.ID.LOBBY, new UpdateMoveTypeDelegate(Lobby_UpdateMove));
+        DyUpdateMoveTypeFuns.Add(global::Stage.eSTAGELIST.Lobby, new UpdateMoveTypeDelegate(Lobby_UpdateMove));
     }
 
     //////////////////////////////////////////
     // initialize : auto as stage is changed
     private void _InitStopMoveTypeFunc()
     {
-        DyStopMoveTypeFuns = new Dictionary<GameStage.ID, StopMoveTypeDelegate>();
-        DyStopMoveTypeFuns.Add(GameStage.ID.BATTLE, new StopMoveTypeDelegate(Single_StopMove));
+        DyStopMoveTypeFuns = new Dictionary<global::Stage.eSTAGELIST, StopMoveTypeDelegate>();
+        DyStopMoveTypeFuns.Add(global::Stage.eSTAGELIST.Battle, new StopMoveTypeDelegate(Single_StopMove));
 
         // battle for dungeon
-        DyStopMoveTypeFuns.Add(GameStage.ID.BATTLE_MAZE, new StopMoveTypeDelegate(Single_StopMove));
+        DyStopMoveTypeFuns.Add(global::Stage.eSTAGELIST.BattleMaze, new StopMoveTypeDelegate(Single_StopMove));
 
         // dimension battle
-        DyStopMoveTypeFuns.Add(GameStage.ID.BATTLE_DT, new StopMoveTypeDelegate(Single_StopMove));
+        DyStopMoveTypeFuns.Add(global::Stage.eSTAGELIST.BattleDT, new StopMoveTypeDelegate(Single_StopMove));
 
         // tutorial
-        DyStopMoveTypeFuns.Add(GameStage.ID.TUTORIAL, new StopMoveTypeDelegate(Single_StopMove));
+        DyStopMoveTypeFuns.Add(global::Stage.eSTAGELIST.Tutorial, new StopMoveTypeDelegate(Single_StopMove));
 
-        DyStopMoveTypeFuns.Add(GameStage.ID.BATTLEPVP, new StopMoveTypeDelegate(Battle_StopMove));
-        DyStopMoveTypeFuns.Add(GameStage.ID.RAID, new StopMoveTypeDelegate(Battle_StopMove));
+        DyStopMoveTypeFuns.Add(global::Stage.eSTAGELIST.BattlePVP, new StopMoveTypeDelegate(Battle_StopMove));
+        DyStopMoveTypeFuns.Add(global::Stage.eSTAGELIST.Raid, new StopMoveTypeDelegate(Battle_StopMove));
 
         // 3대3 대전
-        DyStopMoveTypeFuns.Add(GameStage.ID.BATTLEPVP_3VS3, new StopMoveTypeDelegate(Battle_StopMove));
-        DyStopMoveTypeFuns.Add(GameStage.ID.LOBBY, new StopMoveTypeDelegate(Lobby_StopMove));
+        DyStopMoveTypeFuns.Add(global::Stage.eSTAGELIST.BattlePVP_3VS3, new StopMoveTypeDelegate(Battle_StopMove));
+        DyStopMoveTypeFuns.Add(global::Stage.eSTAGELIST.Lobby, new StopMoveTypeDelegate(Lobby_StopMove));
     }
 
     private void _InitJoyStickEventListener()
@@ -145,7 +145,7 @@ public class UIJoyStick : MonoBehaviour {
             if (v3Move != Vector3.zero)
             {
                 v3Move.Normalize();
-                UpdateMove(v3Move, (GameStage.ID)StageSystem.GetCurrentStageID());
+                UpdateMove(v3Move, (global::Stage.eSTAGELIST)StageSystem.GetCurrentStageID());
                 _isKeyUp_Editor = true;
             }
             else
@@ -154,7 +154,7 @@ public class UIJoyStick : MonoBehaviour {
                 {
                     _isKeyUp_Editor = false;
                     // stop
-                    StopMove((GameStage.ID)StageSystem.GetCurrentStageID());
+                    StopMove((global::Stage.eSTAGELIST)StageSystem.GetCurrentStageID());
                 }
             }
 
@@ -264,7 +264,7 @@ public class UIJoyStick : MonoBehaviour {
         else
         {
             // stop
-            StopMove((GameStage.ID)StageSystem.GetCurrentStageID());
+            StopMove((global::Stage.eSTAGELIST)StageSystem.GetCurrentStageID());
             fAlpha = fDefault_Alpha;
             gameObject.transform.localPosition = this._v3OriginPosition;
         }
@@ -286,12 +286,12 @@ public class UIJoyStick : MonoBehaviour {
 
         _SetAlphaToSprite(fAlpha);
 
-        switch ((GameStage.ID)StageSystem.GetCurrentStageID())
+        switch ((global::Stage.eSTAGELIST)StageSystem.GetCurrentStageID())
         {
-            case GameStage.ID.BATTLE:
-            case GameStage.ID.BATTLE_MAZE:
-            case GameStage.ID.BATTLE_DT:
-            case GameStage.ID.TUTORIAL:
+            case global::Stage.eSTAGELIST.Battle:
+            case global::Stage.eSTAGELIST.BattleMaze:
+            case global::Stage.eSTAGELIST.BattleDT:
+            case global::Stage.eSTAGELIST.Tutorial:
                 if (CameraBattle.Instance != null)
                 {
                     CameraBattle.Instance.IsPressedJoyStick = _isPress;
@@ -416,7 +416,7 @@ public class UIJoyStick : MonoBehaviour {
 
         v3Forward.z = v3Forward.y;
         v3Forward.y = 0;
-        UpdateMove(v3Forward, (GameStage.ID)StageSystem.GetCurrentStageID());
+        UpdateMove(v3Forward, (global::Stage.eSTAGELIST)StageSystem.GetCurrentStageID());
     }
 
     private bool IsMoveState(Actor actor)
@@ -611,11 +611,11 @@ public class UIJoyStick : MonoBehaviour {
 
     ////////////////////////////////////////////////////////
     // stage
-    private void UpdateMove(Vector3 dirMove, GameStage.ID id)
+    private void UpdateMove(Vector3 dirMove, global::Stage.eSTAGELIST id)
     {
         if (UIFormManager.Instance.IsEnableUITouch() == false)
         {
-            StopMove((GameStage.ID)StageSystem.GetCurrentStageID());
+            StopMove((global::Stage.eSTAGELIST)StageSystem.GetCurrentStageID());
 
             return;
         }
@@ -885,7 +885,7 @@ public class UIJoyStick : MonoBehaviour {
         }
     }
 
-    private void StopMove(GameStage.ID id)
+    private void StopMove(global::Stage.eSTAGELIST id)
     {
         if (DyStopMoveTypeFuns != null && DyStopMoveTypeFuns.ContainsKey(id))
         {

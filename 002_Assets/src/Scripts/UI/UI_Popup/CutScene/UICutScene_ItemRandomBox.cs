@@ -2,8 +2,6 @@ using System;
 using UnityEngine;
 using Teldetec.Memory;
 using Teldetec.Framework.Stage;
-using Teldetec.GUIUtils;
-using Teldetec.GameCommon;
 using Teldetec.COMMON;
 using foundation;
 using InHouse;

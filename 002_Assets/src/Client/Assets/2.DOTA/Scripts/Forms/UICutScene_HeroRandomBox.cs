@@ -1,12 +1,10 @@
 using UnityEngine;
 using MelreLix;
 using foundation;
-using Teldetec.UIForm;
 using Teldetec.Framework.Stage;
 using Teldetec.Memory;
 using Teldetec.COMMON;
 
-using TsLoadRequest = Teldetec.Framework.Stage.TsLoadRequest;
 
 public class UICutScene_HeroRandomBox : UIForm
 {

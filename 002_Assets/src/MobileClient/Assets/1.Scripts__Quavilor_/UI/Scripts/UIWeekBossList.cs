@@ -53,7 +53,7 @@ public class UIWeekBossList
         _InitGrid();
 
         List<UIRaidWeekSelect.clRaidWeekBossData> ListWeekBossData = new List<UIRaidWeekSelect.clRaidWeekBossData>();
-        for (int i = 0; i < (int)UIRaid_DaySelect.eRaidDay._MAX; ++i)
+        for (int i = 0; i < (int)UIRaid_DaySelect.eRaidDay.eMax; ++i)
         {
             // 테이블 데이타
             UIRaidWeekSelect.clRaidWeekBossData ptTableData = new UIRaidWeekSelect.clRaidWeekBossData();
@@ -74,7 +74,7 @@ public class UIWeekBossList
         {
             rankingInfoObj.Add(ListWeekBossData[i]);
 
-            if ((int)UIRaid_DaySelect.eRaidDay._MAX <= (int)_clSelectWeekBossData.raidDayType || 0 > (int)_clSelectWeekBossData.raidDayType || false == _clSelectWeekBossData.isOpen)
+            if ((int)UIRaid_DaySelect.eRaidDay.eMax <= (int)_clSelectWeekBossData.raidDayType || 0 > (int)_clSelectWeekBossData.raidDayType || false == _clSelectWeekBossData.isOpen)
             {
                 if (ListWeekBossData[i].isOpen)
                     _clSelectWeekBossData.SetData(ListWeekBossData[i]);

@@ -1,10 +1,8 @@
 using System;
 using System.Text;
-using FriendOrFoe.UI;
 using UnityEngine;
 using Teldetec.Framework.Stage;
 using UnityEngine.Rendering;
-using Teldetec.SL;
 using foundation;
 using MelreLix;
 

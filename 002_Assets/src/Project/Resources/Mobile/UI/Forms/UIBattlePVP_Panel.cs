@@ -4,7 +4,6 @@ using UnityEngine;
 using static MelreLix.TimesUtility;
 using MelreLix;
 using foundation;
-using MelreLix.trace;
 
 public class UIBattlePVP_Panel : UIForm
 {

@@ -2,9 +2,7 @@ using System;
 using UnityEngine;
 using MelreLix;
 using Teldetec.Framework.Stage;
-using Teldetec.GameCommon;
 using TsBundle;
-using Teldetec.MobileClient;
 using Teldetec.COMMON;
 
 using foundation;

@@ -1,11 +1,9 @@
 using UnityEngine;
 using MelreLix;
-using TsLibs;
 using foundation;
 using Teldetec.Framework.Stage;
 using Teldetec.Memory;
 using Teldetec.COMMON;
-using Teldetec.Framework.Logic;
 using System.Collections.Generic;
 
 

@@ -2,18 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using MelreLix;
 using Teldetec.Framework.Stage;
-using Teldetec.UI;
-using Teldetec.Framework.Stage.FSM;
-using Teldetec.Framework.Define;
 using Teldetec.Framework;
-using Teldetec.GameCommon;
-using Teldetec.Data;
-using Teldetec.Emblem;
-using Teldetec.Character;
-using Teldetec.Quest.Tutorial;
-using Teldetec.Data.Parse;
-using AssemblyCSharp;
-using Teldetec.Quest;
 using Teldetec.Memory;
 using foundation;
 

@@ -50,7 +50,7 @@ public class UIBattle_Main : UIForm
 
 	private UIButton _btnStopBattle;
 
-	private Dictionary<GameStage.ID, StopBattleTypeDelegate> DyStopBattleTypeFuns;
+	private Dictionary<global::Stage.eSTAGELIST, StopBattleTypeDelegate> DyStopBattleTypeFuns;
 
 	private UIButton _uiBtn_NormalAttack;
 
@@ -263,16 +263,16 @@ public class UIBattle_Main : UIForm
 
 	private void _InitStopBattleTypeFunc()
 	{
-		DyStopBattleTypeFuns = new Dictionary<GameStage.ID, StopBattleTypeDelegate>();
-		DyStopBattleTypeFuns.Add(GameStage.ID.BATTLE, StopBattle_PVE);
-		DyStopBattleTypeFuns.Add(GameStage.ID.BATTLE_MAZE, StopBattle_PVE);
-		DyStopBattleTypeFuns.Add(GameStage.ID.BATTLE_DT, StopBattle_PVE);
-		DyStopBattleTypeFuns.Add(GameStage.ID.RAID, StopBattle_PVE);
-		DyStopBattleTypeFuns.Add(GameStage.ID.BATTLEPVP, StopBattle_PVP);
-		DyStopBattleTypeFuns.Add(GameStage.ID.BATTLEPVP_3VS3, StopBattle_PVP);
-		DyStopBattleTypeFuns.Add(GameStage.ID.BATTLEPVP_GUILD, StopBattle_PVP);
-		DyStopBattleTypeFuns.Add(GameStage.ID.TUTORIAL, StopBattle_PVE);
-		DyStopBattleTypeFuns.Add(GameStage.ID.DEFENSE, StopBattle_PVE);
+		DyStopBattleTypeFuns = new Dictionary<global::Stage.eSTAGELIST, StopBattleTypeDelegate>();
+		DyStopBattleTypeFuns.Add(global::Stage.eSTAGELIST.Battle, StopBattle_PVE);
+		DyStopBattleTypeFuns.Add(global::Stage.eSTAGELIST.BattleMaze, StopBattle_PVE);
+		DyStopBattleTypeFuns.Add(global::Stage.eSTAGELIST.BattleDT, StopBattle_PVE);
+		DyStopBattleTypeFuns.Add(global::Stage.eSTAGELIST.Raid, StopBattle_PVE);
+		DyStopBattleTypeFuns.Add(global::Stage.eSTAGELIST.BattlePVP, StopBattle_PVP);
+		DyStopBattleTypeFuns.Add(global::Stage.eSTAGELIST.BattlePVP_3VS3, StopBattle_PVP);
+		DyStopBattleTypeFuns.Add(global::Stage.eSTAGELIST.BattlePVP_Guild, StopBattle_PVP);
+		DyStopBattleTypeFuns.Add(global::Stage.eSTAGELIST.Tutorial, StopBattle_PVE);
+		DyStopBattleTypeFuns.Add(global::Stage.eSTAGELIST.Defense, StopBattle_PVE);
 	}
 
 	public override void BindUIControls()
@@ -949,7 +949,7 @@ public class UIBattle_Main : UIForm
 
 	public void BtnClick_GoToTown()
 	{
-		GameStage.ID currentStageID = (GameStage.ID)global::InHouse.Framework.StageSystem.GetCurrentStageID();
+		global::Stage.eSTAGELIST currentStageID = (global::Stage.eSTAGELIST)global::InHouse.Framework.StageSystem.GetCurrentStageID();
 		if (DyStopBattleTypeFuns.ContainsKey(currentStageID))
 		{
 			StopBattleTypeDelegate stopBattleTypeDelegate = DyStopBattleTypeFuns[currentStageID];

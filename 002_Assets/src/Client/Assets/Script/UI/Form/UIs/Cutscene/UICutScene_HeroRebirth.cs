@@ -1,7 +1,5 @@
 using UnityEngine;
 using MelreLix;
-using TsCommon;
-using TsCommon.Scene;
 using foundation;
 
 public class UICutScene_HeroRebirth : UIForm

@@ -2,8 +2,6 @@ using UnityEngine;
 using MelreLix;
 using foundation;
 using System;
-using ManagedInfo;
-using rso.socket.protocol.game;
 
 /// <summary>
 /// 용병 진화 컷씬 

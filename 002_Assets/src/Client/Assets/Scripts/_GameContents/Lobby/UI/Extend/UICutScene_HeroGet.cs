@@ -4,7 +4,6 @@ using Spine.Unity;
 using System;
 using MelreLix;
 using foundation;
-using ManagedInfo;
 
 public class UICutScene_HeroGet : UIForm
 {

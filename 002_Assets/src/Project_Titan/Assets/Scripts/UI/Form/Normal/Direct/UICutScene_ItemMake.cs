@@ -2,7 +2,6 @@ using UnityEngine;
 using Teldetec.COMMON;
 using foundation;
 using MelreLix;
-using TsLibs;
 
 public class UICutScene_ItemMake : UIForm
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using MelreLix;
 using Teldetec.COMMON;
-using TsLibs;
 using foundation;
 
 public class UICutScene_ItemRandom : UIForm

@@ -3,8 +3,6 @@ using Teldetec.COMMON;
 using PROTOCOL;
 using PROTOCOL.GAME;
 using Teldetec.Framework.Stage;
-using Teldetec.GameCommon;
-using ClientCommon;
 using Core.Memory;
 
 public class UIRaid_Matching : UIForm
