@@ -35,6 +35,11 @@ public class EffectDirectAnimationEventFunction : MonoBehaviour
 		_eventFunc = func;
 	}
 
+	public void InitFunc(EffectDirectAnimationEventFunc_Multi func)
+	{
+		_eventFunc = func == null ? null : new EventTypeFunc(func);
+	}
+
 	/// <summary>Called by the clip when the direction ends.</summary>
 	public void AnimationEvent()
 	{
