@@ -5,7 +5,6 @@ using Teldetec.Framework;
 using System;
 using System.Xml.Serialization;
 
-using Def;
 using Teldetec.COMMON;
 
 #if USED_EDATA

@@ -48,6 +48,8 @@ public partial class User : MonoBehaviour
     public long Hearts { get { return m_i64Hearts; } }
     public long GetGuildID() { return m_i64GuildID; }
     public void SetGuildID(long i64GuildID) { m_i64GuildID = i64GuildID; }
+    /// <summary>The player's own guild: base info, members, applicants, make-item data, history and notice board.</summary>
+    public cl_GuildInfo GuildInfo = new cl_GuildInfo();
     public long GetAgitWood() { return m_i64AgitWood; }
     public long GetAgitIron() { return m_i64AgitIron; }
     public void SetAgitWood(long i64Wood, bool isUpdateNow) { m_i64AgitWood = i64Wood; }

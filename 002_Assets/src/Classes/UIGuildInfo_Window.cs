@@ -5,7 +5,6 @@ using Core;
 using Core.Memory;
 using Teldetec.Memory;
 using MelreLix;
-using Teldetec.GameCommon;
 using PROTOCOL;
 using PROTOCOL.GAME;
 using Teldetec.COMMON;

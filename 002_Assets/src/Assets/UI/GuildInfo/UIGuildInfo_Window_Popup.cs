@@ -1,9 +1,7 @@
 using UnityEngine;
 using foundation;
 using Teldetec.Framework;
-using ARTNetwork;
 using MelreLix;
-using Teldetec.IAP;
 using Teldetec.COMMON;
 using PROTOCOL.GAME;
 using System.Collections;

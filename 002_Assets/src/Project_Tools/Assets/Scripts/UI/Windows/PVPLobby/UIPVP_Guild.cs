@@ -1,26 +1,12 @@
 using System;
 using System.Collections.Generic;
 using Teldetec.Framework;
-using Teldetec.Framework.Define;
 using Teldetec.Memory;
 using Teldetec.Framework.Stage;
-using Teldetec.Framework.Communication;
 using MelreLix;
-using Teldetec.GameData;
-using Teldetec.GameData.Table;
-using Teldetec.GameData.Define;
-using Teldetec.GameData.Memory;
-using Teldetec.UI;
-using Teldetec.UI.Newbie;
 using PROTOCOL;
 using PROTOCOL.GAME;
-using PROTOCOL.CHAT;
-using SERVICE;
-using SERVICE.BATTLE;
-using PROTOCOL.TREASURE;
 using PROTOCOL.GAME.ID;
-using PROTOCOL.TREASURE.ID;
-using Teldetec.UI.Newbie.Guide;
 using UnityEngine;
 using foundation;
 

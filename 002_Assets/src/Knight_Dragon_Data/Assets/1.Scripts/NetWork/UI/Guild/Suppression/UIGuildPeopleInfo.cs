@@ -1,8 +1,6 @@
 using UnityEngine;
-using ClientCommon;
 using MelreLix;
 using Teldetec.COMMON;
-using Teldetec.PLATFORM.Kakao.NGUI;
 using Protocol;
 
 public class UIGuildPeopleInfo

@@ -1,18 +1,12 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Teldetec.Framework.RestAPI;
 using Teldetec.Memory;
-using ClientCommon;
 using Core;
-using Teldetec.PLATFORM.Operator.NGUI;
-using Teldetec.PLATFORM.Externalinterface.Operator;
 using Teldetec.Framework.Stage;
-using Teldetec.Framework.slg;
 using Teldetec.COMMON;
 using foundation;
 using MelreLix;
-using Teldetec.PLATFORM.Kakao.NGUI;
 using Protocol;
 
 public class UIGuild_Suppression : UIForm

@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Teldetec.Memory;
 using Teldetec.Framework.Stage;
-using ClientCommon;
-using ResultCode;
 
 public class UIGuild_ProduceSelect : UIForm {
 	public enum eMAKE_STATE : int 
