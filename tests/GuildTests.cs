@@ -1,0 +1,164 @@
+using PROTOCOL;
+using PROTOCOL.GAME;
+using Xunit;
+
+public class GuildTests
+{
+    // the server's answer as the receive path reads it: serialized, then DeserializePacket
+    static T Receive<T>(T packet)
+    {
+        byte[] bytes = TKMarshal.Serialize(packet);
+        int size;
+        return (T)ReceivePakcet.DeserializePacket(bytes, 0, out size, typeof(T));
+    }
+
+    static cl_GuildMemberInfo Member(long userID, string name, byte grade)
+    {
+        cl_GuildMemberInfo member = new cl_GuildMemberInfo();
+        member.OnAcquire();
+        member.i64UserID = userID;
+        member.byGrade = grade;
+        TKMarshal.StringChar(name, ref member.strName);
+        return member;
+    }
+
+    // job: making / joining a guild (its info and member list arrive), a duty change and leaving it
+    [Fact]
+    public void GuildMembersJoinChangeDutyAndLeave()
+    {
+        cl_GuildInfo guild = User.Instance.GuildInfo;
+        guild.Init();
+
+        cl_GuildBaseInfo baseInfo = new cl_GuildBaseInfo();
+        baseInfo.OnAcquire();
+        baseInfo.i64GuildID = 501;
+        TKMarshal.StringChar("Knights", ref baseInfo.strGuildName);
+        cl_GuildMemberInfo[] members = new cl_GuildMemberInfo[30];
+        for (int i = 0; i < 30; i++) members[i] = Member(0, "", 0);
+        members[0] = Member(10, "Master", 3);
+        members[1] = Member(11, "Rika", 1);
+        guild.AddInfo(baseInfo, members);
+
+        Assert.Equal(501L, guild.GetGuildID());
+        Assert.Equal("Knights", guild.GetGuildName());
+        Assert.Equal((short)2, guild.GetGuildMemberNum());
+        Assert.Equal(10L, guild.GetGuildMasterInfo().i64UserID);
+
+        // a new member joins, then gets a duty: the same user's entry is updated, not added twice
+        guild.AddGuildMemberInfo(Member(12, "Sora", 1));
+        guild.AddGuildMemberInfo(Member(12, "Sora", 2));
+        Assert.Equal((short)3, guild.GetGuildMemberNum());
+        Assert.Equal((byte)2, guild.GetGrade(12));
+        Assert.Equal(2, guild.GetGuildMemberTargeGradeNum(1) + guild.GetGuildMemberTargeGradeNum(2));
+
+        // leaving: the member's slot is freed; an unknown user has no grade
+        guild.DeleteGuildMemberInfo(11);
+        Assert.Equal((short)2, guild.GetGuildMemberNum());
+        Assert.Equal((byte)0, guild.GetGrade(11));
+        Assert.Null(guild.GetGuildMemberInfoByUserID(11));
+    }
+
+    // job: the guild's notice and history (an updated history entry replaces the one with the same date)
+    [Fact]
+    public void GuildNoticeAndHistory()
+    {
+        cl_GuildInfo guild = User.Instance.GuildInfo;
+        guild.Init();
+
+        char[] notice = new char[200];
+        TKMarshal.StringChar("War at nine", ref notice);
+        guild.SetGuildNotice(notice);
+        Assert.Equal("War at nine", TKMarshal.NEWString(guild.m_GuildBaseInfo.strGuildNotice));
+
+        cl_GuildHistoryInfo join = new cl_GuildHistoryInfo();
+        join.OnAcquire();
+        join.byType = 3;
+        join.i64RegDate = 1000;
+        TKMarshal.StringChar("Sora", ref join.strTargetName);
+        guild.AddGuildHistoryInfo(join);
+        Assert.Equal(1000L, guild.m_GuildHistoryInfo[0].i64RegDate);
+        Assert.Equal("Sora", TKMarshal.NEWString(guild.m_GuildHistoryInfo[0].strTargetName));
+
+        cl_GuildHistoryInfo grade = new cl_GuildHistoryInfo();
+        grade.OnAcquire();
+        grade.byType = 0;
+        grade.i64RegDate = 2000;
+        guild.AddGuildHistoryInfo(grade, 1000);
+        Assert.True(guild.m_bGuildHistory);
+        Assert.Equal(2000L, guild.m_GuildHistoryInfo[0].i64RegDate);
+        Assert.Equal(0L, guild.m_GuildHistoryInfo[1].i64RegDate);
+    }
+
+    // job: the guild war's state as GS_GUILDWAR_STATE_INFO_ACK hands it to GuildWarManager
+    [Fact]
+    public void GuildWarStateFromServer()
+    {
+        GuildWarManager manager = foundation.NrTSingleton<GuildWarManager>.Instance;
+        manager.InitGuildWarInfo();
+
+        GS_GUILDWAR_STATE_INFO_ACK ack = new GS_GUILDWAR_STATE_INFO_ACK();
+        ack.OnAcquire();
+        ack._GuildWar_State[0].i16WarID = 7;
+        ack._GuildWar_State[0].i16State = 1;
+        ack._GuildWar_State[0].i64WarStartTime = 123456;
+        ack = Receive(ack);
+        for (int i = 0; i < 5; i++)
+            manager.AddGuildWarState(ack._GuildWar_State[i]);
+
+        Assert.Equal((short)7, manager.GetGuildWarIDByIndex(0));
+        Assert.Equal((short)1, manager.GetGuildWarStateByIndex(0));
+        Assert.Equal(123456L, manager.GetGuildWarState(0).i64WarStartTime);
+
+        // a later state of the same war updates its slot; another war takes a free slot; a finished war is deleted
+        cl_GuildWar_State next = new cl_GuildWar_State();
+        next.i16WarID = 7;
+        next.i16State = 2;
+        manager.AddGuildWarState(next);
+        cl_GuildWar_State other = new cl_GuildWar_State();
+        other.i16WarID = 8;
+        manager.AddGuildWarState(other);
+        Assert.Equal((short)2, manager.GetGuildWarStateByIndex(0));
+        Assert.Equal((short)8, manager.GetGuildWarIDByIndex(1));
+
+        manager.DeleteGuildWarState(7);
+        Assert.Equal((short)0, manager.GetGuildWarIDByIndex(0));
+        Assert.Equal((short)0, manager.GetGuildWarIDByIndex(5));
+        Assert.Null(manager.GetGuildWarState(-1));
+    }
+
+    // job: the guild's defense and its battle results as GS_GUILDWAR_DEFENSE_GET_ACK hands them over
+    [Fact]
+    public void GuildDefenseAndBattleResultsFromServer()
+    {
+        GuildWarManager manager = foundation.NrTSingleton<GuildWarManager>.Instance;
+        manager.InitGuildDefenseInfo();
+
+        GS_GUILDWAR_DEFENSE_GET_ACK ack = new GS_GUILDWAR_DEFENSE_GET_ACK();
+        ack.OnAcquire();
+        cl_GuildWar_Defense defense = ack._GuildWar_Defense[0];
+        defense.byPosIndex = 3;
+        defense.i64UserID = 42;
+        defense.i64HeroID[0] = 900;
+        defense.i64HeroID[2] = 901;
+        defense.i32FightPower[0] = 1500;
+        defense.i32FightPower[2] = 2500;
+        defense._GuildWar_Battle_Result[0].i64UserID = 77;
+        defense._GuildWar_Battle_Result[0].byBattleResult = 4;
+        TKMarshal.StringChar("Raider", ref defense._GuildWar_Battle_Result[0].strName);
+        ack = Receive(ack);
+        for (int i = 0; i < 40; i++)
+            manager.Add_Defense_Info(ack._GuildWar_Defense[i]);
+
+        cl_GuildWar_Defense slot = manager.GetGuild_Defense_Info().Get_Defense_Info(3);
+        Assert.Equal(42L, slot.i64UserID);
+        Assert.Equal(4000L, slot.GetFightPower());
+        Assert.Equal((byte)4, slot._GuildWar_Battle_Result[0].byBattleResult);
+        Assert.Equal("Raider", TKMarshal.NEWString(slot._GuildWar_Battle_Result[0].strName));
+
+        // the hero's slot number in the defense line is its index + 1; a hero not set there has none
+        Assert.Equal((byte)3, manager.GetHeroSlotNumByUserID(42, 901));
+        Assert.Equal((byte)0, manager.GetHeroSlotNumByUserID(42, 999));
+        Assert.Null(manager.GetGuild_Defense_Info().Get_Defense_Info(0));
+        Assert.Null(manager.GetGuild_Defense_Info().Get_Defense_Info(40));
+    }
+}
