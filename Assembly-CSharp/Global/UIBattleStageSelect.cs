@@ -1,0 +1,80 @@
+using foundation;
+
+/// <summary>
+/// The scenario stage select form ("Lobby_Bat_StageSelect"): the stages of an episode by floor and difficulty.
+/// Entering a stage (BtnClick_EnterStage with the battle table index) keeps the choice that the entry
+/// form "Battle_Enter_Select2" and the scenario event check read; it is opened from the lobby map (eLobby) or from a battle result (eBattle).
+/// </summary>
+public class UIBattleStageSelect : UIForm
+{
+	public enum eEnterPath
+	{
+		eLobby,
+		eBattle,
+	}
+
+	private eEnterPath _eEnterPath = eEnterPath.eLobby;
+	private bool _bStartSenarioEvent = false;
+	private int _i32ScenarioNum = 0;
+	private int _i32EpisodeNum = 0;
+	private int _i32SelectFloor = 0;
+	private short _i16CurrDifficultLevel = 0;
+	private short _i16RankGroupIndex = -1;
+	private UIButton _btnClose;
+
+	public eEnterPath EnterPath { get { return _eEnterPath; } set { _eEnterPath = value; } }
+	/// <summary>Set while the scenario's start event (story before the battle) is shown.</summary>
+	public bool StartSenarioEvent { get { return _bStartSenarioEvent; } set { _bStartSenarioEvent = value; } }
+	public int ScenarioNum { get { return _i32ScenarioNum; } }
+	public int EpisodeNum { get { return _i32EpisodeNum; } }
+	public int SelectFloor { get { return _i32SelectFloor; } }
+	public short CurrDifficultLevel { get { return _i16CurrDifficultLevel; } }
+	public short RankGroupIndex { get { return _i16RankGroupIndex; } }
+
+	public override void BindUIControls()
+	{
+		BindControl(ref _btnClose, "Btn_Close");
+	}
+
+	public override void BindUIEvents()
+	{
+		BindEvent(_btnClose, BtnClick_Close);
+	}
+
+	/// <summary>Chooses the stage of the battle table row i16Index.</summary>
+	public void BtnClick_EnterStage(short i16Index)
+	{
+		NrTableBattleInfo battleInfo = NrTSingleton<TableBattleInfo>.Instance.GetBattleInfoByIndex(i16Index);
+		if (battleInfo == null)
+			return;
+
+		_i32ScenarioNum = battleInfo.ScenarioID;
+		_i32EpisodeNum = battleInfo.MapID;
+		_i32SelectFloor = battleInfo.FloorID;
+		_i16CurrDifficultLevel = battleInfo.Difficulty_level;
+	}
+
+	/// <summary>The title bar with its back button, once for this form.</summary>
+	public void AddBackButton()
+	{
+		if (!UIFormManager.Instance.IsTitleGameObjectData(gameObject.name))
+			UIFormManager.Instance.OpenNewTitle(NrTSingleton<TableText>.Instance.GetTextByInterface("231"), BtnClick_Close, gameObject.name);
+	}
+
+	/// <summary>The server's rank reward group of the episode (GS_SINGLE_BATTLE_FINISH_ACK).</summary>
+	public void SetEpisodeRankRewardInfo(short i16RankGroupIndex)
+	{
+		_i16RankGroupIndex = i16RankGroupIndex;
+	}
+
+	/// <summary>After repeat rewards were received (free pass): shows the stages again with their reward marks.</summary>
+	public void CheckAllGetBattleRepeatReward()
+	{
+		UpdateForm();
+	}
+
+	public void BtnClick_Close()
+	{
+		UIFormManager.Instance.CloseUIForm<UIBattleStageSelect>("Lobby_Bat_StageSelect");
+	}
+}
