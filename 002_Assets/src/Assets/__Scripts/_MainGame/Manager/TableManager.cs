@@ -168,13 +168,13 @@ public class TableManager : foundation.NrTSingleton<TableManager>
 
     public Define.eBuildingType GetBuildingTypeByString(string strCompare)
     {
-        for (int i = 0; i < (int)Define.eBuildingType.MAX; ++i)
+        for (int i = 0; i < (int)Define.eBuildingType.BuildingTypeMAX; ++i)
         {
             if (m_strBuildingType[i].Equals(strCompare) == true)
                 return (Define.eBuildingType)i;
         }
 
-        return Define.eBuildingType.MAX;
+        return Define.eBuildingType.BuildingTypeMAX;
     }
     public ePlayerLocation GetPlayerLocationByString(string strCompare)
     {
