@@ -65,6 +65,7 @@ public static class Define
 		eTown_Tab,
 		eGuild_Tab,
 		eSystem_Tab,
+		SERVERINFORMATION,
 		eMax_Tab,
 	}
 

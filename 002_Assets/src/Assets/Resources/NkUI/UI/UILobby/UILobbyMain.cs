@@ -608,7 +608,7 @@ public class UILobbyMain : UIForm
 
     public void BtnClick_OpenInventory()
     {
-        UILobby.Instance.OpenIndoor(eBuildingType.INVENTORY);
+        UILobby.Instance.OpenIndoor(eBuildingType.Inventory);
     }
 
     void BtnClick_OpenOption()
@@ -767,7 +767,7 @@ public class UILobbyMain : UIForm
 
     public void BtnClick_OpenBarracks()
     {
-        UILobby.Instance.OpenIndoor(eBuildingType.BARRACKS);
+        UILobby.Instance.OpenIndoor(eBuildingType.Barracks);
     }
 
     public void BtnClick_EpisodeSelect()

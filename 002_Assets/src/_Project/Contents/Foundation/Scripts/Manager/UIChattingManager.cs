@@ -194,9 +194,9 @@ public class UIChattingManager
 
 		_tChattingBox.AddChattingMessage(eType, strUserName, strMessage, eSystemChatType);
 
-		if( eType == Define.eChattingTabType.Notice && eSystemChatType == UIChattingBox.eSYSTEM_CHAT_TYPE.GM )
+		if( eType == Define.eChattingTabType.eSystem_Tab && eSystemChatType == UIChattingBox.eSYSTEM_CHAT_TYPE.GM )
 		{
-			_tChattingBox.AddChattingMessage(Define.eChattingTabType.World, strUserName, strMessage, eSystemChatType);
+			_tChattingBox.AddChattingMessage(Define.eChattingTabType.eNormal_Tab, strUserName, strMessage, eSystemChatType);
 		}			
 		
 		if (isGetItemMessage && !_tChattingBox.IsShow)
@@ -204,14 +204,14 @@ public class UIChattingManager
 			_tChattingNotice.SetChattingMessage(eType, strMessage);
 		}
 
-		if (eType == Define.eChattingTabType.Notice 
+		if (eType == Define.eChattingTabType.eSystem_Tab 
 			&& (!isGetItemMessage)
 			&& eSystemChatType != UIChattingBox.eSYSTEM_CHAT_TYPE.GUILD_SUPPORT)
 				UIFormManager.Instance.OpenNotify(strMessage, 6.0f, 0.0f);
 
 		if (StageSystem.GetCurrentStageID() == 8)
 		{
-			if (eType == Define.eChattingTabType.World || eType == Define.eChattingTabType.eGuild_Tab)
+			if (eType == Define.eChattingTabType.eNormal_Tab || eType == Define.eChattingTabType.eGuild_Tab)
 			{
 				if (!isGetItemMessage)
 				{
@@ -421,11 +421,11 @@ public class UIChattingManager
 		string colorText = string.Empty;
 		switch (eChatType)
 		{
-			case Define.eChattingTabType.World: colorText = "[FFFFFF]"; break;
-			case Define.eChattingTabType.Friend: colorText = "[008BFF]"; break;
+			case Define.eChattingTabType.eNormal_Tab: colorText = "[FFFFFF]"; break;
+			case Define.eChattingTabType.eWhisper_Tab: colorText = "[008BFF]"; break;
 			case Define.eChattingTabType.eGuild_Tab: colorText = "[FFC09A]"; break;
 			case Define.eChattingTabType.SERVERINFORMATION: colorText = "[FF7C00]"; break;
-			case Define.eChattingTabType.Notice: colorText = "[FBC432]"; break;
+			case Define.eChattingTabType.eSystem_Tab: colorText = "[FBC432]"; break;
 		}
 
 		return colorText;
@@ -438,11 +438,11 @@ public class UIChattingManager
 
 		Color retColor = Color.white;
 		switch( eChatType ) {
-		case Define.eChattingTabType.World: retColor = Color.white; break;
-		case Define.eChattingTabType.Friend: retColor = MelreLix.ShaderUtility.NewHSV(0, 139, 255, 255); break;
+		case Define.eChattingTabType.eNormal_Tab: retColor = Color.white; break;
+		case Define.eChattingTabType.eWhisper_Tab: retColor = MelreLix.ShaderUtility.NewHSV(0, 139, 255, 255); break;
 		case Define.eChattingTabType.eGuild_Tab: retColor = MelreLix.ShaderUtility.NewHSV (255, 192, 154, 255); break;
 		case Define.eChattingTabType.SERVERINFORMATION: retColor = MelreLix.ShaderUtility.NewHSV (255, 124, 0, 255); break;
-		case Define.eChattingTabType.Notice: retColor = MelreLix.ShaderUtility.NewHSV (251, 196, 50, 255); break;
+		case Define.eChattingTabType.eSystem_Tab: retColor = MelreLix.ShaderUtility.NewHSV (251, 196, 50, 255); break;
 		}
 
 		return retColor;
@@ -457,11 +457,11 @@ public class UIChattingManager
 		string strChattingType = string.Empty;
 		switch (eChatType)
 		{
-		case Define.eChattingTabType.World: strChattingType = NrTSingleton<TableText>.Instance.GetText("interface", "20"); break;
-		case Define.eChattingTabType.Friend: strChattingType = NrTSingleton<TableText>.Instance.GetText("interface", "21"); break;
+		case Define.eChattingTabType.eNormal_Tab: strChattingType = NrTSingleton<TableText>.Instance.GetText("interface", "20"); break;
+		case Define.eChattingTabType.eWhisper_Tab: strChattingType = NrTSingleton<TableText>.Instance.GetText("interface", "21"); break;
 		case Define.eChattingTabType.eGuild_Tab: strChattingType = NrTSingleton<TableText>.Instance.GetText("interface", "22"); break;
 		case Define.eChattingTabType.SERVERINFORMATION: strChattingType = NrTSingleton<TableText>.Instance.GetText("interface", "23"); break;
-		case Define.eChattingTabType.Notice: strChattingType = NrTSingleton<TableText>.Instance.GetText("interface", "24"); break;
+		case Define.eChattingTabType.eSystem_Tab: strChattingType = NrTSingleton<TableText>.Instance.GetText("interface", "24"); break;
 		}
 		return strChattingType;
 	}
@@ -476,11 +476,11 @@ public class UIChattingManager
 		string strChattingType = string.Empty;
 		switch (eChatType)
 		{
-            case Define.eChattingTabType.World: strChattingType = NrTSingleton<TableText>.Instance.GetText("interface", "20"); break;
-            case Define.eChattingTabType.Friend: strChattingType = NrTSingleton<TableText>.Instance.GetText("interface", "21"); break;
+            case Define.eChattingTabType.eNormal_Tab: strChattingType = NrTSingleton<TableText>.Instance.GetText("interface", "20"); break;
+            case Define.eChattingTabType.eWhisper_Tab: strChattingType = NrTSingleton<TableText>.Instance.GetText("interface", "21"); break;
             case Define.eChattingTabType.eGuild_Tab: strChattingType = NrTSingleton<TableText>.Instance.GetText("interface", "22"); break;
             case Define.eChattingTabType.SERVERINFORMATION: strChattingType = NrTSingleton<TableText>.Instance.GetText("interface", "23"); break;
-            case Define.eChattingTabType.Notice: strChattingType = NrTSingleton<TableText>.Instance.GetText("interface", "24"); break;
+            case Define.eChattingTabType.eSystem_Tab: strChattingType = NrTSingleton<TableText>.Instance.GetText("interface", "24"); break;
 		}
 
 		return strChattingType;

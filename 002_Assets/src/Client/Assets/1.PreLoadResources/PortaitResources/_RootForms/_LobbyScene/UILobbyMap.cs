@@ -130,20 +130,20 @@ public class UILobbyMap : UIForm
 
         this.BindControl(ref _goMap, "Anchor_Center");
 
-        this.BindControl(ref this._btnBuilding[(int)Define.eBuildingType.SHOP], "ImgBtn_Shop");
-        this.BindControl(ref this._btnBuilding[(int)Define.eBuildingType.BATTLE], "ImgBtn_Battle");
+        this.BindControl(ref this._btnBuilding[(int)Define.eBuildingType.Shop], "ImgBtn_Shop");
+        this.BindControl(ref this._btnBuilding[(int)Define.eBuildingType.NormalBattle], "ImgBtn_Battle");
         this.BindControl(ref _btnBoard, "ImgBtn_Board");
-        this.BindControl(ref this._btnBuilding[(int)Define.eBuildingType.GUILD], "ImgBtn_Guild");
+        this.BindControl(ref this._btnBuilding[(int)Define.eBuildingType.Guild], "ImgBtn_Guild");
         this.BindControl(ref this._btnBuilding[(int)Define.eBuildingType.PVP], "ImgBtn_PVP");
-        this.BindControl(ref this._btnBuilding[(int)Define.eBuildingType.INVENTORY], "ImgBtn_Inven");
-        this.BindControl(ref this._btnBuilding[(int)Define.eBuildingType.POST], "ImgBtn_Post");
-        this.BindControl(ref this._btnBuilding[(int)Define.eBuildingType.BAR], "ImgBtn_Pub");
-        this.BindControl(ref this._btnBuilding[(int)Define.eBuildingType.RAID], "ImgBtn_Raid");
-        this.BindControl(ref this._btnBuilding[(int)Define.eBuildingType.BLACKSMITH], "ImgBtn_Smith");
+        this.BindControl(ref this._btnBuilding[(int)Define.eBuildingType.Inventory], "ImgBtn_Inven");
+        this.BindControl(ref this._btnBuilding[(int)Define.eBuildingType.MailBox], "ImgBtn_Post");
+        this.BindControl(ref this._btnBuilding[(int)Define.eBuildingType.Pub], "ImgBtn_Pub");
+        this.BindControl(ref this._btnBuilding[(int)Define.eBuildingType.Raid], "ImgBtn_Raid");
+        this.BindControl(ref this._btnBuilding[(int)Define.eBuildingType.BlackSmith], "ImgBtn_Smith");
         this.BindControl(ref _btnTree, "ImgBtn_Tree");
-        this.BindControl(ref this._btnBuilding[(int)Define.eBuildingType.FRIENDS], "ImgBtn_Friend");
-        this.BindControl(ref _btnBuilding[(int)Define.eBuildingType.BARRACKS],"ImgBtn_Barracks");
-        this.BindControl(ref _btnBuilding[(int)Define.eBuildingType.CHANNEL], "ImgBtn_Channel");
+        this.BindControl(ref this._btnBuilding[(int)Define.eBuildingType.Friend], "ImgBtn_Friend");
+        this.BindControl(ref _btnBuilding[(int)Define.eBuildingType.Barracks],"ImgBtn_Barracks");
+        this.BindControl(ref _btnBuilding[(int)Define.eBuildingType.Channel], "ImgBtn_Channel");
 
 		this.BindControl(ref m_tfTitle, "Title");
 		
@@ -154,25 +154,25 @@ public class UILobbyMap : UIForm
     public override void BindUIEvents()
     {
         BindEvent(ButtonExit, new EventDelegate.Callback(this.BtnClick_Down));
-        BindEvent(this._btnBuilding[(int)Define.eBuildingType.SHOP], new EventDelegate.Callback(this.BtnClick_Shop));
-        BindEvent(this._btnBuilding[(int)Define.eBuildingType.BATTLE], new EventDelegate.Callback(this.BtnClick_Battle));
+        BindEvent(this._btnBuilding[(int)Define.eBuildingType.Shop], new EventDelegate.Callback(this.BtnClick_Shop));
+        BindEvent(this._btnBuilding[(int)Define.eBuildingType.NormalBattle], new EventDelegate.Callback(this.BtnClick_Battle));
         BindEvent(this._btnBoard, new EventDelegate.Callback(this.BtnClick_Board));
-        BindEvent(this._btnBuilding[(int)Define.eBuildingType.GUILD], new EventDelegate.Callback(this.BtnClick_Guild));
+        BindEvent(this._btnBuilding[(int)Define.eBuildingType.Guild], new EventDelegate.Callback(this.BtnClick_Guild));
         BindEvent(this._btnBuilding[(int)Define.eBuildingType.PVP], new EventDelegate.Callback(this.BtnClick_GuildWar));
-        BindEvent(this._btnBuilding[(int)Define.eBuildingType.INVENTORY], new EventDelegate.Callback(this.BtnClick_Inven));
-        BindEvent(this._btnBuilding[(int)Define.eBuildingType.POST], new EventDelegate.Callback(this.BtnClick_Post));
-        BindEvent(this._btnBuilding[(int)Define.eBuildingType.BAR], new EventDelegate.Callback(this.BtnClick_Pub));
-        BindEvent(this._btnBuilding[(int)Define.eBuildingType.RAID], new EventDelegate.Callback(this.BtnClick_Raid));
-        BindEvent(this._btnBuilding[(int)Define.eBuildingType.BLACKSMITH], new EventDelegate.Callback(this.BtnClick_Smith));
+        BindEvent(this._btnBuilding[(int)Define.eBuildingType.Inventory], new EventDelegate.Callback(this.BtnClick_Inven));
+        BindEvent(this._btnBuilding[(int)Define.eBuildingType.MailBox], new EventDelegate.Callback(this.BtnClick_Post));
+        BindEvent(this._btnBuilding[(int)Define.eBuildingType.Pub], new EventDelegate.Callback(this.BtnClick_Pub));
+        BindEvent(this._btnBuilding[(int)Define.eBuildingType.Raid], new EventDelegate.Callback(this.BtnClick_Raid));
+        BindEvent(this._btnBuilding[(int)Define.eBuildingType.BlackSmith], new EventDelegate.Callback(this.BtnClick_Smith));
         BindEvent(_btnTree, new EventDelegate.Callback(this.BtnClick_Tree));
-        BindEvent(this._btnBuilding[(int)Define.eBuildingType.FRIENDS], new EventDelegate.Callback(this.BtnClick_Friend));
-        BindEvent(this._btnBuilding[(int)Define.eBuildingType.BARRACKS], new EventDelegate.Callback(this.BtnClick_Barracks));
-        BindEvent(this._btnBuilding[(int)Define.eBuildingType.CHANNEL], new EventDelegate.Callback(this.BtnClick_Channel));
+        BindEvent(this._btnBuilding[(int)Define.eBuildingType.Friend], new EventDelegate.Callback(this.BtnClick_Friend));
+        BindEvent(this._btnBuilding[(int)Define.eBuildingType.Barracks], new EventDelegate.Callback(this.BtnClick_Barracks));
+        BindEvent(this._btnBuilding[(int)Define.eBuildingType.Channel], new EventDelegate.Callback(this.BtnClick_Channel));
 
 
         SetLockedChildObject(this._btnBuilding[(int)Define.eBuildingType.PVP], ref PVP_Sprite_Locked);
-        SetLockedChildObject(_btnBuilding[(int)Define.eBuildingType.BARRACKS], ref Barrack_Sprite_Locked);
-        SetLockedChildObject(_btnBuilding[(int)Define.eBuildingType.BLACKSMITH], ref BlackSmith_Sprite_Locked);
+        SetLockedChildObject(_btnBuilding[(int)Define.eBuildingType.Barracks], ref Barrack_Sprite_Locked);
+        SetLockedChildObject(_btnBuilding[(int)Define.eBuildingType.BlackSmith], ref BlackSmith_Sprite_Locked);
 		SetLockedLabelTexts(ref Barrack_Sprite_Locked, Teldetec.COMMON.eHEROCONTENTLIMIT.BARRACKS);
 		SetLockedLabelTexts (ref BlackSmith_Sprite_Locked, Teldetec.COMMON.eHEROCONTENTLIMIT.BlackSmith);
     }
@@ -222,20 +222,20 @@ public class UILobbyMap : UIForm
 
         _fOrgFarClipPlane = Camera.main.farClipPlane;
 
-		_dicBuildingProcess.Add( Define.eBuildingType.BATTLE, new _BuildingProcess(_Init_NormalBattle, _Camera_NormalBattle, _Finish_NormalBattle) );
+		_dicBuildingProcess.Add( Define.eBuildingType.NormalBattle, new _BuildingProcess(_Init_NormalBattle, _Camera_NormalBattle, _Finish_NormalBattle) );
 		_dicBuildingProcess.Add(Define.eBuildingType.PVP, new _BuildingProcess(_Init_PVP, _Camera_PVP, _Finish_PVP));
-		_dicBuildingProcess.Add( Define.eBuildingType.RAID, new _BuildingProcess(_Init_Raid, _Camera_Raid, _Finish_Raid));
-		_dicBuildingProcess.Add(Define.eBuildingType.SHOP, new _BuildingProcess(_Init_Shop, _Camera_Shop, _Finish_Shop));
-		_dicBuildingProcess.Add(Define.eBuildingType.BAR, new _BuildingProcess(_Init_Pub, _Camera_Pub, _Finish_Pub));
-		_dicBuildingProcess.Add(Define.eBuildingType.BLACKSMITH, new _BuildingProcess(_Init_BlackSmith, _Camera_BlackSmith, _Finish_BlackSmith));
-		_dicBuildingProcess.Add(Define.eBuildingType.INVENTORY, new _BuildingProcess(_Init_Inventory, _Camera_Inventory, _Finish_Inventory));
-		_dicBuildingProcess.Add( Define.eBuildingType.POST, new _BuildingProcess(_Init_MailBox, _Camera_MailBox, _Finish_MailBox));
+		_dicBuildingProcess.Add( Define.eBuildingType.Raid, new _BuildingProcess(_Init_Raid, _Camera_Raid, _Finish_Raid));
+		_dicBuildingProcess.Add(Define.eBuildingType.Shop, new _BuildingProcess(_Init_Shop, _Camera_Shop, _Finish_Shop));
+		_dicBuildingProcess.Add(Define.eBuildingType.Pub, new _BuildingProcess(_Init_Pub, _Camera_Pub, _Finish_Pub));
+		_dicBuildingProcess.Add(Define.eBuildingType.BlackSmith, new _BuildingProcess(_Init_BlackSmith, _Camera_BlackSmith, _Finish_BlackSmith));
+		_dicBuildingProcess.Add(Define.eBuildingType.Inventory, new _BuildingProcess(_Init_Inventory, _Camera_Inventory, _Finish_Inventory));
+		_dicBuildingProcess.Add( Define.eBuildingType.MailBox, new _BuildingProcess(_Init_MailBox, _Camera_MailBox, _Finish_MailBox));
 		_dicBuildingProcess.Add( Define.eBuildingType.CARDPACK, new _BuildingProcess(_Init_Board, _Camera_Board, _Finish_Board));
-		_dicBuildingProcess.Add( Define.eBuildingType.GUILD, new _BuildingProcess(_Init_Guild, _Camera_Guild, _Finish_Guild));
-		_dicBuildingProcess.Add( Define.eBuildingType.ACHIEVEMENT, new _BuildingProcess(_Init_Achievement, _Camera_Achievement, _Finish_Achievement));
-        _dicBuildingProcess.Add(Define.eBuildingType.FRIENDS, new _BuildingProcess(_Init_Friend, _Camera_Friend, _Finish_Friend));
-        _dicBuildingProcess.Add(Define.eBuildingType.BARRACKS, new _BuildingProcess(_Init_Barracks,_Camera_Barracks,_Finish_Barracks));
-        _dicBuildingProcess.Add(Define.eBuildingType.CHANNEL, new _BuildingProcess(_Init_Channel,_Camera_Channel,_Finish_Channel));
+		_dicBuildingProcess.Add( Define.eBuildingType.Guild, new _BuildingProcess(_Init_Guild, _Camera_Guild, _Finish_Guild));
+		_dicBuildingProcess.Add( Define.eBuildingType.Achievement, new _BuildingProcess(_Init_Achievement, _Camera_Achievement, _Finish_Achievement));
+        _dicBuildingProcess.Add(Define.eBuildingType.Friend, new _BuildingProcess(_Init_Friend, _Camera_Friend, _Finish_Friend));
+        _dicBuildingProcess.Add(Define.eBuildingType.Barracks, new _BuildingProcess(_Init_Barracks,_Camera_Barracks,_Finish_Barracks));
+        _dicBuildingProcess.Add(Define.eBuildingType.Channel, new _BuildingProcess(_Init_Channel,_Camera_Channel,_Finish_Channel));
 		
 
         //건물조회 UI
@@ -290,10 +290,10 @@ public class UILobbyMap : UIForm
         if (_time_Click != null)
             _time_Click.Stop();
 
-        NGUITools.SetActive(this._btnBuilding[(int)Define.eBuildingType.BARRACKS].gameObject,false);
+        NGUITools.SetActive(this._btnBuilding[(int)Define.eBuildingType.Barracks].gameObject,false);
         if (foundation.NrTSingleton<ContentLimit>.Instance.IsBarracksLimit() == true)
         {
-            NGUITools.SetActive(this._btnBuilding[(int)Define.eBuildingType.BARRACKS].gameObject, false);
+            NGUITools.SetActive(this._btnBuilding[(int)Define.eBuildingType.Barracks].gameObject, false);
         }
         else
         {
@@ -334,23 +334,23 @@ public class UILobbyMap : UIForm
             if(BlackSmith_Sprite_Locked)
                 BlackSmith_Sprite_Locked.SetActive(false);
 
-            NGUITools.SetActive(this._btnBuilding[(int)Define.eBuildingType.BLACKSMITH].gameObject, true);
+            NGUITools.SetActive(this._btnBuilding[(int)Define.eBuildingType.BlackSmith].gameObject, true);
         }
 
-        NGUITools.SetActive(this._btnBuilding[(int)Define.eBuildingType.GUILD].gameObject, false);
+        NGUITools.SetActive(this._btnBuilding[(int)Define.eBuildingType.Guild].gameObject, false);
 
         if (foundation.NrTSingleton<ContentLimit>.Instance.IsLimitChannelMove())
         {
-            NGUITools.SetActive(this._btnBuilding[(int)Define.eBuildingType.CHANNEL].gameObject, false);
+            NGUITools.SetActive(this._btnBuilding[(int)Define.eBuildingType.Channel].gameObject, false);
         }
         else
         {
-            NGUITools.SetActive(this._btnBuilding[(int)Define.eBuildingType.CHANNEL].gameObject, true);
+            NGUITools.SetActive(this._btnBuilding[(int)Define.eBuildingType.Channel].gameObject, true);
         }
 
         NGUITools.SetActive(this._btnBuilding[(int)Define.eBuildingType.PVP].gameObject, false);
 
-        NGUITools.SetActive(this._btnBuilding[(int)Define.eBuildingType.BAR].gameObject, false);
+        NGUITools.SetActive(this._btnBuilding[(int)Define.eBuildingType.Pub].gameObject, false);
 
         this._LbTitle.text = MelreLix.StringBuilder.StringFormat("{0} {1}", foundation.NrTSingleton<TableText>.Instance.GetTextByInterface("41"), User.Instance.LobbyUnique);
 
@@ -526,7 +526,7 @@ public class UILobbyMap : UIForm
         _time_Click.Set(3.0f);
         _time_Click.Play();
 
-        BuildingUnique _BuildObj = _btnBuilding[(int)Define.eBuildingType.SHOP].gameObject.GetComponent<BuildingUnique>();
+        BuildingUnique _BuildObj = _btnBuilding[(int)Define.eBuildingType.Shop].gameObject.GetComponent<BuildingUnique>();
         if (_BuildObj != null)
         {
             if (_ibuildingUnique == _BuildObj.BuildUnique)
@@ -550,7 +550,7 @@ public class UILobbyMap : UIForm
         if (Barrack_Sprite_Locked.activeSelf)
             return;
 
-        BuildingUnique _BuildObj = _btnBuilding[(int)Define.eBuildingType.BARRACKS].gameObject.GetComponent<BuildingUnique>();
+        BuildingUnique _BuildObj = _btnBuilding[(int)Define.eBuildingType.Barracks].gameObject.GetComponent<BuildingUnique>();
         if (_BuildObj != null)
         {
             if (_ibuildingUnique == _BuildObj.BuildUnique)
@@ -571,7 +571,7 @@ public class UILobbyMap : UIForm
         _time_Click.Set(3.0f);
         _time_Click.Play();
 
-        BuildingUnique _BuildObj = _btnBuilding[(int)Define.eBuildingType.BATTLE].gameObject.GetComponent<BuildingUnique>();
+        BuildingUnique _BuildObj = _btnBuilding[(int)Define.eBuildingType.NormalBattle].gameObject.GetComponent<BuildingUnique>();
         if (_BuildObj != null)
         {
             if (_ibuildingUnique == _BuildObj.BuildUnique)
@@ -596,7 +596,7 @@ public class UILobbyMap : UIForm
         _time_Click.Set(3.0f);
         _time_Click.Play();
 
-        BuildingUnique _BuildObj = _btnBuilding[(int)Define.eBuildingType.GUILD].gameObject.GetComponent<BuildingUnique>();
+        BuildingUnique _BuildObj = _btnBuilding[(int)Define.eBuildingType.Guild].gameObject.GetComponent<BuildingUnique>();
         if (_BuildObj != null)
         {
             if (_ibuildingUnique == _BuildObj.BuildUnique)
@@ -638,7 +638,7 @@ public class UILobbyMap : UIForm
         _time_Click.Set(3.0f);
         _time_Click.Play();
 
-        BuildingUnique _BuildObj = _btnBuilding[(int)Define.eBuildingType.INVENTORY].gameObject.GetComponent<BuildingUnique>();
+        BuildingUnique _BuildObj = _btnBuilding[(int)Define.eBuildingType.Inventory].gameObject.GetComponent<BuildingUnique>();
         if (_BuildObj != null)
         {
             if (_ibuildingUnique == _BuildObj.BuildUnique)
@@ -658,7 +658,7 @@ public class UILobbyMap : UIForm
         _time_Click.Set(3.0f);
         _time_Click.Play();
 
-        BuildingUnique _BuildObj = _btnBuilding[(int)Define.eBuildingType.POST].gameObject.GetComponent<BuildingUnique>();
+        BuildingUnique _BuildObj = _btnBuilding[(int)Define.eBuildingType.MailBox].gameObject.GetComponent<BuildingUnique>();
         if (_BuildObj != null)
         {
             if (_ibuildingUnique == _BuildObj.BuildUnique)
@@ -684,7 +684,7 @@ public class UILobbyMap : UIForm
         _time_Click.Set(3.0f);
         _time_Click.Play();
 
-        BuildingUnique _BuildObj = _btnBuilding[(int)Define.eBuildingType.RAID].gameObject.GetComponent<BuildingUnique>();
+        BuildingUnique _BuildObj = _btnBuilding[(int)Define.eBuildingType.Raid].gameObject.GetComponent<BuildingUnique>();
         if (_BuildObj != null)
         {
             if (_ibuildingUnique == _BuildObj.BuildUnique)
@@ -709,7 +709,7 @@ public class UILobbyMap : UIForm
 
         if (BlackSmith_Sprite_Locked.activeSelf) return;
 
-        BuildingUnique _BuildObj = _btnBuilding[(int)Define.eBuildingType.BLACKSMITH].gameObject.GetComponent<BuildingUnique>();
+        BuildingUnique _BuildObj = _btnBuilding[(int)Define.eBuildingType.BlackSmith].gameObject.GetComponent<BuildingUnique>();
         if (_BuildObj != null)
         {
             if (_ibuildingUnique == _BuildObj.BuildUnique)
@@ -743,7 +743,7 @@ public class UILobbyMap : UIForm
         _time_Click.Set(3.0f);
         _time_Click.Play();
 
-        BuildingUnique _BuildObj = _btnBuilding[(int)Define.eBuildingType.CHANNEL].gameObject.GetComponent<BuildingUnique>();
+        BuildingUnique _BuildObj = _btnBuilding[(int)Define.eBuildingType.Channel].gameObject.GetComponent<BuildingUnique>();
         if (_BuildObj != null)
         {
 		 	_ibuildingUnique = _BuildObj.BuildUnique;
@@ -944,7 +944,7 @@ public class UILobbyMap : UIForm
     private void _Finish_Raid()
     {
         UILobby.Instance.SetUILobbyMain(true);
-        UILobby.Instance.OpenIndoor(Define.eBuildingType.RAID);
+        UILobby.Instance.OpenIndoor(Define.eBuildingType.Raid);
     }
 
     private void _Finish_Shop()
@@ -962,13 +962,13 @@ public class UILobbyMap : UIForm
     private void _Finish_Inventory()
     {
         UILobby.Instance.SetUILobbyMain(true);
-        UILobby.Instance.OpenIndoor(Define.eBuildingType.INVENTORY);
+        UILobby.Instance.OpenIndoor(Define.eBuildingType.Inventory);
     }
 
     private void _Finish_MailBox()
     {
         UILobby.Instance.SetUILobbyMain(true);
-        UILobby.Instance.OpenIndoor(Define.eBuildingType.POST);
+        UILobby.Instance.OpenIndoor(Define.eBuildingType.MailBox);
     }
 
     private void _Finish_Board()
@@ -986,7 +986,7 @@ public class UILobbyMap : UIForm
     private void _Finish_Friend()
     {
         UILobby.Instance.SetUILobbyMain(true);
-        UILobby.Instance.OpenIndoor(Define.eBuildingType.FRIENDS, eENTERCONTENT.NONE, true);
+        UILobby.Instance.OpenIndoor(Define.eBuildingType.Friend, eENTERCONTENT.NONE, true);
     }
     private void _Finish_Barracks()
     {
@@ -995,7 +995,7 @@ public class UILobbyMap : UIForm
     private void _Finish_Channel()
     {
         UILobby.Instance.SetUILobbyMain(true);
-        UILobby.Instance.OpenIndoor(Define.eBuildingType.CHANNEL, eENTERCONTENT.NONE, true);
+        UILobby.Instance.OpenIndoor(Define.eBuildingType.Channel, eENTERCONTENT.NONE, true);
     }
     #endregion
 

@@ -104,11 +104,11 @@ public class UIChattingMessage : MonoBehaviour
 		string strText = string.Empty;
 		switch( eChatType )
 		{
-		case Define.eChattingTabType.World:	  strText = MelreLix.StringBuilder.StringFormat("{0}[{1}]", fontColor, NrTSingleton<TableText>.Instance.GetText("interface", "20")); break;
-		case Define.eChattingTabType.Friend:  strText = MelreLix.StringBuilder.StringFormat("{0}[{1}]", fontColor, NrTSingleton<TableText>.Instance.GetText("interface", "21")); break;
+		case Define.eChattingTabType.eNormal_Tab:	  strText = MelreLix.StringBuilder.StringFormat("{0}[{1}]", fontColor, NrTSingleton<TableText>.Instance.GetText("interface", "20")); break;
+		case Define.eChattingTabType.eWhisper_Tab:  strText = MelreLix.StringBuilder.StringFormat("{0}[{1}]", fontColor, NrTSingleton<TableText>.Instance.GetText("interface", "21")); break;
 		case Define.eChattingTabType.eGuild_Tab:   strText = MelreLix.StringBuilder.StringFormat("{0}[{1}]", fontColor, NrTSingleton<TableText>.Instance.GetText("interface", "22")); break;
 		case Define.eChattingTabType.SERVERINFORMATION: strText = MelreLix.StringBuilder.StringFormat("{0}[{1}]", fontColor, NrTSingleton<TableText>.Instance.GetText("interface", "23")); break;
-		case Define.eChattingTabType.Notice:  strText = MelreLix.StringBuilder.StringFormat("{0}[{1}]", fontColor, NrTSingleton<TableText>.Instance.GetText("interface", "24")); break;
+		case Define.eChattingTabType.eSystem_Tab:  strText = MelreLix.StringBuilder.StringFormat("{0}[{1}]", fontColor, NrTSingleton<TableText>.Instance.GetText("interface", "24")); break;
 		}
 
 		return strText;

@@ -11,6 +11,7 @@ using MelreLix;
 using Core.Memory;
 using System.Collections.Generic;
 using System;
+using COMMON = Teldetec.COMMON;
 
 public class UILobbyUserInfo : UIForm
 {
@@ -164,7 +165,7 @@ public class UILobbyUserInfo : UIForm
         _bNoClickAddHearts = false;
 
         SwitchUI_PVPPoint(false, false);
-        SetActionPower(COMMON.eACTIONPOWER_TYPE.ACTION_POWER);
+        SetActionPower(COMMON.eACTIONPOWER_TYPE.SCENARIO);
     }
 
     public void Open_ThroughHeroManager()
@@ -186,7 +187,7 @@ public class UILobbyUserInfo : UIForm
             {
                 if (entBatUI.IsWorldRaid())
                 {
-                    SetActionPower(COMMON.eACTIONPOWER_TYPE.ACTION_POWER_RAID, false);
+                    SetActionPower(COMMON.eACTIONPOWER_TYPE.RAID, false);
                     bEnd = true;
                 }
                 else
@@ -205,7 +206,7 @@ public class UILobbyUserInfo : UIForm
                 if (PVPMainUI.Visible == true)
                 {
                     SwitchUI_PVPPoint(true, false);
-                    SetActionPower(COMMON.eACTIONPOWER_TYPE.ACTION_POWER_ARENA, false);
+                    SetActionPower(COMMON.eACTIONPOWER_TYPE.PVP, false);
                     bEnd = true;
                 }
             }
@@ -219,7 +220,7 @@ public class UILobbyUserInfo : UIForm
             {
                 if (MazeBattleUI.Visible == true)
                 {
-                    SetActionPower(COMMON.eACTIONPOWER_TYPE.ACTION_POWER_MAZE, false);
+                    SetActionPower(COMMON.eACTIONPOWER_TYPE.MAZE, false);
                     bEnd = true;
                 }
             }
@@ -227,7 +228,7 @@ public class UILobbyUserInfo : UIForm
 
         //입장 실패시 기본으로 보여줌
         if (bEnd == false)
-            SetActionPower(COMMON.eACTIONPOWER_TYPE.ACTION_POWER, false);
+            SetActionPower(COMMON.eACTIONPOWER_TYPE.SCENARIO, false);
 
         _bNoClickAddActionPower = false;
         _bNoClickAddGold = false;
@@ -253,14 +254,14 @@ public class UILobbyUserInfo : UIForm
         long i64UpdateTime = actionPower.i64UpdateTime;
         
         //미궁이나 월드레이드 컨텐츠에서는 행동력 추가 버튼을 노출시키지 않음
-        if (eActionPowerType == COMMON.eACTIONPOWER_TYPE.ACTION_POWER_MAZE
-            || eActionPowerType == COMMON.eACTIONPOWER_TYPE.ACTION_POWER_RAID
-            || eActionPowerType == COMMON.eACTIONPOWER_TYPE.ACTION_POWER_ARENA)
+        if (eActionPowerType == COMMON.eACTIONPOWER_TYPE.MAZE
+            || eActionPowerType == COMMON.eACTIONPOWER_TYPE.RAID
+            || eActionPowerType == COMMON.eACTIONPOWER_TYPE.PVP)
             _btnAddActionPower.gameObject.SetActive(false);
         else
             _btnAddActionPower.gameObject.SetActive(true);
 
-        if(eActionPowerType == COMMON.eACTIONPOWER_TYPE.ACTION_POWER_ARENA)
+        if(eActionPowerType == COMMON.eACTIONPOWER_TYPE.PVP)
         {
             SwitchUI_PVPPoint(true, false);
         }
