@@ -1,8 +1,9 @@
 using UnityEngine;
 
-// Camera effect of the client that greys the picture by desaturateAmount (0 = colour, 1 = grey) with its shader.
+// The camera's grey-scale effect: how much colour it takes away, with its shader.
 public class DesaturateEffect : MonoBehaviour
 {
-    public Shader shader;
-    public float desaturateAmount = 0.0f;
+	public Shader shader;
+	[Range(0f, 1f)]
+	public float desaturateAmount;
 }

@@ -1,51 +1,54 @@
 using UnityEngine;
 
-// Camera post effect of the client: contrast, colour curves, bloom, vignette and blur, each switched by isOn[index].
-// Rendering itself is the engine's part; the component keeps the settings that the code sets and reads.
+// The camera's post effects (contrast, colour curves, bloom, vignette, blur): which are on and
+// their settings. This build draws nothing, so the settings are kept for the code that reads them.
 public class ImageEffect : MonoBehaviour
 {
-    public const int EFFECT_CONTRAST = 0;
-    public const int EFFECT_COLOR_CURVES = 1;
-    public const int EFFECT_BLOOM = 2;
-    public const int EFFECT_VIGNETTE = 3;
-    public const int EFFECT_BLUR = 4;
-    public const int EFFECT_MAX = 5;
+	public enum EffectType
+	{
+		Contrast = 0,
+		ColorCurves = 1,
+		Bloom = 2,
+		Vignette = 3,
+		Blur = 4,
+		BlurRadial = 5,
+		Max = 8,
+	}
 
-    public bool[] isOn = new bool[EFFECT_MAX];
+	public bool[] isOn = new bool[(int)EffectType.Max];
 
-    public float contrast_intensity = 0.5f;
-    public float ContrastThreshold = 0.0f;
-    public float ContrastEnhanceSpread = 1.0f;
+	public float contrast_intensity = 0.5f;
+	public float ContrastThreshold = 0f;
+	public float ContrastEnhanceSpread = 1f;
+	public float bloomIntensity = 0.5f;
+	public float bloomThreshold = 0.5f;
+	public int bloomBlurIterations = 2;
+	public float sepBlurSpread = 2.5f;
+	public float VignetteIntensity = 0.375f;
+	public float VignetteBlur = 0f;
+	public float VignetteBlurSpread = 0.75f;
+	public float blurSize = 0f;
 
-    public float bloomIntensity = 1.0f;
-    public float bloomThreshold = 0.5f;
-    public float sepBlurSpread = 2.5f;
-    public int bloomBlurIterations = 2;
+	CurvesData.ExportData _curves;
 
-    public float VignetteIntensity = 0.375f;
-    public float VignetteBlur = 0.0f;
-    public float VignetteBlurSpread = 0.75f;
+	public CurvesData.ExportData Curves { get { return _curves; } }
 
-    public float blurSize = 0.0f;
+	public void LoadCurvesData(CurvesData.ExportData data)
+	{
+		_curves = data;
+	}
 
-    public CurvesData.ExportData curvesData = null;
+	// Takes the settings in: an effect with nothing to draw is turned off.
+	public void SettingValues()
+	{
+		if (_curves == null)
+			isOn[(int)EffectType.ColorCurves] = false;
+	}
 
-    // Settings as they were last applied (SettingValues); SelfReset goes back to them.
-    private bool[] _appliedOn = new bool[EFFECT_MAX];
-
-    public void LoadCurvesData(CurvesData.ExportData data)
-    {
-        curvesData = data;
-    }
-
-    public void SettingValues()
-    {
-        System.Array.Copy(isOn, _appliedOn, EFFECT_MAX);
-    }
-
-    // Applies the switches again after one of them changed.
-    public void SelfReset()
-    {
-        SettingValues();
-    }
+	// Starts the effects that are on from their first frame again (the blur from no blur).
+	public void SelfReset()
+	{
+		if (isOn[(int)EffectType.Blur])
+			blurSize = 0f;
+	}
 }
