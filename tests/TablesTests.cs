@@ -4,6 +4,9 @@ using Teldetec.COMMON;
 using ValtaNix;
 using Xunit;
 
+// The game keeps its state in singletons and in the engine stand-in: the test classes run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 // The master data: the tables the client loads at the start of the game (StgInitialize), from the
 // shipped files under Resources/, and the lookups by key that the other parts make.
 public class TablesTests
@@ -22,6 +25,8 @@ public class TablesTests
 		TableHero_Detail.Instance.LoadTXT(Root, "ndt/hero_detail");
 		TableBattle_Map_Info.Instance.LoadTXT(Root, "ndt/map/battle_map_info");
 		TableCharInfo.Instance.LoadAniInfo();
+		TablePassive_Info.Instance.LoadTXT(Root, "ndt/passive/passive_info");
+		TableBattleInfo.Instance.LoadTXT(Root, "ndt/battle/battle_info");
 	}
 
 	static string MonoPatchText(string path)
@@ -49,6 +54,12 @@ public class TablesTests
 		Assert.True(charge.IsDashSkill());
 		Assert.Equal(3, TableBattle_Skill_Detail.Instance.Get(102, 1).siMultiShot_Count);
 
+		Assert.Equal("icon_passive_501", TablePassive_Info.Instance.Get(501).strSkillIconName);
+
+		NrTableBattleInfo stage = TableBattleInfo.Instance.Get(1, 2, 3, 1);
+		Assert.Equal("Dark Forest 3", stage.strMapName);
+		Assert.Equal(new long[] { 10001, 10002 }, stage.DropItemList.ToArray());
+		Assert.Equal(3, TableBattleInfo.Instance.GetFloorCount_ByScenarioID_MapID(1, 1));
 		Assert.Equal("Dark Forest", TableBattle_Map_Info.Instance.GetBattleMapName(1, 2));
 		Assert.Equal(new[] { 301 }, TableBattle_Map_Info.Instance.tableWorldMapID_List.ToArray());
 	}
@@ -63,6 +74,8 @@ public class TablesTests
 		Assert.Equal(string.Empty, TableCharInfo.Instance.GetCharNameByCharKind(9999));
 		Assert.Null(TableHero_Detail.Instance.Get(1001, 9));
 		Assert.Null(TableBattle_Skill_Detail.Instance.Get(101, 0));
+		Assert.Null(TablePassive_Info.Instance.Get(0));
+		Assert.Null(TableBattleInfo.Instance.Get(1, 9, 1, 1));
 	}
 
 	[Fact]
@@ -73,6 +86,23 @@ public class TablesTests
 		Assert.True(TableTextBeforePatch.Instance.GetLoad);
 		Assert.Equal("Notice", TableTextBeforePatch.Instance.GetText("25"));
 		Assert.Equal(string.Empty, TableTextBeforePatch.Instance.GetText("no such key"));
+
+		// a block the server names (StgStart loads the restrictions with the texts)
+		TableRestriction.Instance.LoadTextList_TXT();
+		NrTableRestriction restriction = TableRestriction.Instance.Get(2);
+		Assert.Equal(1440, restriction.TIME);
+		Assert.Equal("This account is blocked.", TableTextBeforePatch.Instance.GetText(restriction.TextKey));
+	}
+
+	[Fact]
+	public void RankPointsFollowTheClearTime()
+	{
+		LoadMasterData();
+		NrTableBattleInfo stage = TableBattleInfo.Instance.Get(1, 1, 1, 1);
+		Assert.Equal(3, stage.GetRankPoint(60));
+		Assert.Equal(2, stage.GetRankPoint(61));
+		Assert.Equal(1, stage.GetRankPoint(120));
+		Assert.Equal(0, stage.GetRankPoint(121));
 	}
 
 	[Fact]
