@@ -8,5 +8,12 @@ public enum eEFFECT_POS
 	MIDDLERIGHT,
 	MIDDLE,
 	BOTTOM,
-	MAX
+	MAX,
+	// where an effect sits on the unit that holds it (its dummies and bones)
+	NAME,
+	SHOT,
+	STATE,
+	BONE,
+	CENTER,
+	TOP,
 }

@@ -4,5 +4,7 @@ public enum eEFFECT_TYPE
 	MOVE,
 	EFFECT_POS,
 	EVENT,
-	MAX
+	MAX,
+	// an effect that follows a character
+	CHAREFFECT,
 }
