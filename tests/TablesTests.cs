@@ -4,9 +4,6 @@ using Teldetec.COMMON;
 using ValtaNix;
 using Xunit;
 
-// The game keeps its state in singletons and in the engine stand-in: the test classes run one after another.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 // The master data: the tables the client loads at the start of the game (StgInitialize), from the
 // shipped files under Resources/, and the lookups by key that the other parts make.
 public class TablesTests
