@@ -58,6 +58,13 @@ public class UIForm : MonoBehaviour
         UIFormManager.Instance.RemoveListUIPopup(this);
     }
 
+    // Closes the form for good: UIFormManager forgets it and its object is destroyed (a stage leaving its screen).
+    public void Delete()
+    {
+        Close();
+        UIFormManager.Instance.__uiForm_Delete(this);
+    }
+
     public virtual void CallbackClose()
     {
         Close();

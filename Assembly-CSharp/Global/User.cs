@@ -174,4 +174,71 @@ public partial class User : MonoBehaviour
         long i64Rest = i64ConditionValue - GetHeroUnlockCondition(i16ConditionUnique);
         return i64Rest > 0 ? i64Rest : 0;
     }
+
+    // The login with the key kept from the last login (the auth server answered; moved here from the network part of User).
+	public bool Send_LS_USER_AUTHKEY_LOGIN_REQ()
+	{
+		string authKey = AuthKey.GetAuthKey();
+		if (authKey != string.Empty && authKey != string.Empty)
+		{
+			if (!PROTOCOL.BaseNet_Auth.GetInstance().IsDisConect())
+			{
+				TsPlatform.CheckAutoLogin = true;
+				return false;
+			}
+			PROTOCOL.GAME.LS_USER_AUTHKEY_LOGIN_REQ lS_USER_AUTHKEY_LOGIN_REQ = Core.Memory.ObjectPools.Acquire<PROTOCOL.GAME.LS_USER_AUTHKEY_LOGIN_REQ>();
+			TKMarshal.StringChar(authKey, ref lS_USER_AUTHKEY_LOGIN_REQ.AUTHKEY);
+			if (!TsPlatform.IsEditor)
+			{
+				string mobileDeviceId = TsPlatform.Operator.GetMobileDeviceId();
+				TKMarshal.StringChar(mobileDeviceId, ref lS_USER_AUTHKEY_LOGIN_REQ.DeviceID);
+			}
+			else
+			{
+				TKMarshal.StringChar("0", ref lS_USER_AUTHKEY_LOGIN_REQ.DeviceID);
+			}
+			if (!TsPlatform.IsDev())
+			{
+				string deviceToken = TsPlatform.Operator.GetDeviceToken();
+				if (deviceToken != string.Empty)
+				{
+					TKMarshal.StringChar(deviceToken, ref lS_USER_AUTHKEY_LOGIN_REQ.PUSHTOKEN);
+				}
+				else
+				{
+					TKMarshal.StringChar("0", ref lS_USER_AUTHKEY_LOGIN_REQ.PUSHTOKEN);
+				}
+				TKMarshal.StringChar(SystemInfo.deviceModel, ref lS_USER_AUTHKEY_LOGIN_REQ.DeviceModel);
+				TKMarshal.StringChar(SystemInfo.operatingSystem, ref lS_USER_AUTHKEY_LOGIN_REQ.OSVersion);
+				if (TsPlatform.IsAndroid)
+				{
+					lS_USER_AUTHKEY_LOGIN_REQ.PlatformType = 2;
+					if (!TsPlatform.IsDev())
+					{
+						lS_USER_AUTHKEY_LOGIN_REQ.APK_KEY[0].Type = 0;
+						lS_USER_AUTHKEY_LOGIN_REQ.APK_KEY[1].Type = 1;
+						string appSignature = TsPlatform.Operator.GetAppSignature();
+						TKMarshal.StringChar(appSignature, ref lS_USER_AUTHKEY_LOGIN_REQ.APK_KEY[0].APK_KEY);
+						lS_USER_AUTHKEY_LOGIN_REQ.APK_KEY[0].fVersion = 1f;
+					}
+				}
+				else if (TsPlatform.IsIPhone)
+				{
+					lS_USER_AUTHKEY_LOGIN_REQ.PlatformType = 3;
+				}
+			}
+			else
+			{
+				TKMarshal.StringChar("0", ref lS_USER_AUTHKEY_LOGIN_REQ.PUSHTOKEN);
+			}
+			Debug.LogError("Send_LS_USER_AUTHKEY_LOGIN_REQ");
+			PROTOCOL.SendLoginPacket.GetInstance().SendObject(2097255, lS_USER_AUTHKEY_LOGIN_REQ);
+			Core.Memory.ObjectPools.Release(lS_USER_AUTHKEY_LOGIN_REQ);
+		}
+		else
+		{
+			TsPlatform.CheckAutoLogin = true;
+		}
+		return true;
+	}
 }

@@ -603,7 +603,7 @@ public class UILogin : UIForm
                 string szMobileDeviceId = TsPlatform.Operator.GetMobileDeviceId();
 
                 TKMarshal.StringChar( szMobileDeviceId, ref sendPacket.DeviceID );
-                TKMarshal.StringChar( szMobileDeviceId, ref sendPacket.UniqueToken );
+                TKMarshal.StringChar( szMobileDeviceId, ref sendPacket.NP_Token );
 
                 if ( TsPlatform.IsIPhone && TsPlatform.BuildType != TsPlatform.eBuildType.DEFAULT )
                 {

@@ -187,7 +187,7 @@ public class UIAccountCreation : UIForm
 
 		
 		
-		PROTOCOL.SendLoginPacket.GetInstance().SendObject((int)PROTOCOL.GAME.eCommand.Ls_Create_User_Req, pakcet);
+		PROTOCOL.SendLoginPacket.GetInstance().SendObject((int)PROTOCOL.GAME.ID.eLOGIN_PACKET_ID.LS_CREATE_USER_REQ, pakcet);
 
 		Core.Memory.ObjectPools.Release(pakcet);
         

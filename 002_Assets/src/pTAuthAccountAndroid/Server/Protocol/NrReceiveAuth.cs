@@ -124,7 +124,7 @@ namespace PROTOCOL
 
 			if( TsPlatform.IsAndroid )
 			{
-				SendPacket.PlatformType = (short)GAME.PlatformType.AND;
+				SendPacket.PlatformType = (byte)GAME.PlatformType.AND;
 				SendPacket.APK_KEY[0].Type = 0;
 				SendPacket.APK_KEY[1].Type = 1;
 				if (!TsPlatform.IsEditor)
@@ -136,7 +136,7 @@ namespace PROTOCOL
 			}
 			else if( TsPlatform.IsIPhone )
 			{
-				SendPacket.PlatformType = (short)GAME.PlatformType.IOS;
+				SendPacket.PlatformType = (byte)GAME.PlatformType.IOS;
 			}
 
 			TKMarshal.StringChar(SystemInfo.deviceModel, ref SendPacket.DeviceModel);
@@ -144,19 +144,19 @@ namespace PROTOCOL
 
 			if( YUI.Instance.GetLastAuthType() == YUI.eAUTHTYPE.eAUTHTYPE_GOOGLE )
 			{
-				SendPacket.AuthType = (short)GAME.AuthType.GOOGLE;
+				SendPacket.AuthType = (byte)GAME.AuthType.GOOGLE;
 				PlayerPrefs.SetInt("AuthType", (int)GAME.AuthType.GOOGLE);
 				TKMarshal.StringChar(YUI.Instance.Google.GetUserID(), ref SendPacket.ID);
 			}
 			if( YUI.Instance.GetLastAuthType() == YUI.eAUTHTYPE.eAUTHTYPE_FACEBOOK )
 			{
-				SendPacket.AuthType = (short)GAME.AuthType.FACEBOOK;
+				SendPacket.AuthType = (byte)GAME.AuthType.FACEBOOK;
 				PlayerPrefs.SetInt("AuthType", (int)GAME.AuthType.FACEBOOK);
 				TKMarshal.StringChar(YUI.Instance.Facebook.GetUserID(), ref SendPacket.ID);
 			}
 			if( YUI.Instance.GetLastAuthType() == YUI.eAUTHTYPE.eAUTHTYPE_GUEST )
 			{
-				SendPacket.AuthType = (short)GAME.AuthType.MOBILEDEVICE;
+				SendPacket.AuthType = (byte)GAME.AuthType.MOBILEDEVICE;
 				PlayerPrefs.SetInt("AuthType", (int)GAME.AuthType.MOBILEDEVICE);
 				TKMarshal.StringChar(TsPlatform.Operator.GetMobileDeviceId(), ref SendPacket.ID);
 			}

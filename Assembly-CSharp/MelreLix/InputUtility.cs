@@ -1,0 +1,36 @@
+namespace MelreLix
+{
+	// Checks of what the player types: an account ID (account creation) and a name (character, guild).
+	public static partial class InputUtility
+	{
+		// An ID holds letters, digits and the marks of an e-mail address only.
+		public static bool IsFilterSpecialID(string text)
+		{
+			if (string.IsNullOrEmpty(text))
+				return false;
+			for (int i = 0; i < text.Length; i++)
+			{
+				char c = text[i];
+				if ((c >= 'a' && c <= 'z') || (c >= 'A' && c <= 'Z') || (c >= '0' && c <= '9'))
+					continue;
+				if (c == '@' || c == '.' || c == '_' || c == '-')
+					continue;
+				return true;
+			}
+			return false;
+		}
+
+		// A name holds letters (of any script) and digits only.
+		public static bool IsFilterSpecialCharacters(string text)
+		{
+			if (string.IsNullOrEmpty(text))
+				return false;
+			for (int i = 0; i < text.Length; i++)
+			{
+				if (!char.IsLetterOrDigit(text[i]))
+					return true;
+			}
+			return false;
+		}
+	}
+}
