@@ -206,4 +206,13 @@ public class NrTableCharInfo
 			return "Win_T_Empty";
 		return string.Format("Win_I_WorrGradeS{0}", grade);
 	}
+
+	/// <summary>The bundle of the character's illustration; an expression other than none takes "_expression" after the path
+	/// (the lower half is "{path}_under", see HeroMessagePortrait).</summary>
+	public string GetillustTextrurePath(Char_Define.ePortraitExpression expression)
+	{
+		if (expression == Char_Define.ePortraitExpression.none)
+			return string.Format("{0}{1}.assetbundle", szillustpath, TsPlatform.GetPlatformPostfix());
+		return string.Format("{0}_{1}{2}.assetbundle", szillustpath, expression.ToString(), TsPlatform.GetPlatformPostfix());
+	}
 }

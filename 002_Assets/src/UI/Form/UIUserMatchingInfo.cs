@@ -1,6 +1,7 @@
 using UnityEngine;
 using Teldetec;
 using foundation;
+using COMMON = Teldetec.COMMON;
 
 public class UIUserMatchingInfo : UnityEngine.MonoBehaviour
 {

@@ -48,7 +48,7 @@ public class UIPrivateinfo_Approve : UIForm
         PROTOCOL.GAME.GS_USER_CONSENT_SET_REQ packet = Core.Memory.ObjectPools.Acquire <PROTOCOL.GAME.GS_USER_CONSENT_SET_REQ>();
         packet.byconsent = 1;
 
-        PROTOCOL.SendPacket.GetInstance().SendObject( (ushort)PROTOCOL.GAME.PROTOCOL_GAME.GS_USER_CONSENT_SET_REQ, packet );
+        PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_USER_CONSENT_SET_REQ, packet );
         Core.Memory.ObjectPools.Release(packet);
     }
 
