@@ -969,7 +969,7 @@ namespace ValtaNix.FTP
 							System.IO.Directory.CreateDirectory(dir);
 						}
 
-						file_path = file_path.Replace('/','\\');
+						file_path = file_path.Replace('/', System.IO.Path.DirectorySeparatorChar);
 
 						wc.DownloadFile(file_uri, file_path);
 
@@ -1016,7 +1016,7 @@ namespace ValtaNix.FTP
 						dtModified = ftpWebResponse.LastModified;
 					}
 
-					this.LocalPath		= this.LocalPath.Replace('/', '\\');
+					this.LocalPath		= this.LocalPath.Replace('/', System.IO.Path.DirectorySeparatorChar);
 					
 					bool bIsFile		= System.IO.File.Exists(this.LocalPath);
 					bool bIsDir			= System.IO.Directory.Exists(this.LocalPath);
