@@ -126,7 +126,7 @@ namespace PROTOCOL.GAME {
 	public class GS_GUILD_MEMBER_GRADE_CHANGE_REQ : IPoolable {
 
         public long 				i64TargetUserID;
-		public byte					byChangeGrade = (byte)USER_GUILD_GRADE_TYPE.eGrade_NORMAL;
+		public byte					byChangeGrade = (byte)COMMON_Type.eGUILD_MEMBER_GRADE.eGUILD_MEMBER_GRADE_NORMAL;
 
 		public GS_GUILD_MEMBER_GRADE_CHANGE_REQ()
 		{
@@ -136,7 +136,7 @@ namespace PROTOCOL.GAME {
 		public void OnAcquire()
 		{
 			this.i64TargetUserID = 0;
-			this.byChangeGrade = (byte)USER_GUILD_GRADE_TYPE.eGrade_NORMAL;
+			this.byChangeGrade = (byte)COMMON_Type.eGUILD_MEMBER_GRADE.eGUILD_MEMBER_GRADE_NORMAL;
 		}
 
 		public void OnRelease()
@@ -151,7 +151,7 @@ namespace PROTOCOL.GAME {
 		public int					i32Result 	= -1;
         public long 				i64TargetUserID;
 		public long					i64UserID;
-		public byte					byChangeGrade = (byte)USER_GUILD_GRADE_TYPE.eGrade_NORMAL;
+		public byte					byChangeGrade = (byte)COMMON_Type.eGUILD_MEMBER_GRADE.eGUILD_MEMBER_GRADE_NORMAL;
 		public cl_GuildHistoryInfo	_GuildHistoryInfo = new cl_GuildHistoryInfo();
 		public long 						i64RegDate_Update;
 
@@ -168,7 +168,7 @@ namespace PROTOCOL.GAME {
 		{
 			this.i64TargetUserID = 0;
 			this.i64UserID = 0;
-			this.byChangeGrade = (byte)USER_GUILD_GRADE_TYPE.eGrade_NORMAL;
+			this.byChangeGrade = (byte)COMMON_Type.eGUILD_MEMBER_GRADE.eGUILD_MEMBER_GRADE_NORMAL;
 			this._GuildHistoryInfo.OnAcquire();
 			this.i64RegDate_Update = 0;
 			this.i32Result = -1;
@@ -200,7 +200,7 @@ namespace PROTOCOL.GAME {
 			{
 				this.strGuildName[i] = (char)0;
 			}
-			this.i16GuildSeartchType = (short)E_GUILD_SEARCH_TYPE.NAME;
+			this.i16GuildSeartchType = (short)eGUILD_SEARCH_TPYE.NAME;
 		}
 
 		public void OnRelease()
@@ -240,7 +240,7 @@ namespace PROTOCOL.GAME {
 			{
 				this.GuildListInfo[i].Init();
 			}
-			this.i16GuildSeartchType = (short)E_GUILD_SEARCH_TYPE.NAME;
+			this.i16GuildSeartchType = (short)eGUILD_SEARCH_TPYE.NAME;
 			this.i32Result = -1;
 			i32SubResult = 0;
 			i32MaxPageIndex = 0;
