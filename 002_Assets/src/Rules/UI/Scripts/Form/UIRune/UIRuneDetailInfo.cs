@@ -71,7 +71,7 @@ public class UIRuneDetailInfo : UIForm {
 	{
 		m_strText				= string.Empty;
 		m_sbText.Remove(0, m_sbText.Length);
-		Teldetec.COMMON.NrTableRune_Info runeInfo	= null;
+		NrTableRune_Info runeInfo	= null;
 		for(int i=0; i<m_fValue.Length; ++i)
 			m_fValue[i]			= 0;
 
@@ -96,7 +96,7 @@ public class UIRuneDetailInfo : UIForm {
 
 						// 읽어서 합계 구하기
 						runeInfo											=
-							foundation.NrTSingleton<Teldetec.COMMON.TableRune_Info>.Instance.GetRuneInfo(equipInfo.i32RuneUnique);
+							foundation.NrTSingleton<TableRune_Info>.Instance.GetRuneInfo(equipInfo.i32RuneUnique);
 						if(runeInfo == null)
 							continue;
 						if(runeInfo.eSkillCode < 0 || runeInfo.eSkillCode >= Teldetec.COMMON.COMMON_Type.eSummonerSkillCode.COUNT)
@@ -123,7 +123,7 @@ public class UIRuneDetailInfo : UIForm {
 
 					// 읽어서 합계 구하기
 					runeInfo												=
-						foundation.NrTSingleton<Teldetec.COMMON.TableRune_Info>.Instance.GetRuneInfo(equipInfo.i32RuneUnique);
+						foundation.NrTSingleton<TableRune_Info>.Instance.GetRuneInfo(equipInfo.i32RuneUnique);
 					if(runeInfo == null)
 						continue;
 					if(runeInfo.eSkillCode < 0 || runeInfo.eSkillCode >= Teldetec.COMMON.COMMON_Type.eSummonerSkillCode.COUNT)
@@ -223,7 +223,7 @@ public class UIRuneDetailInfo : UIForm {
 			
 			foundation.NrTSingleton<TextParser>.Instance.ReplaceParam(
 				ref m_strText,
-				foundation.NrTSingleton<Teldetec.COMMON.TableText>.Instance.GetTextByRuneExpain(runeText.ToString()),
+				foundation.NrTSingleton<TableText>.Instance.GetTextByRuneExpain(runeText.ToString()),
 				"param1",
 				m_fValue[k]);
 			m_sbText.AppendFormat("{0}{1}", m_strText, "\n");

@@ -64,15 +64,15 @@ public class UIRuneGetInfo : UIForm {
 
 	public void SetRuneInfo(clRUNE_INFO clRuneInfo)
 	{
-		NrTableRune_Info runeInfo = foundation.NrTSingleton<Teldetec.COMMON.TableRune_Info>.Instance.GetRuneInfo(clRuneInfo.i32RuneUnique);
+		NrTableRune_Info runeInfo = foundation.NrTSingleton<TableRune_Info>.Instance.GetRuneInfo(clRuneInfo.i32RuneUnique);
 		if(runeInfo != null)
 		{
 			string szText = string.Empty;
-			szText = foundation.NrTSingleton<Teldetec.COMMON.TableText>.Instance.GetText(runeInfo.strTextTypeName,
+			szText = foundation.NrTSingleton<TableText>.Instance.GetText(runeInfo.strTextTypeName,
 			                                                                     runeInfo.strTextKeyName);
 			_labelRuneName.text = StringBuilder.StringFormat("[FFA94D]" + szText);
 
-			string szText1 = foundation.NrTSingleton<Teldetec.COMMON.TableText>.Instance.GetText(runeInfo.strTextTypeExplain,
+			string szText1 = foundation.NrTSingleton<TableText>.Instance.GetText(runeInfo.strTextTypeExplain,
 			                                                                                   runeInfo.strTextKeyExplain);
 			szText1				= szText1.Replace("@param1@", runeInfo.fParam[0].ToString());
 

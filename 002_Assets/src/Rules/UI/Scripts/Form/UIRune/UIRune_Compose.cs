@@ -78,7 +78,7 @@ public class UIRune_Compose
 		pRuneManager.InitRuneInfoInInventory();
 
 		
-		UIFormManager.Instance.OpenNotify(foundation.NrTSingleton<Teldetec.COMMON.TableText>.Instance.GetTextByNotify("53"),
+		UIFormManager.Instance.OpenNotify(foundation.NrTSingleton<TableText>.Instance.GetTextByNotify("53"),
 		                                  2.5F, 0);	// 합성된 목록을 초기화 하였습니다.
 	}
 
@@ -99,14 +99,14 @@ public class UIRune_Compose
 			if(_listComposeRuneInfo[i].i32RuneUnique <= 0)
 			{
 				// 재료가 부족 합니다.
-				UIFormManager.Instance.OpenNotify(foundation.NrTSingleton<Teldetec.COMMON.TableText>.Instance.GetTextByNotify("60"),
+				UIFormManager.Instance.OpenNotify(foundation.NrTSingleton<TableText>.Instance.GetTextByNotify("60"),
 				                                  2.5F, 0);
 				return;
 			}
 		}
 		if (needGold > User.Instance.Money()) {
 			// 합성에 필요한 골드가 부족합니다.
-			UIFormManager.Instance.OpenNotify(foundation.NrTSingleton<Teldetec.COMMON.TableText>.Instance.GetTextByNotify("59"),
+			UIFormManager.Instance.OpenNotify(foundation.NrTSingleton<TableText>.Instance.GetTextByNotify("59"),
 			                                  2.5F, 0);
 			return;
 		}

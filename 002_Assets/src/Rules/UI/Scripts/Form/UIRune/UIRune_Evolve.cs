@@ -76,7 +76,7 @@ public class UIRune_Evolve
 		pRuneManager.InitRuneInfoInInventory();
 
 		
-		UIFormManager.Instance.OpenNotify(foundation.NrTSingleton<Teldetec.COMMON.TableText>.Instance.GetTextByNotify("53"),
+		UIFormManager.Instance.OpenNotify(foundation.NrTSingleton<TableText>.Instance.GetTextByNotify("53"),
 		                                  2.5F, 0);	// 합성된 목록을 초기화 하였습니다.
 	}
 	
@@ -97,14 +97,14 @@ public class UIRune_Evolve
 			if(_listEvolveRuneInfo[i].i32RuneUnique <= 0)
 			{
 				// 재료가 부족 합니다.
-				UIFormManager.Instance.OpenNotify(foundation.NrTSingleton<Teldetec.COMMON.TableText>.Instance.GetTextByNotify("60"),
+				UIFormManager.Instance.OpenNotify(foundation.NrTSingleton<TableText>.Instance.GetTextByNotify("60"),
 				                                  2.5F, 0);
 				return;
 			}
 		}
 		if (needGold > User.Instance.Money()) {
 			// 진화에 필요한 골드가 부족합니다.
-			UIFormManager.Instance.OpenNotify(foundation.NrTSingleton<Teldetec.COMMON.TableText>.Instance.GetTextByNotify("61"),
+			UIFormManager.Instance.OpenNotify(foundation.NrTSingleton<TableText>.Instance.GetTextByNotify("61"),
 			                                  2.5F, 0);
 			return;
 		}
