@@ -89,4 +89,25 @@ public class ItemsTests
         inven.InitRuneEquipInfo(equip);
         Assert.Null(inven.GetRuneEquipInfoByRuneType(1, COMMON_Type.eRUNETYPE.RUNETYPE_DEFENCE, 2));
     }
+
+    // A rune made by composing or evolving is shown in the rune-got popup; its OK button tells the rune form
+    // and closes the popup.
+    [Fact]
+    public void RuneGotPopupOkButtonTellsTheRuneFormAndCloses()
+    {
+        UIRuneGetInfo runeGet = UIFormManager.Instance.GetUIForm<UIRuneGetInfo>(UIFormName.UI_RUNE_GET_INFO,
+            UIFormLayerName.ROOT_FORM, TsLoadRequest.LoadType.None);
+        clRUNE_INFO made = new clRUNE_INFO();
+        made.i32RuneUnique = 7301;
+        int told = 0;
+        runeGet.OnClick = () => told++;
+
+        runeGet.SetRuneInfo(made);
+        runeGet.Open();
+        Assert.True(runeGet.Visible);
+
+        Control<UIButton>(runeGet, "Button_OK").OnClick();
+        Assert.Equal(1, told);
+        Assert.False(runeGet.Visible);
+    }
 }
