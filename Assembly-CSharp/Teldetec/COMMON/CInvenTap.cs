@@ -1,15 +1,15 @@
 namespace Teldetec.COMMON
 {
-    /// <summary>One tab of the item inventory (equipment, materials, etc.): a fixed number of slots, an item in each
-    /// (an empty slot holds an item with unique 0).</summary>
+    /// <summary>One tab of the user's bag (normal, equipment, costume): a fixed number of slots, each holding one
+    /// item (an empty slot holds an item with no unique). An item sits in the slot of its i16ItemPos.</summary>
     public class CInvenTap
     {
         public ITEM[] m_Items;
 
         public CInvenTap(int i32MaxSlot)
         {
-            m_Items = new ITEM[i32MaxSlot];
-            for (int i = 0; i < i32MaxSlot; ++i)
+            m_Items = new ITEM[i32MaxSlot > 0 ? i32MaxSlot : 0];
+            for (int i = 0; i < m_Items.Length; ++i)
                 m_Items[i] = new ITEM();
         }
 
@@ -24,14 +24,11 @@ namespace Teldetec.COMMON
             return m_Items.Length;
         }
 
-        /// <summary>Puts the item into its slot (its i16ItemPos).</summary>
-        public bool SetItem(ITEM _Item)
+        public void SetItem(ITEM _Item)
         {
             if (_Item == null || _Item.i16ItemPos < 0 || _Item.i16ItemPos >= m_Items.Length)
-                return false;
-            m_Items[_Item.i16ItemPos].Init();
+                return;
             m_Items[_Item.i16ItemPos].AddItem(_Item);
-            return true;
         }
     }
 }

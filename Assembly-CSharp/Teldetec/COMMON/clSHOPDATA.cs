@@ -1,24 +1,20 @@
-using System;
 using Core.Memory;
 
 namespace Teldetec.COMMON
 {
-    /// <summary>One shop item the player has bought already (GS_SHOP_INFO_ACK sends one per item).</summary>
+    /// <summary>One line of the shop info the server sends (GS_SHOP_INFO_ACK): an item the user has bought
+    /// already and may not buy again.</summary>
     public class clSHOPDATA : IPoolable
     {
         public long i64ItemUnique = 0;
 
-        public clSHOPDATA()
-        {
-        }
-
-        public void Init()
+        public void OnAcquire()
         {
             i64ItemUnique = 0;
         }
 
-        public void OnAcquire() { Init(); }
-
-        public void OnRelease() { }
+        public void OnRelease()
+        {
+        }
     }
 }
