@@ -110,4 +110,42 @@ public class UiLobbyTests
         Assert.Equal(0, grid._dataManager._TotalDataCount);
         Assert.False(popup.Visible);
     }
+
+    // Job: options (terms and policies). The terms form opened as the first lobby entry opens it; a detail button
+    // puts the web view form over the screen and the device opens that terms page.
+    [Fact]
+    public void TermsDetailButtonOpensTheWebViewFormAndThePage()
+    {
+        UIAccessTerms terms = UIFormManager.Instance.OpenUIForm<UIAccessTerms>("LOGIN_ACCESSTERMS");
+        terms.Init(UIAccessTerms.eAccessTermsType.eCreateAccount);
+
+        Control<UIButton>(terms, "Btn_Detail_02").OnClick();
+
+        Assert.True(UIFormManager.Instance.FindUIForm<UI_WebView>("UI_WebView").Visible);
+        Assert.Equal("http://terms.example/common/center/unitedprivacy_mobile.html", Application.LastOpenedURL);
+    }
+
+    // Confirm is refused until both terms are ticked; ticking both enables it, and confirming records the
+    // first login and closes the form.
+    [Fact]
+    public void TermsConfirmNeedsBothBoxesTicked()
+    {
+        PlayerPrefs.DeleteKey("FIRST_LOGIN");
+        UIAccessTerms terms = UIFormManager.Instance.OpenUIForm<UIAccessTerms>("LOGIN_ACCESSTERMS");
+        terms.Init(UIAccessTerms.eAccessTermsType.eCreateAccount);
+        UIButton confirm = Control<UIButton>(terms, "Btn_Confirm");
+
+        Control<UIToggle>(terms, "Btn_OK_01").value = true;
+        Assert.False(confirm.isEnabled);
+        confirm.OnClick();
+        Assert.False(PlayerPrefs.HasKey("FIRST_LOGIN"));
+        Assert.True(terms.Visible);
+
+        Control<UIToggle>(terms, "Btn_OK_02").value = true;
+        Assert.True(confirm.isEnabled);
+        confirm.OnClick();
+
+        Assert.Equal(1, PlayerPrefs.GetInt("FIRST_LOGIN"));
+        Assert.False(terms.Visible);
+    }
 }
