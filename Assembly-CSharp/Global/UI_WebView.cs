@@ -1,5 +1,10 @@
-// The form put under the device's web view (terms, policies, store pages): opened just before
-// TsPlatform.Operator.OpenURL shows the page, it covers the game screen while the page is up.
+// The "UI_WebView" frame opened behind a web page (terms of use, privacy policy, store notes) that
+// TsPlatform.Operator.OpenURL shows over it; the back key closes it with the page.
 public class UI_WebView : UIForm
 {
+	public override void Open()
+	{
+		base.Open();
+		UIFormManager.Instance.AddUIPopupList(this, true);
+	}
 }
