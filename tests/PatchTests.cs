@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Collections;
+using UnityEngine;
 using Xunit;
 
 public class PatchTests
@@ -38,6 +40,94 @@ public class PatchTests
         }
         p.Kill();
         throw new Exception("FTP server did not start");
+    }
+
+    static Process StartHttpServer(string root, int port)
+    {
+        var psi = new ProcessStartInfo("/usr/bin/python3", $"-m http.server {port} --bind 127.0.0.1 --directory {root}")
+        { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true };
+        Process p = Process.Start(psi);
+        p.BeginErrorReadLine();
+        p.BeginOutputReadLine();
+        WaitForPort(p, port);
+        return p;
+    }
+
+    static void WaitForPort(Process p, int port)
+    {
+        for (int i = 0; i < 100; i++)
+        {
+            try { using (new System.Net.Sockets.TcpClient("127.0.0.1", port)) return; }
+            catch (System.Net.Sockets.SocketException) { System.Threading.Thread.Sleep(100); }
+        }
+        p.Kill();
+        throw new Exception("server did not start");
+    }
+
+    static void RunFramesUntil(Func<bool> done)
+    {
+        for (int i = 0; i < 500 && !done(); i++)
+        {
+            PlayerLoop.RunFrames(1);
+            System.Threading.Thread.Sleep(5);
+        }
+    }
+
+    // The game's final patch list downloader: fetches the list from the patch server into the local root.
+    static IEnumerator DownloadFinalPatchList(string remoteURL, string localRoot)
+    {
+        WWW www = new WWW(remoteURL + "final.patchlist.txt");
+        yield return www;
+        File.WriteAllText(localRoot.Substring("file://".Length) + "final.patchlist.txt", www.text);
+    }
+
+    [Fact]
+    public void PatchService_DownloadsThePatchListThenTheChangedBundleFromItsVersionFolder()
+    {
+        string server = NewDir(), local = NewDir();
+        // path, version, size, folder of that version
+        File.WriteAllText(Path.Combine(server, "final.patchlist.txt"), "bundle/hero.assetbundle\t3\t9\tv3\n");
+        Directory.CreateDirectory(Path.Combine(server, "v3", "bundle"));
+        File.WriteAllText(Path.Combine(server, "v3", "bundle", "hero.assetbundle"), "hero-v3!!");
+        int port = FreePort();
+        Process http = StartHttpServer(server, port);
+        try
+        {
+            bool listReady = false;
+            RPU.Service.SetPatchSystemFileDownloader(null, DownloadFinalPatchList, () => listReady = true);
+            RPU.Service.SetDefaultService(RPU.WWWMode.VHTTP, $"127.0.0.1:{port}", local,
+                delegate (string key, out float version, out int size, out string dir)
+                {
+                    foreach (string line in File.ReadAllLines(Path.Combine(local, "final.patchlist.txt")))
+                    {
+                        string[] c = line.Split('\t');
+                        if (c[0] != key) continue;
+                        version = float.Parse(c[1]); size = int.Parse(c[2]); dir = c[3];
+                        return true;
+                    }
+                    version = 0; size = 0; dir = null;
+                    return false;
+                });
+            RunFramesUntil(() => listReady);
+            Assert.True(File.Exists(Path.Combine(local, "final.patchlist.txt")));
+
+            string got = null;
+            RPU.Service.LoadAsyncFromVersionWeb("bundle/hero.assetbundle", (w, error) => Got(w, error, s => got = s), RPU.AssetCacheGroup.Temporal);
+            RunFramesUntil(() => got != null);
+            Assert.Equal("hero-v3!!", got);
+            Assert.NotNull(RPU.Service.GetAssetCache("bundle/hero.assetbundle"));
+        }
+        finally
+        {
+            http.Kill();
+            http.WaitForExit();
+        }
+    }
+
+    static IEnumerator Got(WWW www, bool error, Action<string> keep)
+    {
+        keep(error ? "error " + www.error : www.text);
+        yield break;
     }
 
     [Fact]
