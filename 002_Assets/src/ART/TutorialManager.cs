@@ -394,7 +394,7 @@ public class TutorialManager
         PointTrans = null;
         VerifyUITutorial();
 
-        _tutorial.UseTouchPoint(Define.eTouchPointType.Point);
+        _tutorial.UseTouchPoint(Define.eTouchPointType.Click);
         DisabledTouchPointTweenPosition();
         _tutorial.SetPointPosition(pos, rot);
     }
@@ -414,7 +414,7 @@ public class TutorialManager
     {
         VerifyUITutorial();
         
-        _tutorial.UseTouchPoint(Define.eTouchPointType.ItemDrag);
+        _tutorial.UseTouchPoint(Define.eTouchPointType.Drag);
         _tutorial.SetPointPosition(startpos, 0);
         _tutorial.EnabledTouchPointTweenPosition_Vector(targetpos);
     }
@@ -423,7 +423,7 @@ public class TutorialManager
     {
         VerifyUITutorial();
 
-        _tutorial.UseTouchPoint(Define.eTouchPointType.ItemDrag);
+        _tutorial.UseTouchPoint(Define.eTouchPointType.Drag);
         TouchPointTargetMove = true;
         _tutorial.SetPointPosition(startpos, 0);
         _tutorial.EnabledTouchPointTweenPosition(targettr);
@@ -433,7 +433,7 @@ public class TutorialManager
     {
         VerifyUITutorial();
 
-        _tutorial.UseTouchPoint(Define.eTouchPointType.ItemDrag);
+        _tutorial.UseTouchPoint(Define.eTouchPointType.Drag);
         TouchPointTargetMove = true;
         _tutorial.SetTouchPointTweenPosition(listPosition, bLoop, fDuration);
     }
@@ -563,7 +563,7 @@ public class TutorialManager
 
         reqWaveWarp.BattleRoomUnique = User.Instance.BattleRoomUnique;
         reqWaveWarp.ChangeMap = false;
-        PROTOCOL.SendBattlePacket.GetInstance().SendObject((int)PROTOCOL.BATTLE.ID.ePACKET_ID.GS_BATTLE_WAVE_WARP_REQ, reqWaveWarp);
+        PROTOCOL.SendBattlePacket.GetInstance().SendObject((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_WAVE_WARP_REQ, reqWaveWarp);
         
         Core.Memory.ObjectPools.Release(reqWaveWarp);
 

@@ -31,7 +31,7 @@ public class UITutorial : UIForm
     private bool _bTweenPositionLoop = false;
 
     private Transform[] _trTouchPointEffect = new Transform[4];
-    private Define.eTouchPointType _eTouchPointtype = Define.eTouchPointType.max;
+    private Define.eTouchPointType _eTouchPointtype = Define.eTouchPointType.Max;
 
     private Vector3 _vecTouchPointPosition = Vector3.zero;
 
@@ -210,7 +210,7 @@ public class UITutorial : UIForm
         if (msgBox == null)
             return;
 
-        msgBox.SetMessage(message, name, type, charcode, expression, _bHideSkipButton: useSkip);
+        msgBox.SetMessage(message, name, type, charcode, expression, useSkip: useSkip);
 
         msgBox.EnableBG(useBG);
 
@@ -648,7 +648,7 @@ public class UITutorial : UIForm
         _trTouchPointEffect[2] = sfxEffect.transform;
 
         _trTouchPointEffect[2].gameObject.SetActive(false);
-        if (_eTouchPointtype != Define.eTouchPointType.max)
+        if (_eTouchPointtype != Define.eTouchPointType.Max)
         {
             SetTouchPointType();
         }
