@@ -131,6 +131,26 @@ public class PatchTests
     }
 
     [Fact]
+    public void BundleLoader_LoadsAPatchedAssetBundleOnceAndServesItAgainFromMemory()
+    {
+        // the loader names the Android build of a bundle "<name>_mobile_and.assetbundle"
+        string name = "hero_" + Guid.NewGuid().ToString("N");
+        string file = Path.Combine(Application.persistentDataPath, name + "_mobile_and.assetbundle");
+        File.WriteAllBytes(file, new byte[] { 1, 2, 3 });
+
+        TsLoader loader = new TsLoadRequest(TsLoadRequest.LoadType.AssetBundleLoad, name).Load();
+        Assert.True(loader.IsLoaded);
+        Assert.NotNull(loader.LoadObject.assetbundle);
+
+        File.Delete(file);
+        TsLoader again = new TsLoadRequest(TsLoadRequest.LoadType.AssetBundleLoad, name).Load();
+        Assert.True(again.IsLoaded);
+        Assert.Same(loader.LoadObject, again.LoadObject);
+
+        Assert.False(new TsLoadRequest(TsLoadRequest.LoadType.AssetBundleLoad, "missing_" + name).Load().IsLoaded);
+    }
+
+    [Fact]
     public void FtpManager_UploadsListsAndDownloadsAFolder()
     {
         string serverRoot = NewDir(), local = NewDir(), back = NewDir();
