@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Teldetec.Memory;
 using Teldetec.COMMON;
 
-using StatusDefine = Teldetec.COMMON.StatusDefine;
 using MelreLix;
 using foundation;
 
