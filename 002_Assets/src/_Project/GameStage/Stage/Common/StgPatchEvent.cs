@@ -6,7 +6,6 @@ namespace GameStage
 	using MelreLix;
 	using NPatch;
 	using Teldetec.Framework.Stage;
-	using Teldetec.Framework.Loader;
     using InHouse;
     using InHouse.Framework;
     using StageAid = InHouse.Framework.StageAid;
