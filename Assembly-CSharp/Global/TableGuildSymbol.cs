@@ -1,9 +1,8 @@
 using System.Collections.Generic;
-using UnityEngine;
 using foundation;
 using ValtaNix;
 
-// Guild symbol table: per symbol type, the sprite names (mark, outline, pattern) or hex colours by unique index.
+// Guild symbol table (ndt/guild/guild_pattern): per symbol type, the sprite names (mark, outline, pattern) or hex colours by unique index.
 // Rows of the [Table] section: type, unique index, data.
 public class TableGuildSymbol : NrTSingleton<TableGuildSymbol>
 {
@@ -18,6 +17,7 @@ public class TableGuildSymbol : NrTSingleton<TableGuildSymbol>
 		ST_PatternColor,
 	}
 
+	bool _isLoaded = false;
 	private Dictionary<GuildSymbolType, List<UIGuildSymbolData>> m_SymbolList = new Dictionary<GuildSymbolType, List<UIGuildSymbolData>>();
 
 	private TableGuildSymbol()
@@ -28,25 +28,29 @@ public class TableGuildSymbol : NrTSingleton<TableGuildSymbol>
 		return true;
 	}
 
-	public void Load(string filename)
+	public void LoadTXT(string strRootPath, string filepath)
 	{
-		TextAsset textAsset = Resources.Load(MelreLix.StringBuilder.StringFormat("Mobile/ndt/{0}", filename)) as TextAsset;
-		if (textAsset == null)
+		if (_isLoaded)
 			return;
 
+		// the same reading as MonoPatch.Helper_TxtToGameData: <root><path in lower case>.ndt
 		NDataReader dr = new NDataReader();
-		if (dr.LoadFrom(textAsset.text) == false || dr.BeginSection("[Table]") == false)
-			return;
-
-		foreach (var row in dr)
+		dr.UseFileNameEncryption = true;
+		if (dr.LoadFrom(dr.GetFileString(strRootPath + filepath.ToLower() + ".ndt")) && dr.BeginSection("[Table]"))
 		{
-			int iType = 0;
-			UIGuildSymbolData data = new UIGuildSymbolData();
-			row.GetColumn(0, ref iType);
-			row.GetColumn(1, ref data.byUniqueIndex);
-			row.GetColumn(2, ref data.strData);
-			AddData((GuildSymbolType)iType, data.byUniqueIndex, data.strData);
+			foreach (NDataReader.Row row in dr)
+			{
+				int iType = 0;
+				byte byUniqueIndex = 0;
+				string strData = string.Empty;
+				row.GetColumn(0, ref iType);
+				row.GetColumn(1, ref byUniqueIndex);
+				row.GetColumn(2, ref strData);
+				AddData((GuildSymbolType)iType, byUniqueIndex, strData);
+			}
 		}
+
+		_isLoaded = true;
 	}
 
 	public void AddData(GuildSymbolType eType, byte byUniqueIndex, string strData)
