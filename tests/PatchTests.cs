@@ -177,4 +177,23 @@ public class PatchTests
             server.WaitForExit();
         }
     }
+
+    [Fact]
+    public void FtpManager_RefusesAMissingLocalPathAndReportsAMissingRemoteFile()
+    {
+        string serverRoot = NewDir();
+        int port = FreePort();
+        Process server = StartFtpServer(serverRoot, port);
+        try
+        {
+            string url = $"ftp://127.0.0.1:{port}/patch";
+            Assert.False(ValtaNix.FTP.Manager.Start(ValtaNix.FTP.TYPE.UPLOAD, url, Path.Combine(serverRoot, "none"), "--id:patch", "--pw:secret"));
+            Assert.False(ValtaNix.FTP.Manager.IsExists($"ftp://127.0.0.1:{port}/none.assetbundle", "patch", "secret"));
+        }
+        finally
+        {
+            server.Kill();
+            server.WaitForExit();
+        }
+    }
 }
