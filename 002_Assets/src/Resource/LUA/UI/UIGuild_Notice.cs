@@ -1,6 +1,7 @@
 using UnityEngine;
 using PROTOCOL;
 using PROTOCOL.GAME;
+using ID = PROTOCOL.GAME.ID;
 using MelreLix;
 using Core.Memory;
 using foundation;
