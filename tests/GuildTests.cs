@@ -161,4 +161,22 @@ public class GuildTests
         Assert.Null(manager.GetGuild_Defense_Info().Get_Defense_Info(0));
         Assert.Null(manager.GetGuild_Defense_Info().Get_Defense_Info(40));
     }
+
+    // job: the guild notice form shows the guild's notice; OK on an unchanged notice sends nothing and closes the form
+    [Fact]
+    public void GuildNoticeFormShowsTheNoticeAndClosesOnUnchangedOk()
+    {
+        char[] notice = new char[200];
+        TKMarshal.StringChar("Old notice", ref notice);
+        User.Instance.GuildInfo.SetGuildNotice(notice);
+
+        UIGuild_Notice form = UIFormManager.Instance.OpenUIForm<UIGuild_Notice>("Guild_Notice");
+        UIInput input = UIForm.FindControl(form.transform, "Input").GetComponent<UIInput>();
+        Assert.Equal("Old notice", UIForm.FindControl(form.transform, "Label_Text_Input").GetComponent<UILabel>().text);
+        Assert.Equal("Old notice", input.value);
+
+        UIForm.FindControl(form.transform, "Btn_OK").GetComponent<UIButton>().OnClick();
+
+        Assert.False(form.Visible);
+    }
 }
