@@ -108,7 +108,7 @@ public class UIGuildIntroduce_Write : UIForm {
         string Buf = NrTSingleton<TableFiltering_Word>.Instance.CheckFilteringMessage(Notice);
 
         TKString.StringChar(Buf, ref binfo.strIntroduce);
-        PacketManager.PACKET_MANAGER.SendObject(ePACKET_ID.GS_GUILD_INTRODUCE_REQ, binfo);
+        SendPacket.GetInstance().SendObject(ePACKET_ID.GS_GUILD_INTRODUCE_REQ, binfo);
         Core.Memory.ObjectPools.Release(binfo);
         User.Instance.SetSendPacket(ePACKET_ID.GS_GUILD_ADVANCE_REQ, (float)1/2);
         return true;
