@@ -20,6 +20,28 @@ public class NrTableSkillTree_Info
 	public short[]  LinkedTier_Line		= new short[10];		//필요 트리 선결정보
 	public string TierIcon = string.Empty;						//Tier 아이콘 리소스 경
 	public string TierExplain = string.Empty;					//Tier 설명
+
+	public void SetData(NDataReader.Row row)
+	{
+		int col = 0;
+		row.GetColumn(col++, ref TreeGroup);
+		row.GetColumn(col++, ref TierID);
+		row.GetColumn(col++, ref TierBackground);
+		row.GetColumn(col++, ref TierIndex);
+		row.GetColumn(col++, ref eSkillTreeButtonType);
+		row.GetColumn(col++, ref TierMax);
+		for (int i = 0; i < eSkillTierType.Length; ++i)
+			row.GetColumn(col++, ref eSkillTierType[i]);
+		row.GetColumn(col++, ref ChangeSkillUnique);
+		for (int i = 0; i < LinkedTier_Parent.Length; ++i)
+			row.GetColumn(col++, ref LinkedTier_Parent[i]);
+		for (int i = 0; i < LinkedTier_Child.Length; ++i)
+			row.GetColumn(col++, ref LinkedTier_Child[i]);
+		for (int i = 0; i < LinkedTier_Line.Length; ++i)
+			row.GetColumn(col++, ref LinkedTier_Line[i]);
+		row.GetColumn(col++, ref TierIcon);
+		row.GetColumn(col++, ref TierExplain);
+	}
 }
 
 public class TableSkillTree_Info : NrTSingleton<TableSkillTree_Info>
