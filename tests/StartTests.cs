@@ -1,7 +1,0 @@
-using Xunit;
-
-public class StartTests
-{
-    [Fact]
-    public void Builds() { }
-}
