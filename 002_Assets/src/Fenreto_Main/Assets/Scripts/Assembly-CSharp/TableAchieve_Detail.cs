@@ -40,7 +40,7 @@ public class NrAchieve_Detail
 		DescKey = string.Empty;
 		IconName = string.Empty;
 		achieveID = string.Empty;
-		ShortCutScene = Define.eBuildingType.None;
+		ShortCutScene = Define.eBuildingType.none;
 	}
 
 	public void SetData(NDataReader.Row row)
