@@ -385,7 +385,7 @@ public class MonoSPU : MonoBehaviour
             {
                 HitType hitType = 0;
                 
-                if (m_actor.PlayData.CharInfo != null && m_actor.PlayData.CharInfo.IsCharAtb((long)Character_Atb.IS_NARELDRAKE))
+                if (m_actor.PlayData.CharInfo != null && m_actor.PlayData.CharInfo.IsCharAtb((long)CHAR_ATB.IS_NARELDRAKE))
                 {
                     if (m_AniNum == 3)
                     {
@@ -1127,7 +1127,7 @@ public class MonoSPU : MonoBehaviour
         m_actor.animator.enabled = false;
 
         m_actor.MonoApuBoss.ActionType = MonoAPUBoss.eActionType.eNO_USE;
-        ShaderUtility.SetShaderPropertySelectColor(m_actor.GetSkinnedMeshRenderer(), ShaderUtility.NewHSV(180, 180, 180), 1.5f);
+        ShaderUtility.SetShaderPropertySelectColor(m_actor.GetSkinnedMeshRenderer(), ShaderUtility.NewHSV(180, 180, 180), 1.5f, true);
 
         InvokeRepeating("_RimRightPower", fTime, 0.01f);
     }
@@ -1297,7 +1297,7 @@ public class MonoSPU : MonoBehaviour
             m_actor.SetAnimationAttack(attackAniType);
             m_actor.SetAnimationSpeed(m_actor.PlayData.GetAttackSpeed());
 			
-			if (m_actor.PlayData.CharInfo != null && m_actor.PlayData.CharInfo.IsCharAtb((long)Character_Atb.IS_USE_ROOTMOTION) == true)
+			if (m_actor.PlayData.CharInfo != null && m_actor.PlayData.CharInfo.IsCharAtb((long)CHAR_ATB.IS_USE_ROOTMOTION) == true)
 			{
 				// Root-motion
 				byte moveType = (byte)lists[1];
@@ -1316,7 +1316,7 @@ public class MonoSPU : MonoBehaviour
 
 	private bool UpdateAttackStay()
 	{
-		if (m_actor.PlayData.CharInfo != null && m_actor.PlayData.CharInfo.IsCharAtb((long)Character_Atb.IS_USE_ROOTMOTION) == true)
+		if (m_actor.PlayData.CharInfo != null && m_actor.PlayData.CharInfo.IsCharAtb((long)CHAR_ATB.IS_USE_ROOTMOTION) == true)
 		{
 			SetRootMotion();
 		}
@@ -1453,7 +1453,7 @@ public class MonoSPU : MonoBehaviour
 
         if (aniTime > AttackTime)
         {
-            if (m_actor.PlayData.CharInfo != null && (m_actor.PlayData.CharInfo.IsCharAtb((long)Character_Atb.IS_NARELDRAKE) == true || m_actor.PlayData.CharInfo.IsCharAtb((long)Character_Atb.IS_USE_ROOTMOTION) == true))
+            if (m_actor.PlayData.CharInfo != null && (m_actor.PlayData.CharInfo.IsCharAtb((long)CHAR_ATB.IS_NARELDRAKE) == true || m_actor.PlayData.CharInfo.IsCharAtb((long)CHAR_ATB.IS_USE_ROOTMOTION) == true))
             {
 
             }
@@ -1495,7 +1495,7 @@ public class MonoSPU : MonoBehaviour
         }
 
 
-		if (m_actor.PlayData.CharInfo != null && m_actor.PlayData.CharInfo.IsCharAtb((long)Character_Atb.IS_NARELDRAKE) == true)
+		if (m_actor.PlayData.CharInfo != null && m_actor.PlayData.CharInfo.IsCharAtb((long)CHAR_ATB.IS_NARELDRAKE) == true)
 		{
 			if (m_actor.PlayData.CharInfo.IsCloseRange() == true)
 			{
@@ -1503,7 +1503,7 @@ public class MonoSPU : MonoBehaviour
 				MoveForward(TargetPosition, 1.2f);
 			}
 		}
-		else if (m_actor.PlayData.CharInfo != null && m_actor.PlayData.CharInfo.IsCharAtb((long)Character_Atb.IS_USE_ROOTMOTION) == true)
+		else if (m_actor.PlayData.CharInfo != null && m_actor.PlayData.CharInfo.IsCharAtb((long)CHAR_ATB.IS_USE_ROOTMOTION) == true)
 		{
 			SetRootMotion();
 		}
@@ -1678,7 +1678,7 @@ public class MonoSPU : MonoBehaviour
         }
 
 
-		if(m_actor.PlayData.CharInfo != null && m_actor.PlayData.CharInfo.IsCharAtb((long)Character_Atb.IS_NARELDRAKE) == true)
+		if(m_actor.PlayData.CharInfo != null && m_actor.PlayData.CharInfo.IsCharAtb((long)CHAR_ATB.IS_NARELDRAKE) == true)
 		{
 			
 			Vector3 targetPos = m_actor.PlayData.TargetActor.Position;
@@ -1693,7 +1693,7 @@ public class MonoSPU : MonoBehaviour
 				MoveForward(TargetPosition, 1.2f);
 			}
 		}
-		else if (m_actor.PlayData.CharInfo != null && m_actor.PlayData.CharInfo.IsCharAtb((long)Character_Atb.IS_USE_ROOTMOTION) == true)
+		else if (m_actor.PlayData.CharInfo != null && m_actor.PlayData.CharInfo.IsCharAtb((long)CHAR_ATB.IS_USE_ROOTMOTION) == true)
 		{
 			SetRootMotion();
 		}
@@ -2090,7 +2090,7 @@ public class MonoSPU : MonoBehaviour
 		Char_Define.eCharAnimationType eAniType = (Char_Define.eCharAnimationType)(int)lists[6];
 		byte bMoveType = (byte)lists[7];
 		Vector3 vRootMotionEndPos = (Vector3)lists[8];
-		if (m_actor.PlayData.CharInfo.IsCharAtb((long)Character_Atb.IS_USE_ROOTMOTION) == true)
+		if (m_actor.PlayData.CharInfo.IsCharAtb((long)CHAR_ATB.IS_USE_ROOTMOTION) == true)
 		{
 			InitRootMotion( bMoveType, vRootMotionEndPos );
 			m_actor.SetAnimationAttack(eAniType);
@@ -2909,7 +2909,7 @@ public class MonoSPU : MonoBehaviour
         }
 
 		if (User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_RAID
-			&& User.Instance.GuildBattleType == eGuildBattleTYpe.None
+			&& User.Instance.GuildBattleType == eGuildBattleType.NONE
 			&& m_actor.UserID == 0
 			&& m_actor.PlayData.CharInfo.eChartype == eCharType.MONSTER)
         {

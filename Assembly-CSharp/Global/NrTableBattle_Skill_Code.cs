@@ -9,6 +9,8 @@ public class NrTableBattle_Skill_Code
 	public int siBattleSkillCodeUnique;
 	public Char_Define.eCharAnimationType CastingAnimation;
 	public string CastingEffect = string.Empty;
+	public CastingEffectPos CastingEffect_Pos;
+	public string CastingMoveEffect = "0";
 	public string UseEffect = string.Empty;
 	public string BulletEffect = string.Empty;
 	public string GridEffect = string.Empty;
@@ -72,5 +74,7 @@ public class NrTableBattle_Skill_Code
 			enemy_buff_icon[k] = "none";
 			row.GetColumn(i++, ref enemy_buff_icon[k]);
 		}
+		row.GetColumn(i++, ref CastingEffect_Pos);
+		row.GetColumn(i++, ref CastingMoveEffect);
 	}
 }

@@ -24,6 +24,8 @@ public class NrTableBattle_Skill_Info
 		eBlackOutProbAbility,
 		eEraseAtb,
 		eCheckRange,
+		eCameraShakePower,
+		eCameraShakeRot,
 	}
 
 	public short siSkillUnique;
@@ -44,6 +46,8 @@ public class NrTableBattle_Skill_Info
 	public float BlackOutProbAbility;
 	public long i64EraseAtb;
 	public byte byCheckRange;
+	public CameraShake.eShakingPower eCameraShakePower = CameraShake.eShakingPower.NONE;
+	public CameraShake.eShakeRot eCameraShakeRot = CameraShake.eShakeRot.Rot_Z;
 
 	public void SetData(NDataReader.Row row)
 	{
@@ -65,6 +69,8 @@ public class NrTableBattle_Skill_Info
 		row.GetColumn((int)eCOLUMN.eBlackOutProbAbility, ref BlackOutProbAbility);
 		row.GetColumn((int)eCOLUMN.eEraseAtb, ref i64EraseAtb);
 		row.GetColumn((int)eCOLUMN.eCheckRange, ref byCheckRange);
+		row.GetColumn((int)eCOLUMN.eCameraShakePower, ref eCameraShakePower);
+		row.GetColumn((int)eCOLUMN.eCameraShakeRot, ref eCameraShakeRot);
 	}
 
 	/// <summary>The skill erases the given problem attribute (SKILL_PROBLEM_ATB bits).</summary>

@@ -798,7 +798,7 @@ public class Actor : MonoBehaviour
 					int nPlayDataApply	= this.PlayData.HPRegen;
 					int nSkillTreeApply = foundation.NrTSingleton< SkillTreeManager >.Instance.ActorSKillTreeTimeApply( this );
 					
-					HPRegen = nItemApply + nPlayDataApply + nSkillTreeApply + this.PlayData._OriginalAbilities.HPRegen;
+					HPRegen = nItemApply + nPlayDataApply + nSkillTreeApply + (int)this.PlayData._OriginalAbilities.HPRegen;
 					
 					// 시간 누적 적용 처리
 					HPRegen *= ( int )time;
@@ -818,7 +818,7 @@ public class Actor : MonoBehaviour
 	/// </summary>
 	public void ActorUpdate()
 	{
-		if (StageSystem.GetCurrentStageID() == (int)Teldetec.COMMON.STAGE_TYPE.STAGE_LOGO)
+		if (StageSystem.GetCurrentStageID() == (int)global::Stage.eSTAGELIST.Start)
 		{
 			return;
 		}
@@ -877,7 +877,7 @@ public class Actor : MonoBehaviour
 	public List< long > listTriggerActorUnique = new List< long >();
 	private void OnTriggerEnter( Collider collider )
 	{
-		if (StageSystem.GetCurrentStageID() == (int)Teldetec.COMMON.STAGE_TYPE.STAGE_LOGO)
+		if (StageSystem.GetCurrentStageID() == (int)global::Stage.eSTAGELIST.Start)
 		{
 			return;
 		}
@@ -893,7 +893,7 @@ public class Actor : MonoBehaviour
 		}
 		
 		//< 현재 트리거에 들어온 것은 캐릭터
-		if( TsLayer.CHARACTER == ( TsLayer )collider.gameObject.layer )
+		if( TsLayer.CHARACTER == collider.gameObject.layer )
 		{
 			Actor actor = collider.gameObject.GetComponent< Actor >();
 			if (actor.PlayData.isDie())
@@ -911,7 +911,7 @@ public class Actor : MonoBehaviour
 			listTriggerActorUnique.Add( actor.CharUnique );
 		}
 		//< 캐릭터가 아닌 다른 무언가와 충돌 하였을 때
-		else if( TsLayer.TERRAIN == ( TsLayer )collider.gameObject.layer )
+		else if( TsLayer.TERRAIN == collider.gameObject.layer )
 		{
 			if (typeof(BoxCollider) == collider.GetType())
 			{
@@ -956,7 +956,7 @@ public class Actor : MonoBehaviour
 			return;
 
 		//< 캐릭터가 아닌 다른 무언가와 충돌 하였을 때
-		if( TsLayer.CHARACTER == ( TsLayer )collider.gameObject.layer )
+		if( TsLayer.CHARACTER == collider.gameObject.layer )
 		{
 			CollisionMove( ref collider );
 		}
@@ -1176,7 +1176,7 @@ public class Actor : MonoBehaviour
 	/// </summary>
 	private void OnTriggerExit( Collider collider )				//< 기본 트리거 Exit
 	{
-		if (StageSystem.GetCurrentStageID() == (int)Teldetec.COMMON.STAGE_TYPE.STAGE_LOGO)
+		if (StageSystem.GetCurrentStageID() == (int)global::Stage.eSTAGELIST.Start)
 		{
 			return;
 		}
@@ -1192,7 +1192,7 @@ public class Actor : MonoBehaviour
 		}
 		
 		//< 현재 트리거에 들어온 것은 캐릭터
-		if( TsLayer.CHARACTER == ( TsLayer )collider.gameObject.layer )
+		if( TsLayer.CHARACTER == collider.gameObject.layer )
 		{
 			Actor actor = collider.gameObject.GetComponent< Actor >();
 			

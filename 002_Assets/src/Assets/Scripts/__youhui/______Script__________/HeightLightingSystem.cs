@@ -142,7 +142,7 @@ namespace MelreLix
             }
         }
 
-        public static void SetOutline(GameObject goDest, Color _Color, bool bEnable, float fTime)
+        public static void SetOutline(GameObject goDest, Color _Color, bool bEnable, float fTime = 0f)
         {
             if (m_bUseHighlightingSystem)
             {
