@@ -1,4 +1,5 @@
 using Teldetec.COMMON;
+using static Teldetec.COMMON.COMMON_Type;
 using ValtaNix;
 
 /// <summary>A row of hero_unlock_condition: one condition (key i16ConditionUnique), its kind and up to five parameters.</summary>

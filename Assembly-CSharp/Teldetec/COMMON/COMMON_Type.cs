@@ -25,7 +25,7 @@ namespace Teldetec.COMMON
 
         public enum eEditSlot
         {
-            LEADER = 0, SLOT0 = 0, SLOT1, SLOT2, SLOT3, SLOT4, SLOT5,
+            LEADER = 0, SLOT0, SLOT1, SLOT2, SLOT3, SLOT4, SLOT5,
             Four_Leader = 0, Four_Partner, Four_Suporter1, Four_Suporter2, Four_Max,
             Seven_Leader = 0, Seven_1st, Seven_2nd, Seven_3rd, Seven_4th, Seven_5th, Seven_6th, Seven_Max,
             ThirdFourthFifth_Leader = 0, ThirdFourthFifth_Third, ThirdFourthFifth_Fourth, ThirdFourthFifth_Max,
@@ -57,7 +57,23 @@ namespace Teldetec.COMMON
         public enum eHEROEQUIPITEM_CHECKSTATE { NONE = 0, Normal = 0, EMPTY, NONE_HAVE_EQUIP, IS_EQUIP_ITEM, NOT_ENOUGH_LEVEL, Level = NOT_ENOUGH_LEVEL, Hero }
         public enum eHERORACE { PANDRA = 0, BARASHA, ANKIRAS, LEGEND, OTHERS, MAX }
         public enum eHEROSUBDATA_USECONTENTS { NONE = 0, MAX }
-        public enum eHEROUNLOCKRESULT { OK = 0, FAIL, MAX }
+        /// <summary>Why a hero can't be unlocked yet (each has its notify text).</summary>
+        public enum eHEROUNLOCKRESULT
+        {
+            eHEROUNLOCKRESULT_SUCCESS = 0,
+            eHEROUNLOCKRESULT_LIMITLEVEL,
+            eHEROUNLOCKRESULT_NOHAVEHERO,
+            eHEROUNLOCKRESULT_NOHAVECHAR,
+            eHEROUNLOCKRESULT_NOHAVECHARMINLEVEL,
+            eHEROUNLOCKRESULT_NOHAVECHARMAXLEVEL,
+            eHEROUNLOCKRESULT_NOHAVECHARPLUS,
+            eHEROUNLOCKRESULT_NOHAVECHARGRADE,
+            eHEROUNLOCKRESULT_NOHAVEHEROMINLEVEL,
+            eHEROUNLOCKRESULT_NOHAVEHEROMAXLEVEL,
+            eHEROUNLOCKRESULT_NOHAVEHEROPLUS,
+            HEROUNLOCK_DENY_NOTUNLOCK,
+            MAX
+        }
         public enum eHERO_RARITY
         {
             NORMAL = 0, RARE, EPIC, UNIQUE, LEGEND, MAX,
@@ -103,11 +119,31 @@ namespace Teldetec.COMMON
             OFFENCE_SKILL, OPEN_DOORCHECK, CTRL_SHIELD, CTRL_ARCHER, CTRL_WIZARD, CTRL_PRIEST, CTRL_MONSTER, COUNT, MAX = COUNT,
         }
         public enum eSummonerSkillGroup { NONE = 0, MAX }
+        /// <summary>What a hero unlock condition (hero_unlock_condition) asks for; the value is the number of its text in "unlock_condition".</summary>
         public enum eUNLOCK_CONDTION
         {
-            DEFAULT = 0, LEADER_LEVEL, CHAR, CHAR_HAVE, CHAR_AND_LEVEL, CHAR_HAVE_LEVEL, CHAR_HAVE_ENCHANT, CHAR_HAVE_LEVEL_ENCHANT,
-            GRADE_HAVE, GRADE_HAVE_LEVEL, GRADE_HAVE_ENCHANT, GRADE_HAVE_LEVEL_ENCHANT, LEVEL_HAVE, LEVEL_HAVE_ENCHANT, ENCHANT_HAVE,
-            BATTLE_DIFFICULT, BATTLE_DIFFICULT_MAPNUM, BATTLE_DIFFICULT_MAP_FLOOR, DAILY_REGULAR_QUEST_CLEAR, MAX,
+            NONE = 0, DEFAULT = 0,
+            UNLOCK_HERO_CONDITION_HAVECHARACTER = 1, CHAR_HAVE = 1,
+            UNLOCK_HERO_CONDITION_HAVECHARLEVEL = 2, CHAR_HAVE_LEVEL = 2,
+            UNLOCK_HERO_CONDITION_HAVECHARENCHANT = 3, CHAR_HAVE_ENCHANT = 3,
+            UNLOCK_HERO_CONDITION_HAVECHARLEVELENCHANT = 4, CHAR_HAVE_LEVEL_ENCHANT = 4,
+            UNLOCK_HERO_CONDITION_HAVEHEROGRADE = 5, GRADE_HAVE = 5,
+            UNLOCK_HERO_CONDITION_HAVEHEROLEVEL = 6, GRADE_HAVE_LEVEL = 6,
+            UNLOCK_HERO_CONDITION_HAVEHEROENCHANT = 7, GRADE_HAVE_ENCHANT = 7,
+            UNLOCK_HERO_CONDITION_HAVEHEROLEVELENCHANT = 8, GRADE_HAVE_LEVEL_ENCHANT = 8,
+            UNLOCK_HERO_CONDITION_HAVEALLHEROLEVEL = 9, LEVEL_HAVE = 9,
+            UNLOCK_HERO_CONDITION_HAVEALLHEROENCHANTLEVEL = 10, LEVEL_HAVE_ENCHANT = 10,
+            UNLOCK_HERO_CONDITION_HAVEALLHEROENCHANT = 11, ENCHANT_HAVE = 11,
+            UNLOCK_HERO_CONDITION_LEVEL = 12, LEADER_LEVEL = 12,
+            UNLOCK_HERO_CONDITION_HEROSTARTLEVEL = 13, CHAR = 13,
+            UNLOCK_HERO_CONDITION_HEROSTARTDIFF = 14, CHAR_AND_LEVEL = 14,
+            UNLOCK_HERO_CONDITION_HEROSTARTMAP = 15,
+            UNLOCK_HERO_CONDITION_HEROSTARTFLOOR = 16,
+            UNLOCK_HERO_CONDITION_MAXDIFFICULTY = 17, BATTLE_DIFFICULT = 17,
+            UNLOCK_HERO_CONDITION_CURDIFFICULTY = 18, BATTLE_DIFFICULT_MAPNUM = 18,
+            UNLOCK_HERO_CONDITION_MAXFLOORBYCHAPTER = 19, BATTLE_DIFFICULT_MAP_FLOOR = 19,
+            UNLOCK_NEEDTUTORIAL = 20, DAILY_REGULAR_QUEST_CLEAR = 20,
+            MAX,
             eCondition01 = 1, eCondition02, eCondition03, eCondition04, eCondition05, eCondition06, eCondition07, eCondition08,
             eCondition09, eCondition10, eCondition11, eCondition12, eCondition13, eCondition14, eCondition15, eCondition16,
             eCondition17, eCondition18, eCondition19, eCondition20,

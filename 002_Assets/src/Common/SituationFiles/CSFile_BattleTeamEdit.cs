@@ -572,11 +572,11 @@ public class UIBattleTeamEdit : UIForm
 
 		if (!_isOpenManagement)
 		{
-			NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow(QualityManager.eShadow.eShadow_TeamEdit, false);
-			NrTSingleton<QualityManager>.Instance.ShowEnvironmentWind(QualityManager.eWind.eWind_TeamEdit, false);
+			NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow(QualityManager.eShadow.TEAM_EDIT, false);
+			NrTSingleton<QualityManager>.Instance.ShowEnvironmentWind(QualityManager.eWind.TEAM_EDIT, false);
 
-			NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow(QualityManager.eShadow.eShadow_Lobby, true);
-			NrTSingleton<QualityManager>.Instance.ShowEnvironmentWind(QualityManager.eWind.eWind_Lobby, true);
+			NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow(QualityManager.eShadow.LOBBY, true);
+			NrTSingleton<QualityManager>.Instance.ShowEnvironmentWind(QualityManager.eWind.LOBBY, true);
 
 			NrTSingleton<ViewUIManager>.Instance.EnablePostShader();
 		}
@@ -1672,7 +1672,7 @@ public class UIBattleTeamEdit : UIForm
         UILobby.Instance.ShutDownLobbyMap();
         InitTeamEdit(battleType, false, 0, 1001, 1, 1, map_TeamEdit, true, true, eStateTeamEditPanel.eMain);
         
-        User.Instance.ContentsType = Define.eContentsType.eContentsType_PVP;
+        User.Instance.ContentsType = Define.eContentsType.Challenge_PVP;
         User.Instance.IsEnterBuilding = true;
     }
 
@@ -2091,7 +2091,7 @@ public class UIBattleTeamEdit : UIForm
                 }
                 else
                 {
-                    _setMoveCameraInRaid(Define.eViewUICameraPosition.TeamEdit);
+                    _setMoveCameraInRaid(Define.eViewUICameraPosition.TeamEdit_Raid_1);
                 }
                     
 
@@ -2168,8 +2168,8 @@ public class UIBattleTeamEdit : UIForm
 					uiGuildSupp.Show();
 					uiGuildSupp.UpdateMyTeamState();
 
-					NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow(QualityManager.eShadow.eShadow_Guild, true);
-					NrTSingleton<QualityManager>.Instance.ShowEnvironmentWind(QualityManager.eWind.eWind_Guild, true);
+					NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow(QualityManager.eShadow.GUILD_CAMP, true);
+					NrTSingleton<QualityManager>.Instance.ShowEnvironmentWind(QualityManager.eWind.GUILD_CAMP, true);
 				}
 				break;
 			case eStateTeamEditPanel.eGuildRaid:
@@ -2388,7 +2388,7 @@ public class UIBattleTeamEdit : UIForm
         if (_eStateTeamEditPanel == eStateTeamEditPanel.eHeroDetailInfo)
         {
             // 카메라 이동
-            int i32CameraIndex = (int)Define.eViewUICameraPosition.TeamEdit_Int;
+            int i32CameraIndex = (int)Define.eViewUICameraPosition.TeamEdit_Normal_1;
             i32CameraIndex += (int)_eCameraPosBySelectedSlot;
 
             NrTSingleton<ViewUIManager>.Instance.SetCamera(NrTSingleton<ViewUIManager>.Instance.GetCameraPosition((Define.eViewUICameraPosition)i32CameraIndex), NrTSingleton<ViewUIManager>.Instance.GetCameraRotation((Define.eViewUICameraPosition)i32CameraIndex));
@@ -2408,7 +2408,7 @@ public class UIBattleTeamEdit : UIForm
         if (_eStateTeamEditPanel == eStateTeamEditPanel.eHeroDetailInfo)
         {
             // 카메라 이동
-            int i32CameraIndex = (int)Define.eViewUICameraPosition.TeamEdit_Int;
+            int i32CameraIndex = (int)Define.eViewUICameraPosition.TeamEdit_Normal_1;
             i32CameraIndex += (int)_eCameraPosBySelectedSlot;
 
             NrTSingleton<ViewUIManager>.Instance.SetCamera(NrTSingleton<ViewUIManager>.Instance.GetCameraPosition((Define.eViewUICameraPosition)i32CameraIndex), NrTSingleton<ViewUIManager>.Instance.GetCameraRotation((Define.eViewUICameraPosition)i32CameraIndex));
@@ -2534,7 +2534,7 @@ public class UIBattleTeamEdit : UIForm
     {
         NrTSingleton<NrChattingManager>.Instance.InitChattingUI();
 
-        User.Instance.ContentsType = Define.eContentsType.eContentsType_Lobby;
+        User.Instance.ContentsType = Define.eContentsType.None;
         User.Instance.IsEnterBuilding = false;
         User.Instance.ShowQuestComplete();
 
@@ -3137,11 +3137,11 @@ public class UIBattleTeamEdit : UIForm
     {
         if (battleType == eBattleRoomType.RAID_MULTI && _isRaidMultiMode)
         {
-            NrTSingleton<ViewUIManager>.Instance.SetCamera(Define.eViewUICameraPosition.TeamEdit);
+            NrTSingleton<ViewUIManager>.Instance.SetCamera(Define.eViewUICameraPosition.TeamEdit_Raid_1);
         }
         else
         {
-            NrTSingleton<ViewUIManager>.Instance.SetCamera(Define.eViewUICameraPosition.PubSelectChar);
+            NrTSingleton<ViewUIManager>.Instance.SetCamera(Define.eViewUICameraPosition.Pub);
         }
 
         NrTSingleton<ViewUIManager>.Instance.EnableViewUI(ViewUIManager.eViewType.ViewType_TeamEdit, _viewportTopLeft, _viewportBottomRight);

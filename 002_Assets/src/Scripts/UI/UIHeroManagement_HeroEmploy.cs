@@ -169,7 +169,7 @@ public class UIHeroManagement_HeroEmploy : UIForm
     {
         if (NrTSingleton<UIHeroUnlockManager>.Instance.IsGetHero((short)iUnlockUnique) == false)
         {
-            string notifyText = NrTSingleton<TableHero_Unlock_Condition>.Instance.GetStringByHeroResult(eHEROUNLOCKRESULT.HERO_NOTINFO);
+            string notifyText = NrTSingleton<TableHero_Unlock_Condition>.Instance.GetStringByHeroResult(eHEROUNLOCKRESULT.HEROUNLOCK_DENY_NOTUNLOCK);
 
             UIFormManager.Instance.OpenNotify(notifyText, 2.5f, 0f);
             return;
@@ -179,7 +179,7 @@ public class UIHeroManagement_HeroEmploy : UIForm
         {
             if (unlockData.i16ShowInfo != 1)
             {
-                string notifyText = NrTSingleton<TableHero_Unlock_Condition>.Instance.GetStringByHeroResult(eHEROUNLOCKRESULT.HERO_NOTINFO);
+                string notifyText = NrTSingleton<TableHero_Unlock_Condition>.Instance.GetStringByHeroResult(eHEROUNLOCKRESULT.HEROUNLOCK_DENY_NOTUNLOCK);
                 UIFormManager.Instance.OpenNotify(notifyText, 2.5f, 0f);
                 return;
             }

@@ -142,8 +142,8 @@ public class UIHeroManagement_Main : UIForm
 
         _fFingerDistance = 0;
 
-        User.Instance.ContentsType = Define.eContentsType.eCT_HeroRandomBox;
-        NrTSingleton<ViewUIManager>.Instance.OnOffRotation(Define.eViewUICameraPosition.RandomBox, false);
+        User.Instance.ContentsType = Define.eContentsType.HeroManagement_Employ;
+        NrTSingleton<ViewUIManager>.Instance.OnOffRotation(Define.eViewUICameraPosition.Employ, false);
         User.Instance.HideGuildProduceInfo();
     }
 
@@ -321,7 +321,7 @@ public class UIHeroManagement_Main : UIForm
 
         RenderSettings.fog = true;
 
-        User.Instance.ContentsType = Define.eContentsType.NONE;
+        User.Instance.ContentsType = Define.eContentsType.None;
         User.Instance.EnterLobbyState = Define.eBuildingType.Lobby;
 
         if (StageSystem.GetCurrentStageID() == (int)Define.eStageType.Lobby)

@@ -98,8 +98,8 @@ public class UIHeroManagement_TeamEdit : UIForm
 		NrTSingleton<ViewUIManager>.Instance.SetEnable_Camera(true);		
 		NrTSingleton<ViewUIManager>.Instance.SetPostHeroManagement();
 
-		NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow(QualityManager.eShadow.Main, true);
-		NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow(QualityManager.eShadow.Battle, false);
+		NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow(QualityManager.eShadow.TEAM_EDIT, true);
+		NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow(QualityManager.eShadow.HERO_MANAGEMENT, false);
 
 		LightProbeSwitcher.Instance.SwitchProbe(LightProbeSwitcher.LightProbeMapKey.eLightProbeMapKey_Char_View);
 

@@ -1,4 +1,5 @@
 using Teldetec.COMMON;
+using static Teldetec.COMMON.COMMON_Type;
 using ValtaNix;
 using System.Collections;
 using System.Collections.Generic;

@@ -96,7 +96,7 @@ public class UIConstellation_StarPoint : MonoBehaviour
         sfxEffect.transform.localPosition = Vector3.zero;
         sfxEffect.transform.localRotation = Quaternion.identity;
 
-        ShaderUtility.SetRenderQueue<Renderer>(sfxEffect.gameObject, 3006);
+        MelreLix.ShaderUtility.SetRenderQueue<Renderer>(sfxEffect.gameObject, 3006);
     }
 
     public void SetTierCount(short curTierCount)

@@ -180,8 +180,8 @@ public class UIHeroManagement_Manager : foundation.NrTSingleton<UIHeroManagement
 		UnityEngine.RenderSettings.fog = false;
 
 		// 장군 관리 화면에서는 그림자 비활성
-		foundation.NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow( QualityManager.eShadow.eShadow_HeroManager, true );
-		foundation.NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow( QualityManager.eShadow.eShadow_Environment, false );
+		foundation.NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow( QualityManager.eShadow.HERO_MANAGEMENT, true );
+		foundation.NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow( QualityManager.eShadow.LOBBY, false );
 	}
 
 	public
@@ -242,7 +242,7 @@ public class UIHeroManagement_Manager : foundation.NrTSingleton<UIHeroManagement
 	}
 	
 	public
-	void OpenManagementMenu( eHEROMANAGEMENT_UI_TYPE eUIType, bool isCameraMove, bool isOpen )
+	void OpenManagementMenu( eHEROMANAGEMENT_UI_TYPE eUIType, bool isCameraMove = true, bool isOpen = true )
 	{
 		if( !_isInit )
 			_init();
@@ -1105,8 +1105,8 @@ public class UIHeroManagement_Manager : foundation.NrTSingleton<UIHeroManagement
 		_uiWindowTool[(int)eHEROMANAGEMENT_UI_TYPE.eMANAGEMENT_TEAMEDIT].Close();
 
 		// 장군 관리 화면에서는 그림자 복구
-		foundation.NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow( QualityManager.eShadow.eShadow_HeroManager, false );
-		foundation.NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow( QualityManager.eShadow.eShadow_Environment, true );
+		foundation.NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow( QualityManager.eShadow.HERO_MANAGEMENT, false );
+		foundation.NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow( QualityManager.eShadow.LOBBY, true );
 		
 		if( foundation.NrTSingleton<ViewUIManager>.Instance.ViewCamera.clearFlags == UnityEngine.CameraClearFlags.SolidColor )
 		{
@@ -1188,7 +1188,7 @@ public class UIHeroManagement_Manager : foundation.NrTSingleton<UIHeroManagement
 
 		OpenManagementMenu( eHEROMANAGEMENT_UI_TYPE.eMANAGEMENT_HEROLIST, true, true );
 
-		User.Instance.ContentsType = Define.eContentsType.eCT_Lobby;
+		User.Instance.ContentsType = Define.eContentsType.None;
 	}
 
 	//-------------------------------------------------------------------------------------
@@ -1439,7 +1439,7 @@ public class UIHeroManagement_Manager : foundation.NrTSingleton<UIHeroManagement
 
 		SetMainActiveDrag( false );
 
-		User.Instance.ContentsType = Define.eContentsType.eCT_Lobby;
+		User.Instance.ContentsType = Define.eContentsType.None;
 
 		OpenManagementMenu( eHEROMANAGEMENT_UI_TYPE.eMANAGEMENT_HEROLIST, true, false );
 		
@@ -1761,8 +1761,8 @@ public class UIHeroManagement_Manager : foundation.NrTSingleton<UIHeroManagement
 		}
 
 		// 장비 관리 화면에서는 그림자 비활성
-		foundation.NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow( QualityManager.eShadow.eShadow_CharFullView, false );
-		foundation.NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow( QualityManager.eShadow.eShadow_HeroManager, true );
+		foundation.NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow( QualityManager.eShadow.LOBBY, false );
+		foundation.NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow( QualityManager.eShadow.HERO_MANAGEMENT, true );
 		
 		// UI 연출 효과
 		UINotifyMessage						TEMP_UINotifyMessageFX = UIFormManager.Instance.GetUIForm<UINotifyMessage>("NOTIFY", "UI Root (2D)", TsLoadRequest.LoadType.None);
@@ -1840,8 +1840,8 @@ public class UIHeroManagement_Manager : foundation.NrTSingleton<UIHeroManagement
 			}
 			
 			// 장군 관리 화면에서는 그림자 비활성
-			foundation.NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow( QualityManager.eShadow.eShadow_HeroManager, false );
-			foundation.NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow( QualityManager.eShadow.eShadow_Environment, true );
+			foundation.NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow( QualityManager.eShadow.HERO_MANAGEMENT, false );
+			foundation.NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow( QualityManager.eShadow.LOBBY, true );
 			
 			SetMainActiveDrag( false );
 

@@ -73,8 +73,8 @@ public class UIConstellation_Awake : UIForm
 		clHeroInfo HeroInfo = User.Instance.HerosInvetory.GetHeroInfoByID(this._i64HeroID);
 		if (HeroInfo != null)
 		{
-			this._uiSolCard_Before.Setcharacter_Other((int)HeroInfo.Kind, HeroInfo.GetLevel(), HeroInfo.GetGrade(), HeroInfo.byRarity, false, false, -1);
-			this._uiSolCard_After.Setcharacter_Other((int)HeroInfo.Kind, HeroInfo.GetLevel(), HeroInfo.GetGrade(), (byte)(HeroInfo.byRarity + 1), false, false, -1);
+			this._uiSolCard_Before.Setcharacter_Other((int)HeroInfo.Kind, HeroInfo.GetLevel(), HeroInfo.GetGrade(), HeroInfo.byRarity);
+			this._uiSolCard_After.Setcharacter_Other((int)HeroInfo.Kind, HeroInfo.GetLevel(), HeroInfo.GetGrade(), (byte)(HeroInfo.byRarity + 1));
 			this._charInfo = TableCharInfo.Instance.Get((int)HeroInfo.Kind);
 			this._labelHeroName.text = ((!this._charInfo.IsLeader()) ? this._charInfo.strName : User.Instance.Name);
 			this._label_Before_Rarity.text = this._GetHeroRarity((int)HeroInfo.byRarity);

@@ -68,7 +68,7 @@ public class UIConstellation_Awake_Success : UIForm
 			_label_HeroName.text = (charInfo.IsLeader()) ? User.Instance.Name : charInfo.strName;
 			_label_HeroRarity.text = _GetHeroRarity((int)heroInfo.byRarity);
 			_label_HeroConstellationLv.text = _GetConstellationMaxLv(charInfo.szSkillTreeGroup, (int)heroInfo.byRarity);
-			_uiSolierCard.Setcharacter_Other((int)heroInfo.Kind, heroInfo.GetLevel(), heroInfo.GetGrade(), heroInfo.byRarity, false, false, -1);
+			_uiSolierCard.Setcharacter_Other((int)heroInfo.Kind, heroInfo.GetLevel(), heroInfo.GetGrade(), heroInfo.byRarity);
 			
 			_UserStatusSetting();
 		}

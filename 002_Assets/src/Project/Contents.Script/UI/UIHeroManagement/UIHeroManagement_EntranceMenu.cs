@@ -89,7 +89,7 @@ public class UIHeroManagement_EntranceMenu : CMovePanel
 			UIFormManager.Instance.MoveBackTitle();
 	
 		foundation.NrTSingleton<UIHeroManagement_Manager>.Instance.OpenManagementMenu( UIHeroManagement_Manager.eHEROMANAGEMENT_UI_TYPE.eMANAGEMENT_HEROINFO, true );
-		User.Instance.ContentsType = Define.eContentsType.ECONTENTSTYPE_HERO_MANAGEMENT;
+		User.Instance.ContentsType = Define.eContentsType.HeroManagement;
 	}
 	
 	// HeroManagement List Click
@@ -100,7 +100,7 @@ public class UIHeroManagement_EntranceMenu : CMovePanel
 
 		foundation.NrTSingleton<UIHeroManagement_Manager>.Instance.OpenManagementMenu( UIHeroManagement_Manager.eHEROMANAGEMENT_UI_TYPE.eMANAGEMENT_HEROLIST, false);
 		foundation.NrTSingleton<UIHeroManagement_Manager>.Instance.IsNewSoldierCard_Flag	= false;
-		User.Instance.ContentsType = Define.eContentsType.ECONTENTSTYPE_HERO_MANAGEMENT_LIST;
+		User.Instance.ContentsType = Define.eContentsType.HeroManagement_Hero;
 	}
 	
 	// HeroManagement Employee Menu Click
@@ -111,7 +111,7 @@ public class UIHeroManagement_EntranceMenu : CMovePanel
 
 		foundation.NrTSingleton<UIHeroManagement_Manager>.Instance.InitManagementMenu( UIHeroManagement_Manager.eHEROMANAGEMENT_UI_TYPE.eMANAGEMENT_HEROEMPLOY );
 		foundation.NrTSingleton<UIHeroManagement_Manager>.Instance.OpenManagementMenu( UIHeroManagement_Manager.eHEROMANAGEMENT_UI_TYPE.eMANAGEMENT_HEROEMPLOY, true);
-		User.Instance.ContentsType = Define.eContentsType.ECONTENTSTYPE_HERO_MANAGEMENT_EMPLOY;
+		User.Instance.ContentsType = Define.eContentsType.HeroManagement_Employ;
 	}
 	
 	// 도록
@@ -126,7 +126,7 @@ public class UIHeroManagement_EntranceMenu : CMovePanel
 			UIFormManager.Instance.MoveBackTitle();
 
 		foundation.NrTSingleton<UIHeroManagement_Manager>.Instance.OpenManagementMenu( UIHeroManagement_Manager.eHEROMANAGEMENT_UI_TYPE.eMANAGEMENT_TEAMEDIT, true);
-		User.Instance.ContentsType = Define.eContentsType.ECONTENTSTYPE_TEAM_EDIT;
+		User.Instance.ContentsType = Define.eContentsType.HeroManagement_TeamEdit;
 	}
 
 	// 스킬 강화
@@ -143,7 +143,7 @@ public class UIHeroManagement_EntranceMenu : CMovePanel
 
 		foundation.NrTSingleton<UIHeroManagement_Manager>.Instance.IsNewSoldierCard_Flag	= false;
 		foundation.NrTSingleton<UIHeroManagement_Manager>.Instance.OpenManagementMenu( UIHeroManagement_Manager.eHEROMANAGEMENT_UI_TYPE.eMANAGEMENT_HEROLIST_HEROSKILL, true);
-		User.Instance.ContentsType = Define.eContentsType.ECONTENTSTYPE_HERO_LIST_SKILL;
+		User.Instance.ContentsType = Define.eContentsType.HeroManagement_HeroSkill;
 	}
 	
 	// 경혐치
@@ -154,7 +154,7 @@ public class UIHeroManagement_EntranceMenu : CMovePanel
 
 			foundation.NrTSingleton<UIHeroManagement_Manager>.Instance.IsNewSoldierCard_Flag = false;
 			foundation.NrTSingleton<UIHeroManagement_Manager>.Instance.OpenManagementMenu(UIHeroManagement_Manager.eHEROMANAGEMENT_UI_TYPE.eMANAGEMENT_HEROEXPBOOK, false);
-			User.Instance.ContentsType = Define.eContentsType.ECONTENTSTYPE_HERO_LIST_EXPBOOK;
+			User.Instance.ContentsType = Define.eContentsType.HeroManagement_EXPBook;
 	}
 
 	// 별자리
@@ -165,7 +165,7 @@ public class UIHeroManagement_EntranceMenu : CMovePanel
 
 		foundation.NrTSingleton<UIHeroManagement_Manager>.Instance.IsNewSoldierCard_Flag	= false;
 		foundation.NrTSingleton<UIHeroManagement_Manager>.Instance.OpenManagementMenu(UIHeroManagement_Manager.eHEROMANAGEMENT_UI_TYPE.eMANAGEMENT_HEROLIST_CONSTELLATION, false);
-		User.Instance.ContentsType = Define.eContentsType.ECONTENTSTYPE_HERO_LIST_CONSTELLATION;
+		User.Instance.ContentsType = Define.eContentsType.HeroManagement_Constellation;
 	}
 
 

@@ -49,13 +49,13 @@ public class UIEmployCard : CEmploySlot {
 		
 		switch( heroRarity )
 		{
-		case (int)eHERO_RARITY.NORMAL:
+		case (int)COMMON_Type.eHERO_RARITY.NORMAL:
 			spriteName = "HeroFrame_Normal";
 			break;
-		case (int)eHERO_RARITY.RARE:
+		case (int)COMMON_Type.eHERO_RARITY.RARE:
 			spriteName = "HeroFrame_Rare";
 			break;
-		case (int)eHERO_RARITY.LEGEND:
+		case (int)COMMON_Type.eHERO_RARITY.LEGEND:
 			spriteName = "HeroFrame_Legend";
 			break;
 		}

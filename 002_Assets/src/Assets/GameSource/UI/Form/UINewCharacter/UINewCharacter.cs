@@ -289,7 +289,7 @@ public class UINewCharacter : UIForm
 
 		LightProbeSwitcher.Instance.SwitchProbe (LightProbeSwitcher.LightProbeMapKey.eLightProbeMapKey_Char_View);
 
-		NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow (QualityManager.eShadow.Battle, true);
+		NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow (QualityManager.eShadow.HERO_MANAGEMENT, true);
 
 		// main 카메라 off
 		_mainCamera.gameObject.SetActive(false);
@@ -352,7 +352,7 @@ public class UINewCharacter : UIForm
 		string szAniKind = NrTSingleton<TableCharInfo>.Instance.Get(kind).szModelpath;
 		_leaderModelInfo[(int)_eBodyStyle].PartLoad.SwitchAnimation(szAniKind, kind, true, _FinishSwitchAnimation);
 
-		NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow (QualityManager.eShadow.Battle, false);
+		NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow (QualityManager.eShadow.HERO_MANAGEMENT, false);
 
 		// main 카메라 on
 		NrTSingleton<ViewUIManager>.Instance.SetEnable_Camera(false);

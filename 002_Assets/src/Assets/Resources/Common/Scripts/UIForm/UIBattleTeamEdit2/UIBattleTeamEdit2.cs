@@ -1306,7 +1306,7 @@ public class UIBattleTeamEdit2 : UIForm
 		{
 			if (_isOpenGuildCamp)
 			{
-				NrTSingleton<ViewUIManager>.Instance.OnOffRotation(Define.eViewUICameraPosition.ePOS_GuildHouse, true);
+				NrTSingleton<ViewUIManager>.Instance.OnOffRotation(Define.eViewUICameraPosition.GuildCamp, true);
 			}
 			isOpen = true;
 		}

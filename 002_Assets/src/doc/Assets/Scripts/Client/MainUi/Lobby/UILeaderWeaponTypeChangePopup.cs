@@ -40,7 +40,7 @@ public class UILeaderWeaponTypeChange : UIForm
             return;
         }
         // 무기 분리
-        ITEM kItem = User.Instance.ItemInventory.GetHeroEquipItemByItemPos(User.Instance.GetLeaderHeroID(), (short)eITEM_EQUIPPOS.EQUIPPOS_WEAPON);
+        ITEM kItem = User.Instance.ItemInventory.GetHeroEquipItemByItemPos(User.Instance.GetLeaderHeroID(), (short)eEQUIPITEM_POSTYPE.WEAPON);
         if (kItem != null && kItem.i64ItemID > 0L)
         {
             if (User.Instance.ItemInventory.IsItenvetoryFullByItemPosType(eITEM_POSTYPE.POS_NORMAL, 1))
@@ -69,8 +69,8 @@ public class UILeaderWeaponTypeChange : UIForm
 
     public void MsgOKWeaponRelease(GameObject go)
     {
-        ITEM kItem = User.Instance.ItemInventory.GetHeroEquipItemByItemPos(User.Instance.GetLeaderHeroID(), (short)eITEM_EQUIPPOS.EQUIPPOS_WEAPON);
-        if (kItem != null && kItem.i64ItemID > 0L && User.Instance.Send_GS_ITEM_MOVE_REQ(User.Instance.GetLeaderHeroID(), -1, (short)eITEM_EQUIPPOS.EQUIPPOS_WEAPON, kItem, eITEM_MOVE_CONTENT.eITEM_MOVE_CONTENT_WEAPON_RELEASE))
+        ITEM kItem = User.Instance.ItemInventory.GetHeroEquipItemByItemPos(User.Instance.GetLeaderHeroID(), (short)eEQUIPITEM_POSTYPE.WEAPON);
+        if (kItem != null && kItem.i64ItemID > 0L && User.Instance.Send_GS_ITEM_MOVE_REQ(User.Instance.GetLeaderHeroID(), -1, (short)eEQUIPITEM_POSTYPE.WEAPON, kItem, eITEM_MOVE_CONTENT.eITEM_MOVE_CONTENT_WEAPON_RELEASE))
         {
             SetButtonEnable(false);
         }
