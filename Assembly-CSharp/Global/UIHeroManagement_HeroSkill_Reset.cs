@@ -47,7 +47,7 @@ public class UIHeroManagement_HeroSkill_Reset : UIForm
 
 		GS_SKILL_POINT_RESET_REQ req = Core.Memory.ObjectPools.Acquire<GS_SKILL_POINT_RESET_REQ>();
 		req.i64HeroID = _i64HeroID;
-		SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_SKILL_POINT_RESET_REQ, req);
+		SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_SKILL_POINT_RESET_REQ, req);
 		Core.Memory.ObjectPools.Release(req);
 	}
 

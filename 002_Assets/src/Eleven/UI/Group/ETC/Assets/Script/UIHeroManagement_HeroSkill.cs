@@ -242,14 +242,14 @@ public class UIHeroManagement_HeroSkill : UIForm
             GS_SKILL_LEVEL_UP_REQ pakSkillLevelUpReq = Core.Memory.ObjectPools.Acquire<GS_SKILL_LEVEL_UP_REQ>();
             pakSkillLevelUpReq.i64HeroID = m_i64HeroID;
             pakSkillLevelUpReq.i16SkillIndex = m_i16ClickedIndex;
-            SendPacket.GetInstance().SendObject((ushort)ID.ePACKET_ID.GS_SKILL_LEVEL_UP_REQ, pakSkillLevelUpReq);
+            SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_SKILL_LEVEL_UP_REQ, pakSkillLevelUpReq);
             Core.Memory.ObjectPools.Release(pakSkillLevelUpReq);
         }
         else if (m_trSkill_Combination.gameObject.activeInHierarchy)
         {
             GS_COMBINATION_SKILL_LEVEL_UP_REQ pakSkillLevelUpReq = Core.Memory.ObjectPools.Acquire<GS_COMBINATION_SKILL_LEVEL_UP_REQ>();
             pakSkillLevelUpReq.i16CombinationSkillIndex = m_i16ClickedIndex_Combination;
-            SendPacket.GetInstance().SendObject((ushort)ID.ePACKET_ID.GS_COMBINATION_SKILL_LEVEL_UP_REQ, pakSkillLevelUpReq);
+            SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_COMBINATION_SKILL_LEVEL_UP_REQ, pakSkillLevelUpReq);
             Core.Memory.ObjectPools.Release(pakSkillLevelUpReq);
         }
     }
