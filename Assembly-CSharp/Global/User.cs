@@ -130,12 +130,15 @@ public partial class User : MonoBehaviour
     private readonly Dictionary<ePACKET_ID, float> m_dicSendPacketTime = new Dictionary<ePACKET_ID, float>();
 
     /// <summary>A request may be sent again once the answer came or its wait ran out.</summary>
-    public bool IsSendPacket(ePACKET_ID ePacketID)
+    public bool IsSendPacket(ePACKET_ID ePacketID, bool is_print_log = false)
     {
         float fUntil;
         if (!m_dicSendPacketTime.TryGetValue(ePacketID, out fUntil))
             return false;
-        return Time.realtimeSinceStartup < fUntil;
+        bool bWaiting = Time.realtimeSinceStartup < fUntil;
+        if (bWaiting && is_print_log)
+            Debug.Log("packet still waiting for its answer: " + ePacketID);
+        return bWaiting;
     }
 
     public void SetSendPacket(ePACKET_ID ePacketID, float fWaitTime)

@@ -145,8 +145,8 @@ namespace PROTOCOL
 							if (COMMON_Type.eITEMPACK_GETTPYE.WHEEL != kItemInfo.eItemPack_GetType)
 							{
 								ITEM_INFO kGiftItemInfo = NrTSingleton<ItemManager>.Instance.GetItemInfo(kGiftItem[0].i32ItemUnique);
-								if (kItemInfo.GetItemRankType() != COMMON_CONSTANT.eITEM_RANK_TYPE.NONE ||
-									kGiftItemInfo.GetItemRankType() != COMMON_CONSTANT.eITEM_RANK_TYPE.NONE)
+								if (kItemInfo.GetItemRankType() != eITEM_RANK_TYPE.NONE ||
+									kGiftItemInfo.GetItemRankType() != eITEM_RANK_TYPE.NONE)
 								{
 									User.Instance.ShowPackItemRandom(kItemInfo, kGiftItem[0], bIsExistSender, true, string.Empty);
 									UIFormManager.Instance.CloseUIForm<UIItemReward_View>("ItemReward_View");

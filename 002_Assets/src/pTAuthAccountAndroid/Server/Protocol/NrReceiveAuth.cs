@@ -485,7 +485,7 @@ namespace PROTOCOL
 
 
 
-	public class BaseReceive
+	public class BaseReceive : ReceivePakcet
 	{
 		public BaseReceive()
 		{

@@ -13,7 +13,7 @@ namespace PROTOCOL.GAME
         public void OnAcquire()
         {
             this.MailType = 0;
-            this.i16MailInfoType = (Int16)eMAIL_INFO_TYPE.MAIL_INFO_TYPE_NONE;
+            this.i16MailInfoType = (Int16)Teldetec.COMMON.eMailInfoType.MIT_NONE;
 
             for (int i = 0; i < 21; i++)
             {

@@ -1,0 +1,23 @@
+using Teldetec.COMMON;
+
+namespace PROTOCOL.GAME
+{
+    public class GS_GM_HERO_CONSTELLATION_FULL_ACK : global::Core.Memory.IPoolable
+    {
+        public int i32Result;
+        public long i64HeroID;
+        public int i32CharKind;
+        public clHeroConstellation HeroConstellation = new clHeroConstellation();
+
+        public void OnAcquire()
+        {
+            i32Result = 0;
+            i64HeroID = 0;
+            i32CharKind = 0;
+        }
+
+        public void OnRelease()
+        {
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using Teldetec.COMMON;
+
+namespace PROTOCOL.GAME
+{
+    public class GS_HERO_POTENTIAL_REDUCTION_ACK : global::Core.Memory.IPoolable
+    {
+        public int Result;
+        public int SubResult;
+        public long HeroID;
+        public int CurPotentialCount;
+        public cl_ITEM_DATA ItemData_Recv = new cl_ITEM_DATA();
+
+        public void OnAcquire()
+        {
+            Result = 0;
+            SubResult = 0;
+            HeroID = 0;
+            CurPotentialCount = 0;
+        }
+
+        public void OnRelease()
+        {
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using Teldetec.COMMON;
+
+namespace PROTOCOL.GAME
+{
+    public class GS_USER_HEROS_INFO_NFY : SUB_PACKET, global::Core.Memory.IPoolable
+    {
+        public int subFitstIndx;
+
+        public void OnAcquire()
+        {
+            subFitstIndx = 0;
+        }
+
+        public void OnRelease()
+        {
+        }
+    }
+}

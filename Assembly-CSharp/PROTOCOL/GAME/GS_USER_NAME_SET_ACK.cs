@@ -1,0 +1,18 @@
+using Teldetec.COMMON;
+
+namespace PROTOCOL.GAME
+{
+    public class GS_USER_NAME_SET_ACK : global::Core.Memory.IPoolable
+    {
+        public int result;
+
+        public void OnAcquire()
+        {
+            result = 0;
+        }
+
+        public void OnRelease()
+        {
+        }
+    }
+}
