@@ -523,6 +523,7 @@ namespace Teldetec.COMMON
 		ePosType_Material,
 		ePosType_Max,
 		eUSE,
+		Transcend_Material,
 		MAX
 	}
 	public enum eITEM_RANK_TYPE
@@ -827,7 +828,6 @@ namespace Teldetec.COMMON
 		EQUIP_MATERIAL_POTATAIO,
 		EXP,
 		GOLD,
-		GetItemRankType,
 		ITEMTYPE_EQUIP_BODY,
 		ITEMTYPE_EQUIP_BOW,
 		ITEMTYPE_EQUIP_CLOAK,
@@ -905,6 +905,8 @@ namespace Teldetec.COMMON
 		eITEM_RIDE_PET_DE,
 		eITEM_RIDE_PET_LETHA,
 		eITEM_RIDE_PET_TITLE,
+		EQUIP,
+		ALL,
 		MAX,		
 	}
 

@@ -213,7 +213,7 @@ public class UISmithy_Evolution_MaterialSelect : CMovePanel
             return false;
 
         // MinRank
-        if (_Item_Material.byItemRank < (byte)eITEM_RANKTYPE.RANK_SILVER)
+        if (_Item_Material.byItemRank < (byte)eITEM_RANK.SILVER_1)
             return false;
 
         // Same grade as the target

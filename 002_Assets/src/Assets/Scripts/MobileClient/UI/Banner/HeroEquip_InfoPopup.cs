@@ -169,7 +169,7 @@ public class UISmithy_HeroEquipInfo : MonoBehaviour
             return false;
         }
 
-        if (_Item.IsStateAtb((long)ITEM_ATTRIBUTE.NO_ENHANCE))
+        if (_Item.IsStateAtb((long)eITEM_STATEATB.ITEM_STATEATB_NO_ENHANCE))
         {
             return false;
         }

@@ -360,7 +360,7 @@ public class UISmithy_Strength3 : UIForm
 						continue;
 					}
 
-					if (equipItemInfo.IsItemAtb((long)eITEMATB.EXP_ITEM) == true)
+					if (equipItemInfo.IsItemAtb((long)eITEM_ATB.EXP_ITEM) == true)
 					{
 						i64TotalExp += equipItemInfo.i32Param[0] * _clStrength_MaterialItem_List.GetEquipAddEXPItemUseCnt(equipItemInfo.i32ItemUnique, 0);
 					}
@@ -890,7 +890,7 @@ public class UISmithy_Strength3 : UIForm
 					if (clItemInfo == null) { continue; }
 					if (clItemInfo.i32ItemUnique == nSelectUniqueIdx) { continue; }
 
-					if (clItemInfo.IsItemAtb((long)eITEMATB.EXP_ITEM) == true)
+					if (clItemInfo.IsItemAtb((long)eITEM_ATB.EXP_ITEM) == true)
 					{
 						i64TotalExp += clItemInfo.i32Param[0] * _MaterialItem_List.GetEquipAddEXPItemUseCnt(clItemInfo.i32ItemUnique, 0);
 					}

@@ -215,7 +215,7 @@ public class UIIndoorStoreItem : MonoBehaviour
             m_spCrystal.gameObject.SetActive(false);
         }
 
-		if(_Item_Store.i16StoreBuyType == 0 && !_StoreItem.IsItemAtb(eITEM_ATB.IS_RELIQUE) )//avatar && not relique
+		if(_Item_Store.i16StoreBuyType == 0 && !_StoreItem.IsItemAtb((long)eITEM_ATB.IS_RELIQUE) )//avatar && not relique
 		{
 			m_lbProductDesc.text = m_Item_Store.strItemInfo;
 		}
