@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using ValtaNix;
 using foundation;
 
-/// <summary>The monsters' abilities (ndt/monster_detail), by monster type, grade and level.</summary>
+/// <summary>The monsters' stats (ndt/monster_detail), by monster type, grade and level.</summary>
 public class TableMonster_Detail : NrTSingleton<TableMonster_Detail>
 {
 	bool _isLoaded = false;
@@ -13,9 +13,9 @@ public class TableMonster_Detail : NrTSingleton<TableMonster_Detail>
 	{
 	}
 
-	static long MakeKey(int mon_typeid, byte byGrade, short siLevel)
+	static long Key(int mon_typeid, int grade, int level)
 	{
-		return ((long)mon_typeid << 24) | ((long)byGrade << 16) | (ushort)siLevel;
+		return ((long)mon_typeid * 1000 + grade) * 100000 + level;
 	}
 
 	void CommonParse(NDataReader dr)
@@ -27,14 +27,16 @@ public class TableMonster_Detail : NrTSingleton<TableMonster_Detail>
 		{
 			NrTableMonster_Detail kTable = new NrTableMonster_Detail();
 			kTable.SetData(row);
-			long key = MakeKey(kTable.mon_typeid, kTable.byGrade, kTable.siLevel);
-			if (!_dicTable.ContainsKey(key))
-				_dicTable.Add(key, kTable);
-
-			short maxLevel;
-			if (!_dicMaxLevel.TryGetValue(kTable.mon_typeid, out maxLevel) || maxLevel < kTable.siLevel)
-				_dicMaxLevel[kTable.mon_typeid] = kTable.siLevel;
+			Add(kTable);
 		}
+	}
+
+	public void Add(NrTableMonster_Detail kTable)
+	{
+		_dicTable[Key(kTable.mon_typeid, kTable.grade, kTable.level)] = kTable;
+		short maxLevel;
+		if (!_dicMaxLevel.TryGetValue(kTable.mon_typeid, out maxLevel) || maxLevel < kTable.level)
+			_dicMaxLevel[kTable.mon_typeid] = kTable.level;
 	}
 
 	public void LoadTXT(string strRootPath, string filepath)
@@ -50,15 +52,14 @@ public class TableMonster_Detail : NrTSingleton<TableMonster_Detail>
 		_isLoaded = true;
 	}
 
-	public NrTableMonster_Detail Get(int mon_typeid, byte byGrade, short siLevel)
+	public NrTableMonster_Detail Get(int mon_typeid, byte grade, short level)
 	{
 		NrTableMonster_Detail kTable;
-		if (_dicTable.TryGetValue(MakeKey(mon_typeid, byGrade, siLevel), out kTable))
+		if (_dicTable.TryGetValue(Key(mon_typeid, grade, level), out kTable))
 			return kTable;
 		return null;
 	}
 
-	/// <summary>The highest level that the table holds for the monster type (0 where it holds none).</summary>
 	public short GetMaxMonsterLevelByMonsterTypeID(int mon_typeid)
 	{
 		short maxLevel;
