@@ -53,7 +53,7 @@ public class TableCutSceneInfo : NrTSingleton<TableCutSceneInfo>
             NrTableCutSceneInfo table = new NrTableCutSceneInfo();
             table.SetData(row);
 
-            if (table.CutSceneType != Define.eCutScene.NONE && !_tableCutSceneInfoList.ContainsKey((int)table.CutSceneType))
+            if (table.CutSceneType != Define.eCutScene.None && !_tableCutSceneInfoList.ContainsKey((int)table.CutSceneType))
                 _tableCutSceneInfoList.Add((int)table.CutSceneType, table);
         }
     }

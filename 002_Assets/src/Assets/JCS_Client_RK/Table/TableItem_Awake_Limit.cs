@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using ValtaNix;
 using foundation;
-using res;
 
 public class NrTableItem_Awake_Limit
 {

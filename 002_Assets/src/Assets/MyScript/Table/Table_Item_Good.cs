@@ -1,7 +1,5 @@
 using UnityEngine;
 using foundation;
-using Define = Teldetec.Define;
-using NDefine = Teldetec.Define.NDefine;
 
 public class NrTableItem_Good
 {

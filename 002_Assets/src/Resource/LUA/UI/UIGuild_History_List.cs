@@ -44,31 +44,31 @@ public class UIGuild_History_List : MonoBehaviour
     {
         switch(_GuildHistoryInfo.byType)
         {
-            case (byte)GUILD_HISTORY_TYPE.ePROMOTION  :
+            case (byte)Teldetec.COMMON.eGUILD_HISTORY_TYPE.CHANGE_GRADE  :
                 {
                     return MelreLix.StringBuilder.Replace(NrTSingleton<TableText>.Instance.GetTextByInterface("2101"), 
                         "@name@", TKString.NEWString(_GuildHistoryInfo.strName), 
                         "@target@", TKString.NEWString(_GuildHistoryInfo.strTargetName),
                         "@duty@", User.Instance.GetGuildGradeName((byte)_GuildHistoryInfo.i64Param));
                 }
-            case(byte)GUILD_HISTORY_TYPE.eKICK      :
+            case(byte)Teldetec.COMMON.eGUILD_HISTORY_TYPE.FORCE_MEMBER_DELETE      :
                 {
                     return MelreLix.StringBuilder.Replace(NrTSingleton<TableText>.Instance.GetTextByInterface("2102"),
                         "@name@", TKString.NEWString(_GuildHistoryInfo.strName),
                         "@target@", TKString.NEWString(_GuildHistoryInfo.strTargetName));
                 }
-            case(byte)GUILD_HISTORY_TYPE.eJOIN         :
+            case(byte)Teldetec.COMMON.eGUILD_HISTORY_TYPE.MEMBER_JOIN         :
                 {
                     return MelreLix.StringBuilder.Replace(NrTSingleton<TableText>.Instance.GetTextByInterface("2103"),
                         "@target@", TKString.NEWString(_GuildHistoryInfo.strTargetName));
                 }
-            case (byte)GUILD_HISTORY_TYPE.eSECEDE     :
+            case (byte)Teldetec.COMMON.eGUILD_HISTORY_TYPE.MEMBER_DELETE     :
                 {
                     return MelreLix.StringBuilder.Replace(NrTSingleton<TableText>.Instance.GetTextByInterface("2104"), 
                         "@name@", TKString.NEWString(_GuildHistoryInfo.strName), 
                         "@target@", TKString.NEWString(_GuildHistoryInfo.strTargetName));
                 }
-            case (byte)GUILD_HISTORY_TYPE.eADD_STORE_ITEM:
+            case (byte)Teldetec.COMMON.eGUILD_HISTORY_TYPE.MAKE_ITEM:
                 {
                     Teldetec.COMMON.SUBDATA_UNION kSubValue = ObjectPools.Acquire<Teldetec.COMMON.SUBDATA_UNION>();
                     kSubValue.nSubData = _GuildHistoryInfo.i64Param;
@@ -95,7 +95,7 @@ public class UIGuild_History_List : MonoBehaviour
                     }
                 }
                 break;
-            case (byte)GUILD_HISTORY_TYPE.eCREATE:
+            case (byte)Teldetec.COMMON.eGUILD_HISTORY_TYPE.CREATE:
                 {
                     return StringBuilder.Replace(NrTSingleton<TableText>.Instance.GetTextByInterface("2248"),
                                 "@target@", TKString.NEWString(_GuildHistoryInfo.strTargetName));

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using ValtaNix;
 using foundation;
 
-public class NrTableStore_Purchasing_Bonus    //구매시 지급 리스트
+public partial class NrTableStore_Purchasing_Bonus    //구매시 지급 리스트
 {
     public short BonusIndex;
     public short[] PurchasingItem_Index = null; //상품 리스트

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using ValtaNix;
 using foundation;
 
-public class NrTableStore_Schedule_Info
+public partial class NrTableStore_Schedule_Info
 {
 	public short	i16Schedule_Index;			//Schedule Index
 	public string	DescKey = string.Empty;					//스토어 아이템 설명

@@ -98,6 +98,7 @@ namespace Teldetec.COMMON
 		MEMBER_JOIN,
 		MAKE_ITEM,
 		MEMBER_AUTO_JOIN,
+		CREATE,
 		MAX
 	}
 	public enum eGUILD_JOIN_TYPE

@@ -4,7 +4,7 @@ using ValtaNix;
 using Teldetec.Memory;
 using Teldetec.COMMON;
 
-public class NrTableSecretStore_Discount
+public partial class NrTableSecretStore_Discount
 {
     public int iIndex;
     public eSecretStoreCostItemType eCostItemType;

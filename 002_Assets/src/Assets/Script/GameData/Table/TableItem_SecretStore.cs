@@ -5,7 +5,7 @@ using foundation;
 using Teldetec.Memory;
 using ValtaNix;
 /////////////////////////////////////////////////////////////////////////////////
-public class NrTableItem_SecretStore
+public partial class NrTableItem_SecretStore
 {
     public int                              i32Index;
     public byte                             byOpen;

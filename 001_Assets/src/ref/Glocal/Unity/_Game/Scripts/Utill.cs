@@ -136,6 +136,8 @@ public static class Define
 		// Inventory
 		Inventory,
 
+		Guild_Suppression,
+
 		MAX,
 	}
 
