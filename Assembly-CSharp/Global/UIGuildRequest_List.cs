@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// One row of the guild info window's member list and applicant list: a member (name, level, duty, with
+/// One row of the guild info window's member list and applicant list: a member (name and level, with
 /// duty-change and expel buttons) or an applicant (name, level, with accept and refuse buttons).
 /// The window's grid hands each row its data through SetGridData({ index, clGuildRequest_List }).
 /// </summary>
@@ -23,7 +23,6 @@ public class UIGuildRequest_List : MonoBehaviour
 
 	[SerializeField] private UILabel m_lbName;
 	[SerializeField] private UILabel m_lbLevel;
-	[SerializeField] private UILabel m_lbDuty;
 	[SerializeField] private UIButton m_btJoin;
 	[SerializeField] private UIButton m_btCancel;
 	[SerializeField] private UIButton m_btChange;
@@ -67,14 +66,12 @@ public class UIGuildRequest_List : MonoBehaviour
 			m_i64UserID = info._GuildMemberInfo.i64UserID;
 			SetText(m_lbName, info._GuildMemberInfo.GetName());
 			SetText(m_lbLevel, info._GuildMemberInfo.i16Level.ToString());
-			SetText(m_lbDuty, User.Instance.GetGuildGradeName(info._GuildMemberInfo.byGrade));
 		}
 		else if (info._GuildApplicantInfo != null)
 		{
 			m_i64UserID = info._GuildApplicantInfo.i64UserID;
 			SetText(m_lbName, TKString.NEWString(info._GuildApplicantInfo.strName));
 			SetText(m_lbLevel, info._GuildApplicantInfo.i16Level.ToString());
-			SetText(m_lbDuty, string.Empty);
 		}
 
 		SetShow(m_btJoin, !isMember);
