@@ -55,7 +55,7 @@ public class NrTableHero_Detail
 	public int i32CharKind;
 	public byte byGrade;
 	public float HP;
-	public float INC_HP;
+	public int INC_HP;
 	public float ATTACK;
 	public float INC_ATTACK;
 	public float PHY_DEFENSE;
@@ -84,19 +84,19 @@ public class NrTableHero_Detail
 	public float ReflectSkillDamage;
 	public float ReduceProblem;
 	public float ReduceProblemTime;
-	public float Resist_Stun;
-	public float Resist_Sleep;
-	public float Resist_Silence;
-	public float Resist_Bind;
-	public float Resist_Shock;
-	public float Resist_Terror;
-	public float Resist_Provoke;
-	public float Resist_Pull;
-	public float Resist_Knockback;
-	public float Resist_Airborne;
-	public float Resist_Oppression;
-	public float Resist_Norecover;
-	public float Resist_Debuff;
+	public int Resist_Stun;
+	public int Resist_Sleep;
+	public int Resist_Silence;
+	public int Resist_Bind;
+	public int Resist_Shock;
+	public int Resist_Terror;
+	public int Resist_Provoke;
+	public int Resist_Pull;
+	public int Resist_Knockback;
+	public int Resist_Airborne;
+	public int Resist_Oppression;
+	public int Resist_Norecover;
+	public int Resist_Debuff;
 
 	public void SetData(NDataReader.Row row)
 	{

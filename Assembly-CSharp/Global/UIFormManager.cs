@@ -180,14 +180,15 @@ public class UIFormManager
         return form;
     }
 
-    public void CloseUIForm<T>(string strName) where T : UIForm
+    public T CloseUIForm<T>(string strName) where T : UIForm
     {
         T form = FindUIForm<T>(strName);
         if (form == null)
-            return;
+            return null;
         if (form.gameObject.activeSelf || form.IsOpened)
             form.Close();
         _listPopup.Remove(form);
+        return form;
     }
 
     public void CloseUIForm<T>(UIType type) where T : UIForm

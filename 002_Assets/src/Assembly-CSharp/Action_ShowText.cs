@@ -163,7 +163,7 @@ public class Action_ShowText : EventTriggerSystem.Action
         else if (DirectionType == DIRECTION_TYPE.TEXT_BALLOON)
         {
             Actor target = ActorManager.Instance.GetActor(User.Instance.LobbyCharacterUnique);
-            target.PlayData.uiTalkText.SetText(Text, Define.eChattingTabType.LOBBY_WORLD);
+            target.PlayData.uiTalkText.SetText(Text, Define.eChattingTabType.eNormal_Tab);
         }
 
         if (currentStageId == 18 || !UsingBlur)

@@ -623,7 +623,7 @@ public class NormalBoss_AppearAction : MonoBehaviour
         UIForm ui = UIFormManager.Instance.OpenUIForm<UINames>("NAMES", TsLoadRequest.LoadType.None, "UI Root (2D)");
 
 
-        _bossActor.PlayData.uiTalkText.SetText(_BossMessage[_BossMessage_Count], Define.eChattingTabType.eTAB_STATE);
+        _bossActor.PlayData.uiTalkText.SetText(_BossMessage[_BossMessage_Count], Define.eChattingTabType.eSystem_Tab);
 
         _BossMessage_Count++;
         _cDelayTime.Set(3.0f);

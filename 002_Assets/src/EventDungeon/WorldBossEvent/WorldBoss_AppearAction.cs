@@ -352,7 +352,7 @@ public class WorldBoss_AppearAction : MonoBehaviour
         sfxEffect.transform.localPosition = Vector3.zero;
 
         sfxEffect.gameObject.layer = (int)TsLayer.UI;
-        sfxEffect.gameObject.SetRenderQueue<Renderer>(2999);
+        MelreLix.ShaderUtility.SetRenderQueue<Renderer>(sfxEffect.gameObject, 2999);
 
         NrTableRaid_Boss_Info tBossInfo = foundation.NrTSingleton<TableRaid_Boss_Info>.Instance.Get(SpawnManager.Instance.CurrentBattleMapID, SpawnManager.Instance.CurrentBattleMapDifficultLevel, 1);
         if (tBossInfo != null)

@@ -169,7 +169,7 @@ class WorldBoss_IntroAction : UnityEngine.MonoBehaviour
 
         sfxEffect.gameObject.layer = (int)UnityEngine.TsLayer.UI;
 
-        sfxEffect.gameObject.SetRenderQueue<UnityEngine.Renderer>(2999);
+        MelreLix.ShaderUtility.SetRenderQueue<UnityEngine.Renderer>(sfxEffect.gameObject, 2999);
 
         _uiIntro.FadeOut_Label(1.0f);
 

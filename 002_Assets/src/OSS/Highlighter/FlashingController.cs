@@ -20,4 +20,10 @@ public class FlashingController : HighlighterController
         yield return new WaitForSeconds(flashingDelay);
         h.FlashingOn(flashingStartColor, flashingEndColor, flashingFrequency);
     }
+
+    public void FlashingOff()
+    {
+        StopAllCoroutines();
+        h.FlashingOff();
+    }
 }

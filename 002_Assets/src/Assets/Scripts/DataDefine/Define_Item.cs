@@ -217,17 +217,17 @@ public static class Define_Item
         {
             case 1://실버
                 if (nTmpRarity == 1)
-                    rePoint = rePoint / foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(Teldetec.COMMON.eCommonConstantType.SILVER_HERO_POINT);
+                    rePoint = (long)(rePoint / foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(Teldetec.COMMON.eCommonConstantType.SILVER_HERO_POINT));
                 break;
 
             case 2://골드
                 if (nTmpRarity == 2)
                 {
-                    rePoint = rePoint / foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(Teldetec.COMMON.eCommonConstantType.SILVER_HERO_POINT);
-                    rePoint = rePoint / foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(Teldetec.COMMON.eCommonConstantType.GOLD_HERO_POINT);
+                    rePoint = (long)(rePoint / foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(Teldetec.COMMON.eCommonConstantType.SILVER_HERO_POINT));
+                    rePoint = (long)(rePoint / foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(Teldetec.COMMON.eCommonConstantType.GOLD_HERO_POINT));
                 }
                 else if (nTmpRarity == 1)
-                    rePoint = rePoint / foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(Teldetec.COMMON.eCommonConstantType.GOLD_HERO_POINT);
+                    rePoint = (long)(rePoint / foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(Teldetec.COMMON.eCommonConstantType.GOLD_HERO_POINT));
                 break;
           }
         return rePoint;

@@ -5,7 +5,6 @@ using Teldetec.Memory;
 using Teldetec.Framework.Stage;
 
 using foundation;
-using SERVICE;
 using PROTOCOL.GAME;
 using Teldetec.COMMON;
 

@@ -1,4 +1,3 @@
-using GameStructure;
 using UnityEngine;
 using MelreLix;
 using static MelreLix.TimesUtility;

@@ -2,7 +2,6 @@ using MelreLix;
 using static MelreLix.TimesUtility;
 using Teldetec.COMMON;
 using UnityEngine;
-using GameStructure;
 using PROTOCOL;
 using PROTOCOL.BATTLE;
 
@@ -336,7 +335,7 @@ class WeekBoss_IntroAction : MonoBehaviour
 		sfxEffect.transform.localPosition = Vector3.zero;
 		sfxEffect.transform.position = Vector3.zero;
 		sfxEffect.gameObject.layer = (int)TsLayer.DEFAULT;
-		sfxEffect.gameObject.SetRenderQueue<Renderer>(2999);
+		MelreLix.ShaderUtility.SetRenderQueue<Renderer>(sfxEffect.gameObject, 2999);
 
 		if(_uiIntro != null)
 		{

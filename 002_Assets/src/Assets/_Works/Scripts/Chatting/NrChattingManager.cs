@@ -13,15 +13,15 @@ public class NrChattingManager : NrTSingleton<NrChattingManager>
 	NrChattingManager()
 	{
 		_dicChatType = new Dictionary<Define.eChat_Type, ChatTypeDelegate>();
-		_dicChatType.Add(Define.eChat_Type.eChat_Type_Normal, new ChatTypeDelegate(NORMAL_CHAT));
-		_dicChatType.Add(Define.eChat_Type.eChat_Type_Town, new ChatTypeDelegate(TOWN_CHAT));
-		_dicChatType.Add(Define.eChat_Type.eChat_Type_Whisper, new ChatTypeDelegate(WHISPER_CHAT));
-		_dicChatType.Add(Define.eChat_Type.eChat_Type_GMNotice, new ChatTypeDelegate(GM_NT_CHAT));
-		_dicChatType.Add(Define.eChat_Type.eChat_Type_System, new ChatTypeDelegate(SYSTEM_CHAT));
-		_dicChatType.Add(Define.eChat_Type.eChat_Type_FriendlyUnit, new ChatTypeDelegate(BATTLE_CHAT));
-		_dicChatType.Add(Define.eChat_Type.eChat_Type_EnemyUnit, new ChatTypeDelegate(BATTLE_CHAT));
-		_dicChatType.Add(Define.eChat_Type.eChat_Type_GetItem, new ChatTypeDelegate(GET_ITEM_CHAT));
-		_dicChatType.Add(Define.eChat_Type.eChat_Type_Guild_Notice, new ChatTypeDelegate(GUILD_CHAT));
+		_dicChatType.Add(Define.eChat_Type.eNOMAL_CHAT, new ChatTypeDelegate(NORMAL_CHAT));
+		_dicChatType.Add(Define.eChat_Type.eLOBBY_ROOM_CHAT, new ChatTypeDelegate(TOWN_CHAT));
+		_dicChatType.Add(Define.eChat_Type.eWHISPER_CHAT, new ChatTypeDelegate(WHISPER_CHAT));
+		_dicChatType.Add(Define.eChat_Type.eGM_NT_CHAT, new ChatTypeDelegate(GM_NT_CHAT));
+		_dicChatType.Add(Define.eChat_Type.eSYSTEM_CHAT, new ChatTypeDelegate(SYSTEM_CHAT));
+		_dicChatType.Add(Define.eChat_Type.eBATTLE_ROOM_CHAT, new ChatTypeDelegate(BATTLE_CHAT));
+		_dicChatType.Add(Define.eChat_Type.ePVPBATTLE_ROOM_CHAT, new ChatTypeDelegate(BATTLE_CHAT));
+		_dicChatType.Add(Define.eChat_Type.eGET_ITEM_CHAT, new ChatTypeDelegate(GET_ITEM_CHAT));
+		_dicChatType.Add(Define.eChat_Type.eGUILD_CHAT, new ChatTypeDelegate(GUILD_CHAT));
 	}
 
 	public void Init()
@@ -57,7 +57,7 @@ public class NrChattingManager : NrTSingleton<NrChattingManager>
 			List<cl_Guild_Notice_Board_Info> listNoticeBoard = User.Instance.GuildInfo.GetNoticeBoardAll();
 			for (int i = 0; i < listNoticeBoard.Count; i++)
 			{
-				User.Instance.AddChattingData(Define.eChat_Type.eChat_Type_Guild_Notice, listNoticeBoard[i].strName, listNoticeBoard[i].strText);
+				User.Instance.AddChattingData(Define.eChat_Type.eGUILD_CHAT, listNoticeBoard[i].strName, listNoticeBoard[i].strText);
 			}
 		}
 	}
@@ -115,7 +115,7 @@ public class NrChattingManager : NrTSingleton<NrChattingManager>
 	{
 		if(_tUIChattingManager != null)
 		{
-			_tUIChattingManager.SetChattingMessage(Define.eChattingTabType.eChattingTabType_Normal, sendUserName, chatMessage);
+			_tUIChattingManager.SetChattingMessage(Define.eChattingTabType.eNormal_Tab, sendUserName, chatMessage);
 		}
 	}
 
@@ -123,7 +123,7 @@ public class NrChattingManager : NrTSingleton<NrChattingManager>
 	{
 		if (_tUIChattingManager != null)
 		{
-			_tUIChattingManager.SetChattingMessage(Define.eChattingTabType.eChattingTabType_Guild, sendUserName, chatMessage);
+			_tUIChattingManager.SetChattingMessage(Define.eChattingTabType.eGuild_Tab, sendUserName, chatMessage);
 		}
 	}
 
@@ -131,7 +131,7 @@ public class NrChattingManager : NrTSingleton<NrChattingManager>
 	{
 		if (_tUIChattingManager != null)
 		{
-			_tUIChattingManager.SetChattingMessage(Define.eChattingTabType.eChattingTabType_System, sendUserName, chatMessage, true, eSystemChatType);
+			_tUIChattingManager.SetChattingMessage(Define.eChattingTabType.eSystem_Tab, sendUserName, chatMessage, true, eSystemChatType);
 		}
 	}
 
@@ -139,7 +139,7 @@ public class NrChattingManager : NrTSingleton<NrChattingManager>
 	{
 		if (_tUIChattingManager != null)
 		{
-			_tUIChattingManager.SetChattingMessage(Define.eChattingTabType.eChattingTabType_Town, sendUserName, chatMessage);
+			_tUIChattingManager.SetChattingMessage(Define.eChattingTabType.eTown_Tab, sendUserName, chatMessage);
 		}
 	}
 
@@ -147,7 +147,7 @@ public class NrChattingManager : NrTSingleton<NrChattingManager>
 	{
 		if (_tUIChattingManager != null)
 		{
-			_tUIChattingManager.SetChattingMessage(Define.eChattingTabType.eChattingTabType_Whisper, sendUserName, chatMessage);
+			_tUIChattingManager.SetChattingMessage(Define.eChattingTabType.eWhisper_Tab, sendUserName, chatMessage);
 		}
 	}
 
@@ -155,7 +155,7 @@ public class NrChattingManager : NrTSingleton<NrChattingManager>
 	{
 		if (_tUIChattingManager != null)
 		{
-			_tUIChattingManager.SetChattingMessage(Define.eChattingTabType.eChattingTabType_System, sendUserName, chatMessage, false, eSystemChatType);
+			_tUIChattingManager.SetChattingMessage(Define.eChattingTabType.eSystem_Tab, sendUserName, chatMessage, false, eSystemChatType);
 		}
 	}
 
@@ -163,7 +163,7 @@ public class NrChattingManager : NrTSingleton<NrChattingManager>
 	{
 		if (_tUIChattingManager != null)
 		{
-			_tUIChattingManager.SetChattingMessage(Define.eChattingTabType.eChattingTabType_System, sendUserName, chatMessage, false, eSystemChatType);
+			_tUIChattingManager.SetChattingMessage(Define.eChattingTabType.eSystem_Tab, sendUserName, chatMessage, false, eSystemChatType);
 		}
 	}
 
@@ -171,7 +171,7 @@ public class NrChattingManager : NrTSingleton<NrChattingManager>
 	{
 		if (_tUIChattingManager != null)
 		{
-			_tUIChattingManager.SetChattingMessage(Define.eChattingTabType.eChattingTabType_Normal, sendUserName, chatMessage);
+			_tUIChattingManager.SetChattingMessage(Define.eChattingTabType.eNormal_Tab, sendUserName, chatMessage);
 		}
 	}
 

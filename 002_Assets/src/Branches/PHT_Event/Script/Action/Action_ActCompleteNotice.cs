@@ -25,7 +25,7 @@ public class Action_ActCompleteNotice : EventTriggerSystem.Action
         string strTitle = foundation.NrTSingleton<TableText>.Instance.GetTextByInterface("2062");
         string strText = foundation.NrTSingleton<TableText>.Instance.GetTextByInterface("2055");
         strText = strText.Replace("@number@", ActNumber.ToString());
-        UIFormManager.Instance.OpenMsgBox(strTitle, strText, _Close_MsgBox, string.Empty, string.Empty);
+        UIFormManager.Instance.OpenMsgBox(strTitle, strText, _Close_MsgBox, null, string.Empty, string.Empty);
     }
 
     public override bool Execute()

@@ -47,7 +47,7 @@ internal class SummonCreateEnemyDataSystem
         }
         return null;
     }
-    public void SummonCreateEnemySet(int index, Teldetec.Framework.Stage.Wave.EnemyInfo enemyInfo)
+    public void SummonCreateEnemySet(int index, Wave.EnemyInfo enemyInfo)
     {
         SummonCreateEnemyData item = GetSummonCreateEnemyDataByIndex(index);
         if (item == null)

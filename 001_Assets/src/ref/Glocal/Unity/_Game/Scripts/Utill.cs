@@ -180,6 +180,8 @@ public static class Define
         // 조각교환
         //! 별의 조각
         ItemExchange,
+        //! 광장 마법 상자
+        Square_MagicBok,
 
 		//! 건물 타입 갯수
 		BuildingTypeMAX,
@@ -348,6 +350,8 @@ public static class Define
         eRADIO_CHAT_HELP = 4,
         eRADIO_CHAT_RISK = 5,
         eRADIO_CHAT_MAX = eRADIO_CHAT_RISK,
+        COUNTER = 6,
+        RESCUE = 7,
     }
 
     public enum eViewUILight

@@ -85,7 +85,7 @@ public class CGuideQuestManager
 
             msg = msg.Replace("@text_key_group@", NrTSingleton<TableText>.Instance.GetText(data.QuestNameTextType, data.QuestGroupTextKey));
             msg = msg.Replace("@text_key_desc@", NrTSingleton<TableText>.Instance.GetText(data.QuestNameTextType, data.QuestDescTextKey));
-            UIFormManager.Instance.OpenMsgBox(title, msg, _BtnClick_Finish, NrTSingleton<TableText>.Instance.GetTextByInterface("85"), string.Empty);
+            UIFormManager.Instance.OpenMsgBox(title, msg, _BtnClick_Finish, null, NrTSingleton<TableText>.Instance.GetTextByInterface("85"), string.Empty);
 
             _IsShow_Finish = false;
             return true;

@@ -925,6 +925,9 @@ namespace Teldetec.COMMON
 		ACHIEVEMENT,
 		ABUSE,
 		ITEMEXCHANGE,
+		PVP,
+		WORLDRAID,
+		DAYRAID,
 		MAX
 	}
 	public enum eCharType : int
