@@ -30,11 +30,6 @@ public class EffectDirectAnimationEventFunction : MonoBehaviour
 		_func = func;
 	}
 
-	public void InitFunc(EventTypeFunc func)
-	{
-		_eventFunc = func;
-	}
-
 	public void InitFunc(EffectDirectAnimationEventFunc_Multi func)
 	{
 		_eventFunc = func == null ? null : new EventTypeFunc(func);

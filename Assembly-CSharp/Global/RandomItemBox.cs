@@ -7,6 +7,8 @@ using UnityEngine;
 /// </summary>
 public class RandomItemBox : MonoBehaviour
 {
+	/// <summary>The card's place among the box's cards (set on the model): the index of what it shows.</summary>
+	public int CardIndex;
 	public GameObject CardItem;
 	public GameObject CardLabel;
 	public GameObject CardStar;

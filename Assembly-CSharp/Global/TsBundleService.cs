@@ -11,7 +11,7 @@ public class TsBundleService : MonoBehaviour
 {
 	static HttpClient s_http;
 
-	public void RequestDownloadCoroutine(WWWItem wItem, DownGroup group, bool unloadAfterDownload = false)
+	public void RequestDownloadCoroutine(WWWItem wItem, DownGroup group = DownGroup.RUNTIME, bool unloadAfterDownload = false)
 	{
 		StartCoroutine(_Download(wItem));
 	}

@@ -7,7 +7,7 @@ namespace TsBundle
 	{
 		static Dictionary<string, WWWItem> s_items = new Dictionary<string, WWWItem>();
 
-		public static WWWItem TryGetOrCreateBundle(string assetPath, string stackName)
+		public static WWWItem TryGetOrCreateBundle(string assetPath, string stackName = null)
 		{
 			if (string.IsNullOrEmpty(stackName))
 				stackName = Option.defaultStackName;

@@ -47,7 +47,7 @@ namespace TsBundle
 		public void SetProtocol(Protocol protocol) { _protocol = protocol; }
 		public void SetSceneName(string sceneName) { _sceneName = sceneName; }
 
-		public void SetCallback(PostProcPerItem callback, object param)
+		public void SetCallback(PostProcPerItem callback, object param = null)
 		{
 			_callback = callback;
 			_callbackParam = param;

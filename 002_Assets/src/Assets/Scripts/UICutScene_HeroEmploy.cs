@@ -445,7 +445,7 @@ public class UICutScene_HeroEmploy : UIForm
         var szPathName = MelreLix.StringBuilder.StringFormat("{0}_mobile{1}.assetbundle", tableCharInfo.szModelpath, TsPlatform.GetPlatformfixByLeader());
         var wItem = TsBundle.Holder.TryGetOrCreateBundle(szPathName, TsBundle.Option.defaultStackName);
 		wItem.SetCallback(_CompleteDownloadCallback, null);
-		wItem.SetItemType(ItemType.GameObject);
+		wItem.SetItemType(ItemType.GAMEOBJECT);
         TsImmortal.bundleService.RequestDownloadCoroutine(wItem, DownGroup.RUNTIME, true);
 		
 		if (_i32BeforeCharKind > 0)
@@ -460,7 +460,7 @@ public class UICutScene_HeroEmploy : UIForm
 			var beforeszPathName = MelreLix.StringBuilder.StringFormat("{0}_mobile{1}.assetbundle", beforetableCharInfo.szModelpath, TsPlatform.GetPlatformfixByLeader());
 			var beforewItem = TsBundle.Holder.TryGetOrCreateBundle(beforeszPathName, TsBundle.Option.defaultStackName);
 			beforewItem.SetCallback(_CompleteDownloadCallbackBefore, null);
-			beforewItem.SetItemType(ItemType.GameObject);
+			beforewItem.SetItemType(ItemType.GAMEOBJECT);
 			TsImmortal.bundleService.RequestDownloadCoroutine(beforewItem, DownGroup.RUNTIME, true);
 		}
     }

@@ -106,17 +106,17 @@ public class UIRaid_WorldSelect : UIForm
     // 하드 버튼 눌렀을 시
     private void BtnClick_Hard()
     {
-        OpenEnterBattleRaid(Teldetec.COMMON.eWorldRaidType.HARD);
+        OpenEnterBattleRaid(Teldetec.COMMON.eWorldRaidType.eHard);
     } // BtnClick_Hard()
     private void BtnClick_Normal()
     {
-        OpenEnterBattleRaid(Teldetec.COMMON.eWorldRaidType.NORMAL);
+        OpenEnterBattleRaid(Teldetec.COMMON.eWorldRaidType.eNormal);
     } // BtnClick_Normal()
 
     // 레이드를 할 수 있는지 확인한다.
     bool _isOpenRaid(Teldetec.COMMON.eWorldRaidType selectID)
     {
-        if(selectID == Teldetec.COMMON.eWorldRaidType.HARD)
+        if(selectID == Teldetec.COMMON.eWorldRaidType.eHard)
         {
             if (Teldetec.COMMON.COMMON_Type.IsHardMode(UILobbyChallenge.WorldRaidMapID_Hard) == true)
             {
@@ -145,7 +145,7 @@ public class UIRaid_WorldSelect : UIForm
                 EnterRaid.Open();
                 EnterRaid.Initialize();
 
-                if (selectID == Teldetec.COMMON.eWorldRaidType.HARD)
+                if (selectID == Teldetec.COMMON.eWorldRaidType.eHard)
                 {
                     EnterRaid.SetMapInfo(0, UILobbyChallenge.WorldRaidMapID_Hard, 1);
                 }

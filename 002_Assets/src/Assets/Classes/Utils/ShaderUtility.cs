@@ -50,7 +50,7 @@ namespace MelreLix
             }
         }
 
-        public static void SetShaderPropertySelectColor(GameObject _Des, Color color, float fPower, bool bEnalbe)
+        public static void SetShaderPropertySelectColor(GameObject _Des, Color color, float fPower, bool bEnalbe = true)
         {
             Renderer[] AllRenderer = _Des.GetComponentsInChildren<Renderer>();
             for (int i = 0; i < AllRenderer.Length; i++)

@@ -109,7 +109,7 @@ public class NrAttemptLogin : MonoBehaviour
 		DestroyObject(this.gameObject);
 	}
 
-	public void StartAutoLogin(EventDelegate.Callback callback)
+	public void StartAutoLogin(EventDelegate.Callback callback = null)
 	{
 		TsPlatform.Operator.ShowCircleProgreesDlg(false);
 

@@ -282,7 +282,7 @@ public class UICutScene_HeroHire : UIForm
 		string strFullName = MelreLix.StringBuilder.StringFormat("{0}{1}.assetbundle", charData.szModelpath, TsPlatform.GetPlatformfix());
 		TsBundle.WWWItem tmpItem = TsBundle.Holder.TryGetOrCreateBundle(strFullName);
 		tmpItem.SetCallback(_CompleteDownloadCallback, null);
-		tmpItem.SetItemType(TsBundle.ItemType.ASSETBUNDLE);
+		tmpItem.SetItemType(TsBundle.ItemType.USER_ASSETB);
 		TsImmortal.bundleService.RequestDownloadCoroutine(tmpItem, default(TsBundle.DownGroup), true);
 	}
 

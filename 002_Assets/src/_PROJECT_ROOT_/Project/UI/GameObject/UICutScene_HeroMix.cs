@@ -276,7 +276,7 @@ public class UICutScene_HeroMix : UIForm
 		                                                         TsPlatform.GetPlatformfixByLeader());
 		TsBundle.WWWItem tmpItem = TsBundle.Holder.TryGetOrCreateBundle(strFullName);
 		tmpItem.SetCallback(_CompleteDownloadCallback, null);
-		tmpItem.SetItemType(TsBundle.ItemType.ASSETBUNDLE);
+		tmpItem.SetItemType(TsBundle.ItemType.USER_ASSETB);
 		TsImmortal.bundleService.RequestDownloadCoroutine(tmpItem, default(TsBundle.DownGroup), true);
 	}
 	

@@ -103,7 +103,7 @@ namespace GameStage
 			string strPath = MelreLix.StringBuilder.StringFormat(@"bundle/effect/etc/fx_direct_library_mobile{0}.assetbundle", TsPlatform.GetPlatformfixByLeader());
 			WWWItem wItem = Holder.TryGetOrCreateBundle(strPath, Option.defaultStackName);
 			wItem.SetCallback(new PostProcPerItem(_CompleteDownloadCallback), null);
-			wItem.SetItemType(ItemType.BUNDLE_DIRECT_EFFECT);
+			wItem.SetItemType(ItemType.GAMEOBJECT);
             TsImmortal.bundleService.RequestDownloadCoroutine(wItem, DownGroup.BACKGROUND);
 		}
 

@@ -543,7 +543,7 @@ public class UICutScene_HeroRandomBox : UIForm
 	{
 		switch( (COMMON_Type.eHERO_RARITY)heroRarity ) {
 
-		case COMMON_Type.eHERO_RARITY.eNORMAL:
+		case COMMON_Type.eHERO_RARITY.NORMAL:
 
 			return foundation.NrTSingleton<TableText>.Instance.GetTextByInterface( "2620" );
 

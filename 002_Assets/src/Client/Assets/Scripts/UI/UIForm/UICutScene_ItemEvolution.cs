@@ -354,7 +354,7 @@ public class UICutScene_ItemEvolution : UIForm
         string bundlePath = StringBuilder.StringFormat("bundle/effect/ui/npc_clair_mobile{0}.assetbundle", TsPlatform.GetPlatformfixByLeader());
         TsBundle.WWWItem wItem = TsBundle.Holder.TryGetOrCreateBundle(bundlePath, TsBundle.Option.defaultStackName);
         wItem.SetCallback(_CompleteNPCDownloadCallback);
-        wItem.SetItemType(TsBundle.ItemType.transCache);
+        wItem.SetItemType(TsBundle.ItemType.GAMEOBJECT);
         TsImmortal.bundleService.RequestDownloadCoroutine(wItem);
     }
 
@@ -363,7 +363,7 @@ public class UICutScene_ItemEvolution : UIForm
         string bundlePath = StringBuilder.StringFormat("bundle/effect/ui/clair_object_mobile{0}.assetbundle", TsPlatform.GetPlatformfixByLeader());
         TsBundle.WWWItem wItem = TsBundle.Holder.TryGetOrCreateBundle(bundlePath, TsBundle.Option.defaultStackName);
         wItem.SetCallback(_CompleteObjectDownloadCallback);
-        wItem.SetItemType(TsBundle.ItemType.transCache);
+        wItem.SetItemType(TsBundle.ItemType.GAMEOBJECT);
         TsImmortal.bundleService.RequestDownloadCoroutine(wItem);
     }
 
@@ -524,7 +524,7 @@ public class UICutScene_ItemEvolution : UIForm
         string bundlePath = StringBuilder.StringFormat("{0}{1}.assetbundle", strItemResource, TsPlatform.GetPlatformfixByLeader());
         TsBundle.WWWItem wItem = TsBundle.Holder.TryGetOrCreateBundle(bundlePath, TsBundle.Option.defaultStackName);
         wItem.SetCallback(_ItemCompleteDownloadCallback);
-        wItem.SetItemType(TsBundle.ItemType.transCache);
+        wItem.SetItemType(TsBundle.ItemType.GAMEOBJECT);
         TsImmortal.bundleService.RequestDownloadCoroutine(wItem);
     }
 
