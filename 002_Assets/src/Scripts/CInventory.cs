@@ -485,7 +485,7 @@ public class CInventory
 			{
 				continue;
 			}
-			if (COMMON.COMMON_Type.GetItemRankType(eItemType) == COMMON.eITEM_RANK_TYPE.E_ITEM_RANK_NONE || COMMON.COMMON_Type.GetItemRankType(eItemType) == COMMON.eITEM_RANK_TYPE.E_ITEM_RANK_COMMON || COMMON.COMMON_Type.GetItemRankType(eItemType) == COMMON.eITEM_RANK_TYPE.E_ITEM_QUEST)
+			if (COMMON.COMMON_Type.GetItemRankType(eItemType) == COMMON.eITEM_RANK_TYPE.NONE || COMMON.COMMON_Type.GetItemRankType(eItemType) == COMMON.eITEM_RANK_TYPE.COMMON || COMMON.COMMON_Type.GetItemRankType(eItemType) == COMMON.eITEM_RANK_TYPE.QUEST)
 			{
 				if (itemInfo.GetItemRankType() != COMMON.COMMON_Type.GetItemRankType(eItemType))
 				{
@@ -612,11 +612,11 @@ public class CInventory
 		{
 			switch (itemInfo.eItemType)
 			{
-			case COMMON.eItem_Type.ITEM_TYPE_WEAPON:
-			case COMMON.eItem_Type.ITEM_TYPE_DWON:
-			case COMMON.eItem_Type.ITEM_TYPE_SPEAR:
-			case COMMON.eItem_Type.ITEM_TYPE_GUNG:
-			case COMMON.eItem_Type.ITEM_TYPE_STICK:
+			case COMMON.eItem_Type.SWORD:
+			case COMMON.eItem_Type.AXE:
+			case COMMON.eItem_Type.SPEAR:
+			case COMMON.eItem_Type.BOW:
+			case COMMON.eItem_Type.STAFF:
 			{
 				COMMON.ITEM equipItem = equipItemData.EQUIPITEM[0];
 				if (equipItem != null && equipItem.i32ItemUnique == unique && (int)equipItem.byItemRank == rank)
@@ -625,7 +625,7 @@ public class CInventory
 				}
 				break;
 			}
-			case COMMON.eItem_Type.ITEM_TYPE_HELMET:
+			case COMMON.eItem_Type.HELMET:
 			{
 				COMMON.ITEM equipItem = equipItemData.EQUIPITEM[1];
 				if (equipItem != null && equipItem.i32ItemUnique == unique && (int)equipItem.byItemRank == rank)
@@ -634,7 +634,7 @@ public class CInventory
 				}
 				break;
 			}
-			case COMMON.eItem_Type.ITEM_TYPE_ARMOR:
+			case COMMON.eItem_Type.ARMOR:
 			{
 				COMMON.ITEM equipItem = equipItemData.EQUIPITEM[2];
 				if (equipItem != null && equipItem.i32ItemUnique == unique && (int)equipItem.byItemRank == rank)
@@ -643,7 +643,7 @@ public class CInventory
 				}
 				break;
 			}
-			case COMMON.eItem_Type.ITEM_TYPE_BELT:
+			case COMMON.eItem_Type.GLOVE:
 			{
 				COMMON.ITEM equipItem = equipItemData.EQUIPITEM[3];
 				if (equipItem != null && equipItem.i32ItemUnique == unique && (int)equipItem.byItemRank == rank)
@@ -652,7 +652,7 @@ public class CInventory
 				}
 				break;
 			}
-			case COMMON.eItem_Type.ITEM_TYPE_BOOT:
+			case COMMON.eItem_Type.BOOTS:
 			{
 				COMMON.ITEM equipItem = equipItemData.EQUIPITEM[4];
 				if (equipItem != null && equipItem.i32ItemUnique == unique && (int)equipItem.byItemRank == rank)
@@ -661,7 +661,7 @@ public class CInventory
 				}
 				break;
 			}
-			case COMMON.eItem_Type.ITEM_TYPE_CLOAK:
+			case COMMON.eItem_Type.RING:
 			{
 				COMMON.ITEM equipItem = equipItemData.EQUIPITEM[5];
 				if (equipItem != null && equipItem.i32ItemUnique == unique && (int)equipItem.byItemRank == rank)
@@ -670,7 +670,7 @@ public class CInventory
 				}
 				break;
 			}
-			case COMMON.eItem_Type.ITEM_TYPE_USERACC:
+			case COMMON.eItem_Type.BRACELET:
 			{
 				COMMON.ITEM equipItem = equipItemData.EQUIPITEM[6];
 				if (equipItem != null && equipItem.i32ItemUnique == unique && (int)equipItem.byItemRank == rank)
@@ -1178,23 +1178,23 @@ public class CInventory
 		}
 		if (itemInfo.IsItemAtb(4096L))
 		{
-			return User.Instance.GetActionPower(COMMON.eACTIONPOWER_TYPE.ACTIONPOWER_TYPE_ATTACK);
+			return User.Instance.GetActionPower(COMMON.eACTIONPOWER_TYPE.ACTIONPOWER0);
 		}
 		if (itemInfo.IsItemAtb(8192L))
 		{
-			return User.Instance.GetActionPower(COMMON.eACTIONPOWER_TYPE.ACTIONPOWER_TYPE_DEFENSE);
+			return User.Instance.GetActionPower(COMMON.eACTIONPOWER_TYPE.ACTIONPOWER1);
 		}
 		if (itemInfo.IsItemAtb(16384L))
 		{
-			return User.Instance.GetActionPower(COMMON.eACTIONPOWER_TYPE.ACTIONPOWER_TYPE_LIFE);
+			return User.Instance.GetActionPower(COMMON.eACTIONPOWER_TYPE.ACTIONPOWER2);
 		}
 		if (itemInfo.IsItemAtb(2097152L))
 		{
-			return User.Instance.GetActionPower(COMMON.eACTIONPOWER_TYPE.ACTIONPOWER_TYPE_DEVELOPMENT);
+			return User.Instance.GetActionPower(COMMON.eACTIONPOWER_TYPE.ACTIONPOWER3);
 		}
 		if (itemInfo.IsItemAtb(4194304L))
 		{
-			return User.Instance.GetActionPower(COMMON.eACTIONPOWER_TYPE.ACTIONPOWER_TYPE_PK);
+			return User.Instance.GetActionPower(COMMON.eACTIONPOWER_TYPE.ACTIONPOWER4);
 		}
 		if (itemInfo.IsItemAtb(16777216L))
 		{
@@ -1242,7 +1242,7 @@ public class CInventory
 		{
 			return false;
 		}
-		COMMON.ITEM[] itemsByItemPosType = this.GetItemsByItemPosType(COMMON.eITEM_POSTYPE.eITEM_POSTYPE_INVEN);
+		COMMON.ITEM[] itemsByItemPosType = this.GetItemsByItemPosType(COMMON.eITEM_POSTYPE.INVEN_NORMAL);
 		if (itemsByItemPosType == null)
 		{
 			return false;
@@ -1267,7 +1267,7 @@ public class CInventory
 						{
 							if (eEquipItemPosType != COMMON.eEQUIPITEM_POSTYPE.WEAPON || equipItemInfo == null || itemInfo.GetWeaponType() == equipItemInfo.GetWeaponType())
 							{
-								isBetter = this._IsItemByHeroInfo(COMMON.eITEM_POSTYPE.eITEM_POSTYPE_INVEN, itemsByItemPosType[i], _HeroInfo);
+								isBetter = this._IsItemByHeroInfo(COMMON.eITEM_POSTYPE.INVEN_NORMAL, itemsByItemPosType[i], _HeroInfo);
 								if (_EquipItem != null && _EquipItem.i32ItemUnique > 0)
 								{
 									int fightPower = _HeroInfo.GetFightPower();
@@ -1301,7 +1301,7 @@ public class CInventory
 		{
 			return false;
 		}
-		if (itemInfo.GetItemRankType() == COMMON.eITEM_RANK_TYPE.E_ITEM_RANK_NONE)
+		if (itemInfo.GetItemRankType() == COMMON.eITEM_RANK_TYPE.NONE)
 		{
 			NrTableCharInfo nrTableCharInfo = NrTSingleton<TableCharInfo>.Instance.Get(_HeroInfo.Kind);
 			return nrTableCharInfo != null && nrTableCharInfo.eWeaponType == itemInfo.GetWeaponType();
@@ -1372,21 +1372,21 @@ public class CInventory
 				}
 				if ((int)eItemType < 17)
 				{
-					if (eItemType == COMMON.eItem_Type.ITEM_TYPE_NONE)
+					if (eItemType == COMMON.eItem_Type.NORMAL)
 					{
 						if (itemInfo.eItemType == COMMON.eItem_Type.ITEM_TYPE_BOX)
 						{
 							continue;
 						}
 					}
-					else if (COMMON.COMMON_Type.GetItemRankType(eItemType) == COMMON.eITEM_RANK_TYPE.E_ITEM_RANK_NONE || COMMON.COMMON_Type.GetItemRankType(eItemType) == COMMON.eITEM_RANK_TYPE.E_ITEM_RANK_COMMON)
+					else if (COMMON.COMMON_Type.GetItemRankType(eItemType) == COMMON.eITEM_RANK_TYPE.NONE || COMMON.COMMON_Type.GetItemRankType(eItemType) == COMMON.eITEM_RANK_TYPE.COMMON)
 					{
 						if (itemInfo.GetItemRankType() != COMMON.COMMON_Type.GetItemRankType(eItemType))
 						{
 							continue;
 						}
 					}
-					else if (eItemPosType != COMMON.eITEM_POSTYPE.eITEM_POSTYPE_WAREHOUSE && itemInfo.eItemType != eItemType)
+					else if (eItemPosType != COMMON.eITEM_POSTYPE.PRIVATEWARE && itemInfo.eItemType != eItemType)
 					{
 						continue;
 					}

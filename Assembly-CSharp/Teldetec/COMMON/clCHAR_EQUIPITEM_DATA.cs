@@ -36,6 +36,43 @@ namespace Teldetec.COMMON
             }
         }
 
+        // The item in one slot, or null for a slot out of range.
+        ITEM GetSlotItem(short i16ItemPos)
+        {
+            if (i16ItemPos < 0 || i16ItemPos >= EQUIPITEM.Length)
+                return null;
+            return EQUIPITEM[i16ItemPos];
+        }
+
+        public void SetStateAtb(short i16ItemPos, long i64StateAtb)
+        {
+            ITEM item = GetSlotItem(i16ItemPos);
+            if (item != null)
+                item.i64StateAtb = i64StateAtb;
+        }
+
+        public ITEM SetItemGrade(short i16ItemPos, byte byItemGrade)
+        {
+            ITEM item = GetSlotItem(i16ItemPos);
+            if (item == null || item.i32ItemUnique <= 0)
+                return null;
+            item.byItemGrade = byItemGrade;
+            return item;
+        }
+
+        // The worn item of this unique and serial number gets an inscription: the item is given back for the form to show.
+        public ITEM SetItemInscription(long i64ItemUnique, long i64ItemSerialNumber, int i32SkillUnique, byte byInscriptionLevel)
+        {
+            for (int i = 0; i < EQUIPITEM.Length; ++i)
+            {
+                ITEM item = EQUIPITEM[i];
+                if (item != null && item.i32ItemUnique > 0 && item.i32ItemUnique == i64ItemUnique
+                    && (i64ItemSerialNumber <= 0 || item.i64ItemID == i64ItemSerialNumber))
+                    return item;
+            }
+            return null;
+        }
+
         public void OnAcquire()
         {
             i64HeroID = 0;

@@ -523,6 +523,7 @@ namespace Teldetec.COMMON
 		ePosType_Material,
 		ePosType_Max,
 		eUSE,
+		eITEM_POSTYPE_ETC,
 		Transcend_Material,
 		MAX
 	}
@@ -553,6 +554,7 @@ namespace Teldetec.COMMON
 		eITEM_RANK_NORMALA,
 		eITEM_RANK_TYPE_ARMOR,
 		eRT_MAGIC,
+		QUEST,
 		MAX,
 	}
     public enum eITEM_SALE_KIND
@@ -905,6 +907,7 @@ namespace Teldetec.COMMON
 		eITEM_RIDE_PET_DE,
 		eITEM_RIDE_PET_LETHA,
 		eITEM_RIDE_PET_TITLE,
+		ITEM_TYPE_BOX,
 		EQUIP,
 		ALL,
 		MAX,		

@@ -100,7 +100,7 @@ public class UIWearableItemList_Dlg : CMovePanel
 	{
 			for(int i = 0; i < _gridItemList.transform.childCount; i++ )
 			{
-				Destroy(_gridItemList.transform.GetChild(i).gameObject);
+				UnityEngine.Object.Destroy(_gridItemList.transform.GetChild(i).gameObject);
 			}
 	}
 
@@ -255,7 +255,7 @@ public class UIWearableItemList_Dlg : CMovePanel
 		{
 			for(int i = 0; i < _gridItemList.transform.childCount; i++ )
 			{
-				Destroy(_gridItemList.transform.GetChild(i).gameObject);
+				UnityEngine.Object.Destroy(_gridItemList.transform.GetChild(i).gameObject);
 			}
 		}
 

@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using foundation;
 using MelreLix;
+using Teldetec.COMMON;
 
 public class UISmithy_Stone_Evolution_StoneItem : MonoBehaviour
 {

@@ -277,7 +277,7 @@ public class UISmithyItemDetail : UIForm
 			text = NrTSingleton<ItemManager>.Instance.GetItemIconName(this._itemInfo);
 			text2 = this._itemInfo.strName;
 			this._uiLabelItemAttribute.text = this._itemInfo.strExplain;
-			long price = NrTSingleton<ItemManager>.Instance.GetItemSellPrice(this._itemInfo.i32QualityLevel, (int)item.byItemRank) * this._iItemCount;
+			long price = NrTSingleton<ItemManager>.Instance.GetItemSellPrice(this._itemInfo.i32QualityLevel, item.byItemRank) * this._iItemCount;
 			this._labelGold.text = MelreLix.StringBuilder.StringFormat("[FBC432]{0}", new object[]
 			{
 				MelreLix.StringUtility.ConvertStringToMoney(price)
@@ -527,7 +527,7 @@ public class UISmithyItemDetail : UIForm
 				this._iItemCount = 1L;
 			}
 			this._labelItemCount.text = this._iItemCount.ToString();
-			long price = NrTSingleton<ItemManager>.Instance.GetItemSellPrice(itemInfo.i32QualityLevel, (int)this._item.byItemRank) * this._iItemCount;
+			long price = NrTSingleton<ItemManager>.Instance.GetItemSellPrice(itemInfo.i32QualityLevel, this._item.byItemRank) * this._iItemCount;
 			this._labelGold.text = MelreLix.StringBuilder.StringFormat("[FBC432]{0}", new object[]
 			{
 				MelreLix.StringUtility.ConvertStringToMoney(price)
@@ -553,7 +553,7 @@ public class UISmithyItemDetail : UIForm
 				this._iItemCount = this._item.i64ItemNum;
 			}
 			this._labelItemCount.text = this._iItemCount.ToString();
-			long price = NrTSingleton<ItemManager>.Instance.GetItemSellPrice(itemInfo.i32QualityLevel, (int)this._item.byItemRank) * this._iItemCount;
+			long price = NrTSingleton<ItemManager>.Instance.GetItemSellPrice(itemInfo.i32QualityLevel, this._item.byItemRank) * this._iItemCount;
 			this._labelGold.text = MelreLix.StringBuilder.StringFormat("[FBC432]{0}", new object[]
 			{
 				MelreLix.StringUtility.ConvertStringToMoney(price)

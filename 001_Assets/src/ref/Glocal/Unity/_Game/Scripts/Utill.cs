@@ -33,6 +33,14 @@ public static class Define
 
 	public const string strNotify = "notify";
 	#endregion
+
+	// render queues of the 3D objects and effects shown over the UI (rune screen)
+	public enum eShaderRenderQueue
+	{
+		UI_Rune_Object = 3040,
+		UI_Rune_Effect = 3042,
+		UI_Rune_Effect_Front = 3044,
+	}
 	
 	public enum e_PLATFORM_TYPE : byte
 	{

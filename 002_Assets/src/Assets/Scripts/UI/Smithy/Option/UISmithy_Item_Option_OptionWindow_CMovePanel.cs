@@ -577,7 +577,7 @@ public class UISmithy_Item_Option_OptionWindow_CMovePanel : CMovePanel
 
     public void SetMaterialItem(long i64ItemID)
     {
-        ITEM clItem = User.Instance.ItemInventory.GetItembyItemID((int)ITEM.eITEM_CONTAINER_TYPE.INVENTORY, i64ItemID);
+        ITEM clItem = User.Instance.ItemInventory.GetItembyItemID((short)eITEM_POSTYPE.INVEN_NORMAL, i64ItemID);
         if (null == clItem)
         {
             return;

@@ -263,7 +263,7 @@ public class UISmithy_Item_Awake_AwakeWindow_CMovePanel : CMovePanel
 
     void _onStartAwake()
     {
-        if (User.Instance.IsSendPacket(ID.ePACKET_ID.GS_ITEM_AWAKE_REQ, true) == false)
+        if (User.Instance.IsSendPacket(PROTOCOL.GAME.ID.ePACKET_ID.GS_ITEM_AWAKE_REQ, true) == false)
             return;
 
         ITEM_INFO clBaseItem_Info = foundation.NrTSingleton<ItemManager>.Instance.GetItemInfo(_clItem_BaseItem.i32ItemUnique);
@@ -316,8 +316,8 @@ public class UISmithy_Item_Awake_AwakeWindow_CMovePanel : CMovePanel
         clSendPacket.i16PosType = _clItem_BaseItem.i16PosType;
         clSendPacket.byStamp = _isSelectStamp();
 
-        SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_ITEM_AWAKE_REQ, clSendPacket);
-        User.Instance.SetSendPacket(ID.ePACKET_ID.GS_ITEM_AWAKE_REQ, 1.0f);
+        SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_ITEM_AWAKE_REQ, clSendPacket);
+        User.Instance.SetSendPacket(PROTOCOL.GAME.ID.ePACKET_ID.GS_ITEM_AWAKE_REQ, 1.0f);
     }
 
     byte _isSelectStamp()

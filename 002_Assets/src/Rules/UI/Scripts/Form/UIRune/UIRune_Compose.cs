@@ -6,6 +6,7 @@ using Teldetec.COMMON;
 using Teldetec.Framework.Stage;
 using Teldetec.Memory;
 using PROTOCOL;
+using PROTOCOL.GAME;
 using MelreLix;
 
 public class UIRune_Compose
@@ -118,7 +119,7 @@ public class UIRune_Compose
 			pkgReq.i32RuneUnique[i]		= _listComposeRuneInfo[i].i32RuneUnique;
 		}
 
-		((SendPacket)(SendPacket.GetInstance())).SendObject(ID.ePACKET_ID.GS_RUNE_COMPOSE_REQ, pkgReq);
+		((SendPacket)(SendPacket.GetInstance())).SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_RUNE_COMPOSE_REQ, pkgReq);
 
 		Core.Memory.ObjectPools.Release (pkgReq);
 	}

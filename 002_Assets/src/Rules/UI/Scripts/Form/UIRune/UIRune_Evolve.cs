@@ -6,6 +6,7 @@ using Teldetec.COMMON;
 using Teldetec.Framework.Stage;
 using Teldetec.Memory;
 using PROTOCOL;
+using PROTOCOL.GAME;
 using MelreLix;
 public class UIRune_Evolve
 {
@@ -112,7 +113,7 @@ public class UIRune_Evolve
 		// 패킷
 		GS_RUNE_EVOLUTION_REQ pkgReq		= Core.Memory.ObjectPools.Acquire<GS_RUNE_EVOLUTION_REQ>();
 		pkgReq.i32RuneUnique				= _listEvolveRuneInfo[0].i32RuneUnique;
-		((SendPacket)(SendPacket.GetInstance())).SendObject(ID.ePACKET_ID.GS_RUNE_EVOLUTION_REQ, pkgReq);
+		((SendPacket)(SendPacket.GetInstance())).SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_RUNE_EVOLUTION_REQ, pkgReq);
 		
 		Core.Memory.ObjectPools.Release (pkgReq);
 	}

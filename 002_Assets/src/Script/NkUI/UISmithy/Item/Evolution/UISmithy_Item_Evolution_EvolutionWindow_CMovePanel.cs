@@ -441,7 +441,7 @@ public class UISmithy_Item_Evolution_EvolutionWindow_CMovePanel : CMovePanel
 	{
 		TsAudioManager.Container.RequestAudioClip("UI_COMMON", "BUTTON", "TOUCH", new TsBundle.PostProcPerItem(NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay));
 
-		_uiInventoryItem[0].SetData(clItem, isClickEnable: false, isShowButton: false, ePosType: eEQUIPITEM_POSTYPE.ETC);
+		_uiInventoryItem[0].SetData(clItem, false, false, eEQUIPITEM_POSTYPE.ETC);
 		_clItem_BaseItem.AddItem(clItem);
 		_uiInventoryItem[1].Initialize(eEQUIPITEM_POSTYPE.ETC);
 		_uiInventoryItem[2].Initialize(eEQUIPITEM_POSTYPE.ETC);
@@ -563,7 +563,7 @@ public class UISmithy_Item_Evolution_EvolutionWindow_CMovePanel : CMovePanel
 		if (_clItem_Material != null)
 		{
 			_clItem_Material.DelStateAtb(1);
-			_uiInventoryItem[1].SetData(_clItem_Material, isClickEnable: false, isShowButton: false, ePosType: eEQUIPITEM_POSTYPE.ETC);
+			_uiInventoryItem[1].SetData(_clItem_Material, false, false, eEQUIPITEM_POSTYPE.ETC);
 		}
 
 		_setMaterialInfo();
@@ -644,6 +644,6 @@ public class UISmithy_Item_Evolution_EvolutionWindow_CMovePanel : CMovePanel
 		_clTemp.byTranscendenceStep		= 0;
 
 
-		_uiInventoryItem[2].SetData(_clTemp, isClickEnable: false, isShowButton: false, ePosType: eEQUIPITEM_POSTYPE.ETC);
+		_uiInventoryItem[2].SetData(_clTemp, false, false, eEQUIPITEM_POSTYPE.ETC);
 	}
 }

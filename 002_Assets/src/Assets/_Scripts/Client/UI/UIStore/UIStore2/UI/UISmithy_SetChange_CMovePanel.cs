@@ -414,7 +414,7 @@ public class UISmithy_SetChange_CMovePanel : CMovePanel
 	private void _setSelectItem_byITEM(ITEM clItem)
 	{
 		ITEM_INFO _item_Info = foundation.NrTSingleton<ItemManager>.Instance.GetItemInfo(clItem.i32ItemUnique);
-		string _item_colorCode = NrTSingleton<ItemManager>.Instance.GetEquipItemGradeColorCode(_item_Info.byItemGrade, bAddShrap: true);
+		string _item_colorCode = NrTSingleton<ItemManager>.Instance.GetEquipItemGradeColorCode(_item_Info.byItemGrade, addBracket: true);
 		_lbItemName.text = MelreLix.StringBuilder.StringFormat("{0} {1}", _item_colorCode, _item_Info.strName);
 		_Check_Changable_Set(_item_Info);
 		TsAudioManager.Container.RequestAudioClip("UI_COMMON", "BUTTON", "TOUCH", NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay);
@@ -497,7 +497,7 @@ public class UISmithy_SetChange_CMovePanel : CMovePanel
 
 	public void SetMaterialItem(long i64ItemID)
 	{
-		ITEM _selectMaterial = User.Instance.ItemInventory.GetItembyItemID(eEquipItemType.ENCHANT, i64ItemID);
+		ITEM _selectMaterial = User.Instance.ItemInventory.GetItembyItemID((short)eITEM_POSTYPE.INVEN_NORMAL, i64ItemID);
 		if (_selectMaterial == null)
 			return;
 

@@ -352,7 +352,7 @@ public class UIInventory_Inven : CMovePanel
 
     public void SellForItems()
     {
-        if (!User.Instance.IsSendPacket((ID.ePACKET_ID)149))
+        if (!User.Instance.IsSendPacket((PROTOCOL.GAME.ID.ePACKET_ID)149))
         {
             return;
         }
@@ -406,8 +406,8 @@ public class UIInventory_Inven : CMovePanel
             pktToGS.i32ItemUnique[i] = m_ListSellItems[i].Item.i32ItemUnique;
         }
 
-        SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_ITEMS_SELL_REQ, pktToGS);
-        User.Instance.SetSendPacket((ID.ePACKET_ID)149, 1f);
+        SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_ITEMS_SELL_REQ, pktToGS);
+        User.Instance.SetSendPacket((PROTOCOL.GAME.ID.ePACKET_ID)149, 1f);
 
         _eInventoryMode = eInventoryMode.eItemSellSendMode;
         BtnClick_ChangeInventoryMode();
@@ -823,7 +823,7 @@ public class UIInventory_Inven : CMovePanel
                     ITEM item = ObjectPools.Acquire<ITEM>();
                     User.Instance.ItemInventory.GetItembyIdx((eITEM_POSTYPE)invenItem.Item.i16PosType,
                                                              invenItem.Item.i16ItemPos, ref item);
-                    uiSmithyItemDetail.SetData(item, invenItem.EquipItemPosType, invenItem.Item.i16ItemPos);
+                    uiSmithyItemDetail.SetData(item, invenItem.EquipItemPosType, invenItem.Item.i16ItemPos, 0, UIItemDetailManager.eWindowState.eInventory);
                     ObjectPools.Release(item);
                 }
             }
@@ -841,11 +841,11 @@ public class UIInventory_Inven : CMovePanel
                     if (EInventoryInvenOrEquipMode == eInventoryInvenOrEquipMode.eInvenMode)
                     {
                         SetSellItem(invenItem);
-                        uiItemDetail.SetInfo(item, invenItem.EquipItemPosType, eWEAPON_TYPE.CLOSE_RANGED);
+                        uiItemDetail.SetInfo(item, invenItem.EquipItemPosType, eWEAPON_TYPE.CLOSE_RANGED, UIItemDetailViewManager.eWINDOW_STATE.NORMAL);
                     }
                     else if (EInventoryInvenOrEquipMode == eInventoryInvenOrEquipMode.eEquipMode)
                     {
-                        uiItemDetail.SetInfo(item, invenItem.EquipItemPosType, eWEAPON_TYPE.CLOSE_RANGED);
+                        uiItemDetail.SetInfo(item, invenItem.EquipItemPosType, eWEAPON_TYPE.CLOSE_RANGED, UIItemDetailViewManager.eWINDOW_STATE.NORMAL);
                     }
                     
                     ObjectPools.Release(item);
@@ -890,7 +890,7 @@ public class UIInventory_Inven : CMovePanel
 
         foreach (UIInventory_Item item in items)
         {
-            Destroy(item.gameObject);
+            UnityEngine.Object.Destroy(item.gameObject);
         }
     }
 
