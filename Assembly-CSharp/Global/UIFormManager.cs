@@ -4,7 +4,7 @@ using UnityEngine;
 
 // Loads the forms of the client by name, keeps one of each, and opens, shows, hides and closes them.
 // Also holds the message boxes, the notices, the title bar stack and the list of popups that the back key closes.
-public class UIFormManager
+public partial class UIFormManager
 {
     public enum UIType
     {
@@ -180,14 +180,15 @@ public class UIFormManager
         return form;
     }
 
-    public void CloseUIForm<T>(string strName) where T : UIForm
+    public T CloseUIForm<T>(string strName) where T : UIForm
     {
         T form = FindUIForm<T>(strName);
         if (form == null)
-            return;
+            return null;
         if (form.gameObject.activeSelf || form.IsOpened)
             form.Close();
         _listPopup.Remove(form);
+        return form;
     }
 
     public void CloseUIForm<T>(UIType type) where T : UIForm

@@ -144,6 +144,8 @@ public static class Define
 		// Inventory
 		Inventory,
 
+		Guild_Suppression,
+
 		MAX,
 	}
 
@@ -188,6 +190,8 @@ public static class Define
         // 조각교환
         //! 별의 조각
         ItemExchange,
+        //! 광장 마법 상자
+        Square_MagicBok,
 
 		//! 건물 타입 갯수
 		BuildingTypeMAX,
@@ -356,6 +360,8 @@ public static class Define
         eRADIO_CHAT_HELP = 4,
         eRADIO_CHAT_RISK = 5,
         eRADIO_CHAT_MAX = eRADIO_CHAT_RISK,
+        COUNTER = 6,
+        RESCUE = 7,
     }
 
     public enum eViewUILight
