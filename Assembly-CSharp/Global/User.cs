@@ -10,8 +10,9 @@ using PROTOCOL.GAME.ID;
 /// </summary>
 public partial class User : MonoBehaviour
 {
-    public enum eConnectBattleServer { eNone = 0, eRaidBattleServer, ePvPBattleServer, eGuildPvPBattleServer }
-    public enum eLobbyContent { eNone = 0, eLobby, eGuildCamp, eAgit }
+    public enum eConnectBattleServer { eNONE = 0, eRaidBattleServer, ePvPBattleServer, eGuildPvPBattleServer }
+    /// <summary>The 3D contents loaded over the lobby, each loaded once (see ContentLoading).</summary>
+    public enum eLobbyContent { eBarrack = 0, eInn, eGuildCamp, eMax }
 
     private static User s_Instance;
 
@@ -41,8 +42,6 @@ public partial class User : MonoBehaviour
     private long m_Money = 0;
     private long m_i64Hearts = 0;
     private long m_i64GuildID = 0;
-    private long m_i64AgitWood = 0;
-    private long m_i64AgitIron = 0;
 
     public long Money() { return m_Money; }
     public long Hearts { get { return m_i64Hearts; } }
@@ -50,10 +49,10 @@ public partial class User : MonoBehaviour
     public void SetGuildID(long i64GuildID) { m_i64GuildID = i64GuildID; }
     /// <summary>The player's own guild: base info, members, applicants, make-item data, history and notice board.</summary>
     public cl_GuildInfo GuildInfo = new cl_GuildInfo();
-    public long GetAgitWood() { return m_i64AgitWood; }
-    public long GetAgitIron() { return m_i64AgitIron; }
-    public void SetAgitWood(long i64Wood, bool isUpdateNow) { m_i64AgitWood = i64Wood; }
-    public void SetAgitIron(long i64Iron, bool isUpdateNow) { m_i64AgitIron = i64Iron; }
+    public long GetAgitWood() { return m_Agit.GetWood(); }
+    public long GetAgitIron() { return m_Agit.GetIron(); }
+    public void SetAgitWood(long i64Wood, bool isUpdateNow) { m_Agit.SetWood(i64Wood); }
+    public void SetAgitIron(long i64Iron, bool isUpdateNow) { m_Agit.SetIron(i64Iron); }
 
     // ---- where the player is ----------------------------------------------------------------------
     public ePlayerLocation eCurrentLocation = ePlayerLocation.Location_None;
@@ -74,7 +73,7 @@ public partial class User : MonoBehaviour
     public int GameServerPort = 0;
     public string BattleServerIP = string.Empty;
     public int BattleServerPort = 0;
-    public eConnectBattleServer _ConnectBattleServer = eConnectBattleServer.eNone;
+    public eConnectBattleServer _ConnectBattleServer = eConnectBattleServer.eNONE;
 
     // ---- flags of the client's flow -----------------------------------------------------------
     public bool IsNewUser = false;
@@ -129,13 +128,15 @@ public partial class User : MonoBehaviour
     // ---- packets waiting for their answer ---------------------------------------------------------
     private readonly Dictionary<ePACKET_ID, float> m_dicSendPacketTime = new Dictionary<ePACKET_ID, float>();
 
-    /// <summary>A request may be sent again once the answer came or its wait ran out.</summary>
-    public bool IsSendPacket(ePACKET_ID ePacketID)
+    /// <summary>True when the request may be sent: its answer came or its wait ran out.</summary>
+    public bool IsSendPacket(ePACKET_ID ePacketID, bool is_print_log = false)
     {
         float fUntil;
-        if (!m_dicSendPacketTime.TryGetValue(ePacketID, out fUntil))
-            return false;
-        return Time.realtimeSinceStartup < fUntil;
+        if (!m_dicSendPacketTime.TryGetValue(ePacketID, out fUntil) || Time.realtimeSinceStartup >= fUntil)
+            return true;
+        if (is_print_log)
+            Debug.Log("IsSendPacket: waiting for the answer to " + ePacketID);
+        return false;
     }
 
     public void SetSendPacket(ePACKET_ID ePacketID, float fWaitTime)

@@ -1863,17 +1863,17 @@ public class UIBattleFinishNormal_Renew : UIForm
 
     public void ShowItemRandomEvent()
     {
-        if (User.Instance.ReserveItemRandom._Item.i64ItemID <= 0)
+        if (User.Instance.m_ReserveItemRandomEffect._Item.i64ItemID <= 0)
         {
-            Debug.LogError("ShowItemRandomEvent ItemID:" + User.Instance.ReserveItemRandom._Item.i64ItemID);
+            Debug.LogError("ShowItemRandomEvent ItemID:" + User.Instance.m_ReserveItemRandomEffect._Item.i64ItemID);
             return;
         }
 
         UICutScene_ItemRandom uiItemDrictRandom = UIFormManager.Instance.OpenUIForm<UICutScene_ItemRandom>("Lobby_Direct_ItemRandom", TsLoadRequest.LoadType.None, "UI Root (2D)");
         if (null != uiItemDrictRandom)
         {
-            uiItemDrictRandom.StartDirectRandom(User.Instance.ReserveItemRandom._Item, User.Instance.ReserveItemRandom.bSendGiftMail,
-                                                User.Instance.ReserveItemRandom.bShowDirect, User.Instance.ReserveItemRandom.strNotify);
+            uiItemDrictRandom.StartDirectRandom(User.Instance.m_ReserveItemRandomEffect._Item, User.Instance.m_ReserveItemRandomEffect.bSendGiftMail,
+                                                User.Instance.m_ReserveItemRandomEffect.bShowDirect, User.Instance.m_ReserveItemRandomEffect.strNotify);
             uiItemDrictRandom.SetShowEffect();
         }
 

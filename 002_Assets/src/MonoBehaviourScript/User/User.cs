@@ -8,6 +8,7 @@ using PROTOCOL.BATTLE;
 using PROTOCOL.GAME;
 using foundation;
 using ePACKET_ID = PROTOCOL.GAME.ID.ePACKET_ID;
+using ID = PROTOCOL.GAME.ID;
 
 //==================================================
 //==================================================

@@ -127,7 +127,7 @@ namespace PROTOCOL
             int Ret = 0;
             BS_FIELDSKILL_FINSH_DEL_NFY Packet = (BS_FIELDSKILL_FINSH_DEL_NFY)ReceivePakcet.DeserializePacket(btBuffer, iIndedx, out Ret, typeof(BS_FIELDSKILL_FINSH_DEL_NFY));
 
-            User.Instance.RemoveEffect(Packet.SkillUnique);
+            User.Instance.RemoveEffectToList(Packet.SkillUnique);
 
             return Ret;
         }

@@ -7,6 +7,7 @@ using MelreLix;
 using InHouse.Framework;
 using Core.Memory;
 using Teldetec.COMMON;
+using ID = PROTOCOL.GAME.ID;
 
 /// <summary>
 /// 게임 캐릭터에 대한 Data를 가지고 있는 클래스

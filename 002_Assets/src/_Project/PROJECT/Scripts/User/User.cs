@@ -6,6 +6,7 @@ using Teldetec.COMMON;
 using PROTOCOL;
 using PROTOCOL.GAME;
 using UnityEngine;
+using ID = PROTOCOL.GAME.ID;
 
 public partial class User : MonoBehaviour
 {

@@ -13,6 +13,7 @@ using static DocumentHelper;
 #endif
 using GameBaseLib.TSPUSH;
 using GameBaseLib.TSPUSH.PUSHPLATFORM;
+using ID = PROTOCOL.GAME.ID;
 
 
 /// <summary>

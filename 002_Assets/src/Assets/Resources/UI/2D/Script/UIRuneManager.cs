@@ -1209,7 +1209,7 @@ public class UIRuneManager : UIForm
 	{
 		string strText = string.Empty;
 
-		short sCurRunePageIndex = User.Instance.GetRunePageIndex();
+		short sCurRunePageIndex = User.Instance.GetCurUseRunePageIndex();
 		short sTryRunePageIndex = (short)( sCurRunePageIndex + 1 );
 
 		NrTableRunePage_Info tRunePageInfo = NrTSingleton<TableRunePage_Info>.Instance.GetRunePageInfo( sTryRunePageIndex );
@@ -1286,7 +1286,7 @@ public class UIRuneManager : UIForm
 
 	private void Send_GS_ADD_RUNE_PAGE_REQ( GameObject go )
 	{
-		short sCurRunePageIndex = User.Instance.GetRunePageIndex();
+		short sCurRunePageIndex = User.Instance.GetCurUseRunePageIndex();
 		short sTryRunePageIndex = (short)( sCurRunePageIndex + 1 );
 
 		NrTableRunePage_Info tRunePageInfo = NrTSingleton<TableRunePage_Info>.Instance.GetRunePageInfo( sTryRunePageIndex );
