@@ -50,12 +50,6 @@ public partial class User
         m_Agit.SetAgitInventoryItemNum(i32ItemUnique, i64ItemNum);
     }
 
-    /// <summary>The buildings are refreshed by the work answers the agit already asks for.</summary>
-    public void StartAgitBuildingUpdateTimer()
-    {
-        StartAgitWorkGet();
-    }
-
     /// <summary>The research that follows the one a building has reached (the first one when none is done yet).</summary>
     public short GetNextResearchUnique(byte byResearchType, short i16Research, byte byBuildingType)
     {

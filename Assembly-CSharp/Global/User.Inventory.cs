@@ -11,10 +11,6 @@ using ePACKET_ID = PROTOCOL.GAME.ID.ePACKET_ID;
 // the items recommended to him and the items he is shown when a pack opens.
 public partial class User
 {
-    /// <summary>The player's heroes: their info, levels, constellations and battle teams.</summary>
-    public CHerosInventory HerosInvetory = new CHerosInventory();
-    /// <summary>The player's items: inventory, equipped items and their sort.</summary>
-    public CInventory ItemInventory = new CInventory();
 
     /// <summary>The items the player takes into battle, one a use-item slot.</summary>
     public clBATTLEROOM_USER_USE_ITEM[] UserUseItem = CreateUserUseItem();
@@ -28,8 +24,6 @@ public partial class User
     /// <summary>Where a shortcut button leads: the building, form, item and hero to show there.</summary>
     public SHORTCUT_INFO ShortCutInfo = new SHORTCUT_INFO();
 
-    /// <summary>A random item got while its cut-scene could not be shown; shown later.</summary>
-    public ReserveItemRandomEffect m_ReserveItemRandomEffect = new ReserveItemRandomEffect();
     /// <summary>A pack opened while its cut-scene could not be shown; shown later.</summary>
     public ItemRandomCutSceneInfo _ItemRandomCutSceneInfo = new ItemRandomCutSceneInfo();
 
@@ -90,27 +84,6 @@ public partial class User
         }
     }
 
-    /// <summary>True when the player holds at least that many of the item.</summary>
-    public bool HaveNeedItem(int i32ItemUnique, long i64NeedItemNum)
-    {
-        return GetItemNum(i32ItemUnique) >= i64NeedItemNum;
-    }
-
-    /// <summary>How much the player holds of one of the resources shown on the lobby's user info.</summary>
-    public long GetCash(UILobbyUserInfo.eResourceType eResourceType)
-    {
-        switch (eResourceType)
-        {
-            case UILobbyUserInfo.eResourceType.Gold: return Money();
-            case UILobbyUserInfo.eResourceType.Hearts: return Hearts;
-            case UILobbyUserInfo.eResourceType.Iron: return m_Agit.GetIron();
-            case UILobbyUserInfo.eResourceType.Wood: return m_Agit.GetWood();
-            case UILobbyUserInfo.eResourceType.FriendPoint: return FriendManager.GetFriendShipPoint();
-            case UILobbyUserInfo.eResourceType.PVPPoint: return Rank_BattleInfo[0].BattlePoint;
-        }
-        return 0;
-    }
-
     /// <summary>Moves an item between the inventory and a hero's equipment.</summary>
     public bool Send_GS_ITEM_MOVE_REQ(long i64HeroID, int i32PosType, short i16ItemPos, ITEM _Item, eITEM_MOVE_CONTENT eItemMoveContent)
     {
@@ -135,31 +108,6 @@ public partial class User
         Core.Memory.ObjectPools.Release(tSendData);
 
         SetSendPacket(ePACKET_ID.GS_ITEM_MOVE_REQ, RESPONSE_PROTOCOL_DELAY);
-        return true;
-    }
-
-    /// <summary>Locks an unlocked item or unlocks a locked one.</summary>
-    public bool Send_GS_ITEM_LOCK_REQ(ITEM _Item)
-    {
-        if (_Item == null || _Item.i64ItemID <= 0)
-        {
-            return false;
-        }
-        if (!IsSendPacket(ePACKET_ID.GS_ITEM_LOCK_REQ))
-        {
-            return false;
-        }
-
-        GS_ITEM_LOCK_REQ tSendData = Core.Memory.ObjectPools.Acquire<GS_ITEM_LOCK_REQ>();
-        tSendData.iLock = (byte)(_Item.IsStateAtb(ITEM_STATEATB_LOCK) ? 0 : 1);
-        tSendData.i64HeroID = ItemInventory.GetEquipHero(_Item);
-        tSendData.i64ItemID = _Item.i64ItemID;
-        tSendData.i16PosType = _Item.i16PosType;
-        tSendData.i16ItemPos = _Item.i16ItemPos;
-        SendPacket.GetInstance().SendObject(ePACKET_ID.GS_ITEM_LOCK_REQ, tSendData);
-        Core.Memory.ObjectPools.Release(tSendData);
-
-        SetSendPacket(ePACKET_ID.GS_ITEM_LOCK_REQ, RESPONSE_PROTOCOL_DELAY);
         return true;
     }
 }
