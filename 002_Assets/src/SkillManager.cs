@@ -92,7 +92,7 @@ public class SkillManager : MonoBehaviour {
             for (short i = 0; i < 7; ++i)
             {
                 //특수 슬롯은 SKIP 
-                if ((i == (short)Teldetec.COMMON.TowerSkillType.ConboSkill) || (i == (short)Teldetec.COMMON.TowerSkillType.ConboSkill2)) continue;
+                if ((i == (short)Teldetec.COMMON.SkillIndex.COMBO) || (i == (short)Teldetec.COMMON.SkillIndex.COMBO2)) continue;
 
                 if (_CharInfo.i16SkillUnique[i] <= 0)
                     continue;
@@ -285,7 +285,7 @@ public class SkillManager : MonoBehaviour {
             for (short i = 0; i < 7; ++i)
             {
                 //특수 슬롯은 SKIP 
-                if ((i == (short)Teldetec.COMMON.TowerSkillType.ConboSkill) || (i == (short)Teldetec.COMMON.TowerSkillType.ConboSkill2)) continue;
+                if ((i == (short)Teldetec.COMMON.SkillIndex.COMBO) || (i == (short)Teldetec.COMMON.SkillIndex.COMBO2)) continue;
 
                 if (_CharInfo.i16SkillUnique[i] <= 0)
                     continue;

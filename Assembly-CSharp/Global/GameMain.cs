@@ -29,6 +29,7 @@ public class GameMain : MonoBehaviour
 	void Update()
 	{
 		_stageSystem.Update();
+		foundation.NrTSingleton<NrUpdaeProcessor>.Instance.Update();
 	}
 
 	// The "close game" button of the system message boxes.

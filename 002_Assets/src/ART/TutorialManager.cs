@@ -484,7 +484,7 @@ public class TutorialManager
         User.clBattleState_Info sInfo = new User.clBattleState_Info();
         sInfo.i32BattleStateType = (int)Teldetec.COMMON.eBattleStateType.BATTLE;
 
-        for (int i = 0; i < (int)Teldetec.COMMON.eBattleStateLimitCount.BATTLE; i++)
+        for (int i = 0; i < (int)Teldetec.COMMON.eBattleSoltIndexType.eBattleSoltIndexType_MaxSolt; i++)
         {
             if (i < maxcount)
             {

@@ -28,7 +28,7 @@ namespace GameStage
 
 		public override int GetStageID()
 		{
-			return (int)eSTAGE.DEFENSE;
+			return (int)global::Stage.eSTAGELIST.Defense;
 		}
 
 		public override void OnPrepareSceneChange()

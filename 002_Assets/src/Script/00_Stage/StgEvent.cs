@@ -28,7 +28,7 @@ namespace GameStage
 
 		public override int GetStageID()
 		{
-			return (int)eSTAGE.EVENT;
+			return (int)global::Stage.eSTAGELIST.Event;
 		}
 
 		protected override void OnUpdateAfterStagePrework()

@@ -296,7 +296,7 @@ public class Bullet : MonoBehaviour
 		}
 		else {
 			_vTargetPos = targetActor.Position;
-			if (NavGridMain.GetCridCoord (_vTargetPos, ref center)) {
+			if (NavGridMain.GetCridCoord (_vTargetPos, out center)) {
 				_vTargetPos.y = NavGridMain.GetWorldPositionY ((int)center.x, (int)center.y);
 				_vTargetPos.y += _fHight;
 			}
@@ -475,7 +475,7 @@ public class Bullet : MonoBehaviour
 		}
 		else {
 			_vTargetPos = targetActor.Position;
-			if (NavGridMain.GetCridCoord (_vTargetPos, ref center)) {
+			if (NavGridMain.GetCridCoord (_vTargetPos, out center)) {
 				_vTargetPos.y = NavGridMain.GetWorldPositionY ((int)center.x, (int)center.y);
 				_vTargetPos.y += _fHight;
 			}

@@ -27,7 +27,7 @@ public class Action_TutorialStep_InitRaidTeam : ITutorialStep
         User.clBattleState_Info saveHero = new User.clBattleState_Info();
         saveHero.i32BattleStateType = (int)eBattleStateType.eBattleStateType_RaidBattle;
 
-        for (int i = 0; i < (int)eSelect_Hero_In_Battle.e선택한최대영웅수; ++i)
+        for (int i = 0; i < (int)eBattleSoltIndexType.eBattleSoltIndexType_MaxSolt; ++i)
         {
             User.Instance.HerosInvetory.GetHerobyIdx((short)i, ref refHeroInfo);
 
@@ -37,7 +37,7 @@ public class Action_TutorialStep_InitRaidTeam : ITutorialStep
 
         User.Instance.Send_GS_BATTLESTATE_HERO_REQ(saveHero);
 
-        for (byte n = 1; n <= (int)eSelect_Hero_In_Battle.e선택한최대영웅수; ++n)
+        for (byte n = 1; n <= (int)eBattleSoltIndexType.eBattleSoltIndexType_MaxSolt; ++n)
         {
             if (heroBattleState.i64HeroID[n-1] == 0) continue;
 
@@ -96,7 +96,7 @@ public class Action_TutorialStep_InitRaidTeam : ITutorialStep
                     if (actors[i].PlayData.HP > 1)
                         --actors[i].PlayData.HP;
 
-					if(actors[i].PlayData.BattleSlot == (byte)eBATTLE_SLOT.LEADER_SLOT)
+					if(actors[i].PlayData.BattleSlot == (byte)eBattleSoltIndexType.eBattleSoltIndexType_SET1_HERO_1)
 						if(actors[i].UserID == User.Instance.UserID)
 							_LeaderUnique = actors[i].CharUnique;
                 }

@@ -116,7 +116,7 @@ public class Action_Tutorial_BattleTeamCount : EventTriggerSystem.Action
 
         int[] units = new int[] { BattleTeamUnique_1, BattleTeamUnique_2, BattleTeamUnique_3, BattleTeamUnique_4 };
 
-        for (byte n = 1; n <= (int)eSelect_Hero_In_Battle.e선택한최대영웅수; ++n)
+        for (byte n = 1; n <= (int)eBattleSoltIndexType.eBattleSoltIndexType_MaxSolt; ++n)
         {
             if (heroBattleState.i64HeroID[n - 1] == 0) continue;
 

@@ -1554,7 +1554,7 @@ public class ActorManager
 	{
 		Actor pActor = null;
 
-		if( InHouse.Framework.StageSystem.GetCurrentStageID() == (uint)InHouse.Framework.StageIndex.BATTLE_TOWN )
+		if( InHouse.Framework.StageSystem.GetCurrentStageID() == (int)global::Stage.eSTAGELIST.Lobby )
 		{
 			pActor = Instance.GetActor(User.Instance.LobbyCharacterUnique);
 		}

@@ -38,7 +38,7 @@ namespace GameStage
 
 		public override int GetStageID()
 		{
-			return (int) StageId.PreDownload;
+			return (int)global::Stage.eSTAGELIST.PreDownload;
 		}
 
 		protected override void OnUpdateAfterStagePrework()

@@ -17,7 +17,7 @@ namespace GameStage
 
 		public override int GetStageID()
 		{
-			return (int) StageId.PrePlay;
+			return (int)global::Stage.eSTAGELIST.PrePlay;
 		}
 
 		public override void OnPrepareSceneChange()

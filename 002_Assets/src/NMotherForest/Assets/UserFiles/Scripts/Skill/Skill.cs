@@ -1780,7 +1780,7 @@ public class Skill
 			{
 				vector = this._battle_skill_position.RaidBossDrawPos[i];
 			}
-			ActorCreateAgent.CreateSummon(this._actor.UserID, num, this._battle_skill_detail.siSummonUnique, vector, (short)this.m_iSkillLevel, 0.0, this._actor.CharUnique, this._actor.PlayData.GRADE, this._actor.PlayData.Rarity, this._battle_skill_detail.siSummonLifeTime, this._actor.AllyType, this._battle_skill_info.siBattleSkillCodeUnique, eElementType.NONE);
+			ActorCreateAgent.CreateSummon(this._actor.UserID, num, this._battle_skill_detail.siSummonUnique, vector, (short)this.m_iSkillLevel, 0.0, this._actor.CharUnique, this._actor.PlayData.GRADE, this._actor.PlayData.Rarity, (long)this._battle_skill_detail.siSummonLifeTime, this._actor.AllyType, this._battle_skill_info.siBattleSkillCodeUnique, eElementType.NONE);
 		}
 	}
 

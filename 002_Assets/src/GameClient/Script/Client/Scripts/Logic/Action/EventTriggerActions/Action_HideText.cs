@@ -57,11 +57,11 @@ public class Action_HideText : EventTriggerSystem.Action {
 				}
 
 				int nStageIndex = InHouse.Framework.StageSystem.GetCurrentStageID();
-				if (nStageIndex == (int)Define.eStageIndex.StgBattle || nStageIndex == (int)Define.eStageIndex.StgPVP)
+				if (nStageIndex == (int)global::Stage.eSTAGELIST.Battle || nStageIndex == (int)global::Stage.eSTAGELIST.BattlePVP)
 				{
 					UIBattle.Instance.VisibleBattleUI(true);
 				}
-				else if (nStageIndex == (int)Define.eStageIndex.StgLobby)
+				else if (nStageIndex == (int)global::Stage.eSTAGELIST.Lobby)
 				{
 					UILobby.Instance.VisibleLobbyUI(true);
 				}

@@ -83,7 +83,7 @@ public class Action_MoveStage : EventTriggerSystem.Action {
 		}
 
 		int iStageIndex = InHouse.Framework.StageSystem.GetCurrentStageID();
-		if (iStageIndex == (int)Define.eStageIndex.StgBattle)
+		if (iStageIndex == (int)global::Stage.eSTAGELIST.Battle)
 		{
 			ActorManager.Instance.RemoveAll();
 			BulletManager.Instance.RemoveAll();

@@ -162,7 +162,7 @@ public partial class MonoSPU_Single : MonoBehaviour {		//1.공격
 					_cHitTime.Set(m_HitTime);
 					_cHitTime.Play();
 
-					if(m_actor.PlayData.CharInfo.IsCharAtb(Define.CHAR_ATB_HIT_MOVE) == true && m_actor.AllyType == User.Instance.MyAllyType)
+					if(m_actor.PlayData.CharInfo.IsCharAtb((long)Teldetec.COMMON.CHAR_ATB.HIT_MOVE) == true && m_actor.AllyType == User.Instance.MyAllyType)
 					{
 						m_AttackMovePos = COMMON_Type.Math_Line1(m_actor.Position.x, m_actor.Position.z, a_TargetActor.Position.x, a_TargetActor.Position.z, 5.0f);
 						m_AttackMovePos.y = m_actor.Position.y;
@@ -229,7 +229,7 @@ public partial class MonoSPU_Single : MonoBehaviour {		//1.공격
 
 			if (_cHitTime.isPlay() == true)
 			{
-				if (m_actor.PlayData.CharInfo.IsCharAtb(Define.CHAR_ATB_HIT_ATTACK) == true && m_actor.PlayData.CharInfo.IsCloseRange() == true)
+				if (m_actor.PlayData.CharInfo.IsCharAtb((long)Teldetec.COMMON.CHAR_ATB.HIT_ATTACK) == true && m_actor.PlayData.CharInfo.IsCloseRange() == true)
 				{
 					MoveForward(m_AttackMovePos, 1.2f);
 				}
@@ -248,7 +248,7 @@ public partial class MonoSPU_Single : MonoBehaviour {		//1.공격
 				// 일반원거리, 근거리 공격
 				_cHitTime.Stop();
 
-				if (m_actor.PlayData.CharInfo.IsCharAtb(Define.CHAR_ATB_HIT_ATTACK) == true || m_actor.PlayData.CharInfo.IsCharAtb(Define.CHAR_ATB_HIT_MOVE) == true)
+				if (m_actor.PlayData.CharInfo.IsCharAtb((long)Teldetec.COMMON.CHAR_ATB.HIT_ATTACK) == true || m_actor.PlayData.CharInfo.IsCharAtb((long)Teldetec.COMMON.CHAR_ATB.HIT_MOVE) == true)
 				{
 					_AttackCount++;
 				}
@@ -343,7 +343,7 @@ public partial class MonoSPU_Single : MonoBehaviour {		//1.공격
 					}
 					else
 					{
-						if (m_actor.MonoApu.ActionType != ActionType.Manual)
+						if (m_actor.MonoApu.ActionType != MonoAPU.eActionType.eNO_USE)
 						{
 							if (a_TargetActor != null && a_TargetActor.PlayData.DefenseType != eDefenseType.CANT_ATTACK)
 								ChangeState(spuAttack, am_TargetUnique);
@@ -352,7 +352,7 @@ public partial class MonoSPU_Single : MonoBehaviour {		//1.공격
 						}
 						else
 						{
-							if (m_actor.PlayData.CharInfo.IsCharAtb(Define.CHAR_ATB_HIT_MOVE) == true)
+							if (m_actor.PlayData.CharInfo.IsCharAtb((long)Teldetec.COMMON.CHAR_ATB.HIT_MOVE) == true)
 								ChangeState(spuAttackStay);
 							else
 								ChangeState(spuStay);
@@ -376,7 +376,7 @@ public partial class MonoSPU_Single : MonoBehaviour {		//1.공격
 					{
 						if (m_actor.PlayData.TargetActor == null || m_actor.PlayData.TargetActor.PlayData.isDie() == true || Battle.Instance.IsFinishBattle == true)
 						{
-							if (m_actor.PlayData.CharInfo.IsCharAtb(Define.CHAR_ATB_HIT_MOVE) == true)
+							if (m_actor.PlayData.CharInfo.IsCharAtb((long)Teldetec.COMMON.CHAR_ATB.HIT_MOVE) == true)
 								ChangeState(spuAttackStay);
 							else
 								ChangeState(spuStay);
@@ -386,11 +386,11 @@ public partial class MonoSPU_Single : MonoBehaviour {		//1.공격
 							if (m_actor.PlayData.TargetActor.PlayData.DefenseType != eDefenseType.CANT_ATTACK)
 							{
 								bool b_DoAttack = true;
-								if (m_actor.PlayData.CharInfo.eChartype == eCharType.NORMAL && m_actor.MonoApu.ActionType == ActionType.Manual)
+								if (m_actor.PlayData.CharInfo.eChartype == eCharType.NORMAL && m_actor.MonoApu.ActionType == MonoAPU.eActionType.eNO_USE)
 								{
 									b_DoAttack = false;
 								}
-								else if (m_actor.PlayData.CharInfo.eChartype == eCharType.BOSS && m_actor.MonoApuBoss.ActionType == ActionType.Manual)
+								else if (m_actor.PlayData.CharInfo.eChartype == eCharType.BOSS && m_actor.MonoApuBoss.ActionType == MonoAPUBoss.eActionType.eNO_USE)
 									b_DoAttack = false;
 
 								if (b_DoAttack == true)
@@ -425,8 +425,8 @@ public partial class MonoSPU_Single : MonoBehaviour {		//1.공격
 		if (m_actor.PlayData.CharInfo != null)
 		{
 			// mono. 몬스터
-			if (m_actor.PlayData.CharInfo.IsCharAtb(Define.CHAR_ATB_HIT_ATTACK) == true ||
-				m_actor.PlayData.CharInfo.IsCharAtb(Define.CHAR_ATB_HIT_MOVE) == true)
+			if (m_actor.PlayData.CharInfo.IsCharAtb((long)Teldetec.COMMON.CHAR_ATB.HIT_ATTACK) == true ||
+				m_actor.PlayData.CharInfo.IsCharAtb((long)Teldetec.COMMON.CHAR_ATB.HIT_MOVE) == true)
 			{
 				int i_count = 0;
 				if (m_actor.PlayData.CharInfo.IsCloseRange() == true)
@@ -705,7 +705,7 @@ public partial class MonoSPU_Single : MonoBehaviour {		//1.공격
 			return;
 		}
 		//Boss 무적
-		if (targetActor.PlayData.CharInfo.IsCharAtb(Define.CHAR_ATB_KNOCKBACK_NO) == true) {
+		if (targetActor.PlayData.CharInfo.IsCharAtb((long)Teldetec.COMMON.CHAR_ATB.KNOCKBACK_NO) == true) {
 			return;
 		}
 		//Cant Damege 공격불가
@@ -724,7 +724,7 @@ public partial class MonoSPU_Single : MonoBehaviour {		//1.공격
 			return;
 		}
 
-		if (m_actor.PlayData.CharInfo != null && m_actor.PlayData.CharInfo.IsCharAtb(Define.CHAR_ATB_HIT_ATTACK) == true)
+		if (m_actor.PlayData.CharInfo != null && m_actor.PlayData.CharInfo.IsCharAtb((long)Teldetec.COMMON.CHAR_ATB.HIT_ATTACK) == true)
 		{
 			targetActor.MonoSpuSingle.ChangeState(targetActor.MonoSpuSingle.spuAniMotion);
 			
@@ -741,7 +741,7 @@ public partial class MonoSPU_Single : MonoBehaviour {		//1.공격
 					0, Char_Define.eCharAnimationType.Damage1, 0, m_actor.Position, v_Position, 0,0,0);
 			}
 		}
-		else if (m_actor.PlayData.CharInfo != null && m_actor.PlayData.CharInfo.IsCharAtb(Define.CHAR_ATB_HIT_MOVE) == true)
+		else if (m_actor.PlayData.CharInfo != null && m_actor.PlayData.CharInfo.IsCharAtb((long)Teldetec.COMMON.CHAR_ATB.HIT_MOVE) == true)
 		{
 			targetActor.MonoSpuSingle.ChangeState(targetActor.MonoSpuSingle.spuAniMotion);
 
