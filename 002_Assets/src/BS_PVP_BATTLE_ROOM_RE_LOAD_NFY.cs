@@ -13,6 +13,7 @@ namespace PROTOCOL.BATTLE
         public Teldetec.COMMON.clBATTLEROOM_USER_USE_ITEM[] BattleRoomUserUseItem = new clBATTLEROOM_USER_USE_ITEM[3];
         public Int64 i64PvPBattleStartTime;
         public Int64 i64PauseTime;
+        public int i32ScenarioID;
 
         public BS_PVP_BATTLE_ROOM_RE_LOAD_NFY()
         {
@@ -28,6 +29,7 @@ namespace PROTOCOL.BATTLE
             i64Battleunique = 0;
             byBattleRoomType = 0;
             i64PauseTime = 0;
+            i32ScenarioID = 0;
             i64PvPBattleStartTime = 0;
             GuildBattleType = -1;
 

@@ -4,7 +4,7 @@ using UnityEngine;
 
 // Loads the forms of the client by name, keeps one of each, and opens, shows, hides and closes them.
 // Also holds the message boxes, the notices, the title bar stack and the list of popups that the back key closes.
-public class UIFormManager
+public partial class UIFormManager
 {
     public enum UIType
     {

@@ -15,6 +15,7 @@ public class cl_GuildMemberInfo : IPoolable
     public byte byLeaderRarity;
     public long i64Contribute;
     public long i64TotalContribute;
+    public long i64LastWeekContribute;
     public long i64JoinDate;
     public long i64LoginDate;
 
@@ -36,6 +37,7 @@ public class cl_GuildMemberInfo : IPoolable
         byLeaderRarity = 0;
         i64Contribute = 0;
         i64TotalContribute = 0;
+        i64LastWeekContribute = 0;
         i64JoinDate = 0;
         i64LoginDate = 0;
     }
@@ -58,6 +60,7 @@ public class cl_GuildMemberInfo : IPoolable
         byLeaderRarity = _GuildMemberInfo.byLeaderRarity;
         i64Contribute = _GuildMemberInfo.i64Contribute;
         i64TotalContribute = _GuildMemberInfo.i64TotalContribute;
+        i64LastWeekContribute = _GuildMemberInfo.i64LastWeekContribute;
         i64JoinDate = _GuildMemberInfo.i64JoinDate;
         i64LoginDate = _GuildMemberInfo.i64LoginDate;
     }

@@ -7,6 +7,7 @@ namespace PROTOCOL
         public int subPacketCnt = 0;        // sub packets that follow this packet
         public int subMaxCnt = 0;           // sub packets of the whole list
         public int ResiduumPacketCnt = 0;   // sub packets still to come in later packets
+        public int subFitstIndx = 0;        // index of the first of these sub packets in the whole list
 
         public SUB_PACKET()
         {

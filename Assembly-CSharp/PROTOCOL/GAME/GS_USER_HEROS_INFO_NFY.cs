@@ -4,11 +4,8 @@ namespace PROTOCOL.GAME
 {
     public class GS_USER_HEROS_INFO_NFY : SUB_PACKET, global::Core.Memory.IPoolable
     {
-        public int subFitstIndx;
-
         public void OnAcquire()
         {
-            subFitstIndx = 0;
         }
 
         public void OnRelease()

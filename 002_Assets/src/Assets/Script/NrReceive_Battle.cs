@@ -99,7 +99,7 @@ namespace PROTOCOL
                 BS_BATTLE_GAME_SERVER_CONNECT_RAID_REQ RaidConnetcBattleReq = ObjectPools.Acquire<BS_BATTLE_GAME_SERVER_CONNECT_RAID_REQ>();
                 RaidConnetcBattleReq.RaidUnique = User.Instance.RaidUnique;
                 RaidConnetcBattleReq.UserID = User.Instance.UserID;
-                SendBattlePacket.GetInstance().SendObject((int)INTERSERVER_PACKET_ID.PACKET_ID_BS_BATTLE_GAME_SERVER_CONNECT_RAID_REQ, RaidConnetcBattleReq);
+                SendBattlePacket.GetInstance().SendObject((int)eBATTLE_PACKET_ID.BS_BATTLE_GAME_SERVER_CONNECT_RAID_REQ, RaidConnetcBattleReq);
                 ObjectPools.Release(RaidConnetcBattleReq);
             }
             else if (User.Instance._ConnectBattleServer == User.eConnectBattleServer.ePvPBattleServer)
@@ -107,7 +107,7 @@ namespace PROTOCOL
                 BS_BATTLE_GAME_SERVER_CONNECT_PVP_REQ GameServerConnetcBattlePVPReq = ObjectPools.Acquire<BS_BATTLE_GAME_SERVER_CONNECT_PVP_REQ>();
                 GameServerConnetcBattlePVPReq.PVPUnique = User.Instance.PVPUnique;
                 GameServerConnetcBattlePVPReq.UserID = User.Instance.UserID;
-                SendBattlePacket.GetInstance().SendObject((int)INTERSERVER_PACKET_ID.PACKET_ID_BS_BATTLE_GAME_SERVER_CONNECT_PVP_REQ, GameServerConnetcBattlePVPReq);
+                SendBattlePacket.GetInstance().SendObject((int)eBATTLE_PACKET_ID.BS_BATTLE_GAME_SERVER_CONNECT_PVP_REQ, GameServerConnetcBattlePVPReq);
                 ObjectPools.Release(GameServerConnetcBattlePVPReq);
             }
             else
@@ -143,7 +143,7 @@ namespace PROTOCOL
 
             BS_NET_CHECK_REQ TestREQ = ObjectPools.Acquire<BS_NET_CHECK_REQ>();
             TestREQ.Ticks = TestNFY.ServerTicks;
-            SendBattlePacket.GetInstance().SendObject((int)INTERSERVER_PACKET_ID.PACKET_ID_BS_NET_CHECK_REQ, TestREQ);
+            SendBattlePacket.GetInstance().SendObject((int)eBATTLE_PACKET_ID.BS_NET_CHECK_REQ, TestREQ);
             ObjectPools.Release(TestREQ);
             return iIndex;
         }
@@ -161,7 +161,7 @@ namespace PROTOCOL
             NrTSingleton<Net_BattleCheck>.Instance.Type = COMMON_Type.ePingResponseType.E_PING_HIGH;
             BS_NET_PING_SET_REQ TestREQ = ObjectPools.Acquire<BS_NET_PING_SET_REQ>();
             TestREQ.Ping = _NowTimeTicks;
-            SendBattlePacket.GetInstance().SendObject((int)INTERSERVER_PACKET_ID.PACKET_ID_BS_NET_PING_SET_REQ, TestREQ);
+            SendBattlePacket.GetInstance().SendObject((int)eBATTLE_PACKET_ID.BS_NET_PING_SET_REQ, TestREQ);
             ObjectPools.Release(TestREQ);
             return iIndex;
         }

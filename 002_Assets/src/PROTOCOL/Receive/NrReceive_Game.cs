@@ -31,7 +31,7 @@ namespace PROTOCOL
 				ITEM[] kGiftItem = new ITEM[20];
 				int nGiftItemIndex = -1;
 
-				if (null != kItemInfo && false == kItemInfo.IsItemAtb(ITEM_ATB.NO_SHOW_GETINFO))
+				if (null != kItemInfo && false == kItemInfo.IsItemAtb(eITEM_ATB.NO_SHOW_GETINFO))
 				{
 					for (int i = 0; i < 20; ++i)
 					{
@@ -138,7 +138,7 @@ namespace PROTOCOL
 				// 메일 보상 이펙트 연출
 				if (null != kItemInfo)
 				{
-					if (true == kItemInfo.IsItemAtb(ITEM_ATB.SELECT))
+					if (true == kItemInfo.IsItemAtb(eITEM_ATB.SELECT))
 					{
 						if (0 <= nGiftItemIndex && false == User.Instance.MailManager.IsTakeGiftAll)
 						{
@@ -154,7 +154,7 @@ namespace PROTOCOL
 							}
 						}
 					}
-					else if (true == kItemInfo.IsItemAtb(ITEM_ATB.CLASS_CHANGE))
+					else if (true == kItemInfo.IsItemAtb(eITEM_ATB.CLASS_CHANGE))
 					{
 						UIFormManager.Instance.CloseUIForm<UIItemReward_View>("ItemReward_View");
 

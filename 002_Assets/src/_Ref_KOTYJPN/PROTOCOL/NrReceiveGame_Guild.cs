@@ -513,7 +513,7 @@ namespace PROTOCOL
 
 				// 마스터 & 타겟 멤버정보.
 				cl_GuildMemberInfo kGM_Master = null;
-				if( kPACKET.byChangeGrade == (byte)eGUILD_MEMBER_GRADE.GUILD_MANAGE )
+				if( kPACKET.byChangeGrade == (byte)COMMON_Type.eGUILD_MEMBER_GRADE.eGUILD_MEMBER_GRADE_MASTER )
 					kGM_Master = User.Instance.GuildInfo.GetGuildMemberInfoByUserID(kPACKET.i64UserID);
 
 				cl_GuildMemberInfo kGM_Target = User.Instance.GuildInfo.GetGuildMemberInfoByUserID(kPACKET.i64TargetUserID);
@@ -548,7 +548,7 @@ namespace PROTOCOL
 				UIGuildInfo_Window kGulidUI = UIFormManager.Instance.FindUIForm<UIGuildInfo_Window>("GuildInfo_Window");
 				if(kGulidUI != null)
 				{
-					if(kPACKET.byChangeGrade == (byte)eGUILD_MEMBER_GRADE.GUILD_MANAGE)
+					if(kPACKET.byChangeGrade == (byte)COMMON_Type.eGUILD_MEMBER_GRADE.eGUILD_MEMBER_GRADE_MASTER)
 						kGulidUI.SetGuildManage( User.Instance.GuildInfo.GetGuildID() );
 
 					// 길드 멤버정보.

@@ -442,20 +442,20 @@ public partial class User : MonoBehaviour
 			UIFormManager.Instance.OpenNotify(NrTSingleton<TableText>.Instance.GetText("notify", 25.ToString()), 2.5f, 0f);
 			return false;
 		}
-		if (!User.Instance.IsSendPacket(ePACKET_ID.CG_MAZE_BATTLE_START_REQ, true))
+		if (!User.Instance.IsSendPacket(ePACKET_ID.GS_MAZE_BATTLE_START_REQ, true))
 		{
 			return false;
 		}
 		GS_MAZE_BATTLE_START_REQ gS_MAZE_BATTLE_START_REQ = ObjectPools.Acquire<GS_MAZE_BATTLE_START_REQ>();
 		gS_MAZE_BATTLE_START_REQ.i32FloorID = i32FloorID;
-		SendPacket.GetInstance().SendObject(ePACKET_ID.CG_MAZE_BATTLE_START_REQ, gS_MAZE_BATTLE_START_REQ);
+		SendPacket.GetInstance().SendObject(ePACKET_ID.GS_MAZE_BATTLE_START_REQ, gS_MAZE_BATTLE_START_REQ);
 		ObjectPools.Release(gS_MAZE_BATTLE_START_REQ);
-		User.Instance.SetSendPacket(ePACKET_ID.CG_MAZE_BATTLE_START_REQ, 1f);
+		User.Instance.SetSendPacket(ePACKET_ID.GS_MAZE_BATTLE_START_REQ, 1f);
 		return true;
 	}
 	public bool Send_GS_MAZE_BATTLE_FINISH_REQ(bool bWin, byte byGiveUp)
 	{
-		if (!User.Instance.IsSendPacket(ePACKET_ID.CG_MAZE_BATTLE_FINISH_REQ, true))
+		if (!User.Instance.IsSendPacket(ePACKET_ID.GS_MAZE_BATTLE_FINISH_REQ, true))
 		{
 			return false;
 		}
@@ -469,9 +469,9 @@ public partial class User : MonoBehaviour
 			gS_MAZE_BATTLE_FINISH_REQ.i32UseItemUnique[i] = User.Instance.UserUseItem[i].Item.i32ItemUnique;
 			gS_MAZE_BATTLE_FINISH_REQ.i64UseItemNum[i] = User.Instance.UserUseItem[i].i64ItemUseCount;
 		}
-		SendPacket.GetInstance().SendObject(ePACKET_ID.CG_MAZE_BATTLE_FINISH_REQ, gS_MAZE_BATTLE_FINISH_REQ);
+		SendPacket.GetInstance().SendObject(ePACKET_ID.GS_MAZE_BATTLE_FINISH_REQ, gS_MAZE_BATTLE_FINISH_REQ);
 		ObjectPools.Release(gS_MAZE_BATTLE_FINISH_REQ);
-		User.Instance.SetSendPacket(ePACKET_ID.CG_MAZE_BATTLE_FINISH_REQ, 1f);
+		User.Instance.SetSendPacket(ePACKET_ID.GS_MAZE_BATTLE_FINISH_REQ, 1f);
 		return true;
 	}
 	public void StartItemRecommend(float fDelayTime)

@@ -195,7 +195,7 @@ namespace PROTOCOL
                 {
                     if (itemInfo != null)
                     {
-                        if (itemInfo.IsItemAtb((long)eITEMATB2.NOT_COLUMN_DRAW) == true && search_ofs >= 0)
+                        if (itemInfo.IsItemAtb((long)eITEM_ATB.NOT_COLUMN_DRAW) == true && search_ofs >= 0)
                         {     // 뽑기 연출이 안나오도록 처리
                             string strText = string.Empty;           // 일단 메세지 받아 오기
                             if (isSend == true)
@@ -216,7 +216,7 @@ namespace PROTOCOL
                 }
                 else
                 {
-                    if (itemInfo.IsItemAtb((long)eITEMATB2.NOT_COLUMN_DRAW) == true)
+                    if (itemInfo.IsItemAtb((long)eITEM_ATB.NOT_COLUMN_DRAW) == true)
                     {
                         UIFormManager.Instance.OpenNotify(NrTSingleton<TableText>.Instance.GetTextByNotify("221"));//보관함으로보냄
                     }

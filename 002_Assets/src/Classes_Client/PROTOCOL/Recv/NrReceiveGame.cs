@@ -29,7 +29,7 @@ namespace PROTOCOL
                     Debug.Log("GS_ACHIEVEMENT_REWARD_ACK RewardItem  : " + achieveRes._RewardItem[0].clItem.i32ItemUnique + " ItemNum:" + achieveRes._RewardItem[0].clItem.i64ItemNum);
                 }
 
-                UIItemReward_View itemRewardView = UIFormManager.Instance.OpenUIForm<UIItemReward_View> ( "ItemReward_View" , TsLoadRequest.LoadType.None , TsConstants.eResourcePath.UIRootPath2D );
+                UIItemReward_View itemRewardView = UIFormManager.Instance.OpenUIForm<UIItemReward_View> ( "ItemReward_View" , TsLoadRequest.LoadType.None , UIFormManager.ROOT_2D );
                 bool rewardPostItem = false;
                 ITEM[] reward_items = new ITEM[20];
                 int index = -1;
@@ -65,7 +65,7 @@ namespace PROTOCOL
                 
                 if(equippedReward != null)
                 {
-                    if(equippedReward.IsItemAtb((long)eITEM_ATB2_02.ITEM_ATB2_02_RARE_PCT_EQUIPE) && index >= 0 && itemRewardView.GetItemCount() == 1)
+                    if(equippedReward.IsItemAtb((long)eITEM_ATB.ITEM_ATB2_02_RARE_PCT_EQUIPE) && index >= 0 && itemRewardView.GetItemCount() == 1)
                     {
                         UIFormManager.Instance.CloseUIForm <UIItemReward_View>("ItemReward_View");
                         if(rewardPostItem)
@@ -253,14 +253,14 @@ namespace PROTOCOL
                 {
                     //점령전 결과 화면에서 길드점수 증가양 설정하기(개인 길드 공헌도 반영)
                     UIBattleFinishNormal_Renew m_BattleResult_Normal = null;
-                    m_BattleResult_Normal = UIFormManager.Instance.GetUIForm<UIBattleFinishNormal_Renew>("Battle_Normal_Finish2" , TsConstants.eResourcePath.UIRootPath2D , TsLoadRequest.LoadType.None );
+                    m_BattleResult_Normal = UIFormManager.Instance.GetUIForm<UIBattleFinishNormal_Renew>("Battle_Normal_Finish2" , UIFormManager.ROOT_2D , TsLoadRequest.LoadType.None );
                     if ( null != m_BattleResult_Normal )
                     {
-                        if (nfy.GuildBattleType == (byte)GBATTLE_TYPE.GBATTLE_TYPE_MAIN )
+                        if (nfy.GuildBattleType == (byte)eGuildBattleType.CONQUER )
                         {
                             m_BattleResult_Normal.SetGuildConqurPoint(nfy.ADD_C_Point,  nfy.i64AfterGuildContribute ); //길드 점령전 결과 길드 점수 반영
                         }
-                        else if (nfy.GuildBattleType == (byte)GBATTLE_TYPE.GBATTLE_TYPE_PVP )    // 길드대전의 경우
+                        else if (nfy.GuildBattleType == (byte)eGuildBattleType.PVP )    // 길드대전의 경우
                         {
                             m_BattleResult_Normal.SetGuildPVPPoint(  nfy.ADD_C_Point , nfy.i64AfterContribute, nfy.i64AfterGuildContribute );
                         }
@@ -268,7 +268,7 @@ namespace PROTOCOL
                 }
 
                 UIGuild_Produce_List m_GuildList = null;
-                m_GuildList = UIFormManager.Instance.GetUIForm<UIGuild_Produce_List>("Guild_Produce_List" , TsConstants.eResourcePath.UIRootPath2D , TsLoadRequest.LoadType.None );
+                m_GuildList = UIFormManager.Instance.GetUIForm<UIGuild_Produce_List>("Guild_Produce_List" , UIFormManager.ROOT_2D , TsLoadRequest.LoadType.None );
                 if ( null != m_GuildList )
                     m_GuildList.SetGuildMakeItemWorkLoad(nfy._FirstGuildMakeItemWorkLoad, nfy._MyGuildMakeItemWorkLoad, nfy.i64UserID );
             }
@@ -500,7 +500,7 @@ namespace PROTOCOL
 
                 //아이템 획득 이펙트 연출
                 ITEM_INFO stItemInfo = NrTSingleton<ItemManager>.Instance.GetItemInfo(billingMakeItemNfy.PackageTypeInfo.i32NowPackageID);
-                UIItemReward_View itemRewardView = UIFormManager.Instance.OpenUIForm<UIItemReward_View> ( "ItemReward_View" , TsLoadRequest.LoadType.None , TsConstants.eResourcePath.UIRootPath2D );
+                UIItemReward_View itemRewardView = UIFormManager.Instance.OpenUIForm<UIItemReward_View> ( "ItemReward_View" , TsLoadRequest.LoadType.None , UIFormManager.ROOT_2D );
                 int nIndex = -1;
                 int nMakeItemCnt = 0;
                 bool bPostItem = false;

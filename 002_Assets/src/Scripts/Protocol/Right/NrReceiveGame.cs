@@ -92,7 +92,7 @@ namespace PROTOCOL
                         User.Instance.SaveUserItem.GetUseUserItemUnique(ref packet.ItemUnique);
                         User.Instance.SaveUserItem.GetUseUserItemNum(ref packet.useIteNum);
 
-                        SendPacket.GetInstance().SendObject(ePACKET_ID.UZ_PREVIOUS_BATTLE_USE_ITEM_REQ, packet);
+                        SendPacket.GetInstance().SendObject(ePACKET_ID.GS_PREVIOUS_BATTLE_USE_ITEM_REQ, packet);
 
                         ObjectPools.Release(packet);
                     }
@@ -100,7 +100,7 @@ namespace PROTOCOL
                     {
                         GS_SINGLE_BATTLE_INIT_REQ packet = ObjectPools.Acquire<GS_SINGLE_BATTLE_INIT_REQ>();
 
-                        SendPacket.GetInstance().SendObject(ePACKET_ID.UZ_SINGLE_BATTLE_INIT_REQ, packet);
+                        SendPacket.GetInstance().SendObject(ePACKET_ID.GS_SINGLE_BATTLE_INIT_REQ, packet);
 
                         ObjectPools.Release(packet);
                     }
@@ -199,7 +199,7 @@ namespace PROTOCOL
                 }
             }
             // eDBRESULT.FAIL_NAME_DUPLICATN : 중복 됨.
-            else if (recvData.result == (int)eDBRESULT.FAIL_NAME_DUPLICATN)
+            else if (recvData.result == (int)eRESULT.R_FAIL_ALREADY_NAME)
             {
                 UIGameNameCreation ui = UIFormManager.Instance.FindUIForm<UIGameNameCreation>("LOGIN_GAMENAME");
                 if (ui != null)
@@ -207,7 +207,7 @@ namespace PROTOCOL
                     ui.ShowErrorLabel_AlreadyName();
                 }
             }
-            else if (recvData.result == (int)eDBRESULT.FAIL_NAME_NO)
+            else if (recvData.result == (int)eRESULT.R_FAIL_NO_NAME)
             {
                 UIGameNameCreation ui = UIFormManager.Instance.FindUIForm<UIGameNameCreation>("LOGIN_GAMENAME");
                 if (ui != null)
@@ -215,7 +215,7 @@ namespace PROTOCOL
                     ui.ShowErrorLabel_NoName();
                 }
             }
-            else if (recvData.result == (int)eDBRESULT.DB_RESULT_FAIL)
+            else if (recvData.result == (int)eRESULT.R_FAIL_DB_PROCEDURES_ERROR)
             {
                 UIGameNameCreation ui = UIFormManager.Instance.FindUIForm<UIGameNameCreation>("LOGIN_GAMENAME");
                 if (ui != null)
@@ -223,7 +223,7 @@ namespace PROTOCOL
                     ui.ShowErrorLabel_Fail();
                 }  
             }
-            else if (recvData.result == (int)eDBRESULT.FAIL_RESERVED_NAME)
+            else if (recvData.result == (int)eRESULT.R_FAIL_RESERVED)
             {
                 UIGameNameCreation ui = UIFormManager.Instance.FindUIForm<UIGameNameCreation>("LOGIN_GAMENAME");
                 if (ui != null)
@@ -231,7 +231,7 @@ namespace PROTOCOL
                     ui.ShowErrorLabel_ReservedName();
                 }
             }
-            else if (recvData.result == (int)eDBRESULT.FAIL_NAME_LENGTH)
+            else if (recvData.result == (int)eRESULT.R_FAIL_NAME_LENGTH)
             {
                 UIGameNameCreation ui = UIFormManager.Instance.FindUIForm<UIGameNameCreation>("LOGIN_GAMENAME");
                 if (ui != null)
@@ -483,7 +483,7 @@ namespace PROTOCOL
                 User.Instance.SaveUserItem.GetUseUserItemUnique(ref packet.ItemUnique);
                 User.Instance.SaveUserItem.GetUseUserItemNum(ref packet.useIteNum);
 
-                SendPacket.GetInstance().SendObject(ePACKET_ID.UZ_PREVIOUS_BATTLE_USE_ITEM_REQ, packet);
+                SendPacket.GetInstance().SendObject(ePACKET_ID.GS_PREVIOUS_BATTLE_USE_ITEM_REQ, packet);
 
                 ObjectPools.Release(packet);
             }
@@ -494,7 +494,7 @@ namespace PROTOCOL
                     User.Instance.eRoomType = eBattleRoomType.Single;
                     GS_SINGLE_BATTLE_INIT_REQ packet = ObjectPools.Acquire<GS_SINGLE_BATTLE_INIT_REQ>();
 
-                    SendPacket.GetInstance().SendObject(ePACKET_ID.UZ_SINGLE_BATTLE_INIT_REQ, packet);
+                    SendPacket.GetInstance().SendObject(ePACKET_ID.GS_SINGLE_BATTLE_INIT_REQ, packet);
 
                     ObjectPools.Release(packet);
                 }

@@ -46,7 +46,7 @@ namespace PROTOCOL
                                 }
                                 else
                                 {
-                                    Debug.Log(foundation.MelreLix.StringBuilder.StringFormat("GS_OTHER_USER_DETAIL_INFO_ACK Fail Kind:{0}", heroData._HeroInfo.Kind));
+                                    Debug.Log(MelreLix.StringBuilder.StringFormat("GS_OTHER_USER_DETAIL_INFO_ACK Fail Kind:{0}", heroData._HeroInfo.Kind));
                                 }
                             }
                             NrTSingleton<UIHeroManagement_Manager>.Instance.AddOhterHeroList(heroData._HeroInfo, heroData._CharEquipItemData, heroData._HeroConstellation);
@@ -75,7 +75,7 @@ namespace PROTOCOL
                                 }
                                 else
                                 {
-                                    Debug.Log(foundation.MelreLix.StringBuilder.StringFormat("GS_OTHER_USER_DETAIL_INFO_ACK Fail Kind:{0}", heroData._HeroInfo.Kind));
+                                    Debug.Log(MelreLix.StringBuilder.StringFormat("GS_OTHER_USER_DETAIL_INFO_ACK Fail Kind:{0}", heroData._HeroInfo.Kind));
                                 }
                             }
                             NrTSingleton<UIHeroManagement_Manager>.Instance.AddOhterHeroList(heroData._HeroInfo, heroData._CharEquipItemData, heroData._HeroConstellation);
@@ -200,7 +200,7 @@ namespace PROTOCOL
             }
             else
             {
-                Debug.Log(foundation.MelreLix.StringBuilder.StringFormat("GS_OTHER_USER_DETAIL_INFO_ACK Result:{0}:{1} UserID:{2}", (eRESULT)pAck.i32Result, pAck.i32SubResult, pAck._OtherUserDetailData.i64TargetUserID));
+                Debug.Log(MelreLix.StringBuilder.StringFormat("GS_OTHER_USER_DETAIL_INFO_ACK Result:{0}:{1} UserID:{2}", (eRESULT)pAck.i32Result, pAck.i32SubResult, pAck._OtherUserDetailData.i64TargetUserID));
             }
 
             return iCurrentIndex;

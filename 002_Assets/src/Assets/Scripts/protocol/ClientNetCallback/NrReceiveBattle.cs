@@ -167,7 +167,7 @@ namespace PROTOCOL
             {
                 ITEM_INFO itemInfo = NrTSingleton<ItemManager>.Instance.GetItemInfo(receivedPacket._ItemData.clItem.i32ItemUnique);
 
-                if (itemInfo != null && itemInfo.IsItemAtb(ITEM_INFO.ITEM_ATB.IS_SHOW_CHANGED_PVPMEDAL))
+                if (itemInfo != null && itemInfo.IsItemAtb(eITEM_ATB.IS_SHOW_CHANGED_PVPMEDAL))
                 {
                     long beforeChangeMedalPoint = User.Instance.ItemInventory.GetItemNumByItemPosTypeItemUnique(eITEM_POSTYPE.BUY_HERO, receivedPacket._ItemData.clItem.i32ItemUnique);
 

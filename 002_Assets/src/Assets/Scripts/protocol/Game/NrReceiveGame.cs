@@ -21,7 +21,7 @@ namespace PROTOCOL
             {
                 if (ack.PartyUnique > 0 && ack.PartyReaderUserID > 0 && ack.BattleMapID > 0)
                 {
-                    if ((StageSystem.GetCurrentStageID() == (int)Datas.StageInfo.eSTAGE.STAGE_LOBBY || StageSystem.GetCurrentStageID() == (int)Datas.StageInfo.eSTAGE.STAGE_BATTLE_MAP)) // 로비 or 바틀맵
+                    if ((StageSystem.GetCurrentStageID() == (int)Stage.eSTAGELIST.Lobby || StageSystem.GetCurrentStageID() == (int)Stage.eSTAGELIST.Battle)) // 로비 or 바틀맵
                     {
                         UIRaid_Invitation ui = UIFormManager.Instance.OpenUIForm<UIRaid_Invitation>("Raid_Invitation", TsLoadRequest.LoadType.None);
                         if (ui != null)

@@ -16,7 +16,7 @@ namespace PROTOCOL.GAME
         public void OnAcquire()
         {
             this.iResult = -1;
-            this.BattleResult = (int)eBATTLE_RESULT.RESULT_NONE;
+            this.BattleResult = (int)BATTLE_RESULT.RESULT_NONE;
             this.AddMoney = 0;
             this.currentMoney = 0;
             for (int i = 0; i < 20; i++)

@@ -265,7 +265,7 @@ public class UIRaid_Matching : UIForm
 		_raidPartyUnique = raidUnique;
 	}
 
-    public void SetRaidMapInfo( int scenarioID, int battleMapID, int floorUnique, short difficultLevel, bool isRaidPartyMaker, bool isNowMatchingStart )
+    public void SetRaidMapInfo( int scenarioID, int battleMapID, int floorUnique, short difficultLevel, bool isRaidPartyMaker = false, bool isNowMatchingStart = false )
     {
         _iScenarioID                   = scenarioID;
         _iBattleMapID                  = battleMapID;

@@ -54,16 +54,16 @@ namespace PROTOCOL
             }
             else
             {
-                cl_GuildMemberInfo sPrevInfo = User.Instance.GuildInfo.GetGuildMemberInfoByGrade((byte)define.GUILD_MEMBER_GRADE.GUILD_MASTER);
+                cl_GuildMemberInfo sPrevInfo = User.Instance.GuildInfo.GetGuildMemberInfoByGrade((byte)COMMON_Type.eGUILD_MEMBER_GRADE.eGUILD_MEMBER_GRADE_MASTER);
                 if(sPrevInfo != null)
                 {
-                    sPrevInfo.byGrade = (byte)define.GUILD_MEMBER_GRADE.GUILD_MEMBER;
+                    sPrevInfo.byGrade = (byte)COMMON_Type.eGUILD_MEMBER_GRADE.eGUILD_MEMBER_GRADE_NORMAL;
                 }
 
                 cl_GuildMemberInfo sChangeInfo = User.Instance.GuildInfo.GetGuildMemberInfoByUserID(sValue.i64NewGuildMaster);
                 if(sChangeInfo != null)
                 {
-                    sChangeInfo.byGrade = (byte)define.GUILD_MEMBER_GRADE.GUILD_MASTER;
+                    sChangeInfo.byGrade = (byte)COMMON_Type.eGUILD_MEMBER_GRADE.eGUILD_MEMBER_GRADE_MASTER;
                 }
                 UIGuildInfo_Window rWindow = UIFormManager.Instance.FindUIForm<UIGuildInfo_Window>("GuildInfo_Window");
                 if(rWindow != null)
