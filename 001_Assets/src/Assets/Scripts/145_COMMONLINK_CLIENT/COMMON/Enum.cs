@@ -98,6 +98,7 @@ namespace Teldetec.COMMON
 		MEMBER_JOIN,
 		MAKE_ITEM,
 		MEMBER_AUTO_JOIN,
+		CREATE,
 		MAX
 	}
 	public enum eGUILD_JOIN_TYPE
@@ -523,6 +524,7 @@ namespace Teldetec.COMMON
 		ePosType_Material,
 		ePosType_Max,
 		eUSE,
+		Transcend_Material,
 		MAX
 	}
 	public enum eITEM_RANK_TYPE
@@ -827,7 +829,6 @@ namespace Teldetec.COMMON
 		EQUIP_MATERIAL_POTATAIO,
 		EXP,
 		GOLD,
-		GetItemRankType,
 		ITEMTYPE_EQUIP_BODY,
 		ITEMTYPE_EQUIP_BOW,
 		ITEMTYPE_EQUIP_CLOAK,
@@ -905,6 +906,8 @@ namespace Teldetec.COMMON
 		eITEM_RIDE_PET_DE,
 		eITEM_RIDE_PET_LETHA,
 		eITEM_RIDE_PET_TITLE,
+		EQUIP,
+		ALL,
 		MAX,		
 	}
 
