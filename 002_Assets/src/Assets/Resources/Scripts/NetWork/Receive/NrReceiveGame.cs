@@ -462,7 +462,7 @@ namespace PROTOCOL
             }
             else
             {
-                s = NrTSingleton<TableHero_Unlock_Condition>.Instance.GetStringByHeroResult((eHEROUNLOCKRESULT)send.i32Result);
+                s = NrTSingleton<TableHero_Unlock_Condition>.Instance.GetStringByHeroResult((COMMON_Type.eHEROUNLOCKRESULT)send.i32Result);
                 UIFormManager.Instance.OpenNotify(s);
 
                 // 실패
