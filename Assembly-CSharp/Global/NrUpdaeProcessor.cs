@@ -2,61 +2,65 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>Calls the registered updates from the frame step (GameMain), each at its own interval in seconds
-/// (0: every frame): the actors' update, the network checks, the user's timed actions.</summary>
+// Calls the registered update functions every frame or every given number of seconds
+// (the net check, the ping check, the actors, the user's action timers). GameMain steps it each frame.
 public class NrUpdaeProcessor : foundation.NrTSingleton<NrUpdaeProcessor>
 {
-	class UpdateItem
-	{
-		public Action update;
-		public float fInterval;
-		public float fElapsed;
-	}
+    class Entry
+    {
+        public Action Func;
+        public float Interval;
+        public float Next;
+    }
 
-	List<UpdateItem> _listUpdate = new List<UpdateItem>();
+    readonly List<Entry> _entries = new List<Entry>();
 
-	private NrUpdaeProcessor()
-	{
-	}
+    NrUpdaeProcessor()
+    {
+    }
 
-	public void AddUpdate(Action update, float fInterval)
-	{
-		if (update == null)
-			return;
-		for (int i = 0; i < _listUpdate.Count; i++)
-		{
-			if (_listUpdate[i].update == update)
-			{
-				_listUpdate[i].fInterval = fInterval;
-				return;
-			}
-		}
-		UpdateItem item = new UpdateItem();
-		item.update = update;
-		item.fInterval = fInterval;
-		_listUpdate.Add(item);
-	}
+    // fInterval 0: every frame; else every fInterval seconds. A function is registered once.
+    public void AddUpdate(Action func, float fInterval)
+    {
+        if (func == null)
+            return;
+        for (int i = 0; i < _entries.Count; i++)
+        {
+            if (_entries[i].Func == func)
+            {
+                _entries[i].Interval = fInterval;
+                return;
+            }
+        }
+        Entry e = new Entry();
+        e.Func = func;
+        e.Interval = fInterval;
+        e.Next = Time.realtimeSinceStartup + fInterval;
+        _entries.Add(e);
+    }
 
-	public void DellUpdate(Action update)
-	{
-		for (int i = _listUpdate.Count - 1; i >= 0; i--)
-		{
-			if (_listUpdate[i].update == update)
-				_listUpdate.RemoveAt(i);
-		}
-	}
+    public void DellUpdate(Action func)
+    {
+        for (int i = _entries.Count - 1; i >= 0; i--)
+        {
+            if (_entries[i].Func == func)
+                _entries.RemoveAt(i);
+        }
+    }
 
-	public void Update()
-	{
-		UpdateItem[] items = _listUpdate.ToArray();
-		for (int i = 0; i < items.Length; i++)
-		{
-			UpdateItem item = items[i];
-			item.fElapsed += Time.deltaTime;
-			if (item.fElapsed < item.fInterval)
-				continue;
-			item.fElapsed = 0f;
-			item.update();
-		}
-	}
+    public int Count { get { return _entries.Count; } }
+
+    public void Update()
+    {
+        float now = Time.realtimeSinceStartup;
+        Entry[] entries = _entries.ToArray();
+        for (int i = 0; i < entries.Length; i++)
+        {
+            Entry e = entries[i];
+            if (e.Interval > 0f && now < e.Next)
+                continue;
+            e.Next = now + e.Interval;
+            e.Func();
+        }
+    }
 }
