@@ -32,5 +32,16 @@ namespace MelreLix
 			}
 			return false;
 		}
+
+		// What the screen point touches in the world: a ray from the main camera through the point, against the
+		// given layers. False when there is no main camera or nothing is hit.
+		public static bool Raycast(UnityEngine.Vector3 screenPos, out UnityEngine.RaycastHit hit, float maxDistance, int layerMask)
+		{
+			hit = new UnityEngine.RaycastHit();
+			UnityEngine.Camera cam = UnityEngine.Camera.main;
+			if (cam == null)
+				return false;
+			return UnityEngine.Physics.Raycast(cam.ScreenPointToRay(screenPos), out hit, maxDistance, layerMask);
+		}
 	}
 }

@@ -57,7 +57,7 @@ public class ViewUIManager : NrTSingleton<ViewUIManager>
 	Vector3[] _vecCameraPosition		= new Vector3[21];
 	Vector3[] _vecCameraRotation		= new Vector3[21];
 
-	private QualityManager.eColorCurves _eColorCurves = QualityManager.eColorCurves.NONE;
+	private QualityManager.eColorCurves _eColorCurves = QualityManager.eColorCurves.eNone;
 
 	private ViewUIManager()
 	{
@@ -193,7 +193,7 @@ public class ViewUIManager : NrTSingleton<ViewUIManager>
 	{
 		if(_CameraManager != null)
 		{
-			SetCamera(Define.eViewUICameraPosition.LOBBY_STAGE);
+			SetCamera(Define.eViewUICameraPosition.LobbyStage);
 
 			_CameraManager.SetEnable(true);
 
@@ -207,7 +207,7 @@ public class ViewUIManager : NrTSingleton<ViewUIManager>
 			RenderSettings.fog = true;
 			RenderSettings.fogStartDistance = 6.0f;
 			RenderSettings.fogEndDistance = 20.0f;
-			RenderSettings.fogColor = (Color32)ShaderUtility.NewHSV(28, 51, 77);
+			RenderSettings.fogColor = (Color32)ShaderUtility.NewHSV(28, 51, 77, 255);
 		}
 	}
 
@@ -215,7 +215,7 @@ public class ViewUIManager : NrTSingleton<ViewUIManager>
 	{
 		if(_CameraManager != null)
 		{
-			SetCamera(Define.eViewUICameraPosition.CHARACTER_EMPLOY);
+			SetCamera(Define.eViewUICameraPosition.Employ);
 
 			_CameraManager.SetEnable(true);
 
@@ -232,7 +232,7 @@ public class ViewUIManager : NrTSingleton<ViewUIManager>
 	{
 		if (_CameraManager != null)
 		{
-			SetCamera(Define.eViewUICameraPosition.SMITH_VIEW);
+			SetCamera(Define.eViewUICameraPosition.Smithy);
 
 			_CameraManager.SetEnable(true);
 
@@ -252,7 +252,7 @@ public class ViewUIManager : NrTSingleton<ViewUIManager>
 
 		if (_CameraManager != null)
 		{
-			SetCamera(Define.eViewUICameraPosition.SMITH_VIEW);
+			SetCamera(Define.eViewUICameraPosition.Smithy);
 
 			_CameraManager.SetEnable(true);
 
@@ -274,7 +274,7 @@ public class ViewUIManager : NrTSingleton<ViewUIManager>
 
 		if (_CameraManager != null)
 		{
-			SetCamera(Define.eViewUICameraPosition.BARRACKS_VIEW);
+			SetCamera(Define.eViewUICameraPosition.Barrack);
 
 			_CameraManager.SetEnable(true);
 
@@ -294,7 +294,7 @@ public class ViewUIManager : NrTSingleton<ViewUIManager>
 
 		if (_CameraManager != null)
 		{
-			SetCamera(Define.eViewUICameraPosition.PUB_VIEW);
+			SetCamera(Define.eViewUICameraPosition.Pub);
 
 			_CameraManager.SetEnable(true);
 
@@ -316,7 +316,7 @@ public class ViewUIManager : NrTSingleton<ViewUIManager>
 	{
 		if(_CameraManager != null)
 		{
-			SetCamera(Define.eViewUICameraPosition.CHARACTER_DETAIL);
+			SetCamera(Define.eViewUICameraPosition.CharacterDetail);
 
 			_CameraManager.SetEnable(true);
 
@@ -333,7 +333,7 @@ public class ViewUIManager : NrTSingleton<ViewUIManager>
 	{
 		if(_CameraManager != null)
 		{
-			SetCamera(Define.eViewUICameraPosition.CHARACTER_EMPLOY);
+			SetCamera(Define.eViewUICameraPosition.Employ);
 
 			_CameraManager.SetEnable(true);
 
@@ -365,7 +365,7 @@ public class ViewUIManager : NrTSingleton<ViewUIManager>
 	{
 		if(_CameraManager != null)
 		{
-			SetCamera(Define.eViewUICameraPosition.LOBBY_STAGE);
+			SetCamera(Define.eViewUICameraPosition.LobbyStage);
 
 			_CameraManager.SetEnable(true);
 			
@@ -382,17 +382,17 @@ public class ViewUIManager : NrTSingleton<ViewUIManager>
 		{
 	 		RenderSettings.fogStartDistance = 13.0f;
 	 		RenderSettings.fogEndDistance = 25.0f;
-	 		RenderSettings.fogColor = ( Color32 )ShaderUtility.NewHSV( 56, 74, 99 );
+	 		RenderSettings.fogColor = ( Color32 )ShaderUtility.NewHSV( 56, 74, 99, 255 );
 		}
 		else
 		{
 
 	 		RenderSettings.fogStartDistance = 15.0f;
 	 		RenderSettings.fogEndDistance = 25.0f;
-	 		RenderSettings.fogColor = ( Color32 )ShaderUtility.NewHSV( 143, 189, 253 );
+	 		RenderSettings.fogColor = ( Color32 )ShaderUtility.NewHSV( 143, 189, 253, 255 );
 		}	
-		NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow( QualityManager.eShadow.LOBBY);
-		NrTSingleton<QualityManager>.Instance.ShowEnvironmentWind( QualityManager.eWind.LOBBY );
+		NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow( QualityManager.eShadow.LOBBY, true);
+		NrTSingleton<QualityManager>.Instance.ShowEnvironmentWind( QualityManager.eWind.LOBBY, true );
 	
 		NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow( QualityManager.eShadow.BATTLE, false );
 		NrTSingleton<QualityManager>.Instance.ShowEnvironmentWind( QualityManager.eWind.BATTLE, false );
@@ -450,7 +450,7 @@ public class ViewUIManager : NrTSingleton<ViewUIManager>
 				_ImageEffect.isOn[ (int)(2) ] = true; // - 블룸 (밝게 빛처럼 보여지는 효과)
 				_ImageEffect.isOn[ (int)(1) ] = true; // - 색보정 ;
 
-				QualityManager.eColorCurves msCurve = ScreenUtility.IsLobbyNight ? QualityManager.eColorCurves.LAUNCHING_NIGHT : QualityManager.eColorCurves.LAUNCHING;
+				QualityManager.eColorCurves msCurve = ScreenUtility.IsLobbyNight ? QualityManager.eColorCurves.eTeamEdit_Night : QualityManager.eColorCurves.eTeamEdit_Day;
 
 				if ( _eColorCurves != msCurve )
 				{
@@ -527,7 +527,7 @@ public class ViewUIManager : NrTSingleton<ViewUIManager>
 				_ImageEffect.isOn[ (int)(2) ] = true; // - 블룸 (밝게 빛처럼 보여지는 효과)
 				_ImageEffect.isOn[ (int)(1) ] = true; // - 색보정 ;
 
-				QualityManager.eColorCurves msCurve = ScreenUtility.IsLobbyNight ? QualityManager.eColorCurves.LAUNCHING_NIGHT : QualityManager.eColorCurves.LAUNCHING;
+				QualityManager.eColorCurves msCurve = ScreenUtility.IsLobbyNight ? QualityManager.eColorCurves.eTeamEdit_Night : QualityManager.eColorCurves.eTeamEdit_Day;
 
 				if ( _eColorCurves != msCurve )
 				{
@@ -592,9 +592,9 @@ public class ViewUIManager : NrTSingleton<ViewUIManager>
 				_ImageEffect.isOn[ (int)(2) ] = true; // - 블룸 (밝게 빛처럼 보여지는 효과)
 				_ImageEffect.isOn[ (int)(1) ] = true; // - 색보정 ;
 
-				if ( _eColorCurves != QualityManager.eColorCurves.SMITH )
+				if ( _eColorCurves != QualityManager.eColorCurves.eItem_Upgrade )
 				{
-					_eColorCurves = QualityManager.eColorCurves.SMITH;
+					_eColorCurves = QualityManager.eColorCurves.eItem_Upgrade;
 
 					CurvesData.ExportData data = NrTSingleton<QualityManager>.Instance.GetColorCurve( _eColorCurves );
 					_ImageEffect.LoadCurvesData( data );
@@ -661,9 +661,9 @@ public class ViewUIManager : NrTSingleton<ViewUIManager>
 
 				_ImageEffect.isOn[ (int)(1) ] = true; // - 색보정 ;
 
-				if ( _eColorCurves != QualityManager.eColorCurves.PUB )
+				if ( _eColorCurves != QualityManager.eColorCurves.ePub )
 				{
-					_eColorCurves = QualityManager.eColorCurves.PUB;
+					_eColorCurves = QualityManager.eColorCurves.ePub;
 
 					CurvesData.ExportData data = NrTSingleton<QualityManager>.Instance.GetColorCurve( _eColorCurves );
 					_ImageEffect.LoadCurvesData( data );
@@ -718,9 +718,9 @@ public class ViewUIManager : NrTSingleton<ViewUIManager>
 				_ImageEffect.isOn[ (int)(2) ] = true; // - 블룸 (밝게 빛처럼 보여지는 효과)
 				_ImageEffect.isOn[ (int)(1) ] = true; // - 색보정 ;
 
-				if ( _eColorCurves != QualityManager.eColorCurves.BARRACKS )
+				if ( _eColorCurves != QualityManager.eColorCurves.eBarrack_Inner )
 				{
-					_eColorCurves = QualityManager.eColorCurves.BARRACKS;
+					_eColorCurves = QualityManager.eColorCurves.eBarrack_Inner;
 
 					CurvesData.ExportData data = NrTSingleton<QualityManager>.Instance.GetColorCurve( _eColorCurves );
 					_ImageEffect.LoadCurvesData( data );
@@ -782,9 +782,9 @@ public class ViewUIManager : NrTSingleton<ViewUIManager>
 				_ImageEffect.isOn[ (int)(2) ] = true; // - 블룸 (밝게 빛처럼 보여지는 효과)
 				_ImageEffect.isOn[ (int)(1) ] = true; // - 색보정 ;
 
-				if ( _eColorCurves != QualityManager.eColorCurves.GUILD_CAMP )
+				if ( _eColorCurves != QualityManager.eColorCurves.eGuild_Camp )
 				{
-					_eColorCurves = QualityManager.eColorCurves.GUILD_CAMP;
+					_eColorCurves = QualityManager.eColorCurves.eGuild_Camp;
 
 					CurvesData.ExportData data = NrTSingleton<QualityManager>.Instance.GetColorCurve( _eColorCurves );
 					_ImageEffect.LoadCurvesData( data );
@@ -821,7 +821,7 @@ public class ViewUIManager : NrTSingleton<ViewUIManager>
 	{
 		if(_CameraManager != null)
 		{
-			SetCamera(Define.eViewUICameraPosition.VOTE_CUTSCENE);
+			SetCamera(Define.eViewUICameraPosition.CutScene);
 
 			_CameraManager.SetEnable(true);
 
@@ -969,10 +969,10 @@ public class ViewUIManager : NrTSingleton<ViewUIManager>
 			{
 				switch( postype )
 				{
-				case Define.eViewUICameraPosition.SMITH_VIEW:		_RotateCamera.ResetValue( RotateCamera.eCameraView.SMITH_VIEW );	break;
-				case Define.eViewUICameraPosition.BARRACKS_VIEW:	_RotateCamera.ResetValue( RotateCamera.eCameraView.BARRACKS_VIEW ); break;
-				case Define.eViewUICameraPosition.PUB_VIEW:			_RotateCamera.ResetValue( RotateCamera.eCameraView.PUB_VIEW );		break;
-				case Define.eViewUICameraPosition.GUILD_CAMP:		_RotateCamera.ResetValue( RotateCamera.eCameraView.GUILD_CAMP );	break;
+				case Define.eViewUICameraPosition.Smithy:		_RotateCamera.ResetValue( RotateCamera.eCameraView.SMITH_VIEW );	break;
+				case Define.eViewUICameraPosition.Barrack:	_RotateCamera.ResetValue( RotateCamera.eCameraView.BARRACKS_VIEW ); break;
+				case Define.eViewUICameraPosition.Pub:			_RotateCamera.ResetValue( RotateCamera.eCameraView.PUB_VIEW );		break;
+				case Define.eViewUICameraPosition.GuildCamp:		_RotateCamera.ResetValue( RotateCamera.eCameraView.GUILD_CAMP );	break;
 				}
 			}
 		}

@@ -28,6 +28,8 @@ public class QualityManager : foundation.NrTSingleton<QualityManager>
         TEAM_EDIT,
         HERO_MANAGEMENT,
 		GUILD_CAMP,
+        BATTLE,
+        SCENE,
         MAX
     }
 
@@ -36,6 +38,8 @@ public class QualityManager : foundation.NrTSingleton<QualityManager>
         LOBBY = 0,
         TEAM_EDIT,
 		GUILD_CAMP,
+        BATTLE,
+        SCENE,
         MAX
     }
     eQuality _curQuality = eQuality.LOW;
@@ -73,6 +77,7 @@ public class QualityManager : foundation.NrTSingleton<QualityManager>
 
     public enum eColorCurves
     {
+        eNone = -1,
         eCharView = 0,
         eTeamEdit_Day,
         eTeamEdit_Night,
@@ -397,8 +402,8 @@ public class QualityManager : foundation.NrTSingleton<QualityManager>
 
     private void _InitEnvironment()
     {
-        _shadowName = new string[(int)eShadow.MAX] { "@map/shadow", "@map_edit/shadow", "@map_char/shadow", "@map_guild_camp/shadow" };
-        _windName = new string[(int)eWind.MAX] { "@map/wind", "@map_edit/wind", "@map_guild_camp/wind"};
+        _shadowName = new string[(int)eShadow.MAX] { "@map/shadow", "@map_edit/shadow", "@map_char/shadow", "@map_guild_camp/shadow", "@map_battle/shadow", "@map_scene/shadow" };
+        _windName = new string[(int)eWind.MAX] { "@map/wind", "@map_edit/wind", "@map_guild_camp/wind", "@map_battle/wind", "@map_scene/wind"};
     }
 
     private GameObject _FindEnvironmentShadow(eShadow eType)

@@ -391,6 +391,8 @@ public static class Define
 		Barrack,
 		GuildCamp,
 		Pub,
+		//! 로비 스테이지
+		LobbyStage,
 
 		Max
 	};

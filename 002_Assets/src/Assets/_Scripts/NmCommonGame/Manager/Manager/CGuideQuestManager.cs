@@ -1,5 +1,4 @@
 using Teldetec.COMMON;
-using Teldetec.Framework.Tool;
 using PROTOCOL.GAME.ID;
 using System;
 using UnityEngine;
