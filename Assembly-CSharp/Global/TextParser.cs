@@ -49,6 +49,17 @@ public class TextParser : NrTSingleton<TextParser>
 		}
 	}
 
+	/// <summary>The NGUI color code that starts a text of this color ("[ffcc00]").</summary>
+	public string GetTextColor(TextColorType eColor)
+	{
+		switch (eColor)
+		{
+			case TextColorType.BASIC_YELLOW: return "[ffcc00]";
+			case TextColorType.BASIC_DARK_RED: return "[b40000]";
+		}
+		return "[ffffff]";
+	}
+
 	/// <summary>The text without its NGUI color codes ("[ffffff]", "[-]").</summary>
 	public string RemoveString(string strSource)
 	{

@@ -80,6 +80,17 @@ public class UIForm : MonoBehaviour
         gameObject.SetActive(false);
     }
 
+    // Shows or hides the form's object only, without the open/close work of the form (another form lies over it for a while).
+    public void JustShow()
+    {
+        gameObject.SetActive(true);
+    }
+
+    public void JustHide()
+    {
+        gameObject.SetActive(false);
+    }
+
     protected virtual void Update()
     {
         UpdateForm();

@@ -1222,7 +1222,7 @@ public class UIBattleTeamEdit : UIForm
                         req.GuildID             = User.Instance.GetGuildID();
                         req.BattleIndex         = info.i16BattleIndex;
 
-                        SendPacket.GetInstance().SendObject(ID.ePACKET_ID.C2G_GUILD_PARTY_BATTLE_START_REQ, req);
+                        SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.C2G_GUILD_PARTY_BATTLE_START_REQ, req);
 
                         ObjectPools.Release(req);
                     }
@@ -1239,7 +1239,7 @@ public class UIBattleTeamEdit : UIForm
 
                 Debug.LogError("GS_RAID_PARTY_CREATE_REQ : " + req.BattleMapID + " , " + req.FloorID + " , " + req.DifficultyLevel);
 
-                SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_RAID_PARTY_CREATE_REQ, req);
+                SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_RAID_PARTY_CREATE_REQ, req);
 
                 ObjectPools.Release(req);
             }
@@ -1862,12 +1862,12 @@ public class UIBattleTeamEdit : UIForm
                         req.i64Unique = _raidPartyUnique;
                         req.OutUserID = User.Instance.UserID;
                         TKMarshal.StringChar(User.Instance.Name, ref req.OutUserName);
-                        SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_RAIDPARTY_OUT_REQ, req);
+                        SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_RAIDPARTY_OUT_REQ, req);
                         ObjectPools.Release(req);                  
 
                         GS_RAIDCANCEL_REQ cancelReq = ObjectPools.Acquire<GS_RAIDCANCEL_REQ>();
                         cancelReq.param = 0;
-                        SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_RAIDCANCEL_REQ, cancelReq);
+                        SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_RAIDCANCEL_REQ, cancelReq);
                         ObjectPools.Release(cancelReq);                                            
 
                         Close();
@@ -1927,7 +1927,7 @@ public class UIBattleTeamEdit : UIForm
 
                     GS_RAIDCANCEL_REQ raidCancelReq = ObjectPools.Acquire<GS_RAIDCANCEL_REQ>();
                     raidCancelReq.param = 0;
-                    SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_RAIDCANCEL_REQ, raidCancelReq);
+                    SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_RAIDCANCEL_REQ, raidCancelReq);
                     ObjectPools.Release(raidCancelReq);
 
                     clHeroInfo teamLeader = ObjectPools.Acquire<clHeroInfo>();
@@ -2609,7 +2609,7 @@ public class UIBattleTeamEdit : UIForm
                     req.byPalyerNum = 6;
                     req.ClientNowTimeTick = DateTime.Now.Ticks;
 
-                    SendPacket.GetInstance().SendObject(ID.ePACKET_ID.C2G_PVP_BATTLE_ADDUSER_REQ, req);
+                    SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.C2G_PVP_BATTLE_ADDUSER_REQ, req);
                     ObjectPools.Release(req);
 
                     UIFormManager.Instance.OpenUIForm<UIPVP_MatchingStandby>("Battle_PVP_Matching_StandBy", TsLoadRequest.LoadType.None, "UI Root (2D)");
@@ -2630,7 +2630,7 @@ public class UIBattleTeamEdit : UIForm
                         req.PartyUnique = _raidPartyUnique;
                         req.state = (Int16)RAIDPARTY_MEMBER_STATE.RAIDPARTY_STATE_WAIT;
                         req.byStartNow = 0;                        
-                        SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_RAID_PARTY_USER_STATE_CHANGE_REQ, req);
+                        SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_RAID_PARTY_USER_STATE_CHANGE_REQ, req);
                         ObjectPools.Release(req);
                     }
                     else
@@ -2647,7 +2647,7 @@ public class UIBattleTeamEdit : UIForm
                         req.ClientNowTimeTick = DateTime.Now.Ticks;
                         req.byRaidPartyType = 0;
                         req.RaidUnique = 0;
-                        SendPacket.GetInstance().SendObject(ID.ePACKET_ID.C2G_ADDRAIDBATTLEROOM_REQ, req);
+                        SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.C2G_ADDRAIDBATTLEROOM_REQ, req);
                         ObjectPools.Release(req);
                     }
                 }
@@ -2669,7 +2669,7 @@ public class UIBattleTeamEdit : UIForm
                 req.ClientNowTimeTick = DateTime.Now.Ticks;
                 req.byRaidPartyType = 0;
                 req.RaidUnique = 0;
-                SendPacket.GetInstance().SendObject(ID.ePACKET_ID.C2G_ADDRAIDBATTLEROOM_REQ, req);
+                SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.C2G_ADDRAIDBATTLEROOM_REQ, req);
                 ObjectPools.Release(req);
             }
 
@@ -2758,7 +2758,7 @@ public class UIBattleTeamEdit : UIForm
         {
             GS_RAIDCANCEL_REQ req = ObjectPools.Acquire<GS_RAIDCANCEL_REQ>();
             req.param = 0;
-            SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_RAIDCANCEL_REQ, req);
+            SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_RAIDCANCEL_REQ, req);
             ObjectPools.Release(req);
 
             _btnBattleStart.onClick.Clear();
@@ -2924,7 +2924,7 @@ public class UIBattleTeamEdit : UIForm
                     req.FloorUnique = _iFloor;
                     req.DifficultyLevel = _iDifficultLevel;
 
-                    SendPacket.GetInstance().SendObject(ID.ePACKET_ID.C2G_BATTLE_ROOM_CREATE_CHECK_REQ, req);
+                    SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.C2G_BATTLE_ROOM_CREATE_CHECK_REQ, req);
                     ObjectPools.Release(req);
 
                     m_bSendCreateBattle = true;
@@ -2959,7 +2959,7 @@ public class UIBattleTeamEdit : UIForm
 					req.ClientNowTimeTick	= COMMON_Type.GetNowTimeTicks();
 					req.BattleIndex			= clInfo.i16BattleIndex;
 					
-					SendPacket.GetInstance().SendObject(ID.ePACKET_ID.C2G_GUILD_BATTLE_START_REQ, req);
+					SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.C2G_GUILD_BATTLE_START_REQ, req);
 					ObjectPools.Release(req);
 				}
 				else
@@ -3002,7 +3002,7 @@ public class UIBattleTeamEdit : UIForm
 							req.PartyUnique = _raidPartyUnique;
 							req.state = (Int16)RAIDPARTY_MEMBER_STATE.RAIDPARTY_STATE_WAIT;
 							req.byStartNow = 0;
-							SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_RAID_PARTY_USER_STATE_CHANGE_REQ, req);
+							SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_RAID_PARTY_USER_STATE_CHANGE_REQ, req);
 							ObjectPools.Release(req);
 						}
 						else
@@ -3014,7 +3014,7 @@ public class UIBattleTeamEdit : UIForm
 							req.ClientNowTimeTick = DateTime.Now.Ticks;
 							req.byRaidPartyType = 1;
 							req.RaidUnique = 0;
-							SendPacket.GetInstance().SendObject(ID.ePACKET_ID.C2G_ADDRAIDBATTLEROOM_REQ, req);
+							SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.C2G_ADDRAIDBATTLEROOM_REQ, req);
 							ObjectPools.Release(req);
 						}
 					}
@@ -3027,7 +3027,7 @@ public class UIBattleTeamEdit : UIForm
 						req.ClientNowTimeTick = DateTime.Now.Ticks;
 						req.byRaidPartyType = 0;
 						req.RaidUnique = 0;
-						SendPacket.GetInstance().SendObject(ID.ePACKET_ID.C2G_ADDRAIDBATTLEROOM_REQ, req);
+						SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.C2G_ADDRAIDBATTLEROOM_REQ, req);
 						ObjectPools.Release(req);
 					}
 				}
@@ -3045,7 +3045,7 @@ public class UIBattleTeamEdit : UIForm
         req.byBattleType = (byte)this._eBattleType;
         req.byPalyerNum = 1; //길드전에서는 offSet 으로 사용하며 1로 설정한다.
         req.ClientNowTimeTick = DateTime.Now.Ticks;
-        SendPacket.GetInstance().SendObject(ID.ePACKET_ID.C2G_PVP_BATTLE_ADDUSER_REQ, req);
+        SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.C2G_PVP_BATTLE_ADDUSER_REQ, req);
         ObjectPools.Release(req);
     }
 
@@ -3064,7 +3064,7 @@ public class UIBattleTeamEdit : UIForm
             req.byPalyerNum = 1;
             req.ClientNowTimeTick = DateTime.Now.Ticks;
             
-            SendPacket.GetInstance().SendObject(ID.ePACKET_ID.C2G_PVP_BATTLE_ADDUSER_REQ, req);
+            SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.C2G_PVP_BATTLE_ADDUSER_REQ, req);
             ObjectPools.Release(req);
         }
         else if (_eBattleType == eBattleRoomType.RAID_MULTI)
@@ -3081,7 +3081,7 @@ public class UIBattleTeamEdit : UIForm
             req.ClientNowTimeTick = DateTime.Now.Ticks;
             req.byRaidPartyType = 1;
             req.RaidUnique = 0;
-            SendPacket.GetInstance().SendObject(ID.ePACKET_ID.C2G_ADDRAIDBATTLEROOM_REQ, req);
+            SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.C2G_ADDRAIDBATTLEROOM_REQ, req);
             ObjectPools.Release(req);
         }               
     }
@@ -3113,7 +3113,7 @@ public class UIBattleTeamEdit : UIForm
         {
             req.state = (int)RAIDPARTY_MEMBER_STATE.RAIDPARTY_STATE_NORMAL;
         }
-        SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_RAID_PARTY_USER_STATE_CHANGE_REQ, req);
+        SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_RAID_PARTY_USER_STATE_CHANGE_REQ, req);
         ObjectPools.Release(req);
     }
 
@@ -4537,7 +4537,7 @@ public class UIBattleTeamEdit : UIForm
             GS_CHANGE_CUR_USE_RUNEPAGEINDEX_REQ req = ObjectPools.Acquire<GS_CHANGE_CUR_USE_RUNEPAGEINDEX_REQ>();
             req.i16CurUseRunePageIndex = i16CurUseRunePageIndex;
 
-            SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_CHANGE_CUR_USE_RUNEPAGEINDEX_REQ, req);
+            SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_CHANGE_CUR_USE_RUNEPAGEINDEX_REQ, req);
             ObjectPools.Release(req);
 
             m_bSendChangeCurUseRunePageIndex = true;
@@ -4623,7 +4623,7 @@ public class UIBattleTeamEdit : UIForm
         req.i64Unique = _raidPartyUnique;
         req.OutUserID = _outRaidMemberData.UserID;
         req.OutUserName = _outRaidMemberData.name;
-        SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_RAIDPARTY_OUT_REQ, req);
+        SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_RAIDPARTY_OUT_REQ, req);
         ObjectPools.Release(req);
     }
 	
@@ -4789,7 +4789,7 @@ public class UIBattleTeamEdit : UIForm
         {
             req.IsAi = false;
         }
-        SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_PARTY_AI_SLOT_CHANGE_REQ, req);
+        SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_PARTY_AI_SLOT_CHANGE_REQ, req);
         ObjectPools.Release(req);
     }
 

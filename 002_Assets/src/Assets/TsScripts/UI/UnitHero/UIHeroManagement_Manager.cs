@@ -1566,7 +1566,7 @@ public class UIHeroManagement_Manager : foundation.NrTSingleton<UIHeroManagement
 		if( false == foundation.NrTSingleton<ContentLimit>.Instance.IsHeroUnlockLimit() )
 		{
 			GS_HEROUNLOCK_INFO_REQ req = ObjectPools.Acquire<GS_HEROUNLOCK_INFO_REQ>();
-			PROTOCOL.SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_HEROUNLOCK_INFO_REQ, req);
+			PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_HEROUNLOCK_INFO_REQ, req);
 			ObjectPools.Release(req);
 
 			_uiHeroHire.Open();

@@ -373,11 +373,11 @@ public class UIHeroManagement_HeroHireCard : MonoBehaviour
 	    	long lHaveItem = User.Instance.ItemInventory.GetItemNumByItemTypeItemUnique( _item.eItemType, nrUnlockInfo.i32NeedItemUnique );
 			if( lHaveItem >= nrUnlockInfo.i64NeddItemNum)
 			{
-				strPrefix = NrTSingleton<CTextParser>.Instance.GetTextColor( TextColorType.BASIC_YELLOW );
+				strPrefix = NrTSingleton<TextParser>.Instance.GetTextColor( TextColorType.BASIC_YELLOW );
 			}
 			else
 			{
-				strPrefix = NrTSingleton<CTextParser>.Instance.GetTextColor( TextColorType.BASIC_DARK_RED );
+				strPrefix = NrTSingleton<TextParser>.Instance.GetTextColor( TextColorType.BASIC_DARK_RED );
 			}
 
 			string strUIText = string.Empty;
@@ -608,9 +608,9 @@ public class UIHeroManagement_HeroHireCard : MonoBehaviour
 		{
 			string strPrefix = string.Empty;
 			if( bClearCondition )
-				strPrefix = NrTSingleton<CTextParser>.Instance.GetTextColor( TextColorType.BASIC_YELLOW );
+				strPrefix = NrTSingleton<TextParser>.Instance.GetTextColor( TextColorType.BASIC_YELLOW );
 			else
-				strPrefix = NrTSingleton<CTextParser>.Instance.GetTextColor( TextColorType.BASIC_DARK_RED );
+				strPrefix = NrTSingleton<TextParser>.Instance.GetTextColor( TextColorType.BASIC_DARK_RED );
 
 			strText = string.Format("{0}{1}",strPrefix, strTextUnlockCondition );
 		}

@@ -7,6 +7,7 @@ using Teldetec.Framework.Stage;
 using Teldetec.Framework;
 using Teldetec.Memory;
 using Teldetec.COMMON;
+using foundation;
 
 public class UIHeroManagement_WearableItem : MonoBehaviour
 {
@@ -78,7 +79,7 @@ public class UIHeroManagement_WearableItem : MonoBehaviour
 	
 	public void SetGridData(object[] obj)
 	{
-		WearableItemInfo item = obj[(int)Scroll2D_Arg.HORIZONTAL_COUNT] as WearableItemInfo;
+		WearableItemInfo item = obj[1] as WearableItemInfo;
 		if (item == null)
 		{
 			_ItemInfo.Init();

@@ -462,7 +462,7 @@ public class UIHeroManagement_Constellation_HeroList : CMovePanel
             pSoldierInfo._HeroSortData.Kind = pHeroInfo.Kind;
             pSoldierInfo._HeroSortData.i64HeroID = pHeroInfo.i64HeroID;
             pSoldierInfo._HeroSortData.FightPower = pHeroInfo.i32FightPower;
-            pSoldierInfo._HeroSortData.Level = (int)pHeroInfo.i16Level;
+            pSoldierInfo._HeroSortData.Level = pHeroInfo.i16Level;
             pSoldierInfo._HeroSortData.byGrade = pHeroInfo.GetGrade();
             pSoldierInfo._HeroSortData.i32HeroRarity = pHeroInfo.byRarity;
 

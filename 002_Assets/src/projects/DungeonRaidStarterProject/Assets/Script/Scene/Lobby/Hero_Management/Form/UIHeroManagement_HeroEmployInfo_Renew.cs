@@ -852,7 +852,7 @@ public class UIHeroManagement_HeroEmployInfo_Renew : UIForm
 			return;
 		}
 		
-		HeroDetailInfo HeroDetailInfo = Core.Memory.ObjectPools.Acquire<HeroDetailInfo>();
+		HeroDetailInfo HeroDetailInfo = Core.Memory.ObjectPools.Acquire<global::HeroDetailInfo>();
 		User.Instance.HerosInvetory.GetHero_Ability(	ref HeroDetailInfo.ItemAbility,
 		                                                ref HeroDetailInfo.CharAbility,
 		                                                1,
