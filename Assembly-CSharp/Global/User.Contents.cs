@@ -51,4 +51,25 @@ public partial class User
         long i64Value = GetUserSubDataValue((eUSERSUBDATA_TYPE)((int)eUSERSUBDATA_TYPE.HERO_UNLOCK_INFO_0 + i32Data));
         return (i64Value & (1L << (i32Bit % 64))) != 0;
     }
+
+    /// <summary>Every condition of the unlock has reached its value.</summary>
+    public bool CheckHeroUnlockContidion(NrTableHero_Unlock_Info unlockInfo)
+    {
+        if (unlockInfo == null)
+        {
+            return false;
+        }
+        for (int i = 0; i < unlockInfo.i16ConditionUnique.Length; ++i)
+        {
+            if (unlockInfo.i16ConditionUnique[i] <= 0)
+            {
+                continue;
+            }
+            if (IsHeroUnlockConditionComplete(unlockInfo.i16ConditionUnique[i], unlockInfo.i64ConditionValue[i]) > 0)
+            {
+                return false;
+            }
+        }
+        return true;
+    }
 }

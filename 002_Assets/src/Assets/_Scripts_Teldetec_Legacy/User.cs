@@ -12,6 +12,7 @@ using ID = PROTOCOL.GAME.ID;
 
 public partial class User : MonoBehaviour
 {
+    public NewDepravityTempleManager m_NewDepravityTempleManager = new NewDepravityTempleManager();
     public void ShowGuildProduceInfo()
     {
         UIIndoorStore uiindoorStore = UIFormManager.Instance.FindUIForm<UIIndoorStore>("Lobby_Indoor_Shop2");

@@ -16,6 +16,7 @@ using ID = PROTOCOL.GAME.ID;
 //==================================================
 public partial class User : MonoBehaviour
 {
+    public CHerosInventory HerosInvetory = new CHerosInventory();
     #region ScenarioRankReward
     public void InitScenarioRankReward()
 	{

@@ -10,6 +10,9 @@ using ID = PROTOCOL.GAME.ID;
 
 public partial class User : MonoBehaviour
 {
+	public CPackageData PackageData = new CPackageData();
+	public BattleRoomReLoad BattleReLaod = new BattleRoomReLoad();
+	public ReserveItemRandomEffect m_ReserveItemRandomEffect = new ReserveItemRandomEffect();
 	public class PACKET_SEND_INFO
 	{
 		public ID.ePACKET_ID ePacketID;

@@ -25,6 +25,8 @@ using ID = PROTOCOL.GAME.ID;
 /// </remarks>
 public partial class User : MonoBehaviour
 {
+    public CAchievementManager AchievementManager = new CAchievementManager();
+    public CGuideQuestManager GuideQuestManager = new CGuideQuestManager();
     public bool Send_GS_ATTENDANCE_REWARD_REQ( byte byAttendanceType )
     {
         GS_ATTENDANCE_REWARD_REQ packet = Core.Memory.ObjectPools.Acquire<GS_ATTENDANCE_REWARD_REQ>();

@@ -10,6 +10,9 @@ using PROTOCOL.GAME.ID;
 
 public partial class User
 {
+    public CInventory ItemInventory = new CInventory();
+    public CFriendManager FriendManager = new CFriendManager();
+    public CMailManager MailManager = new CMailManager();
     #region Agit
     public Agit_Inventory_Item GetAgitInventoryItem(int i32ItemUnique)
     {
