@@ -25,10 +25,14 @@ namespace ScrollGrid
 
 		private void Awake()
 		{
-			Initialize();
+			MakeParts();
 		}
 
-		public void Initialize()
+		// true once a form has filled the grid with Init
+		public bool Initialize { get { return _isInit; } }
+		private bool _isInit = false;
+
+		private void MakeParts()
 		{
 			if (_initializer != null)
 				return;
@@ -42,12 +46,13 @@ namespace ScrollGrid
 
 		public void Init(List<object> dataList = null, GameObject objPrefab = null)
 		{
-			Initialize();
+			MakeParts();
 
 			if (dataList == null)
 				dataList = new List<object>();
 
 			_initializer.Init(dataList, objPrefab);
+			_isInit = true;
 
 			_panel = NGUITools.FindInParents<UIPanel>(gameObject);
 			if (_panel != null)
@@ -56,7 +61,7 @@ namespace ScrollGrid
 
 		public void InsertRange(int index, List<object> dataList)
 		{
-			Initialize();
+			MakeParts();
 			_dataManager.InsertRange(index, dataList);
 
 			if (_rollingObjManager != null)
@@ -65,7 +70,7 @@ namespace ScrollGrid
 
 		public void RemoveRange(int index, int count)
 		{
-			Initialize();
+			MakeParts();
 			_dataManager.RemoveRange(index, count);
 
 			if (_rollingObjManager != null)

@@ -18,7 +18,7 @@ namespace Teldetec.COMMON
         public byte LeaderGrade;
         public byte LeaderRarity;
         public int LeaderPower;
-        public byte ReceivePoint;
+        public bool ReceivePoint;
         public long SendPointTime;
 
         public cl_GS_FriendInfo()
@@ -48,7 +48,7 @@ namespace Teldetec.COMMON
             LeaderGrade = 0;
             LeaderRarity = 0;
             LeaderPower = 0;
-            ReceivePoint = 0;
+            ReceivePoint = false;
             SendPointTime = 0;
         }
 

@@ -206,7 +206,7 @@ public class UILobbyChallenge : UIForm
 		}
 
 		User.Instance.IsEnterBuilding = true;
-        User.Instance.ContentsType = Define.eContentsType.CHALLENGE;
+        User.Instance.ContentsType = Define.eContentsType.Challenge;
 
 		if (NrTSingleton<ContentLimit>.Instance.IsLimitWorldRaid())
 		{
@@ -422,7 +422,7 @@ public class UILobbyChallenge : UIForm
         User.Instance.Send_GS_RAIDMAPOPEN_REQ(Teldetec.COMMON.RaidMapOpenType.GUILD_RAID);
 
 		// 입장시 연출
-		if (User.Instance.ShortCutInfo.eEnterBuildingType == Define.eBuildingType.MAZE_BATTLE)
+		if (User.Instance.ShortCutInfo.eEnterBuildingType == Define.eBuildingType.Maze)
 		{
 			BtnClick_Maze();
 
@@ -431,12 +431,12 @@ public class UILobbyChallenge : UIForm
 		{
 			BtnClick_HeroDuel();
 		}
-		else if(User.Instance.ShortCutInfo.eEnterBuildingType == Define.eBuildingType.DEPRAVITY_TEMPLE)
+		else if(User.Instance.ShortCutInfo.eEnterBuildingType == Define.eBuildingType.DepravityTemple)
 		{
 			BtnClick_DepravityTemple();
 		}
 
-		User.Instance.ShortCutInfo.eEnterBuildingType = Define.eBuildingType.CHALLENGE_MODE;
+		User.Instance.ShortCutInfo.eEnterBuildingType = Define.eBuildingType.PVP;
 	}
 
 	public void SetNonClickCollider(bool isActive)
@@ -449,7 +449,7 @@ public class UILobbyChallenge : UIForm
         if (Expedition_Sprite_Locked.activeSelf == true)
             return;
 
-        User.Instance.ContentsType = Define.eContentsType.EXPEDITION;
+        User.Instance.ContentsType = Define.eContentsType.Challenge_Expedition;
         UIFormManager.Instance.OpenUIForm<UIExpedition_Info>("Expedition_Info", TsLoadRequest.LoadType.None, "UI Root (2D)");
     }
 
@@ -458,7 +458,7 @@ public class UILobbyChallenge : UIForm
 		if (PVP_HeroDuel_Sprite_Locked.activeSelf == true)
 			return;
 
-        User.Instance.ContentsType = Define.eContentsType.PVP;
+        User.Instance.ContentsType = Define.eContentsType.Challenge_PVP;
 
 		UIPVP_LobbyMain Obj = UIFormManager.Instance.GetUIForm<UIPVP_LobbyMain>("PVP_LOBBY_MAIN", "UI Root (2D)", TsLoadRequest.LoadType.None);
 
@@ -479,7 +479,7 @@ public class UILobbyChallenge : UIForm
         if (DepravityTemple_Sprite_Locked.activeSelf == true)
             return;
 
-		User.Instance.ContentsType = Define.eContentsType.DEPRAVITY_TEMPLE;
+		User.Instance.ContentsType = Define.eContentsType.Challenge_DepravityTemple;
 		{
 			PROTOCOL.GAME.GS_DUNGEON_ELEMENT_DATA_REQ packet = Core.Memory.ObjectPools.Acquire<PROTOCOL.GAME.GS_DUNGEON_ELEMENT_DATA_REQ>();
 			PROTOCOL.SendPacket.GetInstance().SendObject(862, packet);
@@ -517,7 +517,7 @@ public class UILobbyChallenge : UIForm
         if (WeeklyRaidSprite_Locked.activeSelf == true)
             return;
 
-		User.Instance.ContentsType = Define.eContentsType.DAY_RAID;
+		User.Instance.ContentsType = Define.eContentsType.Challenge_Raid_Day;
 		UIEnterBattle_Raid Raid_WeekEnter = UIFormManager.Instance.GetUIForm<UIEnterBattle_Raid>("PVP_RAID_ENTERBATTLE", "UI Root (2D)", TsLoadRequest.LoadType.None);
 
 		if ( Raid_WeekEnter != null && Raid_WeekEnter.isActiveAndEnabled == false)
@@ -533,7 +533,7 @@ public class UILobbyChallenge : UIForm
 		if (WorldRaidSprite_Locked.activeSelf == true)
 			return;
 
-		User.Instance.ContentsType = Define.eContentsType.WORLD_RAID;
+		User.Instance.ContentsType = Define.eContentsType.Challenge_Raid_World;
 
 		UIRaid_WorldSelect Raid_WorldSelect = UIFormManager.Instance.OpenUIForm<UIRaid_WorldSelect>("WorldRaid_Select", TsLoadRequest.LoadType.None, "UI Root (2D)");
 
@@ -570,7 +570,7 @@ public class UILobbyChallenge : UIForm
             uIlobby.SetActionPower(Teldetec.COMMON.eACTIONPOWER_TYPE.CONTENT, false);
 
         UIFormManager.Instance.MoveBackTitle();
-		User.Instance.ContentsType = Define.eContentsType.NONE;
+		User.Instance.ContentsType = Define.eContentsType.None;
 
         NrTSingleton<NrChattingManager>.Instance.InitChattingUI();
 

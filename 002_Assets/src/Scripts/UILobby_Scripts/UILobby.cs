@@ -328,7 +328,7 @@ public class UILobby : MonoBehaviour
 		}
 
 		int tCurrentStageID = InHouse.Framework.StageSystem.GetCurrentStageID();
-		if( tCurrentStageID == (int)eSCENE.LOBBY )
+		if( tCurrentStageID == (int)Stage.eSTAGELIST.Lobby )
 			_mainCamera.gameObject.SetActive(bactive);
 
 		if (bactive)		UIFormManager.Instance.OpenUIForm<UINames>("NAMES", TsLoadRequest.LoadType.None, "UI Root (2D)");
@@ -518,7 +518,7 @@ public class UILobby : MonoBehaviour
 		GS_RAID_PARTY_INVITE_REFUSAL_REQ refusal = Core.Memory.ObjectPools.Acquire<GS_RAID_PARTY_INVITE_REFUSAL_REQ>();
 		refusal.PartyUnique = this._raidUnique;
 		refusal.PartyResResult = 270;
-		SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_RAID_PARTY_INVITE_REFUSAL_REQ, refusal);
+		SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_RAID_PARTY_INVITE_REFUSAL_REQ, refusal);
 		Core.Memory.ObjectPools.Release( refusal );
 	}
 
@@ -540,7 +540,7 @@ public class UILobby : MonoBehaviour
 		refusal.BattleMapID	= this._raidMapid;
 		
 
-		SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_RAID_PARTY_ADD_REQ, refusal);
+		SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_RAID_PARTY_ADD_REQ, refusal);
 		Core.Memory.ObjectPools.Release( refusal );
 	}
 	
@@ -672,13 +672,13 @@ public class UILobby : MonoBehaviour
 	{
 		switch( eBuildingType )
 		{
-		case	Define.eBuildingType.Challenge:		TsAudioManager.Container.RequestAudioClip( "UI_SFX", "MAINMENU", "CHALLENGE-MODE",	new PostProcPerItem( NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay ) );	break;
+		case	Define.eBuildingType.PVP:		TsAudioManager.Container.RequestAudioClip( "UI_SFX", "MAINMENU", "CHALLENGE-MODE",	new PostProcPerItem( NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay ) );	break;
 		case	Define.eBuildingType.Shop:			TsAudioManager.Container.RequestAudioClip( "UI_SFX", "MAINMENU", "SHOP",			new PostProcPerItem( NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay ) );	break;
 		case	Define.eBuildingType.Inventory:		TsAudioManager.Container.RequestAudioClip( "UI_SFX", "INTOWN", "INVENTORY",			new PostProcPerItem( NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay ) );	break;
-		case	Define.eBuildingType.Post:			TsAudioManager.Container.RequestAudioClip( "UI_SFX", "INTOWN", "MAILBOX", 			new PostProcPerItem( NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay ) );	break;
-		case	Define.eBuildingType.Smithy:		TsAudioManager.Container.RequestAudioClip( "UI_SFX", "MAINMENU", "BLACKSMITH",		new PostProcPerItem( NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay ) );	break;
+		case	Define.eBuildingType.MailBox:			TsAudioManager.Container.RequestAudioClip( "UI_SFX", "INTOWN", "MAILBOX", 			new PostProcPerItem( NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay ) );	break;
+		case	Define.eBuildingType.BlackSmith:		TsAudioManager.Container.RequestAudioClip( "UI_SFX", "MAINMENU", "BLACKSMITH",		new PostProcPerItem( NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay ) );	break;
 		case	Define.eBuildingType.Barracks:		TsAudioManager.Container.RequestAudioClip( "UI_SFX", "MAINMENU", "BARRACKS",		new PostProcPerItem( NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay ) );	break;
-		case	Define.eBuildingType.Inn:			TsAudioManager.Container.RequestAudioClip( "UI_SFX", "MAINMENU", "PUB",				new PostProcPerItem( NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay ) );	break;
+		case	Define.eBuildingType.Pub:			TsAudioManager.Container.RequestAudioClip( "UI_SFX", "MAINMENU", "PUB",				new PostProcPerItem( NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay ) );	break;
 		case	Define.eBuildingType.SecretStore:	TsAudioManager.Container.RequestAudioClip( "UI_SFX", "MAINMENU", "PUB",				new PostProcPerItem( NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay ) );	break;
 		}
 	}
@@ -704,17 +704,17 @@ public class UILobby : MonoBehaviour
 			_playBuildingSound(_eBuildingType);
 
 		bool	isNeedSeeOff = false;
-		if(	_eBuildingType == Define.eBuildingType.Smithy		||
+		if(	_eBuildingType == Define.eBuildingType.BlackSmith		||
 			_eBuildingType == Define.eBuildingType.GuildCamp	||
 			_eBuildingType == Define.eBuildingType.Shop			||
-			_eBuildingType == Define.eBuildingType.Inn			||
+			_eBuildingType == Define.eBuildingType.Pub			||
 			_eBuildingType == Define.eBuildingType.SecretStore )
 		{
 			isNeedSeeOff = true;
 		}
 
 		int tCurrentStageID = InHouse.Framework.StageSystem.GetCurrentStageID();
-		if( tCurrentStageID != (int)eSCENE.LOBBY )
+		if( tCurrentStageID != (int)Stage.eSTAGELIST.Lobby )
 			isNeedSeeOff = false;
 		
 		if( isNeedSeeOff )
@@ -725,7 +725,7 @@ public class UILobby : MonoBehaviour
 				UIFormManager.Instance.EnableUITouch(false);
 				OpenBuildingIndoorFadeInOut(false, 2.5f);
 			}
-			else if(_eBuildingType == Define.eBuildingType.Inn &&
+			else if(_eBuildingType == Define.eBuildingType.Pub &&
 				User.Instance._bIsLoaded[1] == false)
 			{
 				UIFormManager.Instance.EnableUITouch(false);
@@ -761,8 +761,8 @@ public class UILobby : MonoBehaviour
 		_fadeInOut = fadeInOut;
 		ScreenUtility.FadeOut(_fadeInOut);
 
-		if(	User.Instance.ShortCutInfo.eEnterBuildingType == Define.eBuildingType.NewAgit ||
-			User.Instance.ShortCutInfo.eEnterBuildingType == Define.eBuildingType.NewAgit2		)
+		if(	User.Instance.ShortCutInfo.eEnterBuildingType == Define.eBuildingType.GuildCamp ||
+			User.Instance.ShortCutInfo.eEnterBuildingType == Define.eBuildingType.GuildCamp		)
 		{
 			Invoke("OpenBuildingIndoor",	fadeInOut);
 		}
@@ -771,7 +771,7 @@ public class UILobby : MonoBehaviour
 			Invoke("OpenBuildingIndoor",	fadeInOut);
 		}	
 		
-		if( BuildingInfo.iUnique == (int)Define.eBuildingType.Inn ||
+		if( BuildingInfo.iUnique == (int)Define.eBuildingType.Pub ||
 			BuildingInfo.iUnique == (int)Define.eBuildingType.Barracks ||
 			BuildingInfo.iUnique == (int)Define.eBuildingType.GuildCamp )
 		{
@@ -787,7 +787,7 @@ public class UILobby : MonoBehaviour
 		UIBattleStageSelect	tUILobbyChaStageSelect	= UIFormManager.Instance.GetUIForm<UIBattleStageSelect>( "Lobby_Bat_StageSelect", "UI Root (2D)", TsLoadRequest.LoadType.None );
 		if( tUILobbyChaStageSelect != null )
 		{
-			if( InHouse.Framework.StageSystem.GetCurrentStageID() == (int)eSCENE.LOBBY )
+			if( InHouse.Framework.StageSystem.GetCurrentStageID() == (int)Stage.eSTAGELIST.Lobby )
 				tUILobbyChaStageSelect.EnterPath = UIBattleStageSelect.eEnterPath.eLobby;
 
 			tUILobbyChaStageSelect.Open();
@@ -809,7 +809,7 @@ public class UILobby : MonoBehaviour
 	}
 	public			void	Open_Maze()
 	{
-		User.Instance.ShortCutInfo.eEnterBuildingType = Define.eBuildingType.BossRaid;
+		User.Instance.ShortCutInfo.eEnterBuildingType = Define.eBuildingType.Raid;
 		UILobbyChallenge	tUILobbyChallenge	= UIFormManager.Instance.OpenUIForm<UILobbyChallenge>( "Lobby_Challenge", TsLoadRequest.LoadType.None, "UI Root (2D)" );
 		tUILobbyChallenge.SendReqOpenStage();
 	}
@@ -836,7 +836,7 @@ public class UILobby : MonoBehaviour
 		if ( foundation.NrTSingleton<NrChattingManager>.Instance.IsShowChattiBox() )
 			foundation.NrTSingleton<NrChattingManager>.Instance.BtnClick_CloseChattingBox();
 
-		BuildingInfo = foundation.NrTSingleton<TableBuildInfo>.Instance.Get( (int)Define.eBuildingType.Post );
+		BuildingInfo = foundation.NrTSingleton<TableBuildInfo>.Instance.Get( (int)Define.eBuildingType.MailBox );
 				
 		UIFormManager.Instance.OpenUIForm<UIMail>( "Lobby_Community_Mail", TsLoadRequest.LoadType.None, "UI Root (2D)" );
 
@@ -1044,10 +1044,10 @@ public class UILobby : MonoBehaviour
 			}			
 		}
 
-		if (User.Instance.EnterLobbyState != Define.eBuildingType.None)
+		if (User.Instance.EnterLobbyState != Define.eBuildingType.none)
 		{
 			Instance.OpenIndoor((User.Instance.EnterLobbyState) , eENTERCONTENT.NONE);
-			User.Instance.EnterLobbyState = Define.eBuildingType.None;
+			User.Instance.EnterLobbyState = Define.eBuildingType.none;
 		}
 	}
 	
@@ -1068,7 +1068,7 @@ public class UILobby : MonoBehaviour
 	/// </summary>
 	private void	_MoveToBuilding( Define.eBuildingType _eBuildingType )
 	{
-		if ( InHouse.Framework.StageSystem.GetCurrentStageID() != (int)eSCENE.LOBBY )
+		if ( InHouse.Framework.StageSystem.GetCurrentStageID() != (int)Stage.eSTAGELIST.Lobby )
 			return;
 
 		if( _buildingInfo != null )
@@ -1078,10 +1078,10 @@ public class UILobby : MonoBehaviour
 				return;
 
 			if (_eBuildingType == Define.eBuildingType.Shop ||
-				_eBuildingType == Define.eBuildingType.Smithy ||
+				_eBuildingType == Define.eBuildingType.BlackSmith ||
 				_eBuildingType == Define.eBuildingType.Barracks ||
-				_eBuildingType == Define.eBuildingType.FastHeroInfo ||
-				_eBuildingType == Define.eBuildingType.Challenge)
+				_eBuildingType == Define.eBuildingType.Hero ||
+				_eBuildingType == Define.eBuildingType.PVP)
 			{
 				Actor	tUserActor		= ActorManager.Instance.GetActor( User.Instance.LobbyCharacterUnique );
 				if( tUserActor != null )
@@ -1104,14 +1104,14 @@ public class UILobby : MonoBehaviour
 	{
 		switch( User.Instance.ContentsType )
 		{
-		case Define.eContentsType.Hero_Info:
-		case Define.eContentsType.Hero_Equip:
-		case Define.eContentsType.Hero_TrainingSkill:
-		case Define.eContentsType.Hero_TableChange:
-		case Define.eContentsType.Item_Split:
-		case Define.eContentsType.Item_Grade_Up:
-		case Define.eContentsType.Item_Star_Up:
-		case Define.eContentsType.Item_SkillName_Up:
+		case Define.eContentsType.HeroManagement:
+		case Define.eContentsType.HeroManagement_Leader:
+		case Define.eContentsType.HeroManagement_HeroSkill:
+		case Define.eContentsType.HeroManagement_TeamEdit:
+		case Define.eContentsType.HeroManagement_Hero:
+		case Define.eContentsType.HeroManagement_Employ:
+		case Define.eContentsType.HeroManagement_EXPBook:
+		case Define.eContentsType.HeroManagement_Constellation:
 			return true;
 		}
 

@@ -832,12 +832,12 @@ public class UIChattingBox : CMovePanel
 	{
 		switch (_eChattingType)
 		{
-			case Define.eChattingTabType.eNormal_Tab: return Define.eChat_Type.CHAT_TYPE_WORLD;
-			case Define.eChattingTabType.eWhisper_Tab: return Define.eChat_Type.CHAT_TYPE_WHISPER;
-			case Define.eChattingTabType.eTown_Tab: return Define.eChat_Type.CHAT_TYPE_LOCAL;
-			case Define.eChattingTabType.eSystem_Tab: return Define.eChat_Type.CHAT_TYPE_SYSTEM;
-			case Define.eChattingTabType.eGuild_Tab: return Define.eChat_Type.CHAT_TYPE_GUILD;
-			default: return Define.eChat_Type.CHAT_TYPE_WORLD;
+			case Define.eChattingTabType.eNormal_Tab: return Define.eChat_Type.eNOMAL_CHAT;
+			case Define.eChattingTabType.eWhisper_Tab: return Define.eChat_Type.eWHISPER_CHAT;
+			case Define.eChattingTabType.eTown_Tab: return Define.eChat_Type.eLOBBY_ROOM_CHAT;
+			case Define.eChattingTabType.eSystem_Tab: return Define.eChat_Type.eSYSTEM_CHAT;
+			case Define.eChattingTabType.eGuild_Tab: return Define.eChat_Type.eGUILD_CHAT;
+			default: return Define.eChat_Type.eNOMAL_CHAT;
 		}
 	}
 
@@ -873,7 +873,7 @@ public class UIChattingBox : CMovePanel
             SendPacket.GetInstance().SendObject(ePACKET_ID.GS_CHAT_REQ, req);
             ObjectPools.Release(req);
 
-            if (req.ChatType != (short)Define.eChat_Type.CHAT_TYPE_SYSTEM && strMessage.ToCharArray()[0].Equals('/') == false)//서버에 커맨드 응답 안올것을 예상함
+            if (req.ChatType != (short)Define.eChat_Type.eSYSTEM_CHAT && strMessage.ToCharArray()[0].Equals('/') == false)//서버에 커맨드 응답 안올것을 예상함
             {
                 foundation.NrTSingleton<NrChattingManager>.Instance.SetChattingMessage(_eChattingType, User.Instance.Name, strMessage);
             }

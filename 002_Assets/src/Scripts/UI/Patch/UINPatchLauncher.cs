@@ -80,7 +80,7 @@ public class UINPatchLauncher : UIForm
     {
         base.Open();
 
-        if (StageSystem.GetCurrentStageID() == (int)Protocol.Stage.PreDownloadPatch)
+        if (StageSystem.GetCurrentStageID() == (int)Stage.eSTAGELIST.PreDownload)
         {
             if (_uiTextureBG.gameObject.activeSelf == false)
             {
@@ -129,7 +129,7 @@ public class UINPatchLauncher : UIForm
         Downloading = !downloadfinish;
 
         // 예외처리 - Test Play에서 Stage 2 넘어가지 못하는 현상 해결.
-        if (TsPlatform.IsPlayMovie || PatchPage.Instance.Step < PatchPage.Stage.Stage_2_Language)
+        if (TsPlatform.IsPlayMovie || PatchPage.Instance.Step < PatchPage.eStep.Setp_2)
         {
             if (downloadfinish)
             {

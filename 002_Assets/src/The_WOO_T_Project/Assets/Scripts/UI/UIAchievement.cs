@@ -196,7 +196,7 @@ public class UIAchievementInfo : MonoBehaviour {
 
 			//완료된 경우와 바로가기가 없는 건물인 경우 비활성화
 			if( _clAchievementInfo.info.ACHIEVEMENT_State == ( byte )Teldetec.COMMON.eACHIEVEMENT_STATE.NOT_COMPLETE ) {
-				if( _clAchievementInfo.detail.ShortCutScene == Define.eBuildingType.MARKET || _clAchievementInfo.detail.ShortCutScene == Define.eBuildingType.LIBRARY ) {
+				if( _clAchievementInfo.detail.ShortCutScene == Define.eBuildingType.ItemExchange || _clAchievementInfo.detail.ShortCutScene == Define.eBuildingType.Board ) {
 					_btnAction.isEnabled = false;
 				}
 			} else if( _clAchievementInfo.info.ACHIEVEMENT_State == ( byte )Teldetec.COMMON.eACHIEVEMENT_STATE.END ) {
@@ -217,7 +217,7 @@ public class UIAchievementInfo : MonoBehaviour {
 				} else {
 					_btnReward.gameObject.SetActive( false );
 
-					if( _clAchievementInfo.detail.ShortCutScene == Define.eBuildingType.MARKET || _clAchievementInfo.detail.ShortCutScene == Define.eBuildingType.LIBRARY ) {
+					if( _clAchievementInfo.detail.ShortCutScene == Define.eBuildingType.ItemExchange || _clAchievementInfo.detail.ShortCutScene == Define.eBuildingType.Board ) {
 						_btnAction.isEnabled = false;
 						_lbActionText.text = NrTSingleton<TableText>.Instance.GetTextByInterface( "941" );
 					} else {

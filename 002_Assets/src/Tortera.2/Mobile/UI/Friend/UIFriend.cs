@@ -37,7 +37,7 @@ public class UIFriend : UIForm
 
         _tFriendDlg.Show();
 
-        User.Instance.ContentsType = Define.eContentsType.BASIC_OPTION;
+        User.Instance.ContentsType = Define.eContentsType.Friend;
     }
 
     public override void UpdateForm()

@@ -224,9 +224,9 @@ public class UIMail_Dlg : CMovePanel
 	{
 		
 		if(bShow){
-			foundation.NrTSingleton<TableNPC_Talk_Audio>.Instance.PlayTalkAudio(Define.NPC_Building.eNPC_Building_Mail, Define.NPC_Building_Action.eNPC_BuildingEnter);
+			foundation.NrTSingleton<TableNPC_Talk_Audio>.Instance.PlayTalkAudio(Define.NPC_Building.MAILBOX, Define.NPC_Building_Action.GREETING);
 		}else{
-			foundation.NrTSingleton<TableNPC_Talk_Audio>.Instance.PlayTalkAudio(Define.NPC_Building.eNPC_Building_Mail, Define.NPC_Building_Action.eNPC_BuildingLeave);
+			foundation.NrTSingleton<TableNPC_Talk_Audio>.Instance.PlayTalkAudio(Define.NPC_Building.MAILBOX, Define.NPC_Building_Action.BYE);
 		}	
 	}
 	// NPC 보이기

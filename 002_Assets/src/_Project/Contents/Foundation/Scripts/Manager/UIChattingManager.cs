@@ -265,9 +265,9 @@ public class UIChattingManager
 		
 		_tChattingBox.AddWarningMessage(strMessage);
 
-		if (i16ChatType == (short)eChatType.GUILD)	// 길드 채팅일때에만 작동되도록
+		if (i16ChatType == (short)Define.eChat_Type.eGUILD_CHAT)	// 길드 채팅일때에만 작동되도록
 		{
-			UIIndoorGuildCamp tForm = UIFormManager.Instance.FindUIForm<UIIndoorGuildCamp>(UIIndoorGuildCamp.UIFORM_NAME);
+			UIIndoorGuildCamp tForm = UIFormManager.Instance.FindUIForm<UIIndoorGuildCamp>("Lobby_InDoor_GuildCamp");
 
 			if (tForm != null && tForm.gameObject.activeSelf)
 			{

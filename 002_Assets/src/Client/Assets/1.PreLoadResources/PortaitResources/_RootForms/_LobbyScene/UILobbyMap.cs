@@ -13,7 +13,7 @@ public class UILobbyMap : UIForm
     UIButton _btnExit;
     Transform _goMap;
 
-    UIButton[] _btnBuilding = new UIButton[(int)(Define.eBuildingType.eMax)];
+    UIButton[] _btnBuilding = new UIButton[(int)(Define.eBuildingType.BuildingTypeMAX)];
 
     UIButton _btnBoard;
     UIButton _btnTree;
@@ -230,7 +230,7 @@ public class UILobbyMap : UIForm
 		_dicBuildingProcess.Add(Define.eBuildingType.BlackSmith, new _BuildingProcess(_Init_BlackSmith, _Camera_BlackSmith, _Finish_BlackSmith));
 		_dicBuildingProcess.Add(Define.eBuildingType.Inventory, new _BuildingProcess(_Init_Inventory, _Camera_Inventory, _Finish_Inventory));
 		_dicBuildingProcess.Add( Define.eBuildingType.MailBox, new _BuildingProcess(_Init_MailBox, _Camera_MailBox, _Finish_MailBox));
-		_dicBuildingProcess.Add( Define.eBuildingType.CARDPACK, new _BuildingProcess(_Init_Board, _Camera_Board, _Finish_Board));
+		_dicBuildingProcess.Add( Define.eBuildingType.Board, new _BuildingProcess(_Init_Board, _Camera_Board, _Finish_Board));
 		_dicBuildingProcess.Add( Define.eBuildingType.Guild, new _BuildingProcess(_Init_Guild, _Camera_Guild, _Finish_Guild));
 		_dicBuildingProcess.Add( Define.eBuildingType.Achievement, new _BuildingProcess(_Init_Achievement, _Camera_Achievement, _Finish_Achievement));
         _dicBuildingProcess.Add(Define.eBuildingType.Friend, new _BuildingProcess(_Init_Friend, _Camera_Friend, _Finish_Friend));
@@ -239,20 +239,20 @@ public class UILobbyMap : UIForm
 		
 
         //건물조회 UI
-        _dicBuildingProcess.Add(Define.eBuildingType.BUILD_BATTLE, new _BuildingProcess(_Init_NormalBattle, _Camera_NormalBattle, _Finish_NormalBattle) );
-		_dicBuildingProcess.Add(Define.eBuildingType.BUILD_PVP, new _BuildingProcess(_Init_PVP, _Camera_PVP, _Finish_PVP) );
-		_dicBuildingProcess.Add(Define.eBuildingType.BUILD_RAID, new _BuildingProcess(_Init_Raid, _Camera_Raid, _Finish_Raid) );
-		_dicBuildingProcess.Add(Define.eBuildingType.BUILD_SHOP, new _BuildingProcess(_Init_Shop, _Camera_Shop, _Finish_Shop) );
-		_dicBuildingProcess.Add(Define.eBuildingType.BUILD_BAR, new _BuildingProcess(_Init_Pub, _Camera_Pub, _Finish_Pub) );
-		_dicBuildingProcess.Add(Define.eBuildingType.BUILD_BLACKSMITH, new _BuildingProcess(_Init_BlackSmith, _Camera_BlackSmith, _Finish_BlackSmith) );
-		_dicBuildingProcess.Add(Define.eBuildingType.BUILD_INVENTORY, new _BuildingProcess(_Init_Inventory, _Camera_Inventory, _Finish_Inventory) );
-		_dicBuildingProcess.Add(Define.eBuildingType.BUILD_POST, new _BuildingProcess(_Init_MailBox, _Camera_MailBox, _Finish_MailBox) );
-		_dicBuildingProcess.Add(Define.eBuildingType.BUILD_CARDPACK, new _BuildingProcess(_Init_Board, _Camera_Board, _Finish_Board) );
-		_dicBuildingProcess.Add(Define.eBuildingType.BUILD_GUILD, new _BuildingProcess(_Init_Guild, _Camera_Guild, _Finish_Guild) );
-		_dicBuildingProcess.Add(Define.eBuildingType.BUILD_ACHIEVEMENT, new _BuildingProcess(_Init_Achievement, _Camera_Achievement, _Finish_Achievement) );
-        _dicBuildingProcess.Add(Define.eBuildingType.BUILD_FRIENDS, new _BuildingProcess(_Init_Friend, _Camera_Friend, _Finish_Friend));
-        _dicBuildingProcess.Add(Define.eBuildingType.BUILD_BARRACKS, new _BuildingProcess(_Init_Barracks,_Camera_Barracks,_Finish_Barracks));
-        _dicBuildingProcess.Add(Define.eBuildingType.BUILD_CHANNEL, new _BuildingProcess(_Init_Channel,_Camera_Channel,_Finish_Channel));
+        _dicBuildingProcess.Add(Define.eBuildingType.Guild_NormalBattle, new _BuildingProcess(_Init_NormalBattle, _Camera_NormalBattle, _Finish_NormalBattle) );
+		_dicBuildingProcess.Add(Define.eBuildingType.Guild_PVP, new _BuildingProcess(_Init_PVP, _Camera_PVP, _Finish_PVP) );
+		_dicBuildingProcess.Add(Define.eBuildingType.Guild_Raid, new _BuildingProcess(_Init_Raid, _Camera_Raid, _Finish_Raid) );
+		_dicBuildingProcess.Add(Define.eBuildingType.Guild_Shop, new _BuildingProcess(_Init_Shop, _Camera_Shop, _Finish_Shop) );
+		_dicBuildingProcess.Add(Define.eBuildingType.Guild_Pub, new _BuildingProcess(_Init_Pub, _Camera_Pub, _Finish_Pub) );
+		_dicBuildingProcess.Add(Define.eBuildingType.Guild_BlackSmith, new _BuildingProcess(_Init_BlackSmith, _Camera_BlackSmith, _Finish_BlackSmith) );
+		_dicBuildingProcess.Add(Define.eBuildingType.Guild_Inventory, new _BuildingProcess(_Init_Inventory, _Camera_Inventory, _Finish_Inventory) );
+		_dicBuildingProcess.Add(Define.eBuildingType.Guild_MailBox, new _BuildingProcess(_Init_MailBox, _Camera_MailBox, _Finish_MailBox) );
+		_dicBuildingProcess.Add(Define.eBuildingType.Guild_Board, new _BuildingProcess(_Init_Board, _Camera_Board, _Finish_Board) );
+		_dicBuildingProcess.Add(Define.eBuildingType.Guild_Guild, new _BuildingProcess(_Init_Guild, _Camera_Guild, _Finish_Guild) );
+		_dicBuildingProcess.Add(Define.eBuildingType.Guild_Achievement, new _BuildingProcess(_Init_Achievement, _Camera_Achievement, _Finish_Achievement) );
+        _dicBuildingProcess.Add(Define.eBuildingType.Guild_Friend, new _BuildingProcess(_Init_Friend, _Camera_Friend, _Finish_Friend));
+        _dicBuildingProcess.Add(Define.eBuildingType.Guild_Barracks, new _BuildingProcess(_Init_Barracks,_Camera_Barracks,_Finish_Barracks));
+        _dicBuildingProcess.Add(Define.eBuildingType.Guild_Channel, new _BuildingProcess(_Init_Channel,_Camera_Channel,_Finish_Channel));
 
         _LoadBGImage();
     }
@@ -362,7 +362,7 @@ public class UILobbyMap : UIForm
     {
         if (i32CurrentStageID == 8 /*Lobby*/)
         {
-            for (int i = 0; i < (int)Define.eBuildingType.eMax; ++i)
+            for (int i = 0; i < (int)Define.eBuildingType.BuildingTypeMAX; ++i)
             {
                 if (this._btnBuilding[i] != null)
                 {
@@ -378,7 +378,7 @@ public class UILobbyMap : UIForm
 
     private void _setButtonPosition(int i32CurrentStageID)
     {
-        for (int i = 0; i < (int)Define.eBuildingType.eMax; ++i)
+        for (int i = 0; i < (int)Define.eBuildingType.BuildingTypeMAX; ++i)
         {
             if (this._btnBuilding[i] != null)
             {

@@ -240,7 +240,7 @@ public class UILobbyUserInfo : UIForm
         ShowActionPower(true);
 
         //2016-2-4 수동 백업해둔 행동력 리스트 의존 제거
-        if (User.Instance.ContentsType == Define.eContentsType.Invalidate_20)
+        if (User.Instance.ContentsType == Define.eContentsType.Inn)
             return;
 
         var actionPower = User.Instance.GetActionPowerData(eActionPowerType);
@@ -879,7 +879,7 @@ public class UILobbyUserInfo : UIForm
 
     void OpenShotTap(COMMON.eSTORE_TAP tap)
     {
-        User.Instance.EnterLobbyState = Define.eBuildingType.eBuildingType_ChallengeLibrary;
+        User.Instance.EnterLobbyState = Define.eBuildingType.Shop;
         User.Instance.EnterShopTap = tap;
 
         //도전 메인에서 들어가기 때문에 현재 열려있는 도전 메인 UI를 찾아 백업해줌
@@ -968,7 +968,7 @@ public class UILobbyUserInfo : UIForm
         {
             case 9: //타워 오브 라이프
             case 17:    // 싸단.
-                UILobby.Instance.OpenIndoor(Define.eBuildingType.eBuildingType_ChallengeLibrary, COMMON.eENTERCONTENT.NONE, true);
+                UILobby.Instance.OpenIndoor(Define.eBuildingType.Shop, COMMON.eENTERCONTENT.NONE, true);
 
                 UILobbyContent_Achievement uicontent = UIFormManager.Instance.FindUIForm<UILobbyContent_Achievement>("Lobby_Content_Achievement");
                 if (uicontent != null)
@@ -978,7 +978,7 @@ public class UILobbyUserInfo : UIForm
                 }
                 break;
             case 10:    //루테니움
-                UILobby.Instance.OpenIndoor(Define.eBuildingType.eBuildingType_ChallengeLibrary, COMMON.eENTERCONTENT.NONE, true);
+                UILobby.Instance.OpenIndoor(Define.eBuildingType.Shop, COMMON.eENTERCONTENT.NONE, true);
 
                 UILobbyChallenge uichallenge = UIFormManager.Instance.FindUIForm<UILobbyChallenge>("Lobby_Challenge");
                 if(uichallenge != null)
@@ -997,7 +997,7 @@ public class UILobbyUserInfo : UIForm
                 break;
             case 14:    //티나
             case 15:    //오다인 평원
-                UILobby.Instance.OpenIndoor(Define.eBuildingType.eBuildingType_ChallengeLibrary, COMMON.eENTERCONTENT.NONE, true);
+                UILobby.Instance.OpenIndoor(Define.eBuildingType.Shop, COMMON.eENTERCONTENT.NONE, true);
 
                 UILobbyChallenge uichallenge1 = UIFormManager.Instance.FindUIForm<UILobbyChallenge>("Lobby_Challenge");
                 if (uichallenge1 != null)
@@ -1014,7 +1014,7 @@ public class UILobbyUserInfo : UIForm
                 }
                 break;
             case 11:    //아스트리온
-                UILobby.Instance.OpenIndoor(Define.eBuildingType.eBuildingType_ChallengeLibrary, COMMON.eENTERCONTENT.NONE, true);
+                UILobby.Instance.OpenIndoor(Define.eBuildingType.Shop, COMMON.eENTERCONTENT.NONE, true);
 
                 UILobbyChallenge uichallenge2 = UIFormManager.Instance.FindUIForm<UILobbyChallenge>("Lobby_Challenge");
                 if (uichallenge2 != null)
