@@ -1,22 +1,30 @@
 using foundation;
 using UnityEngine;
 
-/// <summary>The game's link to the FiveRocks (Tapjoy) event service: the screens report a placement when they open
-/// ("post_open", "store_open", ...) and the game server's login answer reports the user's progress. The service is
-/// outside the game; here the events go to the log only.</summary>
+/// <summary>The game's 5Rocks (Tapjoy) events: a placement names the screen the player opened, so the event
+/// service may show its popup there; the game trend reports who plays at what level.
+/// No event service is reached here: each event is written to the log and the last placement is kept.</summary>
 public class FiveRocksEventManager : NrTSingleton<FiveRocksEventManager>
 {
+	private string _strLastPlacement = string.Empty;
+
 	private FiveRocksEventManager()
 	{
 	}
 
-	public void Placement(string strPlacement)
+	public string LastPlacement
 	{
-		Debug.Log("FiveRocks placement: " + strPlacement);
+		get { return _strLastPlacement; }
 	}
 
-	public void GameTrand(string strName, int iLevel)
+	public void Placement(string strPlacementName)
 	{
-		Debug.Log("FiveRocks user: " + strName + " level " + iLevel);
+		_strLastPlacement = strPlacementName;
+		Debug.Log("FiveRocks placement: " + strPlacementName);
+	}
+
+	public void GameTrand(string strUserName, int i32Level)
+	{
+		Debug.Log("FiveRocks game trend: " + strUserName + " level " + i32Level);
 	}
 }
