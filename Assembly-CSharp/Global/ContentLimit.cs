@@ -1,64 +1,59 @@
 using System.Collections.Generic;
 using foundation;
-using PROTOCOL;
 using Teldetec.COMMON;
 
-/// <summary>The contents that the servers have closed for this user (GS_CONTENTLIMIT_INFO_ACK / BS_CONTENTLIMIT_INFO_ACK):
-/// the lobby asks it before opening the shop, mail, channels, achievements, the challenge building and so on.</summary>
+/// <summary>The contents that the server has closed for this user (GS_/BS_CONTENTLIMIT_INFO_ACK): the lobby, the
+/// challenge tab and the team edit ask it before they open a content. A content the server did not name is open.</summary>
 public class ContentLimit : NrTSingleton<ContentLimit>
 {
-	Dictionary<eCONTENTLIMIT, ContentLimitInfo> _dicLimit = new Dictionary<eCONTENTLIMIT, ContentLimitInfo>();
+    private Dictionary<eCONTENTLIMIT, ContentLimitInfo> m_dicLimit = new Dictionary<eCONTENTLIMIT, ContentLimitInfo>();
 
-	private ContentLimit()
-	{
-	}
+    private ContentLimit()
+    {
+    }
 
-	public void Clear()
-	{
-		_dicLimit.Clear();
-	}
+    public void Clear()
+    {
+        m_dicLimit.Clear();
+    }
 
-	public void AddContentLimitInfo(ContentLimitInfo kInfo)
-	{
-		if (kInfo == null)
-			return;
-		_dicLimit[(eCONTENTLIMIT)kInfo.i32ContentLimit] = kInfo;
-	}
+    public void AddContentLimitInfo(ContentLimitInfo kInfo)
+    {
+        if (kInfo == null)
+            return;
+        m_dicLimit[(eCONTENTLIMIT)kInfo.i32ContentType] = kInfo;
+    }
 
-	bool IsLimit(eCONTENTLIMIT eLimit)
-	{
-		ContentLimitInfo kInfo;
-		return _dicLimit.TryGetValue(eLimit, out kInfo) && kInfo.byLimit != 0;
-	}
+    private bool IsLimit(eCONTENTLIMIT eType)
+    {
+        ContentLimitInfo kInfo;
+        return m_dicLimit.TryGetValue(eType, out kInfo) && kInfo.byLimit != 0;
+    }
 
-	public bool IsRuneLimit() { return IsLimit(eCONTENTLIMIT.RUNE); }
-	public bool IsHeroUnlockLimit() { return IsLimit(eCONTENTLIMIT.HEROUNLOCK); }
-	public bool IsBarracksLimit() { return IsLimit(eCONTENTLIMIT.BARRACKS); }
-	public bool IsLimitShop_Normal() { return IsLimit(eCONTENTLIMIT.SHOP); }
-	public bool IsLimitChannelMove() { return IsLimit(eCONTENTLIMIT.CHANNELMOVE); }
-	public bool IsLimitPub() { return IsLimit(eCONTENTLIMIT.PUB); }
-	public bool IsLimitMail() { return IsLimit(eCONTENTLIMIT.MAIL); }
-	public bool IsLimitAchivement() { return IsLimit(eCONTENTLIMIT.ACHIEVEMENT); }
-	public bool IsLimitItemExchange() { return IsLimit(eCONTENTLIMIT.ITEMEXCHANGE); }
+    public bool IsLimitAchivement() { return IsLimit(eCONTENTLIMIT.ACHIEVEMENT); }
+    public bool IsLimitShop_Normal() { return IsLimit(eCONTENTLIMIT.SHOP); }
+    public bool IsBarracksLimit() { return IsLimit(eCONTENTLIMIT.BARRACKS); }
+    public bool IsLimitChannelMove() { return IsLimit(eCONTENTLIMIT.CHANNELMOVE); }
+    public bool IsLimitPub() { return IsLimit(eCONTENTLIMIT.PUB); }
+    public bool IsRuneLimit() { return IsLimit(eCONTENTLIMIT.RUNE); }
+    public bool IsHeroUnlockLimit() { return IsLimit(eCONTENTLIMIT.HEROUNLOCK); }
+    public bool IsAbuseLimit() { return IsLimit(eCONTENTLIMIT.ABUSE); }
 
-	// PVP and the raids are the contents of the challenge building
-	public bool IsLimitPVP() { return IsLimit(eCONTENTLIMIT.CHALLENGE); }
-	public bool IsLimitWorldRaid() { return IsLimit(eCONTENTLIMIT.CHALLENGE); }
-	public bool IsLimitDayRaid() { return IsLimit(eCONTENTLIMIT.CHALLENGE); }
+    // PvP, the world raid and the day raid sit in the challenge tab: closing the tab closes all three.
+    public bool IsLimitPVP() { return IsLimit(eCONTENTLIMIT.CHALLENGE) || IsLimit(eCONTENTLIMIT.PVP); }
+    public bool IsLimitWorldRaid() { return IsLimit(eCONTENTLIMIT.CHALLENGE) || IsLimit(eCONTENTLIMIT.WORLDRAID); }
+    public bool IsLimitDayRaid() { return IsLimit(eCONTENTLIMIT.CHALLENGE) || IsLimit(eCONTENTLIMIT.DAYRAID); }
 
-	public int GetScenarioScenarioLimitValue()
-	{
-		ContentLimitInfo kInfo;
-		if (_dicLimit.TryGetValue(eCONTENTLIMIT.SCENARIO, out kInfo))
-			return kInfo.i32ScenarioLimitValue;
-		return 0;
-	}
+    // The scenario contents open up to a scenario and a battle map (0: no bound).
+    public int GetScenarioScenarioLimitValue()
+    {
+        ContentLimitInfo kInfo;
+        return IsLimit(eCONTENTLIMIT.SCENARIO) && m_dicLimit.TryGetValue(eCONTENTLIMIT.SCENARIO, out kInfo) ? kInfo.i32Value1 : 0;
+    }
 
-	public int GetScenarioBattleMapLimitValue()
-	{
-		ContentLimitInfo kInfo;
-		if (_dicLimit.TryGetValue(eCONTENTLIMIT.SCENARIO, out kInfo))
-			return kInfo.i32BattleMapLimitValue;
-		return 0;
-	}
+    public int GetScenarioBattleMapLimitValue()
+    {
+        ContentLimitInfo kInfo;
+        return IsLimit(eCONTENTLIMIT.SCENARIO) && m_dicLimit.TryGetValue(eCONTENTLIMIT.SCENARIO, out kInfo) ? kInfo.i32Value2 : 0;
+    }
 }
