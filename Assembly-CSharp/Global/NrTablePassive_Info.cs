@@ -1,3 +1,4 @@
+using Teldetec.COMMON;
 using ValtaNix;
 
 /// <summary>A row of passive_info: what a passive skill is (key siSkillUnique).</summary>
@@ -17,7 +18,7 @@ public class NrTablePassive_Info
 	public string siTextKey_Explain = string.Empty;
 	public string strSkillIconName = string.Empty;
 	/// <summary>PassiveTargetType, as a number.</summary>
-	public byte byTargetType;
+	public PassiveTargetType byTargetType;
 
 	public void SetData(NDataReader.Row row)
 	{

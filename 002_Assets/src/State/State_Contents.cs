@@ -1,6 +1,6 @@
 public class State_Contents : EventTriggerSystem.State
 {
-    public Define.eContentsType ContentsType = Define.eContentsType.Defualt;
+    public Define.eContentsType ContentsType = Define.eContentsType.None;
 
     public State_Contents() : base() { }
 

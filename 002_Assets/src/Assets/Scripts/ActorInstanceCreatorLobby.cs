@@ -63,7 +63,7 @@ public class ActorInstanceCreatorLobby : MonoBehaviour
 			
 			wItem					= TsBundle.Holder.TryGetOrCreateBundle(bundleName, TsBundle.Option.defaultStackName);
 			wItem.SetCallback(_CompleteDownloadCallback, null);
-			wItem.SetItemType(TsBundle.ItemType.ASSET_BUNDLE);
+			wItem.SetItemType(TsBundle.ItemType.USER_ASSETB);
 			
 			TsImmortal.bundleService.RequestDownloadCoroutine(wItem, TsBundle.DownGroup.DEFAULT, true);
 		}

@@ -70,7 +70,7 @@ public class ActorInstanceCreator : MonoBehaviour
 
 			var wItem = Holder.TryGetOrCreateBundle(strFullPath, Option.defaultStackName);
 			wItem.SetCallback(this._CompleteModelCallback, null);
-			wItem.SetItemType(ItemType.EffectAsset);
+			wItem.SetItemType(ItemType.GAMEOBJECT);
 			TsImmortal.bundleService.RequestDownloadCoroutine(wItem, DownGroup.Default, true);
 			iLoadModelCount++;
 		}
@@ -122,7 +122,7 @@ public class ActorInstanceCreator : MonoBehaviour
 			{
 				var wItem = Holder.TryGetOrCreateBundle(strFullPath, Option.defaultStackName);
 				wItem.SetCallback(this._CompleteDownloadCallback, null);
-				wItem.SetItemType(ItemType.EffectAsset);
+				wItem.SetItemType(ItemType.GAMEOBJECT);
 				TsImmortal.bundleService.RequestDownloadCoroutine(wItem, DownGroup.Default, true);
 			}
 		}
@@ -518,7 +518,7 @@ public class ActorInstanceCreator : MonoBehaviour
 				}
 
 				// 그림자 만들기
-				if (NrTSingleton<QualityManager>.Instance.GetQuality() == QualityManager.eQuality.QT_LOW)
+				if (NrTSingleton<QualityManager>.Instance.GetQuality() == QualityManager.eQuality.LOW)
 					_MakeFakeShadow();
 			}
 			else
@@ -526,7 +526,7 @@ public class ActorInstanceCreator : MonoBehaviour
 				// 정예몹, 소환수, 보스 탈 경우 그림자 만들기, 그 외 일반몹은 안만든다.
 				if (_actor.PlayData.CharInfo.eEnemyKind != eEnemyKind.Normal || _actor.PlayData.CharInfo.eEnemyKind != eEnemyKind.eEnemyKind_Elite)
 				{
-					if (_actor.AllyType != eAllyType.eETLAYTYPE_PRELOAD && NrTSingleton<QualityManager>.Instance.GetQuality() <= QualityManager.eQuality.QT_MID)
+					if (_actor.AllyType != eAllyType.eETLAYTYPE_PRELOAD && NrTSingleton<QualityManager>.Instance.GetQuality() <= QualityManager.eQuality.MEDIUM)
 					{
 						_MakeFakeShadow();
 
@@ -560,7 +560,7 @@ public class ActorInstanceCreator : MonoBehaviour
 		{
 			if (_actor.PlayData.HP <= 0)
 			{
-				if (_actor.MonoSPU.StateID != MonoSPU.eStateID.DIE || _actor.MonoSPU.StateID != MonoSPU.eStateID.eDie)
+				if (_actor.MonoSPU.StateID != MonoSPU.eStateID.DIE || _actor.MonoSPU.StateID != MonoSPU.eStateID.DIE)
 					_actor.MonoSPU.ChangeState(_actor.MonoSPU.spuDie);
 			}
 		}

@@ -283,7 +283,7 @@ public class ActorManager
 
 		return actor;
 	}
-	public Actor CreateActor_Enemy(int kind, Vector3 position, short Level, byte Grade)
+	public Actor CreateActor_Enemy(int kind, Vector3 position, short Level = 1, byte Grade = 0)
 	{		
 		Actor actor = Actor.CreateActor( kind, _actorGroup.gameObject, position , false , Level , Grade, (byte)0, eAllyType.TEAM_DEFENSE);
         if (null == actor)

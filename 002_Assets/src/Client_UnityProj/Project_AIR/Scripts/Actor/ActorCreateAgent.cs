@@ -645,7 +645,7 @@ public class ActorCreateAgent
 
     static public void CreateEnemy_Single(int kind, short level, byte grade, Vector3 position)
     {
-        Actor actor = ActorManager.Instance.CreateActor_Enemy(kind, position);
+        Actor actor = ActorManager.Instance.CreateActor_Enemy(kind, position, level, grade);
 
         ActorInstanceCreator tempModel = actor.gameObject.AddComponent<ActorInstanceCreator>();
 
