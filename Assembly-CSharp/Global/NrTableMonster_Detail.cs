@@ -17,19 +17,19 @@ public class NrTableMonster_Detail
 	public float M_Critical;
 	public float AttackSpeed;
 	public float movespeed;
-	public float Resist_Stun;
-	public float Resist_Sleep;
-	public float Resist_Silence;
-	public float Resist_Terror;
-	public float Resist_Shock;
-	public float Resist_Bind;
-	public float Resist_Airborne;
-	public float Resist_Knockback;
-	public float Resist_Pull;
-	public float Resist_Provoke;
-	public float Resist_Oppression;
-	public float Resist_Debuff;
-	public float Resist_Norecover;
+	public int Resist_Stun;
+	public int Resist_Sleep;
+	public int Resist_Silence;
+	public int Resist_Terror;
+	public int Resist_Shock;
+	public int Resist_Bind;
+	public int Resist_Airborne;
+	public int Resist_Knockback;
+	public int Resist_Pull;
+	public int Resist_Provoke;
+	public int Resist_Oppression;
+	public int Resist_Debuff;
+	public int Resist_Norecover;
 	public long Take_Exp;
 
 	public void SetData(NDataReader.Row row)

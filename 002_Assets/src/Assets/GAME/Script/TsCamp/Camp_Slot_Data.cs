@@ -35,7 +35,7 @@ public class Camp_Slot_Data
 
     DelegateClick _onClick;
     public byte m_bySlotIndex = 0;
-    public COMMON.eCAMP_SLOT_STATE m_eCampSlotState = 0;
+    public Teldetec.COMMON.eCAMP_SLOT_STATE m_eCampSlotState = 0;
     public long m_i64TrainingTime = 0;
     public long m_i64Hour = 0;
     public long m_i64Min = 0;
@@ -116,7 +116,7 @@ public class Camp_Slot_Data
     }
 
     //Data
-    public void SetData(byte bySlotIndex, COMMON.eCAMP_SLOT_STATE eCampSlotState, Teldetec.COMMON.CAMP_HERO_DATA _CampHeroData)
+    public void SetData(byte bySlotIndex, Teldetec.COMMON.eCAMP_SLOT_STATE eCampSlotState, Teldetec.COMMON.CAMP_HERO_DATA _CampHeroData)
     {
        
         m_CampHeroData = _CampHeroData;
@@ -152,7 +152,7 @@ public class Camp_Slot_Data
         RemoveEffectButton();
         switch (m_eCampSlotState)
         {
-            case COMMON.eCAMP_SLOT_STATE.EMPTY:
+            case Teldetec.COMMON.eCAMP_SLOT_STATE.EMPTY:
                 {
                     m_tfEmpty.gameObject.SetActive(true);
                     m_tfLocked.gameObject.SetActive(false);
@@ -188,7 +188,7 @@ public class Camp_Slot_Data
                     }
                 }
                 break;
-            case COMMON.eCAMP_SLOT_STATE.LOCKED:
+            case Teldetec.COMMON.eCAMP_SLOT_STATE.LOCK:
                 {
                     m_tfEmpty.gameObject.SetActive(false);
                     m_tfLocked.gameObject.SetActive(true);
@@ -196,18 +196,18 @@ public class Camp_Slot_Data
                     int iGold = 0;
                     if(m_bySlotIndex==2)
                     {
-                        iGold = NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(COMMON.eCommonConstantType.CampOpenSlotGold_4Slot);
+                        iGold = NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(Teldetec.COMMON.eCommonConstantType.CAMP_SLOT_EXTEND_01);
                     }
                     else if(m_bySlotIndex==3)
                     {
-                        iGold = NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(COMMON.eCommonConstantType.CampOpenSlotGold_5Slot);
+                        iGold = NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(Teldetec.COMMON.eCommonConstantType.CAMP_SLOT_EXTEND_02);
                         SetSlotOpenButton();
                     }
                     m_lbSlotOpen.text = iGold.ToString();
 
                 }
                 break;
-            case COMMON.eCAMP_SLOT_STATE.TRAINING:
+            case Teldetec.COMMON.eCAMP_SLOT_STATE.USE:
                 {
                     m_tfEmpty.gameObject.SetActive(false);
                     m_tfLocked.gameObject.SetActive(false);
@@ -262,7 +262,7 @@ public class Camp_Slot_Data
 
     public void SetSlotOpenButton()
     {
-        if(!User.Instance.IsCampSlotOpen(COMMON.eCAMP_SLOT.SLOT_5))
+        if(!User.Instance.IsCampSlotOpen(Teldetec.COMMON.eCAMP_SLOT.SLOT_5))
         {
             m_btSlotOpen.isEnabled = false;
         }
@@ -544,7 +544,7 @@ public class Camp_Slot_Data
     }
     public void SetEffectButton(bool bEnable) 
     {
-        if(m_eCampSlotState!=COMMON.eCAMP_SLOT_STATE.TRAINING )
+        if(m_eCampSlotState!=Teldetec.COMMON.eCAMP_SLOT_STATE.USE )
         {
             return;
         }

@@ -853,6 +853,7 @@ namespace Teldetec.COMMON
 		SLOT_2,
 		SLOT_3,
 		SLOT_4,
+		SLOT_5,
 		MAX
 	}
 	public enum eCAMP_SLOT_STATE : int
