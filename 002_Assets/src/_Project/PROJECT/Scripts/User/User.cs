@@ -13,6 +13,7 @@ public partial class User : MonoBehaviour
 	public CPackageData PackageData = new CPackageData();
 	public BattleRoomReLoad BattleReLaod = new BattleRoomReLoad();
 	public ReserveItemRandomEffect m_ReserveItemRandomEffect = new ReserveItemRandomEffect();
+	public CUserBlockChatData m_ChatBlockData = new CUserBlockChatData();
 	public class PACKET_SEND_INFO
 	{
 		public ID.ePACKET_ID ePacketID;
