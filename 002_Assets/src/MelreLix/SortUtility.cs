@@ -892,10 +892,10 @@ namespace MelreLix
         {
             if (a.info.ACHIEVEMENT_State != b.info.ACHIEVEMENT_State)
             {
-                if (a.info.ACHIEVEMENT_State == (byte)ACHIEVEMENT_STATE.COMPLETE) return 1;
-                if (b.info.ACHIEVEMENT_State == (byte)ACHIEVEMENT_STATE.COMPLETE) return -1;
-                if (a.info.ACHIEVEMENT_State == (byte)ACHIEVEMENT_STATE.ON_GOING) return -1;
-                if (b.info.ACHIEVEMENT_State == (byte)ACHIEVEMENT_STATE.ON_GOING) return 1;
+                if (a.info.ACHIEVEMENT_State == (byte)eACHIEVEMENT_STATE.COMPLETE) return 1;
+                if (b.info.ACHIEVEMENT_State == (byte)eACHIEVEMENT_STATE.COMPLETE) return -1;
+                if (a.info.ACHIEVEMENT_State == (byte)eACHIEVEMENT_STATE.NOT_COMPLETE) return -1;
+                if (b.info.ACHIEVEMENT_State == (byte)eACHIEVEMENT_STATE.NOT_COMPLETE) return 1;
             }
 
             return a.info.ACHIEVEMENT_Index.CompareTo(b.info.ACHIEVEMENT_Index);

@@ -201,11 +201,11 @@ public class CAchievementManager
 
 	public void Process_Action( AchievementInfo data )
 	{
-		if( data.info.ACHIEVEMENT_State == (byte)eSTATE_TYPE.DOING )
+		if( data.info.ACHIEVEMENT_State == (byte)eACHIEVEMENT_STATE.NOT_COMPLETE )
 		{
 			Process_MoveInWorkPlace( data );
 		}
-		else if( data.info.ACHIEVEMENT_State == (byte)eSTATE_TYPE.COMPLETE )
+		else if( data.info.ACHIEVEMENT_State == (byte)eACHIEVEMENT_STATE.COMPLETE )
 		{
 			Send_GetReward( data.info.ACHIEVEMENT_Type, data.info.ACHIEVEMENT_Index );
 		}
@@ -233,7 +233,7 @@ public class CAchievementManager
 						continue;
 					}
 				}
-				if( _Mission[i].info.ACHIEVEMENT_State == (byte)eSTATE_TYPE.COMPLETE )
+				if( _Mission[i].info.ACHIEVEMENT_State == (byte)eACHIEVEMENT_STATE.COMPLETE )
 				{
 					var completetype = _Mission[i].detail.AchievementType;
 					if( !_NewNotify.ContainsKey( completetype ) )
@@ -267,7 +267,7 @@ public class CAchievementManager
 						continue;
 					}
 				}
-				if( _Achievement[i].info.ACHIEVEMENT_State == (byte)eSTATE_TYPE.COMPLETE ) {
+				if( _Achievement[i].info.ACHIEVEMENT_State == (byte)eACHIEVEMENT_STATE.COMPLETE ) {
 					var completetype = _Achievement[i].detail.AchievementType;
 					if( !_NewNotify.ContainsKey( completetype ) )
 					{
@@ -297,7 +297,7 @@ public class CAchievementManager
 						continue;
 					}
 				}
-				if( _Achievement_Event_New[i].info.ACHIEVEMENT_State == (byte)eSTATE_TYPE.COMPLETE ) {
+				if( _Achievement_Event_New[i].info.ACHIEVEMENT_State == (byte)eACHIEVEMENT_STATE.COMPLETE ) {
 					var completetype = _Achievement_Event_New[i].detail.AchievementType;
 					if( !_NewNotify.ContainsKey( completetype ) )
 					{
@@ -326,7 +326,7 @@ public class CAchievementManager
 						continue;
 					}
 				}
-				if( _Achievement_Event_Event[i].info.ACHIEVEMENT_State == (byte)eSTATE_TYPE.COMPLETE ) {
+				if( _Achievement_Event_Event[i].info.ACHIEVEMENT_State == (byte)eACHIEVEMENT_STATE.COMPLETE ) {
 					var completetype = _Achievement_Event_Event[i].detail.AchievementType;
 					if( !_NewNotify.ContainsKey( completetype ) )
 					{
@@ -371,7 +371,7 @@ public class CAchievementManager
 
 					if( bCompleteNotify )
 					{
-						if( data.ACHIEVEMENT_State == (byte)eSTATE_TYPE.COMPLETE )
+						if( data.ACHIEVEMENT_State == (byte)eACHIEVEMENT_STATE.COMPLETE )
 						{
 							if( _Mission[i].detail != null )
 							{
@@ -408,7 +408,7 @@ public class CAchievementManager
 
 					if( bCompleteNotify )
 					{
-						if( data.ACHIEVEMENT_State == (byte)eSTATE_TYPE.COMPLETE )
+						if( data.ACHIEVEMENT_State == (byte)eACHIEVEMENT_STATE.COMPLETE )
 						{
 							if( _Achievement_Event_Event[i].detail != null )
 							{
@@ -445,7 +445,7 @@ public class CAchievementManager
 
 					if( bCompleteNotify )
 					{
-						if( data.ACHIEVEMENT_State == (byte)eSTATE_TYPE.COMPLETE )
+						if( data.ACHIEVEMENT_State == (byte)eACHIEVEMENT_STATE.COMPLETE )
 						{
 							if( _Achievement_Event_New[i].detail != null )
 							{
@@ -482,7 +482,7 @@ public class CAchievementManager
 
 					if( bCompleteNotify )
 					{
-						if( data.ACHIEVEMENT_State == (byte)eSTATE_TYPE.COMPLETE )
+						if( data.ACHIEVEMENT_State == (byte)eACHIEVEMENT_STATE.COMPLETE )
 						{
 							_NewNotify[(eACHIEVEMENT_TYPE)data.ACHIEVEMENT_Type] += 1;
 							_CompleteInfo = _Achievement[i].detail;
@@ -507,7 +507,7 @@ public class CAchievementManager
                 return;
 
             updateData.info.ACHIEVEMENT_Count = completeInfo.UpdateValue;
-            updateData.info.ACHIEVEMENT_State = (byte)eSTATE_TYPE.COMPLETE;
+            updateData.info.ACHIEVEMENT_State = (byte)eACHIEVEMENT_STATE.COMPLETE;
 
             if( updateData.AchievementListItem != null )
             {
@@ -593,7 +593,7 @@ public class CAchievementManager
 					continue;
 				if( _Mission[i].detail == null )
 					continue;
-				if( _Mission[i].info.ACHIEVEMENT_State == (byte)eSTATE_TYPE.COMPLETE )
+				if( _Mission[i].info.ACHIEVEMENT_State == (byte)eACHIEVEMENT_STATE.COMPLETE )
 				{
 					_NewNotify[_Mission[i].detail.AchievementType] += 1;
 				}
@@ -604,7 +604,7 @@ public class CAchievementManager
 					continue;
 				if( _Achievement[i].detail == null )
 					continue;
-				if( _Achievement[i].info.ACHIEVEMENT_State == (byte)eSTATE_TYPE.COMPLETE )
+				if( _Achievement[i].info.ACHIEVEMENT_State == (byte)eACHIEVEMENT_STATE.COMPLETE )
 				{
 					_NewNotify[_Achievement[i].detail.AchievementType] += 1;
 				}
@@ -615,7 +615,7 @@ public class CAchievementManager
 					continue;
 				if( _Achievement_Event_New[i].detail == null )
 					continue;
-				if( _Achievement_Event_New[i].info.ACHIEVEMENT_State == (byte)eSTATE_TYPE.COMPLETE )
+				if( _Achievement_Event_New[i].info.ACHIEVEMENT_State == (byte)eACHIEVEMENT_STATE.COMPLETE )
 				{
 					_NewNotify[_Achievement_Event_New[i].detail.AchievementType] += 1;
 				}
@@ -626,7 +626,7 @@ public class CAchievementManager
 					continue;
 				if( _Achievement_Event_Event[i].detail == null )
 					continue;
-				if( _Achievement_Event_Event[i].info.ACHIEVEMENT_State == (byte)eSTATE_TYPE.COMPLETE )
+				if( _Achievement_Event_Event[i].info.ACHIEVEMENT_State == (byte)eACHIEVEMENT_STATE.COMPLETE )
 				{
 					_NewNotify[_Achievement_Event_Event[i].detail.AchievementType] += 1;
 				}
@@ -663,7 +663,7 @@ public class CAchievementManager
 	private void Process_MoveInWorkPlace( AchievementInfo data )
 	{
 		short Difficulty = 0;
-		if( data.detail.ShortCutScene == (byte)ePuzzle2ContentState.ADVENTURE 
+		if( data.detail.ShortCutScene == Define.eBuildingType.NormalBattle 
          && data.detail.QuestClearTermValue[ 0 ] > 0 )
 		{
 			NrTableBattleInfo table = NrTSingleton<TableBattleInfo>.Instance.Get(data.detail.QuestClearTermValue[ 0 ], data.detail.QuestClearTermValue[ 1 ] - 1, data.detail.QuestClearTermValue[ 2 ] , (short)data.detail.QuestClearTermValue[ 3 ]);
@@ -891,7 +891,7 @@ public class CAchievementManager
 			for( int i = 0; i < 140; ++i )
 			{
 				if( _Achievement_Event_Event[i] == null ) continue;
-                if( _Achievement_Event_Event[i].info.ACHIEVEMENT_State == (byte)eSTATE_TYPE.FINISH )
+                if( _Achievement_Event_Event[i].info.ACHIEVEMENT_State == (byte)eACHIEVEMENT_STATE.END )
 				{
 					if( groupindex == 0 
 					   || groupindex == _Achievement_Event_Event[i].detail.GroupIndex )
@@ -905,7 +905,7 @@ public class CAchievementManager
 			for( int i = 0; i < 70; ++i )
 			{
 				if( _Achievement_Event_New[i] == null ) continue;
-				if( _Achievement_Event_New[i].info.ACHIEVEMENT_State == (byte)eSTATE_TYPE.FINISH )
+				if( _Achievement_Event_New[i].info.ACHIEVEMENT_State == (byte)eACHIEVEMENT_STATE.END )
 				{
 					if( groupindex == 0 
 					   || groupindex == _Achievement_Event_New[i].detail.GroupIndex )

@@ -2,6 +2,7 @@ using UnityEngine;
 using Teldetec.COMMON;
 using System;
 using PROTOCOL.GAME;
+using ID = PROTOCOL.GAME.ID;
 using Core.Memory;
 
 public class ContentView_Raid

@@ -1,6 +1,5 @@
 using Teldetec.COMMON;
 using System;
-using TsSDK;
 using UnityEngine;
 using MelreLix;
 
