@@ -150,4 +150,66 @@ public class TablesTests
 		}
 		Assert.False(new NDataReader().Load(Root + "ndt/no_such_table.ndt"));
 	}
+
+	// StgInitialize loads the event, guild, element, hero list and store tables beside the others; the screens look
+	// their rows up by key (guild battle by stage index, daily rewards by battle type and step, ...)
+	[Fact]
+	public void ContentTablesLoadAndFindRowsByKey()
+	{
+		TableEvent_Schedule_Info.Instance.LoadTXT(Root, "ndt/event_schedule_info");
+		TableGuildBattleInfo.Instance.LoadTXT(Root, "ndt/battle/guild_battle_info");
+		TableGuildContentsReward.Instance.LoadTXT(Root, "ndt/battle/guild_contents_reward");
+		TableElementInfo.Instance.LoadTXT(Root, "ndt/element_info");
+		TableHeroList.Instance.LoadTXT(Root, "ndt/char/hero_list");
+		TableAchieve_Event_Info.Instance.LoadTXT(Root, "ndt/achieve_event_info");
+		TableStore_Schedule_Info.Instance.LoadTXT(Root, "ndt/item/store_schedule_info");
+
+		NrTableEvent_Schedule_Info guildRank = TableEvent_Schedule_Info.Instance.GetByEventName(COMMON_Type.eEVENT_REPEAT_WEEK_NAME.GUILD_RANK);
+		Assert.True(guildRank.bActive);
+		Assert.Equal(DayOfWeek.Sunday, guildRank.eEventRepeatWeekType);
+		Assert.Equal((short)22, guildRank.i16Repeat_Hours_value);
+		Assert.False(TableEvent_Schedule_Info.Instance.GetByEventName(COMMON_Type.eEVENT_REPEAT_WEEK_NAME.ePVP_AI_SEASON_ID).bActive);
+
+		NrTableGuildBattleInfo guildBattle = TableGuildBattleInfo.Instance.Get_TableGuildBattleInfo(1);
+		Assert.Equal((short)101, guildBattle.i16BattleIndex);
+		Assert.Equal(new long[] { 10001, 10002 }, guildBattle.DropShowItemList.ToArray());
+		Assert.Null(TableGuildBattleInfo.Instance.Get_TableGuildBattleInfo(9));
+
+		Assert.Equal(1.5f, TableElementInfo.Instance.GetElementDamage(eElementType.WATER, eElementType.FIRE));
+		Assert.Equal(0.5f, TableElementInfo.Instance.GetElementDamage(eElementType.FIRE, eElementType.WATER));
+		Assert.Equal(1.0f, TableElementInfo.Instance.GetElementDamage(eElementType.AIR, eElementType.EARTH));
+
+		Assert.Equal("hero_archer_join", TableHeroList.Instance.Get("HERO_ARCHER").Text_key_name);
+		Assert.Null(TableHeroList.Instance.Get("HERO_NOBODY"));
+
+		NrTableAchieve_Event_Info achieveEvent = TableAchieve_Event_Info.Instance.GetInfo(7);
+		Assert.Equal(eACHIEVEMENT_TYPE.BATTLE, achieveEvent.EventType);
+		Assert.Equal(new DateTime(2026, 12, 31, 23, 59, 59), achieveEvent.EndDate);
+		Assert.Equal(50001, achieveEvent.CompleteRewardUnique);
+
+		Assert.Equal((short)3, TableStore_Schedule_Info.Instance.GetMaxFreeCount(1));
+		Assert.Equal(eStore_Schedule_Type.WEEK_Monday, TableStore_Schedule_Info.Instance.GetStore_Schedule_Info(2).schedule_type);
+	}
+
+	// the daily reward steps of a guild content: each step's flag is the bit of its number, the last step's
+	// battle count is the day's maximum, and a type without steps has none
+	[Fact]
+	public void GuildDailyRewardStepsAreFlaggedByTheirNumber()
+	{
+		TableGuildContentsReward.Instance.LoadTXT(Root, "ndt/battle/guild_contents_reward");
+		TableGuildContentsReward table = TableGuildContentsReward.Instance;
+
+		Assert.Equal(3, table.GetGuildOneDay_RewardCount(eONEDAY_BATTLE_TYPE.GUILD_BATTLE));
+		eONEDAY_REWARD_INDEX second = table.GetGuildOneDay_RewardATB(eONEDAY_BATTLE_TYPE.GUILD_BATTLE, 1);
+		Assert.Equal(eONEDAY_REWARD_INDEX.eONEDAY_REWARD_2, second);
+		NrTableGuildContentsReward reward = table.GetGuildOneDay_RewardInfoByAtb(eONEDAY_BATTLE_TYPE.GUILD_BATTLE, (int)second);
+		Assert.Equal(3, reward.i32Chanllenge_Cnt);
+		Assert.Equal(50002, reward.i32item_unique);
+		Assert.Equal(5, table.GetMaxWinByBattleType(eONEDAY_BATTLE_TYPE.GUILD_BATTLE));
+
+		Assert.Equal(eONEDAY_REWARD_INDEX.eONEDAY_REWARD_NONE, table.GetGuildOneDay_RewardATB(eONEDAY_BATTLE_TYPE.GUILD_BATTLE, 3));
+		Assert.Equal(0, table.GetGuildOneDay_RewardCount(eONEDAY_BATTLE_TYPE.ePVP));
+		Assert.Equal(0, table.GetMaxWinByBattleType(eONEDAY_BATTLE_TYPE.ePVP));
+		Assert.Null(table.GetGuildOneDay_RewardInfoByAtb(eONEDAY_BATTLE_TYPE.eRAID, (int)eONEDAY_REWARD_INDEX.eONEDAY_REWARD_2));
+	}
 }

@@ -4,7 +4,7 @@ using UnityEngine;
 // Base of every screen of the client: a form sits on the root object of its prefab. UIFormManager loads it,
 // has it bind its controls and events once (SetControl, BindUIControls, BindUIEvents, Init), then opens,
 // shows, hides and closes it. CallbackClose is what the back key asks of the top popup.
-public class UIForm : MonoBehaviour
+public partial class UIForm : MonoBehaviour
 {
     private string _formName = string.Empty;
     private bool _bCreated = false;

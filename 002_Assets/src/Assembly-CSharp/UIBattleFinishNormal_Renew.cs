@@ -333,7 +333,7 @@ public class UIBattleFinishNormal_Renew : UIForm
         }
 
         Time.timeScale = 1f;
-        User.Instance.EnterLobbyState = Define.eBuildingType.Bank;
+        User.Instance.EnterLobbyState = Define.eBuildingType.none;
 
         if (UIBattle.Instance != null && UIBattle.Instance.FinishResult)
         {
@@ -357,7 +357,7 @@ public class UIBattleFinishNormal_Renew : UIForm
         this._DetachRewardItem();
 
         Time.timeScale = 1f;
-        User.Instance.EnterLobbyState = Define.eBuildingType.Bank;
+        User.Instance.EnterLobbyState = Define.eBuildingType.none;
 
         if (UIBattle.Instance.FinishResult)
         {
@@ -561,7 +561,7 @@ public class UIBattleFinishNormal_Renew : UIForm
         }
 
         Time.timeScale = 1f;
-        User.Instance.EnterLobbyState = Define.eBuildingType.Bank;
+        User.Instance.EnterLobbyState = Define.eBuildingType.none;
 
         if (UIBattlePVP.Instance != null)
         {
@@ -592,7 +592,7 @@ public class UIBattleFinishNormal_Renew : UIForm
     private void BtnClick_GoToGuildCamp_GuildPVP()
     {
         Time.timeScale = 1f;
-        User.Instance.EnterLobbyState = Define.eBuildingType.Bank;
+        User.Instance.EnterLobbyState = Define.eBuildingType.none;
 
         if (UIBattlePVP.Instance != null)
         {
@@ -1586,7 +1586,7 @@ public class UIBattleFinishNormal_Renew : UIForm
         }
     }
 
-    public void SetButtonActive(bool bGoToTown, bool bReBattle, bool bNextBattle, bool bNextMazeBattle)
+    public void SetButtonActive(bool bGoToTown, bool bReBattle, bool bNextBattle, bool bNextMazeBattle = false)
     {
         if (this._btnGoToTown != null)
         {

@@ -612,21 +612,21 @@ public class UIBattle : MonoBehaviour
 
 	private void _onMoveSmithy()
 	{
-		User.Instance.EnterLobbyState = Define.eBuildingType.Blacksmith_00;
+		User.Instance.EnterLobbyState = Define.eBuildingType.BlackSmith;
 		BtnClick_GoToTown();
 		UIFormManager.Instance.CloseUIForm<UIBattleFinish_FailPopup>("Battle_Fail_Result_Dlg");
 	}
 
 	private void _onMoveHero()
 	{
-		User.Instance.EnterLobbyState = Define.eBuildingType.Barracks_00;
+		User.Instance.EnterLobbyState = Define.eBuildingType.Barracks;
 		BtnClick_GoToTown();
 		UIFormManager.Instance.CloseUIForm<UIBattleFinish_FailPopup>("Battle_Fail_Result_Dlg");
 	}
 
 	private void _onMoveShop()
 	{
-		User.Instance.EnterLobbyState = Define.eBuildingType.Store;
+		User.Instance.EnterLobbyState = Define.eBuildingType.Shop;
 		User.Instance.EnterShopTap = NrTSingleton<TableItem_Store_Tap_Info>.Instance.GetOpenTap();
 		BtnClick_GoToTown();
 		UIFormManager.Instance.CloseUIForm<UIBattleFinish_FailPopup>("Battle_Fail_Result_Dlg");
@@ -1100,7 +1100,7 @@ public class UIBattle : MonoBehaviour
 		UILobbyChallenge uILobbyChallenge = UIFormManager.Instance.OpenUIForm<UILobbyChallenge>("Lobby_Challenge", TsLoadRequest.LoadType.None, "UI Root (2D)");
 		if (uILobbyChallenge != null)
 		{
-			User.Instance.ShortCutInfo.eEnterBuildingType = Define.eBuildingType.MazeBattle;
+			User.Instance.ShortCutInfo.eEnterBuildingType = Define.eBuildingType.Maze;
 			uILobbyChallenge.SendReqOpenStage(true);
 			User.Instance.ShortCutInfo.eEnterBuildingType = Define.eBuildingType.Raid;
 		}

@@ -55,9 +55,9 @@ public class UIBattleFinishFailPopup : UIForm
     public override void Init()
     {
         base.Init();
-        _buildingType[0] = global::Define.eBuildingType.LOBBY_SMITHY;
-        _buildingType[1] = global::Define.eBuildingType.LOBBY_EQUIP;
-        _buildingType[2] = global::Define.eBuildingType.LOBBY_COMPOSE;
+        _buildingType[0] = global::Define.eBuildingType.BlackSmith;
+        _buildingType[1] = global::Define.eBuildingType.Inventory;
+        _buildingType[2] = global::Define.eBuildingType.Pub_HeroCompose;
 
         _strLabelTitle[0] = NrTSingleton<TableText>.Instance.GetText("interface", "60");
         _strLabelTitle[1] = NrTSingleton<TableText>.Instance.GetText("interface", "60");
@@ -76,21 +76,21 @@ public class UIBattleFinishFailPopup : UIForm
 
         switch (_buildingType[eEnter])
         {
-            case global::Define.eBuildingType.LOBBY_SMITHY:
+            case global::Define.eBuildingType.BlackSmith:
                 strImageName = _strImaneName[(int)eEnterLobbyState.eEnterSmithy];
                 _labelTitle.text = _strLabelTitle[(int)eEnterLobbyState.eEnterSmithy];
                 _labelMain.text = _strLabelMain[(int)eEnterLobbyState.eEnterSmithy];
                 _btnGoDirect.onClick.Add(new EventDelegate(new EventDelegate.Callback(BtnClick_GoDirectSmithy)));
                 break;
 
-            case global::Define.eBuildingType.LOBBY_EQUIP:
+            case global::Define.eBuildingType.Inventory:
                 strImageName = _strImaneName[(int)eEnterLobbyState.eEnterEquip];
                 _labelTitle.text = _strLabelTitle[(int)eEnterLobbyState.eEnterEquip];
                 _labelMain.text = _strLabelMain[(int)eEnterLobbyState.eEnterEquip];
                 _btnGoDirect.onClick.Add(new EventDelegate(new EventDelegate.Callback(BtnClick_GoDirectEquip)));
                 break;
 
-            case global::Define.eBuildingType.LOBBY_COMPOSE:
+            case global::Define.eBuildingType.Pub_HeroCompose:
                 strImageName = _strImaneName[(int)eEnterLobbyState.eEnterCompose];
                 _labelTitle.text = _strLabelTitle[(int)eEnterLobbyState.eEnterCompose];
                 _labelMain.text = _strLabelMain[(int)eEnterLobbyState.eEnterCompose];
