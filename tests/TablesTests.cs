@@ -204,7 +204,8 @@ public class TablesTests
 		Assert.Equal(eONEDAY_REWARD_INDEX.eONEDAY_REWARD_2, second);
 		NrTableGuildContentsReward reward = table.GetGuildOneDay_RewardInfoByAtb(eONEDAY_BATTLE_TYPE.GUILD_BATTLE, (int)second);
 		Assert.Equal(3, reward.i32Chanllenge_Cnt);
-		Assert.Equal(50002, reward.i32item_unique);
+		Assert.Equal(new[] { 50002, 50004 }, reward.i32item_unique);
+		Assert.Equal(new long[] { 1, 3 }, reward.i64Item_num);
 		Assert.Equal(5, table.GetMaxWinByBattleType(eONEDAY_BATTLE_TYPE.GUILD_BATTLE));
 
 		Assert.Equal(eONEDAY_REWARD_INDEX.eONEDAY_REWARD_NONE, table.GetGuildOneDay_RewardATB(eONEDAY_BATTLE_TYPE.GUILD_BATTLE, 3));

@@ -4,7 +4,7 @@ using Teldetec.COMMON;
 
 /// <summary>
 /// The daily rewards of the guild contents (ndt/battle/guild_contents_reward). Columns: battle type
-/// (eONEDAY_BATTLE_TYPE name), reward step (1, 2, ...), battles needed, item unique, item count.
+/// (eONEDAY_BATTLE_TYPE name), reward step (1, 2, ...), battles needed, item uniques and item counts (';' separated).
 /// A step's flag (eONEDAY_REWARD_INDEX) is the bit of its number, as COMMON_Type.GetOneDayRewardByIndex gives it.
 /// </summary>
 public class TableGuildContentsReward : foundation.NrTSingleton<TableGuildContentsReward>
@@ -30,8 +30,22 @@ public class TableGuildContentsReward : foundation.NrTSingleton<TableGuildConten
 				row.GetColumn(1, ref info.byRewardIndex);
 				info.eRewardATB = (eONEDAY_REWARD_INDEX)COMMON_Type.GetOneDayRewardByIndex(info.byRewardIndex);
 				row.GetColumn(2, ref info.i32Chanllenge_Cnt);
-				row.GetColumn(3, ref info.i32item_unique);
-				row.GetColumn(4, ref info.i64Item_num);
+				string strTemp = string.Empty;
+				if (row.GetColumn(3, ref strTemp))
+				{
+					string[] parts = strTemp.Split(';');
+					info.i32item_unique = new int[parts.Length];
+					for (int i = 0; i < parts.Length; ++i)
+						int.TryParse(parts[i].Trim(), out info.i32item_unique[i]);
+				}
+				strTemp = string.Empty;
+				if (row.GetColumn(4, ref strTemp))
+				{
+					string[] parts = strTemp.Split(';');
+					info.i64Item_num = new long[parts.Length];
+					for (int i = 0; i < parts.Length; ++i)
+						long.TryParse(parts[i].Trim(), out info.i64Item_num[i]);
+				}
 
 				List<NrTableGuildContentsReward> list;
 				if (!_dicReward.TryGetValue(info.eBattleType, out list))
