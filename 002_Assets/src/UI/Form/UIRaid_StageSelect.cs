@@ -135,7 +135,7 @@ public class UIRaid_StageSelect : UIForm
 		if (null != lobbyMainUI &&
 			true == lobbyMainUI.Visible)
 		{
-			lobbyMainUI.SwitchUI_PlayerLocation(Teldetec.COMMON.ePlayerLocation.RAID_4);
+			lobbyMainUI.SwitchUI_PlayerLocation(Teldetec.COMMON.ePlayerLocation.Location_Raid);
 		} // if(null != lobbyMainUI && true == lobbyMainUI.Visible)
 
 		User.Instance.IsEnterBuilding = true;
@@ -146,7 +146,7 @@ public class UIRaid_StageSelect : UIForm
 		base.Close();
 
 		// 컨텐츠의 종류를 리셋해줍니다.
-		User.Instance.ContentsType = Define.eContentsType.NONE;
+		User.Instance.ContentsType = Define.eContentsType.None;
 
 		UIFormManager.Instance.OpenUIForm<UIContentsNotification>("ContentsNotification", TsLoadRequest.LoadType.None, "UI Root (2D)");
 
@@ -214,7 +214,7 @@ public class UIRaid_StageSelect : UIForm
 												UIPanelTitle.eNotifyTransformePosition.eLeft);
 		} // if(isNewOpen == true)
 
-		User.Instance.Send_GS_RAIDMAPOPEN_REQ(Teldetec.COMMON.RaidMapOpenType.WORLDBOSS_STAGE);
+		User.Instance.Send_GS_RAIDMAPOPEN_REQ(Teldetec.COMMON.RaidMapOpenType.eRaidWorldType);
 	} // SendReqOpenStage()
 
 	public override void CallbackClose()
@@ -229,7 +229,7 @@ public class UIRaid_StageSelect : UIForm
 	{
 		UIFormManager.Instance.MoveBackTitle();
 
-		User.Instance.ContentsType = Define.eContentsType.NONE;
+		User.Instance.ContentsType = Define.eContentsType.None;
 		User.Instance.IsEnterBuilding = false;
 
 		User.Instance.ShowQuestComplete();
@@ -273,7 +273,7 @@ public class UIRaid_StageSelect : UIForm
 	// 월드레이드 버튼 눌렀을 시
 	private void BtnClick_EnterWorldRaid()
 	{
-		User.Instance.ContentsType = Define.eContentsType.RAID_WORLD;
+		User.Instance.ContentsType = Define.eContentsType.Challenge_Raid_World;
 
 		NrTableRaid_Boss_Info bossInfo = NrTSingleton<TableRaid_Boss_Info>.Instance.Get(_iWorldUnique, 1, 1);
 		if (bossInfo != null)

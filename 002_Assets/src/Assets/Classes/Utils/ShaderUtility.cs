@@ -27,7 +27,7 @@ namespace MelreLix
         public static readonly Color OUTLINE_COLOR_RED = NewHSV( 180, 050, 050,  255 );
         public static readonly Color OUTLINE_COLOR_BLUE = NewHSV(128, 128, 255, 255);
         public static readonly Color OUTLINE_COLOR_GREEN = NewHSV( 111, 234, 10, 255 );
-    	public static Color NewHSV (float r, float g, float b, float a)
+    	public static Color NewHSV (float r, float g, float b, float a = 255)
 		{
 			return new Color (r / 255.0f, g / 255.0f, b / 255.0f, a / 255.0f);
 		}

@@ -146,7 +146,7 @@ public class UIPVP_MatchingStandby : UIForm
         data.UserID = User.Instance.UserID;
         data.UserBattleAlly = battleAlly;
         data.HeroKind = kind;
-        data.name = TKString.StringChar(User.Instance.Name);
+        TKString.StringChar(User.Instance.Name, ref data.name);
 
         User.Instance.SetPvpUserData(true, data);
     }

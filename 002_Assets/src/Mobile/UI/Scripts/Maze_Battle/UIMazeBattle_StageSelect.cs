@@ -139,7 +139,7 @@ public class UIMazeBattle_StageSelect : UIForm
     {
         base.Close();
 
-        User.Instance.ContentsType = Define.eContentsType.eCT_None;
+        User.Instance.ContentsType = Define.eContentsType.None;
 
         UILobbyContent_Achievement uiLobbyContent_Achievement = UIFormManager.Instance.FindUIForm<UILobbyContent_Achievement>("Lobby_Content_Achievement");
         if (uiLobbyContent_Achievement != null)
@@ -179,7 +179,7 @@ public class UIMazeBattle_StageSelect : UIForm
         Invoke("_onDragFinished", 1.0f);
 
         // 컨텐츠 튜토리얼 강제 실행을 위한 User Contens Info Set
-        User.Instance.ContentsType = Define.eContentsType.eCT_Maze;
+        User.Instance.ContentsType = Define.eContentsType.Challenge_Maze;
 
         if( StageSystem.GetCurrentStageID() != 10 )
             NrTSingleton<FiveRocksEventManager>.Instance.Placement("maze_enter");

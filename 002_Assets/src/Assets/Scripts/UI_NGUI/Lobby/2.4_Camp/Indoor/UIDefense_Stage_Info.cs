@@ -40,7 +40,7 @@ public class UIDefense_Stage_Info : UIForm
     {
         base.Open();
 
-        User.Instance.ContentsType = Define.eContentsType.DEFENSE_STAGE;
+        User.Instance.ContentsType = Define.eContentsType.Barracks_Defence;
     }
 
     public override void Close()
@@ -63,7 +63,7 @@ public class UIDefense_Stage_Info : UIForm
             NrTSingleton<NrChattingManager>.Instance.SetActiveAllChattingUI(false);
         }
 
-        User.Instance.ContentsType = Define.eContentsType.NON;
+        User.Instance.ContentsType = Define.eContentsType.None;
         Close();
     }
 

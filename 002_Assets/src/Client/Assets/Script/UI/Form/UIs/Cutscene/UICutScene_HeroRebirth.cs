@@ -99,10 +99,10 @@ public class UICutScene_HeroRebirth : UIForm
         sfxEffect.transform.localScale = Vector3.one;
         sfxEffect.transform.localPosition = Vector3.zero;
         sfxEffect.transform.position = Vector3.zero;
-        sfxEffect.gameObject.SetLayerRecursively((int)TsLayer.UI);
+        ResourcesUtility.SetLayerRecursively(sfxEffect.gameObject, (int)TsLayer.UI);
         Vector3 v3 = sfxEffect.transform.localPosition;
         sfxEffect.transform.localPosition = new Vector3(v3.x, v3.y, -5.0f);
-        sfxEffect.gameObject.SetRenderQueue<Renderer>(4005);
+        ShaderUtility.SetRenderQueue<Renderer>(sfxEffect.gameObject, 4005);
         _aniEvent = sfxEffect.gameObject.GetComponentInChildren<NmAnimationEventFunction>();
         if (_aniEvent != null)
         {

@@ -1,0 +1,16 @@
+// Stand-in for NGUI's NGUITools (the members the battle and camp screens add): emptying a grid of its slots.
+using UnityEngine;
+
+public static partial class NGUITools
+{
+	/// <summary>Destroys every slot (child) of the grid and has it lay itself out again.</summary>
+	public static void RemoveSlot(UIGrid grid)
+	{
+		if (grid == null)
+			return;
+		int slotCount = grid.transform.childCount;
+		for (int i = slotCount - 1; i >= 0; --i)
+			Destroy(grid.transform.GetChild(i).gameObject);
+		grid.repositionNow = true;
+	}
+}
