@@ -399,6 +399,8 @@ public static class Define
 		Barrack,
 		GuildCamp,
 		Pub,
+		//! 로비 스테이지
+		LobbyStage,
 
 		Max
 	};
