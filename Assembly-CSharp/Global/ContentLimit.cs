@@ -38,6 +38,8 @@ public class ContentLimit : NrTSingleton<ContentLimit>
     public bool IsRuneLimit() { return IsLimit(eCONTENTLIMIT.RUNE); }
     public bool IsHeroUnlockLimit() { return IsLimit(eCONTENTLIMIT.HEROUNLOCK); }
     public bool IsAbuseLimit() { return IsLimit(eCONTENTLIMIT.ABUSE); }
+    public bool IsLimitMail() { return IsLimit(eCONTENTLIMIT.MAIL); }
+    public bool IsLimitItemExchange() { return IsLimit(eCONTENTLIMIT.ITEMEXCHANGE); }
 
     // PvP, the world raid and the day raid sit in the challenge tab: closing the tab closes all three.
     public bool IsLimitPVP() { return IsLimit(eCONTENTLIMIT.CHALLENGE) || IsLimit(eCONTENTLIMIT.PVP); }

@@ -196,11 +196,12 @@ public partial class UIFormManager
         CloseUIForm<T>(type.ToString());
     }
 
-    public void ShowUIForm<T>(string strName) where T : UIForm
+    public T ShowUIForm<T>(string strName) where T : UIForm
     {
         T form = FindUIForm<T>(strName);
         if (form != null)
             form.Show();
+        return form;
     }
 
     public void HideUIForm<T>(string strName) where T : UIForm

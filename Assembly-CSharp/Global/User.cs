@@ -139,7 +139,7 @@ public partial class User : MonoBehaviour
         return false;
     }
 
-    public void SetSendPacket(ePACKET_ID ePacketID, float fWaitTime)
+    public void SetSendPacket(ePACKET_ID ePacketID, float fWaitTime = 1f)
     {
         if (fWaitTime <= 0f)
             m_dicSendPacketTime.Remove(ePacketID);

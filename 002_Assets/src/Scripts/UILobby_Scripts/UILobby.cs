@@ -683,7 +683,7 @@ public class UILobby : MonoBehaviour
 		}
 	}
 
-	public	void	OpenIndoor( Define.eBuildingType _eBuildingType, Teldetec.COMMON.eENTERCONTENT eEnterContent, bool isPlayOpenSound = true )
+	public	void	OpenIndoor( Define.eBuildingType _eBuildingType, Teldetec.COMMON.eENTERCONTENT eEnterContent = Teldetec.COMMON.eENTERCONTENT.NONE, bool isPlayOpenSound = true )
 	{
 		NrTableBuildInfo	tNrTableBuildInfo	= foundation.NrTSingleton<TableBuildInfo>.Instance.Get( (int)_eBuildingType );
 		if( tNrTableBuildInfo == null )

@@ -824,7 +824,7 @@ public class UIOptionControl : UIForm
     // 화질 조절
     void SingleTouch_GraphicOption_High()
     {
-        NrTSingleton<QualityManager>.Instance.ChangeGraphicQuality(QualityManager.eQuality.eQuality_High);
+        NrTSingleton<QualityManager>.Instance.ChangeGraphicQuality(QualityManager.eQuality.HIGH);
         PlayerPrefs.SetInt("GraphicsSetting", 1);
 
         GetLayerSetting();
@@ -842,7 +842,7 @@ public class UIOptionControl : UIForm
     }
     void SingleTouch_GraphicOption_Medium()
     {
-        NrTSingleton<QualityManager>.Instance.ChangeGraphicQuality(QualityManager.eQuality.eQuality_Default);
+        NrTSingleton<QualityManager>.Instance.ChangeGraphicQuality(QualityManager.eQuality.MEDIUM);
         PlayerPrefs.SetInt("GraphicsSetting", 2);
 
         GetLayerSetting();
@@ -860,7 +860,7 @@ public class UIOptionControl : UIForm
     }
     void SingleTouch_GraphicOption_Low()
     {   
-        NrTSingleton<QualityManager>.Instance.ChangeGraphicQuality(QualityManager.eQuality.eQuality_Low);
+        NrTSingleton<QualityManager>.Instance.ChangeGraphicQuality(QualityManager.eQuality.LOW);
         
         GetLayerSetting();
         if (NrTSingleton<QualityManager>.Instance._HighQualityCamObj != null && NrTSingleton<QualityManager>.Instance._HighQualityCamObj.activeInHierarchy)

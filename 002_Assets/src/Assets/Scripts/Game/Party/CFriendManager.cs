@@ -824,7 +824,7 @@ public class CFriendManager
 	 * parameter	In, 친구창에서 로컬로 보낸 request에 대한 result, targetname은 유니크하기 때문에 백서버에서 중복여부를 체크하지 않음.
 	 * return 없음
 	*/
-	public void SetRequestResult(int result, eFRIEND_STATE state, string targetname)
+	public void SetRequestResult(int result, eFRIEND_STATE state = eFRIEND_STATE.eFRIEND_STATE_NONE, string targetname = "")
 	{
 		eRESULT handle = (eRESULT)result;
 		string title = string.Empty;

@@ -533,7 +533,7 @@ public class UILobbyMain : UIForm
 
         if (Camera.main == null || Camera.main.gameObject == null || Camera.main.gameObject.activeInHierarchy == false)
         {
-            if (PlayerPrefs.GetInt("GraphicsSetting", -1) == (int)QualityManager.QualityType.eLow)
+            if (PlayerPrefs.GetInt("GraphicsSetting", -1) == 3) // low quality, as the option form stores it
             {
                 if (NrTSingleton<QualityManager>.Instance._LowQualityCamObj != null)
                 {
@@ -597,23 +597,23 @@ public class UILobbyMain : UIForm
 
     void BtnClick_EnterBuildingButton( NrTableBuildInfo buildingInfo )
     {
-        if( buildingInfo.iUnique == (int)eBuildingType.STORE && NrTSingleton<ContentLimit>.Instance.IsLimitShop_Normal() == true )
+        if( buildingInfo.iUnique == (int)Define.eBuildingType.Shop && NrTSingleton<ContentLimit>.Instance.IsLimitShop_Normal() == true )
         {
             UIFormManager.Instance.OpenNotify( NrTSingleton<TableText>.Instance.GetTextByNotify( "64" ), 2.5f );
             return;
         }
 
-        UILobby.Instance.OpenIndoor( (eBuildingType)buildingInfo.iUnique, eENTERCONTENT.NONE );
+        UILobby.Instance.OpenIndoor( (Define.eBuildingType)buildingInfo.iUnique, eENTERCONTENT.NONE );
     }
 
     public void BtnClick_OpenInventory()
     {
-        UILobby.Instance.OpenIndoor(eBuildingType.Inventory);
+        UILobby.Instance.OpenIndoor(Define.eBuildingType.Inventory);
     }
 
     void BtnClick_OpenOption()
     {
-        UILobby.Instance.OpenIndoor(eBuildingType.YUTDUNG);
+        UILobby.Instance.OpenIndoor(Define.eBuildingType.OptionSetting);
 
         UIBattleStageSelect battleStageUI = UIFormManager.Instance.FindUIForm<UIBattleStageSelect>("Lobby_Bat_StageSelect");
         UIBattleScenarioSelect scenarioSelectUI = UIFormManager.Instance.FindUIForm<UIBattleScenarioSelect>("Battle_Scenario_Select");
@@ -644,7 +644,7 @@ public class UILobbyMain : UIForm
 
     void BtnClick_OpenPost()
     {
-        UILobby.Instance.OpenIndoor(eBuildingType.PostOffice);
+        UILobby.Instance.OpenIndoor(Define.eBuildingType.MailBox);
     }
 
     public void ExitAgit()
@@ -675,7 +675,7 @@ public class UILobbyMain : UIForm
 
     void BtnClick_OpenFriend()
     {
-        UILobby.Instance.OpenIndoor(eBuildingType.FRIEND);
+        UILobby.Instance.OpenIndoor(Define.eBuildingType.Friend);
         if (User.Instance.IsAttendanceRewardShow() == true)
         {
             NrTSingleton<FiveRocksEventManager>.Instance.Placement("friend_open");
@@ -693,7 +693,7 @@ public class UILobbyMain : UIForm
 
     void BtnClick_HeroManagement()
     {
-        UILobby.Instance.OpenIndoor(eBuildingType.HERO_MANAGEMENT);
+        UILobby.Instance.OpenIndoor(Define.eBuildingType.Hero);
     }
 
     void BtnClick_TeamEdit()
@@ -715,7 +715,7 @@ public class UILobbyMain : UIForm
         else
         {
             TsAudioManager.Container.RequestAudioClip("UI_SFX", "MAINMENU", "GUILD", NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay);
-            UILobby.Instance.OpenIndoor(eBuildingType.GUILD_CAMP);
+            UILobby.Instance.OpenIndoor(Define.eBuildingType.GuildCamp);
         }        
     }
 
@@ -757,7 +757,7 @@ public class UILobbyMain : UIForm
             SpawnManager.Instance.CurrentScenarioID = nScenarioID;
         }
 
-        UILobby.Instance.OpenIndoor(eBuildingType.SCENARIO, eENTERCONTENT.NONE);
+        UILobby.Instance.OpenIndoor(Define.eBuildingType.NormalBattle, eENTERCONTENT.NONE);
     }
 
     public void BtnClick_OpenChallange()
@@ -767,7 +767,7 @@ public class UILobbyMain : UIForm
 
     public void BtnClick_OpenBarracks()
     {
-        UILobby.Instance.OpenIndoor(eBuildingType.Barracks);
+        UILobby.Instance.OpenIndoor(Define.eBuildingType.Barracks);
     }
 
     public void BtnClick_EpisodeSelect()
@@ -777,12 +777,12 @@ public class UILobbyMain : UIForm
 
     public void BtnClick_OpenInn()
     {
-        UILobby.Instance.OpenIndoor(eBuildingType.INN);
+        UILobby.Instance.OpenIndoor(Define.eBuildingType.Pub);
     }
 
     public void OpenItemExchange()
     {
-        UILobby.Instance.OpenIndoor(eBuildingType.ITEM_EXCHANGE);
+        UILobby.Instance.OpenIndoor(Define.eBuildingType.ItemExchange);
     }
 
     public void LogOut(GameObject obj)
@@ -857,7 +857,7 @@ public class UILobbyMain : UIForm
 
     public void SetUserPicture()
     {
-        _uiUserPicture.spriteName = ((eAttack_Stat)User.Instance.byPortrait).GetSpriteNameByAttackStat();
+        _uiUserPicture.spriteName = COMMON_Type.GetSpriteNameByAttackStat((eAttack_Stat)User.Instance.byPortrait);
     }
 
     public void SetAnchorChangeScale( bool bValue )
@@ -902,8 +902,8 @@ public class UILobbyMain : UIForm
 
     public void SetHeroManagementNotify()
     {
-        int nHeroCount = User.Instance.GetActionPower(ACTIONPOWER_TYPE.ACTIONPOWER_HEROCOUNT);
-        int nMaxHeroMount = User.Instance.GetActionPowerBaseValue(ACTIONPOWER_TYPE.ACTIONPOWER_HEROCOUNT);
+        int nHeroCount = User.Instance.GetActionPower(eACTIONPOWER_TYPE.MAX);
+        int nMaxHeroMount = User.Instance.GetActionPowerBaseValue(eACTIONPOWER_TYPE.MAX);
 
         if (nHeroCount >= nMaxHeroMount)
         {
@@ -1380,7 +1380,7 @@ public class UILobbyMain : UIForm
     {
         UIFormManager.Instance.CloseCallBackAll();
 
-        UILobby.Instance.OpenIndoor( eBuildingType.STORE );
+        UILobby.Instance.OpenIndoor(Define.eBuildingType.Shop );
     }
 
     void BtnClick_OpenSmithy()
@@ -1391,17 +1391,17 @@ public class UILobbyMain : UIForm
             return;
         }
 
-        UILobby.Instance.OpenIndoor(eBuildingType.SMITHY);
+        UILobby.Instance.OpenIndoor(Define.eBuildingType.BlackSmith);
     }
 
     void BtnClick_Attendance()
     {
-        byte byAttendanceID = (int)eATTENDANCE_SCHEDULE.ATTENDANCE_SCHEDULE_CONSTANT;
+        byte byAttendanceID = (int)eATTENDANCE_TYPE.NORMAL;
         byte bySeq = 0;
         short shDayIndex = 0;
         bool bCheck = User.Instance.IsAttendanceReward( ref byAttendanceID, ref bySeq, ref shDayIndex );
 
-        if( byAttendanceID == (byte)eATTENDANCE_SCHEDULE.ATTENDANCE_SCHEDULE_CONSTANT )
+        if( byAttendanceID == (byte)eATTENDANCE_TYPE.NORMAL )
         {
             UIFormManager.Instance.OpenUIForm<UIAttendance>("Attendance_Reward_02", TsLoadRequest.LoadType.None);
         }
@@ -1417,7 +1417,7 @@ public class UILobbyMain : UIForm
 
     void BtnClick_AttendanceSpecail()
     {
-        byte byAttendanceID = (int)eATTENDANCE_SCHEDULE.ATTENDANCE_SCHEDULE_SPECIAL;
+        byte byAttendanceID = (int)eATTENDANCE_TYPE.SPECIAL;
         byte bySeq = 0;
         short shDayIndex = 0;
         bool bCheck = User.Instance.IsAttendanceReward( ref byAttendanceID, ref bySeq, ref shDayIndex );
@@ -1425,7 +1425,7 @@ public class UILobbyMain : UIForm
         UIAttendanceReward ui = UIFormManager.Instance.OpenUIForm<UIAttendanceReward>("Attendance_Reward", TsLoadRequest.LoadType.None);
         if( ui != null )
         {
-            ui.SetAttendanceInfo( (int)eATTENDANCE_SCHEDULE.ATTENDANCE_SCHEDULE_SPECIAL, bCheck );
+            ui.SetAttendanceInfo( (int)eATTENDANCE_TYPE.SPECIAL, bCheck );
         }
     }
 
@@ -1486,12 +1486,12 @@ public class UILobbyMain : UIForm
             _btnAttendanceSepcail.gameObject.SetActive( false );
         }
 
-        if( User.Instance.IsAttendanceSchedule( (byte)eATTENDANCE_SCHEDULE.ATTENDANCE_SCHEDULE_SPECIAL ) == false )
+        if( User.Instance.IsAttendanceSchedule( (byte)eATTENDANCE_TYPE.SPECIAL ) == false )
         {
             _btnAttendanceSepcail.gameObject.SetActive( false );
         }
 
-        byte byAttendanceID = (int)eATTENDANCE_SCHEDULE.ATTENDANCE_SCHEDULE_CONSTANT;
+        byte byAttendanceID = (int)eATTENDANCE_TYPE.NORMAL;
         byte bySeq = 0;
         short shDayIndex = 0;
         bool bCheck = User.Instance.IsAttendanceReward( ref byAttendanceID, ref bySeq, ref shDayIndex );
