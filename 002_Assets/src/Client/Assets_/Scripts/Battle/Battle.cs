@@ -299,7 +299,7 @@ public class Battle : MonoBehaviour
                     targetCC.y = (short)(cc.y + col);
                     Core.NavMeshPlus.GridCell cell = Core.NavMeshPlus.NavGridMain.GetCell(targetCC.x, targetCC.y);
                     if (null == cell) continue;
-                    if (false == cell.GetFlagMask((ushort)Core.NavMeshPlus.NavGridCell.NAVGRIDCELL_STATE.BLOCK) && cell.isNavigable)
+                    if (false == cell.GetFlagMask((ushort)Core.NavMeshPlus.UserBitFlag.NOTWALKABLE) && cell.isNavigable)
                     {
                         return Core.NavMeshPlus.NavGridMain.GetWorldPosition(targetCC);
                     }
@@ -343,7 +343,7 @@ public class Battle : MonoBehaviour
                 targetCC.y = (short)(cc.y + col);
                 Core.NavMeshPlus.GridCell cell = Core.NavMeshPlus.NavGridMain.GetCell(targetCC.x, targetCC.y);
                 if (null == cell) continue;
-                if (false == cell.GetFlagMask((ushort)Core.NavMeshPlus.NavGridCell.NAVGRIDCELL_STATE.BLOCK) && cell.isNavigable)
+                if (false == cell.GetFlagMask((ushort)Core.NavMeshPlus.UserBitFlag.NOTWALKABLE) && cell.isNavigable)
                 {
                     return Core.NavMeshPlus.NavGridMain.GetWorldPosition(targetCC);
                 }

@@ -133,7 +133,7 @@ public partial class MonoSPU_Single : MonoBehaviour {
 				if (actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.Crystal) 
 				{					
 					Vector3 TargetPosition = actor.GetTargetPoint(m_actor.Position, m_actor.TargetPointIndex);
-					_navGridAgent.SetDestination(TargetPosition, loosePath: false);					
+					_navGridAgent.SetDestination(TargetPosition, false);					
 				}
 				else
 				{
@@ -278,7 +278,7 @@ public partial class MonoSPU_Single : MonoBehaviour {
 		{
 			if(m_Skill.Skill_Info.eTargetType != TargetType.Ally2 && m_Skill.Skill_Info.eSkillUseType != SkillUseType.Passive)
 			{
-				if (NavGridMain.GetCridCoord(skillTargetPos, ref Pos) )
+				if (NavGridMain.GetCridCoord(skillTargetPos, out Pos) )
 				{
 					skillTargetPos.y = NavGridMain.GetWorldPositionY((int)Pos.x, (int)Pos.y);
 				}
@@ -320,7 +320,7 @@ public partial class MonoSPU_Single : MonoBehaviour {
 					if( fAniTime <= 0)
 					{
 						strAniName = ActorManager.Instance.GetCharAniType(Char_Define.eCharAnimationType.BStay1);
-						m_actor.MonoSpuSingle.AnimationEventFunc(Char_Define.eCharAnimationEventType.USE_ACTOR_HIT4);
+						m_actor.MonoSpuSingle.AnimationEventFunc(Char_Define.eCharAnimationEventType.USE_ACTOR_HIT4, null);
 					}
 				}
 			
@@ -504,7 +504,7 @@ public partial class MonoSPU_Single : MonoBehaviour {
 						ChangeState(spuNonTargetAttack);
 					}
 				}
-				else if (m_actor.MonoApu.ActionType != MonoApu_Single.eActionType.Auto)
+				else if (m_actor.MonoApu.ActionType != MonoAPU.eActionType.eATTACKnSKILL)
 				{
 					if (actor != null)
 					{
