@@ -245,7 +245,7 @@ namespace PROTOCOL
 
 			if((int)eRESULT.ERROR_BATTLE_USER_ITEM_EMPTY == _Recv.i16Result)
 			{
-                UIFormManager.Instance.OpenNotify( NrTSingleton<TableText>.Instance.GetText( "notify", ((int)e.ItemEmpty).ToString() ), 2.5f, 0);
+                UIFormManager.Instance.OpenNotify( NrTSingleton<TableText>.Instance.GetText( "notify", ((int)NotifyType.ItemEmpty).ToString() ), 2.5f, 0);
 				return iPacketSize;
 			}
 			else if((int)eRESULT.ERROR_BATTLE_USER_ITEM_SUCCESS == _Recv.i16Result)

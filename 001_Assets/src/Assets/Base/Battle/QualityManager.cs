@@ -28,6 +28,7 @@ public class QualityManager : foundation.NrTSingleton<QualityManager>
         TEAM_EDIT,
         HERO_MANAGEMENT,
 		GUILD_CAMP,
+        E_PvP,
         MAX
     }
 
@@ -397,7 +398,7 @@ public class QualityManager : foundation.NrTSingleton<QualityManager>
 
     private void _InitEnvironment()
     {
-        _shadowName = new string[(int)eShadow.MAX] { "@map/shadow", "@map_edit/shadow", "@map_char/shadow", "@map_guild_camp/shadow" };
+        _shadowName = new string[(int)eShadow.MAX] { "@map/shadow", "@map_edit/shadow", "@map_char/shadow", "@map_guild_camp/shadow", "@map_pvp/shadow" };
         _windName = new string[(int)eWind.MAX] { "@map/wind", "@map_edit/wind", "@map_guild_camp/wind"};
     }
 

@@ -294,7 +294,7 @@ public class NrAttemptLogin : MonoBehaviour
 				UIFormManager.Instance.OpenUIForm<UILobbyContent_Achievement>("Lobby_Content_Achievement", TsLoadRequest.LoadType.None, "UI Root (2D)");
 				UIFormManager.Instance.OpenUIForm<UIPVP_LobbyMain>("PVP_LOBBY_MAIN", TsLoadRequest.LoadType.None, "UI Root (2D)");
                 QualityManager.Instance.ShowEnvironmentShadow(QualityManager.eShadow.E_PvP, false);
-                QualityManager.Instance.ShowEnvironmentShadow(QualityManager.eShadow.E_Lobby, true);
+                QualityManager.Instance.ShowEnvironmentShadow(QualityManager.eShadow.LOBBY, true);
 			}
 			else
 			{

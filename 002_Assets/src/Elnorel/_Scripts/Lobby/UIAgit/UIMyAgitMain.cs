@@ -278,7 +278,7 @@ public class UIMyAgitMain : UIForm
 
     #region Production
 
-    public void CompleteMining(eAGIT_BUILDING_TYPE type, long i64Product)
+    public void CompleteMining(eAGIT_BUILDING_TYPE type, long i64Product = 0)
     {
         if (_AgitBuildingInfo[(int)type] == null)
             return;
