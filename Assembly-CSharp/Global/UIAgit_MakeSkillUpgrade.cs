@@ -1,12 +1,11 @@
-/// <summary>The academy menu of the agit where the make skills are upgraded; the make skill answers refresh it
-/// while it is shown.</summary>
+/// <summary>The agit's making skill upgrade menu. The game server's upgrade answer calls Initialize on the open
+/// menu, which starts it over with no skill chosen.</summary>
 public class UIAgit_MakeSkillUpgrade : UIForm
 {
-	public int RefreshCount { get; private set; }
+	int _iSelectSkill = -1;
 
 	public void Initialize()
 	{
-		RefreshCount++;
-		UpdateForm();
+		_iSelectSkill = -1;
 	}
 }

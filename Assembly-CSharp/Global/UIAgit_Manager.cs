@@ -1,144 +1,138 @@
-using System.Collections.Generic;
-using Core.Memory;
+using foundation;
 using PROTOCOL;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
 using Teldetec.COMMON;
 
-/// <summary>The menus of the agit (the player's base): opens the menu form of the building chosen on the agit
-/// main, keeps which one is open, and sends the forge's item make requests.</summary>
-public class UIAgit_Manager : foundation.NrTSingleton<UIAgit_Manager>
+/// <summary>The agit (the player's home base) screens: the agit main form and the menus of its buildings
+/// (item making in the forge, making skill upgrade, the material box). Opens and closes the menus by kind,
+/// sends the forge's making requests, and gives the game server's answers the open menu to refresh.</summary>
+public class UIAgit_Manager : NrTSingleton<UIAgit_Manager>
 {
 	public enum eAGIT_UI_TYPE
 	{
-		NONE = 0,
 		BUILDING_MAKEITEM,
 		BUILDING_MAKESKILL_UPGRADE,
 		BUILDING_MATERIAL_INVENTORY,
+		MAX,
 	}
 
-	const string AGIT_MAIN = "Agit_Main_MyAgit";
+	public const string AGIT_MAIN = "Agit_Main_MyAgit";
 
-	// form name and class of each menu
-	static readonly Dictionary<eAGIT_UI_TYPE, string[]> s_forms = new Dictionary<eAGIT_UI_TYPE, string[]>
-	{
-		{ eAGIT_UI_TYPE.BUILDING_MAKEITEM, new string[] { "Agit_Menu_Forge", "UIAgit_ItemMakeMain" } },
-		{ eAGIT_UI_TYPE.BUILDING_MAKESKILL_UPGRADE, new string[] { "Agit_Menu_MakeSkill_Upgrade", "UIAgit_MakeSkillUpgrade" } },
-		{ eAGIT_UI_TYPE.BUILDING_MATERIAL_INVENTORY, new string[] { "Agit_Menu_MaterialBox", "UIAgit_MaterialBox" } },
-	};
+	static readonly string[] FORM_NAME = { "Agit_Menu_Forge_ItemMake", "Agit_Menu_Forge_SkillUpgrade", "Agit_Menu_MaterialBox" };
+	static readonly string[] FORM_CLASS = { "UIAgit_ItemMakeMain", "UIAgit_MakeSkillUpgrade", "UIAgit_MaterialBox" };
 
-	eAGIT_UI_TYPE _eOpenMenu = eAGIT_UI_TYPE.NONE;
-	eAGIT_BUILDING_TYPE _eBuilding = eAGIT_BUILDING_TYPE.NONE;
+	eAGIT_BUILDING_TYPE _eCurrentBuilding = eAGIT_BUILDING_TYPE.NONE;
 
 	private UIAgit_Manager()
 	{
 	}
 
-	public eAGIT_UI_TYPE OpenMenu { get { return _eOpenMenu; } }
-	public eAGIT_BUILDING_TYPE CurrentBuilding { get { return _eBuilding; } }
-
-	// enters the agit: its main form
 	public void OpenAgit()
 	{
-		CloseAllMenu();
+		_eCurrentBuilding = eAGIT_BUILDING_TYPE.NONE;
 		UIFormManager.Instance.OpenUIForm(AGIT_MAIN, "UIMyAgitMain");
+	}
+
+	public UIForm GetUIForm(eAGIT_UI_TYPE eType)
+	{
+		if (eType >= eAGIT_UI_TYPE.MAX)
+			return null;
+		return UIFormManager.Instance.FindUIForm<UIForm>(FORM_NAME[(int)eType]);
 	}
 
 	public UIForm OpenAgitMenu(eAGIT_UI_TYPE eType, eAGIT_BUILDING_TYPE eBuilding)
 	{
-		string[] form;
-		if (!s_forms.TryGetValue(eType, out form))
+		if (eType >= eAGIT_UI_TYPE.MAX)
 			return null;
-		if (_eOpenMenu != eAGIT_UI_TYPE.NONE && _eOpenMenu != eType)
-			CloseAgitMenu(_eOpenMenu);
-		_eOpenMenu = eType;
-		_eBuilding = eBuilding;
-		return UIFormManager.Instance.OpenUIForm(form[0], form[1]);
-	}
-
-	// the menu form of this kind if it was made, else null
-	public UIForm GetUIForm(eAGIT_UI_TYPE eType)
-	{
-		string[] form;
-		if (!s_forms.TryGetValue(eType, out form))
-			return null;
-		return UIFormManager.Instance.FindUIForm<UIForm>(form[0]);
+		_eCurrentBuilding = eBuilding;
+		return UIFormManager.Instance.OpenUIForm(FORM_NAME[(int)eType], FORM_CLASS[(int)eType]);
 	}
 
 	public void CloseAgitMenu(eAGIT_UI_TYPE eType)
 	{
-		string[] form;
-		if (s_forms.TryGetValue(eType, out form))
-			UIFormManager.Instance.CloseUIForm<UIForm>(form[0]);
-		if (_eOpenMenu == eType)
-		{
-			_eOpenMenu = eAGIT_UI_TYPE.NONE;
-			_eBuilding = eAGIT_BUILDING_TYPE.NONE;
-		}
+		UIForm form = GetUIForm(eType);
+		if (form != null && form.Visible)
+			form.Close();
 	}
 
 	public void CloseAllMenu()
 	{
-		foreach (eAGIT_UI_TYPE eType in s_forms.Keys)
+		for (eAGIT_UI_TYPE eType = 0; eType < eAGIT_UI_TYPE.MAX; ++eType)
 			CloseAgitMenu(eType);
+		_eCurrentBuilding = eAGIT_BUILDING_TYPE.NONE;
 	}
 
-	// the building chosen on the agit main opens its menu; NONE goes back to the agit main
+	// The menus of the building chosen on the agit main; NONE goes back to the agit main with no menu.
 	public void SetAgitMenu(eAGIT_BUILDING_TYPE eBuilding)
 	{
+		CloseAllMenu();
 		switch (eBuilding)
 		{
 			case eAGIT_BUILDING_TYPE.FORGE:
+			case eAGIT_BUILDING_TYPE.WORKSHOP:
 				OpenAgitMenu(eAGIT_UI_TYPE.BUILDING_MAKEITEM, eBuilding);
 				break;
 			case eAGIT_BUILDING_TYPE.ACADEMY:
+			case eAGIT_BUILDING_TYPE.RESEARCH_LAB:
 				OpenAgitMenu(eAGIT_UI_TYPE.BUILDING_MAKESKILL_UPGRADE, eBuilding);
 				break;
+			case eAGIT_BUILDING_TYPE.STORAGE:
+				OpenAgitMenu(eAGIT_UI_TYPE.BUILDING_MATERIAL_INVENTORY, eBuilding);
+				break;
 			default:
-				CloseAllMenu();
-				_eBuilding = eBuilding;
+				RefreshEntranceMenu();
 				break;
 		}
 	}
 
-	// the buildings changed (built, upgraded): the agit main shows them anew
+	// The agit main lays out its buildings again (their levels and work changed).
 	public void RefreshEntranceMenu()
 	{
-		UIForm main = UIFormManager.Instance.FindUIForm<UIForm>(AGIT_MAIN);
-		if (main != null && main.Visible)
-			main.gameObject.SendMessage("InitBuildingObj", UnityEngine.SendMessageOptions.DontRequireReceiver);
+		UIForm agitMain = UIFormManager.Instance.FindUIForm<UIForm>(AGIT_MAIN);
+		if (agitMain != null && agitMain.Visible)
+			agitMain.SendMessage("InitBuildingObj");
 	}
 
-	// the title's back button leaves the agit
+	// The title's back button leaves the agit for the lobby.
 	public void SetBackButtonForExitAgit()
 	{
-		UIFormManager.Instance.OpenNewTitle(string.Empty, _ExitAgit);
+		UIFormManager.Instance.OpenNewTitle(NrTSingleton<TableText>.Instance.GetTextByInterface("agit"), ExitAgit);
 	}
 
-	void _ExitAgit()
+	void ExitAgit()
 	{
 		CloseAllMenu();
-		UIFormManager.Instance.CloseUIForm<UIForm>(AGIT_MAIN);
+		UIForm agitMain = UIFormManager.Instance.FindUIForm<UIForm>(AGIT_MAIN);
+		if (agitMain != null)
+			agitMain.Close();
+		UIFormManager.Instance.RemoveAllTitleData();
 	}
 
-	public bool Send_GS_AGIT_ITEM_MAKE_SLOT_OPEN_REQ(byte bySlotIndex)
+	public void Send_GS_AGIT_ITEM_MAKE_START_REQ(byte byMakeSkillType, byte byMakeSkillLevel, byte bySlotIndex, short i16MakeGroup)
 	{
-		GS_AGIT_ITEM_MAKE_SLOT_OPEN_REQ req = ObjectPools.Acquire<GS_AGIT_ITEM_MAKE_SLOT_OPEN_REQ>();
-		req.bySlotIndex = bySlotIndex;
-		bool sent = SendPacket.GetInstance().SendObject(ePACKET_ID.GS_AGIT_ITEM_MAKE_SLOT_OPEN_REQ, req);
-		ObjectPools.Release(req);
-		return sent;
-	}
+		if (!User.Instance.IsSendPacket(ePACKET_ID.GS_AGIT_ITEM_MAKE_START_REQ))
+			return;
 
-	public bool Send_GS_AGIT_ITEM_MAKE_START_REQ(byte byMakeSkillType, byte byMakeSkillLevel, byte bySlotIndex, short i16MakeGroup)
-	{
-		GS_AGIT_ITEM_MAKE_START_REQ req = ObjectPools.Acquire<GS_AGIT_ITEM_MAKE_START_REQ>();
+		GS_AGIT_ITEM_MAKE_START_REQ req = Core.Memory.ObjectPools.Acquire<GS_AGIT_ITEM_MAKE_START_REQ>();
 		req.bySlotIndex = bySlotIndex;
 		req.byMakeSkillType = byMakeSkillType;
 		req.byMakeSkillLevel = byMakeSkillLevel;
 		req.i16MakeGroup = i16MakeGroup;
-		bool sent = SendPacket.GetInstance().SendObject(ePACKET_ID.GS_AGIT_ITEM_MAKE_START_REQ, req);
-		ObjectPools.Release(req);
-		return sent;
+		SendPacket.GetInstance().SendObject(ePACKET_ID.GS_AGIT_ITEM_MAKE_START_REQ, req);
+		Core.Memory.ObjectPools.Release(req);
+		User.Instance.SetSendPacket(ePACKET_ID.GS_AGIT_ITEM_MAKE_START_REQ, 1f);
+	}
+
+	public void Send_GS_AGIT_ITEM_MAKE_SLOT_OPEN_REQ(byte bySlotIndex)
+	{
+		if (!User.Instance.IsSendPacket(ePACKET_ID.GS_AGIT_ITEM_MAKE_SLOT_OPEN_REQ))
+			return;
+
+		GS_AGIT_ITEM_MAKE_SLOT_OPEN_REQ req = Core.Memory.ObjectPools.Acquire<GS_AGIT_ITEM_MAKE_SLOT_OPEN_REQ>();
+		req.bySlotIndex = bySlotIndex;
+		SendPacket.GetInstance().SendObject(ePACKET_ID.GS_AGIT_ITEM_MAKE_SLOT_OPEN_REQ, req);
+		Core.Memory.ObjectPools.Release(req);
+		User.Instance.SetSendPacket(ePACKET_ID.GS_AGIT_ITEM_MAKE_SLOT_OPEN_REQ, 1f);
 	}
 }
