@@ -49,6 +49,8 @@ public class NrTableCharInfo
 		eillustpath,
 		eFaceBoxPath,
 		eSkillTreeGroup,
+		eHeroRace,
+		eHeroViewSize,
 	}
 
 	public int siUnique;
@@ -92,6 +94,8 @@ public class NrTableCharInfo
 	public string szillustpath = string.Empty;
 	public string szFaceBoxPath = string.Empty;
 	public string szSkillTreeGroup = "none";
+	public COMMON_Type.eHERORACE eHeroRace = COMMON_Type.eHERORACE.OTHERS;
+	public COMMON_Type.eHERO_VIEW_SIZE eHeroViewSize = COMMON_Type.eHERO_VIEW_SIZE.NORMAL;
 
 	/// <summary>The character's animations, joined by TableCharInfo.LoadAniInfo.</summary>
 	public NrTableCharAniInfo _CharAniInfo;
@@ -145,6 +149,8 @@ public class NrTableCharInfo
 		row.GetColumn((int)eCOLUMN.eillustpath, ref szillustpath);
 		row.GetColumn((int)eCOLUMN.eFaceBoxPath, ref szFaceBoxPath);
 		row.GetColumn((int)eCOLUMN.eSkillTreeGroup, ref szSkillTreeGroup);
+		row.GetColumn((int)eCOLUMN.eHeroRace, ref eHeroRace);
+		row.GetColumn((int)eCOLUMN.eHeroViewSize, ref eHeroViewSize);
 	}
 
 	/// <summary>A list column: numbers separated by ';' (an empty column or "0" gives none).</summary>

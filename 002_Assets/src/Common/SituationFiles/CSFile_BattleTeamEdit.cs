@@ -526,7 +526,7 @@ public class UIBattleTeamEdit : UIForm
 
         UIFormManager.Instance.CloseUIForm<UIHeroList_TeamEdit>("HeroList_TeamEdit");
 
-        if (StageSystem.GetCurrentStageID() == GameStage.kStageIndex_Lobby && _eBattleType == eBattleRoomType.RAID_MULTI)
+        if (StageSystem.GetCurrentStageID() == (int)Stage.eSTAGELIST.Lobby && _eBattleType == eBattleRoomType.RAID_MULTI)
         {
             if (null != User.Instance.Map_Char && User.Instance.Map_Char.activeInHierarchy)
             {
@@ -1217,12 +1217,12 @@ public class UIBattleTeamEdit : UIForm
                     {
                         GS_GUILD_PARTY_BATTLE_START_REQ req = ObjectPools.Acquire<GS_GUILD_PARTY_BATTLE_START_REQ>();
 
-                        req.i32GuildBattleType  = (int)eGUILD_BATTLE_TYPE.INGUILD_PARTYSUPPRESSION;
+                        req.i32GuildBattleType  = (int)eGuildBattleType.GUILD_BATTLE_SUPPRESSION;
                         req.ClientNowTimeTick   = COMMON_Type.GetCorrectTimeTicks();
                         req.GuildID             = User.Instance.GetGuildID();
                         req.BattleIndex         = info.i16BattleIndex;
 
-                        SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.C2G_GUILD_PARTY_BATTLE_START_REQ, req);
+                        SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_GUILD_PARTY_BATTLE_START_REQ, req);
 
                         ObjectPools.Release(req);
                     }
@@ -1910,7 +1910,7 @@ public class UIBattleTeamEdit : UIForm
 
                         if (!_isRaidPartyMaker)
                         {
-                            if (StageSystem.GetCurrentStageID() != GameStage.kStageIndex_Lobby)
+                            if (StageSystem.GetCurrentStageID() != (int)Stage.eSTAGELIST.Lobby)
                             {
                                 User.Instance.Send_GS_LOBBYROOM_MYIN_REQ(false);
                             }
@@ -2609,7 +2609,7 @@ public class UIBattleTeamEdit : UIForm
                     req.byPalyerNum = 6;
                     req.ClientNowTimeTick = DateTime.Now.Ticks;
 
-                    SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.C2G_PVP_BATTLE_ADDUSER_REQ, req);
+                    SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_BATTLE_ADDUSER_REQ, req);
                     ObjectPools.Release(req);
 
                     UIFormManager.Instance.OpenUIForm<UIPVP_MatchingStandby>("Battle_PVP_Matching_StandBy", TsLoadRequest.LoadType.None, "UI Root (2D)");
@@ -2647,7 +2647,7 @@ public class UIBattleTeamEdit : UIForm
                         req.ClientNowTimeTick = DateTime.Now.Ticks;
                         req.byRaidPartyType = 0;
                         req.RaidUnique = 0;
-                        SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.C2G_ADDRAIDBATTLEROOM_REQ, req);
+                        SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_ADDRAIDBATTLEROOM_REQ, req);
                         ObjectPools.Release(req);
                     }
                 }
@@ -2669,7 +2669,7 @@ public class UIBattleTeamEdit : UIForm
                 req.ClientNowTimeTick = DateTime.Now.Ticks;
                 req.byRaidPartyType = 0;
                 req.RaidUnique = 0;
-                SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.C2G_ADDRAIDBATTLEROOM_REQ, req);
+                SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_ADDRAIDBATTLEROOM_REQ, req);
                 ObjectPools.Release(req);
             }
 
@@ -2780,7 +2780,7 @@ public class UIBattleTeamEdit : UIForm
             User.Instance.IsEventRaid = false;
             
             // 알수 없는 이유로 의뢰소 맵에서 팀편회 많이 발동이 안 되서 packet에게 처리 요청.
-            if (StageSystem.GetCurrentStageID() != GameStage.kStageIndex_Lobby)
+            if (StageSystem.GetCurrentStageID() != (int)Stage.eSTAGELIST.Lobby)
             {
                 User.Instance.Send_GS_LOBBYROOM_MYIN_REQ(false);
             }
@@ -2924,7 +2924,7 @@ public class UIBattleTeamEdit : UIForm
                     req.FloorUnique = _iFloor;
                     req.DifficultyLevel = _iDifficultLevel;
 
-                    SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.C2G_BATTLE_ROOM_CREATE_CHECK_REQ, req);
+                    SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_BATTLE_ROOM_CREATE_CHECK_REQ, req);
                     ObjectPools.Release(req);
 
                     m_bSendCreateBattle = true;
@@ -2955,11 +2955,11 @@ public class UIBattleTeamEdit : UIForm
 					GS_GUILD_BATTLE_START_REQ req = ObjectPools.Acquire<GS_GUILD_BATTLE_START_REQ>();
 
 					req.GuildID				= User.Instance.GetGuildID();
-					req.i32GuildBattleType	= (Int32)eGUILD_BATTLE_TYPE.INGUILD_PARTYSUPPRESSION; // 길드 대기 버튼 작동하도록
+					req.i32GuildBattleType	= (Int32)eGuildBattleType.GUILD_BATTLE_SUPPRESSION; // 길드 대기 버튼 작동하도록
 					req.ClientNowTimeTick	= COMMON_Type.GetNowTimeTicks();
 					req.BattleIndex			= clInfo.i16BattleIndex;
 					
-					SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.C2G_GUILD_BATTLE_START_REQ, req);
+					SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_GUILD_BATTLE_START_REQ, req);
 					ObjectPools.Release(req);
 				}
 				else
@@ -3014,7 +3014,7 @@ public class UIBattleTeamEdit : UIForm
 							req.ClientNowTimeTick = DateTime.Now.Ticks;
 							req.byRaidPartyType = 1;
 							req.RaidUnique = 0;
-							SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.C2G_ADDRAIDBATTLEROOM_REQ, req);
+							SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_ADDRAIDBATTLEROOM_REQ, req);
 							ObjectPools.Release(req);
 						}
 					}
@@ -3027,7 +3027,7 @@ public class UIBattleTeamEdit : UIForm
 						req.ClientNowTimeTick = DateTime.Now.Ticks;
 						req.byRaidPartyType = 0;
 						req.RaidUnique = 0;
-						SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.C2G_ADDRAIDBATTLEROOM_REQ, req);
+						SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_ADDRAIDBATTLEROOM_REQ, req);
 						ObjectPools.Release(req);
 					}
 				}
@@ -3045,7 +3045,7 @@ public class UIBattleTeamEdit : UIForm
         req.byBattleType = (byte)this._eBattleType;
         req.byPalyerNum = 1; //길드전에서는 offSet 으로 사용하며 1로 설정한다.
         req.ClientNowTimeTick = DateTime.Now.Ticks;
-        SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.C2G_PVP_BATTLE_ADDUSER_REQ, req);
+        SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_BATTLE_ADDUSER_REQ, req);
         ObjectPools.Release(req);
     }
 
@@ -3064,7 +3064,7 @@ public class UIBattleTeamEdit : UIForm
             req.byPalyerNum = 1;
             req.ClientNowTimeTick = DateTime.Now.Ticks;
             
-            SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.C2G_PVP_BATTLE_ADDUSER_REQ, req);
+            SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_BATTLE_ADDUSER_REQ, req);
             ObjectPools.Release(req);
         }
         else if (_eBattleType == eBattleRoomType.RAID_MULTI)
@@ -3081,7 +3081,7 @@ public class UIBattleTeamEdit : UIForm
             req.ClientNowTimeTick = DateTime.Now.Ticks;
             req.byRaidPartyType = 1;
             req.RaidUnique = 0;
-            SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.C2G_ADDRAIDBATTLEROOM_REQ, req);
+            SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_ADDRAIDBATTLEROOM_REQ, req);
             ObjectPools.Release(req);
         }               
     }
@@ -4462,7 +4462,7 @@ public class UIBattleTeamEdit : UIForm
 
         _isRaidPartyMaker = true;
         UIFormManager.Instance.CloseUIForm<UIBattleTeamEdit>("Lobby_Bat_TeamEdit_Dlg");
-        if (StageSystem.GetCurrentStageID() != GameStage.kStageIndex_Lobby)
+        if (StageSystem.GetCurrentStageID() != (int)Stage.eSTAGELIST.Lobby)
             ActorManager.Instance.RemoveAll();
         BulletManager.Instance.RemoveAll();
         EffectManager.Instance.RemoveAll();

@@ -169,7 +169,7 @@ public class UIHeroManagement_Main : UIForm
                 myChar.Position = _vLeaderCharOriPos;
                 myChar.transform.rotation = Quaternion.Euler(_vLeaderCharOriRot);
 
-                if (StageSystem.GetCurrentStageID() == (int)Define.eStageType.Lobby)
+                if (StageSystem.GetCurrentStageID() == (int)Stage.eSTAGELIST.Lobby)
                 {
                     myChar.MonoSPU_LOBBY.StopSocialAni = false;
                 }
@@ -322,9 +322,9 @@ public class UIHeroManagement_Main : UIForm
         RenderSettings.fog = true;
 
         User.Instance.ContentsType = Define.eContentsType.None;
-        User.Instance.EnterLobbyState = Define.eBuildingType.Lobby;
+        User.Instance.EnterLobbyState = Define.eBuildingType.BuildingTypeMAX;
 
-        if (StageSystem.GetCurrentStageID() == (int)Define.eStageType.Lobby)
+        if (StageSystem.GetCurrentStageID() == (int)Stage.eSTAGELIST.Lobby)
         {
             User.Instance.IsEnterBuilding = isEnterBuilding;
 
@@ -342,7 +342,7 @@ public class UIHeroManagement_Main : UIForm
             {
                 isResult = true;
 
-                if (User.Instance.GuildBattleType == Define.GUILD_BATTLE_TYPE.ANOTHER_CONTENTS_CLOSE)
+                if (User.Instance.GuildBattleType == eGuildBattleType.NON_GUILD_BATTLE)
                 {
                     if (uiLobbyMain != null)
                     {
@@ -427,7 +427,7 @@ public class UIHeroManagement_Main : UIForm
             Actor myChar = ActorManager.Instance.GetLeaderActor();
             if (null != myChar)
             {
-                if ((int)Define.eStageType.Lobby == StageSystem.GetCurrentStageID())
+                if ((int)Stage.eSTAGELIST.Lobby == StageSystem.GetCurrentStageID())
                 {
                     if (true == myChar.navMeshAgent.enabled)
                     {
@@ -675,7 +675,7 @@ public class UIHeroManagement_Main : UIForm
         _soldierModelPath = _aBPath;
         TsBundle.WWWItem ndaatFile = TsBundle.Holder.TryGetOrCreateBundle(_aBPath, TsBundle.Option.defaultStackName);
         ndaatFile.SetCallback(_CompleteDownloadCallback, null);
-        ndaatFile.SetItemType(TsBundle.ItemType.Asset2);
+        ndaatFile.SetItemType(TsBundle.ItemType.GAMEOBJECT);
         TsImmortal.bundleService.RequestDownloadCoroutine(ndaatFile, TsBundle.DownGroup.TYPE0, true);
     }
 
@@ -962,13 +962,13 @@ public class UIHeroManagement_Main : UIForm
     //  파츠 변경이 끝난 후 호출된다.
     private void _FinishSwitchPartLoad(PartSystem.ePartType partType)
     {
-        if (partType == ePartType.costume_cap || partType == ePartType.costume_dress)
+        if (partType == PartSystem.ePartType.costume_cap || partType == PartSystem.ePartType.costume_dress)
             return;
 
         string[] strArr = { "change_helmet1", "change_armor", "change_glove", "change_boots" };
         string state = strArr[(int)partType];
 
-        if (partType != ePartType.helmet)
+        if (partType != PartSystem.ePartType.helmet)
         {
             int nRand = UnityEngine.Random.Range(1, 3);
             state = StringBuilder.StringFormat("{0}{1}", state, nRand);

@@ -162,30 +162,30 @@ public class UINewCharacter : UIForm
 		int kindF = _heroStatus.FemaleCharKind;
 		int kindM = _heroStatus.MaleCharKind;
 		int kind = bodyStyle == eBodyStyle.MALE ? kindM : kindF;
-		leaderModel.PartLoad.LoadNewChar(kind);
+		leaderModel.PartLoad.LoadNewChar(kind, false);
 
 		leaderModel.IsFinishLoad = false;
 	}
 
 	private string[] _GetPartFilePath(eBodyStyle bodyStyle)
 	{
-		string[] setCharPath = new string[(int)eLeaderItemCategory.LeaderItemCategory_Num];
+		string[] setCharPath = new string[(int)PartSystem.ePartType.total];
 
 		_heroStatus = NrTSingleton<TableHeroStatus>.Instance.Get(eWEAPON_TYPE.TWO_HAND);
 
 		if (bodyStyle == eBodyStyle.MALE)
 		{
-			setCharPath[(int)eLeaderItemCategory.LeaderItemCategory_Amor] = StringBuilder.StringFormat("bundle/hero/humanm/parts/{0}", _heroStatus.HM_ArmorPath);
-			setCharPath[(int)eLeaderItemCategory.LeaderItemCategory_Boots] = StringBuilder.StringFormat("bundle/hero/humanm/parts/{0}", _heroStatus.HM_BootsPath);
-			setCharPath[(int)eLeaderItemCategory.LeaderItemCategory_Gloves] = StringBuilder.StringFormat("bundle/hero/humanm/parts/{0}", _heroStatus.HM_GlovePath);
-			setCharPath[(int)eLeaderItemCategory.LeaderItemCategory_Helmet] = StringBuilder.StringFormat("bundle/hero/humanm/parts/{0}", _heroStatus.HM_HelmetPath);
+			setCharPath[(int)PartSystem.ePartType.armor] = StringBuilder.StringFormat("bundle/hero/humanm/parts/{0}", _heroStatus.HM_ArmorPath);
+			setCharPath[(int)PartSystem.ePartType.boots] = StringBuilder.StringFormat("bundle/hero/humanm/parts/{0}", _heroStatus.HM_BootsPath);
+			setCharPath[(int)PartSystem.ePartType.glove] = StringBuilder.StringFormat("bundle/hero/humanm/parts/{0}", _heroStatus.HM_GlovePath);
+			setCharPath[(int)PartSystem.ePartType.helmet] = StringBuilder.StringFormat("bundle/hero/humanm/parts/{0}", _heroStatus.HM_HelmetPath);
 		}
 		else if (bodyStyle == eBodyStyle.FEMALE)
 		{
-			setCharPath[(int)eLeaderItemCategory.LeaderItemCategory_Amor] = StringBuilder.StringFormat("bundle/hero/humanf/parts/{0}", _heroStatus.HF_ArmorPath);
-			setCharPath[(int)eLeaderItemCategory.LeaderItemCategory_Boots] = StringBuilder.StringFormat("bundle/hero/humanf/parts/{0}", _heroStatus.HF_BootsPath);
-			setCharPath[(int)eLeaderItemCategory.LeaderItemCategory_Gloves] = StringBuilder.StringFormat("bundle/hero/humanf/parts/{0}", _heroStatus.HF_GlovePath);
-			setCharPath[(int)eLeaderItemCategory.LeaderItemCategory_Helmet] = StringBuilder.StringFormat("bundle/hero/humanf/parts/{0}", _heroStatus.HF_HelmetPath);
+			setCharPath[(int)PartSystem.ePartType.armor] = StringBuilder.StringFormat("bundle/hero/humanf/parts/{0}", _heroStatus.HF_ArmorPath);
+			setCharPath[(int)PartSystem.ePartType.boots] = StringBuilder.StringFormat("bundle/hero/humanf/parts/{0}", _heroStatus.HF_BootsPath);
+			setCharPath[(int)PartSystem.ePartType.glove] = StringBuilder.StringFormat("bundle/hero/humanf/parts/{0}", _heroStatus.HF_GlovePath);
+			setCharPath[(int)PartSystem.ePartType.helmet] = StringBuilder.StringFormat("bundle/hero/humanf/parts/{0}", _heroStatus.HF_HelmetPath);
 		}
 
 		return setCharPath;

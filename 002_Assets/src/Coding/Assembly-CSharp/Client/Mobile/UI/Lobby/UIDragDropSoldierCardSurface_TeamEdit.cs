@@ -353,7 +353,7 @@ public class UIDragDropSoldierCardSurface_TeamEdit : MonoBehaviour
         WWWItem wItem = Holder.TryGetOrCreateBundle(strPrefabPath, TsBundle.Option.defaultStackName);
 
         wItem.SetCallback(_CompleteDownloadCallback, null);
-        wItem.SetItemType(ItemType.DontUnload);
+        wItem.SetItemType(ItemType.GAMEOBJECT);
 
         TsImmortal.bundleService.RequestDownloadCoroutine(wItem, DownGroup.RUNTIME, true);
     }
@@ -475,7 +475,7 @@ public class UIDragDropSoldierCardSurface_TeamEdit : MonoBehaviour
             WWWItem wItem = Holder.TryGetOrCreateBundle(strPrefabPath, TsBundle.Option.defaultStackName);
 
             wItem.SetCallback(_CompleteDownloadCallback, null);
-            wItem.SetItemType(ItemType.DontUnload);
+            wItem.SetItemType(ItemType.GAMEOBJECT);
 
             TsImmortal.bundleService.RequestDownloadCoroutine(wItem, DownGroup.RUNTIME, true);
         }

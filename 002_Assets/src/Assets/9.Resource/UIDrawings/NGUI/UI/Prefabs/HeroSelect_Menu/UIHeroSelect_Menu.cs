@@ -413,7 +413,7 @@ public class UIHeroSelect_Menu : UIForm
 	public void _AddHeadLookAt()
 	{
 		// 사용자가 캐릭터의 얼굴을 보는 것처럼...
-		_targetHead = ScreenUtility.GetChild(_hero3DModel.transform, "Bone001 Head");
+		_targetHead = MelreLix.ScreenUtility.GetChild(_hero3DModel.transform, "Bone001 Head");
         Char_Define.eCharAnimationType echarAniationType = Char_Define.eCharAnimationType.Stay1;
 		string animationType = ActorManager.Instance.GetCharAniType(echarAniationType);
 		_heroAnimator.Play(animationType);
@@ -432,7 +432,7 @@ public class UIHeroSelect_Menu : UIForm
 			source.rootNode		= _hero3DModel.transform;
 			
 			BendingSegmentChar segment = new BendingSegmentChar();
-			Transform neck = ScreenUtility.GetChild(_hero3DModel.transform, "Bone001 Neck");
+			Transform neck = MelreLix.ScreenUtility.GetChild(_hero3DModel.transform, "Bone001 Neck");
 			segment.firstTransform 		= (neck == null) ? _targetHead : neck;
 			segment.lastTransform 		= _targetHead;
 			segment.maxBendingAngle		= 60.0f;

@@ -543,7 +543,7 @@ public class UIHeroManagement_HeroEmployInfo_Renew : UIForm
 		wItem.SetCallback(
 			_CompleteDownloadCallback,
 			null);
-		wItem.SetItemType(TsBundle.ItemType.ATLAS_ADDITIVE);
+		wItem.SetItemType(TsBundle.ItemType.GAMEOBJECT);
 
 		TsImmortal.bundleService.RequestDownloadCoroutine(
 			wItem,

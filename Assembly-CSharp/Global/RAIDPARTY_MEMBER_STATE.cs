@@ -1,0 +1,6 @@
+/// <summary>A raid party member's state in the party room: NORMAL until he says he is ready (WAIT for the start).</summary>
+public enum RAIDPARTY_MEMBER_STATE
+{
+	RAIDPARTY_STATE_NORMAL = 0,
+	RAIDPARTY_STATE_WAIT,
+}
