@@ -3,6 +3,10 @@ using Core.Memory;
 using DraraVo;
 using DraraVo.Interstitial;
 using Teldetec.COMMON;
+using PROTOCOL;
+using PROTOCOL.GAME;
+using PROTOCOL.GAME.ID;
+using ServerStandIn;
 using Xunit;
 
 public class BaseTests
@@ -113,5 +117,52 @@ public class BaseTests
     {
         Assert.Equal("Lv.7 Hero", MelreLix.StringBuilder.StringFormat("Lv.{0} {1}", 7, "Hero"));
         Assert.Equal("Hi Ann, 3 mails", MelreLix.StringBuilder.Replace("Hi @NAME@, @N@ mails", "@NAME@", "Ann", "@N@", "3"));
+    }
+
+    // ---- the player (User) -------------------------------------------------------------------------
+
+    // job: the day raid tickets are asked again from the game server once their refill time has come
+    [Fact]
+    public void DayRaidTicketsAreAskedAgainOnceTheirRefillTimeHasCome()
+    {
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            UserDayRaidData data = new UserDayRaidData();
+            data.DayRaidNum = 0;
+            data.DayRaidUpdateTime = DateTime.Now.AddHours(1).Ticks;
+            User.Instance.m_UserDayRaidManager.SetData(data);
+            Assert.False(User.Instance.m_UserDayRaidManager.DayRaidDataCheck());
+
+            data.DayRaidUpdateTime = DateTime.Now.AddMinutes(-1).Ticks;
+            User.Instance.m_UserDayRaidManager.SetData(data);
+            Assert.True(User.Instance.m_UserDayRaidManager.DayRaidDataCheck());
+            ReceivedPacket got = server.WaitPacket(5000);
+            Assert.NotNull(got);
+            Assert.Equal((int)ePACKET_ID.GS_USER_DAYRAIDCNT_REQ, got.Type);
+            BaseNet_Game.GetInstance().Quit();
+        }
+    }
+
+    // a request is held back until its answer came or its wait ran out
+    [Fact]
+    public void RequestIsHeldUntilItsAnswerOrItsWaitRunsOut()
+    {
+        Assert.True(User.Instance.IsSendPacket(ePACKET_ID.GS_ITEM_MOVE_REQ));
+        User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_MOVE_REQ, 60f);
+        Assert.False(User.Instance.IsSendPacket(ePACKET_ID.GS_ITEM_MOVE_REQ, true));
+        User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_MOVE_REQ, 0f);
+        Assert.True(User.Instance.IsSendPacket(ePACKET_ID.GS_ITEM_MOVE_REQ));
+    }
+
+    // a hero unlock is done when its bit is set in the hero unlock sub data (64 unlocks a sub data)
+    [Fact]
+    public void HeroUnlockIsDoneWhenItsBitIsSetInTheSubData()
+    {
+        User.Instance.SetUserSubData(eUSERSUBDATA_TYPE.HERO_UNLOCK_INFO_1, 1L << 3);
+        Assert.True(User.Instance.IsHeroUnlockComplete(68));
+        Assert.False(User.Instance.IsHeroUnlockComplete(67));
+        Assert.False(User.Instance.IsHeroUnlockComplete(4));
+        User.Instance.SetUserSubData(eUSERSUBDATA_TYPE.HERO_UNLOCK_INFO_1, 0);
     }
 }
