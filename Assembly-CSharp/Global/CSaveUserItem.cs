@@ -8,7 +8,7 @@ using Teldetec.COMMON;
 /// </summary>
 public class CSaveUserItem
 {
-    public const int USE_ITEM_SLOT_COUNT = 3;
+    public const int USE_ITEM_SLOT_COUNT = (int)eITEM_LOWSORT.USE_ITEM_MAX_SLOT;
 
     private const string KEY_UNIQUE = "SaveUserItem_Unique_";
     private const string KEY_NUM = "SaveUserItem_Num_";

@@ -24,7 +24,7 @@ public partial class User
     }
 
     /// <summary>The tiers of a hero's constellation (clHeroConstellation.byTierCount).</summary>
-    public const int MAX_HERO_STAR_INFO_COUNT = 19;
+    public const int MAX_HERO_STAR_INFO_COUNT = NrConstellationHelper.MAX_CONSTELLATION_HERO_COUNT;
 
     private ITEM_EXCHANGE_INFO[] m_ItemExchangeInfo = CreateArray<ITEM_EXCHANGE_INFO>(100);
     private BATTLE_REPEAT_REWARD_INFO[] m_BattleRepeatRewardInfo = CreateArray<BATTLE_REPEAT_REWARD_INFO>(100);

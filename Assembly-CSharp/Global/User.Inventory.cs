@@ -29,8 +29,6 @@ public partial class User
 
     /// <summary>The item's state bit that keeps it from being sold or used as material.</summary>
     public const long ITEM_STATEATB_LOCK = 2L;
-    /// <summary>How long a request waits for its answer before it may be sent again.</summary>
-    public const float RESPONSE_PROTOCOL_DELAY = 1f;
 
     public STORE_DATA[] m_StoreData = CreateArray<STORE_DATA>(100);
 
@@ -107,7 +105,7 @@ public partial class User
         SendPacket.GetInstance().SendObject(ePACKET_ID.GS_ITEM_MOVE_REQ, tSendData);
         Core.Memory.ObjectPools.Release(tSendData);
 
-        SetSendPacket(ePACKET_ID.GS_ITEM_MOVE_REQ, RESPONSE_PROTOCOL_DELAY);
+        SetSendPacket(ePACKET_ID.GS_ITEM_MOVE_REQ, Define.fRESPONSE_PROTOCOL_DELAY);
         return true;
     }
 }

@@ -139,7 +139,7 @@ public partial class User : MonoBehaviour
         return false;
     }
 
-    public void SetSendPacket(ePACKET_ID ePacketID, float fWaitTime = RESPONSE_PROTOCOL_DELAY)
+    public void SetSendPacket(ePACKET_ID ePacketID, float fWaitTime = Define.fRESPONSE_PROTOCOL_DELAY)
     {
         if (fWaitTime <= 0f)
             m_dicSendPacketTime.Remove(ePacketID);

@@ -28,6 +28,16 @@ namespace Teldetec.COMMON
             MAG_DEFENSE += item.MAG_Defense;
         }
 
+        /// <summary>The ability of all the items a hero wears.</summary>
+        public void Set_ABILITY(clCHAR_EQUIPITEM_DATA equipItemData)
+        {
+            Initialize();
+            if (equipItemData == null)
+                return;
+            for (int i = 0; i < equipItemData.EQUIPITEM.Length; ++i)
+                Add_ABILITY(equipItemData.EQUIPITEM[i]);
+        }
+
         public int GetAttackValue()
         {
             return (MAX_ATTACK + MIN_ATTACK) / 2;

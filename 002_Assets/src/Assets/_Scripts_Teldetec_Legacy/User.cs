@@ -581,7 +581,7 @@ public partial class User : MonoBehaviour
 
         TsBundle.WWWItem wItem = TsBundle.Holder.TryGetOrCreateBundle(path, stackName);
         wItem.SetSceneName(sceneName);
-        wItem.SetItemType(TsBundle.ItemType.LOBBY_SCENE);
+        wItem.SetItemType(TsBundle.ItemType.SCENE);
 
         yield return true;
         TsImmortal.bundleService.RequestDownloadCoroutine(wItem, TsBundle.DownGroup.PRIORITY, false);

@@ -447,7 +447,7 @@ public partial class User : MonoBehaviour
 			RecvData.i16RepeatGroupIndex[i] = i16RepeatGroupIndex[i];
 		}
 		
-		((PROTOCOL.SendPacketBase)SendPacket.GetInstance()).SendObject(ePACKET_ID.GS_BATTLE_REPEAT_REWARD_REQ, RecvData);
+		SendPacket.GetInstance().SendObject(ePACKET_ID.GS_BATTLE_REPEAT_REWARD_REQ, RecvData);
 		Core.Memory.ObjectPools.Release( RecvData );
 		Instance.SetSendPacket( ePACKET_ID.GS_BATTLE_REPEAT_REWARD_REQ, 1f );
 		return true;
@@ -683,7 +683,7 @@ public partial class User : MonoBehaviour
 
     public void Send_GS_BATTLESTATE_HERO_REQ(clBattleState_Info clBattleStateInfo)
     {
-        if (clBattleStateInfo.i32BattleStateType == (int)eBATTLE_TYPE.NORMAL && clBattleStateInfo.arrI64HeroID[0] <= 0)
+        if (clBattleStateInfo.i32BattleStateType == (int)eBattleStateType.eBattleStateType_SingleBattle && clBattleStateInfo.arrI64HeroID[0] <= 0)
         {
             return;
         }

@@ -200,7 +200,7 @@ public partial class User : MonoBehaviour
 		int CurrentStageID = StageSystem.GetCurrentStageID();
 		switch (CurrentStageID)
 		{
-			case (int)eSTAGE.eSTAGE_BATTLE:
+			case (int)Stage.eSTAGELIST.Battle:
 			{
 				UIFormManager.Instance.CloseCallBackAll();
 

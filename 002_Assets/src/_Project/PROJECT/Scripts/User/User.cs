@@ -632,11 +632,11 @@ public partial class User : MonoBehaviour
 		{
 			clHeroInfo _HeroInfo = HerosInvetory.GetHeroInfoByID(heroID);
 
-			if (_HeroInfo.byRarity == (byte)COMMON_Type.eHERO_RARITY.eHERO_RARITY_NORMAL)
+			if (_HeroInfo.byRarity == (byte)COMMON_Type.eHERO_RARITY.NORMAL)
 			{
 				i16MaxCount = (Int16)NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(eCommonConstantType.HERO_SKILL_INCREASE_LEVEL);
 			}
-			else if (_HeroInfo.byRarity == (byte)COMMON_Type.eHERO_RARITY.eHERO_RARITY_RARE)
+			else if (_HeroInfo.byRarity == (byte)COMMON_Type.eHERO_RARITY.RARE)
 			{
 				i16MaxCount = (Int16)NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(eCommonConstantType.HERO_SKILL_INCREASE_LEVEL_RARE);
 			}
@@ -672,7 +672,7 @@ public partial class User : MonoBehaviour
 		var dlg = UIFormManager.Instance.GetUIForm<UIPanelTitle>("Lobby_EquipChange_2_MainTitle2", "UI Root (2D)", TsLoadRequest.LoadType.None);
         dlg.RemoveAllTitleData();
 
-        Instance.ShortCutContent(Define.eBuildingType.SHOP, nNextWorldTableIndex);
+        Instance.ShortCutContent(Define.eBuildingType.Shop, nNextWorldTableIndex);
     }
 
     public class ReserveItemRandomEffect

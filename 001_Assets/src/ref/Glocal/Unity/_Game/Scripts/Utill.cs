@@ -8,7 +8,7 @@ using UnityEngine;
 using Core.Memory;
 using Teldetec.COMMON;
 
-public static class Define
+public static partial class Define
 {
 	#region 이중체크를 방지하기위한 flag
 	//! 우편 목록 최대 갯수
@@ -453,6 +453,9 @@ public static class Define
 		eHero_Store_One,
 		eHero_Store_Ten,
 		eHero_Store_Legend,
+		eEquipMentItem_GetPlace_Normal,
+		eEquipMentItem_GetPlace_Nightmare,
+		eEquipMentItem_GetPlace_NightmareEnd,
 	}
 
 	public enum eEventType

@@ -4,15 +4,12 @@ using PROTOCOL;
 using MelreLix;
 using PROTOCOL.GAME;
 using Teldetec.COMMON;
-using Teldetec.TsGameService;
 using foundation;
 
 #if UNITY_ANDROID
 using NDJSON;
 using static DocumentHelper;
 #endif
-using GameBaseLib.TSPUSH;
-using GameBaseLib.TSPUSH.PUSHPLATFORM;
 using ID = PROTOCOL.GAME.ID;
 
 
@@ -888,7 +885,7 @@ public partial class User : MonoBehaviour
     // 클랜원 등급 변경
     public bool Send_GS_GUILD_MEMBER_GRADE_CHANGE_REQ( long i64UserID, byte byChangeGrade )
     {
-        if( byChangeGrade == (byte)GUILD_MEMBER_GRADE.ADMIN )
+        if( byChangeGrade == (byte)COMMON_Type.eGUILD_MEMBER_GRADE.eGUILD_MEMBER_GRADE_SUBMASTER )
         {
             int i32MaxChageGradeNum = NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType( eCommonConstantType.CHANGE_MANAGER_COUNT );
             if( Instance.GuildInfo.GetGuildMemberTargeGradeNum( byChangeGrade ) >= i32MaxChageGradeNum )
