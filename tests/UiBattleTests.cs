@@ -85,4 +85,32 @@ public class UiBattleTests
         BattleTimer.Instance.Clear();
         Assert.Equal(0f, BattleTimer.Instance.PlayTime);
     }
+
+    // Job: the PvP lobby and matching - a player the server announces fills the first free slot of his side with
+    // his hero's portrait and name; when he leaves the slot waits again.
+    [Fact]
+    public void PvpMatchingFillsAndFreesTheSlotOfEachPlayer()
+    {
+        TableCharInfo.Instance.LoadTXT(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/", "ndt/charinfo");
+        UIPVP_MatchingStandby standby = UIFormManager.Instance.OpenUIForm<UIPVP_MatchingStandby>("Battle_PVP_Matching_StandBy");
+        cl_PVPUSER_DATA rival = new cl_PVPUSER_DATA();
+        rival.UserID = 77;
+        rival.UserBattleAlly = (int)eAllyType.ENEMY;
+        rival.HeroKind = 1001;
+        TKString.StringChar("Rival", ref rival.name);
+
+        standby.SetPlayer(true, rival);
+
+        Assert.Equal("Rival", Control<UILabel>(standby, "Label_UserName04").text);
+        Assert.Equal("portrait_hero_knight", Control<UISprite>(standby, "Sprite_HeroIcn04").spriteName);
+        Assert.False(Control<Transform>(standby, "Waiting04").gameObject.activeSelf);
+        Assert.Equal(string.Empty, Control<UILabel>(standby, "Label_UserName01").text);
+        Assert.True(User.Instance.dicPvpUserData.ContainsKey(77));
+
+        standby.SetPlayer(false, rival);
+
+        Assert.Equal(string.Empty, Control<UILabel>(standby, "Label_UserName04").text);
+        Assert.True(Control<Transform>(standby, "Waiting04").gameObject.activeSelf);
+        Assert.False(User.Instance.dicPvpUserData.ContainsKey(77));
+    }
 }
