@@ -9,7 +9,7 @@ namespace GameStage
 	// clean memory, load a map scene, and finish the loading.
 	public static class CommonTasks
 	{
-		public static IEnumerator Initializing(float fExpectSec)
+		public static IEnumerator Initializing(float fExpectSec = 3f)
 		{
 			Progress.AddLoadingQuotas(1);
 			yield return true;

@@ -59,7 +59,7 @@ public partial class User
     }
 
     /// <summary>Asks to enter the player's lobby (his agit, or his guild's when bGoGuildAgit).</summary>
-    public void Send_GS_LOBBYROOM_MYIN_REQ(bool bGoGuildAgit)
+    public void Send_GS_LOBBYROOM_MYIN_REQ(bool bGoGuildAgit = false)
     {
         GS_LOBBYROOM_MYIN_REQ tSendData = Core.Memory.ObjectPools.Acquire<GS_LOBBYROOM_MYIN_REQ>();
         tSendData.bGoGuildAgit = bGoGuildAgit;

@@ -645,7 +645,7 @@ public partial class User : MonoBehaviour
         Instance.SetSendPacket( ePACKET_ID.GS_HERO_UNLOCK_SET_REQ, 1f );
     }
 
-    public void Send_GS_BATTLE_ROOM_OUT_REQ(bool bSendUserItem, bool bSendKillMonster = false)
+    public void Send_GS_BATTLE_ROOM_OUT_REQ(bool bSendUserItem = false, bool bSendKillMonster = false)
     {
         GS_BATTLE_ROOM_OUT_REQ tSendData = Core.Memory.ObjectPools.Acquire<GS_BATTLE_ROOM_OUT_REQ>();
 

@@ -1133,7 +1133,7 @@ public class UIBattle : MonoBehaviour
 		UILobbyChallenge uILobbyChallenge = UIFormManager.Instance.OpenUIForm<UILobbyChallenge>("Lobby_Challenge", TsLoadRequest.LoadType.None, "UI Root (2D)");
 		if (uILobbyChallenge != null)
 		{
-			User.Instance.ShortCutInfo.eEnterBuildingType = Define.eBuildingType.Depravity_Temple;
+			User.Instance.ShortCutInfo.eEnterBuildingType = Define.eBuildingType.DepravityTemple;
 			uILobbyChallenge.SendReqOpenStage(true);
 			User.Instance.ShortCutInfo.eEnterBuildingType = Define.eBuildingType.Raid;
 		}
@@ -1271,7 +1271,7 @@ public class UIBattle : MonoBehaviour
 		gss_single_battle_finish_req.bForceClose = m_bForceClose;
 		m_i64CompleteDungeonTime = Battle.Instance.PlayTimeSec;
 		gss_single_battle_finish_req.i64CompleteTime = m_i64CompleteDungeonTime;
-		SendPacket.GetInstance().SendObject(ePACKET_ID.GSS_SINGLE_BATTLE_FINISH_REQ, gss_single_battle_finish_req);
+		SendPacket.GetInstance().SendObject(ePACKET_ID.GS_SINGLE_BATTLE_FINISH_REQ, gss_single_battle_finish_req);
 		Core.Memory.ObjectPools.Release(gss_single_battle_finish_req);
 	}
 

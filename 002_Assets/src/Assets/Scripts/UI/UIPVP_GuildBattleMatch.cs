@@ -252,7 +252,7 @@ public class UIPVP_GuildBattleMatch : UIForm
         {
             m_fxVS_Back.SetActive(false);
         }
-        NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow(QualityManager.eShadow.OutShadow, false);
+        NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow(QualityManager.eShadow.GUILD_CAMP, false);
         base.Close();
     }
 
@@ -560,7 +560,7 @@ public class UIPVP_GuildBattleMatch : UIForm
         text = MelreLix.StringBuilder.StringFormat("{0}_mobile{1}.assetbundle", text, TsPlatform.GetPlatformfixByLeader());
         TsBundle.WWWItem downloadItem = TsBundle.Holder.TryGetOrCreateBundle(text, TsBundle.Option.defaultStackName);
         downloadItem.SetCallback(_CompleteDownloadCallback, null);
-        downloadItem.SetItemType(TsBundle.ItemType.network);
+        downloadItem.SetItemType(TsBundle.ItemType.GAMEOBJECT);
         TsImmortal.bundleService.RequestDownloadCoroutine(downloadItem, TsBundle.DownGroup.Default, true);
         return true;
     }
@@ -639,7 +639,7 @@ public class UIPVP_GuildBattleMatch : UIForm
         NrTSingleton<ViewUIManager>.Instance.SetEnable_Camera(false);
         if (UILobby.Instance != null)
         {
-            UILobby.Instance.SetMainCamera(enable: true);
+            UILobby.Instance.SetMainCamera(true);
         }
         NrTSingleton<ViewUIManager>.Instance.InitFOV();
         RenderSettings.fog = true;
@@ -648,7 +648,7 @@ public class UIPVP_GuildBattleMatch : UIForm
             UILobbyUserInfo lobbyUserInfo = UIFormManager.Instance.OpenUIForm<UILobbyUserInfo>("Lobby_UserInfo", TsLoadRequest.LoadType.None, "UI Root (2D)");
             if (lobbyUserInfo != null)
             {
-                lobbyUserInfo.SetActionPower(eACTIONPOWER_TYPE.PVP, isPlay: false);
+                lobbyUserInfo.SetActionPower(eACTIONPOWER_TYPE.PVP, false);
             }
             UIPanelTitle uIForm = UIFormManager.Instance.GetUIForm<UIPanelTitle>("Lobby_EquipChange_2_MainTitle2", "UI Root (2D)", TsLoadRequest.LoadType.None);
             if (uIForm != null)
@@ -714,7 +714,7 @@ public class UIPVP_GuildBattleMatch : UIForm
         gS_GUILD_BATTLE_START_REQ.GuildID = User.Instance.GuildInfo.GetGuildID();
         gS_GUILD_BATTLE_START_REQ.ClientNowTimeTick = DateTime.Now.Ticks;
         gS_GUILD_BATTLE_START_REQ.BattleIndex = 2001;
-        SendPacket.GetInstance().SendObject(ePACKET_ID.ZGUILD_BATTLE_START_REQ, gS_GUILD_BATTLE_START_REQ);
+        SendPacket.GetInstance().SendObject(ePACKET_ID.GS_GUILD_BATTLE_START_REQ, gS_GUILD_BATTLE_START_REQ);
         Core.Memory.ObjectPools.Release(gS_GUILD_BATTLE_START_REQ);
     }
 }

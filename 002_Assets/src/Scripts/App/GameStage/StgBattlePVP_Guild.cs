@@ -54,7 +54,7 @@ namespace GameStage
 			string bgpath = StringBuilder.StringFormat("bundle/map/bg_charactar_view{0}.assetbundle", TsPlatform.GetPlatformfix());
 			StartTaskSerial(CommonTasks.LoadLevelSubScene(bgpath, TsBundle.Option.IndependentFromStageStackName, true));
 
-            if (User.Instance.GuildBattleType != Teldetec.COMMON.GUILD_BATTLE_TYPE.INVALID)
+            if (User.Instance.GuildBattleType != Teldetec.COMMON.eGuildBattleType.Invalidation)
             {
                 string campPath = StringBuilder.StringFormat("bundle/map/guild_camp{0}.assetbundle", TsPlatform.GetPlatformfix());
                 StartTaskSerial(CommonTasks.LoadLevelSubScene(campPath, TsBundle.Option.IndependentFromStageStackName, true));
@@ -172,8 +172,8 @@ namespace GameStage
 
 			User.Instance.IsCreateBattleChar = true; //Actor생성후 LightProbe적용을 하기위해 한번에 않만듦
 
-			NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow(QualityManager.eShadow.ShadowType_Lobby_And_Battle, false);
-			NrTSingleton<QualityManager>.Instance.RefreshEnvironmentShadow(QualityManager.eShadow.ShadowType_None);
+			NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow(QualityManager.eShadow.LOBBY, false);
+			NrTSingleton<QualityManager>.Instance.RefreshEnvironmentShadow(QualityManager.eShadow.BATTLE);
 
 			LightProbeSwitcher.Instance.SwitchProbe(LightProbeSwitcher.LightProbeMapKey.eLightProbeMapKey_Battle);
 

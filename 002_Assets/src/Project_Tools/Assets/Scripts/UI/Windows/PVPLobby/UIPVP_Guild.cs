@@ -502,7 +502,7 @@ public class UIPVP_Guild : UIForm
     {
         // 카메라를 방구석 모드로 전환시킨다.
         NrTSingleton<ViewUIManager>.Instance.ViewCamera.clearFlags = CameraClearFlags.Depth;
-        NrTSingleton<ViewUIManager>.Instance.OnOffRotation(Define.eViewUICameraPosition.ePOSITION_FORCEBACKToIndoor, false);
+        NrTSingleton<ViewUIManager>.Instance.OnOffRotation(Define.eViewUICameraPosition.GuildCamp, false);
 
         // D. Game Stage : 길드전 전투  
         UIPVP_GuildBattleMatch uiGuildPVP = UIFormManager.Instance.GetUIForm<UIPVP_GuildBattleMatch>("Guild_PVP_BattleMatch");
