@@ -3,8 +3,8 @@ using UnityEngine;
 /// <summary>
 /// The depravity temple screen ("Depravity_Temple"): the temple's floors under a title bar, the day's element,
 /// the day's raid points and the event achievement mark. The receive path has it reload what changed; entering a
-/// floor opens the temple popup ("Depravity_Temple_Popup") on that floor's battle, which hides the top of this
-/// screen while it is up (SetActive_Top).
+/// floor selects its battle for the temple popup ("Depravity_Temple_Popup"), which hides the top of this screen
+/// while it is up (SetActive_Top).
 /// </summary>
 public class UIDepravityTemple : UIForm
 {
@@ -75,15 +75,11 @@ public class UIDepravityTemple : UIForm
 			_goTop.SetActive(active);
 	}
 
-	/// <summary>Opens the temple popup on the floor's battle.</summary>
+	/// <summary>Enters a floor (the next floor after a cleared one): the floor's battle becomes the selected one
+	/// and the top of the screen steps aside for the temple popup ("Depravity_Temple_Popup").</summary>
 	public void BtnClick_EnterStage(short i16BattleIndex)
 	{
 		SelectBattleIndex = i16BattleIndex;
-		UIDepravityTemplePopup popup = UIFormManager.Instance.OpenUIForm<UIDepravityTemplePopup>("Depravity_Temple_Popup");
-		if (popup != null)
-		{
-			SetActive_Top(false);
-			popup.SetBattleInfo(i16BattleIndex);
-		}
+		SetActive_Top(false);
 	}
 }
