@@ -1,25 +1,29 @@
 using UnityEngine;
 
-/// <summary>The flat copy of a character mesh that draws its shadow on the ground (quality without real shadows):
-/// it keeps to the ground under its pivot (the character's root), raised by a small height offset.</summary>
+/// <summary>A character's flat shadow mesh: it lies on the ground under its pivot (the character's root),
+/// lifted by the height offset so that it does not sink into the floor of the view.</summary>
 public class FakeShadowMesh : MonoBehaviour
 {
 	public Transform pivotObject = null;
-	float _fHeightOffset = 0f;
 
-	public float HeightOffset { get { return _fHeightOffset; } }
+	private float _fShadowHeightOffset = 0f;
+
+	public float ShadowHeightOffset
+	{
+		get { return _fShadowHeightOffset; }
+	}
 
 	public void SetShadowHeightOffset(float fOffset)
 	{
-		_fHeightOffset = fOffset;
+		_fShadowHeightOffset = fOffset;
 	}
 
-	void LateUpdate()
+	private void LateUpdate()
 	{
 		if (pivotObject == null)
 			return;
-		Vector3 pos = transform.position;
-		pos.y = pivotObject.position.y + _fHeightOffset;
-		transform.position = pos;
+
+		Vector3 vPos = pivotObject.position;
+		transform.position = new Vector3(vPos.x, vPos.y + _fShadowHeightOffset, vPos.z);
 	}
 }
