@@ -107,7 +107,7 @@ public class WorldBoss_AppearAction : MonoBehaviour
                 CameraBattle.Instance.SetUseCutScene(true);
                 CameraBattle.Instance.OnDisable();
 
-                Define.eCutScene cutSceneType = CutSceneManager.Instance.GetCutSceneType(Define.eCutScene.COMMON_BOSS_APPEAR, SpawnManager.Instance.CurrentBattleMapID);
+                Define.eCutScene cutSceneType = CutSceneManager.Instance.GetCutSceneType(Define.eCutScene.CutScene_WorldRaid_Appear, SpawnManager.Instance.CurrentBattleMapID);
                 CutSceneManager.Instance.StartCutScene(cutSceneType, new CutSceneManager.OnFinish(this._onLastStep), new CutSceneManager.OnUpdate(this._onUpdate));
                 _iProcessIndex = 0;
 

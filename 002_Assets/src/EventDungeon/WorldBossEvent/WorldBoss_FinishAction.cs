@@ -61,7 +61,7 @@ public class WorldBoss_FinishAction : UnityEngine.MonoBehaviour
         CameraBattle.Instance.SetUseCutScene(true);
         CameraBattle.Instance.OnDisable();
 
-        Define.eCutScene cutSceneType = CutSceneManager.Instance.GetCutSceneType(Define.eCutScene.COMMON_BOSS_DIE, SpawnManager.Instance.CurrentBattleMapID);
+        Define.eCutScene cutSceneType = CutSceneManager.Instance.GetCutSceneType(Define.eCutScene.CutScene_WorldRaid_Finish, SpawnManager.Instance.CurrentBattleMapID);
         CutSceneManager.Instance.StartCutScene(cutSceneType, new CutSceneManager.OnFinish(_onFinish));                
 
         UnityEngine.Debug.LogError("FadeIn - Start");
