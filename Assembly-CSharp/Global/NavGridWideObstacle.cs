@@ -29,6 +29,16 @@ public class NavGridWideObstacle : MonoBehaviour
         _enable = onOff;
     }
 
+    /// <summary>Moves the obstacle to where its object stands now (a character that was put elsewhere).</summary>
+    public void RenewObstacle()
+    {
+        if (!_enable)
+            return;
+        NavGridMain.SetMovigObstacleGridNavigable(_obstaclePos, contextName, true);
+        _obstaclePos = transform.position;
+        NavGridMain.SetMovigObstacleGridNavigable(_obstaclePos, contextName, false);
+    }
+
     /// <summary>True when the cell at pos can be walked on (no wall and no standing actor).</summary>
     public bool GetEnableObstacle(Vector3 pos)
     {

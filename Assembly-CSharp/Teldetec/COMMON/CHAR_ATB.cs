@@ -48,5 +48,6 @@ namespace Teldetec.COMMON
         INVALIDATION_ITEM_112 = 1L << 40,
         INVALIDATION_ITEM_113 = 1L << 41,
         INVALIDATION_ITEM_114 = 1L << 42,
+        TOWER_1 = 1L << 43,
     }
 }

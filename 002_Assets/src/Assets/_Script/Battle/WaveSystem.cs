@@ -1145,7 +1145,7 @@ public class WaveSystem
         if (actor_enemy.PlayData.CharInfo.eEnemyKind != Teldetec.COMMON.eEnemyKind.SMALL_BOSS
             && actor_enemy.PlayData.CharInfo.eEnemyKind != Teldetec.COMMON.eEnemyKind.Object
             && actor_enemy.PlayData.CharInfo.eEnemyKind != Teldetec.COMMON.eEnemyKind.Rune
-            && actor_enemy.PlayData.CharInfo.IsCharAtb(Teldetec.COMMON.eMONSTERATB.TOWER_1) == false)
+            && actor_enemy.PlayData.CharInfo.IsCharAtb((long)Teldetec.COMMON.CHAR_ATB.TOWER_1) == false)
         {
             // 등장 몬스터의 정면 방향을 변수 진영으로 설정
             {
@@ -1154,7 +1154,7 @@ public class WaveSystem
                 {
                     actor_enemy.MonoSpuSingle.ActionMonster();
 
-                    SFXEffect spawnEffect = EffectManager.Instance.GetEffectPool(Effect_Define.EFFECT_CREATE_MONSTER);
+                    SFXEffect spawnEffect = EffectManager.Instance.GetEffectPool(EffectDefine.ETC_FX_MONSTER_EMERGE);
                     if (spawnEffect != null)
                     {
                         spawnEffect.Position = actor_enemy.Position;
@@ -1217,7 +1217,7 @@ public class WaveSystem
             _AfterCreateEnemyDataSystem.CheckAfterEnemyWaitLoad(enemy.INDEX, enemy.KIND, enemy.ZONE_IDX);
             actor_enemy.MonoApuBoss.SearchConditionType = MonoAPUBoss.eSearchConditionType.eSEARCH_COGNITION;
 
-            if (!rCharInfo.IsCharAtb(Teldetec.COMMON.eMONSTERATB.TOWER_1))
+            if (!rCharInfo.IsCharAtb((long)Teldetec.COMMON.CHAR_ATB.TOWER_1))
                 actor_enemy.MonoApuBoss.SearchConditionType = MonoAPUBoss.eSearchConditionType.eSEARCH_AGGRESSIVE_BIG;
         }
         else if (enemy.CREATE_TYPE == Teldetec.COMMON.eENEMY_CREATE_TYPE.PATROL)

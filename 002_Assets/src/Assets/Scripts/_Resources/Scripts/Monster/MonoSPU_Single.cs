@@ -56,7 +56,7 @@ public partial class MonoSPU_Single : MonoBehaviour
 		return true;
 	}
 
-	public void ActionMonster(float fTime) 
+	public void ActionMonster(float fTime = 0f) 
 	{
 		_isUpdate = false;
 		m_actor.animator.enabled = false;
