@@ -191,7 +191,7 @@ namespace PROTOCOL
 				User.Instance.MailManager.RemoveMailInfo((eMailType)kAck.MailType, kAck.MailID);
 			}
 
-			NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(ID.ePACKET_ID.GS_MAIL_RECEIVE_REWARD_REQ, true);
+			NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(GAME.ID.ePACKET_ID.GS_MAIL_RECEIVE_REWARD_REQ, true);
 			if (true == kAck.IsAll)
 				User.Instance.MailManager.CheckTakeGiftAll((eMailType)kAck.MailType, (eRESULT)kAck.i32Result);
 			else
@@ -356,7 +356,7 @@ namespace PROTOCOL
 					User.Instance.SetUserSubData((eUSERSUBDATA_TYPE)kAck.i16UserSubDataType[i], (long)kAck.i64UserSubDataValue[i]);
 				}
 
-				for (int i = 0; i < (int)eAGITBuilding_MAX.MAX; i++)
+				for (int i = 0; i < (int)eAGIT_BUILDING_TYPE.MAX; i++)
 				{
 					if (0 >= kAck._Agit_Building[i].byBuildingType)
 						continue;

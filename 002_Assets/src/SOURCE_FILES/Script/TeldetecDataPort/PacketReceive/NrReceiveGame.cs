@@ -31,7 +31,7 @@ partial class NrReceiveGame : BaseReceive
 
 		if(accept_packet.i32Result == (int)eRESULT.R_OK)
 		{
-			byte byWorkType = ITEM_MAKE_COMMON_TYPE.GetAgitWorkTypeBySlotIndex(accept_packet.bySlotIndex);
+			byte byWorkType = COMMON_Type.GetAgitWorkTypeBySlotIndex(accept_packet.bySlotIndex);
 			User.Instance.InitAgitWorkData(byWorkType);
 			
 			Agit_Item_Make agitItemMake = User.Instance.GetAgitItemMake(accept_packet.bySlotIndex);
@@ -163,7 +163,7 @@ partial class NrReceiveGame : BaseReceive
 			
 			User.Instance.CalcAgitStrategyOption();
 
-			byte work = ITEM_MAKE_COMMON_TYPE.GetAgitWorkTypeByStrategy(accept_packet.byAgitStrategyOption);
+			byte work = COMMON_Type.GetAgitWorkTypeByStrategy(accept_packet.byAgitStrategyOption);
 			User.Instance.InitAgitWorkData(work);
 		}
 

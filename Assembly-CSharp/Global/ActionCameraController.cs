@@ -1,0 +1,32 @@
+using UnityEngine;
+
+/// <summary>The camera move at the end of a battle: added to the main camera when the finish answer comes;
+/// it closes in on the field (a win) or pulls back (a loss) for a short while, then removes itself.</summary>
+public class ActionCameraController : MonoBehaviour
+{
+	public bool BattleResult = false;   // true: the battle was won
+
+	public float Duration = 1.5f;
+	public float ZoomFOV = 10f;
+
+	Camera _camera;
+	float _fStartFOV;
+	float _fTime;
+
+	void Start()
+	{
+		_camera = GetComponent<Camera>();
+		if (_camera != null)
+			_fStartFOV = _camera.fieldOfView;
+	}
+
+	void Update()
+	{
+		_fTime += Time.deltaTime;
+		float t = Mathf.Clamp01(_fTime / Duration);
+		if (_camera != null)
+			_camera.fieldOfView = _fStartFOV + (BattleResult ? -ZoomFOV : ZoomFOV) * t;
+		if (t >= 1f)
+			Destroy(this);
+	}
+}
