@@ -175,7 +175,7 @@ public class UIInvitedRaid_CMovePanel : CMovePanel
                 bodyPacket.RaidUnique = _raidInviteInfo.RaidUnique;
 
 
-                ((SendPacketBase)SendPacket.GetInstance()).SendObject(ePACKET_ID.GS_ADDRAIDBATTLEROOM_REQ, bodyPacket);
+                ((SendPacketBase)SendPacket.GetInstance()).SendObject((int)ePACKET_ID.GS_ADDRAIDBATTLEROOM_REQ, bodyPacket);
                 ObjectPools.Release(bodyPacket);
                 User.Instance.IsEventRaid = true;
             }
@@ -184,7 +184,7 @@ public class UIInvitedRaid_CMovePanel : CMovePanel
                 GS_RAID_PARTY_ADD_REQ body = ObjectPools.Acquire<GS_RAID_PARTY_ADD_REQ>();
                 body.Unique = _raidInviteInfo.RaidUnique;
                 body.BattleMapID = _raidInviteInfo.MapID;
-                ((SendPacketBase)SendPacket.GetInstance()).SendObject(ePACKET_ID.GS_RAID_PARTY_ADD_REQ, body);
+                ((SendPacketBase)SendPacket.GetInstance()).SendObject((int)ePACKET_ID.GS_RAID_PARTY_ADD_REQ, body);
                 ObjectPools.Release(body);
             }
         }
@@ -206,7 +206,7 @@ public class UIInvitedRaid_CMovePanel : CMovePanel
         body.PartyUnique = _raidInviteInfo.RaidUnique;
         body.PartyResResult = 270;
 
-        ((SendPacketBase)SendPacket.GetInstance()).SendObject(ePACKET_ID.GS_RAID_PARTY_INVITE_REFUSAL_REQ, body);
+        ((SendPacketBase)SendPacket.GetInstance()).SendObject((int)ePACKET_ID.GS_RAID_PARTY_INVITE_REFUSAL_REQ, body);
         ObjectPools.Release(body);
 
         _uiContentsNotification.RemoveRaidInviteInfo(_raidInviteInfo);
