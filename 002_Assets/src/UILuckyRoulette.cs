@@ -157,7 +157,7 @@ public class UILuckyRoulette : UIForm
 		if (uiLobbyUserInfo != null)
 		{
 			uiLobbyUserInfo.Open();
-			uiLobbyUserInfo.SwitchUI_Friend(true);
+			uiLobbyUserInfo.SwitchUI_Friend(true, false);
 		}
 
 		// 룰렛 오픈 이벤트.
@@ -285,7 +285,7 @@ public class UILuckyRoulette : UIForm
 			UICutScene_ItemRandom uiRandomBox = UIFormManager.Instance.GetUIForm<UICutScene_ItemRandom>("Lobby_Direct_ItemRandom");
 			if(uiRandomBox != null) {
 				uiRandomBox.Open ();
-				uiRandomBox.StartDirectRandom (_clItemData_RouletteReward.clItem, false, true);
+				uiRandomBox.StartDirectRandom (_clItemData_RouletteReward.clItem, false, true, string.Empty);
 				uiRandomBox.SetShowEffect ();
 				Invoke("OpenRouletteItemGet", 1.0f);
 			}
