@@ -277,7 +277,7 @@ public class UIInventory_Equip2 : UIForm
 		if (_selectedUseItem == null)
 			return;
 
-		User.Instance.Send_GS_ITEM_MOVE_REQ(_selectedSoldierCard.HeroSerialNumber, (byte)Teldetec.COMMON.ITEM_BELONG_TYPE.eBELONG_TYPE_CHAR,
+		User.Instance.Send_GS_ITEM_MOVE_REQ(_selectedSoldierCard.HeroSerialNumber, (byte)Teldetec.COMMON.eITEM_MOVE_CONTENT.HERO_EQUIP,
 			(short)equipItemPosType, _selectedUseItem, Teldetec.COMMON.eITEM_MOVE_CONTENT.NORMAL);
 	}
 

@@ -100,7 +100,7 @@ public class UIIndoorSmithy : UIForm
 
 	public override void BindUIEvents()
 	{
-		BindEvent(_btnEquipmentList,			BtnClick_ItemSelect);
+		BindEvent(_btnEquipmentList,			() => BtnClick_ItemSelect());
 		BindEvent(_btnStoneEvolution,			BtnClick_StoneEvolution);
 		BindEvent(_btnStoneDismantle, BtnClick_StoneDismantle);
 		
@@ -1173,7 +1173,7 @@ public class UIIndoorSmithy : UIForm
 		UIFormManager.Instance.MoveBackTitle();
 		NrAudioClipDownloaded.CloseSound_Building();
 
-		if (InHouse.Framework.StageSystem.GetCurrentStageID() == (int)EStage.STAGE_ID.STAGE_LOBBY)
+		if (InHouse.Framework.StageSystem.GetCurrentStageID() == (int)Stage.eSTAGELIST.Lobby)
 		{
 			bool BFade = true;
 			if (User.Instance.EnterLobbyState == Define.eBuildingType.PVP)

@@ -1710,7 +1710,7 @@ public class UISmithy_Strength3 : UIForm
 				continue;
 			}
 
-			if( heroinfo.Kind == (byte)Teldetec.COMMON.eHERO_KIND.eNONE )
+			if( heroinfo.Kind == 0 )
 			{
 				continue;
 			}
