@@ -110,4 +110,55 @@ public class ItemsTests
         Assert.Equal(1, told);
         Assert.False(runeGet.Visible);
     }
+
+    // Job: strengthening at the smithy. The smithy gives the server's answer to the strengthen cut-scene: it shows
+    // the strengthened item and its new grade, and closes by itself when the scene has played.
+    [Fact]
+    public void StrengthenCutSceneShowsTheServersAnswerAndClosesWhenItEnds()
+    {
+        UICutScene_ItemStrength scene = UIFormManager.Instance.OpenUIForm<UICutScene_ItemStrength>("Lobby_Direct_ItemStrength",
+            TsLoadRequest.LoadType.None, "UI Root (2D)");
+        StregnthInfo info = Core.Memory.ObjectPools.Acquire<StregnthInfo>();
+        info.ItemUnique = 1201;
+        info.ItemIconName = "Icon_Sword_01";
+        info.Result = true;
+        info.ItemGrade = 4;
+
+        scene.SetSmithyScene(info);
+        Core.Memory.ObjectPools.Release(info);
+
+        Assert.True(scene.Visible);
+        Assert.True(scene.StrengthInfo.Result);
+        Assert.Equal(1201, scene.StrengthInfo.ItemUnique);
+        Assert.Equal("+4", Control<UILabel>(scene, "Label_ItemGrade").text);
+        Assert.Equal("Icon_Sword_01", Control<UISprite>(scene, "Sprite_ItemIcon").spriteName);
+
+        PlayerLoop.RunUntil(() => !scene.Visible, 300);
+        Assert.False(scene.Visible);
+    }
+
+    // Job: dismantling a stone. The server's answer (the stones got) plays the stone cut-scene, which closes into
+    // the item explanation showing the new stone and how many came.
+    [Fact]
+    public void StoneDismantleCutSceneClosesIntoTheItemExplanationOfWhatCame()
+    {
+        UICutScene_StoneMake scene = UIFormManager.Instance.GetUIForm<UICutScene_StoneMake>("Lobby_Direct_StoneMake",
+            "UI Root (2D)", TsLoadRequest.LoadType.None);
+        cl_ITEM_DATA made = new cl_ITEM_DATA();
+        made.clItem.i32ItemUnique = 60012;
+        made.clItem.i64ItemNum = 9;
+
+        scene.Open();
+        scene.StartDirectItemGet(made, 77, 0, 4, 1);
+        Assert.Equal("x4", Control<UILabel>(scene, "Label_ItemCount").text);
+        Assert.Equal(1, scene.Kind);
+
+        PlayerLoop.RunUntil(() => !scene.Visible, 300);
+
+        UIItemExplain explain = UIFormManager.Instance.FindUIForm<UIItemExplain>("Item_Explain");
+        Assert.NotNull(explain);
+        Assert.True(explain.Visible);
+        Assert.Equal(60012, explain.ItemUnique);
+        Assert.Equal(4, explain.ItemNum);
+    }
 }
