@@ -1,9 +1,15 @@
 using System.Collections.Generic;
+using PROTOCOL;
+using PROTOCOL.GAME;
+using PROTOCOL.GAME.ID;
+using ServerStandIn;
+using Teldetec.COMMON;
 using UnityEngine;
 using Xunit;
 
 // The lobby part as the game drives it: forms opened through UIFormManager on their blank placeholders,
 // their own button handlers pressed, the visible result read back from the bound controls.
+[Collection("network")]
 public class UiLobbyTests
 {
     static T Control<T>(UIForm form, string name) where T : Component
@@ -147,5 +153,55 @@ public class UiLobbyTests
 
         Assert.Equal(1, PlayerPrefs.GetInt("FIRST_LOGIN"));
         Assert.False(terms.Visible);
+    }
+
+    // Job: options (coupon). The coupon box opened as the options form opens it sends the typed number to the
+    // game server; a second press waits for the answer; a taken coupon's answer closes the box.
+    [Fact]
+    public void CouponBoxSendsTheNumberAndClosesWhenTheCouponIsTaken()
+    {
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            User.Instance.SetSendPacket(ePACKET_ID.GS_COUPON_USE_REQ, 0f);
+            UICouponBox box = UIFormManager.Instance.OpenUIForm<UICouponBox>("CouponBox", TsLoadRequest.LoadType.None, "UI Root (2D)");
+            Control<UIInput>(box, "Input_Coupon").value = " SPRING2026 ";
+
+            Control<UIButton>(box, "Button_OK").OnClick();
+            Control<UIButton>(box, "Button_OK").OnClick();
+
+            ReceivedPacket got = server.WaitPacket(5000);
+            Assert.Equal((int)ePACKET_ID.GS_COUPON_USE_REQ, got.Type);
+            GS_COUPON_USE_REQ req = new GS_COUPON_USE_REQ();
+            TKMarshal.DeSerialize(got.Body, 0, req);
+            Assert.Equal("SPRING2026", TKMarshal.NEWString(req.Coupon_Number));
+            Assert.Null(server.WaitPacket(300));
+
+            box.Process_CouponUse(new GS_COUPON_USE_ACK());
+            Assert.False(box.Visible);
+            Assert.True(User.Instance.IsSendPacket(ePACKET_ID.GS_COUPON_USE_REQ));
+            BaseNet_Game.GetInstance().Quit();
+        }
+    }
+
+    // Job: the agit screens. Choosing the forge on the agit main opens its item making menu; going back to the
+    // agit main (NONE) closes every building menu; the lobby's material button opens the material box inside.
+    [Fact]
+    public void AgitBuildingChoiceOpensItsMenuAndBackClosesThem()
+    {
+        UIAgit_Manager agit = foundation.NrTSingleton<UIAgit_Manager>.Instance;
+
+        agit.SetAgitMenu(eAGIT_BUILDING_TYPE.FORGE);
+        UIForm forge = agit.GetUIForm(UIAgit_Manager.eAGIT_UI_TYPE.BUILDING_MAKEITEM);
+        Assert.True(forge.Visible);
+
+        agit.SetAgitMenu(eAGIT_BUILDING_TYPE.NONE);
+        Assert.False(forge.Visible);
+
+        UIAgit_MaterialBox box = agit.OpenAgitMenu(UIAgit_Manager.eAGIT_UI_TYPE.BUILDING_MATERIAL_INVENTORY, eAGIT_BUILDING_TYPE.END) as UIAgit_MaterialBox;
+        Assert.NotNull(box);
+        Assert.True(box.Visible);
+        agit.CloseAllMenu();
+        Assert.False(box.Visible);
     }
 }

@@ -29,20 +29,21 @@ public class UICouponBox : UIForm
 		string strCoupon = (_inputCoupon != null) ? _inputCoupon.value.Trim() : string.Empty;
 		if (strCoupon.Length == 0)
 			return;
-		if (!foundation.NrTSingleton<CheckPacketManager>.Instance.CheckPacketEnable(ePACKET_ID.GS_COUPON_USE_REQ))
+		if (!User.Instance.IsSendPacket(ePACKET_ID.GS_COUPON_USE_REQ))
 			return;
 
 		GS_COUPON_USE_REQ req = Core.Memory.ObjectPools.Acquire<GS_COUPON_USE_REQ>();
 		TKMarshal.StringChar(strCoupon, ref req.Coupon_Number);
 		SendPacket.GetInstance().SendObject(ePACKET_ID.GS_COUPON_USE_REQ, req);
 		Core.Memory.ObjectPools.Release(req);
-		foundation.NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(ePACKET_ID.GS_COUPON_USE_REQ, false);
+		User.Instance.SetSendPacket(ePACKET_ID.GS_COUPON_USE_REQ);
 	}
 
 	public void Process_CouponUse(GS_COUPON_USE_ACK ack)
 	{
 		if (ack == null)
 			return;
+		User.Instance.SetSendPacket(ePACKET_ID.GS_COUPON_USE_REQ, 0f);
 		if (ack.i32Result == 0)
 		{
 			UIFormManager.Instance.OpenNotify(foundation.NrTSingleton<TableText>.Instance.GetTextByNotify("coupon_success"));
