@@ -72,4 +72,37 @@ public partial class User
         }
         return true;
     }
+
+    /// <summary>
+    /// Runs every second once the user info came (NrUpdaeProcessor): each action power below its most counts up one point
+    /// when its update time has come, and its next update time is set one update interval later.
+    /// </summary>
+    public void Action()
+    {
+        long i64Now = COMMON_Type.GetCorrectTimeTicks();
+        for (int i = 0; i < m_ActionPower.Length; ++i)
+        {
+            ACTIONPOWER actionPower = m_ActionPower[i];
+            if (actionPower.i64UpdateTime <= 0 || actionPower.i64UpdateTime > i64Now)
+            {
+                continue;
+            }
+            int i32Base = GetActionPowerBaseValue((eACTIONPOWER_TYPE)i);
+            if (actionPower.i32ActionPower >= i32Base)
+            {
+                continue;
+            }
+            eCommonConstantType eMinute = (eACTIONPOWER_TYPE)i == eACTIONPOWER_TYPE.SKILLPOINT ? eCommonConstantType.SKILLPOINT_UPDATE_MINUTE : eCommonConstantType.ACTIONPOW_UPDATE_MINUTE;
+            long i64Interval = NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eMinute) * TimeSpan.TicksPerMinute;
+            actionPower.i32ActionPower += 1;
+            actionPower.i64UpdateTime = (actionPower.i32ActionPower < i32Base && i64Interval > 0) ? actionPower.i64UpdateTime + i64Interval : 0;
+            LastUpdateActionPowerTime[i] = i64Now;
+        }
+    }
+
+    /// <summary>The server tells how far a hero unlock condition has come.</summary>
+    public void AddHeroUnlockCondition(clHERO_UNLOCK_CONDITION _Condition)
+    {
+        SetHeroUnlockCondition(_Condition.i16ConditionUnique, _Condition.i64Value);
+    }
 }
