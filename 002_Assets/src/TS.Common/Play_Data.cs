@@ -1600,7 +1600,7 @@ public class Play_Data : MonoBehaviour
             {
                 if (_uiName != null)
                 {
-                    _uiName.SetStateText(skill.skill_text_effect);
+                    _uiName.SetStateText(new string[] { skill.skill_text_effect });
                 }
             }
         }
