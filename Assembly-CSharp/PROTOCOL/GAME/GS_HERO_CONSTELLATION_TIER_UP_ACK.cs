@@ -13,7 +13,12 @@ namespace PROTOCOL.GAME
         public long TotalUsePotential;
         public int CurPotential;
         public int FightPower;
-        public clHeroConstellation LeaderConstellation = new clHeroConstellation();
+        public clHeroConstellation[] LeaderConstellation = new clHeroConstellation[(int)eLEADER_SKILL_INDEX.MAX];
+
+        public GS_HERO_CONSTELLATION_TIER_UP_ACK()
+        {
+            for (int i = 0; i < LeaderConstellation.Length; i++) LeaderConstellation[i] = new clHeroConstellation();
+        }
 
         public void OnAcquire()
         {

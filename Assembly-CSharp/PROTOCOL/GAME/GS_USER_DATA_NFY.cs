@@ -27,7 +27,7 @@ namespace PROTOCOL.GAME
         public EXPEDITION_DATA[] _ExpeditionData = new EXPEDITION_DATA[4];
         public cl_BATTLESTATE_HERO[] _BattleStateHero = new cl_BATTLESTATE_HERO[8];
         public long[] i64UserDetailValue = new long[2];
-        public long i64LeaderSkill;
+        public long[] i64LeaderSkill = new long[(int)eLEADER_SKILL_INDEX.MAX];
         public USER_SECRET_STORE USER_SECRETSTORE_DATA = new USER_SECRET_STORE();
         public UserDayRaidData USER_DAYRAID_DATA = new UserDayRaidData();
         public ITEM_EXCHANGE_INFO[] _ItemExchangeInfo = new ITEM_EXCHANGE_INFO[100];
@@ -55,7 +55,7 @@ namespace PROTOCOL.GAME
             i64Hearts = 0;
             i64GuildID = 0;
             System.Array.Clear(i64UserDetailValue, 0, i64UserDetailValue.Length);
-            i64LeaderSkill = 0;
+            System.Array.Clear(i64LeaderSkill, 0, i64LeaderSkill.Length);
         }
 
         public void OnRelease()

@@ -72,7 +72,7 @@ public class CheckPacketManager : foundation.NrTSingleton<CheckPacketManager>
 		return isPossible;
 	}
 
-	public void SetPacketEnable(PROTOCOL.GAME.ID.ePACKET_ID packet, bool enable)
+	public void SetPacketEnable(PROTOCOL.GAME.ID.ePACKET_ID packet, bool enable = true)
 	{
 		if (false == _dicPacketEnable.ContainsKey(packet))
 			return;
