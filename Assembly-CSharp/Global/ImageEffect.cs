@@ -51,4 +51,24 @@ public class ImageEffect : MonoBehaviour
 		if (isOn[(int)EffectType.Blur])
 			blurSize = 0f;
 	}
+
+	// The first and the last effect that is on (the effects draw one into the next, from the first to the
+	// last); -1 when none is on.
+	public int firstEffect = -1;
+	public int lastEffect = -1;
+
+	// Finds the first and the last effect again after effects were turned on or off.
+	public void SetFirstAndLast()
+	{
+		firstEffect = -1;
+		lastEffect = -1;
+		for (int i = 0; i < isOn.Length; i++)
+		{
+			if (!isOn[i])
+				continue;
+			if (firstEffect < 0)
+				firstEffect = i;
+			lastEffect = i;
+		}
+	}
 }

@@ -133,9 +133,9 @@ public class SFXEffect : MonoBehaviour
 			animator.speed = bPause ? 0f : 1f;
 	}
 
-	public void SetActive(bool bActive)
+	public void SetActive(bool active)
 	{
-		gameObject.SetActive(bActive);
+		gameObject.SetActive(active);
 	}
 
 	public void SetScale(float fScale)

@@ -43,5 +43,22 @@ namespace MelreLix
 				return false;
 			return UnityEngine.Physics.Raycast(cam.ScreenPointToRay(screenPos), out hit, maxDistance, layerMask);
 		}
+
+		// Whether the battle stands still, and why (the option window is open, ...).
+		public static eBattleRoomPause PauseType = eBattleRoomPause.eBattleRoom_Pause_None;
+
+		// Stops the battle: game time stands still until GameStart.
+		public static void GamePause(eBattleRoomPause pauseType)
+		{
+			PauseType = pauseType;
+			UnityEngine.Time.timeScale = 0f;
+		}
+
+		// Lets the battle run again after GamePause.
+		public static void GameStart()
+		{
+			PauseType = eBattleRoomPause.eBattleRoom_Pause_None;
+			UnityEngine.Time.timeScale = 1f;
+		}
 	}
 }

@@ -1681,7 +1681,7 @@ public class UIBattleFinishNormal_Renew : UIForm
         ITEM_INFO pItemInfo = NrTSingleton<ItemManager>.Instance.GetItemInfo(cDropItemInfo.tItem.i32ItemUnique);
         if (pItemInfo != null)
         {
-            if (pItemInfo.IsItemAtb((long)ITEM_ATTRIBUTE.AUTO_CONSUME_ITEM))
+            if (pItemInfo.IsItemAtb((long)eITEM_ATB.PACK))
             {
                 this._PackItemInfo = pItemInfo;
             }

@@ -5,7 +5,7 @@ namespace PROTOCOL.GAME
     public class GS_RAID_PARTY_USER_STATE_CHANGE_REQ : global::Core.Memory.IPoolable
     {
         public long PartyUnique;
-        public byte state;
+        public short state;
         public byte byStartNow;
 
         public void OnAcquire()

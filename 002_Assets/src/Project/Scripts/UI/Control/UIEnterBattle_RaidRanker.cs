@@ -106,7 +106,7 @@ public class UIEnterBattle_RaidRanker : MonoBehaviour
 		GS_OTHER_USER_DETAIL_INFO_REQ packet = Core.Memory.ObjectPools.Acquire<GS_OTHER_USER_DETAIL_INFO_REQ>();
 		packet.i64TargetUserID = m_i64UserID;
 
-		SendPacket.GetInstance().SendObject((PROTOCOL.GAME.ID.ePACKET_ID)ID.eOTHER.OTHER_USER_DETAIL_INFO_REQ, packet);
+		SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_OTHER_USER_DETAIL_INFO_REQ, packet);
 
 		Core.Memory.ObjectPools.Release(packet);
 

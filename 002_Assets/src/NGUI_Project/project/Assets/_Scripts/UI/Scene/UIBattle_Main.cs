@@ -784,7 +784,7 @@ public class UIBattle_Main : UIForm
 
 	public UIUserSkillIcon CreateSuppliesSkillIcon(Skill.eItemSkill itemSkill)
 	{
-		if (itemSkill < Skill.eItemSkill.LeftSkill)
+		if (itemSkill < Skill.eItemSkill.Left)
 		{
 			return null;
 		}
@@ -1008,7 +1008,7 @@ public class UIBattle_Main : UIForm
 		}
 		else if (COMMON_Type.IsBattleSingle(User.Instance.eRoomType))
 		{
-			User.Instance.Send_GS_BATTLE_ROOM_OUT_REQ(bAlram: false, bIsServerDisConnect: false);
+			User.Instance.Send_GS_BATTLE_ROOM_OUT_REQ(false, false);
 		}
 		else
 		{
@@ -1036,7 +1036,7 @@ public class UIBattle_Main : UIForm
 			for (int i = 0; i < actorList.Count; i++)
 			{
 				Actor actor = actorList[i];
-				actor.SkillMgr.AllCoolTimeStop(is_cool_stop: false);
+				actor.SkillMgr.AllCoolTimeStop(false);
 			}
 		}
 	}
@@ -1182,7 +1182,7 @@ public class UIBattle_Main : UIForm
 		{
 			_labelCameraChange.text = NrTSingleton<TableText>.Instance.GetTextByInterface("924");
 		}
-		else if (CameraBattle.Instance.CameraViewType == CameraBattle.CameraView.FirstView)
+		else if (CameraBattle.Instance.CameraViewType == CameraBattle.CameraView.BackView)
 		{
 			_labelCameraChange.text = NrTSingleton<TableText>.Instance.GetTextByInterface("926");
 		}
@@ -1223,7 +1223,7 @@ public class UIBattle_Main : UIForm
 	{
 		if (_uiJoyStick != null)
 		{
-			_uiJoyStick.OnPressJoyStick(_uiJoyStick.gameObject, IsPress: false);
+			_uiJoyStick.OnPressJoyStick(_uiJoyStick.gameObject, false);
 		}
 	}
 
@@ -1487,7 +1487,7 @@ public class UIBattle_Main : UIForm
 			else
 			{
 				m_spCombinationIcon.gameObject.SetActive(value: true);
-				bool isUsable = ActorManager.Instance.GetUICharacters.IsUseTag();
+				bool isUsable = ActorManager.Instance.GetUICharacters.IsUseTag(false);
 				if (isUsable)
 				{
 					if (_bCombinationSkillReserve)
@@ -2330,7 +2330,7 @@ public class UIBattle_Main : UIForm
 		int count = allActorList.Count;
 		for (int i = 0; i < count; i++)
 		{
-			if (!(allActorList[i] == null) && allActorList[i].PlayData.Kind != 0 && !allActorList[i].PlayData.isDie() && allActorList[i].PlayData.CharInfo.eEnemyKind >= eMONSTER_KIND.BOSS)
+			if (!(allActorList[i] == null) && allActorList[i].PlayData.Kind != 0 && !allActorList[i].PlayData.isDie() && allActorList[i].PlayData.CharInfo.eEnemyKind >= eEnemyKind.Boss)
 			{
 				_bossActor = allActorList[i];
 				_uiSpriteBossIcon.spriteName = allActorList[i].PlayData.CharInfo.szPortraitpath;

@@ -4,6 +4,7 @@ using PROTOCOL;
 using PROTOCOL.GAME;
 using Teldetec.Framework.Stage;
 using Core.Memory;
+using ID = PROTOCOL.GAME.ID;
 
 public class UIRaid_Matching : UIForm
 {
@@ -465,7 +466,7 @@ public class UIRaid_Matching : UIForm
             if (User.Instance.IsBattleRank(eBattleRANK_Type.BATTLE_RANK_4) == false)
             {
                 UIFormManager.Instance.OpenNotify(foundation.NrTSingleton<TableText>.Instance.GetTextByNotify( "345" ), 2.5f, 0);
-				TsAudioManager.Container.RequestAudioClip("UI_COMMON", "FAIL", AUDIOTYPE.COMMON , NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay);
+				TsAudioManager.Container.RequestAudioClip("UI_COMMON", "FAIL", "COMMON", NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay);
                 return;
             }
 		}
@@ -479,7 +480,7 @@ public class UIRaid_Matching : UIForm
             if ( COMMON_Type.IsHardMode(_iBattleMapID) == false && User.Instance.GetActionPower( eACTIONPOWER_TYPE.RAID ) <= 0 )
             {
                 UIFormManager.Instance.OpenNotify( foundation.NrTSingleton<TableText>.Instance.GetText( "notify", 25.ToString() ), 2.5f, 0 );
-                TsAudioManager.Container.RequestAudioClip("UI_COMMON", "FAIL", AUDIOTYPE.COMMON , NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay);
+                TsAudioManager.Container.RequestAudioClip("UI_COMMON", "FAIL", "COMMON", NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay);
                 return;
             }
         }
@@ -490,7 +491,7 @@ public class UIRaid_Matching : UIForm
                 if ( User.Instance.m_UserDayRaidManager.GetData().DayRaidNum <= 0 )
                 {
                     UIFormManager.Instance.OpenNotify( foundation.NrTSingleton<TableText>.Instance.GetTextByNotify( "378" ), 2.5f, 0 );
-                    TsAudioManager.Container.RequestAudioClip("UI_COMMON", "FAIL", AUDIOTYPE.COMMON , NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay);
+                    TsAudioManager.Container.RequestAudioClip("UI_COMMON", "FAIL", "COMMON", NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay);
                     return;
                 }
             }
@@ -512,7 +513,7 @@ public class UIRaid_Matching : UIForm
 
             var var_send_packet = ObjectPools.Acquire<GS_RAID_PARTY_USER_STATE_CHANGE_REQ>();
             var_send_packet.PartyUnique	= _raidPartyUnique;
-            var_send_packet.state		= (short)eRAID_PARTY_USER_STATE.MATCHING;
+            var_send_packet.state		= (short)RAIDPARTY_MEMBER_STATE.RAIDPARTY_STATE_MATCHING;
             var_send_packet.byStartNow	= 0;
             SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_RAID_PARTY_USER_STATE_CHANGE_REQ, var_send_packet);
             ObjectPools.Release(var_send_packet);
@@ -644,7 +645,7 @@ public class UIRaid_Matching : UIForm
 
         var var_send_packet = ObjectPools.Acquire<GS_RAID_PARTY_USER_STATE_CHANGE_REQ>();
         var_send_packet.PartyUnique = _raidPartyUnique;
-        var_send_packet.state = (short)eRAID_PARTY_USER_STATE.MATCHING;
+        var_send_packet.state = (short)RAIDPARTY_MEMBER_STATE.RAIDPARTY_STATE_MATCHING;
         var_send_packet.byStartNow = 1;
         SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_RAID_PARTY_USER_STATE_CHANGE_REQ, var_send_packet);
         ObjectPools.Release(var_send_packet);
@@ -778,7 +779,7 @@ public class UIRaid_Matching : UIForm
         {
             // 파서에서 세팅을 안해줘서 직접 만들어서 넣어준다.
             string strTemp = string.Empty;
-            foundation.NrTSingleton<TextParser>.Instance.ReplaceParam( ref strTemp, foundation.NrTSingleton<TableText>.Instance.GetText( "notify", eTEXT.NOTYFY_RAID_READY.ToInt().ToString() ),
+            foundation.NrTSingleton<TextParser>.Instance.ReplaceParam( ref strTemp, foundation.NrTSingleton<TableText>.Instance.GetText( "notify", ((int)eTEXT.NOTYFY_RAID_READY).ToString() ),
                 new object[] { "param1", common_Constant.Value } );            
             UIFormManager.Instance.OpenNotify( strTemp, common_Constant.Value, 0 );
 

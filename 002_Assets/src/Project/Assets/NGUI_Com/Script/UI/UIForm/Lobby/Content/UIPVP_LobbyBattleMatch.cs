@@ -348,7 +348,7 @@ public class UIPVP_LobbyBattleMatch : UIForm
 			m_fxVS_Back.SetActive(false);
 		}
 
-		QualityManager.Instance.ShowEnvironmentShadow(QualityManager.eShadow.eShadow_CharInResult, false);
+		QualityManager.Instance.ShowEnvironmentShadow(QualityManager.eShadow.SCENE, false);
 
 		base.Close();
 
@@ -764,7 +764,7 @@ public class UIPVP_LobbyBattleMatch : UIForm
 
 		TsBundle.WWWItem Target0 = TsBundle.Holder.TryGetOrCreateBundle(path, TsBundle.Option.defaultStackName);
 		Target0.SetCallback(new TsBundle.PostProcPerItem(_CompleteDownloadCallback), null);
-		Target0.SetItemType(TsBundle.ItemType.AssetBundle);
+		Target0.SetItemType(TsBundle.ItemType.USER_ASSETB);
 
 		TsImmortal.bundleService.RequestDownloadCoroutine(
 			Target0,

@@ -1,0 +1,8 @@
+namespace PROTOCOL.BATTLE
+{
+	// Battle server packet ids that the client names (the others are sent by number).
+	public enum PROTOCOL_BT
+	{
+		BS_BATTLE_ROOM_OUT_REQ = 268435557,
+	}
+}
