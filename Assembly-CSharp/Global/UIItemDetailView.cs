@@ -1,0 +1,92 @@
+using Teldetec.COMMON;
+using UnityEngine;
+
+/// <summary>
+/// The item detail popup that UIItemDetailViewManager shows (bag, showcase, reward list, smithy, shop):
+/// the item detail popup itself, opened by the manager's window state and the hero that wears the item.
+/// </summary>
+public class UIItemDetailView : UIItemDetailPopup
+{
+	private ITEM _shownItem;
+	private long _i64HeroID;
+	private UIItemDetailViewManager.eWINDOW_STATE _eWindowState;
+	private Vector3 _vPos;
+	private eEQUIPITEM_POSTYPE _eEquipPosType;
+	private eUI_FORM _eUIForm;
+
+	private int _i32BuyListIndex = -1;
+	private long _i64BuyCost;
+	private UISecretStore_Reset.eCOST_KIND _eBuyCostKind;
+
+	public ITEM ShownItem { get { return _shownItem; } }
+	public long HeroID { get { return _i64HeroID; } }
+	public eUI_FORM UIForm { get { return _eUIForm; } }
+	public int BuyListIndex { get { return _i32BuyListIndex; } }
+	public long BuyCost { get { return _i64BuyCost; } }
+	public UISecretStore_Reset.eCOST_KIND BuyCostKind { get { return _eBuyCostKind; } }
+
+	public void SetActive(bool bActive)
+	{
+		NGUITools.SetActive(GoPanel, bActive);
+	}
+
+	// The popup's own window state for the manager's one.
+	static UIItemDetailManager.eWindowState ToWindowState(UIItemDetailViewManager.eWINDOW_STATE eState)
+	{
+		switch (eState)
+		{
+		case UIItemDetailViewManager.eWINDOW_STATE.REWARD: return UIItemDetailManager.eWindowState.eReward;
+		case UIItemDetailViewManager.eWINDOW_STATE.SMITHY: return UIItemDetailManager.eWindowState.eSmithy;
+		case UIItemDetailViewManager.eWINDOW_STATE.COMPARE_EQUIP: return UIItemDetailManager.eWindowState.eEquiped;
+		case UIItemDetailViewManager.eWINDOW_STATE.COMPARE_CLICK: return UIItemDetailManager.eWindowState.eInventoryEquip;
+		}
+		return UIItemDetailManager.eWindowState.eHeroInfo;
+	}
+
+	public void SetInfo(ITEM item, long i64HeroID, UIItemDetailViewManager.eWINDOW_STATE eWindowState, Vector3 vPos, eEQUIPITEM_POSTYPE equipPosType, eUI_FORM eUIForm)
+	{
+		_shownItem = item;
+		_i64HeroID = i64HeroID;
+		_eWindowState = eWindowState;
+		_vPos = vPos;
+		_eEquipPosType = equipPosType;
+		_eUIForm = eUIForm;
+		_i32BuyListIndex = -1;
+
+		SetInfo(item, equipPosType, 0, eWEAPON_TYPE.MAX, ToWindowState(eWindowState), vPos, null);
+	}
+
+	// The item of a shop list shown before it is bought: no equip buttons, the cost kept for the buy.
+	public void SetInfo_ForBuy(int i32ListIndex, ITEM item, long i64Cost, UISecretStore_Reset.eCOST_KIND eCostKind, Vector3 vPos)
+	{
+		SetInfo(item, 0, UIItemDetailViewManager.eWINDOW_STATE.REWARD, vPos, eEQUIPITEM_POSTYPE.EQUIPITEM_POSTYPE_NONE, eUI_FORM.UI_FORM_LOBBY);
+		_i32BuyListIndex = i32ListIndex;
+		_i64BuyCost = i64Cost;
+		_eBuyCostKind = eCostKind;
+	}
+
+	public void SetCompareItem(ITEM equipedItem)
+	{
+		if (_shownItem == null || equipedItem == null)
+			return;
+
+		ITEM_ABILITY equipedAbility = new ITEM_ABILITY();
+		equipedAbility.Add_ABILITY(equipedItem);
+		ITEM_ABILITY shownAbility = new ITEM_ABILITY();
+		shownAbility.Add_ABILITY(_shownItem);
+		SetCompareText(foundation.NrTSingleton<ItemManager>.Instance.SetItemCompare(equipedAbility, shownAbility, GetItemType()));
+	}
+
+	// The lock of an item changed: the popup that shows it shows the new state (true when this one does).
+	public bool CheckItemLock(ITEM item)
+	{
+		if (_shownItem == null || item == null || _shownItem.i64ItemID != item.i64ItemID)
+			return false;
+
+		if (GoPanel != null && GoPanel.activeSelf)
+			SetInfo(item, _i64HeroID, _eWindowState, _vPos, _eEquipPosType, _eUIForm);
+		else
+			_shownItem = item;
+		return true;
+	}
+}
