@@ -732,7 +732,7 @@ public class UILobbyChallenge : UIForm
         }
 		else
 		{
-			int MazeAP = User.Instance.GetActionPowerData((Teldetec.COMMON.eACTIONPOWER_TYPE)Define.eSTATE_DEFINE.MAZE_BATTLE_GO_NEXT).i32ActionPower;
+			int MazeAP = User.Instance.GetActionPowerData(Teldetec.COMMON.eACTIONPOWER_TYPE.MAZE).i32ActionPower;
 
 			if (MazeAP > 0)
 			{

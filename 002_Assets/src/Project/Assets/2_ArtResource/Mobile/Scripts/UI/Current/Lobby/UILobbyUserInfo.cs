@@ -359,16 +359,16 @@ public class UILobbyUserInfo : UIForm
     IEnumerator SendDayChangeGuildPacket()
     {
         GS_GUILD_BATTLE_DATA_GET_REQ req_Conquer = Core.Memory.ObjectPools.Acquire<GS_GUILD_BATTLE_DATA_GET_REQ>();
-        req_Conquer.i32GuildBattleType = (int)eGUILDBATTLE_TYPE.CONQUER;
-        SendPacket.GetInstance().SendObject(ID.ePACKET_ID.PACK_GS_GUILD_BATTLE_DATA_GET_REQ, req_Conquer);
+        req_Conquer.i32GuildBattleType = (int)Teldetec.COMMON.eGuildBattleType.CONQUER;
+        SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_GUILD_BATTLE_DATA_GET_REQ, req_Conquer);
         Core.Memory.ObjectPools.Release(req_Conquer);
 
         yield return new WaitForSeconds(1.1f);
         _isContentCheck = true;
 
         GS_GUILD_BATTLE_DATA_GET_REQ req_GuildPVP = Core.Memory.ObjectPools.Acquire<GS_GUILD_BATTLE_DATA_GET_REQ>();
-        req_GuildPVP.i32GuildBattleType = (int)eGUILDBATTLE_TYPE.GUILD_PVP;        
-        SendPacket.GetInstance().SendObject(ID.ePACKET_ID.PACK_GS_GUILD_BATTLE_DATA_GET_REQ, req_GuildPVP);
+        req_GuildPVP.i32GuildBattleType = (int)Teldetec.COMMON.eGuildBattleType.PVP;        
+        SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_GUILD_BATTLE_DATA_GET_REQ, req_GuildPVP);
         Core.Memory.ObjectPools.Release(req_GuildPVP);
     }
 
@@ -730,11 +730,11 @@ public class UILobbyUserInfo : UIForm
                 return;
             }
 
-            SetOpenBuiding(info, COMMON.eSTORE_TAP.eSTORE_TAP_ACTION);
+            SetOpenBuiding(info, COMMON.eSTORE_TAP.HEARTS);
             return;
         }
 
-        OpenShotTap(COMMON.eSTORE_TAP.eSTORE_TAP_ACTION);
+        OpenShotTap(COMMON.eSTORE_TAP.HEARTS);
     }
 
     void Click_ShowPoints()
