@@ -2143,10 +2143,10 @@ public class UIHeroManagement_HeroInfo_CMovePanel : CMovePanel
 
                 switch (eFontColor)
                 {
-                    case COMMON_Type.eFONT_COLOR.eFONT_COLOR_RED:
+                    case COMMON_Type.eFONT_COLOR.RED:
                         _spSetItem.spriteName = "Icon_SetItem_Red";
                         break;
-                    case COMMON_Type.eFONT_COLOR.eFONT_COLOR_GREEN:
+                    case COMMON_Type.eFONT_COLOR.GREEN:
                         _spSetItem.spriteName = "Icon_SetItem_Green";
                         break;
                     case COMMON_Type.eFONT_COLOR.eFONT_COLOR_BLUE:
