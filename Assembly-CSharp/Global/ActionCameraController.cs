@@ -10,6 +10,7 @@ public class ActionCameraController : MonoBehaviour
 	public float ZoomFOV = 10f;
 
 	Camera _camera;
+	Actor _dieActor;    // the actor that fell last: the camera turns to him
 	float _fStartFOV;
 	float _fTime;
 
@@ -26,7 +27,14 @@ public class ActionCameraController : MonoBehaviour
 		float t = Mathf.Clamp01(_fTime / Duration);
 		if (_camera != null)
 			_camera.fieldOfView = _fStartFOV + (BattleResult ? -ZoomFOV : ZoomFOV) * t;
+		if (_dieActor != null)
+			transform.LookAt(_dieActor.transform.position);
 		if (t >= 1f)
 			Destroy(this);
+	}
+
+	public void SetDieActor(Actor actor)
+	{
+		_dieActor = actor;
 	}
 }

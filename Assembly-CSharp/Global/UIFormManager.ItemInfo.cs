@@ -11,4 +11,11 @@ public partial class UIFormManager
 		if (explain != null)
 			explain.SetItemInfoByItemUnique(item.i32ItemUnique, item.i64ItemNum);
 	}
+
+	/// <summary>The same on the item of a clicked inventory slot (UIInventory_Item.Click).</summary>
+	public void ShowItemInfoDetail(UIInventory_Item slot)
+	{
+		if (slot != null)
+			ShowItemInfoDetail(slot.Item);
+	}
 }

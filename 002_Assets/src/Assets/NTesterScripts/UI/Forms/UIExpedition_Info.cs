@@ -194,7 +194,7 @@ public class UIExpedition_Info : UIForm
 			sendObj.i64ExpeditionHeroID[i] = m_ExpeditionHeroInfo[i].GetHeroID();
 		}
 		PROTOCOL.SendPacket.GetInstance().SendObject(
-			(int)PROTOCOL.GAME.ID.G_HERO_EXPEDITION_START_REQ, 
+			(int)PROTOCOL.GAME.ID.ePACKET_ID.GS_EXPEDITION_START_REQ, 
 			sendObj);
 		ObjectPools.Release(sendObj);
 	}
@@ -206,7 +206,7 @@ public class UIExpedition_Info : UIForm
 		sendObj.i16ExpeditionIndex = m_SelectExpeditionData.i16ExpditionIndex;
 		sendObj.bRightNow = false;
 		PROTOCOL.SendPacket.GetInstance().SendObject(
-			(int)PROTOCOL.GAME.ID.G_HERO_EXPEDITION_COMPLETE_REQ, 
+			(int)PROTOCOL.GAME.ID.ePACKET_ID.GS_EXPEDITION_COMPLETE_REQ, 
 			sendObj);
 		ObjectPools.Release(sendObj);
 	}
@@ -235,7 +235,7 @@ public class UIExpedition_Info : UIForm
 		sendObj.i16ExpeditionIndex = User.Instance.m_ExpeditionInfo.i16ExpeditionIndex;
 		sendObj.bRightNow = true;
 		PROTOCOL.SendPacket.GetInstance().SendObject(
-			(int)PROTOCOL.GAME.ID.G_HERO_EXPEDITION_COMPLETE_REQ, 
+			(int)PROTOCOL.GAME.ID.ePACKET_ID.GS_EXPEDITION_COMPLETE_REQ, 
 			sendObj);
 		ObjectPools.Release(sendObj);
 	}
@@ -276,18 +276,18 @@ public class UIExpedition_Info : UIForm
 			if(i16ExpeditionIndex == User.Instance.m_ExpeditionInfo.i16ExpeditionIndex)
 			{
 				// 이 퀘스트는 진행중인 타입
-				sendInfo.i16QuestState = (Int16)UIExpedition_Quest.ExpeditionQuestState.CurrentExpedition;
+				sendInfo.i16QuestState = (Int16)UIExpedition_Quest.eExpeditionQuestState.eProgress;
 			}
 			// 완료한 원정인지 확인
 			else if(User.Instance.m_ExpeditionInfo.IsCompleteExpeditionByIndex(i16ExpeditionIndex) == true)
 			{
 				// 이 퀘스트는 완료한 원정
-				sendInfo.i16QuestState = (Int16)UIExpedition_Quest.ExpeditionQuestState.CompleteExpedition;
+				sendInfo.i16QuestState = (Int16)UIExpedition_Quest.eExpeditionQuestState.eComplete;
 			}
 			else
 			{
 				// 이 퀘스트는 미진행 원정
-				sendInfo.i16QuestState = (Int16)UIExpedition_Quest.ExpeditionQuestState.ProgressExpedition;
+				sendInfo.i16QuestState = (Int16)UIExpedition_Quest.eExpeditionQuestState.eWait;
 			}
 
 			listExpeditionInfo.Add(sendInfo);
@@ -300,7 +300,7 @@ public class UIExpedition_Info : UIForm
 		
 			sendInfo.ExpeditionData.Set(User.Instance.m_ExpeditionData_Now);
 			sendInfo.OnClick = _onClickExpeditionQuest;
-			sendInfo.i16QuestState = (Int16)UIExpedition_Quest.ExpeditionQuestState.CurrentExpedition;
+			sendInfo.i16QuestState = (Int16)UIExpedition_Quest.eExpeditionQuestState.eProgress;
 			listExpeditionInfo.Add(sendInfo);
 		}
 		listExpeditionInfo.Sort(SortByQuestState);

@@ -494,11 +494,11 @@ public class UIBattlePVP :  MonoBehaviour
 		if( User.Instance.IsBattlePVP() ) {
 			UILobbyChallenge	work	= UIFormManager.Instance.OpenUIForm<UILobbyChallenge>("Lobby_Challenge", TsLoadRequest.LoadType.None, "UI Root (2D)");
 			if( work != null ) {
-				User.Instance.ShortCutInfo.eEnterBuildingType	= eBuildingType.Challenge;
+				User.Instance.ShortCutInfo.eEnterBuildingType	= Define.eBuildingType.PVP;
 
 				work.SendReqOpenStage( true );
 
-				User.Instance.ShortCutInfo.eEnterBuildingType	= eBuildingType.eBuilding_Lobby;
+				User.Instance.ShortCutInfo.eEnterBuildingType	= Define.eBuildingType.BuildingTypeMAX;
 			}
 		}
 		else if( User.Instance.IsBattlePVP_Practice() ) {

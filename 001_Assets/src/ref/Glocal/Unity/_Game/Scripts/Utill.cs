@@ -192,6 +192,7 @@ public static partial class Define
         ItemExchange,
         //! 광장 마법 상자
         Square_MagicBok,
+		QUEST,
 
 		//! 건물 타입 갯수
 		BuildingTypeMAX,

@@ -128,7 +128,7 @@ public class UIEnterBattle_Raid : UIForm
     void _InitOneDayReward()
     {
         PROTOCOL.GAME.GS_ONEDAY_REWARD_GET_REQ pSendPacket = Core.Memory.ObjectPools.Acquire<PROTOCOL.GAME.GS_ONEDAY_REWARD_GET_REQ>();
-        pSendPacket.OneDayBattleType = (int)Teldetec.COMMON.eClearOneDayRewardtype.RAID;
+        pSendPacket.OneDayBattleType = (int)Teldetec.COMMON.eONEDAY_BATTLE_TYPE.eRAID;
         PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_ONEDAY_REWARD_GET_REQ, pSendPacket);
         Core.Memory.ObjectPools.Release(pSendPacket);
     }
@@ -220,11 +220,11 @@ public class UIEnterBattle_Raid : UIForm
         int nNotifyID = 0;
         if (m_eBATTLE_MAPTYPE == Teldetec.COMMON.eBATTLE_MAPTYPE.WORLD)
         {
-            nNotifyID = (int)NOTIFY.eHelpInfoType.HELP_WORLD_RAID;
+            nNotifyID = (int)eTEXTID.HELP_WORLD_RAID;
         }
         else if (m_eBATTLE_MAPTYPE == Teldetec.COMMON.eBATTLE_MAPTYPE.scenario)
         {
-            nNotifyID = (int)NOTIFY.eHelpInfoType.HELP_DAY_RAID;
+            nNotifyID = (int)eTEXTID.HELP_DAY_RAID;
         }
 
         UIHelpInfo helpInfo = UIFormManager.Instance.OpenUIForm<UIHelpInfo>("Help_Info");
