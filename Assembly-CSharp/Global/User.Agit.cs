@@ -8,6 +8,25 @@ public partial class User
     public Agit m_Agit = new Agit();
     private int m_i32AgitWorkSupportStartIndex = 0;
 
+    /// <summary>One change of a currency counted in the agit (eITEM_ADD_DEL_TYPE says which and which way).</summary>
+    public class AgitItemLog
+    {
+        public int i32ItemUnique;
+        public long i64ItemNum;
+        public sbyte byAddDelType;
+    }
+
+    public System.Collections.Generic.List<AgitItemLog> m_AgitItemLog = new System.Collections.Generic.List<AgitItemLog>();
+
+    public void AddAgitItemLog(int i32ItemUnique, long i64ItemNum, sbyte byAddDelType)
+    {
+        AgitItemLog log = new AgitItemLog();
+        log.i32ItemUnique = i32ItemUnique;
+        log.i64ItemNum = i64ItemNum;
+        log.byAddDelType = byAddDelType;
+        m_AgitItemLog.Add(log);
+    }
+
     /// <summary>The server sends the whole agit again: what was kept is forgotten first.</summary>
     public void InitAgit()
     {

@@ -51,8 +51,8 @@ public partial class User : MonoBehaviour
     public cl_GuildInfo GuildInfo = new cl_GuildInfo();
     public long GetAgitWood() { return m_Agit.GetWood(); }
     public long GetAgitIron() { return m_Agit.GetIron(); }
-    public void SetAgitWood(long i64Wood, bool isUpdateNow) { m_Agit.SetWood(i64Wood); }
-    public void SetAgitIron(long i64Iron, bool isUpdateNow) { m_Agit.SetIron(i64Iron); }
+    public void SetAgitWood(long i64Wood, bool isUpdateNow = true) { m_Agit.SetWood(i64Wood); }
+    public void SetAgitIron(long i64Iron, bool isUpdateNow = true) { m_Agit.SetIron(i64Iron); }
 
     // ---- where the player is ----------------------------------------------------------------------
     public ePlayerLocation eCurrentLocation = ePlayerLocation.Location_None;

@@ -10,6 +10,9 @@ namespace Teldetec.COMMON
         // option slots of an item (cl_ITEM_OPTION arrays hold three)
         public const byte ITEM_OPTION_MAX = 3;
 
+        // strategy slots of the agit (as many as the agit keeps strategies)
+        public const byte AGIT_STRATEGY_OPTION_MAX = (byte)COMMON_Type.STRATEGY_Type.ARRAY_MAX;
+
         // achievement kind of an achievement request; NONE asks for every kind
         public enum ACHIEVEMENT_TYPE : byte
         {

@@ -873,6 +873,9 @@ namespace Teldetec.COMMON
 		RESEARCH_LAB,
 		STORAGE,
 		WORKSHOP,
+		PUB,
+		BUILDER_HUT,
+		TOWER,
 	}
 
 	public enum eAGIT_INVEN_ADD_TYPE

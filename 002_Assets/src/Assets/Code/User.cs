@@ -110,8 +110,8 @@ public partial class User : MonoBehaviour
 		{
 			switch(eType)
 			{
-				case Define.eBuildingType.SMITHY:
-					EnterLobbyState = Define.eBuildingType.SMITHY;
+				case Define.eBuildingType.BlackSmith:
+					EnterLobbyState = Define.eBuildingType.BlackSmith;
 					break;
 			}
 		}
@@ -120,7 +120,7 @@ public partial class User : MonoBehaviour
         if (itemPersonnelExpand != null && itemPersonnelExpand.gameObject.activeSelf)
         {
             itemPersonnelExpand.CallbackClose();
-            if (eType == Define.eBuildingType.SMITHY)
+            if (eType == Define.eBuildingType.BlackSmith)
             {
                 bIsEnterLobby = false;
             }
@@ -130,7 +130,7 @@ public partial class User : MonoBehaviour
         if (itemIOS2 != null && itemIOS2.gameObject.activeSelf)
         {
             itemIOS2.CallbackClose();
-            if (eType == Define.eBuildingType.SMITHY)
+            if (eType == Define.eBuildingType.BlackSmith)
             {
                 bIsEnterLobby = false;
             }
@@ -140,7 +140,7 @@ public partial class User : MonoBehaviour
         if (itemPersonnelExpand3 != null && itemPersonnelExpand3.gameObject.activeSelf)
         {
             itemPersonnelExpand3.CallbackClose();
-            if (eType == Define.eBuildingType.SMITHY)
+            if (eType == Define.eBuildingType.BlackSmith)
             {
                 bIsEnterLobby = false;
             }
@@ -150,7 +150,7 @@ public partial class User : MonoBehaviour
         if (itemIOSOption != null && itemIOSOption.gameObject.activeSelf)
         {
             itemIOSOption.CallbackClose();
-            if (eType == Define.eBuildingType.SMITHY)
+            if (eType == Define.eBuildingType.BlackSmith)
             {
                 bIsEnterLobby = false;
             }
@@ -160,7 +160,7 @@ public partial class User : MonoBehaviour
         if (awakeItem != null && awakeItem.gameObject.activeSelf)
         {
             awakeItem.CallbackClose();
-            if (eType == Define.eBuildingType.SMITHY)
+            if (eType == Define.eBuildingType.BlackSmith)
             {
                 bIsEnterLobby = false;
             }
@@ -170,7 +170,7 @@ public partial class User : MonoBehaviour
         if (stoneEvolution != null && stoneEvolution.gameObject.activeSelf)
         {
             stoneEvolution.CallbackClose();
-            if (eType == Define.eBuildingType.SMITHY)
+            if (eType == Define.eBuildingType.BlackSmith)
             {
                 bIsEnterLobby = false;
             }
@@ -180,7 +180,7 @@ public partial class User : MonoBehaviour
         if (itemPersonnelExpand2 != null && itemPersonnelExpand2.gameObject.activeSelf)
         {
             itemPersonnelExpand2.CallbackClose();
-			if (eType == Define.eBuildingType.SMITHY)
+			if (eType == Define.eBuildingType.BlackSmith)
 			{
                 bIsEnterLobby = false;
             }
@@ -194,7 +194,7 @@ public partial class User : MonoBehaviour
 
             UIFormManager.Instance.MoveBackTitle();
 
-			if (eType == Define.eBuildingType.SMITHY)
+			if (eType == Define.eBuildingType.BlackSmith)
 			{
                 bIsEnterLobby = false;
             }
@@ -214,7 +214,7 @@ public partial class User : MonoBehaviour
             smithy.InitBackgroundPosition();
             smithy.CallbackClose();
 
-			if (eType == Define.eBuildingType.SMITHY)
+			if (eType == Define.eBuildingType.BlackSmith)
 			{
                 bIsEnterLobby = false;
             }
@@ -305,10 +305,10 @@ public partial class User : MonoBehaviour
 
         switch(eType)
         {
-            case Define.eBuildingType.GUILD:
+            case Define.eBuildingType.Guild:
             case Define.eBuildingType.PVP:
             case Define.eBuildingType.LOOT:
-            case Define.eBuildingType.RAID:                     // 레이드 추가
+            case Define.eBuildingType.Raid:                     // 레이드 추가
 
                 if( bIsEnterLobby == false )
                 {
@@ -326,7 +326,7 @@ public partial class User : MonoBehaviour
                 }
                 break;            
 
-            case Define.eBuildingType.BATTLE:
+            case Define.eBuildingType.NormalBattle:
 
                 if (pGuildCampUI != null && pGuildCampUI.gameObject.activeSelf)
                 {
@@ -341,13 +341,13 @@ public partial class User : MonoBehaviour
 
                 return;
 
-            case Define.eBuildingType.SMITHY:
+            case Define.eBuildingType.BlackSmith:
                 if (pGuildCampUI != null && pGuildCampUI.gameObject.activeSelf)
                 {
                     pGuildCampUI.Close();
                     UIFormManager.Instance.RemoveTitleData();
 
-                    UILobby.Instance.OpenIndoor(Define.eBuildingType.SMITHY);
+                    UILobby.Instance.OpenIndoor(Define.eBuildingType.BlackSmith);
 
 					if( InHouse.Framework.StageSystem.GetCurrentStageID() == 17 )
 					{
@@ -379,7 +379,7 @@ public partial class User : MonoBehaviour
 
         if (pGuildCampUI != null && pGuildCampUI.gameObject.activeSelf)
         {
-            if (eType == Define.eBuildingType.GUILDCAMP)
+            if (eType == Define.eBuildingType.GuildCamp)
             {
                 return;
             }
@@ -392,7 +392,7 @@ public partial class User : MonoBehaviour
         {
             switch (eType)
             {
-                case Define.eBuildingType.BATTLE:
+                case Define.eBuildingType.NormalBattle:
                 {
                     if (pBattleStageSelectUI != null)
                     {
@@ -411,10 +411,10 @@ public partial class User : MonoBehaviour
                     break;
 
                 case Define.eBuildingType.ITEMCOMPOSE:
-                case Define.eBuildingType.ITEMEVOLUTION:
-                case Define.eBuildingType.GUILD:
-                case Define.eBuildingType.SMITHY:
-                case Define.eBuildingType.GUILDCAMP:
+                case Define.eBuildingType.Evolution:
+                case Define.eBuildingType.Guild:
+                case Define.eBuildingType.BlackSmith:
+                case Define.eBuildingType.GuildCamp:
                     if ( pBattleStageSelectUI != null && pBattleStageSelectUI.gameObject.activeSelf == true )
                     {
                         pBattleStageSelectUI.CallbackClose();
@@ -446,9 +446,9 @@ public partial class User : MonoBehaviour
             switch (eType)
             {
                 case Define.eBuildingType.ITEMCOMPOSE:
-                case Define.eBuildingType.ITEMEVOLUTION:
-                case Define.eBuildingType.GUILD:
-                case Define.eBuildingType.GUILDCAMP:
+                case Define.eBuildingType.Evolution:
+                case Define.eBuildingType.Guild:
+                case Define.eBuildingType.GuildCamp:
                     bIsGuildFlag = true;
                     EnterLobbyState = eType;
                     break;
@@ -458,7 +458,7 @@ public partial class User : MonoBehaviour
             }
 
             // 길드 캠프에서 뒤로 가는 상황일 경우!
-            if (eType == Define.eBuildingType.GUILDCAMP)
+            if (eType == Define.eBuildingType.GuildCamp)
             {
                 if (pGuildCampUI != null && pGuildCampUI.gameObject.activeSelf)
                 {
@@ -483,7 +483,7 @@ public partial class User : MonoBehaviour
             }
             else
             {
-                if( eType == Define.eBuildingType.RAID || eType == Define.eBuildingType.PVP || eType == Define.eBuildingType.RAID_WORLD )
+                if( eType == Define.eBuildingType.Raid || eType == Define.eBuildingType.PVP || eType == Define.eBuildingType.RAID_WORLD )
                 {
                     if( pBattleStageSelectUI != null && pBattleStageSelectUI.gameObject.activeSelf )
                     {
@@ -501,7 +501,7 @@ public partial class User : MonoBehaviour
 
                 switch (eType)
                 {
-				    case Define.eBuildingType.BATTLE:
+				    case Define.eBuildingType.NormalBattle:
 					{
 						// 결과창이 계속 떠 있는 현상에 대한 조치
                         UIFormManager.Instance.CloseUIForm< UIBattleFinishNormal_Renew >("Battle_Normal_Finish2");//일단 결과창 닫기
@@ -542,7 +542,7 @@ public partial class User : MonoBehaviour
             UIBattlePVP.Instance.OpenGuildCampUI( false );
         }
 
-        if( eType == Define.eBuildingType.GUILDCAMP )
+        if( eType == Define.eBuildingType.GuildCamp )
             return false;
 
         //길드캠프가 아닌곳 진입 시 원래 켜져있던 길드 던전 UI를 끈다.

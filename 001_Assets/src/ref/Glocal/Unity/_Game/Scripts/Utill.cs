@@ -230,6 +230,15 @@ public static partial class Define
 
 		Pub_HeroEmploy = 2001,
 		Pub_HeroCompose = 2002,
+
+		//! 대연금
+		TOWNHALL = 3001,
+		//! 약탈
+		LOOT = 3002,
+		//! 아이템 합성
+		ITEMCOMPOSE = 3003,
+		//! 월드 레이드
+		RAID_WORLD = 3004,
 	};
 	
 

@@ -264,7 +264,7 @@ public partial class User
         }
 
         GS_AGIT_PRODUCTION_CRYSTAL_REQ clMessage = ObjectPools.Acquire<GS_AGIT_PRODUCTION_CRYSTAL_REQ>();
-        clMessage.byBuildingType = (byte)eAgit_Building.MAGIC_ISLAND;
+        clMessage.byBuildingType = (byte)eAGIT_BUILDING_TYPE.CRYSTAL;
         SendPacket.GetInstance().SendObject(ePACKET_ID.GS_AGIT_PRODUCTION_CRYSTAL_REQ, clMessage);
         ObjectPools.Release(clMessage);
         Instance.SetSendPacket(ePACKET_ID.GS_AGIT_PRODUCTION_CRYSTAL_REQ, 1f);
@@ -279,7 +279,7 @@ public partial class User
         }
 
         GS_AGIT_PRODUCTION_IRON_REQ clMessage = ObjectPools.Acquire<GS_AGIT_PRODUCTION_IRON_REQ>();
-        clMessage.byBuildingType = (byte)eAgit_Building.IRON_MINE;
+        clMessage.byBuildingType = (byte)eAGIT_BUILDING_TYPE.IRON;
         SendPacket.GetInstance().SendObject(ePACKET_ID.GS_AGIT_PRODUCTION_IRON_REQ, clMessage);
         ObjectPools.Release(clMessage);
         Instance.SetSendPacket(ePACKET_ID.GS_AGIT_PRODUCTION_IRON_REQ, 1f);
@@ -294,7 +294,7 @@ public partial class User
         }
 
         GS_AGIT_PRODUCTION_WOOD_REQ clMessage = ObjectPools.Acquire<GS_AGIT_PRODUCTION_WOOD_REQ>();
-        clMessage.byBuildingType = (byte)eAgit_Building.FORESTRY;
+        clMessage.byBuildingType = (byte)eAGIT_BUILDING_TYPE.WOOD;
         SendPacket.GetInstance().SendObject(ePACKET_ID.GS_AGIT_PRODUCTION_WOOD_REQ, clMessage);
         ObjectPools.Release(clMessage);
         Instance.SetSendPacket(ePACKET_ID.GS_AGIT_PRODUCTION_WOOD_REQ, 1f);
@@ -309,7 +309,7 @@ public partial class User
                 return true;
             case 1:
             case 2:
-                Agit_Building _Agit_Building = GetAgitBuilding((byte)eAgit_Building.PUB);
+                Agit_Building _Agit_Building = GetAgitBuilding((byte)eAGIT_BUILDING_TYPE.PUB);
                 if (_Agit_Building != null)
                 {
                     Int16 i16Research = _Agit_Building._Research[0].i16Research;
@@ -366,7 +366,7 @@ public partial class User
     {
         long temp_i64MakeTime = i64MakeTime;
 
-        Agit_Building _Agit_Building = GetAgitBuilding((byte)eAgit_Building.PUB);
+        Agit_Building _Agit_Building = GetAgitBuilding((byte)eAGIT_BUILDING_TYPE.PUB);
         if (_Agit_Building != null)
         {
             Int16 i16Research = _Agit_Building._Research[1].i16Research;
@@ -385,7 +385,7 @@ public partial class User
     {
         long temp_i64UpgradeTime = i64UpgradeTime;
 
-        Agit_Building _Agit_Building = GetAgitBuilding((byte)eAgit_Building.BUILDER_HUT);
+        Agit_Building _Agit_Building = GetAgitBuilding((byte)eAGIT_BUILDING_TYPE.BUILDER_HUT);
         if (_Agit_Building != null)
         {
             Int16 i16Research = _Agit_Building._Research[1].i16Research;
@@ -409,7 +409,7 @@ public partial class User
     {
         int maxHeroCount = NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.eCommonConstantType_HERO_MAX);
 
-        Agit_Building _Agit_Building = GetAgitBuilding((byte)eAgit_Building.BUILDER_HUT);
+        Agit_Building _Agit_Building = GetAgitBuilding((byte)eAGIT_BUILDING_TYPE.BUILDER_HUT);
         if (_Agit_Building != null)
         {
             Int16 i16Research = _Agit_Building._Research[0].i16Research;
@@ -444,7 +444,7 @@ public partial class User
     {
         long temp_i64Cost = i64Cost;
 
-        Agit_Building _Agit_Building = GetAgitBuilding((byte)eAgit_Building.TOWER);
+        Agit_Building _Agit_Building = GetAgitBuilding((byte)eAGIT_BUILDING_TYPE.TOWER);
         if (_Agit_Building != null)
         {
             Int16 i16Research = _Agit_Building._Research[0].i16Research;
@@ -468,7 +468,7 @@ public partial class User
     {
         long temp_i64UpgradeTime = i64UpgradeTime;
 
-        Agit_Building _Agit_Building = GetAgitBuilding((byte)eAgit_Building.TOWER);
+        Agit_Building _Agit_Building = GetAgitBuilding((byte)eAGIT_BUILDING_TYPE.TOWER);
         if (_Agit_Building != null)
         {
             Int16 i16Research = _Agit_Building._Research[1].i16Research;
@@ -728,7 +728,7 @@ public partial class User
                         {
                             AddItemRecommend(_ITEM_DATA.clItem, _ITEM_INFO, true);
                         }
-                        UILobbyMain _UILobbyMain = UIFormManager.Instance.FindUIForm<UILobbyMain>(UILobbyMain.DialogID);
+                        UILobbyMain _UILobbyMain = UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3");
                         if (null != _UILobbyMain)
                         {
                             _UILobbyMain.SetInvenNotify(User.Instance.ItemInventory.CheckNewAddItem());
@@ -741,7 +741,7 @@ public partial class User
 
                     if (_ITEM_DATA.clItem.i32ItemUnique == ResultItem.ResultItem_PVPPoint)
                     {
-                        UILobbyUserInfo userInfo = UIFormManager.Instance.FindUIForm<UILobbyUserInfo>(UILobbyUserInfo.DialogID);
+                        UILobbyUserInfo userInfo = UIFormManager.Instance.FindUIForm<UILobbyUserInfo>("Lobby_UserInfo");
                         if (null != userInfo)
                         {
                             userInfo.RenewalUserMoney(UILobbyUserInfo.eResourceType.PVPPoint);
