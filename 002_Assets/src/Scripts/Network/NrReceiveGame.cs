@@ -469,7 +469,7 @@ namespace PROTOCOL
                 DateTime EndDE = new DateTime(data.i64EndTimeTicks);
                 Text = string.Format("{0} {1} {2} StartTime {3} EndTime {4} {5}", data.i16OpenIndex, data.eOpenScheduleType, data.i64Unique, StartDE.ToString(), EndDE.ToString(), Open);
 
-                User.Instance.AddChattingData(Define.eChat_Type.CHAT_TYPE_NORMAL, User.Instance.Name, Text, UIChattingBox.eSYSTEM_CHAT_TYPE.NONE);
+                User.Instance.AddChattingData(Define.eChat_Type.eNOMAL_CHAT, User.Instance.Name, Text, UIChattingBox.eSYSTEM_CHAT_TYPE.NONE);
 
             }
 

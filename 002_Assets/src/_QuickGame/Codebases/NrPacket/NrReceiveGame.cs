@@ -87,7 +87,7 @@ namespace PROTOCOL
                         }
 
                         UIFormManager.Instance.OpenNewTitle(NrTSingleton<TableText>.Instance.GetTextByInterface("1176"), UIClose_OHTER_USER_DETAIL, string.Empty, string.Empty, UIPanelTitle.eNotifyTransformePosition.eLeft);
-                        if (User.Instance.ContentsType == Define.eContentsType.eNULL)
+                        if (User.Instance.ContentsType == Define.eContentsType.None)
                         {
                             UIFormManager.Instance.HideUIForm<UILobbyMain>("Lobby_Main3");
                             UIFormManager.Instance.HideUIForm<UIChattingWindow>("Lobby_Community_Chatting");
@@ -96,11 +96,11 @@ namespace PROTOCOL
                             UIGuildInfo_Window GuildInfo_Window = UIFormManager.Instance.FindUIForm<UIGuildInfo_Window>("GuildInfo_Window");
                             if (GuildInfo_Window != null && GuildInfo_Window.gameObject.activeInHierarchy)
                             {
-                                User.Instance.BackGroundContentsType = Define.eContentsType.GUILD;
+                                User.Instance.BackGroundContentsType = Define.eContentsType.Guild;
                                 UIFormManager.Instance.HideUIForm<UIGuildInfo_Window>("GuildInfo_Window");
                             }
                         }
-                        else if (User.Instance.ContentsType == Define.eContentsType.GUILD)
+                        else if (User.Instance.ContentsType == Define.eContentsType.Guild)
                         {
                             UIFormManager.Instance.HideUIForm<UIIndoorGuildCamp>("Lobby_InDoor_GuildCamp");
                             UIFormManager.Instance.HideUIForm<UIGuildInfo_Window>("GuildInfo_Window");
@@ -126,7 +126,7 @@ namespace PROTOCOL
                             UIIndoorBarracks UIIndoorBarracks = UIFormManager.Instance.FindUIForm<UIIndoorBarracks>("Lobby_InDoor_Barracks");
                             if (UIBattleStageSelect != null && UIBattleStageSelect.gameObject.activeInHierarchy)
                             {
-                                User.Instance.BackGroundContentsType = Define.eContentsType.BATTLE;
+                                User.Instance.BackGroundContentsType = Define.eContentsType.NormalBattle;
                                 UIFormManager.Instance.HideUIForm<UIBattleStageSelect>("Lobby_Bat_StageSelect");
                                 UIFormManager.Instance.HideUIForm<UILobbyContent_Achievement>("Lobby_Content_Achievement");
                             }
@@ -138,7 +138,7 @@ namespace PROTOCOL
                             }
                             else if (UIIndoorGuildCamp != null && UIIndoorGuildCamp.gameObject.activeInHierarchy)
                             {
-                                User.Instance.BackGroundContentsType = Define.eContentsType.GUILD;
+                                User.Instance.BackGroundContentsType = Define.eContentsType.Guild;
                                 UIFormManager.Instance.HideUIForm<UIIndoorGuildCamp>("Lobby_InDoor_GuildCamp");
                                 UIFormManager.Instance.HideUIForm<UILobbyContent_Achievement>("Lobby_Content_Achievement");
                                 UIFormManager.Instance.HideUIForm<UIGuild_Produce_Info>("Guild_Produce_Info");
@@ -146,38 +146,38 @@ namespace PROTOCOL
                             }
                             else if (UIIndoorInn != null && UIIndoorInn.gameObject.activeInHierarchy)
                             {
-                                User.Instance.BackGroundContentsType = Define.eContentsType.INN;
+                                User.Instance.BackGroundContentsType = Define.eContentsType.Inn;
                                 UIFormManager.Instance.HideUIForm<UIIndoorInn>("Lobby_InDoor_Inn");
                                 UIFormManager.Instance.HideUIForm<UILobbyContent_Achievement>("Lobby_Content_Achievement");
                             }
                             else if (UIIndoorSmithy != null && UIIndoorSmithy.gameObject.activeInHierarchy)
                             {
-                                User.Instance.BackGroundContentsType = Define.eContentsType.SMITHY;
+                                User.Instance.BackGroundContentsType = Define.eContentsType.BlackSmith;
                                 UIFormManager.Instance.HideUIForm<UIIndoorSmithy>("Lobby_InDoor_Smithy");
                                 UIFormManager.Instance.HideUIForm<UILobbyContent_Achievement>("Lobby_Content_Achievement");
                             }
                             else if (UIIndoorBarracks != null && UIIndoorBarracks.gameObject.activeInHierarchy)
                             {
-                                User.Instance.BackGroundContentsType = Define.eContentsType.BARRACKS;
+                                User.Instance.BackGroundContentsType = Define.eContentsType.Barracks;
                                 UIFormManager.Instance.HideUIForm<UIIndoorBarracks>("Lobby_InDoor_Barracks");
                                 UIFormManager.Instance.HideUIForm<UILobbyContent_Achievement>("Lobby_Content_Achievement");
                             }
                             else
                             {
-                                User.Instance.BackGroundContentsType = Define.eContentsType.eNULL;
+                                User.Instance.BackGroundContentsType = Define.eContentsType.None;
                                 UIFormManager.Instance.HideUIForm<UILobbyMain>("Lobby_Main3");
                             }
                             UIFormManager.Instance.HideUIForm<UIChattingWindow>("Lobby_Community_Chatting");
                             UIFormManager.Instance.HideUIForm<UILobbyUserInfo>("Lobby_UserInfo");
                             UIFormManager.Instance.HideUIForm<UIFriend>("Lobby_Community_FriendsList");
                         }
-                        else if (User.Instance.ContentsType == Define.eContentsType.INN)
+                        else if (User.Instance.ContentsType == Define.eContentsType.Inn)
                         {
-                            NrTSingleton<ViewUIManager>.Instance.OnOffRotation(Define.eViewUICameraPosition.INN, false);
+                            NrTSingleton<ViewUIManager>.Instance.OnOffRotation(Define.eViewUICameraPosition.Pub, false);
                             UIFormManager.Instance.HideUIForm<UILobbyUserInfo>("Lobby_UserInfo");
                             UIFormManager.Instance.HideUIForm<UIFriend>("Lobby_Community_FriendsList");
                         }
-                        else if (User.Instance.ContentsType == Define.eContentsType.CHALLENGE)
+                        else if (User.Instance.ContentsType == Define.eContentsType.Challenge)
                         {
                             UIFormManager.Instance.HideUIForm<UILobbyUserInfo>("Lobby_UserInfo");
                             UIFormManager.Instance.HideUIForm<UILobbyChallenge>("Lobby_Challenge");
@@ -186,7 +186,7 @@ namespace PROTOCOL
                             if (UILobby.Instance != null)
                                 UILobby.Instance.SetMainCamera(false);
                         }
-                        else if (User.Instance.ContentsType == Define.eContentsType.BATTLE_STAGE_SEL || User.Instance.ContentsType == Define.eContentsType.PVP || User.Instance.ContentsType == Define.eContentsType.RAID)
+                        else if (User.Instance.ContentsType == Define.eContentsType.BATTLE_STAGE_SEL || User.Instance.ContentsType == Define.eContentsType.Challenge_PVP || User.Instance.ContentsType == Define.eContentsType.Challenge_Raid_Day)
                         {
                             UIFormManager.Instance.HideUIForm<UILobbyUserInfo>("Lobby_UserInfo");
                             UIFormManager.Instance.HideUIForm<UILobbyChallenge>("Lobby_Challenge");
@@ -208,7 +208,7 @@ namespace PROTOCOL
 
         public static void UIClose_OHTER_USER_DETAIL()
         {
-            if(StageSystem.GetCurrentStageID() == 14)
+            if(InHouse.Framework.StageSystem.GetCurrentStageID() == 14)
             {
                 UIBattleFinishNormal_Renew UIBattleFinishNormal = UIFormManager.Instance.GetUIForm<UIBattleFinishNormal_Renew>("Battle_Normal_Finish2");
                 if(UIBattleFinishNormal != null)
@@ -218,7 +218,7 @@ namespace PROTOCOL
                     {
                         if (UIPVP_LobbyBattleMatch.BattleRoomType == Teldetec.COMMON.eBattleRoomType.eBATTLE_ROOM_COUPLE_TOWER)
                         {
-                            if (User.Instance.ContentsType == Define.eContentsType.eNULL)
+                            if (User.Instance.ContentsType == Define.eContentsType.None)
                                 User.Instance.ContentsType = Define.eContentsType.INDOOR;
                             _setUIByContentsType();
                         }
@@ -243,19 +243,19 @@ namespace PROTOCOL
             if (UILobby.Instance != null)
                 UILobby.Instance.SetUILobbyMain(false);
 
-            if (beforeType == Define.eContentsType.eNULL)
+            if (beforeType == Define.eContentsType.None)
             {
                 UIFormManager.Instance.ShowUIForm<UILobbyMain>("Lobby_Main3");
                 UIFormManager.Instance.ShowUIForm<UIChattingWindow>("Lobby_Community_Chatting");
                 UILobbyUserInfo UILobbyUserInfo = UIFormManager.Instance.OpenUIForm<UILobbyUserInfo>("Lobby_UserInfo");
                 if (UILobbyUserInfo != null)
                     UILobbyUserInfo.SetActionPower(eACTIONPOWER_TYPE.NORMAL);
-                if (User.Instance.BackGroundContentsType == Define.eContentsType.GUILD)
+                if (User.Instance.BackGroundContentsType == Define.eContentsType.Guild)
                 {
                     UIFormManager.Instance.ShowUIForm<UIGuildInfo_Window>("GuildInfo_Window");
                 }
             }
-            else if (beforeType == Define.eContentsType.GUILD)
+            else if (beforeType == Define.eContentsType.Guild)
             {
                 NrTSingleton<ViewUIManager>.Instance.SetCamera(Define.eViewUICameraPosition.GuildCamp);
                 NrTSingleton<ViewUIManager>.Instance.SetEnable_Camera(true);
@@ -280,7 +280,7 @@ namespace PROTOCOL
             }
             else if (beforeType == Define.eContentsType.INDOOR)
             {
-                if(StageSystem.GetCurrentStageID() == 14)
+                if(InHouse.Framework.StageSystem.GetCurrentStageID() == 14)
                 {
                     UIBattleFinishNormal_Renew UIBattleFinishNormal = UIFormManager.Instance.GetUIForm<UIBattleFinishNormal_Renew>("Battle_Normal_Finish2");
                     if (UIBattleFinishNormal != null)
@@ -291,7 +291,7 @@ namespace PROTOCOL
                 else
                 {
                     UILobbyMain UILobbyMain = UIFormManager.Instance.ShowUIForm<UILobbyMain>("Lobby_Main3");
-                    if (User.Instance.BackGroundContentsType == Define.eContentsType.BATTLE)
+                    if (User.Instance.BackGroundContentsType == Define.eContentsType.NormalBattle)
                     {
                         UIFormManager.Instance.ShowUIForm<UIBattleStageSelect>("Lobby_Bat_StageSelect");
                         UIFormManager.Instance.ShowUIForm<UILobbyContent_Achievement>("Lobby_Content_Achievement");
@@ -305,7 +305,7 @@ namespace PROTOCOL
                         if (UILobbyMain != null)
                             UILobbyMain.SwitchUI_PlayerLocation(ePlayerLocation.Location_Challenge);
                     }
-                    else if (User.Instance.BackGroundContentsType == Define.eContentsType.GUILD)
+                    else if (User.Instance.BackGroundContentsType == Define.eContentsType.Guild)
                     {
                         UIFormManager.Instance.ShowUIForm<UIIndoorGuildCamp>("Lobby_InDoor_GuildCamp");
                         UIFormManager.Instance.ShowUIForm<UILobbyContent_Achievement>("Lobby_Content_Achievement");
@@ -320,38 +320,38 @@ namespace PROTOCOL
                             UILobby.Instance.SetMainCamera(false);
                         NrTSingleton<ViewUIManager>.Instance.OnOffRotation(Define.eViewUICameraPosition.GuildCamp, true);
                     }
-                    else if (User.Instance.BackGroundContentsType == Define.eContentsType.INN)
+                    else if (User.Instance.BackGroundContentsType == Define.eContentsType.Inn)
                     {
                         UIFormManager.Instance.ShowUIForm<UIIndoorInn>("Lobby_InDoor_Inn");
                         UIFormManager.Instance.ShowUIForm<UILobbyContent_Achievement>("Lobby_Content_Achievement");
                         if (UILobbyMain != null)
                             UILobbyMain.SwitchUI_PlayerLocation(ePlayerLocation.BATTLE_STAGE_SEL);
-                        NrTSingleton<ViewUIManager>.Instance.SetCamera(Define.eViewUICameraPosition.INN);
+                        NrTSingleton<ViewUIManager>.Instance.SetCamera(Define.eViewUICameraPosition.Pub);
                         NrTSingleton<ViewUIManager>.Instance.SetEnable_Camera(true);
                         NrTSingleton<ViewUIManager>.Instance.SetFOV(45f);
                         if (UILobby.Instance != null)
                             UILobby.Instance.SetMainCamera(false);
                     }
-                    else if (User.Instance.BackGroundContentsType == Define.eContentsType.SMITHY)
+                    else if (User.Instance.BackGroundContentsType == Define.eContentsType.BlackSmith)
                     {
                         
                             UIFormManager.Instance.ShowUIForm<UIIndoorSmithy>("Lobby_InDoor_Smithy");
                             UIFormManager.Instance.ShowUIForm<UILobbyContent_Achievement>("Lobby_Content_Achievement");
                             if (UILobbyMain != null)
                                 UILobbyMain.SwitchUI_PlayerLocation(ePlayerLocation.BATTLE_STAGE_SEL);
-                            NrTSingleton<ViewUIManager>.Instance.SetCamera(Define.eViewUICameraPosition.SMITHY);
+                            NrTSingleton<ViewUIManager>.Instance.SetCamera(Define.eViewUICameraPosition.Smithy);
                             NrTSingleton<ViewUIManager>.Instance.SetEnable_Camera(true);
                             NrTSingleton<ViewUIManager>.Instance.SetFOV(45f);
                             if (UILobby.Instance != null)
                                 UILobby.Instance.SetMainCamera(false);
                     }
-                    else if (User.Instance.BackGroundContentsType == Define.eContentsType.BARRACKS)
+                    else if (User.Instance.BackGroundContentsType == Define.eContentsType.Barracks)
                     {
                         UIFormManager.Instance.ShowUIForm<UIIndoorBarracks>("Lobby_InDoor_Barracks");
                         UIFormManager.Instance.ShowUIForm<UILobbyContent_Achievement>("Lobby_Content_Achievement");
                         if (UILobbyMain != null)
                             UILobbyMain.SwitchUI_PlayerLocation(ePlayerLocation.BATTLE_STAGE_SEL);
-                        NrTSingleton<ViewUIManager>.Instance.SetCamera(Define.eViewUICameraPosition.BARRACKS);
+                        NrTSingleton<ViewUIManager>.Instance.SetCamera(Define.eViewUICameraPosition.Barrack);
                         NrTSingleton<ViewUIManager>.Instance.SetEnable_Camera(true);
                         NrTSingleton<ViewUIManager>.Instance.SetFOV(45f);
                         if (UILobby.Instance != null)
@@ -368,25 +368,25 @@ namespace PROTOCOL
                     }
                     UIFormManager.Instance.ShowUIForm<UIChattingWindow>("Lobby_Community_Chatting");
                     UILobbyUserInfo UILobbyUserInfo = UIFormManager.Instance.OpenUIForm<UILobbyUserInfo>("Lobby_UserInfo");
-                    UILobbyUserInfo.SwitchUI_Friend(true);
+                    UILobbyUserInfo.SwitchUI_Friend(true, true);
                     UIFormManager.Instance.ShowUIForm<UIFriend>("Lobby_Community_FriendsList");
                 }
             }
-            else if (beforeType == Define.eContentsType.INN)
+            else if (beforeType == Define.eContentsType.Inn)
             {
-                NrTSingleton<ViewUIManager>.Instance.SetCamera(Define.eViewUICameraPosition.INN);
+                NrTSingleton<ViewUIManager>.Instance.SetCamera(Define.eViewUICameraPosition.Pub);
                 NrTSingleton<ViewUIManager>.Instance.SetEnable_Camera(true);
                 NrTSingleton<ViewUIManager>.Instance.SetFOV(45f);
                 UILobbyUserInfo UILobbyUserInfo = UIFormManager.Instance.OpenUIForm<UILobbyUserInfo>("Lobby_UserInfo");
-                UILobbyUserInfo.SwitchUI_Friend(true);
+                UILobbyUserInfo.SwitchUI_Friend(true, true);
                 UIFormManager.Instance.ShowUIForm<UIFriend>("Lobby_Community_FriendsList");
             }
-            else if (beforeType == Define.eContentsType.CHALLENGE)
+            else if (beforeType == Define.eContentsType.Challenge)
             {
                 UILobbyChallenge UILobbyChallenge = UIFormManager.Instance.OpenUIForm<UILobbyChallenge>("Lobby_Challenge");
                 if (UILobbyChallenge != null)
                 {
-                    User.Instance.ShortCutInfo.eEnterBuildingType = Define.eBuildingType.CHALLENGE;
+                    User.Instance.ShortCutInfo.eEnterBuildingType = Define.eBuildingType.PVP;
                     UILobbyChallenge.SendReqOpenStage(true);
                     User.Instance.ShortCutInfo.eEnterBuildingType = Define.eBuildingType.INDOOR;
                 }
@@ -402,7 +402,7 @@ namespace PROTOCOL
                 if (UILobby.Instance != null)
                     UILobby.Instance.SetMainCamera(true);
             }
-            else if (beforeType == Define.eContentsType.BATTLE_STAGE_SEL || beforeType == Define.eContentsType.PVP || beforeType == Define.eContentsType.RAID)
+            else if (beforeType == Define.eContentsType.BATTLE_STAGE_SEL || beforeType == Define.eContentsType.Challenge_PVP || beforeType == Define.eContentsType.Challenge_Raid_Day)
             {
                 UILobbyChallenge UILobbyChallenge = UIFormManager.Instance.OpenUIForm<UILobbyChallenge>("Lobby_Challenge");
                 if (UILobbyChallenge != null)

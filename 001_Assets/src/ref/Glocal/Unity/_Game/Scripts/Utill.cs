@@ -146,6 +146,11 @@ public static partial class Define
 
 		Guild_Suppression,
 
+		// Lobby indoor buildings, stage select, guild store
+		INDOOR,
+		BATTLE_STAGE_SEL,
+		GUILD_STORE,
+
 		MAX,
 	}
 
@@ -195,6 +200,8 @@ public static partial class Define
 
 		//! 건물 타입 갯수
 		BuildingTypeMAX,
+		//! 로비 실내 (the lobby indoor, no building entered)
+		INDOOR,
 
 		//! 길드
 		//! 일반 전투

@@ -186,7 +186,7 @@ namespace PROTOCOL
             }
 			if (strChatTitle != string.Empty)
 			{
-				User.Instance.AddChattingData(Define.eChat_Type.SERVICE, string.Empty, strChatTitle, UIChattingBox.eSYSTEM_CHAT_TYPE.ITEM_GET);
+				User.Instance.AddChattingData(Define.eChat_Type.eSYSTEM_CHAT, string.Empty, strChatTitle, UIChattingBox.eSYSTEM_CHAT_TYPE.ITEM_GET);
 			}
 			return i32Offset;
 		}

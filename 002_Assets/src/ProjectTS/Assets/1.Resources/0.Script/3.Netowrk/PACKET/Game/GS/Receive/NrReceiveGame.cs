@@ -466,7 +466,7 @@ namespace PROTOCOL
             if (sValue.i32Result == 0)
             {
                 User.Instance.GuildInfo.AddNoticeBoard(sValue._GuildNoticeBoardInfo);
-                User.Instance.AddChattingData(Define.eChat_Type.GUILD, sValue._GuildNoticeBoardInfo.strName, sValue._GuildNoticeBoardInfo.strText, UIChattingBox.eSYSTEM_CHAT_TYPE.NONE);
+                User.Instance.AddChattingData(Define.eChat_Type.eGUILD_CHAT, sValue._GuildNoticeBoardInfo.strName, sValue._GuildNoticeBoardInfo.strText, UIChattingBox.eSYSTEM_CHAT_TYPE.NONE);
 
                 UIIndoorGuildCamp SceneLobby_Indoor = UIFormManager.Instance.FindUIForm<UIIndoorGuildCamp>("Lobby_InDoor_GuildCamp");
                 if (SceneLobby_Indoor != null)
