@@ -146,6 +146,11 @@ public static partial class Define
 
 		Guild_Suppression,
 
+		// Lobby indoor buildings, stage select, guild store
+		INDOOR,
+		BATTLE_STAGE_SEL,
+		GUILD_STORE,
+
 		MAX,
 	}
 
@@ -196,6 +201,8 @@ public static partial class Define
 
 		//! 건물 타입 갯수
 		BuildingTypeMAX,
+		//! 로비 실내 (the lobby indoor, no building entered)
+		INDOOR,
 
 		//! 길드
 		//! 일반 전투
@@ -231,6 +238,15 @@ public static partial class Define
 
 		Pub_HeroEmploy = 2001,
 		Pub_HeroCompose = 2002,
+
+		//! 대연금
+		TOWNHALL = 3001,
+		//! 약탈
+		LOOT = 3002,
+		//! 아이템 합성
+		ITEMCOMPOSE = 3003,
+		//! 월드 레이드
+		RAID_WORLD = 3004,
 	};
 	
 
