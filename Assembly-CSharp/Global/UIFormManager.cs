@@ -400,8 +400,8 @@ public partial class UIFormManager
         return OpenMsgBox(title, note + "\n" + i64Price, ok, null, okText, string.Empty);
     }
 
-    // A line of text at the top of the screen for showTime seconds; the notice form has three lines, used in turn.
-    public void OpenNotify(string text, float showTime = 2.5f, float fPosY = 0f)
+    // A line of text at the top of the screen for fShowTime seconds; the notice form has three lines, used in turn.
+    public void OpenNotify(string text, float fShowTime = 2.5f, float fPosY = 0f)
     {
         UIForm notify = OpenUIForm(NOTIFY, "UINotifyMessage");
         if (notify == null)
@@ -413,7 +413,7 @@ public partial class UIFormManager
         UINoticeMessage notice = trNotice.GetComponent<UINoticeMessage>();
         if (notice == null)
             notice = trNotice.gameObject.AddComponent<UINoticeMessage>();
-        notice.SetNotice(text, showTime, fPosY);
+        notice.SetNotice(text, fShowTime, fPosY);
     }
 
     public void OpenPvpDieNotify(int notifyIdx, long killUnique, long deathUnique)
