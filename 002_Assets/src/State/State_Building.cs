@@ -1,6 +1,6 @@
 public class State_Building : EventTriggerSystem.State
 {
-    public Define.eBuildingType BuildingType = Define.eBuildingType.DT_RANDOM_SHOP;
+    public Define.eBuildingType BuildingType = Define.eBuildingType.SecretStore;
     
     public State_Building() : base() { }
 
@@ -18,7 +18,7 @@ public class State_Building : EventTriggerSystem.State
         {
             switch (BuildingType)
             {
-                case Define.eBuildingType.DT_SMITHY_EQUIP:
+                case Define.eBuildingType.BlackSmith:
                     {
                         UIIndoorSmithy uiForm = UIFormManager.Instance.FindUIForm<UIIndoorSmithy>("Lobby_InDoor_Smithy");
                         if (uiForm != null)
@@ -26,14 +26,14 @@ public class State_Building : EventTriggerSystem.State
                     }
                     break;
 
-                case Define.eBuildingType.DT_GUILD:
+                case Define.eBuildingType.Guild:
                     {
-                        if (User.Instance.ContentsType == Define.eContentsType.Raid)
+                        if (User.Instance.ContentsType == Define.eContentsType.Challenge_Raid_World)
                             bExist = true;
                     }
                     break;
 
-                case Define.eBuildingType.DT_EQUIP:
+                case Define.eBuildingType.Inventory:
                     {
                         UIInventory_Equip2 uiForm = UIFormManager.Instance.FindUIForm<UIInventory_Equip2>("Lobby_EquipChange_2");
                         if(uiForm != null)
@@ -41,7 +41,7 @@ public class State_Building : EventTriggerSystem.State
                     }
                     break;
 
-                case Define.eBuildingType.DT_CALENDAR:
+                case Define.eBuildingType.NormalBattle:
                     {
                         UIBattleStageSelect uiForm = UIFormManager.Instance.FindUIForm<UIBattleStageSelect>("Lobby_Bat_StageSelect");
                         if (uiForm != null)
@@ -49,7 +49,7 @@ public class State_Building : EventTriggerSystem.State
                     }
                     break;
 
-                case Define.eBuildingType.DT_INN:
+                case Define.eBuildingType.Pub:
                     {
                         UIIndoorInn uiForm = UIFormManager.Instance.FindUIForm<UIIndoorInn>("Lobby_InDoor_Inn");
                         if (uiForm != null)
@@ -63,7 +63,7 @@ public class State_Building : EventTriggerSystem.State
                 case Define.eBuildingType.DT_CAPTILE:
                     break;
 
-                case Define.eBuildingType.DT_GUILD_CAMP:
+                case Define.eBuildingType.GuildCamp:
                     {
                         UIIndoorGuildCamp uiForm = UIFormManager.Instance.FindUIForm<UIIndoorGuildCamp>("Lobby_InDoor_GuildCamp");
                         if (uiForm != null)

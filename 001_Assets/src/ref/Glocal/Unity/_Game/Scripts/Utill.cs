@@ -247,6 +247,10 @@ public static partial class Define
 		ITEMCOMPOSE = 3003,
 		//! 월드 레이드
 		RAID_WORLD = 3004,
+		//! 연구소
+		DT_RESEARCH = 3005,
+		//! 점령지
+		DT_CAPTILE = 3006,
 	};
 	
 
