@@ -439,7 +439,7 @@ namespace PROTOCOL
 					Vector3 position = new Vector3(x, y, z);
 					EPUEventPlayerCreate action = ObjectPools.Acquire<EPUEventPlayerCreate>();
 					action.Set(slot, unique, kind, episode, uid, TKString.NEWString(_UserName), _MaxHP, skillcharge, Level, position, DummyTeamID, Grade, rarity, isFighting, EquipItem, AddSpeed, 0, allyType, byElementType, isShowCap, isShowDress, heroConstellation);
-					action.ActionClient();	
+					action.ClientAction();	
 					
 					if(UIBattle.Instance != null)
 						UIBattle.Instance.CharacterLoad[slot - 1] = true;
@@ -449,7 +449,7 @@ namespace PROTOCOL
 					//적 이면
 					EPUEventEnemyCreate action = ObjectPools.Acquire<EPUEventEnemyCreate>();
 					action.Set(unique, kind, spawn, episode, skillcharge, Level, x, y, z, Grade, rarity, byElementType);
-					action.ActionClient();
+					action.ClientAction();
 				}
 				else
 				{
@@ -528,7 +528,7 @@ namespace PROTOCOL
                 action.Set(SubPacket.Hero.BattleSlot,SubPacket.Hero.CharUnique, SubPacket.Hero.Kind, SubPacket.Hero.UserID,
                                 PlayerName, SubPacket.Hero.MaxHP, SubPacket.Hero.SkillCharge, new Vector3(SubPacket.Hero.x, SubPacket.Hero.y, SubPacket.Hero.z),
                                 SubPacket.Hero.Level, SubPacket.Hero.Grade, SubPacket.Hero.Rarity, SubPacket.Hero.isFighting, SubPacket.EquipItem, SubPacket.Hero.AddSpeed, SubPacket.Hero.i32DummyTeamID, SubPacket.Hero.i64ConditionAtb);
-                action.ActionClient();
+                action.ClientAction();
                 if (UIBattle.Instance != null)
                 {
                     UIBattle.Instance.CharacterLoad[SubPacket.Hero.BattleSlot - 1] = true;

@@ -92,7 +92,7 @@ namespace PROTOCOL
 					text = string.Empty;
 				}
 				ePUEventPlayerCreate.Set(gS_BATTLE_HERO_SUB_PACKET.Hero.BattleSlot, gS_BATTLE_HERO_SUB_PACKET.Hero.CharUnique, gS_BATTLE_HERO_SUB_PACKET.Hero.Kind, gS_BATTLE_HERO_SUB_PACKET.Hero.UserID, text, gS_BATTLE_HERO_SUB_PACKET.Hero.MaxHP, gS_BATTLE_HERO_SUB_PACKET.Hero.SkillCharge, new UnityEngine.Vector3(gS_BATTLE_HERO_SUB_PACKET.Hero.x, gS_BATTLE_HERO_SUB_PACKET.Hero.y, gS_BATTLE_HERO_SUB_PACKET.Hero.z), gS_BATTLE_HERO_SUB_PACKET.Hero.Level, gS_BATTLE_HERO_SUB_PACKET.Hero.Grade, gS_BATTLE_HERO_SUB_PACKET.Hero.Rarity, gS_BATTLE_HERO_SUB_PACKET.Hero.isFighting, gS_BATTLE_HERO_SUB_PACKET.EquipItem, gS_BATTLE_HERO_SUB_PACKET.Hero.AddSpeed, gS_BATTLE_HERO_SUB_PACKET.Hero.i32DummyTeamID, gS_BATTLE_HERO_SUB_PACKET.Hero.i64ConditionAtb);
-				ePUEventPlayerCreate.ActionClient();
+				ePUEventPlayerCreate.ClientAction();
 				UIBattle.Instance.CharacterLoad[gS_BATTLE_HERO_SUB_PACKET.Hero.BattleSlot - 1] = true;
 			}
 			return result;

@@ -473,6 +473,17 @@ public static partial class Define
 		eEquipMentItem_GetPlace_Normal,
 		eEquipMentItem_GetPlace_Nightmare,
 		eEquipMentItem_GetPlace_NightmareEnd,
+		CHEST,
+		BOSS,
+		COLLECTION,
+		CASHSHOOP,
+		KEEPWAR,
+		RAID_BOSS_BATTLE,
+		GUILD_SUPPRESSION,
+		BLACKPRINCE_CASHSHOP,
+		GACHA_ARTIFACT,
+		GACHA_HERO_UNIQUE,
+		GACHA_HERO_RANDOM,
 	}
 
 	public enum eEventType
