@@ -89,7 +89,11 @@ namespace Teldetec.COMMON
         public enum eITEM_RANKING { NORMAL_ = 0, RARE_, EPIC_, UNIQUE_, LEGEND_ }
         public enum eMILITIARESULT { OK = 0, CHAR_CAMPSET_FAIL_NUM, MAX }
         public enum eOPTION_KEEP_SLOT { SLOT_01 = 0, SLOT_02, SLOT_03, MAX }
-        public enum ePVP_KD_NOTIFY { NONE = 0, MAX }
+        public enum ePVP_KD_NOTIFY
+        {
+            NONE = 0, KILL_MYPLAYER, KILL_OTHERSPLAYER, KILL_OTHERSPLAYERMAINHERO, KILL_OTHERSPLAYERSUPPORT,
+            KILL_OTHERSPLAYERSUMMONER, KILL_MYPET, KILL_OTHERSPET, SELF_DIE, SYNC_SUICIDE, STAGE_TIMEOUT, MAX
+        }
         public enum ePingResponseType { NONE = 0, REQUEST, WAIT_RESPONSE, eRecv, E_PING_HIGH }
         public enum eRUNEPAGE_CONDITION { USER_LEVEL = 0, MAX }
         public enum eRUNERESULT
@@ -362,6 +366,11 @@ namespace Teldetec.COMMON
         public static int GetPvpKDNotifyIndex(int i32KillCount)
         {
             return i32KillCount;
+        }
+
+        public static int GetPvpKDNotifyIndex(ePVP_KD_NOTIFY eNotify)
+        {
+            return GetPvpKDNotifyIndex((int)eNotify);
         }
 
         // ---- depravity temple area/stage index ---------------------------------------------------------

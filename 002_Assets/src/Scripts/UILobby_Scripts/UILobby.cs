@@ -486,7 +486,7 @@ public class UILobby : MonoBehaviour
 		string	map_name	= string.Empty;
 		string	difficulty	= string.Empty;
 
-		if( _raidPartyType == (byte)RAIDTYPE.EVENT )
+		if( _raidPartyType == (byte)eRaidPartyType.Event )
 		{
 			body_msg			= foundation.NrTSingleton<TableText>.Instance.GetTextByInterface("1582");
 
@@ -529,7 +529,7 @@ public class UILobby : MonoBehaviour
 			return;
 		}
 
-		if(_raidPartyType == (byte)RAIDTYPE.EVENT)
+		if(_raidPartyType == (byte)eRaidPartyType.Event)
 		{
 			User.Instance.IsEventRaid = true;
 		}

@@ -391,7 +391,7 @@ public class HeroSelect_Menu_Right : CMovePanel
         if (grade <= 0)
             grade = 1;
 
-        _uiSkillInfo.text = TableText.Instance._GetSkillTooltipText(szTextKey_Explain, (int)_index, (int)iSkillLevel, iSkillUnique, (int)grade);
+        _uiSkillInfo.text = TableText.Instance._GetSkillTooltipText(szTextKey_Explain, (int)_index, (int)iSkillLevel, iSkillUnique, grade);
         _uiSkillTitle.text = TableText.Instance.GetSkillTitle(strTooltip, iSkillLevel);
         _SkilInfoSV.ResetPosition();
     }

@@ -43,6 +43,7 @@ public class UIHeroSelect_Menu : UIForm
 	{
 		eSelectChar = 0,
 		eChangeWeapon,
+		eCreateLeader,
 	}
 	
 	public override void Init ()
