@@ -3,14 +3,7 @@ using System;
 using System.Text;
 
 using InHouse.Framework;
-using Teldetec.Framework.AssetBundle;
-using ARTSystem;
 using Teldetec.COMMON;
-using Teldetec.COMMON.Market;
-using Teldetec.Database;
-using Teldetec.DB;
-using Teldetec.Tutorial;
-using Network;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
 using foundation;
@@ -106,7 +99,7 @@ public partial class User : MonoBehaviour
             ItmEvolution.Btn_BG();
         }
 
-		if(InHouse.Framework.StageSystem.GetCurrentStageID() == (int)ENUM_STAGEID.INNERHOUSE)
+		if(InHouse.Framework.StageSystem.GetCurrentStageID() == (int)Stage.eSTAGELIST.Lobby)
 		{
 			switch(eType)
 			{
@@ -319,7 +312,7 @@ public partial class User : MonoBehaviour
                         UIFormManager.Instance.RemoveTitleData();
 
                         // 타이틀 배경 하이트 원상복귀
-                        foundation.NrTSingleton<foundation.ViewUIManager>.Instance.EnableViewUI(foundation.ViewUIManager.eViewType.ViewType_Lobby);
+                        foundation.NrTSingleton<ViewUIManager>.Instance.EnableViewUI(ViewUIManager.eViewType.ViewType_Lobby);
                     }
                     OpenChallange();
                     return;
@@ -334,7 +327,7 @@ public partial class User : MonoBehaviour
                     UIFormManager.Instance.RemoveTitleData();
 
                     // 타이틀 배경 하이트 원상복귀
-                    foundation.NrTSingleton<foundation.ViewUIManager>.Instance.EnableViewUI(foundation.ViewUIManager.eViewType.ViewType_Lobby);
+                    foundation.NrTSingleton<ViewUIManager>.Instance.EnableViewUI(ViewUIManager.eViewType.ViewType_Lobby);
                 }
 
                 OpenScenario(ShortCutScene_Info);
@@ -388,7 +381,7 @@ public partial class User : MonoBehaviour
         }
 
         // 난투장
-		if (InHouse.Framework.StageSystem.GetCurrentStageID() == (int)ENUM_STAGEID.INNERHOUSE)
+		if (InHouse.Framework.StageSystem.GetCurrentStageID() == (int)Stage.eSTAGELIST.Lobby)
         {
             switch (eType)
             {
@@ -396,7 +389,7 @@ public partial class User : MonoBehaviour
                 {
                     if (pBattleStageSelectUI != null)
                     {
-                        NrTableBattleInfo BattleInfo = NrTSingleton<TableBattleInfo>.Instance.GetBattleInfoByIndex( (int)ShortCutScene_Info );
+                        NrTableBattleInfo BattleInfo = NrTSingleton<TableBattleInfo>.Instance.GetBattleInfoByIndex( ShortCutScene_Info );
 
     					if( BattleInfo != null )
     					{
@@ -462,7 +455,7 @@ public partial class User : MonoBehaviour
             {
                 if (pGuildCampUI != null && pGuildCampUI.gameObject.activeSelf)
                 {
-                    EnterLobbyState = (Define.eBuildingType)Define.ePreEnterBuildingType.GUILDCAMP;
+                    EnterLobbyState = Define.eBuildingType.GuildCamp;
                     bIsGuildFlag = false;
                     return;
                 }
