@@ -536,7 +536,7 @@ namespace GameStage
 
             if (User.Instance.EnterLobbyState == eBuildingType.LOBBY_ENTER)
             {
-                User.Instance.ContentsType = eContentsType.NONE;
+                User.Instance.ContentsType = eContentsType.None;
                 //============되돌아 올때는 이미 빌드화면을 떠난 상태
 
                 NrTSingleton<NrChattingManager>.Instance.ManualStart();
