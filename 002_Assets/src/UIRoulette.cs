@@ -128,7 +128,7 @@ public class UIRoulette : MonoBehaviour
                 continue;
 
 			// 룰렛 슬롯의 아이템 정보 채워넣기.
-			_uiRouletteSlot[(int)eSlot].SetItemInfo(itemInfo.i64ItemUnique, (long)itemInfo.i32ItemCount);
+			_uiRouletteSlot[(int)eSlot].SetItemInfo(itemInfo.i64ItemUnique, itemInfo.i32ItemCount);
 
             eSlot++;
 		}

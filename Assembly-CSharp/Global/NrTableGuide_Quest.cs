@@ -2,7 +2,7 @@ using ValtaNix;
 
 /// <summary>One guide quest (ndt/guide_quest, and the guild's ndt/guild_quest): its number and group, the text keys
 /// of its name, group, title and description, the count to reach, the rewards (up to three items and their counts)
-/// and the scene its shortcut opens.</summary>
+/// the scene its shortcut opens and where the quest is played.</summary>
 public class NrTableGuide_Quest
 {
 	public const int MAX_REWARD = 3;
@@ -18,7 +18,8 @@ public class NrTableGuide_Quest
 	public int[] QuestRewardUnique = new int[MAX_REWARD];
 	public long[] QuestRewardValue = new long[MAX_REWARD];
 	public int ShortCutScene = 0;
-	public int ShortCutScene_Info = 0;
+	public short ShortCutScene_Info = 0;
+	public Teldetec.COMMON.ePlayerLocation QuestPlace = Teldetec.COMMON.ePlayerLocation.Location_None;
 
 	public void SetData(NDataReader.Row row)
 	{
@@ -38,5 +39,8 @@ public class NrTableGuide_Quest
 		}
 		row.GetColumn(i++, ref ShortCutScene);
 		row.GetColumn(i++, ref ShortCutScene_Info);
+		int iQuestPlace = 0;
+		if (row.GetColumn(i++, ref iQuestPlace))
+			QuestPlace = (Teldetec.COMMON.ePlayerLocation)iQuestPlace;
 	}
 }

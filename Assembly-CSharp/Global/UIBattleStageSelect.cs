@@ -54,6 +54,18 @@ public class UIBattleStageSelect : UIForm
 		_i16CurrDifficultLevel = battleInfo.Difficulty_level;
 	}
 
+	/// <summary>A shortcut (guide quest, achievement) opens the form on the episode, floor and difficulty of a battle table row.</summary>
+	public void SetShortCut(NrTableBattleInfo battleInfo)
+	{
+		if (battleInfo == null)
+			return;
+
+		_i32ScenarioNum = battleInfo.ScenarioID;
+		_i32EpisodeNum = battleInfo.MapID;
+		_i32SelectFloor = battleInfo.FloorID;
+		_i16CurrDifficultLevel = battleInfo.Difficulty_level;
+	}
+
 	/// <summary>The title bar with its back button, once for this form.</summary>
 	public void AddBackButton()
 	{

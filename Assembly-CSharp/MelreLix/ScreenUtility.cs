@@ -79,7 +79,7 @@ namespace MelreLix
             return null;
         }
 
-        public static void ChangeLayerWithAllChildren(Transform tr, int iLayer)
+        public static void ChangeLayerWithAllChildren(this Transform tr, int iLayer)
         {
             if (tr == null)
                 return;

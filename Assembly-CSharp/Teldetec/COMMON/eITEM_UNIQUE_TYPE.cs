@@ -7,5 +7,6 @@ namespace Teldetec.COMMON
         HEAERS = 2,       // hearts
         AGIT_IRON = 3,
         AGIT_WOOD = 4,
+        DIAMOND = 5,
     }
 }

@@ -66,7 +66,7 @@ public class UIAttendance : UIForm
 	void BtnClick_Enter()
 	{
 		Close();
-		Teldetec.Framework.Stage.EventManager.Instance.EventVerify(typeof(Event_StageIn));
+		EventManager.Instance.EventVerify(typeof(Event_StageIn));
 		EventManager.Instance.ActiveUpdate	= true;
 
 		User.Instance.StartAutoEquipHero();

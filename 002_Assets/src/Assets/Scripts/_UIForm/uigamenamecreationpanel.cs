@@ -82,8 +82,8 @@ public class UIGameNameCreation : UIForm
 			{
 				ShowErrorLabel_Fail();
 			}
-			else if(strName.Length < CommonConstantTable.commonConstantTable.i32_MIN
-				|| strName.Length > CommonConstantTable.commonConstantTable.i32_MAX)
+			else if(strName.Length < NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(Teldetec.COMMON.eCommonConstantType.NAME_LENGTH_MIN)
+				|| strName.Length > NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(Teldetec.COMMON.eCommonConstantType.NAME_LENGTH_MAX))
 			{
 				ShowErrorLabel_NameLengthFail();
 			}
@@ -204,7 +204,7 @@ public class UIGameNameCreation : UIForm
 	public void ShowErrorLabel_NameLengthFail()
 	{
 		string text = string.Empty;
-		TextParser.Instance.ReplaceParam(ref text, TableTextBeforePatch.Instance.GetText("140"), "min", CommonConstantTable.commonConstantTable.i32_MIN, "max", CommonConstantTable.commonConstantTable.i32_MAX );
+		TextParser.Instance.ReplaceParam(ref text, TableTextBeforePatch.Instance.GetText("140"), "min", NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(Teldetec.COMMON.eCommonConstantType.NAME_LENGTH_MIN), "max", NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(Teldetec.COMMON.eCommonConstantType.NAME_LENGTH_MAX) );
 		_label_ErrorGN.text = text;
 		NGUITools.SetActive(_label_ErrorGN.gameObject, true);	
 	}

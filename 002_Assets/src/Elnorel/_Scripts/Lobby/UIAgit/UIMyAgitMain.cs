@@ -62,7 +62,7 @@ public class UIMyAgitMain : UIForm
         _SetBuildingObj();
 
         _tfOpenMenuList.gameObject.SetActive(true);
-        UILobbyUserInfo lobbyUserInfo = UIFormManager.Instance.GetUIForm<UILobbyUserInfo>("Lobby_UserInfo", "UI Root (2D)", TsPlatform.Framework.TsLoadRequest.LoadType.None);
+        UILobbyUserInfo lobbyUserInfo = UIFormManager.Instance.GetUIForm<UILobbyUserInfo>("Lobby_UserInfo", "UI Root (2D)", TsLoadRequest.LoadType.None);
         if (lobbyUserInfo != null)
         {
             lobbyUserInfo.RenewalUserMoney(UILobbyUserInfo.eResourceType.Iron, true);
@@ -254,11 +254,11 @@ public class UIMyAgitMain : UIForm
         _tfOpenMenuList.gameObject.SetActive(true); // 좌 메뉴, 우 메뉴를 열고
 
         // 메인 로비를 오픈 시.
-        UILobbyMain lobbyMain = UIFormManager.Instance.OpenUIForm<UILobbyMain>("Lobby_Main3", TsPlatform.Framework.TsLoadRequest.LoadType.None, "UI Root (2D)");
+        UILobbyMain lobbyMain = UIFormManager.Instance.OpenUIForm<UILobbyMain>("Lobby_Main3", TsLoadRequest.LoadType.None, "UI Root (2D)");
         lobbyMain.SwitchUI_PlayerLocation(ePlayerLocation.PLAYERLOCATION_BASE);
 
         // 채팅 화면 오픈.
-        UIChattingWindow uiChatting = UIFormManager.Instance.OpenUIForm<UIChattingWindow>("Lobby_Community_Chatting", TsPlatform.Framework.TsLoadRequest.LoadType.None, "UI Root (2D)");
+        UIChattingWindow uiChatting = UIFormManager.Instance.OpenUIForm<UIChattingWindow>("Lobby_Community_Chatting", TsLoadRequest.LoadType.None, "UI Root (2D)");
 
         NrTSingleton<UIAgit_Manager>.Instance.SetBackButtonForExitAgit();
     }

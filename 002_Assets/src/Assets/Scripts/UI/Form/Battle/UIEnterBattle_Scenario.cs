@@ -928,7 +928,7 @@ public class UIEnterBattle_Scenario : UIForm
 			reqPacket.BattleMapID					= _i32BattleMapID;
 			reqPacket.FloorUnique					= _i32Floor;
 			reqPacket.DifficultyLevel				= ( _i16CurrDifficultLevel == 0 ) ? ( Int16 )0 : _i16CurrDifficultLevel;// 시리즈 던전의 경우
-			reqPacket.IsSingle						= (sbyte)1;
+			reqPacket.IsSingle						= (byte)1;
 			reqPacket.bAutoSkill					= bAutoSkill;
 			reqPacket.bRepeatBattle					= User.Instance.IsRepeatBattle();
 
@@ -943,7 +943,7 @@ public class UIEnterBattle_Scenario : UIForm
 			reqPacket.BattleMapID				= _i32BattleMapID;
 			reqPacket.FloorUnique				= _i32Floor;
 			reqPacket.DifficultyLevel			= ( _i16CurrDifficultLevel == 0 ) ? ( Int16 )0 : _i16CurrDifficultLevel;// 시리즈 던전의 경우
-			reqPacket.IsSingle					= ( sbyte )1;
+			reqPacket.IsSingle					= ( byte )1;
 			reqPacket.bAutoSkill				= bAutoSkill;
 			reqPacket.bRepeatBattle				= User.Instance.IsRepeatBattle();
 
@@ -989,7 +989,7 @@ public class UIEnterBattle_Scenario : UIForm
 		{
 			foundation.NrTSingleton<ViewUIManager>.Instance.EnableViewUI( ViewUIManager.eViewType.ViewType_Battle );
 			int currentStageId = StageSystem.GetCurrentStageID();
-			if ( currentStageId == (int)(StageId.FriendDungeon) )
+			if ( currentStageId == (int)(Stage.eSTAGELIST.FriendDungeon) )
 			{
 				StageSystem.PushStage<StgBattle>(false);
 			}
@@ -1283,7 +1283,7 @@ public class UIEnterBattle_Scenario : UIForm
 
 			foundation.NrTSingleton<ItemManager>.Instance.MakeActorItemOptionApply( actor );
 
-			actor.PlayData.CreateHpAndName( actor.Root3DGameObject.transform, actor.UserID, false, actor.PlayData.BattleSlot );
+			actor.PlayData.CreateHpAndName( actor.Root3DGameObject.transform, actor.UserID, false, actor.PlayData.BattleSlot, false );
 
 			actor.m_isDieActionEnd = false;
 

@@ -59,9 +59,9 @@ public class UILobby_Camp_Main : UIForm
 
     public override void BindUIEvents()
     {
-        BindEvent(m_btUpgrade,		            EventDelegate.Callback(BtnClick_Upgrade));
+        BindEvent(m_btUpgrade,		            new EventDelegate.Callback(BtnClick_Upgrade));
 
-        BindEvent(_btnHelpInfo,                   EventDelegate.Callback(BtnClick_HelpInfo));
+        BindEvent(_btnHelpInfo,                   new EventDelegate.Callback(BtnClick_HelpInfo));
     }
 
     public override void Init()

@@ -1,3 +1,4 @@
+using Teldetec.COMMON;
 using UnityEngine;
 
 public class UILobby_Camp_Slot_Confirm : UIForm
@@ -25,8 +26,8 @@ public class UILobby_Camp_Slot_Confirm : UIForm
 
     public override void BindUIEvents()
     {
-        BindEvent(m_btCancel,	EventDelegate.Callback(BtnClick_Close));
-        BindEvent(m_btOK,		EventDelegate.Callback(BtnClick_OK));
+        BindEvent(m_btCancel,	new EventDelegate.Callback(BtnClick_Close));
+        BindEvent(m_btOK,		new EventDelegate.Callback(BtnClick_OK));
     }
 
     public override void Init()
@@ -54,7 +55,7 @@ public class UILobby_Camp_Slot_Confirm : UIForm
     {
         if (m_i32Price > User.Instance.Hearts)
         {
-            User.Instance.OpenMessageBox_ForEnterShop(eSTORE_TAP.HEART);
+            User.Instance.OpenMessageBox_ForEnterShop(eSTORE_TAP.HEARTS);
         }
         else
 		{
@@ -71,11 +72,11 @@ public class UILobby_Camp_Slot_Confirm : UIForm
         
         if (2 == bySlotIndex)
         {
-            m_i32Price  = foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.eCCT_CAMP_SLOT_SIZE_04_CASH);
+            m_i32Price  = foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.CAMP_SLOT_EXTEND_01);
         }
         else if (3 == bySlotIndex)
         {
-            m_i32Price = foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.eCCT_CAMP_SLOT_SIZE_05_CASH);
+            m_i32Price = foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.CAMP_SLOT_EXTEND_02);
         }
 
         m_lbCashPrice.text = MelreLix.StringUtility.ConvertStringToMoney(m_i32Price);

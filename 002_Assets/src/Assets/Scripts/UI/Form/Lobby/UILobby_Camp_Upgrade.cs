@@ -65,11 +65,11 @@ public class UILobby_Camp_Upgrade : UIForm
 
     public override void BindUIEvents()
     {
-        BindEvent(m_btNonClick,		EventDelegate.Callback(BtnClick_Close));
-        BindEvent( m_btClose,		EventDelegate.Callback(BtnClick_Close));
+        BindEvent(m_btNonClick,		new EventDelegate.Callback(BtnClick_Close));
+        BindEvent( m_btClose,		new EventDelegate.Callback(BtnClick_Close));
 
 
-        BindEvent(m_btUpgrade,		EventDelegate.Callback(BtnClick_Upgrade));
+        BindEvent(m_btUpgrade,		new EventDelegate.Callback(BtnClick_Upgrade));
     }
 
     public override void Init()

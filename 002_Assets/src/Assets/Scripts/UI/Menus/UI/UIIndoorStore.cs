@@ -781,9 +781,9 @@ public class UIIndoorStore : UIForm
 			}
 			switch (table.i32ItemUnique_Need)
 			{
-				case (int)ITEM_INFO.eItemUnique.DIAMOND_UNIQUE:
+				case (int)eITEM_UNIQUE_TYPE.DIAMOND:
 					break;
-				case (int)ITEM_INFO.eItemUnique.HEART_UNIQUE:
+				case (int)eITEM_UNIQUE_TYPE.HEAERS:
 					if (temp > User.Instance.Hearts)
 					{
 						UIFormManager.Instance.OpenNotify(NrTSingleton<TableText>.Instance.GetTextByNotify("270"), 2.5f, 0.0f);

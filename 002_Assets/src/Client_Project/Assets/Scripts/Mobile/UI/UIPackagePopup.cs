@@ -102,15 +102,15 @@ public class UIPackagePopup : UIForm
 	}
 	public override void BindUIEvents()
 	{
-		UIForm.BindEvent(_buttonClose, BtnClick_Close);
-		UIForm.BindEvent(_toggleCheck_DoNotView, BtnClick_DoNotView);
-		UIForm.BindEvent(_buttonWithdraw, BtnClick_Withdraw);
+		BindEvent(_buttonClose, BtnClick_Close);
+		BindEvent(_toggleCheck_DoNotView, BtnClick_DoNotView);
+		BindEvent(_buttonWithdraw, BtnClick_Withdraw);
 
-		UIForm.BindEvent(_buttonBuy_Normal[0], BtnClick_Buy_Normal1);
-		UIForm.BindEvent(_buttonBuy_Normal[1], BtnClick_Buy_Normal2);
-		UIForm.BindEvent(_buttonBuy_Normal[2], BtnClick_Buy_Normal3);
+		BindEvent(_buttonBuy_Normal[0], BtnClick_Buy_Normal1);
+		BindEvent(_buttonBuy_Normal[1], BtnClick_Buy_Normal2);
+		BindEvent(_buttonBuy_Normal[2], BtnClick_Buy_Normal3);
 
-		UIForm.BindEvent(_buttonBuy_Growth, BtnClick_Buy_Growth);
+		BindEvent(_buttonBuy_Growth, BtnClick_Buy_Growth);
 	}
 
 	public override void Open()

@@ -159,7 +159,7 @@ public class UIPlayCount : UIForm
 			PROTOCOL.BATTLE.BS_BATTLE_WAVE_WARP_REQ _req = Core.Memory.ObjectPools.Acquire<PROTOCOL.BATTLE.BS_BATTLE_WAVE_WARP_REQ>();
 			_req.BattleRoomUnique = User.Instance.BattleRoomUnique;
 			_req.ChangeMap = false;
-			PROTOCOL.SendBattlePacket.GetInstance().SendObject((int)PROTOCOL.BATTLE.eBATTLE_PID.BS_BATTLE_WAVE_WARP_REQ, _req);
+			PROTOCOL.SendBattlePacket.GetInstance().SendObject((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_WAVE_WARP_REQ, _req);
 			Core.Memory.ObjectPools.Release(_req);
 		}
 
@@ -202,9 +202,9 @@ public class UIPlayCount : UIForm
 	public void StartNextGateCount(long time)
 	{
 		_i64WaitNextGateTime = 0;
-		_i64WaitGateStandardTime = (long)(TableBattle_ConstantInfo.Instance.Get_BattleConstantInfo(eBattleConstantType.BC_WAVE_COUNT).Value * Define.SECOND_TO_TICK);
+		_i64WaitGateStandardTime = (long)(TableBattle_ConstantInfo.Instance.Get_BattleConstantInfo(eBattleConstantType.BC_WAVE_COUNT).Value * System.TimeSpan.TicksPerSecond);
 
-        _StartSpan = Define.GetTimeSpanWithSetUpTick(_i64WaitGateStandardTime, time, out _i64WaitNextGateTime);
+        _StartSpan = Define.GetTimeSpanWithSetUpTick(_i64WaitGateStandardTime, time, ref _i64WaitNextGateTime);
 
         _waitGateTime.SetDotInterval(0.1f);
 		_waitGateTime.Play();

@@ -136,7 +136,7 @@ public class UIGuideQuestInfoPage : UIForm
         }
 
         // 이동할 빌딩
-        if (data.ShortCutScene == (int)Define.eENTER_BUILDING_TYPE.MINING)
+        if (data.ShortCutScene == (int)Define.eBuildingType.NormalBattle)
         {
             NrTableBattleInfo battleInfo = _checkEnableBattleMap(data.ShortCutScene_Info);
             if (battleInfo == null)

@@ -63,7 +63,7 @@ public class UIPackageRewardPopup : UIForm
 
         if (PackagePopupManager.Instance.IsOpenPopup && _NowtPackageType == ePACKAGE_TYPE.PKT_30DAY)
         {
-            PackagePopupManager.Instance.OpenPopup_Finish();
+            PackagePopupManager.Instance.OpenPopup_Finish(null);
         }
         
     }
@@ -185,7 +185,7 @@ public class UIPackageRewardPopup : UIForm
 
         if (PackagePopupManager.Instance.IsOpenPopup && _NowtPackageType == ePACKAGE_TYPE.PKT_30DAY)
         {
-            PackagePopupManager.Instance.OpenPopup_Finish();
+            PackagePopupManager.Instance.OpenPopup_Finish(null);
         }
     }
 

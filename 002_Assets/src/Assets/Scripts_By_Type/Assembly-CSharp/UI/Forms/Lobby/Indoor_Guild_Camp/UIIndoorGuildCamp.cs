@@ -463,11 +463,11 @@ public class UIIndoorGuildCamp : UIForm
         NrTSingleton<ViewUIManager>.Instance.SetCamera(eViewUICameraPosition.GuildCamp);
         NrTSingleton<ViewUIManager>.Instance.SetPostHeroManagement();
         //섀도우와 바람세기만 두개일경우 세팅해준다.
-        NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow(QualityManager.eShadow.QUALITY_NORMAL_004, true);
-        NrTSingleton<QualityManager>.Instance.ShowEnvironmentWind(QualityManager.eWind.QUALITY_NORMAL_004, true);
+        NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow(QualityManager.eShadow.GUILD_CAMP, true);
+        NrTSingleton<QualityManager>.Instance.ShowEnvironmentWind(QualityManager.eWind.GUILD_CAMP, true);
 
-        NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow(QualityManager.eShadow.QUALITY_NORMAL_001, false);
-        NrTSingleton<QualityManager>.Instance.ShowEnvironmentWind(QualityManager.eWind.QUALITY_NORMAL_001, false);
+        NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow(QualityManager.eShadow.LOBBY, false);
+        NrTSingleton<QualityManager>.Instance.ShowEnvironmentWind(QualityManager.eWind.LOBBY, false);
 
         //안개 하드코딩으로 넣음
         RenderSettings.fog = true;
@@ -500,10 +500,10 @@ public class UIIndoorGuildCamp : UIForm
 
         _closeGuildUI();
 
-        NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow(QualityManager.eShadow.QUALITY_NORMAL_004, false);
-        NrTSingleton<QualityManager>.Instance.ShowEnvironmentWind(QualityManager.eWind.QUALITY_NORMAL_004, false);
-        NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow(QualityManager.eShadow.QUALITY_NORMAL_001, true);
-        NrTSingleton<QualityManager>.Instance.ShowEnvironmentWind(QualityManager.eWind.QUALITY_NORMAL_001, true);
+        NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow(QualityManager.eShadow.GUILD_CAMP, false);
+        NrTSingleton<QualityManager>.Instance.ShowEnvironmentWind(QualityManager.eWind.GUILD_CAMP, false);
+        NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow(QualityManager.eShadow.LOBBY, true);
+        NrTSingleton<QualityManager>.Instance.ShowEnvironmentWind(QualityManager.eWind.LOBBY, true);
 
         NrTSingleton<ViewUIManager>.Instance.EnablePostShader();
         NrTSingleton<ViewUIManager>.Instance.OnOffRotation(eViewUICameraPosition.GuildCamp, false);
