@@ -11,18 +11,31 @@ public class TsBundleService : MonoBehaviour
 {
 	static HttpClient s_http;
 
-	public void RequestDownloadCoroutine(WWWItem wItem, DownGroup group = DownGroup.RUNTIME, bool unloadAfterDownload = false)
+	static string s_strDownloading = string.Empty;
+
+	// The path of the file being downloaded now (empty when none).
+	public static string DbgGetDownloadingFileInfo()
 	{
-		StartCoroutine(_Download(wItem));
+		return s_strDownloading;
 	}
 
-	IEnumerator _Download(WWWItem wItem)
+	public WWWProgress RequestDownloadCoroutine(WWWItem wItem, DownGroup group = DownGroup.RUNTIME, bool unloadAfterDownload = false)
+	{
+		WWWProgress progress = new WWWProgress(1);
+		StartCoroutine(_Download(wItem, progress));
+		return progress;
+	}
+
+	IEnumerator _Download(WWWItem wItem, WWWProgress progress)
 	{
 		if (wItem.isCompleteAsyncOp)
 		{
+			progress.IncProgress();
 			wItem.CompleteAgain();
 			yield break;
 		}
+
+		s_strDownloading = wItem.assetPath;
 
 		byte[] bytes = null;
 		if (wItem.protocol == TsBundle.Protocol.HTTP)
@@ -51,6 +64,9 @@ public class TsBundleService : MonoBehaviour
 				Debug.LogWarning("TsBundleService: no file " + path);
 		}
 
+		if (s_strDownloading == wItem.assetPath)
+			s_strDownloading = string.Empty;
+		progress.IncProgress();
 		wItem.Complete(bytes, null, null);
 	}
 }

@@ -70,6 +70,12 @@ public class UIItemReward_View : UIForm
 		ShowItemList(false);
 	}
 
+	/// <summary>The same, as the OK of a message box.</summary>
+	public void ShowItemList_Callback(UnityEngine.GameObject go)
+	{
+		ShowItemList(false);
+	}
+
 	public void UpdateWindow()
 	{
 		if (_lbItemList == null)

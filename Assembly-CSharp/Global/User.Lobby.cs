@@ -20,7 +20,7 @@ public partial class User
     public eLobbyEnterMessage eLobbyEnterMsg = eLobbyEnterMessage.INVALID;
 
     public Vector3 LobbyPosition = Vector3.zero;
-    public int LobbyLevel = 0;
+    public short LobbyLevel = 0;
     public byte LobbyGrade = 0;
     public int MASTER_LEVEL = 0;
     /// <summary>Whether the player agreed to the operation's use of his private info.</summary>

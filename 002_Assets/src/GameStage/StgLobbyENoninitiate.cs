@@ -374,10 +374,10 @@ namespace GameStage
             if (TsPlatform.IsEditor)
                 SetShaderSetting();
 
-            NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow(QualityManager.eShadow.eFadeLow, false);
-            NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow(QualityManager.eShadow.eReceive, false);
-            NrTSingleton<QualityManager>.Instance.ShowEnvironmentWind(QualityManager.eWind.eCloth, false);
-            NrTSingleton<QualityManager>.Instance.RefreshEnvironmentShadow(QualityManager.eShadow.eCast);
+            NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow(QualityManager.eShadow.TEAM_EDIT, false);
+            NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow(QualityManager.eShadow.HERO_MANAGEMENT, false);
+            NrTSingleton<QualityManager>.Instance.ShowEnvironmentWind(QualityManager.eWind.TEAM_EDIT, false);
+            NrTSingleton<QualityManager>.Instance.RefreshEnvironmentShadow(QualityManager.eShadow.LOBBY);
 
             User.Instance.EnableRepeatBattle(false);
 
@@ -477,7 +477,7 @@ namespace GameStage
 
             ActorCreateAgent.CreatePlayerLobby(User.Instance.LobbyPosition, User.Instance.LobbyCharacterUnique
                                             , User.Instance.GetLeaderKind(), User.Instance.UserID, User.Instance.LobbyLevel, User.Instance.LobbyGrade
-                                            , User.Instance.Name, true, true);
+                                            , User.Instance.Name, true, true, null, null);
 
             StageAid.Progress.IncreaseProgress(1);               //!< 처리 했다고 알림
         }
@@ -534,7 +534,7 @@ namespace GameStage
             StageAid.Progress.AddLoadingQuotas(1);               //!< 진행 보고
             yield return true;
 
-            if (User.Instance.EnterLobbyState == eBuildingType.LOBBY_ENTER)
+            if (User.Instance.EnterLobbyState == eBuildingType.none)
             {
                 User.Instance.ContentsType = eContentsType.None;
                 //============되돌아 올때는 이미 빌드화면을 떠난 상태
@@ -545,20 +545,20 @@ namespace GameStage
             {
                 switch (User.Instance.EnterLobbyState)
                 {
-                case eBuildingType.LOBBY_INDOOR_SMITHY:
+                case eBuildingType.BlackSmith:
                     {
-                        UILobby.Instance.OpenIndoor(eBuildingType.LOBBY_INDOOR_SMITHY); 
+                        UILobby.Instance.OpenIndoor(eBuildingType.BlackSmith); 
                     }
                     break;
 
-                case eBuildingType.LOBBY_INVENTORY:
+                case eBuildingType.Inventory:
                     {
                         //인벤토리 장비장착 띄우기
                         UIFormManager.Instance.OpenUIForm<UIInventory_Equip2>("Lobby_EquipChange_2");
                     }
                     break;
                     //상점
-                case eBuildingType.LOBBY_STORE:
+                case eBuildingType.Shop:
                     {
                         eENTERCONTENT eEnterContents = eENTERCONTENT.NONE;
 
@@ -570,11 +570,11 @@ namespace GameStage
                         }
                         User.Instance.EnterShopTap = eSTORE_TAP.GEM;
 
-                        UILobby.Instance.OpenIndoor(eBuildingType.LOBBY_STORE, eEnterContents);
+                        UILobby.Instance.OpenIndoor(eBuildingType.Shop, eEnterContents);
 
                     }
                     break;
-                case eBuildingType.HERO_EMPLOYMENT:
+                case eBuildingType.Pub_HeroEmploy:
                     {
                         UIFormManager.Instance.CloseUIForm<UILobbyMain>("Lobby_Main3");
                         UIFormManager.Instance.CloseUIForm<UILobbyContent_Achievement>("Lobby_Content_Achievement");
@@ -582,13 +582,13 @@ namespace GameStage
                         NrTSingleton<UIHeroManagement_Manager>.Instance.OpenManagementMenu(UIHeroManagement_Manager.eHEROMANAGEMENT_UI_TYPE.eMANAGEMENT_HEROLIST, false, true);
                     }
                     break;
-                case eBuildingType.LOBBY_RAID:
+                case eBuildingType.Raid:
                     {
-                        UILobby.Instance.OpenIndoor(eBuildingType.LOBBY_RAID);
+                        UILobby.Instance.OpenIndoor(eBuildingType.Raid);
                     }
                     break;
                     //비밀의 은신처
-                case eBuildingType.LOBBY_BATTLE:
+                case eBuildingType.NormalBattle:
                     {
                         UIBattleStageSelect uiCheck = UIFormManager.Instance.FindUIForm<UIBattleStageSelect>("Lobby_Bat_StageSelect");
                         if(uiCheck != null)
@@ -601,33 +601,33 @@ namespace GameStage
                     }
                     break;
                     //아레나
-                case eBuildingType.LOBBY_ARENA:
+                case eBuildingType.PVP:
                     {
                         
                     }
                     break;
-                case eBuildingType.LOBBY_SMITHY_CRAFT:
+                case eBuildingType.BlackSmith_ItemStrength:
                     {
-                        UILobby.Instance.OpenIndoor(eBuildingType.LOBBY_INDOOR_SMITHY);
+                        UILobby.Instance.OpenIndoor(eBuildingType.BlackSmith);
                     }
                     break;
-                case eBuildingType.LOBBY_TEMPLEGOLD:
+                case eBuildingType.DepravityTemple:
                     {
-                        UILobby.Instance.OpenIndoor(eBuildingType.LOBBY_TEMPLEGOLD);
+                        UILobby.Instance.OpenIndoor(eBuildingType.DepravityTemple);
                     }
                     break;
-                case eBuildingType.LOBBY_EMPLOYMENT:
+                case eBuildingType.Pub:
                     {
-                        UILobby.Instance.OpenIndoor(eBuildingType.LOBBY_EMPLOYMENT);
+                        UILobby.Instance.OpenIndoor(eBuildingType.Pub);
                     }
                     break;
-                case eBuildingType.LOBBY_MYARCHIVE:
+                case eBuildingType.Achievement:
                     {
-                        UILobby.Instance.OpenIndoor(eBuildingType.LOBBY_MYARCHIVE);
+                        UILobby.Instance.OpenIndoor(eBuildingType.Achievement);
                     }
                     break;
                 }
-                User.Instance.EnterLobbyState = eBuildingType.LOBBY_ENTER;
+                User.Instance.EnterLobbyState = eBuildingType.none;
             }
 
             switch (User.Instance.eLobbyEnterMsg)

@@ -49,5 +49,7 @@ namespace TsBundle
         MATERIAL = 19,
 
         MESH = 20,
+
+        CACHED = 21,
     }
 }

@@ -358,7 +358,7 @@ namespace PROTOCOL
             int size;
             GS_ALL_ONEDAY_REWARD_GET_NFY reward_nfy_Ack = (GS_ALL_ONEDAY_REWARD_GET_NFY)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out size, typeof(GS_ALL_ONEDAY_REWARD_GET_NFY));
 
-            for (int i = 0; i < (int)eTYPE.TYPE_COUNT; ++i)
+            for (int i = 0; i < reward_nfy_Ack.Info.Length; ++i)
             {
                 User.Instance.OneDay_BattleRewardInfo[i].Set(reward_nfy_Ack.Info[i]);
             }

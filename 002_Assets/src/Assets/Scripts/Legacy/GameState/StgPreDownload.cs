@@ -10,6 +10,7 @@ using ICSharpCode.SharpZipLib.Zip;
 using System.Text;
 using TsBundle;
 using UnityEngine;
+using CustomCaching = RPU.Private.TeldetecCache;
 
 
 namespace GameStage
@@ -132,8 +133,8 @@ namespace GameStage
 			yield return true;
 
 			string webPath = string.Empty;
-			_strLocalFilePath = Option.GetRootPathWithoutProtocol( Protocol.FILE );
-			webPath = Option.GetProtocolRootPath( Protocol.HTTP );
+			_strLocalFilePath = Option.GetRootPathWithoutProtocol( TsBundle.Protocol.FILE );
+			webPath = Option.GetProtocolRootPath( TsBundle.Protocol.HTTP );
 			Debug.Log( string.Format("HttpPath[{0}] Cachepath[{1}]", webPath, _strLocalFilePath ) );
 			TsCaching.InitiailzeCustomCaching( webPath, _strLocalFilePath );
 			Option.SetLoadFromCacheOrDownload( true );

@@ -104,7 +104,7 @@ namespace GameStage
         {
             yield return true;
             LightProbeSwitcher.Instance.SwitchProbe(LightProbeSwitcher.LightProbeMapKey.eLightProbeMapKey_Choose_Char);
-            foundation.NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow(QualityManager.eShadow.eShadow_Soft, false);
+            foundation.NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow(QualityManager.eShadow.HERO_MANAGEMENT, false);
 
         }
         IEnumerator PostUILoadProc()
