@@ -18,9 +18,12 @@ public class EPUEventMoveToPos : EPUEvent
 	public override void Action()
 	{
 		Actor actor = ActorManager.Instance.GetActor(Unique);
-		if (actor == null || actor.MonoSpuSingle == null || actor.PlayData.isDie())
+		if (actor == null || actor.PlayData.isDie())
 			return;
-		actor.MonoSpuSingle.ChangeState(actor.MonoSpuSingle.spuMoveTo, Position);
+		if (actor.MonoSPU != null)
+			actor.MonoSPU.ChangeState(actor.MonoSPU.spuMoveTo, Position);
+		else if (actor.MonoSpuSingle != null)
+			actor.MonoSpuSingle.ChangeState(actor.MonoSpuSingle.spuMoveTo, Position);
 	}
 
 	public override void SendPacket()

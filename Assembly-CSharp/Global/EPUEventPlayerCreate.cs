@@ -25,6 +25,12 @@ public class EPUEventPlayerCreate : EPUEvent
 	public float AddSpeed;
 	public int DummyTeamID;
 	public long ConditionAtb;
+	public int Episode;
+	public eAllyType AllyType = eAllyType.None;
+	public eElementType ElementType = eElementType.TYPE_COUNT;
+	public bool IsShowCap = true;
+	public bool IsShowDress = true;
+	public clHeroConstellation HeroConstellation;
 
 	/// <summary>The request side: put the hero of the kind in the slot, at the spawn point of the map.</summary>
 	public void Set(byte slot, int kind, short spawn, bool skillCharge)
@@ -37,8 +43,14 @@ public class EPUEventPlayerCreate : EPUEvent
 
 	/// <summary>The server side: the hero as the battle server created it.</summary>
 	public void Set(byte slot, long unique, int kind, long uid, string name, double maxHP, bool skillCharge, Vector3 position,
-		short level, byte grade, byte rarity, bool isFighting, ITEM[] equipItem, float addSpeed, int dummyTeamID, long conditionAtb)
+		int level, int grade, byte rarity, bool isFighting, ITEM[] equipItem, float addSpeed, int dummyTeamID, long conditionAtb)
 	{
+		Episode = 0;
+		AllyType = eAllyType.None;
+		ElementType = eElementType.TYPE_COUNT;
+		IsShowCap = true;
+		IsShowDress = true;
+		HeroConstellation = null;
 		Slot = slot;
 		Unique = unique;
 		Kind = kind;
@@ -47,8 +59,8 @@ public class EPUEventPlayerCreate : EPUEvent
 		MaxHP = maxHP;
 		SkillCharge = skillCharge;
 		Position = position;
-		Level = level;
-		Grade = grade;
+		Level = (short)level;
+		Grade = (byte)grade;
 		Rarity = rarity;
 		IsFighting = isFighting;
 		EquipItem = equipItem;
@@ -57,12 +69,27 @@ public class EPUEventPlayerCreate : EPUEvent
 		ConditionAtb = conditionAtb;
 	}
 
+	/// <summary>The server side with the team, element, costume and constellation of the hero (the character create answer).</summary>
+	public void Set(byte slot, long unique, int kind, int episode, long uid, string name, double maxHP, bool skillCharge, int level, Vector3 position,
+		int dummyTeamID, int grade, byte rarity, bool isFighting, ITEM[] equipItem, float addSpeed, long conditionAtb, byte allyType, byte elementType,
+		bool isShowCap, bool isShowDress, clHeroConstellation heroConstellation)
+	{
+		Set(slot, unique, kind, uid, name, maxHP, skillCharge, position, level, grade, rarity, isFighting, equipItem, addSpeed, dummyTeamID, conditionAtb);
+		Episode = episode;
+		AllyType = (eAllyType)allyType;
+		ElementType = (eElementType)elementType;
+		IsShowCap = isShowCap;
+		IsShowDress = isShowDress;
+		HeroConstellation = heroConstellation;
+	}
+
 	public override void Action()
 	{
 		if (ActorManager.Instance.GetActor(Unique) != null)
 			return;
 		ActorCreateAgent.CreatePlayer(Slot, Unique, Kind, UserID, UserName, MaxHP, MaxHP, SkillCharge, Level, Position, DummyTeamID,
-			Grade, Rarity, IsFighting, EquipItem, AddSpeed, ConditionAtb, 0, User.Instance.MyAllyType, null);
+			Grade, Rarity, IsFighting, EquipItem, AddSpeed, ConditionAtb, 0, AllyType != eAllyType.None ? AllyType : User.Instance.MyAllyType,
+			HeroConstellation, IsShowCap, IsShowDress, ElementType);
 	}
 
 	public override void SendPacket()

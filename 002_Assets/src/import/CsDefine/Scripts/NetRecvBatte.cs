@@ -440,7 +440,7 @@ internal partial class NrReceiveBattle : BaseReceive
 				break;
 		}
 
-		UIBattle_Skill_Message battleskilMessageForm = UIFormManager.Instance.GetUIForm<UIBattle_Skill_Message>();
+		UIBattle_Skill_Message battleskilMessageForm = UIFormManager.Instance.GetUIForm<UIBattle_Skill_Message>("Skill_Message");
 		if (battleskilMessageForm != null)
         {
             battleskilMessageForm.InputMessageToUnique(msgAck.Unique, (eRESULT)msgAck.i16Result);

@@ -967,7 +967,7 @@ public class Battle : MonoBehaviour
             if (actor != null)
             {
                 int iCellIndex = Core.NavMeshPlus.NavGridMain.GetCellIndex(actor.Position);
-                m_WaveSystem.PushAfterCreateEnemy_Command(0, m_ListReserveMonsterInfo[i].i32CharKind, m_ListReserveMonsterInfo[i].i16Level, 1, iCellIndex, 1, 0, User.Instance.ZoneIndex);
+                m_WaveSystem.PushAfterCreateEnemy_Command(0, m_ListReserveMonsterInfo[i].i32CharKind, m_ListReserveMonsterInfo[i].i16Level, 1, iCellIndex, 1, 0, User.Instance.ZoneIndex, string.Empty, Teldetec.COMMON.eENEMY_CREATE_TYPE.ARRANGE);
             }
             m_ListReserveMonsterInfo.RemoveAt(i);
             break;

@@ -534,7 +534,7 @@ public class UISkillIcon : MonoBehaviour
                 send.x = datshPoint.x;
                 send.y = datshPoint.y;
                 send.z = datshPoint.z;
-                PROTOCOL.SendBattlePacket.GetInstance().SendObject(_packetIndex: (int)PROTOCOL.BATTLE.BattleEventIndex.BS_PVP_BATTLE_USE_DASH_REQ, _packet: send);
+                PROTOCOL.SendBattlePacket.GetInstance().SendObject(_packetIndex: (int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_PVP_BATTLE_USE_DASH_REQ, _packet: send);
                 ObjectPools.Release(send);
             }
             else if (!User.Instance.IsBattleSingle())
@@ -545,7 +545,7 @@ public class UISkillIcon : MonoBehaviour
                 send.x = datshPoint.x;
                 send.y = datshPoint.y;
                 send.z = datshPoint.z;
-                PROTOCOL.SendBattlePacket.GetInstance().SendObject(_packetIndex: (int)PROTOCOL.BATTLE.BattleEventIndex.BS_BATTLE_USE_DASH_REQ, _packet: send);
+                PROTOCOL.SendBattlePacket.GetInstance().SendObject(_packetIndex: (int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_USE_DASH_REQ, _packet: send);
                 ObjectPools.Release(send);
             }
 

@@ -64,18 +64,18 @@ namespace PROTOCOL.BATTLE
             this.MaxHP = 0;
             this.Rarity = 0;
             this.SkillCharge = false;
-            this.byEnemyKind = (byte)MON_TYPE.NONE;
+            this.byEnemyKind = (byte)eENEMYKIND.ENEMYKIND_NONE;
             this.LifeTime = 0;
             this.IsFighting = false;
             this.Level = 0;
             this.parentKind = -1;
             this.DummyTeamID = -1;
             this.Grade = 0;
-            for (int i = 0; i < TableManager.GetPDefineValue<int>("MAX_EQUIP_CNT"); i++)
+            for (int i = 0; i < EquipItem.Length; i++)
                 EquipItem[i].Init();
 
             AddSpeed = 0.0f;
-            this.byElementType = (byte)ELEMENT_TYPE.NONE;
+            this.byElementType = (byte)eElementType.NONE;
             BattleSkillCodeUnique = 0;
 
             this.IsShowCap = true;

@@ -621,7 +621,7 @@ namespace PROTOCOL
 			int substract = 0 ;
             PROTOCOL.BATTLE.BS_CHAT_NFY stPacket = (PROTOCOL.BATTLE.BS_CHAT_NFY)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out substract,typeof(PROTOCOL.BATTLE.BS_CHAT_NFY));
 
-            User.Instance.AddChattingData((Define.eChat_Type)(int)stPacket.ChatType, stPacket.UserName, stPacket.CHAT, UIChattingBox.eSYSTEM_CHAT_TYPE.NONE);
+            User.Instance.AddChattingData((Define.eChat_Type)(int)stPacket.ChatType, TKString.NEWString(stPacket.UserName), TKString.NEWString(stPacket.CHAT), UIChattingBox.eSYSTEM_CHAT_TYPE.NONE);
             return substract;
         }
 
