@@ -45,7 +45,7 @@ public class LightProbeSwitcher
     public LightProbeMapKey CurrentKey { get { return _eCurrentKey; } }
 
     // Loads the probes of that map (its file, or the key's own name when the path is empty).
-    public IEnumerator Load(LightProbeMapKey eKey, string strMapPath)
+    public IEnumerator Load(LightProbeMapKey eKey, string strMapPath = "")
     {
         string strPath = string.IsNullOrEmpty(strMapPath) ? eKey.ToString() : System.IO.Path.GetFileNameWithoutExtension(strMapPath);
         LightProbes probes = Resources.Load(LIGHTPROBE_PATH + strPath, typeof(LightProbes)) as LightProbes;

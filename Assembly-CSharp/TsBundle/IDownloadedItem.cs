@@ -17,5 +17,8 @@ namespace TsBundle
 		bool canAccessAssetBundle { get; }
 		AssetBundle safeBundle { get; }
 		Object mainAsset { get; }
+
+		// Set by the callback: the item's bundle is unloaded as soon as the callback returns.
+		bool unloadImmediate { get; set; }
 	}
 }

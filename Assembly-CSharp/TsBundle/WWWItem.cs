@@ -42,6 +42,7 @@ namespace TsBundle
 		public bool canAccessAssetBundle { get { return _bundle != null; } }
 		public AssetBundle safeBundle { get { return _bundle; } }
 		public Object mainAsset { get { return _mainAsset; } }
+		public bool unloadImmediate { get; set; }
 
 		public void SetItemType(ItemType itemType) { _itemType = itemType; }
 		public void SetProtocol(Protocol protocol) { _protocol = protocol; }
@@ -64,6 +65,12 @@ namespace TsBundle
 
 			if (_callback != null)
 				_callback(this, _callbackParam);
+
+			if (unloadImmediate && _bundle != null)
+			{
+				_bundle.Unload(false);
+				_bundle = null;
+			}
 		}
 
 		// An item downloaded before: hand it again to the callback set since.

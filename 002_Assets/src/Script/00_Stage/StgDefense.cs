@@ -190,7 +190,7 @@ namespace GameStage
 			Progress.AddLoadingQuotas(1);
 			yield return true;
 
-			int raondomMapIndex = Teldetec.COMMON.User.Instance.RandomMapIndex;
+			int raondomMapIndex = User.Instance.RandomMapIndex;
 			NrTableBattle_Map_Area mapArea = NrTSingleton<TableBattle_Map_Area>.Instance.Get(SpawnManager.Instance.CurrentScenarioID, SpawnManager.Instance.CurrentBattleMapID, raondomMapIndex);
 
 			NavGridMain.SwitchContext(mapArea.cid);

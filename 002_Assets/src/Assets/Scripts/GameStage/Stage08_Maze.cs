@@ -224,8 +224,8 @@ namespace GameStage
 
 
 
-            foundation.NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow(QualityManager.eShadow.eShadow_Map, false);
-            foundation.NrTSingleton<QualityManager>.Instance.RefreshEnvironmentShadow(QualityManager.eShadow.eShadow_Off);
+            foundation.NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow(QualityManager.eShadow.LOBBY, false);
+            foundation.NrTSingleton<QualityManager>.Instance.RefreshEnvironmentShadow(QualityManager.eShadow.BATTLE);
 
             // ĂŹââÂ ĂŹâÂ˛ Ă­ËâĂŹâ°ĂŹÂ¤Ă­Ë¤ ĂŹâĂ­ÂĂŹâ°ĂŹÂ¤ ĂŹÂ¤ĂŹâÂŹĂŹÂ¤ Ă­ËÂ¨Ă­â¤Â°ĂŹâ 
             LightProbeSwitcher.Instance.SwitchProbe(LightProbeSwitcher.LightProbeMapKey.eLightProbeMapKey_Battle);
@@ -585,7 +585,7 @@ namespace GameStage
 
 
                 ActorCreateAgent.CreatePlayer(bySlot, i64CharUnique, HeroInfo.Kind, User.Instance.UserID, User.Instance.Name, 0.0f, 0.0f, true,
-                    HeroInfo.GetLevel(), v3StartPos, Battle.Instance.DummyTeamUnique, HeroInfo.GetGrade(), HeroInfo.byRarity, isFighting, tItems, 0, 0, 0, User.Instance.MyAllyType);
+                    HeroInfo.GetLevel(), v3StartPos, Battle.Instance.DummyTeamUnique, HeroInfo.GetGrade(), HeroInfo.byRarity, isFighting, tItems, 0, 0, 0, User.Instance.MyAllyType, null);
             }
 
             Progress.IncreaseProgress();

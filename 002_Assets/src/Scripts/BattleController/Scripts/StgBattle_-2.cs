@@ -254,8 +254,8 @@ namespace GameStage
             ActorCreateAgent.LoadEnemyCount = 0;
 
             //그림자 ON
-            QualityManager.Instance.ShowEnvironmentShadow(QualityManager.eShadow.LOBBY_SHADOW, false);
-            QualityManager.Instance.RefreshEnvironmentShadow(QualityManager.eShadow.SmoothParam_BATTLE);
+            QualityManager.Instance.ShowEnvironmentShadow(QualityManager.eShadow.LOBBY, false);
+            QualityManager.Instance.RefreshEnvironmentShadow(QualityManager.eShadow.BATTLE);
 
 
             //프로브 전환

@@ -158,7 +158,7 @@ namespace GameStage
 
 			StageAid.Progress.IncreaseProgress(1);
 			
-            Define.eCutScene cs2 = CutSceneManager.Instance.GetCutSceneType(Define.eCutScene.BATTLE_START, SpawnManager.Instance.CurrentBattleMapID);
+            Define.eCutScene cs2 = CutSceneManager.Instance.GetCutSceneType(Define.eCutScene.CutScene_WorldRaid_Start, SpawnManager.Instance.CurrentBattleMapID);
 			CutSceneManager.Instance.LoadCutScene(cs2);
 		}
 

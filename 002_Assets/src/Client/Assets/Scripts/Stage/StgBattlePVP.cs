@@ -76,7 +76,7 @@ public class StgBattlePVP : StageBase
 		
 		// ================================================================================
 		// 길드캠프 배경지도
-		if (User.Instance.ContentsType == Define.eContentsType.GUILD_ENTER)
+		if (User.Instance.ContentsType == Define.eContentsType.Guild)
 		{
 			bundlePath = StringBuilder.StringFormat("bundle/map/guild_camp{0}.assetbundle", new object[] { TsPlatform.GetPlatformfix() });
 			StartTaskSerial(CommonTasks.LoadLevelSubScene(bundlePath, TsBundle.Option.IndependentFromStageStackName, true));
@@ -217,7 +217,7 @@ public class StgBattlePVP : StageBase
 			ShaderUtility.SetShaderSettingAtRenderer("@map");
 			ShaderUtility.SetShaderSettingAtRenderer("@map_edit");
 			ShaderUtility.SetShaderSettingAtRenderer("@map_char");
-			if (User.Instance.ContentsType == Define.eContentsType.GUILD_ENTER)
+			if (User.Instance.ContentsType == Define.eContentsType.Guild)
 			{
 				ShaderUtility.SetShaderSettingAtRenderer("@map_guild_camp");
 			}
@@ -228,8 +228,8 @@ public class StgBattlePVP : StageBase
 		User.Instance.IsCreateBattleChar = true;
 		
 		// ShadowMap사용하는 쉐도우 사용 오프..
-		NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow(QualityManager.eShadow.eShadow_Lightning, false);
-		NrTSingleton<QualityManager>.Instance.RefreshEnvironmentShadow(QualityManager.eShadow.eShadow_Fake);
+		NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow(QualityManager.eShadow.LOBBY, false);
+		NrTSingleton<QualityManager>.Instance.RefreshEnvironmentShadow(QualityManager.eShadow.BATTLE);
 
 		// 프로브 스위칭
 		LightProbeSwitcher.Instance.SwitchProbe(LightProbeSwitcher.LightProbeMapKey.eLightProbeMapKey_Battle);
@@ -500,7 +500,7 @@ public class StgBattlePVP : StageBase
 			}
 			{
 				PROTOCOL.SendBattlePacket.GetInstance().SendObject(
-					(int)eBattleNetCommand.C2BS_PVP_BATTLE_SET_AUTO_BATTLE_REQ, req);
+					(int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_PVP_BATTLE_SET_AUTO_BATTLE_REQ, req);
 			}
 
 			ObjectPools.Release(req);
@@ -514,7 +514,7 @@ public class StgBattlePVP : StageBase
 				req.BattleRoomUniq = User.Instance.BattleRoomUnique; // 배틀 유니크
 
 				PROTOCOL.SendBattlePacket.GetInstance().SendObject(
-					(int)eBattleNetCommand.C2BS_PVP_BATTLEROOM_INFO_REQ, req);
+					(int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_PVP_BATTLEROOM_PREVIOUSSTATE_REQ, req);
 			}
 
 			ObjectPools.Release(req);
@@ -587,7 +587,7 @@ public class StgBattlePVP : StageBase
 			req.i16userstate = 1;	// 유저의 상태 >> 레디 완료
 		}
 		PROTOCOL.SendBattlePacket.GetInstance().SendObject(
-			(int)eBattleNetCommand.C2BS_PVP_BATTLE_BATTLEUSER_LIST_READY_REQ, req);
+			(int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_PVP_BATTLE_BATTLEUSERSTATE_REQ, req);
 
 		ObjectPools.Release(req);
 	}

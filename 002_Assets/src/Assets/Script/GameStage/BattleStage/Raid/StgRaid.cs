@@ -26,12 +26,12 @@ namespace GameStage
 		public StgRaid() { }
 
 		//
-		public override int GetStageID(){ return (int)eSTAGEID.RAID; }
+		public override int GetStageID(){ return (int)global::Stage.eSTAGELIST.Raid; }
 
 		//
 		public override void OnPrepareSceneChange()
 		{
-			if (StageSystem.GetCurrentStageID() == (int)eSTAGEID.LOBBY)
+			if (StageSystem.GetCurrentStageID() == (int)global::Stage.eSTAGELIST.Lobby)
 			{
 				_bStgInit = true;
 			}
@@ -80,7 +80,7 @@ namespace GameStage
 			string allow_load_path = MelreLix.StringBuilder.StringFormat("bundle/map/bg_charactar_view{0}.assetbundle", TsPlatform.GetPlatformfix());
 			StartTaskSerial( CommonTasks.LoadLevelSubScene(allow_load_path, TsBundle.Option.IndependentFromStageStackName, true) );
 
-			if (User.Instance.GuildBattleType != GuildBattle_EnterType.NONE)
+			if (User.Instance.GuildBattleType != eGuildBattleType.NONE)
 			{
 				allow_load_path = MelreLix.StringBuilder.StringFormat("bundle/map/guild_camp{0}.assetbundle", TsPlatform.GetPlatformfix());
 				StartTaskSerial( CommonTasks.LoadLevelSubScene(allow_load_path, TsBundle.Option.IndependentFromStageStackName, true) );
@@ -219,8 +219,8 @@ namespace GameStage
 
 				UIOptionControl.RefreshSoundSetting(); //맵 타입에 따른 사운드 세팅을 적용 시킨다.
 			}
-			NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow( QualityManager.eShadow.eShadow_STAGE_SECOND_CAMERA, false );
-			NrTSingleton<QualityManager>.Instance.RefreshEnvironmentShadow( QualityManager.eShadow.eSHADOW_STAGE_MAIN_LIGHT );
+			NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow( QualityManager.eShadow.LOBBY, false );
+			NrTSingleton<QualityManager>.Instance.RefreshEnvironmentShadow( QualityManager.eShadow.BATTLE );
 
 			LightProbeSwitcher.Instance.SwitchProbe(LightProbeSwitcher.LightProbeMapKey.eLightProbeMapKey_Battle);
 
@@ -404,13 +404,13 @@ namespace GameStage
 			if (null != mapInfo && mapInfo.eMapType == eBATTLE_MAPTYPE.WORLD_BOSS)
 			{
 				int CurrentMapID = SpawnManager.Instance.CurrentBattleMapID;
-				Define.eCutScene cutscene = CutSceneManager.Instance.GetCutSceneType(Define.eCutScene.WorldBoss_Intro, CurrentMapID);
+				Define.eCutScene cutscene = CutSceneManager.Instance.GetCutSceneType(Define.eCutScene.CutScene_WorldRaid_Start, CurrentMapID);
 				CutSceneManager.Instance.LoadCutScene(cutscene);
-				cutscene = CutSceneManager.Instance.GetCutSceneType(Define.eCutScene.WorldBoss_Make, CurrentMapID);
+				cutscene = CutSceneManager.Instance.GetCutSceneType(Define.eCutScene.CutScene_WorldRaid_Appear, CurrentMapID);
 				CutSceneManager.Instance.LoadCutScene(cutscene);
-				cutscene = CutSceneManager.Instance.GetCutSceneType(Define.eCutScene.WorldBoss_WinMotion, CurrentMapID);
+				cutscene = CutSceneManager.Instance.GetCutSceneType(Define.eCutScene.CutScene_WorldRaid_Finish, CurrentMapID);
 				CutSceneManager.Instance.LoadCutScene(cutscene);
-				cutscene = CutSceneManager.Instance.GetCutSceneType(Define.eCutScene.WorldBoss_TimeOut, CurrentMapID);
+				cutscene = CutSceneManager.Instance.GetCutSceneType(Define.eCutScene.CutScene_WorldRaid_Phase, CurrentMapID);
 				CutSceneManager.Instance.LoadCutScene(cutscene);
 			}
 		}
@@ -485,7 +485,7 @@ namespace GameStage
 			{
 				PROTOCOL.BATTLE.BS_BATTLEROOM_PREVIOUSSTATE_REQ		req	= Core.Memory.ObjectPools.Acquire<PROTOCOL.BATTLE.BS_BATTLEROOM_PREVIOUSSTATE_REQ>();
 				req.BattleRoomUniq = User.Instance.BattleRoomUnique;
-				PROTOCOL.SendBattlePacket.GetInstance().SendObject(PROTOCOL.BATTLE.BS_BATTLE_CMD.BS_BATTLEROOM_PREVIOUSSTATE_REQ, req);
+				PROTOCOL.SendBattlePacket.GetInstance().SendObject(PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLEROOM_PREVIOUSSTATE_REQ, req);
 				Core.Memory.ObjectPools.Release(req);
 
 				Actor subActor = null;
@@ -493,7 +493,7 @@ namespace GameStage
 
 				long tempTargetUnique = 0;
 
-				List<foundation.Actor> actorLists = ActorManager.Instance.GetActorList(User.Instance.MyAllyType);
+				List<Actor> actorLists = ActorManager.Instance.GetActorList(User.Instance.MyAllyType);
 				if(actorLists != null && actorLists.Count > 0)
 				{
 					int cnt = actorLists.Count;
@@ -501,7 +501,7 @@ namespace GameStage
 					bool findFocus = false;
 					for(int i=0; i<cnt; ++i)
 					{
-						foundation.Actor actor = actorLists[i];
+						Actor actor = actorLists[i];
 						if(actor.PlayData.IsFighting == true)
 							tempTargetUnique = actor.CharUnique;
 
@@ -636,14 +636,14 @@ namespace GameStage
 			PROTOCOL.BATTLE.BS_BATTLE_BATTLEUSER_STATE_START_REQ	req	= Core.Memory.ObjectPools.Acquire<PROTOCOL.BATTLE.BS_BATTLE_BATTLEUSER_STATE_START_REQ>();
 			req.i16userstate = 1;
 			req.BattleUnique = User.Instance.BattleRoomUnique;
-			PROTOCOL.SendBattlePacket.GetInstance().SendObject( PROTOCOL.BATTLE.BS_BATTLE_CMD.BS_BATTLE_BATTLEUSER_STATE_START_REQ, req );
+			PROTOCOL.SendBattlePacket.GetInstance().SendObject( PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_BATTLEUSER_STATE_START_REQ, req );
 			Core.Memory.ObjectPools.Release(req);
 
 			EventManager.Instance.ActiveUpdate = true;
 			EventManager.Instance.EventVerify(typeof(Event_StageIn));
 			if(User.Instance.BattleReLaod.IsReLoad == false)
 			{
-				if (User.Instance.GuildBattleType == GuildBattle_EnterType.NONE)
+				if (User.Instance.GuildBattleType == eGuildBattleType.NONE)
 					ActorManager.Instance.GetUIBattle_Main.SetAutoBattle(User.Instance.GetAutoBattle_Raid());
 				else
 					ActorManager.Instance.GetUIBattle_Main.SetAutoBattle(User.Instance.GetAutoBattle_GuildRaid());
@@ -660,7 +660,7 @@ namespace GameStage
 					PROTOCOL.BATTLE.BS_BATTLE_ROOM_USER_EVENTSCENE_REQ	event_req	= Core.Memory.ObjectPools.Acquire<PROTOCOL.BATTLE.BS_BATTLE_ROOM_USER_EVENTSCENE_REQ>();
 					event_req.BattleRoomUnique = User.Instance.BattleRoomUnique;
 					event_req.byEventScene = (byte)eBattleRoomEventScene.INIT;
-					PROTOCOL.SendBattlePacket.GetInstance().SendObject( PROTOCOL.BATTLE.BS_BATTLE_CMD.REQ_BATTLEROOM_USER_EVENTSCHENE, event_req);
+					PROTOCOL.SendBattlePacket.GetInstance().SendObject( PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_ROOM_USER_EVENTSCENE_REQ, event_req);
 					Core.Memory.ObjectPools.Release(event_req);
 				}
 			}

@@ -170,7 +170,7 @@ namespace GameStage
 
             ActorCreateAgent.LoadEnemyCount = 0;
 
-            NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow(QualityManager.eShadow.NEXT_LEVEL, false);
+            NrTSingleton<QualityManager>.Instance.ShowEnvironmentShadow(QualityManager.eShadow.LOBBY, false);
 
             LightProbeSwitcher.Instance.SwitchProbe(LightProbeSwitcher.LightProbeMapKey.eLightProbeMapKey_Battle);            
 
@@ -442,7 +442,7 @@ namespace GameStage
            	
             ActorCreateAgent.CreatePlayer(slot, i64UniqueID, heroInfo.Kind, User.Instance.UserID, User.Instance.Name,
                                                 0, 0, true, heroInfo.GetLevel(), v3EntryPos, Battle.Instance.DummyTeamUnique, heroInfo.GetGrade(), heroInfo.byRarity,
-                                                true, item, 0, 0, heroInfo.i64SkillLevel, User.Instance.MyAllyType, heroConstellation, supporter: true);
+                                                true, item, 0, 0, heroInfo.i64SkillLevel, User.Instance.MyAllyType, heroConstellation);
                         
         }
 
