@@ -125,7 +125,7 @@ namespace PROTOCOL
 							Teldetec.COMMON.ITEM_INFO copyItemInfo = foundation.NrTSingleton<ItemManager>.Instance.GetItemInfo( iItemUnique);
 							if(copyItemInfo != null)
 							{
-								if( copyItemInfo.GetItemRankType() != Teldetec.COMMON.COMMON_Type.eITEM_RANKING.NORMAL_)
+								if( copyItemInfo.GetItemRankType() != Teldetec.COMMON.eITEM_RANK_TYPE.NONE)
 								{
 									++iShowItemCount;
 									
@@ -207,7 +207,7 @@ namespace PROTOCOL
 						UIFormManager.Instance.CloseUIForm<UIPackagePopup>( "Package_Popup" );
 						itemRewardView.ShowItemList( false);
 					}
-					else if( NeedItemInfo.IsItemAtb((long)eITEM_ATB.PACK) == true && iShowHeroIndex >= 0)
+					else if( NeedItemInfo.IsItemAtb((long)Teldetec.COMMON.eITEM_ATB.PACK) == true && iShowHeroIndex >= 0)
 					{
 						if (NeedItemInfo.eItemPack_GetType == Teldetec.COMMON.COMMON_Type.eITEMPACK_GETTPYE.ONE_RANDOM_ITEM)
 						{
@@ -231,7 +231,7 @@ namespace PROTOCOL
 							User.Instance.ShowPackItemEffect(NeedItemInfo, ack._PackItemShowDataInfo, iShowHeroIndex, bIsCollectMail, true, new Teldetec.COMMON.COMMON_Type.OnCloseCallback(itemRewardView.ShowItemList_Callback));
 						}
 					}
-					else if (NeedItemInfo.IsItemAtb((long)eITEM_ATB.HEROBOX))
+					else if (NeedItemInfo.IsItemAtb((long)Teldetec.COMMON.eITEM_ATB.HEROBOX))
 					{
 						UIFormManager.Instance.CloseUIForm<UIItemReward_View>("ItemReward_View");
 					}

@@ -8,7 +8,7 @@ namespace PROTOCOL.GAME
         public int SubResult;
         public long HeroID;
         public short TierIndex;
-        public int TierCount;
+        public short TierCount;
         public byte ConstellationLv;
         public long TotalUsePotential;
         public int CurPotential;

@@ -12,7 +12,7 @@ namespace PROTOCOL.GAME
         public short i16PosType;
         public short i16ItemPos;
         public int i32SkillUnique;
-        public int iInscriptionLevel;
+        public byte iInscriptionLevel;
         public int i32FightPower;
         public long i64NeedItemID;
         public short i16NeedItemPosType;

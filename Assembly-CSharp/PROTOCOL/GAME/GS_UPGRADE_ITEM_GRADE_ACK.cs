@@ -10,7 +10,7 @@ namespace PROTOCOL.GAME
         public short i16PosType;
         public short i16ItemPos;
         public int i32ItemUnique;
-        public int iAfterItemGrade;
+        public byte iAfterItemGrade;
         public long i64AfterMoney;
         public int i32FightPower;
 

@@ -102,7 +102,7 @@ namespace PROTOCOL
                 User.Instance.GuideQuestManager.UpdateGuideQuest(_info.info, (eQUEST_TYPE)_info.QuestType);
                 User.Instance.GuideQuestManager.Process_CompleteGuideQuest((eQUEST_TYPE)_info.QuestType);
 
-                if (StageSystem.GetCurrentStageID() == (int)Define.eSTAGE.LOBBYHOME)
+                if (StageSystem.GetCurrentStageID() == (int)global::Stage.eSTAGELIST.Lobby)
                 {
                     UILobbyContent_Achievement _achieve = UIFormManager.Instance.FindUIForm<UILobbyContent_Achievement>("Lobby_Content_Achievement");
                     if (_achieve != null && _achieve.gameObject.activeSelf)
@@ -111,7 +111,7 @@ namespace PROTOCOL
                     }
 
                     UIGuideQuestShortcut _shortcut = UIFormManager.Instance.FindUIForm<UIGuideQuestShortcut>("QuestGuideShortcut_List2");
-                    if (User.Instance.ContentsType ==Define.eContentsType.PVE01)
+                    if (User.Instance.ContentsType ==Define.eContentsType.NormalBattle)
                     {
                         if(_shortcut == null ||
                             !_shortcut.gameObject.activeInHierarchy)
@@ -166,11 +166,11 @@ namespace PROTOCOL
                         if (_itemInfo != null)
                         {
                             if (_itemInfo.GetItemRankType() !=
-                                Teldetec.COMMON.COMMON_Type.eRANK_TYPE.NONE)
+                                Teldetec.COMMON.eITEM_RANK_TYPE.NONE)
                             {
                                 _RandomItem[_recvItem++] = _clItemData.clItem;
                                 if (_bMail == true)
-                                    _clItemData.clItem.i16PosType = (short)Define.eITEM_POSTYPE.BUF_STORAGE;
+                                    _clItemData.clItem.i16PosType = (short)eITEM_POSTYPE.BUF_STORAGE;
                             }
 
                             ITEM _item = new ITEM();
@@ -218,7 +218,7 @@ namespace PROTOCOL
                         }
                         else
                         {
-                            User.Instance.ShowPackItemRandom(_classItem_info, _RandomItem[0], _bMail);
+                            User.Instance.ShowPackItemRandom(_classItem_info, _RandomItem[0], _bMail, true);
                         }
                     }
                     else
@@ -404,11 +404,11 @@ namespace PROTOCOL
 
                 if(_info.RankType > (int)eBattleRANK_Type.eRANK_Type_NONE && 
                     _info.RankType < (int)eBattleRANK_Type.eRANK_Type_MAX)
-                    User.Instance.m_RANKREARD_CHECK_DATA[(_info.RankType - 1)].Check = (int)Define.ePVP_RANKREWARD_CHECKSTATE.REWARD_RECV_OK;
+                    User.Instance.m_RANKREARD_CHECK_DATA[(_info.RankType - 1)].Check = (int)eRANKREARD_CHECK.eRANKREARD_GET;
             }
             else if(_info.Result == (short) eRESULT.ERR_WEEKLY_RANK_REWARD_NOT_EXIST)
             {
-                User.Instance.m_RANKREARD_CHECK_DATA[(_info.RankType - 1)].Check = (int)Define.ePVP_RANKREWARD_CHECKSTATE.REWARD_RECV_OK;
+                User.Instance.m_RANKREARD_CHECK_DATA[(_info.RankType - 1)].Check = (int)eRANKREARD_CHECK.eRANKREARD_GET;
             }
             else if(_info.Result == (short)eRESULT.R_FAIL_MAIL_FULL)
             {
@@ -499,7 +499,7 @@ namespace PROTOCOL
                     "UI Root (2D)",
                     TsLoadRequest.LoadType.None);
 
-                _Main.AddRankingList(list_port, RankType.POWER_MATCHING, _info.Page);
+                _Main.AddRankingList(list_port, RankType.All, _info.Page);
             }
             else if (_info.RankType == 2) //RAID
             {
@@ -509,7 +509,7 @@ namespace PROTOCOL
                     "UI Root (2D)",
                     TsLoadRequest.LoadType.None);
 
-                _Main.AddRankingList(list_port, RankType.POWER_MATCHING, _info.Page);
+                _Main.AddRankingList(list_port, RankType.All, _info.Page);
             }
           
 
@@ -538,7 +538,7 @@ namespace PROTOCOL
                     "UI Root (2D)",
                     TsLoadRequest.LoadType.None);
 
-                _Main.AddRankingList(list_port, RankType.MY_RANK, 1);
+                _Main.AddRankingList(list_port, RankType.Me, 1);
             }
             else if (_info.RankType == 2) //RAID
             {
@@ -548,7 +548,7 @@ namespace PROTOCOL
                     "UI Root (2D)",
                     TsLoadRequest.LoadType.None);
 
-                _Main.AddRankingList(list_port, RankType.MY_RANK, 1);
+                _Main.AddRankingList(list_port, RankType.Me, 1);
             }
             
             return iAdd;

@@ -39,7 +39,7 @@ namespace PROTOCOL
                         refActor = refActors[i];
 
                         // 전체 캐릭터 
-                        refActor.PlayData.CreateHpAndName(refActor.Root3DGameObject.transform, refActor.UserID, false, refActor.PlayData.BattleSlot);
+                        refActor.PlayData.CreateHpAndName(refActor.Root3DGameObject.transform, refActor.UserID, false, refActor.PlayData.BattleSlot, false);
                         refActor.PlayData.SetHP(refActor.PlayData.MAX_HP, HitType.DAMAGE);                      // HP 초기화
                         refActor.MonoSpuSingle.SetLiveOrDie(true);                                              // 살아 있도록 한다.
                         refActor.MonoSpuSingle.ChangeState(refActor.MonoSpuSingle.spuStay);                     // 초기화

@@ -196,7 +196,7 @@ namespace PROTOCOL
                             iAddIndex += iPacketSize;
                             User_Raid_Vote pkVoteUser = Core.Memory.ObjectPools.Acquire<User_Raid_Vote>();
 
-                            kUI.AddVoteList<User_Raid_Vote>(voteInfo);
+                            kUI.AddVoteList(voteInfo);
                         }
                         kUI.SettingUserNames(kPacket.userID);
 
@@ -242,7 +242,7 @@ namespace PROTOCOL
 
                 if (kUI != null)
                 {
-                    kUI.AddVoteList<User_Raid_Vote>(voteInfo);
+                    kUI.AddVoteList(voteInfo);
                 }
             }
 
@@ -405,7 +405,7 @@ namespace PROTOCOL
             if (kPacket.result == (int)eRESULT.R_OK)
             {
                 User.Instance.m_NewDepravityTempleManager.SetDayRewardCheck(1);
-                UIFormManager.Instance.OpenNotify(TableText.instance.GetText("165"), 2.5f);
+                UIFormManager.Instance.OpenNotify(TableText.Instance.GetText("165"), 2.5f);
 
                 for (int i = 0; i < rewardItemList.Count; i++)
                 {
@@ -416,11 +416,11 @@ namespace PROTOCOL
             }
             else if (kPacket.result == (int)eRESULT.FAIL_NEW_DEPRAVITY_TEMPLE_NOT_CLEAR_AT_THURSDAY)
             {
-                UIFormManager.Instance.OpenNotify(TableText.instance.GetTextByNotify("208"), 2.5f);
+                UIFormManager.Instance.OpenNotify(TableText.Instance.GetTextByNotify("208"), 2.5f);
             }
 
 
-            UIDepravityTemple pkUI = UIFormManager.Instance.FindUIForm<UIDepravityTemple>(UIString.instance.GetString("GUI_DEPRAVITY_TEMPLE_FORM"));
+            UIDepravityTemple pkUI = UIFormManager.Instance.FindUIForm<UIDepravityTemple>("Depravity_Temple");
             if (pkUI != null && pkUI.isActiveAndEnabled == true)
             {
                 pkUI.ReloadDepravityTempleInfo();
@@ -621,7 +621,7 @@ namespace PROTOCOL
                                 }
                                 else
                                 {
-                                    User.Instance.ShowPackItemRandom(pkItemInfo, addItemInfo[0], isMail);
+                                    User.Instance.ShowPackItemRandom(pkItemInfo, addItemInfo[0], isMail, true);
                                 }
                             }
                             else

@@ -526,6 +526,7 @@ namespace Teldetec.COMMON
 		eUSE,
 		eITEM_POSTYPE_ETC,
 		Transcend_Material,
+		BUF_STORAGE,
 		MAX
 	}
 	public enum eITEM_RANK_TYPE

@@ -176,7 +176,7 @@ namespace PROTOCOL
                             {
                                 Teldetec.COMMON.clCHAR_EQUIPITEM_DATA _equipItemData = User.Instance.ItemInventory
                                     .GetHeroEquipItemDataByHeroID(aPacket.i64HeroID_Origin);
-                                _lobbyCharacter.partLoad.ChangePart(_equipItemData, _pos, false, _isBan);
+                                _lobbyCharacter.partLoad.ChangePart(_equipItemData, _pos, false, _isBan, null);
                             }
                         }
                     }
@@ -186,7 +186,7 @@ namespace PROTOCOL
                         case Teldetec.COMMON.eITEM_MOVE_CONTENT.EQUIP:
                         {
                             UIFormManager.Instance.OpenNotify(foundation.NrTSingleton<TableText>.Instance.GetTextByNotify("51"), 2.5f, 0.0f);
-                            User.Instance.StartItemRecommend();
+                            User.Instance.StartItemRecommend(0f);
                         }
                             break;
                         case Teldetec.COMMON.eITEM_MOVE_CONTENT.CHANGE:
@@ -481,7 +481,7 @@ namespace PROTOCOL
             if (_lobbyCharacter != null && itemPos <= (int) Teldetec.COMMON.eEQUIPITEM_POSTYPE.POSTYPE_PROTECT)
             {
                 Teldetec.COMMON.clCHAR_EQUIPITEM_DATA _equipItemData = User.Instance.ItemInventory.GetHeroEquipItemDataByHeroID(heroID);
-                _lobbyCharacter.partLoad.ChangePart(_equipItemData, itemPos, true, false);
+                _lobbyCharacter.partLoad.ChangePart(_equipItemData, itemPos, true, false, null);
             }
         }
     }

@@ -57,7 +57,7 @@ public class NrChattingManager : NrTSingleton<NrChattingManager>
 			List<cl_Guild_Notice_Board_Info> listNoticeBoard = User.Instance.GuildInfo.GetNoticeBoardAll();
 			for (int i = 0; i < listNoticeBoard.Count; i++)
 			{
-				User.Instance.AddChattingData(Define.eChat_Type.eGUILD_CHAT, listNoticeBoard[i].strName, listNoticeBoard[i].strText);
+				User.Instance.AddChattingData(Define.eChat_Type.eGUILD_CHAT, TKString.NEWString(listNoticeBoard[i].strName), TKString.NEWString(listNoticeBoard[i].strText));
 			}
 		}
 	}

@@ -99,7 +99,7 @@ namespace PROTOCOL
 		{
 			int i32Offset = 0;
 			PROTOCOL.GAME.GS_CHAT_NFY packet = (PROTOCOL.GAME.GS_CHAT_NFY)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out i32Offset, typeof(PROTOCOL.GAME.GS_CHAT_NFY));
-			User.Instance.AddChattingData((Define.eChat_Type)packet.ChatType, packet.UserName, packet.CHAT, UIChattingBox.eSYSTEM_CHAT_TYPE.GM);
+			User.Instance.AddChattingData((Define.eChat_Type)packet.ChatType, TKString.NEWString(packet.UserName), TKString.NEWString(packet.CHAT), UIChattingBox.eSYSTEM_CHAT_TYPE.GM);
 			return i32Offset;
 		}
 
@@ -268,7 +268,7 @@ namespace PROTOCOL
 			if (TsPlatform.IsEditor)
 				Debug.LogError("===== GS_ALLBATTLESTATE_HERO_NFY =====");
 
-			for (int i = 0; i < (int)BATTLESTYYLE_TYPE.COUNT; i++)
+			for (int i = 0; i < packet.BattleStateHero.Length; i++)
 			{
 				User.Instance.HerosInvetory.SET_BATTLESTATE_HERO(packet.BattleStateHero[i]);
 			}
@@ -488,7 +488,7 @@ namespace PROTOCOL
 				data.HeroKind = packet.HeroKind;
 
 				bool bStandBy = false;
-				if (packet.PvPUserState == (int)eUserPVPState.STANDBY)
+				if (packet.PvPUserState == (int)Define.ePvPBattleUserState.ePvPBattle_AddUser)
 					bStandBy = true;
 				
 				uiPVPStandby.SetPlayer(bStandBy, data);

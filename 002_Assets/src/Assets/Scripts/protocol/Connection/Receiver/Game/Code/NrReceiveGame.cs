@@ -648,11 +648,11 @@ namespace PROTOCOL
             if (pkAck.i32Result == (int)eRESULT.R_OK)
             {
                 User.Instance.m_SecretStorManager.SetSecretStoreData(pkAck.USER_SECRETSTORE);
-                if (pkAck.UseItemUnique == (int)INDOOR_RENEWAL_COST_TYPE.CASH)
+                if (pkAck.UseItemUnique == (int)Teldetec.COMMON.eSecretStoreCostItemType.GOLD)
                 {
                     User.Instance.SetMoney(pkAck.CurItemNum, true);
                 }
-                else if (pkAck.UseItemUnique == (int)INDOOR_RENEWAL_COST_TYPE.HEART)
+                else if (pkAck.UseItemUnique == (int)Teldetec.COMMON.eSecretStoreCostItemType.HEART)
                 {
                     User.Instance.SetHearts(pkAck.CurItemNum, true);
                 }

@@ -213,7 +213,7 @@ namespace PROTOCOL
                 if (pakcet.i64HeroID == 0)
 				{
 					User.Instance.ItemInventory.SetStateAtb((eITEM_POSTYPE)pakcet.i16PosType, pakcet.i16ItemPos, pakcet.i64ItemID, pakcet.i64StateAtb);
-					_oItem = User.Instance.ItemInventory.GetItemByPosTypeItemPos((eITEM_POSTYPE)pakcet.i16PosType, pakcet.i16ItemPos);
+					_oItem = User.Instance.ItemInventory.GetItemByPosTypeItemPos(pakcet.i16PosType, pakcet.i16ItemPos);
 				}
 				else
 				{
@@ -294,7 +294,7 @@ namespace PROTOCOL
 			if (pakcet.i32Result == (int)eRESULT.R_OK )
 			{
 				int i16Count = 0;
-				for (int i = 0; i < (int)SmithyListConfig.MAX_ITEM_SELECT_COUNT; i++)
+				for (int i = 0; i < pakcet.i64ItemID.Length; i++)
 				{
 					if (pakcet.i64ItemID[i] <= 0)
 						continue;
@@ -427,7 +427,7 @@ namespace PROTOCOL
                 {
 
                     ITEM_INFO itemInfo = NrTSingleton<ItemManager>.Instance.GetItemInfo(item.i32ItemUnique);
-                    if (pakcet.iSuccess == (int)UISmithy_Strength3.eSTREN_RESULT.FAIL)
+                    if (pakcet.iSuccess == 0)
                     {
                         Strength.FailResult((short)itemInfo.eItemType, item);
                     }

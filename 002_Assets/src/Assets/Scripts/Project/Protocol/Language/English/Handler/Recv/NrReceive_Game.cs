@@ -69,7 +69,7 @@ namespace PROTOCOL
 
 				User.Instance.SetMoney(ClassProtocol.CurrentMoney, true);
 				
-				for(int i=0; i<((int)eBtnPos.CAPACITY-1); i++)
+				for(int i=0; i<ClassProtocol.SellItemData.Length; i++)
 				{
 					if(ClassProtocol.SellItemData[i].i64ItemID <= 0)
 						continue;
@@ -269,7 +269,7 @@ namespace PROTOCOL
 
                 for (int i = 0; i < ClassProtocol.subPacketCnt; ++i)
 				{
-					if (ClassProtocol.RewardType[i] != (int)NetFrameDefine.eEVENT_REWARD_TYPE.REWARD_TYPE_HERO)
+					if (ClassProtocol.RewardType[i] != (int)eEventRewardType.HERO)
 					{
 						cl_ITEM_DATA clItemData = (cl_ITEM_DATA)ReceivePakcet.DeserializePacket(btBuffer, iIndex + iBufferSize, out packetSize, typeof(cl_ITEM_DATA));
 						iBufferSize += packetSize;
@@ -290,7 +290,7 @@ namespace PROTOCOL
 							User.Instance.SetItemAddDec(clItemData, true);
 						}
 					}
-					else if (ClassProtocol.RewardType[i] == (int)NetFrameDefine.eEVENT_REWARD_TYPE.REWARD_TYPE_HERO)
+					else if (ClassProtocol.RewardType[i] == (int)eEventRewardType.HERO)
 					{
 						clReward_HeroInfo clRewardHeroInfo = (clReward_HeroInfo)ReceivePakcet.DeserializePacket(btBuffer, iIndex + iBufferSize, out packetSize, typeof(clReward_HeroInfo));
 						iBufferSize += packetSize;
@@ -357,7 +357,7 @@ namespace PROTOCOL
 
 			UIRaid_Matching raidMatching = UIFormManager.Instance.GetUIForm<UIRaid_Matching>( "Battle_Raid_Matching" );
 
-            if(ClassProtocol.result == (int)eRESULT.R_SUCCESS && ClassProtocol.GuildBattleType != (Int16)eRaidType.RAID_NONE)
+            if(ClassProtocol.result == (int)eRESULT.R_SUCCESS && ClassProtocol.GuildBattleType != (Int16)eGuildBattleType.NONE)
 			{
 				raidMatching.Open();
 
@@ -453,7 +453,7 @@ namespace PROTOCOL
 			int iBufferSize;
 			GAME.GS_BATTLE_USER_USE_ITEM_NFY ClassProtocol = (GAME.GS_BATTLE_USER_USE_ITEM_NFY)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iBufferSize, typeof(GAME.GS_BATTLE_USER_USE_ITEM_NFY));
 
-			for( short i = 0; i < (int)cDEFINE.USER_ENTER_BATTLE_MAX_ITEM_COUNT; ++i )
+			for( short i = 0; i < (int)eITEM_LOWSORT.USE_ITEM_MAX_SLOT; ++i )
 			{
 				if( ClassProtocol.item[i].i64ItemID <= 0 )
 					continue;
@@ -618,7 +618,7 @@ namespace PROTOCOL
 
 				User.Instance.m_UserSkillManager.Init();
 
-				for (int i = 0; i < (int)cDEFINE.USER_ENTER_BATTLE_MAX_ITEM_COUNT; ++i )
+				for (int i = 0; i < (int)eITEM_LOWSORT.USE_ITEM_MAX_SLOT; ++i )
 				{
 					User.Instance.m_UserSkillManager.CreateItemSkill(1, ClassProtocol.BattleRoomUserUseItem[i].Item, i);
 				}

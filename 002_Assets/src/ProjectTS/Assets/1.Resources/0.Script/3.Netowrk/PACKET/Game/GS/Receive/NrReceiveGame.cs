@@ -54,16 +54,16 @@ namespace PROTOCOL
             }
             else
             {
-                cl_GuildMemberInfo sPrevInfo = User.Instance.GuildInfo.GetGuildMemberInfoByGrade((byte)COMMON_Type.eGUILD_MEMBER_GRADE.eGUILD_MEMBER_GRADE_MASTER);
+                cl_GuildMemberInfo sPrevInfo = User.Instance.GuildInfo.GetGuildMemberInfoByGrade((byte)Teldetec.COMMON.COMMON_Type.eGUILD_MEMBER_GRADE.eGUILD_MEMBER_GRADE_MASTER);
                 if(sPrevInfo != null)
                 {
-                    sPrevInfo.byGrade = (byte)COMMON_Type.eGUILD_MEMBER_GRADE.eGUILD_MEMBER_GRADE_NORMAL;
+                    sPrevInfo.byGrade = (byte)Teldetec.COMMON.COMMON_Type.eGUILD_MEMBER_GRADE.eGUILD_MEMBER_GRADE_NORMAL;
                 }
 
                 cl_GuildMemberInfo sChangeInfo = User.Instance.GuildInfo.GetGuildMemberInfoByUserID(sValue.i64NewGuildMaster);
                 if(sChangeInfo != null)
                 {
-                    sChangeInfo.byGrade = (byte)COMMON_Type.eGUILD_MEMBER_GRADE.eGUILD_MEMBER_GRADE_MASTER;
+                    sChangeInfo.byGrade = (byte)Teldetec.COMMON.COMMON_Type.eGUILD_MEMBER_GRADE.eGUILD_MEMBER_GRADE_MASTER;
                 }
                 UIGuildInfo_Window rWindow = UIFormManager.Instance.FindUIForm<UIGuildInfo_Window>("GuildInfo_Window");
                 if(rWindow != null)
@@ -148,7 +148,7 @@ namespace PROTOCOL
                         var ItemUnique = User.Instance.ItemInventory.GetItembyItemID(sValue._ItemData.clItem.i16PosType, sValue._ItemData.clItem.i64ItemID);
 
                         Wnd_Direct_ItemMake.Open();
-                        Wnd_Direct_ItemMake.StartDirectItemGet(ItemUnique, sValue.i64UserID, sValue.i32Result, true);
+                        Wnd_Direct_ItemMake.StartDirectItemGet(ItemUnique, sValue.i64UserID, sValue.i32Result, true, 1);
                     }
 
                     User.Instance.HideGuildProduceInfo();
@@ -466,7 +466,7 @@ namespace PROTOCOL
             if (sValue.i32Result == 0)
             {
                 User.Instance.GuildInfo.AddNoticeBoard(sValue._GuildNoticeBoardInfo);
-                User.Instance.AddChattingData(Define.eChat_Type.eGUILD_CHAT, sValue._GuildNoticeBoardInfo.strName, sValue._GuildNoticeBoardInfo.strText, UIChattingBox.eSYSTEM_CHAT_TYPE.NONE);
+                User.Instance.AddChattingData(Define.eChat_Type.eGUILD_CHAT, TKString.NEWString(sValue._GuildNoticeBoardInfo.strName), TKString.NEWString(sValue._GuildNoticeBoardInfo.strText), UIChattingBox.eSYSTEM_CHAT_TYPE.NONE);
 
                 UIIndoorGuildCamp SceneLobby_Indoor = UIFormManager.Instance.FindUIForm<UIIndoorGuildCamp>("Lobby_InDoor_GuildCamp");
                 if (SceneLobby_Indoor != null)
