@@ -224,4 +224,25 @@ public class BattleTests
         Assert.False(shake.HitMyChar);
         Assert.Equal(Quaternion.identity, cam.transform.localRotation);
     }
+
+    // ---------------------------------------------------------------- world boss cut scenes
+
+    [Fact]
+    public void CutScene_WorldBossMapPlaysItsOwnSceneReportsTimeAndFinishesOnce()
+    {
+        PlayerLoop.Reset();
+        CutSceneManager manager = CutSceneManager.Instance;
+        Assert.Equal(Define.eCutScene.CutScene_WorldRaid_FireDragon_Appear, manager.GetCutSceneType(Define.eCutScene.CutScene_WorldRaid_Appear, 5010));
+        Assert.Equal(Define.eCutScene.CutScene_WorldRaid_Phase, manager.GetCutSceneType(Define.eCutScene.CutScene_WorldRaid_Phase, 77));
+
+        Define.eCutScene scene = manager.GetCutSceneType(Define.eCutScene.CutScene_WorldRaid_Finish, 5030);
+        Assert.True(manager.LoadCutScene(scene));
+        int finished = 0;
+        List<float> times = new List<float>();
+        manager.StartCutScene(scene, () => finished++, t => times.Add(t));
+
+        PlayerLoop.RunFrames(5);
+        Assert.Equal(1, finished);
+        Assert.Single(times);
+    }
 }
