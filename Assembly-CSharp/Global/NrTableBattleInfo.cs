@@ -62,6 +62,12 @@ public class NrTableBattleInfo
 	public List<int> Zone_Wall_list = new List<int>();
 	/// <summary>Clear time in seconds at or under which the stage gives 3, 2 and 1 rank points.</summary>
 	public long[] i64RankTime = new long[MAX_RANK];
+	/// <summary>Boss appear scene of the stage (none in the shipped table: no effect, boss where it stands).</summary>
+	public string strBossHitEffect = "NONE";
+	public short i16BossAppearBGEffect;
+	public short i16BossAppearEffectCnt;
+	public UnityEngine.Vector3 vPosition = UnityEngine.Vector3.zero;
+	public UnityEngine.Vector3 vRotation = UnityEngine.Vector3.zero;
 
 	public void SetData(NDataReader.Row row)
 	{

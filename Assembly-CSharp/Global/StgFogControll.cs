@@ -10,6 +10,8 @@ public class StgFogControll : MonoBehaviour
 	{
 		FOG_STAGE = 0,
 		FOG_PRODUCTION,
+		FOG_FRENZY_PRODUCTION,
+		FOG_FRENZY,
 	}
 
 	public static GameObject m_Object = null;
@@ -32,7 +34,7 @@ public class StgFogControll : MonoBehaviour
 
 	public void FogDistanceControll(eFOG_TYPE type)
 	{
-		if (type == eFOG_TYPE.FOG_PRODUCTION)
+		if (type == eFOG_TYPE.FOG_PRODUCTION || type == eFOG_TYPE.FOG_FRENZY_PRODUCTION)
 		{
 			RenderSettings.fogStartDistance = ProductionFogStart;
 			RenderSettings.fogEndDistance = ProductionFogEnd;

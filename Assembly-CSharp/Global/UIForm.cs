@@ -16,7 +16,7 @@ public partial class UIForm : MonoBehaviour
 
     public GameObject UIObject { get { return gameObject; } }
 
-    public bool Visible { get { return gameObject.activeSelf; } }
+    public bool Visible { get { return gameObject.activeSelf; } set { gameObject.SetActive(value); } }
 
     // Open and not closed since.
     public bool IsOpened { get { return _bOpened; } }

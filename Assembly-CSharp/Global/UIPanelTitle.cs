@@ -51,6 +51,17 @@ public class UIPanelTitle : UIForm
         _labelNotify.gameObject.SetActive(string.IsNullOrEmpty(message) == false);
     }
 
+    // A notice of the named form (the team edit shows its hint so); a second line goes under the first.
+    public void SetNotifyMessage(string message, string formName)
+    {
+        SetNotifyMessage(message, formName, string.Empty, eNotifyTransformePosition.eLeft);
+    }
+
+    public void SetNotifyMessage(string message, string formName, string subMessage, eNotifyTransformePosition position)
+    {
+        SetNotifyMessage(string.IsNullOrEmpty(subMessage) ? message : message + "\n" + subMessage, position);
+    }
+
     public void BtnClick_Back()
     {
         if (BackClick == false)

@@ -65,6 +65,12 @@ public class cl_GuildMemberInfo : IPoolable
         i64LoginDate = _GuildMemberInfo.i64LoginDate;
     }
 
+    // On line: the server names the channel the member is on (0 while logged out).
+    public bool IsLogin()
+    {
+        return CHID > 0;
+    }
+
     public string GetName()
     {
         return TKMarshal.NEWString(strName);

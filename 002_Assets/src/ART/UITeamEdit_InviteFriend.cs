@@ -1,4 +1,5 @@
 using Teldetec.Memory;
+using foundation;
 using UnityEngine;
 using System.Collections.Generic;
 
@@ -82,7 +83,7 @@ public class UITeamEdit_InviteFriend : UIForm
         {
             if (_List[i].i64UserID == i64UserID)
             {
-                _List[i].i16CommunityType = (short)Teldetec.COMMON.INVITE_USER_INFO.INVITE_USER_COMMUNITY_TYPE.GUILD_FRIEND;
+                _List[i].i16CommunityType = (short)Teldetec.COMMON.eCOMMUNITY_TYPE.FRIEND_GUILD;
                 return true;
             }
         }
@@ -114,7 +115,7 @@ public class UITeamEdit_InviteFriend : UIForm
                 Teldetec.COMMON.COMMON_Type.CharChar(_FriendList[i].FriendInfo.Name, ref _InviteUserInfo.strName);
                 _InviteUserInfo.i16Level = _FriendList[i].FriendInfo.LeaderLevel;
                 _InviteUserInfo.i32CharKind = _FriendList[i].FriendInfo.LeaderKind;
-                _InviteUserInfo.i16CommunityType = (short)Teldetec.COMMON.INVITE_USER_INFO.INVITE_USER_COMMUNITY_TYPE.FRIEND;
+                _InviteUserInfo.i16CommunityType = (short)Teldetec.COMMON.eCOMMUNITY_TYPE.FRIEND;
 
                 m_ListUserInfo.Add(_InviteUserInfo);
             }
@@ -139,7 +140,7 @@ public class UITeamEdit_InviteFriend : UIForm
                 Teldetec.COMMON.COMMON_Type.CharChar(User.Instance.GuildInfo.m_GuildMemberInfo[i].strName, ref _InviteUserInfo.strName);
                 _InviteUserInfo.i16Level = User.Instance.GuildInfo.m_GuildMemberInfo[i].i16Level;
                 _InviteUserInfo.i32CharKind = User.Instance.GuildInfo.m_GuildMemberInfo[i].i32CharKind;
-                _InviteUserInfo.i16CommunityType = (short)Teldetec.COMMON.INVITE_USER_INFO.INVITE_USER_COMMUNITY_TYPE.GUILD_MEMBER;
+                _InviteUserInfo.i16CommunityType = (short)Teldetec.COMMON.eCOMMUNITY_TYPE.GUILD;
 
                 m_ListUserInfo.Add(_InviteUserInfo);
             }

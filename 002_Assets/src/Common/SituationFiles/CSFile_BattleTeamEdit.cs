@@ -3943,7 +3943,7 @@ public class UIBattleTeamEdit : UIForm
                 {
                     if (_eBattleType == eBattleRoomType.RAID_MULTI)
                     {
-                        _setMoveCameraInRaid((Define.eViewUICameraPosition)((int)Define.eViewUICameraPosition.TeamEdit + posNum));
+                        _setMoveCameraInRaid((Define.eViewUICameraPosition)((int)Define.eViewUICameraPosition.TeamEdit_Raid_1 + posNum));
                     }
                     else
                     {
@@ -4250,7 +4250,7 @@ public class UIBattleTeamEdit : UIForm
         ITEM itemSelectPosition = ObjectPools.Acquire<ITEM>();
 
         User.Instance.ItemInventory.GetItembyIdx((eITEM_POSTYPE)item.Item.i16PosType, item.Item.i16ItemPos, ref itemSelectPosition);
-        Int16 heroLevel = User.Instance.HerosInvetory.GetHeroLevel(heroID);
+        Int16 heroLevel = (Int16)User.Instance.HerosInvetory.GetHeroLevel(heroID);
 
         if (item.eItemType == eItem_Type.EQUIP_ARTIFACTITEM)
         {

@@ -44,7 +44,7 @@ public class Action_Tutorial_RaidBossActive : EventTriggerSystem.Action
         req.BossUnique = boss.CharUnique;
         req.ActivePattern = ActivePattern;
 
-        PROTOCOL.SendBattlePacket.GetInstance().SendObject((int)PROTOCOL.BATTLE.CASH_PROTOCOL.I__BS_RAIDBOSS_SETACTIVE_REQ, req);
+        PROTOCOL.SendBattlePacket.GetInstance().SendObject(PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_RAIDBOSS_ACTIVE_REQ, req);
 
         Core.Memory.ObjectPools.Release(req);
     }

@@ -49,7 +49,7 @@ public class WorldBoss_PhaseAction : MonoBehaviour
             _cameraShake.ShakeInit();
         }
 
-        Define.eCutScene eCutScene = CutSceneManager.Instance.GetCutSceneType(Define.eCutScene.BOSS_PHASE, SpawnManager.Instance.CurrentBattleMapID);
+        Define.eCutScene eCutScene = CutSceneManager.Instance.GetCutSceneType(Define.eCutScene.CutScene_WorldRaid_Phase, SpawnManager.Instance.CurrentBattleMapID);
         CutSceneManager.Instance.StartCutScene(eCutScene, _onLastStep);
         MelreLix.ScreenUtility.FadeIn(1.0f);
 
@@ -163,7 +163,7 @@ public class WorldBoss_PhaseAction : MonoBehaviour
         pkSendPacket.BattleRoomUnique = User.Instance.BattleRoomUnique;
         pkSendPacket.byEventScene = (int)Teldetec.COMMON.eBattleRoomEventScene.END_BEGIN;
 
-        SendBattlePacket.GetInstance().SendObject(Protocol.BS_BATTLE_ROOM_USER_EVENTSCENE_REQ, pkSendPacket);
+        PROTOCOL.SendBattlePacket.GetInstance().SendObject(PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_ROOM_USER_EVENTSCENE_REQ, pkSendPacket);
         Core.Memory.ObjectPools.Release(pkSendPacket);
 
         UIFormManager.Instance.OpenUIForm<UINames>("NAMES", TsLoadRequest.LoadType.None);

@@ -56,7 +56,7 @@ public class Action_EventStage_AddHero : Action
 			count = actorlist.Count;
 		
 		// 또는 테이블에 넣은 값 
-		NrTableCharInfo nrtable = foundation.NrTSingleton<Teldetec.Spreadsheet.TableCharInfo>.Instance.Get(charkind);
+		NrTableCharInfo nrtable = foundation.NrTSingleton<TableCharInfo>.Instance.Get(charkind);
 
         _addActor = ActorManager.Instance.CreateActor( count + 1, charkind, Vector3.zero, User.Instance.UserID, 1, 1, 0, eAllyType.AllyType_PlayerTeam_Lobby, true);
 
@@ -66,7 +66,7 @@ public class Action_EventStage_AddHero : Action
         {
             _addActor.FinalizeLoad3DChar(root);
         };
-        ic.Init( nrtable.szModelpath, Char_Define.eCharAnimationType.Stay1, bLeader, charkind);
+        ic.Init( nrtable.szModelpath, Char_Define.eCharAnimationType.Stay1, bLeader, charkind, User.Instance.UserID);
 
         if (bLeader == true)
         {
@@ -100,7 +100,7 @@ public class Action_EventStage_AddHero : Action
 
         ic.CreateCharacter();
         
-        _addActor.PlayData.SetDescriptionToPlayData(charkind);
+        _addActor.PlayData.SetDescriptionToPlayData(charkind, null);
 
         EventManager.Instance.SetEventCutSceneActor(_addActor);
     }

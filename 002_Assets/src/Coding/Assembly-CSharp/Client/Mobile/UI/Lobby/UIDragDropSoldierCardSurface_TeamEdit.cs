@@ -456,8 +456,8 @@ public class UIDragDropSoldierCardSurface_TeamEdit : MonoBehaviour
             _goCharacter3DModel = new GameObject(
                 NrTSingleton<TableCharInfo>.Instance.Get(_iCharKind).charKey);
 
-            ActorPartLoad act = _goCharacter3DModel.AddComponent<ActorPartLoad>();
-            act.OnCallback += new System.Action<GameObject, object>( 
+            ActorPartLoad partLoad = _goCharacter3DModel.AddComponent<ActorPartLoad>();
+            partLoad.OnCallback += new System.Action<GameObject, object>( 
                 (root, obj) => 
                 {
                     root.transform.localPosition = Vector3.zero;
@@ -465,7 +465,7 @@ public class UIDragDropSoldierCardSurface_TeamEdit : MonoBehaviour
                 }
             );
 
-            act.LoadLobbyChar(_iCharKind, false, false, heroItem);
+            partLoad.LoadLobbyChar(_iCharKind, false, false, heroItem);
         }
         else
         {

@@ -89,7 +89,7 @@ public class Action_MonsterCreate : EventTriggerSystem.Action {
 				nZoneIndex = Battle.Instance.GetCurrentZoneIndex();
 			}
 
-			Actor actor = ActorCreateAgent.CreateEnemy(nCharUnique, nKind, (short)Level, (double)spawnPosition.x, (double)spawnPosition.y, (double)spawnPosition.z, (byte)eCreatureStateType.CST_LIFE, (byte)0, nZoneIndex, 0);
+			Actor actor = ActorCreateAgent.CreateEnemy(nCharUnique, nKind, (short)Level, spawnPosition.x, spawnPosition.y, spawnPosition.z, (byte)eCreatureStateType.CST_LIFE, (byte)0, nZoneIndex, 0);
 			if (actor != null)
 			{
 				actor.m_isDieActionEnd = true;

@@ -167,7 +167,7 @@ public class Action_MoveTargetPoint : EventTriggerSystem.Action {
 
 		ShaderUtility.SetShaderPropertyColor(sfxEffect.gameObject, "_TintColor", new Color(255, 255, 0));
 
-		Transform scaleDummy = sfxEffect.transform.GetChild("fx_scale_dummy");
+		Transform scaleDummy = ScreenUtility.GetChild(sfxEffect.transform, "fx_scale_dummy");
 		scaleDummy.localScale = Vector3.one * CheckDistance;
 	}
 
