@@ -202,6 +202,42 @@ public class BattleTests
     }
     SPU.Plugins.StateProcessUnit unit;
 
+    // ---------------------------------------------------------------- lobby quality setting
+
+    // Job: entering the lobby shows its own shadow and hides the team edit's shadow and wind; a hidden one
+    // (no longer found by name) comes back when the team edit screen opens.
+    [Fact]
+    public void LobbyQualitySettingShowsOnlyTheShadowAndWindOfTheMapShown()
+    {
+        QualityManager quality = foundation.NrTSingleton<QualityManager>.Instance;
+        quality.Initialize();
+        quality.ClearEnvironment();
+        GameObject map = new GameObject("@map");
+        GameObject lobbyShadow = new GameObject("shadow");
+        lobbyShadow.transform.parent = map.transform;
+        GameObject mapEdit = new GameObject("@map_edit");
+        GameObject editShadow = new GameObject("shadow");
+        editShadow.transform.parent = mapEdit.transform;
+        GameObject editWind = new GameObject("wind");
+        editWind.transform.parent = mapEdit.transform;
+
+        quality.ShowEnvironmentShadow(QualityManager.eShadow.TEAM_EDIT, false);
+        quality.ShowEnvironmentWind(QualityManager.eWind.TEAM_EDIT, false);
+        quality.ShowEnvironmentShadow(QualityManager.eShadow.LOBBY, true);
+        Assert.True(lobbyShadow.activeSelf);
+        Assert.False(editShadow.activeSelf);
+        Assert.False(editWind.activeSelf);
+
+        quality.ShowEnvironmentShadow(QualityManager.eShadow.TEAM_EDIT, true);
+        quality.ShowEnvironmentShadow(QualityManager.eShadow.LOBBY, false);
+        Assert.True(editShadow.activeSelf);
+        Assert.False(lobbyShadow.activeSelf);
+
+        quality.ClearEnvironment();
+        Object.DestroyImmediate(map);
+        Object.DestroyImmediate(mapEdit);
+    }
+
     // ---------------------------------------------------------------- camera shake
 
     [Fact]
