@@ -325,7 +325,7 @@ public class UIAgit_ItemMake_MovePanel : CMovePanel
         if (productionItem == null)
             return;
 
-        eITEM_TYPE ItemType = NrTSingleton<TableItem_Material>.Instance.GetItemType(_uiMakeListInfo.ItemUnique);
+        eMAKE_SKILL_TYPE ItemType = NrTSingleton<TableItem_Material>.Instance.GetItemType(_uiMakeListInfo.ItemUnique);
 
         NrTableAgit_MakingSkill_Info makingInfo = NrTSingleton<TableAgit_MakingSkill_Info>.Instance.GetAgit_MakingSkill_Info_ByMakeGroup(productionItem.i16MakeGroup);
         if (makingInfo != null)

@@ -177,7 +177,7 @@ public class UINpcGuide : UIForm
         string strDescription = NrTSingleton<TableText>.Instance.GetText(descinfo.TextType, descinfo.TextIndex);
         string strName = NrTSingleton<TableText>.Instance.GetText(charinfo.szTypeName, charinfo.szCharNameKey);
 
-        _HeroMessage.SetMessage(strDescription, strName, TutorialManager.eMessageType.Right, (int)_dicGuideInfo[_ProcessIndex].NpcKind, Char_Define.ePortraitExpression.none, _BtnClick_NextFunction: BtnClick_Next);
+        _HeroMessage.SetMessage(strDescription, strName, TutorialManager.eMessageType.Right, (int)_dicGuideInfo[_ProcessIndex].NpcKind, Char_Define.ePortraitExpression.none, delegateClick: BtnClick_Next);
     }
 
     // Callback //////////////////////////////////////////////////////////////
