@@ -16,6 +16,12 @@ public class TsBundleService : MonoBehaviour
 		StartCoroutine(_Download(wItem));
 	}
 
+	// Loads an asset out of a downloaded bundle in a coroutine of its own: the loader gets the item, the caller's param and the asset's name and type.
+	public void RequestLoadAsync(System.Func<IDownloadedItem, object, string, System.Type, IEnumerator> loader, IDownloadedItem wItem, object param, string name, System.Type type)
+	{
+		StartCoroutine(loader(wItem, param, name, type));
+	}
+
 	IEnumerator _Download(WWWItem wItem)
 	{
 		if (wItem.isCompleteAsyncOp)

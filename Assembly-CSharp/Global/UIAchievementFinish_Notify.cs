@@ -28,6 +28,16 @@ public class UIAchievementFinish_Notify : UIForm
 		_fHideTime = Time.time + SHOW_TIME;
 	}
 
+	// An expedition is over: the slide tells it (the interface text of an expedition waiting for its reward).
+	public void SetCompleteExpedition()
+	{
+		if (_lbTitle != null)
+			_lbTitle.text = NrTSingleton<TableText>.Instance.GetTextByInterface("1224");
+		if (_lbCount != null)
+			_lbCount.text = string.Empty;
+		_fHideTime = Time.time + SHOW_TIME;
+	}
+
 	void Update()
 	{
 		if (_fHideTime > 0f && Time.time >= _fHideTime)

@@ -8,6 +8,7 @@ namespace TsBundle
 		string assetPath { get; }
 		string assetName { get; }
 		ItemType itemType { get; }
+		int indexParam { get; }
 		bool isCompleteAsyncOp { get; }
 
 		bool canAccessString { get; }

@@ -13,6 +13,8 @@ namespace TsBundle
 		PostProcPerItem _callback;
 		object _callbackParam;
 		string _sceneName;
+		int _indexParam;
+		bool _loadAll;
 
 		bool _isComplete;
 		string _string;
@@ -32,7 +34,8 @@ namespace TsBundle
 		public ItemType itemType { get { return _itemType; } }
 		public Protocol protocol { get { return _protocol; } }
 		public string sceneName { get { return _sceneName; } }
-		public object indexParam { get { return _callbackParam; } }
+		public int indexParam { get { return _indexParam; } }
+		public bool loadAll { get { return _loadAll; } }
 		public bool isCompleteAsyncOp { get { return _isComplete; } }
 
 		public bool canAccessString { get { return _string != null; } }
@@ -46,6 +49,8 @@ namespace TsBundle
 		public void SetItemType(ItemType itemType) { _itemType = itemType; }
 		public void SetProtocol(Protocol protocol) { _protocol = protocol; }
 		public void SetSceneName(string sceneName) { _sceneName = sceneName; }
+		public void SetIndexParam(int indexParam) { _indexParam = indexParam; }
+		public void SetLoadAll(bool loadAll) { _loadAll = loadAll; }
 
 		public void SetCallback(PostProcPerItem callback, object param = null)
 		{

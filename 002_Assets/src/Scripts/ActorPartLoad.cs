@@ -140,9 +140,9 @@ public partial class ActorPartLoad : MonoBehaviour
 		_animPath = foundation.NrTSingleton<TableCharInfo>.Instance.Get(_charKind).szModelpath;
 		_weaponGrade = 0;
 		_weaponStrength = 0;
-		for(int i = (int)PartSystem.ePartType.head; i <= (int)PartSystem.ePartType.costume_cap; i++)
+		for(int i = (int)PartSystem.ePartType.helmet; i <= (int)PartSystem.ePartType.costume_cap; i++)
 		{
-			if(i == (int)PartSystem.ePartType.head)
+			if(i == (int)PartSystem.ePartType.helmet)
 			{
 				eWEAPON_TYPE equipType = foundation.NrTSingleton<TableCharInfo>.Instance.Get(_charKind).eWeaponType;
 				_weaponPath = isHigh ? _GetHighPath(heroData.WeaponPath[(int)equipType]) : heroData.WeaponPath[(int)equipType];
@@ -257,7 +257,7 @@ public partial class ActorPartLoad : MonoBehaviour
 		}
 		else
 		{
-			string headFilePath = _partPath[(int)PartSystem.ePartType.head];
+			string headFilePath = _partPath[(int)PartSystem.ePartType.helmet];
 			
 			foundation.NrTSingleton<PartSystem>.Instance.LoadModelMesh(headFilePath, (TsBundle.ItemType)(eBundleItem.BundleCharacterCommon_Head), 
 				_FinishLoadMesh);
@@ -297,7 +297,7 @@ public partial class ActorPartLoad : MonoBehaviour
 		
 		string partBodyFilePath = _partPath[(int)PartSystem.ePartType.body];
 
-		string headFilePath = _partPath[(int)PartSystem.ePartType.head];
+		string headFilePath = _partPath[(int)PartSystem.ePartType.helmet];
 		
 		if(_isEquipCostumeCap)
 		{
@@ -384,7 +384,7 @@ public partial class ActorPartLoad : MonoBehaviour
 		if (_isMyChar) {
 			if(_isEquipCostumeCap)
 			{
-				if(partIndex == (int)PartSystem.ePartType.head)
+				if(partIndex == (int)PartSystem.ePartType.helmet)
 				{
 					if ( _modelMesh [partIndex] != null )
 					{
@@ -919,9 +919,9 @@ public partial class ActorPartLoad : MonoBehaviour
 			{
 				_modelMesh[(int)part].SetActive(_isShowCostumeCap);
 				
-				if(_modelMesh[(int)PartSystem.ePartType.head] != null )
+				if(_modelMesh[(int)PartSystem.ePartType.helmet] != null )
 				{
-					_modelMesh[(int)PartSystem.ePartType.head].SetActive(! _isShowCostumeCap);
+					_modelMesh[(int)PartSystem.ePartType.helmet].SetActive(! _isShowCostumeCap);
 				}
 			}
 		}

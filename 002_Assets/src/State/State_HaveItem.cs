@@ -54,7 +54,7 @@ public class State_HaveItem : EventTriggerSystem.State
             FindLeaderWeapon = false;
         }
 
-        Teldetec.COMMON.ITEM[] items = User.Instance.ItemInventory.GetItemsByItemPosType(ItemType);
+        Teldetec.COMMON.ITEM[] items = User.Instance.ItemInventory.GetItemsByItemPosType((eITEM_POSTYPE)ItemType);
         int itemsCount = items.Length;
         for (int j = 0; j < itemsCount; ++j)
 		{

@@ -16,8 +16,8 @@ public class State_InventorySpace : EventTriggerSystem.State
     public override void OnActive() { }
     public override bool Verify()
     { 
-        int items_cnts = User.Instance.ItemInventory.GetItemCountByItemPosType(this.ItemPosType);
-        int space_cnts = (User.Instance.ItemInventory.GetItemsCountByItemPosType(this.ItemPosType) - items_cnts);
+        int items_cnts = User.Instance.ItemInventory.GetItemCountByItemPosType((eITEM_POSTYPE)this.ItemPosType);
+        int space_cnts = (User.Instance.ItemInventory.GetItemsCountByItemPosType((eITEM_POSTYPE)this.ItemPosType) - items_cnts);
 
         if (this.CheckSpaceCount == 0)
         {

@@ -44,6 +44,13 @@ namespace Teldetec.COMMON
             return EQUIPITEM[i16ItemPos];
         }
 
+        // Whether the slot holds an item.
+        public bool IsEquipItem(int i32ItemPos)
+        {
+            ITEM item = GetSlotItem((short)i32ItemPos);
+            return item != null && item.i32ItemUnique > 0;
+        }
+
         public void SetStateAtb(short i16ItemPos, long i64StateAtb)
         {
             ITEM item = GetSlotItem(i16ItemPos);

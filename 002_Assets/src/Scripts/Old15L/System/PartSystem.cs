@@ -33,7 +33,11 @@ public class PartSystem : NrTSingleton<PartSystem>
 		boots,
 		costume_cap,
 		costume_dress,
-		total
+		total,
+		// the part meshes of the split character model (right arm, left arm, body) load into the slots of armor, glove and boots
+		r_hand = armor,
+		l_hand = glove,
+		body = boots,
 	}
 
 	public class PartAnimationInfo

@@ -117,7 +117,7 @@ public partial class User : MonoBehaviour
 		return true;
 	}
 
-	public void SetItemName(ITEM_INFO _ItemInfo, ITEM _Item, UILabel _lb, Int64 i64HeroID)
+	public void SetItemName(ITEM_INFO _ItemInfo, ITEM _Item, UILabel _lb, Int64 i64HeroID = 0)
 	{
 		string strColorCode = "[ff6410]";
 		string strMountDesc = string.Empty;
@@ -670,7 +670,7 @@ public partial class User : MonoBehaviour
         UIFormManager.Instance.CloseUIForm<UIHeroManagement_HeroInfo>("HeroDetailInfo_dlg_4");
         
 		var dlg = UIFormManager.Instance.GetUIForm<UIPanelTitle>("Lobby_EquipChange_2_MainTitle2", "UI Root (2D)", TsLoadRequest.LoadType.None);
-        dlg.RemoveAllTitleData();
+        UIFormManager.Instance.RemoveAllTitleData();
 
         Instance.ShortCutContent(Define.eBuildingType.Shop, nNextWorldTableIndex);
     }

@@ -257,7 +257,7 @@ public class HeroSelect_Menu_Left : CMovePanel
         }
 
         //메인 메뉴
-        if (_eEnterType == UIHeroSelect_Menu.eEnterType.eMainMenu)
+        if (_eEnterType == UIHeroSelect_Menu.eEnterType.eSelectChar)
         {
             string strWeaponPath = foundation.NrTSingleton<TableHeroStatus>.Instance.Get(weaponType).WeaponPath;
             _heroPartLoad.SwitchWeapon(strWeaponPath, true, _FinishSwitchWeapon);
