@@ -1,9 +1,9 @@
-/// <summary>The lobby areas by stage id where lobby characters stand still (no path agent) and where they take the
-/// light probe power: the castle, the grow yard and the spa. None of them is a stage of Stage.eSTAGELIST, so their ids
-/// follow the last one there.</summary>
+// Stage IDs as the lobby actor loader compares them with StageSystem.GetCurrentStageID(): in the castle, grow and
+// spa scenes the lobby heroes stand without a navigation agent. None of them is a stage of this client (the
+// stages that exist are the ids of Stage.eSTAGELIST), so they never match a running stage.
 public enum StageType
 {
-	Castle = (int)Stage.eSTAGELIST.FriendDungeon + 1,
+	Castle = 100,
 	LobbyGrow,
 	LobbySpa,
 }
