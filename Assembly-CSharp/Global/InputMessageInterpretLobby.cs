@@ -1,18 +1,12 @@
 using UnityEngine;
 
-/// <summary>Put on the picking collider of another player's lobby character (layer PICKING_PLAYER_ONLY):
-/// keeps the actor that a touch on that collider picks.</summary>
+// Sits on the picking collider of another player's character in the lobby and knows whose character it is.
 public class InputMessageInterpretLobby : MonoBehaviour
 {
-	private Actor _actor = null;
+    private Actor _actor = null;
 
-	public Actor PickedActor
-	{
-		get { return _actor; }
-	}
-
-	public void SetActor(Actor actor)
-	{
-		_actor = actor;
-	}
+    public void SetActor(Actor actor)
+    {
+        _actor = actor;
+    }
 }
