@@ -1,81 +1,77 @@
-using UnityEngine;
 using PROTOCOL;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
 using Teldetec.COMMON;
 
-/// <summary>The set change result ("Smithy_Item_Set_Change_Finish"): the item before and after the change. The player
-/// keeps the new set or goes back to the old one; either choice goes to the server (GS_ITEM_SET_CHANGE_REVERT_REQ,
-/// byRevert 1 to go back), whose answer puts the item in the inventory and closes this form.</summary>
+/// <summary>
+/// The end of an item set change at the smithy ("Smithy_Item_Set_Change_Finish"): the item before and after the
+/// change (_ResultItem). The player keeps the new set or takes the old one back; either answer goes to the server
+/// as GS_ITEM_SET_CHANGE_REVERT_REQ (byRevert 1 takes it back), whose answer closes the form.
+/// </summary>
 public class UISmithy_SetChange_Finish : UIForm
 {
-	private UILabel _lbStartItem = null;
-	private UILabel _lbResultItem = null;
-	private UIButton _btnKeep = null;
-	private UIButton _btnRevert = null;
+	private UILabel _lbStartItem;
+	private UILabel _lbResultItem;
+	private UIButton _btnKeep;
+	private UIButton _btnRevert;
 
-	private ITEM _clStartItem = new ITEM();
-	private ITEM _clResultItem = new ITEM();
-
-	public ITEM StartItem { get { return _clStartItem; } }
-	public ITEM ResultItem { get { return _clResultItem; } }
+	private ITEM _resultItem;
 
 	public override void BindUIControls()
 	{
-		BindControl(ref _lbStartItem, "Label_Item_Before");
-		BindControl(ref _lbResultItem, "Label_Item_After");
-		BindControl(ref _btnKeep, "Btn_OK");
-		BindControl(ref _btnRevert, "Btn_Revert");
+		BindControl(ref _lbStartItem, "Label_StartItem");
+		BindControl(ref _lbResultItem, "Label_ResultItem");
+		BindControl(ref _btnKeep, "Button_Keep");
+		BindControl(ref _btnRevert, "Button_Revert");
 	}
 
 	public override void BindUIEvents()
 	{
-		BindEvent(_btnKeep, BtnClick_Keep);
-		BindEvent(_btnRevert, BtnClick_Revert);
+		if (_btnKeep != null)
+			BindEvent(_btnKeep, new EventDelegate.Callback(Click_Keep));
+		if (_btnRevert != null)
+			BindEvent(_btnRevert, new EventDelegate.Callback(Click_Revert));
 	}
 
 	public void _ResultItem(ITEM startItem, ITEM resultItem)
 	{
-		_clStartItem.AddItem(startItem);
-		_clResultItem.AddItem(resultItem);
-		_SetItemName(_clStartItem, _lbStartItem);
-		_SetItemName(_clResultItem, _lbResultItem);
+		_resultItem = resultItem;
+		if (_lbStartItem != null)
+			_lbStartItem.text = _ItemName(startItem);
+		if (_lbResultItem != null)
+			_lbResultItem.text = _ItemName(resultItem);
 	}
 
-	private void _SetItemName(ITEM item, UILabel label)
-	{
-		ITEM_INFO itemInfo = foundation.NrTSingleton<ItemManager>.Instance.GetItemInfo(item.i32ItemUnique);
-		if (itemInfo != null && label != null)
-			User.Instance.SetItemName(itemInfo, item, label);
-	}
-
-	public void BtnClick_Keep()
+	public void Click_Keep()
 	{
 		_SendRevert(0);
 	}
 
-	public void BtnClick_Revert()
+	public void Click_Revert()
 	{
 		_SendRevert(1);
 	}
 
 	private void _SendRevert(byte byRevert)
 	{
-		if (User.Instance.IsSendPacket(ePACKET_ID.GS_ITEM_SET_CHANGE_REVERT_REQ, true) == false)
+		if (_resultItem == null)
+		{
+			Close();
 			return;
-
-		GS_ITEM_SET_CHANGE_REVERT_REQ req = Core.Memory.ObjectPools.Acquire<GS_ITEM_SET_CHANGE_REVERT_REQ>();
-		req.i16PosType = _clResultItem.i16PosType;
-		req.i16ItemPos = _clResultItem.i16ItemPos;
-		req.i64ItemID = _clResultItem.i64ItemID;
-		req.byRevert = byRevert;
-		SendPacket.GetInstance().SendObject(ePACKET_ID.GS_ITEM_SET_CHANGE_REVERT_REQ, req);
-		Core.Memory.ObjectPools.Release(req);
-		User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_SET_CHANGE_REVERT_REQ, 1f);
+		}
+		GS_ITEM_SET_CHANGE_REVERT_REQ packet = new GS_ITEM_SET_CHANGE_REVERT_REQ();
+		packet.i16PosType = _resultItem.i16PosType;
+		packet.i16ItemPos = _resultItem.i16ItemPos;
+		packet.i64ItemID = _resultItem.i64ItemID;
+		packet.byRevert = byRevert;
+		SendPacket.GetInstance().SendObject(ePACKET_ID.GS_ITEM_SET_CHANGE_REVERT_REQ, packet);
 	}
 
-	public override void CallbackClose()
+	private static string _ItemName(ITEM item)
 	{
-		BtnClick_Keep();
+		if (item == null)
+			return string.Empty;
+		ITEM_INFO info = foundation.NrTSingleton<ItemManager>.Instance.GetItemInfo(item.i32ItemUnique);
+		return info != null ? info.strName : item.i32ItemUnique.ToString();
 	}
 }
