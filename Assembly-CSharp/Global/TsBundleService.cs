@@ -19,6 +19,12 @@ public class TsBundleService : MonoBehaviour
 		return s_strDownloading;
 	}
 
+	// Loads an asset out of a downloaded bundle in a coroutine of its own: the loader gets the item, the caller's param and the asset's name and type.
+	public void RequestLoadAsync(System.Func<IDownloadedItem, object, string, System.Type, IEnumerator> loader, IDownloadedItem wItem, object param, string name, System.Type type)
+	{
+		StartCoroutine(loader(wItem, param, name, type));
+	}
+
 	public WWWProgress RequestDownloadCoroutine(WWWItem wItem, DownGroup group = DownGroup.RUNTIME, bool unloadAfterDownload = false)
 	{
 		WWWProgress progress = new WWWProgress(1);
