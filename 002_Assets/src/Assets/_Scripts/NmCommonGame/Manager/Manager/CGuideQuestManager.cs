@@ -19,8 +19,8 @@ public class CGuideQuestManager
         _GuideQuestData = new GUIDE_QUEST_INFO();
         _GuildQuestData = new GUIDE_QUEST_INFO();
 
-        m_StateColor[(int)eGUIDE_QUEST_STATE.NonTrophy] = new Color(46.0f / 255.0f, 47.0f / 255.0f, 48.0f / 255.0f);
-        m_StateColor[(int)eGUIDE_QUEST_STATE.NotProgress] = new Color(1.8898305f, 164.0f / 255.0f, 6.0f / 255.0f);
+        m_StateColor[(int)eGUIDE_QUEST_STATE.WAIT] = new Color(46.0f / 255.0f, 47.0f / 255.0f, 48.0f / 255.0f);
+        m_StateColor[(int)eGUIDE_QUEST_STATE.ING] = new Color(1.8898305f, 164.0f / 255.0f, 6.0f / 255.0f);
         m_StateColor[(int)eGUIDE_QUEST_STATE.COMPLETE] = new Color(7.0f / 255.0f, 71.0f / 255.0f, 116.0f / 255.0f);
     }
 

@@ -1722,8 +1722,6 @@ namespace Teldetec.COMMON
 		WAIT = 0,	// 대시보드 생성 시 (대기)
 		ING,		// 스타트미션 클릭 시 (진행)
 		COMPLETE,	// 스타트미션 완료시 (완료)
-		NonTrophy,
-		NotProgress,
 		MAX
 	}
 }
