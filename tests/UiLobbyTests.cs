@@ -204,4 +204,38 @@ public class UiLobbyTests
         agit.CloseAllMenu();
         Assert.False(box.Visible);
     }
+
+    // Job: the lobby camp. The slot purchase box shows the price of the third slot from the server's common
+    // constants; with hearts enough its purchase button asks the game server to open that slot and closes.
+    [Fact]
+    public void CampSlotPurchaseShowsThePriceAndAsksTheServerToOpenTheSlot()
+    {
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            User.Instance.SetSendPacket(ePACKET_ID.GS_CAMP_SLOT_OPEN_REQ, 0f);
+            TableCommon_Constant constants = foundation.NrTSingleton<TableCommon_Constant>.Instance;
+            constants.Initialize();
+            COMMON_CONSTANT_DATA price = new COMMON_CONSTANT_DATA();
+            price.i16CommonConstantType = (short)eCommonConstantType.CAMP_SLOT_EXTEND_01;
+            price.fValue = 300f;
+            constants.AddData(price);
+            User.Instance.SetHearts(500, false);
+
+            UILobby_Camp_Slot_Confirm box = UIFormManager.Instance.OpenUIForm<UILobby_Camp_Slot_Confirm>("Lobby_Camp_Slot_Confirm", TsLoadRequest.LoadType.None, "UI Root (2D)");
+            Transform window = UIForm.FindControl(box.transform, "Window");
+            box.SetInfo(2);
+            Assert.Equal("300", UIForm.FindControl(window, "Label_Cash_Price").GetComponent<UILabel>().text);
+
+            UIForm.FindControl(window, "ButtonPurcahse").GetComponent<UIButton>().OnClick();
+
+            ReceivedPacket got = server.WaitPacket(5000);
+            Assert.Equal((int)ePACKET_ID.GS_CAMP_SLOT_OPEN_REQ, got.Type);
+            GS_CAMP_SLOT_OPEN_REQ req = new GS_CAMP_SLOT_OPEN_REQ();
+            TKMarshal.DeSerialize(got.Body, 0, req);
+            Assert.Equal(2, req.bySlotIndex);
+            Assert.False(box.Visible);
+            BaseNet_Game.GetInstance().Quit();
+        }
+    }
 }
