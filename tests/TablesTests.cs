@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using Teldetec.COMMON;
 using ValtaNix;
@@ -215,40 +214,4 @@ public class TablesTests
 		Assert.Null(table.GetGuildOneDay_RewardInfoByAtb(eONEDAY_BATTLE_TYPE.eRAID, (int)eONEDAY_REWARD_INDEX.eONEDAY_REWARD_2));
 	}
 
-	// the help form (UIHelpInfo.RefreshTitle) lists the main titles and, under the open one, its sub titles: the
-	// help table keeps each main title's sub titles right after it, whatever the order of the file
-	[Fact]
-	public void HelpListsEachMainTitleWithItsSubTitles()
-	{
-		LoadMasterData();
-		TableHelp_Info help = TableHelp_Info.Instance;
-		help.LoadTXT(Root, "ndt/help_info");
-		Assert.Equal(10, help.FirstUniqueIdx());
-		Assert.Equal(20, help.GetParentUniqueIdx(help.GetData(21).nSort));
-
-		List<int> shown = new List<int>();
-		UIHelpTitleData_Info title = new UIHelpTitleData_Info();
-		int count = 0;
-		while (count < help.GetHelpInfoCount())
-		{
-			help.TitleSearch = help.CheckMainTitle;
-			if (!help.GetTitleData(count++, ref title))
-				continue;
-			shown.Add(title.nUniqueIdx);
-			if (title.nUniqueIdx != 10)
-				continue;
-			NrTableHelp_Info open = help.GetData(10);
-			help.TitleSearch = help.CheckSubTitle;
-			for (int i = open.nMainEndPos; i < open.nSubEndPos; i++)
-				if (help.GetTitleData(i, ref title))
-					shown.Add(title.nUniqueIdx);
-			count = open.nSubEndPos;
-		}
-		Assert.Equal(new[] { 10, 11, 12, 20 }, shown.ToArray());
-
-		help.TitleSearch = help.CheckMainTitle;
-		Assert.True(help.GetTitleData(0, ref title));
-		Assert.Equal("Battle", title.strTitle);
-		Assert.False(help.GetTitleData(1, ref title));
-	}
 }

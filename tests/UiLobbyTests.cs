@@ -204,4 +204,32 @@ public class UiLobbyTests
         agit.CloseAllMenu();
         Assert.False(box.Visible);
     }
+
+    static int[] Shown(ScrollGrid.CustomGrid grid)
+    {
+        List<int> shown = new List<int>();
+        foreach (object title in grid._dataManager._TotalDataList)
+            shown.Add(((UIHelpTitleData_Info)title).nUniqueIdx);
+        return shown.ToArray();
+    }
+
+    // Job: guides (help). The help form opens on the first main title: it shows that title's explanation and lists
+    // the main titles with its sub titles under it; pressing the open main title again folds its sub titles away.
+    [Fact]
+    public void HelpOpensOnTheFirstMainTitleAndPressingItFoldsItsSubTitles()
+    {
+        TableHelp_Info.Instance.LoadTXT(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/", "ndt/help_info");
+        UIHelpInfo help = UIFormManager.Instance.OpenUIForm<UIHelpInfo>("Help_Info");
+        ScrollGrid.CustomGrid grid = Control<ScrollGrid.CustomGrid>(help, "Grid_Products");
+
+        help.OpenHelpInfo(0);
+
+        Assert.Equal(10, help.GetSelectUniqueIdx());
+        Assert.Equal(new[] { 10, 11, 12, 20 }, Shown(grid));
+        Assert.Equal(foundation.NrTSingleton<TableText>.Instance.GetText("interface", "help_10_explain"), Control<UILabel>(help, "Label_Content").text);
+
+        help.SelectHelpTitle(10);
+
+        Assert.Equal(new[] { 10, 20 }, Shown(grid));
+    }
 }

@@ -2,14 +2,15 @@ using System.Collections.Generic;
 
 namespace ScrollGrid
 {
-	// The data shown by a CustomGrid, one object per item.
+	// The data shown by a CustomGrid, one object per item. It is the very list that the form gave to Init: forms
+	// clear the grid by that list's count (RemoveRange(0, list.Count)) before inserting the new data.
 	public class DataManager
 	{
 		private List<object> _totalDataList;
 
 		public DataManager(List<object> dataList)
 		{
-			_totalDataList = (dataList != null) ? new List<object>(dataList) : new List<object>();
+			_totalDataList = (dataList != null) ? dataList : new List<object>();
 		}
 
 		public List<object> _TotalDataList { get { return _totalDataList; } }
