@@ -1,14 +1,29 @@
+using PROTOCOL;
+using PROTOCOL.GAME;
+using PROTOCOL.GAME.ID;
+using ServerStandIn;
 using Teldetec.COMMON;
 using UnityEngine;
 using Xunit;
 
 // The battle screens as the game drives them: forms opened through UIFormManager on their blank placeholders,
 // fed the way the stages and the receive path feed them, their own buttons pressed, the bound controls read back.
+[Collection("network")]
 public class UiBattleTests
 {
+    static readonly string Root = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/";
+
     static T Control<T>(UIForm form, string name) where T : Component
     {
         return UIForm.FindControl(form.transform, name).GetComponent<T>();
+    }
+
+    // The game server's answer, sent by the stand-in and read by the client's receive path (NrReceiveGame).
+    static void Answer(GameServer server, ePACKET_ID id, object packet)
+    {
+        server.Send((int)id, TKMarshal.Serialize(packet));
+        for (int i = 0; i < 400 && BaseNet_Game.GetInstance().Update() == 0; i++)
+            System.Threading.Thread.Sleep(5);
     }
 
     // Job: raids and the world boss - the boss intro names the raid boss a moment after the intro action sets it.
@@ -112,5 +127,39 @@ public class UiBattleTests
         Assert.Equal(string.Empty, Control<UILabel>(standby, "Label_UserName04").text);
         Assert.True(Control<Transform>(standby, "Waiting04").gameObject.activeSelf);
         Assert.False(User.Instance.dicPvpUserData.ContainsKey(77));
+    }
+
+    // Job: the cut-scenes - a hero bought in the shop is unlocked by the server's answer, which plays the hero-get
+    // cut-scene: the card comes face down; when its clip ends the hero's name and the OK button show.
+    [Fact]
+    public void HeroUnlockAnswerPlaysTheHeroGetCutScene()
+    {
+        TableCharInfo.Instance.LoadTXT(Root, "ndt/charinfo");
+        TableHero_Unlock_Info.Instance.LoadTXT(Root, "ndt/char/hero_unlock_info");
+        TableEffect_Unit.Instance.LoadTXT(Root, "ndt/effect_unit");
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            GS_HERO_UNLOCK_SET_ACK ack = new GS_HERO_UNLOCK_SET_ACK();
+            ack.i32Result = (int)eRESULT.R_OK;
+            ack.i64ItemID = -1;
+            ack.i16StoreIndex = 1;
+            ack.i16UnlockUnique = 1;    // hero_unlock_info 1: the knight
+
+            Answer(server, ePACKET_ID.GS_HERO_UNLOCK_SET_ACK, ack);
+
+            UICutScene_HeroGet cutScene = UIFormManager.Instance.FindUIForm<UICutScene_HeroGet>("Lobby_Direct_HeroGet");
+            Assert.True(cutScene.Visible);
+            UILabel cardName = cutScene.GetComponentInChildren<UILabel>(true);
+            Assert.Equal("Knight", cardName.text);
+            Assert.False(cardName.gameObject.activeInHierarchy);
+            Assert.False(Control<UIButton>(cutScene, "Btn_Ok").gameObject.activeSelf);
+
+            cutScene.GetComponentInChildren<EffectDirectAnimationEventFunction>(true).AnimationEvent();
+
+            Assert.True(cardName.gameObject.activeInHierarchy);
+            Assert.True(Control<UIButton>(cutScene, "Btn_Ok").gameObject.activeSelf);
+            BaseNet_Game.GetInstance().Quit();
+        }
     }
 }

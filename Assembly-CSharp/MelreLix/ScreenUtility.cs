@@ -76,7 +76,8 @@ namespace MelreLix
                 if (found != null)
                     return found;
             }
-            return null;
+            // not among the children: Find, which gives the named part of art not loaded (a blank placeholder)
+            return trParent.Find(strName);
         }
 
         public static void ChangeLayerWithAllChildren(this Transform tr, int iLayer)

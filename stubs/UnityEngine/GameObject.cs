@@ -135,14 +135,17 @@ namespace UnityEngine
         internal Component CreateBlankComponent(Type type)
         {
             if (type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type)) return null;
-            return AddComponent(type);
+            Component c = AddComponent(type);
+            c.FillBlankControls();
+            return c;
         }
 
         public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
             Component c = FindInChildren(type, includeInactive);
-            if (c == null && m_Placeholder) c = CreateBlankComponent(type);
+            GameObject art = c == null ? FindPlaceholder(includeInactive) : null;
+            if (art != null) c = art.CreateBlankComponent(type);
             return c;
         }
         Component FindInChildren(Type type, bool includeInactive)

@@ -367,7 +367,7 @@ public class UIEnterBattle_Scenario : UIForm
 		{
 			heroInfo.Init();
 
-			User.Instance.HerosInvetory.GetHeroInfoByBattleSlot( eBattleStateType.BATTLE_STATE_OFFLINE, ( byte )( i + 1 ), ref heroInfo );
+			User.Instance.HerosInvetory.GetHeroInfoByBattleSlot( eBattleStateType.eBattleStateType_SingleBattle, ( byte )( i + 1 ), ref heroInfo );
 			if ( heroInfo != null && heroInfo.i64HeroID > 0 )
 			{
 				_uiSoldierCard[i].SetCharacter( heroInfo.Kind, heroInfo.i64HeroID, ( byte )( i + 1 ), 0, eUIPanelType.eUIPanelType_UILobbyTeamEdit );
@@ -376,7 +376,7 @@ public class UIEnterBattle_Scenario : UIForm
 				if ( User.Instance.GetLeaderKind() == heroInfo.Kind )
 				{
 					clHeroInfo summmonerInfo = ObjectPools.Acquire<clHeroInfo>();
-					User.Instance.HerosInvetory.GetHeroInfoByBattleSlot( eBattleStateType.BATTLE_STATE_OFFLINE, 2, ref summmonerInfo );
+					User.Instance.HerosInvetory.GetHeroInfoByBattleSlot( eBattleStateType.eBattleStateType_SingleBattle, 2, ref summmonerInfo );
 					if ( summmonerInfo.Kind > 0 )
 					{
 						NrTableCharInfo charInfo = foundation.NrTSingleton<TableCharInfo>.Instance.Get( summmonerInfo.Kind );
@@ -964,7 +964,7 @@ public class UIEnterBattle_Scenario : UIForm
 	{
 		bool bValue = false;
 
-		cl_BATTLESTATE_HERO battleHero = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO( eBattleStateType.BATTLE_STATE_OFFLINE );
+		cl_BATTLESTATE_HERO battleHero = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO( eBattleStateType.eBattleStateType_SingleBattle );
 		if ( battleHero != null && battleHero.i64HeroID[ 0 ] > 0 && battleHero.i64HeroID[ 1 ] > 0 )
 			bValue = true;
 
@@ -1778,7 +1778,7 @@ public class UIEnterBattle_Scenario : UIForm
 		{
 			heroInfo.Init();
 
-			User.Instance.HerosInvetory.GetHeroInfoByBattleSlot( eBattleStateType.BATTLE_STATE_OFFLINE, ( byte )( i + 1 ), ref heroInfo );
+			User.Instance.HerosInvetory.GetHeroInfoByBattleSlot( eBattleStateType.eBattleStateType_SingleBattle, ( byte )( i + 1 ), ref heroInfo );
 			iTeamFightPower += heroInfo.GetFightPower();
 		}
 
