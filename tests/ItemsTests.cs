@@ -1,14 +1,131 @@
 using System.Collections.Generic;
+using PROTOCOL;
+using PROTOCOL.BASE;
+using PROTOCOL.GAME;
+using PROTOCOL.GAME.ID;
+using ServerStandIn;
 using Teldetec.COMMON;
 using UnityEngine;
 using Xunit;
 
 // The items part: inventory, smithy and rune forms as the game drives them, and the rules they rest on.
+[Collection("network")]
 public class ItemsTests
 {
     static T Control<T>(UIForm form, string name) where T : Component
     {
         return UIForm.FindControl(form.transform, name).GetComponent<T>();
+    }
+
+    // The server's answer through the game connection's receive path: header, then the packet and its sub packets.
+    static void Answer(ePACKET_ID id, params object[] parts)
+    {
+        List<byte> packet = new List<byte>(new byte[BaseNet.HEADER_SIZE]);
+        foreach (object part in parts)
+            packet.AddRange(TKMarshal.Serialize(part));
+        PacketHeader header = new PacketHeader((int)id);
+        header.size = (ushort)packet.Count;
+        BaseNet_Game.GetInstance().Receive(packet.ToArray(), BaseNet.HEADER_SIZE, header);
+    }
+
+    static ITEM_INFO Info(int unique, eItem_Type type)
+    {
+        ITEM_INFO info = new ITEM_INFO();
+        info.i32ItemUnique = unique;
+        info.eItemType = type;
+        foundation.NrTSingleton<ItemManager>.Instance.AddItemInfo(ref info);
+        return info;
+    }
+
+    static clClient_Item_Info Held(long id, int unique, short pos, byte grade)
+    {
+        clClient_Item_Info held = new clClient_Item_Info();
+        held.Item.i64ItemID = id;
+        held.Item.i32ItemUnique = unique;
+        held.Item.i64ItemNum = 1;
+        held.Item.i16PosType = (short)eITEM_POSTYPE.INVEN_EQUIPMENT;
+        held.Item.i16ItemPos = pos;
+        held.Item.byItemGrade = grade;
+        return held;
+    }
+
+    // The items the server sends at login (GS_USER_ITEMS_INFO_NFY): two helmets and boots; the inventory opened
+    // as the lobby's bag button opens it.
+    static UIInventoryBox OpenInventoryWithItems()
+    {
+        User.Instance.ItemInventory.InitInvenInfo();
+        Info(20101, eItem_Type.HELMET).strName = "Iron Helm";
+        Info(20102, eItem_Type.HELMET).strName = "Steel Helm";
+        Info(20201, eItem_Type.BOOTS);
+        GS_USER_ITEMS_INFO_NFY nfy = new GS_USER_ITEMS_INFO_NFY();
+        nfy.subPacketCnt = 3;
+        Answer(ePACKET_ID.GS_USER_ITEMS_INFO_NFY, nfy, Held(501, 20101, 0, 2), Held(502, 20201, 1, 5), Held(503, 20102, 2, 4));
+        return UIFormManager.Instance.OpenUIForm<UIInventoryBox>("Lobby_Inventory_Full", TsLoadRequest.LoadType.None, "UI Root (2D)");
+    }
+
+    static List<object> InventoryTab(UIInventoryBox box, string tab)
+    {
+        Control<UIButton>(box, "Lobby_Inventory_Full/Sort_Category/" + tab).OnClick();
+        return Control<ScrollGrid.CustomGrid>(box, "Lobby_Inventory_Full/Grid_Item")._dataManager._TotalDataList;
+    }
+
+    // Job: the inventory with its sort and filter. A tab button shows only that kind of item, the highest grade first.
+    [Fact]
+    public void InventoryTabShowsOnlyItsKindHighestGradeFirst()
+    {
+        UIInventoryBox box = OpenInventoryWithItems();
+
+        List<object> shown = InventoryTab(box, "Btn_Helmet");
+
+        Assert.Equal(2, shown.Count);
+        Assert.Equal(503L, ((UIInventory_Item.InventoryItemInfo)shown[0]).clItem.i64ItemID);
+        Assert.Equal(501L, ((UIInventory_Item.InventoryItemInfo)shown[1]).clItem.i64ItemID);
+        Assert.Equal(502L, ((UIInventory_Item.InventoryItemInfo)InventoryTab(box, "Btn_Boots")[0]).clItem.i64ItemID);
+    }
+
+    static Transform ShownPanel(UIForm form)
+    {
+        for (int i = 0; i < form.transform.childCount; i++)
+            if (form.transform.GetChild(i).gameObject.activeSelf && form.transform.GetChild(i).name.StartsWith("ItemDetailPopup"))
+                return form.transform.GetChild(i);
+        return null;
+    }
+
+    // Job: an item's detail. The detail of a held item opens as the inventory's item handler opens it and shows its
+    // name and grade; the lock button asks the game server to lock it and closes the detail; the answer locks the item.
+    [Fact]
+    public void ItemDetailShowsTheItemAndItsLockButtonLocksIt()
+    {
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_LOCK_REQ, 0f);
+            OpenInventoryWithItems();
+            ITEM helm = User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 2);
+
+            UIItemDetailViewManager detail = UIFormManager.Instance.OpenUIForm<UIItemDetailViewManager>("Popup_ItemDetailView", TsLoadRequest.LoadType.None);
+            detail.SetInfo(helm, eEQUIPITEM_POSTYPE.EQUIPITEM_HERMET, eWEAPON_TYPE.CLOSE_RANGED, UIItemDetailViewManager.eWINDOW_STATE.NORMAL);
+
+            Transform panel = ShownPanel(detail);
+            Assert.Equal("[fff4d3]Steel Helm", UIForm.FindControl(panel, "Label_Title").GetComponent<UILabel>().text);
+            Assert.Equal("+4", UIForm.FindControl(panel, "Label_Rank").GetComponent<UILabel>().text);
+
+            UIForm.FindControl(panel, "Btn_Lock").GetComponent<UIButton>().OnClick();
+
+            ReceivedPacket got = server.WaitPacket(5000);
+            Assert.Equal((int)ePACKET_ID.GS_ITEM_LOCK_REQ, got.Type);
+            GS_ITEM_LOCK_REQ req = new GS_ITEM_LOCK_REQ();
+            TKMarshal.DeSerialize(got.Body, 0, req);
+            Assert.Equal(503L, req.i64ItemID);
+            Assert.Equal(1, req.iLock);
+            Assert.False(detail.Visible);
+
+            GS_ITEM_LOCK_ACK ack = new GS_ITEM_LOCK_ACK();
+            ack.i32Result = 0; ack.iLock = 1; ack.i64ItemID = 503; ack.i16PosType = helm.i16PosType; ack.i16ItemPos = 2; ack.i64StateAtb = 2;
+            Answer(ePACKET_ID.GS_ITEM_LOCK_ACK, ack);
+            Assert.True(User.Instance.ItemInventory.GetItemByPosTypeItemPos(helm.i16PosType, 2).IsStateAtb(2));
+            BaseNet_Game.GetInstance().Quit();
+        }
     }
 
     // Dismantle and the lucky roulette show what came in the item-got popup; its OK button closes it and

@@ -61,6 +61,8 @@ public class UIItemDetailViewManager : UIForm
         {
             _itemDetailPopup[i] = new UIItemDetailView();
             _itemDetailPopup[i].SetControls(this);
+            _itemDetailPopup[i].ClickClose = BtnClick_Close;
+            _itemDetailPopup[i].ClickLock = BtnClick_Lock;
             NGUITools.SetActive(_itemDetailPopup[i].GoPanel, false);
         }
 

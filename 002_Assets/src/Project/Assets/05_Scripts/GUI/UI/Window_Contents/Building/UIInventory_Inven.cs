@@ -459,7 +459,7 @@ public class UIInventory_Inven : CMovePanel
 
         m_eTapType = eTAP_TYPE.NORMAL;
         SetButtonFeedback(_btnItemSortNormal, _lbItemSortNormal);
-        BtnClick_ItemSort(eITEM_POSTYPE.NONEQUIP, eItem_Type.NONE);
+        BtnClick_ItemSort(eITEM_POSTYPE.INVEN_NORMAL, eItem_Type.NONE);
     }
 
     public void BtnClick_ItemSortWeapon()
@@ -472,7 +472,7 @@ public class UIInventory_Inven : CMovePanel
         m_eTapType = eTAP_TYPE.WEAPON;
         SetButtonFeedback(_btnItemSortWeapon, _lbItemSortWeapon);
 
-        BtnClick_ItemSort(eITEM_POSTYPE.EQUIP, eItem_Type.Weapon);
+        BtnClick_ItemSort(eITEM_POSTYPE.INVEN_EQUIPMENT, eItem_Type.Weapon);
     }
 
     public void BtnClick_ItemSortHelmet()
@@ -484,7 +484,7 @@ public class UIInventory_Inven : CMovePanel
 
         m_eTapType = eTAP_TYPE.HELMET;
         SetButtonFeedback(_btnItemSortHelmet, _lbItemSortHelmet);
-        BtnClick_ItemSort(eITEM_POSTYPE.EQUIP, eItem_Type.HELMET);
+        BtnClick_ItemSort(eITEM_POSTYPE.INVEN_EQUIPMENT, eItem_Type.HELMET);
     }
 
     public void BtnClick_ItemSortArmor()
@@ -495,7 +495,7 @@ public class UIInventory_Inven : CMovePanel
         }
         m_eTapType = eTAP_TYPE.ARMOR;
         SetButtonFeedback(_btnItemSortArmor, _lbItemSortArmor);
-        BtnClick_ItemSort(eITEM_POSTYPE.EQUIP, eItem_Type.Shield);
+        BtnClick_ItemSort(eITEM_POSTYPE.INVEN_EQUIPMENT, eItem_Type.Shield);
     }
 
     public void BtnClick_ItemSortGlove()
@@ -507,7 +507,7 @@ public class UIInventory_Inven : CMovePanel
 
         m_eTapType = eTAP_TYPE.GLOVE;
         SetButtonFeedback(_btnItemSortGlove, _lbItemSortGlove);
-        BtnClick_ItemSort(eITEM_POSTYPE.EQUIP, eItem_Type.GLOVE);
+        BtnClick_ItemSort(eITEM_POSTYPE.INVEN_EQUIPMENT, eItem_Type.GLOVE);
     }
 
     public void BtnClick_ItemSortBoots()
@@ -518,7 +518,7 @@ public class UIInventory_Inven : CMovePanel
         }
         m_eTapType = eTAP_TYPE.BOOTS;
         SetButtonFeedback(_btnItemSortBoots, _lbItemSortBoots);
-        BtnClick_ItemSort(eITEM_POSTYPE.EQUIP, eItem_Type.BOOTS);
+        BtnClick_ItemSort(eITEM_POSTYPE.INVEN_EQUIPMENT, eItem_Type.BOOTS);
     }
 
     public void BtnClick_ItemSortAccesory()
@@ -530,7 +530,7 @@ public class UIInventory_Inven : CMovePanel
 
         m_eTapType = eTAP_TYPE.ACCESSORY;
         SetButtonFeedback(_btnItemSortAccesory, _lbItemSortAccesory);
-        BtnClick_ItemSort(eITEM_POSTYPE.EQUIP, eItem_Type.Jewelry);
+        BtnClick_ItemSort(eITEM_POSTYPE.INVEN_EQUIPMENT, eItem_Type.Jewelry);
     }
 
     //------------------------------------------------------
@@ -543,7 +543,7 @@ public class UIInventory_Inven : CMovePanel
 
         m_eTapType = eTAP_TYPE.COSTUME;
         SetButtonFeedback(_btnItemSortCostume, _lbItemSortMaterial);
-        BtnClick_ItemSort(eITEM_POSTYPE.COSTUME, eItem_Type.Costume_Production);
+        BtnClick_ItemSort(eITEM_POSTYPE.INVEN_COSTUME, eItem_Type.Costume_Production);
     }
 
     void BtnClick_ItemSort(eITEM_POSTYPE eItemPosType, eItem_Type eItemType, bool bSendPacket = true)
@@ -569,11 +569,11 @@ public class UIInventory_Inven : CMovePanel
         m_ListItem.Clear();
         m_ListSellItems.Clear();
 
-        if (eItemPosType == eITEM_POSTYPE.EQUIP)
+        if (eItemPosType == eITEM_POSTYPE.INVEN_EQUIPMENT)
         {
             User.Instance.ItemInventory.GetItemsByItemPosTypeAndSort(eItemPosType, eItemType, m_ListItem);
         }
-        else if(eItemPosType == eITEM_POSTYPE.COSTUME)
+        else if(eItemPosType == eITEM_POSTYPE.INVEN_COSTUME)
         {
             User.Instance.ItemInventory.GetItemsByItemPosTypeAndSort(eItemPosType, eItemType, m_ListItem);
         }
@@ -810,7 +810,7 @@ public class UIInventory_Inven : CMovePanel
 
         if (_eInventoryMode == eInventoryMode.eItemEquipMode)
         {
-            if (invenItem.Item.i16PosType == (int)eITEM_POSTYPE.NONEQUIP)
+            if (invenItem.Item.i16PosType == (int)eITEM_POSTYPE.INVEN_NORMAL)
             {
                 UISmithyItemDetail uiSmithyItemDetail = UIFormManager.Instance
                                                                      .OpenUIForm<UISmithyItemDetail>(
@@ -921,15 +921,15 @@ public class UIInventory_Inven : CMovePanel
         bool bNew = false;
         if (eItemType == eItem_Type.NONE || eItemType == eItem_Type.MATERIAL)
         {
-            bNew = User.Instance.ItemInventory.IsNewAddItemByItemPosType(eITEM_POSTYPE.NONEQUIP, eItemType);
+            bNew = User.Instance.ItemInventory.IsNewAddItemByItemPosType(eITEM_POSTYPE.INVEN_NORMAL, eItemType);
         }
         else if(eItemType == eItem_Type.Costume_Production)
         {
-            bNew = User.Instance.ItemInventory.IsNewAddItemByItemPosType(eITEM_POSTYPE.COSTUME, eItemType);
+            bNew = User.Instance.ItemInventory.IsNewAddItemByItemPosType(eITEM_POSTYPE.INVEN_COSTUME, eItemType);
         }
         else
         {
-            bNew = User.Instance.ItemInventory.IsNewAddItemByItemPosType(eITEM_POSTYPE.EQUIP, eItemType);
+            bNew = User.Instance.ItemInventory.IsNewAddItemByItemPosType(eITEM_POSTYPE.INVEN_EQUIPMENT, eItemType);
         }
 
         eTAP_TYPE eTapType = GetTapTypeByItemType(eItemType);
