@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using PROTOCOL;
 using PROTOCOL.BASE;
 using PROTOCOL.GAME;
@@ -28,6 +29,22 @@ public class ItemsTests
         BaseNet_Game.GetInstance().Receive(packet.ToArray(), BaseNet.HEADER_SIZE, header);
     }
 
+    // A control prefab as the art holds it: each control field of its script points at its child of that name.
+    static void PrefabWithScript<T>(string path) where T : MonoBehaviour
+    {
+        GameObject prefab = (GameObject)Resources.Load(path);
+        T script = prefab.GetComponent<T>();
+        foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+        {
+            if (!typeof(Component).IsAssignableFrom(f.FieldType) || f.GetValue(script) != null)
+                continue;
+            Component control = prefab.transform.Find(f.Name).GetComponent(f.FieldType);
+            f.SetValue(script, control);
+            if (control is UIToggle)
+                ((UIToggle)control).activeSprite = control.GetComponent<UISprite>();
+        }
+    }
+
     static ITEM_INFO Info(int unique, eItem_Type type)
     {
         ITEM_INFO info = new ITEM_INFO();
@@ -49,9 +66,8 @@ public class ItemsTests
         return held;
     }
 
-    // The items the server sends at login (GS_USER_ITEMS_INFO_NFY): two helmets and boots; the inventory opened
-    // as the lobby's bag button opens it.
-    static UIInventoryBox OpenInventoryWithItems()
+    // The items the server sends at login (GS_USER_ITEMS_INFO_NFY): two helmets and boots in the equipment bag.
+    static void HoldItems()
     {
         User.Instance.ItemInventory.InitInvenInfo();
         Info(20101, eItem_Type.HELMET).strName = "Iron Helm";
@@ -60,6 +76,13 @@ public class ItemsTests
         GS_USER_ITEMS_INFO_NFY nfy = new GS_USER_ITEMS_INFO_NFY();
         nfy.subPacketCnt = 3;
         Answer(ePACKET_ID.GS_USER_ITEMS_INFO_NFY, nfy, Held(501, 20101, 0, 2), Held(502, 20201, 1, 5), Held(503, 20102, 2, 4));
+    }
+
+    // The inventory opened as the lobby's bag button opens it.
+    static UIInventoryBox OpenInventoryWithItems()
+    {
+        HoldItems();
+        PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
         return UIFormManager.Instance.OpenUIForm<UIInventoryBox>("Lobby_Inventory_Full", TsLoadRequest.LoadType.None, "UI Root (2D)");
     }
 
@@ -91,8 +114,8 @@ public class ItemsTests
         return null;
     }
 
-    // Job: an item's detail. The detail of a held item opens as the inventory's item handler opens it and shows its
-    // name and grade; the lock button asks the game server to lock it and closes the detail; the answer locks the item.
+    // Job: an item's detail. An item pressed in the inventory opens its detail with its name and grade; the lock
+    // button asks the game server to lock it and closes the detail; the server's answer locks the held item.
     [Fact]
     public void ItemDetailShowsTheItemAndItsLockButtonLocksIt()
     {
@@ -100,12 +123,11 @@ public class ItemsTests
         {
             Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
             User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_LOCK_REQ, 0f);
-            OpenInventoryWithItems();
-            ITEM helm = User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 2);
+            List<object> shown = InventoryTab(OpenInventoryWithItems(), "Btn_Helmet");
 
-            UIItemDetailViewManager detail = UIFormManager.Instance.OpenUIForm<UIItemDetailViewManager>("Popup_ItemDetailView", TsLoadRequest.LoadType.None);
-            detail.SetInfo(helm, eEQUIPITEM_POSTYPE.EQUIPITEM_HERMET, eWEAPON_TYPE.CLOSE_RANGED, UIItemDetailViewManager.eWINDOW_STATE.NORMAL);
+            ((UIInventory_Item.InventoryItemInfo)shown[0])._UIInventory_Item.BtnClick();
 
+            UIItemDetailViewManager detail = UIFormManager.Instance.FindUIForm<UIItemDetailViewManager>("Popup_ItemDetailView");
             Transform panel = ShownPanel(detail);
             Assert.Equal("[fff4d3]Steel Helm", UIForm.FindControl(panel, "Label_Title").GetComponent<UILabel>().text);
             Assert.Equal("+4", UIForm.FindControl(panel, "Label_Rank").GetComponent<UILabel>().text);
@@ -121,9 +143,53 @@ public class ItemsTests
             Assert.False(detail.Visible);
 
             GS_ITEM_LOCK_ACK ack = new GS_ITEM_LOCK_ACK();
-            ack.i32Result = 0; ack.iLock = 1; ack.i64ItemID = 503; ack.i16PosType = helm.i16PosType; ack.i16ItemPos = 2; ack.i64StateAtb = 2;
+            ack.i32Result = 0; ack.iLock = 1; ack.i64ItemID = 503; ack.i16PosType = req.i16PosType; ack.i16ItemPos = 2; ack.i64StateAtb = 2;
             Answer(ePACKET_ID.GS_ITEM_LOCK_ACK, ack);
-            Assert.True(User.Instance.ItemInventory.GetItemByPosTypeItemPos(helm.i16PosType, 2).IsStateAtb(2));
+            Assert.True(User.Instance.ItemInventory.GetItemByPosTypeItemPos(req.i16PosType, 2).IsStateAtb(2));
+            BaseNet_Game.GetInstance().Quit();
+        }
+    }
+
+    // Job: dismantling. The dismantle form, given an item as the smithy's dismantle button gives it, asks the game
+    // server to dismantle it; the answer takes the item out of the bag, puts the stones got in and closes the form.
+    [Fact]
+    public void DismantleSendsTheItemAndTheAnswerSwapsItForWhatCame()
+    {
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_EQUIP_DECOMPOSITION_REQ, 0f);
+            HoldItems();
+            Info(60012, eItem_Type.NORMAL);
+            PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
+            PrefabWithScript<UIAcquirableItem>("Mobile/UI/Controls/Show_ItemList");
+            UISmithy_Item_Dismantle form = UIFormManager.Instance.GetUIForm<UISmithy_Item_Dismantle>("Smithy_Item_Item_Dismantle", "UI Root (2D)", TsLoadRequest.LoadType.None);
+            form.Open();
+            form.SetDismantleItem(User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 1));
+
+            Control<UIButton>(form, "DLG_Dismantle_Window/Btn_Dismantle_Start").OnClick();
+
+            ReceivedPacket got = server.WaitPacket(5000);
+            Assert.Equal((int)ePACKET_ID.GS_ITEM_EQUIP_DECOMPOSITION_REQ, got.Type);
+            GS_ITEM_EQUIP_DECOMPOSITION_REQ req = new GS_ITEM_EQUIP_DECOMPOSITION_REQ();
+            TKMarshal.DeSerialize(got.Body, 0, req);
+            Assert.Equal(502L, req.i64ItemID);
+
+            GS_ITEM_EQUIP_DECOMPOSITION_ACK ack = new GS_ITEM_EQUIP_DECOMPOSITION_ACK();
+            ack.i32Result = 0;
+            ack._NeedItemData.clItem.i16PosType = req.i16PosType;
+            ack._NeedItemData.clItem.i16ItemPos = req.i16ItemPos;
+            ack._NewItemData[0].clItem = Held(601, 60012, 0, 1).Item;
+            ack._NewItemData[0].clItem.i16PosType = (short)eITEM_POSTYPE.INVEN_NORMAL;
+            ack._NewItemData[0].clItem.i64ItemNum = 3;
+            ack._NewItemData[0].bItemAdd = true;
+            Answer(ePACKET_ID.GS_ITEM_EQUIP_DECOMPOSITION_ACK, ack);
+
+            Assert.False(form.Visible);
+            Assert.Equal(0L, User.Instance.ItemInventory.GetItemByPosTypeItemPos(req.i16PosType, req.i16ItemPos).i64ItemID);
+            ITEM stones = User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_NORMAL, 0);
+            Assert.Equal(60012, stones.i32ItemUnique);
+            Assert.Equal(3L, stones.i64ItemNum);
             BaseNet_Game.GetInstance().Quit();
         }
     }
