@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using PROTOCOL;
 using PROTOCOL.BASE;
 using PROTOCOL.GAME;
@@ -8,6 +9,8 @@ using ServerStandIn;
 using ValtaNix.AuthServer;
 using ValtaNix.AuthServer.PROTOCOL;
 using ValtaNix.Net.Serialization;
+using PROTOCOL.BATTLE;
+using PROTOCOL.BATTLE.ID;
 using Xunit;
 
 [Collection("network")]
@@ -171,6 +174,128 @@ public class ProtocolTests
             Assert.Equal(1, handler.ServerInfo.Value.worldListCount);
             Assert.Equal("1,Blue", handler.ServerInfo.Value.worldList);
             connector.Stop();
+        }
+    }
+
+    // what the server sent, read by the connection's frame step (GameMain.Update) until one packet is dispatched
+    static int ReceiveOne(BaseNet net)
+    {
+        for (int i = 0; i < 500; i++)
+        {
+            int n = net.Update();
+            if (n > 0)
+                return n;
+            System.Threading.Thread.Sleep(5);
+        }
+        return 0;
+    }
+
+    // every receive handler of the game and battle server is joined to a packet id of its name, the name
+    // that the receive path dispatches by
+    [Fact]
+    public void EveryReceiveHandlerIsJoinedToItsPacketId()
+    {
+        System.Collections.Generic.List<string> missing = new System.Collections.Generic.List<string>();
+        System.Reflection.Assembly game = typeof(BaseNet).Assembly;
+        foreach (Type[] pair in new[] { new[] { game.GetType("PROTOCOL.NrReceiveGame"), typeof(ePACKET_ID) }, new[] { game.GetType("PROTOCOL.NrReceiveBattle"), typeof(eBATTLE_PACKET_ID) } })
+        {
+            foreach (System.Reflection.MethodInfo m in pair[0].GetMethods(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.DeclaredOnly))
+            {
+                System.Reflection.ParameterInfo[] p = m.GetParameters();
+                if (p.Length == 2 && p[0].ParameterType == typeof(byte[]) && p[1].ParameterType == typeof(int) && !Enum.IsDefined(pair[1], m.Name))
+                    missing.Add(m.Name);
+            }
+        }
+        Assert.Empty(missing);
+    }
+
+    // job: a game server packet received goes through the receive path to its handler, which sets the
+    // player's money, hearts and action power from the server's answer
+    [Fact]
+    public void GamePacketReceivedReachesItsHandlerAndSetsThePlayersData()
+    {
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            GS_ACTIONPOWER_ADD_ACK ack = new GS_ACTIONPOWER_ADD_ACK();
+            ack.OnAcquire();
+            ack.i32Result = 0;
+            ack.i64DecMoney = 100;
+            ack.i64AfterMoney = 4900;
+            ack.i64DecHearts = 5;
+            ack.i64AfterHearts = 45;
+            ack._ActionPower.byActionPowerType = (byte)Teldetec.COMMON.eACTIONPOWER_TYPE.RAID;
+            ack._ActionPower.i32ActionPower = 12;
+
+            server.Send((int)ePACKET_ID.GS_ACTIONPOWER_ADD_ACK, TKMarshal.Serialize(ack));
+
+            Assert.Equal(1, ReceiveOne(BaseNet_Game.GetInstance()));
+            Assert.Equal(4900L, User.Instance.Money());
+            Assert.Equal(45L, User.Instance.Hearts);
+            Assert.Equal(12, User.Instance.GetActionPower(Teldetec.COMMON.eACTIONPOWER_TYPE.RAID));
+            BaseNet_Game.GetInstance().Quit();
+            User.Instance.SetMoney(0, false);
+            User.Instance.SetHearts(0, false);
+        }
+    }
+
+    // job: a battle server packet received goes to its handler: on the server's connect notice the client
+    // keeps the keys and asks to join the raid it was going to
+    [Fact]
+    public void BattleConnectNoticeReachesItsHandlerWhichJoinsTheRaid()
+    {
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Battle.GetInstance().ConnectBattleServer(server.Address, server.Port));
+            User.Instance._ConnectBattleServer = User.eConnectBattleServer.eRaidBattleServer;
+            User.Instance.RaidUnique = 3003;
+            BS_GAME_SERVER_CONNECT_NFY nfy = new BS_GAME_SERVER_CONNECT_NFY();
+            nfy.byKey1_recv = 17;
+            nfy.byKey2_recv = 29;
+
+            server.Send((int)eBATTLE_PACKET_ID.BS_GAME_SERVER_CONNECT_NFY, TKMarshal.Serialize(nfy));
+
+            Assert.Equal(1, ReceiveOne(BaseNet_Battle.GetInstance()));
+            ReceivedPacket got = server.WaitPacket(Wait);
+            Assert.NotNull(got);
+            Assert.Equal((int)eBATTLE_PACKET_ID.BS_BATTLE_GAME_SERVER_CONNECT_RAID_REQ, got.Type);
+            BS_BATTLE_GAME_SERVER_CONNECT_RAID_REQ req = new BS_BATTLE_GAME_SERVER_CONNECT_RAID_REQ();
+            TKMarshal.DeSerialize(got.Body, 0, req);
+            Assert.Equal(3003L, req.RaidUnique);
+            Assert.Equal(17, SendBattlePacket.GetInstance().Key1);
+            Assert.Equal(User.eConnectBattleServer.eNONE, User.Instance._ConnectBattleServer);
+            foundation.NrTSingleton<Net_BattleCheck>.Instance.NetCheckSTOP();
+            BaseNet_Battle.GetInstance().Quit();
+            User.Instance.RaidUnique = 0;
+        }
+    }
+
+    // job: the packet log (NrPacketInspector): the receive path logs the name of each packet received and
+    // keeps the last ten; a refused answer (result not 0) leaves the player's money as it was
+    [Fact]
+    public void PacketLogKeepsTheLastTenPacketsReceived()
+    {
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            User.Instance.SetMoney(700, false);
+            GS_ACTIONPOWER_ADD_ACK refused = new GS_ACTIONPOWER_ADD_ACK();
+            refused.OnAcquire();
+            refused.i64DecMoney = 100;
+            refused.i64AfterMoney = 600;
+            server.Send((int)ePACKET_ID.GS_ACTIONPOWER_ADD_ACK, TKMarshal.Serialize(refused));
+            for (int i = 0; i < 10; i++)
+                server.Send((int)ePACKET_ID.GS_CHAT_NFY, TKMarshal.Serialize(ChatNfy("gm", "notice " + i)));
+
+            int received = 0;
+            for (int i = 0; i < 500 && received < 11; i++)
+                received += ReceiveOne(BaseNet_Game.GetInstance());
+
+            Assert.Equal(11, received);
+            Assert.Equal(700L, User.Instance.Money());
+            Assert.Equal(Enumerable.Repeat("GS_CHAT_NFY", 10), foundation.NrTSingleton<NrPacketInspector>.Instance.GetQueue());
+            BaseNet_Game.GetInstance().Quit();
+            User.Instance.SetMoney(0, false);
         }
     }
 }
