@@ -1,7 +1,12 @@
 using PROTOCOL;
 using PROTOCOL.GAME;
+using PROTOCOL.GAME.ID;
+using ServerStandIn;
+using Teldetec.COMMON;
+using UnityEngine;
 using Xunit;
 
+[Collection("network")]
 public class GuildTests
 {
     // the server's answer as the receive path reads it: serialized, then DeserializePacket
@@ -178,5 +183,144 @@ public class GuildTests
         UIForm.FindControl(form.transform, "Btn_OK").GetComponent<UIButton>().OnClick();
 
         Assert.False(form.Visible);
+    }
+
+    const int Wait = 5000;
+
+    static T Control<T>(UIForm form, string path) where T : Component
+    {
+        return UIForm.FindControl(form.transform, path).GetComponent<T>();
+    }
+
+    static void Constants(params object[] typeValue)
+    {
+        TableCommon_Constant constants = TableCommon_Constant.Instance;
+        constants.Initialize();
+        for (int i = 0; i < typeValue.Length; i += 2)
+        {
+            COMMON_CONSTANT_DATA data = new COMMON_CONSTANT_DATA();
+            data.i16CommonConstantType = (short)(eCommonConstantType)typeValue[i];
+            data.fValue = (float)typeValue[i + 1];
+            constants.AddData(data);
+        }
+    }
+
+    // the game server's answer, handed to the client's receive path by the connection's own Update
+    static void Answer(GameServer server, ePACKET_ID id, object ack)
+    {
+        server.Send((int)id, TKMarshal.Serialize(ack));
+        for (int i = 0; i < 500 && BaseNet_Game.GetInstance().Update() == 0; i++)
+            System.Threading.Thread.Sleep(2);
+    }
+
+    static T Request<T>(GameServer server, ePACKET_ID id) where T : new()
+    {
+        ReceivedPacket got = server.WaitPacket(Wait);
+        Assert.NotNull(got);
+        Assert.Equal((int)id, got.Type);
+        T req = new T();
+        TKMarshal.DeSerialize(got.Body, 0, req);
+        return req;
+    }
+
+    // job: making a guild. Without a guild the info form opens on its create side and asks for the recommended
+    // guilds; the create button first asks for a symbol, then confirms, and sends the name; the server's answer
+    // makes the user the guild's member and closes the form.
+    [Fact]
+    public void GuildInfoFormMakesAGuildThroughItsCreateButton()
+    {
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            User.Instance.SetGuildID(0);
+            User.Instance.GuildInfo.Init();
+            User.Instance.SetSendPacket(ePACKET_ID.GS_GUILD_RECOMMAND_INFO_REQ, 0f);
+            User.Instance.SetSendPacket(ePACKET_ID.GS_GUILD_CREATE_REQ, 0f);
+            Constants(eCommonConstantType.MIN_GUILD_MAKE_LEVEL, 10f, eCommonConstantType.GUILD_MAKE_GOLD, 0f);
+            User.Instance.HerosInvetory.GetLeaderHeroInfo().SetLevel(10);
+
+            UIGuildInfo_Window form = UIFormManager.Instance.OpenUIForm<UIGuildInfo_Window>("GuildInfo_Window");
+            Assert.Equal(UIGuildInfo_Window.eSTATE.CREATE, form.GetState);
+            Assert.True(UIForm.FindControl(form.transform, "Left_Window_GuildCreate").gameObject.activeSelf);
+            Request<GS_GUILD_RECOMMAND_INFO_REQ>(server, ePACKET_ID.GS_GUILD_RECOMMAND_INFO_REQ);
+
+            Transform create = UIForm.FindControl(form.transform, "Left_Window_GuildCreate");
+            UIForm.FindControl(create, "GuildName_Slot").GetComponent<UIInput>().value = "Knights";
+            UIButton createButton = UIForm.FindControl(create, "Btn_GuildCreate").GetComponent<UIButton>();
+            Assert.False(createButton.isEnabled);
+            PlayerLoop.RunFrames(35);
+            createButton.OnClick();
+            Assert.True(UIFormManager.Instance.FindUIForm<UIGuild_SelectSymbol>("Guild_Select_Pattern").Visible);
+            createButton.OnClick();
+            Control<UIButton>(UIFormManager.Instance.FindUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX), "ButtonOK").OnClick();
+
+            GS_GUILD_CREATE_REQ req = Request<GS_GUILD_CREATE_REQ>(server, ePACKET_ID.GS_GUILD_CREATE_REQ);
+            Assert.Equal("Knights", TKMarshal.NEWString(req.strGuildName));
+
+            GS_GUILD_CREATE_ACK ack = new GS_GUILD_CREATE_ACK();
+            ack.OnAcquire();
+            ack.i32Result = (int)eRESULT.R_OK;
+            ack._GuildBaseInfo.i64GuildID = 501;
+            TKMarshal.StringChar("Knights", ref ack._GuildBaseInfo.strGuildName);
+            ack._GuildMemberInfo = Member(User.Instance.UserID, "Me", 3);
+            Answer(server, ePACKET_ID.GS_GUILD_CREATE_ACK, ack);
+
+            Assert.Equal(501L, User.Instance.GetGuildID());
+            Assert.Equal("Knights", User.Instance.GuildInfo.GetGuildName());
+            Assert.False(form.Visible);
+            BaseNet_Game.GetInstance().Quit();
+        }
+    }
+
+    // the user (id 20) in guild 501 under the master (id 10), as GS_GUILD_INFO_ACK leaves it
+    static void InGuild(byte myGrade)
+    {
+        User.Instance.UserID = 20;
+        User.Instance.SetGuildID(501);
+        cl_GuildBaseInfo baseInfo = new cl_GuildBaseInfo();
+        baseInfo.OnAcquire();
+        baseInfo.i64GuildID = 501;
+        TKMarshal.StringChar("Knights", ref baseInfo.strGuildName);
+        cl_GuildMemberInfo[] members = new cl_GuildMemberInfo[30];
+        for (int i = 0; i < 30; i++) members[i] = Member(0, "", 0);
+        members[0] = Member(10, "Master", 3);
+        members[1] = Member(20, "Me", myGrade);
+        User.Instance.GuildInfo.Init();
+        User.Instance.GuildInfo.AddInfo(baseInfo, members);
+    }
+
+    // job: leaving a guild. A member's leave button on the info form confirms and asks the server to take the
+    // user out; the server's answer leaves the user without a guild and closes the form.
+    [Fact]
+    public void GuildInfoFormLeavesTheGuildThroughItsLeaveButton()
+    {
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            InGuild(1);
+            User.Instance.SetSendPacket(ePACKET_ID.GS_GUILD_MEMBER_DELETE_REQ, 0f);
+            Constants();
+
+            UIGuildInfo_Window form = UIFormManager.Instance.OpenUIForm<UIGuildInfo_Window>("GuildInfo_Window");
+            Assert.Equal(UIGuildInfo_Window.eSTATE.JOIN, form.GetState);
+            Transform myGuild = UIForm.FindControl(form.transform, "Left_Window_MyGuild");
+            Assert.Equal("Knights", UIForm.FindControl(myGuild, "Label_GuildCreate").GetComponent<UILabel>().text);
+            PlayerLoop.RunFrames(35);
+            UIForm.FindControl(myGuild, "Btn_GuildCreate").GetComponent<UIButton>().OnClick();
+            Control<UIButton>(UIFormManager.Instance.FindUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX), "ButtonOK").OnClick();
+
+            Assert.Equal(20L, Request<GS_GUILD_MEMBER_DELETE_REQ>(server, ePACKET_ID.GS_GUILD_MEMBER_DELETE_REQ).i64TargetUserID);
+
+            GS_GUILD_MEMBER_DELETE_ACK ack = new GS_GUILD_MEMBER_DELETE_ACK();
+            ack.i32Result = (int)eRESULT.R_OK;
+            ack.i64UserID = 20;
+            ack.i64TargetUserID = 20;
+            Answer(server, ePACKET_ID.GS_GUILD_MEMBER_DELETE_ACK, ack);
+
+            Assert.Equal(0L, User.Instance.GetGuildID());
+            Assert.Null(User.Instance.GuildInfo.GetGuildMemberInfoByUserID(20));
+            Assert.False(form.Visible);
+            BaseNet_Game.GetInstance().Quit();
+        }
     }
 }

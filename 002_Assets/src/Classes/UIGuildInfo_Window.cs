@@ -359,8 +359,8 @@ public class UIGuildInfo_Window : UIForm
         }
         SetStateInfo(eState);
         m_strText = TableText.Instance.GetTextByInterface("486");
-        m_strText = m_strText.Replace("@MinLevel@", TableCommon_Constant.Instance.Get_CommonConstantInfo(eCommonConstantType.eCommonConstant_GuildCreateCondition_Lv).Value.ToString());
-        m_strText = m_strText.Replace("@Money@", TableCommon_Constant.Instance.Get_CommonConstantInfo(eCommonConstantType.eCommonConstant_GuildCreateCondition_Gold).Value.ToString());
+        m_strText = m_strText.Replace("@MinLevel@", TableCommon_Constant.Instance.Get_CommonConstantInfo(eCommonConstantType.MIN_GUILD_MAKE_LEVEL).Value.ToString());
+        m_strText = m_strText.Replace("@Money@", TableCommon_Constant.Instance.Get_CommonConstantInfo(eCommonConstantType.GUILD_MAKE_GOLD).Value.ToString());
 
         m_lbGuildCreateInfo.text = m_strText;
 
@@ -374,7 +374,7 @@ public class UIGuildInfo_Window : UIForm
         SetGuildManage(User.Instance.GuildInfo.GetGuildID());
 
         m_bGuildMark = false;
-        UIHeroManagement_HeroInfo pui = UIFormManager.Instance.GetUIForm<UIHeroManagement_HeroInfo>("HeroDetailInfo_dlg_4");
+        UIHeroManagement_HeroInfo pui = UIFormManager.Instance.FindUIForm<UIHeroManagement_HeroInfo>("HeroDetailInfo_dlg_4");
         if (pui != null)
         {
             pui.TeamOutButtonShow(eBattleRoomType.BRT_PVE);
@@ -450,15 +450,15 @@ public class UIGuildInfo_Window : UIForm
             return;
         }
 
-        if (User.Instance.GetLeaderLevel() < TableCommon_Constant.Instance.Get_CommonConstantInfo(eCommonConstantType.eCommonConstant_GuildCreateCondition_Lv).Value)
+        if (User.Instance.GetLeaderLevel() < TableCommon_Constant.Instance.Get_CommonConstantInfo(eCommonConstantType.MIN_GUILD_MAKE_LEVEL).Value)
         {
             string strText = TableText.Instance.GetTextByNotify("117");
-            strText = strText.Replace("@MinLevel@", TableCommon_Constant.Instance.Get_CommonConstantInfo(eCommonConstantType.eCommonConstant_GuildCreateCondition_Lv).Value.ToString());
+            strText = strText.Replace("@MinLevel@", TableCommon_Constant.Instance.Get_CommonConstantInfo(eCommonConstantType.MIN_GUILD_MAKE_LEVEL).Value.ToString());
             UIFormManager.Instance.OpenNotify(strText, 2.5f, 0f);
             return;
         }
 
-        if (User.Instance.Money() < TableCommon_Constant.Instance.Get_CommonConstantInfo(eCommonConstantType.eCommonConstant_GuildCreateCondition_Gold).Value)
+        if (User.Instance.Money() < TableCommon_Constant.Instance.Get_CommonConstantInfo(eCommonConstantType.GUILD_MAKE_GOLD).Value)
         {
             User.Instance.OpenMessageBox_ForEnterShop(eSTORE_TAP.eSTORE_COIN);
             return;

@@ -121,7 +121,7 @@ public class UIGuild_SelectSymbol : UIForm
         m_Symbol = Teldetec.Memory.ResourceCache.LoadFromResources( "Mobile/UI/Controls/GuildMarkSlot" ) as GameObject;
         m_Color  = Teldetec.Memory.ResourceCache.LoadFromResources( "Mobile/UI/Controls/GuildColor"    ) as GameObject;
 
-        m_nCost  = foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType( Teldetec.COMMON.eCommonConstantType.GUILD_MARK_CHANGE_PRICE );
+        m_nCost  = foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType( Teldetec.COMMON.eCommonConstantType.GUILD_PATTERN_COST );
 
         base.Init();
     }

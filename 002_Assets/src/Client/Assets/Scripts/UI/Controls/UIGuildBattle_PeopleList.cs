@@ -44,20 +44,20 @@ public class UIGuildBattle_PeopleList : UIForm
         BindControl<UIButton> (ref _btnOpenFilter, "Btn_Order");
         BindControl<UIButton> (_trFilterOption, ref _btnCloseFilter, "Sprite_Slot", 0);
 
-        BindControl<UIButton> (ref _btnSortFilter[(int)eFILTER_SORT_OPTION.Health], "Btn_Life");
-        BindControl<UIButton> (ref _btnSortFilter[(int)eFILTER_SORT_OPTION.MagicDefence], "Btn_MagicDefence");
-        BindControl<UIButton> (ref _btnSortFilter[(int)eFILTER_SORT_OPTION.Defence], "Btn_Defence");
-        BindControl<UIButton> (ref _btnSortFilter[(int)eFILTER_SORT_OPTION.Attack], "Btn_Attack");
-        BindControl<UIButton> (ref _btnSortFilter[(int)eFILTER_SORT_OPTION.FightingPower], "Btn_FightingPower");
+        BindControl<UIButton> (ref _btnSortFilter[(int)eFILTER_SORT_OPTION.HEALTH_POINT], "Btn_Life");
+        BindControl<UIButton> (ref _btnSortFilter[(int)eFILTER_SORT_OPTION.DIFFENSE_MAGIC], "Btn_MagicDefence");
+        BindControl<UIButton> (ref _btnSortFilter[(int)eFILTER_SORT_OPTION.DIFFENSE_PHYSICAL], "Btn_Defence");
+        BindControl<UIButton> (ref _btnSortFilter[(int)eFILTER_SORT_OPTION.ATTACK_POINT], "Btn_Attack");
+        BindControl<UIButton> (ref _btnSortFilter[(int)eFILTER_SORT_OPTION.FIGHT_POWER], "Btn_FightingPower");
         BindControl<UIButton> (ref _btnSortFilter[(int)eFILTER_SORT_OPTION.LEVEL], "Btn_Level");
         BindControl<UIButton> (ref _btnSortFilter[(int)eFILTER_SORT_OPTION.GRADE], "Btn_Grade");
         BindControl<UIButton> (ref _btnSortFilter[(int)eFILTER_SORT_OPTION.RARITY], "Btn_Rarity");
 
-        BindControl<UIToggle> (ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.Health], "Btn_Life");
-        BindControl<UIToggle> (ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.MagicDefence], "Btn_MagicDefence");
-        BindControl<UIToggle> (ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.Defence], "Btn_Defence");
-        BindControl<UIToggle> (ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.Attack], "Btn_Attack");
-        BindControl<UIToggle> (ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.FightingPower], "Btn_FightingPower");
+        BindControl<UIToggle> (ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.HEALTH_POINT], "Btn_Life");
+        BindControl<UIToggle> (ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.DIFFENSE_MAGIC], "Btn_MagicDefence");
+        BindControl<UIToggle> (ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.DIFFENSE_PHYSICAL], "Btn_Defence");
+        BindControl<UIToggle> (ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.ATTACK_POINT], "Btn_Attack");
+        BindControl<UIToggle> (ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.FIGHT_POWER], "Btn_FightingPower");
         BindControl<UIToggle> (ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.LEVEL], "Btn_Level");
         BindControl<UIToggle> (ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.GRADE], "Btn_Grade");
         BindControl<UIToggle> (ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.RARITY], "Btn_Rarity");
@@ -75,11 +75,11 @@ public class UIGuildBattle_PeopleList : UIForm
         BindEvent (_btnSortWay, _onSortWay);
         BindEvent (_btnOpenFilter, _onOpenFilter);
         BindEvent (_btnCloseFilter, _onCloseFilter);
-        BindEvent(_btnSortFilter[(int)eFILTER_SORT_OPTION.Health], _onSortFilter_HealthPoint);
-        BindEvent(_btnSortFilter[(int)eFILTER_SORT_OPTION.MagicDefence], _onSortFilter_DiffenseMagic);
-        BindEvent(_btnSortFilter[(int)eFILTER_SORT_OPTION.Defence], _onSortFilter_DiffensePhysical);
-        BindEvent(_btnSortFilter[(int)eFILTER_SORT_OPTION.Attack], _onSortFilter_AttackPoint);
-        BindEvent(_btnSortFilter[(int)eFILTER_SORT_OPTION.FightingPower], _onSortFilter_FightPower);
+        BindEvent(_btnSortFilter[(int)eFILTER_SORT_OPTION.HEALTH_POINT], _onSortFilter_HealthPoint);
+        BindEvent(_btnSortFilter[(int)eFILTER_SORT_OPTION.DIFFENSE_MAGIC], _onSortFilter_DiffenseMagic);
+        BindEvent(_btnSortFilter[(int)eFILTER_SORT_OPTION.DIFFENSE_PHYSICAL], _onSortFilter_DiffensePhysical);
+        BindEvent(_btnSortFilter[(int)eFILTER_SORT_OPTION.ATTACK_POINT], _onSortFilter_AttackPoint);
+        BindEvent(_btnSortFilter[(int)eFILTER_SORT_OPTION.FIGHT_POWER], _onSortFilter_FightPower);
         BindEvent(_btnSortFilter[(int)eFILTER_SORT_OPTION.LEVEL], _onSortFilter_Level);
         BindEvent(_btnSortFilter[(int)eFILTER_SORT_OPTION.GRADE], _onSortFilter_Grade);
         BindEvent (_btnSortFilter[(int)eFILTER_SORT_OPTION.RARITY], _onSortFilter_Rarity);
@@ -453,15 +453,15 @@ public class UIGuildBattle_PeopleList : UIForm
 
     void _onSortStart(eSORT_WAY eSortWay, eFILTER_SORT_OPTION eFilterOption)
     {
-        if (eFilterOption == eFILTER_SORT_OPTION.Health)
+        if (eFilterOption == eFILTER_SORT_OPTION.HEALTH_POINT)
             _grGuildPeopleList._dataManager._TotalDataList.Sort(MelreLix.SortUtility.SortByHeroInfoLife);
-        else if(eFilterOption == eFILTER_SORT_OPTION.MagicDefence)
+        else if(eFilterOption == eFILTER_SORT_OPTION.DIFFENSE_MAGIC)
             _grGuildPeopleList._dataManager._TotalDataList.Sort(MelreLix.SortUtility.SortByHeroInfoMagicDef);
-        else if(eFilterOption == eFILTER_SORT_OPTION.Defence)
+        else if(eFilterOption == eFILTER_SORT_OPTION.DIFFENSE_PHYSICAL)
             _grGuildPeopleList._dataManager._TotalDataList.Sort(MelreLix.SortUtility.SortByHeroInfoDefence);
-        else if(eFilterOption == eFILTER_SORT_OPTION.Attack)
+        else if(eFilterOption == eFILTER_SORT_OPTION.ATTACK_POINT)
             _grGuildPeopleList._dataManager._TotalDataList.Sort(MelreLix.SortUtility.SortByHeroInfoAttack);
-        else if (eFilterOption == eFILTER_SORT_OPTION.FightingPower)
+        else if (eFilterOption == eFILTER_SORT_OPTION.FIGHT_POWER)
             _grGuildPeopleList._dataManager._TotalDataList.Sort(MelreLix.SortUtility.SortByHeroInfoFightPower);
         else if (eFilterOption == eFILTER_SORT_OPTION.LEVEL)
             _grGuildPeopleList._dataManager._TotalDataList.Sort(MelreLix.SortUtility.SortByHeroInfoLevel);
@@ -506,7 +506,7 @@ public class UIGuildBattle_PeopleList : UIForm
 	public void OpenInitializeFilter()
 	{
         _eSortWay = User.Instance.GetHeroSortWayOption("HeroSortGuildBattle");
-        _eFilterOption = eFILTER_SORT_OPTION.MaxValue;
+        _eFilterOption = eFILTER_SORT_OPTION.MAX;
         eFILTER_SORT_OPTION eFilterOption = User.Instance.GetHeroFilterSortOption("HeroSortGuildBattle");
 
 		_onSort(_eSortWay, eFilterOption);	
@@ -532,27 +532,27 @@ public class UIGuildBattle_PeopleList : UIForm
 
     void _onSortFilter_HealthPoint()
     {
-        _onSort(_eSortWay, eFILTER_SORT_OPTION.Health);
+        _onSort(_eSortWay, eFILTER_SORT_OPTION.HEALTH_POINT);
     }
 
     void _onSortFilter_DiffenseMagic()
     {
-        _onSort(_eSortWay, eFILTER_SORT_OPTION.MagicDefence);
+        _onSort(_eSortWay, eFILTER_SORT_OPTION.DIFFENSE_MAGIC);
     }
 
     void _onSortFilter_DiffensePhysical()
     {
-        _onSort(_eSortWay, eFILTER_SORT_OPTION.Defence);
+        _onSort(_eSortWay, eFILTER_SORT_OPTION.DIFFENSE_PHYSICAL);
     }
 
     void _onSortFilter_AttackPoint()
     {
-        _onSort(_eSortWay, eFILTER_SORT_OPTION.Attack);
+        _onSort(_eSortWay, eFILTER_SORT_OPTION.ATTACK_POINT);
     }
 
     void _onSortFilter_FightPower()
     {
-        _onSort(_eSortWay, eFILTER_SORT_OPTION.FightingPower);
+        _onSort(_eSortWay, eFILTER_SORT_OPTION.FIGHT_POWER);
     }
 
     void _onSortFilter_Level()
