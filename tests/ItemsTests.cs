@@ -194,6 +194,38 @@ public class ItemsTests
         }
     }
 
+    // Job: the lucky roulette. The inn makes the roulette and its item-got popup; the server's answer to a spin
+    // puts the item won in the bag and sets the wheel going; when it stops the popup shows what came.
+    [Fact]
+    public void RouletteAnswerPutsTheItemWonInTheBagAndSpinsTheWheel()
+    {
+        User.Instance.ItemInventory.InitInvenInfo();
+        Info(50002, eItem_Type.NORMAL);
+        UIFormManager.Instance.GetUIForm<UIIndoorInn>("Lobby_InDoor_Inn", "UI Root (2D)", TsLoadRequest.LoadType.None);
+        UILuckyRoulette roulette = UIFormManager.Instance.FindUIForm<UILuckyRoulette>("Inn_LuckyRoulette");
+        UILuckyRoulette_ItemGet itemGet = UIFormManager.Instance.FindUIForm<UILuckyRoulette_ItemGet>("Inn_LuckyRoulette_ItemGet");
+        itemGet.Close();
+
+        GS_ROULETTE_PLAY_ACK ack = new GS_ROULETTE_PLAY_ACK();
+        ack.i32Result = 0;
+        ack.i16SlotIdx = 3;
+        ack.clItemData.clItem = Held(701, 50002, 0, 1).Item;
+        ack.clItemData.clItem.i16PosType = (short)eITEM_POSTYPE.INVEN_NORMAL;
+        ack.clItemData.clItem.i64ItemNum = 2;
+        ack.clItemData.bItemAdd = true;
+        Answer(ePACKET_ID.GS_ROULETTE_PLAY_ACK, ack);
+
+        Assert.Equal(2L, User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_NORMAL, 0).i64ItemNum);
+        Assert.True(UIForm.FindControl(roulette.transform, "Sprite_Roulette").GetComponent<UIRoulette>().IsActionRoulette());
+        Assert.False(itemGet.Visible);
+
+        // the wheel's stop (its slowing reads constants the table cannot hold yet) opens the popup with the count got
+        roulette.OpenRouletteItemGet();
+        Assert.True(itemGet.Visible);
+        Assert.Equal(50002, itemGet.ItemData.clItem.i32ItemUnique);
+        Assert.Equal("x2", Control<UILabel>(itemGet, "Label_ItemNum").text);
+    }
+
     // Dismantle and the lucky roulette show what came in the item-got popup; its OK button closes it and
     // tells the form that opened it, once.
     [Fact]

@@ -230,7 +230,7 @@ namespace PROTOCOL
 
             UIIndoorInn uiIndoorInn = UIFormManager.Instance.FindUIForm<UIIndoorInn>("Lobby_InDoor_Inn");
 
-            if (packetData.i32Result == (int)eRESULT.SUCC)
+            if (packetData.i32Result == (int)eRESULT.R_OK)
             {
                 User.Instance.SetFriendshipPoint(packetData.i16FriendshipPoint_Result);
                 long itemCount = User.Instance.GetItemNum(packetData.clItemData.clItem.i32ItemUnique);
