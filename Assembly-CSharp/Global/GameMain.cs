@@ -29,6 +29,7 @@ public class GameMain : MonoBehaviour
 	void Update()
 	{
 		// what the servers sent goes to the receive handlers before the stage runs its frame
+		PROTOCOL.BaseNet_Auth.GetInstance().Update();
 		PROTOCOL.BaseNet_Game.GetInstance().Update();
 		PROTOCOL.BaseNet_Battle.GetInstance().Update();
 		foundation.NrTSingleton<NrUpdaeProcessor>.Instance.Update();

@@ -64,6 +64,8 @@ namespace UnityEngine
         internal static Object Placeholder(string path, Type type)
         {
             string name = path.Substring(path.LastIndexOf('/') + 1);
+            // Untyped, an asset is what its file holds: the sound folders hold audio clips, the rest prefabs.
+            if (type == typeof(Object) && path.StartsWith("sound/", StringComparison.OrdinalIgnoreCase)) type = typeof(AudioClip);
             if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
                 GameObject go = GameObject.CreatePlaceholder(name);

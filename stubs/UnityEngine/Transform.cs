@@ -40,7 +40,13 @@ namespace UnityEngine
 
         public Transform root { get { Transform t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
         public int childCount { get { return m_Children.Count; } }
-        public Transform GetChild(int index) { return m_Children[index]; }
+        public Transform GetChild(int index)
+        {
+            // A blank placeholder holds whatever children its callers count on: they are made blank on demand.
+            while (m_GameObject != null && m_GameObject.m_Placeholder && index >= m_Children.Count)
+                CreatePlaceholderChild(m_GameObject.m_Name + " (" + m_Children.Count + ")");
+            return m_Children[index];
+        }
         public IEnumerator GetEnumerator() { return new List<Transform>(m_Children).GetEnumerator(); }
         public int GetChildCount() { return m_Children.Count; }
 

@@ -18,7 +18,13 @@ public partial class UIInput : MonoBehaviour
 
 	public static UIInput current;
 
-	public UILabel label;
+	UILabel mLabel;
+	// As NGUI's UIInput.Init does: with none set, the input shows its text on the label under it.
+	public UILabel label
+	{
+		get { if (mLabel == null) mLabel = GetComponentInChildren<UILabel>(); return mLabel; }
+		set { mLabel = value; }
+	}
 	public KeyboardType keyboardType = KeyboardType.Default;
 	public int characterLimit = 0;
 	public Color activeTextColor = Color.white;
