@@ -226,6 +226,31 @@ public class ItemsTests
         Assert.Equal("x2", Control<UILabel>(itemGet, "Label_ItemNum").text);
     }
 
+    // Job: runes composed. The server's answer to a compose (the rune screen open) takes the runes used, adds the
+    // rune made and sets the gold left.
+    [Fact]
+    public void RuneComposeAnswerTakesTheRunesUsedAndAddsTheRuneMade()
+    {
+        CRuneInventory runes = User.Instance.RuneInventory;
+        runes.DecRuneInveNum(7101, 0);
+        runes.AddRuneInveNum(7001, COMMON_Type.eRUNETYPE.RUNETYPE_ATTACK, 5);
+        UIFormManager.Instance.GetUIForm<UIRuneManager>("Summoner_RuneInfo_dlg", "UI Root (2D)", TsLoadRequest.LoadType.None);
+
+        GS_RUNE_COMPOSE_ACK ack = new GS_RUNE_COMPOSE_ACK();
+        ack.i32Result = 0;
+        ack.i64AfterMoney = 800;
+        ack.i32RuneUnique[0] = 7001;
+        ack.i32AfterRuneNum[0] = 2;
+        ack.eNewRuneType = COMMON_Type.eRUNETYPE.RUNETYPE_ATTACK;
+        ack.i32NewRuneUnique = 7101;
+        ack.i32AfterNewRuneNum = 1;
+        Answer(ePACKET_ID.GS_RUNE_COMPOSE_ACK, ack);
+
+        Assert.Equal(2, runes.GetRuneInvenNum(7001));
+        Assert.Equal(1, runes.GetRuneInvenNum(7101));
+        Assert.Equal(800L, User.Instance.Money());
+    }
+
     // Dismantle and the lucky roulette show what came in the item-got popup; its OK button closes it and
     // tells the form that opened it, once.
     [Fact]
