@@ -213,11 +213,13 @@ public class GuildTests
             System.Threading.Thread.Sleep(2);
     }
 
+    // the next request of that kind that reached the game server (the guild lists the form asks for on the way pass by)
     static T Request<T>(GameServer server, ePACKET_ID id) where T : new()
     {
         ReceivedPacket got = server.WaitPacket(Wait);
+        while (got != null && got.Type != (int)id)
+            got = server.WaitPacket(Wait);
         Assert.NotNull(got);
-        Assert.Equal((int)id, got.Type);
         T req = new T();
         TKMarshal.DeSerialize(got.Body, 0, req);
         return req;
@@ -320,6 +322,91 @@ public class GuildTests
             Assert.Equal(0L, User.Instance.GetGuildID());
             Assert.Null(User.Instance.GuildInfo.GetGuildMemberInfoByUserID(20));
             Assert.False(form.Visible);
+            BaseNet_Game.GetInstance().Quit();
+        }
+    }
+
+    // job: joining a guild. The server's detail of another guild shows it on the info form; its join button sends
+    // the application; the server's answer that the user joined adds the user to the guild and closes the form.
+    [Fact]
+    public void GuildInfoFormJoinsAnotherGuildThroughItsJoinButton()
+    {
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            User.Instance.UserID = 20;
+            User.Instance.SetGuildID(0);
+            User.Instance.GuildInfo.Init();
+            User.Instance.SetSendPacket(ePACKET_ID.GS_GUILD_MEMBER_APPLICANT_REQ, 0f);
+            Constants(eCommonConstantType.MIN_GUILD_MAKE_LEVEL, 10f);
+            UIGuildInfo_Window form = UIFormManager.Instance.OpenUIForm<UIGuildInfo_Window>("GuildInfo_Window");
+
+            GS_GUILD_DETAIL_INFO_ACK detail = new GS_GUILD_DETAIL_INFO_ACK();
+            detail.OnAcquire();
+            detail.i32Result = (int)eRESULT.R_OK;
+            detail._GuildBaseInfo.i64GuildID = 777;
+            TKMarshal.StringChar("Dragons", ref detail._GuildBaseInfo.strGuildName);
+            TKMarshal.StringChar("All welcome", ref detail._GuildBaseInfo.strIntroduce);
+            detail._GuildMemberInfo[0] = Member(30, "Boss", 3);
+            Answer(server, ePACKET_ID.GS_GUILD_DETAIL_INFO_ACK, detail);
+
+            Assert.Equal(UIGuildInfo_Window.eSTATE.OTHER_GUILD, form.GetState);
+            Transform info = UIForm.FindControl(form.transform, "Left_Window_MyGuild");
+            Assert.Equal("Dragons", UIForm.FindControl(info, "Label_GuildCreate").GetComponent<UILabel>().text);
+            Assert.Equal("All welcome", UIForm.FindControl(info, "Sprite_GuildIntroduce/Label_Introduce").GetComponent<UILabel>().text);
+            PlayerLoop.RunFrames(35);
+            UIForm.FindControl(info, "Btn_GuildJoin").GetComponent<UIButton>().OnClick();
+
+            Assert.Equal(777L, Request<GS_GUILD_MEMBER_APPLICANT_REQ>(server, ePACKET_ID.GS_GUILD_MEMBER_APPLICANT_REQ).i64GuildID);
+            Assert.Equal(UIGuildInfo_Window.eSTATE.CREATE, form.GetState);
+
+            GS_GUILD_MEMBER_JOIN_ACK joined = new GS_GUILD_MEMBER_JOIN_ACK();
+            joined.OnAcquire();
+            joined.i32Result = (int)eRESULT.R_OK;
+            joined.i64UserID = 30;
+            joined.i64TargetUserID = 20;
+            joined._GuildMemberInfo = Member(20, "Me", 1);
+            Answer(server, ePACKET_ID.GS_GUILD_MEMBER_JOIN_ACK, joined);
+
+            Assert.Equal((byte)1, User.Instance.GuildInfo.GetGrade(20));
+            Assert.False(form.Visible);
+            BaseNet_Game.GetInstance().Quit();
+        }
+    }
+
+    // job: a member's duty. The duty popup, opened for a sub master as the member list opens it, offers the other
+    // duties only; its member button asks the server to make him a plain member, and the server's answer changes
+    // his duty in the guild and closes the popup.
+    [Fact]
+    public void DutyPopupMakesASubMasterAPlainMember()
+    {
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            InGuild(3);
+            User.Instance.GuildInfo.AddGuildMemberInfo(Member(12, "Sora", 2));
+            User.Instance.SetSendPacket(ePACKET_ID.GS_GUILD_MEMBER_GRADE_CHANGE_REQ, 0f);
+
+            UIGuild_DutyChange popup = UIFormManager.Instance.OpenUIForm<UIGuild_DutyChange>("Popup_GuildDutyChange");
+            popup.SetMemberInfo(User.Instance.GuildInfo.GetGuildMemberInfoByUserID(12));
+            Transform center = UIForm.FindControl(popup.transform, "Anchor_Center");
+            Assert.False(UIForm.FindControl(center, "Btn_GuildMaster2").GetComponent<UIButton>().isEnabled);
+            UIForm.FindControl(center, "Btn_GuildPeoPle").GetComponent<UIButton>().OnClick();
+
+            GS_GUILD_MEMBER_GRADE_CHANGE_REQ req = Request<GS_GUILD_MEMBER_GRADE_CHANGE_REQ>(server, ePACKET_ID.GS_GUILD_MEMBER_GRADE_CHANGE_REQ);
+            Assert.Equal(12L, req.i64TargetUserID);
+            Assert.Equal((byte)1, req.byChangeGrade);
+
+            GS_GUILD_MEMBER_GRADE_CHANGE_ACK ack = new GS_GUILD_MEMBER_GRADE_CHANGE_ACK();
+            ack.i32Result = (int)eRESULT.R_OK;
+            ack.i64UserID = 20;
+            ack.i64TargetUserID = 12;
+            ack.byChangeGrade = 1;
+            Answer(server, ePACKET_ID.GS_GUILD_MEMBER_GRADE_CHANGE_ACK, ack);
+
+            Assert.Equal((byte)1, User.Instance.GuildInfo.GetGrade(12));
+            Assert.Equal((byte)3, User.Instance.GuildInfo.GetGrade(20));
+            Assert.False(popup.Visible);
             BaseNet_Game.GetInstance().Quit();
         }
     }
