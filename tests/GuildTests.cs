@@ -205,6 +205,32 @@ public class GuildTests
         }
     }
 
+    // the game server stand-in, connected, with the user (id 20) signed in without a guild; signed out on leaving
+    sealed class Session : System.IDisposable
+    {
+        public readonly GameServer Server = new GameServer();
+
+        public Session()
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(Server.Address, Server.Port));
+            SignIn(20);
+        }
+
+        public void Dispose()
+        {
+            BaseNet_Game.GetInstance().Quit();
+            Server.Dispose();
+            SignIn(0);
+        }
+
+        static void SignIn(long userID)
+        {
+            User.Instance.UserID = userID;
+            User.Instance.SetGuildID(0);
+            User.Instance.GuildInfo.Init();
+        }
+    }
+
     // the game server's answer, handed to the client's receive path by the connection's own Update
     static void Answer(GameServer server, ePACKET_ID id, object ack)
     {
@@ -231,11 +257,9 @@ public class GuildTests
     [Fact]
     public void GuildInfoFormMakesAGuildThroughItsCreateButton()
     {
-        using (GameServer server = new GameServer())
+        using (Session session = new Session())
         {
-            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            User.Instance.SetGuildID(0);
-            User.Instance.GuildInfo.Init();
+            GameServer server = session.Server;
             User.Instance.SetSendPacket(ePACKET_ID.GS_GUILD_RECOMMAND_INFO_REQ, 0f);
             User.Instance.SetSendPacket(ePACKET_ID.GS_GUILD_CREATE_REQ, 0f);
             Constants(eCommonConstantType.MIN_GUILD_MAKE_LEVEL, 10f, eCommonConstantType.GUILD_MAKE_GOLD, 0f);
@@ -270,14 +294,12 @@ public class GuildTests
             Assert.Equal(501L, User.Instance.GetGuildID());
             Assert.Equal("Knights", User.Instance.GuildInfo.GetGuildName());
             Assert.False(form.Visible);
-            BaseNet_Game.GetInstance().Quit();
         }
     }
 
     // the user (id 20) in guild 501 under the master (id 10), as GS_GUILD_INFO_ACK leaves it
     static void InGuild(byte myGrade)
     {
-        User.Instance.UserID = 20;
         User.Instance.SetGuildID(501);
         cl_GuildBaseInfo baseInfo = new cl_GuildBaseInfo();
         baseInfo.OnAcquire();
@@ -296,9 +318,9 @@ public class GuildTests
     [Fact]
     public void GuildInfoFormLeavesTheGuildThroughItsLeaveButton()
     {
-        using (GameServer server = new GameServer())
+        using (Session session = new Session())
         {
-            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            GameServer server = session.Server;
             InGuild(1);
             User.Instance.SetSendPacket(ePACKET_ID.GS_GUILD_MEMBER_DELETE_REQ, 0f);
             Constants();
@@ -322,7 +344,6 @@ public class GuildTests
             Assert.Equal(0L, User.Instance.GetGuildID());
             Assert.Null(User.Instance.GuildInfo.GetGuildMemberInfoByUserID(20));
             Assert.False(form.Visible);
-            BaseNet_Game.GetInstance().Quit();
         }
     }
 
@@ -331,12 +352,9 @@ public class GuildTests
     [Fact]
     public void GuildInfoFormJoinsAnotherGuildThroughItsJoinButton()
     {
-        using (GameServer server = new GameServer())
+        using (Session session = new Session())
         {
-            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            User.Instance.UserID = 20;
-            User.Instance.SetGuildID(0);
-            User.Instance.GuildInfo.Init();
+            GameServer server = session.Server;
             User.Instance.SetSendPacket(ePACKET_ID.GS_GUILD_MEMBER_APPLICANT_REQ, 0f);
             Constants(eCommonConstantType.MIN_GUILD_MAKE_LEVEL, 10f);
             UIGuildInfo_Window form = UIFormManager.Instance.OpenUIForm<UIGuildInfo_Window>("GuildInfo_Window");
@@ -370,7 +388,6 @@ public class GuildTests
 
             Assert.Equal((byte)1, User.Instance.GuildInfo.GetGrade(20));
             Assert.False(form.Visible);
-            BaseNet_Game.GetInstance().Quit();
         }
     }
 
@@ -380,9 +397,9 @@ public class GuildTests
     [Fact]
     public void DutyPopupMakesASubMasterAPlainMember()
     {
-        using (GameServer server = new GameServer())
+        using (Session session = new Session())
         {
-            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            GameServer server = session.Server;
             InGuild(3);
             User.Instance.GuildInfo.AddGuildMemberInfo(Member(12, "Sora", 2));
             User.Instance.SetSendPacket(ePACKET_ID.GS_GUILD_MEMBER_GRADE_CHANGE_REQ, 0f);
@@ -407,7 +424,6 @@ public class GuildTests
             Assert.Equal((byte)1, User.Instance.GuildInfo.GetGrade(12));
             Assert.Equal((byte)3, User.Instance.GuildInfo.GetGrade(20));
             Assert.False(popup.Visible);
-            BaseNet_Game.GetInstance().Quit();
         }
     }
 }
