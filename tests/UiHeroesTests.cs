@@ -37,6 +37,40 @@ public class UiHeroesTests
 		return UIForm.FindControl(form.transform, name).GetComponent<T>();
 	}
 
+	// The server's answer through the receive path: header, packet, then its sub packets, handed to NrReceiveGame.
+	static void Receive(ePACKET_ID id, params object[] parts)
+	{
+		MemoryStream ms = new MemoryStream();
+		ms.Write(new byte[BaseNet.HEADER_SIZE], 0, BaseNet.HEADER_SIZE);
+		foreach (object part in parts)
+		{
+			byte[] bytes = TKMarshal.Serialize(part);
+			ms.Write(bytes, 0, bytes.Length);
+		}
+		PROTOCOL.BASE.PacketHeader header = new PROTOCOL.BASE.PacketHeader((int)id);
+		header.size = (ushort)ms.Length;
+		BaseNet_Game.GetInstance().Receive(ms.ToArray(), BaseNet.HEADER_SIZE, header);
+	}
+
+	static clHeroInfo Owned(long id, int kind, short level)
+	{
+		clHeroInfo hero = Hero(level, 1, 0);
+		hero.i64HeroID = id;
+		hero.Kind = kind;
+		return hero;
+	}
+
+	// The user's heroes as the game server sends them after login (GS_USER_HEROS_INFO_NFY); the first is the leader.
+	static void ReceiveHeroes(params clHeroInfo[] heroes)
+	{
+		GS_USER_HEROS_INFO_NFY nfy = new GS_USER_HEROS_INFO_NFY();
+		nfy.subPacketCnt = heroes.Length;
+		object[] parts = new object[heroes.Length + 1];
+		parts[0] = nfy;
+		heroes.CopyTo(parts, 1);
+		Receive(ePACKET_ID.GS_USER_HEROS_INFO_NFY, parts);
+	}
+
 	// Job: levelling a hero. The exp a hero has gives its level, held under the level limit of its grade
 	// until it is promoted; the exp bar shows how far it is to the next level.
 	[Fact]
@@ -118,5 +152,176 @@ public class UiHeroesTests
 
 		Assert.False(popup.Visible);
 		Assert.True(Control<UIButton>(popup, "Btn_OK").isEnabled);
+	}
+
+	static void LoadSkillTables()
+	{
+		LoadHeroTables();
+		TableBattle_Skill_Info.Instance.LoadTXT(Root, "ndt/battle_skill_info");
+		TablePassive_Info.Instance.LoadTXT(Root, "ndt/passive/passive_info");
+		// the upgrade effect the skill screen plays (effect_unit: code, type, position, bone, scale, life time)
+		string dir = Path.Combine(Path.GetTempPath(), "heroes_effect_unit") + "/";
+		Directory.CreateDirectory(dir);
+		File.WriteAllText(dir + "effect_unit.ndt", "[Table]\n#CODE\tTYPE\tPOS\tBONE\tSCALE\tLIFETIME\nFX_UI_BUTTONON\tUI\tNONE\t\t1\t0.5\n");
+		TableEffect_Unit.Instance.LoadTXT(dir, "effect_unit");
+	}
+
+	// Job: a hero's skill tree. The skill screen shows the hero's skills from charinfo; a chosen skill's upgrade
+	// button asks the game server to raise it; the answer keeps the new levels in the hero inventory and the skill
+	// shows its new level.
+	[Fact]
+	public void SkillUpgradeAsksTheServerAndTheAnswerShowsTheNewLevel()
+	{
+		LoadSkillTables();
+		ReceiveHeroes(Owned(11, 1001, 5), Owned(21, 1002, 5));
+		using (GameServer server = new GameServer())
+		{
+			Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+			UIHeroManagement_HeroSkill skill = UIFormManager.Instance.OpenUIForm<UIHeroManagement_HeroSkill>("HeroManagement_HeroSkill", TsLoadRequest.LoadType.None, "UI Root (2D)");
+			skill.SetHero(21);
+			Assert.Equal("Archer", Control<UILabel>(skill, "DLG_HeroSkill/Label_HeroName").text);
+
+			Control<UIButton>(skill, "Sprite_Skill01/Btn_BG").OnClick();
+			Control<UIButton>(skill, "DLG_HeroSkill/SkillComplete/Btn_Go").OnClick();
+
+			ReceivedPacket got = server.WaitPacket(Wait);
+			Assert.Equal((int)ePACKET_ID.GS_SKILL_LEVEL_UP_REQ, got.Type);
+			GS_SKILL_LEVEL_UP_REQ req = new GS_SKILL_LEVEL_UP_REQ();
+			TKMarshal.DeSerialize(got.Body, 0, req);
+			Assert.Equal(21L, req.i64HeroID);
+			Assert.Equal((short)0, req.i16SkillIndex);
+
+			GS_SKILL_LEVEL_UP_ACK ack = new GS_SKILL_LEVEL_UP_ACK();
+			ack.i32Result = (int)eRESULT.R_OK;
+			ack.i64HeroID = 21;
+			ack.i64SkillLevel = 2;
+			Receive(ePACKET_ID.GS_SKILL_LEVEL_UP_ACK, ack);
+
+			Assert.Equal(2L, User.Instance.HerosInvetory.GetHeroInfoByID(21).i64SkillLevel);
+			Assert.StartsWith("2/", Control<UILabel>(skill, "Sprite_Skill01/Label_SubTitle_UseSkill (2)").text);
+			BaseNet_Game.GetInstance().Quit();
+		}
+	}
+
+	static void LoadUnlockTables()
+	{
+		LoadHeroTables();
+		TableHero_Unlock_Info.Instance.LoadTXT(Root, "ndt/char/hero_unlock_info");
+		TableHero_Unlock_Condition.Instance.LoadTXT(Root, "ndt/char/hero_unlock_condition");
+	}
+
+	// The unlock progress the game server keeps for the user (GS_HERO_UNLOCK_CONDITION_GET_ACK).
+	static void ReceiveUnlockProgress(short condition, long value)
+	{
+		GS_HERO_UNLOCK_CONDITION_GET_ACK ack = new GS_HERO_UNLOCK_CONDITION_GET_ACK();
+		ack.subPacketCnt = 1;
+		clHERO_UNLOCK_CONDITION progress = new clHERO_UNLOCK_CONDITION();
+		progress.i16ConditionUnique = condition;
+		progress.i64Value = value;
+		Receive(ePACKET_ID.GS_HERO_UNLOCK_CONDITION_GET_ACK, ack, progress);
+	}
+
+	static UIHeroManagement_HeroEmployInfo_Renew OpenEmployInfo(int unlockUnique)
+	{
+		UIHeroManagement_HeroEmployInfo_Renew info = UIFormManager.Instance.OpenUIForm<UIHeroManagement_HeroEmployInfo_Renew>("HeroManagement_EmployInfo_Renew", TsLoadRequest.LoadType.None, "UI Root (2D)");
+		info.SetHeroUnlockUnique(unlockUnique, false);
+		return info;
+	}
+
+	// Job: employing (unlocking) a hero. The archer (unlock 2: the knight owned) shows its hire button once the
+	// server's unlock progress meets the condition; hiring asks the server to unlock it; the answer puts the new
+	// hero in the inventory, and the archer then shows as employed, without the hire button.
+	[Fact]
+	public void HiringAHeroSendsItsUnlockAndTheAnswerAddsTheHero()
+	{
+		LoadUnlockTables();
+		ReceiveHeroes(Owned(11, 1001, 5));
+		ReceiveUnlockProgress(2, 1);
+		using (GameServer server = new GameServer())
+		{
+			Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+			User.Instance.SetSendPacket(ePACKET_ID.GS_HERO_UNLOCK_SET_REQ, 0f);
+			UIHeroManagement_HeroEmployInfo_Renew info = OpenEmployInfo(2);
+			UIButton hire = Control<UIButton>(info, "DLG_HeroDetail/Button_Set/Btn_Hire");
+			Assert.Equal("Archer", Control<UILabel>(info, "DLG_HeroDetail/Label_HeroName").text);
+			Assert.True(hire.gameObject.activeSelf);
+
+			hire.OnClick();
+
+			ReceivedPacket got = server.WaitPacket(Wait);
+			Assert.Equal((int)ePACKET_ID.GS_HERO_UNLOCK_SET_REQ, got.Type);
+			GS_HERO_UNLOCK_SET_REQ req = new GS_HERO_UNLOCK_SET_REQ();
+			TKMarshal.DeSerialize(got.Body, 0, req);
+			Assert.Equal((short)2, req.i16UnlockUnique);
+			Assert.Equal(0L, req.i64HeroID);
+
+			GS_HERO_UNLOCK_SET_ACK ack = new GS_HERO_UNLOCK_SET_ACK();
+			ack.i32Result = (int)eRESULT.R_OK;
+			ack.i16UnlockUnique = 2;
+			ack.i64ItemID = -1;
+			ack._HeroInfo = Owned(22, 1002, 1);
+			Receive(ePACKET_ID.GS_HERO_UNLOCK_SET_ACK, ack);
+
+			Assert.True(User.Instance.HerosInvetory.IsHaveHeroByCharKind(1002));
+			info.SetHeroUnlockUnique(2, false);
+			Assert.False(hire.gameObject.activeSelf);
+			Assert.True(Control<UISprite>(info, "DLG_HeroDetail/Sprite_UnlockResult").gameObject.activeSelf);
+			BaseNet_Game.GetInstance().Quit();
+		}
+	}
+
+	// Until the server's unlock progress meets the condition the hero can't be hired: the cannot-hire button shows.
+	[Fact]
+	public void HeroWhoseUnlockConditionIsNotMetCannotBeHired()
+	{
+		LoadUnlockTables();
+		ReceiveHeroes(Owned(11, 1001, 5));
+		ReceiveUnlockProgress(2, 0);
+
+		UIHeroManagement_HeroEmployInfo_Renew info = OpenEmployInfo(2);
+
+		Assert.False(Control<UIButton>(info, "DLG_HeroDetail/Button_Set/Btn_Hire").gameObject.activeSelf);
+		Assert.True(Control<UIButton>(info, "DLG_HeroDetail/Button_Set/Btn_CannotHire").gameObject.activeSelf);
+		Assert.False(Control<UISprite>(info, "DLG_HeroDetail/Sprite_UnlockResult").gameObject.activeSelf);
+	}
+
+	// Job: promoting a hero. The promotion screen of the archer shows what it becomes (the wizard, whose unlock
+	// links the archer); its button asks the server to unlock that for this hero, and the answer turns the hero
+	// into the wizard in the inventory.
+	[Fact]
+	public void PromotingAHeroSendsItsNextUnlockAndTheAnswerChangesTheHero()
+	{
+		LoadUnlockTables();
+		ReceiveHeroes(Owned(11, 1001, 5), Owned(21, 1002, 5));
+		using (GameServer server = new GameServer())
+		{
+			Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+			User.Instance.SetSendPacket(ePACKET_ID.GS_HERO_UNLOCK_SET_REQ, 0f);
+			UIHeroManagement_Evolve evolve = UIFormManager.Instance.OpenUIForm<UIHeroManagement_Evolve>("HeroManagement_Evolve", TsLoadRequest.LoadType.None, "UI Root (2D)");
+			evolve.SetHero(21);
+			Assert.Equal("Wizard", Control<UILabel>(evolve, "DLG_HeroDetail/Label_HeroName").text);
+
+			Control<UIButton>(evolve, "DLG_HeroDetail/Btn_Hire").OnClick();
+
+			ReceivedPacket got = server.WaitPacket(Wait);
+			Assert.Equal((int)ePACKET_ID.GS_HERO_UNLOCK_SET_REQ, got.Type);
+			GS_HERO_UNLOCK_SET_REQ req = new GS_HERO_UNLOCK_SET_REQ();
+			TKMarshal.DeSerialize(got.Body, 0, req);
+			Assert.Equal((short)3, req.i16UnlockUnique);
+			Assert.Equal(21L, req.i64HeroID);
+
+			GS_HERO_UNLOCK_SET_ACK ack = new GS_HERO_UNLOCK_SET_ACK();
+			ack.i32Result = (int)eRESULT.R_OK;
+			ack.i16UnlockUnique = 3;
+			ack.i64ItemID = -1;
+			ack.i64HeroID = 21;
+			ack._HeroInfo = Owned(21, 1003, 5);
+			ack._HeroInfo.SetGrade(2);
+			Receive(ePACKET_ID.GS_HERO_UNLOCK_SET_ACK, ack);
+
+			Assert.Equal(1003, User.Instance.HerosInvetory.GetHeroInfoByID(21).Kind);
+			Assert.Equal(2, User.Instance.HerosInvetory.GetHeroInfoByID(21).GetGrade());
+			BaseNet_Game.GetInstance().Quit();
+		}
 	}
 }

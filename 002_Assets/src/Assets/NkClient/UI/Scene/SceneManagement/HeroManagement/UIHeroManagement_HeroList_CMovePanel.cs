@@ -154,7 +154,7 @@ public class UIHeroManagement_HeroList_CMovePanel : CMovePanel
             for (int i = 0; i < m_listHeroInfo.Count; i++)
             {
                 byte byBattleSlot = 0;
-                byBattleSlot = User.Instance.HerosInvetory.GetBattleSlotBySerialNumber(eBattleStateType.eBattleStateType_Camp, m_listHeroInfo[i].i64HeroID);
+                byBattleSlot = User.Instance.HerosInvetory.GetBattleSlotBySerialNumber(eBattleStateType.eBattleStateType_SingleBattle, m_listHeroInfo[i].i64HeroID);
                 UISoldierCard.SoldierInfo _SoldierInfo = new UISoldierCard.SoldierInfo();
 
                 //병사카드 배틀슬롯정보저장
