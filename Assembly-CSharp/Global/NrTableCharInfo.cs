@@ -132,13 +132,7 @@ public class NrTableCharInfo
 		if (row.GetColumn((int)eCOLUMN.eShotRimColor, ref strTemp))
 			colorShotRim = _ParseColor(strTemp, colorShotRim);
 		if (row.GetColumn((int)eCOLUMN.eSkillUnique, ref strTemp))
-		{
-			// one entry a skill slot (SkillIndex), 0 where the character has no skill in that slot
-			string[] skills = strTemp.Split(';');
-			i16SkillUnique = new short[(int)SkillIndex.MAX];
-			for (int s = 0; s < skills.Length && s < i16SkillUnique.Length; ++s)
-				short.TryParse(skills[s].Trim(), out i16SkillUnique[s]);
-		}
+			i16SkillUnique = _ParseShorts(strTemp).ToArray();
 		if (row.GetColumn((int)eCOLUMN.eCombination_SkillUnique, ref strTemp))
 			i16Combination_SkillUnique = _ParseShorts(strTemp).ToArray();
 		if (row.GetColumn((int)eCOLUMN.eBossSkillUnique, ref strTemp))
