@@ -94,6 +94,7 @@ public class BattleTests
     // ---------------------------------------------------------------- grid path search
 
     // 8 x 8 cells of 1 m; a wall on x = 3 from y = 0 to y = 6 leaves a gap at the top row.
+    public static GridCells MakeGridPublic(string name) { return MakeGrid(name); }
     static GridCells MakeGrid(string name)
     {
         GridCells cells = new GridCells();
@@ -263,22 +264,36 @@ public class BattleTests
 
     // ---------------------------------------------------------------- world boss cut scenes
 
+    // Job: raid stage - the world boss's phase change (MonoSPU_Single.RaidWarp puts the action on the main camera)
+    // plays the map's own phase cut scene under the production fog, then turns the camera back onto the player's hero.
     [Fact]
-    public void CutScene_WorldBossMapPlaysItsOwnSceneReportsTimeAndFinishesOnce()
+    public void CutScene_WorldBossPhasePlaysTheMapsSceneThenBringsTheCameraBackToTheHero()
     {
         PlayerLoop.Reset();
-        CutSceneManager manager = CutSceneManager.Instance;
-        Assert.Equal(Define.eCutScene.CutScene_WorldRaid_FireDragon_Appear, manager.GetCutSceneType(Define.eCutScene.CutScene_WorldRaid_Appear, 5010));
-        Assert.Equal(Define.eCutScene.CutScene_WorldRaid_Phase, manager.GetCutSceneType(Define.eCutScene.CutScene_WorldRaid_Phase, 77));
+        GameObject cam = new GameObject("Main Camera");
+        cam.tag = "MainCamera";
+        cam.AddComponent<Camera>();
+        cam.AddComponent<CameraShake>();
+        cam.AddComponent<CameraBattle>();
+        new GameObject("GroupCenter", typeof(GroupCenter));
+        StgFogControll fog = new GameObject("@map").AddComponent<StgFogControll>();
+        SpawnManager.Instance.CurrentBattleMapID = 5010;
+        Actor hero = Actor.CreateActor(new GameObject("party"), new Vector3(10f, 0f, 20f), "hero");
+        hero.PlayData.HP = 100;
+        User.Instance.FocusUnique = 4242;
+        ActorManager.Instance.AddActor(hero, User.Instance.MyAllyType, 4242);
 
-        Define.eCutScene scene = manager.GetCutSceneType(Define.eCutScene.CutScene_WorldRaid_Finish, 5030);
-        Assert.True(manager.LoadCutScene(scene));
-        int finished = 0;
-        List<float> times = new List<float>();
-        manager.StartCutScene(scene, () => finished++, t => times.Add(t));
+        cam.AddComponent<WorldBoss_PhaseAction>();
+        new GameObject("UIBattle", typeof(UIBattle));
+        PlayerLoop.RunFrames(2);
 
-        PlayerLoop.RunFrames(5);
-        Assert.Equal(1, finished);
-        Assert.Single(times);
+        Assert.Equal(500f, Camera.main.farClipPlane);
+        Assert.Equal(fog.ProductionFogEnd, RenderSettings.fogEndDistance);
+        Assert.NotNull(CutSceneManager.Instance.transform.Find(Define.eCutScene.CutScene_WorldRaid_FireDragon_Phase.ToString()));
+
+        PlayerLoop.RunFrames(70);
+        Assert.Equal(10f, cam.transform.position.x, 2);
+        Assert.Equal(45f, cam.transform.position.z, 2);
+        ActorManager.Instance.RemoveAll();
     }
 }

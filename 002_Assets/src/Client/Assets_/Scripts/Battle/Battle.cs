@@ -984,7 +984,7 @@ public class Battle : MonoBehaviour
         for (byte i = 0; i < 4; i++)
         {
             heroinfo.Init();
-            User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(Teldetec.COMMON.eBattleStateType.NONEATTACK, (byte)(i + 1), ref heroinfo);
+            User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(Teldetec.COMMON.eBattleStateType.eBattleStateType_SingleBattle, (byte)(i + 1), ref heroinfo);
             curBattlePower += heroinfo.GetFightPower();
         }
         Core.Memory.ObjectPools.Release(heroinfo);
