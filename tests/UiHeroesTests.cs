@@ -341,4 +341,41 @@ public class UiHeroesTests
 			BaseNet_Game.GetInstance().Quit();
 		}
 	}
+
+	// The notices that are showing (the notify form shows the last three).
+	static bool Notified(string text)
+	{
+		UIForm notify = UIFormManager.Instance.FindUIForm<UIForm>(UIFormManager.NOTIFY);
+		for (int i = 1; notify != null && i <= 3; i++)
+		{
+			UINoticeMessage notice = UIForm.FindControl(notify.transform, "NotifyMessage" + i).GetComponent<UINoticeMessage>();
+			if (notice != null && notice.gameObject.activeSelf && notice.Text == text)
+				return true;
+		}
+		return false;
+	}
+
+	// A hire the server refuses adds no hero: the notice says why (here the level limit) and the archer is
+	// still there to be hired.
+	[Fact]
+	public void RefusedHireAddsNoHeroAndTellsWhy()
+	{
+		LoadUnlockTables();
+		ValtaNix.NTextManager.Instance._contextLoader = new ValtaNix.ContextLoader.AtFile();
+		ValtaNix.NTextManager.Instance.LoadFromGroupListContext(new ValtaNix.NDataReader().GetFileString(Root + "ndt/textgrouplist.ndt"), Root, true, "[TextFiles]");
+		ReceiveHeroes(Owned(11, 1001, 5));
+		ReceiveUnlockProgress(2, 1);
+		UIHeroManagement_HeroEmployInfo_Renew info = OpenEmployInfo(2);
+
+		GS_HERO_UNLOCK_SET_ACK ack = new GS_HERO_UNLOCK_SET_ACK();
+		ack.i32Result = (int)COMMON_Type.eHEROUNLOCKRESULT.eHEROUNLOCKRESULT_LIMITLEVEL;
+		ack.i16UnlockUnique = 2;
+		ack._HeroInfo = Owned(22, 1002, 1);
+		Receive(ePACKET_ID.GS_HERO_UNLOCK_SET_ACK, ack);
+
+		Assert.True(Notified("Your level is too low."));
+		Assert.False(User.Instance.HerosInvetory.IsHaveHeroByCharKind(1002));
+		info.SetHeroUnlockUnique(2, false);
+		Assert.True(Control<UIButton>(info, "DLG_HeroDetail/Button_Set/Btn_Hire").gameObject.activeSelf);
+	}
 }
