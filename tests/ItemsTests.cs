@@ -194,6 +194,31 @@ public class ItemsTests
         }
     }
 
+    // Job: changing an item's options. The server's answer to an option change closes the option form and gives
+    // the held item its new options (an item not strengthened takes the base values as they are).
+    [Fact]
+    public void OptionChangeAnswerGivesTheHeldItemItsNewOptions()
+    {
+        HoldItems();
+        PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
+        UISmithy_Item_Option form = UIFormManager.Instance.GetUIForm<UISmithy_Item_Option>("Smithy_Item_Option", "UI Root (2D)", TsLoadRequest.LoadType.None);
+        form.Open();
+
+        GS_ITEM_RANDOM_OPTION_CHANGE_ACK ack = new GS_ITEM_RANDOM_OPTION_CHANGE_ACK();
+        ack.i32Result = 0;
+        ack.i16PosType = (short)eITEM_POSTYPE.INVEN_EQUIPMENT;
+        ack.i16ItemPos = 2;
+        ack.i64ItemID = 503;
+        ack._ItemOption[0].byOptionType = 3;
+        ack._ItemOption[0].i32BaseOptionValue = 120;
+        Answer(ePACKET_ID.GS_ITEM_RANDOM_OPTION_CHANGE_ACK, ack);
+
+        Assert.False(form.Visible);
+        ITEM helm = User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 2);
+        Assert.Equal(3, helm._ItemOption[0].byOptionType);
+        Assert.Equal(120, helm._ItemOption[0].i32OptionValue);
+    }
+
     // Job: the lucky roulette. The inn makes the roulette and its item-got popup; the server's answer to a spin
     // puts the item won in the bag and sets the wheel going; when it stops the popup shows what came.
     [Fact]
