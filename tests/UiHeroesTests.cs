@@ -114,6 +114,11 @@ public class UiHeroesTests
 	[Fact]
 	public void SkillResetPopupSendsTheResetRequestForTheHero()
 	{
+		LoadHeroTables();
+		SkillSlots(1002);
+		clHeroInfo archer = Owned(7001, 1002, 5);
+		archer.i64SkillLevel = 3;
+		ReceiveHeroes(Owned(11, 1001, 5), archer);
 		using (GameServer server = new GameServer())
 		{
 			Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
@@ -131,9 +136,13 @@ public class UiHeroesTests
 			Assert.Equal(7001L, decoded.i64HeroID);
 			Assert.False(ok.isEnabled);
 
-			// the answer (GS_SKILL_POINT_RESET_ACK) frees the button and closes the popup
-			popup.SetButtonEnable(true);
-			popup.Close();
+			// the answer (GS_SKILL_POINT_RESET_ACK) keeps the hero's reset skill levels, frees the button and closes the popup
+			GS_SKILL_POINT_RESET_ACK ack = new GS_SKILL_POINT_RESET_ACK();
+			ack.i32Result = (int)eRESULT.R_OK;
+			ack.i64HeroID = 7001;
+			ack.i64SkillLevel = 1;
+			Receive(ePACKET_ID.GS_SKILL_POINT_RESET_ACK, ack);
+			Assert.Equal(1L, User.Instance.HerosInvetory.GetHeroInfoByID(7001).i64SkillLevel);
 			Assert.True(ok.isEnabled);
 			Assert.False(popup.Visible);
 			BaseNet_Game.GetInstance().Quit();
