@@ -150,7 +150,7 @@ public class UiBattleTests
 
             UICutScene_HeroGet cutScene = UIFormManager.Instance.FindUIForm<UICutScene_HeroGet>("Lobby_Direct_HeroGet");
             Assert.True(cutScene.Visible);
-            UILabel cardName = cutScene.GetComponentInChildren<UILabel>(true);
+            UILabel cardName = cutScene.GetComponentInChildren<HeroGet>(true).CardName.GetComponentInChildren<UILabel>(true);
             Assert.Equal("Knight", cardName.text);
             Assert.False(cardName.gameObject.activeInHierarchy);
             Assert.False(Control<UIButton>(cutScene, "Btn_Ok").gameObject.activeSelf);

@@ -5,7 +5,7 @@ using foundation;
 /// <summary>The effects (ndt/effect_unit), by effect code.</summary>
 public class TableEffect_Unit : NrTSingleton<TableEffect_Unit>
 {
-	bool _isLoaded = false;
+	HashSet<string> _loadedFiles = new HashSet<string>();	// each effect file adds its rows once
 	Dictionary<string, NrTableEffect_Unit> _dicTable = new Dictionary<string, NrTableEffect_Unit>();
 
 	private TableEffect_Unit()
@@ -14,7 +14,7 @@ public class TableEffect_Unit : NrTSingleton<TableEffect_Unit>
 
 	public void LoadTXT(string strRootPath, string filepath)
 	{
-		if (_isLoaded)
+		if (!_loadedFiles.Add(strRootPath + filepath.ToLower()))
 			return;
 
 		NDataReader dr = new NDataReader();
@@ -29,7 +29,6 @@ public class TableEffect_Unit : NrTSingleton<TableEffect_Unit>
 					_dicTable.Add(kTable.EffectCode, kTable);
 			}
 		}
-		_isLoaded = true;
 	}
 
 	public NrTableEffect_Unit Get(string effectCode)
