@@ -165,4 +165,80 @@ public class BaseTests
         Assert.False(User.Instance.IsHeroUnlockComplete(4));
         User.Instance.SetUserSubData(eUSERSUBDATA_TYPE.HERO_UNLOCK_INFO_1, 0);
     }
+
+    // job: the player as one object: the game server's first notice of the player (GS_USER_DATA_NFY), received
+    // through the receive path, sets his name, money, hearts and guild; with the tutorial off the client
+    // answers with the event trigger it takes as done
+    [Fact]
+    public void PlayersDataIsSetFromTheServersUserDataNotice()
+    {
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            GS_USER_DATA_NFY nfy = new GS_USER_DATA_NFY();
+            TKMarshal.StringChar("Rika", ref nfy.UserName);
+            nfy.Money = 1234;
+            nfy.i64Hearts = 56;
+            nfy.i64GuildID = 9001;
+            TutorialManager.Instance.UsingTutorial = false;
+            server.Send((int)ePACKET_ID.GS_USER_DATA_NFY, TKMarshal.Serialize(nfy));
+
+            for (int i = 0; i < 500 && BaseNet_Game.GetInstance().Update() == 0; i++)
+                System.Threading.Thread.Sleep(5);
+
+            Assert.Equal("Rika", User.Instance.Name);
+            Assert.Equal(1234L, User.Instance.Money());
+            Assert.Equal(56L, User.Instance.Hearts);
+            Assert.Equal(9001L, User.Instance.GetGuildID());
+            ReceivedPacket got = server.WaitPacket(5000);
+            Assert.NotNull(got);
+            Assert.Equal((int)ePACKET_ID.GS_EVENTTRIGGER_DATA_REQ, got.Type);
+            TutorialManager.Instance.UsingTutorial = true;
+            BaseNet_Game.GetInstance().Quit();
+            User.Instance.UserInit();
+        }
+    }
+
+    static byte[] Mail(long id, long sendTime)
+    {
+        clMailInfo mail = new clMailInfo();
+        mail.BaseData.MailID = id;
+        mail.BaseData.MailType = (short)eMailType.Message;
+        mail.BaseData.SendTime = sendTime;
+        return TKMarshal.Serialize(mail);
+    }
+
+    // job: the mail list kept by the mail manager: the server's mail list answer (a head, then its mails as
+    // sub packets) received through the receive path fills the list of its type; a mail sent after the last
+    // look is new; the last part ends the update, and the list is asked again only after its wait
+    [Fact]
+    public void MailListAnswerFillsTheMailManagersList()
+    {
+        User.Instance.UserInit();
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            GS_MAIL_GETLIST_ACK head = new GS_MAIL_GETLIST_ACK();
+            head.MailType = (short)eMailType.Message;
+            head.subPacketCnt = 2;
+            head.subMaxCnt = 2;
+            head.NowListCount = 2;
+            System.Collections.Generic.List<byte> body = new System.Collections.Generic.List<byte>(TKMarshal.Serialize(head));
+            body.AddRange(Mail(501, 0));
+            body.AddRange(Mail(502, DateTime.Now.Ticks));
+            server.Send((int)ePACKET_ID.GS_MAIL_GETLIST_ACK, body.ToArray());
+
+            for (int i = 0; i < 500 && BaseNet_Game.GetInstance().Update() == 0; i++)
+                System.Threading.Thread.Sleep(5);
+
+            CMailManager mails = User.Instance.MailManager;
+            Assert.Equal(2, mails.GetMailCount(eMailType.Message));
+            Assert.Equal(502L, mails.GetMailInfo(eMailType.Message)[1].BaseData.MailID);
+            Assert.True(mails.GetNewMailNotify(eMailType.Message));
+            Assert.Equal(CMailManager.eUpdateMailState.FinishUpdate, mails.UpdateMailState);
+            Assert.False(mails.CheckUpdateDelay(eMailType.Message));
+            BaseNet_Game.GetInstance().Quit();
+            User.Instance.UserInit();
+        }
+    }
 }
