@@ -203,6 +203,7 @@ public class ItemsTests
         PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
         UISmithy_Item_Option form = UIFormManager.Instance.GetUIForm<UISmithy_Item_Option>("Smithy_Item_Option", "UI Root (2D)", TsLoadRequest.LoadType.None);
         form.Open();
+        Assert.True(form.Visible);
 
         GS_ITEM_RANDOM_OPTION_CHANGE_ACK ack = new GS_ITEM_RANDOM_OPTION_CHANGE_ACK();
         ack.i32Result = 0;
@@ -217,6 +218,35 @@ public class ItemsTests
         ITEM helm = User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 2);
         Assert.Equal(3, helm._ItemOption[0].byOptionType);
         Assert.Equal(120, helm._ItemOption[0].i32OptionValue);
+    }
+
+    // Job: making an item. The server's answer to a compose at the smithy closes the compose form, turns the base
+    // item into the item made, uses up the material item and sets the gold left.
+    [Fact]
+    public void ComposeAnswerTurnsTheBaseItemIntoTheItemMadeAndUsesTheMaterial()
+    {
+        HoldItems();
+        Info(20103, eItem_Type.HELMET);
+        PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
+        UISmithy_Item_Compose form = UIFormManager.Instance.GetUIForm<UISmithy_Item_Compose>("Lobby_Smithy_Item_Compose", "UI Root (2D)", TsLoadRequest.LoadType.None);
+        form.Open();
+        Assert.True(form.Visible);
+
+        GS_ITEM_EVOLUTION_ACK ack = new GS_ITEM_EVOLUTION_ACK();
+        ack.i32Result = 0;
+        ack.i64AfterMoney = 650;
+        ack.i16PosType_Dest = ack.i16PosType_Material = (short)eITEM_POSTYPE.INVEN_EQUIPMENT;
+        ack.i16ItemPos_Dest = 0;
+        ack.i64ItemID_Dest = 501;
+        ack.i16ItemPos_Material = 2;
+        ack.i64ItemID_Material = 503;
+        ack._NewItem = Held(501, 20103, 0, 1).Item;
+        Answer(ePACKET_ID.GS_ITEM_EVOLUTION_ACK, ack);
+
+        Assert.False(form.Visible);
+        Assert.Equal(20103, User.Instance.ItemInventory.GetItemByPosTypeItemPos(ack.i16PosType_Dest, 0).i32ItemUnique);
+        Assert.Equal(0L, User.Instance.ItemInventory.GetItemByPosTypeItemPos(ack.i16PosType_Dest, 2).i64ItemID);
+        Assert.Equal(650L, User.Instance.Money());
     }
 
     // Job: the lucky roulette. The inn makes the roulette and its item-got popup; the server's answer to a spin
