@@ -387,4 +387,43 @@ public class UiHeroesTests
 		info.SetHeroUnlockUnique(2, false);
 		Assert.True(Control<UIButton>(info, "DLG_HeroDetail/Button_Set/Btn_Hire").gameObject.activeSelf);
 	}
+
+	static long[] TeamSent(GameServer server)
+	{
+		ReceivedPacket got = server.WaitPacket(Wait);
+		Assert.Equal((int)ePACKET_ID.GS_BATTLESTATE_HERO_REQ, got.Type);
+		GS_BATTLESTATE_HERO_REQ req = new GS_BATTLESTATE_HERO_REQ();
+		TKMarshal.DeSerialize(got.Body, 0, req);
+		Assert.Equal((int)eBattleStateType.eBattleStateType_SingleBattle, req.BattleStateHero.BattlestateType);
+		return req.BattleStateHero.i64HeroID;
+	}
+
+	// Job: editing the battle team. A hero dropped on a slot of the team edit asks the game server for the new
+	// team: a hero from outside takes the slot; a member dropped on another member's slot swaps places with it.
+	[Fact]
+	public void HeroDroppedOnATeamSlotAsksTheServerForTheNewTeam()
+	{
+		LoadHeroTables();
+		ReceiveHeroes(Owned(11, 1001, 5), Owned(21, 1002, 5), Owned(31, 1003, 5));
+		GS_BATTLESTATE_HERO_ACK team = new GS_BATTLESTATE_HERO_ACK();
+		team.iResult = (int)eRESULT.R_OK;
+		team.BattleStateHero.i64HeroID[0] = 11;
+		team.BattleStateHero.i64HeroID[1] = 21;
+		Receive(ePACKET_ID.GS_BATTLESTATE_HERO_ACK, team);
+		using (GameServer server = new GameServer())
+		{
+			Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+			UIBattleTeamEdit2 edit = UIFormManager.Instance.OpenUIForm<UIBattleTeamEdit2>("HeroList_TeamEdit2", TsLoadRequest.LoadType.None, "UI Root (2D)");
+			edit.JustShow();
+
+			edit.DragDropEnd(UIForm.FindControl(edit.transform, "4_Suporter1/Sprite_SolIcnSlot").gameObject, 31);
+			Assert.Equal(new long[] { 11, 21, 31, 0, 0, 0, 0 }, TeamSent(server));
+
+			edit.DragDropEnd(UIForm.FindControl(edit.transform, "4_Leader/Sprite_SolIcnSlot").gameObject, 21);
+			Assert.Equal(new long[] { 21, 11, 0, 0, 0, 0, 0 }, TeamSent(server));
+
+			edit.Close();
+			BaseNet_Game.GetInstance().Quit();
+		}
+	}
 }
