@@ -406,7 +406,31 @@ public class ItemsTests
         Assert.False(runeGet.Visible);
     }
 
-    // Job: strengthening at the smithy. The smithy gives the server's answer to the strengthen cut-scene: it shows
+    // Job: strengthening at the smithy. The server's answer to a strengthen raises the rank of the held item, uses
+    // up the material items and sets the gold left.
+    [Fact]
+    public void StrengthenAnswerRaisesTheItemsRankAndUsesTheMaterials()
+    {
+        HoldItems();
+        PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
+        UIFormManager.Instance.GetUIForm<UISmithy_Strength3>("Lobby_InDoor_Smithy_Strength_3", "UI Root (2D)", TsLoadRequest.LoadType.None);
+
+        GS_ITEM_RANK_SET_ACK ack = new GS_ITEM_RANK_SET_ACK();
+        ack.i32Result = 0;
+        ack.i64Money_After = 420;
+        ack.i16PosType_Dest = ack.i16PosType_Material[0] = (short)eITEM_POSTYPE.INVEN_EQUIPMENT;
+        ack.i16ItemPos_Dest = 2;
+        ack.byItemRank_After = 1;
+        ack.i64ItemID_Material[0] = 501;
+        ack.i16ItemPos_Material[0] = 0;
+        Answer(ePACKET_ID.GS_ITEM_RANK_SET_ACK, ack);
+
+        Assert.Equal(1, User.Instance.ItemInventory.GetItemByPosTypeItemPos(ack.i16PosType_Dest, 2).byItemRank);
+        Assert.Equal(0L, User.Instance.ItemInventory.GetItemByPosTypeItemPos(ack.i16PosType_Dest, 0).i64ItemID);
+        Assert.Equal(420L, User.Instance.Money());
+    }
+
+    // Strengthening: the smithy gives the server's answer to the strengthen cut-scene: it shows
     // the strengthened item and its new grade, and closes by itself when the scene has played.
     [Fact]
     public void StrengthenCutSceneShowsTheServersAnswerAndClosesWhenItEnds()
