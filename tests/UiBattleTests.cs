@@ -162,4 +162,39 @@ public class UiBattleTests
             BaseNet_Game.GetInstance().Quit();
         }
     }
+
+    // Job: expeditions - the expedition screen opens on the expedition sent today; its time has run out, so only the
+    // return button shows, and it asks the game server to complete that expedition (not at once, for a price).
+    [Fact]
+    public void ExpeditionScreenReturnsTheSentExpeditionWhoseTimeHasRunOut()
+    {
+        foundation.NrTSingleton<TableCommon_Constant>.Instance.Initialize();
+        for (int i = 0; i < 4; i++)
+        {
+            User.Instance.m_ExpeditionData[i].i16ExpditionIndex = (short)(i + 1);
+            User.Instance.m_ExpeditionData[i].byGroup = (byte)(i + 1);
+            User.Instance.m_ExpeditionInfo.i16Index[i] = (short)(i + 1);    // today's four expeditions, none done
+            User.Instance.m_ExpeditionInfo.byComplete[i] = 0;
+        }
+        User.Instance.m_ExpeditionInfo.i16ExpeditionIndex = 3;              // sent, and back by now
+        User.Instance.m_ExpeditionInfo.i64ExpeditionTime = 0;
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            UIExpedition_Info info = UIFormManager.Instance.OpenUIForm<UIExpedition_Info>("Expedition_Info", TsLoadRequest.LoadType.None, "UI Root (2D)");
+            Assert.False(Control<UIButton>(info, "Btn_StartExpedition").gameObject.activeSelf);
+            Assert.False(Control<UIButton>(info, "Btn_Commit").gameObject.activeSelf);
+
+            Control<UIButton>(info, "Btn_Return").OnClick();
+
+            ReceivedPacket got = server.WaitPacket(5000);
+            Assert.Equal((int)ePACKET_ID.GS_EXPEDITION_COMPLETE_REQ, got.Type);
+            GS_EXPEDITION_COMPLETE_REQ req = new GS_EXPEDITION_COMPLETE_REQ();
+            TKMarshal.DeSerialize(got.Body, 0, req);
+            Assert.Equal(3, req.i16ExpeditionIndex);
+            Assert.False(req.bRightNow);
+            Assert.False(Control<UIButton>(info, "Btn_Return").enabled);
+            BaseNet_Game.GetInstance().Quit();
+        }
+    }
 }
