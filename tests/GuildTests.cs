@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using PROTOCOL;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
@@ -240,11 +241,17 @@ public class GuildTests
     }
 
     // the next request of that kind that reached the game server (the guild lists the form asks for on the way pass by)
+    static ReceivedPacket Next(GameServer server, ePACKET_ID id, int wait)
+    {
+        ReceivedPacket got = server.WaitPacket(wait);
+        while (got != null && got.Type != (int)id)
+            got = server.WaitPacket(wait);
+        return got;
+    }
+
     static T Request<T>(GameServer server, ePACKET_ID id) where T : new()
     {
-        ReceivedPacket got = server.WaitPacket(Wait);
-        while (got != null && got.Type != (int)id)
-            got = server.WaitPacket(Wait);
+        ReceivedPacket got = Next(server, id, Wait);
         Assert.NotNull(got);
         T req = new T();
         TKMarshal.DeSerialize(got.Body, 0, req);
@@ -424,6 +431,113 @@ public class GuildTests
             Assert.Equal((byte)1, User.Instance.GuildInfo.GetGrade(12));
             Assert.Equal((byte)3, User.Instance.GuildInfo.GetGrade(20));
             Assert.False(popup.Visible);
+        }
+    }
+
+    static cl_GuildHistoryInfo History(byte type, long regDate, string target)
+    {
+        cl_GuildHistoryInfo history = new cl_GuildHistoryInfo();
+        history.OnAcquire();
+        history.byType = type;
+        history.i64RegDate = regDate;
+        TKMarshal.StringChar(target, ref history.strTargetName);
+        return history;
+    }
+
+    // job: the guild's history. With news in the history the info form's history button shows its mark; the button
+    // opens the history form, which lists the entries newest first and clears the mark.
+    [Fact]
+    public void HistoryButtonOpensTheHistoryNewestFirstAndClearsItsMark()
+    {
+        using (Session session = new Session())
+        {
+            InGuild(1);
+            User.Instance.GuildInfo.AddGuildHistoryInfo(History((byte)eGUILD_HISTORY_TYPE.MEMBER_JOIN, 1000, "Sora"), 0);
+            User.Instance.GuildInfo.AddGuildHistoryInfo(History((byte)eGUILD_HISTORY_TYPE.MEMBER_DELETE, 3000, "Rika"), 0);
+            User.Instance.GuildInfo.AddGuildHistoryInfo(History((byte)eGUILD_HISTORY_TYPE.CREATE, 2000, "Me"), 0);
+            Constants();
+
+            UIGuildInfo_Window form = UIFormManager.Instance.OpenUIForm<UIGuildInfo_Window>("GuildInfo_Window");
+            Transform historyButton = UIForm.FindControl(form.transform, "Left_Window_MyGuild/Btn_GuildHistory");
+            Assert.True(UIForm.FindControl(historyButton, "Sprite_Notice").gameObject.activeSelf);
+            historyButton.GetComponent<UIButton>().OnClick();
+
+            UIGuild_History history = UIFormManager.Instance.FindUIForm<UIGuild_History>("Guild_History");
+            Assert.True(history.Visible);
+            List<long> dates = new List<long>();
+            foreach (object row in Control<ScrollGrid.CustomGrid>(history, "Right_Window/Scroll View_History_List/History_Grid")._dataManager._TotalDataList)
+                dates.Add(((UIGuild_History_List.clGuild_History_List)row)._GuildHistoryInfo.i64RegDate);
+            Assert.Equal(new long[] { 3000, 2000, 1000 }, dates.ToArray());
+            Assert.False(User.Instance.GuildInfo.GuildHistory);
+            Assert.False(UIForm.FindControl(historyButton, "Sprite_Notice").gameObject.activeSelf);
+        }
+    }
+
+    // the info form's own checks stop a request before it goes out: a guild without a name, a leader below the
+    // level the guild needs, a master who would disband a guild that still has members
+    [Fact]
+    public void GuildInfoFormSendsNothingWhenItsChecksFail()
+    {
+        using (Session session = new Session())
+        {
+            User.Instance.SetSendPacket(ePACKET_ID.GS_GUILD_CREATE_REQ, 0f);
+            User.Instance.SetSendPacket(ePACKET_ID.GS_GUILD_DELETE_REQ, 0f);
+            Constants(eCommonConstantType.MIN_GUILD_MAKE_LEVEL, 10f, eCommonConstantType.GUILD_MAKE_GOLD, 0f);
+            User.Instance.HerosInvetory.GetLeaderHeroInfo().SetLevel(9);
+            UIFormManager.Instance.CloseUIForm<UIGuild_SelectSymbol>("Guild_Select_Pattern");
+            UIGuildInfo_Window form = UIFormManager.Instance.OpenUIForm<UIGuildInfo_Window>("GuildInfo_Window");
+            PlayerLoop.RunFrames(35);
+            Transform create = UIForm.FindControl(form.transform, "Left_Window_GuildCreate");
+            UIButton createButton = UIForm.FindControl(create, "Btn_GuildCreate").GetComponent<UIButton>();
+            createButton.OnClick();
+            UIForm.FindControl(create, "GuildName_Slot").GetComponent<UIInput>().value = "Knights";
+            createButton.OnClick();
+            UIGuild_SelectSymbol symbol = UIFormManager.Instance.FindUIForm<UIGuild_SelectSymbol>("Guild_Select_Pattern");
+            Assert.True(symbol == null || !symbol.Visible);
+
+            InGuild(3);
+            form = UIFormManager.Instance.OpenUIForm<UIGuildInfo_Window>("GuildInfo_Window");
+            PlayerLoop.RunFrames(35);
+            UIForm.FindControl(form.transform, "Left_Window_MyGuild/Btn_GuildCreate").GetComponent<UIButton>().OnClick();
+
+            UIMessageBox box = UIFormManager.Instance.FindUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX);
+            Assert.True(box == null || !box.Visible);
+            Assert.Null(Next(session.Server, ePACKET_ID.GS_GUILD_CREATE_REQ, 300));
+            Assert.Null(Next(session.Server, ePACKET_ID.GS_GUILD_DELETE_REQ, 300));
+            Assert.Equal(501L, User.Instance.GetGuildID());
+        }
+    }
+
+    // job: the guild's join settings. The master's settings button on the info form opens the settings popup; a
+    // new fighting power asked of applicants goes to the server, whose answer sets the guild's join condition.
+    [Fact]
+    public void SettingsPopupSetsTheFightingPowerAGuildAsksOfApplicants()
+    {
+        using (Session session = new Session())
+        {
+            InGuild(3);
+            User.Instance.SetSendPacket(ePACKET_ID.GS_GUILD_AUTO_JOIN_REQ, 0f);
+            Constants();
+            UIGuildInfo_Window form = UIFormManager.Instance.OpenUIForm<UIGuildInfo_Window>("GuildInfo_Window");
+            UIForm.FindControl(form.transform, "Left_Window_MyGuild/Btn_Guild_Set").GetComponent<UIButton>().OnClick();
+
+            UIGuildInfo_Window_Popup popup = UIFormManager.Instance.FindUIForm<UIGuildInfo_Window_Popup>("GuildInfo_Window_Popup");
+            Assert.True(popup.Visible);
+            Control<UIInput>(popup, "Anchor_Center/Leader_Efficiency_Input").value = "12,000";
+            Control<UIButton>(popup, "Anchor_Center/Btn_Efficiency_Apply").OnClick();
+
+            GS_GUILD_AUTO_JOIN_REQ req = Request<GS_GUILD_AUTO_JOIN_REQ>(session.Server, ePACKET_ID.GS_GUILD_AUTO_JOIN_REQ);
+            Assert.Equal(12000, req.i32JoinFightPower);
+            Assert.False(Control<UIButton>(popup, "Anchor_Center/Btn_Efficiency_Apply").isEnabled);
+
+            GS_GUILD_AUTO_JOIN_ACK ack = new GS_GUILD_AUTO_JOIN_ACK();
+            ack.i32Result = (int)eRESULT.R_OK;
+            ack.i32JoinFightPower = 12000;
+            ack.i16JoinLevel = req.i16JoinLevel;
+            Answer(session.Server, ePACKET_ID.GS_GUILD_AUTO_JOIN_ACK, ack);
+
+            Assert.Equal(12000, User.Instance.GuildInfo.m_GuildBaseInfo.i32JoinFightPower);
+            Assert.Equal("12,000", Control<UIInput>(popup, "Anchor_Center/Leader_Efficiency_Input").value);
         }
     }
 }
