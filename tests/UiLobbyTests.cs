@@ -266,4 +266,79 @@ public class UiLobbyTests
             BaseNet_Game.GetInstance().Quit();
         }
     }
+
+    // The game server's answer, as the receive path hands it to the NrReceiveGame handler of its packet id.
+    static void ServerAnswers(GameServer server, ePACKET_ID id, params object[] parts)
+    {
+        List<byte> body = new List<byte>();
+        foreach (object part in parts)
+            body.AddRange(TKMarshal.Serialize(part));
+        server.Send((int)id, body.ToArray());
+        for (int i = 0; i < 200 && BaseNet_Game.GetInstance().Update() == 0; i++)
+            System.Threading.Thread.Sleep(5);
+    }
+
+    static clMailInfo Mail(long id, eMailType type)
+    {
+        clMailInfo mail = new clMailInfo();
+        mail.BaseData.MailID = id;
+        mail.BaseData.MailType = (short)type;
+        return mail;
+    }
+
+    // Job: mail. The mail box opens on its gift tab and asks the game server for that list; the list the server
+    // answers fills the gift grid and the mail count on the form's next frame.
+    [Fact]
+    public void MailBoxAsksForTheGiftListAndShowsTheServersAnswer()
+    {
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            User.Instance.MailManager.InitRequestListUpdate(eMailType.Gift_Gift);
+            UIMail mail = UIFormManager.Instance.OpenUIForm<UIMail>("Lobby_Community_Mail");
+
+            ReceivedPacket got = server.WaitPacket(5000);
+            Assert.Equal((int)ePACKET_ID.GS_MAIL_GETLIST_REQ, got.Type);
+            GS_MAIL_GETLIST_REQ req = new GS_MAIL_GETLIST_REQ();
+            TKMarshal.DeSerialize(got.Body, 0, req);
+            Assert.Equal((short)eMailType.Gift_Gift, req.MailType);
+
+            GS_MAIL_GETLIST_ACK ack = new GS_MAIL_GETLIST_ACK();
+            ack.MailType = (short)eMailType.Gift_Gift;
+            ack.subPacketCnt = ack.subMaxCnt = ack.NowListCount = 2;
+            ServerAnswers(server, ePACKET_ID.GS_MAIL_GETLIST_ACK, ack, Mail(501, eMailType.Gift_Gift), Mail(502, eMailType.Gift_Gift));
+            mail.UpdateForm();
+
+            ScrollGrid.CustomGrid grid = Control<ScrollGrid.CustomGrid>(mail, "Lobby_Community_Mail/List_Gift/Grid_Gift");
+            Assert.Equal(2, grid._dataManager._TotalDataCount);
+            Assert.Equal(502L, ((UIMailListItem.MailListItem_Info)grid._dataManager._TotalDataList[1]).MailInfo.BaseData.MailID);
+            Assert.StartsWith("(2 / ", Control<UILabel>(mail, "Lobby_Community_Mail/Label_MailNum").text);
+            BaseNet_Game.GetInstance().Quit();
+        }
+    }
+
+    // Job: the lobby main screen. Made and filled as the lobby makes it (UILobby.OpenUI), the main screen shows the
+    // player's name, a new mail lights its post button, and its option button puts the option form in its place.
+    [Fact]
+    public void LobbyMainShowsThePlayerAndItsOptionButtonOpensTheOptionForm()
+    {
+        User.Instance.Name = "Rika";
+        foundation.NrTSingleton<TableCommon_Constant>.Instance.Initialize();
+        if (UILobby.Instance == null)
+            new GameObject(UILobby.NAME, typeof(UILobby));
+        UILobbyMain main = UIFormManager.Instance.GetUIForm<UILobbyMain>("Lobby_Main3");
+        main.Show();
+        main.SetUserInfo();
+        Assert.Equal("[f5ce89]Rika", Control<UILabel>(main, "Label_UserName").text);
+
+        User.Instance.MailManager.SetNewMailNotify(eMailType.Gift_Point, true);
+        Assert.True(Control<UISprite>(main, "Btn_OpenPost/Sprite_Notice").gameObject.activeSelf);
+        User.Instance.MailManager.SetNewMailNotify(eMailType.ALL, false);
+        Assert.False(Control<UISprite>(main, "Btn_OpenPost/Sprite_Notice").gameObject.activeSelf);
+
+        Control<UIButton>(main, "Btn_OpenOption").OnClick();
+
+        Assert.True(UIFormManager.Instance.FindUIForm<UIOptionControl>("Environment_Setting").Visible);
+        Assert.False(main.Visible);
+    }
 }

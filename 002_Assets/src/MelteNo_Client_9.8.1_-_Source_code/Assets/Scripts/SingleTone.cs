@@ -51,7 +51,13 @@ public class CheckPacketInfo
 
 public class CheckPacketManager : foundation.NrTSingleton<CheckPacketManager>
 {
-	private Dictionary<PROTOCOL.GAME.ID.ePACKET_ID, CheckPacketInfo> _dicPacketEnable;
+	private Dictionary<PROTOCOL.GAME.ID.ePACKET_ID, CheckPacketInfo> _dicPacketEnable = new Dictionary<PROTOCOL.GAME.ID.ePACKET_ID, CheckPacketInfo>();
+
+	public CheckPacketManager()
+	{
+		foreach (PROTOCOL.GAME.ID.ePACKET_ID packet in System.Enum.GetValues(typeof(PROTOCOL.GAME.ID.ePACKET_ID)))
+			_dicPacketEnable[packet] = new CheckPacketInfo();
+	}
 
 	public bool CheckPacketEnable(PROTOCOL.GAME.ID.ePACKET_ID packet, bool bNotify = true)
 	{

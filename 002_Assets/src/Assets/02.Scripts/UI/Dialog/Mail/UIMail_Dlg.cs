@@ -7,13 +7,13 @@ using foundation;
 public class UIMail_Dlg : CMovePanel
 {
 	// BindControl
-	private UIToggle [] _toggleMail = new UIToggle[(int)Teldetec.COMMON.eMailType.eCount];
-	private UILabel [] _lbMail = new UILabel[(int)Teldetec.COMMON.eMailType.eCount];
+	private UIToggle [] _toggleMail = new UIToggle[(int)Teldetec.COMMON.eMailType.Gift_Normal + 1];
+	private UILabel [] _lbMail = new UILabel[(int)Teldetec.COMMON.eMailType.Gift_Normal + 1];
 	
-	private Transform [] _trMailList = new Transform[(int)Teldetec.COMMON.eMailType.eCount];
+	private Transform [] _trMailList = new Transform[(int)Teldetec.COMMON.eMailType.Gift_Normal + 1];
 	private Transform _trMessageButton;
 	
-	private ScrollGrid.CustomGrid [] _gridMail = new ScrollGrid.CustomGrid[(int)Teldetec.COMMON.eMailType.eCount];
+	private ScrollGrid.CustomGrid [] _gridMail = new ScrollGrid.CustomGrid[(int)Teldetec.COMMON.eMailType.Gift_Normal + 1];
 	
 	private UIButton _buttonAllGiftGet;
 	private UIButton _buttonMailSend;
@@ -24,9 +24,9 @@ public class UIMail_Dlg : CMovePanel
 	private UITexture _textureNPC;
 	private UITexture _textureNPC_down;
 	
-	private Transform [] _trNewMailNotify = new Transform[(int)Teldetec.COMMON.eMailType.eCount];
+	private Transform [] _trNewMailNotify = new Transform[(int)Teldetec.COMMON.eMailType.Gift_Normal + 1];
 	
-	UIScrollBar[] _scrollbarItemList = new UIScrollBar[(int)Teldetec.COMMON.eMailType.eCount];
+	UIScrollBar[] _scrollbarItemList = new UIScrollBar[(int)Teldetec.COMMON.eMailType.Gift_Normal + 1];
 	
 	private UILabel _labelCount;
 	private GameObject	_objListItem;
@@ -36,7 +36,7 @@ public class UIMail_Dlg : CMovePanel
 	
 	// 메일 리스트(리스트 종류별로)
 	private Teldetec.COMMON.eMailType _MailType = Teldetec.COMMON.eMailType.eCount;
-	private List<object>[] _listMails = new List<object>[(int)Teldetec.COMMON.eMailType.eCount];
+	private List<object>[] _listMails = new List<object>[(int)Teldetec.COMMON.eMailType.Gift_Normal + 1];
 	public enum eNPCPos
 	{
 		eNPCPosShow,
@@ -49,7 +49,7 @@ public class UIMail_Dlg : CMovePanel
 	private int _iMaxMailList;
 	
 	// 메시지 타입에 맞게    메시지 삭제 팝업에 말을 넣어줌.
-	private string[] _arDeleteMessage = new string[(int)Teldetec.COMMON.eMailType.eCount];
+	private string[] _arDeleteMessage = new string[(int)Teldetec.COMMON.eMailType.Gift_Normal + 1];
 	public bool IsClose{
 		get{
 			return m_bClose;
@@ -165,11 +165,11 @@ public class UIMail_Dlg : CMovePanel
 	// 필요한 이벤트 처리기 연결
 	public void BindEvents(UIForm form)
 	{
-		form.BindEvent(_toggleMail[(int)Teldetec.COMMON.eMailType.eMMS], new EventDelegate.Callback(_onToggle_Message));
-		form.BindEvent(_toggleMail[(int)Teldetec.COMMON.eMailType.eGift], new EventDelegate.Callback(_onToggle_Gift));
-		form.BindEvent(_toggleMail[(int)Teldetec.COMMON.eMailType.ePoint], new EventDelegate.Callback(_onToggle_Point));
-		form.BindEvent(_toggleMail[(int)Teldetec.COMMON.eMailType.eRandomBox], new EventDelegate.Callback(_onToggle_RandomBox));
-		form.BindEvent(_toggleMail[(int)Teldetec.COMMON.eMailType.eGeneral], new EventDelegate.Callback(_onToggle_Normal));
+		form.BindEvent(_toggleMail[(int)Teldetec.COMMON.eMailType.Message], new EventDelegate.Callback(_onToggle_Message));
+		form.BindEvent(_toggleMail[(int)Teldetec.COMMON.eMailType.Gift_Gift], new EventDelegate.Callback(_onToggle_Gift));
+		form.BindEvent(_toggleMail[(int)Teldetec.COMMON.eMailType.Gift_Point], new EventDelegate.Callback(_onToggle_Point));
+		form.BindEvent(_toggleMail[(int)Teldetec.COMMON.eMailType.Gift_RandomBox], new EventDelegate.Callback(_onToggle_RandomBox));
+		form.BindEvent(_toggleMail[(int)Teldetec.COMMON.eMailType.Gift_Normal], new EventDelegate.Callback(_onToggle_Normal));
 		
 		form.BindEvent(_btnBackArea, new EventDelegate.Callback(_click_Close));
 		form.BindEvent(_buttonAllGiftGet, new EventDelegate.Callback(_click_GetGiftAll));
@@ -182,7 +182,7 @@ public class UIMail_Dlg : CMovePanel
 	
 	public void Init()
 	{
-		for(int ii=0; ii<(int)Teldetec.COMMON.eMailType.eCount; ii++){
+		for(int ii=0; ii<(int)Teldetec.COMMON.eMailType.Gift_Normal + 1; ii++){
 			_listMails[ii] = new List<object>();
 		}
 		
@@ -213,11 +213,11 @@ public class UIMail_Dlg : CMovePanel
 		SetShowHideMethod(UITweener.Method.EaseOut, UITweener.Method.EaseIn);
 		
 		// 메일 타입에 맞는 삭제 팝업 텍스트
-		_arDeleteMessage[(int)Teldetec.COMMON.eMailType.eMMS] = foundation.NrTSingleton<TableText>.Instance.GetTextByNotify("198");
-		_arDeleteMessage[(int)Teldetec.COMMON.eMailType.eGift] = foundation.NrTSingleton<TableText>.Instance.GetTextByNotify("204");
-		_arDeleteMessage[(int)Teldetec.COMMON.eMailType.ePoint] = foundation.NrTSingleton<TableText>.Instance.GetTextByNotify("204");
-		_arDeleteMessage[(int)Teldetec.COMMON.eMailType.eRandomBox] = foundation.NrTSingleton<TableText>.Instance.GetTextByNotify("204");
-		_arDeleteMessage[(int)Teldetec.COMMON.eMailType.eGeneral] = foundation.NrTSingleton<TableText>.Instance.GetTextByNotify("204");
+		_arDeleteMessage[(int)Teldetec.COMMON.eMailType.Message] = foundation.NrTSingleton<TableText>.Instance.GetTextByNotify("198");
+		_arDeleteMessage[(int)Teldetec.COMMON.eMailType.Gift_Gift] = foundation.NrTSingleton<TableText>.Instance.GetTextByNotify("204");
+		_arDeleteMessage[(int)Teldetec.COMMON.eMailType.Gift_Point] = foundation.NrTSingleton<TableText>.Instance.GetTextByNotify("204");
+		_arDeleteMessage[(int)Teldetec.COMMON.eMailType.Gift_RandomBox] = foundation.NrTSingleton<TableText>.Instance.GetTextByNotify("204");
+		_arDeleteMessage[(int)Teldetec.COMMON.eMailType.Gift_Normal] = foundation.NrTSingleton<TableText>.Instance.GetTextByNotify("204");
 	}
 	
 	private void _NPCTalk(bool bShow)
@@ -278,7 +278,7 @@ public class UIMail_Dlg : CMovePanel
 	{
 		base._Callback_MoveHide();
 		
-		_SetActiveList(Teldetec.COMMON.eMailType.eGift);
+		_SetActiveList(Teldetec.COMMON.eMailType.Gift_Gift);
 		Close();
 	}
 
@@ -324,20 +324,20 @@ public class UIMail_Dlg : CMovePanel
 	public void Open()
 	{
 		// 새 메시지 표시
-		for(int ii=0; ii<(int)Teldetec.COMMON.eMailType.eCount; ii++){
+		for(int ii=0; ii<(int)Teldetec.COMMON.eMailType.Gift_Normal + 1; ii++){
 			_SetNewNotify((Teldetec.COMMON.eMailType)ii);
 		}
 		
 		// 메일 리스트 초기화
-		for(int ii=0; ii<(int)Teldetec.COMMON.eMailType.eCount; ii++){
+		for(int ii=0; ii<(int)Teldetec.COMMON.eMailType.Gift_Normal + 1; ii++){
 			_gridMail[ii].RemoveRange(0, _listMails[ii].Count);
 			_listMails[ii].Clear();
 		}
 		
-		if(_MailType == Teldetec.COMMON.eMailType.eGift){	// 처음 기본 토글
+		if(_MailType == Teldetec.COMMON.eMailType.Gift_Gift){	// 처음 기본 토글
 			_onToggle_Gift();
 		}else{
-			_MailType = Teldetec.COMMON.eMailType.eGift;
+			_MailType = Teldetec.COMMON.eMailType.Gift_Gift;
 			_toggleMail[(int)_MailType].value = true;
 		}
 		
@@ -427,7 +427,7 @@ public class UIMail_Dlg : CMovePanel
 				
 				mail.MailInfo = mailinfo[ii];
 				
-				if(mailtype == Teldetec.COMMON.eMailType.eMMS){
+				if(mailtype == Teldetec.COMMON.eMailType.Message){
 					mail.DelegateAction = new UIMailListItem.DelgateMailAction(_onTakeMMS);
 				}else{			
 					mail.DelegateAction = new UIMailListItem.DelgateMailAction(_onTakeGift);
@@ -473,7 +473,7 @@ public class UIMail_Dlg : CMovePanel
 		
 		// 팝업 띄우기(메일 타입에 따라서)
 		if(result == true)
-		if(mailtype == Teldetec.COMMON.eMailType.eMMS)
+		if(mailtype == Teldetec.COMMON.eMailType.Message)
 			UIFormManager.Instance.OpenNotify(_arDeleteMessage[(int)mailtype], 2.5f, 0);
 		
 		_SetMailCount(mailtype);
@@ -484,7 +484,7 @@ public class UIMail_Dlg : CMovePanel
 		_gridMail[(int)mailtype].RemoveRange(0, _listMails[(int)_MailType].Count);
 		
 		// 팝업 띄우기(메일 타입에 따라서)
-		if(mailtype == Teldetec.COMMON.eMailType.eMMS)
+		if(mailtype == Teldetec.COMMON.eMailType.Message)
 			UIFormManager.Instance.OpenNotify(_arDeleteMessage[(int)mailtype], 2.5f, 0);
 		
 		_SetMailCount(mailtype);
@@ -500,7 +500,7 @@ public class UIMail_Dlg : CMovePanel
 			UIMailListItem.MailListItem_Info mail = new UIMailListItem.MailListItem_Info();
 			mail.MailInfo = pMailInfo;
 			
-			if(mailtype == Teldetec.COMMON.eMailType.eMMS){
+			if(mailtype == Teldetec.COMMON.eMailType.Message){
 				mail.DelegateAction = new UIMailListItem.DelgateMailAction(_onTakeMMS);
 			}else{			
 				mail.DelegateAction = new UIMailListItem.DelgateMailAction(_onTakeGift);
@@ -594,7 +594,7 @@ public class UIMail_Dlg : CMovePanel
 	
 	private void _onToggle_Message()
 	{
-		if(_onToggle_Default(Teldetec.COMMON.eMailType.eMMS) == true){
+		if(_onToggle_Default(Teldetec.COMMON.eMailType.Message) == true){
 			if(_buttonAllGiftGet != null)
 				_buttonAllGiftGet.gameObject.SetActive(false);
 			if(_trMessageButton != null)
@@ -604,7 +604,7 @@ public class UIMail_Dlg : CMovePanel
 	
 	private void _onToggle_Gift()
 	{
-		if(_onToggle_Default(Teldetec.COMMON.eMailType.eGift) == true){
+		if(_onToggle_Default(Teldetec.COMMON.eMailType.Gift_Gift) == true){
 			if(_buttonAllGiftGet != null)
 				_buttonAllGiftGet.gameObject.SetActive(true);
 			if(_trMessageButton != null)
@@ -614,7 +614,7 @@ public class UIMail_Dlg : CMovePanel
 	
 	private void _onToggle_Point()
 	{
-		if(_onToggle_Default(Teldetec.COMMON.eMailType.ePoint) == true){
+		if(_onToggle_Default(Teldetec.COMMON.eMailType.Gift_Point) == true){
 			if(_buttonAllGiftGet != null)
 				_buttonAllGiftGet.gameObject.SetActive(true);
 			if(_trMessageButton != null)
@@ -624,7 +624,7 @@ public class UIMail_Dlg : CMovePanel
 	
 	private void _onToggle_RandomBox()
 	{
-		if(_onToggle_Default(Teldetec.COMMON.eMailType.eRandomBox) == true){
+		if(_onToggle_Default(Teldetec.COMMON.eMailType.Gift_RandomBox) == true){
 			if(_buttonAllGiftGet != null)
 				_buttonAllGiftGet.gameObject.SetActive(false);
 			if(_trMessageButton != null)
@@ -634,7 +634,7 @@ public class UIMail_Dlg : CMovePanel
 	
 	private void _onToggle_Normal()
 	{
-		if(_onToggle_Default(Teldetec.COMMON.eMailType.eGeneral) == true){
+		if(_onToggle_Default(Teldetec.COMMON.eMailType.Gift_Normal) == true){
 			if(_buttonAllGiftGet != null)
 				_buttonAllGiftGet.gameObject.SetActive(true);
 			if(_trMessageButton != null)
@@ -700,11 +700,11 @@ public class UIMail_Dlg : CMovePanel
 	// 메일 모두 삭제
 	private void _click_DeleteAll()
 	{
-		if(_listMails[(int)Teldetec.COMMON.eMailType.eMMS].Count == 0){
+		if(_listMails[(int)Teldetec.COMMON.eMailType.Message].Count == 0){
 			UIFormManager.Instance.OpenNotify(foundation.NrTSingleton<global::TableText>.Instance.GetTextByNotify("263"), 2.5f, 0);
 			return;
 		}
 		
-		User.Instance.MailManager.Request_MailDeleteAll(Teldetec.COMMON.eMailType.eMMS);
+		User.Instance.MailManager.Request_MailDeleteAll(Teldetec.COMMON.eMailType.Message);
 	}
 }
