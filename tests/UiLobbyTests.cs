@@ -318,9 +318,10 @@ public class UiLobbyTests
     }
 
     // Job: the lobby main screen. Made and filled as the lobby makes it (UILobby.OpenUI), the main screen shows the
-    // player's name, a new mail lights its post button, and its option button puts the option form in its place.
+    // player's name, a new mail lights its post button; with the
+    // normal attendance's days all taken, its attendance button opens the reward form of the next attendance.
     [Fact]
-    public void LobbyMainShowsThePlayerAndItsOptionButtonOpensTheOptionForm()
+    public void LobbyMainShowsThePlayerAndItsAttendanceButtonOpensTheAttendanceReward()
     {
         User.Instance.Name = "Rika";
         foundation.NrTSingleton<TableCommon_Constant>.Instance.Initialize();
@@ -336,9 +337,8 @@ public class UiLobbyTests
         User.Instance.MailManager.SetNewMailNotify(eMailType.ALL, false);
         Assert.False(Control<UISprite>(main, "Btn_OpenPost/Sprite_Notice").gameObject.activeSelf);
 
-        Control<UIButton>(main, "Btn_OpenOption").OnClick();
+        Control<UIButton>(main, "Btn_Attendance").OnClick();
 
-        Assert.True(UIFormManager.Instance.FindUIForm<UIOptionControl>("Environment_Setting").Visible);
-        Assert.False(main.Visible);
+        Assert.True(UIFormManager.Instance.FindUIForm<UIAttendanceReward>("Attendance_Reward").Visible);
     }
 }

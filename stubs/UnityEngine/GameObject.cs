@@ -98,7 +98,6 @@ namespace UnityEngine
             Component c = (Component)Activator.CreateInstance(componentType, true);
             c.m_GameObject = this;
             m_Components.Add(c);
-            if (m_Placeholder) FillPrefabReferences(c);
             Behaviour b = c as Behaviour;
             if (b != null) b.OnAdded();
             if (c is MonoBehaviour) PlayerLoop.Register((MonoBehaviour)c);
