@@ -241,4 +241,35 @@ public class BaseTests
             User.Instance.UserInit();
         }
     }
+
+    // job: a local push scheduled: the expedition under way books the device's push for its end time (as the
+    // user data notice does); with pushes turned off in the options nothing is booked
+    [Fact]
+    public void ExpeditionBooksALocalPushForItsEndUnlessPushesAreOff()
+    {
+        System.Collections.Generic.List<string> pushes = new System.Collections.Generic.List<string>();
+        UnityEngine.Application.LogCallback onLog = delegate (string text, string stack, UnityEngine.LogType type) { if (text.StartsWith("[Platform] local push")) pushes.Add(text); };
+        UnityEngine.Application.logMessageReceived += onLog;
+        try
+        {
+            User.Instance.m_ExpeditionData_Now.byGroup = 2;
+            User.Instance.m_ExpeditionInfo.i64ExpeditionTime = COMMON_Type.GetCorrectTimeTicks() + 3600L * 10000000L;
+            LocalPushManager push = foundation.NrTSingleton<LocalPushManager>.Instance;
+            UnityEngine.PlayerPrefs.SetInt("PushSetting", 0);
+
+            push.Send_Push_Expedition(2);
+            UnityEngine.PlayerPrefs.SetInt("PushSetting", 1);
+            push.Send_Push_Expedition(2);
+
+            Assert.Single(pushes);
+            Assert.Matches("^\\[Platform\\] local push " + (int)eLOCALPUSH_ID.EXPEDITION + " in 3(599|600)s", pushes[0]);
+        }
+        finally
+        {
+            UnityEngine.Application.logMessageReceived -= onLog;
+            UnityEngine.PlayerPrefs.DeleteKey("PushSetting");
+            User.Instance.m_ExpeditionInfo.i64ExpeditionTime = 0;
+            User.Instance.m_ExpeditionData_Now.byGroup = 0;
+        }
+    }
 }
