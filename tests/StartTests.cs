@@ -146,4 +146,42 @@ public class StartTests
             }
         }
     }
+
+    // Job: a new account: the game server's data check finds no game name yet, so the game goes through the
+    // patch launcher to StgInitialize, which reads its tables without waiting for user data and moves on to
+    // the character creation stage.
+    [Fact]
+    public void NewAccountWithoutGameNameLoadsOnToCharacterCreation()
+    {
+        PlayerLoop.Reset();
+        Application.platform = RuntimePlatform.WindowsEditor;
+        List<string> entered = new List<string>();
+        List<string> exceptions = new List<string>();
+        Application.LogCallback onLog = delegate (string text, string stack, LogType type) { if (type == LogType.Exception) exceptions.Add(text); };
+        Application.logMessageReceived += onLog;
+        try
+        {
+            new GameObject("GameMain").AddComponent<GameMain>();
+            Assert.True(RunUntil(() => UIFormManager.Instance.FindUIForm<UILogin>("LOGIN") != null));
+            StageSystem.ChangeStageEvent += delegate (int id) { entered.Add(StageSystem.GetCurrentStageName()); };
+
+            GS_USER_DATA_CHECK_NFY check = new GS_USER_DATA_CHECK_NFY();
+            check.result = 1;
+            byte[] packet = SendPacketBase.MakePacket((int)ePACKET_ID.GS_USER_DATA_CHECK_NFY, check);
+            BaseNet_Game.GetInstance().Receive(packet, BaseNet.HEADER_SIZE, new PROTOCOL.BASE.PacketHeader((int)ePACKET_ID.GS_USER_DATA_CHECK_NFY));
+
+            Assert.True(RunUntil(() => entered.Contains("StgNewCharacter")));
+            Assert.Equal(new string[] { "StgNPatchLauncher", "StgInitialize", "StgNewCharacter" }, entered.ToArray());
+            Assert.True(User.Instance.IsNewGameName);
+            Assert.True(User.Instance.IsTableLoadComplete);
+            Assert.Empty(exceptions);
+        }
+        finally
+        {
+            Application.logMessageReceived -= onLog;
+            User.Instance.UserInit();
+            Application.platform = RuntimePlatform.Android;
+            PlayerLoop.Reset();
+        }
+    }
 }

@@ -18,6 +18,7 @@ public class GameMain : MonoBehaviour
 	{
 		s_instance = this;
 		DontDestroyOnLoad(gameObject);
+		foundation.NrTSingleton<QualityManager>.Instance.Initialize();
 		_stageSystem = new StageSystem();
 		System.Type firstStage = System.Type.GetType(FirstStage);
 		if (firstStage == null)

@@ -56,7 +56,7 @@ public class PackagePopupManager
     private PackagePopupManager()
     {
         _strBasePlayerPrefs_PopupView[(int)ePACKAGE_POPUP_TYPE.PREMIUM] = "Popup_Package_Premium";
-        _strBasePlayerPrefs_PopupView[(int)ePACKAGE_POPUP_TYPE.TYPE_30DAY] = "Popup_Package_30Day";
+        _strBasePlayerPrefs_PopupView[(int)ePACKAGE_POPUP_TYPE.DAYS_30] = "Popup_Package_30Day";
         _strBasePlayerPrefs_PopupView[(int)ePACKAGE_POPUP_TYPE.GROWTH] = "Popup_Package_Growth";
         _strBasePlayerPrefs_PopupView[(int)ePACKAGE_POPUP_TYPE.LEVEL] = "Popup_Package_Level";
 
@@ -269,7 +269,7 @@ public class PackagePopupManager
             return false;
         }
 
-        if (IsPopup_View(ePACKAGE_POPUP_TYPE.TYPE_30DAY) == true)
+        if (IsPopup_View(ePACKAGE_POPUP_TYPE.DAYS_30) == true)
             return false;
 
         if (popup_info.IsFirstView == false)
@@ -282,7 +282,7 @@ public class PackagePopupManager
         if (_uiPackagePopup == null)
             return false;
 
-        _uiPackagePopup.OpenPackageType_TableInfo(ePACKAGE_POPUP_TYPE.TYPE_30DAY, popup_info.PopupTableInfo, _NextPopupOpen);
+        _uiPackagePopup.OpenPackageType_TableInfo(ePACKAGE_POPUP_TYPE.DAYS_30, popup_info.PopupTableInfo, _NextPopupOpen);
         popup_info.IsFirstView = false;
         return true;
     }
