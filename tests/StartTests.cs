@@ -25,6 +25,19 @@ public class StartTests
         return NrTSingleton<TableTextBeforePatch>.Instance.GetText(key);
     }
 
+    // Opens the first scene as the game starts: nobody logged in yet; returns the stages entered from then on.
+    static List<string> StartGame()
+    {
+        PlayerLoop.Reset();
+        Application.platform = RuntimePlatform.WindowsEditor;
+        User.Instance.UserInit();
+        User.Instance.UserID = 0;
+        new GameObject("GameMain").AddComponent<GameMain>();
+        List<string> entered = new List<string>();
+        StageSystem.ChangeStageEvent += delegate (int id) { entered.Add(StageSystem.GetCurrentStageName()); };
+        return entered;
+    }
+
     // The next packet the client sends to the server while the frames run, or null when none comes.
     static ReceivedPacket NextPacket(LoopbackServer server)
     {
@@ -54,17 +67,12 @@ public class StartTests
     [Fact]
     public void FirstSceneEntersTheStagesFromStgStartInTheOrderTheCodeMovesThem()
     {
-        PlayerLoop.Reset();
-        Application.platform = RuntimePlatform.WindowsEditor;
-        List<string> entered = new List<string>();
         List<string> exceptions = new List<string>();
-        StageSystem.ChangeStageCallback onChange = delegate (int id) { entered.Add(StageSystem.GetCurrentStageName()); };
         Application.LogCallback onLog = delegate (string text, string stack, LogType type) { if (type == LogType.Exception) exceptions.Add(text); };
         Application.logMessageReceived += onLog;
         try
         {
-            new GameObject("GameMain").AddComponent<GameMain>();
-            StageSystem.ChangeStageEvent += onChange;
+            List<string> entered = StartGame();
 
             PlayerLoop.RunFrames(120);
 
@@ -78,7 +86,6 @@ public class StartTests
         }
         finally
         {
-            StageSystem.ChangeStageEvent -= onChange;
             Application.logMessageReceived -= onLog;
             Application.platform = RuntimePlatform.Android;
             PlayerLoop.Reset();
@@ -90,18 +97,14 @@ public class StartTests
     [Fact]
     public void LoginButtonLogsInThroughTheLoginAndGameServersAndMovesToThePatchLauncher()
     {
-        PlayerLoop.Reset();
-        Application.platform = RuntimePlatform.WindowsEditor;
         int loginPort = NetSetting.LoginServerPort;
-        List<string> entered = new List<string>();
         using (GameServer loginServer = new GameServer())
         using (GameServer gameServer = new GameServer())
         {
             try
             {
                 NetSetting.LoginServerPort = loginServer.Port;
-                new GameObject("GameMain").AddComponent<GameMain>();
-                StageSystem.ChangeStageEvent += delegate (int id) { entered.Add(StageSystem.GetCurrentStageName()); };
+                List<string> entered = StartGame();
                 Assert.True(RunUntil(() => UIFormManager.Instance.FindUIForm<UILogin>("LOGIN") != null));
                 UILogin login = UIFormManager.Instance.FindUIForm<UILogin>("LOGIN");
                 Control<UIInput>(login, "Input_ID").value = "rika";
@@ -153,17 +156,14 @@ public class StartTests
     [Fact]
     public void NewAccountWithoutGameNameLoadsOnToCharacterCreation()
     {
-        PlayerLoop.Reset();
-        Application.platform = RuntimePlatform.WindowsEditor;
-        List<string> entered = new List<string>();
         List<string> exceptions = new List<string>();
         Application.LogCallback onLog = delegate (string text, string stack, LogType type) { if (type == LogType.Exception) exceptions.Add(text); };
         Application.logMessageReceived += onLog;
         try
         {
-            new GameObject("GameMain").AddComponent<GameMain>();
+            List<string> entered = StartGame();
             Assert.True(RunUntil(() => UIFormManager.Instance.FindUIForm<UILogin>("LOGIN") != null));
-            StageSystem.ChangeStageEvent += delegate (int id) { entered.Add(StageSystem.GetCurrentStageName()); };
+            entered.Clear();
 
             GS_USER_DATA_CHECK_NFY check = new GS_USER_DATA_CHECK_NFY();
             check.result = 1;
