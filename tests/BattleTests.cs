@@ -203,6 +203,34 @@ public class BattleTests
     }
     SPU.Plugins.StateProcessUnit unit;
 
+    // Job: a unit's state machine - an enemy of the wave stands (STAY) until it is killed; dying moves it to DIE,
+    // which counts the kill of its kind for the battle result once, however often it is told to die.
+    [Fact]
+    public void UnitStates_EnemyKilledGoesFromStayToDieAndCountsOneKillOfItsKind()
+    {
+        TableCharInfo.Instance.LoadTXT(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/", "ndt/charinfo");
+        new GameObject("_Battle", typeof(Battle));
+        Battle.Instance.BattleInit(1, 1, 1, 1);
+        Actor goblin = Actor.CreateActor(2001, new GameObject("wave"), Vector3.zero, false, 5, 1, 0, Teldetec.COMMON.eAllyType.eAllyType_Ally2);
+        goblin.gameObject.AddComponent<CapsuleCollider>();
+        MonoSPU_Single spu = goblin.gameObject.AddComponent<MonoSPU_Single>();
+        Assert.Equal(MonoSPU_Single.eStateID.STAY, spu.StateID);
+
+        spu.SetDie();
+        spu.SetDie();
+
+        Assert.Equal(MonoSPU_Single.eStateID.DIE, spu.StateID);
+        Assert.True(goblin.PlayData.isDie());
+        Assert.False(goblin.GetCapsuleCollider().enabled);
+        Teldetec.COMMON.CKILL_MONSTER_INFO[] kills = new Teldetec.COMMON.CKILL_MONSTER_INFO[30];
+        for (int i = 0; i < 30; ++i) kills[i] = new Teldetec.COMMON.CKILL_MONSTER_INFO();
+        Battle.Instance.GetKillMonInfo(ref kills);
+        Assert.Equal(2001, kills[0].i32CharKind);
+        Assert.Equal(1L, kills[0].i64KillCount);
+        Assert.Equal(1L, Battle.Instance.i64TotalKillCount);
+        Object.DestroyImmediate(Battle.Instance.gameObject);
+    }
+
     // ---------------------------------------------------------------- lobby quality setting
 
     // Job: entering the lobby shows its own shadow and hides the team edit's shadow and wind; a hidden one
@@ -295,5 +323,44 @@ public class BattleTests
         Assert.Equal(10f, cam.transform.position.x, 2);
         Assert.Equal(45f, cam.transform.position.z, 2);
         ActorManager.Instance.RemoveAll();
+    }
+
+    // ---------------------------------------------------------------- tutorial steps
+
+    // Job: a tutorial step run by its trigger - the raid tutorial switches the raid boss's attack pattern on:
+    // the step finds the boss among the actors by its kind and asks the battle server to activate it.
+    [Fact]
+    public void Tutorial_RaidBossStepAsksTheBattleServerToActivateTheBossOfItsKind()
+    {
+        using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
+        {
+            Assert.True(PROTOCOL.BaseNet_Battle.GetInstance().ConnectBattleServer(server.Address, server.Port));
+            Actor boss = Actor.CreateActor(new GameObject("raid"), Vector3.zero, "mon_ogre_king");
+            boss.PlayData.Kind = 2101;
+            boss.CharUnique = 7001;
+            ActorManager.Instance.AddActor(boss, User.Instance.MyAllyType, 7001);
+            EventTriggerManager manager = EventTriggerManager.Instance;
+            manager.InitEventData();
+            EventKind kind = Kind(4, 1);
+            manager.AddTriggerGroup(kind, EventTriggerEditUtil.LoadText(
+                "<EventTriggers><Trigger Name=\"boss\" Enable=\"True\"><Event Type=\"Event_Loop\" />" +
+                "<Action Type=\"Action_Tutorial_RaidBossActive\"><Field Name=\"RaidBossUnique\" Value=\"2101\" />" +
+                "<Field Name=\"ActivePattern\" Value=\"True\" /></Action></Trigger></EventTriggers>"));
+            manager.onTriggerEvent = null;
+            manager.SetActive(kind, true);
+
+            manager.OnEvent(4, typeof(Event_Loop));
+            manager.Update();
+
+            ServerStandIn.ReceivedPacket got = server.WaitPacket(5000);
+            Assert.NotNull(got);
+            Assert.Equal((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_RAIDBOSS_ACTIVE_REQ, got.Type);
+            PROTOCOL.BATTLE.BS_RAIDBOSS_ACTIVE_REQ req = new PROTOCOL.BATTLE.BS_RAIDBOSS_ACTIVE_REQ();
+            TKMarshal.DeSerialize(got.Body, 0, req);
+            Assert.Equal(7001L, req.BossUnique);
+            Assert.True(req.ActivePattern);
+            PROTOCOL.BaseNet_Battle.GetInstance().Quit();
+            ActorManager.Instance.RemoveAll();
+        }
     }
 }
