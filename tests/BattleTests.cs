@@ -231,6 +231,37 @@ public class BattleTests
         Object.DestroyImmediate(Battle.Instance.gameObject);
     }
 
+    // ---------------------------------------------------------------- skills, damage and passives
+
+    // A passive that works while its owner's HP is under a share of its max HP (PassiveManager.PassiveMySelfHp, run
+    // after each hit) gives its buff once while the HP stays under and takes it back when the HP is over again.
+    [Fact]
+    public void Passive_LowHpBuffIsGivenOnceUnderItsShareAndTakenBackAbove()
+    {
+        TableCharInfo.Instance.LoadTXT(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/", "ndt/charinfo");
+        Actor knight = Actor.CreateActor(1001, new GameObject("party"), Vector3.zero, false, 5, 1, 0, User.Instance.MyAllyType);
+        knight.PlayData.SetDescriptionToPlayData(1001, null);
+        knight.PlayData.MAX_HP = 1000;
+        Teldetec.COMMON.cl_PASSIVE_SKILL passive = knight.m_BattlePassiveSkill.PassiveSkill[0];
+        passive.i64Unique = 501;
+        passive.byMainCondition_Type = Teldetec.COMMON.PassiveConditionType.PASSIVE_MY_HP_UNDER_PERCENT;
+        passive.fMainCondition_Value = 30f;
+        passive.byTargetType = Teldetec.COMMON.PassiveTargetType.MYSELF;
+        passive.fApplyTime = -1f;
+        passive.fP_Critical = 15f;
+        PassiveManager passives = foundation.NrTSingleton<PassiveManager>.Instance;
+
+        knight.PlayData.HP = 250;
+        passives.PassiveMySelfHp(knight);
+        passives.PassiveMySelfHp(knight);
+        Assert.Equal(15f, knight.PlayData.BUFF_P_Critical);
+
+        knight.PlayData.HP = 400;
+        passives.PassiveMySelfHp(knight);
+        Assert.Equal(0f, knight.PlayData.BUFF_P_Critical);
+        Assert.False(passive.bCheckApply);
+    }
+
     // ---------------------------------------------------------------- lobby quality setting
 
     // Job: entering the lobby shows its own shadow and hides the team edit's shadow and wind; a hidden one
