@@ -341,4 +341,27 @@ public class UiLobbyTests
 
         Assert.True(UIFormManager.Instance.FindUIForm<UIAttendanceReward>("Attendance_Reward").Visible);
     }
+
+    // Job: the shop (secret store). The lobby's secret store button asks the game server for the store's goods;
+    // the server's list opens the store under its own title, and with no renewal used yet its reset button is on.
+    [Fact]
+    public void SecretStoreButtonAsksForTheGoodsAndTheServersListOpensTheStore()
+    {
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            User.Instance.SetSendPacket(ePACKET_ID.GS_USER_SECRETSTORE_ITEM_GET_REQ, 0f);
+            UILobbyMain main = UIFormManager.Instance.GetUIForm<UILobbyMain>("Lobby_Main3");
+
+            Control<UIButton>(main, "Btn_SecretShop").OnClick();
+
+            Assert.Equal((int)ePACKET_ID.GS_USER_SECRETSTORE_ITEM_GET_REQ, server.WaitPacket(5000).Type);
+            ServerAnswers(server, ePACKET_ID.GS_USER_SECRETSTORE_ITEM_NFY, new GS_USER_SECRETSTORE_ITEM_NFY());
+            UISecretStore store = UIFormManager.Instance.FindUIForm<UISecretStore>("Lobby_InDoor_SecretShop");
+            Assert.True(store.Visible);
+            Assert.True(UIFormManager.Instance.IsTitleGameObjectData(store.gameObject.name));
+            Assert.True(Control<UIButton>(store, "Btn_Reset").isEnabled);
+            BaseNet_Game.GetInstance().Quit();
+        }
+    }
 }
