@@ -540,4 +540,33 @@ public class GuildTests
             Assert.Equal("12,000", Control<UIInput>(popup, "Anchor_Center/Leader_Efficiency_Input").value);
         }
     }
+
+    // job: the guild's introduction. The settings popup's introduce button opens the writing form; OK sends the new
+    // text, and the server's answer sets it as the guild's introduction.
+    [Fact]
+    public void IntroduceFormSendsTheGuildsNewIntroduction()
+    {
+        using (Session session = new Session())
+        {
+            InGuild(3);
+            User.Instance.SetSendPacket(ePACKET_ID.GS_GUILD_ADVANCE_REQ, 0f);
+            UIGuildInfo_Window_Popup popup = UIFormManager.Instance.OpenUIForm<UIGuildInfo_Window_Popup>("GuildInfo_Window_Popup");
+            Control<UIButton>(popup, "Anchor_Center/Btn_GuildIntroduce").OnClick();
+
+            UIGuildIntroduce_Write write = UIFormManager.Instance.FindUIForm<UIGuildIntroduce_Write>("GuildIntroduce_Write");
+            Control<UIInput>(write, "Input").value = "Raids every night";
+            Control<UIButton>(write, "Btn_OK").OnClick();
+
+            GS_GUILD_INTRODUCE_REQ req = Request<GS_GUILD_INTRODUCE_REQ>(session.Server, ePACKET_ID.GS_GUILD_INTRODUCE_REQ);
+            Assert.Equal("Raids every night", TKMarshal.NEWString(req.strIntroduce));
+            Assert.False(write.Visible);
+
+            GS_GUILD_INTRODUCE_ACK ack = new GS_GUILD_INTRODUCE_ACK();
+            ack.i32Result = (int)eRESULT.R_OK;
+            TKMarshal.StringChar("Raids every night", ref ack.strIntroduce);
+            Answer(session.Server, ePACKET_ID.GS_GUILD_INTRODUCE_ACK, ack);
+
+            Assert.Equal("Raids every night", TKMarshal.NEWString(User.Instance.GuildInfo.m_GuildBaseInfo.strIntroduce));
+        }
+    }
 }
