@@ -135,15 +135,8 @@ namespace UnityEngine
         internal Component CreateBlankComponent(Type type)
         {
             if (type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type)) return null;
-            if (type == typeof(Transform)) return m_Transform;
-            Component c = (Component)Activator.CreateInstance(type, true);
-            c.m_GameObject = this;
-            m_Components.Add(c);
-            c.FillBlankControls();    // the prefab's references are there before the script wakes
-            Behaviour b = c as Behaviour;
-            if (b != null) b.OnAdded();
-            if (c is MonoBehaviour) PlayerLoop.Register((MonoBehaviour)c);
-            if (b != null) b.RefreshState(activeInHierarchy);
+            Component c = AddComponent(type);
+            c.FillBlankControls();
             return c;
         }
 
