@@ -115,7 +115,6 @@ public class UiHeroesTests
 	public void SkillResetPopupSendsTheResetRequestForTheHero()
 	{
 		LoadHeroTables();
-		SkillSlots(1002);
 		clHeroInfo archer = Owned(7001, 1002, 5);
 		archer.i64SkillLevel = 3;
 		ReceiveHeroes(Owned(11, 1001, 5), archer);
@@ -163,25 +162,9 @@ public class UiHeroesTests
 		Assert.True(Control<UIButton>(popup, "Btn_OK").isEnabled);
 	}
 
-	// The hero screens read a character's skills slot by slot (SkillIndex: five skills, then the two combination
-	// slots; 0 where the character has none); the rows of the shipped charinfo list only the skills a character has.
-	static void SkillSlots(params int[] kinds)
-	{
-		foreach (int kind in kinds)
-		{
-			NrTableCharInfo charInfo = TableCharInfo.Instance.Get(kind);
-			if (charInfo.i16SkillUnique.Length >= (int)SkillIndex.MAX)
-				continue;
-			short[] slots = new short[(int)SkillIndex.MAX];
-			charInfo.i16SkillUnique.CopyTo(slots, 0);
-			charInfo.i16SkillUnique = slots;
-		}
-	}
-
 	static void LoadSkillTables()
 	{
 		LoadHeroTables();
-		SkillSlots(1002);
 		TableBattle_Skill_Info.Instance.LoadTXT(Root, "ndt/battle_skill_info");
 		TablePassive_Info.Instance.LoadTXT(Root, "ndt/passive/passive_info");
 		// the upgrade effect the skill screen plays (effect_unit: code, type, position, bone, scale, life time)
@@ -233,7 +216,6 @@ public class UiHeroesTests
 		LoadHeroTables();
 		TableHero_Unlock_Info.Instance.LoadTXT(Root, "ndt/char/hero_unlock_info");
 		TableHero_Unlock_Condition.Instance.LoadTXT(Root, "ndt/char/hero_unlock_condition");
-		SkillSlots(1002, 1003);
 	}
 
 	// The unlock progress the game server keeps for the user (GS_HERO_UNLOCK_CONDITION_GET_ACK).

@@ -79,7 +79,7 @@ public class NrTableCharInfo
 	public Color colorDefaultRim = Color.white;
 	public float fDefaultRimPower;
 	public Color colorShotRim = Color.white;
-	public short[] i16SkillUnique = new short[0];
+	public short[] i16SkillUnique = new short[(int)SkillIndex.MAX];
 	public short[] i16Combination_SkillUnique = new short[0];
 	public List<short> BossSkillUnique = new List<short>();
 	public int siBulletUnique;
@@ -132,7 +132,12 @@ public class NrTableCharInfo
 		if (row.GetColumn((int)eCOLUMN.eShotRimColor, ref strTemp))
 			colorShotRim = _ParseColor(strTemp, colorShotRim);
 		if (row.GetColumn((int)eCOLUMN.eSkillUnique, ref strTemp))
-			i16SkillUnique = _ParseShorts(strTemp).ToArray();
+		{
+			// one skill a slot (SkillIndex), as the hero screens and battle read them; 0 where the character has none
+			string[] slots = strTemp.Split(';');
+			for (int i = 0; i < slots.Length && i < i16SkillUnique.Length; ++i)
+				short.TryParse(slots[i].Trim(), out i16SkillUnique[i]);
+		}
 		if (row.GetColumn((int)eCOLUMN.eCombination_SkillUnique, ref strTemp))
 			i16Combination_SkillUnique = _ParseShorts(strTemp).ToArray();
 		if (row.GetColumn((int)eCOLUMN.eBossSkillUnique, ref strTemp))
