@@ -106,6 +106,24 @@ public class ItemsTests
         Assert.Equal(502L, ((UIInventory_Item.InventoryItemInfo)InventoryTab(box, "Btn_Boots")[0]).clItem.i64ItemID);
     }
 
+    // The bag lists the items of a kind by grade, then rank (both highest first), then item number.
+    [Fact]
+    public void BagListsByGradeThenRankThenItemNumber()
+    {
+        CInventory bag = new CInventory();
+        Info(20104, eItem_Type.HELMET);
+        Info(20105, eItem_Type.HELMET);
+        ITEM[] held = { Held(601, 20105, 0, 3).Item, Held(602, 20104, 1, 3).Item, Held(603, 20105, 2, 3).Item, Held(604, 20104, 3, 4).Item };
+        held[2].byItemRank = 2;
+        foreach (ITEM item in held)
+            bag.AddItem(item);
+
+        List<ITEM> listed = new List<ITEM>();
+        bag.GetItemsByItemPosTypeAndSort(eITEM_POSTYPE.INVEN_EQUIPMENT, eItem_Type.HELMET, listed);
+
+        Assert.Equal(new long[] { 604, 603, 602, 601 }, listed.ConvertAll(item => item.i64ItemID).ToArray());
+    }
+
     static Transform ShownPanel(UIForm form)
     {
         for (int i = 0; i < form.transform.childCount; i++)
@@ -247,6 +265,41 @@ public class ItemsTests
         Assert.Equal(20103, User.Instance.ItemInventory.GetItemByPosTypeItemPos(ack.i16PosType_Dest, 0).i32ItemUnique);
         Assert.Equal(0L, User.Instance.ItemInventory.GetItemByPosTypeItemPos(ack.i16PosType_Dest, 2).i64ItemID);
         Assert.Equal(650L, User.Instance.Money());
+    }
+
+    static GS_RUNE_EVOLUTION_ACK Evolved(int result, long runesLeft)
+    {
+        GS_RUNE_EVOLUTION_ACK ack = new GS_RUNE_EVOLUTION_ACK();
+        ack.i32Result = result;
+        ack.i64AfterMoney = 300;
+        ack.i32RuneUnique = 7002;
+        ack.i64AfterRuneNum = runesLeft;
+        ack.eNewRuneType = COMMON_Type.eRUNETYPE.RUNETYPE_HP;
+        ack.i32NewRuneUnique = 7202;
+        ack.i64AfterNewRuneNum = 1;
+        return ack;
+    }
+
+    // Job: runes evolved. The server's answer to an evolve takes the rune evolved and adds the rune it became;
+    // a refused evolve (not enough runes) leaves the runes and the gold as they were.
+    [Fact]
+    public void RuneEvolveAnswerTurnsTheRuneIntoTheNextOneUnlessRefused()
+    {
+        CRuneInventory runes = User.Instance.RuneInventory;
+        runes.DecRuneInveNum(7202, 0);
+        runes.AddRuneInveNum(7002, COMMON_Type.eRUNETYPE.RUNETYPE_HP, 3);
+        User.Instance.SetMoney(900, false);
+        UIFormManager.Instance.GetUIForm<UIRuneManager>("Summoner_RuneInfo_dlg", "UI Root (2D)", TsLoadRequest.LoadType.None);
+
+        Answer(ePACKET_ID.GS_RUNE_EVOLUTION_ACK, Evolved((int)COMMON_Type.eRUNERESULT.NOT_ENOUGH_ITEM, 0));
+        Assert.Equal(3, runes.GetRuneInvenNum(7002));
+        Assert.Equal(0, runes.GetRuneInvenNum(7202));
+        Assert.Equal(900L, User.Instance.Money());
+
+        Answer(ePACKET_ID.GS_RUNE_EVOLUTION_ACK, Evolved(0, 1));
+        Assert.Equal(1, runes.GetRuneInvenNum(7002));
+        Assert.Equal(1, runes.GetRuneInvenNum(7202));
+        Assert.Equal(300L, User.Instance.Money());
     }
 
     // Job: the lucky roulette. The inn makes the roulette and its item-got popup; the server's answer to a spin
