@@ -434,6 +434,33 @@ public class GuildTests
         }
     }
 
+    // A member is made sub master only while the guild has fewer sub masters than the guild's limit.
+    [Fact]
+    public void DutyPopupMakesASubMasterOnlyUnderTheGuildsLimit()
+    {
+        using (Session session = new Session())
+        {
+            InGuild(3);
+            User.Instance.GuildInfo.AddGuildMemberInfo(Member(12, "Sora", 1));
+            User.Instance.GuildInfo.AddGuildMemberInfo(Member(13, "Yuna", 2));
+            UIGuild_DutyChange popup = UIFormManager.Instance.OpenUIForm<UIGuild_DutyChange>("Popup_GuildDutyChange");
+            popup.SetMemberInfo(User.Instance.GuildInfo.GetGuildMemberInfoByUserID(12));
+            UIButton subMaster = UIForm.FindControl(UIForm.FindControl(popup.transform, "Anchor_Center"), "Btn_GuildMaster2").GetComponent<UIButton>();
+
+            Constants(eCommonConstantType.GUILD_SUB_MASTER_MAX, 1f);
+            User.Instance.SetSendPacket(ePACKET_ID.GS_GUILD_MEMBER_GRADE_CHANGE_REQ, 0f);
+            subMaster.OnClick();
+            Assert.Null(Next(session.Server, ePACKET_ID.GS_GUILD_MEMBER_GRADE_CHANGE_REQ, 300));
+
+            Constants(eCommonConstantType.GUILD_SUB_MASTER_MAX, 2f);
+            subMaster.OnClick();
+            GS_GUILD_MEMBER_GRADE_CHANGE_REQ req = Request<GS_GUILD_MEMBER_GRADE_CHANGE_REQ>(session.Server, ePACKET_ID.GS_GUILD_MEMBER_GRADE_CHANGE_REQ);
+            Assert.Equal(12L, req.i64TargetUserID);
+            Assert.Equal((byte)2, req.byChangeGrade);
+            popup.Close();
+        }
+    }
+
     static cl_GuildHistoryInfo History(byte type, long regDate, string target)
     {
         cl_GuildHistoryInfo history = new cl_GuildHistoryInfo();

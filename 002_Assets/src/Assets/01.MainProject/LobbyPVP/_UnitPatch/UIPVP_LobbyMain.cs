@@ -350,7 +350,7 @@ public class UIPVP_LobbyMain : UIForm
     bool _checkTeamMember()
     {
         bool bHas = false;
-        cl_BATTLESTATE_HERO currentTeam = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.AI_PVP);
+        cl_BATTLESTATE_HERO currentTeam = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.eBattleStateType_PvPBattle);
         if (currentTeam != null && currentTeam.i64HeroID[0] > 0 && currentTeam.i64HeroID[1] > 0)
         {
             bHas = true;
@@ -642,7 +642,7 @@ public class UIPVP_LobbyMain : UIForm
         {
             info.Init();
 
-            User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(eBattleStateType.AI_PVP, (byte)(i + 1), ref info);
+            User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(eBattleStateType.eBattleStateType_PvPBattle, (byte)(i + 1), ref info);
             if ((info != null) && (info.i64HeroID > 0))
             {
                 _uiSoldierCard[i].SetCharacter(info.Kind, info.i64HeroID, (byte)(i + 1), 0, eUIPanelType.eUIPanelType_UILobbyTeamEdit);
@@ -650,7 +650,7 @@ public class UIPVP_LobbyMain : UIForm
                 if (User.Instance.GetLeaderKind() == info.Kind)
                 {
                     clHeroInfo pSaveInfo = ObjectPools.Acquire<clHeroInfo>();
-                    User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(eBattleStateType.AI_PVP, 2, ref pSaveInfo);
+                    User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(eBattleStateType.eBattleStateType_PvPBattle, 2, ref pSaveInfo);
                     if (pSaveInfo.Kind > 0)
                     {
                         NrTableCharInfo pCharInfo = NrTSingleton<TableCharInfo>.Instance.Get(pSaveInfo.Kind);

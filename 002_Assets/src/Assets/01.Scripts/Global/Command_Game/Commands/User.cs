@@ -887,7 +887,7 @@ public partial class User : MonoBehaviour
     {
         if( byChangeGrade == (byte)COMMON_Type.eGUILD_MEMBER_GRADE.eGUILD_MEMBER_GRADE_SUBMASTER )
         {
-            int i32MaxChageGradeNum = NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType( eCommonConstantType.CHANGE_MANAGER_COUNT );
+            int i32MaxChageGradeNum = NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType( eCommonConstantType.GUILD_SUB_MASTER_MAX );
             if( Instance.GuildInfo.GetGuildMemberTargeGradeNum( byChangeGrade ) >= i32MaxChageGradeNum )
             {
                 string strText = StringBuilder.Replace( NrTSingleton<TableText>.Instance.GetTextByNotify( "289" ), "@count@", i32MaxChageGradeNum.ToString() );
