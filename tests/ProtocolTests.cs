@@ -239,6 +239,31 @@ public class ProtocolTests
         }
     }
 
+    // the server's success code (R_OK) is what the handlers read as success, under each of its names
+    [Fact]
+    public void ActionPowerNoticeWithTheServersSuccessCodeSetsActionPowerAndMoney()
+    {
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            GS_ACTIONPOW_ADDACTIONPOW_NFY nfy = new GS_ACTIONPOW_ADDACTIONPOW_NFY();
+            nfy.i32Result = (int)eRESULT.R_OK;
+            nfy.i32Result_Money = (int)eRESULT.R_OK;
+            nfy.i64Money_Need = 300;
+            nfy.i64Money_After = 700;
+            nfy._ActionPower.byActionPowerType = (byte)Teldetec.COMMON.eACTIONPOWER_TYPE.RAID;
+            nfy._ActionPower.i32ActionPower = 7;
+
+            server.Send((int)ePACKET_ID.GS_ACTIONPOW_ADDACTIONPOW_NFY, TKMarshal.Serialize(nfy));
+
+            Assert.Equal(1, ReceiveOne(BaseNet_Game.GetInstance()));
+            Assert.Equal(700L, User.Instance.Money());
+            Assert.Equal(7, User.Instance.GetActionPower(Teldetec.COMMON.eACTIONPOWER_TYPE.RAID));
+            BaseNet_Game.GetInstance().Quit();
+            User.Instance.SetMoney(0, false);
+        }
+    }
+
     // job: a battle server packet received goes to its handler: on the server's connect notice the client
     // keeps the keys and asks to join the raid it was going to
     [Fact]
