@@ -130,7 +130,7 @@ namespace PROTOCOL
 									++iShowItemCount;
 									
 									if( bIsCollectMail == true)
-										attribute.clItem.i16PosType = (short)Teldetec.COMMON.eITEM_POSTYPE.NONE;
+										attribute.clItem.i16PosType = (short)Teldetec.COMMON.eITEM_POSTYPE.INVALID;
 								}
 
 								// 아이템 구매 처리
@@ -139,7 +139,7 @@ namespace PROTOCOL
 
 								Teldetec.COMMON.eITEM_POSTYPE posType = Define_Item.GetItemPosTypeByItemType( copyItemInfo.eItemType);
 								
-								if( posType != Teldetec.COMMON.eITEM_POSTYPE.NONE && posType != Teldetec.COMMON.eITEM_POSTYPE.COSTUME)
+								if( posType != Teldetec.COMMON.eITEM_POSTYPE.INVEN_EQUIPMENT && posType != Teldetec.COMMON.eITEM_POSTYPE.INVEN_COSTUME)
 								{
 									if( attribute.i16MailType < 0)
 									{

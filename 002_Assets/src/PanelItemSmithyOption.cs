@@ -52,7 +52,7 @@ public class UISmithy_Item_Option : UIForm
 
         UIFormManager.Instance.AddUIPopupList(this, true);
 
-        User.Instance.Send_GS_ITEM_STATEATB_DEL_NEW_REQ(eITEM_POSTYPE.ITEM_POSTYPE_INVEN2, eItem_Type.OPTION_SMITHY);
+        User.Instance.Send_GS_ITEM_STATEATB_DEL_NEW_REQ(eITEM_POSTYPE.INVEN_EQUIPMENT, eItem_Type.OPTION_SMITHY);
     }
 
     public override void BindUIControls()

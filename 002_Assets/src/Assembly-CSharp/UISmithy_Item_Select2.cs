@@ -169,10 +169,10 @@ public class UISmithy_Item_Select2 : UIForm
         eITEM_POSTYPE Postype = (eITEM_POSTYPE)kItemData.i16PosType;
         switch (Postype)
         {
-            case eITEM_POSTYPE.ePOSTYPE_ACCESSORY:
+            case eITEM_POSTYPE.HEROEQUIPPED:
                 eInvenState = eINVEN_STATE.eHero;
                 break;
-            case eITEM_POSTYPE.ePOSTYPE_EQUIP:
+            case eITEM_POSTYPE.INVEN_EQUIPMENT:
                 {
                     ITEM_INFO item = NrTSingleton<ItemManager>.Instance.GetItemInfo(kItemData.i32ItemUnique);
 
@@ -213,11 +213,11 @@ public class UISmithy_Item_Select2 : UIForm
                 }
                 break;
 
-            case eITEM_POSTYPE.ePOSTYPE_SUIT:
+            case eITEM_POSTYPE.USEREQUIPPED:
                 eInvenState = eINVEN_STATE.eAccessory;
                 break;
 
-            case eITEM_POSTYPE.ePOSTYPE_AVATA:
+            case eITEM_POSTYPE.INVEN_COSTUME:
                 eInvenState = eINVEN_STATE.eCostume;
                 break;
         }

@@ -1564,7 +1564,7 @@ public class CHerosInventory
     /// <returns></returns>
     public COMMON_Type.eHEROEQUIPITEM_CHECKSTATE IsHeroEquipItem(ITEM _Item, ITEM_INFO _ItemInfo)
     {
-        if (_Item.i16PosType != (short)eITEM_POSTYPE.EQUIP_ITEM)
+        if (_Item.i16PosType != (short)eITEM_POSTYPE.INVEN_EQUIPMENT)
         {
             return COMMON_Type.eHEROEQUIPITEM_CHECKSTATE.NONE;
         }

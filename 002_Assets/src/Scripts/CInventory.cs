@@ -498,7 +498,7 @@ public class CInventory
 			}
 			ListItem.Add(this.m_InvenTap[(int)eItemPosType].m_Items[i]);
 		}
-		if (eItemPosType != COMMON.eITEM_POSTYPE.eITEM_POSTYPE_ETC && ListItem.Count > 1)
+		if (eItemPosType != COMMON.eITEM_POSTYPE.INVALID && ListItem.Count > 1)
 		{
 			ListItem.Sort(new Comparison<COMMON.ITEM>(CInventory.SortInventory));
 		}
@@ -1242,7 +1242,7 @@ public class CInventory
 		{
 			return false;
 		}
-		COMMON.ITEM[] itemsByItemPosType = this.GetItemsByItemPosType(COMMON.eITEM_POSTYPE.INVEN_NORMAL);
+		COMMON.ITEM[] itemsByItemPosType = this.GetItemsByItemPosType(COMMON.eITEM_POSTYPE.INVEN_EQUIPMENT);
 		if (itemsByItemPosType == null)
 		{
 			return false;
@@ -1267,7 +1267,7 @@ public class CInventory
 						{
 							if (eEquipItemPosType != COMMON.eEQUIPITEM_POSTYPE.WEAPON || equipItemInfo == null || itemInfo.GetWeaponType() == equipItemInfo.GetWeaponType())
 							{
-								isBetter = this._IsItemByHeroInfo(COMMON.eITEM_POSTYPE.INVEN_NORMAL, itemsByItemPosType[i], _HeroInfo);
+								isBetter = this._IsItemByHeroInfo(COMMON.eITEM_POSTYPE.INVEN_EQUIPMENT, itemsByItemPosType[i], _HeroInfo);
 								if (_EquipItem != null && _EquipItem.i32ItemUnique > 0)
 								{
 									int fightPower = _HeroInfo.GetFightPower();
@@ -1386,7 +1386,7 @@ public class CInventory
 							continue;
 						}
 					}
-					else if (eItemPosType != COMMON.eITEM_POSTYPE.PRIVATEWARE && itemInfo.eItemType != eItemType)
+					else if (eItemPosType != COMMON.eITEM_POSTYPE.INVEN_COSTUME && itemInfo.eItemType != eItemType)
 					{
 						continue;
 					}

@@ -565,7 +565,7 @@ public partial class User : MonoBehaviour
 
     public bool Send_GS_ITEM_STATEATB_DEL_NEW_REQ(eITEM_POSTYPE eItemPosType, eItem_Type eItemType)
     {
-        if (eItemPosType != eITEM_POSTYPE.eITEM_POSTYPE_NONE)
+        if (eItemPosType != eITEM_POSTYPE.INVALID)
         {
             var ItemType = eItemType;
             if (eItemType == eItem_Type.eITEM_RIDE_PET_TITLE || eItemType == eItem_Type.eITEM_RIDE_PET_DE || eItemType == eItem_Type.eITEM_RIDE_PET_LETHA)

@@ -340,7 +340,7 @@ public partial class User : MonoBehaviour
                     weaponType = default(eWEAPON_TYPE);
                 }
 
-                ITEM bestItemFightPower = this.ItemInventory.GetBestItemFightPower(weaponType, eITEM_POSTYPE.ITEMPOSTYPE_HERO_EQUIPITEM, (eEQUIPITEM_POSTYPE)index, i64HeroID, isDepravityTemple);
+                ITEM bestItemFightPower = this.ItemInventory.GetBestItemFightPower(weaponType, eITEM_POSTYPE.INVEN_EQUIPMENT, (eEQUIPITEM_POSTYPE)index, i64HeroID, isDepravityTemple);
 
                 if (bestItemFightPower != null)
                 {
@@ -367,7 +367,7 @@ public partial class User : MonoBehaviour
 
     public bool SendHeroAutoUnEquip(long i64HeroID, eEQUIPITEM_POSTYPE eStartEquipItemPosType, bool bNotify)
     {
-        if (User.Instance.ItemInventory.IsItenvetoryFullByItemPosType(eITEM_POSTYPE.ITEMPOSTYPE_HERO_EQUIPITEM, 1))
+        if (User.Instance.ItemInventory.IsItenvetoryFullByItemPosType(eITEM_POSTYPE.INVEN_EQUIPMENT, 1))
         {
             UIFormManager.Instance.OpenNotify(NrTSingleton<TableText>.Instance.GetTextByInterface("1107"), 2.5f, 0.0f);
             return false;

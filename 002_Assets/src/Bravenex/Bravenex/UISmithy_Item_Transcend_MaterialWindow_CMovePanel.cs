@@ -127,7 +127,7 @@ public class UISmithy_Item_Transcend_MaterialWindow_CMovePanel : CMovePanel
         }
 
         User.Instance.ItemInventory.SetSortInventory(listTempSortInven);
-        User.Instance.Send_GS_ITEM_STATEATB_DEL_NEW_REQ(COMMON.eITEM_POSTYPE.INVEN, COMMON.eItem_Type.EQUIP);
+        User.Instance.Send_GS_ITEM_STATEATB_DEL_NEW_REQ(COMMON.eITEM_POSTYPE.INVEN_EQUIPMENT, COMMON.eItem_Type.EQUIP);
 
         for (int iCount = 0; iCount < listTempSortInven.Count; iCount++)
         {

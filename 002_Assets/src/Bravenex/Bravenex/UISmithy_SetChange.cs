@@ -38,7 +38,7 @@ public class UISmithy_SetChange : UIForm {
 
         UIFormManager.Instance.AddUIPopupList(this, true);
 
-		User.Instance.Send_GS_ITEM_STATEATB_DEL_NEW_REQ(COMMON.eITEM_POSTYPE.Transcend_Material, COMMON.eItem_Type.EQUIP);
+		User.Instance.Send_GS_ITEM_STATEATB_DEL_NEW_REQ(COMMON.eITEM_POSTYPE.INVEN_EQUIPMENT, COMMON.eItem_Type.EQUIP);
 		
 		UIFormManager.Instance.OpenNewTitle(NrTSingleton<TableText>.Instance.GetTextByInterface("2338"), () => _onClose(), gameObject.name);
 

@@ -2403,7 +2403,7 @@ public class UIBattleTeamEdit : UIForm
         }
     }
 
-    private void ChangeEquipItemList(eITEM_POSTYPE posType = eITEM_POSTYPE.ePosType_Material)
+    private void ChangeEquipItemList(eITEM_POSTYPE posType = eITEM_POSTYPE.INVEN_NORMAL)
     {
         if (_eStateTeamEditPanel == eStateTeamEditPanel.eHeroDetailInfo)
         {
@@ -2482,7 +2482,7 @@ public class UIBattleTeamEdit : UIForm
     public bool CheckInvenEmpty()
     {
         bool[] isLackSlots = new bool[3];
-        for (int i = 0; i < (int)eITEM_POSTYPE.ePosType_Max; i++)
+        for (int i = 0; i < (int)eITEM_POSTYPE.MAX_INVEN; i++)
         {
             Int16 emptySlot = 0;
             ITEM[] items = User.Instance.ItemInventory.GetItemsByItemPosType((eITEM_POSTYPE)i);
@@ -2504,7 +2504,7 @@ public class UIBattleTeamEdit : UIForm
         bool needMsgBox = false;
         System.Text.StringBuilder sbFullSlots = new System.Text.StringBuilder();
             
-        for (int i = 0; i < (int)eITEM_POSTYPE.ePosType_Max; i++)
+        for (int i = 0; i < (int)eITEM_POSTYPE.MAX_INVEN; i++)
         {
             if (isLackSlots[i])
             {
@@ -2680,10 +2680,10 @@ public class UIBattleTeamEdit : UIForm
     {
         switch (type)
         {
-            case eITEM_POSTYPE.ePosType_Equip:
+            case eITEM_POSTYPE.INVEN_EQUIPMENT:
                 return NrTSingleton<TableText>.Instance.GetTextByInterface("32"); // 장비
 
-            case eITEM_POSTYPE.ePosType_Material:
+            case eITEM_POSTYPE.INVEN_NORMAL:
                 return NrTSingleton<TableText>.Instance.GetTextByInterface("26"); // 재료
         }
 

@@ -69,7 +69,7 @@ namespace PROTOCOL
 								ITEM tagItem = new ITEM();
 								tagItem.AddItem(kAck.ItemData[i].clItem);
 								var ePosType = global::Define_Item.GetItemPosTypeByItemType(kResultItemInfo.eItemType);
-								if (eITEM_POSTYPE.HERO != ePosType && eITEM_POSTYPE.DEVIL != ePosType)
+								if (eITEM_POSTYPE.INVEN_EQUIPMENT != ePosType && eITEM_POSTYPE.INVEN_COSTUME != ePosType)
 									tagItem.i64ItemNum -= lOldItemNum;
 								kRewardView.AddItemList(tagItem, kAck.ItemData[i].i16MailType);
 							}

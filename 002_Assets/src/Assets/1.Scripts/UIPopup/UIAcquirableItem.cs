@@ -163,7 +163,7 @@ public class UIAcquirableItem : MonoBehaviour
 		bool isRune								= itemInfo.IsItemAtb((long) Teldetec.COMMON.eITEM_ORGANIZATION_ATB.ITEM_ORNIZATION_RUNE);
 
 		
-		if( itemPosType == Teldetec.COMMON.eITEM_POSTYPE.ePOS_NONE && itemInfo != null)
+		if( itemPosType == Teldetec.COMMON.eITEM_POSTYPE.INVEN_NORMAL && itemInfo != null)
 		{
 			if( !isRune)
 				_spItemIcon.atlas = Resources.Load("Mobile/UI/Atlas/Item_icon", typeof(UIAtlas)) as UIAtlas;

@@ -170,14 +170,14 @@ namespace PROTOCOL
                             {
                                 _RandomItem[_recvItem++] = _clItemData.clItem;
                                 if (_bMail == true)
-                                    _clItemData.clItem.i16PosType = (short)eITEM_POSTYPE.BUF_STORAGE;
+                                    _clItemData.clItem.i16PosType = (short)eITEM_POSTYPE.INVALID;
                             }
 
                             ITEM _item = new ITEM();
                             _item.AddItem(_clItemData.clItem);
 
                             eITEM_POSTYPE posType = Define_Item.GetItemPosTypeByItemType(_itemInfo.eItemType);
-                            if (posType != eITEM_POSTYPE.INVEN && posType != eITEM_POSTYPE.CASH)
+                            if (posType != eITEM_POSTYPE.INVEN_EQUIPMENT && posType != eITEM_POSTYPE.INVEN_COSTUME)
                                 _item.i64ItemNum = _item.i64ItemNum - _itemCount;
 
                             _itemReward.AddItemList(_item, _info._RewardItem[i].i16MailType);

@@ -32,16 +32,16 @@ public static class Define_Item
             case Teldetec.COMMON.eItem_Type.ARMOR_GLOVE:
             case Teldetec.COMMON.eItem_Type.ARMOR_SHOES:
             case Teldetec.COMMON.eItem_Type.ARMOR_SHEILD:
-                reIndex = Teldetec.COMMON.eITEM_POSTYPE.EQUIP;
+                reIndex = Teldetec.COMMON.eITEM_POSTYPE.INVEN_EQUIPMENT;
                 break;
 
             case Teldetec.COMMON.eItem_Type.ACCESSORIS_LRING:
             case Teldetec.COMMON.eItem_Type.ACCESSORIS_RRING:
-                reIndex = Teldetec.COMMON.eITEM_POSTYPE.ACCESSORY;
+                reIndex = Teldetec.COMMON.eITEM_POSTYPE.INVEN_EQUIPMENT;
                 break;
 
             default:
-                reIndex = Teldetec.COMMON.eITEM_POSTYPE.INVENTORY;
+                reIndex = Teldetec.COMMON.eITEM_POSTYPE.INVEN_NORMAL;
                 break;
         }
 

@@ -338,7 +338,7 @@ namespace GameStage
             clBATTLEROOM_USER_USE_ITEM clUseItem = new clBATTLEROOM_USER_USE_ITEM();
             User.Instance.m_UserSkillManager.Init();
 
-            ITEM[] _Item_Normal = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.eNORMALSKILL);
+            ITEM[] _Item_Normal = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.INVEN_NORMAL);
             ITEM_INFO _ItemInfo = null;
             int i32Count = 0;
             for (int i = 0; i < _Item_Normal.Length; i++)

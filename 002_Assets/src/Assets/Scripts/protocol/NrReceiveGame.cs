@@ -581,7 +581,7 @@ namespace PROTOCOL
                                 ITEM item = new ITEM();
                                 item.AddItem(kPacket._RewardItem[i].clItem);
                                 eITEM_POSTYPE itemPosType = Define_Item.GetItemPosTypeByItemType(itemInfo.eItemType);
-                                if (itemPosType != eITEM_POSTYPE.I_POS_COSTUME_WEAPON && itemPosType != eITEM_POSTYPE.I_POS_MATERIAL)
+                                if (itemPosType != eITEM_POSTYPE.INVEN_COSTUME && itemPosType != eITEM_POSTYPE.INVEN_EQUIPMENT)
                                 {
                                     item.i64ItemNum = item.i64ItemNum - curNum;
                                 }

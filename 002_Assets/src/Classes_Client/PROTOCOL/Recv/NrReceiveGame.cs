@@ -53,7 +53,7 @@ namespace PROTOCOL
                             ITEM item = new ITEM();
                             item.AddItem ( achieveRes._RewardItem[i].clItem );
                             eITEM_POSTYPE posType = Define_Item.GetItemPosTypeByItemType ( itemInfo.eItemType );
-                            if ( eITEM_POSTYPE.BASIC != posType && posType != eITEM_POSTYPE.SMPLPOINT )
+                            if ( eITEM_POSTYPE.INVEN_EQUIPMENT != posType && posType != eITEM_POSTYPE.INVEN_COSTUME )
                                 item.i64ItemNum -= beforeCount;
                             itemRewardView.AddItemList ( item , achieveRes._RewardItem[i].i16MailType );
                         }
@@ -534,7 +534,7 @@ namespace PROTOCOL
                             ITEM tItem = new ITEM();
                             tItem.AddItem(items[i].clItem);
                             eITEM_POSTYPE posType = Define_Item.GetItemPosTypeByItemType ( itemInfo.eItemType );
-                            if ( posType != eITEM_POSTYPE.BASIC && posType != eITEM_POSTYPE.SMPLPOINT && item.i16MailType < 0 ) // MailType이 1이상이면 우편외 유니크 아이템 정보에 +만큼 Delta량을 더해서 줌.
+                            if ( posType != eITEM_POSTYPE.INVEN_EQUIPMENT && posType != eITEM_POSTYPE.INVEN_COSTUME && item.i16MailType < 0 ) // MailType이 1이상이면 우편외 유니크 아이템 정보에 +만큼 Delta량을 더해서 줌.
                                 tItem.i64ItemNum -= beforeCount;
 
                             itemRewardView.AddItemList ( tItem , item.i16MailType );

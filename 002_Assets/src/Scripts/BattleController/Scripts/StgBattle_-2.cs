@@ -371,7 +371,7 @@ namespace GameStage
             User.Instance.m_UserSkillManager.Init();
 
             ITEM[] _Item_Normal;
-            _Item_Normal = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.NORMAL);
+            _Item_Normal = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.INVEN_NORMAL);
 
             ITEM_INFO _ItemInfo = null;
             int i32Count = 0;

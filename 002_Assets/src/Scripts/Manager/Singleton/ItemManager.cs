@@ -396,7 +396,7 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
 
         eITEM_POSTYPE eItemPosType = Define_Item.GetItemPosTypeByItemType(itemInfo.eItemType);
 
-        if (eItemPosType == eITEM_POSTYPE.WEAPON && eHeroWeaponType != eWEAPON_TYPE.MAX)
+        if (eItemPosType == eITEM_POSTYPE.INVEN_EQUIPMENT && eHeroWeaponType != eWEAPON_TYPE.MAX)
         {
             if (itemInfo.GetWeaponType() == eHeroWeaponType)
             {
@@ -416,7 +416,7 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
         }
         else
         {
-            if (eItemPosType == eITEM_POSTYPE.WEAPON)
+            if (eItemPosType == eITEM_POSTYPE.INVEN_EQUIPMENT)
             {
 				strInfo 		= MelreLix.StringBuilder.StringFormat("{0}\n", foundation.NrTSingleton<TableText>.Instance.GetText("interface", "1064"));
                 m_StringBuilder.AppendFormat("{0}\n", Define_Item.GetWeaponTypeToString(itemInfo.GetWeaponType()));
@@ -1287,8 +1287,8 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
     {
         switch (eItemPosType)
         {
-            case eITEM_POSTYPE.WEAPON:
-            case eITEM_POSTYPE.ARMOR:
+            case eITEM_POSTYPE.INVEN_EQUIPMENT:
+            case eITEM_POSTYPE.INVEN_COSTUME:
                 return true;
         }
         return false;

@@ -274,7 +274,7 @@ public class UISmithy_Item_Select2_CMovePanel : CMovePanel
                 break;
             case UISmithy_Item_Select2.eINVEN_STATE.eWeapon:
                 {
-                    ITEM[] invenItems = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.eINVEN);
+                    ITEM[] invenItems = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.INVEN_EQUIPMENT);
                     
                     _svEquipItem.gameObject.SetActive(false);
                     _svInvenItem.gameObject.SetActive(true);
@@ -336,12 +336,12 @@ public class UISmithy_Item_Select2_CMovePanel : CMovePanel
                     ResourcesUtility.InitScrollView(_svInvenItem);
 
                     //Mark New Item 삭제
-                    User.Instance.Send_GS_ITEM_STATEATB_DEL_NEW_REQ(eITEM_POSTYPE.eINVEN, eItem_Type.MarkingNewItem);
+                    User.Instance.Send_GS_ITEM_STATEATB_DEL_NEW_REQ(eITEM_POSTYPE.INVEN_EQUIPMENT, eItem_Type.MarkingNewItem);
                 }
                 break;
             case UISmithy_Item_Select2.eINVEN_STATE.eDefence:
                 {
-                    ITEM[] invenItems = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.eINVEN);
+                    ITEM[] invenItems = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.INVEN_EQUIPMENT);
 
                     _svEquipItem.gameObject.SetActive(false);
                     _svInvenItem.gameObject.SetActive(true);
@@ -401,12 +401,12 @@ public class UISmithy_Item_Select2_CMovePanel : CMovePanel
                     ResourcesUtility.InitScrollView(_svInvenItem);
 
                     //Mark New Item 삭제
-                    User.Instance.Send_GS_ITEM_STATEATB_DEL_NEW_REQ(eITEM_POSTYPE.eINVEN, eItem_Type.MarkingNewItem);
+                    User.Instance.Send_GS_ITEM_STATEATB_DEL_NEW_REQ(eITEM_POSTYPE.INVEN_EQUIPMENT, eItem_Type.MarkingNewItem);
                 }
                 break;
             case UISmithy_Item_Select2.eINVEN_STATE.eAccessory:
                 {
-                    ITEM[] invenItems = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.eINVEN);
+                    ITEM[] invenItems = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.INVEN_EQUIPMENT);
 
                     _svEquipItem.gameObject.SetActive(false);
                     _svInvenItem.gameObject.SetActive(true);
@@ -468,12 +468,12 @@ public class UISmithy_Item_Select2_CMovePanel : CMovePanel
                     ResourcesUtility.InitScrollView(_svInvenItem);
 
                     //Mark New Item 삭제
-                    User.Instance.Send_GS_ITEM_STATEATB_DEL_NEW_REQ(eITEM_POSTYPE.eINVEN, eItem_Type.MarkingNewItem);
+                    User.Instance.Send_GS_ITEM_STATEATB_DEL_NEW_REQ(eITEM_POSTYPE.INVEN_EQUIPMENT, eItem_Type.MarkingNewItem);
                 }
                 break;
             case UISmithy_Item_Select2.eINVEN_STATE.eCostume:
                 {
-                    ITEM[] invenItems = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.eUSE);
+                    ITEM[] invenItems = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.INVEN_COSTUME);
 
                     ITEM costumeWeapon = null;
                     ITEM costumeShield = null;
@@ -574,7 +574,7 @@ public class UISmithy_Item_Select2_CMovePanel : CMovePanel
                     ResourcesUtility.InitScrollView(_svInvenItem);
 
                     //Mark New Item 삭제
-                    User.Instance.Send_GS_ITEM_STATEATB_DEL_NEW_REQ(eITEM_POSTYPE.eUSE, eItem_Type.MarkingNewItem);
+                    User.Instance.Send_GS_ITEM_STATEATB_DEL_NEW_REQ(eITEM_POSTYPE.INVEN_COSTUME, eItem_Type.MarkingNewItem);
                 }
                 break;
         }

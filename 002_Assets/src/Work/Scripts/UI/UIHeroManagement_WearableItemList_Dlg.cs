@@ -186,7 +186,7 @@ public class UIHeroManagement_WearableItemList_Dlg : CMovePanel
 
 			if( equipItemPosType == Teldetec.COMMON.eEQUIPITEM_POSTYPE.WEAPON )
 			{
-				Teldetec.COMMON.ITEM[] arrItem = User.Instance.ItemInventory.GetItemsByItemPosType( Teldetec.COMMON.eITEM_POSTYPE.ITEM_POS_INVENTORY );
+				Teldetec.COMMON.ITEM[] arrItem = User.Instance.ItemInventory.GetItemsByItemPosType( Teldetec.COMMON.eITEM_POSTYPE.INVEN_EQUIPMENT );
 
 				if( arrItem != null )
 				{
@@ -217,7 +217,7 @@ public class UIHeroManagement_WearableItemList_Dlg : CMovePanel
 					}
 				}
 
-				Send_GS_ITEM_STATEATB_GROUP_DEL_NEW_REQ( arrItem, Teldetec.COMMON.eITEM_POSTYPE.ITEM_POS_INVENTORY );
+				Send_GS_ITEM_STATEATB_GROUP_DEL_NEW_REQ( arrItem, Teldetec.COMMON.eITEM_POSTYPE.INVEN_EQUIPMENT );
 
 			}
 			// 옷 방어구 - 서브 무기 유저 자리
@@ -226,7 +226,7 @@ public class UIHeroManagement_WearableItemList_Dlg : CMovePanel
 			         equipItemPosType == Teldetec.COMMON.eEQUIPITEM_POSTYPE.EQUIPITEM_POSTYPE_SUBWEAPON_L||
 			         equipItemPosType == Teldetec.COMMON.eEQUIPITEM_POSTYPE.EQUIPITEM_POSTYPE_SUBWEAPON_G )
 			{
-				Teldetec.COMMON.ITEM[] arrItem = User.Instance.ItemInventory.GetItemsByItemPosType( Teldetec.COMMON.eITEM_POSTYPE.ITEM_POS_INVENTORY );
+				Teldetec.COMMON.ITEM[] arrItem = User.Instance.ItemInventory.GetItemsByItemPosType( Teldetec.COMMON.eITEM_POSTYPE.INVEN_EQUIPMENT );
 				if( arrItem != null )
 				{
 					int heroLevel = User.Instance.HerosInvetory.GetHeroLevel( heroinfo.i64HeroID );
@@ -255,13 +255,13 @@ public class UIHeroManagement_WearableItemList_Dlg : CMovePanel
 					}
 				}
 
-				Send_GS_ITEM_STATEATB_GROUP_DEL_NEW_REQ( arrItem, Teldetec.COMMON.eITEM_POSTYPE.ITEM_POS_INVENTORY );
+				Send_GS_ITEM_STATEATB_GROUP_DEL_NEW_REQ( arrItem, Teldetec.COMMON.eITEM_POSTYPE.INVEN_EQUIPMENT );
 
 			}
 			else if( equipItemPosType == Teldetec.COMMON.eEQUIPITEM_POSTYPE.EQUIPITEM_POSTYPE_ACCESSORY ||
 			         equipItemPosType == Teldetec.COMMON.eEQUIPITEM_POSTYPE.EQUIPITEM_POSTYPE_ACCESSORY_2 )
 			{
-				Teldetec.COMMON.ITEM[] arrItem = User.Instance.ItemInventory.GetItemsByItemPosType( Teldetec.COMMON.eITEM_POSTYPE.ITEM_POS_INVENTORY );
+				Teldetec.COMMON.ITEM[] arrItem = User.Instance.ItemInventory.GetItemsByItemPosType( Teldetec.COMMON.eITEM_POSTYPE.INVEN_EQUIPMENT );
 				if( arrItem != null )
 				{
 					int heroLevel = User.Instance.HerosInvetory.GetHeroLevel( heroinfo.i64HeroID );
@@ -287,12 +287,12 @@ public class UIHeroManagement_WearableItemList_Dlg : CMovePanel
 					}
 				}
 
-				Send_GS_ITEM_STATEATB_GROUP_DEL_NEW_REQ( arrItem, Teldetec.COMMON.eITEM_POSTYPE.ITEM_POS_INVENTORY );
+				Send_GS_ITEM_STATEATB_GROUP_DEL_NEW_REQ( arrItem, Teldetec.COMMON.eITEM_POSTYPE.INVEN_EQUIPMENT );
 
 			}
 			else
 			{ // sticker 
-				Teldetec.COMMON.ITEM[] arrItem = User.Instance.ItemInventory.GetItemsByItemPosType( Teldetec.COMMON.eITEM_POSTYPE.ITEM_POS_INVENTORY );
+				Teldetec.COMMON.ITEM[] arrItem = User.Instance.ItemInventory.GetItemsByItemPosType( Teldetec.COMMON.eITEM_POSTYPE.INVEN_EQUIPMENT );
 				if( arrItem != null )
 				{
 					int heroLevel 	= User.Instance.HerosInvetory.GetHeroLevel( heroinfo.i64HeroID );
@@ -319,7 +319,7 @@ public class UIHeroManagement_WearableItemList_Dlg : CMovePanel
 					}
 				}
 
-				Send_GS_ITEM_STATEATB_GROUP_DEL_NEW_REQ( arrItem, Teldetec.COMMON.eITEM_POSTYPE.ITEM_POS_INVENTORY );
+				Send_GS_ITEM_STATEATB_GROUP_DEL_NEW_REQ( arrItem, Teldetec.COMMON.eITEM_POSTYPE.INVEN_EQUIPMENT );
 			}
 			
 			// 등급순, 랭크순 정렬

@@ -28,7 +28,7 @@ public class UISummonerUseItem : MonoBehaviour
 		}
 
 		ITEM info = Core.Memory.ObjectPools.Acquire<ITEM>();
-		ITEM[] tUseItem = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.USE_POS);
+		ITEM[] tUseItem = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.INVEN_NORMAL);
 
         ITEM_INFO itemInfo = null;
         int i32UseItemIndex = 0;

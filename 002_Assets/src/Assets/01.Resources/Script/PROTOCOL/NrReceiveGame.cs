@@ -83,7 +83,7 @@ namespace PROTOCOL
                     _composeUIForm.UpdateWindow();
                 }
 
-                if (aPacket.i16PosType_src == (int)Teldetec.COMMON.eITEM_POSTYPE.POSTYPE_INVENTORY_SOL)
+                if (aPacket.i16PosType_src == (int)Teldetec.COMMON.eITEM_POSTYPE.INVEN_EQUIPMENT)
                 {
                     UIFormManager.Instance.OpenNotify(foundation.NrTSingleton<TableText>.Instance.GetTextByNotify("115"), 2.5f, 0.0f);
 
@@ -136,7 +136,7 @@ namespace PROTOCOL
                     UIHeroManagement_Main mainForm = UIFormManager.Instance.FindUIForm<UIHeroManagement_Main>("HeroManagement_Main");
                     if (mainForm != null && mainForm.gameObject.activeInHierarchy)
                     {
-                        bool _isBan = (aPacket.i16PosType_src == (int)Teldetec.COMMON.eITEM_POSTYPE.POSTYPE_EQUIP);
+                        bool _isBan = (aPacket.i16PosType_src == (int)Teldetec.COMMON.eITEM_POSTYPE.HEROEQUIPPED);
                         short _pos = _isBan == true? aPacket.i16ItemPos_src: aPacket.i16ItemPos_Origin;
                         foundation.NrTSingleton<UIHeroManagement_Manager>.Instance.SetHeroInfoChange_HeroInfo( aPacket.i64HeroID_Origin, _isBan, _pos);
                         _isNowLeader = false;
@@ -146,7 +146,7 @@ namespace PROTOCOL
                         UIHeroManagement_HeroInfo _equipInfoPopup = UIFormManager.Instance.FindUIForm<UIHeroManagement_HeroInfo>("HeroDetailInfo_dlg_4");
                         if (_equipInfoPopup != null && _equipInfoPopup.gameObject.activeInHierarchy)
                         {
-                            bool _isBan = (aPacket.i16PosType_src == (int)Teldetec.COMMON.eITEM_POSTYPE.POSTYPE_EQUIP);
+                            bool _isBan = (aPacket.i16PosType_src == (int)Teldetec.COMMON.eITEM_POSTYPE.HEROEQUIPPED);
                             short _pos = _isBan == true? aPacket.i16ItemPos_src: aPacket.i16ItemPos_Origin;
                             _equipInfoPopup.SetChangeEquipItemInfo(_pos);
                         }
@@ -167,7 +167,7 @@ namespace PROTOCOL
                         Actor _lobbyCharacter = ActorManager.Instance.GetLeaderActor();
                         if (_lobbyCharacter != null)
                         {
-                            bool _isBan = (aPacket.i16PosType_src == (int)Teldetec.COMMON.eITEM_POSTYPE.POSTYPE_EQUIP);
+                            bool _isBan = (aPacket.i16PosType_src == (int)Teldetec.COMMON.eITEM_POSTYPE.HEROEQUIPPED);
                             short _pos = _isBan == true? aPacket.i16ItemPos_src: aPacket.i16ItemPos_Origin;
                             if (_pos <= (int) Teldetec.COMMON.eEQUIPITEM_POSTYPE.POSTYPE_PROTECT
                                 || _pos == (int) Teldetec.COMMON.eEQUIPITEM_POSTYPE.POSTYPE_AMULET
@@ -354,7 +354,7 @@ namespace PROTOCOL
                 
                 if ((aPacket.i64HeroID == User.Instance.GetLeaderHeroID()) && (_changeItemRankUp == true) && _workItem != null &&
                     _workItem.i16ItemPos == (int) Teldetec.COMMON.eEQUIPITEM_POSTYPE.WEAPON && 
-                    _workItem.i16PosType == (int) Teldetec.COMMON.eITEM_POSTYPE.POSTYPE_EQUIP)
+                    _workItem.i16PosType == (int) Teldetec.COMMON.eITEM_POSTYPE.HEROEQUIPPED)
                 {
                     Actor _lobbyCharacter = ActorManager.Instance.GetActor(User.Instance.LobbyCharacterUnique);
                     if (_lobbyCharacter != null)

@@ -425,7 +425,7 @@ public class UIInventory_SaleByBulk : UIForm
 	{
 		this.m_i64SellMoney = 0L;
 		this.m_ListItemSell.Clear();
-		ITEM[] itemsByItemPosType = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE._INVENTORY);
+		ITEM[] itemsByItemPosType = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.INVEN_EQUIPMENT);
 		int num = itemsByItemPosType.Length;
 		for (int i = 0; i < num; i++)
 		{

@@ -330,7 +330,7 @@ public class UIInventory_Item : MonoBehaviour
         bool bIsHideItem = _ItemInfo.IsItemAtb(ITEM_ATB_INVENTORY_HIDE);
 
         // 아이템 타입이 소모성 타입이다.
-        if (BodyPosType == eITEM_POSTYPE.eITEM_POSTYPE_CONSUMABLE)
+        if (BodyPosType == eITEM_POSTYPE.INVEN_NORMAL)
         {
             if (_ItemInfo != null)
             {
@@ -406,7 +406,7 @@ public class UIInventory_Item : MonoBehaviour
                 _spCostume_Equiped.gameObject.SetActive(false );
         }
         // 아이템 타입이 장비 부분이다.
-        else if (BodyPosType == eITEM_POSTYPE.eITEM_POSTYPE_BASIC_FIRST)
+        else if (BodyPosType == eITEM_POSTYPE.INVEN_EQUIPMENT)
         {
             _ItemInfoEquipment = ItemManager.Instance.GetItemInfo(_item.i32ItemUnique);
             if(_ItemInfoEquipment != null)
@@ -422,7 +422,7 @@ public class UIInventory_Item : MonoBehaviour
             if (_uiLabel_BuildUp != null)
             {
                 // 룬 강화
-				if (BodyPosType == eITEM_POSTYPE.eITEM_POSTYPE_BASIC_THIRD)
+				if (BodyPosType == eITEM_POSTYPE.INVEN_COSTUME)
 				{
 					if( _ItemInfo.eItemType == eItem_Type.RUNE )
 					{
@@ -477,7 +477,7 @@ public class UIInventory_Item : MonoBehaviour
             if( _spCostume_Equiped != null )
                 _spCostume_Equiped.gameObject.SetActive(false );
         }
-        else if( BodyPosType == eITEM_POSTYPE.eITEM_POSTYPE_COSTUME )
+        else if( BodyPosType == eITEM_POSTYPE.INVEN_COSTUME )
         {
             _ItemInfoEquipment = ItemManager.Instance.GetItemInfo(_item.i32ItemUnique);
             if(_ItemInfoEquipment != null)

@@ -257,7 +257,7 @@ public class UIInventory_Equip2 : UIForm
 		InitCameraRotation();
 	}
 
-	private void ChangeEquipItemList( Teldetec.COMMON.eITEM_POSTYPE posType = Teldetec.COMMON.eITEM_POSTYPE.eEQUIP_WEAPON )
+	private void ChangeEquipItemList( Teldetec.COMMON.eITEM_POSTYPE posType = Teldetec.COMMON.eITEM_POSTYPE.INVEN_EQUIPMENT )
 	{
 		if( _selectedSoldierCard == null )
 		{

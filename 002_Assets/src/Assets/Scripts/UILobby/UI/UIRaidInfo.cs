@@ -370,7 +370,7 @@ public class UIRaidInfo
 			return;
 		}
 
-		if(User.Instance.ItemInventory.IsItenvetoryFullByItemPosType(Teldetec.COMMON.eITEM_POSTYPE.ITEM_POSTYPE_BATTLE,3))
+		if(User.Instance.ItemInventory.IsItenvetoryFullByItemPosType(Teldetec.COMMON.eITEM_POSTYPE.INVEN_NORMAL,3))
 		{
             UIFormManager.Instance.OpenMsgBox(NrTSingleton<TableText>.Instance.GetTextByInterface("1591")
                                               , NrTSingleton<TableText>.Instance.GetTextByInterface("2005")
@@ -455,7 +455,7 @@ public class UIRaidInfo
 			return;
 		}
 
-		if(User.Instance.ItemInventory.IsItenvetoryFullByItemPosType(Teldetec.COMMON.eITEM_POSTYPE.ITEM_POSTYPE_BATTLE,3))
+		if(User.Instance.ItemInventory.IsItenvetoryFullByItemPosType(Teldetec.COMMON.eITEM_POSTYPE.INVEN_NORMAL,3))
 		{
             UIFormManager.Instance.OpenMsgBox(	NrTSingleton<TableText>.Instance.GetTextByInterface("1591")
             									, NrTSingleton<TableText>.Instance.GetTextByInterface("2005")

@@ -169,7 +169,7 @@ namespace PROTOCOL
 
                 if (itemInfo != null && itemInfo.IsItemAtb((long)eITEM_ATB.IS_SHOW_CHANGED_PVPMEDAL))
                 {
-                    long beforeChangeMedalPoint = User.Instance.ItemInventory.GetItemNumByItemPosTypeItemUnique(eITEM_POSTYPE.BUY_HERO, receivedPacket._ItemData.clItem.i32ItemUnique);
+                    long beforeChangeMedalPoint = User.Instance.ItemInventory.GetItemNumByItemPosTypeItemUnique(eITEM_POSTYPE.INVEN_NORMAL, receivedPacket._ItemData.clItem.i32ItemUnique);
 
                     User.Instance.SetItemAddDec(receivedPacket._ItemData, true);
 

@@ -135,7 +135,7 @@ public class UIWearableItemList_Dlg : CMovePanel
 			ITEM_INFO itemInfo = null; 
 			if( equipItemPosType == eEQUIPITEM_POSTYPE.WEAPON )
 			{
-				ITEM[]  equipableItems = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.POSTYPE_INVENTORY);
+				ITEM[]  equipableItems = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.INVEN_EQUIPMENT);
 				int heroLevel = User.Instance.HerosInvetory.GetHeroLevel(heroinfo.i64HeroID);
 				int lenght = equipableItems.Length;
 
@@ -164,12 +164,12 @@ public class UIWearableItemList_Dlg : CMovePanel
 						}
 					}
 				}
-				this.Send_GS_ITEM_STATEATB_GROUP_DEL_NEW_REQ(equipableItems,eITEM_POSTYPE.POSTYPE_INVENTORY);
+				this.Send_GS_ITEM_STATEATB_GROUP_DEL_NEW_REQ(equipableItems,eITEM_POSTYPE.INVEN_EQUIPMENT);
 			}
 			else if( equipItemPosType == eEQUIPITEM_POSTYPE.POSTYPE_HEAD || equipItemPosType == eEQUIPITEM_POSTYPE.ARMOR ||
 				equipItemPosType == eEQUIPITEM_POSTYPE.POSTYPE_ARM || equipItemPosType == eEQUIPITEM_POSTYPE.POSTYPE_LEG )
 			{
-				ITEM[]  equipableItems = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.POSTYPE_INVENTORY);
+				ITEM[]  equipableItems = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.INVEN_EQUIPMENT);
 				int heroLevel = User.Instance.HerosInvetory.GetHeroLevel(heroinfo.i64HeroID);
 				int lenght = equipableItems.Length;
 
@@ -187,11 +187,11 @@ public class UIWearableItemList_Dlg : CMovePanel
 						nCountOfAddItem++;
 					}
 				}
-				this.Send_GS_ITEM_STATEATB_GROUP_DEL_NEW_REQ(equipableItems,eITEM_POSTYPE.POSTYPE_INVENTORY);
+				this.Send_GS_ITEM_STATEATB_GROUP_DEL_NEW_REQ(equipableItems,eITEM_POSTYPE.INVEN_EQUIPMENT);
 			}
 			else if( equipItemPosType == eEQUIPITEM_POSTYPE.POSTYPE_ACC1 || equipItemPosType == eEQUIPITEM_POSTYPE.POSTYPE_ACC2)
 			{
-				ITEM[]  equipableItems = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.POSTYPE_INVENTORY);
+				ITEM[]  equipableItems = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.INVEN_EQUIPMENT);
 				int heroLevel = User.Instance.HerosInvetory.GetHeroLevel(heroinfo.i64HeroID);
 				int lenght = equipableItems.Length;
 
@@ -209,11 +209,11 @@ public class UIWearableItemList_Dlg : CMovePanel
 						nCountOfAddItem++;
 					}
 				}
-				this.Send_GS_ITEM_STATEATB_GROUP_DEL_NEW_REQ(equipableItems,eITEM_POSTYPE.POSTYPE_INVENTORY);
+				this.Send_GS_ITEM_STATEATB_GROUP_DEL_NEW_REQ(equipableItems,eITEM_POSTYPE.INVEN_EQUIPMENT);
 			}	
 			else
 			{
-				ITEM[] equipableItems = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.POSTYPE_ITEM);
+				ITEM[] equipableItems = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.INVEN_COSTUME);
 
 				int heroLevel = User.Instance.HerosInvetory.GetHeroLevel(heroinfo.i64HeroID);
 				int lenght = equipableItems.Length;
@@ -235,7 +235,7 @@ public class UIWearableItemList_Dlg : CMovePanel
 					}
 					}
 				}
-				this.Send_GS_ITEM_STATEATB_GROUP_DEL_NEW_REQ(equipableItems,eITEM_POSTYPE.POSTYPE_ITEM);
+				this.Send_GS_ITEM_STATEATB_GROUP_DEL_NEW_REQ(equipableItems,eITEM_POSTYPE.INVEN_COSTUME);
 			}
 			_gridItemList.repositionNow = true;
 		}

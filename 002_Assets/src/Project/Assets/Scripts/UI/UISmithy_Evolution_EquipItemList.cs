@@ -198,7 +198,7 @@ public class UISmithy_Evolution_EquipItemList : CMovePanel
                 }
             case UISmithy_Evolution_EquipItemList.eINVEN_STATE.eWeapon:
                 {
-                    ITEM[] itemsByItemPosType = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.eITEM_POSTYPE_INVENTORY);
+                    ITEM[] itemsByItemPosType = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.INVEN_EQUIPMENT);
                     _svEquipItem.gameObject.SetActive(false);
                     _svInvenItem.gameObject.SetActive(true);
                     if (_gridInvenItem != null && _listInvenEquipInfo.Count > 0)
@@ -263,7 +263,7 @@ public class UISmithy_Evolution_EquipItemList : CMovePanel
                     }
                     List<object> list3 = new List<object>();
                     m_ListItem.Clear();
-                    ITEM[] itemsByItemPosType2 = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.eITEM_POSTYPE_INVENTORY);
+                    ITEM[] itemsByItemPosType2 = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.INVEN_EQUIPMENT);
                     for (int m = 0; m < itemsByItemPosType2.Length; m++)
                     {
                         if (itemsByItemPosType2[m].i64ItemID > 0L)
@@ -312,7 +312,7 @@ public class UISmithy_Evolution_EquipItemList : CMovePanel
                 }
             case UISmithy_Evolution_EquipItemList.eINVEN_STATE.eAccessory:
                 {
-                    ITEM[] itemsByItemPosType3 = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.eITEM_POSTYPE_INVENTORY);
+                    ITEM[] itemsByItemPosType3 = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.INVEN_EQUIPMENT);
                     _svEquipItem.gameObject.SetActive(false);
                     _svInvenItem.gameObject.SetActive(true);
                     if (_gridInvenItem != null && _listInvenEquipInfo.Count > 0)

@@ -544,7 +544,7 @@ public class UIUserSkillIcon : MonoBehaviour
             itemIndex = (int)Skill.eItemSkill.Right;
         }
 
-        long item_amount = User.Instance.ItemInventory.GetItemNumByItemPosTypeItemUnique(Teldetec.COMMON.eITEM_POSTYPE.ITEM_POS_PET, _mySkill.ItemUnique);
+        long item_amount = User.Instance.ItemInventory.GetItemNumByItemPosTypeItemUnique(Teldetec.COMMON.eITEM_POSTYPE.INVEN_NORMAL, _mySkill.ItemUnique);
         long num = 0;
 
         User.Instance.UserUseItem[itemIndex].i64ItemUseCount++;

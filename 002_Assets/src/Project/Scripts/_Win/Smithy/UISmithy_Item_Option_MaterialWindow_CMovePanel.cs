@@ -167,7 +167,7 @@ public class UISmithy_Item_Option_MaterialWindow_CMovePanel : CMovePanel
         }
 
 
-        User.Instance.Send_GS_ITEM_STATEATB_DEL_NEW_REQ(eITEM_POSTYPE.INVENTORY, eItem_Type.WEAPON_OP);
+        User.Instance.Send_GS_ITEM_STATEATB_DEL_NEW_REQ(eITEM_POSTYPE.INVEN_EQUIPMENT, eItem_Type.WEAPON_OP);
 
         if (_cgMaterialItem != null)
         {

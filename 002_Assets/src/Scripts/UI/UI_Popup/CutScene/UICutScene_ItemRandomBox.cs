@@ -205,7 +205,7 @@ public class UICutScene_ItemRandomBox : UIForm
 
         ITEM_INFO	item			= NrTSingleton<ItemManager>.Instance.GetItemInfo(itemUnique);
         eITEM_POSTYPE eItemPosType	= Define_Item.GetItemPosTypeByItemType(item.eItemType);
-        if(eItemPosType == eITEM_POSTYPE.EQUIPMENT)
+        if(eItemPosType == eITEM_POSTYPE.INVEN_EQUIPMENT)
         {
             ITEM_HIGH_GRADE				= 5;
             ITEM_HIGH_GRADE_EFFECT		= 5;

@@ -102,7 +102,7 @@ public class UISmithy_Evolution_MaterialSelect : CMovePanel
 
         _btnStartEvolution.isEnabled = isEvolvable;
 
-        ITEM[] cltInvenItem = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.INVEN);
+        ITEM[] cltInvenItem = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.INVEN_EQUIPMENT);
         
         if (_gridMaterialList != null)
         {
@@ -338,7 +338,7 @@ public class UISmithy_Evolution_MaterialSelect : CMovePanel
         sendPacket.i16ItemPos_Material = _selectedMaterial_ITEM.i16ItemPos;
         sendPacket.i16PosType_Material = _selectedMaterial_ITEM.i16PosType;
 
-        if (sendPacket.i16PosType_Material == (short)eITEM_POSTYPE.EQUIP)
+        if (sendPacket.i16PosType_Material == (short)eITEM_POSTYPE.HEROEQUIPPED)
         {
             sendPacket.i64HeroID_Material = User.Instance.ItemInventory.GetEquipHero(_selectedMaterial_ITEM);
         }

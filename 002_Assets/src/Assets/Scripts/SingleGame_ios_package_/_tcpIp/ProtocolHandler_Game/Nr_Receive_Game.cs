@@ -149,7 +149,7 @@ namespace PROTOCOL
 							ITEM kTempItem = new ITEM();
 							kTempItem.AddItem(recvData._RewardItem[i].clItem);
 							eITEM_POSTYPE ePostype = Define_Item.GetItemPosTypeByItemType((eItem_Type)pkItemInfo.eItemType);
-							if (ePostype != eITEM_POSTYPE.EPOSTYPE_CHAR_PACK_SKILL && ePostype != eITEM_POSTYPE.EPOSTYPE_CHAR_PACK_EQUIP)
+							if (ePostype != eITEM_POSTYPE.INVEN_COSTUME && ePostype != eITEM_POSTYPE.INVEN_EQUIPMENT)
 							{
 								kTempItem.i64ItemNum -= lOldNum;
 							}
@@ -248,7 +248,7 @@ namespace PROTOCOL
 					    	ITEM kTempItem = new ITEM();
 					    	kTempItem.AddItem(recvData._RewardItem[i].clItem);
 					    	eITEM_POSTYPE ePostype = Define_Item.GetItemPosTypeByItemType((eItem_Type)pkItemInfo.eItemType);
-					    	if (ePostype != eITEM_POSTYPE.EPOSTYPE_CHAR_PACK_SKILL && ePostype != eITEM_POSTYPE.EPOSTYPE_CHAR_PACK_EQUIP)
+					    	if (ePostype != eITEM_POSTYPE.INVEN_COSTUME && ePostype != eITEM_POSTYPE.INVEN_EQUIPMENT)
 					    	{
 					    		kTempItem.i64ItemNum -= lOldNum;
 					    	}

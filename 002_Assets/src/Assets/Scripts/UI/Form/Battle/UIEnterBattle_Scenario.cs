@@ -859,7 +859,7 @@ public class UIEnterBattle_Scenario : UIForm
 			return false;
 		}
 
-		if ( User.Instance.ItemInventory.IsItenvetoryFullByItemPosType( eITEM_POSTYPE.ITEM_POSTYPE_USE, 3 ) )
+		if ( User.Instance.ItemInventory.IsItenvetoryFullByItemPosType( eITEM_POSTYPE.INVEN_NORMAL, 3 ) )
 		{
 			UIFormManager.Instance.OpenMsgBox( NrTSingleton<TableText>.Instance.GetTextByInterface( /*보류중인아이템*/"1591" ), NrTSingleton<TableText>.Instance.GetTextByInterface( /*진행 업적 달성중 경고*/"2005" ), ( System.Action<GameObject> )callback, null, NrTSingleton<TableText>.Instance.GetTextByInterface( /*진행*/"1482" ), NrTSingleton<TableText>.Instance.GetTextByInterface( /*취소*/"394" ) );
 			return false;
@@ -1655,7 +1655,7 @@ public class UIEnterBattle_Scenario : UIForm
 		}
 
 		// 가방에 여유가 없는경우
-		if ( User.Instance.ItemInventory.IsItenvetoryFullByItemPosType( eITEM_POSTYPE.ITEM_POSTYPE_USE, 3 ) )
+		if ( User.Instance.ItemInventory.IsItenvetoryFullByItemPosType( eITEM_POSTYPE.INVEN_NORMAL, 3 ) )
 		{
 			if ( _iCurrent_FreePass == 0 )
 			{

@@ -687,7 +687,7 @@ public class UIHeroManagement_HeroInfo_CMovePanel : CMovePanel
         {
             m_ListItem.Clear();
 
-            Teldetec.COMMON.ITEM[] items = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.eITEM_POSTYPE_INVENTORY);
+            Teldetec.COMMON.ITEM[] items = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.INVEN_EQUIPMENT);
             ITEM_INFO temp_Item_Info = null;
             NrTableCharInfo tableCharInfo = null;
             for (int i = 0; i < items.Length; i++)
@@ -728,7 +728,7 @@ public class UIHeroManagement_HeroInfo_CMovePanel : CMovePanel
         {
             m_ListItem.Clear();
 
-            Teldetec.COMMON.ITEM[] items = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.eITEM_POSTYPE_INVENTORY);
+            Teldetec.COMMON.ITEM[] items = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.INVEN_EQUIPMENT);
             ITEM_INFO temp_Item_Info = null;
             for (int i = 0; i < items.Length; i++)
             {
@@ -755,14 +755,14 @@ public class UIHeroManagement_HeroInfo_CMovePanel : CMovePanel
         }
         else if (eHeroTab == eHERO_INFO_TAB.eAccessory)
         {
-            User.Instance.ItemInventory.GetItemsByItemPosTypeAndSort(eITEM_POSTYPE.eITEM_POSTYPE_INVENTORY, eItem_Type.NECKLACE, m_ListItem);
+            User.Instance.ItemInventory.GetItemsByItemPosTypeAndSort(eITEM_POSTYPE.INVEN_EQUIPMENT, eItem_Type.NECKLACE, m_ListItem);
             SetItemList(m_ListItem);
         }
         else if (eHeroTab == eHERO_INFO_TAB.eCostume)
         {
             m_ListItem.Clear();
 
-            Teldetec.COMMON.ITEM[] items = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.eITEM_POSTYPE_COSTUME);
+            Teldetec.COMMON.ITEM[] items = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.INVEN_COSTUME);
             ITEM_INFO temp_Item_Info = null;
             for (int i = 0; i < items.Length; i++)
             {

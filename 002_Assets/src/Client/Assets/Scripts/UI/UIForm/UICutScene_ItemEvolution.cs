@@ -140,7 +140,7 @@ public class UICutScene_ItemEvolution : UIForm
             ITEM itemInvenInfo = Core.Memory.ObjectPools.Acquire<ITEM>();
 
             // 영웅 장착템 정보 가져오기
-            if( (int)eITEM_POSTYPE.ITEM_POSTYPE_EQUIPHERO == _StrengthInfo.i16PosType )
+            if( (int)eITEM_POSTYPE.HEROEQUIPPED == _StrengthInfo.i16PosType )
             {
                 ITEM findItem = User.Instance.ItemInventory.GetHeroEquipItemByItemPos(_StrengthInfo.i64HeroID, _StrengthInfo.i16ItemPos);
                 if (null != findItem)
@@ -654,7 +654,7 @@ public class UICutScene_ItemEvolution : UIForm
             ITEM itemInfo = Core.Memory.ObjectPools.Acquire<ITEM>();
 
             // 영웅 장착템 정보 가져오기
-            if( (int)eITEM_POSTYPE.ITEM_POSTYPE_EQUIPHERO == _StrengthInfo.i16PosType )
+            if( (int)eITEM_POSTYPE.HEROEQUIPPED == _StrengthInfo.i16PosType )
             {
                 ITEM findItem = User.Instance.ItemInventory.GetHeroEquipItemByItemPos(_StrengthInfo.i64HeroID, _StrengthInfo.i16ItemPos);
                 if (null != findItem)
@@ -680,7 +680,7 @@ public class UICutScene_ItemEvolution : UIForm
             UIItemDetailViewManager.eWINDOW_STATE eCheckState = UIItemDetailViewManager.eWINDOW_STATE.SMITHY;
 
             // 영웅 장착템 정보 가져오기
-            if( (int)eITEM_POSTYPE.ITEM_POSTYPE_EQUIPHERO == _StrengthInfo.i16PosType )
+            if( (int)eITEM_POSTYPE.HEROEQUIPPED == _StrengthInfo.i16PosType )
             {
                 ITEM findItem = User.Instance.ItemInventory.GetHeroEquipItemByItemPos(_StrengthInfo.i64HeroID, _StrengthInfo.i16ItemPos);
                 if (null != findItem)

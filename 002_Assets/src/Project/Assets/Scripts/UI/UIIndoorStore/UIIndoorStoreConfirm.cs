@@ -307,7 +307,7 @@ public class UIIndoorStoreConfirm : UIForm
 				else if( itemInfo.IsItemAtb( 268435456L ) )
 				{
 					// 코인은 인벤토리에 있는 아이템만 체크한다.
-					long curcoinpoint = User.Instance.ItemInventory.GetItemNumByItemPosTypeItemUnique(eITEM_POSTYPE.INVENTORY, itemInfo.i32ItemUnique);
+					long curcoinpoint = User.Instance.ItemInventory.GetItemNumByItemPosTypeItemUnique(eITEM_POSTYPE.INVEN_NORMAL, itemInfo.i32ItemUnique);
 					if( m_Item_Store.i64ItemNum_Need > curcoinpoint)
 					{
 						UIFormManager.Instance.OpenNotify( NrTSingleton<TableText>.Instance.GetTextByNotify("192"), 2.5f, 0);
@@ -318,7 +318,7 @@ public class UIIndoorStoreConfirm : UIForm
 				else if( itemInfo.IsItemAtb( 137438953472L ) )
 				{
 					// 코인은 인벤토리에 있는 아이템만 체크한다.
-					long curcoinpoint = User.Instance.ItemInventory.GetItemNumByItemPosTypeItemUnique(eITEM_POSTYPE.INVENTORY, itemInfo.i32ItemUnique);
+					long curcoinpoint = User.Instance.ItemInventory.GetItemNumByItemPosTypeItemUnique(eITEM_POSTYPE.INVEN_NORMAL, itemInfo.i32ItemUnique);
 					if( m_Item_Store.i64ItemNum_Need > curcoinpoint)
 					{
 						UIFormManager.Instance.OpenNotify( NrTSingleton<TableText>.Instance.GetTextByNotify("192"), 2.5f, 0);

@@ -142,7 +142,7 @@ public class UISmithy_Item_Awake_MaterialWindow_CMovePanel : CMovePanel
 
         User.Instance.ItemInventory.SetSortInventory(listItemInfo);
 
-        User.Instance.Send_GS_ITEM_STATEATB_DEL_NEW_REQ(eITEM_POSTYPE.DEFAULT,
+        User.Instance.Send_GS_ITEM_STATEATB_DEL_NEW_REQ(eITEM_POSTYPE.INVEN_NORMAL,
                                                         eItem_Type.MATERIAL_REGIST);
 
 

@@ -84,7 +84,7 @@ public class UIStageSelect_RankReward
 			return;
 		}
 
-		if( _ItemInfo.i32ItemUnique != 999999 && _ItemInfo.i32ItemUnique != 988888 && User.Instance.ItemInventory.IsItenvetoryFullByItemPosType(eITEM_POSTYPE.ITEM_POSTYPE_INVENTORY, 1) == true )
+		if( _ItemInfo.i32ItemUnique != 999999 && _ItemInfo.i32ItemUnique != 988888 && User.Instance.ItemInventory.IsItenvetoryFullByItemPosType(eITEM_POSTYPE.INVEN_NORMAL, 1) == true )
 		{
 			UIFormManager.Instance.OpenNotify(foundation.NrTSingleton<TableText>.Instance.GetTextByNotify("256"), 2.5f);
 			return;

@@ -486,7 +486,7 @@ public class UIEnterBattle_MazeBattle : UIForm
             return false;
 		}
 
-		if( User.Instance.ItemInventory.IsItenvetoryFullByItemPosType( eITEM_POSTYPE.EIPT_EQUIP, 1 ) == true )
+		if( User.Instance.ItemInventory.IsItenvetoryFullByItemPosType( eITEM_POSTYPE.INVEN_EQUIPMENT, 1 ) == true )
 		{
 			UIFormManager.Instance.OpenNotify( NrTSingleton<TableText>.Instance.GetTextByNotify( "246" ), 2.5f );
 			return false;

@@ -289,7 +289,7 @@ namespace GameStage
             Teldetec.COMMON.clBATTLEROOM_USER_USE_ITEM clUseItem = new Teldetec.COMMON.clBATTLEROOM_USER_USE_ITEM();
 
             User.Instance.m_UserSkillManager.Init();
-            Teldetec.COMMON.ITEM[] _Item_Normal = User.Instance.ItemInventory.GetItemsByItemPosType(Teldetec.COMMON.eITEM_POSTYPE.NORMAL);
+            Teldetec.COMMON.ITEM[] _Item_Normal = User.Instance.ItemInventory.GetItemsByItemPosType(Teldetec.COMMON.eITEM_POSTYPE.INVEN_NORMAL);
 
             Teldetec.COMMON.ITEM_INFO _ItemInfo = null;
             int i32Count = 0;

@@ -1754,11 +1754,11 @@ public class UISmithy_Strength3 : UIForm
 	{
 		_eInvenState	= eINVEN_STATE.eWeapon;
 
-		User.Instance.ItemInventory.GetItemsByItemPosTypeAndSort(eITEM_POSTYPE.ITEM_BAG_SLOT, eItem_Type.WEAPON, m_ListItem);
+		User.Instance.ItemInventory.GetItemsByItemPosTypeAndSort(eITEM_POSTYPE.INVEN_EQUIPMENT, eItem_Type.WEAPON, m_ListItem);
 		SetItemList(m_ListItem);
 		ChangeTapSelect();
 
-		User.Instance.Send_GS_ITEM_STATEATB_DEL_NEW_REQ(eITEM_POSTYPE.ITEM_BAG_SLOT, eItem_Type.EXP);
+		User.Instance.Send_GS_ITEM_STATEATB_DEL_NEW_REQ(eITEM_POSTYPE.INVEN_EQUIPMENT, eItem_Type.EXP);
 		ResetStrengthInfo();
 	}
 
@@ -1767,7 +1767,7 @@ public class UISmithy_Strength3 : UIForm
 		_eInvenState	= eINVEN_STATE.eDefence;
 
 		m_ListItem.Clear();
-		ITEM[] Item			= User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.ITEM_BAG_SLOT);
+		ITEM[] Item			= User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.INVEN_EQUIPMENT);
 		ITEM_INFO itemData	= null;
 
 		for (int i = 0; i < Item.Length; i++)
@@ -1799,7 +1799,7 @@ public class UISmithy_Strength3 : UIForm
 		User.Instance.ItemInventory.SetSortInventory(m_ListItem);
 		SetItemList(m_ListItem);
 		ChangeTapSelect();
-		User.Instance.Send_GS_ITEM_STATEATB_DEL_NEW_REQ(eITEM_POSTYPE.ITEM_BAG_SLOT, eItem_Type.EXP);
+		User.Instance.Send_GS_ITEM_STATEATB_DEL_NEW_REQ(eITEM_POSTYPE.INVEN_EQUIPMENT, eItem_Type.EXP);
 		ResetStrengthInfo();
 	}
 
@@ -1807,10 +1807,10 @@ public class UISmithy_Strength3 : UIForm
 	{
 		_eInvenState				= eINVEN_STATE.eAccessory;
 
-		User.Instance.ItemInventory.GetItemsByItemPosTypeAndSort(eITEM_POSTYPE.ITEM_BAG_SLOT, eItem_Type.ACCESSORY_1, m_ListItem);
+		User.Instance.ItemInventory.GetItemsByItemPosTypeAndSort(eITEM_POSTYPE.INVEN_EQUIPMENT, eItem_Type.ACCESSORY_1, m_ListItem);
 		SetItemList(m_ListItem);
 		ChangeTapSelect();
-		User.Instance.Send_GS_ITEM_STATEATB_DEL_NEW_REQ(eITEM_POSTYPE.ITEM_BAG_SLOT, eItem_Type.EXP);
+		User.Instance.Send_GS_ITEM_STATEATB_DEL_NEW_REQ(eITEM_POSTYPE.INVEN_EQUIPMENT, eItem_Type.EXP);
 		ResetStrengthInfo();
 	}
 

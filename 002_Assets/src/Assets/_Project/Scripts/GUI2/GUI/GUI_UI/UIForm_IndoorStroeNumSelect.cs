@@ -333,7 +333,7 @@ public class UIIndoorStoreNumSelect : UIForm
 			}
 			else if(m_ItemInfo_Need.IsItemAtb(268435456L))
 			{
-				long i64ItemNum				= User.Instance.ItemInventory.GetItemNumByItemPosTypeItemUnique(eITEM_POSTYPE.PRIVATEWARE, m_ItemInfo_Need.i32ItemUnique);
+				long i64ItemNum				= User.Instance.ItemInventory.GetItemNumByItemPosTypeItemUnique(eITEM_POSTYPE.INVEN_NORMAL, m_ItemInfo_Need.i32ItemUnique);
 				if(m_i64ItemNum_Need > i64ItemNum)
 				{
 					UIFormManager.Instance.OpenNotify(NrTSingleton<TableText>.Instance.GetTextByNotify("192"), 2.5f, 0);
@@ -342,7 +342,7 @@ public class UIIndoorStoreNumSelect : UIForm
 			}
 			else if(m_ItemInfo_Need.IsItemAtb(137438953472L))
 			{
-				long i64ItemNum				= User.Instance.ItemInventory.GetItemNumByItemPosTypeItemUnique(eITEM_POSTYPE.PRIVATEWARE, m_ItemInfo_Need.i32ItemUnique);
+				long i64ItemNum				= User.Instance.ItemInventory.GetItemNumByItemPosTypeItemUnique(eITEM_POSTYPE.INVEN_NORMAL, m_ItemInfo_Need.i32ItemUnique);
 				if(m_i64ItemNum_Need > i64ItemNum)
 				{
 					UIFormManager.Instance.OpenNotify(NrTSingleton<TableText>.Instance.GetTextByNotify("192"), 2.5f, 0);

@@ -43,7 +43,7 @@ public class UILeaderWeaponTypeChange : UIForm
         ITEM kItem = User.Instance.ItemInventory.GetHeroEquipItemByItemPos(User.Instance.GetLeaderHeroID(), (short)eEQUIPITEM_POSTYPE.WEAPON);
         if (kItem != null && kItem.i64ItemID > 0L)
         {
-            if (User.Instance.ItemInventory.IsItenvetoryFullByItemPosType(eITEM_POSTYPE.POS_NORMAL, 1))
+            if (User.Instance.ItemInventory.IsItenvetoryFullByItemPosType(eITEM_POSTYPE.INVEN_EQUIPMENT, 1))
             {
                 UIFormManager.Instance.OpenNotify(TableText.Instance.GetTextByNotify("258"), 2.5f);
                 return;

@@ -104,7 +104,7 @@ public class UIHeroManagement_HeroInfo : UIForm
         {
             TeamOutButtonHide();
         }
-        User.Instance.Send_GS_ITEM_STATEATB_DEL_NEW_REQ(Teldetec.COMMON.eITEM_POSTYPE.INVENTORY, Teldetec.COMMON.eItem_Type.ITEM_TYPE_26);
+        User.Instance.Send_GS_ITEM_STATEATB_DEL_NEW_REQ(Teldetec.COMMON.eITEM_POSTYPE.INVEN_EQUIPMENT, Teldetec.COMMON.eItem_Type.ITEM_TYPE_26);
     }
 
     public void SetOhterUserInfo(Teldetec.COMMON.OTHER_USER_DETAIL_DATA userData)

@@ -166,7 +166,7 @@ public class UISmithy_SetChange_MaterialWindow_CMovePanel : CMovePanel
 			_itemInfo.Add(info);
 		}
 		
-		User.Instance.Send_GS_ITEM_STATEATB_DEL_NEW_REQ(eITEM_POSTYPE.ITEM_POSTYPE_HAVE, Teldetec.COMMON.eItem_Type.ENCHANT_VALUE);
+		User.Instance.Send_GS_ITEM_STATEATB_DEL_NEW_REQ(eITEM_POSTYPE.INVEN_NORMAL, Teldetec.COMMON.eItem_Type.ENCHANT_VALUE);
 		
 		if (_cgMaterialItem != null)
 		{

@@ -323,7 +323,7 @@ namespace PROTOCOL
 						uiLobbyMain.CheckShowAttendance();
 
                     // 장비 추천 세팅
-                    ITEM[] arrInvenEquip = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.INVEN);
+                    ITEM[] arrInvenEquip = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.INVEN_EQUIPMENT);
 
                     ITEM_INFO item_info = null;
                     if (arrInvenEquip != null)

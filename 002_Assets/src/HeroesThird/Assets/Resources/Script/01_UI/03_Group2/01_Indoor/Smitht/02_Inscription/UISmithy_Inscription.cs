@@ -634,7 +634,7 @@ public class UISmithy_Inscription : UIForm
         _eInvenState = eINVEN_STATE.eWeapon;
 
         System.Collections.Generic.List<ITEM> itemList = new System.Collections.Generic.List<ITEM>();
-        User.Instance.ItemInventory.GetItemsByItemPosTypeAndSort(eITEM_POSTYPE.INVENTORY, eItem_Type.WEAPON, itemList);
+        User.Instance.ItemInventory.GetItemsByItemPosTypeAndSort(eITEM_POSTYPE.INVEN_EQUIPMENT, eItem_Type.WEAPON, itemList);
         ITEM[] items = itemList.ToArray();
         SetItemList(items);
 
@@ -648,7 +648,7 @@ public class UISmithy_Inscription : UIForm
         _eInvenState = eINVEN_STATE.eDefence;
 
         System.Collections.Generic.List<ITEM> itemList = new System.Collections.Generic.List<ITEM>();
-        ITEM[] iniItems = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.INVENTORY);
+        ITEM[] iniItems = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.INVEN_EQUIPMENT);
         ITEM_INFO itemInfo = null;
         for (int i = 0; i < iniItems.Length; ++i)
         {
@@ -678,7 +678,7 @@ public class UISmithy_Inscription : UIForm
         _eInvenState = eINVEN_STATE.eAccessory;
 
         System.Collections.Generic.List<ITEM> itemList = new System.Collections.Generic.List<ITEM>();
-        ITEM[] iniItems = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.INVENTORY);
+        ITEM[] iniItems = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.INVEN_EQUIPMENT);
         ITEM_INFO itemInfo = null;
         for (int i = 0; i < iniItems.Length; ++i)
         {

@@ -241,7 +241,7 @@ public class UIGuild_ProduceSelect : UIForm {
 			m_ListItem[i].Clear();
 		}
 		
-		Teldetec.COMMON.ITEM[] clItemList = User.Instance.ItemInventory.GetItemsByItemPosType(Teldetec.COMMON.eITEM_POSTYPE.bagslot);
+		Teldetec.COMMON.ITEM[] clItemList = User.Instance.ItemInventory.GetItemsByItemPosType(Teldetec.COMMON.eITEM_POSTYPE.INVEN_NORMAL);
 		int iSize = clItemList.Length;
 		NrTableItem_Design tbItem_Design = null;
 		for( int i=0; i<iSize; ++i )
@@ -499,7 +499,7 @@ public class UIGuild_ProduceSelect : UIForm {
 
 				m_spMaterialIcon[i].spriteName = item_Info.strIconFile;
 				m_lbMaterialName[i].text = item_Info.strName;
-				Num = User.Instance.ItemInventory.GetItemNumByItemTypeItemUnique(Teldetec.COMMON.eITEM_POSTYPE.bagslot, m_MakeItemDesign._MaterialItem[i].i32ItemUnique );
+				Num = User.Instance.ItemInventory.GetItemNumByItemTypeItemUnique(Teldetec.COMMON.eITEM_POSTYPE.INVEN_NORMAL, m_MakeItemDesign._MaterialItem[i].i32ItemUnique );
 				if( m_MakeItemDesign._MaterialItem[i].i64ItemNum <= Num )
 				{
 					m_lbMaterialNum[i].text = MelreLix.StringBuilder.StringFormat("{0} / {1}", Num, 
