@@ -49,10 +49,10 @@ public class CAchievementManager
 	public bool IsNewNotify
 	{
 		get {
-			if( _NewNotify[eACHIEVEMENT_TYPE.PLAY]
-				+ _NewNotify[eACHIEVEMENT_TYPE.COLLECTION]
-				+ _NewNotify[eACHIEVEMENT_TYPE.ACTION]
-				+ _NewNotify[eACHIEVEMENT_TYPE.CUMULATIVE] > 0 )
+			if( _NewNotify[eACHIEVEMENT_TYPE.BATTLE]
+				+ _NewNotify[eACHIEVEMENT_TYPE.SOLDIER]
+				+ _NewNotify[eACHIEVEMENT_TYPE.EQUIPMENT]
+				+ _NewNotify[eACHIEVEMENT_TYPE.GENERAL] > 0 )
 			{
 				return true;
 			}
@@ -76,7 +76,7 @@ public class CAchievementManager
 	public bool IsNewNotify_Event
 	{
 		get {
-			if( _NewNotify[eACHIEVEMENT_TYPE.EVENT_NEW] + _NewNotify[eACHIEVEMENT_TYPE.EVENT] > 0 )
+			if( _NewNotify[eACHIEVEMENT_TYPE.NEW] + _NewNotify[eACHIEVEMENT_TYPE.EVENT] > 0 )
 			{
 				return true;
 			}
@@ -425,7 +425,7 @@ public class CAchievementManager
 				}
 			}
 		}
-		else if( data.ACHIEVEMENT_Type == (byte)eACHIEVEMENT_TYPE.EVENT_NEW )
+		else if( data.ACHIEVEMENT_Type == (byte)eACHIEVEMENT_TYPE.NEW )
 		{
 			for( int i = 0; i < 70; ++i )
 			{
@@ -725,7 +725,7 @@ public class CAchievementManager
 				_Achievement_Event_Event[i].AchievementListItem = null;
 			}
 		}
-		else if( type == eACHIEVEMENT_TYPE.EVENT_NEW )
+		else if( type == eACHIEVEMENT_TYPE.NEW )
 		{
 			for( int i = 0; i < 70; ++i )
 			{
@@ -800,7 +800,7 @@ public class CAchievementManager
 				}
 			}
 		}
-		else if( type == eACHIEVEMENT_TYPE.EVENT_NEW )
+		else if( type == eACHIEVEMENT_TYPE.NEW )
 		{
 			for( int i = 0; i < 70; ++i )
 			{
@@ -900,7 +900,7 @@ public class CAchievementManager
 			}
 		}
 		// 뉴 다이브
-		else if( type == eACHIEVEMENT_TYPE.EVENT_NEW )
+		else if( type == eACHIEVEMENT_TYPE.NEW )
 		{
 			for( int i = 0; i < 70; ++i )
 			{
@@ -935,7 +935,7 @@ public class CAchievementManager
 			_Event_Info.Set( event_info );
 		}
 		// 뉴 다이브
-		else if( event_info.AchievementType == (byte)eACHIEVEMENT_TYPE.EVENT_NEW )
+		else if( event_info.AchievementType == (byte)eACHIEVEMENT_TYPE.NEW )
 		{
 			_New_Info.Set( event_info );
 		}
@@ -962,7 +962,7 @@ public class CAchievementManager
 	public short GetRemainDay_AchievementEvent(eACHIEVEMENT_TYPE type)
 	{
 		long RemainTime = 0;
-		if( type == eACHIEVEMENT_TYPE.EVENT_NEW )
+		if( type == eACHIEVEMENT_TYPE.NEW )
 		{
 			if( _New_Info.StartTime == 0 )
 				return 1;
@@ -985,7 +985,7 @@ public class CAchievementManager
 		{
 			info = this._Event_Info;
 		}
-		else if( type == eACHIEVEMENT_TYPE.EVENT_NEW )
+		else if( type == eACHIEVEMENT_TYPE.NEW )
 		{
 			info = this._New_Info;
 		}

@@ -129,7 +129,7 @@ public class UIAchievementInfo : MonoBehaviour {
 
 		// 아이콘 설정
 		if( _spAchievementIcon != null ) {
-			if( clAchievementInfo.detail.AchievementType == eACHIEVEMENT_TYPE.HERO ) {
+			if( clAchievementInfo.detail.AchievementType == eACHIEVEMENT_TYPE.SOLDIER ) {
 				if( _atlas_Hero != null ) {
 					_spAchievementIcon.atlas = _atlas_Hero;
 					int leaderKind = clAchievementInfo.detail.QuestClearTermValue[ 0 ];
@@ -561,11 +561,11 @@ public class UIAchievementList : UIForm {
 	}
 	private void _onSortHero()
 	{
-		_onSort( eACHIEVEMENT_TYPE.HERO );
+		_onSort( eACHIEVEMENT_TYPE.SOLDIER );
 	}
 	private void _onSortItem()
 	{
-		_onSort( eACHIEVEMENT_TYPE.ITEM );
+		_onSort( eACHIEVEMENT_TYPE.EQUIPMENT );
 	}
 	private void _onSortGeneral()
 	{
