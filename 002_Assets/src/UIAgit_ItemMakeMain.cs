@@ -159,11 +159,11 @@ public class UIAgit_ItemMakeMain : UIForm
                     long strHeartText = 0;
                     if (_bySlotIndex == 3)
                     {
-                        strHeartText = (long)NrTSingleton<TableCommon_Constant>.Instance.Get_CommonConstantInfo(eCommonConstantType.ItemMakeOpenIndex3).Value;
+                        strHeartText = (long)NrTSingleton<TableCommon_Constant>.Instance.Get_CommonConstantInfo(eCommonConstantType.AGIT_FORGE_MAKESLOT_BUY_HEARTS_4).Value;
                     }
                     else if (_bySlotIndex == 4)
                     {
-                        strHeartText = (long)NrTSingleton<TableCommon_Constant>.Instance.Get_CommonConstantInfo(eCommonConstantType.ItemMakeOpenIndex4).Value;
+                        strHeartText = (long)NrTSingleton<TableCommon_Constant>.Instance.Get_CommonConstantInfo(eCommonConstantType.AGIT_FORGE_MAKESLOT_BUY_HEARTS_5).Value;
                     }
                     strText = strText.Replace("@HeartsNum@", strHeartText.ToString());
 
@@ -179,11 +179,11 @@ public class UIAgit_ItemMakeMain : UIForm
         long priceHeart = 0;
         if (_bySlotIndex == 3)
         {
-            priceHeart = (long)NrTSingleton<TableCommon_Constant>.Instance.Get_CommonConstantInfo(eCommonConstantType.ItemMakeOpenIndex3).Value;
+            priceHeart = (long)NrTSingleton<TableCommon_Constant>.Instance.Get_CommonConstantInfo(eCommonConstantType.AGIT_FORGE_MAKESLOT_BUY_HEARTS_4).Value;
         }
         else if (_bySlotIndex == 4)
         {
-            priceHeart = (long)NrTSingleton<TableCommon_Constant>.Instance.Get_CommonConstantInfo(eCommonConstantType.ItemMakeOpenIndex4).Value;
+            priceHeart = (long)NrTSingleton<TableCommon_Constant>.Instance.Get_CommonConstantInfo(eCommonConstantType.AGIT_FORGE_MAKESLOT_BUY_HEARTS_5).Value;
         }
 
         if (nowHeart >= priceHeart)

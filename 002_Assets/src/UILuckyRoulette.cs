@@ -335,7 +335,7 @@ public class UILuckyRoulette : UIForm
 		case UIRoulette.eRouletteState.eRoulette_Idle:
 			{
 				string str = NrTSingleton<TableText>.Instance.GetTextByInterface("1015");
-				string friendship = NrTSingleton<TableCommon_Constant>.Instance.Get_CommonConstantInfo(eCommonConstantType.ROULETTE_FRIEND_POINT).Value.ToString();
+				string friendship = NrTSingleton<TableCommon_Constant>.Instance.Get_CommonConstantInfo(eCommonConstantType.ROULETTE_COST_FRIEND_POINT).Value.ToString();
 				str = str.Replace("@FriendPoint@", friendship);
 				_lbNPCTalk.text = str;
 			}

@@ -328,15 +328,15 @@ public class UIRoulette : MonoBehaviour
 			else
 			{
 				_fDist = (_fTempRotation - f) * REDUCE_VALUE;
-				if (Mathf.Abs(_fDist) > NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.ROULETTE_REDUCE_MAX_SPEED))
+				if (Mathf.Abs(_fDist) > NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.ROULETTE_POWER_MAX))
 				{
 					if (_eRouletteWay == eRouletteWay.eWay_Left)
 					{
-						_fDist = NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.ROULETTE_REDUCE_MAX_SPEED);
+						_fDist = NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.ROULETTE_POWER_MAX);
 					}
 					else if (_eRouletteWay == eRouletteWay.eWay_Right)
 					{
-						_fDist = NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.ROULETTE_REDUCE_MAX_SPEED);
+						_fDist = NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.ROULETTE_POWER_MAX);
 					}
 				}
 			}
@@ -432,7 +432,7 @@ public class UIRoulette : MonoBehaviour
 					if (vecBeforeDragPos.x < -0.6f)
 						dCW *= -1;
 
-					int moveMaxValue =(int) NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.ROULETTE_REDUCE_MAX_SPEED);
+					int moveMaxValue =(int) NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.ROULETTE_POWER_MAX);
 					// 왼쪽.
 					if (dCW > 0)
 					{
@@ -541,7 +541,7 @@ public class UIRoulette : MonoBehaviour
 		{
 			float dampPower = Mathf.Abs(_fDampPower);
 
-			if (dampPower > NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.ROULETTE_GO_PLAY_POWER_FROM_SENDPACKET))
+			if (dampPower > NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.ROULETTE_POWER_MIN))
 			{
 				_isStartRouletteRotationFlag = false;
 				
@@ -557,7 +557,7 @@ public class UIRoulette : MonoBehaviour
 				}
 				
 				// 로바르 아줌마랑 친구가 아니라서 룰렛을 돌릴 수 없다.
-				if (User.Instance.FriendManager.GetFriendShipPoint() < (short)NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.ROULETTE_FRIEND_POINT))
+				if (User.Instance.FriendManager.GetFriendShipPoint() < (short)NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.ROULETTE_COST_FRIEND_POINT))
 				{
 					const string pageIDOfDeny = "240";
 					string notifyText = NrTSingleton<TableText>.Instance.GetTextByNotify(pageIDOfDeny);

@@ -661,7 +661,7 @@ public class UIBattleFinishNormal_Renew : UIForm
             {
                 if (User.Instance.HerosInvetory.IsLeader(charData.i64HeroID))
                 {
-                    this._charExpInfo[i].i16MaxLevel = (short)NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.USER_MAX_LEVEL);
+                    this._charExpInfo[i].i16MaxLevel = (short)NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.MAX_LEADER_LEVEL);
                     this._charExpInfo[i].i32CurrentLevel = NrTSingleton<TableUserLevelExp>.Instance.GetUserLevel(this._charExpInfo[i].i64UpdateExp);
                 }
                 else

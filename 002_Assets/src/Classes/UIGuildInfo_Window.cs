@@ -460,7 +460,7 @@ public class UIGuildInfo_Window : UIForm
 
         if (User.Instance.Money() < TableCommon_Constant.Instance.Get_CommonConstantInfo(eCommonConstantType.GUILD_MAKE_GOLD).Value)
         {
-            User.Instance.OpenMessageBox_ForEnterShop(eSTORE_TAP.eSTORE_COIN);
+            User.Instance.OpenMessageBox_ForEnterShop(eSTORE_TAP.GOLD);
             return;
         }
 
@@ -486,7 +486,7 @@ public class UIGuildInfo_Window : UIForm
         //길드창설 메세지 추가
         m_strText = TableText.Instance.GetTextByInterface("485");
         m_strText = m_strText.Replace("@Day@", TableCommon_Constant.Instance.GetCommonConstantValueByType(
-            eCommonConstantType.eCommonConstant_GuildJoinWaitTime_GuildLeave).ToString());
+            eCommonConstantType.GUILD_JOIN_COOLTIME).ToString());
         
         m_strText = m_strText.Replace("@Point@", TableCommon_Constant.Instance.GetCommonConstantValueByType(
             eCommonConstantType.eCommonConstant_GuildJoinWaitPoint_GuildLeave).ToString());
@@ -512,7 +512,7 @@ public class UIGuildInfo_Window : UIForm
                 return;
             }
             long i64CoolTime = TableCommon_Constant.Instance.GetCommonConstantValueByType(
-                eCommonConstantType.eCommonConstant_GuildJoinWaitTime_VoluntaryExitCondition);
+                eCommonConstantType.GUILD_JOIN_COOLTIME);
             cl_GuildMakeItemData MakeItemData = User.Instance.GuildInfo.GetGuildMakeItemData(User.Instance.UserID);
             if (MakeItemData == null)
             {
@@ -1332,7 +1332,7 @@ public class UIGuildInfo_Window : UIForm
         if (User.Instance.UserID == i64UserID)
         {
             cl_GuildMakeItemData MakeItemData = User.Instance.GuildInfo.GetGuildMakeItemData(User.Instance.UserID);
-            long i64CoolTime = TableCommon_Constant.Instance.GetCommonConstantValueByType(eCommonConstantType.eCommonConstant_GuildJoinWaitTime_VoluntaryExitCondition);
+            long i64CoolTime = TableCommon_Constant.Instance.GetCommonConstantValueByType(eCommonConstantType.GUILD_JOIN_COOLTIME);
             if (i64CoolTime > 0)
             {                
                 if (MakeItemData == null)

@@ -1846,7 +1846,7 @@ public class CHerosInventory
 
     public bool Tutorial_IsEnable_ConstellationHero()
     {
-        int stardardGrade = NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.AbilityOpenGrade);
+        int stardardGrade = NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.SKILLTREE_HERO_GRADE_LIMITE);
         clHeroInfo heroInfo = null;
         for (int i = 0; i < m_Heros.Length; ++i)
         {

@@ -568,7 +568,7 @@ namespace GameStage
                         {
                             eEnterContents = eENTERCONTENT.PACKAGE;
                         }
-                        User.Instance.EnterShopTap = eSTORE_TAP.GEM;
+                        User.Instance.EnterShopTap = eSTORE_TAP.HEARTS;
 
                         UILobby.Instance.OpenIndoor(eBuildingType.Shop, eEnterContents);
 

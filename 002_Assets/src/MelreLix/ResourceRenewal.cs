@@ -225,7 +225,7 @@ public class ResourceRenewal
                 m_labelRes.text =
                     StringBuilder.StringFormat("[fff4da]{0} / {1}", _GetCash(),
                         TableCommon_Constant.Instance.GetCommonConstantValueByType(
-                            Teldetec.COMMON.eCommonConstantType.FRIENDMAX_POINT));
+                            Teldetec.COMMON.eCommonConstantType.FRIEND_POINT_LIMIT));
             }
             else
             {

@@ -127,7 +127,7 @@ public class TableUserLevelExp : foundation.NrTSingleton<TableUserLevelExp>
 			}
 		}
 		
-		short i16MaxLevel = (short)TableCommon_Constant.Instance.GetCommonConstantValueByType(eCommonConstantType.LEVEL_MAX);
+		short i16MaxLevel = (short)TableCommon_Constant.Instance.GetCommonConstantValueByType(eCommonConstantType.MAX_LEADER_LEVEL);
 		if(i16MaxLevel <i16Level)
 			return i16MaxLevel;
 

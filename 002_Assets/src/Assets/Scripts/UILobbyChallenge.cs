@@ -482,7 +482,7 @@ public class UILobbyChallenge : UIForm
 		User.Instance.ContentsType = Define.eContentsType.Challenge_DepravityTemple;
 		{
 			PROTOCOL.GAME.GS_DUNGEON_ELEMENT_DATA_REQ packet = Core.Memory.ObjectPools.Acquire<PROTOCOL.GAME.GS_DUNGEON_ELEMENT_DATA_REQ>();
-			PROTOCOL.SendPacket.GetInstance().SendObject(862, packet);
+			PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_DUNGEON_ELEMENT_DATA_REQ, packet);
 			Core.Memory.ObjectPools.Release(packet);
 		}
 
@@ -490,7 +490,7 @@ public class UILobbyChallenge : UIForm
 		if( User.Instance.m_NewDepravityTempleManager.IsTimeCheck() == false )
 		{
 			PROTOCOL.GAME.GS_DEPRAVITY_TEMPLE_TIME_CHECK_REQ packet = Core.Memory.ObjectPools.Acquire<PROTOCOL.GAME.GS_DEPRAVITY_TEMPLE_TIME_CHECK_REQ>();
-			PROTOCOL.SendPacket.GetInstance().SendObject(940, packet);
+			PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_DEPRAVITY_TEMPLE_TIME_CHECK_REQ, packet);
 			Core.Memory.ObjectPools.Release(packet);
 		}
 
@@ -711,7 +711,7 @@ public class UILobbyChallenge : UIForm
           	Teldetec.COMMON.UserDayRaidData dayRaidData = User.Instance.m_UserDayRaidManager.GetData();
 		   	int raidDayAP = dayRaidData.DayRaidNum;
 		   	if (dayRaidData.DayRaidUpdateTime == 0) {
-			   raidDayAP = NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(Teldetec.COMMON.eCommonConstantType.DAY_RAID_MAXNUM);
+			   raidDayAP = NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(Teldetec.COMMON.eCommonConstantType.DAYRAIDWILL_MAX_NUM);
 		   	}
 		   
 		   if (raidDayAP > 0)

@@ -494,7 +494,7 @@ public class CMailManager
         UIMailInfo ui_mailinfo = UIFormManager.Instance.GetUIForm<UIMailInfo>("Lobby_Community_MailInfo", "UI Root (2D)", TsLoadRequest.LoadType.None);
         if (ui_mailinfo != null)
         {
-            ui_mailinfo.SetMailInfo(eMailInfoType.TITLE, mailinfo);
+            ui_mailinfo.SetMailInfo(eMailInfoType.ReadMail, mailinfo);
             UIFormManager.Instance.OpenUIForm<UIMailInfo>("Lobby_Community_MailInfo", TsLoadRequest.LoadType.None, "UI Root (2D)");
         }
 

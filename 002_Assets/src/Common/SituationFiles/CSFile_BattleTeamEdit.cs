@@ -4636,7 +4636,7 @@ public class UIBattleTeamEdit : UIForm
         _btnInviteFriend.isEnabled = false;
         _cTime.SetDotInterval(0.1f);
         _cTime.Play();
-        _i64StandardTime = (Int64)(NrTSingleton<TableCommon_Constant>.Instance.Get_CommonConstantInfo(eCommonConstantType.eRAIDBATTLE_WISE_STAND_TIME_OUT).Value*10000000.0f);
+        _i64StandardTime = (Int64)(NrTSingleton<TableCommon_Constant>.Instance.Get_CommonConstantInfo(eCommonConstantType.BATTLE_RAID_MATCH_WAIT_TIME).Value*10000000.0f);
         _i64MatchStartTime = time;
 
         UIFormManager.Instance.OpenNotify(NrTSingleton<TableText>.Instance.GetTextByNotify("124"), 2.5f, 0f);
@@ -4656,11 +4656,11 @@ public class UIBattleTeamEdit : UIForm
 
 
 
-        _i64StandardTime = (Int64)(NrTSingleton<TableCommon_Constant>.Instance.Get_CommonConstantInfo(eCommonConstantType.eRAIDBATTLE_WISE_COUNTDOWN_TIME).Value*10000000.0f);
+        _i64StandardTime = (Int64)(NrTSingleton<TableCommon_Constant>.Instance.Get_CommonConstantInfo(eCommonConstantType.BATTLE_RAID_MATCH_START_TIME).Value*10000000.0f);
         _i64MatchStartTime = time;
  
                 
-        NrTableCommon_Constant constInfo = NrTSingleton<TableCommon_Constant>.Instance.Get_CommonConstantInfo(eCommonConstantType.eRAIDBATTLE_WISE_COUNTDOWN_TIME);
+        NrTableCommon_Constant constInfo = NrTSingleton<TableCommon_Constant>.Instance.Get_CommonConstantInfo(eCommonConstantType.BATTLE_RAID_MATCH_START_TIME);
         if (null != constInfo)
         {
             if (0 < constInfo.Value)

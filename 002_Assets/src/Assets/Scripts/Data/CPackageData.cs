@@ -243,7 +243,7 @@ public class CPackageData
         DateTime dateTime = new DateTime(tYPE_INFO.i64EndDate);
         TimeSpan value = dateTime - Teldetec.COMMON.COMMON_Type.GetCorrectTime();
         lastDays = value.Days;
-        if (lastDays > NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(Teldetec.COMMON.eCommonConstantType.BUY_30DAY_COUNTINUE_BUY_REMAINING_DAY))
+        if (lastDays > NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(Teldetec.COMMON.eCommonConstantType.REPURCHASE_30DAYPACK))
         {
             return false;
         }

@@ -189,7 +189,7 @@ public class UIGuildInfo_Window_Popup : UIForm
 
         if (mailInfo != null)
         {
-            mailInfo.SetMailInfo(eMailInfoType.MAIL_SEND, null);
+            mailInfo.SetMailInfo(eMailInfoType.WriteMail_Guild, null);
             mailInfo.SetSendTarget(NrTSingleton<TableText>.Instance.GetTextByInterface("2219"));
 
             UIFormManager.Instance.OpenUIForm<UIMailInfo>("Lobby_Community_MailInfo");
@@ -208,9 +208,9 @@ public class UIGuildInfo_Window_Popup : UIForm
         }
 
         // MAX 레벨 체크
-        if (i16Level > NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.GUILD_LEVEL_LIMIT))
+        if (i16Level > NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.MAX_GUILD_LEVEL))
         {
-            i16Level = (short)NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.GUILD_LEVEL_LIMIT);
+            i16Level = (short)NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.MAX_GUILD_LEVEL);
         }
 
         // 입력한 값이 0이거나, 기존값과 동일하면 리턴.

@@ -219,7 +219,7 @@ namespace PROTOCOL
 
 		public void StartBattleOutTime(bool isConnectCheck)
 		{
-			_i64SingleBattleCheckTime = TableCommon_Constant.Instance.GetCommonConstantValueByType(Teldetec.COMMON.eCommonConstantType.SINGLE_BATTLE_OUT_TIME) * 10000000L;
+			_i64SingleBattleCheckTime = TableCommon_Constant.Instance.GetCommonConstantValueByType(Teldetec.COMMON.eCommonConstantType.SINGLE_BATTLE_WAIT_TIME) * 10000000L;
 			_i64StartSingleBattleTime = Teldetec.COMMON.COMMON_Type.GetCorrectTimeTicks();
 
 			_cTime.SetDotInterval(0.1f);

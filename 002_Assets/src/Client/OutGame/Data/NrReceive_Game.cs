@@ -163,7 +163,7 @@ namespace PROTOCOL
             if (packetData.iResult == (int)eRESULT.SUCC)
             {
                 string strText = NrTSingleton<TableText>.Instance.GetTextByNotify("231");
-                int iFriendshipPoint = packetData.subPacketCnt * NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.eCCT_FRIENDSHIPPOINT);
+                int iFriendshipPoint = packetData.subPacketCnt * NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.FRIEND_POINT_GET_NUMBER);
                 strText = strText.Replace("@count@", iFriendshipPoint.ToString());
                 UIFormManager.Instance.OpenNotify(strText, 2.5f, 0);
                 User.Instance.FriendManager.UpdateFriendPointButton();

@@ -333,7 +333,7 @@ public class UIConstellationList_CMovePanel : CMovePanel
 
     public GameObject Get_Tutorial_GetConstellationHero()
     {
-        int grade = foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.HERO_LARGEST_GRADE);
+        int grade = foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.SKILLTREE_HERO_GRADE_LIMITE);
         clHeroInfo hero = null;
 
         for (int i = 0; i < _listHero.Count; ++i)
@@ -374,7 +374,7 @@ public class UIConstellationList_CMovePanel : CMovePanel
 
     public GameObject Get_Tutorial_GetPotentialHero()
     {
-        int grade = foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.HERO_LARGEST_GRADE);
+        int grade = foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.SKILLTREE_HERO_GRADE_LIMITE);
         clHeroInfo hero = null;
 
         for (int i = 0; i < _listHero.Count; ++i)

@@ -87,7 +87,7 @@ public class UIRaid_Battle_Start_Vote : UIForm
 
 	public override void UpdateForm()
 	{
-		_sliderProgressBar.value = 1f - (Time.realtimeSinceStartup - _fTimer) / NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(eCommonConstantType.PartyTime_RaidStartConfirm);
+		_sliderProgressBar.value = 1f - (Time.realtimeSinceStartup - _fTimer) / NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(eCommonConstantType.RAID_VOTE_WAITTIME);
 		_curColor.r = Mathf.Lerp(_resultColor.r, _oriColor.r, _sliderProgressBar.value);
 		_curColor.g = Mathf.Lerp(_resultColor.g, _oriColor.g, _sliderProgressBar.value);
 		_curColor.b = Mathf.Lerp(_resultColor.b, _oriColor.b, _sliderProgressBar.value);

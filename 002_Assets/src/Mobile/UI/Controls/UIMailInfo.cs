@@ -74,15 +74,15 @@ public class UIMailInfo : UIForm
             m_tfGuildInvite.gameObject.SetActive(true);
         }
 
-        if (type == eMailInfoType.MIT_READ)
+        if (type == eMailInfoType.ReadMail)
         {
             _SetMailInfo_Read(mailInfo);
         }
-        else if (type == eMailInfoType.MIT_WRITE)
+        else if (type == eMailInfoType.WriteMail)
         {
             _SetMailInfo_Write();
         }
-        else if (type == eMailInfoType.MIT_WRITE_GUILD)
+        else if (type == eMailInfoType.WriteMail_Guild)
         {
             _SetMailInfo_WriteMail_Guild();
         }

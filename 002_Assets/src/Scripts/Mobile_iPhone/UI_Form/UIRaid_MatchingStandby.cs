@@ -138,7 +138,7 @@ public class UIRaid_MatchingStandby : UIForm
         _cTime.SetDotInterval(0.1f);
         _cTime.Play();
 
-        _i64StandardTime    = (long)(TableCommon_Constant.Instance.Get_CommonConstantInfo(eCommonConstantType.RAID_WAITING_TIME_MAX).Value*10000000f);
+        _i64StandardTime    = (long)(TableCommon_Constant.Instance.Get_CommonConstantInfo(eCommonConstantType.BATTLE_RAID_MATCH_WAIT_TIME).Value*10000000f);
         _StartSpan          = Define.GetTimeSpanWithSetUpTick(_i64StandardTime, time, ref _i64StartTime );
 
         Debug.LogError( StringBuilder.StringFormat( "_StartSpan : {0} , _i64StartTime {1}", _StartSpan, _i64StartTime ) );
@@ -184,7 +184,7 @@ public class UIRaid_MatchingStandby : UIForm
 	public void SetTimer(long time)
 	{
 		_i64StartTime = 0;
-		_i64StandardTime    = (long)(TableCommon_Constant.Instance.Get_CommonConstantInfo(eCommonConstantType.RAID_CONNECT_TIME_MAX).Value*10000000f);
+		_i64StandardTime    = (long)(TableCommon_Constant.Instance.Get_CommonConstantInfo(eCommonConstantType.BATTLE_RAID_MATCH_START_TIME).Value*10000000f);
 		_StartSpan = Define.GetTimeSpanWithSetUpTick(_i64StandardTime, time, ref _i64StartTime );
 	}
 

@@ -586,7 +586,7 @@ public class UIGuild_SelectSymbol : UIForm
     {
         if( User.Instance.Hearts < m_nCost )
         {
-            User.Instance.OpenMessageBox_ForEnterShop( Teldetec.COMMON.eSTORE_TAP.GEM );
+            User.Instance.OpenMessageBox_ForEnterShop( Teldetec.COMMON.eSTORE_TAP.HEARTS );
             return;
         }
 

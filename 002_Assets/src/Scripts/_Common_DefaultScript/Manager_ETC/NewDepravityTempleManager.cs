@@ -134,7 +134,7 @@ public class NewDepravityTempleManager
 	{
 		DateTime serverDate = Teldetec.COMMON.COMMON_Type.GetCorrectTime();
 
-		int WeekResetTime = NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.DEPRAVITYRESETDAY);
+		int WeekResetTime = NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.DT_WEEKINIT_DAY);
 		if( (int)serverDate.DayOfWeek == WeekResetTime )
 		{
 			bool bReset = false;
@@ -704,7 +704,7 @@ public class NewDepravityTempleManager
 	{
 		int nUseCount = GetFriendUseCount();
 
-		int nMaxCount = NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.DEPRAVITYFRIENDMAX);
+		int nMaxCount = NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.DT_FRIENDCALL_CNT);
 
 		if(nMaxCount <= nUseCount)
 			return true;

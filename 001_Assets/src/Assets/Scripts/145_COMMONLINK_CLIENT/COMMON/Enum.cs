@@ -941,15 +941,7 @@ namespace Teldetec.COMMON
 		ReadMail,		
 		WriteMail,
         WriteMail_Guild,
-		MAIL_SEND,
 		MIT_NONE,
-		MIT_READ,
-		MIT_WRITE,
-		MIT_WRITE_GUILD,
-		NEWMAIL,
-		SEND,
-		TITLE,
-		eMailSendRequest,
 		Max
 	}
 	public enum eMailType
@@ -969,11 +961,6 @@ namespace Teldetec.COMMON
 		REC_MAIL,
 		SYSTEM,
 		eCount,
-		eGeneral,
-		eGift,
-		eMMS,
-		ePoint,
-		eRandomBox,
 		whisper,
 		Max
 	}
@@ -1452,33 +1439,15 @@ namespace Teldetec.COMMON
 		EVENT = 10,//EVNET
 		CRYSTAL,//크리스탈
 		Adventure,
-		DIA,
-		ECASH_GOLD,
-		ENUM_GOLD,
-		ENUM_HEART,
-		EST_HEART,
-		EST_MONEY,
-		GEM,
-		HEART,
 		HEROUPGRADE,
 		Item,
-		MONEY,
 		MyAgit,
-		SEL_GOLD,
-		SEL_HEART_SHOP,
 		STORE_TAP_Hero,
 		STORE_TAP_Package_Hero,
 		STORE_TAP_Package_Package,
 		STORE_TAP_Package_Plane,
 		STORE_TAP_Recommend,
 		STORE_TAP_Resource,
-		TAP_OFFERTYPE_MONEY,
-		Tap_4,
-		eSTORE_COIN,
-		eSTORE_TAP_CHANGE_MONEY,
-		eSTORE_TAP_HEART,
-		eSTORE_TAP_HEARTSHOP,
-		eST_GEMSHOP,
 		MAX
 	}
 	public enum eScenarioType

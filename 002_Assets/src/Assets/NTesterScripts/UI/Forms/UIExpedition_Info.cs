@@ -217,10 +217,10 @@ public class UIExpedition_Info : UIForm
 		// 남은 아트로 즉시 완료 비용 계산
 		long i64RestTime = User.Instance.m_ExpeditionInfo.i64ExpeditionTime - COMMON_Type.GetCorrectTimeTicks();
 		i64RestTime = COMMON_Type.GetMinuteByTicks(i64RestTime);
-		i64RestTime /= TableCommon_Constant.Instance.GetCommonConstantValueByType(eCommonConstantType.EXPEDITION_ONEART_TIME);
+		i64RestTime /= TableCommon_Constant.Instance.GetCommonConstantValueByType(eCommonConstantType.EXPEDITION_COMPLETE_TIME);
 		i64RestTime += 1;
 
-		long i64ImmCompleteArt = i64RestTime * TableCommon_Constant.Instance.GetCommonConstantValueByType(eCommonConstantType.EXPEDITION_ONEART_COST);
+		long i64ImmCompleteArt = i64RestTime * TableCommon_Constant.Instance.GetCommonConstantValueByType(eCommonConstantType.EXPEDITION_COMPLETE_COST);
 		UIFormManager.Instance.OpenUseArtPopup(
 			i64ImmCompleteArt, 
 			TableText.Instance.GetTextByInterface("1212"),   
@@ -687,8 +687,8 @@ public class UIExpedition_Info : UIForm
 			m_ExpeditionSolCard.gameObject.SetActive(true);
 			m_ExpeditionSolCard.SetHeroInfo(heroInfo);
 
-			float LevelRate = TableCommon_Constant.Instance.GetCommonConstantByType(eCommonConstantType.EXPEDITION_LEVEL_RATE);
-			float GradeRate = TableCommon_Constant.Instance.GetCommonConstantByType(eCommonConstantType.EXPEDITION_GRADE_RATE);
+			float LevelRate = TableCommon_Constant.Instance.GetCommonConstantByType(eCommonConstantType.EXPEDITION_SUCCESSRATE_LEVEL);
+			float GradeRate = TableCommon_Constant.Instance.GetCommonConstantByType(eCommonConstantType.EXPEDITION_SUCCESSRATE_GRADE);
 
 			m_ExpeditionSolCard.SetProbabillity(GetExpeditionProbabillity(heroInfo, expeditionData, LevelRate, GradeRate), 
 				expeditionData.GetDefualtProbabillityByKind(heroInfo.Kind));

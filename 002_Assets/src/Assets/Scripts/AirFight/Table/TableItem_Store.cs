@@ -101,7 +101,7 @@ public class NrTableItem_Store
 		else
 		{
 			i16Limit_Level_Start = 0;
-			i16Limit_Level_End = (short)foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(Teldetec.COMMON.eCommonConstantType.PLAYER_MAX_LEVEL);
+			i16Limit_Level_End = (short)foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(Teldetec.COMMON.eCommonConstantType.MAX_LEADER_LEVEL);
 		}
 		row.GetColumn((int)eTable_Store.Limit_Start, ref temp);
 		tempSplit = temp.Split('&');

@@ -131,7 +131,7 @@ public class UIPVP_MatchingStandby : UIForm
         this._cTime.Play();
         this._i64StartTime = 0L;
         this._i64StandardTime = (long)(NrTSingleton<TableCommon_Constant>.Instance.
-            Get_CommonConstantInfo(Teldetec.COMMON.eCommonConstantType.PVP_MATCHING_WAIT_TIME).Value * 10000000f);
+            Get_CommonConstantInfo(Teldetec.COMMON.eCommonConstantType.BATTLE_PVP_MATCH_WAIT_TIME).Value * 10000000f);
         this._StartSpan = Define.GetTimeSpanWithSetUpTick(this._i64StandardTime, time, ref this._i64StartTime);
 
         int index = 0;
@@ -181,7 +181,7 @@ public class UIPVP_MatchingStandby : UIForm
     public void SetTimer(long time)
     {
         this._i64StartTime = 0L;
-        this._i64StandardTime = (long)(NrTSingleton<TableCommon_Constant>.Instance.Get_CommonConstantInfo(Teldetec.COMMON.eCommonConstantType.PVP_MATCHING_READY_TIME).Value * 10000000f);
+        this._i64StandardTime = (long)(NrTSingleton<TableCommon_Constant>.Instance.Get_CommonConstantInfo(Teldetec.COMMON.eCommonConstantType.BATTLE_PVP_MATCH_START_TIME).Value * 10000000f);
         this._StartSpan = Define.GetTimeSpanWithSetUpTick(this._i64StandardTime, time, ref this._i64StartTime);
     }
 

@@ -330,11 +330,11 @@ public class UIConstellation_Process_Star : UIForm
         switch ((COMMON_Type.eHERO_RARITY)type)
         {
             case COMMON_Type.eHERO_RARITY.HERO_RARITY_N:
-                return TableCommon_Constant.Instance.GetCommonConstantByType(eCommonConstantType.CommonConstant_Constellation_Reduction_NRarity);
+                return TableCommon_Constant.Instance.GetCommonConstantByType(eCommonConstantType.PROPORTION_POTENTAIL_HERORARITY_NOMAL);
             case COMMON_Type.eHERO_RARITY.HERO_RARITY_R:
-                return TableCommon_Constant.Instance.GetCommonConstantByType(eCommonConstantType.CommonConstant_Constellation_Reduction_RRarity);
+                return TableCommon_Constant.Instance.GetCommonConstantByType(eCommonConstantType.PROPORTION_POTENTAIL_HERORARITY_RARE);
             case COMMON_Type.eHERO_RARITY.HERO_RARITY_SR:
-                return TableCommon_Constant.Instance.GetCommonConstantByType(eCommonConstantType.CommonConstant_Constellation_Reduction_SRRarity);
+                return TableCommon_Constant.Instance.GetCommonConstantByType(eCommonConstantType.PROPORTION_POTENTAIL_HERORARITY_LEGEND);
         }
 
         return 0;
@@ -343,7 +343,7 @@ public class UIConstellation_Process_Star : UIForm
     //------------------------잠재력 제자리 돌려놓기 이벤트------------------
     private float _GetProportion_Potention()
     {
-        return TableCommon_Constant.Instance.GetCommonConstantByType(eCommonConstantType.CommonConstant_Resource_Reduction);
+        return TableCommon_Constant.Instance.GetCommonConstantByType(eCommonConstantType.POTENTIAL_REDUCATION);
     }
 
     void _EffectCallback(SFXEffect sfxEffect)

@@ -72,7 +72,7 @@ public class CFriendManager
 	//	추천친구 리스트과 친구리스트의 뷰의 개수가 다르기 때문에 추천친구 정보는 따로 Initialize
 	public void Initialize_RecommandList()
 	{
-		_maxRecommandListCount = NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.FriendRecommandListMax);
+		_maxRecommandListCount = NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.FRIEND_RECOMMAND_LIMIT);
 		for (int i = 0; i < _maxRecommandListCount; ++i)
 		{
 			UIFriendListItem.FriendItemInfo itemInfo = new UIFriendListItem.FriendItemInfo();
@@ -80,7 +80,7 @@ public class CFriendManager
 			_dicFriendInfo[eFriendListType.FRIEND_LIST_FIND].Add(itemInfo);
 		}
 
-		_timeUpdate_Recommandlist.Set(NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.FriendRecommandListUpdateTime));
+		_timeUpdate_Recommandlist.Set(NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.FRIEND_RECOMMAND_REFRESH_LIMIT));
 		_timeUpdate_Recommandlist.Play();
 	}
 	
@@ -215,7 +215,7 @@ public class CFriendManager
 	
 	// 추천친구리스트를 요청한적이 있는지, 현재 request버튼을 눌러도 아무일도 일어나지 않으면 왜 안되는지 알려주는 팝업을 띄우기 위한 함수
 	// key_value._maxRecommandListCount	: XmlCommonConstant의 FriendRecommandListMax의 값, 추천친구리스트 처음요청시에는 0
-	// key_value.eCommonConstantType.FriendRecommandListUpdateTime	: XmlCommonConstant의 FriendRecommandListUpdateTime의 값인 업데이트 주기가 지났는지 확인 
+	// key_value.eCommonConstantType.FRIEND_RECOMMAND_REFRESH_LIMIT	: XmlCommonConstant의 FriendRecommandListUpdateTime의 값인 업데이트 주기가 지났는지 확인 
 	public bool Check_GetRecommandList(bool bShowNotify=true)
 	{
 		//	_timeUpdate_Recommandlist.CheckTime은 장시간 앱을 돌릴 경우 sconds * xxx이 int의 max값에 도달하여 long으로 강제 변환해주면 에러가 나서 필요해
@@ -601,7 +601,7 @@ public class CFriendManager
 
 		if (_uiMailInfo != null)
 		{
-			_uiMailInfo.SetMailInfo(Teldetec.COMMON.eMailInfoType.NEWMAIL, null);
+			_uiMailInfo.SetMailInfo(Teldetec.COMMON.eMailInfoType.WriteMail, null);
 
 			string name = TKMarshal.NEWString(_dicAllFriend[friendid].FriendInfo.Name);
 			_uiMailInfo.SetSendTarget(name);
@@ -932,7 +932,7 @@ public class CFriendManager
 	public bool IsSendPoint(long sendtime)
 	{
 		bool isSendpoint = false;
-		int convertDayFromHours = NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.FriendSendPointTimeOffset);
+		int convertDayFromHours = NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.FRIEND_POINT_SEND_COOLTIME);
 		DateTime dt = COMMON_Type.GetCorrectTime();
 		DateTime dtReset = new DateTime(dt.Year, dt.Month, dt.Day, convertDayFromHours, 0, 0);
 		if (dtReset.Ticks > dt.Ticks)
@@ -1248,7 +1248,7 @@ public class CFriendManager
 		}
 		
 		_timeUpdate_Recommandlist.Stop();
-		_timeUpdate_Recommandlist.Set(NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.FriendRecommandListUpdateTime));
+		_timeUpdate_Recommandlist.Set(NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.FRIEND_RECOMMAND_REFRESH_LIMIT));
 		_timeUpdate_Recommandlist.Play();
 
 		GS_FRIEND_RECOMMANDLIST_GET_REQ req = ObjectPools.Acquire<GS_FRIEND_RECOMMANDLIST_GET_REQ>();

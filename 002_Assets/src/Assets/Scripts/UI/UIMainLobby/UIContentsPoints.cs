@@ -33,11 +33,11 @@ public class UIContentsPoints : MonoBehaviour
 
     private void Start()
     {
-        m_i64UpdateTimeSecSystem[(int)eACTIONPOWER_TYPE.AP_QUEST] = (long)(TableCommon_Constant.Instance.GetCommonConstantValueByType(eCommonConstantType.DTimeAP) * 60);
-        m_i64UpdateTimeSecSystem[(int)eACTIONPOWER_TYPE.AP_RAID] = (long)(TableCommon_Constant.Instance.GetCommonConstantValueByType(eCommonConstantType.DTimeRaid) * 60);
-        m_i64UpdateTimeSecSystem[(int)eACTIONPOWER_TYPE.AP_PVP] = (long)(TableCommon_Constant.Instance.GetCommonConstantValueByType(eCommonConstantType.DTimePVP) * 60);
-        m_i64UpdateTimeSecSystem[(int)eACTIONPOWER_TYPE.AP_MAZE_BATTLE] = (long)(TableCommon_Constant.Instance.GetCommonConstantValueByType(eCommonConstantType.DTimeMaze) * 60);
-        m_i64UpdateTimeSecSystem[(int)eACTIONPOWER_TYPE.AP_DEPRAVITY_TEMPLE] = (long)(TableCommon_Constant.Instance.GetCommonConstantValueByType(eCommonConstantType.DTimeDepravity) * 60);
+        m_i64UpdateTimeSecSystem[(int)eACTIONPOWER_TYPE.AP_QUEST] = (long)(TableCommon_Constant.Instance.GetCommonConstantValueByType(eCommonConstantType.ACTIONPOW_UPDATE_MINUTE) * 60);
+        m_i64UpdateTimeSecSystem[(int)eACTIONPOWER_TYPE.AP_RAID] = (long)(TableCommon_Constant.Instance.GetCommonConstantValueByType(eCommonConstantType.RAIDWILL_UPDATE_MINUTE) * 60);
+        m_i64UpdateTimeSecSystem[(int)eACTIONPOWER_TYPE.AP_PVP] = (long)(TableCommon_Constant.Instance.GetCommonConstantValueByType(eCommonConstantType.PVPWILL_UPDATE_MINUTE) * 60);
+        m_i64UpdateTimeSecSystem[(int)eACTIONPOWER_TYPE.AP_MAZE_BATTLE] = (long)(TableCommon_Constant.Instance.GetCommonConstantValueByType(eCommonConstantType.MAZEWILL_UPDATE_MINUTE) * 60);
+        m_i64UpdateTimeSecSystem[(int)eACTIONPOWER_TYPE.AP_DEPRAVITY_TEMPLE] = (long)(TableCommon_Constant.Instance.GetCommonConstantValueByType(eCommonConstantType.SKILLPOINT_UPDATE_MINUTE) * 60);
     }
 
     public void SetGridData(object[] obj)
@@ -88,7 +88,7 @@ public class UIContentsPoints : MonoBehaviour
 
                     if (dayRaidData.DayRaidUpdateTime == 0)
                     {
-                        dayRaidCount = TableCommon_Constant.Instance.GetCommonConstantValueByType(eCommonConstantType.MAX_DAYRAID_CNT);
+                        dayRaidCount = TableCommon_Constant.Instance.GetCommonConstantValueByType(eCommonConstantType.DAYRAIDWILL_MAX_NUM);
                     }
 
                     if (dayRaidCount > 3)
@@ -311,7 +311,7 @@ public class UIContentsPoints : MonoBehaviour
                         _lbContentTitle.color = new Color(0.8235294f, 0.8235294f, 0.8235294f);
                     }
 
-                    short maxCount_roulette = (short)TableCommon_Constant.Instance.GetCommonConstantValueByType(eCommonConstantType.MAX_FREE_ROULETTE_CNG_CNT);
+                    short maxCount_roulette = (short)TableCommon_Constant.Instance.GetCommonConstantValueByType(eCommonConstantType.ROULETTE_USE_LIMIT);
                                             
                     if (!User.Instance.IsTutorialComplete(13))
                     {

@@ -91,9 +91,9 @@ public class UIConstellation_Awake : UIForm
 		switch (heroRarity)
 		{
 		case 0:
-			return (int)TableCommon_Constant.Instance.GetCommonConstantByType(eCommonConstantType.eCT_NormalAwakePotential);
+			return (int)TableCommon_Constant.Instance.GetCommonConstantByType(eCommonConstantType.REQUIRE_POTENTIAL_RARITY_UPGRADE_RARE);
 		case 1:
-			return (int)TableCommon_Constant.Instance.GetCommonConstantByType(eCommonConstantType.eCT_RareAwakePotential);
+			return (int)TableCommon_Constant.Instance.GetCommonConstantByType(eCommonConstantType.REQUIRE_POTENTIAL_RARITY_UPGRADE_LEGEND);
 		}
 		return 0;
 	}

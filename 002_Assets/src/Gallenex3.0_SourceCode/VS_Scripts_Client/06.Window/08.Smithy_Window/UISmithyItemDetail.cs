@@ -596,10 +596,10 @@ public class UISmithyItemDetail : UIForm
 			switch (this._eCostKind)
 			{
 			case UISecretStore_Reset.eCOST_KIND.GOLD:
-				User.Instance.OpenMessageBox_ForEnterShop(eSTORE_TAP.EST_MONEY);
+				User.Instance.OpenMessageBox_ForEnterShop(eSTORE_TAP.GOLD);
 				break;
 			case UISecretStore_Reset.eCOST_KIND.HEARTS:
-				User.Instance.OpenMessageBox_ForEnterShop(eSTORE_TAP.EST_HEART);
+				User.Instance.OpenMessageBox_ForEnterShop(eSTORE_TAP.HEARTS);
 				break;
 			}
 			return;

@@ -150,12 +150,12 @@ public class UIHeroManagement_Constellation_HeroList : CMovePanel
     private void BtnClick_MakePotential()
     {
         // 주인공
-        if (m_CharInfo.IsLeader() && NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(eCommonConstantType.TIER_UP_LEADER) == 2)
+        if (m_CharInfo.IsLeader() && NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(eCommonConstantType.Leader_Potential_reduction) == 2)
         {
             UIConstellation_Process pUIConstellation_Process = UIFormManager.Instance.OpenUIForm<UIConstellation_Process>("HeroManagement_Constellation_Process");
             pUIConstellation_Process.SetInfo(m_i64HeroID);
         }
-        else if (m_CharInfo.IsLeader() && NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(eCommonConstantType.TIER_UP_LEADER) == 0)
+        else if (m_CharInfo.IsLeader() && NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(eCommonConstantType.Leader_Potential_reduction) == 0)
         {
             UIConstellation_Process pUIConstellation_Process = UIFormManager.Instance.OpenUIForm<UIConstellation_Process>("HeroManagement_Constellation_Process");
             pUIConstellation_Process.SetInfo(m_i64HeroID);
@@ -272,12 +272,12 @@ public class UIHeroManagement_Constellation_HeroList : CMovePanel
             "charname", strName);
         m_PotentialLvLabel.text = strConstellationName;
 
-        if (m_CharInfo.IsLeader() && NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(eCommonConstantType.TIER_UP_LEADER) == 2)
+        if (m_CharInfo.IsLeader() && NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(eCommonConstantType.Leader_Potential_reduction) == 2)
         {
             m_SpriteStar.spriteName = "Icon_Starpowder";
             m_TextMake.text = NrTSingleton<TableText>.Instance.GetTextByInterface("2634");
         }
-        else if (m_CharInfo.IsLeader() && NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(eCommonConstantType.TIER_UP_LEADER) == 0)
+        else if (m_CharInfo.IsLeader() && NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(eCommonConstantType.Leader_Potential_reduction) == 0)
         {
             m_SpriteStar.spriteName = "Icon_Starpowder";
             m_TextMake.text = NrTSingleton<TableText>.Instance.GetTextByInterface("2634");
@@ -338,12 +338,12 @@ public class UIHeroManagement_Constellation_HeroList : CMovePanel
             "charname", strName);
         m_PotentialLvLabel.text = strConstellationName;
 
-        if (m_CharInfo.IsLeader() && NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(eCommonConstantType.TIER_UP_LEADER) == 2)
+        if (m_CharInfo.IsLeader() && NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(eCommonConstantType.Leader_Potential_reduction) == 2)
         {
             m_SpriteStar.spriteName = "Icon_Starpowder";
             m_TextMake.text = NrTSingleton<TableText>.Instance.GetTextByInterface("2634");
         }
-        else if (m_CharInfo.IsLeader() && NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(eCommonConstantType.TIER_UP_LEADER) == 0)
+        else if (m_CharInfo.IsLeader() && NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(eCommonConstantType.Leader_Potential_reduction) == 0)
         {
             m_SpriteStar.spriteName = "Icon_Starpowder";
             m_TextMake.text = NrTSingleton<TableText>.Instance.GetTextByInterface("2634");
@@ -504,7 +504,7 @@ public class UIHeroManagement_Constellation_HeroList : CMovePanel
             return;
         }
 
-        int iConstellationCondition = (int)NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.HEROMANAGEMENT_CONTELLATION_CONDITION);
+        int iConstellationCondition = (int)NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.SKILLTREE_HERO_GRADE_LIMITE);
         if (_UISoldierCard.HeroGrade < iConstellationCondition || pCharInfo.szSkillTreeGroup.Equals("none"))
         {
             // 없다는 메시지

@@ -81,10 +81,10 @@ public class UISecretStore_Reset : UIForm
             switch(_eCostKind)
             {
                 case eCOST_KIND.GOLD:
-                    User.Instance.OpenMessageBox_ForEnterShop(eSTORE_TAP.SEL_GOLD);
+                    User.Instance.OpenMessageBox_ForEnterShop(eSTORE_TAP.GOLD);
                     break;
                 case eCOST_KIND.HEARTS:
-                    User.Instance.OpenMessageBox_ForEnterShop(eSTORE_TAP.SEL_HEART_SHOP);
+                    User.Instance.OpenMessageBox_ForEnterShop(eSTORE_TAP.HEARTS);
                     break;
             };
 

@@ -491,7 +491,7 @@ public class UISmithy_Item_Transcend_TranscendWindow_CMovePanel : CMovePanel
 		
 		if(_i64Money_Cost > User.Instance.Money()) // 돈 부족 
 		{
-			User.Instance.OpenMessageBox_ForEnterShop(Teldetec.COMMON.eSTORE_TAP.MONEY);
+			User.Instance.OpenMessageBox_ForEnterShop(Teldetec.COMMON.eSTORE_TAP.GOLD);
 			return;
 		}
 		

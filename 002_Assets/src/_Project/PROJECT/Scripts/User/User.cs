@@ -634,15 +634,15 @@ public partial class User : MonoBehaviour
 
 			if (_HeroInfo.byRarity == (byte)COMMON_Type.eHERO_RARITY.NORMAL)
 			{
-				i16MaxCount = (Int16)NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(eCommonConstantType.HERO_SKILL_INCREASE_LEVEL);
+				i16MaxCount = (Int16)NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(eCommonConstantType.NORMAL_CONSTELLATION_HIDDEN_MAX);
 			}
 			else if (_HeroInfo.byRarity == (byte)COMMON_Type.eHERO_RARITY.RARE)
 			{
-				i16MaxCount = (Int16)NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(eCommonConstantType.HERO_SKILL_INCREASE_LEVEL_RARE);
+				i16MaxCount = (Int16)NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(eCommonConstantType.RARE_CONSTELLATION_HIDDEN_MAX);
 			}
 			else if (_HeroInfo.byRarity == (byte)COMMON_Type.eHERO_RARITY.eHERO_RARITY_ULTRA_RARE)
 			{
-				i16MaxCount = (Int16)NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(eCommonConstantType.HERO_SKILL_INCREASE_LEVEL_ULTRA_RARE);
+				i16MaxCount = (Int16)NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(eCommonConstantType.LEGEND_CONSTELLATION_HIDDEN_MAX);
 			}
 		}
 		else
@@ -728,10 +728,10 @@ public partial class User : MonoBehaviour
         private long _GetBlockMinute()
         {
             long lMinute;
-            lMinute = (long)NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(eCommonConstantType.CHAT_BLOCK_MINUTE);
+            lMinute = (long)NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(eCommonConstantType.CHAT_RESTRICT_TIME_1);
             if (m_ChatBlockData.byStep > 1)
             {
-                lMinute = (long)NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(eCommonConstantType.CHAT_SECOND_BLOCK_MINUTE);
+                lMinute = (long)NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(eCommonConstantType.CHAT_RESTRICT_TIME_2);
             }
             return lMinute;
         }
@@ -771,7 +771,7 @@ public partial class User : MonoBehaviour
                 {
                     // 제한 시간내 메세지 횟수 제한 체크
                     m_i16MsgBlockCnt++;
-                    Int32 i32MaxMsgCnt = NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.CHAT_BLOCK_MESSAGE_COUNT);
+                    Int32 i32MaxMsgCnt = NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.CHAT_RESTRICT_CHECK_COUNT);
                     if (m_i16MsgBlockCnt >= i32MaxMsgCnt)
                     {
                         if (m_ChatBlockData.byStep < 2)
@@ -789,7 +789,7 @@ public partial class User : MonoBehaviour
             else
             {
                 m_i16MsgBlockCnt = 1;
-                m_cBlockCheckTime.Set((long)NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(eCommonConstantType.CHAT_MESSAGE_BLOCK_CHECK));
+                m_cBlockCheckTime.Set((long)NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(eCommonConstantType.CHAT_RESTRICT_CHECK_TIME));
                 m_cBlockCheckTime.Play();
             }
             return false;

@@ -315,7 +315,7 @@ public partial class User : MonoBehaviour
                 return true;
             }
 
-            int i32ResetHour = NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType( eCommonConstantType.ROULETTE_COOLTIME_HOUR );
+            int i32ResetHour = NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType( eCommonConstantType.ROULETTE_USE_COOLTIME );
 
             if(i64NowTimeTicks > i64LastTime
             && _NowDateTime.Day != _LastDateTime.Day

@@ -187,7 +187,7 @@ public class UIMail_Dlg : CMovePanel
 		}
 		
 		// 메일 최대 크기
-		_iMaxMailList = (int)foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(Teldetec.COMMON.eCommonConstantType.eMailMaxNum);
+		_iMaxMailList = (int)foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(Teldetec.COMMON.eCommonConstantType.MAIL_KEEP_COUNT);
 		
 		// NPC 이미지 셋팅
 		string strFile = string.Format("bundle/ui_image/portrait/npc_mail{0}.assetbundle", TsPlatform.GetPlatformPostfix());

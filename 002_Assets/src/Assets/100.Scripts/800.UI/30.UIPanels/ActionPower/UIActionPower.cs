@@ -40,11 +40,11 @@ public class UIActionPower : MonoBehaviour
 	void Start ()
     {
         _isInit = true;
-        m_i64UpdateTimeSecSystem[(int)eACTIONPOWER_TYPE.eBase] = 60 * foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.Base_ActionPower_UpdateTime);
-        m_i64UpdateTimeSecSystem[(int)eACTIONPOWER_TYPE.eKey]  = 60 * foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.Key_ActionPower_UpdateTime);
-        m_i64UpdateTimeSecSystem[(int)eACTIONPOWER_TYPE.PVP]  = 60 * foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.PVP_ActionPower_UpdateTime);
-        m_i64UpdateTimeSecSystem[(int)eACTIONPOWER_TYPE.MAZE] = 60 * foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.Maze_ActionPower_UpdateTime);
-        m_i64UpdateTimeSecSystem[(int)eACTIONPOWER_TYPE.eGacha]= 60 * foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.Gacha_ActionPower_UpdateTime);
+        m_i64UpdateTimeSecSystem[(int)eACTIONPOWER_TYPE.eBase] = 60 * foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.ACTIONPOW_UPDATE_MINUTE);
+        m_i64UpdateTimeSecSystem[(int)eACTIONPOWER_TYPE.eKey]  = 60 * foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.RAIDWILL_UPDATE_MINUTE);
+        m_i64UpdateTimeSecSystem[(int)eACTIONPOWER_TYPE.PVP]  = 60 * foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.PVPWILL_UPDATE_MINUTE);
+        m_i64UpdateTimeSecSystem[(int)eACTIONPOWER_TYPE.MAZE] = 60 * foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.MAZEWILL_UPDATE_MINUTE);
+        m_i64UpdateTimeSecSystem[(int)eACTIONPOWER_TYPE.eGacha]= 60 * foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.SKILLPOINT_UPDATE_MINUTE);
     }
 
     // 초기화

@@ -407,7 +407,7 @@ public partial class User
 
     public int GetMaxHeroCount()
     {
-        int maxHeroCount = NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.eCommonConstantType_HERO_MAX);
+        int maxHeroCount = NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.BASE_MAX_HERO_CNT);
 
         Agit_Building _Agit_Building = GetAgitBuilding((byte)eAGIT_BUILDING_TYPE.BUILDER_HUT);
         if (_Agit_Building != null)

@@ -816,7 +816,7 @@ public class UILobbyMain : UIForm
         _spriteUserExp.alpha = 1f;
 
         //경험치 퍼센트 설정.
-        if (User.Instance.GetLeaderLevel() == NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType( eCommonConstantType.eCommonConstant_MaxUserLevel ) )
+        if (User.Instance.GetLeaderLevel() == NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType( eCommonConstantType.MAX_LEADER_LEVEL ) )
         {
             _spriteUserExp.fillAmount = 1f;
             _labelUserExpRate.gameObject.SetActive(false);

@@ -156,7 +156,7 @@ public class UIRuneManager : UIForm
 
 	public void InitEquipLevel()
 	{
-		if( User.Instance.GetLeaderLevel() == (short)NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType( eCommonConstantType.i32USER_MAX_LEVEL ))
+		if( User.Instance.GetLeaderLevel() == (short)NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType( eCommonConstantType.MAX_LEADER_LEVEL ))
 		{
 			_labelHeroLevel.text = "MAX";
 			_sliderHeroExp.value = 1.0f;

@@ -553,7 +553,7 @@ namespace PROTOCOL
 
 			PROTOCOL.GAME.GS_PVPSTARTREADY_NFY packet = (PROTOCOL.GAME.GS_PVPSTARTREADY_NFY)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out i32Offset, typeof(PROTOCOL.GAME.GS_PVPSTARTREADY_NFY));
 
-			NrTableCommon_Constant pInfo = NrTSingleton<TableCommon_Constant>.Instance.Get_CommonConstantInfo(eCommonConstantType.PvP_StartTime);
+			NrTableCommon_Constant pInfo = NrTSingleton<TableCommon_Constant>.Instance.Get_CommonConstantInfo(eCommonConstantType.BATTLE_PVP_MATCH_START_TIME);
 			if (pInfo != null
 				&& pInfo.Value > 0)
 			{

@@ -191,7 +191,7 @@ public class UILobby_Camp_Upgrade : UIForm
                     break;
 
                 case 988888:
-                    User.Instance.OpenMessageBox_ForEnterShop(eSTORE_TAP.HEART);
+                    User.Instance.OpenMessageBox_ForEnterShop(eSTORE_TAP.HEARTS);
                     break;
             }
             return;

@@ -486,7 +486,7 @@ public class UIHeroManagement_HeroInfo_CMovePanel : CMovePanel
         UIMailInfo uiMailInfo = UIFormManager.Instance.GetUIForm<UIMailInfo>("Lobby_Community_MailInfo", "UI Root (2D)", TsLoadRequest.LoadType.None);
 		if(uiMailInfo != null)
 		{
-			uiMailInfo.SetMailInfo(eMailInfoType.SEND);
+			uiMailInfo.SetMailInfo(eMailInfoType.WriteMail);
 			uiMailInfo.SetSendTarget(_strOhterUser_Name);
             UIFormManager.Instance.OpenUIForm<UIMailInfo>("Lobby_Community_MailInfo", TsLoadRequest.LoadType.None, "UI Root (2D)");
         }

@@ -94,7 +94,7 @@ public class UIWeekBossList
         int i32MaxChallengeCnt = clDayRaidData.DayRaidNum;
         if(0 == clDayRaidData.DayRaidUpdateTime)
         {
-            i32MaxChallengeCnt = foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(Teldetec.COMMON.eCommonConstantType.DAY_CHALLENGE_DEFAULT_COUNT);
+            i32MaxChallengeCnt = foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(Teldetec.COMMON.eCommonConstantType.DAYRAIDWILL_USEPOINT_INIT);
         }
 
         foundation.NrTSingleton<TextParser>.Instance.ReplaceParam(ref strTemp, foundation.NrTSingleton<TableText>.Instance.GetTextByInterface(foundation.ConstString.TEXT_ID.TODAY_REMAIN_CHALLENGE_COUNT), "num", i32MaxChallengeCnt);
@@ -111,12 +111,12 @@ public class UIWeekBossList
     }
     void _btnClick_BuyPoint()
     {
-        int i32Price = foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(Teldetec.COMMON.eCommonConstantType.BUY_DAY_CHALLENGE_AP);
+        int i32Price = foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(Teldetec.COMMON.eCommonConstantType.DAYRAIDWILL_USEPOINT_BUY);
 
         Teldetec.COMMON.UserDayRaidData clDayRaidData = User.Instance.m_UserDayRaidManager.GetData();
 
-        int MaxBuyCnt = foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(Teldetec.COMMON.eCommonConstantType.DAY_CHALLENGE_DEFAULT_COUNT);
-        int MaxChargeCnt = foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(Teldetec.COMMON.eCommonConstantType.DAY_CHALLENGE_AP_COUNT_MAX);
+        int MaxBuyCnt = foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(Teldetec.COMMON.eCommonConstantType.DAYRAIDWILL_USEPOINT_INIT);
+        int MaxChargeCnt = foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(Teldetec.COMMON.eCommonConstantType.DAYRAIDWILL_USEPOINT_BUYLIMIT);
 
         if (0 == clDayRaidData.DayRaidUpdateTime || clDayRaidData.DayRaidNum >= MaxBuyCnt)
         {

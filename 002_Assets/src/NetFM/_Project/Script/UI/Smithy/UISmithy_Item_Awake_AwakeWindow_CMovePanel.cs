@@ -296,7 +296,7 @@ public class UISmithy_Item_Awake_AwakeWindow_CMovePanel : CMovePanel
         // 강화 비용이 모자랄 때.
         if (_i64Money_Cost > User.Instance.Money())
         {
-			User.Instance.OpenMessageBox_ForEnterShop( eSTORE_TAP.ECASH_GOLD );
+			User.Instance.OpenMessageBox_ForEnterShop( eSTORE_TAP.GOLD );
 
             return;
         }

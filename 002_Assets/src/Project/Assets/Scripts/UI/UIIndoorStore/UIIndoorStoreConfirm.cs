@@ -403,7 +403,7 @@ public class UIIndoorStoreConfirm : UIForm
         UIIndoorStore _shop = UIFormManager.Instance.FindUIForm<UIIndoorStore>("Lobby_Indoor_Shop2");
         if( null != _shop)
         {
-			_shop.SelectTap( eSTORE_TAP.eSTORE_TAP_HEART );
+			_shop.SelectTap( eSTORE_TAP.HEARTS );
 		
 			TsAudioManager.Container.RequestAudioClip( "UI_COMMON", "BUTTON", "TOUCH", NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay );
         }

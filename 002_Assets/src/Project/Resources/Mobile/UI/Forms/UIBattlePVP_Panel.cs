@@ -113,14 +113,14 @@ public class UIBattlePVP_Panel : UIForm
         }
 
         m_i64PlayTimeSec = (long)foundation.NrTSingleton<TableCommon_Constant>.Instance.Get_CommonConstantInfo(
-            eCommonConstantType.PVP_PLAY_TIME).Value;
+            eCommonConstantType.BATTLE_PVP_END_TIME).Value;
         if (null != ActorManager.Instance.GetUIBattle_Main)
         {
             ActorManager.Instance.GetUIBattle_Main.SetPVPTimeText(m_i64PlayTimeSec);
         }
 
         m_i64CurrentCount = (long)System.Math.Ceiling((double)foundation.NrTSingleton<TableCommon_Constant>.Instance.Get_CommonConstantInfo(
-            eCommonConstantType.PVP_START_TIME).Value);
+            eCommonConstantType.BATTLE_PVP_BLOCK_TIME).Value);
 
         _cStartCountTime.Set(m_i64CurrentCount);
         _cStartCountTime.Play();

@@ -209,7 +209,7 @@ public class UIDepravityTemplePopup : UIForm
         m_lbPower_Recommend.text = StringUtility.ConvertStringToMoney(battleInfo.i32Recommend_Battlepower);
 
         var friendCount = User.Instance.m_NewDepravityTempleManager.GetFriendUseCount();
-        var maxFriendCount = TableCommon_Constant.Instance.GetCommonConstantValueByType(Teldetec.COMMON.eCommonConstantType.eCN_TYPE_DEPRAVITY_TEMPLE_FRIEND);
+        var maxFriendCount = TableCommon_Constant.Instance.GetCommonConstantValueByType(Teldetec.COMMON.eCommonConstantType.DT_FRIENDCALL_CNT);
         TextParser.Instance.ReplaceParam(
             ref strInfo,
             TableText.Instance.GetTextByInterface("2664"),

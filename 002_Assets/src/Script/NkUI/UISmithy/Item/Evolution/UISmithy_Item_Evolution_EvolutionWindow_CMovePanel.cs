@@ -283,7 +283,7 @@ public class UISmithy_Item_Evolution_EvolutionWindow_CMovePanel : CMovePanel
 		}
 		if (_i64Hearts_Cost > User.Instance.Hearts)
 		{
-			User.Instance.OpenMessageBox_ForEnterShop(eSTORE_TAP.DIA);
+			User.Instance.OpenMessageBox_ForEnterShop(eSTORE_TAP.HEARTS);
 			return;
 		}
 

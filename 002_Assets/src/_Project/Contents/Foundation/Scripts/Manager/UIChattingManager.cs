@@ -381,7 +381,7 @@ public class UIChattingManager
 					UIMailInfo tForm = UIFormManager.Instance.GetUIForm<UIMailInfo>("Lobby_Community_MailInfo", "UI Root (2D)", TsLoadRequest.LoadType.None);
 					if( tForm != null )
 					{
-						tForm.SetMailInfo(Teldetec.COMMON.eMailInfoType.eMailSendRequest, null);
+						tForm.SetMailInfo(Teldetec.COMMON.eMailInfoType.WriteMail, null);
 						tForm.SetSendTarget(strUserName);
 						tForm.Open();
 					}

@@ -412,7 +412,7 @@ public class UIAgitBuildingInfo
 				this.Label_Action.text = string.Empty;
 			}
 			short i16SupportCount = agitWorkData.i16SupportCount;
-			short num2 = (short)foundation.NrTSingleton<TableCommon_Constant>.Instance.Get_CommonConstantInfo(Teldetec.COMMON.eCommonConstantType.AGIT_WORK_MAX_SUPPORT_COUNT).Value;
+			short num2 = (short)foundation.NrTSingleton<TableCommon_Constant>.Instance.Get_CommonConstantInfo(Teldetec.COMMON.eCommonConstantType.AGIT_BASE_HELP_CNT).Value;
 			this.Label_HelpNum.text = MelreLix.StringBuilder.StringFormat("{0}/{1}", new object[]
 			{
 				i16SupportCount,

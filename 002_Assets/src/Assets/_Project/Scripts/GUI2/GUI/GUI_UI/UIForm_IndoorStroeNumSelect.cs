@@ -140,7 +140,7 @@ public class UIIndoorStoreNumSelect : UIForm
 		}
 		else
 		{
-			i64BuyCount			= NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.CommonConstantType_4);
+			i64BuyCount			= NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.ONCE_MAX_PURCHASE);
 		}
 
 		long i64ItemNeed		= 0;
@@ -414,7 +414,7 @@ public class UIIndoorStoreNumSelect : UIForm
 		UIIndoorStore uiInDoorStore		= UIFormManager.Instance.FindUIForm<UIIndoorStore>("Lobby_Indoor_Shop2");
 		if(null != uiInDoorStore)
 		{
-			uiInDoorStore.SelectTap(eSTORE_TAP.eSTORE_TAP_CHANGE_MONEY);
+			uiInDoorStore.SelectTap(eSTORE_TAP.GOLD);
 		}
 		Close();
 	}
@@ -424,7 +424,7 @@ public class UIIndoorStoreNumSelect : UIForm
 		UIIndoorStore uiInDoorStore		= UIFormManager.Instance.FindUIForm<UIIndoorStore>("Lobby_Indoor_Shop2");
 		if(null != uiInDoorStore)
 		{
-			uiInDoorStore.SelectTap(eSTORE_TAP.eSTORE_TAP_HEARTSHOP);
+			uiInDoorStore.SelectTap(eSTORE_TAP.HEARTS);
 			TsAudioManager.Container.RequestAudioClip("UI_COMMON", "BUTTON", "TOUCH", NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay);
 		}
 		Close();

@@ -256,7 +256,7 @@ public class UISecretStore : UIForm
     {
         if (cUpdateProcessTimeCheck.CheckDotInterval())
         {
-            int wTotalHours = NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.COMMON_CONST_TYPE_1000113);
+            int wTotalHours = NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.SECRET_STORE_AUTO_RESET_TIME);
             long wHourTimeTicks = wTotalHours * System.TimeSpan.TicksPerSecond;
             long wTotalTimeTicks = wHourTimeTicks * 60 * 60;
             USER_SECRET_STORE wUserSecretStore = User.Instance.m_SecretStorManager.GetSecretStoreData();

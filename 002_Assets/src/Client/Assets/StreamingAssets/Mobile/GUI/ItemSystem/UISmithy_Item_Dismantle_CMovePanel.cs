@@ -241,7 +241,7 @@ public class UISmithy_Item_Dismantle_CMovePanel : CMovePanel
         if (User.Instance.Money() < _i64Gold_Cost)
         {
             //상점으로 바로 이동
-            User.Instance.OpenMessageBox_ForEnterShop(eSTORE_TAP.Tap_4);
+            User.Instance.OpenMessageBox_ForEnterShop(eSTORE_TAP.GOLD);
             return;
         }
 

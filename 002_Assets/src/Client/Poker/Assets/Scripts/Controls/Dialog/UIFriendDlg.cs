@@ -300,7 +300,7 @@ public class UIFriendDlg : CMovePanel
 		{
 			_strExplain_FriendList = NrTSingleton<TableText>.Instance.GetTextByInterface("352");
 
-			int iRemoveNeedLevel = NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(Teldetec.COMMON.eCommonConstantType.FRIEND_REMOVE_NEED_LEVEL);
+			int iRemoveNeedLevel = NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(Teldetec.COMMON.eCommonConstantType.FRIEND_DAILY_DELETE);
 			_strExplain_FriendList = _strExplain_FriendList.Replace("@removefriend@", iRemoveNeedLevel.ToString());
 		}
 
@@ -563,21 +563,21 @@ public class UIFriendDlg : CMovePanel
 
 		if (type == Define.eFriendListType.FRIEND_LIST_FRIEND)
 		{
-			iMaxCount = (int)NrTSingleton<TableCommon_Constant>.Instance.Get_CommonConstantInfo(Teldetec.COMMON.eCommonConstantType.FRIEND_LIST_MAX).Value;
+			iMaxCount = (int)NrTSingleton<TableCommon_Constant>.Instance.Get_CommonConstantInfo(Teldetec.COMMON.eCommonConstantType.FRIEND_COUNT_LIMIT).Value;
 			strLabel =  NrTSingleton<TableText>.Instance.GetTextByInterface("2377");
 		}
 		else if (type == Define.eFriendListType.FRIEND_LIST_FIND)
 		{
-			iMaxCount = (int)NrTSingleton<TableCommon_Constant>.Instance.Get_CommonConstantInfo(Teldetec.COMMON.eCommonConstantType.FRIEND_SEARCH_LIST_MAX).Value;
+			iMaxCount = (int)NrTSingleton<TableCommon_Constant>.Instance.Get_CommonConstantInfo(Teldetec.COMMON.eCommonConstantType.FRIEND_RECOMMAND_LIMIT).Value;
 		}
 		else if (type == Define.eFriendListType.FRIEND_LIST_ACCEPT)
 		{
-			iMaxCount = (int)NrTSingleton<TableCommon_Constant>.Instance.Get_CommonConstantInfo(Teldetec.COMMON.eCommonConstantType.FRIEND_RECEVE_REQUEST_LIST_MAX).Value;
+			iMaxCount = (int)NrTSingleton<TableCommon_Constant>.Instance.Get_CommonConstantInfo(Teldetec.COMMON.eCommonConstantType.FRIEND_ACCEPT_LIMIT).Value;
 			strLabel = NrTSingleton<TableText>.Instance.GetTextByInterface("2378");
 		}
 		else if (type == Define.eFriendListType.FRIEND_LIST_REQUEST)
 		{
-			iMaxCount = (int)NrTSingleton<TableCommon_Constant>.Instance.Get_CommonConstantInfo(Teldetec.COMMON.eCommonConstantType.FRIEND_SEND_REQUEST_LIST_MAX).Value;
+			iMaxCount = (int)NrTSingleton<TableCommon_Constant>.Instance.Get_CommonConstantInfo(Teldetec.COMMON.eCommonConstantType.FRIEND_REQUEST_LIMIT).Value;
 			strLabel = NrTSingleton<TableText>.Instance.GetTextByInterface("2379");
 		}
 

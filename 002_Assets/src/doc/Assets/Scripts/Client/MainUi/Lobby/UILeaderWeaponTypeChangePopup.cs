@@ -32,7 +32,7 @@ public class UILeaderWeaponTypeChange : UIForm
     private void BtnClick_Change()
     {
         // 하트 체크
-        long i64ConstantValue = TableCommon_Constant.Instance.GetCommonConstantValueByType(Teldetec.COMMON.eCommonConstantType.Leader_Weapon_Change);
+        long i64ConstantValue = TableCommon_Constant.Instance.GetCommonConstantValueByType(Teldetec.COMMON.eCommonConstantType.WEAPON_CHANGE_COST);
         if (i64ConstantValue > User.Instance.Hearts)
         {
             UIFormManager.Instance.OpenNotify(TableText.Instance.GetTextByNotify("270"), 2.5f, 0f);

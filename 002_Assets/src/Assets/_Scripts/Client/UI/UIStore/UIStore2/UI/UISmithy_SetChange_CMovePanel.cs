@@ -252,7 +252,7 @@ public class UISmithy_SetChange_CMovePanel : CMovePanel
 		if (_i64Money_Cost > User.Instance.Money())
 		{
 			
-			User.Instance.OpenMessageBox_ForEnterShop(eSTORE_TAP.TAP_OFFERTYPE_MONEY);
+			User.Instance.OpenMessageBox_ForEnterShop(eSTORE_TAP.GOLD);
 			return;
 		}
 

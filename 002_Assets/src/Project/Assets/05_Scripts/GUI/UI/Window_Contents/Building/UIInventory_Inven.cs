@@ -352,7 +352,7 @@ public class UIInventory_Inven : CMovePanel
 
     public void SellForItems()
     {
-        if (!User.Instance.IsSendPacket((PROTOCOL.GAME.ID.ePACKET_ID)149))
+        if (!User.Instance.IsSendPacket(PROTOCOL.GAME.ID.ePACKET_ID.GS_ITEMS_SELL_REQ))
         {
             return;
         }
@@ -407,7 +407,7 @@ public class UIInventory_Inven : CMovePanel
         }
 
         SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_ITEMS_SELL_REQ, pktToGS);
-        User.Instance.SetSendPacket((PROTOCOL.GAME.ID.ePACKET_ID)149, 1f);
+        User.Instance.SetSendPacket(PROTOCOL.GAME.ID.ePACKET_ID.GS_ITEMS_SELL_REQ, 1f);
 
         _eInventoryMode = eInventoryMode.eItemSellSendMode;
         BtnClick_ChangeInventoryMode();

@@ -344,11 +344,11 @@ public class UIConstellation_Process : UIForm
         switch ((Teldetec.COMMON.COMMON_Type.eHERO_RARITY)type)
         {
             case Teldetec.COMMON.COMMON_Type.eHERO_RARITY.NORMAL:
-                return NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(Teldetec.COMMON.eCommonConstantType.STAR_DUST_RATIO_NORMAL);
+                return NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(Teldetec.COMMON.eCommonConstantType.PROPORTION_POTENTAIL_HERORARITY_NOMAL);
             case Teldetec.COMMON.COMMON_Type.eHERO_RARITY.EPIC:
-                return NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(Teldetec.COMMON.eCommonConstantType.STAR_DUST_RATIO_EPIC);
+                return NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(Teldetec.COMMON.eCommonConstantType.PROPORTION_POTENTAIL_HERORARITY_RARE);
             case Teldetec.COMMON.COMMON_Type.eHERO_RARITY.UNIQUE:
-                return NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(Teldetec.COMMON.eCommonConstantType.STAR_DUST_RATIO_UNIQUE);
+                return NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantByType(Teldetec.COMMON.eCommonConstantType.PROPORTION_POTENTAIL_HERORARITY_LEGEND);
             default:
                 return 0;
         }

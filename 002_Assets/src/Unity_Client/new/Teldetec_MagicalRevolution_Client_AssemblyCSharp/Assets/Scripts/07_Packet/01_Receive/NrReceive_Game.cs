@@ -102,7 +102,7 @@ namespace PROTOCOL
             {
                 if (pakcet.i32SubResult == (int)eRESULT_USER.NEED_HEART)
                 {
-					User.Instance.OpenMessageBox_ForEnterShop(eSTORE_TAP.eST_GEMSHOP);
+					User.Instance.OpenMessageBox_ForEnterShop(eSTORE_TAP.HEARTS);
                 }
 				else if( pakcet.i32SubResult == (int)eRESULT_USER.ACCOUNT_NOT_ENOUGH_GEM ) {
 					UIFormManager.Instance.OpenNotify(NrTSingleton<TableText>.Instance.GetText("notify", "311"), 2.5f, 0.0f);

@@ -691,7 +691,7 @@ public class UIRaid_Matching : UIForm
         _cTime.SetDotInterval( 0.1f );
 		_cTime.Play();
 
-		_i64StandardTime		= (long)( foundation.NrTSingleton<TableCommon_Constant>.Instance.Get_CommonConstantInfo(eCommonConstantType.RAID_MATCHING_SEC).Value * 10000000f );;//매칭 상한 시간
+		_i64StandardTime		= (long)( foundation.NrTSingleton<TableCommon_Constant>.Instance.Get_CommonConstantInfo(eCommonConstantType.BATTLE_RAID_MATCH_WAIT_TIME).Value * 10000000f );;//매칭 상한 시간
 		_i64MatchStartTime		= COMMON_Type.GetCorrectTimeTicks(); //매칭 시작시간
 		m_i64WaitTimeSec				= -1;
 
@@ -771,10 +771,10 @@ public class UIRaid_Matching : UIForm
 
         m_bCallbackClose = false;
 
-		_i64StandardTime		= (long)( foundation.NrTSingleton<TableCommon_Constant>.Instance.Get_CommonConstantInfo(eCommonConstantType.RAID_ABSORB_SEC).Value * 10000000f );;//매칭 상한 시간
+		_i64StandardTime		= (long)( foundation.NrTSingleton<TableCommon_Constant>.Instance.Get_CommonConstantInfo(eCommonConstantType.BATTLE_RAID_MATCH_WAIT_TIME).Value * 10000000f );;//매칭 상한 시간
 		_i64MatchStartTime		= time;//매칭 시작시간
 
-		NrTableCommon_Constant	common_Constant = foundation.NrTSingleton<TableCommon_Constant>.Instance.Get_CommonConstantInfo(eCommonConstantType.RAID_READY_SEC);
+		NrTableCommon_Constant	common_Constant = foundation.NrTSingleton<TableCommon_Constant>.Instance.Get_CommonConstantInfo(eCommonConstantType.BATTLE_RAID_MATCH_START_TIME);
         if ( common_Constant != null && common_Constant.Value > 0 )
         {
             // 파서에서 세팅을 안해줘서 직접 만들어서 넣어준다.

@@ -700,11 +700,11 @@ public class UILobbyUserInfo : UIForm
                 return;
             }
 
-            SetOpenBuiding(info, COMMON.eSTORE_TAP.eSTORE_TAP_HEART);
+            SetOpenBuiding(info, COMMON.eSTORE_TAP.HEARTS);
             return;
         }
 
-        OpenShotTap(COMMON.eSTORE_TAP.eSTORE_TAP_HEART);
+        OpenShotTap(COMMON.eSTORE_TAP.HEARTS);
     }
 
     public void Click_AddActionPower()
