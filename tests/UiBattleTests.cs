@@ -110,7 +110,7 @@ public class UiBattleTests
         UIPVP_MatchingStandby standby = UIFormManager.Instance.OpenUIForm<UIPVP_MatchingStandby>("Battle_PVP_Matching_StandBy");
         cl_PVPUSER_DATA rival = new cl_PVPUSER_DATA();
         rival.UserID = 77;
-        rival.UserBattleAlly = (int)eAllyType.ENEMY;
+        rival.UserBattleAlly = (int)eAllyType.eAllyType_Ally2;
         rival.HeroKind = 1001;
         TKString.StringChar("Rival", ref rival.name);
 

@@ -36,7 +36,7 @@ public class NormalBoss_IntroAction : MonoBehaviour
 
 	static Actor FindBoss()
 	{
-		List<Actor> enemies = ActorManager.Instance.GetActorList(eAllyType.ALLY_TEAM_ENEMY);
+		List<Actor> enemies = ActorManager.Instance.GetActorList(eAllyType.eAllyType_Ally2);
 		if (enemies == null)
 			return null;
 		for (int i = 0; i < enemies.Count; i++)

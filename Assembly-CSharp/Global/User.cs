@@ -100,7 +100,7 @@ public partial class User : MonoBehaviour
     public eBattleRoomType eRoomType = eBattleRoomType.eBattleRoomType_NONE;
     public eBattleRoomState RoomState = eBattleRoomState.eBattleRoomState_None;
     public eBattleRoomEventScene EventScene = eBattleRoomEventScene.NONE;
-    public eAllyType MyAllyType = eAllyType.None;
+    public eAllyType MyAllyType = eAllyType.eAllyType_Ally1;
     public long BattleRoomUnique = -1;
     public long FocusUnique = 0;
     public long RaidUnique = 0;

@@ -480,9 +480,9 @@ public class TutorialManager
     #region Battle State Methods
     public void SetBattleSlot(int maxcount)
     {
-        cl_BATTLESTATE_HERO sSReq = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(Teldetec.COMMON.eBattleStateType.BATTLE);
+        cl_BATTLESTATE_HERO sSReq = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(Teldetec.COMMON.eBattleStateType.eBattleStateType_SingleBattle);
         User.clBattleState_Info sInfo = new User.clBattleState_Info();
-        sInfo.i32BattleStateType = (int)Teldetec.COMMON.eBattleStateType.BATTLE;
+        sInfo.i32BattleStateType = (int)Teldetec.COMMON.eBattleStateType.eBattleStateType_SingleBattle;
 
         for (int i = 0; i < (int)Teldetec.COMMON.eBattleSoltIndexType.eBattleSoltIndexType_MaxSolt; i++)
         {

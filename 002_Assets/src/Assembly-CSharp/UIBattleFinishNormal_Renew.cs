@@ -1252,7 +1252,7 @@ public class UIBattleFinishNormal_Renew : UIForm
 
         clHeroInfo leaderHero = User.Instance.GetLeaderHeroInfo();
         leaderActor = ActorManager.Instance.CreateActor(0L, leaderHero.Kind, Vector3.zero, User.Instance.UserID, leaderHero.GetLevel(), leaderHero.GetGrade(),
-                                                        leaderHero.byRarity, eAllyType.TsAllyTypeInfo_Ally, false);
+                                                        leaderHero.byRarity, eAllyType.eAllyType_Ally1, false);
 
         leaderActor.PlayData.BattleSlot = 1;
         leaderActor.PlayData.MAX_HP = 1d;

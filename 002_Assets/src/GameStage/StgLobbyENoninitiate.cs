@@ -719,7 +719,7 @@ namespace GameStage
             StageAid.Progress.AddLoadingQuotas(1);                      //!< 진행 보고
             yield return true;
 
-            List<Actor> rkListActor = ActorManager.Instance.GetActorList(eAllyType.PERSON);
+            List<Actor> rkListActor = ActorManager.Instance.GetActorList(eAllyType.NPC);
             if (rkListActor != null)
             {
                 int ni32Count = rkListActor.Count;

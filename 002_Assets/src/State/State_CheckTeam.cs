@@ -62,7 +62,7 @@ public class State_CheckTeam : EventTriggerSystem.State
 
     private bool _checkNormalTeam(long serialnumber)
     {
-        cl_BATTLESTATE_HERO battleTeamInfo = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.BATTLE_1);
+        cl_BATTLESTATE_HERO battleTeamInfo = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.eBattleStateType_SingleBattle);
         bool bCheck = _checkTeam(ref battleTeamInfo.i64HeroID, serialnumber, this.TeamSlot);
 
         return bCheck;
@@ -70,7 +70,7 @@ public class State_CheckTeam : EventTriggerSystem.State
 
     private bool _checkRaidTeam(long serialnumber)
     {
-        cl_BATTLESTATE_HERO battleTeamInfo = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.BATTLE_2);
+        cl_BATTLESTATE_HERO battleTeamInfo = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.eBattleStateType_RaidBattle);
         bool bCheck = _checkTeam(ref battleTeamInfo.i64HeroID, serialnumber, this.TeamSlot);
 
         return bCheck;
@@ -78,7 +78,7 @@ public class State_CheckTeam : EventTriggerSystem.State
 
     private bool _checkPVPTeam(long serialnumber)
     {
-        cl_BATTLESTATE_HERO battleTeamInfo = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.BATTLE_3_PVP);
+        cl_BATTLESTATE_HERO battleTeamInfo = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.eBattleStateType_PvPBattle);
         bool bCheck = _checkTeam(ref battleTeamInfo.i64HeroID, serialnumber, this.TeamSlot);
 
         return bCheck;

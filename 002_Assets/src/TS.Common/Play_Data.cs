@@ -2790,7 +2790,7 @@ public class Play_Data : MonoBehaviour
         return isActive;
     }
 
-    public void CreateTalkText(Transform target, eAllyType allyType = eAllyType.FRIENDS)
+    public void CreateTalkText(Transform target, eAllyType allyType = eAllyType.eAllyType_Ally1)
     {
         GameObject go = MelreLix.ResourcesUtility.CreatePrefab("Mobile/UI/Controls/TalkText", true);
 

@@ -116,7 +116,7 @@ public class ActorInstanceCreatorLobby : MonoBehaviour
 		Actor actor = GetComponent<Actor>();
 		actor.PlayData.CreateHpAndName(_root3DGameObject.transform, actor.UserID, true, 0, true);
 		
-		if(actor.AllyType == Teldetec.COMMON.eAllyType.ACTOR_PC)
+		if(actor.AllyType == Teldetec.COMMON.eAllyType.LobbyPlayer)
 		{
 			gameObject.AddComponent<Actor_Controller>();
 
@@ -136,7 +136,7 @@ public class ActorInstanceCreatorLobby : MonoBehaviour
 
 			navGridWideObstacle.RenewObstacle();
 		}
-		else if(actor.AllyType == Teldetec.COMMON.eAllyType.ACTOR_DISP)
+		else if(actor.AllyType == Teldetec.COMMON.eAllyType.NPC)
 		{
 			gameObject.AddComponent<Actor_Controller>();
 			gameObject.AddComponent<MonoSPU_Lobby>();
@@ -155,7 +155,7 @@ public class ActorInstanceCreatorLobby : MonoBehaviour
 			an.cullingMode = AnimatorCullingMode.AlwaysAnimate;
 		}
 		
-		if(actor.AllyType != Teldetec.COMMON.eAllyType.ACTOR_DISP)
+		if(actor.AllyType != Teldetec.COMMON.eAllyType.NPC)
 		{
 			CapsuleCollider collider = _root3DGameObject.GetComponent<CapsuleCollider>();
 			

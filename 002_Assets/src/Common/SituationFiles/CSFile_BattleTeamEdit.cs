@@ -786,7 +786,7 @@ public class UIBattleTeamEdit : UIForm
     public void SetRaidTeamEdit(Int64 i64ChangeHeroID)
     {
         clHeroInfo clHero = ObjectPools.Acquire<clHeroInfo>();
-        User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(eBattleStateType.BATTLESTATE_TYPE_RAID_ENTER, 1, ref clHero);
+        User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(eBattleStateType.eBattleStateType_RaidBattle, 1, ref clHero);
 
         if (null == clHero)
         {
@@ -795,7 +795,7 @@ public class UIBattleTeamEdit : UIForm
         }
 
         User.clBattleState_Info state = new User.clBattleState_Info();
-        state.i32BattleStateType = (int)eBattleStateType.BATTLESTATE_TYPE_RAID_ENTER;
+        state.i32BattleStateType = (int)eBattleStateType.eBattleStateType_RaidBattle;
         state.arrI64HeroID[0] = clHero.i64HeroID;
         state.arrI64HeroID[1] = i64ChangeHeroID;
         state.i64PartyUnique = _raidPartyUnique;
@@ -1796,7 +1796,7 @@ public class UIBattleTeamEdit : UIForm
                 else if (_eBattleType == eBattleRoomType.eBattleRoomType_MAZE)
                 {
                     clHeroInfo teamLeader = ObjectPools.Acquire<clHeroInfo>();
-                    User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(eBattleStateType.BATTLESTATE_TYPE_MAZE, 1, ref teamLeader);
+                    User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(eBattleStateType.eBattleStateType_MazeBattle, 1, ref teamLeader);
 
                     User.Instance.IsEnterBuilding = false;
 
@@ -1827,7 +1827,7 @@ public class UIBattleTeamEdit : UIForm
                 else if (COMMON_Type.IsBattlePVP(_eBattleType))
                 {
                     clHeroInfo teamLeader = ObjectPools.Acquire<clHeroInfo>();
-                    User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(eBattleStateType.BATTLESTATE_TYPE_PVP, 1, ref teamLeader);
+                    User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(eBattleStateType.eBattleStateType_PvPBattle, 1, ref teamLeader);
 
                     User.Instance.IsEnterBuilding = false;
                     User.Instance.ShowQuestComplete();
@@ -1931,7 +1931,7 @@ public class UIBattleTeamEdit : UIForm
                     ObjectPools.Release(raidCancelReq);
 
                     clHeroInfo teamLeader = ObjectPools.Acquire<clHeroInfo>();
-                    User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(eBattleStateType.BATTLESTATE_TYPE_PVP, 1, ref teamLeader);
+                    User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(eBattleStateType.eBattleStateType_PvPBattle, 1, ref teamLeader);
                     if (teamLeader.i64HeroID != 0 && _Surface[0].GetSerialNumber() <= 0)
                     {
                         ObjectPools.Release(teamLeader);
@@ -2860,7 +2860,7 @@ public class UIBattleTeamEdit : UIForm
     {
         if (_eBattleType == eBattleRoomType.DEFENCEMODE)
         {
-            cl_BATTLESTATE_HERO Heroinfo = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.DEFENCE_MODE);
+            cl_BATTLESTATE_HERO Heroinfo = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.eBattleStateType_DefenseBattle);
             if (Heroinfo != null)
             {
                 if (Heroinfo.i64HeroID[0] > 0 && Heroinfo.i64HeroID[1] > 0)
@@ -3099,7 +3099,7 @@ public class UIBattleTeamEdit : UIForm
 
         if (_eRaidReadyState == eRaidPartyMemberState_Type.eNONE)
         {
-            cl_BATTLESTATE_HERO heroinfo = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.BATTLESTATE_TYPE_RAID_ENTER);
+            cl_BATTLESTATE_HERO heroinfo = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.eBattleStateType_RaidBattle);
             
             if (heroinfo == null)
                 return;
@@ -3416,7 +3416,7 @@ public class UIBattleTeamEdit : UIForm
 
         if (User.Instance.IsEventRaid)
         {
-            eBattleState = eBattleStateType.SINGLE_MODE;
+            eBattleState = eBattleStateType.eBattleStateType_SingleBattle;
         }
         
         cl_BATTLESTATE_HERO Heroinfo = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleState);

@@ -513,10 +513,10 @@ public class MonoSPU_Lobby : MonoBehaviour {
 		}
 		Char_Define.eCharAnimationType eIdleAnimType = Char_Define.eCharAnimationType.Stay1;
 
-		if((_myActor.AllyType == eAllyType.ALLY_PLAYER) && (_myActor.navGridObs != null) && (_ePreStateID == eStateID.MOVETO) )
+		if((_myActor.AllyType == eAllyType.LobbyPlayer) && (_myActor.navGridObs != null) && (_ePreStateID == eStateID.MOVETO) )
 			_myActor.navGridObs.EnableObstacle(false);
 
-		if (_myActor.AllyType != eAllyType.ALLY_DECO)
+		if (_myActor.AllyType != eAllyType.Patch_NPC)
 		{
 			if (_myActor.PlayData.CharInfo._CharAniInfo != null)
 			{
@@ -587,7 +587,7 @@ public class MonoSPU_Lobby : MonoBehaviour {
 
 	private void ExitStay()
 	{
-		if (_myActor.AllyType == eAllyType.ALLY_PLAYER)
+		if (_myActor.AllyType == eAllyType.LobbyPlayer)
 		{
 			if (_myActor.navGridObs != null)
 				_myActor.navGridObs.EnableObstacle(true);
@@ -722,7 +722,7 @@ public class MonoSPU_Lobby : MonoBehaviour {
 			_cPlayAniTime.Stop();
 			ChangeState(spuStay);
 
-			if (_myActor.AllyType == eAllyType.ALLY_DECO)
+			if (_myActor.AllyType == eAllyType.Patch_NPC)
 			{
 				NrTSingleton<PatchPage>.Instance.FadeOut();
 			}
@@ -799,7 +799,7 @@ public class MonoSPU_Lobby : MonoBehaviour {
 	private float speedTemp;
 		private void EnterEventMoveTo(params System.ValueType[] lists)
 	{
-		if (_myActor.AllyType == eAllyType.ALLY_DECO)
+		if (_myActor.AllyType == eAllyType.Patch_NPC)
 		{
 			if (NrTSingleton<PatchPage>.Instance.Step == 0)
 			{

@@ -243,7 +243,7 @@ namespace GameStage
 			Int16 DummyCharLevel = 1;
 			byte DummyCharGrade = 1;
 			
-			cl_BATTLESTATE_HERO DefenseBattleStateHero = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.eBATTLESTATE_BATTLE_INVENTORY_DEFENSE);
+			cl_BATTLESTATE_HERO DefenseBattleStateHero = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.eBattleStateType_DefenseBattle);
 			int kind = 9501;
 			int i32Count = 0;
 			long i64HeroID = 0;

@@ -83,7 +83,7 @@ public class StageBoss_AppearAction : MonoBehaviour
         _fFarClipPlan = mainCam.farClipPlane;
 		mainCam.farClipPlane = 150.0f;
 
-		_listActor = ActorManager.Instance.GetActorList(eAllyType.ENEMY);
+		_listActor = ActorManager.Instance.GetActorList(eAllyType.eAllyType_Ally2);
 
 		for (int i = 0; i < _listActor.Count; i++)
 		{

@@ -481,7 +481,7 @@ namespace GameStage
             yield return true;
 
             ActorInstanceCreator.iLoadModelCount = 0;
-            cl_BATTLESTATE_HERO tBattleHero = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.MyTeam);
+            cl_BATTLESTATE_HERO tBattleHero = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.eBattleStateType_MazeBattle);
 
             for (byte bySlot = 1; bySlot <= 4; ++bySlot)
             {

@@ -29,7 +29,7 @@ namespace PROTOCOL
                 // 부활에 소모한 수량 갱신
                 User.Instance.SetItemAddDec(sPacket._NeedItem, true);
 
-                List<Actor> refActors = ActorManager.Instance.GetActorList(eAllyType.eRIGHT);
+                List<Actor> refActors = ActorManager.Instance.GetActorList(eAllyType.eAllyType_Ally1);
                 if (refActors != null)
                 {
                     Actor refActor;

@@ -423,7 +423,7 @@ public class UIPVP_GuildBattleMatch : UIForm
         for (byte b = 0; b < 7; b = (byte)(b + 1))
         {
             clHeroInfo.Init();
-            User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(eBattleStateType.BATTLESTATE_PVP_ATTTACK, (byte)(b + 1), ref clHeroInfo);
+            User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(eBattleStateType.eBattleStateType_GuildPVPBattle, (byte)(b + 1), ref clHeroInfo);
             nrTableCharInfo = NrTSingleton<TableCharInfo>.Instance.Get(clHeroInfo.Kind);
             if (nrTableCharInfo != null)
             {

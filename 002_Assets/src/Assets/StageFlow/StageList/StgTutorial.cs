@@ -236,7 +236,7 @@ namespace GameStage
             Vector3 v3Pos = Core.NavMeshPlus.NavGridMain.GetWorldPosition(rMapArea.Entry_1);
 
             // 캐릭터 생성
-            cl_BATTLESTATE_HERO BattleStateHero = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(Teldetec.COMMON.eBattleStateType.NORMAL);
+            cl_BATTLESTATE_HERO BattleStateHero = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(Teldetec.COMMON.eBattleStateType.eBattleStateType_SingleBattle);
 
             Teldetec.COMMON.clHeroInfo Data = User.Instance.HerosInvetory.GetHeroInfoByID(BattleStateHero.i64HeroID[0]);
 

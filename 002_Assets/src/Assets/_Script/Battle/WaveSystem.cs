@@ -905,7 +905,7 @@ public class WaveSystem
 
         // Z축에 존재하는 아군 캐릭터들 끼리 겹치지 않게 0.5만큼 차감 시켜줌
 
-        List<Actor> actorList = ActorManager.Instance.GetActorList(Teldetec.COMMON.eAllyType.FRIEND);
+        List<Actor> actorList = ActorManager.Instance.GetActorList(Teldetec.COMMON.eAllyType.eAllyType_Ally1);
         for (int i = 0; i < actorList.Count; i++)
         {
             Actor src_actor = actorList[i];

@@ -103,14 +103,14 @@ public class Action_Tutorial_BattleTeamCount : EventTriggerSystem.Action
 
     private void SetNormalBattleTeam()
     {
-        cl_BATTLESTATE_HERO heroBattleState = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.BATTLE_STATE_NORMAL);
+        cl_BATTLESTATE_HERO heroBattleState = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.eBattleStateType_SingleBattle);
         heroBattleState.i64HeroID[0] = User.Instance.HerosInvetory.GetHeroIDByUnique((short)BattleTeamUnique_1);
         heroBattleState.i64HeroID[1] = User.Instance.HerosInvetory.GetHeroIDByUnique((short)BattleTeamUnique_2);
         heroBattleState.i64HeroID[2] = User.Instance.HerosInvetory.GetHeroIDByUnique((short)BattleTeamUnique_3);
         heroBattleState.i64HeroID[3] = User.Instance.HerosInvetory.GetHeroIDByUnique((short)BattleTeamUnique_4);
 
         User.clBattleState_Info saveHero = new User.clBattleState_Info();
-        saveHero.i32BattleStateType = (int)eBattleStateType.BATTLE_STATE_NORMAL;
+        saveHero.i32BattleStateType = (int)eBattleStateType.eBattleStateType_SingleBattle;
         saveHero.AddHeroID(heroBattleState);
         User.Instance.Send_GS_BATTLESTATE_HERO_REQ(saveHero);
 
@@ -124,7 +124,7 @@ public class Action_Tutorial_BattleTeamCount : EventTriggerSystem.Action
 
             clHeroInfo refHeroInfo = Core.Memory.ObjectPools.Acquire<clHeroInfo>();
 
-            User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(eBattleStateType.BATTLE_STATE_NORMAL, n, ref refHeroInfo);
+            User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(eBattleStateType.eBattleStateType_SingleBattle, n, ref refHeroInfo);
 
             if (refHeroInfo.Kind == 0)
             {
@@ -187,11 +187,11 @@ public class Action_Tutorial_BattleTeamCount : EventTriggerSystem.Action
 
     private void SetPvpBattleTeam()
     {
-        cl_BATTLESTATE_HERO heroBattleState = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.BATTLE_STATE_PVPDEFENCE);
+        cl_BATTLESTATE_HERO heroBattleState = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.eBattleStateType_PvPBattle);
         heroBattleState.i64HeroID[0] = User.Instance.HerosInvetory.GetHeroIDByUnique((short)BattleTeamUnique_1);
 
         User.clBattleState_Info saveHero = new User.clBattleState_Info();
-        saveHero.i32BattleStateType = (int)eBattleStateType.BATTLE_STATE_PVPDEFENCE;
+        saveHero.i32BattleStateType = (int)eBattleStateType.eBattleStateType_PvPBattle;
         saveHero.arrI64HeroID[1] = heroBattleState.i64HeroID[1];
         User.Instance.Send_GS_BATTLESTATE_HERO_REQ(saveHero);
 
@@ -201,7 +201,7 @@ public class Action_Tutorial_BattleTeamCount : EventTriggerSystem.Action
 
         clHeroInfo refHeroInfo = Core.Memory.ObjectPools.Acquire<clHeroInfo>();
 
-        User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(eBattleStateType.BATTLE_STATE_PVPDEFENCE, 1, ref refHeroInfo);
+        User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(eBattleStateType.eBattleStateType_PvPBattle, 1, ref refHeroInfo);
 
         if (refHeroInfo.Kind == 0)
         {

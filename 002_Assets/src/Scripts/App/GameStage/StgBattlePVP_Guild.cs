@@ -329,7 +329,7 @@ namespace GameStage
 				yield return true;
 			}
 
-			while (!ActorManager.Instance.IsFinishLoad(eAllyType.ENEMY))
+			while (!ActorManager.Instance.IsFinishLoad(eAllyType.eAllyType_Ally2))
 			{
 				yield return true;
 			}
@@ -338,7 +338,7 @@ namespace GameStage
 			if (mapArea != null)
 			{
 				ActorManager.Instance.SetCharRotate(User.Instance.MyAllyType, mapArea.Camera_View);
-				ActorManager.Instance.SetCharRotate(eAllyType.ENEMY, mapArea.Camera_View);
+				ActorManager.Instance.SetCharRotate(eAllyType.eAllyType_Ally2, mapArea.Camera_View);
 			}
 			else
 			{

@@ -506,7 +506,7 @@ namespace GameStage
             yield return true;
             ActorInstanceCreator.iLoadModelCount = 0;
 
-            cl_BATTLESTATE_HERO battleStateHero = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.eBattleState_BATTLE);
+            cl_BATTLESTATE_HERO battleStateHero = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.eBattleStateType_SingleBattle);
 
             for (byte i = 1; i <= 4; ++i)
             {
@@ -538,7 +538,7 @@ namespace GameStage
             Battle.Instance.PreLoadEnemy(ActorManager.Instance.IsTutorial);
             Battle.Instance.InitEntryArry();
 
-            cl_BATTLESTATE_HERO battleStateHero = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.eBattleState_BATTLE);
+            cl_BATTLESTATE_HERO battleStateHero = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.eBattleStateType_SingleBattle);
 
             //맵영역 정보 찾기
             NrTableBattle_Map_Area mapArea = TableBattle_Map_Area.Instance.Get(SpawnManager.Instance.CurrentScenarioID,

@@ -306,7 +306,7 @@ public class UIFreePassResult : UIForm
         for (byte i = 0; i < 4; ++i)
         {
             hero.Init();
-            User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(eBattleStateType.BATTLE, (byte)(i + 1), ref hero);
+            User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(eBattleStateType.eBattleStateType_SingleBattle, (byte)(i + 1), ref hero);
 
             if (null != hero && 0 < hero.i64HeroID)
             {

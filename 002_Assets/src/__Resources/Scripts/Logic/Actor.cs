@@ -578,7 +578,7 @@ public class Actor : MonoBehaviour
 		// 등록 하는 캐릭터 타입에 따라서 틀림. 현재는 Player Type 이다. Player Type Data 등록 함수에 추가.
 		SetRoot3DGameObject( root3DGameObject );
 		
-		if (AllyType == eAllyType.AT_ENEMY && IsPreLoad)
+		if (AllyType == eAllyType.eAllyType_Ally2 && IsPreLoad)
 		{
 			//< 선로딩 한 몬스터인지 여부
 			ActorCreateAgent.LoadEnemyCount++;
@@ -982,7 +982,7 @@ public class Actor : MonoBehaviour
 			}
 			
 			
-			if (m_AllyType == eAllyType.AT_MY)
+			if (m_AllyType == eAllyType.eAllyType_Ally1)
 			{
 				Actor actor = collider.gameObject.GetComponent<Actor>();
 				if (null == actor)
@@ -1052,7 +1052,7 @@ public class Actor : MonoBehaviour
 				return;
 			}
 			
-			if (m_AllyType == eAllyType.AT_MY)
+			if (m_AllyType == eAllyType.eAllyType_Ally1)
 			{
 				Actor actor = collider.gameObject.GetComponent<Actor>();
 				if (null != actor)
@@ -1134,7 +1134,7 @@ public class Actor : MonoBehaviour
 				}
 			}
 			// 적
-			else if (m_AllyType == eAllyType.AT_ENEMY)
+			else if (m_AllyType == eAllyType.eAllyType_Ally2)
 			{
 				Actor actor = collider.gameObject.GetComponent<Actor>();
 				if (null == actor)
@@ -1197,7 +1197,7 @@ public class Actor : MonoBehaviour
 			Actor actor = collider.gameObject.GetComponent< Actor >();
 			
 			// 아군간 충돌이 일어난때
-			if (m_AllyType == eAllyType.AT_MY)
+			if (m_AllyType == eAllyType.eAllyType_Ally1)
 			{
 				if (animator)					// 충돌했던 것 원상복귀
 				{

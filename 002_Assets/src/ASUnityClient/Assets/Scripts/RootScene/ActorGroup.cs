@@ -28,13 +28,13 @@ public class ActorGroup : MonoBehaviour
     {
         switch (allyType)
         {
-            case eAllyType.eETLAYTYPE_PLAYER:
+            case eAllyType.eAllyType_Ally1:
                 if (bPlus)
                     _siPlayerCount++;
                 else
                     _siPlayerCount--;
                 break;
-            case eAllyType.eETLAYTYPE_ENEMY:
+            case eAllyType.eAllyType_Ally2:
                 if (bPlus)
                     _siEnemyCount++;
                 else

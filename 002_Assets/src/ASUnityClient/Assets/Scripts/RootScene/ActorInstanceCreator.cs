@@ -229,7 +229,7 @@ public class ActorInstanceCreator : MonoBehaviour
 			}
 		}
 
-		if (_actor.AllyType != eAllyType.eETLAYTYPE_PRELOAD && _actor.AllyType != eAllyType.eETLAYTYPE_ENEMY && _actor.PlayData.CharInfo.eEnemyKind != eEnemyKind.eEnemyKind_Burprup)
+		if (_actor.AllyType != eAllyType.eAllyType_Ally2 && _actor.AllyType != eAllyType.eAllyType_Ally2 && _actor.PlayData.CharInfo.eEnemyKind != eEnemyKind.eEnemyKind_Burprup)
 		{
 			bool isPlayer = false;
 			if(User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_PVP)
@@ -242,16 +242,16 @@ public class ActorInstanceCreator : MonoBehaviour
 
 			_actor.PlayData.CreateHpAndName(_root3DGameObject.transform, _actor.UserID, false, _actor.PlayData.BattleSlot, isPlayer);
 		}
-		else if (_actor.AllyType == eAllyType.eETLAYTYPE_ENEMY)
+		else if (_actor.AllyType == eAllyType.eAllyType_Ally2)
 		{
 			if (!ActorCreateAgent.PreLoadEnemy || _actor.IsSummon)
 				_actor.PlayData.CreateHpAndName(_root3DGameObject.transform, _actor.UserID, false, _actor.PlayData.BattleSlot, false);
 		}
 
 		if (_actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.eEnemyKind_TalkMonster)
-			_actor.PlayData.CreateTalkText(_root3DGameObject.transform, eAllyType.eETLAYTYPE_ENEMY);
+			_actor.PlayData.CreateTalkText(_root3DGameObject.transform, eAllyType.eAllyType_Ally2);
 
-		if (_actor.AllyType == eAllyType.eETLAYTYPE_ENEMY &&
+		if (_actor.AllyType == eAllyType.eAllyType_Ally2 &&
 			_actor.PlayData.CharInfo.eEnemyKind != eEnemyKind.eEnemyKind_TalkMonster &&
 			COMMON_Type.IsBattleSingle(User.Instance.eRoomType) && !_actor.m_isDieActionEnd && !_actor.IsSummon)
 		{
@@ -297,7 +297,7 @@ public class ActorInstanceCreator : MonoBehaviour
 
 			// 죽은놈들은 Animator도 꺼줌
 			if (COMMON_Type.IsBattleSingle(User.Instance.eRoomType) &&
-				_actor.AllyType == eAllyType.eETLAYTYPE_ENEMY &&
+				_actor.AllyType == eAllyType.eAllyType_Ally2 &&
 				!_actor.IsSummon)
 				_actor.animator.enabled = false;
 
@@ -526,7 +526,7 @@ public class ActorInstanceCreator : MonoBehaviour
 				// 정예몹, 소환수, 보스 탈 경우 그림자 만들기, 그 외 일반몹은 안만든다.
 				if (_actor.PlayData.CharInfo.eEnemyKind != eEnemyKind.Normal || _actor.PlayData.CharInfo.eEnemyKind != eEnemyKind.eEnemyKind_Elite)
 				{
-					if (_actor.AllyType != eAllyType.eETLAYTYPE_PRELOAD && NrTSingleton<QualityManager>.Instance.GetQuality() <= QualityManager.eQuality.MEDIUM)
+					if (_actor.AllyType != eAllyType.eAllyType_Ally2 && NrTSingleton<QualityManager>.Instance.GetQuality() <= QualityManager.eQuality.MEDIUM)
 					{
 						_MakeFakeShadow();
 

@@ -24,21 +24,21 @@ namespace PROTOCOL
                 {
                     User.Instance.HerosInvetory.SetFightPower(aPacket.i64HeroID_Origin, aPacket.i32FightPower);
                     
-                    if (User.Instance.HerosInvetory.IsBattleStateHero(Teldetec.COMMON.eBattleStateType.BATTLESTATE_STORY, aPacket.i64HeroID_Origin))
+                    if (User.Instance.HerosInvetory.IsBattleStateHero(Teldetec.COMMON.eBattleStateType.eBattleStateType_SingleBattle, aPacket.i64HeroID_Origin))
                     {
                         var battleReady = UIFormManager.Instance.FindUIForm<UIEnterBattle_Scenario>("Battle_Enter_Select2");
                         if (battleReady != null)
                             battleReady._setBattleMemberInfo();
                     }
 
-                    if (User.Instance.HerosInvetory.IsBattleStateHero(Teldetec.COMMON.eBattleStateType.BATTLESTATE_NIGHTMARE, aPacket.i64HeroID_Origin))
+                    if (User.Instance.HerosInvetory.IsBattleStateHero(Teldetec.COMMON.eBattleStateType.eBattleStateType_SingleBattle, aPacket.i64HeroID_Origin))
                     {
                         var battleReady = UIFormManager.Instance.FindUIForm<UIEnterBattle_MazeBattle>("Maze_Battle_EnterInfo");
                         if (battleReady != null)
                             battleReady._setTeamInfo();
                     }
 
-                    if (User.Instance.HerosInvetory.IsBattleStateHero(Teldetec.COMMON.eBattleStateType.BATTLESTATE_RAID, aPacket.i64HeroID_Origin))
+                    if (User.Instance.HerosInvetory.IsBattleStateHero(Teldetec.COMMON.eBattleStateType.eBattleStateType_RaidBattle, aPacket.i64HeroID_Origin))
                     {
                         var battleReady = UIFormManager.Instance.FindUIForm<UIEnterBattle_Raid>("PVP_RAID_ENTERBATTLE");
                         if (battleReady != null)
@@ -55,21 +55,21 @@ namespace PROTOCOL
                         }
                     }
 
-                    if (User.Instance.HerosInvetory.IsBattleStateHero(Teldetec.COMMON.eBattleStateType.BATTLESTATE_PVP, aPacket.i64HeroID_Origin))
+                    if (User.Instance.HerosInvetory.IsBattleStateHero(Teldetec.COMMON.eBattleStateType.eBattleStateType_PvPBattle, aPacket.i64HeroID_Origin))
                     {
                         var _pvpLobbyMainUIForm = UIFormManager.Instance.FindUIForm<UIPVP_LobbyMain>("PVP_LOBBY_MAIN");
                         if( _pvpLobbyMainUIForm != null)
                             _pvpLobbyMainUIForm.SetPVPTeamInfo();
                     }
                     
-                    if (User.Instance.HerosInvetory.IsBattleStateHero(Teldetec.COMMON.eBattleStateType.BATTLESTATE_depravity_Temple, aPacket.i64HeroID_Origin ))
+                    if (User.Instance.HerosInvetory.IsBattleStateHero(Teldetec.COMMON.eBattleStateType.eBattleStateType_DepravityTemple, aPacket.i64HeroID_Origin ))
                     {
                         var depravityTemplePopup = UIFormManager.Instance.FindUIForm<UIDepravityTemplePopup>("Depravity_Temple_Popup");
                         if( depravityTemplePopup != null && depravityTemplePopup.gameObject.activeInHierarchy == true)
                             depravityTemplePopup.SetSoldierInfo();
                     }
 
-                    if (User.Instance.HerosInvetory.IsBattleStateHero(Teldetec.COMMON.eBattleStateType.BATTLESTATE_GuildPVP, aPacket.i64HeroID_Origin ))
+                    if (User.Instance.HerosInvetory.IsBattleStateHero(Teldetec.COMMON.eBattleStateType.eBattleStateType_GuildPVPBattle, aPacket.i64HeroID_Origin ))
                     {
                         var _pvpguild = UIFormManager.Instance.GetUIForm<UIPVP_Guild>( "Guild_PVP" , "UI Root (2D)", TsLoadRequest.LoadType.None);
                         if( _pvpguild != null  )

@@ -285,7 +285,7 @@ public class ActorManager
 	}
 	public Actor CreateActor_Enemy(int kind, Vector3 position, short Level = 1, byte Grade = 0)
 	{		
-		Actor actor = Actor.CreateActor( kind, _actorGroup.gameObject, position , false , Level , Grade, (byte)0, eAllyType.TEAM_DEFENSE);
+		Actor actor = Actor.CreateActor( kind, _actorGroup.gameObject, position , false , Level , Grade, (byte)0, eAllyType.eAllyType_Ally2);
         if (null == actor)
         {
             Debug.Log("actor is null");
@@ -630,10 +630,10 @@ public class ActorManager
 
 	public List<Actor> GetActorList_ReverseType(eAllyType allyType)
 	{
-		if( allyType == eAllyType.TEAM_ATTACK )
-			allyType = eAllyType.TEAM_DEFENSE;
+		if( allyType == eAllyType.eAllyType_Ally1 )
+			allyType = eAllyType.eAllyType_Ally2;
 		else
-			allyType = eAllyType.TEAM_ATTACK;
+			allyType = eAllyType.eAllyType_Ally1;
 
 		return GetActorList( allyType );
 	}
@@ -1056,7 +1056,7 @@ public class ActorManager
 	/// </summary>
 	public void RefreshAllActor()
 	{		
-        var charList = GetActorList(eAllyType.TEAM_DEFENSE);
+        var charList = GetActorList(eAllyType.eAllyType_Ally2);
         if (null == charList)
             return;
 
@@ -1560,7 +1560,7 @@ public class ActorManager
 		}
 		else
 		{
-			List<Actor> charList = GetActorList(eAllyType.TEAM_ATTACK);
+			List<Actor> charList = GetActorList(eAllyType.eAllyType_Ally1);
 			int nSize = charList.Count;
 			for( int i = 0; i < nSize; ++i )
 			{

@@ -65,9 +65,9 @@ public class UIPVP_MatchingStandby : UIForm
         {
             this.matchingUser[i] = new UIPVP_MatchingStandby.PVPMatchingUser();
             if (i < 3)
-                this.matchingUser[i].i32BattleAlly = Teldetec.COMMON.eAllyType.ALLY;
+                this.matchingUser[i].i32BattleAlly = Teldetec.COMMON.eAllyType.eAllyType_Ally1;
             else
-                this.matchingUser[i].i32BattleAlly = Teldetec.COMMON.eAllyType.ENEMY;
+                this.matchingUser[i].i32BattleAlly = Teldetec.COMMON.eAllyType.eAllyType_Ally2;
 
             string name = MelreLix.StringBuilder.StringFormat("Sprite_HeroIcn0{0}", (i + 1));
             this.BindControl<UISprite>(ref this.matchingUser[i].sp_HeroIcons, name);

@@ -283,7 +283,7 @@ public class UIInventory_Equip2 : UIForm
 
 	private void BtnClick_ChangeLeader()
 	{
-		cl_BATTLESTATE_HERO battleState = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO (Teldetec.COMMON.eBattleStateType.BATTLESTATE_ORIGIN);
+		cl_BATTLESTATE_HERO battleState = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO (Teldetec.COMMON.eBattleStateType.eBattleStateType_SingleBattle);
 
 		if (_selectedSoldierCard.HeroSerialNumber == battleState.i64HeroID [ 0 ])
 		{
@@ -292,7 +292,7 @@ public class UIInventory_Equip2 : UIForm
 		}
 
 		//리더와 selectedSoldierCard의 무기타입이 같다면 selectedSoldierCard와 원래 리더가 있던 슬롯의 아이디값을 바꿔서 배틀스테이트 변경요청 패킷 보내기
-		byte checkTargetBattleSlot = User.Instance.HerosInvetory.GetBattleSlotBySerialNumber (Teldetec.COMMON.eBattleStateType.BATTLESTATE_ORIGIN, _selectedSoldierCard.HeroSerialNumber);
+		byte checkTargetBattleSlot = User.Instance.HerosInvetory.GetBattleSlotBySerialNumber (Teldetec.COMMON.eBattleStateType.eBattleStateType_SingleBattle, _selectedSoldierCard.HeroSerialNumber);
 		int checkCharKind = _selectedSoldierCard.CharKind;
 
 		User.clBattleState_Info battleStateInfo = new User.clBattleState_Info ();

@@ -278,7 +278,7 @@ public class UIRaidInfo
 		            // 최고 전투력보유 유닛 [1번째 팀원] 장착
 
             User.clBattleState_Info battle = new User.clBattleState_Info();
-            battle.i32BattleStateType = (int)Teldetec.COMMON.eBattleStateType.BATTLE_STATE_TYPE_REG;
+            battle.i32BattleStateType = (int)Teldetec.COMMON.eBattleStateType.eBattleStateType_RaidBattle;
             battle.arrI64HeroID[0] = User.Instance.HerosInvetory.GetHeroByFightPowerWithoutCamp(0L);
 
             // 최고 전투력보유 유닛 [2번째 팀원] 장착
@@ -306,7 +306,7 @@ public class UIRaidInfo
 	}
 	bool _checkTeamMember()
 	{
-		cl_BATTLESTATE_HERO battleHero = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(Teldetec.COMMON.eBattleStateType.BATTLE_STATE_TYPE_REG);
+		cl_BATTLESTATE_HERO battleHero = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(Teldetec.COMMON.eBattleStateType.eBattleStateType_RaidBattle);
 
 		if(battleHero != null)
 		{
@@ -522,7 +522,7 @@ public class UIRaidInfo
 		for (byte i = 0; i < 2; ++i)
 		{
             heroinfo.Init();
-			User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(Teldetec.COMMON.eBattleStateType.BATTLE_STATE_TYPE_REG, (byte)(i + 1), ref heroinfo);
+			User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(Teldetec.COMMON.eBattleStateType.eBattleStateType_RaidBattle, (byte)(i + 1), ref heroinfo);
 
 			if ((heroinfo != null) && (heroinfo.i64HeroID > 0))
 
@@ -534,7 +534,7 @@ public class UIRaidInfo
 				if(User.Instance.GetLeaderKind() == heroinfo.Kind)
 				{
 					Teldetec.COMMON.clHeroInfo subLeaderHeroInfo = Core.Memory.ObjectPools.Acquire<Teldetec.COMMON.clHeroInfo>();
-					User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(Teldetec.COMMON.eBattleStateType.BATTLE_STATE_TYPE_REG, 2, ref subLeaderHeroInfo);
+					User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(Teldetec.COMMON.eBattleStateType.eBattleStateType_RaidBattle, 2, ref subLeaderHeroInfo);
 
 					if(subLeaderHeroInfo.Kind > 0)
 					{

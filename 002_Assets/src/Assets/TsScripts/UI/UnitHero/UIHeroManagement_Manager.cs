@@ -1933,11 +1933,11 @@ public class UIHeroManagement_Manager : foundation.NrTSingleton<UIHeroManagement
 		}
 		else
 		{
-			eBattleStateType		battleStateType = eBattleStateType.Attack;
+			eBattleStateType		battleStateType = eBattleStateType.eBattleStateType_GuildPVPBattle;
 			
 			if( TEMP_uiBattleTeamEdit.eBattleType == eBattleRoomType.eROOM_GUILD_AUTO)
 			{
-				battleStateType = eBattleStateType.Attack;
+				battleStateType = eBattleStateType.eBattleStateType_GuildPVPBattle;
 			}
 			else if( TEMP_uiBattleTeamEdit.eBattleType == eBattleRoomType.eROOM_LEAGUE )
 			{
@@ -1945,7 +1945,7 @@ public class UIHeroManagement_Manager : foundation.NrTSingleton<UIHeroManagement
 			}
 			else if( TEMP_uiBattleTeamEdit.eBattleType == eBattleRoomType.eROOM_GUILD_PVP )
 			{
-				battleStateType = eBattleStateType.GuildPVP;
+				battleStateType = eBattleStateType.eBattleStateType_GuildPVPBattle;
 			}
 			else if( TEMP_uiBattleTeamEdit.eBattleType == eBattleRoomType.eROOM_CHALLENGE)
 			{

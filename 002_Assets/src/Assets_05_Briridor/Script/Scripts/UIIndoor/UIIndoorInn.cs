@@ -226,12 +226,12 @@ public class UIIndoorInn : UIForm
         if (TutorialManager.Instance.UsingTutorial == false && User.Instance.m_EventTrigger.TutorialStep == 99)
         {
             clHeroInfo tmpHeroInfo      = Core.Memory.ObjectPools.Acquire<clHeroInfo>();
-            cl_BATTLESTATE_HERO battle  = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.DEFENCE);
+            cl_BATTLESTATE_HERO battle  = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.eBattleStateType_DefenseBattle);
             
             if (battle.i64HeroID[0] == 0)
             {
                 User.clBattleState_Info info    = new User.clBattleState_Info();
-                info.i32BattleStateType         = (int)eBattleStateType.DEFENCE;
+                info.i32BattleStateType         = (int)eBattleStateType.eBattleStateType_DefenseBattle;
 
                 for (int i = 0; i < 7; ++i)
                 {

@@ -472,7 +472,7 @@ public class StgBattlePVP : StageBase
 			yield return true;
 		}
 		
-		while (!ActorManager.Instance.IsFinishLoad(eAllyType.ENEMY))
+		while (!ActorManager.Instance.IsFinishLoad(eAllyType.eAllyType_Ally2))
 		{
 			yield return true;
 		}
@@ -482,7 +482,7 @@ public class StgBattlePVP : StageBase
 		if (mapArea != null)
 		{
 			ActorManager.Instance.SetCharRotate(User.Instance.MyAllyType, mapArea.Camera_View);
-			ActorManager.Instance.SetCharRotate(eAllyType.ENEMY, mapArea.Camera_View);
+			ActorManager.Instance.SetCharRotate(eAllyType.eAllyType_Ally2, mapArea.Camera_View);
 		}
 		else
 		{

@@ -626,7 +626,7 @@ public class Battle : MonoBehaviour
         packet.Stage = dt_templeInfo.i32StageID;
         packet.BossHP = i64BossHP;
 
-        cl_BATTLESTATE_HERO Slot = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(Teldetec.COMMON.eBattleStateType.DT_TEMPLE);
+        cl_BATTLESTATE_HERO Slot = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(Teldetec.COMMON.eBattleStateType.eBattleStateType_DepravityTemple);
 
         List<Actor> actors = ActorManager.Instance.GetActorList(User.Instance.MyAllyType);
         for (int i = 0; i < actors.Count; i++)

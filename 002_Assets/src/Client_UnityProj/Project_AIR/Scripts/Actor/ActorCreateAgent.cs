@@ -78,7 +78,7 @@ public class ActorCreateAgent
 
         if (COMMON_Type.IsBattleSingle(User.Instance.eRoomType) == true)
         {
-            eBattleStateType BattleState = eBattleStateType.BATTLE_TYPE_ATTACK_DEFENCE;
+            eBattleStateType BattleState = eBattleStateType.eBattleStateType_SingleBattle;
 
             if (User.Instance.eRoomType == eBattleRoomType.BATTLE_ROOM_CHALLENGE_LORD)
             {
@@ -173,7 +173,7 @@ public class ActorCreateAgent
         NrTableCharInfo table = NrTSingleton< TableCharInfo >.Instance.Get( kind );
 
         Vector3 pos = new Vector3(x, y, z);
-        Actor actor = ActorManager.Instance.CreateActor( unique, kind, pos, 0, Level, Grade, rarity, eAllyType.ALLY_TEAM_ENEMY );
+        Actor actor = ActorManager.Instance.CreateActor( unique, kind, pos, 0, Level, Grade, rarity, eAllyType.eAllyType_Ally2 );
 
         ActorInstanceCreator tempModel  = actor.gameObject.AddComponent< ActorInstanceCreator >();
 
@@ -328,7 +328,7 @@ public class ActorCreateAgent
         actor.m_isDieActionEnd = false;
         actor.StartInvoke_MonoAPU();
 
-        if (actor.AllyType != eAllyType.ALLY_TEAM_NPC && actor.PlayData.CharInfo.eEnemyKind != eEnemyKind.None && actor.Root3DGameObject != null)
+        if (actor.AllyType != eAllyType.NPC && actor.PlayData.CharInfo.eEnemyKind != eEnemyKind.None && actor.Root3DGameObject != null)
         {
             actor.PlayData.CreateHpAndName(actor.Root3DGameObject.transform, actor.UserID, false, actor.PlayData.BattleSlot, false);
         }
@@ -438,7 +438,7 @@ public class ActorCreateAgent
     static public Actor CreatePlayerLobby( Vector3 pos, long unique, int kind, long uid, short Level, byte Grade, string name, bool isShowCap, bool isShowDress,
                                                                     clCHAR_EQUIPITEM_DATA Char_EquipItemData, Action<GameObject> callback)
     {
-        Actor actor = ActorManager.Instance.CreateActor( unique, kind, pos, uid, Level, Grade, 0 ,eAllyType.ALLY_TEAM_LOBBY );
+        Actor actor = ActorManager.Instance.CreateActor( unique, kind, pos, uid, Level, Grade, 0 ,eAllyType.LobbyPlayer );
         actor.PlayData.UserName = name;
 
         ActorInstanceCreatorLobby tempModel = actor.gameObject.AddComponent<ActorInstanceCreatorLobby>();
@@ -482,7 +482,7 @@ public class ActorCreateAgent
     /// </summary>
     static public void CreateDummyGuildMember(Vector3 pos, long unique, int kind, long uid, short Level, byte Grade, byte rarity, string name, Action<GameObject> callback)
     {
-        Actor actor = ActorManager.Instance.CreateActor(unique, kind, pos, uid, Level, Grade, rarity, eAllyType.ALLY_TEAM_DUMMY_GUILD);
+        Actor actor = ActorManager.Instance.CreateActor(unique, kind, pos, uid, Level, Grade, rarity, eAllyType.DummyGuildMember);
         actor.PlayData.UserName = name;
 
         ActorInstanceCreatorLobby tempModel = actor.gameObject.AddComponent<ActorInstanceCreatorLobby>();
@@ -506,8 +506,8 @@ public class ActorCreateAgent
 
     public static void CreateNPC(long unique, NrTableNpcInfo npcinfo)
     {
-        Actor actor = ActorManager.Instance.CreateActor_NPC(unique, npcinfo.Position, npcinfo.enName, 0, eAllyType.ALLY_TEAM_NPC);
-        actor.AllyType = eAllyType.ALLY_TEAM_NPC;
+        Actor actor = ActorManager.Instance.CreateActor_NPC(unique, npcinfo.Position, npcinfo.enName, 0, eAllyType.NPC);
+        actor.AllyType = eAllyType.NPC;
 
         ActorInstanceCreatorLobby tempModel = actor.gameObject.AddComponent<ActorInstanceCreatorLobby>();
         tempModel.OnCallback += delegate(GameObject root)
@@ -545,8 +545,8 @@ public class ActorCreateAgent
     }
     public static void CreateEventNPC(long unique, NrTableEventNpcInfo npcinfo)
     {
-        Actor actor = ActorManager.Instance.CreateActor_NPC(unique, npcinfo.Position, npcinfo.enName, 0, eAllyType.ALLY_TEAM_NPC);
-        actor.AllyType = eAllyType.ALLY_TEAM_NPC;
+        Actor actor = ActorManager.Instance.CreateActor_NPC(unique, npcinfo.Position, npcinfo.enName, 0, eAllyType.NPC);
+        actor.AllyType = eAllyType.NPC;
 
         ActorInstanceCreator tempModel = actor.gameObject.AddComponent<ActorInstanceCreator>();
         tempModel.OnCallback += delegate(GameObject root)
@@ -586,7 +586,7 @@ public class ActorCreateAgent
         
         if (COMMON_Type.IsBattleSingle(User.Instance.eRoomType))
         {
-            cl_BATTLESTATE_HERO temp1 = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.BATTLE_TYPE_ATTACK_DEFENCE);
+            cl_BATTLESTATE_HERO temp1 = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.eBattleStateType_SingleBattle);
             long i64HeroUnique = temp1.i64HeroID[battleSolt - 1];
 
             User.Instance.ItemInventory.GetEquipItemAbility(i64HeroUnique, actor);
@@ -691,7 +691,7 @@ public class ActorCreateAgent
             actor.PlayData.GRADE = Grade;
             actor.ZoneIndex = zoneIndex;
 
-            if (actor.AllyType != eAllyType.ALLY_TEAM_NPC && actor.PlayData.CharInfo.eEnemyKind != eEnemyKind.None)
+            if (actor.AllyType != eAllyType.NPC && actor.PlayData.CharInfo.eEnemyKind != eEnemyKind.None)
             {
                 actor.PlayData.CreateHpAndName(actor.Root3DGameObject.transform, actor.UserID, false, actor.PlayData.BattleSlot, false);
             }
@@ -745,7 +745,7 @@ public class ActorCreateAgent
         }
         else
         {
-            actor = ActorManager.Instance.CreateActor( unique, kind, new Vector3( x, y, z ), 0, Level, Grade, rariy, eAllyType.ALLY_TEAM_ENEMY);
+            actor = ActorManager.Instance.CreateActor( unique, kind, new Vector3( x, y, z ), 0, Level, Grade, rariy, eAllyType.eAllyType_Ally2);
             ActorInstanceCreator tempModel = actor.gameObject.AddComponent<ActorInstanceCreator>();
 
             tempModel.OnCallback += delegate( GameObject root )

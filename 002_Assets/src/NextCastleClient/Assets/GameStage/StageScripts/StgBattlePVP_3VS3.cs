@@ -202,20 +202,20 @@ namespace GameStage
 			yield return true;
 			
 			// actor, group, 정리 대상
-			System.Collections.Generic.List<Actor>	actorListsTeamA = ActorManager.Instance.GetActorList(Teldetec.COMMON.eAllyType.eAlly_PlayerOne);
-			System.Collections.Generic.List<Actor>	actorListsTeamB = ActorManager.Instance.GetActorList(Teldetec.COMMON.eAllyType.eAlly_Player_Two);
+			System.Collections.Generic.List<Actor>	actorListsTeamA = ActorManager.Instance.GetActorList(Teldetec.COMMON.eAllyType.eAllyType_Ally1);
+			System.Collections.Generic.List<Actor>	actorListsTeamB = ActorManager.Instance.GetActorList(Teldetec.COMMON.eAllyType.eAllyType_Ally2);
 			
 			while(actorListsTeamA == null)
 			{
 				Debug.LogError("_WaitCharLoad() : actorListsA == null");
-				actorListsTeamA = ActorManager.Instance.GetActorList(Teldetec.COMMON.eAllyType.eAlly_PlayerOne);
+				actorListsTeamA = ActorManager.Instance.GetActorList(Teldetec.COMMON.eAllyType.eAllyType_Ally1);
 				yield return true;
 			}
 			
 			while(actorListsTeamB == null)
 			{
 				Debug.LogError("_WaitCharLoad() : actorListsB == null");
-				actorListsTeamB = ActorManager.Instance.GetActorList(Teldetec.COMMON.eAllyType.eAlly_Player_Two);
+				actorListsTeamB = ActorManager.Instance.GetActorList(Teldetec.COMMON.eAllyType.eAllyType_Ally2);
 				yield return true;
 			}
 	
@@ -289,11 +289,11 @@ namespace GameStage
 			
 			    Vector3     v3CamPos;
 			
-                if(User.Instance.MyAllyType == Teldetec.COMMON.eAllyType.eAlly_PlayerOne)
+                if(User.Instance.MyAllyType == Teldetec.COMMON.eAllyType.eAllyType_Ally1)
                 {
                     v3CamPos = mapArea.GetPosition(NrTableBattle_Map_Area.MAPPOS.ENTRY1);
                 }
-                else if(User.Instance.MyAllyType == Teldetec.COMMON.eAllyType.eAlly_Player_Two)
+                else if(User.Instance.MyAllyType == Teldetec.COMMON.eAllyType.eAllyType_Ally2)
                 {
                     v3CamPos = mapArea.GetPosition(NrTableBattle_Map_Area.MAPPOS.ENTRY2);
                 }else

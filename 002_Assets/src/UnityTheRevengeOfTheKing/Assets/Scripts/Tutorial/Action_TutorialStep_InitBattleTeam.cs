@@ -17,7 +17,7 @@ public class Action_TutorialStep_InitBattleTeam : ITutorialStep
 		Teldetec.COMMON.clHeroInfo heroInfo = null;
 		Teldetec.COMMON.clCHAR_EQUIPITEM_DATA equipItemData = null;
 		Teldetec.COMMON.ITEM[] equipItems = null;
-		cl_BATTLESTATE_HERO battleStateHero = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(Teldetec.COMMON.eBattleStateType.eNORMAL);
+		cl_BATTLESTATE_HERO battleStateHero = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(Teldetec.COMMON.eBattleStateType.eBattleStateType_SingleBattle);
 		NrTableBattle_Map_Area mapArea = foundation.NrTSingleton<TableBattle_Map_Area>.Instance.Get(SpawnManager.Instance.CurrentScenarioID, SpawnManager.Instance.CurrentBattleMapID, SpawnManager.Instance.CurrentFloorUnique);
 		heroInfo = User.Instance.HerosInvetory.GetHeroInfoByID(battleStateHero.i64HeroID[0]);
 		if (heroInfo != null && heroInfo.i64HeroID > 0L)

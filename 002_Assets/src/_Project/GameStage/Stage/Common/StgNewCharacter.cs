@@ -123,42 +123,42 @@ namespace GameStage
 				//////////////////////
 				// NPC
 				Actor npc;
-				npc = ActorCreateAgent.CreateNPC( 0L, new Vector3(24.028f, 101.483f, 24.79f), "sol_apangchi04", "bundle/soldier/sol_apangchi04", Char_Define.eCharAnimationType.select_stay1, Teldetec.COMMON.eAllyType.HERO );
+				npc = ActorCreateAgent.CreateNPC( 0L, new Vector3(24.028f, 101.483f, 24.79f), "sol_apangchi04", "bundle/soldier/sol_apangchi04", Char_Define.eCharAnimationType.select_stay1, Teldetec.COMMON.eAllyType.eAllyType_Ally1 );
 					npc.transform.localRotation = Quaternion.AngleAxis(-172.6271f, Vector3.up);
 					npc.transform.localScale = Vector3.one * 1.1f;
 					npc.LightProbePower = 1.0f;
 
-				npc = ActorCreateAgent.CreateNPC( 1L, new Vector3(18.826f, 100.0061f, 22.835f), "sol_darkadriel03", "bundle/soldier/sol_darkadriel03", Char_Define.eCharAnimationType.select_stay1, Teldetec.COMMON.eAllyType.HERO );
+				npc = ActorCreateAgent.CreateNPC( 1L, new Vector3(18.826f, 100.0061f, 22.835f), "sol_darkadriel03", "bundle/soldier/sol_darkadriel03", Char_Define.eCharAnimationType.select_stay1, Teldetec.COMMON.eAllyType.eAllyType_Ally1 );
 					npc.transform.localRotation = Quaternion.AngleAxis(-173.7485f, Vector3.up);
 					npc.transform.localScale = Vector3.one * 1.4f;
 					npc.LightProbePower = 1.2f;
 
-				npc = ActorCreateAgent.CreateNPC( 2L, new Vector3(16.506f, 100.037f, 20.831f), "sol_galahad04", "bundle/soldier/sol_galahad04", Char_Define.eCharAnimationType.select_stay1, Teldetec.COMMON.eAllyType.HERO );
+				npc = ActorCreateAgent.CreateNPC( 2L, new Vector3(16.506f, 100.037f, 20.831f), "sol_galahad04", "bundle/soldier/sol_galahad04", Char_Define.eCharAnimationType.select_stay1, Teldetec.COMMON.eAllyType.eAllyType_Ally1 );
 					npc.transform.localRotation = Quaternion.AngleAxis(174.4021f, Vector3.up);
 					npc.transform.localScale = Vector3.one * 1.25f;
 					npc.LightProbePower = 0.9f;
 
-				npc = ActorCreateAgent.CreateNPC( 3L, new Vector3(16.698f, 100.338f, 23.537f), "sol_rigel03", "bundle/soldier/sol_rigel03", Char_Define.eCharAnimationType.select_stay1, Teldetec.COMMON.eAllyType.HERO );
+				npc = ActorCreateAgent.CreateNPC( 3L, new Vector3(16.698f, 100.338f, 23.537f), "sol_rigel03", "bundle/soldier/sol_rigel03", Char_Define.eCharAnimationType.select_stay1, Teldetec.COMMON.eAllyType.eAllyType_Ally1 );
 					npc.transform.localRotation = Quaternion.AngleAxis(252.5761f, Vector3.up);
 					npc.transform.localScale = Vector3.one * 1.5f;
 					npc.LightProbePower = 1.2f;
 
-				npc = ActorCreateAgent.CreateNPC( 4L, new Vector3(22.055f, 99.98328f, 22.286f), "sol_risio04", "bundle/soldier/sol_risio04", Char_Define.eCharAnimationType.select_stay1, Teldetec.COMMON.eAllyType.HERO );
+				npc = ActorCreateAgent.CreateNPC( 4L, new Vector3(22.055f, 99.98328f, 22.286f), "sol_risio04", "bundle/soldier/sol_risio04", Char_Define.eCharAnimationType.select_stay1, Teldetec.COMMON.eAllyType.eAllyType_Ally1 );
 					npc.transform.localRotation = Quaternion.AngleAxis(-106.4987f, Vector3.up);
 					npc.transform.localScale = Vector3.one * 1.35f;
 					npc.LightProbePower = 1.2f;
 
-				npc = ActorCreateAgent.CreateNPC( 5L, new Vector3(20.689f, 99.99044f, 24.479f), "sol_samuro04", "bundle/soldier/sol_samuro04", Char_Define.eCharAnimationType.select_stay1, Teldetec.COMMON.eAllyType.HERO );
+				npc = ActorCreateAgent.CreateNPC( 5L, new Vector3(20.689f, 99.99044f, 24.479f), "sol_samuro04", "bundle/soldier/sol_samuro04", Char_Define.eCharAnimationType.select_stay1, Teldetec.COMMON.eAllyType.eAllyType_Ally1 );
 					npc.transform.localRotation = Quaternion.AngleAxis(-144.6683f, Vector3.up);
 					npc.transform.localScale = Vector3.one * 1.15f;
 					npc.LightProbePower = 1.0f;
 
-				npc = ActorCreateAgent.CreateNPC( 6L, new Vector3(14.832f, 100.536f, 24.082f), "sol_sirius04", "bundle/soldier/sol_sirius04", Char_Define.eCharAnimationType.select_stay1, Teldetec.COMMON.eAllyType.HERO );
+				npc = ActorCreateAgent.CreateNPC( 6L, new Vector3(14.832f, 100.536f, 24.082f), "sol_sirius04", "bundle/soldier/sol_sirius04", Char_Define.eCharAnimationType.select_stay1, Teldetec.COMMON.eAllyType.eAllyType_Ally1 );
 					npc.transform.localRotation = Quaternion.AngleAxis(77.81827f, Vector3.up);
 					npc.transform.localScale = Vector3.one * 1.3f;
 					npc.LightProbePower = 1.5f;
 
-				npc = ActorCreateAgent.CreateNPC( 7L, new Vector3(23.214f, 100.124f, 20.798f), "sol_tipharet03", "bundle/soldier/sol_tipharet03", Char_Define.eCharAnimationType.select_stay1, Teldetec.COMMON.eAllyType.HERO );
+				npc = ActorCreateAgent.CreateNPC( 7L, new Vector3(23.214f, 100.124f, 20.798f), "sol_tipharet03", "bundle/soldier/sol_tipharet03", Char_Define.eCharAnimationType.select_stay1, Teldetec.COMMON.eAllyType.eAllyType_Ally1 );
 					npc.transform.localRotation = Quaternion.AngleAxis(-101.7268f, Vector3.up);
 					npc.transform.localScale = Vector3.one * 0.95f;
 					npc.LightProbePower = 1.0f;

@@ -62,7 +62,7 @@ public class UIEmployMaterialCard : MonoBehaviour {
 		if( _clHeroInfo == null )
 			return;
 
-		byte nBattleSlot = User.Instance.HerosInvetory.GetBattleSlotBySerialNumber( eBattleStateType.Normal, _clHeroInfo.i64HeroID );
+		byte nBattleSlot = User.Instance.HerosInvetory.GetBattleSlotBySerialNumber( eBattleStateType.eBattleStateType_SingleBattle, _clHeroInfo.i64HeroID );
 		int  iHeroIndex = User.Instance.HerosInvetory.GetHeroIndexBySerialNumber( employCardInfo.CharSerialNum );
 
 		// UI 세팅.

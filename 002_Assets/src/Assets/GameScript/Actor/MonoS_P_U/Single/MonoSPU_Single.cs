@@ -348,7 +348,7 @@ public partial class MonoSPU_Single : MonoBehaviour {
 			}
 			
 			//발도술 방어는 항상 사용
-			if (m_actor.AllyType == eAllyType.ALLY && m_Skill.Skill_Info.eSkillUseType != SkillUseType.Attack) 
+			if (m_actor.AllyType == eAllyType.eAllyType_Ally1 && m_Skill.Skill_Info.eSkillUseType != SkillUseType.Attack) 
 			{				
 				m_actor.PlayData.DefenseType = eDefenseType.DefenseFront;				
 			}
@@ -661,7 +661,7 @@ public partial class MonoSPU_Single : MonoBehaviour {
 		}
 		
 		//발도술 방어는 항상 사용
-		if (m_actor.AllyType == eAllyType.ALLY && m_Skill.Skill_Info.eSkillUseType != SkillUseType.Attack) 
+		if (m_actor.AllyType == eAllyType.eAllyType_Ally1 && m_Skill.Skill_Info.eSkillUseType != SkillUseType.Attack) 
 		{			
 			m_actor.PlayData.DefenseType = eDefenseType.DefenseFront;		
 		}

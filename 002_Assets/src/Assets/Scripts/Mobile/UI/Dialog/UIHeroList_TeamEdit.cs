@@ -81,19 +81,19 @@ public class UIHeroList_TeamEdit : UIForm
             Teldetec.COMMON.eBattleStateType eBattleStateType = (Teldetec.COMMON.eBattleStateType)0;
             if (Teldetec.COMMON.COMMON_Type.IsBattlePVP(_eBattleRoomType))
             {
-                eBattleStateType = Teldetec.COMMON.eBattleStateType.e2_PVP;
+                eBattleStateType = Teldetec.COMMON.eBattleStateType.eBattleStateType_PvPBattle;
             }
             else if (Teldetec.COMMON.COMMON_Type.IsBattleGuildPVP(_eBattleRoomType))
             {
-                eBattleStateType = Teldetec.COMMON.eBattleStateType.e5_PVP_GUILD;
+                eBattleStateType = Teldetec.COMMON.eBattleStateType.eBattleStateType_GuildPVPBattle;
             }
             else if (_eBattleRoomType == Teldetec.COMMON.eBattleRoomType.e6_Raid)
             {
-                eBattleStateType = Teldetec.COMMON.eBattleStateType.e1_PVE_RAID;
+                eBattleStateType = Teldetec.COMMON.eBattleStateType.eBattleStateType_RaidBattle;
             }
             else if (_eBattleRoomType == Teldetec.COMMON.eBattleRoomType.e11_DefIncursion)
             {
-                eBattleStateType = Teldetec.COMMON.eBattleStateType.e4_PVE_INCURSION;
+                eBattleStateType = Teldetec.COMMON.eBattleStateType.eBattleStateType_DefenseBattle;
             }
             else if (_eBattleRoomType == Teldetec.COMMON.eBattleRoomType.e12_EventDungeon)
             {
@@ -248,19 +248,19 @@ public class UIHeroList_TeamEdit : UIForm
             
             if (Teldetec.COMMON.COMMON_Type.IsBattlePVP(_eBattleRoomType))
             {
-                eBattleStateType = Teldetec.COMMON.eBattleStateType.e2_PVP;
+                eBattleStateType = Teldetec.COMMON.eBattleStateType.eBattleStateType_PvPBattle;
             }
             else if (Teldetec.COMMON.COMMON_Type.IsBattleGuildPVP(_eBattleRoomType))
             {
-                eBattleStateType = Teldetec.COMMON.eBattleStateType.e5_PVP_GUILD;
+                eBattleStateType = Teldetec.COMMON.eBattleStateType.eBattleStateType_GuildPVPBattle;
             }
             else if (_eBattleRoomType == Teldetec.COMMON.eBattleRoomType.e6_Raid)
             {
-                eBattleStateType = Teldetec.COMMON.eBattleStateType.e1_PVE_RAID;
+                eBattleStateType = Teldetec.COMMON.eBattleStateType.eBattleStateType_RaidBattle;
             }
             else if (_eBattleRoomType == Teldetec.COMMON.eBattleRoomType.e11_DefIncursion)
             {
-                eBattleStateType = Teldetec.COMMON.eBattleStateType.e4_PVE_INCURSION;
+                eBattleStateType = Teldetec.COMMON.eBattleStateType.eBattleStateType_DefenseBattle;
             }
             else if (_eBattleRoomType == Teldetec.COMMON.eBattleRoomType.e12_EventDungeon)
             {
@@ -470,19 +470,19 @@ public class UIHeroList_TeamEdit : UIForm
             eBattleStateType eBattleStateType = (Teldetec.COMMON.eBattleStateType)0;
             if (COMMON_Type.IsBattlePVP(battleRoomType))
             {
-                eBattleStateType = Teldetec.COMMON.eBattleStateType.e2_PVP;
+                eBattleStateType = Teldetec.COMMON.eBattleStateType.eBattleStateType_PvPBattle;
             }
             else if (COMMON_Type.IsBattleGuildPVP(battleRoomType))
             {
-                eBattleStateType = Teldetec.COMMON.eBattleStateType.e5_PVP_GUILD;
+                eBattleStateType = Teldetec.COMMON.eBattleStateType.eBattleStateType_GuildPVPBattle;
             }
             else if (battleRoomType == Teldetec.COMMON.eBattleRoomType.e6_Raid)
             {
-                eBattleStateType = Teldetec.COMMON.eBattleStateType.e1_PVE_RAID;
+                eBattleStateType = Teldetec.COMMON.eBattleStateType.eBattleStateType_RaidBattle;
             }
             else if (battleRoomType == Teldetec.COMMON.eBattleRoomType.e11_DefIncursion)
             {
-                eBattleStateType = Teldetec.COMMON.eBattleStateType.e4_PVE_INCURSION;
+                eBattleStateType = Teldetec.COMMON.eBattleStateType.eBattleStateType_DefenseBattle;
             }
             else if (battleRoomType == Teldetec.COMMON.eBattleRoomType.e12_EventDungeon)
             {
@@ -847,19 +847,19 @@ public class UIHeroList_TeamEdit : UIForm
         Teldetec.COMMON.eBattleStateType eBattleType = (Teldetec.COMMON.eBattleStateType)(0);
         if (Teldetec.COMMON.COMMON_Type.IsBattlePVP(_eBattleRoomType))
         {
-            eBattleType = Teldetec.COMMON.eBattleStateType.e2_PVP;
+            eBattleType = Teldetec.COMMON.eBattleStateType.eBattleStateType_PvPBattle;
         }
         else if (Teldetec.COMMON.COMMON_Type.IsBattleGuildPVP(_eBattleRoomType))
         {
-            eBattleType = Teldetec.COMMON.eBattleStateType.e5_PVP_GUILD;
+            eBattleType = Teldetec.COMMON.eBattleStateType.eBattleStateType_GuildPVPBattle;
         }
         else if (_eBattleRoomType == Teldetec.COMMON.eBattleRoomType.e6_Raid)
         {
-            eBattleType = Teldetec.COMMON.eBattleStateType.e1_PVE_RAID;
+            eBattleType = Teldetec.COMMON.eBattleStateType.eBattleStateType_RaidBattle;
         }
         else if (_eBattleRoomType == Teldetec.COMMON.eBattleRoomType.e11_DefIncursion)
         {
-            eBattleType = Teldetec.COMMON.eBattleStateType.e4_PVE_INCURSION;
+            eBattleType = Teldetec.COMMON.eBattleStateType.eBattleStateType_DefenseBattle;
         }
         else if (_eBattleRoomType == Teldetec.COMMON.eBattleRoomType.e12_EventDungeon)
         {

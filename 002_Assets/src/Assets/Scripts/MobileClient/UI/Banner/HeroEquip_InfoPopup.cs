@@ -118,7 +118,7 @@ public class UISmithy_HeroEquipInfo : MonoBehaviour
             short battlePower = User.Instance.HerosInvetory.GetHeroInfoByID(equipItemInfo._HeroSortData.i64HeroID, ref HeroData);
             if (HeroData.i64HeroID == equipItemInfo._HeroSortData.i64HeroID)
             {
-                byte byBattleSlot = User.Instance.HerosInvetory.GetBattleSlotBySerialNumber(eBattleStateType.BATTLESTATETYPE_ATTACK, HeroData.i64HeroID);
+                byte byBattleSlot = User.Instance.HerosInvetory.GetBattleSlotBySerialNumber(eBattleStateType.eBattleStateType_SingleBattle, HeroData.i64HeroID);
                 _uiSoldierCard.SetCharacter(HeroData.Kind, HeroData.i64HeroID, byBattleSlot, battlePower, eUIPanelType.eUIPanelType_UISmithy_Strength);
             }
             else

@@ -298,12 +298,12 @@ namespace PROTOCOL
                     eBattleStateType eBattleType = (eBattleStateType)packet.BattleStateHero.BattlestateType;
                     int HeroMaxCount = 7;
 
-                    if (eBattleStateType.ePVE == eBattleType ||
-                        eBattleStateType.ePVP_Guild == eBattleType ||
-                        eBattleStateType.ePVP == eBattleType ||
+                    if (eBattleStateType.eBattleStateType_SingleBattle == eBattleType ||
+                        eBattleStateType.eBattleStateType_GuildPVPBattle == eBattleType ||
+                        eBattleStateType.eBattleStateType_PvPBattle == eBattleType ||
                         eBattleStateType.eBattleStateType_MazeBattle == eBattleType)
                         HeroMaxCount = 4;
-                    else if (eBattleStateType.eRaidBoss == eBattleType)
+                    else if (eBattleStateType.eBattleStateType_RaidBattle == eBattleType)
                         HeroMaxCount = 2;
 
                     cl_BATTLESTATE_HERO heros = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleType);
@@ -331,7 +331,7 @@ namespace PROTOCOL
 					uiEquipChange2.SetHeroList();
 				}
 
-                if (packet.BattleStateHero.BattlestateType == (int)eBattleStateType.eRaidBoss)
+                if (packet.BattleStateHero.BattlestateType == (int)eBattleStateType.eBattleStateType_RaidBattle)
                 {
                     UIEnterBattle_Raid uiRaid = UIFormManager.Instance.FindUIForm<UIEnterBattle_Raid>("PVP_RAID_ENTERBATTLE");
                     if (uiRaid != null)
@@ -345,7 +345,7 @@ namespace PROTOCOL
                         uiSuppression.UpdateMyTeamState();
                 }
 
-                if (packet.BattleStateHero.BattlestateType == (int)eBattleStateType.ePVE)
+                if (packet.BattleStateHero.BattlestateType == (int)eBattleStateType.eBattleStateType_SingleBattle)
                 {
                     UIEnterBattle_Scenario uiScenario = UIFormManager.Instance.FindUIForm<UIEnterBattle_Scenario>("Battle_Enter_Select2");
                     if (uiScenario != null && uiScenario.gameObject.activeInHierarchy)
@@ -353,14 +353,14 @@ namespace PROTOCOL
                         uiScenario._setBattleMemberInfo();
                     }
                 }
-                if (packet.BattleStateHero.BattlestateType == (int)eBattleStateType.ePVP_Guild)
+                if (packet.BattleStateHero.BattlestateType == (int)eBattleStateType.eBattleStateType_GuildPVPBattle)
                 {
                     UIPVP_Guild uiSuppression = UIFormManager.Instance.FindUIForm<UIPVP_Guild>("Guild_PVP");
                     if (uiSuppression != null)
                         uiSuppression.SetSoldierInfo();
                 }
 
-                if (packet.BattleStateHero.BattlestateType == (int)eBattleStateType.ePVP)
+                if (packet.BattleStateHero.BattlestateType == (int)eBattleStateType.eBattleStateType_PvPBattle)
                 {
                     UIPVP_LobbyMain uipvp = UIFormManager.Instance.FindUIForm<UIPVP_LobbyMain>("PVP_LOBBY_MAIN");
                     if (uipvp != null)

@@ -577,7 +577,7 @@ namespace PROTOCOL
                     clHeroInfo pkHero = null;
                     for (byte i = 0; i < 7; ++i)
 					{
-                        heroId = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.BATTLESTATE_TYPE_MAZE).i64HeroID[i];
+                        heroId = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.eBattleStateType_MazeBattle).i64HeroID[i];
 						if(heroId <= 0) continue;
 
 						pkHero = User.Instance.HerosInvetory.GetHeroInfoByID(heroId);

@@ -124,7 +124,7 @@ public class UIWearableSoldierList : UIForm
         {
             UIWearableSolCard.clSolCardInfo cardInfo = new UIWearableSolCard.clSolCardInfo();
 
-            byte bBattleSlot = User.Instance.HerosInvetory.GetBattleSlotBySerialNumber(eBattleStateType.NORMAL, m_listHeroInfo[i].i64HeroID);
+            byte bBattleSlot = User.Instance.HerosInvetory.GetBattleSlotBySerialNumber(eBattleStateType.eBattleStateType_SingleBattle, m_listHeroInfo[i].i64HeroID);
 
             cardInfo.heroInfo.Set(m_listHeroInfo[i]);
             cardInfo.byBattleSlot = bBattleSlot;

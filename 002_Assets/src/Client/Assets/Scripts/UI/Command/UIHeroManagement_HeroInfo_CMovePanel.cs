@@ -513,7 +513,7 @@ public class UIHeroManagement_HeroInfo_CMovePanel : CMovePanel
 
     void _onStartFriendlyMatch(GameObject go)
     {
-        if(User.Instance.CheckTeamMember(eBattleStateType.eBATTLESTATE_PVP_FRIENDLY) == false)
+        if(User.Instance.CheckTeamMember(eBattleStateType.eBattleStateType_PvPBattle) == false)
         {
             UIFormManager.Instance.OpenNotify(NrTSingleton<TableText>.Instance.GetTextByNotify("207"), 2.5f, 0);
         }
@@ -1120,7 +1120,7 @@ public class UIHeroManagement_HeroInfo_CMovePanel : CMovePanel
         for (int i = 0; i < _listHeroInfo.Count; ++i)
         {
             byte byBattleSlot = 0;
-            byBattleSlot = User.Instance.HerosInvetory.GetBattleSlotBySerialNumber(eBattleStateType.eBATTLESTATE_LOBBY, _listHeroInfo[i].i64HeroID);
+            byBattleSlot = User.Instance.HerosInvetory.GetBattleSlotBySerialNumber(eBattleStateType.eBattleStateType_SingleBattle, _listHeroInfo[i].i64HeroID);
 
             UISoldierCard.SoldierInfo soldierCardInfo = new UISoldierCard.SoldierInfo();
             soldierCardInfo.BattleSlot = byBattleSlot;
@@ -1742,7 +1742,7 @@ public class UIHeroManagement_HeroInfo_CMovePanel : CMovePanel
         for (int i = 0; i < _listHeroInfo_Bottom.Count; ++i)
         {
             byte byBattleSlot = 0;
-            byBattleSlot = User.Instance.HerosInvetory.GetBattleSlotBySerialNumber(eBattleStateType.eBATTLESTATE_LOBBY, _listHeroInfo_Bottom[i].i64HeroID);
+            byBattleSlot = User.Instance.HerosInvetory.GetBattleSlotBySerialNumber(eBattleStateType.eBattleStateType_SingleBattle, _listHeroInfo_Bottom[i].i64HeroID);
 
             UISoldierCard.SoldierInfo soldierCardInfo = new UISoldierCard.SoldierInfo();
             soldierCardInfo.BattleSlot = byBattleSlot;

@@ -50,7 +50,7 @@ public class Action_EventStage_AddHero : Action
 		int count = 0;
 		List<Actor> actorlist = null;
 
-        actorlist = ActorManager.Instance.GetActorList(eAllyType.AllyType_PlayerTeam_Lobby);
+        actorlist = ActorManager.Instance.GetActorList(eAllyType.LobbyPlayer);
 
         if (actorlist != null)
 			count = actorlist.Count;
@@ -58,7 +58,7 @@ public class Action_EventStage_AddHero : Action
 		// 또는 테이블에 넣은 값 
 		NrTableCharInfo nrtable = foundation.NrTSingleton<TableCharInfo>.Instance.Get(charkind);
 
-        _addActor = ActorManager.Instance.CreateActor( count + 1, charkind, Vector3.zero, User.Instance.UserID, 1, 1, 0, eAllyType.AllyType_PlayerTeam_Lobby, true);
+        _addActor = ActorManager.Instance.CreateActor( count + 1, charkind, Vector3.zero, User.Instance.UserID, 1, 1, 0, eAllyType.LobbyPlayer, true);
 
         // it's for not UIModel
         ActorInstanceCreatorLobby ic = _addActor.gameObject.AddComponent<ActorInstanceCreatorLobby>();

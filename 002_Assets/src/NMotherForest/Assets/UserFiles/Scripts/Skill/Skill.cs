@@ -513,7 +513,7 @@ public class Skill
 		{
 			return;
 		}
-		if (!Teldetec.COMMON.COMMON_Type.IsMyChar(User.Instance.UserID, this._actor.UserID, User.Instance.eRoomType, this._actor.PlayData.BattleSlot) && this._actor.AllyType == eAllyType.ENEMY)
+		if (!Teldetec.COMMON.COMMON_Type.IsMyChar(User.Instance.UserID, this._actor.UserID, User.Instance.eRoomType, this._actor.PlayData.BattleSlot) && this._actor.AllyType == eAllyType.eAllyType_Ally2)
 		{
 			return;
 		}

@@ -184,7 +184,7 @@ public class UIBattlePVP_Panel : UIForm
 
     public void CountScore(int scoreA, int scoreB)
     {
-        if (User.Instance.MyAllyType == eAllyType.AllyA)
+        if (User.Instance.MyAllyType == eAllyType.eAllyType_Ally1)
         {
             _siMyTeamCount = scoreA;
             _siEnemyTeamCount = scoreB;

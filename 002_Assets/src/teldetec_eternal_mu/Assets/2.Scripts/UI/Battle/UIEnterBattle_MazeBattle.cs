@@ -194,7 +194,7 @@ public class UIEnterBattle_MazeBattle : UIForm
 		{
 			clHero.Init();
 
-			User.Instance.HerosInvetory.GetHeroInfoByBattleSlot( eBattleStateType.BST_MAZE, ( byte )( i32Slot + 1 ), ref clHero );
+			User.Instance.HerosInvetory.GetHeroInfoByBattleSlot( eBattleStateType.eBattleStateType_MazeBattle, ( byte )( i32Slot + 1 ), ref clHero );
 
 			if( clHero != null &&
 				clHero.i64HeroID > 0 )
@@ -205,7 +205,7 @@ public class UIEnterBattle_MazeBattle : UIForm
 				if( User.Instance.GetLeaderKind() == clHero.Kind )
 				{
 					clHeroInfo clHeroSide = Core.Memory.ObjectPools.Acquire<clHeroInfo>();
-					User.Instance.HerosInvetory.GetHeroInfoByBattleSlot( eBattleStateType.BST_MAZE, 2, ref clHeroSide );
+					User.Instance.HerosInvetory.GetHeroInfoByBattleSlot( eBattleStateType.eBattleStateType_MazeBattle, 2, ref clHeroSide );
 
 					if( clHeroSide.Kind > 0 )
 					{
@@ -337,7 +337,7 @@ public class UIEnterBattle_MazeBattle : UIForm
 	{
 		List<clHeroInfo> arrHeroInfo = new List<clHeroInfo>();
 		User.clBattleState_Info clBattleStateInfo = new User.clBattleState_Info();
-		clBattleStateInfo.i32BattleStateType = ( int ) eBattleStateType.BST_MAZE;
+		clBattleStateInfo.i32BattleStateType = ( int ) eBattleStateType.eBattleStateType_MazeBattle;
 
 		for( short i16Seq = 0; i16Seq < 100; i16Seq++ )
 		{
@@ -515,7 +515,7 @@ public class UIEnterBattle_MazeBattle : UIForm
     private bool _checkTeamMember()
 	{
 		bool bRet = false;
-		cl_BATTLESTATE_HERO _clBattleStateHeroInfo = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO( eBattleStateType.BST_MAZE );
+		cl_BATTLESTATE_HERO _clBattleStateHeroInfo = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO( eBattleStateType.eBattleStateType_MazeBattle );
 		if( _clBattleStateHeroInfo != null &&
 			_clBattleStateHeroInfo.i64HeroID[ 0 ] > 0 && _clBattleStateHeroInfo.i64HeroID[ 1 ] > 0 )
 		{

@@ -229,7 +229,7 @@ namespace GameStage
         {
             yield return true;
             ActorInstanceCreator.iLoadModelCount = 0;
-            cl_BATTLESTATE_HERO battleStateHero = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(Teldetec.COMMON.eBattleStateType.IS_PACK_OPEN);
+            cl_BATTLESTATE_HERO battleStateHero = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(Teldetec.COMMON.eBattleStateType.eBattleStateType_DepravityTemple);
             for (byte i = 1; i <= 3; i++)
             {
                 Int64 i64HeroID = battleStateHero.i64HeroID[i - 1];
@@ -383,7 +383,7 @@ namespace GameStage
             Battle.Instance.PreLoadEnemy(ActorManager.Instance.IsTutorial);
             Battle.Instance.InitEntryArry();	//엔트리 포지션 중복 확인을 위해 배열 초기화(Player만 배치)
                                    
-            cl_BATTLESTATE_HERO battleStateHero = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(Teldetec.COMMON.eBattleStateType.BATTLE_POWER);
+            cl_BATTLESTATE_HERO battleStateHero = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(Teldetec.COMMON.eBattleStateType.eBattleStateType_DepravityTemple);
             for (byte i = 0; i < 3; i++)
             {
                 Int64 i64HeroID = battleStateHero.i64HeroID[i];

@@ -72,7 +72,7 @@ public class MonoAPUBoss : MonoBehaviour
     public eSearchConditionType SearchConditionType = eSearchConditionType.eSEARCH_AGGRESSIVE_BIG;
     public eActionType ActionType = eActionType.eATTACK;
     public eActionType SaveActionType = eActionType.eATTACK;
-    public eAllyType MyAllyType = eAllyType.eAlly_Enemy;
+    public eAllyType MyAllyType = eAllyType.eAllyType_Ally2;
 
     short _i16SummonMaxCount = 0;
     void Awake()

@@ -397,7 +397,7 @@ public class UIPVP_Guild : UIForm
         }
 
         User.clBattleState_Info newBattleStateInfo = new User.clBattleState_Info();
-        newBattleStateInfo.i32BattleStateType = (int)Teldetec.COMMON.eBattleStateType.GuildPVP;
+        newBattleStateInfo.i32BattleStateType = (int)Teldetec.COMMON.eBattleStateType.eBattleStateType_GuildPVPBattle;
         newBattleStateInfo.AddHeroID(returnList);
 
         User.Instance.Send_GS_BATTLESTATE_HERO_REQ(newBattleStateInfo);
@@ -405,7 +405,7 @@ public class UIPVP_Guild : UIForm
 
     private void _StartAfterSortSlot(GameObject go)
     {
-        cl_BATTLESTATE_HERO battleHeroData = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(Teldetec.COMMON.eBattleStateType.GuildPVP);
+        cl_BATTLESTATE_HERO battleHeroData = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(Teldetec.COMMON.eBattleStateType.eBattleStateType_GuildPVPBattle);
         if (battleHeroData == null)
         {
             return;
@@ -415,7 +415,7 @@ public class UIPVP_Guild : UIForm
         battleHeroData.RemoveEmptySlot();
 
         User.clBattleState_Info newBattleStateInfo = new User.clBattleState_Info();
-        newBattleStateInfo.i32BattleStateType = (int)Teldetec.COMMON.eBattleStateType.GuildPVP;
+        newBattleStateInfo.i32BattleStateType = (int)Teldetec.COMMON.eBattleStateType.eBattleStateType_GuildPVPBattle;
         newBattleStateInfo.AddHeroID(battleHeroData);
 
         User.Instance.Send_GS_BATTLESTATE_HERO_REQ(newBattleStateInfo);
@@ -446,7 +446,7 @@ public class UIPVP_Guild : UIForm
             return false;
         }
 
-        cl_BATTLESTATE_HERO battleHeroData = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(Teldetec.COMMON.eBattleStateType.GuildPVP);
+        cl_BATTLESTATE_HERO battleHeroData = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(Teldetec.COMMON.eBattleStateType.eBattleStateType_GuildPVPBattle);
         if (battleHeroData == null)
         {
             Debug.LogError("Not Exist GuildPVP Party!!");
@@ -550,7 +550,7 @@ public class UIPVP_Guild : UIForm
         {
             clHeroInfo.OnAcquire();
 
-            User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(Teldetec.COMMON.eBattleStateType.GuildPVP, (byte)(i + 1), ref clHeroInfo);
+            User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(Teldetec.COMMON.eBattleStateType.eBattleStateType_GuildPVPBattle, (byte)(i + 1), ref clHeroInfo);
             
             if (clHeroInfo != null && clHeroInfo.i64HeroID > 0)
             {

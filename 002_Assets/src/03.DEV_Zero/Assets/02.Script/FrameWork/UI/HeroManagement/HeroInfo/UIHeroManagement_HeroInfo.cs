@@ -277,11 +277,11 @@ public class UIHeroManagement_HeroInfo : UIForm
 
         if (Teldetec.COMMON.COMMON_Type.IsBattlePVP(_eBattleRoomType) == true)
         {
-            eType = Teldetec.COMMON.eBattleStateType.PVP;
+            eType = Teldetec.COMMON.eBattleStateType.eBattleStateType_PvPBattle;
         }
         else if (Teldetec.COMMON.COMMON_Type.IsBattleGuildPVP(_eBattleRoomType) == true)
         {
-            eType = Teldetec.COMMON.eBattleStateType.GUILD_PVP;
+            eType = Teldetec.COMMON.eBattleStateType.eBattleStateType_GuildPVPBattle;
         }
         else if (_eBattleRoomType == Teldetec.COMMON.eBattleRoomType.eBattleRoomType_RAID)
         {

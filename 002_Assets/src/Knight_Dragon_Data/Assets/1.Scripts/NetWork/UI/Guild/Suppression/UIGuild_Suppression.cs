@@ -222,7 +222,7 @@ public class UIGuild_Suppression : UIForm
         for (int i = 0; i < 2; i++)
         {
             heroInfo.Init();
-            User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(eBattleStateType.eFORMATION_PARTY_GUILD_SUPPRESSION_BATTLE, (byte)(i + 1), ref heroInfo);
+            User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(eBattleStateType.eBattleStateType_GuildRaidBattle, (byte)(i + 1), ref heroInfo);
 
             if (heroInfo != null && heroInfo.i64HeroID > 0)
             {
@@ -232,7 +232,7 @@ public class UIGuild_Suppression : UIForm
                 if (User.Instance.GetLeaderKind() == heroInfo.Kind)
                 {
                     clHeroInfo cInfo = Core.Memory.ObjectPools.Acquire<clHeroInfo>();
-                    User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(eBattleStateType.eFORMATION_PARTY_GUILD_SUPPRESSION_BATTLE, 2, ref cInfo);
+                    User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(eBattleStateType.eBattleStateType_GuildRaidBattle, 2, ref cInfo);
                     if (cInfo.Kind > 0)
                     {
                         NrTableCharInfo pInfo = foundation.NrTSingleton<TableCharInfo>.Instance.Get(cInfo.Kind);
@@ -304,7 +304,7 @@ public class UIGuild_Suppression : UIForm
 
     private bool _checkTeamMember()
     {
-        cl_BATTLESTATE_HERO pCheckInfo = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.eFORMATION_PARTY_GUILD_SUPPRESSION_BATTLE);
+        cl_BATTLESTATE_HERO pCheckInfo = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.eBattleStateType_GuildRaidBattle);
 
         if (pCheckInfo != null)
         {
@@ -388,7 +388,7 @@ public class UIGuild_Suppression : UIForm
     void BtnClick_AutoMyTeamEdit()
     {
         User.clBattleState_Info kPacket = new User.clBattleState_Info();
-        kPacket.i32BattleStateType = (int)eBattleStateType.eFORMATION_PARTY_GUILD_SUPPRESSION_BATTLE;
+        kPacket.i32BattleStateType = (int)eBattleStateType.eBattleStateType_GuildRaidBattle;
         kPacket.arrI64HeroID[0] = User.Instance.HerosInvetory.GetHeroByFightPowerWithoutCamp(0);
         kPacket.arrI64HeroID[1] = User.Instance.HerosInvetory.GetHeroByFightPowerWithoutCamp(kPacket.arrI64HeroID[0]);
 

@@ -714,9 +714,9 @@ public class UIRaid_Matching : UIForm
     {
         cl_RAIDPARTY_MEMBER_DATA raidMemberData = ObjectPools.Acquire<cl_RAIDPARTY_MEMBER_DATA>();
 		clHeroInfo heroInfo = ObjectPools.Acquire<clHeroInfo>();
-		User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(eBattleStateType.BATTLE, 1, ref heroInfo);
+		User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(eBattleStateType.eBattleStateType_SingleBattle, 1, ref heroInfo);
 		raidMemberData.HeroInfo[0].Set(heroInfo);
-		User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(eBattleStateType.BATTLE, 2, ref heroInfo);
+		User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(eBattleStateType.eBattleStateType_SingleBattle, 2, ref heroInfo);
 		raidMemberData.HeroInfo[1].Set(heroInfo);
         raidMemberData.UserID = User.Instance.UserID;
         TKMarshal.StringChar( User.Instance.Name, ref raidMemberData.name );

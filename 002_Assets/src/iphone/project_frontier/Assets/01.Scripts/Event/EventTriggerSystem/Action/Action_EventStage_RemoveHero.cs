@@ -16,7 +16,7 @@ public class Action_EventStage_RemoveHero : EventTriggerSystem.Action
 	{
 		List<Actor> tCharacterList = null;
 
-		tCharacterList = ActorManager.Instance.GetActorList( Teldetec.COMMON.eAllyType.ALLY );
+		tCharacterList = ActorManager.Instance.GetActorList( Teldetec.COMMON.eAllyType.eAllyType_Ally1 );
 		for ( int i = 0, iCount = tCharacterList.Count; i < iCount; ++i )
 		{
 			if ( tCharacterList[ i ].PlayData.Kind == RemoveHeroKind )

@@ -12,7 +12,7 @@ public class UIName : MonoBehaviour
     public UISprite uiSpriteAI;
     public Transform m_dmName;
     public Transform ActorPos;
-    public Teldetec.COMMON.eAllyType AllyType = Teldetec.COMMON.eAllyType.Enemy;
+    public Teldetec.COMMON.eAllyType AllyType = Teldetec.COMMON.eAllyType.eAllyType_Ally2;
 
     // radio chat
     public UISprite uiSpriteRadioChat;
@@ -203,7 +203,7 @@ public class UIName : MonoBehaviour
         _v3Change3Dto2DPos = Vector3.zero;
         m_dmName = null;
         ActorPos = null;
-        AllyType = Teldetec.COMMON.eAllyType.No;
+        AllyType = Teldetec.COMMON.eAllyType.None;
 
         if (uiSpriteRadioChat != null)
             uiSpriteRadioChat.gameObject.SetActive(false);

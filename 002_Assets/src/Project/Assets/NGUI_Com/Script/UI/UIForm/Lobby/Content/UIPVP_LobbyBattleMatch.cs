@@ -560,7 +560,7 @@ public class UIPVP_LobbyBattleMatch : UIForm
 		{
 			heroInfo.Init();
 
-			User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(eBattleStateType.PVP, (byte)(heroIdx + 1), ref heroInfo);
+			User.Instance.HerosInvetory.GetHeroInfoByBattleSlot(eBattleStateType.eBattleStateType_PvPBattle, (byte)(heroIdx + 1), ref heroInfo);
 
 			charInfo = foundation.NrTSingleton<TableCharInfo>.Instance.Get(heroInfo.Kind);
 

@@ -147,7 +147,7 @@ public class HeroEquipItemInfo : MonoBehaviour
 			short heroInfoByID = User.Instance.HerosInvetory.GetHeroInfoByID(equipItemInfo.SerialNum, ref clHeroInfo);
 			if (clHeroInfo.i64HeroID == equipItemInfo.SerialNum)
 			{
-				byte battleSlotBySerialNumber = User.Instance.HerosInvetory.GetBattleSlotBySerialNumber(eBattleStateType.BATTLE, clHeroInfo.i64HeroID);
+				byte battleSlotBySerialNumber = User.Instance.HerosInvetory.GetBattleSlotBySerialNumber(eBattleStateType.eBattleStateType_SingleBattle, clHeroInfo.i64HeroID);
 				this._hero.SetCharacter(clHeroInfo.Kind, clHeroInfo.i64HeroID, battleSlotBySerialNumber, heroInfoByID, eUIPanelType.eUIPanelType_UISmithy_Strength);
 			}
 			else

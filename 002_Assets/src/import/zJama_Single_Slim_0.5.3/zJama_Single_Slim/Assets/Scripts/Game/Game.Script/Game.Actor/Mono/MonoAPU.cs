@@ -50,7 +50,7 @@ public class MonoAPU : MonoBehaviour
     long m_targetUnique;			// 타겟 유니크
     long m_targetUniqueOld;			// 지난 타겟 유니크(작업을 하지 않게)
     public eSearchActionType SearchActionType = eSearchActionType.eTARGET_DIE_AFTER;		// 찾는 타입(기본값 타겟이 사라지면 찾음)
-    public eAllyType MyAllyType = eAllyType.ALLY_TYPE_ENEMY;// 나의 아군
+    public eAllyType MyAllyType = eAllyType.eAllyType_Ally2;// 나의 아군
     Actor m_targetActor;
 
     APUPattern _pattern;
@@ -1051,7 +1051,7 @@ public class MonoAPU : MonoBehaviour
         else
         {
             // CPU, AI 관련 제약
-            if (MyAllyType == eAllyType.ALLY_TYPE_SELF)
+            if (MyAllyType == eAllyType.eAllyType_Ally1)
             {
                 if (COMMON_Type.IsBattletypeScenario(User.Instance.eRoomType) && m_actor.UserID == 0)
                 {
