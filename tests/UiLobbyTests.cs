@@ -317,19 +317,24 @@ public class UiLobbyTests
         }
     }
 
-    // Job: the lobby main screen. Made and filled as the lobby makes it (UILobby.OpenUI), the main screen shows the
-    // player's name, a new mail lights its post button; with the
+    // Job: the lobby main screen. UILobby made and opened as the lobby stage opens it: the user info bar shows the
+    // player's gold, the main screen shows the player's name, a new mail lights its post button; with the
     // normal attendance's days all taken, its attendance button opens the reward form of the next attendance.
     [Fact]
-    public void LobbyMainShowsThePlayerAndItsAttendanceButtonOpensTheAttendanceReward()
+    public void LobbyOpensItsScreensAndTheMainAttendanceButtonOpensTheAttendanceReward()
     {
         User.Instance.Name = "Rika";
+        User.Instance.SetMoney(12345, false);
         foundation.NrTSingleton<TableCommon_Constant>.Instance.Initialize();
         if (UILobby.Instance == null)
-            new GameObject(UILobby.NAME, typeof(UILobby));
-        UILobbyMain main = UIFormManager.Instance.GetUIForm<UILobbyMain>("Lobby_Main3");
-        main.Show();
-        main.SetUserInfo();
+            new GameObject("UILobby", typeof(UILobby));
+        UILobby.Instance.OpenUI();
+
+        UILobbyMain main = UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3");
+        UILobbyUserInfo info = UIFormManager.Instance.FindUIForm<UILobbyUserInfo>("Lobby_UserInfo");
+        Assert.True(main.Visible);
+        Assert.True(info.Visible);
+        Assert.Equal("[fff4da]12,345", Control<UILabel>(info, "Label_GoldNum").text);
         Assert.Equal("[f5ce89]Rika", Control<UILabel>(main, "Label_UserName").text);
 
         User.Instance.MailManager.SetNewMailNotify(eMailType.Gift_Point, true);
@@ -340,6 +345,39 @@ public class UiLobbyTests
         Control<UIButton>(main, "Btn_Attendance").OnClick();
 
         Assert.True(UIFormManager.Instance.FindUIForm<UIAttendanceReward>("Attendance_Reward").Visible);
+    }
+
+    // Job: options and quality settings. The lobby's option button puts the option form over the lobby; its low
+    // graphics and music-off buttons set the quality and mute the music, and save both for the next start;
+    // closing it brings the lobby screens back.
+    [Fact]
+    public void OptionFormSavesLowGraphicsAndMusicOffAndClosingReturnsToTheLobby()
+    {
+        foundation.NrTSingleton<TableCommon_Constant>.Instance.Initialize();
+        if (UILobby.Instance == null)
+            new GameObject("UILobby", typeof(UILobby));
+        UILobby.Instance.OpenUI();
+        UILobbyMain main = UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3");
+        foundation.NrTSingleton<QualityManager>.Instance.ChangeGraphicQuality(QualityManager.eQuality.HIGH);
+
+        Control<UIButton>(main, "Btn_OpenOption").OnClick();
+
+        UIOptionControl option = UIFormManager.Instance.FindUIForm<UIOptionControl>("Environment_Setting");
+        Assert.True(option.Visible);
+        Assert.False(main.Visible);
+
+        Control<UIButton>(option, "Btn_Low").OnClick();
+        Control<UIButton>(option, "Bgm_Off_Btn").OnClick();
+
+        Assert.Equal(QualityManager.eQuality.LOW, foundation.NrTSingleton<QualityManager>.Instance.GetQuality());
+        Assert.Equal(3, PlayerPrefs.GetInt("GraphicsSetting"));
+        Assert.True(TsAudio.IsMuteAudioType(EAudioType.BGM));
+        Assert.Equal(1, PlayerPrefs.GetInt("BgmSetting"));
+
+        Control<UIButton>(option, "Button_Close").OnClick();
+
+        Assert.False(option.Visible);
+        Assert.True(main.Visible);
     }
 
     // Job: the shop (secret store). The lobby's secret store button asks the game server for the store's goods;

@@ -42,6 +42,7 @@ public class CFriendManager
 		_dicFriendSort.Add(eFriendSortType.SORT_NAME, _SortByName);
 		_dicFriendSort.Add(eFriendSortType.eFriendSortType_LastLoginday, _SortByLoginDate);
 		_dicFriendSort.Add(eFriendSortType.SORT_POWER, _SortByPower);
+		Initialize();
 	}
 
 	public eFriendSortType FriendSortType { get; set; }
