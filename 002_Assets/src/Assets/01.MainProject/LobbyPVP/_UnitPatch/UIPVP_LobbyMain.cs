@@ -133,7 +133,7 @@ public class UIPVP_LobbyMain : UIForm
 
         UILobbyUserInfo uiLobbyUserInfo = UIFormManager.Instance.OpenUIForm<UILobbyUserInfo>("Lobby_UserInfo", TsLoadRequest.LoadType.None, "UI Root (2D)");
         if (uiLobbyUserInfo != null)
-            uiLobbyUserInfo.SetActionPower(eACTIONPOWER_TYPE.eACTIONPOWER_PVP_MATCHING, false);
+            uiLobbyUserInfo.SetActionPower(eACTIONPOWER_TYPE.PVP, false);
 
         UILobbyContent_Achievement uiLobbyContent_Achievement = UIFormManager.Instance.FindUIForm<UILobbyContent_Achievement>("Lobby_Content_Achievement");
         if (uiLobbyContent_Achievement != null)
@@ -247,7 +247,7 @@ public class UIPVP_LobbyMain : UIForm
 
                 string msg;
                 msg = @"-";
-                if (User.Instance.IsShowRankingList(eBattleRANK_Type.eBattleRANK_Type_PVP_AI))
+                if (User.Instance.IsShowRankingList(eBattleRANK_Type.eRANK_Type_PVP))
                 {
                     float i32Percent = ((float)rankData.Rank / (float)User.Instance.i32MaxAIPVP_UserNum) * 1000.0f;
                     i32Percent = Mathf.Ceil(i32Percent) * 0.1f;
@@ -280,7 +280,7 @@ public class UIPVP_LobbyMain : UIForm
         NrTablePvPRankInfo rankInfo = NrTSingleton<TablePvPRankInfo>.Instance.Get(User.Instance.Rank_BattleInfo[0].Grade);
         if (rankInfo != null)
         {
-            if (!User.Instance.IsShowRankingList(eBattleRANK_Type.eBattleRANK_Type_PVP_AI))
+            if (!User.Instance.IsShowRankingList(eBattleRANK_Type.eRANK_Type_PVP))
             {
                 m_spGradeMark.gameObject.SetActive(false);
             }
@@ -441,7 +441,7 @@ public class UIPVP_LobbyMain : UIForm
         // 배경 변경
         NrTSingleton<ViewUIManager>.Instance.ViewCamera.clearFlags = CameraClearFlags.Depth;
 
-        if (!User.Instance.IsBattleRank(eBattleRANK_Type.eBattleRANK_Type_PVP_AI))
+        if (!User.Instance.IsBattleRank(eBattleRANK_Type.eRANK_Type_PVP))
         {
             UIFormManager.Instance.OpenNotify(NrTSingleton<TableText>.Instance.GetTextByNotify("345"), 2.5f);
             TsAudioManager.Container.RequestAudioClip("UI_COMMON", "FAIL", "COMMON", NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay);
@@ -455,7 +455,7 @@ public class UIPVP_LobbyMain : UIForm
             return;
         }
 
-        if (User.Instance.GetActionPower(eACTIONPOWER_TYPE.eACTIONPOWER_PVP_MATCHING) <= 0)
+        if (User.Instance.GetActionPower(eACTIONPOWER_TYPE.PVP) <= 0)
         {
             UIFormManager.Instance.OpenNotify(NrTSingleton<TableText>.Instance.GetTextByNotify("76"), 2.5f);
             TsAudioManager.Container.RequestAudioClip("UI_COMMON", "FAIL", "COMMON", NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay);
@@ -509,7 +509,7 @@ public class UIPVP_LobbyMain : UIForm
     {
         var sendData = ObjectPools.Acquire<GS_RANK_PAGE_REQ>();
         sendData.Page = page;
-        sendData.RankType = (byte)eBattleRANK_Type.eBattleRANK_Type_PVP_AI;
+        sendData.RankType = (byte)eBattleRANK_Type.eRANK_Type_PVP;
         SendPacket.GetInstance().SendObject(ePACKET_ID.GS_RANK_PAGE_REQ, sendData);
         ObjectPools.Release(sendData);
     }
@@ -536,7 +536,7 @@ public class UIPVP_LobbyMain : UIForm
         }
 
         var sendData = ObjectPools.Acquire<GS_RANK_WEEKLY_REWARD_SEND_MAIL_REQ>();
-        sendData.RankType = (byte)eBattleRANK_Type.eBattleRANK_Type_PVP_AI;
+        sendData.RankType = (byte)eBattleRANK_Type.eRANK_Type_PVP;
         SendPacket.GetInstance().SendObject(ePACKET_ID.GS_RANK_WEEKLY_REWARD_SEND_MAIL_REQ, sendData);
         ObjectPools.Release(sendData);
     }
@@ -546,7 +546,7 @@ public class UIPVP_LobbyMain : UIForm
     void ShowNoRankMessage()
     {
         bool bShow = false;
-        if (!User.Instance.IsShowRankingList(eBattleRANK_Type.eBattleRANK_Type_PVP_AI))
+        if (!User.Instance.IsShowRankingList(eBattleRANK_Type.eRANK_Type_PVP))
         {
             bShow = true;
         }
@@ -592,7 +592,7 @@ public class UIPVP_LobbyMain : UIForm
             }
         }
 
-        if (!bSkip && User.Instance.IsShowRankingList(eBattleRANK_Type.eBattleRANK_Type_PVP_AI))
+        if (!bSkip && User.Instance.IsShowRankingList(eBattleRANK_Type.eRANK_Type_PVP))
         {
             List<object> listRankInfo = new List<object>();
             for(int i = 0; i < data.Count; ++i)

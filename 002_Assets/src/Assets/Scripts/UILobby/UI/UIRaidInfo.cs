@@ -214,7 +214,7 @@ public class UIRaidInfo
 		NrTableBattle_Map_Info mapInfo = NrTSingleton<TableBattle_Map_Info>.Instance.Get(i32ScenarioID, i32MapID);
 		
 		if (mapInfo != null) {
-			if(mapInfo.eMapType == Teldetec.COMMON.eBATTLE_MAPTYPE.BATTLE_MAPTYPE_RAID) {
+			if(mapInfo.eMapType == Teldetec.COMMON.eBATTLE_MAPTYPE.worldraid) {
                 NrTSingleton<FiveRocksEventManager>.Instance.Placement("worldraid_enter");
             }
 		}
@@ -339,7 +339,7 @@ public class UIRaidInfo
         }
             
 
-        if (mapinfo.eMapType == Teldetec.COMMON.eBATTLE_MAPTYPE.BATTLE_MAPTYPE_RAID)
+        if (mapinfo.eMapType == Teldetec.COMMON.eBATTLE_MAPTYPE.worldraid)
         {
 			if(!Teldetec.COMMON.COMMON_Type.IsHardMode(_i32MapID))
 				if (User.Instance.GetActionPower(Teldetec.COMMON.eACTIONPOWER_TYPE.RAID) <= 0)
@@ -426,7 +426,7 @@ public class UIRaidInfo
 		if (mapinfo == null)
 			return;
 
-		if (mapinfo.eMapType == Teldetec.COMMON.eBATTLE_MAPTYPE.BATTLE_MAPTYPE_RAID)
+		if (mapinfo.eMapType == Teldetec.COMMON.eBATTLE_MAPTYPE.worldraid)
 		{
 			if(!Teldetec.COMMON.COMMON_Type.IsHardMode(_i32MapID))
 				if (User.Instance.GetActionPower(Teldetec.COMMON.eACTIONPOWER_TYPE.RAID) <= 0)
@@ -760,7 +760,7 @@ public class UIRaidInfo
 		if (mapInfo == null)
 			return;
 
-		if (mapInfo.eMapType == Teldetec.COMMON.eBATTLE_MAPTYPE.BATTLE_MAPTYPE_RAID) {
+		if (mapInfo.eMapType == Teldetec.COMMON.eBATTLE_MAPTYPE.worldraid) {
 			if(_i32MapID == 501)
 			{
 				_eWorldRaidLevel_Mamon = raidLevel;
@@ -784,7 +784,7 @@ public class UIRaidInfo
 		if(Teldetec.COMMON.COMMON_Type.IsHardMode(_i32MapID))
 			return eRaidLevel.eLevel_1;
 
-		if (mapInfo.eMapType == Teldetec.COMMON.eBATTLE_MAPTYPE.BATTLE_MAPTYPE_RAID) {
+		if (mapInfo.eMapType == Teldetec.COMMON.eBATTLE_MAPTYPE.worldraid) {
 			if(_i32MapID == 501)
 			{
 				return _eWorldRaidLevel_Mamon;

@@ -6,7 +6,7 @@ public class UIEnterBattle_Raid : UIForm
 
     public bool IsWorldRaid()
     {
-        return m_eBATTLE_MAPTYPE == Teldetec.COMMON.eBATTLE_MAPTYPE.WORLD;
+        return m_eBATTLE_MAPTYPE == Teldetec.COMMON.eBATTLE_MAPTYPE.worldraid;
     }
 
     public enum eMatchingState
@@ -141,7 +141,7 @@ public class UIEnterBattle_Raid : UIForm
                 UIFormManager.Instance.OpenNewTitle(foundation.NrTSingleton<TableText>.Instance.GetTextByInterface(foundation.ConstString.TEXT_ID.DAY_RAID), new UIPanelTitle.ClickDelegateBack(_onClose), this.gameObject.name, string.Empty, UIPanelTitle.eNotifyTransformePosition.eLeft);
             }
         }
-        else if (m_eBATTLE_MAPTYPE == Teldetec.COMMON.eBATTLE_MAPTYPE.WORLD)
+        else if (m_eBATTLE_MAPTYPE == Teldetec.COMMON.eBATTLE_MAPTYPE.worldraid)
         {
             if (UIFormManager.Instance.IsTitleGameObjectData(this.gameObject.name) == false)
             {
@@ -160,7 +160,7 @@ public class UIEnterBattle_Raid : UIForm
         {
             pUILobbyUserInfo.SetActionPower(Teldetec.COMMON.eACTIONPOWER_TYPE.NONE, true);
         }
-        if (m_eBATTLE_MAPTYPE == Teldetec.COMMON.eBATTLE_MAPTYPE.WORLD)
+        if (m_eBATTLE_MAPTYPE == Teldetec.COMMON.eBATTLE_MAPTYPE.worldraid)
         {
             if (UIFormManager.Instance.IsTitleData(foundation.NrTSingleton<TableText>.Instance.GetTextByInterface("114")))
                 UIFormManager.Instance.ShowUIForm<UIRaid_WorldSelect>("WorldRaid_Select");
@@ -218,7 +218,7 @@ public class UIEnterBattle_Raid : UIForm
     void BtnClick_HelpInfo()
     {
         int nNotifyID = 0;
-        if (m_eBATTLE_MAPTYPE == Teldetec.COMMON.eBATTLE_MAPTYPE.WORLD)
+        if (m_eBATTLE_MAPTYPE == Teldetec.COMMON.eBATTLE_MAPTYPE.worldraid)
         {
             nNotifyID = (int)eTEXTID.HELP_WORLD_RAID;
         }
@@ -263,7 +263,7 @@ public class UIEnterBattle_Raid : UIForm
         if (pTable != null)
             m_eBATTLE_MAPTYPE = pTable.eMapType;
 
-        if (m_eBATTLE_MAPTYPE == Teldetec.COMMON.eBATTLE_MAPTYPE.WORLD)
+        if (m_eBATTLE_MAPTYPE == Teldetec.COMMON.eBATTLE_MAPTYPE.worldraid)
         {
             if (Teldetec.COMMON.COMMON_Type.IsHardMode(i32MapId) == false)
             {
