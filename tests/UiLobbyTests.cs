@@ -402,4 +402,48 @@ public class UiLobbyTests
             BaseNet_Game.GetInstance().Quit();
         }
     }
+
+    static string[] ChatLines(Define.eChattingTabType tab)
+    {
+        List<string> lines = new List<string>();
+        foreach (UIChattingMessage.clChattingMessageInfo line in foundation.NrTSingleton<NrChattingManager>.Instance.GetChattingMessage(tab))
+            if (!line.isWarningMessage)
+                lines.Add(line.strUserName + ": " + line.strMessage);
+        return lines.ToArray();
+    }
+
+    // Job: chat. The lobby starts the chat as its stage does; a line typed in the chat box goes to the game server
+    // and shows in the normal tab under the player's name; a line the server passes on from another player joins it.
+    [Fact]
+    public void ChatSendsTheTypedLineAndKeepsTheLinesTheServerPassesOn()
+    {
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            User.Instance.Name = "Rika";
+            foundation.NrTSingleton<NrChattingManager>.Instance.ManualStart();
+            UIChattingWindow window = UIFormManager.Instance.FindUIForm<UIChattingWindow>("Lobby_Community_Chatting");
+            Assert.True(window.Visible);
+
+            Control<UIInput>(window, "DLG_Chatting/Label_InputChat").value = "hello all";
+            Control<UIButton>(window, "DLG_Chatting/Btn_SendMessage").OnClick();
+
+            ReceivedPacket got = server.WaitPacket(5000);
+            Assert.Equal((int)ePACKET_ID.GS_CHAT_REQ, got.Type);
+            GS_CHAT_REQ req = new GS_CHAT_REQ();
+            TKMarshal.DeSerialize(got.Body, 0, req);
+            Assert.Equal("hello all", TKMarshal.NEWString(req.CHAT));
+            Assert.Equal((short)Define.eChat_Type.eNOMAL_CHAT, req.ChatType);
+
+            GS_CHAT_NFY nfy = new GS_CHAT_NFY();
+            nfy.ChatType = (short)Define.eChat_Type.eNOMAL_CHAT;
+            TKMarshal.StringChar("Alice", ref nfy.UserName);
+            TKMarshal.StringChar("hi Rika", ref nfy.CHAT);
+            ServerAnswers(server, ePACKET_ID.GS_CHAT_NFY, nfy);
+
+            string[] lines = ChatLines(Define.eChattingTabType.eNormal_Tab);
+            Assert.Equal(new[] { "Rika: hello all", "Alice: hi Rika" }, lines[(lines.Length - 2)..]);
+            BaseNet_Game.GetInstance().Quit();
+        }
+    }
 }

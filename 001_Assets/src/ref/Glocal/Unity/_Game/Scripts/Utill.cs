@@ -73,7 +73,6 @@ public static partial class Define
 		eTown_Tab,
 		eGuild_Tab,
 		eSystem_Tab,
-		SERVERINFORMATION,
 		eMax_Tab,
 	}
 

@@ -424,7 +424,7 @@ public class UIChattingManager
 			case Define.eChattingTabType.eNormal_Tab: colorText = "[FFFFFF]"; break;
 			case Define.eChattingTabType.eWhisper_Tab: colorText = "[008BFF]"; break;
 			case Define.eChattingTabType.eGuild_Tab: colorText = "[FFC09A]"; break;
-			case Define.eChattingTabType.SERVERINFORMATION: colorText = "[FF7C00]"; break;
+			case Define.eChattingTabType.eTown_Tab: colorText = "[FF7C00]"; break;
 			case Define.eChattingTabType.eSystem_Tab: colorText = "[FBC432]"; break;
 		}
 
@@ -441,7 +441,7 @@ public class UIChattingManager
 		case Define.eChattingTabType.eNormal_Tab: retColor = Color.white; break;
 		case Define.eChattingTabType.eWhisper_Tab: retColor = MelreLix.ShaderUtility.NewHSV(0, 139, 255, 255); break;
 		case Define.eChattingTabType.eGuild_Tab: retColor = MelreLix.ShaderUtility.NewHSV (255, 192, 154, 255); break;
-		case Define.eChattingTabType.SERVERINFORMATION: retColor = MelreLix.ShaderUtility.NewHSV (255, 124, 0, 255); break;
+		case Define.eChattingTabType.eTown_Tab: retColor = MelreLix.ShaderUtility.NewHSV (255, 124, 0, 255); break;
 		case Define.eChattingTabType.eSystem_Tab: retColor = MelreLix.ShaderUtility.NewHSV (251, 196, 50, 255); break;
 		}
 
@@ -460,7 +460,7 @@ public class UIChattingManager
 		case Define.eChattingTabType.eNormal_Tab: strChattingType = NrTSingleton<TableText>.Instance.GetText("interface", "20"); break;
 		case Define.eChattingTabType.eWhisper_Tab: strChattingType = NrTSingleton<TableText>.Instance.GetText("interface", "21"); break;
 		case Define.eChattingTabType.eGuild_Tab: strChattingType = NrTSingleton<TableText>.Instance.GetText("interface", "22"); break;
-		case Define.eChattingTabType.SERVERINFORMATION: strChattingType = NrTSingleton<TableText>.Instance.GetText("interface", "23"); break;
+		case Define.eChattingTabType.eTown_Tab: strChattingType = NrTSingleton<TableText>.Instance.GetText("interface", "23"); break;
 		case Define.eChattingTabType.eSystem_Tab: strChattingType = NrTSingleton<TableText>.Instance.GetText("interface", "24"); break;
 		}
 		return strChattingType;
@@ -479,7 +479,7 @@ public class UIChattingManager
             case Define.eChattingTabType.eNormal_Tab: strChattingType = NrTSingleton<TableText>.Instance.GetText("interface", "20"); break;
             case Define.eChattingTabType.eWhisper_Tab: strChattingType = NrTSingleton<TableText>.Instance.GetText("interface", "21"); break;
             case Define.eChattingTabType.eGuild_Tab: strChattingType = NrTSingleton<TableText>.Instance.GetText("interface", "22"); break;
-            case Define.eChattingTabType.SERVERINFORMATION: strChattingType = NrTSingleton<TableText>.Instance.GetText("interface", "23"); break;
+            case Define.eChattingTabType.eTown_Tab: strChattingType = NrTSingleton<TableText>.Instance.GetText("interface", "23"); break;
             case Define.eChattingTabType.eSystem_Tab: strChattingType = NrTSingleton<TableText>.Instance.GetText("interface", "24"); break;
 		}
 

@@ -107,7 +107,7 @@ public class UIChattingMessage : MonoBehaviour
 		case Define.eChattingTabType.eNormal_Tab:	  strText = MelreLix.StringBuilder.StringFormat("{0}[{1}]", fontColor, NrTSingleton<TableText>.Instance.GetText("interface", "20")); break;
 		case Define.eChattingTabType.eWhisper_Tab:  strText = MelreLix.StringBuilder.StringFormat("{0}[{1}]", fontColor, NrTSingleton<TableText>.Instance.GetText("interface", "21")); break;
 		case Define.eChattingTabType.eGuild_Tab:   strText = MelreLix.StringBuilder.StringFormat("{0}[{1}]", fontColor, NrTSingleton<TableText>.Instance.GetText("interface", "22")); break;
-		case Define.eChattingTabType.SERVERINFORMATION: strText = MelreLix.StringBuilder.StringFormat("{0}[{1}]", fontColor, NrTSingleton<TableText>.Instance.GetText("interface", "23")); break;
+		case Define.eChattingTabType.eTown_Tab: strText = MelreLix.StringBuilder.StringFormat("{0}[{1}]", fontColor, NrTSingleton<TableText>.Instance.GetText("interface", "23")); break;
 		case Define.eChattingTabType.eSystem_Tab:  strText = MelreLix.StringBuilder.StringFormat("{0}[{1}]", fontColor, NrTSingleton<TableText>.Instance.GetText("interface", "24")); break;
 		}
 
