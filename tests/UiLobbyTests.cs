@@ -378,6 +378,7 @@ public class UiLobbyTests
 
         Assert.False(option.Visible);
         Assert.True(main.Visible);
+        TsPlatform.Operator.EnableLocalPush(true); // the form's night-push default turned the device's pushes off
     }
 
     // Job: the shop (secret store). The lobby's secret store button asks the game server for the store's goods;
