@@ -64,6 +64,7 @@ public class TableCommon_Constant : NrTSingleton<TableCommon_Constant>
     /// </summary>
     private TableCommon_Constant()
     {
+        Initialize();
     }
 
     /// <summary>
