@@ -147,6 +147,7 @@ public class UiBattleTests
             ack.i16UnlockUnique = 1;    // hero_unlock_info 1: the knight
 
             Answer(server, ePACKET_ID.GS_HERO_UNLOCK_SET_ACK, ack);
+            PlayerLoop.RunFrames(1);    // the cut-scene's effect has loaded
 
             UICutScene_HeroGet cutScene = UIFormManager.Instance.FindUIForm<UICutScene_HeroGet>("Lobby_Direct_HeroGet");
             Assert.True(cutScene.Visible);

@@ -21,6 +21,7 @@ public class UiHeroesTests
 		TableCharInfo.Instance.LoadTXT(Root, "ndt/charinfo");
 		TableLevel_Exp.Instance.LoadTXT(Root, "ndt/level_exp");
 		TableHero_Level_Limit.Instance.LoadTXT(Root, "ndt/char/hero_level_limit");
+		TableEffect_Unit.Instance.LoadTXT(Root, "ndt/effect_unit");
 	}
 
 	static clHeroInfo Hero(short level, byte grade, long exp)
@@ -167,11 +168,6 @@ public class UiHeroesTests
 		LoadHeroTables();
 		TableBattle_Skill_Info.Instance.LoadTXT(Root, "ndt/battle_skill_info");
 		TablePassive_Info.Instance.LoadTXT(Root, "ndt/passive/passive_info");
-		// the upgrade effect the skill screen plays (effect_unit: code, type, position, bone, scale, life time)
-		string dir = Path.Combine(Path.GetTempPath(), "heroes_effect_unit") + "/";
-		Directory.CreateDirectory(dir);
-		File.WriteAllText(dir + "effect_unit.ndt", "[Table]\n#CODE\tTYPE\tPOS\tBONE\tSCALE\tLIFETIME\nFX_UI_BUTTONON\tUI\tNONE\t\t1\t0.5\n");
-		TableEffect_Unit.Instance.LoadTXT(dir, "effect_unit");
 	}
 
 	// Job: a hero's skill tree. The skill screen shows the hero's skills from charinfo; a chosen skill's upgrade
@@ -407,5 +403,55 @@ public class UiHeroesTests
 			edit.Close();
 			BaseNet_Game.GetInstance().Quit();
 		}
+	}
+
+	// Job: the hero list and a hero's info.
+	[Fact]
+	public void ScratchHeroList()
+	{
+		LoadHeroTables();
+		TableHero_Detail.Instance.LoadTXT(Root, "ndt/hero_detail");
+		ReceiveHeroes(Owned(11, 1001, 5), Owned(21, 1002, 7));
+		InLobby();
+		SolCard();
+		UILobby.Instance.Open_HeroManagement();
+		UIHeroManagement_HeroList list = UIFormManager.Instance.FindUIForm<UIHeroManagement_HeroList>("HeroManagement_HeroList");
+		Assert.True(list.Visible);
+		System.Collections.Generic.List<object> cards = Control<ScrollGrid.CustomGrid>(list, "DLG_SolList/Grid_Sol")._dataManager._TotalDataList;
+		Assert.Equal(2, cards.Count);
+		UISoldierCard archer = null;
+		foreach (UISoldierCard card in Control<ScrollGrid.CustomGrid>(list, "DLG_SolList/Grid_Sol").GetComponentsInChildren<UISoldierCard>(true))
+			if (card.HeroSerialNumber == 21) archer = card;
+		archer.SendMessage("OnClick");
+		UIHeroManagement_HeroInfo info = UIFormManager.Instance.FindUIForm<UIHeroManagement_HeroInfo>("HeroDetailInfo_dlg_4");
+		Assert.True(info.Visible);
+		foreach (UILabel l in info.GetComponentsInChildren<UILabel>(true)) System.Console.WriteLine("LBL " + l.name + " = " + l.text);
+		Assert.Equal("Archer", Control<UILabel>(info, "DLG_HeroInfo/Label_SolName").text);
+	}
+
+	// The lobby as the hero screens open from it: the stage, the lobby object and the 3D view's camera of its scene.
+	static void InLobby()
+	{
+		foundation.NrTSingleton<QualityManager>.Instance.Initialize();
+		InHouse.Framework.StageSystem stages = new InHouse.Framework.StageSystem();
+		InHouse.Framework.StageSystem.MoveStage<LobbyStage>();
+		stages.Update();
+		if (UILobby.Instance == null)
+			new GameObject(UILobby.NAME, typeof(UILobby));
+		if (GameObject.Find("View UI (3D)") == null)
+			new GameObject("Camera", typeof(Camera)).transform.parent = new GameObject("View UI (3D)").transform;
+	}
+
+	// The hero card prefab with its script.
+	static void SolCard()
+	{
+		((GameObject)Resources.Load("Mobile/UI/Controls/SolCard")).GetComponent<UISoldierCard>();
+	}
+
+	// The lobby stage the hero screens open from; its scene loading (maps and models are art) is left out.
+	class LobbyStage : GameStage.StgLobby
+	{
+		public override void OnEnter() { }
+		public override void OnExit() { }
 	}
 }

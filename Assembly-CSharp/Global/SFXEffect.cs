@@ -34,6 +34,7 @@ public class SFXEffect : MonoBehaviour
 	private float _fPlayTime = 0f;
 	private bool _bPause = false;
 	private string _strWeapon = string.Empty;
+	private GameObject _resData = null;
 
 	public Animator Animator
 	{
@@ -83,17 +84,30 @@ public class SFXEffect : MonoBehaviour
 		return effect;
 	}
 
-	/// <summary>The model is the resource that EffectManager hands in, else a copy of the effect's prefab under Effect/.</summary>
+	/// <summary>The model is the resource that EffectManager hands in, else the effect's prefab under Effect/. It loads
+	/// as an asset request does, by the next frame: the maker has stored the effect and EffectManager has registered it
+	/// before the loaded callback runs. A prefab loaded here ends through EffectManager.FinalizeLoad3DModel, which keeps
+	/// it for the next effects of its code.</summary>
 	void _Load(GameObject resData)
 	{
+		_resData = resData;
+	}
+
+	void Start()
+	{
+		if (FinishLoad)
+			return;
 		string code = gameObject.name;
-		if (resData == null)
+		if (_resData != null)
 		{
-			GameObject prefab = Resources.Load("Effect/" + code) as GameObject;
-			if (prefab != null)
-				resData = Instantiate(prefab) as GameObject;
+			FinalizeLoad3DModel(code, ID, _resData);
+			return;
 		}
-		FinalizeLoad3DModel(code, ID, resData);
+		GameObject prefab = Resources.Load("Effect/" + code) as GameObject;
+		if (prefab != null)
+			EffectManager.Instance.FinalizeLoad3DModel(code, ID, prefab);
+		if (!FinishLoad)
+			FinalizeLoad3DModel(code, ID, prefab != null ? Instantiate(prefab) as GameObject : null);
 	}
 
 	public void FinalizeLoad3DModel(string effectCode, uint id, GameObject res)

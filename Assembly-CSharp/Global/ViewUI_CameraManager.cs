@@ -12,7 +12,19 @@ public class ViewUI_CameraManager
 
 	public Camera ViewCamera
 	{
-		get { return _ViewCamera; }
+		get { return _Camera; }
+	}
+
+	/// <summary>The camera under the scene's "View UI (3D)"; looked for again while there is none (the manager may be
+	/// made before the scene that holds the view is loaded, or that scene may have been left).</summary>
+	Camera _Camera
+	{
+		get
+		{
+			if (_ViewCamera == null)
+				Initialize(GameObject.Find("View UI (3D)"));
+			return _ViewCamera;
+		}
 	}
 
 	public void Initialize(GameObject uiObject)
@@ -30,27 +42,27 @@ public class ViewUI_CameraManager
 
 	public void SetEnable(bool bEnable)
 	{
-		if (_ViewCamera == null)
+		if (_Camera == null)
 			return;
-		_ViewCamera.enabled = bEnable;
+		_Camera.enabled = bEnable;
 	}
 
 	public bool GetEnable()
 	{
-		return _ViewCamera != null && _ViewCamera.enabled;
+		return _Camera != null && _Camera.enabled;
 	}
 
 	public void SetActiveCamera_ViewUI(bool isActive)
 	{
-		if (_ViewCamera == null)
+		if (_Camera == null)
 			return;
-		_ViewCamera.gameObject.SetActive(isActive);
+		_Camera.gameObject.SetActive(isActive);
 	}
 
 	/// <summary>Fits the viewport to the screen rectangle between the two UI corners (as the UI camera sees them).</summary>
 	public void SetViewPort(Transform topleft, Transform bottomright)
 	{
-		if (_ViewCamera == null || topleft == null || bottomright == null)
+		if (_Camera == null || topleft == null || bottomright == null)
 			return;
 
 		Camera uiCamera = NGUITools.FindInParents<Camera>(topleft);
@@ -65,15 +77,15 @@ public class ViewUI_CameraManager
 		float y = Mathf.Clamp01(Mathf.Min(tl.y, br.y));
 		float w = Mathf.Clamp01(Mathf.Max(tl.x, br.x)) - x;
 		float h = Mathf.Clamp01(Mathf.Max(tl.y, br.y)) - y;
-		_ViewCamera.rect = new Rect(x, y, w, h);
+		_Camera.rect = new Rect(x, y, w, h);
 	}
 
 	public void SetCamera(Vector3 position, Quaternion rotation)
 	{
-		if (_ViewCamera == null)
+		if (_Camera == null)
 			return;
-		_ViewCamera.transform.position = position;
-		_ViewCamera.transform.rotation = rotation;
+		_Camera.transform.position = position;
+		_Camera.transform.rotation = rotation;
 	}
 
 	public void InitCamera()
@@ -84,9 +96,9 @@ public class ViewUI_CameraManager
 
 	public void SetFOV(float fFOV)
 	{
-		if (_ViewCamera == null)
+		if (_Camera == null)
 			return;
-		_ViewCamera.fieldOfView = fFOV;
+		_Camera.fieldOfView = fFOV;
 	}
 
 	public void InitFOV()
@@ -96,22 +108,22 @@ public class ViewUI_CameraManager
 
 	public Transform GetCameraTransform()
 	{
-		return (_ViewCamera != null) ? _ViewCamera.transform : null;
+		return (_Camera != null) ? _Camera.transform : null;
 	}
 
 	public void SetTweenPosition(Vector3 to, float duration, EventDelegate finish)
 	{
-		if (_ViewCamera == null)
+		if (_Camera == null)
 			return;
-		TweenPosition tween = TweenPosition.Begin(_ViewCamera.gameObject, duration, to, true);
+		TweenPosition tween = TweenPosition.Begin(_Camera.gameObject, duration, to, true);
 		_SetFinish(tween, finish);
 	}
 
 	public void SetTweenRotation(Quaternion to, float duration, EventDelegate finish)
 	{
-		if (_ViewCamera == null)
+		if (_Camera == null)
 			return;
-		TweenRotation tween = TweenRotation.Begin(_ViewCamera.gameObject, duration, to);
+		TweenRotation tween = TweenRotation.Begin(_Camera.gameObject, duration, to);
 		_SetFinish(tween, finish);
 	}
 

@@ -77,9 +77,10 @@ namespace ScrollGrid
 				_initializer.ResetRemove();
 		}
 
+		// Scrolls to a data index the grid holds (an empty grid stays where it is).
 		public void CenterOnTarget(int dataIdx, bool centerOn = false)
 		{
-			if (_rollingObjManager == null)
+			if (_rollingObjManager == null || dataIdx < 0 || dataIdx >= _dataManager._TotalDataCount)
 				return;
 
 			MovePanelSetter.MoveToTarget(this, dataIdx, centerOn);

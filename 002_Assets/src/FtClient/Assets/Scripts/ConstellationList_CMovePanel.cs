@@ -92,14 +92,14 @@ public class UIConstellationList_CMovePanel : CMovePanel
         form.BindEvent(this._btnHelpInfo, this._onHelpInfo);
 
         form.BindEvent(this._btnSortFilter[(int)eFILTER_SORT_OPTION.HEALTH_POINT], this._onSortFilter_HealthPoint);
-        form.BindEvent(this._btnSortFilter[(int)eFILTER_SORT_OPTION.DEFENCE_MAGIC], this._onSortFilter_DiffenseMagic);
-        form.BindEvent(this._btnSortFilter[(int)eFILTER_SORT_OPTION.DEFENCE_PHYSICAL], this._onSortFilter_DiffensePhysical);
+        form.BindEvent(this._btnSortFilter[(int)eFILTER_SORT_OPTION.DIFFENSE_MAGIC], this._onSortFilter_DiffenseMagic);
+        form.BindEvent(this._btnSortFilter[(int)eFILTER_SORT_OPTION.DIFFENSE_PHYSICAL], this._onSortFilter_DiffensePhysical);
         form.BindEvent(this._btnSortFilter[(int)eFILTER_SORT_OPTION.ATTACK_POINT], this._onSortFilter_AttackPoint);
         form.BindEvent(this._btnSortFilter[(int)eFILTER_SORT_OPTION.FIGHT_POWER], this._onSortFilter_FightPower);
         form.BindEvent(this._btnSortFilter[(int)eFILTER_SORT_OPTION.LEVEL], this._onSortFilter_Level);
-        form.BindEvent(this._btnSortFilter[(int)eFILTER_SORT_OPTION.HERO_CONSTELLATION_LEVEL], this._onSortFilter_Constellation);
+        form.BindEvent(this._btnSortFilter[(int)eFILTER_SORT_OPTION.CONSTELLATION], this._onSortFilter_Constellation);
         form.BindEvent(this._btnSortFilter[(int)eFILTER_SORT_OPTION.GRADE], this._onSortFilter_Grade);
-        form.BindEvent(this._btnSortFilter[(int)eFILTER_SORT_OPTION.HERO_RARITY], this._onSortFilter_Rarity);
+        form.BindEvent(this._btnSortFilter[(int)eFILTER_SORT_OPTION.RARITY], this._onSortFilter_Rarity);
     }
 
 
@@ -136,11 +136,11 @@ public class UIConstellationList_CMovePanel : CMovePanel
         {
             this._grHeroList._dataManager._TotalDataList.Sort(MelreLix.SortUtility.SortByHeroInfoLife);
         }
-        else if (eFilterOption == eFILTER_SORT_OPTION.DEFENCE_MAGIC)
+        else if (eFilterOption == eFILTER_SORT_OPTION.DIFFENSE_MAGIC)
         {
             this._grHeroList._dataManager._TotalDataList.Sort(MelreLix.SortUtility.SortByHeroInfoMagicDef);
         }
-        else if (eFilterOption == eFILTER_SORT_OPTION.DEFENCE_PHYSICAL)
+        else if (eFilterOption == eFILTER_SORT_OPTION.DIFFENSE_PHYSICAL)
         {
             this._grHeroList._dataManager._TotalDataList.Sort(MelreLix.SortUtility.SortByHeroInfoDefence);
         }
@@ -156,7 +156,7 @@ public class UIConstellationList_CMovePanel : CMovePanel
         {
             this._grHeroList._dataManager._TotalDataList.Sort(MelreLix.SortUtility.SortByHeroInfoLevel);
         }
-        else if (eFilterOption == eFILTER_SORT_OPTION.HERO_CONSTELLATION_LEVEL)
+        else if (eFilterOption == eFILTER_SORT_OPTION.CONSTELLATION)
         {
             this._grHeroList._dataManager._TotalDataList.Sort(MelreLix.SortUtility.SortByHeroInfoPotential);
         }
@@ -164,7 +164,7 @@ public class UIConstellationList_CMovePanel : CMovePanel
         {
             this._grHeroList._dataManager._TotalDataList.Sort(MelreLix.SortUtility.SortByHeroInfoGrade);
         }
-        else if (eFilterOption == eFILTER_SORT_OPTION.HERO_RARITY)
+        else if (eFilterOption == eFILTER_SORT_OPTION.RARITY)
         {
             this._grHeroList._dataManager._TotalDataList.Sort(MelreLix.SortUtility.SortByHeroInfoRarity);
         }
@@ -224,7 +224,7 @@ public class UIConstellationList_CMovePanel : CMovePanel
 
 	public void ChangeFilterValue(eFILTER_SORT_OPTION eFilterOption)
     {
-		for( int iIndex = 0 ; iIndex <= (int)eFILTER_SORT_OPTION.HERO_RARITY ; iIndex ++ )
+		for( int iIndex = 0 ; iIndex <= (int)eFILTER_SORT_OPTION.RARITY ; iIndex ++ )
 		{
 			if( iIndex == (int)eFilterOption )
 			{
@@ -247,12 +247,12 @@ public class UIConstellationList_CMovePanel : CMovePanel
 
     void _onSortFilter_DiffenseMagic()
     {
-        this._onSort(this._eSortWay, eFILTER_SORT_OPTION.DEFENCE_MAGIC);
+        this._onSort(this._eSortWay, eFILTER_SORT_OPTION.DIFFENSE_MAGIC);
     }
 
     void _onSortFilter_DiffensePhysical()
     {
-        this._onSort(this._eSortWay, eFILTER_SORT_OPTION.DEFENCE_PHYSICAL);
+        this._onSort(this._eSortWay, eFILTER_SORT_OPTION.DIFFENSE_PHYSICAL);
     }
 
     void _onSortFilter_AttackPoint()
@@ -272,7 +272,7 @@ public class UIConstellationList_CMovePanel : CMovePanel
 
     void _onSortFilter_Constellation()
     {
-        this._onSort(this._eSortWay, eFILTER_SORT_OPTION.HERO_CONSTELLATION_LEVEL);
+        this._onSort(this._eSortWay, eFILTER_SORT_OPTION.CONSTELLATION);
     }
 
     void _onSortFilter_Grade()
@@ -282,7 +282,7 @@ public class UIConstellationList_CMovePanel : CMovePanel
 
     void _onSortFilter_Rarity()
     {
-        this._onSort(this._eSortWay, eFILTER_SORT_OPTION.HERO_RARITY);
+        this._onSort(this._eSortWay, eFILTER_SORT_OPTION.RARITY);
     }
     #endregion
     

@@ -654,7 +654,7 @@ public class UIHeroManagement_HeroInfo_CMovePanel : CMovePanel
                 bActive = true;
                 if (_selectedTab != UIHeroManagement_HeroInfo_CMovePanel.eHERO_INFO_TAB.eCostume)
                 {
-                    if (i == (int)eEQUIPITEM_POSTYPE.eEQUIPITEM_POSTYPE_COSTUME_CAP || i == (int)eEQUIPITEM_POSTYPE.eEQUIPITEM_POSTYPE_COSTUME_DRESS)
+                    if (i == (int)eEQUIPITEM_POSTYPE.CAP || i == (int)eEQUIPITEM_POSTYPE.DRESS)
                     {
                         bActive = false;
                     }
@@ -662,7 +662,7 @@ public class UIHeroManagement_HeroInfo_CMovePanel : CMovePanel
                 else
                 {
                     bActive = false;
-                    if (i == (int)eEQUIPITEM_POSTYPE.eEQUIPITEM_POSTYPE_COSTUME_CAP || i == (int)eEQUIPITEM_POSTYPE.eEQUIPITEM_POSTYPE_COSTUME_DRESS)
+                    if (i == (int)eEQUIPITEM_POSTYPE.CAP || i == (int)eEQUIPITEM_POSTYPE.DRESS)
                     {
                         bActive = true;
                     }
