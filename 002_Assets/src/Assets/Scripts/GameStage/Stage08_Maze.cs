@@ -338,7 +338,7 @@ namespace GameStage
             clBATTLEROOM_USER_USE_ITEM clUseItem = new clBATTLEROOM_USER_USE_ITEM();
             User.Instance.m_UserSkillManager.Init();
 
-            ITEM[] _Item_Normal = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.eNORMALSKILL);
+            ITEM[] _Item_Normal = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.INVEN_NORMAL);
             ITEM_INFO _ItemInfo = null;
             int i32Count = 0;
             for (int i = 0; i < _Item_Normal.Length; i++)
@@ -481,7 +481,7 @@ namespace GameStage
             yield return true;
 
             ActorInstanceCreator.iLoadModelCount = 0;
-            cl_BATTLESTATE_HERO tBattleHero = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.MyTeam);
+            cl_BATTLESTATE_HERO tBattleHero = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.eBattleStateType_MazeBattle);
 
             for (byte bySlot = 1; bySlot <= 4; ++bySlot)
             {

@@ -513,7 +513,7 @@ public class UIHeroManagement_HeroInfo_CMovePanel : CMovePanel
 
     void _onStartFriendlyMatch(GameObject go)
     {
-        if(User.Instance.CheckTeamMember(eBattleStateType.eBATTLESTATE_PVP_FRIENDLY) == false)
+        if(User.Instance.CheckTeamMember(eBattleStateType.eBattleStateType_PvPBattle) == false)
         {
             UIFormManager.Instance.OpenNotify(NrTSingleton<TableText>.Instance.GetTextByNotify("207"), 2.5f, 0);
         }
@@ -687,7 +687,7 @@ public class UIHeroManagement_HeroInfo_CMovePanel : CMovePanel
         {
             m_ListItem.Clear();
 
-            Teldetec.COMMON.ITEM[] items = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.eITEM_POSTYPE_INVENTORY);
+            Teldetec.COMMON.ITEM[] items = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.INVEN_EQUIPMENT);
             ITEM_INFO temp_Item_Info = null;
             NrTableCharInfo tableCharInfo = null;
             for (int i = 0; i < items.Length; i++)
@@ -728,7 +728,7 @@ public class UIHeroManagement_HeroInfo_CMovePanel : CMovePanel
         {
             m_ListItem.Clear();
 
-            Teldetec.COMMON.ITEM[] items = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.eITEM_POSTYPE_INVENTORY);
+            Teldetec.COMMON.ITEM[] items = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.INVEN_EQUIPMENT);
             ITEM_INFO temp_Item_Info = null;
             for (int i = 0; i < items.Length; i++)
             {
@@ -755,14 +755,14 @@ public class UIHeroManagement_HeroInfo_CMovePanel : CMovePanel
         }
         else if (eHeroTab == eHERO_INFO_TAB.eAccessory)
         {
-            User.Instance.ItemInventory.GetItemsByItemPosTypeAndSort(eITEM_POSTYPE.eITEM_POSTYPE_INVENTORY, eItem_Type.NECKLACE, m_ListItem);
+            User.Instance.ItemInventory.GetItemsByItemPosTypeAndSort(eITEM_POSTYPE.INVEN_EQUIPMENT, eItem_Type.NECKLACE, m_ListItem);
             SetItemList(m_ListItem);
         }
         else if (eHeroTab == eHERO_INFO_TAB.eCostume)
         {
             m_ListItem.Clear();
 
-            Teldetec.COMMON.ITEM[] items = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.eITEM_POSTYPE_COSTUME);
+            Teldetec.COMMON.ITEM[] items = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.INVEN_COSTUME);
             ITEM_INFO temp_Item_Info = null;
             for (int i = 0; i < items.Length; i++)
             {
@@ -1120,7 +1120,7 @@ public class UIHeroManagement_HeroInfo_CMovePanel : CMovePanel
         for (int i = 0; i < _listHeroInfo.Count; ++i)
         {
             byte byBattleSlot = 0;
-            byBattleSlot = User.Instance.HerosInvetory.GetBattleSlotBySerialNumber(eBattleStateType.eBATTLESTATE_LOBBY, _listHeroInfo[i].i64HeroID);
+            byBattleSlot = User.Instance.HerosInvetory.GetBattleSlotBySerialNumber(eBattleStateType.eBattleStateType_SingleBattle, _listHeroInfo[i].i64HeroID);
 
             UISoldierCard.SoldierInfo soldierCardInfo = new UISoldierCard.SoldierInfo();
             soldierCardInfo.BattleSlot = byBattleSlot;
@@ -1742,7 +1742,7 @@ public class UIHeroManagement_HeroInfo_CMovePanel : CMovePanel
         for (int i = 0; i < _listHeroInfo_Bottom.Count; ++i)
         {
             byte byBattleSlot = 0;
-            byBattleSlot = User.Instance.HerosInvetory.GetBattleSlotBySerialNumber(eBattleStateType.eBATTLESTATE_LOBBY, _listHeroInfo_Bottom[i].i64HeroID);
+            byBattleSlot = User.Instance.HerosInvetory.GetBattleSlotBySerialNumber(eBattleStateType.eBattleStateType_SingleBattle, _listHeroInfo_Bottom[i].i64HeroID);
 
             UISoldierCard.SoldierInfo soldierCardInfo = new UISoldierCard.SoldierInfo();
             soldierCardInfo.BattleSlot = byBattleSlot;

@@ -104,7 +104,7 @@ public class UIHeroManagement_HeroInfo : UIForm
         {
             TeamOutButtonHide();
         }
-        User.Instance.Send_GS_ITEM_STATEATB_DEL_NEW_REQ(Teldetec.COMMON.eITEM_POSTYPE.INVENTORY, Teldetec.COMMON.eItem_Type.ITEM_TYPE_26);
+        User.Instance.Send_GS_ITEM_STATEATB_DEL_NEW_REQ(Teldetec.COMMON.eITEM_POSTYPE.INVEN_EQUIPMENT, Teldetec.COMMON.eItem_Type.ITEM_TYPE_26);
     }
 
     public void SetOhterUserInfo(Teldetec.COMMON.OTHER_USER_DETAIL_DATA userData)
@@ -277,11 +277,11 @@ public class UIHeroManagement_HeroInfo : UIForm
 
         if (Teldetec.COMMON.COMMON_Type.IsBattlePVP(_eBattleRoomType) == true)
         {
-            eType = Teldetec.COMMON.eBattleStateType.PVP;
+            eType = Teldetec.COMMON.eBattleStateType.eBattleStateType_PvPBattle;
         }
         else if (Teldetec.COMMON.COMMON_Type.IsBattleGuildPVP(_eBattleRoomType) == true)
         {
-            eType = Teldetec.COMMON.eBattleStateType.GUILD_PVP;
+            eType = Teldetec.COMMON.eBattleStateType.eBattleStateType_GuildPVPBattle;
         }
         else if (_eBattleRoomType == Teldetec.COMMON.eBattleRoomType.eBattleRoomType_RAID)
         {
