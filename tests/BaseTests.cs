@@ -252,6 +252,7 @@ public class BaseTests
         UnityEngine.Application.logMessageReceived += onLog;
         try
         {
+            TsPlatform.Operator.EnableLocalPush(true);    // the device's pushes on (the option form's night push may have turned them off)
             User.Instance.m_ExpeditionData_Now.byGroup = 2;
             User.Instance.m_ExpeditionInfo.i64ExpeditionTime = COMMON_Type.GetCorrectTimeTicks() + 3600L * 10000000L;
             LocalPushManager push = foundation.NrTSingleton<LocalPushManager>.Instance;

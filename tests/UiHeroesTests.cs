@@ -405,28 +405,43 @@ public class UiHeroesTests
 		}
 	}
 
-	// Job: the hero list and a hero's info.
+	static System.Collections.Generic.List<object> Cards(UIForm form, string grid)
+	{
+		return Control<ScrollGrid.CustomGrid>(form, grid)._dataManager._TotalDataList;
+	}
+
+	static UISoldierCard Card(UIForm form, string grid, long heroId)
+	{
+		foreach (UISoldierCard card in Control<ScrollGrid.CustomGrid>(form, grid).GetComponentsInChildren<UISoldierCard>(true))
+			if (card.HeroSerialNumber == heroId)
+				return card;
+		return null;
+	}
+
+	// Job: the hero list and a hero's info. The lobby's hero button opens hero management on the list of the user's
+	// heroes; a hero's card opens its info: name, level and the stats of its level and grade (hero_detail).
 	[Fact]
-	public void ScratchHeroList()
+	public void HeroListShowsTheHeroesAndACardOpensTheHerosInfo()
 	{
 		LoadHeroTables();
 		TableHero_Detail.Instance.LoadTXT(Root, "ndt/hero_detail");
 		ReceiveHeroes(Owned(11, 1001, 5), Owned(21, 1002, 7));
 		InLobby();
-		SolCard();
+
 		UILobby.Instance.Open_HeroManagement();
+
 		UIHeroManagement_HeroList list = UIFormManager.Instance.FindUIForm<UIHeroManagement_HeroList>("HeroManagement_HeroList");
 		Assert.True(list.Visible);
-		System.Collections.Generic.List<object> cards = Control<ScrollGrid.CustomGrid>(list, "DLG_SolList/Grid_Sol")._dataManager._TotalDataList;
-		Assert.Equal(2, cards.Count);
-		UISoldierCard archer = null;
-		foreach (UISoldierCard card in Control<ScrollGrid.CustomGrid>(list, "DLG_SolList/Grid_Sol").GetComponentsInChildren<UISoldierCard>(true))
-			if (card.HeroSerialNumber == 21) archer = card;
-		archer.SendMessage("OnClick");
+		Assert.Equal(2, Cards(list, "DLG_SolList/Grid_Sol").Count);
+
+		Card(list, "DLG_SolList/Grid_Sol", 21).SendMessage("OnClick");
+
 		UIHeroManagement_HeroInfo info = UIFormManager.Instance.FindUIForm<UIHeroManagement_HeroInfo>("HeroDetailInfo_dlg_4");
 		Assert.True(info.Visible);
-		foreach (UILabel l in info.GetComponentsInChildren<UILabel>(true)) System.Console.WriteLine("LBL " + l.name + " = " + l.text);
-		Assert.Equal("Archer", Control<UILabel>(info, "DLG_HeroInfo/Label_SolName").text);
+		Assert.EndsWith("Archer", Control<UILabel>(info, "DLG_HeroInfo/Label_SolName").text);
+		Assert.EndsWith("Lv.[e3e8ff]7", Control<UILabel>(info, "Label_Lv").text);
+		Assert.Equal("192", Control<UILabel>(info, "Label_Stat_Attack_num").text);     // 120 at level 1, 12 a level
+		Assert.Equal("1440", Control<UILabel>(info, "Label_Stat_HP_num").text);
 	}
 
 	// The lobby as the hero screens open from it: the stage, the lobby object and the 3D view's camera of its scene.
@@ -440,13 +455,9 @@ public class UiHeroesTests
 			new GameObject(UILobby.NAME, typeof(UILobby));
 		if (GameObject.Find("View UI (3D)") == null)
 			new GameObject("Camera", typeof(Camera)).transform.parent = new GameObject("View UI (3D)").transform;
+		((GameObject)Resources.Load("Mobile/UI/Controls/SolCard")).GetComponent<UISoldierCard>();    // the hero card prefab's script
 	}
 
-	// The hero card prefab with its script.
-	static void SolCard()
-	{
-		((GameObject)Resources.Load("Mobile/UI/Controls/SolCard")).GetComponent<UISoldierCard>();
-	}
 
 	// The lobby stage the hero screens open from; its scene loading (maps and models are art) is left out.
 	class LobbyStage : GameStage.StgLobby
