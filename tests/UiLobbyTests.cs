@@ -447,4 +447,67 @@ public class UiLobbyTests
             BaseNet_Game.GetInstance().Quit();
         }
     }
+
+    // Job: the shop's paid packages. A paid package's buy asks the game server to check the product; the server's
+    // go-ahead hands the product to the store's billing, which answers unpaid: nothing is granted, nothing more is sent.
+    [Fact]
+    public void PaidPackageTheServerClearsIsNotPaidAndGrantsNothing()
+    {
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            User.Instance.SetHearts(100, false);
+
+            User.Instance.Send_GS_BILLING_INVENTORY_CHECK_REQ(31, "pkg_starter_01");
+
+            ReceivedPacket got = server.WaitPacket(5000);
+            Assert.Equal((int)ePACKET_ID.GS_BILLING_INVENTORY_CHECK_REQ, got.Type);
+            GS_BILLING_INVENTORY_CHECK_REQ req = new GS_BILLING_INVENTORY_CHECK_REQ();
+            TKMarshal.DeSerialize(got.Body, 0, req);
+            Assert.Equal(31L, req.i64ItemMallIndex);
+
+            GS_BILLING_INVENTORY_CHECK_ACK ack = new GS_BILLING_INVENTORY_CHECK_ACK();
+            TKMarshal.StringChar("pkg_starter_01", ref ack.productID);
+            ServerAnswers(server, ePACKET_ID.GS_BILLING_INVENTORY_CHECK_ACK, ack);
+
+            Assert.Equal("pkg_starter_01", BillingManager.LastProductID);
+            Assert.Equal(100L, User.Instance.Hearts);
+            Assert.Null(server.WaitPacket(300));
+            BaseNet_Game.GetInstance().Quit();
+        }
+    }
+
+    // Job: the shop, priced by the server. A hearts-priced goods' buy goes to the game server; its answer sets the
+    // hearts left, counts the purchase against the goods' store limit and opens the reward view.
+    [Fact]
+    public void ServerPricedPurchaseSetsTheHeartsLeftAndCountsTheBuy()
+    {
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            User.Instance.SetSendPacket(ePACKET_ID.GS_PURCHASE_PRICE_REQ, 0f);
+            User.Instance.SetHearts(500, false);
+
+            Assert.True(User.Instance.Send_GS_PURCHASE_PRICE_REQ(12, eSTORE_SELECT_WEAPON.POINT, ePACKAGE_TYPE.SINGLE, 1));
+
+            ReceivedPacket got = server.WaitPacket(5000);
+            Assert.Equal((int)ePACKET_ID.GS_PURCHASE_PRICE_REQ, got.Type);
+            GS_PURCHASE_PRICE_REQ req = new GS_PURCHASE_PRICE_REQ();
+            TKMarshal.DeSerialize(got.Body, 0, req);
+            Assert.Equal((short)12, req.i16Index);
+
+            GS_PURCHASE_PRICE_ACK ack = new GS_PURCHASE_PRICE_ACK();
+            ack.i32Result = 0;
+            ack.i64NeedHearts = 300;
+            ack.i64AfterHearts = 200;
+            ack._StoreData.i16StoreIndex = 12;
+            ack._StoreData.byCount = 1;
+            ServerAnswers(server, ePACKET_ID.GS_PURCHASE_PRICE_ACK, ack);
+
+            Assert.Equal(200L, User.Instance.Hearts);
+            Assert.Equal((byte)1, User.Instance.GetStoreDataByStoreIndex(12).byCount);
+            Assert.True(UIFormManager.Instance.FindUIForm<UIItemReward_View>("ItemReward_View").Visible);
+            BaseNet_Game.GetInstance().Quit();
+        }
+    }
 }

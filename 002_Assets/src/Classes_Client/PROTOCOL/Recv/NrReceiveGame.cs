@@ -599,7 +599,7 @@ namespace PROTOCOL
                     // for tapjoy
                     if ( BillingManager.eBillingType == eBillingManager_Type.BillingManager_Google)
                         Tapjoy.TrackPurchase(strItemName, "KRW", (double)shopProduct.cost_aos, null);
-                    else if ( BillingManager.eBillingType == eBillingManager_Type.APPLE)
+                    else if ( BillingManager.eBillingType == eBillingManager_Type.BillingManager_IOS)
                         Tapjoy.TrackPurchase(strItemName, "USD", (double)shopProduct.cost_ios, null);
                 }
 

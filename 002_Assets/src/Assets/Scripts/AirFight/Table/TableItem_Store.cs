@@ -152,7 +152,7 @@ public class NrTableItem_Store
 	{
 		string pid = string.Empty;
 
-		if( BillingManager.eBillingType == eBillingManager_Type.Android )
+		if( BillingManager.eBillingType == eBillingManager_Type.BillingManager_Google )
 		{
 			pid = pid_aos;
 		}
@@ -170,7 +170,7 @@ public class NrTableItem_Store
 
 	public bool IsStoreCost() 
 	{
-		if(BillingManager.eBillingType == eBillingManager_Type.Android)
+		if(BillingManager.eBillingType == eBillingManager_Type.BillingManager_Google)
 		{
 			if(cost_aos > 0)
 				return true;
@@ -363,7 +363,7 @@ public class TableItem_Store : NrTSingleton<TableItem_Store>
 			if (itemValue == null)
 				continue;
 			
-			if(BillingManager.eBillingType == eBillingManager_Type.Android)
+			if(BillingManager.eBillingType == eBillingManager_Type.BillingManager_Google)
 			{
 				if(!String.IsNullOrEmpty(itemValue.pid_aos) && String.Equals(itemValue.pid_aos, Pid) == true)
 					ItemIndex = itemValue.i16Index;

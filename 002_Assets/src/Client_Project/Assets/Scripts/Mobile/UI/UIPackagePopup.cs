@@ -517,11 +517,11 @@ public class UIPackagePopup : UIForm
 		}		
 
 		string strText = string.Empty;
-		if (BillingManager.eBillingType == eBillingManager_Type.GOOGLE_INAPP)
+		if (BillingManager.eBillingType == eBillingManager_Type.BillingManager_Google)
 		{
 			strText = StringUtility.ConvertStringToMoney(storeInfo.cost_aos);
 		}
-		else if (BillingManager.eBillingType == eBillingManager_Type.APPLE_INAPP)
+		else if (BillingManager.eBillingType == eBillingManager_Type.BillingManager_IOS)
 		{
 			strText = StringUtility.ConvertStringToMoney(storeInfo.cost_ios);
 		}

@@ -176,8 +176,8 @@ public class UIIndoorStoreConfirm : UIForm
 		{
 			string strCostMoney					= string.Empty;
 			
-			if( BillingManager.eBillingType		== eBillingManager_Type.eBillingManager_Type_Android ) { strCostMoney = MelreLix.StringUtility.ConvertStringToMoney( m_Item_Store.cost_aos ); }			
-			else if( BillingManager.eBillingType== eBillingManager_Type.eBillingManager_Type_Apple ) { strCostMoney = MelreLix.StringUtility.ConvertStringToMoney( m_Item_Store.cost_ios ); }		
+			if( BillingManager.eBillingType		== eBillingManager_Type.BillingManager_Google ) { strCostMoney = MelreLix.StringUtility.ConvertStringToMoney( m_Item_Store.cost_aos ); }			
+			else if( BillingManager.eBillingType== eBillingManager_Type.BillingManager_IOS ) { strCostMoney = MelreLix.StringUtility.ConvertStringToMoney( m_Item_Store.cost_ios ); }		
 			
 			m_sPriceIcon.gameObject.SetActive( false );
 			m_lbPrice.text						= MelreLix.StringUtility.ConvertStringToStore( strCostMoney );

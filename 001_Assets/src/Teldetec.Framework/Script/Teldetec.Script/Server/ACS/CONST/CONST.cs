@@ -702,15 +702,6 @@ namespace Teldetec.COMMON
 		BillingManager_Google,
 		BillingManager_OneStore,
 		BillingManager_IOS
-		,
-		APPLE,
-		APPLE_INAPP,
-		APPLE_MARKET,
-		Android,
-		GOOGLE_INAPP,
-		GOOGLE_MARKET,
-		eBillingManager_Type_Android,
-		eBillingManager_Type_Apple,
 	}
 	public enum eBodyStyle : int
 	{

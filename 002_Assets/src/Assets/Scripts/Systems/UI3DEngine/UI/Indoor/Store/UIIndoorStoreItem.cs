@@ -194,11 +194,11 @@ public class UIIndoorStoreItem : MonoBehaviour
         else
         {
             string strMonety = string.Empty;
-            if (BillingManager.eBillingType == eBillingManager_Type.GOOGLE_MARKET)
+            if (BillingManager.eBillingType == eBillingManager_Type.BillingManager_Google)
             {
                 strMonety = StringUtility.ConvertStringToMoney(m_Item_Store.cost_aos);
             }
-            else if (BillingManager.eBillingType == eBillingManager_Type.APPLE_MARKET)
+            else if (BillingManager.eBillingType == eBillingManager_Type.BillingManager_IOS)
             {
                 strMonety = StringUtility.ConvertStringToMoney(m_Item_Store.cost_ios);
             }
