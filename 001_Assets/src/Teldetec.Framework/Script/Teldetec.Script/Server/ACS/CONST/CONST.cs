@@ -378,7 +378,6 @@ namespace Teldetec.COMMON
 		BATTLE_CONSTANT_AUTO_SKILL_MONEY_0,
 		BATTLE_CONSTANT_AUTO_SKILL_MONEY_1,
 		BATTLE_CONSTANT_AUTO_SKILL_MONEY_2,
-		BATTLE_CONSTANT_UNKNOWN,
 		BATTLE_MAX_CIRCLE,
 		BATTLE_MAX_DAMAGE_CORRECTION,
 		BATTLE_MAX_MAG_CIRCLE,
@@ -702,15 +701,6 @@ namespace Teldetec.COMMON
 		BillingManager_Google,
 		BillingManager_OneStore,
 		BillingManager_IOS
-		,
-		APPLE,
-		APPLE_INAPP,
-		APPLE_MARKET,
-		Android,
-		GOOGLE_INAPP,
-		GOOGLE_MARKET,
-		eBillingManager_Type_Android,
-		eBillingManager_Type_Apple,
 	}
 	public enum eBodyStyle : int
 	{
@@ -1249,6 +1239,7 @@ namespace Teldetec.COMMON
 		BRACELET,
 		CAP,
 		DRESS,
+		MAX,
 		ACCESSORIS_LRING,
 		ACCESSORIS_RRING,
 		AMULET,
@@ -1300,8 +1291,6 @@ namespace Teldetec.COMMON
 		SHOES,
 		SUBWEAPON,
 		TREASURE_BOX,
-		eEQUIPITEM_POSTYPE_COSTUME_CAP,
-		eEQUIPITEM_POSTYPE_COSTUME_DRESS,
 		eEQUIPITEM_POSTYPE_GLOVES_OVER_GLOVES,
 		eEQUIPITEM_POSTYPE_HEAVY_ARMOR_IRON,
 		eEQUIPITEM_POSTYPE_HELMET_CAP,
@@ -1311,7 +1300,6 @@ namespace Teldetec.COMMON
 		eEQUIPITEM_POS_NONE,
 		eEQUIP_POSTYPE_BATTLE_STATE,
 		eEquipItem_InventoryNomal,
-		MAX
 	}
 	public enum eEVENT_DETAIL_TYPE : int
 	{
@@ -1469,8 +1457,6 @@ namespace Teldetec.COMMON
 		ByLevel,
 		ByRarity,
 		DEFENCE,
-		DEFENCE_MAGIC,
-		DEFENCE_PHYSICAL,
 		Defence,
 		FIGHTING_POWER,
 		FILTER_ATTACK,
@@ -1480,8 +1466,6 @@ namespace Teldetec.COMMON
 		FILTER_MAGIC_DEFENCE,
 		FILTER_NONE,
 		FightingPower,
-		HERO_CONSTELLATION_LEVEL,
-		HERO_RARITY,
 		Health,
 		LIFE,
 		MAGIC_DEFENCE,
