@@ -274,4 +274,64 @@ public class BaseTests
             User.Instance.m_ExpeditionData_Now.byGroup = 0;
         }
     }
+
+    // ---- the friend list (CFriendManager) ----------------------------------------------------------
+
+    static cl_GS_FriendInfo Friend(long id, string name, eFRIEND_STATE state, int power)
+    {
+        cl_GS_FriendInfo friend = new cl_GS_FriendInfo();
+        friend.FriendID = id;
+        TKMarshal.StringChar(name, ref friend.Name);
+        friend.FriendState = (byte)state;
+        friend.LastConnectTime = DateTime.Now.Ticks;
+        friend.LeaderPower = power;
+        return friend;
+    }
+
+    static void FriendNotice(GameServer server, params cl_GS_FriendInfo[] friends)
+    {
+        GS_FRIEND_INFO_NFY head = new GS_FRIEND_INFO_NFY();
+        head.subPacketCnt = (short)friends.Length;
+        System.Collections.Generic.List<byte> body = new System.Collections.Generic.List<byte>(TKMarshal.Serialize(head));
+        foreach (cl_GS_FriendInfo friend in friends)
+            body.AddRange(TKMarshal.Serialize(friend));
+        server.Send((int)ePACKET_ID.GS_FRIEND_INFO_NFY, body.ToArray());
+        for (int i = 0; i < 500 && BaseNet_Game.GetInstance().Update() == 0; i++)
+            System.Threading.Thread.Sleep(5);
+    }
+
+    static string[] Names(System.Collections.Generic.List<UIFriendListItem.FriendItemInfo> list)
+    {
+        return list.ConvertAll(friend => friend.FriendName).ToArray();
+    }
+
+    // job: the friend list kept by the friend manager: the server's friend notice (its friends as sub packets),
+    // received through the receive path, puts each friend in the list of its state (friends, requests to accept),
+    // the friends sorted by power when that sort is chosen; a friend the server reports deleted leaves the list
+    [Fact]
+    public void FriendNoticeFillsTheFriendListsAndADeletedFriendLeaves()
+    {
+        User.Instance.UserInit();
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            CFriendManager friends = User.Instance.FriendManager;
+            friends.FriendSortType = eFriendSortType.SORT_POWER;
+            friends.SortDirection = false;
+
+            FriendNotice(server, Friend(71, "Ann", eFRIEND_STATE.eFRIEND_STATE_FRIEND, 100),
+                Friend(72, "Bob", eFRIEND_STATE.eFRIEND_STATE_FRIEND, 300), Friend(73, "Cid", eFRIEND_STATE.eFRIEND_STATE_REQUEST, 200));
+
+            Assert.Equal(new[] { "Bob", "Ann" }, Names(friends.GetFriendListByType(Define.eFriendListType.FRIEND_LIST_FRIEND)));
+            Assert.Equal(new[] { "Cid" }, Names(friends.GetFriendListByType(Define.eFriendListType.FRIEND_LIST_ACCEPT)));
+            Assert.Equal(2, friends.FriendCount);
+
+            FriendNotice(server, Friend(72, "Bob", eFRIEND_STATE.eFRIEND_STATE_DELETE, 300));
+
+            Assert.Equal(new[] { "Ann" }, Names(friends.GetFriendListByType(Define.eFriendListType.FRIEND_LIST_FRIEND)));
+            Assert.Equal(1, friends.FriendCount);
+            BaseNet_Game.GetInstance().Quit();
+            User.Instance.UserInit();
+        }
+    }
 }

@@ -30,7 +30,7 @@ namespace PROTOCOL
             else
             {
                 TsAudioManager.Instance.AudioContainer.RequestAudioClip("UI_COMMON", "FAIL", "COMMON", true, NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay);
-                User.Instance.FriendManager.SetRequestResult(packetData.iResult, eFRIEND_STATE.FRIEND_STATE_NOSEND, TKMarshal.NEWString(packetData.Info.Name));
+                User.Instance.FriendManager.SetRequestResult(packetData.iResult, eFRIEND_STATE.eFRIEND_STATE_NONE, TKMarshal.NEWString(packetData.Info.Name));
             }
             User.Instance.FriendManager.RemoveRecommandInfo(TKMarshal.NEWString(packetData.Info.Name));
             NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(PROTOCOL.GAME.ID.ePACKET_ID.GS_FRIEND_REQUEST_ACK, true);
@@ -45,14 +45,14 @@ namespace PROTOCOL
 
             if (packetData.iResult == (int)eRESULT.SUCC)
             {
-                User.Instance.FriendManager.ChangeState(packetData.FriendID, eFRIEND_STATE.FRIEND_STATE_OK);
+                User.Instance.FriendManager.ChangeState(packetData.FriendID, eFRIEND_STATE.eFRIEND_STATE_FRIEND);
                 User.Instance.FriendManager.UpdateNewFriendCheckTime();
             }
             else
             {
                 UIFriendListItem.FriendItemInfo sInfo = User.Instance.FriendManager.GetFriendInfo(packetData.FriendID);
                 string strFriendName = (sInfo != null) ? TKMarshal.NEWString(sInfo.FriendInfo.Name) : string.Empty;
-                User.Instance.FriendManager.SetRequestResult(packetData.iResult, eFRIEND_STATE.FRIEND_STATE_RECEIVE, strFriendName);
+                User.Instance.FriendManager.SetRequestResult(packetData.iResult, eFRIEND_STATE.eFRIEND_STATE_ACCEPT, strFriendName);
             }
             NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(PROTOCOL.GAME.ID.ePACKET_ID.GS_FRIEND_ACCEPT_ACK, true);
             return iLocalSize;
@@ -70,7 +70,7 @@ namespace PROTOCOL
             }
             else
             {
-                User.Instance.FriendManager.SetRequestResult(packetData.iResult, eFRIEND_STATE.FRIEND_STATE_NOT_FOUND);
+                User.Instance.FriendManager.SetRequestResult(packetData.iResult, eFRIEND_STATE.eFRIEND_STATE_DELETE);
             }
             NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(PROTOCOL.GAME.ID.ePACKET_ID.GS_FRIEND_DELETE_ACK, true);
             return iLocalSize;
@@ -171,7 +171,7 @@ namespace PROTOCOL
             }
             else
             {
-                User.Instance.FriendManager.SetRequestResult(packetData.iResult, eFRIEND_STATE.FRIEND_STATE_SEND_ERROR);
+                User.Instance.FriendManager.SetRequestResult(packetData.iResult, eFRIEND_STATE.eFRIEND_STATE_NONE);
                 Debug.LogError(StringBuilder.StringFormat("GS_FRIEND_RECEIVE_POINT_ACK --- {0} ---", ((eRESULT)packetData.iResult).ToString()));
             }
 
@@ -191,7 +191,7 @@ namespace PROTOCOL
                 cl_GS_FriendInfo packetSubData = (cl_GS_FriendInfo)ReceivePakcet.DeserializePacket(btBuffer, iIndex + iSize, out iLocalSize, typeof(cl_GS_FriendInfo));
                 iSize += iLocalSize;
 
-                if (packetSubData.FriendState == (int)eFRIEND_STATE.FRIEND_STATE_NOT_FOUND)
+                if (packetSubData.FriendState == (int)eFRIEND_STATE.eFRIEND_STATE_DELETE)
                 {
                     User.Instance.FriendManager.DeleteFriend(packetSubData.FriendID);
                 }
@@ -215,7 +215,7 @@ namespace PROTOCOL
             }
             else
             {
-                User.Instance.FriendManager.SetRequestResult(packetData.Result, eFRIEND_STATE.FRIEND_STATE_FIND_NONE);
+                User.Instance.FriendManager.SetRequestResult(packetData.Result, eFRIEND_STATE.eFRIEND_STATE_NONE);
             }
             NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(PROTOCOL.GAME.ID.ePACKET_ID.GS_FRIEND_FIND_ACK, true);
             return iLocalSize;

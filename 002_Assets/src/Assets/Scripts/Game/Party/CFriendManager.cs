@@ -40,7 +40,7 @@ public class CFriendManager
 		_Friend_UserInfo.Init();
 
 		_dicFriendSort.Add(eFriendSortType.SORT_NAME, _SortByName);
-		_dicFriendSort.Add(eFriendSortType.eFriendSortType_LastLoginday, _SortByLoginDate);
+		_dicFriendSort.Add(eFriendSortType.SORT_LOGIN_DATE, _SortByLoginDate);
 		_dicFriendSort.Add(eFriendSortType.SORT_POWER, _SortByPower);
 		Initialize();
 	}
@@ -646,7 +646,7 @@ public class CFriendManager
 			case eFRIEND_STATE.eFRIEND_STATE_ACCEPT:
 				type = eFriendListType.FRIEND_LIST_REQUEST;
 				break;
-			case eFRIEND_STATE.REJECT:
+			case eFRIEND_STATE.eFRIEND_STATE_DELETE:
 				return;
 		}
 
@@ -741,7 +741,7 @@ public class CFriendManager
 		}
 
 		eFRIEND_STATE state = (eFRIEND_STATE)info.FriendState;
-		if (state == eFRIEND_STATE.eFRIEND_STATE_NONE || state == eFRIEND_STATE.REJECT || state == eFRIEND_STATE.eFRIEND_STATE_ACCEPT)
+		if (state == eFRIEND_STATE.eFRIEND_STATE_NONE || state == eFRIEND_STATE.eFRIEND_STATE_DELETE || state == eFRIEND_STATE.eFRIEND_STATE_ACCEPT)
 		{
 			//	추천친구와 내가 보낸 친구요청에 대한 알림표시는 필요없음
 			return;
@@ -912,7 +912,7 @@ public class CFriendManager
 				case eFRIEND_STATE.eFRIEND_STATE_REQUEST:
 					title = NrTSingleton<TableText>.Instance.GetTextByInterface("1836");	//	notice: ["reject error"]
 					break;
-				case eFRIEND_STATE.REJECT:
+				case eFRIEND_STATE.eFRIEND_STATE_DELETE:
 					title = NrTSingleton<TableText>.Instance.GetTextByInterface("1840");	//	notice: ["delete error"]
 					break;
 			}

@@ -150,7 +150,7 @@ public class UIFriendListItem : MonoBehaviour
         {
             _SetInfo_Accept(_FriendInfo.FriendInfo);
         }
-        else if (FriendState == eFRIEND_STATE.NOT_FRIEND)
+        else if (FriendState == eFRIEND_STATE.eFRIEND_STATE_NONE)
         {
             _SetInfo_Search(_FriendInfo.FriendInfo);
         }

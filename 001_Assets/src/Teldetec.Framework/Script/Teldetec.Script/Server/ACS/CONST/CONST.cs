@@ -1503,15 +1503,6 @@ namespace Teldetec.COMMON
 		eFRIEND_STATE_ACCEPT = 2,
 		eFRIEND_STATE_REQUEST = 3,
 		eFRIEND_STATE_DELETE = 4,
-		FRIEND_STATE_ALL,
-		FRIEND_STATE_FIND_NONE,
-		FRIEND_STATE_NOSEND,
-		FRIEND_STATE_NOT_FOUND,
-		FRIEND_STATE_OK,
-		FRIEND_STATE_RECEIVE,
-		FRIEND_STATE_SEND_ERROR,
-		NOT_FRIEND,
-		REJECT,
 		eFRIEND_STATE_MAX
 	}
 	public enum eFriendSortType : int
@@ -1519,10 +1510,6 @@ namespace Teldetec.COMMON
 		SORT_NAME,
 		SORT_LOGIN_DATE,
 		SORT_POWER,
-		SortByLoginDate,
-		SortByName,
-		SortByPower,
-		eFriendSortType_LastLoginday,
 		MAX
 	}
 	public enum eGUIDE_QUEST_STATE : int

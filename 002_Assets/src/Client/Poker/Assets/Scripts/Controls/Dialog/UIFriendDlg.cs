@@ -365,9 +365,9 @@ public class UIFriendDlg : CMovePanel
 		_btnFilterOption.gameObject.SetActive(true);
 		_trFilterOption.gameObject.SetActive(false);
 
-		form.BindControl<UIToggle>(ref _tabFilterOption[(int)Teldetec.COMMON.eFriendSortType.SortByName], "Btn_Name");
-		form.BindControl<UIToggle>(ref _tabFilterOption[(int)Teldetec.COMMON.eFriendSortType.SortByLoginDate], "Btn_Day");
-		form.BindControl<UIToggle>(ref _tabFilterOption[(int)Teldetec.COMMON.eFriendSortType.SortByPower], "Btn_FightingPower");
+		form.BindControl<UIToggle>(ref _tabFilterOption[(int)Teldetec.COMMON.eFriendSortType.SORT_NAME], "Btn_Name");
+		form.BindControl<UIToggle>(ref _tabFilterOption[(int)Teldetec.COMMON.eFriendSortType.SORT_LOGIN_DATE], "Btn_Day");
+		form.BindControl<UIToggle>(ref _tabFilterOption[(int)Teldetec.COMMON.eFriendSortType.SORT_POWER], "Btn_FightingPower");
 
 		_tabFilterOption[(int)User.Instance.FriendManager.FriendSortType].value = true;
 
@@ -397,11 +397,11 @@ public class UIFriendDlg : CMovePanel
 
 		form.BindEvent(_btnFilterOption, new EventDelegate.Callback(_BtnClick_FilterOption));
 		form.BindEvent(_btnFilterOption_Close, new EventDelegate.Callback(_BtnClick_FilterClose));
-		form.BindEvent(_tabFilterOption[(int)Teldetec.COMMON.eFriendSortType.SortByName], 
+		form.BindEvent(_tabFilterOption[(int)Teldetec.COMMON.eFriendSortType.SORT_NAME], 
 			new EventDelegate.Callback(_Tab_FriendSortByName));
-		form.BindEvent(_tabFilterOption[(int)Teldetec.COMMON.eFriendSortType.SortByLoginDate], 
+		form.BindEvent(_tabFilterOption[(int)Teldetec.COMMON.eFriendSortType.SORT_LOGIN_DATE], 
 			new EventDelegate.Callback(_Tab_FriendSortByLoginDate));
-		form.BindEvent(_tabFilterOption[(int)Teldetec.COMMON.eFriendSortType.SortByPower], 
+		form.BindEvent(_tabFilterOption[(int)Teldetec.COMMON.eFriendSortType.SORT_POWER], 
 			new EventDelegate.Callback(_Tab_FriendSortByPower));
 		form.BindEvent(_btnSortDirection, new EventDelegate.Callback(_BtnClick_SortDirection));
 	}
@@ -488,7 +488,7 @@ public class UIFriendDlg : CMovePanel
 		if (type == Define.eFriendListType.FRIEND_LIST_FIND &&
 			_listFriend[(int)type].Count == 0)
 		{
-			if (User.Instance.FriendManager.GetFriendCount(Teldetec.COMMON.eFRIEND_STATE.FRIEND_STATE_ALL) == 0)
+			if (User.Instance.FriendManager.GetFriendCount(Teldetec.COMMON.eFRIEND_STATE.eFRIEND_STATE_NONE) == 0)
 				_BtnClick_FriendRecommand();
 			else
 			{
@@ -817,13 +817,13 @@ public class UIFriendDlg : CMovePanel
 	void _Tab_FriendSortByName()
 	{
 		if (User.Instance.FriendManager.FriendSortType == 
-			Teldetec.COMMON.eFriendSortType.SortByName)
+			Teldetec.COMMON.eFriendSortType.SORT_NAME)
 			return;
-		if (_tabFilterOption[(int)Teldetec.COMMON.eFriendSortType.SortByName].value == false)
+		if (_tabFilterOption[(int)Teldetec.COMMON.eFriendSortType.SORT_NAME].value == false)
 			return;
 
 		User.Instance.FriendManager.FriendSortType = 
-			Teldetec.COMMON.eFriendSortType.SortByName;
+			Teldetec.COMMON.eFriendSortType.SORT_NAME;
 
 		_IsUpdateList[(int)_NowListType] = true;
 
@@ -837,13 +837,13 @@ public class UIFriendDlg : CMovePanel
 	void _Tab_FriendSortByLoginDate()
 	{
 		if (User.Instance.FriendManager.FriendSortType == 
-			Teldetec.COMMON.eFriendSortType.SortByLoginDate)
+			Teldetec.COMMON.eFriendSortType.SORT_LOGIN_DATE)
 			return;
-		if (_tabFilterOption[(int)Teldetec.COMMON.eFriendSortType.SortByLoginDate].value == false)
+		if (_tabFilterOption[(int)Teldetec.COMMON.eFriendSortType.SORT_LOGIN_DATE].value == false)
 			return;
 
 		User.Instance.FriendManager.FriendSortType = 
-			Teldetec.COMMON.eFriendSortType.SortByLoginDate;
+			Teldetec.COMMON.eFriendSortType.SORT_LOGIN_DATE;
 
 		_IsUpdateList[(int)_NowListType] = true;
 
@@ -857,13 +857,13 @@ public class UIFriendDlg : CMovePanel
 	void _Tab_FriendSortByPower()
 	{
 		if (User.Instance.FriendManager.FriendSortType == 
-			Teldetec.COMMON.eFriendSortType.SortByPower)
+			Teldetec.COMMON.eFriendSortType.SORT_POWER)
 			return;
-		if (_tabFilterOption[(int)Teldetec.COMMON.eFriendSortType.SortByPower].value == false)
+		if (_tabFilterOption[(int)Teldetec.COMMON.eFriendSortType.SORT_POWER].value == false)
 			return;
 
 		User.Instance.FriendManager.FriendSortType = 
-			Teldetec.COMMON.eFriendSortType.SortByPower;
+			Teldetec.COMMON.eFriendSortType.SORT_POWER;
 
 		_IsUpdateList[(int)_NowListType] = true;
 
