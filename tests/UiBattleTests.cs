@@ -197,4 +197,141 @@ public class UiBattleTests
             BaseNet_Game.GetInstance().Quit();
         }
     }
+
+    // The challenge screen as its art has it: each content button holds a lock sprite (shown while the content is locked).
+    static void LayChallengeArt()
+    {
+        GameObject art = Resources.Load(UIFormManager.FORM_PATH + "Lobby_Challenge") as GameObject;
+        foreach (string button in new string[] { "Btn_Expedition", "Btn_HeroDuel", "Btn_TeamPVP", "Btn_Maze", "Btn_WeeklyRAID", "Btn_WorldRAID", "Btn_DepravityTemple", "Btn_Barracks" })
+            art.transform.Find(button + "/Sprite_Locked");
+    }
+
+    static ReceivedPacket Request(GameServer server, ePACKET_ID id)
+    {
+        ReceivedPacket got;
+        while ((got = server.WaitPacket(2000)) != null && got.Type != (int)id)
+        {
+        }
+        return got;
+    }
+
+    // Job: raids and the world boss - the server opens a world boss; the world select's normal button opens the raid
+    // entry on it, making a raid party asks the server for it, and the answer opens the party's matching room as its maker.
+    [Fact]
+    public void WorldBossSelectMakesARaidPartyAndOpensItsMatchingRoom()
+    {
+        TableBattle_Map_Info.Instance.LoadTXT(Root, "ndt/map/battle_map_info");
+        TableBattleInfo.Instance.LoadTXT(Root, "ndt/battle/battle_info");
+        foundation.NrTSingleton<TableCommon_Constant>.Instance.Initialize();
+        User.Instance.SetActionPower(eACTIONPOWER_TYPE.RAID, 3);
+        cl_BATTLESTATE_HERO team = new cl_BATTLESTATE_HERO();
+        team.BattlestateType = (int)eBattleStateType.eBattleStateType_RaidBattle;
+        team.i64HeroID[0] = 11;
+        team.i64HeroID[1] = 12;
+        User.Instance.HerosInvetory.SET_BATTLESTATE_HERO(team);
+        LayChallengeArt();
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            GS_RAIDWORLDMAPOPEN_NFY open = new GS_RAIDWORLDMAPOPEN_NFY();
+            open.MapID = 301;
+            open.RaidOpenState = 1;
+            Answer(server, ePACKET_ID.GS_RAIDWORLDMAPOPEN_NFY, open);
+            UIRaid_WorldSelect select = UIFormManager.Instance.OpenUIForm<UIRaid_WorldSelect>("WorldRaid_Select");
+
+            Control<UIButton>(select, "Normal_Select").OnClick();
+
+            UIEnterBattle_Raid enter = UIFormManager.Instance.FindUIForm<UIEnterBattle_Raid>("PVP_RAID_ENTERBATTLE");
+            Assert.True(enter.Visible);
+            Assert.False(select.Visible);
+            Assert.True(enter.IsWorldRaid());
+            UIForm.FindControl(UIForm.FindControl(enter.transform, "UserInfo"), "Btn_MakeRaid").GetComponent<UIButton>().OnClick();
+            ReceivedPacket got = Request(server, ePACKET_ID.GS_RAID_PARTY_CREATE_REQ);
+            GS_RAID_PARTY_CREATE_REQ req = new GS_RAID_PARTY_CREATE_REQ();
+            TKMarshal.DeSerialize(got.Body, 0, req);
+            Assert.Equal(301, req.BattleMapID);
+            Assert.Equal(1, req.DifficultyLevel);
+
+            GS_RAID_PARTY_CREATE_ACK ack = new GS_RAID_PARTY_CREATE_ACK();
+            ack.result = (int)eRESULT.R_OK;
+            ack.Unique = 5001;
+            ack.BattleMapID = 301;
+            ack.FloorID = 1;
+            ack.DifficultyLevel = 1;
+            Answer(server, ePACKET_ID.GS_RAID_PARTY_CREATE_ACK, ack);
+
+            UIRaid_Matching matching = UIFormManager.Instance.FindUIForm<UIRaid_Matching>("Battle_Raid_Matching");
+            Assert.True(matching.Visible);
+            Assert.Equal("[bfd5ff]Ogre Lair - Lv. 1 ", Control<UILabel>(matching, "Label_Name").text);
+            Assert.True(Control<UIButton>(matching, "Btn_Start").gameObject.activeSelf);
+            Assert.False(Control<UIButton>(matching, "Btn_Cancel").gameObject.activeSelf);
+            BaseNet_Game.GetInstance().Quit();
+        }
+    }
+
+    // The lobby scene's 3D view under the UI, with its camera, as the lobby stage's scene holds it; the view manager
+    // finds it when first made (made again here when an earlier run made it before the scene was there).
+    static void LoadLobbyView()
+    {
+        if (GameObject.Find("View UI (3D)") == null)
+            new GameObject("Camera", typeof(Camera)).transform.parent = new GameObject("View UI (3D)").transform;
+        if (ViewUIManager.Instance.ViewCamera == null)
+            typeof(foundation.NrTSingleton<ViewUIManager>).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+    }
+
+    static void SetTeam(eBattleStateType type)
+    {
+        cl_BATTLESTATE_HERO team = new cl_BATTLESTATE_HERO();
+        team.BattlestateType = (int)type;
+        team.i64HeroID[0] = 11;
+        team.i64HeroID[1] = 12;
+        User.Instance.HerosInvetory.SET_BATTLESTATE_HERO(team);
+    }
+
+    // Job: choosing and entering a stage - the stage select opens the chosen stage's entry form; its start button asks
+    // the server for a new battle room on that stage, and the server's room moves the game to the battle stage.
+    [Fact]
+    public void StageSelectEntersTheChosenStageAndTheRoomMovesToTheBattleStage()
+    {
+        TableBattle_Map_Info.Instance.LoadTXT(Root, "ndt/map/battle_map_info");
+        TableBattleInfo.Instance.LoadTXT(Root, "ndt/battle/battle_info");
+        foundation.NrTSingleton<TableCommon_Constant>.Instance.Initialize();
+        LoadLobbyView();
+        User.Instance.SetActionPower(eACTIONPOWER_TYPE.SCENARIO, 20);
+        SetTeam(eBattleStateType.eBattleStateType_SingleBattle);
+        new InHouse.Framework.StageSystem();
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            UIBattleStageSelect select = UIFormManager.Instance.OpenUIForm<UIBattleStageSelect>("Lobby_Bat_StageSelect");
+
+            select.BtnClick_EnterStage(2);      // battle_info 2: Green Field, floor 2
+
+            UIEnterBattle_Scenario enter = UIFormManager.Instance.FindUIForm<UIEnterBattle_Scenario>("Battle_Enter_Select2");
+            Assert.True(enter.Visible);
+            Assert.Equal("x 5", UIForm.FindControl(Control<UIButton>(enter, "Btn_Single_Enter").transform, "Label_Num").GetComponent<UILabel>().text);
+            Control<UIButton>(enter, "Btn_Single_Enter").OnClick();
+            ReceivedPacket got = Request(server, ePACKET_ID.GS_ROOM_SCENARIO_CREATE_REQ);
+            GS_BATTLE_ROOM_CREATE_REQ req = new GS_BATTLE_ROOM_CREATE_REQ();
+            TKMarshal.DeSerialize(got.Body, 0, req);
+            Assert.Equal(new int[] { 1, 1, 2, 1 }, new int[] { req.ScenarioID, req.BattleMapID, req.FloorUnique, req.DifficultyLevel });
+            Assert.False(Control<UIButton>(enter, "Btn_Single_Enter").isEnabled);
+            Assert.Equal(-1, InHouse.Framework.StageSystem.GetNextStageID());
+
+            GS_BATTLE_ROOM_CREATE_ACK ack = new GS_BATTLE_ROOM_CREATE_ACK();
+            ack.i32result = (int)eRESULT.R_OK;
+            ack.i64Battleunique = 9001;
+            ack.ScenarioID = 1;
+            ack.BattleMapID = 1;
+            ack.FloorUnique = 2;
+            ack.DifficultyLevel = 1;
+            Answer(server, ePACKET_ID.GS_BATTLE_ROOM_CREATE_ACK, ack);
+
+            Assert.Equal(9001, User.Instance.BattleRoomUnique);
+            Assert.Equal(2, SpawnManager.Instance.CurrentFloorUnique);
+            Assert.Equal(new GameStage.StgBattle().GetStageID(), InHouse.Framework.StageSystem.GetNextStageID());
+            BaseNet_Game.GetInstance().Quit();
+        }
+        new InHouse.Framework.StageSystem();
+    }
 }

@@ -2,8 +2,9 @@ using foundation;
 
 /// <summary>
 /// The scenario stage select form ("Lobby_Bat_StageSelect"): the stages of an episode by floor and difficulty.
-/// Entering a stage (BtnClick_EnterStage with the battle table index) keeps the choice that the entry
-/// form "Battle_Enter_Select2" and the scenario event check read; it is opened from the lobby map (eLobby) or from a battle result (eBattle).
+/// Entering a stage (BtnClick_EnterStage with the battle table index) keeps the choice that the scenario event
+/// check reads and opens the entry form "Battle_Enter_Select2" on that stage, which asks the server for a new
+/// battle room; it is opened from the lobby map (eLobby) or from a battle result (eBattle).
 /// </summary>
 public class UIBattleStageSelect : UIForm
 {
@@ -41,7 +42,7 @@ public class UIBattleStageSelect : UIForm
 		BindEvent(_btnClose, BtnClick_Close);
 	}
 
-	/// <summary>Chooses the stage of the battle table row i16Index.</summary>
+	/// <summary>Chooses the stage of the battle table row i16Index and opens its entry form.</summary>
 	public void BtnClick_EnterStage(short i16Index)
 	{
 		NrTableBattleInfo battleInfo = NrTSingleton<TableBattleInfo>.Instance.GetBattleInfoByIndex(i16Index);
@@ -52,6 +53,10 @@ public class UIBattleStageSelect : UIForm
 		_i32EpisodeNum = battleInfo.MapID;
 		_i32SelectFloor = battleInfo.FloorID;
 		_i16CurrDifficultLevel = battleInfo.Difficulty_level;
+
+		UIEnterBattle_Scenario enterForm = UIFormManager.Instance.OpenUIForm<UIEnterBattle_Scenario>("Battle_Enter_Select2", TsLoadRequest.LoadType.None, "UI Root (2D)");
+		if (enterForm != null)
+			enterForm.SetScenarioInfo(UIBattleTeamEdit.eEnterPath.eUIBattleStage, _i32ScenarioNum, _i32EpisodeNum, _i32SelectFloor, _i16CurrDifficultLevel);
 	}
 
 	/// <summary>A shortcut (guide quest, achievement) opens the form on the episode, floor and difficulty of a battle table row.</summary>

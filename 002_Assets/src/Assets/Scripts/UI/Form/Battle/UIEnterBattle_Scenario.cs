@@ -217,7 +217,7 @@ public class UIEnterBattle_Scenario : UIForm
 		UIBattle_Repeat_Info info = UIFormManager.Instance.FindUIForm<UIBattle_Repeat_Info>( "Battle_Repeat_Info" );
 		if ( info != null )
 		{
-			info.ResetRepeatCount( eACTIONPOWER_TYPE.ACTIONPOWER_TYPE_SCENARIO_WILL );
+			info.ResetRepeatCount( eACTIONPOWER_TYPE.SCENARIO );
 		}
 
 		if ( _objFreePass == null )
@@ -852,7 +852,7 @@ public class UIEnterBattle_Scenario : UIForm
 		}
 
 		// 이용할 의지(기력)이 부족하면 시작할 수 없다.
-		if ( User.Instance.GetActionPower( eACTIONPOWER_TYPE.ACTIONPOWER_TYPE_SCENARIO_WILL ) < m_BattleInfo.i32NeedWill )
+		if ( User.Instance.GetActionPower( eACTIONPOWER_TYPE.SCENARIO ) < m_BattleInfo.i32NeedWill )
 		{
 			UIFormManager.Instance.OpenNotify( NrTSingleton<TableText>.Instance.GetTextByNotify( /*의지가 부족합니다.*/"275" ), 2.5f, 0 );
 			TsAudioManager.Container.RequestAudioClip("UI_COMMON", "FAIL", "COMMON", NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay);
@@ -1060,7 +1060,7 @@ public class UIEnterBattle_Scenario : UIForm
 			UIBattle_Repeat_Info repeatInfo = UIFormManager.Instance.FindUIForm<UIBattle_Repeat_Info>( "Battle_Repeat_Info" );
 			if ( repeatInfo != null )
 			{
-				repeatInfo.ResetRepeatCount( eACTIONPOWER_TYPE.ACTIONPOWER_TYPE_SCENARIO_WILL );
+				repeatInfo.ResetRepeatCount( eACTIONPOWER_TYPE.SCENARIO );
 			}
 		}
 
@@ -1111,7 +1111,7 @@ public class UIEnterBattle_Scenario : UIForm
 			StageSystem.ReloadStage();
 			if ( stage_Id == 9 && this.gameObject.activeInHierarchy == false )
 			{
-				User.Instance.IsReLoadBattleStage( eACTIONPOWER_TYPE.ACTIONPOWER_TYPE_SCENARIO_WILL );
+				User.Instance.IsReLoadBattleStage( eACTIONPOWER_TYPE.SCENARIO );
 			}
 		}
 	}
@@ -1804,7 +1804,7 @@ public class UIEnterBattle_Scenario : UIForm
 	#region hasEnoughActionPower
 	private bool hasActionPower()
 	{
-		int will = User.Instance.GetActionPower( eACTIONPOWER_TYPE.ACTIONPOWER_TYPE_SCENARIO_WILL );
+		int will = User.Instance.GetActionPower( eACTIONPOWER_TYPE.SCENARIO );
 		if ( will < m_BattleInfo.i32NeedWill )
 			return true;
 		return false;
