@@ -334,4 +334,99 @@ public class BaseTests
             User.Instance.UserInit();
         }
     }
+
+    // ---- the guide quests (CGuideQuestManager) -------------------------------------------------------
+
+    static void GuideQuestNotice(GameServer server, eQUEST_TYPE type, int number, bool complete)
+    {
+        GS_GUIDE_QUEST_INFO_NFY nfy = new GS_GUIDE_QUEST_INFO_NFY();
+        nfy.QuestType = (short)type;
+        nfy.i32Result = 0;
+        nfy.info.QuestNumber = number;
+        nfy.info.IsComplete = complete;
+        nfy.info.TermValue = 3;
+        server.Send((int)ePACKET_ID.GS_GUIDE_QUEST_INFO_NFY, TKMarshal.Serialize(nfy));
+        for (int i = 0; i < 500 && BaseNet_Game.GetInstance().Update() == 0; i++)
+            System.Threading.Thread.Sleep(5);
+    }
+
+    // job: the quest list kept by the guide quest manager: the server's guide quest notices, received through the
+    // receive path, set the guide quest and the guild's guide quest; the guide quest done, its reward is asked
+    // from the game server with its number
+    [Fact]
+    public void GuideQuestNoticesSetTheQuestsAndTheDoneQuestsRewardIsAsked()
+    {
+        User.Instance.UserInit();
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            CGuideQuestManager quests = User.Instance.GuideQuestManager;
+
+            GuideQuestNotice(server, eQUEST_TYPE.QUEST_GUIDE_GUILD, 40, false);
+            GuideQuestNotice(server, eQUEST_TYPE.QUEST_GUIDE, 12, true);
+
+            Assert.Equal(12, quests.GuideQuest.QuestNumber);
+            Assert.Equal(3L, quests.GuideQuest.TermValue);
+            Assert.Equal(40, quests.GuildQuest.QuestNumber);
+            Assert.True(quests.IsCompleteGuideQuest());
+            Assert.False(quests.Send_CompleteGuideQuest(eQUEST_TYPE.QUEST_GUIDE_GUILD));
+            Assert.True(quests.Send_CompleteGuideQuest(eQUEST_TYPE.QUEST_GUIDE));
+
+            ReceivedPacket got = server.WaitPacket(5000);
+            Assert.Equal((int)ePACKET_ID.GS_GUIDE_QUEST_REWARD_REQ, got.Type);
+            GS_GUIDE_QUEST_REWARD_REQ req = new GS_GUIDE_QUEST_REWARD_REQ();
+            TKMarshal.DeSerialize(got.Body, 0, req);
+            Assert.Equal(12, req.QuestNumber);
+            Assert.Equal((short)eQUEST_TYPE.QUEST_GUIDE, req.QuestType);
+            foundation.NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(ePACKET_ID.GS_GUIDE_QUEST_REWARD_REQ, true);
+            BaseNet_Game.GetInstance().Quit();
+            User.Instance.UserInit();
+        }
+    }
+
+    // ---- the hero inventory (CHerosInventory) ------------------------------------------------------
+
+    static clHeroInfo Hero(long id, short level, int power)
+    {
+        clHeroInfo hero = new clHeroInfo();
+        hero.i64HeroID = id;
+        hero.Kind = 1;
+        hero.i16Level = level;
+        hero.iGrade = 1;
+        hero.i32FightPower = power;
+        return hero;
+    }
+
+    // job: the hero inventory: the server's heroes notice (its heroes as sub packets), received through the
+    // receive path, fills the hero inventory; its hero list holds the heroes but the leader (the first), weakest
+    // first, and the list sorted by fight power from the strongest
+    [Fact]
+    public void HeroesNoticeFillsTheHeroListAndItSortsByFightPower()
+    {
+        User.Instance.UserInit();
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            GS_USER_HEROS_INFO_NFY head = new GS_USER_HEROS_INFO_NFY();
+            head.subPacketCnt = 4;
+            head.subMaxCnt = 4;
+            System.Collections.Generic.List<byte> body = new System.Collections.Generic.List<byte>(TKMarshal.Serialize(head));
+            foreach (clHeroInfo hero in new[] { Hero(900, 30, 9000), Hero(901, 5, 700), Hero(902, 9, 200), Hero(903, 7, 450) })
+                body.AddRange(TKMarshal.Serialize(hero));
+            server.Send((int)ePACKET_ID.GS_USER_HEROS_INFO_NFY, body.ToArray());
+            for (int i = 0; i < 500 && BaseNet_Game.GetInstance().Update() == 0; i++)
+                System.Threading.Thread.Sleep(5);
+
+            CHerosInventory heroes = User.Instance.HerosInvetory;
+            Assert.Equal(4, heroes.GetHeroCount());
+            Assert.Equal((short)9, heroes.GetHeroInfoByID(902).GetLevel());
+            System.Collections.Generic.List<clHeroInfo> list = heroes.GetListHeros();
+            Assert.Equal(new long[] { 902, 903, 901 }, list.ConvertAll(hero => hero.i64HeroID).ToArray());
+
+            heroes.GetSortHeroInfo(eHERO_SORT.FIGHTPOWER_DESC, list);
+            Assert.Equal(new long[] { 901, 903, 902 }, list.ConvertAll(hero => hero.i64HeroID).ToArray());
+            BaseNet_Game.GetInstance().Quit();
+            User.Instance.UserInit();
+        }
+    }
 }

@@ -1739,12 +1739,12 @@ public class CHerosInventory
 
         switch (eHeroSort)
         {
-            case eHERO_SORT.eToLevelDSC: ListHeroInfo.Sort(Sort_Level_DESC); break;
-            case eHERO_SORT.eToLevelASC: ListHeroInfo.Sort(Sort_Level_ASC); break;
-            case eHERO_SORT.eToGradeDSC: ListHeroInfo.Sort(Sort_Grade_DESC); break;
-            case eHERO_SORT.eToGradeASC: ListHeroInfo.Sort(Sort_Grade_ASC); break;
-            case eHERO_SORT.eToFightingPowerDSC: ListHeroInfo.Sort(Sort_FightPower_DESC); break;
-            case eHERO_SORT.eToFightingPowerASC: ListHeroInfo.Sort(Sort_FightPower_ASC); break;
+            case eHERO_SORT.LEVEL_DESC: ListHeroInfo.Sort(Sort_Level_DESC); break;
+            case eHERO_SORT.LEVEL_ASC: ListHeroInfo.Sort(Sort_Level_ASC); break;
+            case eHERO_SORT.GRADE_DESC: ListHeroInfo.Sort(Sort_Grade_DESC); break;
+            case eHERO_SORT.GRADE_ASC: ListHeroInfo.Sort(Sort_Grade_ASC); break;
+            case eHERO_SORT.FIGHTPOWER_DESC: ListHeroInfo.Sort(Sort_FightPower_DESC); break;
+            case eHERO_SORT.FIGHTPOWER_ASC: ListHeroInfo.Sort(Sort_FightPower_ASC); break;
         }
     }
 

@@ -406,13 +406,6 @@ namespace Teldetec.COMMON
 		GRADE_ASC,
 		FIGHTPOWER_DESC,
 		FIGHTPOWER_ASC,
-		LEVEL,
-		eToFightingPowerASC,
-		eToFightingPowerDSC,
-		eToGradeASC,
-		eToGradeDSC,
-		eToLevelASC,
-		eToLevelDSC,
 		MAX
 	}
     public enum eITEMSUBDATA_TYPE
@@ -1287,13 +1280,6 @@ namespace Teldetec.COMMON
         QUEST_GUIDE,
         QUEST_ACHIEVEMENT,
         QUEST_GUIDE_GUILD,
-        GUIDEQUEST,
-        GUILD,
-        HERO_COLLECT,
-        MAIN,
-        QUEST_TYPE_GUILD,
-        QUEST_TYPE_MANAGEMENT,
-        SUBGUIDEQUEST,
         MAX
     }
 	public enum eRANKREWARD_CHECK

@@ -130,7 +130,7 @@ public class UILobby_Camp_AddHero : UIForm
         base.Open();
         m_plSort.value = m_plSort.items[0];
         m_eHeroSort = eHERO_SORT.MAX;
-        SetSort(eHERO_SORT.LEVEL);
+        SetSort(eHERO_SORT.LEVEL_DESC);
 
         Initialize();
     }

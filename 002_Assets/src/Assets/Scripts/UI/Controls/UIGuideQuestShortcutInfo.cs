@@ -58,7 +58,7 @@ public class UIGuideQuestShortcutInfo : MonoBehaviour
 		{
             if (_ShortcutInfo != null)
                 return _ShortcutInfo.QuestType;
-            return eQUEST_TYPE.HERO_COLLECT;
+            return eQUEST_TYPE.NONE;
 		}
 	}
 
