@@ -487,6 +487,7 @@ public class UiLobbyTests
             Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
             User.Instance.SetSendPacket(ePACKET_ID.GS_PURCHASE_PRICE_REQ, 0f);
             User.Instance.SetHearts(500, false);
+            UIFormManager.Instance.CloseUIForm<UIItemReward_View>("ItemReward_View");
 
             Assert.True(User.Instance.Send_GS_PURCHASE_PRICE_REQ(12, eSTORE_SELECT_WEAPON.POINT, ePACKAGE_TYPE.SINGLE, 1));
 
@@ -506,6 +507,52 @@ public class UiLobbyTests
 
             Assert.Equal(200L, User.Instance.Hearts);
             Assert.Equal((byte)1, User.Instance.GetStoreDataByStoreIndex(12).byCount);
+            Assert.True(UIFormManager.Instance.FindUIForm<UIItemReward_View>("ItemReward_View").Visible);
+            BaseNet_Game.GetInstance().Quit();
+        }
+    }
+
+    // Job: guides (guide quests). The server's notice of a finished guide quest marks it finished (a guild guide quest
+    // stays apart); the guide quest form's reward button asks the game server for that quest's reward, and the
+    // server's answer shows the reward.
+    [Fact]
+    public void FinishedGuideQuestsRewardButtonAsksTheServerAndTheAnswerShowsTheReward()
+    {
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            User.Instance.GuideQuestManager.InitGuideQuest();
+            UIFormManager.Instance.CloseUIForm<UIItemReward_View>("ItemReward_View");
+            GS_GUIDE_QUEST_INFO_NFY nfy = new GS_GUIDE_QUEST_INFO_NFY();
+            nfy.i32Result = 0;
+            nfy.QuestType = (short)eQUEST_TYPE.QUEST_GUIDE;
+            nfy.info.QuestNumber = 3;
+            nfy.info.IsComplete = true;
+            ServerAnswers(server, ePACKET_ID.GS_GUIDE_QUEST_INFO_NFY, nfy);
+            nfy.QuestType = (short)eQUEST_TYPE.QUEST_GUIDE_GUILD;
+            nfy.info.QuestNumber = 7;
+            nfy.info.IsComplete = false;
+            ServerAnswers(server, ePACKET_ID.GS_GUIDE_QUEST_INFO_NFY, nfy);
+
+            Assert.Equal(3, User.Instance.GuideQuestManager.GuideQuest.QuestNumber);
+            Assert.True(User.Instance.GuideQuestManager.GuideQuest.IsComplete);
+            Assert.Equal(7, User.Instance.GuideQuestManager.GuildQuest.QuestNumber);
+
+            UIGuideQuestShortcut guide = UIFormManager.Instance.OpenUIForm<UIGuideQuestShortcut>("QuestGuideShortcut_List2", TsLoadRequest.LoadType.None, "UI Root (2D)");
+            Control<UIButton>(guide, "QuestGuide_Right/Quest_Ing/Btn_Reward").OnClick();
+
+            ReceivedPacket got = server.WaitPacket(5000);
+            Assert.Equal((int)ePACKET_ID.GS_GUIDE_QUEST_REWARD_REQ, got.Type);
+            GS_GUIDE_QUEST_REWARD_REQ req = new GS_GUIDE_QUEST_REWARD_REQ();
+            TKMarshal.DeSerialize(got.Body, 0, req);
+            Assert.Equal(3, req.QuestNumber);
+            Assert.Equal((short)eQUEST_TYPE.QUEST_GUIDE, req.QuestType);
+
+            GS_GUIDE_QUEST_REWARD_ACK ack = new GS_GUIDE_QUEST_REWARD_ACK();
+            ack.i32Result = 0;
+            ack.QuestType = (short)eQUEST_TYPE.QUEST_GUIDE;
+            ServerAnswers(server, ePACKET_ID.GS_GUIDE_QUEST_REWARD_ACK, ack);
+
             Assert.True(UIFormManager.Instance.FindUIForm<UIItemReward_View>("ItemReward_View").Visible);
             BaseNet_Game.GetInstance().Quit();
         }

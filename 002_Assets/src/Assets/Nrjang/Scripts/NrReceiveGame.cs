@@ -191,11 +191,11 @@ namespace PROTOCOL
                 NrTableGuide_Quest _tableGuide_quest = null;
                 ITEM_INFO _classItem_info = null;
 
-                if (_info.QuestType == (int)eQUEST_TYPE.MAIN)
+                if (_info.QuestType == (int)eQUEST_TYPE.QUEST_GUIDE)
                 {
                     _tableGuide_quest = TableGuide_Quest.Instance.Get(_quest.QuestNumber);
                 }
-                else if (_info.QuestType == (int)eQUEST_TYPE.GUILD)
+                else if (_info.QuestType == (int)eQUEST_TYPE.QUEST_GUIDE_GUILD)
                 {
                     _tableGuide_quest = TableGuide_Guild_Quest.Instance.Get(_quest.QuestNumber);
                 }

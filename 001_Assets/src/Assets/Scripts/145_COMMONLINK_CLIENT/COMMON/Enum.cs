@@ -1300,13 +1300,7 @@ namespace Teldetec.COMMON
         QUEST_GUIDE,
         QUEST_ACHIEVEMENT,
         QUEST_GUIDE_GUILD,
-        GUIDEQUEST,
-        GUILD,
         HERO_COLLECT,
-        MAIN,
-        QUEST_TYPE_GUILD,
-        QUEST_TYPE_MANAGEMENT,
-        SUBGUIDEQUEST,
         MAX
     }
 	public enum eRANKREWARD_CHECK

@@ -422,12 +422,12 @@ public partial class User : MonoBehaviour
         AchievementManager.ShowCompleteNotify( );
 
         // 가이드퀘스트 보상
-        bSueccess = GuideQuestManager.Process_RewardGuideQuest( eQUEST_TYPE.SUBGUIDEQUEST );
+        bSueccess = GuideQuestManager.Process_RewardGuideQuest( eQUEST_TYPE.QUEST_GUIDE_GUILD );
 
         // 메인가이드퀘스트 보상
         if( bSueccess == false )
         {
-            bSueccess = GuideQuestManager.Process_RewardGuideQuest( eQUEST_TYPE.GUIDEQUEST );
+            bSueccess = GuideQuestManager.Process_RewardGuideQuest( eQUEST_TYPE.QUEST_GUIDE );
         }
         return bSueccess;
     }

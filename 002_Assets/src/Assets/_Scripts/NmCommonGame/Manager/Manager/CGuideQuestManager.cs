@@ -64,7 +64,7 @@ public class CGuideQuestManager
             NrTableGuide_Quest data = null;
             UIGuideQuestShortcut.eGuideQuestType temp = UIGuideQuestShortcut.eGuideQuestType.Normal;
 
-            if(type == eQUEST_TYPE.QUEST_TYPE_GUILD)
+            if(type == eQUEST_TYPE.QUEST_GUIDE_GUILD)
             {
                 data = NrTSingleton<TableGuide_Guild_Quest>.Instance.Get(GuildQuest.QuestNumber);
                 temp = UIGuideQuestShortcut.eGuideQuestType.Guild;
@@ -95,7 +95,7 @@ public class CGuideQuestManager
 
     public void Process_CompleteGuideQuest(eQUEST_TYPE type)
     {
-        if(type == eQUEST_TYPE.QUEST_TYPE_GUILD)    _IsShow_Finish = _GuildQuestData.IsComplete;
+        if(type == eQUEST_TYPE.QUEST_GUIDE_GUILD)    _IsShow_Finish = _GuildQuestData.IsComplete;
         else                                        _IsShow_Finish = _GuideQuestData.IsComplete;
     }
 
@@ -145,7 +145,7 @@ public class CGuideQuestManager
     {
         GUIDE_QUEST_INFO temp = null;
 
-        if (type == eQUEST_TYPE.QUEST_TYPE_GUILD) temp = _GuildQuestData;
+        if (type == eQUEST_TYPE.QUEST_GUIDE_GUILD) temp = _GuildQuestData;
         else temp = _GuideQuestData;
 
         return temp;
@@ -154,8 +154,8 @@ public class CGuideQuestManager
     public GUIDE_QUEST_INFO GetQuestInfo_MenuType(UIGuideQuestShortcut.eGuideQuestType menutype)
     {
         eQUEST_TYPE type = new eQUEST_TYPE();
-        if (menutype == UIGuideQuestShortcut.eGuideQuestType.Guild) type = eQUEST_TYPE.QUEST_TYPE_GUILD;
-        else type = eQUEST_TYPE.QUEST_TYPE_MANAGEMENT;
+        if (menutype == UIGuideQuestShortcut.eGuideQuestType.Guild) type = eQUEST_TYPE.QUEST_GUIDE_GUILD;
+        else type = eQUEST_TYPE.QUEST_GUIDE;
 
         return GetQuestInfo(type);
     }
