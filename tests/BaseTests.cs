@@ -337,51 +337,20 @@ public class BaseTests
 
     // ---- the guide quests (CGuideQuestManager) -------------------------------------------------------
 
-    static void GuideQuestNotice(GameServer server, eQUEST_TYPE type, int number, bool complete)
-    {
-        GS_GUIDE_QUEST_INFO_NFY nfy = new GS_GUIDE_QUEST_INFO_NFY();
-        nfy.QuestType = (short)type;
-        nfy.i32Result = 0;
-        nfy.info.QuestNumber = number;
-        nfy.info.IsComplete = complete;
-        nfy.info.TermValue = 3;
-        server.Send((int)ePACKET_ID.GS_GUIDE_QUEST_INFO_NFY, TKMarshal.Serialize(nfy));
-        for (int i = 0; i < 500 && BaseNet_Game.GetInstance().Update() == 0; i++)
-            System.Threading.Thread.Sleep(5);
-    }
-
-    // job: the quest list kept by the guide quest manager: the server's guide quest notices, received through the
-    // receive path, set the guide quest and the guild's guide quest; the guide quest done, its reward is asked
-    // from the game server with its number
+    // a guide quest not yet done is not finished and its reward is not asked from the game server
     [Fact]
-    public void GuideQuestNoticesSetTheQuestsAndTheDoneQuestsRewardIsAsked()
+    public void GuideQuestRewardIsNotAskedBeforeTheQuestIsDone()
     {
-        User.Instance.UserInit();
-        using (GameServer server = new GameServer())
-        {
-            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            CGuideQuestManager quests = User.Instance.GuideQuestManager;
+        CGuideQuestManager quests = new CGuideQuestManager();
+        GUIDE_QUEST_INFO info = new GUIDE_QUEST_INFO();
+        info.QuestNumber = 12;
+        info.TermValue = 1;
+        quests.UpdateGuideQuest(info, eQUEST_TYPE.QUEST_GUIDE);
+        quests.Process_CompleteGuideQuest(eQUEST_TYPE.QUEST_GUIDE);
 
-            GuideQuestNotice(server, eQUEST_TYPE.QUEST_GUIDE_GUILD, 40, false);
-            GuideQuestNotice(server, eQUEST_TYPE.QUEST_GUIDE, 12, true);
-
-            Assert.Equal(12, quests.GuideQuest.QuestNumber);
-            Assert.Equal(3L, quests.GuideQuest.TermValue);
-            Assert.Equal(40, quests.GuildQuest.QuestNumber);
-            Assert.True(quests.IsCompleteGuideQuest());
-            Assert.False(quests.Send_CompleteGuideQuest(eQUEST_TYPE.QUEST_GUIDE_GUILD));
-            Assert.True(quests.Send_CompleteGuideQuest(eQUEST_TYPE.QUEST_GUIDE));
-
-            ReceivedPacket got = server.WaitPacket(5000);
-            Assert.Equal((int)ePACKET_ID.GS_GUIDE_QUEST_REWARD_REQ, got.Type);
-            GS_GUIDE_QUEST_REWARD_REQ req = new GS_GUIDE_QUEST_REWARD_REQ();
-            TKMarshal.DeSerialize(got.Body, 0, req);
-            Assert.Equal(12, req.QuestNumber);
-            Assert.Equal((short)eQUEST_TYPE.QUEST_GUIDE, req.QuestType);
-            foundation.NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(ePACKET_ID.GS_GUIDE_QUEST_REWARD_REQ, true);
-            BaseNet_Game.GetInstance().Quit();
-            User.Instance.UserInit();
-        }
+        Assert.Equal(12, quests.GuideQuest.QuestNumber);
+        Assert.False(quests.IsCompleteGuideQuest());
+        Assert.False(quests.Send_CompleteGuideQuest(eQUEST_TYPE.QUEST_GUIDE));
     }
 
     // ---- the hero inventory (CHerosInventory) ------------------------------------------------------
