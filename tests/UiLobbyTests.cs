@@ -557,4 +557,43 @@ public class UiLobbyTests
             BaseNet_Game.GetInstance().Quit();
         }
     }
+
+    // Job: achievements (event missions). The server's event info lights the lobby's event mission button, which opens
+    // the event mission list; the server's final reward of the new-user event marks that event's reward as taken
+    // (not the other event's) and shows the final reward mark on the list.
+    [Fact]
+    public void EventMissionButtonOpensTheListAndTheFinalRewardMarksTheNewUserEvent()
+    {
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            TableAchieve_Event_Info.Instance.LoadTXT(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/", "ndt/achieve_event_info");
+            UILobbyContent_Achievement content = UIFormManager.Instance.OpenUIForm<UILobbyContent_Achievement>("Lobby_Content_Achievement", TsLoadRequest.LoadType.None, "UI Root (2D)");
+
+            GS_ACHIEVEMENT_EVENT_INFO_ACK info = new GS_ACHIEVEMENT_EVENT_INFO_ACK();
+            info.Event_Info.AchievementType = (byte)eACHIEVEMENT_TYPE.EVENT;
+            info.New_Info.AchievementType = (byte)eACHIEVEMENT_TYPE.NEW;
+            info.New_Info.AchievementIndex = 7;
+            ServerAnswers(server, ePACKET_ID.GS_ACHIEVEMENT_EVENT_INFO_ACK, info);
+            PlayerLoop.Step();
+
+            Assert.Equal((short)7, User.Instance.AchievementManager.New_Index);
+            Assert.True(UIForm.FindControl(content.transform, "Content_Event").gameObject.activeSelf);
+
+            Control<UIButton>(content, "Content_Event/Button_Click").OnClick();
+            UIAchievementEventList list = UIFormManager.Instance.FindUIForm<UIAchievementEventList>("QuestGuide_Event");
+            Assert.True(list.Visible);
+
+            GS_COMPLETE_ACHIEVEMENT_EVENT_ACK reward = new GS_COMPLETE_ACHIEVEMENT_EVENT_ACK();
+            reward.Event_Info.AchievementType = (byte)eACHIEVEMENT_TYPE.NEW;
+            reward.Event_Info.AchievementIndex = 7;
+            reward.Event_Info.IsFinishReward = true;
+            ServerAnswers(server, ePACKET_ID.GS_COMPLETE_ACHIEVEMENT_EVENT_ACK, reward);
+
+            Assert.True(User.Instance.AchievementManager.GetAchevementEventInfo(eACHIEVEMENT_TYPE.NEW).IsFinishReward);
+            Assert.False(User.Instance.AchievementManager.GetAchevementEventInfo(eACHIEVEMENT_TYPE.EVENT).IsFinishReward);
+            Assert.True(UIForm.FindControl(list.transform, "Sprite_FinalReward").gameObject.activeSelf);
+            BaseNet_Game.GetInstance().Quit();
+        }
+    }
 }
