@@ -1,5 +1,7 @@
 using System;
+using System.Collections;
 using System.IO;
+using System.Reflection;
 using Teldetec.COMMON;
 using ValtaNix;
 using Xunit;
@@ -214,4 +216,66 @@ public class TablesTests
 		Assert.Null(table.GetGuildOneDay_RewardInfoByAtb(eONEDAY_BATTLE_TYPE.eRAID, (int)eONEDAY_REWARD_INDEX.eONEDAY_REWARD_2));
 	}
 
+	// The tables as the game loads them: StgInitialize's table step, reading from the file root that the system check set
+	static void LoadTablesAsTheGameDoes()
+	{
+		string root = TsBundle.Option.GetRootPathWithoutProtocol(TsBundle.Protocol.FILE);
+		TsBundle.Option.SetProtocolRootPath(TsBundle.Protocol.FILE, Root);
+		try
+		{
+			MethodInfo loadTables = typeof(GameStage.StgInitialize).GetMethod("_LoadTables", BindingFlags.Instance | BindingFlags.NonPublic);
+			IEnumerator step = (IEnumerator)loadTables.Invoke(new GameStage.StgInitialize(), null);
+			while (step.MoveNext()) { }
+		}
+		finally
+		{
+			TsBundle.Option.SetProtocolRootPath(TsBundle.Protocol.FILE, root);
+		}
+	}
+
+	// The smithy and rune screens look up strengthening, option change, evolution and rune rows that StgInitialize loads
+	[Fact]
+	public void SmithyAndRuneTablesLoadAtTheStartAndFindRowsByKey()
+	{
+		LoadTablesAsTheGameDoes();
+
+		NrTableItem_RankUp rank = TableItem_RankUp.Instance.GetItem_RankUp(1, 2);
+		Assert.Equal(300L, rank.i64Need_Enchant_TotalEXP);
+		Assert.Equal(6, TableItem_RankUp.Instance.GetListItem_RankUp(2).Count);
+		Assert.Equal((byte)2, TableItem_RankUp.Instance.CalcRankUpValue(1, 1, 350));
+
+		NrTableItem_Option_Change optionChange = TableItem_Option_Change.Instance.GetItem_Option_Change(4);
+		Assert.Equal(60012, optionChange.i32ItemUnique_Need);
+		Assert.Equal(new long[] { 4, 8, 12 }, optionChange.i64ItemNum_Need);
+
+		NrTableItem_Evolution_Group_Link link = TableItem_Evolution_Group_Link.Instance.GetItem_Evolution_Group_Link(101, TableItem_Evolution_Group_Link.eGROUP_TYPE.EVOL);
+		Assert.Equal((short)102, link.i16MakeEvolutionGroup);
+		Assert.Equal((short)103, TableItem_Evolution_Group_Link.Instance.GetItem_Evolution_Group_Link(103, 102, TableItem_Evolution_Group_Link.eGROUP_TYPE.EVOL).i16ShowListGroup_Max);
+		Assert.Equal(4000L, TableItem_Evolution_Info.Instance.GetItem_Evolution_Info(102).i64NeedGold_Evolution);
+		Assert.Equal(600L, TableItem_Evolution_Info.Instance.GetItem_Evolution_Info(102).GetFixoptionNeedArt(3));
+
+		NrTableRune_Info rune = TableRune_Info.Instance.GetRuneInfo(7101);
+		Assert.Equal((byte)2, rune.iGrade);
+		Assert.Equal("Attack Rune II", TableText.Instance.GetText(rune.strTextTypeName, rune.strTextKeyName));
+		Assert.Equal("Attack +@param1@%", TableText.Instance.GetTextByRuneExpain(rune.strTextKeyExplain));
+		NrTableRuneCompose_Info compose = TableRuneCompose_Info.Instance.GetRuneComposeInfo(rune.iGrade);
+		Assert.Equal(3, compose.i32ComposeNeedNum);
+		Assert.Equal(1500L, compose.i64EvolutionNeedGold);
+	}
+
+	// a key the shipped tables do not hold finds nothing (the screens check for null)
+	[Fact]
+	public void SmithyAndRuneTablesFindNothingForUnknownKeys()
+	{
+		LoadTablesAsTheGameDoes();
+
+		Assert.Null(TableItem_RankUp.Instance.GetItem_RankUp(9, 0));
+		Assert.Null(TableItem_RankUp.Instance.GetItem_RankUp(1, 9));
+		Assert.Null(TableItem_RankUp.Instance.GetListItem_RankUp(9));
+		Assert.Equal((byte)0, TableItem_RankUp.Instance.CalcRankUpValue(9, 0, 99999));
+		Assert.Null(TableItem_Option_Change.Instance.GetItem_Option_Change(0));
+		Assert.Null(TableItem_Evolution_Group_Link.Instance.GetItem_Evolution_Group_Link(101, TableItem_Evolution_Group_Link.eGROUP_TYPE.TRANS));
+		Assert.Null(TableRune_Info.Instance.GetRuneInfo(9999));
+		Assert.Null(TableRuneCompose_Info.Instance.GetRuneComposeInfo(9));
+	}
 }

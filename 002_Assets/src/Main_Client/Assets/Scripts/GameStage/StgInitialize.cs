@@ -236,6 +236,8 @@ namespace GameStage
         	TableSecretStore_Discount.Instance.LoadTXT(strRootPath, "ndt/secret_store_discount");
         	TableSecretStore_Reset.Instance.LoadTXT(strRootPath, "ndt/secret_store_slot");
         	TableWeaponChange.Instance.LoadTXT(strRootPath, "ndt/item/weapon_change");
+        	TableRune_Info.Instance.LoadTXT(strRootPath, "ndt/rune/rune_info");
+        	TableRuneCompose_Info.Instance.LoadTXT(strRootPath, "ndt/rune/rune_compose_info");
         	
         	TsAudioManager.Instance.FirstInit();
             GameObject.DontDestroyOnLoad( TsAudioManager.Instance.CurrentAudioListener );
