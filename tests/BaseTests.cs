@@ -255,6 +255,7 @@ public class BaseTests
             User.Instance.m_ExpeditionData_Now.byGroup = 2;
             User.Instance.m_ExpeditionInfo.i64ExpeditionTime = COMMON_Type.GetCorrectTimeTicks() + 3600L * 10000000L;
             LocalPushManager push = foundation.NrTSingleton<LocalPushManager>.Instance;
+            TsPlatform.Operator.EnableLocalPush(true); // the option screen's night push setting may have turned local pushes off
             UnityEngine.PlayerPrefs.SetInt("PushSetting", 0);
 
             push.Send_Push_Expedition(2);
