@@ -444,6 +444,74 @@ public class UiHeroesTests
 		Assert.Equal("1440", Control<UILabel>(info, "Label_Stat_HP_num").text);
 	}
 
+	// The hero info of a hero, opened from the hero list as the lobby opens it.
+	static UIHeroManagement_HeroInfo OpenHeroInfo(long heroId)
+	{
+		InLobby();
+		UILobby.Instance.Open_HeroManagement();
+		UIHeroManagement_HeroList list = UIFormManager.Instance.FindUIForm<UIHeroManagement_HeroList>("HeroManagement_HeroList");
+		Card(list, "DLG_SolList/Grid_Sol", heroId).SendMessage("OnClick");
+		return UIFormManager.Instance.FindUIForm<UIHeroManagement_HeroInfo>("HeroDetailInfo_dlg_4");
+	}
+
+	// Job: equipping items on a hero. The hero info's auto-equip button asks the game server to put the best item
+	// of the equipment bag on the hero (the armour, to the armour slot); the answer moves it from the bag to the
+	// hero and the armour slot of the hero info shows it.
+	[Fact]
+	public void AutoEquipAsksTheServerAndTheAnswerPutsTheArmourOnTheHero()
+	{
+		LoadHeroTables();
+		TableHero_Detail.Instance.LoadTXT(Root, "ndt/hero_detail");
+		ReceiveHeroes(Owned(11, 1001, 5), Owned(21, 1002, 7));
+		User.Instance.ItemInventory.InitInvenInfo();
+		ITEM_INFO mail = new ITEM_INFO();
+		mail.i32ItemUnique = 30101;
+		mail.eItemType = eItem_Type.ARMOR_ARMOR;
+		foundation.NrTSingleton<ItemManager>.Instance.AddItemInfo(ref mail);
+		clClient_Item_Info held = new clClient_Item_Info();
+		held.Item.i64ItemID = 601;
+		held.Item.i32ItemUnique = 30101;
+		held.Item.i64ItemNum = 1;
+		held.Item.i16PosType = (short)eITEM_POSTYPE.INVEN_EQUIPMENT;
+		held.Item.i16ItemPos = 4;
+		GS_USER_ITEMS_INFO_NFY items = new GS_USER_ITEMS_INFO_NFY();
+		items.subPacketCnt = 1;
+		Receive(ePACKET_ID.GS_USER_ITEMS_INFO_NFY, items, held);
+		using (GameServer server = new GameServer())
+		{
+			Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+			User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_MOVE_REQ, 0f);
+			UIHeroManagement_HeroInfo info = OpenHeroInfo(21);
+
+			Control<UIButton>(info, "Btn_Auto_Equip").OnClick();
+
+			ReceivedPacket got = server.WaitPacket(Wait);
+			Assert.Equal((int)ePACKET_ID.GS_ITEM_MOVE_REQ, got.Type);
+			GS_ITEM_MOVE_REQ req = new GS_ITEM_MOVE_REQ();
+			TKMarshal.DeSerialize(got.Body, 0, req);
+			Assert.Equal(21L, req.i64HeroID);
+			Assert.Equal(601L, req.i64ItemID_src);
+			Assert.Equal((short)eEQUIPITEM_POSTYPE.ARMOR, req.i16ItemPos_src);
+
+			GS_ITEM_MOVE_ACK ack = new GS_ITEM_MOVE_ACK();
+			ack.i32Result = 0;
+			ack.i64HeroID_src = 21;
+			ack.i64HeroID_Origin = 21;
+			ack.i16PosType_src = req.i16PosType_src;
+			ack.i16ItemPos_src = req.i16ItemPos_src;
+			ack.i64ItemID_src = 601;
+			ack.i16PosType_Origin = req.i16PosType_Origin;
+			ack.i16ItemPos_Origin = req.i16ItemPos_Origin;
+			ack.i16ItemMoveContent = req.i16ItemMoveContent;
+			Receive(ePACKET_ID.GS_ITEM_MOVE_ACK, ack);
+
+			Assert.Equal(601L, User.Instance.ItemInventory.GetHeroEquipItemByItemPos(21, (short)eEQUIPITEM_POSTYPE.ARMOR).i64ItemID);
+			Assert.Equal(0L, User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 4).i64ItemID);
+			Assert.Equal(601L, Control<UIInventory_Item>(info, "DLG_HeroInfo/InventoryItem3/InventoryItem(Clone)").ItemID);    // the armour slot
+			BaseNet_Game.GetInstance().Quit();
+		}
+	}
+
 	// The lobby as the hero screens open from it: the stage, the lobby object and the 3D view's camera of its scene.
 	static void InLobby()
 	{
