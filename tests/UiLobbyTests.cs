@@ -487,6 +487,7 @@ public class UiLobbyTests
             Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
             User.Instance.SetSendPacket(ePACKET_ID.GS_PURCHASE_PRICE_REQ, 0f);
             User.Instance.SetHearts(500, false);
+            UIFormManager.Instance.CloseUIForm<UIItemReward_View>("ItemReward_View");
 
             Assert.True(User.Instance.Send_GS_PURCHASE_PRICE_REQ(12, eSTORE_SELECT_WEAPON.POINT, ePACKAGE_TYPE.SINGLE, 1));
 
@@ -507,6 +508,91 @@ public class UiLobbyTests
             Assert.Equal(200L, User.Instance.Hearts);
             Assert.Equal((byte)1, User.Instance.GetStoreDataByStoreIndex(12).byCount);
             Assert.True(UIFormManager.Instance.FindUIForm<UIItemReward_View>("ItemReward_View").Visible);
+            BaseNet_Game.GetInstance().Quit();
+        }
+    }
+
+    // Job: guides (guide quests). The server's notice of a finished guide quest marks it finished (a guild guide quest
+    // stays apart); the guide quest form's reward button asks the game server for that quest's reward, and the
+    // server's answer shows the reward.
+    [Fact]
+    public void FinishedGuideQuestsRewardButtonAsksTheServerAndTheAnswerShowsTheReward()
+    {
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            User.Instance.GuideQuestManager.InitGuideQuest();
+            UIFormManager.Instance.CloseUIForm<UIItemReward_View>("ItemReward_View");
+            GS_GUIDE_QUEST_INFO_NFY nfy = new GS_GUIDE_QUEST_INFO_NFY();
+            nfy.i32Result = 0;
+            nfy.QuestType = (short)eQUEST_TYPE.QUEST_GUIDE;
+            nfy.info.QuestNumber = 3;
+            nfy.info.IsComplete = true;
+            ServerAnswers(server, ePACKET_ID.GS_GUIDE_QUEST_INFO_NFY, nfy);
+            nfy.QuestType = (short)eQUEST_TYPE.QUEST_GUIDE_GUILD;
+            nfy.info.QuestNumber = 7;
+            nfy.info.IsComplete = false;
+            ServerAnswers(server, ePACKET_ID.GS_GUIDE_QUEST_INFO_NFY, nfy);
+
+            Assert.Equal(3, User.Instance.GuideQuestManager.GuideQuest.QuestNumber);
+            Assert.True(User.Instance.GuideQuestManager.GuideQuest.IsComplete);
+            Assert.Equal(7, User.Instance.GuideQuestManager.GuildQuest.QuestNumber);
+
+            UIGuideQuestShortcut guide = UIFormManager.Instance.OpenUIForm<UIGuideQuestShortcut>("QuestGuideShortcut_List2", TsLoadRequest.LoadType.None, "UI Root (2D)");
+            Control<UIButton>(guide, "QuestGuide_Right/Quest_Ing/Btn_Reward").OnClick();
+
+            ReceivedPacket got = server.WaitPacket(5000);
+            Assert.Equal((int)ePACKET_ID.GS_GUIDE_QUEST_REWARD_REQ, got.Type);
+            GS_GUIDE_QUEST_REWARD_REQ req = new GS_GUIDE_QUEST_REWARD_REQ();
+            TKMarshal.DeSerialize(got.Body, 0, req);
+            Assert.Equal(3, req.QuestNumber);
+            Assert.Equal((short)eQUEST_TYPE.QUEST_GUIDE, req.QuestType);
+
+            GS_GUIDE_QUEST_REWARD_ACK ack = new GS_GUIDE_QUEST_REWARD_ACK();
+            ack.i32Result = 0;
+            ack.QuestType = (short)eQUEST_TYPE.QUEST_GUIDE;
+            ServerAnswers(server, ePACKET_ID.GS_GUIDE_QUEST_REWARD_ACK, ack);
+
+            Assert.True(UIFormManager.Instance.FindUIForm<UIItemReward_View>("ItemReward_View").Visible);
+            BaseNet_Game.GetInstance().Quit();
+        }
+    }
+
+    // Job: achievements (event missions). The server's event info lights the lobby's event mission button, which opens
+    // the event mission list; the server's final reward of the new-user event marks that event's reward as taken
+    // (not the other event's) and shows the final reward mark on the list.
+    [Fact]
+    public void EventMissionButtonOpensTheListAndTheFinalRewardMarksTheNewUserEvent()
+    {
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            TableAchieve_Event_Info.Instance.LoadTXT(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/", "ndt/achieve_event_info");
+            UILobbyContent_Achievement content = UIFormManager.Instance.OpenUIForm<UILobbyContent_Achievement>("Lobby_Content_Achievement", TsLoadRequest.LoadType.None, "UI Root (2D)");
+
+            GS_ACHIEVEMENT_EVENT_INFO_ACK info = new GS_ACHIEVEMENT_EVENT_INFO_ACK();
+            info.Event_Info.AchievementType = (byte)eACHIEVEMENT_TYPE.EVENT;
+            info.New_Info.AchievementType = (byte)eACHIEVEMENT_TYPE.NEW;
+            info.New_Info.AchievementIndex = 7;
+            ServerAnswers(server, ePACKET_ID.GS_ACHIEVEMENT_EVENT_INFO_ACK, info);
+            PlayerLoop.Step();
+
+            Assert.Equal((short)7, User.Instance.AchievementManager.New_Index);
+            Assert.True(UIForm.FindControl(content.transform, "Content_Event").gameObject.activeSelf);
+
+            Control<UIButton>(content, "Content_Event/Button_Click").OnClick();
+            UIAchievementEventList list = UIFormManager.Instance.FindUIForm<UIAchievementEventList>("QuestGuide_Event");
+            Assert.True(list.Visible);
+
+            GS_COMPLETE_ACHIEVEMENT_EVENT_ACK reward = new GS_COMPLETE_ACHIEVEMENT_EVENT_ACK();
+            reward.Event_Info.AchievementType = (byte)eACHIEVEMENT_TYPE.NEW;
+            reward.Event_Info.AchievementIndex = 7;
+            reward.Event_Info.IsFinishReward = true;
+            ServerAnswers(server, ePACKET_ID.GS_COMPLETE_ACHIEVEMENT_EVENT_ACK, reward);
+
+            Assert.True(User.Instance.AchievementManager.GetAchevementEventInfo(eACHIEVEMENT_TYPE.NEW).IsFinishReward);
+            Assert.False(User.Instance.AchievementManager.GetAchevementEventInfo(eACHIEVEMENT_TYPE.EVENT).IsFinishReward);
+            Assert.True(UIForm.FindControl(list.transform, "Sprite_FinalReward").gameObject.activeSelf);
             BaseNet_Game.GetInstance().Quit();
         }
     }
