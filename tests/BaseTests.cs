@@ -148,6 +148,7 @@ public class BaseTests
     [Fact]
     public void RequestIsHeldUntilItsAnswerOrItsWaitRunsOut()
     {
+        User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_MOVE_REQ, 0f);   // no move asked yet
         Assert.True(User.Instance.IsSendPacket(ePACKET_ID.GS_ITEM_MOVE_REQ));
         User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_MOVE_REQ, 60f);
         Assert.False(User.Instance.IsSendPacket(ePACKET_ID.GS_ITEM_MOVE_REQ, true));
