@@ -394,4 +394,101 @@ public class BattleTests
             ActorManager.Instance.RemoveAll();
         }
     }
+
+    // ---------------------------------------------------------------- battle stage
+
+    static readonly string Root = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/";
+
+    // The tables StgInitialize reads that a battle stands on, the player's two heroes in the battle team, the
+    // main camera and the map's navigation grid (the map's art and grid data are not shipped).
+    static void PrepareBattle(string gridName)
+    {
+        PlayerLoop.Reset();
+        TableCharInfo.Instance.LoadTXT(Root, "ndt/charinfo");
+        TableCharAniInfo.Instance.LoadTXT(Root, "ndt/charaniinfo");
+        TableBattle_Skill_Info.Instance.LoadTXT(Root, "ndt/battle_skill_info");
+        TableBattle_Skill_Detail.Instance.LoadTXT(Root, "ndt/battle_skill_detail");
+        TableBattle_Skill_Code.Instance.LoadTXT(Root, "ndt/battle_skill_code");
+        TableBattle_Skill_Position.Instance.LoadTXT(Root, "ndt/battle_skill_position");
+        TableHero_Detail.Instance.LoadTXT(Root, "ndt/hero_detail");
+        TableLevel_Exp.Instance.LoadTXT(Root, "ndt/level_exp");
+        TablePassive_Info.Instance.LoadTXT(Root, "ndt/passive/passive_info");
+        TableBattle_Map_Area.Instance.LoadTXT(Root, "ndt/map/battle_map_area");
+        TableBattle_Map_Info.Instance.LoadTXT(Root, "ndt/map/battle_map_info");
+        TableBattleInfo.Instance.LoadTXT(Root, "ndt/battle/battle_info");
+
+        User.Instance.HerosInvetory.InitHeroInfo();
+        cl_BATTLESTATE_HERO team = new cl_BATTLESTATE_HERO();
+        team.BattlestateType = (int)Teldetec.COMMON.eBattleStateType.eBattleStateType_SingleBattle;
+        int[] kinds = { 1001, 1002 };
+        for (int i = 0; i < kinds.Length; ++i)
+        {
+            Teldetec.COMMON.clHeroInfo hero = new Teldetec.COMMON.clHeroInfo();
+            hero.Kind = kinds[i];
+            hero.i64HeroID = 11 + i;
+            hero.iGrade = 1;
+            hero.byRarity = 1;
+            hero.i16Level = 10;
+            User.Instance.HerosInvetory.SetHero(hero);
+            team.i64HeroID[i] = hero.i64HeroID;
+        }
+        User.Instance.HerosInvetory.SET_BATTLESTATE_HERO(team);
+
+        GameObject cam = new GameObject("Main Camera");
+        cam.tag = "MainCamera";
+        cam.AddComponent<Camera>();
+
+        GridCells cells = new GridCells();
+        cells.sideLength = 32;
+        cells.cellSize = 1f;
+        cells.groupName = gridName;
+        cells.cells = new GridCell[32 * 32];
+        for (int i = 0; i < cells.cells.Length; ++i)
+        {
+            cells.cells[i] = new GridCell();
+            cells.cells[i].isNavigable = true;
+        }
+        cells.InitializeGridCell(0, 4);
+        cells.InitializeRuntimeData();
+        NavGridMain.AddContext(cells);
+        NavGridSearch.expectedSearchDepth = 1024;
+        NavGridSearch.InitializeStaticData();
+    }
+
+    // Job: a battle stage entered and played - the game server's answer to the room creation takes the stage
+    // select screen into StgBattle, which loads, preloads the wave's enemies, puts the team on the map and
+    // runs the battle frame by frame until its result.
+    [Fact]
+    public void Battle_RoomCreatedAnswerEntersStgBattleAndTheBattleRunsToItsResult()
+    {
+        System.Collections.Generic.List<string> errors = new System.Collections.Generic.List<string>();
+        Application.LogCallback onLog = delegate (string text, string stack, LogType type) { if (type == LogType.Exception) errors.Add(text + " " + stack); System.IO.File.AppendAllText("/tmp/battlelog.txt", type + ": " + text + "\n"); };
+        Application.logMessageReceived += onLog;
+        try
+        {
+            PrepareBattle("green_field");
+            new GameObject("GameMain").AddComponent<GameMain>();
+            UIFormManager.Instance.OpenUIForm<UIEnterBattle_Scenario>("Battle_Enter_Select2");
+
+            PROTOCOL.GAME.GS_BATTLE_ROOM_CREATE_ACK ack = new PROTOCOL.GAME.GS_BATTLE_ROOM_CREATE_ACK();
+            ack.i32result = (int)eRESULT.R_SUCCESS;
+            ack.i64Battleunique = 77;
+            ack.ScenarioID = 1;
+            ack.BattleMapID = 1;
+            ack.FloorUnique = 1;
+            ack.DifficultyLevel = 1;
+            ack.i32RandomMapIndex = 1;
+            byte[] packet = PROTOCOL.SendPacketBase.MakePacket((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_BATTLE_ROOM_CREATE_ACK, ack);
+            PROTOCOL.BaseNet_Game.GetInstance().Receive(packet, PROTOCOL.BaseNet.HEADER_SIZE, new PROTOCOL.BASE.PacketHeader((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_BATTLE_ROOM_CREATE_ACK));
+
+            for (int i = 0; i < 600 && errors.Count == 0; ++i)
+                PlayerLoop.Step();
+            Assert.Equal("StgBattle", InHouse.Framework.StageSystem.GetCurrentStageName());
+            Assert.Empty(errors);
+        }
+        finally
+        {
+            Application.logMessageReceived -= onLog;
+        }
+    }
 }

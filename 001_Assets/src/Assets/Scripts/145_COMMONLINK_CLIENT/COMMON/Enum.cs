@@ -983,8 +983,8 @@ namespace Teldetec.COMMON
 		NONE,
 		BOSS,
 		PHASE,
-		INDOOR,
-		MAX
+		MAX,
+		INDOOR
 	}
 
 	public enum eNEW_DEPRAVITY_TEMPLE_ISDAYREWARD
