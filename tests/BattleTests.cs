@@ -404,8 +404,10 @@ public class BattleTests
     static void PrepareBattle(string gridName)
     {
         PlayerLoop.Reset();
+        TutorialManager.Instance.Initialize();
         TableCharInfo.Instance.LoadTXT(Root, "ndt/charinfo");
         TableCharAniInfo.Instance.LoadTXT(Root, "ndt/charaniinfo");
+        TableCharInfo.Instance.LoadAniInfo();
         TableBattle_Skill_Info.Instance.LoadTXT(Root, "ndt/battle_skill_info");
         TableBattle_Skill_Detail.Instance.LoadTXT(Root, "ndt/battle_skill_detail");
         TableBattle_Skill_Code.Instance.LoadTXT(Root, "ndt/battle_skill_code");
@@ -416,6 +418,10 @@ public class BattleTests
         TableBattle_Map_Area.Instance.LoadTXT(Root, "ndt/map/battle_map_area");
         TableBattle_Map_Info.Instance.LoadTXT(Root, "ndt/map/battle_map_info");
         TableBattleInfo.Instance.LoadTXT(Root, "ndt/battle/battle_info");
+        TableEffect_Unit.Instance.LoadTXT(Root, "ndt/effect_unit");
+        TableCombination_Skill.Instance.LoadTXT(Root, "ndt/combination_skill");
+        TsBundle.Option.SetProtocolRootPath(TsBundle.Protocol.FILE, Root);
+        WaveManager.Instance.LoadFile(1, 1, 1, 1, "battle/scenario_normal/level_1_1_1");
 
         User.Instance.HerosInvetory.InitHeroInfo();
         cl_BATTLESTATE_HERO team = new cl_BATTLESTATE_HERO();
@@ -437,6 +443,7 @@ public class BattleTests
         GameObject cam = new GameObject("Main Camera");
         cam.tag = "MainCamera";
         cam.AddComponent<Camera>();
+        Object.DontDestroyOnLoad(cam);
 
         GridCells cells = new GridCells();
         cells.sideLength = 32;
@@ -481,8 +488,19 @@ public class BattleTests
             byte[] packet = PROTOCOL.SendPacketBase.MakePacket((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_BATTLE_ROOM_CREATE_ACK, ack);
             PROTOCOL.BaseNet_Game.GetInstance().Receive(packet, PROTOCOL.BaseNet.HEADER_SIZE, new PROTOCOL.BASE.PacketHeader((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_BATTLE_ROOM_CREATE_ACK));
 
-            for (int i = 0; i < 600 && errors.Count == 0; ++i)
+            for (int i = 0; i < 600; ++i)
                 PlayerLoop.Step();
+            ActorManager.Instance.GetUIBattle_Main.Btn_press(null, true);
+            System.Console.WriteLine("DBG focus=" + User.Instance.FocusUnique + " actor=" + (ActorManager.Instance.GetActor(User.Instance.FocusUnique) != null) + " press=" + ActorManager.Instance.GetUIBattle_Main.IsPress_BtnAttack + " tut=" + TutorialManager.Instance.IsActiveUI(TUTORIAL_ACTIVE.ACTIVE_BATTLE_MOVE) + " uid=" + User.Instance.UserID);
+            for (int i = 0; i < 3000 && !Battle.Instance.IsFinishBattle; ++i)
+                PlayerLoop.Step();
+            System.Console.WriteLine("DBG stage=" + InHouse.Framework.StageSystem.GetCurrentStageName() + " battle=" + (Battle.Instance != null) + " load=" + ActorCreateAgent.LoadEnemyCount + "/" + ActorCreateAgent.EnemyMAX
+                + " my=" + ActorManager.Instance.GetActorList(User.Instance.MyAllyType).Count + " enemy=" + ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType).Count
+                + " wave=" + (Battle.Instance != null ? Battle.Instance.GetCurrentWaveCount() : -1) + " finish=" + (Battle.Instance != null && Battle.Instance.IsFinishBattle) + " kills=" + (Battle.Instance != null ? Battle.Instance.i64TotalKillCount : -1));
+            foreach (Actor a in ActorManager.Instance.GetActorList(User.Instance.MyAllyType)) System.Console.WriteLine("DBG my " + a.name + " hp=" + a.PlayData.HP + " pos=" + a.transform.position + " spu=" + (a.GetComponent<MonoSPU_Single>() != null ? a.GetComponent<MonoSPU_Single>().StateID.ToString() : "-"));
+            foreach (Actor a in ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType)) System.Console.WriteLine("DBG en " + a.name + " hp=" + a.PlayData.HP + " pos=" + a.transform.position + " active=" + a.gameObject.activeSelf + " spu=" + (a.GetComponent<MonoSPU_Single>() != null ? a.GetComponent<MonoSPU_Single>().StateID.ToString() : "-"));
+            object ws = typeof(Battle).GetField("m_WaveSystem", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public).GetValue(Battle.Instance);
+            foreach (var f in ws.GetType().GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)) if (f.FieldType.IsPrimitive || f.FieldType.IsEnum) System.Console.WriteLine("DBG ws " + f.Name + "=" + f.GetValue(ws));
             Assert.Equal("StgBattle", InHouse.Framework.StageSystem.GetCurrentStageName());
             Assert.Empty(errors);
         }

@@ -73,6 +73,14 @@ public class TsBundleService : MonoBehaviour
 		if (s_strDownloading == wItem.assetPath)
 			s_strDownloading = string.Empty;
 		progress.IncProgress();
-		wItem.Complete(bytes, null, null);
+		// art is not rebuilt: a model or effect bundle, shipped or not, gives the engine stand-in's blank placeholder
+		AssetBundle bundle = null;
+		Object mainAsset = null;
+		if (wItem.itemType == ItemType.GAMEOBJECT)
+		{
+			bundle = AssetBundle.CreateFromMemoryImmediate(bytes ?? new byte[0]);
+			mainAsset = bundle.LoadAsset(wItem.assetName, typeof(GameObject));
+		}
+		wItem.Complete(bytes, bundle, mainAsset);
 	}
 }

@@ -27,7 +27,7 @@ public class Wave
 	}
 
 	public Teldetec.COMMON.eBattleRoomEventScene _eventType = Teldetec.COMMON.eBattleRoomEventScene.NONE;
-	public Teldetec.COMMON.eWaveMoveType _waveMoveType = Teldetec.COMMON.eWaveMoveType.eNO_MOVE;
+	public Teldetec.COMMON.eWaveMoveType _waveMoveType = Teldetec.COMMON.eWaveMoveType.STAY;
 
 	private List<EnemyInfo> _enemys = new List<EnemyInfo>();
 

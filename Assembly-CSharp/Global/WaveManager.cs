@@ -23,7 +23,7 @@ public class WaveManager : NrTSingleton<WaveManager>
 
 	public bool LoadFile(int scenarioID, int mapID, int floorID, short difficulty, string filePath)
 	{
-		string rootPath = TsBundle.Option.GetRootPathWithoutProtocol(TsBundle.Protocol.Resources);
+		string rootPath = TsBundle.Option.GetRootPathWithoutProtocol(TsBundle.Protocol.FILE);
 		NDataReader dr = new NDataReader();
 		if (!MonoPatch.Helper_TxtToGameData(rootPath, "ndt/" + filePath, ref dr))
 			return false;

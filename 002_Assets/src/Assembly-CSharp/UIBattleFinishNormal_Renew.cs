@@ -1115,7 +1115,7 @@ public class UIBattleFinishNormal_Renew : UIForm
             }
         }
 
-        if (User.Instance.IsBattleType(eBattleRoomType.Scenario) == true)
+        if (User.Instance.IsBattleType(eBattleRoomType.eBattleRoomType_PVE) == true)
         {
             if (this._cSetActiveBtn.CheckTime())
             {

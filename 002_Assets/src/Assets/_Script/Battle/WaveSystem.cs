@@ -175,7 +175,7 @@ public class WaveSystem
         }
 
         _eventType = Teldetec.COMMON.eBattleRoomEventScene.NONE;
-        _waveMoveType = Teldetec.COMMON.eWaveMoveType.eNO_MOVE;
+        _waveMoveType = Teldetec.COMMON.eWaveMoveType.STAY;
         _bFinishBattle = false;
         _bWaveClear = false;
         _bStartWait = false;
@@ -274,7 +274,7 @@ public class WaveSystem
                                 continue;
                             if (skillInfo.siSummonUnique <= 0)
                                 continue;
-                            int SummonCnt = (int)TableBattle_ConstantInfo.Instance.Get_BattleConstantInfo(Teldetec.COMMON.eBattleConstantType.SUMMON_MAX).Value;
+                            int SummonCnt = (int)TableBattle_ConstantInfo.Instance.Get_BattleConstantInfo(Teldetec.COMMON.eBattleConstantType.SUMMON_MAX_COUNT).Value;
                             for (short siSummonCount = 0; siSummonCount < SummonCnt; ++siSummonCount)
                             {
                                 ActorCreateAgent.CreateModel(skillInfo.siSummonUnique);
@@ -317,7 +317,7 @@ public class WaveSystem
                                 continue;
                             if (skillInfo.siSummonUnique <= 0)
                                 continue;
-                            int SummonCnt = (int)TableBattle_ConstantInfo.Instance.Get_BattleConstantInfo(Teldetec.COMMON.eBattleConstantType.SUMMON_MAX).Value;
+                            int SummonCnt = (int)TableBattle_ConstantInfo.Instance.Get_BattleConstantInfo(Teldetec.COMMON.eBattleConstantType.SUMMON_MAX_COUNT).Value;
 
                             for (short siSummonCount = 0; siSummonCount < SummonCnt; ++siSummonCount)
                             {
@@ -646,7 +646,7 @@ public class WaveSystem
     {
         if (_bWaveClear == true)
         {
-            if (_waveMoveType == Teldetec.COMMON.eWaveMoveType.eNO_MOVE)
+            if (_waveMoveType == Teldetec.COMMON.eWaveMoveType.STAY)
             {
                 _bWaveClear = false;
                 _bStartWait = true;
@@ -1070,7 +1070,7 @@ public class WaveSystem
 
     public bool IsMoveTypeWaveClear()
     {
-        if (_bWaveClear && _waveMoveType == Teldetec.COMMON.eWaveMoveType.eMOVE_SWITCH)
+        if (_bWaveClear && _waveMoveType == Teldetec.COMMON.eWaveMoveType.MOVE)
         {
             return true;
         }
@@ -1325,7 +1325,7 @@ public class WaveSystem
                 _siEnemyCount = 0;
                 _bWaveClear = true;
 
-                if (_waveMoveType == Teldetec.COMMON.eWaveMoveType.eMOVE_SWITCH)
+                if (_waveMoveType == Teldetec.COMMON.eWaveMoveType.MOVE)
                 {
                     if (Teldetec.COMMON.COMMON_Type.IsBattleTypeDepravityTemple(User.Instance.eRoomType) == false)
                     {

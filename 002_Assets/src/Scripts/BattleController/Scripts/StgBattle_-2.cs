@@ -272,7 +272,7 @@ namespace GameStage
             InHouse.Framework.StageAid.Progress.AddLoadingQuotas();
             yield return true;
 
-            User.Instance.eRoomType = eBattleRoomType.eBattleRoomType_SAOLO;
+            User.Instance.eRoomType = eBattleRoomType.eBattleRoomType_PVE;
 
             new GameObject("_Battle", typeof(Battle));
             new GameObject("UIBattle", typeof(UIBattle));

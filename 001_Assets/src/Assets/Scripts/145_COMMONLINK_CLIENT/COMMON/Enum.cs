@@ -1831,10 +1831,6 @@ namespace Teldetec.COMMON
 	{
 		STAY = 0,
 		MOVE
-		,
-		GATE,
-		eMOVE_SWITCH,
-		eNO_MOVE,
 	}
 	public enum eWorldRaidType
 	{

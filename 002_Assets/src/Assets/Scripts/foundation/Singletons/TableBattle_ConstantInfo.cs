@@ -24,7 +24,7 @@ public class TableBattle_ConstantInfo : NrTSingleton<TableBattle_ConstantInfo>
 
 	public NrTableBattle_ConstantInfo Get_BattleConstantInfo(eBattleConstantType type)
 	{
-        if (eBattleConstantType.BATTLE_CONSTANT_UNKNOWN >= type || eBattleConstantType.eBattleConstant_Max <= type)
+        if (eBattleConstantType.eBattleConstant_NONE >= type || eBattleConstantType.eBattleConstant_Max <= type)
         {
             return null;
         }
@@ -33,7 +33,7 @@ public class TableBattle_ConstantInfo : NrTSingleton<TableBattle_ConstantInfo>
 
 	public long GetValue(eBattleConstantType type)
 	{
-        if (eBattleConstantType.BATTLE_CONSTANT_UNKNOWN >= type || eBattleConstantType.eBattleConstant_Max <= type)
+        if (eBattleConstantType.eBattleConstant_NONE >= type || eBattleConstantType.eBattleConstant_Max <= type)
         {
             return 0;
         }
@@ -42,7 +42,7 @@ public class TableBattle_ConstantInfo : NrTSingleton<TableBattle_ConstantInfo>
 
     public float GetFloatValue(eBattleConstantType type)
     {
-        if (eBattleConstantType.BATTLE_CONSTANT_UNKNOWN >= type || eBattleConstantType.eBattleConstant_Max <= type)
+        if (eBattleConstantType.eBattleConstant_NONE >= type || eBattleConstantType.eBattleConstant_Max <= type)
         {
             return 0;
         }
@@ -101,7 +101,7 @@ public class NrTableBattle_ConstantInfo
 
 	public void Init ()
 	{
-        this.BattleConstantType = eBattleConstantType.BATTLE_CONSTANT_UNKNOWN;
+        this.BattleConstantType = eBattleConstantType.eBattleConstant_NONE;
         this.Value = 0;
 	}
 

@@ -505,7 +505,7 @@ public partial class MonoSPU_Single : MonoBehaviour
 
         if (m_actor.PlayData.CharInfo.eEnemyKind >= eEnemyKind.Boss)
         {
-            if (User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.Adventure_Single
+            if (User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.eBattleRoomType_PVE
                 || User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.eBattleRoomType_RAID)
             {
                 UIBattle.Instance.BossActor = m_actor;
@@ -576,7 +576,7 @@ public partial class MonoSPU_Single : MonoBehaviour
 
         if (m_actor.AllyType == User.Instance.MyAllyType)
         {
-            if (User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.Adventure_Single
+            if (User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.eBattleRoomType_PVE
                 || User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.eBattleRoomType_RAID)//내캐릭터가 죽었을경우 
             {
                 bool bDie = true;
@@ -706,7 +706,7 @@ public partial class MonoSPU_Single : MonoBehaviour
 				ActorManager.Instance.DeleteActor(m_actor.AllyType);
 			}
 
-            if (User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.Adventure_Single)
+            if (User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.eBattleRoomType_PVE)
             {
                 //궁 게이지가 올라 갈수 있는 예외 처리
                 if (m_actor.PlayData.CharInfo.eEnemyKind < eEnemyKind.Boss)

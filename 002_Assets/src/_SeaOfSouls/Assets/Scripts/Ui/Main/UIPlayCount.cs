@@ -228,7 +228,7 @@ public class UIPlayCount : UIForm
 	{
 		User.Instance.ZoneIndex = 1;	// 몬스터 처치 되는 도중에 Zone를 변경하면 [몬스터 이름표시]가 이상하게 나옴
 
-		if (waveMoveType == eWaveMoveType.GATE)
+		if (waveMoveType == eWaveMoveType.MOVE)
 		{
 			StopNextGateCount();
 			_fadeTime.Set(0.5f);

@@ -980,7 +980,7 @@ public class UIBattle_Main : UIForm
 			ObjectPools.Release(req);
 			UIFormManager.Instance.OpenNotify(NrTSingleton<TableText>.Instance.GetTextByNotify("74"), 2.5f);
 		}
-		else if (User.Instance.eRoomType == eBattleRoomType.Scenario)
+		else if (User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_PVE)
 		{
 			Battle.Instance.FinishBattle();
 			UIBattle.Instance.IsBattleFinish = true;

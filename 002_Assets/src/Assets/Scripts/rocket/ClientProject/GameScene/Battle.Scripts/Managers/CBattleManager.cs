@@ -13,8 +13,8 @@ public class CBattleManager
     public CBattleManager()
     {
         fBATTLEPOWER_PATTACK_RATE       = NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(Teldetec.COMMON.eBattleConstantType.BATTLEPOWER_PATTACK_RATE).Value;
-        fBATTLEPOWER_PDEFENSE_RATE      = NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(Teldetec.COMMON.eBattleConstantType.STAT_DEFENSE).Value;
-        fBATTLEPOWER_HP_RATE            = NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(Teldetec.COMMON.eBattleConstantType.STAT_HP).Value;
+        fBATTLEPOWER_PDEFENSE_RATE      = NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(Teldetec.COMMON.eBattleConstantType.BATTLEPOWER_PDEFENSE_RATE).Value;
+        fBATTLEPOWER_HP_RATE            = NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(Teldetec.COMMON.eBattleConstantType.BATTLEPOWER_HP_RATE).Value;
         _skillBulletMgr                 = new SkillBulletManager();
         _skillFieldMgr                  = new FieldSkillManager();
     }
@@ -411,7 +411,7 @@ public class CBattleManager
         dbStatValue           = _CharAbility.GetAttackValue()   ;
 		dbTotalPowerValue		+= dbStatValue * dbMulValue;
 
-        dbMulValue			    = NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo( Teldetec.COMMON.eBattleConstantType.STAT_DEFENSE             ).Value;
+        dbMulValue			    = NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo( Teldetec.COMMON.eBattleConstantType.BATTLEPOWER_PDEFENSE_RATE             ).Value;
         dbStatValue            = _CharAbility.DEFENSE		;
 		dbTotalPowerValue		+= dbStatValue * dbMulValue;
 
@@ -419,7 +419,7 @@ public class CBattleManager
         dbStatValue             = _CharAbility.MAG_DEFENSE   ;
 		dbTotalPowerValue		+= dbStatValue * dbMulValue;
 
-        dbMulValue					= NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo( Teldetec.COMMON.eBattleConstantType.STAT_HP				 ).Value ;
+        dbMulValue					= NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo( Teldetec.COMMON.eBattleConstantType.BATTLEPOWER_HP_RATE				 ).Value ;
         dbStatValue             = _CharAbility.MaxHP		;
 		dbTotalPowerValue		+= dbStatValue * dbMulValue;
 

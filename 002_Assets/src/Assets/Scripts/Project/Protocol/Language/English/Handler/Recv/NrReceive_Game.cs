@@ -553,7 +553,7 @@ namespace PROTOCOL
 						switch( User.Instance.eRoomType )
 						{
 						default:
-						case eBattleRoomType.Scenario:
+						case eBattleRoomType.eBattleRoomType_PVE:
 							temEdit.StartBattle(null);
 							break;
 						}
@@ -613,7 +613,7 @@ namespace PROTOCOL
 				SpawnManager.Instance.CurrentBattleMapDifficultLevel = ClassProtocol.DifficultyLevel;
 
 				User.Instance.RandomMapIndex = ClassProtocol.i32RandomMapIndex;
-				User.Instance.eRoomType = eBattleRoomType.Scenario;
+				User.Instance.eRoomType = eBattleRoomType.eBattleRoomType_PVE;
 				User.Instance.ZoneIndex = 1;
 
 				User.Instance.m_UserSkillManager.Init();
