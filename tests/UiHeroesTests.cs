@@ -21,6 +21,7 @@ public class UiHeroesTests
 		TableCharInfo.Instance.LoadTXT(Root, "ndt/charinfo");
 		TableLevel_Exp.Instance.LoadTXT(Root, "ndt/level_exp");
 		TableHero_Level_Limit.Instance.LoadTXT(Root, "ndt/char/hero_level_limit");
+		TableEffect_Unit.Instance.LoadTXT(Root, "ndt/effect_unit");
 	}
 
 	static clHeroInfo Hero(short level, byte grade, long exp)
@@ -167,11 +168,6 @@ public class UiHeroesTests
 		LoadHeroTables();
 		TableBattle_Skill_Info.Instance.LoadTXT(Root, "ndt/battle_skill_info");
 		TablePassive_Info.Instance.LoadTXT(Root, "ndt/passive/passive_info");
-		// the upgrade effect the skill screen plays (effect_unit: code, type, position, bone, scale, life time)
-		string dir = Path.Combine(Path.GetTempPath(), "heroes_effect_unit") + "/";
-		Directory.CreateDirectory(dir);
-		File.WriteAllText(dir + "effect_unit.ndt", "[Table]\n#CODE\tTYPE\tPOS\tBONE\tSCALE\tLIFETIME\nFX_UI_BUTTONON\tUI\tNONE\t\t1\t0.5\n");
-		TableEffect_Unit.Instance.LoadTXT(dir, "effect_unit");
 	}
 
 	// Job: a hero's skill tree. The skill screen shows the hero's skills from charinfo; a chosen skill's upgrade
@@ -407,5 +403,66 @@ public class UiHeroesTests
 			edit.Close();
 			BaseNet_Game.GetInstance().Quit();
 		}
+	}
+
+	static System.Collections.Generic.List<object> Cards(UIForm form, string grid)
+	{
+		return Control<ScrollGrid.CustomGrid>(form, grid)._dataManager._TotalDataList;
+	}
+
+	static UISoldierCard Card(UIForm form, string grid, long heroId)
+	{
+		foreach (UISoldierCard card in Control<ScrollGrid.CustomGrid>(form, grid).GetComponentsInChildren<UISoldierCard>(true))
+			if (card.HeroSerialNumber == heroId)
+				return card;
+		return null;
+	}
+
+	// Job: the hero list and a hero's info. The lobby's hero button opens hero management on the list of the user's
+	// heroes; a hero's card opens its info: name, level and the stats of its level and grade (hero_detail).
+	[Fact]
+	public void HeroListShowsTheHeroesAndACardOpensTheHerosInfo()
+	{
+		LoadHeroTables();
+		TableHero_Detail.Instance.LoadTXT(Root, "ndt/hero_detail");
+		ReceiveHeroes(Owned(11, 1001, 5), Owned(21, 1002, 7));
+		InLobby();
+
+		UILobby.Instance.Open_HeroManagement();
+
+		UIHeroManagement_HeroList list = UIFormManager.Instance.FindUIForm<UIHeroManagement_HeroList>("HeroManagement_HeroList");
+		Assert.True(list.Visible);
+		Assert.Equal(2, Cards(list, "DLG_SolList/Grid_Sol").Count);
+
+		Card(list, "DLG_SolList/Grid_Sol", 21).SendMessage("OnClick");
+
+		UIHeroManagement_HeroInfo info = UIFormManager.Instance.FindUIForm<UIHeroManagement_HeroInfo>("HeroDetailInfo_dlg_4");
+		Assert.True(info.Visible);
+		Assert.EndsWith("Archer", Control<UILabel>(info, "DLG_HeroInfo/Label_SolName").text);
+		Assert.EndsWith("Lv.[e3e8ff]7", Control<UILabel>(info, "Label_Lv").text);
+		Assert.Equal("192", Control<UILabel>(info, "Label_Stat_Attack_num").text);     // 120 at level 1, 12 a level
+		Assert.Equal("1440", Control<UILabel>(info, "Label_Stat_HP_num").text);
+	}
+
+	// The lobby as the hero screens open from it: the stage, the lobby object and the 3D view's camera of its scene.
+	static void InLobby()
+	{
+		foundation.NrTSingleton<QualityManager>.Instance.Initialize();
+		InHouse.Framework.StageSystem stages = new InHouse.Framework.StageSystem();
+		InHouse.Framework.StageSystem.MoveStage<LobbyStage>();
+		stages.Update();
+		if (UILobby.Instance == null)
+			new GameObject(UILobby.NAME, typeof(UILobby));
+		if (GameObject.Find("View UI (3D)") == null)
+			new GameObject("Camera", typeof(Camera)).transform.parent = new GameObject("View UI (3D)").transform;
+		((GameObject)Resources.Load("Mobile/UI/Controls/SolCard")).GetComponent<UISoldierCard>();    // the hero card prefab's script
+	}
+
+
+	// The lobby stage the hero screens open from; its scene loading (maps and models are art) is left out.
+	class LobbyStage : GameStage.StgLobby
+	{
+		public override void OnEnter() { }
+		public override void OnExit() { }
 	}
 }
