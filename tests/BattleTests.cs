@@ -399,6 +399,20 @@ public class BattleTests
 
     static readonly string Root = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/";
 
+    // Test data: rows for the effects a battle pools and its screens show, which the shipped effect table lacks yet.
+    static string BattleEffectRows()
+    {
+        string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "battle-effects") + "/";
+        System.IO.Directory.CreateDirectory(dir);
+        System.Text.StringBuilder rows = new System.Text.StringBuilder("[Table]\n#EFFECT_CODE\tEFFECT_TYPE\tEFFECT_POS\tBONE_NAME\tSCALE\tLIFE_TIME\n");
+        foreach (string code in new[] { "ETC_FX_MONSTER_EMERGE", "ETC_ITEM_COIN", "ETC_ITEM_COIN_MOVE", "FX_CAST_TAG_SWORD", "FX_HIT_BLOOD_CRITICAL",
+            "FX_HIT_DEFAULT_RED", "FX_HIT_DIE", "FX_TARGET_DIRECTION", "FX_TARGET_GREENRING", "FX_TARGET_REDRING", "FX_UI_ATTACKBUTTON_ACTIVE",
+            "FX_UI_FACEHIT", "FX_UI_FURYBUTTON", "FX_UI_RING_AUTO", "FX_UI_RING_AUTO_BLUE", "FX_UI_SKILLBUTTON_ACTIVE", "FX_UI_TAGBUTTONON_ACTIVE", "FX_UI_TAGSKILLBUTTON", "FX_UI_ANICOUNT", "ETC_FX_BOSS_AURA" })
+            rows.Append(code).Append("\tEFFECT_POS\tNONE\t\t1\t0\n");
+        System.IO.File.WriteAllText(dir + "battle_effects.ndt", rows.ToString());
+        return dir;
+    }
+
     // The tables StgInitialize reads that a battle stands on, the player's two heroes in the battle team, the
     // main camera and the map's navigation grid (the map's art and grid data are not shipped).
     static void PrepareBattle(string gridName)
@@ -419,10 +433,12 @@ public class BattleTests
         TableBattle_Map_Info.Instance.LoadTXT(Root, "ndt/map/battle_map_info");
         TableBattleInfo.Instance.LoadTXT(Root, "ndt/battle/battle_info");
         TableEffect_Unit.Instance.LoadTXT(Root, "ndt/effect_unit");
+        TableEffect_Unit.Instance.LoadTXT(BattleEffectRows(), "battle_effects");
         TableCombination_Skill.Instance.LoadTXT(Root, "ndt/combination_skill");
         TsBundle.Option.SetProtocolRootPath(TsBundle.Protocol.FILE, Root);
         WaveManager.Instance.LoadFile(1, 1, 1, 1, "battle/scenario_normal/level_1_1_1");
 
+        User.Instance.UserID = 5001;
         User.Instance.HerosInvetory.InitHeroInfo();
         cl_BATTLESTATE_HERO team = new cl_BATTLESTATE_HERO();
         team.BattlestateType = (int)Teldetec.COMMON.eBattleStateType.eBattleStateType_SingleBattle;
@@ -462,51 +478,48 @@ public class BattleTests
         NavGridSearch.InitializeStaticData();
     }
 
-    // Job: a battle stage entered and played - the game server's answer to the room creation takes the stage
-    // select screen into StgBattle, which loads, preloads the wave's enemies, puts the team on the map and
-    // runs the battle frame by frame until its result.
+    // Job: a battle stage entered and played - the game server's answer to the room creation takes the open stage
+    // select screen into StgBattle, which loads, preloads the waves' enemies, puts the team on the map and starts
+    // the waves; holding the attack button the leader kills the goblins of the first wave, which brings on the
+    // ogre king's wave, and the battle ends won when the boss falls.
     [Fact]
-    public void Battle_RoomCreatedAnswerEntersStgBattleAndTheBattleRunsToItsResult()
+    public void Battle_RoomCreatedAnswerEntersStgBattleAndTheBattleIsWonWhenTheBossFalls()
     {
-        System.Collections.Generic.List<string> errors = new System.Collections.Generic.List<string>();
-        Application.LogCallback onLog = delegate (string text, string stack, LogType type) { if (type == LogType.Exception) errors.Add(text + " " + stack); System.IO.File.AppendAllText("/tmp/battlelog.txt", type + ": " + text + "\n"); };
-        Application.logMessageReceived += onLog;
-        try
-        {
-            PrepareBattle("green_field");
-            new GameObject("GameMain").AddComponent<GameMain>();
-            UIFormManager.Instance.OpenUIForm<UIEnterBattle_Scenario>("Battle_Enter_Select2");
+        PrepareBattle("green_field");
+        new GameObject("GameMain").AddComponent<GameMain>();
+        UIFormManager.Instance.OpenUIForm<UIEnterBattle_Scenario>("Battle_Enter_Select2");
 
-            PROTOCOL.GAME.GS_BATTLE_ROOM_CREATE_ACK ack = new PROTOCOL.GAME.GS_BATTLE_ROOM_CREATE_ACK();
-            ack.i32result = (int)eRESULT.R_SUCCESS;
-            ack.i64Battleunique = 77;
-            ack.ScenarioID = 1;
-            ack.BattleMapID = 1;
-            ack.FloorUnique = 1;
-            ack.DifficultyLevel = 1;
-            ack.i32RandomMapIndex = 1;
-            byte[] packet = PROTOCOL.SendPacketBase.MakePacket((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_BATTLE_ROOM_CREATE_ACK, ack);
-            PROTOCOL.BaseNet_Game.GetInstance().Receive(packet, PROTOCOL.BaseNet.HEADER_SIZE, new PROTOCOL.BASE.PacketHeader((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_BATTLE_ROOM_CREATE_ACK));
+        PROTOCOL.GAME.GS_BATTLE_ROOM_CREATE_ACK ack = new PROTOCOL.GAME.GS_BATTLE_ROOM_CREATE_ACK();
+        ack.i32result = (int)eRESULT.R_SUCCESS;
+        ack.i64Battleunique = 77;
+        ack.ScenarioID = 1;
+        ack.BattleMapID = 1;
+        ack.FloorUnique = 1;
+        ack.DifficultyLevel = 1;
+        ack.i32RandomMapIndex = 1;
+        byte[] packet = PROTOCOL.SendPacketBase.MakePacket((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_BATTLE_ROOM_CREATE_ACK, ack);
+        PROTOCOL.BaseNet_Game.GetInstance().Receive(packet, PROTOCOL.BaseNet.HEADER_SIZE, new PROTOCOL.BASE.PacketHeader((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_BATTLE_ROOM_CREATE_ACK));
 
-            for (int i = 0; i < 600; ++i)
-                PlayerLoop.Step();
-            ActorManager.Instance.GetUIBattle_Main.Btn_press(null, true);
-            System.Console.WriteLine("DBG focus=" + User.Instance.FocusUnique + " actor=" + (ActorManager.Instance.GetActor(User.Instance.FocusUnique) != null) + " press=" + ActorManager.Instance.GetUIBattle_Main.IsPress_BtnAttack + " tut=" + TutorialManager.Instance.IsActiveUI(TUTORIAL_ACTIVE.ACTIVE_BATTLE_MOVE) + " uid=" + User.Instance.UserID);
-            for (int i = 0; i < 3000 && !Battle.Instance.IsFinishBattle; ++i)
-                PlayerLoop.Step();
-            System.Console.WriteLine("DBG stage=" + InHouse.Framework.StageSystem.GetCurrentStageName() + " battle=" + (Battle.Instance != null) + " load=" + ActorCreateAgent.LoadEnemyCount + "/" + ActorCreateAgent.EnemyMAX
-                + " my=" + ActorManager.Instance.GetActorList(User.Instance.MyAllyType).Count + " enemy=" + ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType).Count
-                + " wave=" + (Battle.Instance != null ? Battle.Instance.GetCurrentWaveCount() : -1) + " finish=" + (Battle.Instance != null && Battle.Instance.IsFinishBattle) + " kills=" + (Battle.Instance != null ? Battle.Instance.i64TotalKillCount : -1));
-            foreach (Actor a in ActorManager.Instance.GetActorList(User.Instance.MyAllyType)) System.Console.WriteLine("DBG my " + a.name + " hp=" + a.PlayData.HP + " pos=" + a.transform.position + " spu=" + (a.GetComponent<MonoSPU_Single>() != null ? a.GetComponent<MonoSPU_Single>().StateID.ToString() : "-"));
-            foreach (Actor a in ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType)) System.Console.WriteLine("DBG en " + a.name + " hp=" + a.PlayData.HP + " pos=" + a.transform.position + " active=" + a.gameObject.activeSelf + " spu=" + (a.GetComponent<MonoSPU_Single>() != null ? a.GetComponent<MonoSPU_Single>().StateID.ToString() : "-"));
-            object ws = typeof(Battle).GetField("m_WaveSystem", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public).GetValue(Battle.Instance);
-            foreach (var f in ws.GetType().GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)) if (f.FieldType.IsPrimitive || f.FieldType.IsEnum) System.Console.WriteLine("DBG ws " + f.Name + "=" + f.GetValue(ws));
-            Assert.Equal("StgBattle", InHouse.Framework.StageSystem.GetCurrentStageName());
-            Assert.Empty(errors);
-        }
-        finally
-        {
-            Application.logMessageReceived -= onLog;
-        }
+        List<Actor> enemies = null;
+        Assert.True(PlayerLoop.RunUntil(() => BattleTimer.Instance.IsPlay() && (enemies = ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType)).Count == 2, 600));
+        Assert.Equal("StgBattle", InHouse.Framework.StageSystem.GetCurrentStageName());
+        Assert.Equal(3, ActorCreateAgent.LoadEnemyCount);
+        Actor leader = ActorManager.Instance.GetActor(User.Instance.FocusUnique);
+        Assert.Equal(1001, leader.PlayData.Kind);
+        Assert.Equal(2, ActorManager.Instance.GetActorList(User.Instance.MyAllyType).Count);
+
+        UIBattle_Main main = ActorManager.Instance.GetUIBattle_Main;
+        main.Btn_press(null, true);
+        Assert.True(PlayerLoop.RunUntil(() => Battle.Instance.i64TotalKillCount == 2 && enemies.Count == 3, 900));
+        Assert.Equal(2101, enemies[2].PlayData.Kind);
+        Assert.False(UIBattle.Instance.IsBattleFinish);
+
+        main.Btn_press(null, true);    // the boss's bar reopened the battle screen, which lets the button go
+        Assert.True(PlayerLoop.RunUntil(() => UIBattle.Instance.IsBattleFinish, 900));
+        Assert.True(UIBattle.Instance.FinishResult);
+        Assert.True(Battle.Instance.IsFinishBattle);
+        Assert.Equal(MonoSPU_Single.eStateID.DIE, enemies[2].MonoSpuSingle.StateID);
+        Assert.False(leader.PlayData.isDie());
+        main.Btn_press(null, false);
     }
 }
