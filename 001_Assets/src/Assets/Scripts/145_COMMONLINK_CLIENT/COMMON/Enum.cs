@@ -963,8 +963,8 @@ namespace Teldetec.COMMON
 		NONE,
 		BOSS,
 		PHASE,
-		INDOOR,
-		MAX
+		MAX,
+		INDOOR
 	}
 
 	public enum eNEW_DEPRAVITY_TEMPLE_ISDAYREWARD
@@ -1786,10 +1786,6 @@ namespace Teldetec.COMMON
 	{
 		STAY = 0,
 		MOVE
-		,
-		GATE,
-		eMOVE_SWITCH,
-		eNO_MOVE,
 	}
 	public enum eWorldRaidType
 	{
