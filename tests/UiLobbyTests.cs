@@ -596,4 +596,35 @@ public class UiLobbyTests
             BaseNet_Game.GetInstance().Quit();
         }
     }
+
+    // Job: quests (missions). The lobby's mission button opens the mission list under its own title, which asks the
+    // game server to check the missions; opened again before the answer it does not ask twice; after the answer and
+    // half a second it asks again.
+    [Fact]
+    public void MissionButtonOpensTheListWhichAsksTheServerOnceUntilItAnswers()
+    {
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            foundation.NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(ePACKET_ID.GS_MISSION_CHECK_REQ, true);
+            UILobbyContent_Achievement content = UIFormManager.Instance.OpenUIForm<UILobbyContent_Achievement>("Lobby_Content_Achievement", TsLoadRequest.LoadType.None, "UI Root (2D)");
+            PlayerLoop.Step();
+
+            Control<UIButton>(content, "Content_Mission/Button_Click").OnClick();
+
+            UIMissionList missions = UIFormManager.Instance.FindUIForm<UIMissionList>("Mission_List");
+            Assert.True(missions.Visible);
+            Assert.True(UIFormManager.Instance.IsTitleGameObjectData(missions.gameObject.name));
+            Assert.Equal((int)ePACKET_ID.GS_MISSION_CHECK_REQ, server.WaitPacket(5000).Type);
+            missions.Open();
+            Assert.Null(server.WaitPacket(300));
+
+            GS_MISSION_CHECK_ACK ack = new GS_MISSION_CHECK_ACK();
+            ServerAnswers(server, ePACKET_ID.GS_MISSION_CHECK_ACK, ack);
+            PlayerLoop.Step(0.6f);
+            missions.Open();
+            Assert.Equal((int)ePACKET_ID.GS_MISSION_CHECK_REQ, server.WaitPacket(5000).Type);
+            BaseNet_Game.GetInstance().Quit();
+        }
+    }
 }
