@@ -597,6 +597,16 @@ public class UiLobbyTests
         }
     }
 
+    // The first packet of that id the client sends within the time (other forms of the lobby send their own), or null.
+    static ReceivedPacket Sent(GameServer server, ePACKET_ID id, int ms)
+    {
+        System.DateTime end = System.DateTime.Now.AddMilliseconds(ms);
+        for (ReceivedPacket p = server.WaitPacket(ms); p != null; p = server.WaitPacket((int)System.Math.Max(1, (end - System.DateTime.Now).TotalMilliseconds)))
+            if (p.Type == (int)id)
+                return p;
+        return null;
+    }
+
     // Job: quests (missions). The lobby's mission button opens the mission list under its own title, which asks the
     // game server to check the missions; opened again before the answer it does not ask twice; after the answer and
     // half a second it asks again.
@@ -615,15 +625,15 @@ public class UiLobbyTests
             UIMissionList missions = UIFormManager.Instance.FindUIForm<UIMissionList>("Mission_List");
             Assert.True(missions.Visible);
             Assert.True(UIFormManager.Instance.IsTitleGameObjectData(missions.gameObject.name));
-            Assert.Equal((int)ePACKET_ID.GS_MISSION_CHECK_REQ, server.WaitPacket(5000).Type);
+            Assert.NotNull(Sent(server, ePACKET_ID.GS_MISSION_CHECK_REQ, 5000));
             missions.Open();
-            Assert.Null(server.WaitPacket(300));
+            Assert.Null(Sent(server, ePACKET_ID.GS_MISSION_CHECK_REQ, 300));
 
             GS_MISSION_CHECK_ACK ack = new GS_MISSION_CHECK_ACK();
             ServerAnswers(server, ePACKET_ID.GS_MISSION_CHECK_ACK, ack);
             PlayerLoop.Step(0.6f);
             missions.Open();
-            Assert.Equal((int)ePACKET_ID.GS_MISSION_CHECK_REQ, server.WaitPacket(5000).Type);
+            Assert.NotNull(Sent(server, ePACKET_ID.GS_MISSION_CHECK_REQ, 5000));
             BaseNet_Game.GetInstance().Quit();
         }
     }
