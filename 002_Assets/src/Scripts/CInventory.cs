@@ -1178,23 +1178,23 @@ public class CInventory
 		}
 		if (itemInfo.IsItemAtb(4096L))
 		{
-			return User.Instance.GetActionPower(COMMON.eACTIONPOWER_TYPE.ACTIONPOWER0);
+			return User.Instance.GetActionPower(COMMON.eACTIONPOWER_TYPE.SCENARIO);
 		}
 		if (itemInfo.IsItemAtb(8192L))
 		{
-			return User.Instance.GetActionPower(COMMON.eACTIONPOWER_TYPE.ACTIONPOWER1);
+			return User.Instance.GetActionPower(COMMON.eACTIONPOWER_TYPE.RAID);
 		}
 		if (itemInfo.IsItemAtb(16384L))
 		{
-			return User.Instance.GetActionPower(COMMON.eACTIONPOWER_TYPE.ACTIONPOWER2);
+			return User.Instance.GetActionPower(COMMON.eACTIONPOWER_TYPE.PVP);
 		}
 		if (itemInfo.IsItemAtb(2097152L))
 		{
-			return User.Instance.GetActionPower(COMMON.eACTIONPOWER_TYPE.ACTIONPOWER3);
+			return User.Instance.GetActionPower(COMMON.eACTIONPOWER_TYPE.MAZE);
 		}
 		if (itemInfo.IsItemAtb(4194304L))
 		{
-			return User.Instance.GetActionPower(COMMON.eACTIONPOWER_TYPE.ACTIONPOWER4);
+			return User.Instance.GetActionPower(COMMON.eACTIONPOWER_TYPE.SKILLPOINT);
 		}
 		if (itemInfo.IsItemAtb(16777216L))
 		{

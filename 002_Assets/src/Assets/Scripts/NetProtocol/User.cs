@@ -437,7 +437,7 @@ public partial class User : MonoBehaviour
 	}
 	public bool Send_GS_MAZE_BATTLE_START_REQ(int i32FloorID)
 	{
-		if (User.Instance.GetActionPower(eACTIONPOWER_TYPE.eACTION_MAZE) <= 0)
+		if (User.Instance.GetActionPower(eACTIONPOWER_TYPE.MAZE) <= 0)
 		{
 			UIFormManager.Instance.OpenNotify(NrTSingleton<TableText>.Instance.GetText("notify", 25.ToString()), 2.5f, 0f);
 			return false;

@@ -1050,7 +1050,6 @@ namespace Teldetec.COMMON
         PKT_GOLD_1,
         PackageStore,
         PremiumShop,
-        TYPE_30DAY,
         eTYPE_NOTIFY,
         MAX
     }

@@ -33,11 +33,11 @@ public class UIContentsPoints : MonoBehaviour
 
     private void Start()
     {
-        m_i64UpdateTimeSecSystem[(int)eACTIONPOWER_TYPE.AP_QUEST] = (long)(TableCommon_Constant.Instance.GetCommonConstantValueByType(eCommonConstantType.ACTIONPOW_UPDATE_MINUTE) * 60);
-        m_i64UpdateTimeSecSystem[(int)eACTIONPOWER_TYPE.AP_RAID] = (long)(TableCommon_Constant.Instance.GetCommonConstantValueByType(eCommonConstantType.RAIDWILL_UPDATE_MINUTE) * 60);
-        m_i64UpdateTimeSecSystem[(int)eACTIONPOWER_TYPE.AP_PVP] = (long)(TableCommon_Constant.Instance.GetCommonConstantValueByType(eCommonConstantType.PVPWILL_UPDATE_MINUTE) * 60);
-        m_i64UpdateTimeSecSystem[(int)eACTIONPOWER_TYPE.AP_MAZE_BATTLE] = (long)(TableCommon_Constant.Instance.GetCommonConstantValueByType(eCommonConstantType.MAZEWILL_UPDATE_MINUTE) * 60);
-        m_i64UpdateTimeSecSystem[(int)eACTIONPOWER_TYPE.AP_DEPRAVITY_TEMPLE] = (long)(TableCommon_Constant.Instance.GetCommonConstantValueByType(eCommonConstantType.SKILLPOINT_UPDATE_MINUTE) * 60);
+        m_i64UpdateTimeSecSystem[(int)eACTIONPOWER_TYPE.SCENARIO] = (long)(TableCommon_Constant.Instance.GetCommonConstantValueByType(eCommonConstantType.ACTIONPOW_UPDATE_MINUTE) * 60);
+        m_i64UpdateTimeSecSystem[(int)eACTIONPOWER_TYPE.RAID] = (long)(TableCommon_Constant.Instance.GetCommonConstantValueByType(eCommonConstantType.RAIDWILL_UPDATE_MINUTE) * 60);
+        m_i64UpdateTimeSecSystem[(int)eACTIONPOWER_TYPE.PVP] = (long)(TableCommon_Constant.Instance.GetCommonConstantValueByType(eCommonConstantType.PVPWILL_UPDATE_MINUTE) * 60);
+        m_i64UpdateTimeSecSystem[(int)eACTIONPOWER_TYPE.MAZE] = (long)(TableCommon_Constant.Instance.GetCommonConstantValueByType(eCommonConstantType.MAZEWILL_UPDATE_MINUTE) * 60);
+        m_i64UpdateTimeSecSystem[(int)eACTIONPOWER_TYPE.SKILLPOINT] = (long)(TableCommon_Constant.Instance.GetCommonConstantValueByType(eCommonConstantType.SKILLPOINT_UPDATE_MINUTE) * 60);
     }
 
     public void SetGridData(object[] obj)
@@ -67,7 +67,7 @@ public class UIContentsPoints : MonoBehaviour
                 {
                     _lbContentTitle.text = TableText.Instance.GetTextByInterface("2395");
 
-                    SetLabelAndText(eACTIONPOWER_TYPE.AP_QUEST, ref _lbPointCount, ref _lbPoint_AddTime);
+                    SetLabelAndText(eACTIONPOWER_TYPE.SCENARIO, ref _lbPointCount, ref _lbPoint_AddTime);
 
                     _lbPoint_ICON.spriteName = "icon_ap";
 
@@ -122,7 +122,7 @@ public class UIContentsPoints : MonoBehaviour
                 {
                     _lbContentTitle.text = TableText.Instance.GetTextByInterface("1232");
 
-                    SetLabelAndText(eACTIONPOWER_TYPE.AP_RAID, ref _lbPointCount, ref _lbPoint_AddTime);
+                    SetLabelAndText(eACTIONPOWER_TYPE.RAID, ref _lbPointCount, ref _lbPoint_AddTime);
 
                     _lbPoint_ICON.spriteName = "icon_key";
 
@@ -135,7 +135,7 @@ public class UIContentsPoints : MonoBehaviour
                 {
                     _lbContentTitle.text = TableText.Instance.GetTextByInterface("286");
 
-                    SetLabelAndText(eACTIONPOWER_TYPE.AP_PVP, ref _lbPointCount, ref _lbPoint_AddTime);
+                    SetLabelAndText(eACTIONPOWER_TYPE.PVP, ref _lbPointCount, ref _lbPoint_AddTime);
 
                     _lbPoint_ICON.spriteName = "icon_PVP";
 
@@ -148,7 +148,7 @@ public class UIContentsPoints : MonoBehaviour
                 {
                     _lbContentTitle.text = TableText.Instance.GetTextByInterface("1229");
 
-                    SetLabelAndText(eACTIONPOWER_TYPE.AP_MAZE_BATTLE, ref _lbPointCount, ref _lbPoint_AddTime);
+                    SetLabelAndText(eACTIONPOWER_TYPE.MAZE, ref _lbPointCount, ref _lbPoint_AddTime);
 
                     _lbPoint_ICON.spriteName = "icon_maze";
 

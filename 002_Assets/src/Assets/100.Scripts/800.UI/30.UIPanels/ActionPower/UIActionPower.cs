@@ -40,11 +40,11 @@ public class UIActionPower : MonoBehaviour
 	void Start ()
     {
         _isInit = true;
-        m_i64UpdateTimeSecSystem[(int)eACTIONPOWER_TYPE.eBase] = 60 * foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.ACTIONPOW_UPDATE_MINUTE);
-        m_i64UpdateTimeSecSystem[(int)eACTIONPOWER_TYPE.eKey]  = 60 * foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.RAIDWILL_UPDATE_MINUTE);
+        m_i64UpdateTimeSecSystem[(int)eACTIONPOWER_TYPE.SCENARIO] = 60 * foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.ACTIONPOW_UPDATE_MINUTE);
+        m_i64UpdateTimeSecSystem[(int)eACTIONPOWER_TYPE.RAID]  = 60 * foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.RAIDWILL_UPDATE_MINUTE);
         m_i64UpdateTimeSecSystem[(int)eACTIONPOWER_TYPE.PVP]  = 60 * foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.PVPWILL_UPDATE_MINUTE);
         m_i64UpdateTimeSecSystem[(int)eACTIONPOWER_TYPE.MAZE] = 60 * foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.MAZEWILL_UPDATE_MINUTE);
-        m_i64UpdateTimeSecSystem[(int)eACTIONPOWER_TYPE.eGacha]= 60 * foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.SKILLPOINT_UPDATE_MINUTE);
+        m_i64UpdateTimeSecSystem[(int)eACTIONPOWER_TYPE.SKILLPOINT]= 60 * foundation.NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.SKILLPOINT_UPDATE_MINUTE);
     }
 
     // 초기화
@@ -116,7 +116,7 @@ public class UIActionPower : MonoBehaviour
                     }
                     break;
 
-                case eACTIONPOWER_TYPE.eKey:
+                case eACTIONPOWER_TYPE.RAID:
                     {
                         _spIcon.spriteName = "icon_key";
                     }
@@ -128,7 +128,7 @@ public class UIActionPower : MonoBehaviour
                     }
                     break;
 
-                case eACTIONPOWER_TYPE.eBase:
+                case eACTIONPOWER_TYPE.SCENARIO:
                 default:
                     {
                         _spIcon.spriteName = "icon_ap";
@@ -155,7 +155,7 @@ public class UIActionPower : MonoBehaviour
                     }
                     break;
 
-                case eACTIONPOWER_TYPE.eKey:
+                case eACTIONPOWER_TYPE.RAID:
                     {
                         _spIcon.spriteName = "icon_key";
                     }
@@ -167,7 +167,7 @@ public class UIActionPower : MonoBehaviour
                     }
                     break;
 
-                case eACTIONPOWER_TYPE.eBase:
+                case eACTIONPOWER_TYPE.SCENARIO:
                 default:
                     {
                         _spIcon.spriteName = "icon_ap";

@@ -597,23 +597,23 @@ public partial class User
         }
         if (_ITEM_INFO.IsItemAtb((long)eItem_SubType.ACTIONPOWER0))
         {
-            return GetActionPower(eACTIONPOWER_TYPE.ACTIONPOWER0);
+            return GetActionPower(eACTIONPOWER_TYPE.SCENARIO);
         }
         else if (_ITEM_INFO.IsItemAtb((long)eItem_SubType.ACTIONPOWER1))
         {
-            return GetActionPower(eACTIONPOWER_TYPE.ACTIONPOWER1);
+            return GetActionPower(eACTIONPOWER_TYPE.RAID);
         }
         else if (_ITEM_INFO.IsItemAtb((long)eItem_SubType.ACTIONPOWER2))
         {
-            return GetActionPower(eACTIONPOWER_TYPE.ACTIONPOWER2);
+            return GetActionPower(eACTIONPOWER_TYPE.PVP);
         }
         else if (_ITEM_INFO.IsItemAtb((long)eItem_SubType.ACTIONPOWER3))
         {
-            return GetActionPower(eACTIONPOWER_TYPE.ACTIONPOWER3);
+            return GetActionPower(eACTIONPOWER_TYPE.MAZE);
         }
         else if (_ITEM_INFO.IsItemAtb((long)eItem_SubType.ACTIONPOWER4))
         {
-            return GetActionPower(eACTIONPOWER_TYPE.ACTIONPOWER4);
+            return GetActionPower(eACTIONPOWER_TYPE.SKILLPOINT);
         }
 
         switch (i32ItemUnique)
@@ -655,27 +655,27 @@ public partial class User
         }
         if (_ITEM_INFO.IsItemAtb((long)eItem_SubType.ACTIONPOWER0))
         {
-            SetActionPower(eACTIONPOWER_TYPE.ACTIONPOWER0, (int)_ITEM_DATA.clItem.i64ItemNum);
+            SetActionPower(eACTIONPOWER_TYPE.SCENARIO, (int)_ITEM_DATA.clItem.i64ItemNum);
             return true;
         }
         else if (_ITEM_INFO.IsItemAtb((long)eItem_SubType.ACTIONPOWER1))
         {
-            SetActionPower(eACTIONPOWER_TYPE.ACTIONPOWER1, (int)_ITEM_DATA.clItem.i64ItemNum);
+            SetActionPower(eACTIONPOWER_TYPE.RAID, (int)_ITEM_DATA.clItem.i64ItemNum);
             return true;
         }
         else if (_ITEM_INFO.IsItemAtb((long)eItem_SubType.ACTIONPOWER2))
         {
-            SetActionPower(eACTIONPOWER_TYPE.ACTIONPOWER2, (int)_ITEM_DATA.clItem.i64ItemNum);
+            SetActionPower(eACTIONPOWER_TYPE.PVP, (int)_ITEM_DATA.clItem.i64ItemNum);
             return true;
         }
         else if (_ITEM_INFO.IsItemAtb((long)eItem_SubType.ACTIONPOWER3))
         {
-            SetActionPower(eACTIONPOWER_TYPE.ACTIONPOWER3, (int)_ITEM_DATA.clItem.i64ItemNum);
+            SetActionPower(eACTIONPOWER_TYPE.MAZE, (int)_ITEM_DATA.clItem.i64ItemNum);
             return true;
         }
         else if (_ITEM_INFO.IsItemAtb((long)eItem_SubType.ACTIONPOWER4))
         {
-            SetActionPower(eACTIONPOWER_TYPE.ACTIONPOWER4, (int)_ITEM_DATA.clItem.i64ItemNum);
+            SetActionPower(eACTIONPOWER_TYPE.SKILLPOINT, (int)_ITEM_DATA.clItem.i64ItemNum);
             return true;
         }
         else if (_ITEM_INFO.IsItemAtb((long)eItem_SubType.MOD_SHIP_POINT))
@@ -777,27 +777,27 @@ public partial class User
         }
         if (_ITEM_INFO.IsItemAtb((long)eItem_SubType.ACTIONPOWER0))
         {
-            SetActionPower(eACTIONPOWER_TYPE.ACTIONPOWER0, (int)_ITEM_DATA.clItem.i64ItemNum);
+            SetActionPower(eACTIONPOWER_TYPE.SCENARIO, (int)_ITEM_DATA.clItem.i64ItemNum);
             return true;
         }
         else if (_ITEM_INFO.IsItemAtb((long)eItem_SubType.ACTIONPOWER1))
         {
-            SetActionPower(eACTIONPOWER_TYPE.ACTIONPOWER1, (int)_ITEM_DATA.clItem.i64ItemNum);
+            SetActionPower(eACTIONPOWER_TYPE.RAID, (int)_ITEM_DATA.clItem.i64ItemNum);
             return true;
         }
         else if (_ITEM_INFO.IsItemAtb((long)eItem_SubType.ACTIONPOWER2))
         {
-            SetActionPower(eACTIONPOWER_TYPE.ACTIONPOWER2, (int)_ITEM_DATA.clItem.i64ItemNum);
+            SetActionPower(eACTIONPOWER_TYPE.PVP, (int)_ITEM_DATA.clItem.i64ItemNum);
             return true;
         }
         else if (_ITEM_INFO.IsItemAtb((long)eItem_SubType.ACTIONPOWER3))
         {
-            SetActionPower(eACTIONPOWER_TYPE.ACTIONPOWER3, (int)_ITEM_DATA.clItem.i64ItemNum);
+            SetActionPower(eACTIONPOWER_TYPE.MAZE, (int)_ITEM_DATA.clItem.i64ItemNum);
             return true;
         }
         else if (_ITEM_INFO.IsItemAtb((long)eItem_SubType.ACTIONPOWER4))
         {
-            SetActionPower(eACTIONPOWER_TYPE.ACTIONPOWER4, (int)_ITEM_DATA.clItem.i64ItemNum);
+            SetActionPower(eACTIONPOWER_TYPE.SKILLPOINT, (int)_ITEM_DATA.clItem.i64ItemNum);
             return true;
         }
         else if (_ITEM_INFO.IsItemAtb((long)eItem_SubType.MOD_SHIP_POINT))

@@ -105,7 +105,7 @@ public class UIEnterBattle_MazeBattle : UIForm
 		UIBattle_Repeat_Info uiRepeat = UIFormManager.Instance.FindUIForm<UIBattle_Repeat_Info>( "Battle_Repeat_Info" );
 		if( uiRepeat != null )
 		{
-			uiRepeat.ResetRepeatCount( eACTIONPOWER_TYPE.EAT_MAZE );
+			uiRepeat.ResetRepeatCount( eACTIONPOWER_TYPE.MAZE );
 		}
 	}
 
@@ -455,7 +455,7 @@ public class UIEnterBattle_MazeBattle : UIForm
 		if( uiRepeat != null &&
 			User.Instance.IsRepeatBattle() == false )
 		{
-			uiRepeat.ResetRepeatCount( eACTIONPOWER_TYPE.EAT_MAZE );
+			uiRepeat.ResetRepeatCount( eACTIONPOWER_TYPE.MAZE );
 		}
 
 		User.Instance.Send_GS_MAZE_BATTLE_START_REQ( ( int ) this._clMazeStageInfo.i32Floor );
@@ -465,7 +465,7 @@ public class UIEnterBattle_MazeBattle : UIForm
 
 	bool CheckStartBattle( System.Action<GameObject> callback )
 	{
-		if( User.Instance.GetActionPower( eACTIONPOWER_TYPE.EAT_MAZE ) <= 0 )
+		if( User.Instance.GetActionPower( eACTIONPOWER_TYPE.MAZE ) <= 0 )
 		{
 			UIFormManager.Instance.OpenNotify( NrTSingleton<TableText>.Instance.GetText( "notify", ( 25 ).ToString() ), 2.5f );
             TsAudioManager.Container.RequestAudioClip("UI_COMMON", "FAIL", "COMMON", NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay);

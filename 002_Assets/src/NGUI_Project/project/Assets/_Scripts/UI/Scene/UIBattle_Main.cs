@@ -1146,7 +1146,7 @@ public class UIBattle_Main : UIForm
 			eACTIONPOWER_TYPE ePowerType = eACTIONPOWER_TYPE.ROUND;
 			if (User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_MAZE)
 			{
-				ePowerType = eACTIONPOWER_TYPE.MAZEBATTLE;
+				ePowerType = eACTIONPOWER_TYPE.MAZE;
 			}
 			repeatInfo.UpdateActionPowerText(ePowerType);
 		}

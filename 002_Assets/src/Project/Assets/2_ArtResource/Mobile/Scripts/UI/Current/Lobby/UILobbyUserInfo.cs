@@ -303,7 +303,7 @@ public class UILobbyUserInfo : UIForm
         }
 
         // 유효하지 않은 타입을 반환한다.
-        return Teldetec.COMMON.eACTIONPOWER_TYPE.ACTION_POWER_MAX;
+        return Teldetec.COMMON.eACTIONPOWER_TYPE.MAX;
     }
 
     private void _makeEffectCallback(SFXEffect sfxEffect)
