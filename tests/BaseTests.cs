@@ -399,4 +399,48 @@ public class BaseTests
             User.Instance.UserInit();
         }
     }
+
+    // ---- the item inventory (CInventory) -----------------------------------------------------------
+
+    static clClient_Item_Info BagItem(long id, int unique, eITEM_POSTYPE tab, short pos, long count)
+    {
+        clClient_Item_Info info = new clClient_Item_Info();
+        info.Item.i64ItemID = id;
+        info.Item.i32ItemUnique = unique;
+        info.Item.i16PosType = (short)tab;
+        info.Item.i16ItemPos = pos;
+        info.Item.i64ItemNum = count;
+        return info;
+    }
+
+    // job: the item inventory: the server's items notice (the items as sub packets), received through the receive
+    // path, puts each item in its tab at its place; a new stack of a held normal item goes on that item's place,
+    // equipment never stacks and takes the first free place
+    [Fact]
+    public void ItemsNoticeFillsTheBagTabsAndStacksOnlyNormalItems()
+    {
+        User.Instance.UserInit();
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            GS_USER_ITEMS_INFO_NFY head = new GS_USER_ITEMS_INFO_NFY();
+            head.subPacketCnt = 3;
+            System.Collections.Generic.List<byte> body = new System.Collections.Generic.List<byte>(TKMarshal.Serialize(head));
+            body.AddRange(TKMarshal.Serialize(BagItem(801, 30001, eITEM_POSTYPE.INVEN_NORMAL, 2, 15)));
+            body.AddRange(TKMarshal.Serialize(BagItem(802, 20104, eITEM_POSTYPE.INVEN_EQUIPMENT, 0, 1)));
+            body.AddRange(TKMarshal.Serialize(BagItem(803, 20104, eITEM_POSTYPE.INVEN_EQUIPMENT, 1, 1)));
+            server.Send((int)ePACKET_ID.GS_USER_ITEMS_INFO_NFY, body.ToArray());
+            for (int i = 0; i < 500 && BaseNet_Game.GetInstance().Update() == 0; i++)
+                System.Threading.Thread.Sleep(5);
+
+            CInventory bag = User.Instance.ItemInventory;
+            Assert.Equal(15L, bag.GetItemsByItemPosType(eITEM_POSTYPE.INVEN_NORMAL)[2].i64ItemNum);
+            Assert.Equal(803L, bag.GetItemsByItemPosType(eITEM_POSTYPE.INVEN_EQUIPMENT)[1].i64ItemID);
+            Assert.Equal(802L, bag.GetItembyItemID((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 802).i64ItemID);
+            Assert.Equal((short)2, bag.GetItemsEmptyItemPos(30001, eITEM_POSTYPE.INVEN_NORMAL));
+            Assert.Equal((short)2, bag.GetItemsEmptyItemPos(20104, eITEM_POSTYPE.INVEN_EQUIPMENT));
+            BaseNet_Game.GetInstance().Quit();
+            User.Instance.UserInit();
+        }
+    }
 }
