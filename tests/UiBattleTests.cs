@@ -335,4 +335,78 @@ public class UiBattleTests
         }
         new InHouse.Framework.StageSystem();
     }
+
+    // The battle server's answer, read by the client's battle receive path.
+    static void AnswerBattle(GameServer server, PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID id, object packet)
+    {
+        server.Send((int)id, TKMarshal.Serialize(packet));
+        for (int i = 0; i < 400 && BaseNet_Battle.GetInstance().Update() == 0; i++)
+            System.Threading.Thread.Sleep(5);
+    }
+
+    // The battle screen effects that the HUD and its hero bar put on their buttons (effect table rows; art stays blank).
+    static void LoadBattleScreenEffects()
+    {
+        string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "uibattle-effects") + "/";
+        System.IO.Directory.CreateDirectory(dir);
+        string rows = "[Table]\n#EFFECT_CODE\tEFFECT_TYPE\tEFFECT_POS\tBONE_NAME\tSCALE\tLIFE_TIME\n";
+        foreach (string code in new string[] { "FX_UI_RING_AUTO_BLUE", "FX_UI_RING_AUTO", "FX_UI_ATTACKBUTTON_ACTIVE", "FX_UI_FURYBUTTON",
+            "FX_UI_TAGSKILLBUTTON", "FX_UI_SKILLBUTTON_ACTIVE", "FX_UI_TAGBUTTONON_ACTIVE", "FX_UI_FACEHIT", "FX_UI_ANICOUNT" })
+            rows += code + "\tUI\tMIDDLE\t\t1\t0\n";
+        System.IO.File.WriteAllText(dir + "battle_screen_effect.ndt", rows);
+        TableEffect_Unit.Instance.LoadTXT(dir, "battle_screen_effect");
+    }
+
+    // Job: the battle HUD - the battle scene's UIBattle opens the HUD; its auto button asks the battle server for auto
+    // attack and the answer lights the auto ring; the auto skill button then asks for auto skills and the answer checks it.
+    [Fact]
+    public void BattleHudAutoButtonsAskTheBattleServerAndShowItsAnswer()
+    {
+        LoadBattleScreenEffects();
+        foundation.NrTSingleton<TableCommon_Constant>.Instance.Initialize();
+        foundation.NrTSingleton<QualityManager>.Instance.Initialize();
+        User.Instance.eRoomType = eBattleRoomType.Scenario;
+        User.Instance.BattleRoomUnique = 9001;
+        User.Instance.IsAutoBattle = BATTLE_AUTOTYPE.NONE;
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Battle.GetInstance().ConnectBattleServer(server.Address, server.Port));
+            GameObject scene = new GameObject("UIBattle", typeof(UIBattle));
+            PlayerLoop.RunFrames(2);        // the scene starts, then the button effects load
+            UIBattle_Main hud = UIFormManager.Instance.FindUIForm<UIBattle_Main>("Battle_Main");
+            Assert.True(hud.Visible);
+            UIButton auto = Control<UIButton>(hud, "Btn_AutoBattle");
+            SFXEffect[] rings = auto.GetComponentsInChildren<SFXEffect>(true);
+            Assert.Equal(2, rings.Length);
+            Assert.False(rings[0].gameObject.activeSelf || rings[1].gameObject.activeSelf);
+
+            auto.OnClick();
+
+            ReceivedPacket got = server.WaitPacket(3000);
+            Assert.Equal((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_SET_AUTO_BATTLE_REQ, got.Type);
+            PROTOCOL.BATTLE.BS_BATTLE_SET_AUTO_BATTLE_REQ req = new PROTOCOL.BATTLE.BS_BATTLE_SET_AUTO_BATTLE_REQ();
+            TKMarshal.DeSerialize(got.Body, 0, req);
+            Assert.Equal(new long[] { 9001, (long)BATTLE_AUTOTYPE.AUTO_BATTLE }, new long[] { req.Battleunique, req.bIsAutoBattle });
+            Assert.Equal(BATTLE_AUTOTYPE.NONE, User.Instance.IsAutoBattle);
+            PROTOCOL.BATTLE.BS_BATTLE_SET_AUTO_BATTLE_ACK ack = new PROTOCOL.BATTLE.BS_BATTLE_SET_AUTO_BATTLE_ACK();
+            ack.AutoType = (byte)BATTLE_AUTOTYPE.AUTO_BATTLE;
+            AnswerBattle(server, PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_SET_AUTO_BATTLE_ACK, ack);
+
+            Assert.Equal(BATTLE_AUTOTYPE.AUTO_BATTLE, User.Instance.IsAutoBattle);
+            Assert.True(rings[0].gameObject.activeSelf);
+            Assert.False(rings[1].gameObject.activeSelf);
+
+            Control<UIButton>(hud, "Btn_AutoSkill").OnClick();
+            got = server.WaitPacket(3000);
+            Assert.Equal((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_SET_AUTO_SKILL_REQ, got.Type);
+            PROTOCOL.BATTLE.BS_BATTLE_SET_AUTO_SKILL_ACK skill = new PROTOCOL.BATTLE.BS_BATTLE_SET_AUTO_SKILL_ACK();
+            skill.bIsAutoSKill = true;
+            AnswerBattle(server, PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_SET_AUTO_SKILL_ACK, skill);
+
+            Assert.True(Control<UISprite>(hud, "Checkmark_AutoSkill").gameObject.activeSelf);
+            BaseNet_Battle.GetInstance().Quit();
+            Object.Destroy(scene);
+            User.Instance.IsAutoBattle = BATTLE_AUTOTYPE.NONE;
+        }
+    }
 }

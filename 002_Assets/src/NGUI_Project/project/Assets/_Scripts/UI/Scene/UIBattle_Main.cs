@@ -738,13 +738,13 @@ public class UIBattle_Main : UIForm
 		User.Instance.IsAutoBattle = autoType;
 		if (_sfxAutoBattle != null && _sfxAutoSkill != null)
 		{
-			if (User.Instance.IsAutoBattle == BATTLE_AUTOTYPE.AUTO_ON_ATTACK)
+			if (User.Instance.IsAutoBattle == BATTLE_AUTOTYPE.AUTO_BATTLE)
 			{
 				_sfxAutoBattle.gameObject.SetActive(value: true);
 				_sfxAutoSkill.gameObject.SetActive(value: false);
 				_labelAutoBattle.text = NrTSingleton<TableText>.Instance.GetTextByInterface("2391");
 			}
-			else if (User.Instance.IsAutoBattle == BATTLE_AUTOTYPE.AUTO_ON_SKILL)
+			else if (User.Instance.IsAutoBattle == BATTLE_AUTOTYPE.AUTO_SKILL)
 			{
 				_sfxAutoBattle.gameObject.SetActive(value: false);
 				_sfxAutoSkill.gameObject.SetActive(value: true);
@@ -1633,7 +1633,7 @@ public class UIBattle_Main : UIForm
 		sfxEffect.transform.localScale = Vector3.one;
 		sfxEffect.transform.localPosition = Vector3.zero;
 		sfxEffect.gameObject.layer = (int)TsLayer.VIEW_UI;
-		if (User.Instance.IsAutoBattle == BATTLE_AUTOTYPE.AUTO_ON_ATTACK)
+		if (User.Instance.IsAutoBattle == BATTLE_AUTOTYPE.AUTO_BATTLE)
 		{
 			sfxEffect.gameObject.SetActive(value: true);
 		}
@@ -1649,7 +1649,7 @@ public class UIBattle_Main : UIForm
 		sfxEffect.transform.localScale = Vector3.one;
 		sfxEffect.transform.localPosition = Vector3.zero;
 		sfxEffect.gameObject.layer = (int)TsLayer.VIEW_UI;
-		if (User.Instance.IsAutoBattle == BATTLE_AUTOTYPE.AUTO_ON_SKILL)
+		if (User.Instance.IsAutoBattle == BATTLE_AUTOTYPE.AUTO_SKILL)
 		{
 			sfxEffect.gameObject.SetActive(value: true);
 		}
