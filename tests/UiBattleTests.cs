@@ -406,6 +406,7 @@ public class UiBattleTests
             Assert.True(Control<UISprite>(hud, "Checkmark_AutoSkill").gameObject.activeSelf);
             BaseNet_Battle.GetInstance().Quit();
             Object.Destroy(scene);
+            PlayerLoop.RunFrames(1);        // the battle scene leaves and closes its screens
             User.Instance.IsAutoBattle = BATTLE_AUTOTYPE.NONE;
         }
     }
