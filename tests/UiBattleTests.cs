@@ -344,20 +344,20 @@ public class UiBattleTests
             System.Threading.Thread.Sleep(5);
     }
 
-    // The battle screen effects that the HUD and its hero bar put on their buttons (effect table rows; art stays blank).
+    // The battle screen effects that the HUD puts on its buttons (effect table rows; art stays blank).
     static void LoadBattleScreenEffects()
     {
         string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "uibattle-effects") + "/";
         System.IO.Directory.CreateDirectory(dir);
         string rows = "[Table]\n#EFFECT_CODE\tEFFECT_TYPE\tEFFECT_POS\tBONE_NAME\tSCALE\tLIFE_TIME\n";
         foreach (string code in new string[] { "FX_UI_RING_AUTO_BLUE", "FX_UI_RING_AUTO", "FX_UI_ATTACKBUTTON_ACTIVE", "FX_UI_FURYBUTTON",
-            "FX_UI_TAGSKILLBUTTON", "FX_UI_SKILLBUTTON_ACTIVE", "FX_UI_TAGBUTTONON_ACTIVE", "FX_UI_FACEHIT", "FX_UI_ANICOUNT" })
+            "FX_UI_TAGSKILLBUTTON", "FX_UI_SKILLBUTTON_ACTIVE", "FX_UI_ANICOUNT" })
             rows += code + "\tUI\tMIDDLE\t\t1\t0\n";
         System.IO.File.WriteAllText(dir + "battle_screen_effect.ndt", rows);
         TableEffect_Unit.Instance.LoadTXT(dir, "battle_screen_effect");
     }
 
-    // Job: the battle HUD - the battle scene's UIBattle opens the HUD; its auto button asks the battle server for auto
+    // Job: the battle HUD - the battle stage makes the battle scene's UIBattle and opens the HUD; its auto button asks the battle server for auto
     // attack and the answer lights the auto ring; the auto skill button then asks for auto skills and the answer checks it.
     [Fact]
     public void BattleHudAutoButtonsAskTheBattleServerAndShowItsAnswer()
@@ -365,6 +365,7 @@ public class UiBattleTests
         LoadBattleScreenEffects();
         foundation.NrTSingleton<TableCommon_Constant>.Instance.Initialize();
         foundation.NrTSingleton<QualityManager>.Instance.Initialize();
+        eBattleRoomType roomType = User.Instance.eRoomType;
         User.Instance.eRoomType = eBattleRoomType.Scenario;
         User.Instance.BattleRoomUnique = 9001;
         User.Instance.IsAutoBattle = BATTLE_AUTOTYPE.NONE;
@@ -372,8 +373,8 @@ public class UiBattleTests
         {
             Assert.True(BaseNet_Battle.GetInstance().ConnectBattleServer(server.Address, server.Port));
             GameObject scene = new GameObject("UIBattle", typeof(UIBattle));
+            UIBattle_Main hud = UIFormManager.Instance.OpenUIForm<UIBattle_Main>("Battle_Main");
             PlayerLoop.RunFrames(2);        // the scene starts, then the button effects load
-            UIBattle_Main hud = UIFormManager.Instance.FindUIForm<UIBattle_Main>("Battle_Main");
             Assert.True(hud.Visible);
             UIButton auto = Control<UIButton>(hud, "Btn_AutoBattle");
             SFXEffect[] rings = auto.GetComponentsInChildren<SFXEffect>(true);
@@ -408,6 +409,7 @@ public class UiBattleTests
             Object.Destroy(scene);
             PlayerLoop.RunFrames(1);        // the battle scene leaves and closes its screens
             User.Instance.IsAutoBattle = BATTLE_AUTOTYPE.NONE;
+            User.Instance.eRoomType = roomType;
         }
     }
 }
