@@ -394,4 +394,132 @@ public class BattleTests
             ActorManager.Instance.RemoveAll();
         }
     }
+
+    // ---------------------------------------------------------------- battle stage
+
+    static readonly string Root = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/";
+
+    // Test data: rows for the effects a battle pools and its screens show, which the shipped effect table lacks yet.
+    static string BattleEffectRows()
+    {
+        string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "battle-effects") + "/";
+        System.IO.Directory.CreateDirectory(dir);
+        System.Text.StringBuilder rows = new System.Text.StringBuilder("[Table]\n#EFFECT_CODE\tEFFECT_TYPE\tEFFECT_POS\tBONE_NAME\tSCALE\tLIFE_TIME\n");
+        foreach (string code in new[] { "ETC_FX_MONSTER_EMERGE", "ETC_ITEM_COIN", "ETC_ITEM_COIN_MOVE", "FX_CAST_TAG_SWORD", "FX_HIT_BLOOD_CRITICAL",
+            "FX_HIT_DEFAULT_RED", "FX_HIT_DIE", "FX_TARGET_DIRECTION", "FX_TARGET_GREENRING", "FX_TARGET_REDRING", "FX_UI_ATTACKBUTTON_ACTIVE",
+            "FX_UI_FACEHIT", "FX_UI_FURYBUTTON", "FX_UI_RING_AUTO", "FX_UI_RING_AUTO_BLUE", "FX_UI_SKILLBUTTON_ACTIVE", "FX_UI_TAGBUTTONON_ACTIVE", "FX_UI_TAGSKILLBUTTON", "FX_UI_ANICOUNT", "ETC_FX_BOSS_AURA" })
+            rows.Append(code).Append("\tEFFECT_POS\tNONE\t\t1\t0\n");
+        System.IO.File.WriteAllText(dir + "battle_effects.ndt", rows.ToString());
+        return dir;
+    }
+
+    // The tables StgInitialize reads that a battle stands on, the player's two heroes in the battle team, the
+    // main camera and the map's navigation grid (the map's art and grid data are not shipped).
+    static void PrepareBattle(string gridName)
+    {
+        PlayerLoop.Reset();
+        TutorialManager.Instance.Initialize();
+        TableCharInfo.Instance.LoadTXT(Root, "ndt/charinfo");
+        TableCharAniInfo.Instance.LoadTXT(Root, "ndt/charaniinfo");
+        TableCharInfo.Instance.LoadAniInfo();
+        TableBattle_Skill_Info.Instance.LoadTXT(Root, "ndt/battle_skill_info");
+        TableBattle_Skill_Detail.Instance.LoadTXT(Root, "ndt/battle_skill_detail");
+        TableBattle_Skill_Code.Instance.LoadTXT(Root, "ndt/battle_skill_code");
+        TableBattle_Skill_Position.Instance.LoadTXT(Root, "ndt/battle_skill_position");
+        TableHero_Detail.Instance.LoadTXT(Root, "ndt/hero_detail");
+        TableLevel_Exp.Instance.LoadTXT(Root, "ndt/level_exp");
+        TablePassive_Info.Instance.LoadTXT(Root, "ndt/passive/passive_info");
+        TableBattle_Map_Area.Instance.LoadTXT(Root, "ndt/map/battle_map_area");
+        TableBattle_Map_Info.Instance.LoadTXT(Root, "ndt/map/battle_map_info");
+        TableBattleInfo.Instance.LoadTXT(Root, "ndt/battle/battle_info");
+        TableEffect_Unit.Instance.LoadTXT(Root, "ndt/effect_unit");
+        TableEffect_Unit.Instance.LoadTXT(BattleEffectRows(), "battle_effects");
+        TableCombination_Skill.Instance.LoadTXT(Root, "ndt/combination_skill");
+        TsBundle.Option.SetProtocolRootPath(TsBundle.Protocol.FILE, Root);
+        WaveManager.Instance.LoadFile(1, 1, 1, 1, "battle/scenario_normal/level_1_1_1");
+
+        User.Instance.UserID = 5001;
+        User.Instance.HerosInvetory.InitHeroInfo();
+        cl_BATTLESTATE_HERO team = new cl_BATTLESTATE_HERO();
+        team.BattlestateType = (int)Teldetec.COMMON.eBattleStateType.eBattleStateType_SingleBattle;
+        int[] kinds = { 1001, 1002 };
+        for (int i = 0; i < kinds.Length; ++i)
+        {
+            Teldetec.COMMON.clHeroInfo hero = new Teldetec.COMMON.clHeroInfo();
+            hero.Kind = kinds[i];
+            hero.i64HeroID = 11 + i;
+            hero.iGrade = 1;
+            hero.byRarity = 1;
+            hero.i16Level = 10;
+            User.Instance.HerosInvetory.SetHero(hero);
+            team.i64HeroID[i] = hero.i64HeroID;
+        }
+        User.Instance.HerosInvetory.SET_BATTLESTATE_HERO(team);
+
+        GameObject cam = new GameObject("Main Camera");
+        cam.tag = "MainCamera";
+        cam.AddComponent<Camera>();
+        Object.DontDestroyOnLoad(cam);
+
+        GridCells cells = new GridCells();
+        cells.sideLength = 32;
+        cells.cellSize = 1f;
+        cells.groupName = gridName;
+        cells.cells = new GridCell[32 * 32];
+        for (int i = 0; i < cells.cells.Length; ++i)
+        {
+            cells.cells[i] = new GridCell();
+            cells.cells[i].isNavigable = true;
+        }
+        cells.InitializeGridCell(0, 4);
+        cells.InitializeRuntimeData();
+        NavGridMain.AddContext(cells);
+        NavGridSearch.expectedSearchDepth = 1024;
+        NavGridSearch.InitializeStaticData();
+    }
+
+    // Job: a battle stage entered and played - the game server's answer to the room creation takes the open stage
+    // select screen into StgBattle, which loads, preloads the waves' enemies, puts the team on the map and starts
+    // the waves; holding the attack button the leader kills the goblins of the first wave, which brings on the
+    // ogre king's wave, and the battle ends won when the boss falls.
+    [Fact]
+    public void Battle_RoomCreatedAnswerEntersStgBattleAndTheBattleIsWonWhenTheBossFalls()
+    {
+        PrepareBattle("green_field");
+        new GameObject("GameMain").AddComponent<GameMain>();
+        UIFormManager.Instance.OpenUIForm<UIEnterBattle_Scenario>("Battle_Enter_Select2");
+
+        PROTOCOL.GAME.GS_BATTLE_ROOM_CREATE_ACK ack = new PROTOCOL.GAME.GS_BATTLE_ROOM_CREATE_ACK();
+        ack.i32result = (int)eRESULT.R_SUCCESS;
+        ack.i64Battleunique = 77;
+        ack.ScenarioID = 1;
+        ack.BattleMapID = 1;
+        ack.FloorUnique = 1;
+        ack.DifficultyLevel = 1;
+        ack.i32RandomMapIndex = 1;
+        byte[] packet = PROTOCOL.SendPacketBase.MakePacket((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_BATTLE_ROOM_CREATE_ACK, ack);
+        PROTOCOL.BaseNet_Game.GetInstance().Receive(packet, PROTOCOL.BaseNet.HEADER_SIZE, new PROTOCOL.BASE.PacketHeader((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_BATTLE_ROOM_CREATE_ACK));
+
+        List<Actor> enemies = null;
+        Assert.True(PlayerLoop.RunUntil(() => BattleTimer.Instance.IsPlay() && (enemies = ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType)).Count == 2, 600));
+        Assert.Equal("StgBattle", InHouse.Framework.StageSystem.GetCurrentStageName());
+        Assert.Equal(3, ActorCreateAgent.LoadEnemyCount);
+        Actor leader = ActorManager.Instance.GetActor(User.Instance.FocusUnique);
+        Assert.Equal(1001, leader.PlayData.Kind);
+        Assert.Equal(2, ActorManager.Instance.GetActorList(User.Instance.MyAllyType).Count);
+
+        UIBattle_Main main = ActorManager.Instance.GetUIBattle_Main;
+        main.Btn_press(null, true);
+        Assert.True(PlayerLoop.RunUntil(() => Battle.Instance.i64TotalKillCount == 2 && enemies.Count == 3, 900));
+        Assert.Equal(2101, enemies[2].PlayData.Kind);
+        Assert.False(UIBattle.Instance.IsBattleFinish);
+
+        main.Btn_press(null, true);    // the boss's bar reopened the battle screen, which lets the button go
+        Assert.True(PlayerLoop.RunUntil(() => UIBattle.Instance.IsBattleFinish, 900));
+        Assert.True(UIBattle.Instance.FinishResult);
+        Assert.True(Battle.Instance.IsFinishBattle);
+        Assert.Equal(MonoSPU_Single.eStateID.DIE, enemies[2].MonoSpuSingle.StateID);
+        Assert.False(leader.PlayData.isDie());
+        main.Btn_press(null, false);
+    }
 }

@@ -970,8 +970,8 @@ namespace Teldetec.COMMON
 		NONE,
 		BOSS,
 		PHASE,
-		INDOOR,
-		MAX
+		MAX,
+		INDOOR
 	}
 
 	public enum eNEW_DEPRAVITY_TEMPLE_ISDAYREWARD
@@ -1794,10 +1794,6 @@ namespace Teldetec.COMMON
 	{
 		STAY = 0,
 		MOVE
-		,
-		GATE,
-		eMOVE_SWITCH,
-		eNO_MOVE,
 	}
 	public enum eWorldRaidType
 	{
