@@ -29,6 +29,28 @@ public class ItemsTests
         BaseNet_Game.GetInstance().Receive(packet.ToArray(), BaseNet.HEADER_SIZE, header);
     }
 
+    // The game server's answer, read off the connection by the connection's own Update (the receive path).
+    static void Answer(GameServer server, ePACKET_ID id, params object[] parts)
+    {
+        List<byte> body = new List<byte>();
+        foreach (object part in parts)
+            body.AddRange(TKMarshal.Serialize(part));
+        server.Send((int)id, body.ToArray());
+        for (int i = 0; i < 500 && BaseNet_Game.GetInstance().Update() == 0; i++)
+            System.Threading.Thread.Sleep(2);
+    }
+
+    static T Sent<T>(GameServer server, ePACKET_ID id) where T : new()
+    {
+        ReceivedPacket got = server.WaitPacket(5000);
+        while (got != null && got.Type != (int)id)
+            got = server.WaitPacket(5000);
+        Assert.NotNull(got);
+        T packet = new T();
+        TKMarshal.DeSerialize(got.Body, 0, packet);
+        return packet;
+    }
+
     // A control prefab as the art holds it: each control field of its script points at its child of that name.
     static void PrefabWithScript<T>(string path) where T : MonoBehaviour
     {
@@ -238,33 +260,64 @@ public class ItemsTests
         Assert.Equal(120, helm._ItemOption[0].i32OptionValue);
     }
 
-    // Job: making an item. The server's answer to a compose at the smithy closes the compose form, turns the base
-    // item into the item made, uses up the material item and sets the gold left.
-    [Fact]
-    public void ComposeAnswerTurnsTheBaseItemIntoTheItemMadeAndUsesTheMaterial()
+    static readonly string Root = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/";
+
+    static UIInventory_Item Listed(UIForm form, string grid, int index)
     {
-        HoldItems();
-        Info(20103, eItem_Type.HELMET);
-        PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
-        UISmithy_Item_Compose form = UIFormManager.Instance.GetUIForm<UISmithy_Item_Compose>("Lobby_Smithy_Item_Compose", "UI Root (2D)", TsLoadRequest.LoadType.None);
-        form.Open();
-        Assert.True(form.Visible);
+        return ((UIInventory_Item.InventoryItemInfo)Control<ScrollGrid.CustomGrid>(form, grid)._dataManager._TotalDataList[index])._UIInventory_Item;
+    }
 
-        GS_ITEM_EVOLUTION_ACK ack = new GS_ITEM_EVOLUTION_ACK();
-        ack.i32Result = 0;
-        ack.i64AfterMoney = 650;
-        ack.i16PosType_Dest = ack.i16PosType_Material = (short)eITEM_POSTYPE.INVEN_EQUIPMENT;
-        ack.i16ItemPos_Dest = 0;
-        ack.i64ItemID_Dest = 501;
-        ack.i16ItemPos_Material = 2;
-        ack.i64ItemID_Material = 503;
-        ack._NewItem = Held(501, 20103, 0, 1).Item;
-        Answer(ePACKET_ID.GS_ITEM_EVOLUTION_ACK, ack);
+    // Job: making an item. The smithy gives the compose form a helmet; a helmet of its grade strengthened to the
+    // top rank is picked from the material list; the start button asks the game server to compose them into the
+    // next evolution group (as the evolution link table says); the answer closes the form, turns the base item
+    // into the item made, uses up the material item and sets the gold left.
+    [Fact]
+    public void ComposeStartSendsBaseAndMaterialAndTheAnswerMakesTheItem()
+    {
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_EVOLUTION_REQ, 0f);
+            TableItem_Evolution_Group_Link.Instance.LoadTXT(Root, "ndt/item/item_evolution_group_link");
+            HoldItems();
+            Info(20101, eItem_Type.HELMET).i16EvolutionGroup = 101;
+            Info(20103, eItem_Type.HELMET);
+            clClient_Item_Info material = Held(504, 20102, 3, 2);
+            material.Item.byItemRank = (byte)eITEM_RANK.MITHRIL_3;
+            GS_USER_ITEMS_INFO_NFY nfy = new GS_USER_ITEMS_INFO_NFY();
+            nfy.subPacketCnt = 1;
+            Answer(ePACKET_ID.GS_USER_ITEMS_INFO_NFY, nfy, material);
+            PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
+            UISmithy_Item_Compose form = UIFormManager.Instance.GetUIForm<UISmithy_Item_Compose>("Lobby_Smithy_Item_Compose", "UI Root (2D)", TsLoadRequest.LoadType.None);
+            form.SetSelectItem(User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 0));
 
-        Assert.False(form.Visible);
-        Assert.Equal(20103, User.Instance.ItemInventory.GetItemByPosTypeItemPos(ack.i16PosType_Dest, 0).i32ItemUnique);
-        Assert.Equal(0L, User.Instance.ItemInventory.GetItemByPosTypeItemPos(ack.i16PosType_Dest, 2).i64ItemID);
-        Assert.Equal(650L, User.Instance.Money());
+            Listed(form, "DLG_Inven/Grid_InventoryMaterial", 0).BtnClick();
+            Control<UIButton>(form, "DLG_Compose_Start/Btn_Compose_Start").OnClick();
+
+            GS_ITEM_EVOLUTION_REQ req = Sent<GS_ITEM_EVOLUTION_REQ>(server, ePACKET_ID.GS_ITEM_EVOLUTION_REQ);
+            Assert.Equal(501L, req.i64ItemID_Dest);
+            Assert.Equal(504L, req.i64ItemID_Material);
+            Assert.Equal(3, req.i16ItemPos_Material);
+            Assert.Equal(102, req.i16MakeEvolutionGroup);
+
+            GS_ITEM_EVOLUTION_ACK ack = new GS_ITEM_EVOLUTION_ACK();
+            ack.i32Result = 0;
+            ack.i64AfterMoney = 650;
+            ack.i16PosType_Dest = req.i16PosType_Dest;
+            ack.i16ItemPos_Dest = req.i16ItemPos_Dest;
+            ack.i64ItemID_Dest = 501;
+            ack.i16PosType_Material = req.i16PosType_Material;
+            ack.i16ItemPos_Material = req.i16ItemPos_Material;
+            ack.i64ItemID_Material = 504;
+            ack._NewItem = Held(501, 20103, 0, 3).Item;
+            Answer(server, ePACKET_ID.GS_ITEM_EVOLUTION_ACK, ack);
+
+            Assert.False(form.Visible);
+            Assert.Equal(20103, User.Instance.ItemInventory.GetItemByPosTypeItemPos(req.i16PosType_Dest, 0).i32ItemUnique);
+            Assert.Equal(0L, User.Instance.ItemInventory.GetItemByPosTypeItemPos(req.i16PosType_Material, 3).i64ItemID);
+            Assert.Equal(650L, User.Instance.Money());
+            BaseNet_Game.GetInstance().Quit();
+        }
     }
 
     static GS_RUNE_EVOLUTION_ACK Evolved(int result, long runesLeft)
@@ -302,36 +355,48 @@ public class ItemsTests
         Assert.Equal(300L, User.Instance.Money());
     }
 
-    // Job: the lucky roulette. The inn makes the roulette and its item-got popup; the server's answer to a spin
-    // puts the item won in the bag and sets the wheel going; when it stops the popup shows what came.
+    // Job: the lucky roulette. The inn makes the wheel and its item-got popup; the start button asks the game
+    // server for a spin; the answer puts the item won in the bag and sets the wheel going; when it stops the
+    // popup shows what came.
     [Fact]
-    public void RouletteAnswerPutsTheItemWonInTheBagAndSpinsTheWheel()
+    public void RouletteStartAsksForASpinAndTheAnswerPutsTheItemWonInTheBag()
     {
-        User.Instance.ItemInventory.InitInvenInfo();
-        Info(50002, eItem_Type.NORMAL);
-        UIFormManager.Instance.GetUIForm<UIIndoorInn>("Lobby_InDoor_Inn", "UI Root (2D)", TsLoadRequest.LoadType.None);
-        UILuckyRoulette roulette = UIFormManager.Instance.FindUIForm<UILuckyRoulette>("Inn_LuckyRoulette");
-        UILuckyRoulette_ItemGet itemGet = UIFormManager.Instance.FindUIForm<UILuckyRoulette_ItemGet>("Inn_LuckyRoulette_ItemGet");
-        itemGet.Close();
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            User.Instance.UserID = 4401;
+            User.Instance.ItemInventory.InitInvenInfo();
+            Info(50002, eItem_Type.NORMAL);
+            UIFormManager.Instance.GetUIForm<UIIndoorInn>("Lobby_InDoor_Inn", "UI Root (2D)", TsLoadRequest.LoadType.None);
+            UILuckyRoulette roulette = UIFormManager.Instance.FindUIForm<UILuckyRoulette>("Inn_LuckyRoulette");
+            UILuckyRoulette_ItemGet itemGet = UIFormManager.Instance.FindUIForm<UILuckyRoulette_ItemGet>("Inn_LuckyRoulette_ItemGet");
+            itemGet.Close();
+            roulette.Open();    // as the inn opens it when its camera has turned to the wheel
 
-        GS_ROULETTE_PLAY_ACK ack = new GS_ROULETTE_PLAY_ACK();
-        ack.i32Result = 0;
-        ack.i16SlotIdx = 3;
-        ack.clItemData.clItem = Held(701, 50002, 0, 1).Item;
-        ack.clItemData.clItem.i16PosType = (short)eITEM_POSTYPE.INVEN_NORMAL;
-        ack.clItemData.clItem.i64ItemNum = 2;
-        ack.clItemData.bItemAdd = true;
-        Answer(ePACKET_ID.GS_ROULETTE_PLAY_ACK, ack);
+            Control<UIButton>(roulette, "Btn_Start").OnClick();
+            Assert.Equal(4401L, Sent<GS_ROULETTE_PLAY_REQ>(server, ePACKET_ID.GS_ROULETTE_PLAY_REQ).i64UserID);
 
-        Assert.Equal(2L, User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_NORMAL, 0).i64ItemNum);
-        Assert.True(UIForm.FindControl(roulette.transform, "Sprite_Roulette").GetComponent<UIRoulette>().IsActionRoulette());
-        Assert.False(itemGet.Visible);
+            GS_ROULETTE_PLAY_ACK ack = new GS_ROULETTE_PLAY_ACK();
+            ack.i32Result = 0;
+            ack.i16SlotIdx = 3;
+            ack.clItemData.clItem = Held(701, 50002, 0, 1).Item;
+            ack.clItemData.clItem.i16PosType = (short)eITEM_POSTYPE.INVEN_NORMAL;
+            ack.clItemData.clItem.i64ItemNum = 2;
+            ack.clItemData.bItemAdd = true;
+            Answer(server, ePACKET_ID.GS_ROULETTE_PLAY_ACK, ack);
 
-        // the wheel's stop (its slowing reads constants the table cannot hold yet) opens the popup with the count got
-        roulette.OpenRouletteItemGet();
-        Assert.True(itemGet.Visible);
-        Assert.Equal(50002, itemGet.ItemData.clItem.i32ItemUnique);
-        Assert.Equal("x2", Control<UILabel>(itemGet, "Label_ItemNum").text);
+            Assert.Equal(2L, User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_NORMAL, 0).i64ItemNum);
+            Assert.True(UIForm.FindControl(roulette.transform, "Sprite_Roulette").GetComponent<UIRoulette>().IsActionRoulette());
+            Assert.False(itemGet.Visible);
+
+            // the wheel's stop (its slowing reads constants the table cannot hold yet) opens the popup with the count got
+            roulette.OpenRouletteItemGet();
+            Assert.True(itemGet.Visible);
+            Assert.Equal(50002, itemGet.ItemData.clItem.i32ItemUnique);
+            Assert.Equal("x2", Control<UILabel>(itemGet, "Label_ItemNum").text);
+            BaseNet_Game.GetInstance().Quit();
+            User.Instance.UserID = 0;
+        }
     }
 
     // Job: runes composed. The server's answer to a compose (the rune screen open) takes the runes used, adds the

@@ -745,7 +745,7 @@ public partial class User : MonoBehaviour
     {
         GS_ROULETTE_PLAY_REQ tSendData = Core.Memory.ObjectPools.Acquire<GS_ROULETTE_PLAY_REQ>();
         tSendData.i64UserID = Instance.UserID;
-        SendPacket.GetInstance().SendObject(231, tSendData);
+        SendPacket.GetInstance().SendObject(ePACKET_ID.GS_ROULETTE_PLAY_REQ, tSendData);
         Core.Memory.ObjectPools.Release(tSendData);
     }
 
