@@ -24,21 +24,21 @@ namespace PROTOCOL
                 {
                     User.Instance.HerosInvetory.SetFightPower(aPacket.i64HeroID_Origin, aPacket.i32FightPower);
                     
-                    if (User.Instance.HerosInvetory.IsBattleStateHero(Teldetec.COMMON.eBattleStateType.BATTLESTATE_STORY, aPacket.i64HeroID_Origin))
+                    if (User.Instance.HerosInvetory.IsBattleStateHero(Teldetec.COMMON.eBattleStateType.eBattleStateType_SingleBattle, aPacket.i64HeroID_Origin))
                     {
                         var battleReady = UIFormManager.Instance.FindUIForm<UIEnterBattle_Scenario>("Battle_Enter_Select2");
                         if (battleReady != null)
                             battleReady._setBattleMemberInfo();
                     }
 
-                    if (User.Instance.HerosInvetory.IsBattleStateHero(Teldetec.COMMON.eBattleStateType.BATTLESTATE_NIGHTMARE, aPacket.i64HeroID_Origin))
+                    if (User.Instance.HerosInvetory.IsBattleStateHero(Teldetec.COMMON.eBattleStateType.eBattleStateType_SingleBattle, aPacket.i64HeroID_Origin))
                     {
                         var battleReady = UIFormManager.Instance.FindUIForm<UIEnterBattle_MazeBattle>("Maze_Battle_EnterInfo");
                         if (battleReady != null)
                             battleReady._setTeamInfo();
                     }
 
-                    if (User.Instance.HerosInvetory.IsBattleStateHero(Teldetec.COMMON.eBattleStateType.BATTLESTATE_RAID, aPacket.i64HeroID_Origin))
+                    if (User.Instance.HerosInvetory.IsBattleStateHero(Teldetec.COMMON.eBattleStateType.eBattleStateType_RaidBattle, aPacket.i64HeroID_Origin))
                     {
                         var battleReady = UIFormManager.Instance.FindUIForm<UIEnterBattle_Raid>("PVP_RAID_ENTERBATTLE");
                         if (battleReady != null)
@@ -55,21 +55,21 @@ namespace PROTOCOL
                         }
                     }
 
-                    if (User.Instance.HerosInvetory.IsBattleStateHero(Teldetec.COMMON.eBattleStateType.BATTLESTATE_PVP, aPacket.i64HeroID_Origin))
+                    if (User.Instance.HerosInvetory.IsBattleStateHero(Teldetec.COMMON.eBattleStateType.eBattleStateType_PvPBattle, aPacket.i64HeroID_Origin))
                     {
                         var _pvpLobbyMainUIForm = UIFormManager.Instance.FindUIForm<UIPVP_LobbyMain>("PVP_LOBBY_MAIN");
                         if( _pvpLobbyMainUIForm != null)
                             _pvpLobbyMainUIForm.SetPVPTeamInfo();
                     }
                     
-                    if (User.Instance.HerosInvetory.IsBattleStateHero(Teldetec.COMMON.eBattleStateType.BATTLESTATE_depravity_Temple, aPacket.i64HeroID_Origin ))
+                    if (User.Instance.HerosInvetory.IsBattleStateHero(Teldetec.COMMON.eBattleStateType.eBattleStateType_DepravityTemple, aPacket.i64HeroID_Origin ))
                     {
                         var depravityTemplePopup = UIFormManager.Instance.FindUIForm<UIDepravityTemplePopup>("Depravity_Temple_Popup");
                         if( depravityTemplePopup != null && depravityTemplePopup.gameObject.activeInHierarchy == true)
                             depravityTemplePopup.SetSoldierInfo();
                     }
 
-                    if (User.Instance.HerosInvetory.IsBattleStateHero(Teldetec.COMMON.eBattleStateType.BATTLESTATE_GuildPVP, aPacket.i64HeroID_Origin ))
+                    if (User.Instance.HerosInvetory.IsBattleStateHero(Teldetec.COMMON.eBattleStateType.eBattleStateType_GuildPVPBattle, aPacket.i64HeroID_Origin ))
                     {
                         var _pvpguild = UIFormManager.Instance.GetUIForm<UIPVP_Guild>( "Guild_PVP" , "UI Root (2D)", TsLoadRequest.LoadType.None);
                         if( _pvpguild != null  )
@@ -83,7 +83,7 @@ namespace PROTOCOL
                     _composeUIForm.UpdateWindow();
                 }
 
-                if (aPacket.i16PosType_src == (int)Teldetec.COMMON.eITEM_POSTYPE.POSTYPE_INVENTORY_SOL)
+                if (aPacket.i16PosType_src == (int)Teldetec.COMMON.eITEM_POSTYPE.INVEN_EQUIPMENT)
                 {
                     UIFormManager.Instance.OpenNotify(foundation.NrTSingleton<TableText>.Instance.GetTextByNotify("115"), 2.5f, 0.0f);
 
@@ -136,7 +136,7 @@ namespace PROTOCOL
                     UIHeroManagement_Main mainForm = UIFormManager.Instance.FindUIForm<UIHeroManagement_Main>("HeroManagement_Main");
                     if (mainForm != null && mainForm.gameObject.activeInHierarchy)
                     {
-                        bool _isBan = (aPacket.i16PosType_src == (int)Teldetec.COMMON.eITEM_POSTYPE.POSTYPE_EQUIP);
+                        bool _isBan = (aPacket.i16PosType_src == (int)Teldetec.COMMON.eITEM_POSTYPE.HEROEQUIPPED);
                         short _pos = _isBan == true? aPacket.i16ItemPos_src: aPacket.i16ItemPos_Origin;
                         foundation.NrTSingleton<UIHeroManagement_Manager>.Instance.SetHeroInfoChange_HeroInfo( aPacket.i64HeroID_Origin, _isBan, _pos);
                         _isNowLeader = false;
@@ -146,7 +146,7 @@ namespace PROTOCOL
                         UIHeroManagement_HeroInfo _equipInfoPopup = UIFormManager.Instance.FindUIForm<UIHeroManagement_HeroInfo>("HeroDetailInfo_dlg_4");
                         if (_equipInfoPopup != null && _equipInfoPopup.gameObject.activeInHierarchy)
                         {
-                            bool _isBan = (aPacket.i16PosType_src == (int)Teldetec.COMMON.eITEM_POSTYPE.POSTYPE_EQUIP);
+                            bool _isBan = (aPacket.i16PosType_src == (int)Teldetec.COMMON.eITEM_POSTYPE.HEROEQUIPPED);
                             short _pos = _isBan == true? aPacket.i16ItemPos_src: aPacket.i16ItemPos_Origin;
                             _equipInfoPopup.SetChangeEquipItemInfo(_pos);
                         }
@@ -167,7 +167,7 @@ namespace PROTOCOL
                         Actor _lobbyCharacter = ActorManager.Instance.GetLeaderActor();
                         if (_lobbyCharacter != null)
                         {
-                            bool _isBan = (aPacket.i16PosType_src == (int)Teldetec.COMMON.eITEM_POSTYPE.POSTYPE_EQUIP);
+                            bool _isBan = (aPacket.i16PosType_src == (int)Teldetec.COMMON.eITEM_POSTYPE.HEROEQUIPPED);
                             short _pos = _isBan == true? aPacket.i16ItemPos_src: aPacket.i16ItemPos_Origin;
                             if (_pos <= (int) Teldetec.COMMON.eEQUIPITEM_POSTYPE.POSTYPE_PROTECT
                                 || _pos == (int) Teldetec.COMMON.eEQUIPITEM_POSTYPE.POSTYPE_AMULET
@@ -354,7 +354,7 @@ namespace PROTOCOL
                 
                 if ((aPacket.i64HeroID == User.Instance.GetLeaderHeroID()) && (_changeItemRankUp == true) && _workItem != null &&
                     _workItem.i16ItemPos == (int) Teldetec.COMMON.eEQUIPITEM_POSTYPE.WEAPON && 
-                    _workItem.i16PosType == (int) Teldetec.COMMON.eITEM_POSTYPE.POSTYPE_EQUIP)
+                    _workItem.i16PosType == (int) Teldetec.COMMON.eITEM_POSTYPE.HEROEQUIPPED)
                 {
                     Actor _lobbyCharacter = ActorManager.Instance.GetActor(User.Instance.LobbyCharacterUnique);
                     if (_lobbyCharacter != null)
