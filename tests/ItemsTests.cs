@@ -234,37 +234,113 @@ public class ItemsTests
         }
     }
 
-    // Job: changing an item's options. The server's answer to an option change closes the option form and gives
-    // the held item its new options (an item not strengthened takes the base values as they are).
-    [Fact]
-    public void OptionChangeAnswerGivesTheHeldItemItsNewOptions()
+    // More items the server tells of (GS_USER_ITEMS_INFO_NFY).
+    static void Hold(params clClient_Item_Info[] items)
     {
-        HoldItems();
-        PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
-        UISmithy_Item_Option form = UIFormManager.Instance.GetUIForm<UISmithy_Item_Option>("Smithy_Item_Option", "UI Root (2D)", TsLoadRequest.LoadType.None);
-        form.Open();
-        Assert.True(form.Visible);
+        GS_USER_ITEMS_INFO_NFY nfy = new GS_USER_ITEMS_INFO_NFY();
+        nfy.subPacketCnt = (short)items.Length;
+        List<object> parts = new List<object>(items);
+        parts.Insert(0, nfy);
+        Answer(ePACKET_ID.GS_USER_ITEMS_INFO_NFY, parts.ToArray());
+    }
 
-        GS_ITEM_RANDOM_OPTION_CHANGE_ACK ack = new GS_ITEM_RANDOM_OPTION_CHANGE_ACK();
-        ack.i32Result = 0;
-        ack.i16PosType = (short)eITEM_POSTYPE.INVEN_EQUIPMENT;
-        ack.i16ItemPos = 2;
-        ack.i64ItemID = 503;
-        ack._ItemOption[0].byOptionType = 3;
-        ack._ItemOption[0].i32BaseOptionValue = 120;
-        Answer(ePACKET_ID.GS_ITEM_RANDOM_OPTION_CHANGE_ACK, ack);
+    // Option stones in the normal bag (their item kind is marked as an option-change material).
+    static void HoldStones(long id, long count)
+    {
+        Info(60012, eItem_Type.NORMAL).i64ItemAtb = (long)eITEM_ATB.ITEM_ATB_ETC8;
+        clClient_Item_Info stones = Held(id, 60012, 0, 1);
+        stones.Item.i16PosType = (short)eITEM_POSTYPE.INVEN_NORMAL;
+        stones.Item.i64ItemNum = count;
+        Hold(stones);
+    }
 
-        Assert.False(form.Visible);
-        ITEM helm = User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 2);
-        Assert.Equal(3, helm._ItemOption[0].byOptionType);
-        Assert.Equal(120, helm._ItemOption[0].i32OptionValue);
+    // The notices that are showing (the notify form shows the last three).
+    static bool Notified(string text)
+    {
+        UIForm notify = UIFormManager.Instance.FindUIForm<UIForm>(UIFormManager.NOTIFY);
+        for (int i = 1; notify != null && i <= 3; i++)
+        {
+            UINoticeMessage notice = UIForm.FindControl(notify.transform, "NotifyMessage" + i).GetComponent<UINoticeMessage>();
+            if (notice != null && notice.gameObject.activeSelf && notice.Text == text)
+                return true;
+        }
+        return false;
+    }
+
+    // Job: changing an item's options. The smithy gives the option form a helmet; the option stones are picked
+    // from the material list; the start button asks the game server to change the helmet's options; the answer
+    // closes the form and gives the held item its new options (an item not strengthened takes the base values).
+    [Fact]
+    public void OptionChangeStartSendsTheItemAndTheAnswerGivesItItsNewOptions()
+    {
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_RANDOM_OPTION_CHANGE_ACK, 0f);
+            TableItem_Option_Change.Instance.LoadTXT(Root, "ndt/item/item_option_change");
+            HoldItems();
+            HoldStones(801, 10);
+            PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
+            UISmithy_Item_Option form = UIFormManager.Instance.GetUIForm<UISmithy_Item_Option>("Smithy_Item_Option", "UI Root (2D)", TsLoadRequest.LoadType.None);
+            form.SetSelectItem(User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 2));
+
+            Listed(form, "DLG_Inven/Grid_InventoryMaterial", 801).BtnClick();
+            Control<UIButton>(form, "DLG_Option/Btn_Option_Start").OnClick();
+
+            GS_ITEM_RANDOM_OPTION_CHANGE_REQ req = Sent<GS_ITEM_RANDOM_OPTION_CHANGE_REQ>(server, ePACKET_ID.GS_ITEM_RANDOM_OPTION_CHANGE_REQ);
+            Assert.Equal(503L, req.i64ItemID);
+            Assert.Equal(2, req.i16ItemPos);
+
+            GS_ITEM_RANDOM_OPTION_CHANGE_ACK ack = new GS_ITEM_RANDOM_OPTION_CHANGE_ACK();
+            ack.i32Result = 0;
+            ack.i16PosType = req.i16PosType;
+            ack.i16ItemPos = 2;
+            ack.i64ItemID = 503;
+            ack._ItemOption[0].byOptionType = 3;
+            ack._ItemOption[0].i32BaseOptionValue = 120;
+            Answer(server, ePACKET_ID.GS_ITEM_RANDOM_OPTION_CHANGE_ACK, ack);
+
+            Assert.False(form.Visible);
+            ITEM helm = User.Instance.ItemInventory.GetItemByPosTypeItemPos(req.i16PosType, 2);
+            Assert.Equal(3, helm._ItemOption[0].byOptionType);
+            Assert.Equal(120, helm._ItemOption[0].i32OptionValue);
+            BaseNet_Game.GetInstance().Quit();
+        }
+    }
+
+    // Too few option stones for the helmet's grade: a notice says so and nothing is sent.
+    [Fact]
+    public void OptionChangeWithTooFewStonesIsNotSent()
+    {
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_RANDOM_OPTION_CHANGE_ACK, 0f);
+            TableItem_Option_Change.Instance.LoadTXT(Root, "ndt/item/item_option_change");
+            HoldItems();
+            HoldStones(801, 2);
+            PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
+            UISmithy_Item_Option form = UIFormManager.Instance.GetUIForm<UISmithy_Item_Option>("Smithy_Item_Option", "UI Root (2D)", TsLoadRequest.LoadType.None);
+            form.SetSelectItem(User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 2));
+
+            Listed(form, "DLG_Inven/Grid_InventoryMaterial", 801).BtnClick();
+            Control<UIButton>(form, "DLG_Option/Btn_Option_Start").OnClick();
+
+            Assert.True(Notified(TableText.Instance.GetTextByNotify("284")));
+            Assert.Null(server.WaitPacket(300));
+            BaseNet_Game.GetInstance().Quit();
+        }
     }
 
     static readonly string Root = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/";
 
-    static UIInventory_Item Listed(UIForm form, string grid, int index)
+    // The slot of a held item in a form's item list.
+    static UIInventory_Item Listed(UIForm form, string grid, long itemID)
     {
-        return ((UIInventory_Item.InventoryItemInfo)Control<ScrollGrid.CustomGrid>(form, grid)._dataManager._TotalDataList[index])._UIInventory_Item;
+        foreach (UIInventory_Item.InventoryItemInfo listed in Control<ScrollGrid.CustomGrid>(form, grid)._dataManager._TotalDataList)
+            if (listed.clItem.i64ItemID == itemID)
+                return listed._UIInventory_Item;
+        return null;
     }
 
     // Job: making an item. The smithy gives the compose form a helmet; a helmet of its grade strengthened to the
@@ -284,14 +360,12 @@ public class ItemsTests
             Info(20103, eItem_Type.HELMET);
             clClient_Item_Info material = Held(504, 20102, 3, 2);
             material.Item.byItemRank = (byte)eITEM_RANK.MITHRIL_3;
-            GS_USER_ITEMS_INFO_NFY nfy = new GS_USER_ITEMS_INFO_NFY();
-            nfy.subPacketCnt = 1;
-            Answer(ePACKET_ID.GS_USER_ITEMS_INFO_NFY, nfy, material);
+            Hold(material);
             PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
             UISmithy_Item_Compose form = UIFormManager.Instance.GetUIForm<UISmithy_Item_Compose>("Lobby_Smithy_Item_Compose", "UI Root (2D)", TsLoadRequest.LoadType.None);
             form.SetSelectItem(User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 0));
 
-            Listed(form, "DLG_Inven/Grid_InventoryMaterial", 0).BtnClick();
+            Listed(form, "DLG_Inven/Grid_InventoryMaterial", 504).BtnClick();
             Control<UIButton>(form, "DLG_Compose_Start/Btn_Compose_Start").OnClick();
 
             GS_ITEM_EVOLUTION_REQ req = Sent<GS_ITEM_EVOLUTION_REQ>(server, ePACKET_ID.GS_ITEM_EVOLUTION_REQ);
@@ -524,28 +598,84 @@ public class ItemsTests
         Assert.False(runeGet.Visible);
     }
 
-    // Job: strengthening at the smithy. The server's answer to a strengthen raises the rank of the held item, uses
-    // up the material items and sets the gold left.
+    // Job: strengthening at the smithy. The smithy gives the strengthen form a helmet; another helmet is picked
+    // from the material list; the start button asks the game server to strengthen the one with the other; the
+    // answer raises the rank of the held item, uses up the material item and sets the gold left.
     [Fact]
-    public void StrengthenAnswerRaisesTheItemsRankAndUsesTheMaterials()
+    public void StrengthenStartSendsTheItemAndItsMaterialAndTheAnswerRaisesItsRank()
     {
-        HoldItems();
-        PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
-        UIFormManager.Instance.GetUIForm<UISmithy_Strength3>("Lobby_InDoor_Smithy_Strength_3", "UI Root (2D)", TsLoadRequest.LoadType.None);
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_RANK_SET_REQ, 0f);
+            TableItem_RankUp.Instance.LoadTXT(Root, "ndt/item/item_rankup");
+            HoldItems();
+            Info(20102, eItem_Type.HELMET).i32QualityLevel = 1;
+            PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
+            UISmithy_Strength3 form = UIFormManager.Instance.GetUIForm<UISmithy_Strength3>("Lobby_InDoor_Smithy_Strength_3", "UI Root (2D)", TsLoadRequest.LoadType.None);
+            form.OnClick_Item(User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 2));
 
-        GS_ITEM_RANK_SET_ACK ack = new GS_ITEM_RANK_SET_ACK();
-        ack.i32Result = 0;
-        ack.i64Money_After = 420;
-        ack.i16PosType_Dest = ack.i16PosType_Material[0] = (short)eITEM_POSTYPE.INVEN_EQUIPMENT;
-        ack.i16ItemPos_Dest = 2;
-        ack.byItemRank_After = 1;
-        ack.i64ItemID_Material[0] = 501;
-        ack.i16ItemPos_Material[0] = 0;
-        Answer(ePACKET_ID.GS_ITEM_RANK_SET_ACK, ack);
+            Listed(form, "DLG_Strength_Material_Inven/Grid_InventoryMaterial", 501).BtnClick();
+            Control<UIButton>(form, "Btn_Strength_Start").OnClick();
 
-        Assert.Equal(1, User.Instance.ItemInventory.GetItemByPosTypeItemPos(ack.i16PosType_Dest, 2).byItemRank);
-        Assert.Equal(0L, User.Instance.ItemInventory.GetItemByPosTypeItemPos(ack.i16PosType_Dest, 0).i64ItemID);
-        Assert.Equal(420L, User.Instance.Money());
+            GS_ITEM_RANK_SET_REQ req = Sent<GS_ITEM_RANK_SET_REQ>(server, ePACKET_ID.GS_ITEM_RANK_SET_REQ);
+            Assert.Equal(2, req.i16ItemPos_Dest);
+            Assert.Equal(501L, req.i64ItemID_Material[0]);
+            Assert.Equal(-1L, req.i64ItemID_Material[1]);
+
+            GS_ITEM_RANK_SET_ACK ack = new GS_ITEM_RANK_SET_ACK();
+            ack.i32Result = 0;
+            ack.i64Money_After = 420;
+            ack.i16PosType_Dest = req.i16PosType_Dest;
+            ack.i16ItemPos_Dest = 2;
+            ack.byItemRank_After = 1;
+            ack.i16PosType_Material[0] = req.i16PosType_Material[0];
+            ack.i64ItemID_Material[0] = 501;
+            ack.i16ItemPos_Material[0] = req.i16ItemPos_Material[0];
+            Answer(server, ePACKET_ID.GS_ITEM_RANK_SET_ACK, ack);
+
+            Assert.Equal(1, User.Instance.ItemInventory.GetItemByPosTypeItemPos(req.i16PosType_Dest, 2).byItemRank);
+            Assert.Equal(0L, User.Instance.ItemInventory.GetItemByPosTypeItemPos(req.i16PosType_Dest, 0).i64ItemID);
+            Assert.Equal(420L, User.Instance.Money());
+            BaseNet_Game.GetInstance().Quit();
+        }
+    }
+
+    // Strengthening refuses without sending: an item at the top rank is not taken (a notice says so), a locked
+    // item is not offered as material, and when the gold the cost needs is missing the shop offer opens instead.
+    [Fact]
+    public void StrengthenRefusesTopRankItemsLockedMaterialsAndMissingGold()
+    {
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_RANK_SET_REQ, 0f);
+            TableItem_RankUp.Instance.LoadTXT(Root, "ndt/item/item_rankup");
+            User.Instance.SetMoney(100, false);
+            HoldItems();
+            Info(20102, eItem_Type.HELMET).i32QualityLevel = 1;
+            clClient_Item_Info top = Held(505, 20102, 3, 4), locked = Held(506, 20101, 4, 2), ranked = Held(507, 20102, 5, 4);
+            top.Item.byItemRank = (byte)eITEM_RANK.MITHRIL_3;
+            locked.Item.i64StateAtb = 2;
+            ranked.Item.byItemRank = 1;
+            Hold(top, locked, ranked);
+            PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
+            UISmithy_Strength3 form = UIFormManager.Instance.GetUIForm<UISmithy_Strength3>("Lobby_InDoor_Smithy_Strength_3", "UI Root (2D)", TsLoadRequest.LoadType.None);
+
+            form.OnClick_Item(User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 3));
+            Assert.True(Notified(TableText.Instance.GetTextByNotify("155")));
+            Assert.NotEqual(505L, form.StrengthItem_ITEM.i64ItemID);
+
+            form.OnClick_Item(User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 5));
+            Assert.Null(Listed(form, "DLG_Strength_Material_Inven/Grid_InventoryMaterial", 506));
+            Listed(form, "DLG_Strength_Material_Inven/Grid_InventoryMaterial", 501).BtnClick();
+            Control<UIButton>(form, "Btn_Strength_Start").OnClick();
+
+            Assert.True(UIFormManager.Instance.FindUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX).Visible);
+            Assert.Null(server.WaitPacket(300));
+            UIFormManager.Instance.CloseUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX);
+            BaseNet_Game.GetInstance().Quit();
+        }
     }
 
     // Strengthening: the smithy gives the server's answer to the strengthen cut-scene: it shows

@@ -21,22 +21,22 @@ public static class Define_Item
         switch (itemtype)
         {
 
-            case Teldetec.COMMON.eItem_Type.WEAPON_DEFAULT:
-            case Teldetec.COMMON.eItem_Type.WEAPON_SWORD_DEFAULT:
-            case Teldetec.COMMON.eItem_Type.WEAPON_AXE_DEFAULT:
-            case Teldetec.COMMON.eItem_Type.WEAPON_CROSSBOW_DEFAULT:
-            case Teldetec.COMMON.eItem_Type.WEAPON_STAFF_DEFAULT:
+            case Teldetec.COMMON.eItem_Type.SWORD:
+            case Teldetec.COMMON.eItem_Type.SPEAR:
+            case Teldetec.COMMON.eItem_Type.AXE:
+            case Teldetec.COMMON.eItem_Type.BOW:
+            case Teldetec.COMMON.eItem_Type.STAFF:
             case Teldetec.COMMON.eItem_Type.WEAPON_GUN_DEFAULT:
-            case Teldetec.COMMON.eItem_Type.ARMOR_HELM:
-            case Teldetec.COMMON.eItem_Type.ARMOR_ARMOR:
-            case Teldetec.COMMON.eItem_Type.ARMOR_GLOVE:
-            case Teldetec.COMMON.eItem_Type.ARMOR_SHOES:
+            case Teldetec.COMMON.eItem_Type.HELMET:
+            case Teldetec.COMMON.eItem_Type.ARMOR:
+            case Teldetec.COMMON.eItem_Type.GLOVE:
+            case Teldetec.COMMON.eItem_Type.BOOTS:
             case Teldetec.COMMON.eItem_Type.ARMOR_SHEILD:
                 reIndex = Teldetec.COMMON.eITEM_POSTYPE.INVEN_EQUIPMENT;
                 break;
 
-            case Teldetec.COMMON.eItem_Type.ACCESSORIS_LRING:
-            case Teldetec.COMMON.eItem_Type.ACCESSORIS_RRING:
+            case Teldetec.COMMON.eItem_Type.RING:
+            case Teldetec.COMMON.eItem_Type.BRACELET:
                 reIndex = Teldetec.COMMON.eITEM_POSTYPE.INVEN_EQUIPMENT;
                 break;
 

@@ -55,13 +55,13 @@ public partial class User : MonoBehaviour
 	{
 		switch (eStoreTap)
 		{
-			case eSTORE_TAP.ENUM_GOLD:
+			case eSTORE_TAP.GOLD:
 				{
 					UIFormManager.Instance.OpenMsgBox(NrTSingleton<TableText>.Instance.GetTextByInterface("976"), NrTSingleton<TableText>.Instance.GetTextByInterface("851"), _onOpenShopMsgBox_Gold, null);
 				}
 				break;
 
-			case eSTORE_TAP.ENUM_HEART:
+			case eSTORE_TAP.HEARTS:
 				{
 					UIFormManager.Instance.OpenMsgBox(NrTSingleton<TableText>.Instance.GetTextByInterface("976"), NrTSingleton<TableText>.Instance.GetTextByInterface("850"), _onOpenShopMsgBox_Hearts, null);
 				}
@@ -81,11 +81,11 @@ public partial class User : MonoBehaviour
 			if (Info == null)
 				return;
 
-			SetOpenBuiding(Info, eSTORE_TAP.ENUM_GOLD);
+			SetOpenBuiding(Info, eSTORE_TAP.GOLD);
 		}
 		else
 		{
-			OpenShotTap(eSTORE_TAP.ENUM_GOLD);
+			OpenShotTap(eSTORE_TAP.GOLD);
 		}
 	}
 
@@ -101,11 +101,11 @@ public partial class User : MonoBehaviour
 			if (Info == null)
 				return;
 
-			SetOpenBuiding(Info, eSTORE_TAP.ENUM_HEART);
+			SetOpenBuiding(Info, eSTORE_TAP.HEARTS);
 		}
 		else
 		{
-			OpenShotTap(eSTORE_TAP.ENUM_HEART);
+			OpenShotTap(eSTORE_TAP.HEARTS);
 		}
 	}
 

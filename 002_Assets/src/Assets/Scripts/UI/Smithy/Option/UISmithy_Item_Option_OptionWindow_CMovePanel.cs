@@ -301,7 +301,7 @@ public class UISmithy_Item_Option_OptionWindow_CMovePanel : CMovePanel
         req.i16ItemPos = (short)_clItem_BaseItem.i16ItemPos;
         req.i16PosType = (short)_clItem_BaseItem.i16PosType;
         req.i64ItemID = _clItem_BaseItem.i64ItemID;
-        SendPacket.GetInstance().SendObject(ePACKET_ID.GS_ITEM_RANDOM_OPTION_CHANGE_ACK, req);
+        SendPacket.GetInstance().SendObject(ePACKET_ID.GS_ITEM_RANDOM_OPTION_CHANGE_REQ, req);
 
         User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_RANDOM_OPTION_CHANGE_ACK, 1.0f);
     }
@@ -638,7 +638,7 @@ public class UISmithy_Item_Option_OptionWindow_CMovePanel : CMovePanel
         req.i64HeroID = _i64HeroID;
         req.i16ItemPos = (short)_clItem_BaseItem.i16ItemPos;
         req.i16PosType = (short)_clItem_BaseItem.i16PosType;
-        SendPacket.GetInstance().SendObject(ePACKET_ID.GS_ITEM_RANDOM_OPTION_LOCK_ACK, req);
+        SendPacket.GetInstance().SendObject(ePACKET_ID.GS_ITEM_RANDOM_OPTION_LOCK_REQ, req);
 
         User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_RANDOM_OPTION_LOCK_ACK, 1.0f);
     }
