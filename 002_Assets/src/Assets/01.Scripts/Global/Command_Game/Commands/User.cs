@@ -315,7 +315,7 @@ public partial class User : MonoBehaviour
                 return true;
             }
 
-            int i32ResetHour = NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType( eCommonConstantType.ROULETTE_COOLTIME_HOUR );
+            int i32ResetHour = NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType( eCommonConstantType.ROULETTE_USE_COOLTIME );
 
             if(i64NowTimeTicks > i64LastTime
             && _NowDateTime.Day != _LastDateTime.Day
@@ -422,12 +422,12 @@ public partial class User : MonoBehaviour
         AchievementManager.ShowCompleteNotify( );
 
         // 가이드퀘스트 보상
-        bSueccess = GuideQuestManager.Process_RewardGuideQuest( eQUEST_TYPE.SUBGUIDEQUEST );
+        bSueccess = GuideQuestManager.Process_RewardGuideQuest( eQUEST_TYPE.QUEST_GUIDE_GUILD );
 
         // 메인가이드퀘스트 보상
         if( bSueccess == false )
         {
-            bSueccess = GuideQuestManager.Process_RewardGuideQuest( eQUEST_TYPE.GUIDEQUEST );
+            bSueccess = GuideQuestManager.Process_RewardGuideQuest( eQUEST_TYPE.QUEST_GUIDE );
         }
         return bSueccess;
     }

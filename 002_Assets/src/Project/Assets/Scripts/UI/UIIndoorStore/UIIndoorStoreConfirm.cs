@@ -176,8 +176,8 @@ public class UIIndoorStoreConfirm : UIForm
 		{
 			string strCostMoney					= string.Empty;
 			
-			if( BillingManager.eBillingType		== eBillingManager_Type.eBillingManager_Type_Android ) { strCostMoney = MelreLix.StringUtility.ConvertStringToMoney( m_Item_Store.cost_aos ); }			
-			else if( BillingManager.eBillingType== eBillingManager_Type.eBillingManager_Type_Apple ) { strCostMoney = MelreLix.StringUtility.ConvertStringToMoney( m_Item_Store.cost_ios ); }		
+			if( BillingManager.eBillingType		== eBillingManager_Type.BillingManager_Google ) { strCostMoney = MelreLix.StringUtility.ConvertStringToMoney( m_Item_Store.cost_aos ); }			
+			else if( BillingManager.eBillingType== eBillingManager_Type.BillingManager_IOS ) { strCostMoney = MelreLix.StringUtility.ConvertStringToMoney( m_Item_Store.cost_ios ); }		
 			
 			m_sPriceIcon.gameObject.SetActive( false );
 			m_lbPrice.text						= MelreLix.StringUtility.ConvertStringToStore( strCostMoney );
@@ -403,7 +403,7 @@ public class UIIndoorStoreConfirm : UIForm
         UIIndoorStore _shop = UIFormManager.Instance.FindUIForm<UIIndoorStore>("Lobby_Indoor_Shop2");
         if( null != _shop)
         {
-			_shop.SelectTap( eSTORE_TAP.eSTORE_TAP_HEART );
+			_shop.SelectTap( eSTORE_TAP.HEARTS );
 		
 			TsAudioManager.Container.RequestAudioClip( "UI_COMMON", "BUTTON", "TOUCH", NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay );
         }
