@@ -441,6 +441,17 @@ public class ItemsTests
             User.Instance.UserID = 4401;
             User.Instance.ItemInventory.InitInvenInfo();
             Info(50002, eItem_Type.NORMAL);
+            foreach (eCommonConstantType constant in new[] { eCommonConstantType.ROULETTE_POWER_MAX, eCommonConstantType.ROULETTE_COST_FRIEND_POINT })
+            {
+                COMMON_CONSTANT_DATA data = new COMMON_CONSTANT_DATA();    // as the server's table data gives them
+                data.i16CommonConstantType = (short)constant;
+                data.fValue = 30f;
+                TableCommon_Constant.Instance.AddData(data);
+            }
+            GameObject wheel3D = new GameObject("Battle");    // the lobby map's wheel
+            new GameObject("@map_hero").transform.parent = wheel3D.transform;
+            new GameObject("hero_employment_roulette").transform.parent = wheel3D.transform.Find("@map_hero");
+            new GameObject("roulette_02").transform.parent = wheel3D.transform.Find("@map_hero/hero_employment_roulette");
             UIFormManager.Instance.GetUIForm<UIIndoorInn>("Lobby_InDoor_Inn", "UI Root (2D)", TsLoadRequest.LoadType.None);
             UILuckyRoulette roulette = UIFormManager.Instance.FindUIForm<UILuckyRoulette>("Inn_LuckyRoulette");
             UILuckyRoulette_ItemGet itemGet = UIFormManager.Instance.FindUIForm<UILuckyRoulette_ItemGet>("Inn_LuckyRoulette_ItemGet");
@@ -463,11 +474,11 @@ public class ItemsTests
             Assert.True(UIForm.FindControl(roulette.transform, "Sprite_Roulette").GetComponent<UIRoulette>().IsActionRoulette());
             Assert.False(itemGet.Visible);
 
-            // the wheel's stop (its slowing reads constants the table cannot hold yet) opens the popup with the count got
-            roulette.OpenRouletteItemGet();
-            Assert.True(itemGet.Visible);
+            Assert.True(PlayerLoop.RunUntil(() => itemGet.Visible, 3000));    // the wheel slows to a stop
+            Assert.False(UIForm.FindControl(roulette.transform, "Sprite_Roulette").GetComponent<UIRoulette>().IsActionRoulette());
             Assert.Equal(50002, itemGet.ItemData.clItem.i32ItemUnique);
             Assert.Equal("x2", Control<UILabel>(itemGet, "Label_ItemNum").text);
+            Object.Destroy(wheel3D);
             BaseNet_Game.GetInstance().Quit();
             User.Instance.UserID = 0;
         }
