@@ -29,6 +29,28 @@ public class ItemsTests
         BaseNet_Game.GetInstance().Receive(packet.ToArray(), BaseNet.HEADER_SIZE, header);
     }
 
+    // The game server's answer, read off the connection by the connection's own Update (the receive path).
+    static void Answer(GameServer server, ePACKET_ID id, params object[] parts)
+    {
+        List<byte> body = new List<byte>();
+        foreach (object part in parts)
+            body.AddRange(TKMarshal.Serialize(part));
+        server.Send((int)id, body.ToArray());
+        for (int i = 0; i < 500 && BaseNet_Game.GetInstance().Update() == 0; i++)
+            System.Threading.Thread.Sleep(2);
+    }
+
+    static T Sent<T>(GameServer server, ePACKET_ID id) where T : new()
+    {
+        ReceivedPacket got = server.WaitPacket(5000);
+        while (got != null && got.Type != (int)id)
+            got = server.WaitPacket(5000);
+        Assert.NotNull(got);
+        T packet = new T();
+        TKMarshal.DeSerialize(got.Body, 0, packet);
+        return packet;
+    }
+
     // A control prefab as the art holds it: each control field of its script points at its child of that name.
     static void PrefabWithScript<T>(string path) where T : MonoBehaviour
     {
@@ -212,30 +234,113 @@ public class ItemsTests
         }
     }
 
-    // Job: changing an item's options. The server's answer to an option change closes the option form and gives
-    // the held item its new options (an item not strengthened takes the base values as they are).
-    [Fact]
-    public void OptionChangeAnswerGivesTheHeldItemItsNewOptions()
+    // More items the server tells of (GS_USER_ITEMS_INFO_NFY).
+    static void Hold(params clClient_Item_Info[] items)
     {
-        HoldItems();
-        PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
-        UISmithy_Item_Option form = UIFormManager.Instance.GetUIForm<UISmithy_Item_Option>("Smithy_Item_Option", "UI Root (2D)", TsLoadRequest.LoadType.None);
-        form.Open();
-        Assert.True(form.Visible);
+        GS_USER_ITEMS_INFO_NFY nfy = new GS_USER_ITEMS_INFO_NFY();
+        nfy.subPacketCnt = (short)items.Length;
+        List<object> parts = new List<object>(items);
+        parts.Insert(0, nfy);
+        Answer(ePACKET_ID.GS_USER_ITEMS_INFO_NFY, parts.ToArray());
+    }
 
-        GS_ITEM_RANDOM_OPTION_CHANGE_ACK ack = new GS_ITEM_RANDOM_OPTION_CHANGE_ACK();
-        ack.i32Result = 0;
-        ack.i16PosType = (short)eITEM_POSTYPE.INVEN_EQUIPMENT;
-        ack.i16ItemPos = 2;
-        ack.i64ItemID = 503;
-        ack._ItemOption[0].byOptionType = 3;
-        ack._ItemOption[0].i32BaseOptionValue = 120;
-        Answer(ePACKET_ID.GS_ITEM_RANDOM_OPTION_CHANGE_ACK, ack);
+    // Option stones in the normal bag (their item kind is marked as an option-change material).
+    static void HoldStones(long id, long count)
+    {
+        Info(60012, eItem_Type.NORMAL).i64ItemAtb = (long)eITEM_ATB.ITEM_ATB_ETC8;
+        clClient_Item_Info stones = Held(id, 60012, 0, 1);
+        stones.Item.i16PosType = (short)eITEM_POSTYPE.INVEN_NORMAL;
+        stones.Item.i64ItemNum = count;
+        Hold(stones);
+    }
 
-        Assert.False(form.Visible);
-        ITEM helm = User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 2);
-        Assert.Equal(3, helm._ItemOption[0].byOptionType);
-        Assert.Equal(120, helm._ItemOption[0].i32OptionValue);
+    // The notices that are showing (the notify form shows the last three).
+    static bool Notified(string text)
+    {
+        UIForm notify = UIFormManager.Instance.FindUIForm<UIForm>(UIFormManager.NOTIFY);
+        for (int i = 1; notify != null && i <= 3; i++)
+        {
+            UINoticeMessage notice = UIForm.FindControl(notify.transform, "NotifyMessage" + i).GetComponent<UINoticeMessage>();
+            if (notice != null && notice.gameObject.activeSelf && notice.Text == text)
+                return true;
+        }
+        return false;
+    }
+
+    // Job: changing an item's options. The smithy gives the option form a helmet; the option stones are picked
+    // from the material list; the start button asks the game server to change the helmet's options; the answer
+    // closes the form and gives the held item its new options (an item not strengthened takes the base values).
+    [Fact]
+    public void OptionChangeStartSendsTheItemAndTheAnswerGivesItItsNewOptions()
+    {
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_RANDOM_OPTION_CHANGE_ACK, 0f);
+            TableItem_Option_Change.Instance.LoadTXT(Root, "ndt/item/item_option_change");
+            HoldItems();
+            HoldStones(801, 10);
+            PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
+            UISmithy_Item_Option form = UIFormManager.Instance.GetUIForm<UISmithy_Item_Option>("Smithy_Item_Option", "UI Root (2D)", TsLoadRequest.LoadType.None);
+            form.SetSelectItem(User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 2));
+
+            Listed(form, "DLG_Inven/Grid_InventoryMaterial", 801).BtnClick();
+            Control<UIButton>(form, "DLG_Option/Btn_Option_Start").OnClick();
+
+            GS_ITEM_RANDOM_OPTION_CHANGE_REQ req = Sent<GS_ITEM_RANDOM_OPTION_CHANGE_REQ>(server, ePACKET_ID.GS_ITEM_RANDOM_OPTION_CHANGE_REQ);
+            Assert.Equal(503L, req.i64ItemID);
+            Assert.Equal(2, req.i16ItemPos);
+
+            GS_ITEM_RANDOM_OPTION_CHANGE_ACK ack = new GS_ITEM_RANDOM_OPTION_CHANGE_ACK();
+            ack.i32Result = 0;
+            ack.i16PosType = req.i16PosType;
+            ack.i16ItemPos = 2;
+            ack.i64ItemID = 503;
+            ack._ItemOption[0].byOptionType = 3;
+            ack._ItemOption[0].i32BaseOptionValue = 120;
+            Answer(server, ePACKET_ID.GS_ITEM_RANDOM_OPTION_CHANGE_ACK, ack);
+
+            Assert.False(form.Visible);
+            ITEM helm = User.Instance.ItemInventory.GetItemByPosTypeItemPos(req.i16PosType, 2);
+            Assert.Equal(3, helm._ItemOption[0].byOptionType);
+            Assert.Equal(120, helm._ItemOption[0].i32OptionValue);
+            BaseNet_Game.GetInstance().Quit();
+        }
+    }
+
+    // Too few option stones for the helmet's grade: a notice says so and nothing is sent.
+    [Fact]
+    public void OptionChangeWithTooFewStonesIsNotSent()
+    {
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_RANDOM_OPTION_CHANGE_ACK, 0f);
+            TableItem_Option_Change.Instance.LoadTXT(Root, "ndt/item/item_option_change");
+            HoldItems();
+            HoldStones(801, 2);
+            PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
+            UISmithy_Item_Option form = UIFormManager.Instance.GetUIForm<UISmithy_Item_Option>("Smithy_Item_Option", "UI Root (2D)", TsLoadRequest.LoadType.None);
+            form.SetSelectItem(User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 2));
+
+            Listed(form, "DLG_Inven/Grid_InventoryMaterial", 801).BtnClick();
+            Control<UIButton>(form, "DLG_Option/Btn_Option_Start").OnClick();
+
+            Assert.True(Notified(TableText.Instance.GetTextByNotify("284")));
+            Assert.Null(server.WaitPacket(300));
+            BaseNet_Game.GetInstance().Quit();
+        }
+    }
+
+    static readonly string Root = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/";
+
+    // The slot of a held item in a form's item list.
+    static UIInventory_Item Listed(UIForm form, string grid, long itemID)
+    {
+        foreach (UIInventory_Item.InventoryItemInfo listed in Control<ScrollGrid.CustomGrid>(form, grid)._dataManager._TotalDataList)
+            if (listed.clItem.i64ItemID == itemID)
+                return listed._UIInventory_Item;
+        return null;
     }
 
     // Job: making an item. The server's answer to a compose at the smithy closes the compose form, turns the base
@@ -302,36 +407,59 @@ public class ItemsTests
         Assert.Equal(300L, User.Instance.Money());
     }
 
-    // Job: the lucky roulette. The inn makes the roulette and its item-got popup; the server's answer to a spin
-    // puts the item won in the bag and sets the wheel going; when it stops the popup shows what came.
+    // Job: the lucky roulette. The inn makes the wheel and its item-got popup; the start button asks the game
+    // server for a spin; the answer puts the item won in the bag and sets the wheel going; when it stops the
+    // popup shows what came.
     [Fact]
-    public void RouletteAnswerPutsTheItemWonInTheBagAndSpinsTheWheel()
+    public void RouletteStartAsksForASpinAndTheAnswerPutsTheItemWonInTheBag()
     {
-        User.Instance.ItemInventory.InitInvenInfo();
-        Info(50002, eItem_Type.NORMAL);
-        UIFormManager.Instance.GetUIForm<UIIndoorInn>("Lobby_InDoor_Inn", "UI Root (2D)", TsLoadRequest.LoadType.None);
-        UILuckyRoulette roulette = UIFormManager.Instance.FindUIForm<UILuckyRoulette>("Inn_LuckyRoulette");
-        UILuckyRoulette_ItemGet itemGet = UIFormManager.Instance.FindUIForm<UILuckyRoulette_ItemGet>("Inn_LuckyRoulette_ItemGet");
-        itemGet.Close();
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            User.Instance.UserID = 4401;
+            User.Instance.ItemInventory.InitInvenInfo();
+            Info(50002, eItem_Type.NORMAL);
+            foreach (eCommonConstantType constant in new[] { eCommonConstantType.ROULETTE_POWER_MAX, eCommonConstantType.ROULETTE_COST_FRIEND_POINT })
+            {
+                COMMON_CONSTANT_DATA data = new COMMON_CONSTANT_DATA();    // as the server's table data gives them
+                data.i16CommonConstantType = (short)constant;
+                data.fValue = 30f;
+                TableCommon_Constant.Instance.AddData(data);
+            }
+            GameObject wheel3D = new GameObject("Battle");    // the lobby map's wheel
+            new GameObject("@map_hero").transform.parent = wheel3D.transform;
+            new GameObject("hero_employment_roulette").transform.parent = wheel3D.transform.Find("@map_hero");
+            new GameObject("roulette_02").transform.parent = wheel3D.transform.Find("@map_hero/hero_employment_roulette");
+            UIFormManager.Instance.GetUIForm<UIIndoorInn>("Lobby_InDoor_Inn", "UI Root (2D)", TsLoadRequest.LoadType.None);
+            UILuckyRoulette roulette = UIFormManager.Instance.FindUIForm<UILuckyRoulette>("Inn_LuckyRoulette");
+            UILuckyRoulette_ItemGet itemGet = UIFormManager.Instance.FindUIForm<UILuckyRoulette_ItemGet>("Inn_LuckyRoulette_ItemGet");
+            itemGet.Close();
+            roulette.Open();    // as the inn opens it when its camera has turned to the wheel
 
-        GS_ROULETTE_PLAY_ACK ack = new GS_ROULETTE_PLAY_ACK();
-        ack.i32Result = 0;
-        ack.i16SlotIdx = 3;
-        ack.clItemData.clItem = Held(701, 50002, 0, 1).Item;
-        ack.clItemData.clItem.i16PosType = (short)eITEM_POSTYPE.INVEN_NORMAL;
-        ack.clItemData.clItem.i64ItemNum = 2;
-        ack.clItemData.bItemAdd = true;
-        Answer(ePACKET_ID.GS_ROULETTE_PLAY_ACK, ack);
+            Control<UIButton>(roulette, "Btn_Start").OnClick();
+            Assert.Equal(4401L, Sent<GS_ROULETTE_PLAY_REQ>(server, ePACKET_ID.GS_ROULETTE_PLAY_REQ).i64UserID);
 
-        Assert.Equal(2L, User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_NORMAL, 0).i64ItemNum);
-        Assert.True(UIForm.FindControl(roulette.transform, "Sprite_Roulette").GetComponent<UIRoulette>().IsActionRoulette());
-        Assert.False(itemGet.Visible);
+            GS_ROULETTE_PLAY_ACK ack = new GS_ROULETTE_PLAY_ACK();
+            ack.i32Result = 0;
+            ack.i16SlotIdx = 3;
+            ack.clItemData.clItem = Held(701, 50002, 0, 1).Item;
+            ack.clItemData.clItem.i16PosType = (short)eITEM_POSTYPE.INVEN_NORMAL;
+            ack.clItemData.clItem.i64ItemNum = 2;
+            ack.clItemData.bItemAdd = true;
+            Answer(server, ePACKET_ID.GS_ROULETTE_PLAY_ACK, ack);
 
-        // the wheel's stop (its slowing reads constants the table cannot hold yet) opens the popup with the count got
-        roulette.OpenRouletteItemGet();
-        Assert.True(itemGet.Visible);
-        Assert.Equal(50002, itemGet.ItemData.clItem.i32ItemUnique);
-        Assert.Equal("x2", Control<UILabel>(itemGet, "Label_ItemNum").text);
+            Assert.Equal(2L, User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_NORMAL, 0).i64ItemNum);
+            Assert.True(UIForm.FindControl(roulette.transform, "Sprite_Roulette").GetComponent<UIRoulette>().IsActionRoulette());
+            Assert.False(itemGet.Visible);
+
+            Assert.True(PlayerLoop.RunUntil(() => itemGet.Visible, 3000));    // the wheel slows to a stop
+            Assert.False(UIForm.FindControl(roulette.transform, "Sprite_Roulette").GetComponent<UIRoulette>().IsActionRoulette());
+            Assert.Equal(50002, itemGet.ItemData.clItem.i32ItemUnique);
+            Assert.Equal("x2", Control<UILabel>(itemGet, "Label_ItemNum").text);
+            Object.Destroy(wheel3D);
+            BaseNet_Game.GetInstance().Quit();
+            User.Instance.UserID = 0;
+        }
     }
 
     // Job: runes composed. The server's answer to a compose (the rune screen open) takes the runes used, adds the
@@ -459,28 +587,84 @@ public class ItemsTests
         Assert.False(runeGet.Visible);
     }
 
-    // Job: strengthening at the smithy. The server's answer to a strengthen raises the rank of the held item, uses
-    // up the material items and sets the gold left.
+    // Job: strengthening at the smithy. The smithy gives the strengthen form a helmet; another helmet is picked
+    // from the material list; the start button asks the game server to strengthen the one with the other; the
+    // answer raises the rank of the held item, uses up the material item and sets the gold left.
     [Fact]
-    public void StrengthenAnswerRaisesTheItemsRankAndUsesTheMaterials()
+    public void StrengthenStartSendsTheItemAndItsMaterialAndTheAnswerRaisesItsRank()
     {
-        HoldItems();
-        PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
-        UIFormManager.Instance.GetUIForm<UISmithy_Strength3>("Lobby_InDoor_Smithy_Strength_3", "UI Root (2D)", TsLoadRequest.LoadType.None);
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_RANK_SET_REQ, 0f);
+            TableItem_RankUp.Instance.LoadTXT(Root, "ndt/item/item_rankup");
+            HoldItems();
+            Info(20102, eItem_Type.HELMET).i32QualityLevel = 1;
+            PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
+            UISmithy_Strength3 form = UIFormManager.Instance.GetUIForm<UISmithy_Strength3>("Lobby_InDoor_Smithy_Strength_3", "UI Root (2D)", TsLoadRequest.LoadType.None);
+            form.OnClick_Item(User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 2));
 
-        GS_ITEM_RANK_SET_ACK ack = new GS_ITEM_RANK_SET_ACK();
-        ack.i32Result = 0;
-        ack.i64Money_After = 420;
-        ack.i16PosType_Dest = ack.i16PosType_Material[0] = (short)eITEM_POSTYPE.INVEN_EQUIPMENT;
-        ack.i16ItemPos_Dest = 2;
-        ack.byItemRank_After = 1;
-        ack.i64ItemID_Material[0] = 501;
-        ack.i16ItemPos_Material[0] = 0;
-        Answer(ePACKET_ID.GS_ITEM_RANK_SET_ACK, ack);
+            Listed(form, "DLG_Strength_Material_Inven/Grid_InventoryMaterial", 501).BtnClick();
+            Control<UIButton>(form, "Btn_Strength_Start").OnClick();
 
-        Assert.Equal(1, User.Instance.ItemInventory.GetItemByPosTypeItemPos(ack.i16PosType_Dest, 2).byItemRank);
-        Assert.Equal(0L, User.Instance.ItemInventory.GetItemByPosTypeItemPos(ack.i16PosType_Dest, 0).i64ItemID);
-        Assert.Equal(420L, User.Instance.Money());
+            GS_ITEM_RANK_SET_REQ req = Sent<GS_ITEM_RANK_SET_REQ>(server, ePACKET_ID.GS_ITEM_RANK_SET_REQ);
+            Assert.Equal(2, req.i16ItemPos_Dest);
+            Assert.Equal(501L, req.i64ItemID_Material[0]);
+            Assert.Equal(-1L, req.i64ItemID_Material[1]);
+
+            GS_ITEM_RANK_SET_ACK ack = new GS_ITEM_RANK_SET_ACK();
+            ack.i32Result = 0;
+            ack.i64Money_After = 420;
+            ack.i16PosType_Dest = req.i16PosType_Dest;
+            ack.i16ItemPos_Dest = 2;
+            ack.byItemRank_After = 1;
+            ack.i16PosType_Material[0] = req.i16PosType_Material[0];
+            ack.i64ItemID_Material[0] = 501;
+            ack.i16ItemPos_Material[0] = req.i16ItemPos_Material[0];
+            Answer(server, ePACKET_ID.GS_ITEM_RANK_SET_ACK, ack);
+
+            Assert.Equal(1, User.Instance.ItemInventory.GetItemByPosTypeItemPos(req.i16PosType_Dest, 2).byItemRank);
+            Assert.Equal(0L, User.Instance.ItemInventory.GetItemByPosTypeItemPos(req.i16PosType_Dest, 0).i64ItemID);
+            Assert.Equal(420L, User.Instance.Money());
+            BaseNet_Game.GetInstance().Quit();
+        }
+    }
+
+    // Strengthening refuses without sending: an item at the top rank is not taken (a notice says so), a locked
+    // item is not offered as material, and when the gold the cost needs is missing the shop offer opens instead.
+    [Fact]
+    public void StrengthenRefusesTopRankItemsLockedMaterialsAndMissingGold()
+    {
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_RANK_SET_REQ, 0f);
+            TableItem_RankUp.Instance.LoadTXT(Root, "ndt/item/item_rankup");
+            User.Instance.SetMoney(100, false);
+            HoldItems();
+            Info(20102, eItem_Type.HELMET).i32QualityLevel = 1;
+            clClient_Item_Info top = Held(505, 20102, 3, 4), locked = Held(506, 20101, 4, 2), ranked = Held(507, 20102, 5, 4);
+            top.Item.byItemRank = (byte)eITEM_RANK.MITHRIL_3;
+            locked.Item.i64StateAtb = 2;
+            ranked.Item.byItemRank = 1;
+            Hold(top, locked, ranked);
+            PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
+            UISmithy_Strength3 form = UIFormManager.Instance.GetUIForm<UISmithy_Strength3>("Lobby_InDoor_Smithy_Strength_3", "UI Root (2D)", TsLoadRequest.LoadType.None);
+
+            form.OnClick_Item(User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 3));
+            Assert.True(Notified(TableText.Instance.GetTextByNotify("155")));
+            Assert.NotEqual(505L, form.StrengthItem_ITEM.i64ItemID);
+
+            form.OnClick_Item(User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 5));
+            Assert.Null(Listed(form, "DLG_Strength_Material_Inven/Grid_InventoryMaterial", 506));
+            Listed(form, "DLG_Strength_Material_Inven/Grid_InventoryMaterial", 501).BtnClick();
+            Control<UIButton>(form, "Btn_Strength_Start").OnClick();
+
+            Assert.True(UIFormManager.Instance.FindUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX).Visible);
+            Assert.Null(server.WaitPacket(300));
+            UIFormManager.Instance.CloseUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX);
+            BaseNet_Game.GetInstance().Quit();
+        }
     }
 
     // Strengthening: the smithy gives the server's answer to the strengthen cut-scene: it shows
