@@ -1050,6 +1050,7 @@ namespace Teldetec.COMMON
         PKT_GOLD_1,
         PackageStore,
         PremiumShop,
+        TYPE_30DAY,
         eTYPE_NOTIFY,
         MAX
     }
