@@ -415,9 +415,10 @@ public class BattleTests
 
     // The tables StgInitialize reads that a battle stands on, the player's two heroes in the battle team, the
     // main camera and the map's navigation grid (the map's art and grid data are not shipped).
-    static void PrepareBattle(string gridName)
+    static void PrepareBattle(string gridName, params int[] kinds)
     {
         PlayerLoop.Reset();
+        ActorManager.Instance.RemoveAll();
         TutorialManager.Instance.Initialize();
         TableCharInfo.Instance.LoadTXT(Root, "ndt/charinfo");
         TableCharAniInfo.Instance.LoadTXT(Root, "ndt/charaniinfo");
@@ -442,7 +443,6 @@ public class BattleTests
         User.Instance.HerosInvetory.InitHeroInfo();
         cl_BATTLESTATE_HERO team = new cl_BATTLESTATE_HERO();
         team.BattlestateType = (int)Teldetec.COMMON.eBattleStateType.eBattleStateType_SingleBattle;
-        int[] kinds = { 1001, 1002 };
         for (int i = 0; i < kinds.Length; ++i)
         {
             Teldetec.COMMON.clHeroInfo hero = new Teldetec.COMMON.clHeroInfo();
@@ -485,7 +485,7 @@ public class BattleTests
     [Fact]
     public void Battle_RoomCreatedAnswerEntersStgBattleAndTheBattleIsWonWhenTheBossFalls()
     {
-        PrepareBattle("green_field");
+        PrepareBattle("green_field", 1001, 1002);
         new GameObject("GameMain").AddComponent<GameMain>();
         UIFormManager.Instance.OpenUIForm<UIEnterBattle_Scenario>("Battle_Enter_Select2");
 
@@ -521,5 +521,49 @@ public class BattleTests
         Assert.Equal(MonoSPU_Single.eStateID.DIE, enemies[2].MonoSpuSingle.StateID);
         Assert.False(leader.PlayData.isDie());
         main.Btn_press(null, false);
+    }
+
+    // Job: a tutorial step run by its trigger - the tutorial's trigger action names the step "form the team with the
+    // owned heroes" (TutorialManager keeps one ITutorialStep for each step at the start of the game): the step puts
+    // the battle team's leader on the map's entry cell and its partner aside, and lets the trigger go on once they loaded.
+    [Fact]
+    public void Tutorial_TriggerRunsTheTeamStepWhichPutsTheBattleTeamOnTheMap()
+    {
+        PrepareBattle("green_field", 1002, 1003);
+        User.Instance.RandomMapIndex = 1;
+        SpawnManager.Instance.CurrentScenarioID = 1;
+        SpawnManager.Instance.CurrentBattleMapID = 1;
+        SpawnManager.Instance.CurrentFloorUnique = 1;
+        User.Instance.eRoomType = Teldetec.COMMON.eBattleRoomType.eBattleRoomType_PVE;
+        new GameObject("_Battle", typeof(Battle));
+        Battle.Instance.BattleInit(1, 1, 1, 1);
+        new GameObject("UIBattle", typeof(UIBattle));
+        new GameObject("GroupCenter", typeof(GroupCenter));
+        Camera.main.gameObject.AddComponent<CameraBattle>();
+        UIFormManager.Instance.OpenUIForm<UIBattle_Main>("Battle_Main");
+        EventTriggerManager manager = EventTriggerManager.Instance;
+        manager.InitEventData();
+        EventKind kind = Kind(0, 1);
+        manager.AddTriggerGroup(kind, EventTriggerEditUtil.LoadText(
+            "<EventTriggers><Trigger Name=\"team\" Enable=\"True\"><Event Type=\"Event_Loop\" />" +
+            "<Action Type=\"Action_TutorialStep\"><Field Name=\"Step\" Value=\"보유한영웅으로팀편성\" /></Action></Trigger></EventTriggers>"));
+        List<EventTrigger> ended = new List<EventTrigger>();
+        manager.onTriggerEnd = t => ended.Add(t);
+        manager.onTriggerStart = null;
+        manager.onTriggerEvent = null;
+        manager.SetActive(kind, true);
+
+        manager.OnEvent(0, typeof(Event_Loop));
+        Assert.True(PlayerLoop.RunUntil(() => { manager.Update(); return ended.Count > 0; }, 300));
+
+        List<Actor> team = ActorManager.Instance.GetActorList(User.Instance.MyAllyType);
+        Assert.Equal(2, team.Count);
+        Assert.Equal(1002, team[0].PlayData.Kind);
+        Assert.Equal(NavGridMain.GetWorldPosition(132), team[0].Position);
+        Assert.Equal(team[0].CharUnique, User.Instance.FocusUnique);
+        Assert.True(team[1].PlayData.Kind == 1003 && team[1].FinishLoad);
+        Assert.Equal(MonoAPU.eActionType.eNO_USE, team[0].MonoApu.ActionType);
+        ActorManager.Instance.RemoveAll();
+        Object.DestroyImmediate(Battle.Instance.gameObject);
     }
 }
