@@ -637,4 +637,26 @@ public class UiLobbyTests
             BaseNet_Game.GetInstance().Quit();
         }
     }
+
+    // A reward the server refuses closes the mission and achievement lists and tells why on the notice line.
+    [Fact]
+    public void RefusedAchievementRewardClosesTheListsAndTellsWhy()
+    {
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            string root = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/";
+            ValtaNix.NTextManager.Instance.LoadFromGroupListContext(new ValtaNix.NDataReader().GetFileString(root + "ndt/textgrouplist.ndt"), root, true, "[TextFiles]");
+            UIMissionList missions = UIFormManager.Instance.OpenUIForm<UIMissionList>("Mission_List", TsLoadRequest.LoadType.None, "UI Root (2D)");
+
+            GS_ACHIEVEMENT_REWARD_ACK ack = new GS_ACHIEVEMENT_REWARD_ACK();
+            ack.i32Result = (int)eRESULT.FAIL_NOT_ACHIEVEMENT_REWARD;
+            ack.AchievementInfo.ACHIEVEMENT_Type = (byte)eACHIEVEMENT_TYPE.DAILY;
+            ServerAnswers(server, ePACKET_ID.GS_ACHIEVEMENT_REWARD_ACK, ack);
+
+            Assert.False(missions.Visible);
+            Assert.Equal("This reward cannot be received.", UINoticeMessageManager.Instance.LastNotice);
+            BaseNet_Game.GetInstance().Quit();
+        }
+    }
 }
