@@ -617,6 +617,7 @@ public class UiLobbyTests
         {
             Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
             foundation.NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(ePACKET_ID.GS_MISSION_CHECK_REQ, true);
+            PlayerLoop.Step(0.6f); // a check sent before has had its half second
             UILobbyContent_Achievement content = UIFormManager.Instance.OpenUIForm<UILobbyContent_Achievement>("Lobby_Content_Achievement", TsLoadRequest.LoadType.None, "UI Root (2D)");
             PlayerLoop.Step();
 
