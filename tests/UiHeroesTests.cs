@@ -377,7 +377,8 @@ public class UiHeroesTests
 	}
 
 	// Job: editing the battle team. A hero dropped on a slot of the team edit asks the game server for the new
-	// team: a hero from outside takes the slot; a member dropped on another member's slot swaps places with it.
+	// team: a hero from outside takes the slot, and the server's answer shows its card there; a member dropped on
+	// another member's slot swaps places with it.
 	[Fact]
 	public void HeroDroppedOnATeamSlotAsksTheServerForTheNewTeam()
 	{
@@ -388,17 +389,25 @@ public class UiHeroesTests
 		team.BattleStateHero.i64HeroID[0] = 11;
 		team.BattleStateHero.i64HeroID[1] = 21;
 		Receive(ePACKET_ID.GS_BATTLESTATE_HERO_ACK, team);
+		((GameObject)Resources.Load("Mobile/UI/Controls/SolCard")).GetComponent<UISoldierCard>();    // the hero card prefab's script
 		using (GameServer server = new GameServer())
 		{
 			Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
 			UIBattleTeamEdit2 edit = UIFormManager.Instance.OpenUIForm<UIBattleTeamEdit2>("HeroList_TeamEdit2", TsLoadRequest.LoadType.None, "UI Root (2D)");
 			edit.JustShow();
+			edit.OpenHeroList(eBattleRoomType.eBRT_SCENARIO);
 
 			edit.DragDropEnd(UIForm.FindControl(edit.transform, "4_Suporter1/Sprite_SolIcnSlot").gameObject, 31);
 			Assert.Equal(new long[] { 11, 21, 31, 0, 0, 0, 0 }, TeamSent(server));
 
+			// the server's answer keeps the new team and the slot shows the hero's card
+			team.BattleStateHero.i64HeroID[2] = 31;
+			Receive(ePACKET_ID.GS_BATTLESTATE_HERO_ACK, team);
+			Assert.Equal(31L, Control<Transform>(edit, "4_Suporter1").GetComponentInChildren<UISoldierCard>().HeroSerialNumber);
+			Assert.True(User.Instance.HerosInvetory.IsBattleStateHero(eBattleStateType.eBattleStateType_SingleBattle, 31));
+
 			edit.DragDropEnd(UIForm.FindControl(edit.transform, "4_Leader/Sprite_SolIcnSlot").gameObject, 21);
-			Assert.Equal(new long[] { 21, 11, 0, 0, 0, 0, 0 }, TeamSent(server));
+			Assert.Equal(new long[] { 21, 11, 31, 0, 0, 0, 0 }, TeamSent(server));
 
 			edit.Close();
 			BaseNet_Game.GetInstance().Quit();
@@ -508,6 +517,7 @@ public class UiHeroesTests
 			Assert.Equal(601L, User.Instance.ItemInventory.GetHeroEquipItemByItemPos(21, (short)eEQUIPITEM_POSTYPE.ARMOR).i64ItemID);
 			Assert.Equal(0L, User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 4).i64ItemID);
 			Assert.Equal(601L, Control<UIInventory_Item>(info, "DLG_HeroInfo/InventoryItem3/InventoryItem(Clone)").ItemID);    // the armour slot
+			User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_MOVE_REQ, 0f);
 			BaseNet_Game.GetInstance().Quit();
 		}
 	}

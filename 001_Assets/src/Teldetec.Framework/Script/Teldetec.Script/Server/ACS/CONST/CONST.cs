@@ -1446,6 +1446,7 @@ namespace Teldetec.COMMON
 		GRADE,
 		RARITY,
 		CONSTELLATION,
+		MAX,
 		ATTACK,
 		Attack,
 		ByAttackPoint,
@@ -1474,9 +1475,7 @@ namespace Teldetec.COMMON
 		MaxValue,
 		SORT_LIMIT,
 		eATTACK,
-		eAttack,
 		eDEFENCE,
-		eDefence,
 		eFILTER_SORT_OPTION_ACQUIRE_DATE,
 		eFILTER_SORT_OPTION_ATTACK,
 		eFILTER_SORT_OPTION_BASIC,
@@ -1488,13 +1487,9 @@ namespace Teldetec.COMMON
 		eFILTER_SORT_OPTION_MAGIC_DEFFENCE,
 		eFILTER_SORT_OPTION_PRE_DEV,
 		eFILTER_SORT_OPTION_RARE,
-		eFight,
 		eLIFE,
-		eLife,
 		eMAGICDEF,
-		eMagicDefence,
 		eMaxCount,
-		MAX
 	}
 	public enum eFRIEND_STATE : int
 	{

@@ -59,7 +59,7 @@ public class UIBattleTeamEdit2 : UIForm
 	private UIButton[]			_battleTeam_Three		= new UIButton[(int)COMMON_Type.eEditSlot.ThirdFourthFifth_Max];
 	
 	
-	private eFILTER_SORT_OPTION	_eFilterOption	= eFILTER_SORT_OPTION.eFight;
+	private eFILTER_SORT_OPTION	_eFilterOption	= eFILTER_SORT_OPTION.FIGHT_POWER;
 	private eSORT_WAY			_eSortWay		= eSORT_WAY.eDown;
 	
 	
@@ -266,11 +266,11 @@ public class UIBattleTeamEdit2 : UIForm
 		
 		// 沥氰 滚瓢
 		BindControl(ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.LEVEL], "Btn_Level");						// 饭骇
-		BindControl(ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.eLife], "Btn_Life");						// 眉仿仿利
-		BindControl(ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.eAttack], "Btn_Attack");					// 傍拜仿利
-		BindControl(ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.eDefence], "Btn_Defence");				// 规绢仿利
-		BindControl(ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.eMagicDefence], "Btn_MagicDefence");		// 付过规绢仿利
-		BindControl(ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.eFight], "Btn_FightingPower");				// 傈捧仿利
+		BindControl(ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.HEALTH_POINT], "Btn_Life");						// 眉仿仿利
+		BindControl(ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.ATTACK_POINT], "Btn_Attack");					// 傍拜仿利
+		BindControl(ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.DIFFENSE_PHYSICAL], "Btn_Defence");				// 规绢仿利
+		BindControl(ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.DIFFENSE_MAGIC], "Btn_MagicDefence");		// 付过规绢仿利
+		BindControl(ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.FIGHT_POWER], "Btn_FightingPower");				// 傈捧仿利
 		BindControl(ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.GRADE], "Btn_Grade");						// 碌鞭
 		BindControl(ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.RARITY], "Btn_Rarity");					// " "
 	}
@@ -1655,7 +1655,7 @@ public class UIBattleTeamEdit2 : UIForm
 			_toggleSortType.value = false;
 		}
 		
-		for (int i = 0; i < (int)eFILTER_SORT_OPTION.MAX; ++i)
+		for (int i = 0; i < (int)eFILTER_SORT_OPTION.CONSTELLATION; ++i)
 		{
 			if (i == (int)_eFilterOption)
 			{
@@ -1694,35 +1694,35 @@ public class UIBattleTeamEdit2 : UIForm
 	
 	private void Event_FilterLife()
 	{
-		_eFilterOption = eFILTER_SORT_OPTION.eLife;
+		_eFilterOption = eFILTER_SORT_OPTION.HEALTH_POINT;
 		
 		_SelectFilter();
 	}
 	
 	private void Event_FilterMagicDef()
 	{
-		_eFilterOption = eFILTER_SORT_OPTION.eMagicDefence;
+		_eFilterOption = eFILTER_SORT_OPTION.DIFFENSE_MAGIC;
 		
 		_SelectFilter();
 	}
 	
 	private void Event_FilterDefence()
 	{
-		_eFilterOption = eFILTER_SORT_OPTION.eDefence;
+		_eFilterOption = eFILTER_SORT_OPTION.DIFFENSE_PHYSICAL;
 		
 		_SelectFilter();
 	}
 	
 	private void Event_FilterAttack()
 	{
-		_eFilterOption = eFILTER_SORT_OPTION.eAttack;
+		_eFilterOption = eFILTER_SORT_OPTION.ATTACK_POINT;
 		
 		_SelectFilter();
 	}
 	
 	private void Event_FilterFightingPower()
 	{
-		_eFilterOption = eFILTER_SORT_OPTION.eFight;
+		_eFilterOption = eFILTER_SORT_OPTION.FIGHT_POWER;
 		
 		_SelectFilter();
 	}
@@ -1844,23 +1844,23 @@ public class UIBattleTeamEdit2 : UIForm
 	
 	private void _SortHeroCard(eFILTER_SORT_OPTION sortFilter, eSORT_WAY sortType)
 	{
-		if (sortFilter == eFILTER_SORT_OPTION.eLife)
+		if (sortFilter == eFILTER_SORT_OPTION.HEALTH_POINT)
 		{
 			_grHeroList._dataManager._TotalDataList.Sort(MelreLix.SortUtility.SortByHeroInfoLife);
 		}
-		else if (sortFilter == eFILTER_SORT_OPTION.eMagicDefence)
+		else if (sortFilter == eFILTER_SORT_OPTION.DIFFENSE_MAGIC)
 		{
 			_grHeroList._dataManager._TotalDataList.Sort(MelreLix.SortUtility.SortByHeroInfoMagicDef);
 		}
-		else if (sortFilter == eFILTER_SORT_OPTION.eDefence)
+		else if (sortFilter == eFILTER_SORT_OPTION.DIFFENSE_PHYSICAL)
 		{
 			_grHeroList._dataManager._TotalDataList.Sort(MelreLix.SortUtility.SortByHeroInfoDefence);
 		}
-		else if (sortFilter == eFILTER_SORT_OPTION.eAttack)
+		else if (sortFilter == eFILTER_SORT_OPTION.ATTACK_POINT)
 		{
 			_grHeroList._dataManager._TotalDataList.Sort(MelreLix.SortUtility.SortByHeroInfoAttack);
 		}
-		else if (sortFilter == eFILTER_SORT_OPTION.eFight)
+		else if (sortFilter == eFILTER_SORT_OPTION.FIGHT_POWER)
 		{
 			_grHeroList._dataManager._TotalDataList.Sort(MelreLix.SortUtility.SortByHeroInfoFightPower);
 		}
