@@ -148,6 +148,7 @@ public class BaseTests
     [Fact]
     public void RequestIsHeldUntilItsAnswerOrItsWaitRunsOut()
     {
+        User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_MOVE_REQ, 0f);   // no move asked yet
         Assert.True(User.Instance.IsSendPacket(ePACKET_ID.GS_ITEM_MOVE_REQ));
         User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_MOVE_REQ, 60f);
         Assert.False(User.Instance.IsSendPacket(ePACKET_ID.GS_ITEM_MOVE_REQ, true));
@@ -272,6 +273,130 @@ public class BaseTests
             UnityEngine.PlayerPrefs.DeleteKey("PushSetting");
             User.Instance.m_ExpeditionInfo.i64ExpeditionTime = 0;
             User.Instance.m_ExpeditionData_Now.byGroup = 0;
+        }
+    }
+
+    // ---- the friend list (CFriendManager) ----------------------------------------------------------
+
+    static cl_GS_FriendInfo Friend(long id, string name, eFRIEND_STATE state, int power)
+    {
+        cl_GS_FriendInfo friend = new cl_GS_FriendInfo();
+        friend.FriendID = id;
+        TKMarshal.StringChar(name, ref friend.Name);
+        friend.FriendState = (byte)state;
+        friend.LastConnectTime = DateTime.Now.Ticks;
+        friend.LeaderPower = power;
+        return friend;
+    }
+
+    static void FriendNotice(GameServer server, params cl_GS_FriendInfo[] friends)
+    {
+        GS_FRIEND_INFO_NFY head = new GS_FRIEND_INFO_NFY();
+        head.subPacketCnt = (short)friends.Length;
+        System.Collections.Generic.List<byte> body = new System.Collections.Generic.List<byte>(TKMarshal.Serialize(head));
+        foreach (cl_GS_FriendInfo friend in friends)
+            body.AddRange(TKMarshal.Serialize(friend));
+        server.Send((int)ePACKET_ID.GS_FRIEND_INFO_NFY, body.ToArray());
+        for (int i = 0; i < 500 && BaseNet_Game.GetInstance().Update() == 0; i++)
+            System.Threading.Thread.Sleep(5);
+    }
+
+    static string[] Names(System.Collections.Generic.List<UIFriendListItem.FriendItemInfo> list)
+    {
+        return list.ConvertAll(friend => friend.FriendName).ToArray();
+    }
+
+    // job: the friend list kept by the friend manager: the server's friend notice (its friends as sub packets),
+    // received through the receive path, puts each friend in the list of its state (friends, requests to accept),
+    // the friends sorted by power when that sort is chosen; a friend the server reports deleted leaves the list
+    [Fact]
+    public void FriendNoticeFillsTheFriendListsAndADeletedFriendLeaves()
+    {
+        User.Instance.UserInit();
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            CFriendManager friends = User.Instance.FriendManager;
+            friends.FriendSortType = eFriendSortType.SORT_POWER;
+            friends.SortDirection = false;
+
+            FriendNotice(server, Friend(71, "Ann", eFRIEND_STATE.eFRIEND_STATE_FRIEND, 100),
+                Friend(72, "Bob", eFRIEND_STATE.eFRIEND_STATE_FRIEND, 300), Friend(73, "Cid", eFRIEND_STATE.eFRIEND_STATE_REQUEST, 200));
+
+            Assert.Equal(new[] { "Bob", "Ann" }, Names(friends.GetFriendListByType(Define.eFriendListType.FRIEND_LIST_FRIEND)));
+            Assert.Equal(new[] { "Cid" }, Names(friends.GetFriendListByType(Define.eFriendListType.FRIEND_LIST_ACCEPT)));
+            Assert.Equal(2, friends.FriendCount);
+
+            FriendNotice(server, Friend(72, "Bob", eFRIEND_STATE.eFRIEND_STATE_DELETE, 300));
+
+            Assert.Equal(new[] { "Ann" }, Names(friends.GetFriendListByType(Define.eFriendListType.FRIEND_LIST_FRIEND)));
+            Assert.Equal(1, friends.FriendCount);
+            BaseNet_Game.GetInstance().Quit();
+            User.Instance.UserInit();
+        }
+    }
+
+    // ---- the guide quests (CGuideQuestManager) -------------------------------------------------------
+
+    // a guide quest not yet done is not finished and its reward is not asked from the game server
+    [Fact]
+    public void GuideQuestRewardIsNotAskedBeforeTheQuestIsDone()
+    {
+        CGuideQuestManager quests = new CGuideQuestManager();
+        GUIDE_QUEST_INFO info = new GUIDE_QUEST_INFO();
+        info.QuestNumber = 12;
+        info.TermValue = 1;
+        quests.UpdateGuideQuest(info, eQUEST_TYPE.QUEST_GUIDE);
+        quests.Process_CompleteGuideQuest(eQUEST_TYPE.QUEST_GUIDE);
+
+        Assert.Equal(12, quests.GuideQuest.QuestNumber);
+        Assert.False(quests.IsCompleteGuideQuest());
+        Assert.False(quests.Send_CompleteGuideQuest(eQUEST_TYPE.QUEST_GUIDE));
+    }
+
+    // ---- the hero inventory (CHerosInventory) ------------------------------------------------------
+
+    static clHeroInfo Hero(long id, short level, int power)
+    {
+        clHeroInfo hero = new clHeroInfo();
+        hero.i64HeroID = id;
+        hero.Kind = 1;
+        hero.i16Level = level;
+        hero.iGrade = 1;
+        hero.i32FightPower = power;
+        return hero;
+    }
+
+    // job: the hero inventory: the server's heroes notice (its heroes as sub packets), received through the
+    // receive path, fills the hero inventory; its hero list holds the heroes but the leader (the first), weakest
+    // first, and the list sorted by fight power from the strongest
+    [Fact]
+    public void HeroesNoticeFillsTheHeroListAndItSortsByFightPower()
+    {
+        User.Instance.UserInit();
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            GS_USER_HEROS_INFO_NFY head = new GS_USER_HEROS_INFO_NFY();
+            head.subPacketCnt = 4;
+            head.subMaxCnt = 4;
+            System.Collections.Generic.List<byte> body = new System.Collections.Generic.List<byte>(TKMarshal.Serialize(head));
+            foreach (clHeroInfo hero in new[] { Hero(900, 30, 9000), Hero(901, 5, 700), Hero(902, 9, 200), Hero(903, 7, 450) })
+                body.AddRange(TKMarshal.Serialize(hero));
+            server.Send((int)ePACKET_ID.GS_USER_HEROS_INFO_NFY, body.ToArray());
+            for (int i = 0; i < 500 && BaseNet_Game.GetInstance().Update() == 0; i++)
+                System.Threading.Thread.Sleep(5);
+
+            CHerosInventory heroes = User.Instance.HerosInvetory;
+            Assert.Equal(4, heroes.GetHeroCount());
+            Assert.Equal((short)9, heroes.GetHeroInfoByID(902).GetLevel());
+            System.Collections.Generic.List<clHeroInfo> list = heroes.GetListHeros();
+            Assert.Equal(new long[] { 902, 903, 901 }, list.ConvertAll(hero => hero.i64HeroID).ToArray());
+
+            heroes.GetSortHeroInfo(eHERO_SORT.FIGHTPOWER_DESC, list);
+            Assert.Equal(new long[] { 901, 903, 902 }, list.ConvertAll(hero => hero.i64HeroID).ToArray());
+            BaseNet_Game.GetInstance().Quit();
+            User.Instance.UserInit();
         }
     }
 }
