@@ -478,12 +478,9 @@ public class BattleTests
         NavGridSearch.InitializeStaticData();
     }
 
-    // Job: a battle stage entered and played - the game server's answer to the room creation takes the open stage
-    // select screen into StgBattle, which loads, preloads the waves' enemies, puts the team on the map and starts
-    // the waves; holding the attack button the leader kills the goblins of the first wave, which brings on the
-    // ogre king's wave, and the battle ends won when the boss falls.
-    [Fact]
-    public void Battle_RoomCreatedAnswerEntersStgBattleAndTheBattleIsWonWhenTheBossFalls()
+    // Enters the first stage as the game does on the game server's answer to the room creation, and runs frames
+    // until the first wave stands on the map; returns the enemies' list.
+    static List<Actor> EnterFirstStage()
     {
         PrepareBattle("green_field", 1001, 1002);
         new GameObject("GameMain").AddComponent<GameMain>();
@@ -502,12 +499,22 @@ public class BattleTests
 
         List<Actor> enemies = null;
         Assert.True(PlayerLoop.RunUntil(() => BattleTimer.Instance.IsPlay() && (enemies = ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType)).Count == 2, 600));
+        return enemies;
+    }
+
+    // Job: a battle stage entered and played - the game server's answer to the room creation takes the open stage
+    // select screen into StgBattle, which loads, preloads the waves' enemies, puts the team on the map and starts
+    // the waves; holding the attack button the leader kills the goblins of the first wave, which brings on the
+    // ogre king's wave, and the battle ends won when the boss falls.
+    [Fact]
+    public void Battle_RoomCreatedAnswerEntersStgBattleAndTheBattleIsWonWhenTheBossFalls()
+    {
+        List<Actor> enemies = EnterFirstStage();
         Assert.Equal("StgBattle", InHouse.Framework.StageSystem.GetCurrentStageName());
         Assert.Equal(3, ActorCreateAgent.LoadEnemyCount);
         Actor leader = ActorManager.Instance.GetActor(User.Instance.FocusUnique);
         Assert.Equal(1001, leader.PlayData.Kind);
         Assert.Equal(2, ActorManager.Instance.GetActorList(User.Instance.MyAllyType).Count);
-
         UIBattle_Main main = ActorManager.Instance.GetUIBattle_Main;
         main.Btn_press(null, true);
         Assert.True(PlayerLoop.RunUntil(() => Battle.Instance.i64TotalKillCount == 2 && enemies.Count == 3, 900));
