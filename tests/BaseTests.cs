@@ -443,4 +443,54 @@ public class BaseTests
             User.Instance.UserInit();
         }
     }
+
+    // ---- the common constants the game server hands out ---------------------------------------------
+
+    // the server's table data (sent after login), received through the receive path, sets the common constants
+    // that the screens read under their declared names (the roulette's friend point cost, the friend limit);
+    // a name past the server's list has no value and reads 0
+    [Fact]
+    public void ServersCommonConstantsAreReadUnderTheirDeclaredNames()
+    {
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            GS_TABLE_DATA_ACK table = new GS_TABLE_DATA_ACK();
+            table._Common_Constant[1].i16CommonConstantType = (short)eCommonConstantType.ROULETTE_COST_FRIEND_POINT;
+            table._Common_Constant[1].fValue = 5f;
+            table._Common_Constant[2].i16CommonConstantType = (short)eCommonConstantType.FRIEND_COUNT_LIMIT;
+            table._Common_Constant[2].fValue = 30f;
+            server.Send((int)ePACKET_ID.GS_TABLE_DATA_ACK, TKMarshal.Serialize(table));
+            for (int i = 0; i < 500 && BaseNet_Game.GetInstance().Update() == 0; i++)
+                System.Threading.Thread.Sleep(5);
+
+            TableCommon_Constant constants = foundation.NrTSingleton<TableCommon_Constant>.Instance;
+            Assert.Equal(5, constants.GetCommonConstantValueByType(eCommonConstantType.ROULETTE_COST_FRIEND_POINT));
+            Assert.Equal(30f, constants.Get_CommonConstantInfo(eCommonConstantType.FRIEND_COUNT_LIMIT).Value);
+            Assert.Equal(0, constants.GetCommonConstantValueByType(eCommonConstantType.eMazeStageShowCount));
+            Assert.Null(constants.Get_CommonConstantInfo(eCommonConstantType.eMazeStageShowCount));
+            BaseNet_Game.GetInstance().Quit();
+        }
+    }
+
+    // the roulette's spin goes to the game server under the roulette play id, with the player's id
+    [Fact]
+    public void RouletteSpinGoesToTheServerAsTheRoulettePlayRequest()
+    {
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            User.Instance.UserID = 4242;
+
+            User.Instance.Send_GS_ROULETTE_PLAY_REQ();
+
+            ReceivedPacket got = server.WaitPacket(5000);
+            Assert.Equal((int)ePACKET_ID.GS_ROULETTE_PLAY_REQ, got.Type);
+            GS_ROULETTE_PLAY_REQ req = new GS_ROULETTE_PLAY_REQ();
+            TKMarshal.DeSerialize(got.Body, 0, req);
+            Assert.Equal(4242L, req.i64UserID);
+            BaseNet_Game.GetInstance().Quit();
+            User.Instance.UserInit();
+        }
+    }
 }
