@@ -427,4 +427,49 @@ public class UiBattleTests
             unloadEffects();
         }
     }
+
+    // Job: the result of a PvP battle - the PvP battle opens the result in its PvP menu; the game server's point notice
+    // shows the player's new PvP point and the lobby button asks the game server to go back to the lobby.
+    [Fact]
+    public void PvpResultShowsTheServersPvpPointAndGoesBackToTheLobby()
+    {
+        TableText.Instance.LoadTextList_TXT(Root);
+        TableCharInfo.Instance.LoadTXT(Root, "ndt/charinfo");
+        foundation.NrTSingleton<TableCommon_Constant>.Instance.Initialize();
+        if (User.Instance.GetLeaderKind() == 0)
+        {
+            clHeroInfo leader = new clHeroInfo();
+            leader.Kind = 1001;         // the knight leads
+            leader.i64HeroID = 11;
+            leader.iGrade = 1;
+            User.Instance.HerosInvetory.SetHero(leader);
+        }
+        eBattleRoomType roomType = User.Instance.eRoomType;
+        User.Instance.eRoomType = eBattleRoomType.eBattleRoomType_PVP;
+        ActorManager.Instance.RemoveAll();      // no actors left over from an earlier battle
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            GameObject scene = new GameObject(UIBattlePVP.NAME, typeof(UIBattlePVP));
+
+            UIBattlePVP.Instance.OpenFinishUI();
+
+            UIBattleFinishNormal_Renew result = UIFormManager.Instance.FindUIForm<UIBattleFinishNormal_Renew>("Battle_Normal_Finish2");
+            Assert.True(result.Visible);
+            Assert.True(Control<Transform>(result, "PVP_Window").gameObject.activeSelf);
+            GS_RANK_BATTLE_FINISH_BATTLEPOINT_NFY nfy = new GS_RANK_BATTLE_FINISH_BATTLEPOINT_NFY();
+            nfy.RankType = (int)eBattleRANK_Type.eRANK_Type_PVP;
+            nfy.BattleData.BattlePoint = 1234;
+            Answer(server, ePACKET_ID.GS_RANK_BATTLE_FINISH_BATTLEPOINT_NFY, nfy);
+
+            Assert.Equal("1234 pt", Control<UILabel>(result, "AllScore_Label").text);
+            Assert.Equal(1234, User.Instance.Rank_BattleInfo[0].BattlePoint);
+            Control<UIButton>(result, "Btn_GoToTown_PVP").OnClick();
+            Assert.NotNull(Request(server, ePACKET_ID.GS_LOBBYROOM_MYIN_REQ));
+            BaseNet_Game.GetInstance().Quit();
+            Object.DestroyImmediate(scene);
+            ActorManager.Instance.RemoveAll();
+        }
+        User.Instance.eRoomType = roomType;
+    }
 }
