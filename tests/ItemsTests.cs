@@ -385,26 +385,59 @@ public class ItemsTests
         return ack;
     }
 
-    // Job: runes evolved. The server's answer to an evolve takes the rune evolved and adds the rune it became;
-    // a refused evolve (not enough runes) leaves the runes and the gold as they were.
-    [Fact]
-    public void RuneEvolveAnswerTurnsTheRuneIntoTheNextOneUnlessRefused()
+    // The rune screen on one of its tabs, its rune tables loaded, runes held and the connection open.
+    static UIRuneManager RuneScreen(GameServer server, string tab, int rune, COMMON_Type.eRUNETYPE type, int count)
     {
-        CRuneInventory runes = User.Instance.RuneInventory;
-        runes.DecRuneInveNum(7202, 0);
-        runes.AddRuneInveNum(7002, COMMON_Type.eRUNETYPE.RUNETYPE_HP, 3);
-        User.Instance.SetMoney(900, false);
-        UIFormManager.Instance.GetUIForm<UIRuneManager>("Summoner_RuneInfo_dlg", "UI Root (2D)", TsLoadRequest.LoadType.None);
+        Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+        TableRune_Info.Instance.LoadTXT(Root, "ndt/rune/rune_info");
+        TableRuneCompose_Info.Instance.LoadTXT(Root, "ndt/rune/rune_compose_info");
+        User.Instance.RuneInventory.AddRuneInveNum(rune, type, count);
+        UIRuneManager form = UIFormManager.Instance.GetUIForm<UIRuneManager>("Summoner_RuneInfo_dlg", "UI Root (2D)", TsLoadRequest.LoadType.None);
+        Control<UIToggle>(form, tab).value = false;
+        Control<UIToggle>(form, tab).value = true;
+        return form;
+    }
 
-        Answer(ePACKET_ID.GS_RUNE_EVOLUTION_ACK, Evolved((int)COMMON_Type.eRUNERESULT.NOT_ENOUGH_ITEM, 0));
-        Assert.Equal(3, runes.GetRuneInvenNum(7002));
-        Assert.Equal(0, runes.GetRuneInvenNum(7202));
-        Assert.Equal(900L, User.Instance.Money());
+    static clRUNE_INFO Rune(int unique, COMMON_Type.eRUNETYPE type)
+    {
+        clRUNE_INFO rune = new clRUNE_INFO();
+        rune.i32RuneUnique = unique;
+        rune.eRuneType = type;
+        rune.i64RuneNum = 1;
+        return rune;
+    }
 
-        Answer(ePACKET_ID.GS_RUNE_EVOLUTION_ACK, Evolved(0, 1));
-        Assert.Equal(1, runes.GetRuneInvenNum(7002));
-        Assert.Equal(1, runes.GetRuneInvenNum(7202));
-        Assert.Equal(300L, User.Instance.Money());
+    // Job: runes evolved. On the evolve tab the rune and its material are put in (as the rune list's OK button
+    // puts the picked rune); the evolve button asks the game server to evolve it; a refused answer (not enough
+    // runes) leaves the runes and the gold as they were, an accepted one takes the rune evolved and adds the rune
+    // it became.
+    [Fact]
+    public void RuneEvolveSendsTheRuneAndTheAnswerTurnsItIntoTheNextOne()
+    {
+        using (GameServer server = new GameServer())
+        {
+            CRuneInventory runes = User.Instance.RuneInventory;
+            runes.DecRuneInveNum(7202, 0);
+            runes.DecRuneInveNum(7002, 0);
+            User.Instance.SetMoney(900, false);
+            UIRuneManager form = RuneScreen(server, "Button_Tab_Evolution", 7002, COMMON_Type.eRUNETYPE.RUNETYPE_HP, 3);
+            form.InsertRune(Rune(7002, COMMON_Type.eRUNETYPE.RUNETYPE_HP));
+            form.InsertRune(Rune(7002, COMMON_Type.eRUNETYPE.RUNETYPE_HP));
+
+            Control<UIButton>(form, "Button_Evolve").OnClick();
+            Assert.Equal(7002, Sent<GS_RUNE_EVOLUTION_REQ>(server, ePACKET_ID.GS_RUNE_EVOLUTION_REQ).i32RuneUnique);
+
+            Answer(server, ePACKET_ID.GS_RUNE_EVOLUTION_ACK, Evolved((int)COMMON_Type.eRUNERESULT.NOT_ENOUGH_ITEM, 0));
+            Assert.Equal(3, runes.GetRuneInvenNum(7002));
+            Assert.Equal(0, runes.GetRuneInvenNum(7202));
+            Assert.Equal(900L, User.Instance.Money());
+
+            Answer(server, ePACKET_ID.GS_RUNE_EVOLUTION_ACK, Evolved(0, 1));
+            Assert.Equal(1, runes.GetRuneInvenNum(7002));
+            Assert.Equal(1, runes.GetRuneInvenNum(7202));
+            Assert.Equal(300L, User.Instance.Money());
+            BaseNet_Game.GetInstance().Quit();
+        }
     }
 
     // Job: the lucky roulette. The inn makes the wheel and its item-got popup; the start button asks the game
@@ -462,29 +495,40 @@ public class ItemsTests
         }
     }
 
-    // Job: runes composed. The server's answer to a compose (the rune screen open) takes the runes used, adds the
-    // rune made and sets the gold left.
+    // Job: runes composed. On the compose tab three runes of a grade are put in; the compose button asks the game
+    // server to compose them; the answer takes the runes used, adds the rune made and sets the gold left.
     [Fact]
-    public void RuneComposeAnswerTakesTheRunesUsedAndAddsTheRuneMade()
+    public void RuneComposeSendsTheRunesPutInAndTheAnswerAddsTheRuneMade()
     {
-        CRuneInventory runes = User.Instance.RuneInventory;
-        runes.DecRuneInveNum(7101, 0);
-        runes.AddRuneInveNum(7001, COMMON_Type.eRUNETYPE.RUNETYPE_ATTACK, 5);
-        UIFormManager.Instance.GetUIForm<UIRuneManager>("Summoner_RuneInfo_dlg", "UI Root (2D)", TsLoadRequest.LoadType.None);
+        using (GameServer server = new GameServer())
+        {
+            CRuneInventory runes = User.Instance.RuneInventory;
+            runes.DecRuneInveNum(7101, 0);
+            runes.DecRuneInveNum(7001, 0);
+            User.Instance.SetMoney(5000, false);
+            UIRuneManager form = RuneScreen(server, "Button_Tab_Compose", 7001, COMMON_Type.eRUNETYPE.RUNETYPE_ATTACK, 5);
+            for (int i = 0; i < 3; i++)
+                form.InsertRune(Rune(7001, COMMON_Type.eRUNETYPE.RUNETYPE_ATTACK));
 
-        GS_RUNE_COMPOSE_ACK ack = new GS_RUNE_COMPOSE_ACK();
-        ack.i32Result = 0;
-        ack.i64AfterMoney = 800;
-        ack.i32RuneUnique[0] = 7001;
-        ack.i32AfterRuneNum[0] = 2;
-        ack.eNewRuneType = COMMON_Type.eRUNETYPE.RUNETYPE_ATTACK;
-        ack.i32NewRuneUnique = 7101;
-        ack.i32AfterNewRuneNum = 1;
-        Answer(ePACKET_ID.GS_RUNE_COMPOSE_ACK, ack);
+            Control<UIButton>(form, "Button_Compose").OnClick();
+            GS_RUNE_COMPOSE_REQ req = Sent<GS_RUNE_COMPOSE_REQ>(server, ePACKET_ID.GS_RUNE_COMPOSE_REQ);
+            Assert.Equal(new[] { 7001, 7001, 7001, 0 }, new[] { req.i32RuneUnique[0], req.i32RuneUnique[1], req.i32RuneUnique[2], req.i32RuneUnique[3] });
 
-        Assert.Equal(2, runes.GetRuneInvenNum(7001));
-        Assert.Equal(1, runes.GetRuneInvenNum(7101));
-        Assert.Equal(800L, User.Instance.Money());
+            GS_RUNE_COMPOSE_ACK ack = new GS_RUNE_COMPOSE_ACK();
+            ack.i32Result = 0;
+            ack.i64AfterMoney = 800;
+            ack.i32RuneUnique[0] = 7001;
+            ack.i32AfterRuneNum[0] = 2;
+            ack.eNewRuneType = COMMON_Type.eRUNETYPE.RUNETYPE_ATTACK;
+            ack.i32NewRuneUnique = 7101;
+            ack.i32AfterNewRuneNum = 1;
+            Answer(server, ePACKET_ID.GS_RUNE_COMPOSE_ACK, ack);
+
+            Assert.Equal(2, runes.GetRuneInvenNum(7001));
+            Assert.Equal(1, runes.GetRuneInvenNum(7101));
+            Assert.Equal(800L, User.Instance.Money());
+            BaseNet_Game.GetInstance().Quit();
+        }
     }
 
     // Dismantle and the lucky roulette show what came in the item-got popup; its OK button closes it and
@@ -566,21 +610,24 @@ public class ItemsTests
         Assert.Null(inven.GetRuneEquipInfoByRuneType(1, COMMON_Type.eRUNETYPE.RUNETYPE_DEFENCE, 2));
     }
 
-    // A rune made by composing or evolving is shown in the rune-got popup; its OK button tells the rune form
-    // and closes the popup.
+    // A rune made by composing or evolving is shown in the rune-got popup with its name and what it gives; its OK
+    // button tells the rune form and closes the popup.
     [Fact]
-    public void RuneGotPopupOkButtonTellsTheRuneFormAndCloses()
+    public void RuneGotPopupShowsTheRuneAndItsOkButtonTellsTheRuneFormAndCloses()
     {
+        ValtaNix.NTextManager.Instance._contextLoader = new ValtaNix.ContextLoader.AtFile();
+        ValtaNix.NTextManager.Instance.LoadFromGroupListContext(new ValtaNix.NDataReader { UseFileNameEncryption = true }.GetFileString(Root + "ndt/textgrouplist.ndt"), Root, true, "[TextFiles]");
+        TableRune_Info.Instance.LoadTXT(Root, "ndt/rune/rune_info");
         UIRuneGetInfo runeGet = UIFormManager.Instance.GetUIForm<UIRuneGetInfo>(UIFormName.UI_RUNE_GET_INFO,
             UIFormLayerName.ROOT_FORM, TsLoadRequest.LoadType.None);
-        clRUNE_INFO made = new clRUNE_INFO();
-        made.i32RuneUnique = 7301;
         int told = 0;
         runeGet.OnClick = () => told++;
 
-        runeGet.SetRuneInfo(made);
+        runeGet.SetRuneInfo(Rune(7301, COMMON_Type.eRUNETYPE.RUNETYPE_ATTACK));
         runeGet.Open();
         Assert.True(runeGet.Visible);
+        Assert.Equal("[FFA94D]Attack Rune III", Control<UILabel>(runeGet, "Label_ItemName").text);
+        Assert.Equal("[ffc09a]Attack +10%", Control<UILabel>(runeGet, "Label_ItemAttribute").text);
 
         Control<UIButton>(runeGet, "Button_OK").OnClick();
         Assert.Equal(1, told);

@@ -56,6 +56,8 @@ public class UIRune_Compose
 	public void Initialize()
 	{
 		_listComposeRuneInfo.Clear ();
+		for (int i = 0; i < 10; ++i)	// the slots: as many runes as a compose request carries
+			_listComposeRuneInfo.Add (new clRUNE_INFO ());
 
 		SetActiveUI (true);
 

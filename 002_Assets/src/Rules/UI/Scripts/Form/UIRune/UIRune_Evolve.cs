@@ -54,6 +54,8 @@ public class UIRune_Evolve
 	public void Initialize()
 	{
 		_listEvolveRuneInfo.Clear ();
+		for (int i = 0; i < 10; ++i)	// the slots: the rune evolved, then its materials
+			_listEvolveRuneInfo.Add (new clRUNE_INFO ());
 		
 		SetActiveUI (true);
 		
@@ -162,6 +164,7 @@ public class UIRune_Evolve
 			return false;
 		}
 		
+		_listEvolveRuneInfo [0].Set (tRuneInfo);
 		_labelUserMoney.text		= foundation.NrTSingleton<TableRuneCompose_Info>.Instance.GetRuneComposeInfo(genGrade).i64EvolutionNeedGold.ToString();
 		
 		res							= true;
