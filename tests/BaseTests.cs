@@ -493,4 +493,30 @@ public class BaseTests
             User.Instance.UserInit();
         }
     }
+
+    // the best item for a hero's slot (what auto equip puts on) is the strongest held item whose type fits that
+    // slot: a helmet for the helmet slot, boots for the boots slot
+    [Fact]
+    public void BestItemForAHerosSlotIsTheStrongestItemOfThatSlot()
+    {
+        foreach (var kind in new[] { (20301, eItem_Type.ARMOR_HELM), (20302, eItem_Type.ARMOR_SHOES) })
+        {
+            ITEM_INFO info = new ITEM_INFO();
+            info.i32ItemUnique = kind.Item1;
+            info.eItemType = kind.Item2;
+            foundation.NrTSingleton<ItemManager>.Instance.AddItemInfo(ref info);
+        }
+        CInventory bag = new CInventory();
+        long[,] held = { { 811, 20301, 50 }, { 812, 20301, 90 }, { 813, 20302, 200 } };
+        for (int i = 0; i < 3; i++)
+        {
+            ITEM item = BagItem(held[i, 0], (int)held[i, 1], eITEM_POSTYPE.INVEN_EQUIPMENT, (short)i, 1).Item;
+            item.i32FightPower = (int)held[i, 2];
+            bag.AddItem(item);
+        }
+
+        Assert.Equal(812L, bag.GetBestItemFightPower(eWEAPON_TYPE.WEAPON_NONE, eITEM_POSTYPE.INVEN_EQUIPMENT, eEQUIPITEM_POSTYPE.HELMET, 1).i64ItemID);
+        Assert.Equal(813L, bag.GetBestItemFightPower(eWEAPON_TYPE.WEAPON_NONE, eITEM_POSTYPE.INVEN_EQUIPMENT, eEQUIPITEM_POSTYPE.BOOTS, 1).i64ItemID);
+        Assert.Null(bag.GetBestItemFightPower(eWEAPON_TYPE.WEAPON_NONE, eITEM_POSTYPE.INVEN_EQUIPMENT, eEQUIPITEM_POSTYPE.GLOVE, 1));
+    }
 }

@@ -73,7 +73,7 @@ public static class Define_Item
                 eEquipItemPosType = Teldetec.COMMON.eEQUIPITEM_POSTYPE.SUBWEAPON;
                 break;
             case Teldetec.COMMON.eItem_Type.ARMOR_HELM:
-                eEquipItemPosType = Teldetec.COMMON.eEQUIPITEM_POSTYPE.HELM;
+                eEquipItemPosType = Teldetec.COMMON.eEQUIPITEM_POSTYPE.HELMET;
                 break;
             case Teldetec.COMMON.eItem_Type.ARMOR_GLOVE:
                 eEquipItemPosType = Teldetec.COMMON.eEQUIPITEM_POSTYPE.GLOVE;
@@ -82,16 +82,16 @@ public static class Define_Item
                 eEquipItemPosType = Teldetec.COMMON.eEQUIPITEM_POSTYPE.ARMOR;
                 break;
             case Teldetec.COMMON.eItem_Type.ARMOR_SHOES:
-                eEquipItemPosType = Teldetec.COMMON.eEQUIPITEM_POSTYPE.SHOES;
+                eEquipItemPosType = Teldetec.COMMON.eEQUIPITEM_POSTYPE.BOOTS;
                 break;
             case Teldetec.COMMON.eItem_Type.ARMOR_SHEILD:
                 eEquipItemPosType = Teldetec.COMMON.eEQUIPITEM_POSTYPE.SHEILD_DEFAULT;
                 break;           
             case Teldetec.COMMON.eItem_Type.ACCESSORIS_LRING:
-                eEquipItemPosType = Teldetec.COMMON.eEQUIPITEM_POSTYPE.ACCESSORIS_LRING;
+                eEquipItemPosType = Teldetec.COMMON.eEQUIPITEM_POSTYPE.RING;
                 break;
             case Teldetec.COMMON.eItem_Type.ACCESSORIS_RRING:
-                eEquipItemPosType = Teldetec.COMMON.eEQUIPITEM_POSTYPE.ACCESSORIS_RRING;
+                eEquipItemPosType = Teldetec.COMMON.eEQUIPITEM_POSTYPE.BRACELET;
                 break;
             default: 
                 Debug.LogError(MelreLix.StringBuilder.StringFormat("GetEquipPosTypeByItemType NO ITEMTYPE {0}", itemtype));
@@ -111,22 +111,22 @@ public static class Define_Item
             case Teldetec.COMMON.eEQUIPITEM_POSTYPE.SUBWEAPON:
                 return Teldetec.COMMON.eItem_Type.WEAPON_GUN_DEFAULT;
 
-            case Teldetec.COMMON.eEQUIPITEM_POSTYPE.ACCESSORIS_LRING:
+            case Teldetec.COMMON.eEQUIPITEM_POSTYPE.RING:
                 return Teldetec.COMMON.eItem_Type.ACCESSORIS_LRING;
 
-            case Teldetec.COMMON.eEQUIPITEM_POSTYPE.ACCESSORIS_RRING:
+            case Teldetec.COMMON.eEQUIPITEM_POSTYPE.BRACELET:
                 return Teldetec.COMMON.eItem_Type.ACCESSORIS_RRING;
 
             case Teldetec.COMMON.eEQUIPITEM_POSTYPE.GLOVE:
                 return Teldetec.COMMON.eItem_Type.ARMOR_GLOVE;
 
-            case Teldetec.COMMON.eEQUIPITEM_POSTYPE.SHOES:
+            case Teldetec.COMMON.eEQUIPITEM_POSTYPE.BOOTS:
                 return Teldetec.COMMON.eItem_Type.ARMOR_SHOES;
 
             case Teldetec.COMMON.eEQUIPITEM_POSTYPE.ARMOR:
                 return Teldetec.COMMON.eItem_Type.ARMOR_ARMOR;
 
-            case Teldetec.COMMON.eEQUIPITEM_POSTYPE.HELM:
+            case Teldetec.COMMON.eEQUIPITEM_POSTYPE.HELMET:
                 return Teldetec.COMMON.eItem_Type.ARMOR_HELM;
 
             case Teldetec.COMMON.eEQUIPITEM_POSTYPE.SHEILD_DEFAULT:

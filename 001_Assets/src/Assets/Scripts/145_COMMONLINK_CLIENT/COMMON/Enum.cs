@@ -1449,8 +1449,6 @@ namespace Teldetec.COMMON
 		GOLD, // 골드
 		HEART, // 하트
 		eMAX
-		,
-		HEARTS,
 	}
 
 	public enum eSetType

@@ -155,15 +155,15 @@ public class UIInventory_Item : MonoBehaviour
         string spriteName = "Win_T_Empty";
         switch (equipItemPosType)
         {
-            case eEQUIPITEM_POSTYPE.EQUIPITEM_OUTFIT:
+            case eEQUIPITEM_POSTYPE.ARMOR:
                 spriteName = "Win_I_InvenSlot_Armor";
                 break;
             // 발
-            case eEQUIPITEM_POSTYPE.EQUIPITEM_SHOES:
+            case eEQUIPITEM_POSTYPE.BOOTS:
                 spriteName = "Win_I_InvenSlot_Boots";
                 break;
             // 악세서리2
-            case eEQUIPITEM_POSTYPE.EQUIPITEM_ACCESSARY2:
+            case eEQUIPITEM_POSTYPE.BRACELET:
                 spriteName = "Win_I_InvenSlot_Acc2";
                 break;
             // 장갑
@@ -171,11 +171,11 @@ public class UIInventory_Item : MonoBehaviour
                 spriteName = "Win_I_InvenSlot_Glove";
                 break;
             // 투구
-            case eEQUIPITEM_POSTYPE.EQUIPITEM_HERMET:
+            case eEQUIPITEM_POSTYPE.HELMET:
                 spriteName = "Win_I_InvenSlot_Hermet";
                 break;
             // 악세서리1
-            case eEQUIPITEM_POSTYPE.EQUIPITEM_ACCESSARY1:
+            case eEQUIPITEM_POSTYPE.RING:
                 spriteName = "Win_I_InvenSlot_Acc1";
                 break;
             case eEQUIPITEM_POSTYPE.WEAPON:
@@ -183,10 +183,10 @@ public class UIInventory_Item : MonoBehaviour
                 break;
 
                 // costume
-            case eEQUIPITEM_POSTYPE.EQUIPITEM_COSTUMEHERMET:
+            case eEQUIPITEM_POSTYPE.CAP:
                 spriteName = "Win_I_InvenSlot_Hermet";
                 break;
-            case eEQUIPITEM_POSTYPE.EQUIPITEM_COSTUMEARMOR:
+            case eEQUIPITEM_POSTYPE.DRESS:
                 spriteName = "Win_I_InvenSlot_Armor";
                 break;
         }

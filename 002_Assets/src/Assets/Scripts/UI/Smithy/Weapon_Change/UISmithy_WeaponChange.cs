@@ -105,8 +105,8 @@ public class UISmithy_WeaponChange : UIForm
 
         m_ItemInfo_Before = null;
 
-        m_BeforeItem.Initialize(eEQUIPITEM_POSTYPE.IDX_MAX);
-        m_AfterItem.Initialize(eEQUIPITEM_POSTYPE.IDX_MAX);
+        m_BeforeItem.Initialize(eEQUIPITEM_POSTYPE.MAX);
+        m_AfterItem.Initialize(eEQUIPITEM_POSTYPE.MAX);
 
         m_i64HeroID = 0;
 
@@ -151,7 +151,7 @@ public class UISmithy_WeaponChange : UIForm
         m_Item_Before.AddItem(_Item);
         m_ItemInfo_Before = ItemManager.Instance.GetItemInfo(_Item.i32ItemUnique);
 
-        m_BeforeItem.SetData(m_Item_Before, false, false, eEQUIPITEM_POSTYPE.IDX_MAX);
+        m_BeforeItem.SetData(m_Item_Before, false, false, eEQUIPITEM_POSTYPE.MAX);
 
         m_i64HeroID = i64HeroID;
 
@@ -310,7 +310,7 @@ public class UISmithy_WeaponChange : UIForm
         m_Item_After.AddItem(m_Item_Before);
         m_Item_After.i32ItemUnique = _Item_EquipmentInfo.i32ItemUnique;
 
-        m_AfterItem.SetData(m_Item_After, false, false, eEQUIPITEM_POSTYPE.IDX_MAX);
+        m_AfterItem.SetData(m_Item_After, false, false, eEQUIPITEM_POSTYPE.MAX);
         User.Instance.SetItemName(_ItemInfo_After, m_Item_After, m_lbAfterItem);
 
         // 무기 체크 표시

@@ -173,7 +173,7 @@ public class UISmithy_Item_Awake_AwakeWindow_CMovePanel : CMovePanel
     public void Initialize()
     {
         for (int i = 0; i < _uiInventoryItem.Length; ++i)
-            _uiInventoryItem[i].Initialize(eEQUIPITEM_POSTYPE.MAX_EQUIP_POS);
+            _uiInventoryItem[i].Initialize(eEQUIPITEM_POSTYPE.MAX);
 
         _clItem_BaseItem.Init();
 
@@ -370,12 +370,12 @@ public class UISmithy_Item_Awake_AwakeWindow_CMovePanel : CMovePanel
 		// 클릭 사운드 출력
 		TsAudioManager.Container.RequestAudioClip( "UI_COMMON", "BUTTON", "TOUCH", NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay );
 
-        _uiInventoryItem[(int)eAWAKE_SLOT.BASE_ITEM].SetData(clItem, false, false, eEQUIPITEM_POSTYPE.MAX_EQUIP_POS);
+        _uiInventoryItem[(int)eAWAKE_SLOT.BASE_ITEM].SetData(clItem, false, false, eEQUIPITEM_POSTYPE.MAX);
         _clItem_BaseItem.AddItem( clItem );
 
         for (int i = 1; i < (int)eAWAKE_SLOT.MAX; ++i)
         {
-            _uiInventoryItem[i].Initialize(eEQUIPITEM_POSTYPE.MAX_EQUIP_POS);
+            _uiInventoryItem[i].Initialize(eEQUIPITEM_POSTYPE.MAX);
         }
         
         ITEM_INFO clBaseItem_Info = foundation.NrTSingleton<ItemManager>.Instance.GetItemInfo( clItem.i32ItemUnique );
@@ -478,7 +478,7 @@ public class UISmithy_Item_Awake_AwakeWindow_CMovePanel : CMovePanel
 
         if (_clItem_Material[(int)eMATERIAL_SLOT.MATERIAL] != null)
         {
-            _uiInventoryItem[(int)eAWAKE_SLOT.MATERIAL_ITEM_1].SetData(_clItem_Material[(int)eMATERIAL_SLOT.MATERIAL], false, false, eEQUIPITEM_POSTYPE.MAX_EQUIP_POS);
+            _uiInventoryItem[(int)eAWAKE_SLOT.MATERIAL_ITEM_1].SetData(_clItem_Material[(int)eMATERIAL_SLOT.MATERIAL], false, false, eEQUIPITEM_POSTYPE.MAX);
         }
 
         _setMaterialInfo();
@@ -505,7 +505,7 @@ public class UISmithy_Item_Awake_AwakeWindow_CMovePanel : CMovePanel
 
         if (_clItem_Material[(int)eMATERIAL_SLOT.STAMP] != null)
         {
-            _uiInventoryItem[(int)eAWAKE_SLOT.MATERIAL_ITEM_2].SetData(_clItem_Material[(int)eMATERIAL_SLOT.STAMP], false, false, eEQUIPITEM_POSTYPE.MAX_EQUIP_POS);
+            _uiInventoryItem[(int)eAWAKE_SLOT.MATERIAL_ITEM_2].SetData(_clItem_Material[(int)eMATERIAL_SLOT.STAMP], false, false, eEQUIPITEM_POSTYPE.MAX);
 
 			if( _clItem_Material[(int)eMATERIAL_SLOT.STAMP].i32ItemUnique > 0 )
 			{
@@ -589,7 +589,7 @@ public class UISmithy_Item_Awake_AwakeWindow_CMovePanel : CMovePanel
         // 재료 양식이 선택되지 않았을 경우.
         if (i64ItemID_Material <= 0)
         {
-            _uiInventoryItem[(int)eAWAKE_SLOT.RESULT_ITEM].Initialize(eEQUIPITEM_POSTYPE.MAX_EQUIP_POS);
+            _uiInventoryItem[(int)eAWAKE_SLOT.RESULT_ITEM].Initialize(eEQUIPITEM_POSTYPE.MAX);
             return;
         }
 
@@ -603,7 +603,7 @@ public class UISmithy_Item_Awake_AwakeWindow_CMovePanel : CMovePanel
         clCopyItem.AddItem(_clItem_BaseItem);
         clCopyItem.byAwakeLevel++;
 
-        _uiInventoryItem[(int)eAWAKE_SLOT.RESULT_ITEM].SetData(clCopyItem, false, false, eEQUIPITEM_POSTYPE.MAX_EQUIP_POS);
+        _uiInventoryItem[(int)eAWAKE_SLOT.RESULT_ITEM].SetData(clCopyItem, false, false, eEQUIPITEM_POSTYPE.MAX);
     }
     #endregion
 }

@@ -143,7 +143,7 @@ public class UISecretStore_SaleItem : MonoBehaviour
                         }
                     }
                     break;
-                case eSecretStoreCostItemType.HEARTS:
+                case eSecretStoreCostItemType.HEART:
                     {
                         _eCostKind = UISecretStore_Reset.eCOST_KIND.HEARTS;
                         _spItemPriceType.spriteName = "Win_I_Hearts";
