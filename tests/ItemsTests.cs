@@ -343,33 +343,57 @@ public class ItemsTests
         return null;
     }
 
-    // Job: making an item. The server's answer to a compose at the smithy closes the compose form, turns the base
-    // item into the item made, uses up the material item and sets the gold left.
+    // Job: making an item. The smithy gives the compose form a helmet (of the item table); a helmet of its grade
+    // strengthened to the top rank is picked from the material list; the start button asks the game server to
+    // compose them into the next evolution group (as the evolution link table says); the answer closes the form,
+    // turns the base item into the item made, uses up the material item and sets the gold left.
     [Fact]
-    public void ComposeAnswerTurnsTheBaseItemIntoTheItemMadeAndUsesTheMaterial()
+    public void ComposeStartSendsBaseAndMaterialAndTheAnswerMakesTheItem()
     {
-        HoldItems();
-        Info(20103, eItem_Type.HELMET);
-        PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
-        UISmithy_Item_Compose form = UIFormManager.Instance.GetUIForm<UISmithy_Item_Compose>("Lobby_Smithy_Item_Compose", "UI Root (2D)", TsLoadRequest.LoadType.None);
-        form.Open();
-        Assert.True(form.Visible);
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_EVOLUTION_REQ, 0f);
+            User.Instance.SetMoney(5000, false);
+            TableItem_Equipment.Instance.LoadTXT(Root, "ndt/item/item_equipment");
+            TableItem_Evolution_Info.Instance.LoadTXT(Root, "ndt/item/item_evolution_info");
+            TableItem_Evolution_Group_Link.Instance.LoadTXT(Root, "ndt/item/item_evolution_group_link");
+            User.Instance.ItemInventory.InitInvenInfo();
+            clClient_Item_Info material = Held(504, 21101, 3, 1);
+            material.Item.byItemRank = (byte)eITEM_RANK.MITHRIL_3;
+            Hold(Held(501, 21101, 0, 1), material);
+            PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
+            UISmithy_Item_Compose form = UIFormManager.Instance.GetUIForm<UISmithy_Item_Compose>("Lobby_Smithy_Item_Compose", "UI Root (2D)", TsLoadRequest.LoadType.None);
+            form.SetSelectItem(User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 0));
 
-        GS_ITEM_EVOLUTION_ACK ack = new GS_ITEM_EVOLUTION_ACK();
-        ack.i32Result = 0;
-        ack.i64AfterMoney = 650;
-        ack.i16PosType_Dest = ack.i16PosType_Material = (short)eITEM_POSTYPE.INVEN_EQUIPMENT;
-        ack.i16ItemPos_Dest = 0;
-        ack.i64ItemID_Dest = 501;
-        ack.i16ItemPos_Material = 2;
-        ack.i64ItemID_Material = 503;
-        ack._NewItem = Held(501, 20103, 0, 1).Item;
-        Answer(ePACKET_ID.GS_ITEM_EVOLUTION_ACK, ack);
+            Listed(form, "DLG_Inven/Grid_InventoryMaterial", 504).BtnClick();
+            Assert.Equal("2,000", Control<UILabel>(form, "DLG_Compose_Start/Label_Consume_Gold").text);
+            Control<UIButton>(form, "DLG_Compose_Start/Btn_Compose_Start").OnClick();
 
-        Assert.False(form.Visible);
-        Assert.Equal(20103, User.Instance.ItemInventory.GetItemByPosTypeItemPos(ack.i16PosType_Dest, 0).i32ItemUnique);
-        Assert.Equal(0L, User.Instance.ItemInventory.GetItemByPosTypeItemPos(ack.i16PosType_Dest, 2).i64ItemID);
-        Assert.Equal(650L, User.Instance.Money());
+            GS_ITEM_EVOLUTION_REQ req = Sent<GS_ITEM_EVOLUTION_REQ>(server, ePACKET_ID.GS_ITEM_EVOLUTION_REQ);
+            Assert.Equal(501L, req.i64ItemID_Dest);
+            Assert.Equal(504L, req.i64ItemID_Material);
+            Assert.Equal(3, req.i16ItemPos_Material);
+            Assert.Equal(102, req.i16MakeEvolutionGroup);
+
+            GS_ITEM_EVOLUTION_ACK ack = new GS_ITEM_EVOLUTION_ACK();
+            ack.i32Result = 0;
+            ack.i64AfterMoney = 3000;
+            ack.i16PosType_Dest = req.i16PosType_Dest;
+            ack.i16ItemPos_Dest = req.i16ItemPos_Dest;
+            ack.i64ItemID_Dest = 501;
+            ack.i16PosType_Material = req.i16PosType_Material;
+            ack.i16ItemPos_Material = req.i16ItemPos_Material;
+            ack.i64ItemID_Material = 504;
+            ack._NewItem = Held(501, 21102, 0, 2).Item;
+            Answer(server, ePACKET_ID.GS_ITEM_EVOLUTION_ACK, ack);
+
+            Assert.False(form.Visible);
+            Assert.Equal(21102, User.Instance.ItemInventory.GetItemByPosTypeItemPos(req.i16PosType_Dest, 0).i32ItemUnique);
+            Assert.Equal(0L, User.Instance.ItemInventory.GetItemByPosTypeItemPos(req.i16PosType_Material, 3).i64ItemID);
+            Assert.Equal(3000L, User.Instance.Money());
+            BaseNet_Game.GetInstance().Quit();
+        }
     }
 
     static GS_RUNE_EVOLUTION_ACK Evolved(int result, long runesLeft)
