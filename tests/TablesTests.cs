@@ -278,4 +278,58 @@ public class TablesTests
 		Assert.Null(TableRune_Info.Instance.GetRuneInfo(9999));
 		Assert.Null(TableRuneCompose_Info.Instance.GetRuneComposeInfo(9));
 	}
+
+	// a table the game has not made yet (the next load reads its file again)
+	static void Fresh<T>() where T : class
+	{
+		typeof(foundation.NrTSingleton<T>).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+	}
+
+	// StgInitialize also loads the common constants, the guild war grades and the agit (home base) tables
+	[Fact]
+	public void ConstantGuildWarAndAgitTablesLoadAtTheStartAndFindRowsByKey()
+	{
+		Fresh<TableCommon_Constant>();
+		LoadTablesAsTheGameDoes();
+
+		TableCommon_Constant constants = TableCommon_Constant.Instance;
+		Assert.Equal(12, constants.GetCommonConstantValueByType(eCommonConstantType.NAME_LENGTH_MAX));
+		Assert.Equal(100000f, constants.GetCommonConstantByType(eCommonConstantType.GUILD_MAKE_GOLD));
+		Assert.Equal(60f, constants.Get_CommonConstantInfo(eCommonConstantType.BATTLE_RAID_MATCH_WAIT_TIME).Value);
+
+		Assert.Equal(eGUILDWAR_GRADE.GOLD, TableGuildWar_Grade_Info.Instance.GetGradeByRatingPoint(1500).eGuildWarGrade);
+		Assert.Equal(eGUILDWAR_GRADE.BRONZE, TableGuildWar_Grade_Info.Instance.GetGradeByRatingPoint(999).eGuildWarGrade);
+
+		NrTableAgit_Building_Info forge = TableAgit_Building_Info.Instance.GetAgit_Building_Info((byte)eAGIT_BUILDING_TYPE.FORGE);
+		Assert.Equal((byte)10, forge.byMaxLevel);
+		Assert.Equal(new UnityEngine.Vector3(-8, 10, -14), forge.v3UpgradeCamPos);
+		Assert.Equal(5400L, TableAgit_Building_Upgrade.Instance.GetAgit_Building_Upgrade_Info((byte)eAGIT_BUILDING_TYPE.FORGE, 3).i64Upgrade_Time_Second);
+		Assert.Equal(20L, TableAgit_Building_Wood.Instance.GetAgit_Building_Wood((byte)eAGIT_BUILDING_TYPE.WOOD, 2).i64ProductionNum);
+		Assert.Equal(2400L, TableAgit_Building_Iron.Instance.GetAgit_Building_Iron((byte)eAGIT_BUILDING_TYPE.IRON, 3).i64MaxKeepNum);
+		Assert.Equal(300, TableAgit_Building_Crystal.Instance.GetAgit_Building_Crystal((byte)eAGIT_BUILDING_TYPE.CRYSTAL, 1).i32ProductionSec);
+		Assert.True(TableAgit_MakingSkill_Info.Instance.IsMakeItem(eMAKE_SKILL_TYPE.MAKE_HELMET, 3, 104));
+		Assert.False(TableAgit_MakingSkill_Info.Instance.IsMakeItem(eMAKE_SKILL_TYPE.MAKE_HELMET, 2, 104));
+		Assert.Equal(0.1f, TableAgit_Research_Info.Instance.GetAgit_Research_Info(102).fValue);
+		Assert.Equal(1200L, TableAgit_Strategy_Info.Instance.GetAgit_Strategy_Info(1, 2).i64ResearchTimeSecond);
+	}
+
+	// a constant the file does not name stays 0 until the server sets it, one outside the table answers 0; a rating
+	// past every grade and a building the file lacks find nothing; a table whose file is missing loads empty
+	[Fact]
+	public void ConstantGuildWarAndAgitTablesAnswerNothingForWhatTheyLack()
+	{
+		Fresh<TableCommon_Constant>();
+		LoadTablesAsTheGameDoes();
+
+		Assert.Equal(0, TableCommon_Constant.Instance.GetCommonConstantValueByType(eCommonConstantType.SKILL_RESET_ART));
+		Assert.Equal(0, TableCommon_Constant.Instance.GetCommonConstantValueByType(eCommonConstantType.eCommonConstant_NONE));
+		Assert.Null(TableCommon_Constant.Instance.Get_CommonConstantInfo(eCommonConstantType.eCommonConstant_Max));
+		Assert.Null(TableGuildWar_Grade_Info.Instance.GetGradeByRatingPoint(-1));
+		Assert.Null(TableAgit_Building_Info.Instance.GetAgit_Building_Info((byte)eAGIT_BUILDING_TYPE.MAX));
+		Assert.Null(TableAgit_Building_Upgrade.Instance.GetAgit_Building_Upgrade_Info((byte)eAGIT_BUILDING_TYPE.FORGE, 11));
+
+		TableAgit_Research_Info unshipped = (TableAgit_Research_Info)Activator.CreateInstance(typeof(TableAgit_Research_Info), true);
+		unshipped.LoadTXT(Root, "ndt/agit/no_such_table");
+		Assert.Null(unshipped.GetAgit_Research_Info(102));
+	}
 }

@@ -569,6 +569,9 @@ public class TableManager : foundation.NrTSingleton<TableManager>
 
     public eCommonConstantType GetCommonConstantTypeByString(string strCompare)
     {
+        eCommonConstantType eType;
+        if (System.Enum.TryParse(strCompare, out eType))
+            return eType;
         return eCommonConstantType.eCommonConstant_Max;
     }
 

@@ -238,6 +238,16 @@ namespace GameStage
         	TableWeaponChange.Instance.LoadTXT(strRootPath, "ndt/item/weapon_change");
         	TableRune_Info.Instance.LoadTXT(strRootPath, "ndt/rune/rune_info");
         	TableRuneCompose_Info.Instance.LoadTXT(strRootPath, "ndt/rune/rune_compose_info");
+        	TableCommon_Constant.Instance.LoadTXT(strRootPath, "ndt/common_constant");
+        	TableGuildWar_Grade_Info.Instance.LoadTXT(strRootPath, "ndt/guild/guildwar_grade_info");
+        	TableAgit_Building_Info.Instance.LoadTXT(strRootPath, "ndt/agit/agit_building_info");
+        	TableAgit_Building_Upgrade.Instance.LoadTXT(strRootPath, "ndt/agit/agit_building_upgrade");
+        	TableAgit_Building_Wood.Instance.LoadTXT(strRootPath, "ndt/agit/agit_building_wood");
+        	TableAgit_Building_Iron.Instance.LoadTXT(strRootPath, "ndt/agit/agit_building_iron");
+        	TableAgit_Building_Crystal.Instance.LoadTXT(strRootPath, "ndt/agit/agit_building_crystal");
+        	TableAgit_MakingSkill_Info.Instance.LoadTXT(strRootPath, "ndt/agit/agit_makingskill_info");
+        	TableAgit_Research_Info.Instance.LoadTXT(strRootPath, "ndt/agit/agit_research_info");
+        	TableAgit_Strategy_Info.Instance.LoadTXT(strRootPath, "ndt/agit/agit_strategy_info");
         	
         	TsAudioManager.Instance.FirstInit();
             GameObject.DontDestroyOnLoad( TsAudioManager.Instance.CurrentAudioListener );
