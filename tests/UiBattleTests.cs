@@ -266,6 +266,7 @@ public class UiBattleTests
             Assert.Equal("[bfd5ff]Ogre Lair - Lv. 1 ", Control<UILabel>(matching, "Label_Name").text);
             Assert.True(Control<UIButton>(matching, "Btn_Start").gameObject.activeSelf);
             Assert.False(Control<UIButton>(matching, "Btn_Cancel").gameObject.activeSelf);
+            UIFormManager.Instance.CloseUIForm<UIEnterBattle_Raid>("PVP_RAID_ENTERBATTLE");
             BaseNet_Game.GetInstance().Quit();
         }
     }
@@ -471,5 +472,65 @@ public class UiBattleTests
             ActorManager.Instance.RemoveAll();
         }
         User.Instance.eRoomType = roomType;
+    }
+
+    // Job: raids - the server opens Monday's day raid; the challenge screen's day raid button opens the raid entry on it,
+    // its matching button asks the server for a raid room on that boss, and the server's answer seats the players.
+    [Fact]
+    public void DayRaidSelectAsksForARaidRoomAndSeatsThePlayersTheServerSends()
+    {
+        TableBattle_Map_Info.Instance.LoadTXT(Root, "ndt/map/battle_map_info");
+        TableBattleInfo.Instance.LoadTXT(Root, "ndt/battle/battle_info");
+        foundation.NrTSingleton<TableCommon_Constant>.Instance.Initialize();
+        SetTeam(eBattleStateType.eBattleStateType_RaidBattle);
+        LayChallengeArt();
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            GS_RAIDDAYMAPOPEN_NFY open = new GS_RAIDDAYMAPOPEN_NFY();
+            open.RaidMapType = (byte)RaidMapOpenType.eRaidDayType;
+            open.subPacketCnt = 1;
+            SubPacket_RaidMapOpenInfo monday = new SubPacket_RaidMapOpenInfo();
+            monday.MapID = 302;
+            monday.MapState = (byte)RaidMapState.eRaidMap_Open;
+            monday.i32DayOfWeek = (int)System.DayOfWeek.Monday;
+            System.Collections.Generic.List<byte> body = new System.Collections.Generic.List<byte>(TKMarshal.Serialize(open));
+            body.AddRange(TKMarshal.Serialize(monday));
+            server.Send((int)ePACKET_ID.GS_RAIDDAYMAPOPEN_NFY, body.ToArray());
+            for (int i = 0; i < 400 && BaseNet_Game.GetInstance().Update() == 0; i++)
+                System.Threading.Thread.Sleep(5);
+            UILobbyChallenge challenge = UIFormManager.Instance.FindUIForm<UILobbyChallenge>("Lobby_Challenge");
+            UIForm.FindControl(challenge.transform, "Btn_WeeklyRAID/Sprite_Locked").gameObject.SetActive(false);    // unlocked
+
+            challenge.BtnClick_RaidWeekly();
+
+            UIEnterBattle_Raid enter = UIFormManager.Instance.FindUIForm<UIEnterBattle_Raid>("PVP_RAID_ENTERBATTLE");
+            Assert.True(enter.Visible);
+            Assert.False(enter.IsWorldRaid());
+            UIForm.FindControl(UIForm.FindControl(enter.transform, "UserInfo"), "Btn_StartBattle").GetComponent<UIButton>().OnClick();
+            ReceivedPacket got = Request(server, ePACKET_ID.GS_ADDRAIDBATTLEROOM_REQ);
+            GS_ADDRAIDBATTLEROOM_REQ req = new GS_ADDRAIDBATTLEROOM_REQ();
+            TKMarshal.DeSerialize(got.Body, 0, req);
+            Assert.Equal(302, req.BattleMapID);
+
+            GS_ADDRAIDBATTLEROOM_ACK ack = new GS_ADDRAIDBATTLEROOM_ACK();
+            ack.result = (int)eRESULT.R_OK;
+            ack.subPacketCnt = 1;
+            cl_RAIDUSER_DATA rival = new cl_RAIDUSER_DATA();
+            rival.UserID = 77;
+            TKString.StringChar("Rival", ref rival.name);
+            body = new System.Collections.Generic.List<byte>(TKMarshal.Serialize(ack));
+            body.AddRange(TKMarshal.Serialize(rival));
+            server.Send((int)ePACKET_ID.GS_ADDRAIDBATTLEROOM_ACK, body.ToArray());
+            for (int i = 0; i < 400 && BaseNet_Game.GetInstance().Update() == 0; i++)
+                System.Threading.Thread.Sleep(5);
+
+            UIRaid_Matching matching = UIFormManager.Instance.FindUIForm<UIRaid_Matching>("Battle_Raid_Matching");
+            UIUserMatchingInfo seat = System.Array.Find(matching.GetComponentsInChildren<UIUserMatchingInfo>(true), each => each.UserID == 77);
+            Assert.NotNull(seat);
+            Assert.Contains(seat.GetComponentsInChildren<UILabel>(true), label => label.text == "Rival");
+            UIFormManager.Instance.CloseUIForm<UIEnterBattle_Raid>("PVP_RAID_ENTERBATTLE");
+            BaseNet_Game.GetInstance().Quit();
+        }
     }
 }

@@ -1,20 +1,19 @@
 using System;
 
 /// <summary>
-/// The day raid form ("Raid_DaySelect"): one raid boss a day of the week, entered with its day's button.
+/// The day raid form ("Raid_DaySelect"): one raid boss a weekday, Monday to Friday (the challenge screen keeps
+/// the five day raid maps the server opens, by weekday), entered with its day's button.
 /// The tutorial points at the button of the raid open today (GetActiveRaidButton).
 /// </summary>
 public class UIRaid_DaySelect : UIForm
 {
 	public enum eRaidDay
 	{
-		eSunday = 0,
-		eMonday,
+		eMonday = 0,
 		eTuesday,
 		eWednesday,
 		eThursday,
 		eFriday,
-		eSaturday,
 		eMax,
 	}
 
@@ -26,14 +25,17 @@ public class UIRaid_DaySelect : UIForm
 			BindControl(ref _btnDay[i], "Btn_Day_" + i);
 	}
 
+	/// <summary>Today's day raid; eMax at the weekend, when no day raid is open.</summary>
 	public eRaidDay GetToday()
 	{
-		return (eRaidDay)(int)DateTime.Now.DayOfWeek;
+		int day = (int)DateTime.Now.DayOfWeek - (int)DayOfWeek.Monday;
+		return (day >= 0 && day < (int)eRaidDay.eMax) ? (eRaidDay)day : eRaidDay.eMax;
 	}
 
-	/// <summary>The button of today's raid, or null when the form has no such button.</summary>
+	/// <summary>The button of today's raid, or null when no day raid is open today or the form has no such button.</summary>
 	public UIButton GetActiveRaidButton()
 	{
-		return _btnDay[(int)GetToday()];
+		eRaidDay today = GetToday();
+		return today == eRaidDay.eMax ? null : _btnDay[(int)today];
 	}
 }

@@ -363,7 +363,7 @@ public class UILobbyChallenge : UIForm
 
 	public void SetOpenRaidStage(Teldetec.COMMON.RaidMapOpenType raidmapType,
 								int raidMapID,
-								Teldetec.COMMON.RaidMapState mapState = Teldetec.COMMON.RaidMapState.COMPLETE,
+								Teldetec.COMMON.RaidMapState mapState = Teldetec.COMMON.RaidMapState.eRaidMap_Open,
 								int i32DayOfWeek = 0)
 	{
 		// 월드 레이드
@@ -388,7 +388,7 @@ public class UILobbyChallenge : UIForm
 			m_i32RaidWeeklyMapID[i32DayOfWeek - 1] = raidMapID;
 
 			bool bOpen = false;
-			if( mapState == Teldetec.COMMON.RaidMapState.COMPLETE )
+			if( mapState == Teldetec.COMMON.RaidMapState.eRaidMap_Open )
 			{
 				bOpen = true;
 			}
