@@ -448,8 +448,9 @@ public class UiLobbyTests
         }
     }
 
-    // Job: the shop's paid packages. A paid package's buy asks the game server to check the product; the server's
-    // go-ahead hands the product to the store's billing, which answers unpaid: nothing is granted, nothing more is sent.
+    // Job: the shop's paid packages. The store table's package row lands under its tap; its confirm box's buy button
+    // asks the game server to check the product; the server's go-ahead hands the product to the store's billing,
+    // which answers unpaid: nothing is granted, nothing more is sent.
     [Fact]
     public void PaidPackageTheServerClearsIsNotPaidAndGrantsNothing()
     {
@@ -457,8 +458,13 @@ public class UiLobbyTests
         {
             Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
             User.Instance.SetHearts(100, false);
+            TableItem_Store.Instance.LoadTXT(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/", "ndt/item/item_store");
+            Assert.Contains(TableItem_Store.Instance.GetItem_StoreTap((short)eSTORE_TAP.PACKAGE), row => row.i16Index == 31);
 
-            User.Instance.Send_GS_BILLING_INVENTORY_CHECK_REQ(31, "pkg_starter_01");
+            UIIndoorStoreConfirm confirm = UIFormManager.Instance.OpenUIForm<UIIndoorStoreConfirm>("Lobby_Indoor_Shop_Confirm", TsLoadRequest.LoadType.None);
+            confirm.SetStoreItemInfo(31, eSTORE_SELECT_WEAPON.eSSW_MAX, 1);
+            Control<UIButton>(confirm, "Window/ButtonPurcahse").OnClick();
+            Assert.False(confirm.Visible);
 
             ReceivedPacket got = server.WaitPacket(5000);
             Assert.Equal((int)ePACKET_ID.GS_BILLING_INVENTORY_CHECK_REQ, got.Type);
@@ -595,6 +601,77 @@ public class UiLobbyTests
             Assert.True(UIForm.FindControl(list.transform, "Sprite_FinalReward").gameObject.activeSelf);
             BaseNet_Game.GetInstance().Quit();
         }
+    }
+
+    // Job: achievements. The achievement list on its battle tab shows the table's battle rows with the progress the
+    // server's list gives; the server's answer to a reward turns that row to done and shows the reward.
+    [Fact]
+    public void AchievementListShowsTheTableRowsWithTheServersProgressAndReward()
+    {
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            TableAchieve_Detail.Instance.LoadTXT(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/", "ndt/achieve_detail");
+            UIFormManager.Instance.CloseUIForm<UIItemReward_View>("ItemReward_View");
+            UIAchievementList list = UIFormManager.Instance.OpenUIForm<UIAchievementList>("Achievement_List", TsLoadRequest.LoadType.None, "UI Root (2D)");
+            Control<UIToggle>(list, "Btn_Battle").value = true;
+            PlayerLoop.Step(0.2f);
+
+            GS_ACHIEVEMENT_LIST_ACK ack = new GS_ACHIEVEMENT_LIST_ACK();
+            ack.IsAll = true;
+            ack.subPacketCnt = ack.subMaxCnt = 3;
+            ServerAnswers(server, ePACKET_ID.GS_ACHIEVEMENT_LIST_ACK, ack,
+                Achievement(11, eACHIEVEMENT_TYPE.BATTLE, 1, 40, eACHIEVEMENT_STATE.NOT_COMPLETE),
+                Achievement(12, eACHIEVEMENT_TYPE.BATTLE, 2, 10, eACHIEVEMENT_STATE.COMPLETE),
+                Achievement(13, eACHIEVEMENT_TYPE.SOLDIER, 3, 1, eACHIEVEMENT_STATE.COMPLETE));
+
+            ScrollGrid.CustomGrid grid = Control<ScrollGrid.CustomGrid>(list, "Grid_Achievement");
+            Assert.Equal(2, grid._dataManager._TotalDataCount);
+            AchievementInfo monsters = User.Instance.AchievementManager.GetAchievementDataByIndex(eACHIEVEMENT_TYPE.BATTLE, 1);
+            Assert.Contains(monsters, grid._dataManager._TotalDataList);
+            Assert.Equal(eACHIEVEMENT_TERM.monster_kill, monsters.detail.AchievementTerm);
+            long max = 0, cur = 0;
+            monsters.GetAchievementClearValue(ref max, ref cur);
+            Assert.Equal(100L, max);
+            Assert.Equal(40L, cur);
+
+            GS_ACHIEVEMENT_REWARD_ACK reward = new GS_ACHIEVEMENT_REWARD_ACK();
+            reward.i32Result = 0;
+            reward.AchievementInfo = Achievement(12, eACHIEVEMENT_TYPE.BATTLE, 2, 10, eACHIEVEMENT_STATE.END);
+            ServerAnswers(server, ePACKET_ID.GS_ACHIEVEMENT_REWARD_ACK, reward);
+
+            Assert.Equal((byte)eACHIEVEMENT_STATE.END, User.Instance.AchievementManager.GetAchievementDataByIndex(eACHIEVEMENT_TYPE.BATTLE, 2).info.ACHIEVEMENT_State);
+            Assert.Equal(2, grid._dataManager._TotalDataCount);
+            Assert.True(UIFormManager.Instance.FindUIForm<UIItemReward_View>("ItemReward_View").Visible);
+            BaseNet_Game.GetInstance().Quit();
+        }
+    }
+
+    static ACHIEVEMENT_QUEST_INFO Achievement(long id, eACHIEVEMENT_TYPE type, short group, long count, eACHIEVEMENT_STATE state)
+    {
+        ACHIEVEMENT_QUEST_INFO info = new ACHIEVEMENT_QUEST_INFO();
+        info.ACHIEVEMENT_ID = id;
+        info.ACHIEVEMENT_Type = (byte)type;
+        info.ACHIEVEMENT_Index = group;
+        info.ACHIEVEMENT_IndexInGroup = 1;
+        info.ACHIEVEMENT_Count = count;
+        info.ACHIEVEMENT_State = (byte)state;
+        return info;
+    }
+
+    // The achievement tables' category column: a mission row goes to its period's missions, an event row's number to
+    // its event; the quest category and term are read whatever their case.
+    [Fact]
+    public void AchievementRowsAreSortedByTheirCategoryColumn()
+    {
+        string root = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/";
+        TableMission_Detail.Instance.LoadTXT(root, "ndt/mission_detail");
+        NrAchieve_Detail daily = TableMission_Detail.Instance.GetByIndex(102);
+        Assert.Equal(eACHIEVEMENT_TYPE.DAILY, daily.AchievementType);
+        Assert.Equal(eQUEST_CATEGORY.ETC, daily.QuestCategory);
+        Assert.Equal(eACHIEVEMENT_TERM.all_complete, daily.AchievementTerm);
+        Assert.Equal(eACHIEVEMENT_TYPE.MAX, TableManager.Instance.GetAchievementTypeByString("7"));
+        Assert.Equal(eSTORE_TAP.MAX, TableManager.Instance.GetStoreTapByString("first"));
     }
 
     // The first packet of that id the client sends within the time (other forms of the lobby send their own), or null.

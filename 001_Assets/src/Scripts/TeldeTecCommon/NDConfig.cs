@@ -712,9 +712,9 @@ namespace Teldetec.COMMON
 		depravity_temple_challenge_achieve,
 		expedition_challenge_achieve,
 		secret_store_reset,
+		MAX,
 		EMPTY,
-		ONEWAY,
-		MAX
+		ONEWAY
 	}
 
 	public enum eACHIEVEMENT_TYPE

@@ -25,11 +25,11 @@ public partial class QuestManager
 
 	private QuestManager()
 	{
-		_dicConvertTermValue.Add(eQUEST_CATEGORY.CATEGORY_MAIN_STORY, _ConvertTermValue_BATTLE);
-		_dicConvertTermValue.Add(eQUEST_CATEGORY.CATEGORY_MAIN_RAID, _ConvertTermValue_RAID);
-		_dicConvertTermValue.Add(eQUEST_CATEGORY.CATEGORY_MAIN_PVP, _ConvertTermValue_PVP);
+		_dicConvertTermValue.Add(eQUEST_CATEGORY.BATTLE, _ConvertTermValue_BATTLE);
+		_dicConvertTermValue.Add(eQUEST_CATEGORY.RAID, _ConvertTermValue_RAID);
+		_dicConvertTermValue.Add(eQUEST_CATEGORY.PVP, _ConvertTermValue_PVP);
 		_dicConvertTermValue.Add(eQUEST_CATEGORY.MAZE, _ConvertTermValue_MAZE);
-		_dicConvertTermValue.Add(eQUEST_CATEGORY.CATEGORY_CRAFT, _ConvertTermValue_ITEM);
+		_dicConvertTermValue.Add(eQUEST_CATEGORY.ITEM, _ConvertTermValue_ITEM);
 		_dicConvertTermValue.Add(eQUEST_CATEGORY.MONSTER, _ConvertTermValue_MONSTER);
 		_dicConvertTermValue.Add(eQUEST_CATEGORY.HERO, _ConvertTermValue_HERO);
 		_dicConvertTermValue.Add(eQUEST_CATEGORY.QUEST, _ConvertTermValue_QUEST);
@@ -37,7 +37,7 @@ public partial class QuestManager
 		_dicConvertTermValue.Add(eQUEST_CATEGORY.FRIEND, _ConvertTermValue_FRIEND);
 		_dicConvertTermValue.Add(eQUEST_CATEGORY.SKILL, _ConvertTermValue_SKILL);
 		_dicConvertTermValue.Add(eQUEST_CATEGORY.EVENT, _ConvertTermValue_Event);
-		_dicConvertTermValue.Add(eQUEST_CATEGORY.CATEGORY_DepravityTempeh, _ConvertTermValue_DEPRAVITY_TEMPLE);
+		_dicConvertTermValue.Add(eQUEST_CATEGORY.DEPRAVITY_TEMPLE, _ConvertTermValue_DEPRAVITY_TEMPLE);
 		_dicConvertTermValue.Add(eQUEST_CATEGORY.EXPEDITION, _ConvertTermValue_EXPEDITION);
 		_dicConvertTermValue.Add(eQUEST_CATEGORY.GUILD, _ConvertTermValue_Guild);
 		_dicConvertTermValue.Add(eQUEST_CATEGORY.GUILD_RAID, _ConvertTermValue_Guild_Raid);

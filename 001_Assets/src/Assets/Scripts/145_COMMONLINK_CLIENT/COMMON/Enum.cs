@@ -1210,11 +1210,6 @@ namespace Teldetec.COMMON
 		GUILD_RAID,
 		GUILD_PVP,
 		ETC,
-		CATEGORY_CRAFT,
-		CATEGORY_DepravityTempeh,
-		CATEGORY_MAIN_PVP,
-		CATEGORY_MAIN_RAID,
-		CATEGORY_MAIN_STORY,
 		MAX,
 	}
 	public enum eQUEST_CONTENTS_STATE
@@ -1424,17 +1419,16 @@ namespace Teldetec.COMMON
 		GUILD = 8, // 길드
 		EVENT = 10,//EVNET
 		CRYSTAL,//크리스탈
+		MAX,
 		Adventure,
 		HEROUPGRADE,
-		Item,
 		MyAgit,
 		STORE_TAP_Hero,
 		STORE_TAP_Package_Hero,
 		STORE_TAP_Package_Package,
 		STORE_TAP_Package_Plane,
 		STORE_TAP_Recommend,
-		STORE_TAP_Resource,
-		MAX
+		STORE_TAP_Resource
 	}
 	public enum eScenarioType
 	{

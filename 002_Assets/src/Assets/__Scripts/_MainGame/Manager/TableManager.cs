@@ -7,6 +7,13 @@ public class TableManager : foundation.NrTSingleton<TableManager>
 {
     readonly Dictionary<eACHIEVEMENT_TYPE, string> m_dicAchievementType = new Dictionary<eACHIEVEMENT_TYPE, string>()
     {
+        { eACHIEVEMENT_TYPE.BATTLE, "BATTLE" },
+        { eACHIEVEMENT_TYPE.SOLDIER, "SOLDIER" },
+        { eACHIEVEMENT_TYPE.EQUIPMENT, "EQUIPMENT" },
+        { eACHIEVEMENT_TYPE.GENERAL, "GENERAL" },
+        { eACHIEVEMENT_TYPE.DAILY, "DAILY" },
+        { eACHIEVEMENT_TYPE.WEEKLY, "WEEKLY" },
+        { eACHIEVEMENT_TYPE.MONTHLY, "MONTHLY" },
         { eACHIEVEMENT_TYPE.STAGE_ALL_CLEAR, "STAGE_ALL_CLEAR" },
         { eACHIEVEMENT_TYPE.STAGE_STEP_CLEAR, "STAGE_STEP_CLEAR" },
         { eACHIEVEMENT_TYPE.QUEST_CATEGORY_CLEAR_COUNT, "QUEST_CATEGORY_CLEAR_COUNT" },
@@ -148,7 +155,7 @@ public class TableManager : foundation.NrTSingleton<TableManager>
     {
         for (int i = 0; i < (int)eQUEST_CATEGORY.MAX; ++i)
         {
-            if (m_strQuestCategory[i].Equals(strCompare) == true)
+            if (((eQUEST_CATEGORY)i).ToString().ToLower().Equals(strCompare) == true)
                 return (eQUEST_CATEGORY)i;
         }
 
@@ -159,7 +166,7 @@ public class TableManager : foundation.NrTSingleton<TableManager>
     {
         for (int i = 0; i < (int)eACHIEVEMENT_TERM.MAX; ++i)
         {
-            if (m_strAchievementTerm[i].Equals(strCompare) == true)
+            if (((eACHIEVEMENT_TERM)i).ToString().Equals(strCompare) == true)
                 return (eACHIEVEMENT_TERM)i;
         }
 
@@ -719,7 +726,7 @@ public class TableManager : foundation.NrTSingleton<TableManager>
     {
         for (int i = 0; i < (int)eSTORE_TAP.MAX; ++i)
         {
-            if (m_strStoreTap[i].Equals(strCompare) == true)
+            if (((eSTORE_TAP)i).ToString().ToLower().Equals(strCompare) == true)
                 return (eSTORE_TAP)i;
         }
 

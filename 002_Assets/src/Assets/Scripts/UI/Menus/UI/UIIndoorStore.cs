@@ -94,7 +94,7 @@ public class UIIndoorStore : UIForm
 	public override void BindUIEvents() {
 		m_EventDelegate[(int)eSTORE_TAP.PACKAGE] = BtnClick_Package;
 		m_EventDelegate[(int)eSTORE_TAP.BONUSPACKAGE] = BtnClick_BonusPackage;
-		m_EventDelegate[(int)eSTORE_TAP.Item] = BtnClick_PackItem;
+		m_EventDelegate[(int)eSTORE_TAP.EQUIPMENT] = BtnClick_PackItem;
 		m_EventDelegate[(int)eSTORE_TAP.GOLD] = BtnClick_Gold;
 		m_EventDelegate[(int)eSTORE_TAP.HEARTS] = BtnClick_Hearts;
 		m_EventDelegate[(int)eSTORE_TAP.ETC] = BtnClick_Etc;
@@ -319,7 +319,7 @@ public class UIIndoorStore : UIForm
 
 	public void BtnClick_PackItem()
 	{
-		SelectTap(eSTORE_TAP.Item);
+		SelectTap(eSTORE_TAP.EQUIPMENT);
 	}
 	public void BtnClick_Gold()
 	{
@@ -690,7 +690,7 @@ public class UIIndoorStore : UIForm
 	{
 		switch(eStoreTap)
 		{
-			case eSTORE_TAP.Item:
+			case eSTORE_TAP.EQUIPMENT:
 				User.Instance.SetActionPower_ForStore(UILobbyUserInfo.eResourceType.FriendPoint);
 				break;
 			case eSTORE_TAP.GOLD:
