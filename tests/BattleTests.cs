@@ -573,4 +573,33 @@ public class BattleTests
         ActorManager.Instance.RemoveAll();
         Object.DestroyImmediate(Battle.Instance.gameObject);
     }
+
+    // Job: the other battle stages - the game server's answer to the depravity temple's start takes the game into
+    // StgBattleDT with the battle of the answer's index, which puts the temple team on the map and runs its waves.
+    [Fact]
+    public void Battle_TempleStartAnswerEntersStgBattleDTWithTheTempleTeamAndItsWave()
+    {
+        PrepareBattle("green_field", 1001, 1002);
+        cl_BATTLESTATE_HERO temple = new cl_BATTLESTATE_HERO();
+        temple.BattlestateType = (int)Teldetec.COMMON.eBattleStateType.eBattleStateType_DepravityTemple;
+        temple.i64HeroID[0] = 11;
+        temple.i64HeroID[1] = 12;
+        User.Instance.HerosInvetory.SET_BATTLESTATE_HERO(temple);
+        new GameObject("GameMain").AddComponent<GameMain>();
+
+        PROTOCOL.GAME.GS_DEPRAVITY_TEMPLE_START_ACK ack = new PROTOCOL.GAME.GS_DEPRAVITY_TEMPLE_START_ACK();
+        ack.i32Result = 0;
+        ack.i16BattleIndex = 1;
+        byte[] packet = PROTOCOL.SendPacketBase.MakePacket((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_DEPRAVITY_TEMPLE_START_ACK, ack);
+        PROTOCOL.BaseNet_Game.GetInstance().Receive(packet, PROTOCOL.BaseNet.HEADER_SIZE, new PROTOCOL.BASE.PacketHeader((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_DEPRAVITY_TEMPLE_START_ACK));
+
+        Assert.True(PlayerLoop.RunUntil(() => ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType).Count == 2, 600));
+        Assert.Equal("StgBattleDT", InHouse.Framework.StageSystem.GetCurrentStageName());
+        Assert.Equal(Teldetec.COMMON.eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE, User.Instance.eRoomType);
+        Assert.Equal(1, SpawnManager.Instance.BattleInfoIndex);
+        List<Actor> team = ActorManager.Instance.GetActorList(User.Instance.MyAllyType);
+        Assert.Equal(2, team.Count);
+        Assert.NotNull(team[0].MonoSpuSingle);    // a single player's battle: each unit runs the single state machine
+        Assert.NotNull(ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType)[0].MonoSpuSingle);
+    }
 }

@@ -183,7 +183,7 @@ namespace GameStage
             Progress.AddLoadingQuotas(1);
             yield return true;
 
-            User.Instance.eRoomType = Teldetec.COMMON.eBattleRoomType.NORMAL_STAGE;
+            User.Instance.eRoomType = Teldetec.COMMON.eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE;
             User.Instance.GuildBattleType = Teldetec.COMMON.eGuildBattleType._NONE_GUILD_BATTLE_ID;
 
             new GameObject("_Battle", typeof(Battle));
