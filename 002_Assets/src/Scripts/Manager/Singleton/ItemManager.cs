@@ -1440,100 +1440,100 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
         switch (eHeroDetailStat)
         {
             case eHERO_DETAIL_STAT.HP:
-                rValue += foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.AddCri_Chance);
+                rValue += foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.RATE_ADD_PHY_CRI_CHANCE);
                 break;
             case eHERO_DETAIL_STAT.MP:
-                rValue += foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.AddMCri_Chance);
+                rValue += foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.RATE_ADD_SKILL_CRI_CHANCE);
                 break;
             case eHERO_DETAIL_STAT.MIN_ATTACK:
                 rValue = 150; //레벨보다 높아지지 않도록 하잔다...
-                rValue += foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.AddRateCri_Damage);
+                rValue += foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.RATE_ADD_PHY_CRI_DAMAGE);
                 break;
             case eHERO_DETAIL_STAT.MAX_ATTACK:
                 rValue = 150; //레벨보다 높아지지 않도록 하잔다...
-                rValue += foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.AddRateMCri_Damage);
+                rValue += foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.RATE_ADD_SKILL_CRI_DAMAGE);
                 break;
             case eHERO_DETAIL_STAT.PHY_ATTACK:
-                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.AddRateDamage);
+                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.RATE_ADD_DAMAGE);
                 break;
             case eHERO_DETAIL_STAT.PHY_DEFENSE:
-                rValue += foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.AddHIT);
+                rValue += foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.RATE_ADD_HIT);
                 break;
             case eHERO_DETAIL_STAT.PHY_ATTACK_SPEED:
                 break;
             case eHERO_DETAIL_STAT.PHY_CRIRATE:
-                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.AddAttackSpeed);
+                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.RATE_ADD_ATTACK_SPEED);
                 break;
             case eHERO_DETAIL_STAT.PHY_CRI_DMAGE:
-                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.AddRateDamageToHp);
+                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.RATE_ADD_PHY_HP_DRAIN);
                 break;
             case eHERO_DETAIL_STAT.MOVESPEED:
-                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.AddMDamageToHp);
+                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.RATE_ADD_SKILL_HP_DRAIN);
                 break;
             case eHERO_DETAIL_STAT.HITRATE:
-                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.PHY_Damage_Ignore);
+                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.ADD_IGNORE_PHY_DEFENSE_DAMAGE);
                 break;
             case eHERO_DETAIL_STAT.EVADERATE:
-                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.MAG_Damage_Ignore);
+                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.ADD_IGNORE_SKILL_DEFENSE_DAMAGE);
                 break;
             case eHERO_DETAIL_STAT.M_DEFENSE_IGNORE:
-                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.AddRateReflect_PDamage);
+                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.RATE_ADD_REFLECT_PHY_DAMAGE);
                 break;
             case eHERO_DETAIL_STAT.P_DEFENSE_IGNORE:
-                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.AddRateReflect_Damage);
+                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.RATE_ADD_REFLECT_SKILL_DAMAGE);
                 break;
             case eHERO_DETAIL_STAT.MAG_CRIRATE:
-                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.AddRateDefense);
+                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.RATE_REDUCE_HIT_DAMAGE);
                 break;
             case eHERO_DETAIL_STAT.MAG_DEFENSE:
-                rValue += foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.AddEVASION);
+                rValue += foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.RATE_ADD_EVASION);
                 break;
             case eHERO_DETAIL_STAT.MAG_CRI_DMAGE:
-                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.AddRateCriDefense);
+                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.RATE_REDUCE_PHY_CRI_HIT_CHANCE);
                 break;
             case eHERO_DETAIL_STAT.REGEN_HP:
-                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.AddRateMCriDefense);
+                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.RATE_REDUCE_SKILL_CRI_HIT_CHANCE);
                 break;
             case eHERO_DETAIL_STAT.REGEN_MP:
-                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.AddRegenHp);
+                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.ADD_HP_REGEN);
                 break;
             case eHERO_DETAIL_STAT.MAG_ATTACK_SPEED:
                 break;
             case eHERO_DETAIL_STAT.MOVE_DASH_SPEED:
-                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.MoveSpeed);
+                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.RATE_ADD_MOVE_SPEED);
                 break;
             case eHERO_DETAIL_STAT.PHY_DMG_RDUCTION:
-                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.AddRateExp);
+                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.RATE_ADD_EXP);
                 break;
             case eHERO_DETAIL_STAT.PHY_CRIRATE_RDUCTION:
-                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.AddRateGold);
+                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.RATE_ADD_GOLD);
                 break;
             case eHERO_DETAIL_STAT.CRIT_RATE:
-                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.AddRateCool_Time);
+                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.RATE_REDUCE_COOLTIME);
                 break;
             case eHERO_DETAIL_STAT.P_CRI_R:
-                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.AddRatePDamage);
+                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.RATE_ADD_ATTACK);
                 break;
             case eHERO_DETAIL_STAT.HP_DRAIN_RATE:
-                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.Add_PDefense);
+                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.ADD_PHY_DEFENSE);
                 break;
             case eHERO_DETAIL_STAT.PHY_REFLECT_DAMAGE:
-                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.AddMaGDefense);
+                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.ADD_SKILL_DEFENSE);
                 break;
             case eHERO_DETAIL_STAT.MAG_REFLECT_DAMAGE:
                 rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.ADD_MAX_HP);
                 break;
             case eHERO_DETAIL_STAT.TEAM_AP_UP:
-                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.AddRatePDefense);
+                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.RATE_ADD_PHY_DEFENSE);
                 break;
             case eHERO_DETAIL_STAT.TEAM_DP_UP:
-                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.AddRateMaGDefense);
+                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.RATE_ADD_SKILL_DEFENSE);
                 break;
             case eHERO_DETAIL_STAT.TEAM_MP_UP:
-                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.REDCUE_PROBLEM);
+                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.ADD_REDUCE_PROBLEM);
                 break;
             case eHERO_DETAIL_STAT.TEAM_MR_UP:
-                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.REDCUE_PROBLEM_TIME);
+                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.RATE_REDUCE_PROBLEM_TIME);
                 break;
             case eHERO_DETAIL_STAT.T_Rolling_Speed:
                 rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.Rolling_Speed);
@@ -1680,24 +1680,24 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
 
         DyItemOptionMakeActorApplyFuns = new Dictionary<byte, _ItemOptionApplyMakeActorDelegate>();
         DyItemOptionMakeActorApplyFuns.Add((byte)eItemOption_Type.ADD_MAX_HP, ItemOptionApplyAddMaxHP);
-        DyItemOptionMakeActorApplyFuns.Add((byte)eItemOption_Type.Add_PDefense, ItemOptionApplyAddPhyDefense);
-        DyItemOptionMakeActorApplyFuns.Add((byte)eItemOption_Type.AddAttackSpeed, ItemOptionApplyReateAddAttackSpeed);
-        DyItemOptionMakeActorApplyFuns.Add((byte)eItemOption_Type.AddCri_Chance, ItemOptionApplyRateAddPhyCriChance);
-        DyItemOptionMakeActorApplyFuns.Add((byte)eItemOption_Type.AddHIT, ItemOptionApplyRateAddHIT);
-        DyItemOptionMakeActorApplyFuns.Add((byte)eItemOption_Type.AddEVASION, ItemOptionApplyRateAddEvasion);
-        DyItemOptionMakeActorApplyFuns.Add((byte)eItemOption_Type.AddMaGDefense, ItemOptionApplyAddSkillDefense);
-        DyItemOptionMakeActorApplyFuns.Add((byte)eItemOption_Type.AddRatePDefense, ItemOptionApplyRateAddPhyDefense);
-        DyItemOptionMakeActorApplyFuns.Add((byte)eItemOption_Type.AddRateMaGDefense, ItemOptionApplyRateAddSkillDefense);
+        DyItemOptionMakeActorApplyFuns.Add((byte)eItemOption_Type.ADD_PHY_DEFENSE, ItemOptionApplyAddPhyDefense);
+        DyItemOptionMakeActorApplyFuns.Add((byte)eItemOption_Type.RATE_ADD_ATTACK_SPEED, ItemOptionApplyReateAddAttackSpeed);
+        DyItemOptionMakeActorApplyFuns.Add((byte)eItemOption_Type.RATE_ADD_PHY_CRI_CHANCE, ItemOptionApplyRateAddPhyCriChance);
+        DyItemOptionMakeActorApplyFuns.Add((byte)eItemOption_Type.RATE_ADD_HIT, ItemOptionApplyRateAddHIT);
+        DyItemOptionMakeActorApplyFuns.Add((byte)eItemOption_Type.RATE_ADD_EVASION, ItemOptionApplyRateAddEvasion);
+        DyItemOptionMakeActorApplyFuns.Add((byte)eItemOption_Type.ADD_SKILL_DEFENSE, ItemOptionApplyAddSkillDefense);
+        DyItemOptionMakeActorApplyFuns.Add((byte)eItemOption_Type.RATE_ADD_PHY_DEFENSE, ItemOptionApplyRateAddPhyDefense);
+        DyItemOptionMakeActorApplyFuns.Add((byte)eItemOption_Type.RATE_ADD_SKILL_DEFENSE, ItemOptionApplyRateAddSkillDefense);
         #endregion
 
         #region AtttackPower 옵션 적용 리스트
         DyItemOptionAttackCriActorApplyFuns = new Dictionary<byte, _ItemOptionApplyAttackCriDelegate>();
-        DyItemOptionAttackCriActorApplyFuns.Add((byte)eItemOption_Type.AddRateCri_Damage, ItemOptionApplyRateAddPhyCriDamage);
+        DyItemOptionAttackCriActorApplyFuns.Add((byte)eItemOption_Type.RATE_ADD_PHY_CRI_DAMAGE, ItemOptionApplyRateAddPhyCriDamage);
         #endregion
 
         #region BattleDamage옵션 적용 리스트
         DyItemOptionBattleDamageActorApplyFuns = new Dictionary<byte, _ItemOptionApplyBattleDamageDelegate>();
-        DyItemOptionBattleDamageActorApplyFuns.Add((byte)eItemOption_Type.AddRatePDamage, ItemOptionApplyRateAddAttack);
+        DyItemOptionBattleDamageActorApplyFuns.Add((byte)eItemOption_Type.RATE_ADD_ATTACK, ItemOptionApplyRateAddAttack);
         DyItemOptionBattleDamageActorApplyFuns.Add((byte)eItemOption_Type.AddRateTeam_PDamage, ItemOptionApplyRateAddAttack);
         DyItemOptionBattleDamageActorApplyFuns.Add((byte)eItemOption_Type.AddRateBoss_Damage, ItemOptionApplyRateAddAttack);
         DyItemOptionBattleDamageActorApplyFuns.Add((byte)eItemOption_Type.AddRateElite_Damage, ItemOptionApplyRateAddAttack);
@@ -1706,37 +1706,37 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
         #region Attack 옵션 적용 리스트
 
         DyItemOptionAttackActorApplyFuns = new Dictionary<byte, _ItemOptionApplyAttackDelegate>();
-        DyItemOptionAttackActorApplyFuns.Add((byte)eItemOption_Type.AddRateDamage, ItemOptionApplyRateAddDamage);
+        DyItemOptionAttackActorApplyFuns.Add((byte)eItemOption_Type.RATE_ADD_DAMAGE, ItemOptionApplyRateAddDamage);
 
         #endregion
 
         #region AddAttack 옵션 적용 리스트
 
         DyItemOptionAddAttackActorApplyFuns = new Dictionary<byte, _ItemOptionApplyAddAttackDelegate>();
-        DyItemOptionAddAttackActorApplyFuns.Add((byte)eItemOption_Type.PHY_Damage_Ignore, ItemOptionApplyAddIgnorePhyDefenseDamage);
+        DyItemOptionAddAttackActorApplyFuns.Add((byte)eItemOption_Type.ADD_IGNORE_PHY_DEFENSE_DAMAGE, ItemOptionApplyAddIgnorePhyDefenseDamage);
         #endregion
 
         #region Defense 옵션 적용 리스트
         DyItemOptionDefenseApplyFuns = new Dictionary<byte, _ItemOptionApplyDefenseDelegate>();
-        DyItemOptionDefenseApplyFuns.Add((byte)eItemOption_Type.AddRateDefense, ItemOptionApplyRateReduceHitDamage);
+        DyItemOptionDefenseApplyFuns.Add((byte)eItemOption_Type.RATE_REDUCE_HIT_DAMAGE, ItemOptionApplyRateReduceHitDamage);
         #endregion
 
         #region DefenseEtc 옵션 적용 리스트
         DyItemOptionDefenseETCApplyFuns = new Dictionary<byte, _ItemOptionApplyDefenseETCDelegate>();
-        DyItemOptionDefenseETCApplyFuns.Add((byte)eItemOption_Type.AddRateReflect_PDamage, ItemOptionApplyRateAddReflectPhyDamage);
+        DyItemOptionDefenseETCApplyFuns.Add((byte)eItemOption_Type.RATE_ADD_REFLECT_PHY_DAMAGE, ItemOptionApplyRateAddReflectPhyDamage);
 
         #endregion
 
         #region SkillDefenseEtc 옵션 적용 리스트
         DyItemOptionSkillDefenseETCApplyFuns = new Dictionary<byte, _ItemOptionApplySkillDefenseETCDelegate>();
-        DyItemOptionSkillDefenseETCApplyFuns.Add((byte)eItemOption_Type.AddRateReflect_Damage, ItemOptionApplyRateAddReflectSkillDamage);
+        DyItemOptionSkillDefenseETCApplyFuns.Add((byte)eItemOption_Type.RATE_ADD_REFLECT_SKILL_DAMAGE, ItemOptionApplyRateAddReflectSkillDamage);
         #endregion
 
         #region SkillMake 옵션 적용 리스트
         DyItemOptionSkillMakeApplyFuns = new Dictionary<byte, _ItemOptionApplySkillMakeDelegate>();
-        DyItemOptionSkillMakeApplyFuns.Add((byte)eItemOption_Type.AddRateCool_Time, ItemOptionApplyRateReduceCoolTime);
+        DyItemOptionSkillMakeApplyFuns.Add((byte)eItemOption_Type.RATE_REDUCE_COOLTIME, ItemOptionApplyRateReduceCoolTime);
         DyItemOptionSkillMakeApplyFuns.Add((byte)eItemOption_Type.ADD_SKILL_LEVEL, ItemOptionApplyAddSkillLevel);
-        DyItemOptionSkillMakeApplyFuns.Add((byte)eItemOption_Type.AddMCri_Chance, ItemOptionApplyRateAddSkillCriChance);
+        DyItemOptionSkillMakeApplyFuns.Add((byte)eItemOption_Type.RATE_ADD_SKILL_CRI_CHANCE, ItemOptionApplyRateAddSkillCriChance);
 
         #endregion
 
@@ -1746,7 +1746,7 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
 
         #region SkillCriAttack 옵션 적용 리스트
         DyItemOptionSkillCriAttackActorApplyFuns = new Dictionary<byte, _ItemOptionApplySkillCriAttackDelegate>();
-        DyItemOptionSkillCriAttackActorApplyFuns.Add((byte)eItemOption_Type.AddRateMCri_Damage, ItemOptionApplyRateAddSkillCriDamage);
+        DyItemOptionSkillCriAttackActorApplyFuns.Add((byte)eItemOption_Type.RATE_ADD_SKILL_CRI_DAMAGE, ItemOptionApplyRateAddSkillCriDamage);
         #endregion
 
         #region SkillAttack 옵션 적용 리스트
@@ -1755,53 +1755,53 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
 
         #region SkillAddAttack 옵션 적용 리스트
         DyItemOptionSkillAddAttackActorApplyFuns = new Dictionary<byte, _ItemOptionApplySkillAddAttackDelegate>();
-        DyItemOptionSkillAddAttackActorApplyFuns.Add((byte)eItemOption_Type.MAG_Damage_Ignore, ItemOptionApplyAddIgnreSkillDefenseDamage);
+        DyItemOptionSkillAddAttackActorApplyFuns.Add((byte)eItemOption_Type.ADD_IGNORE_SKILL_DEFENSE_DAMAGE, ItemOptionApplyAddIgnreSkillDefenseDamage);
         #endregion
 
         #region RateReduceCri 옵션 적용 리스트
         DyItemOptionRateReduceCriFuns = new Dictionary<byte, _ItemOptionApplyRateReduceCriDelegate>();
-        DyItemOptionRateReduceCriFuns.Add((byte)eItemOption_Type.AddRateCriDefense, ItemOptionApplyRateReducePhyCriHitChance);
+        DyItemOptionRateReduceCriFuns.Add((byte)eItemOption_Type.RATE_REDUCE_PHY_CRI_HIT_CHANCE, ItemOptionApplyRateReducePhyCriHitChance);
         #endregion
 
         #region SkillRateReduceCri 옵션 적용 리스트
         DyItemOptionSkillRateReduceCriFuns = new Dictionary<byte, _ItemOptionApplySkillRateReduceCriDelegate>();
-        DyItemOptionSkillRateReduceCriFuns.Add((byte)eItemOption_Type.AddRateMCriDefense, ItemOptionApplyRateReduceSkillCriHitChance);
+        DyItemOptionSkillRateReduceCriFuns.Add((byte)eItemOption_Type.RATE_REDUCE_SKILL_CRI_HIT_CHANCE, ItemOptionApplyRateReduceSkillCriHitChance);
         #endregion
 
         #region Time 옵션 적용 리스트
         DyItemOptionTimeFuns = new Dictionary<byte, _ItemOptionApplyTimeDelegate>();
-        DyItemOptionTimeFuns.Add((byte)eItemOption_Type.AddRegenHp, ItemOptionApplyAddHP_Regen);
+        DyItemOptionTimeFuns.Add((byte)eItemOption_Type.ADD_HP_REGEN, ItemOptionApplyAddHP_Regen);
         #endregion
 
         #region AddExp 옵션 적용 리스트
         DyItemOptionAddExpFuns = new Dictionary<byte, _ItemOptionApplyAddExpDelegate>();
-        DyItemOptionAddExpFuns.Add((byte)eItemOption_Type.AddRateExp, ItemOptionApplyRateAddExp);
+        DyItemOptionAddExpFuns.Add((byte)eItemOption_Type.RATE_ADD_EXP, ItemOptionApplyRateAddExp);
         #endregion
 
         #region AddItem 옵션 적용 리스트
         DyItemOptionAddItemFuns = new Dictionary<byte, _ItemOptionApplyAddItemDelegate>();
-        DyItemOptionAddItemFuns.Add((byte)eItemOption_Type.AddRateGold, ItemOptionApplyRateAddGOLD);
+        DyItemOptionAddItemFuns.Add((byte)eItemOption_Type.RATE_ADD_GOLD, ItemOptionApplyRateAddGOLD);
 
         #endregion
 
         #region PhyHPDrain 옵션 적용 리스트
         DyItemOptionPhyHPDrainActorApplyFuns = new Dictionary<byte, _ItemOptionApplyPhyHPDrainDelegate>();
-        DyItemOptionPhyHPDrainActorApplyFuns.Add((byte)eItemOption_Type.AddRateDamageToHp, ItemOptionApplyRateAddPhyHPDrain);
+        DyItemOptionPhyHPDrainActorApplyFuns.Add((byte)eItemOption_Type.RATE_ADD_PHY_HP_DRAIN, ItemOptionApplyRateAddPhyHPDrain);
         #endregion
 
         #region SkillHPDrain 옵션 적용 리스트
         DyItemOptionSkillHPDrainActorApplyFuns = new Dictionary<byte, _ItemOptionApplySkillHPDrainDelegate>();
-        DyItemOptionSkillHPDrainActorApplyFuns.Add((byte)eItemOption_Type.AddMDamageToHp, ItemOptionApplyRateAddSkillHPDrain);
+        DyItemOptionSkillHPDrainActorApplyFuns.Add((byte)eItemOption_Type.RATE_ADD_SKILL_HP_DRAIN, ItemOptionApplyRateAddSkillHPDrain);
         #endregion
 
         #region SkillReduceProblem 옵션 적용 리스트
         DyItemOptionApplySkillReduceProblemFuns = new Dictionary<byte, _ItemOptionApplySkillReduceProblemDelegate>();
-        DyItemOptionApplySkillReduceProblemFuns.Add((byte)eItemOption_Type.REDCUE_PROBLEM, ItemOptionApplyAddReduce_Problem);
+        DyItemOptionApplySkillReduceProblemFuns.Add((byte)eItemOption_Type.ADD_REDUCE_PROBLEM, ItemOptionApplyAddReduce_Problem);
         #endregion
 
         #region SkillReduceProblemTime 옵션 적용 리스트
         DyItemOptionApplySkillReduceProblemTimeFuns = new Dictionary<byte, _ItemOptionApplySkillReduceProblemTimeDelegate>();
-        DyItemOptionApplySkillReduceProblemTimeFuns.Add((byte)eItemOption_Type.REDCUE_PROBLEM_TIME, ItemOptionApplyRateReduce_ProblemTime);
+        DyItemOptionApplySkillReduceProblemTimeFuns.Add((byte)eItemOption_Type.RATE_REDUCE_PROBLEM_TIME, ItemOptionApplyRateReduce_ProblemTime);
         #endregion
     }
 
@@ -1850,7 +1850,7 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
 
 		for (i = 0; i < 48; ++i)
 		{
-			if(_actor.m_BattleItemGradeOption.ItemGradeOption[i].byOptionType == (byte)eItemOption_Type.MoveSpeed)
+			if(_actor.m_BattleItemGradeOption.ItemGradeOption[i].byOptionType == (byte)eItemOption_Type.RATE_ADD_MOVE_SPEED)
 			{
 				ItemOptionApplyRateMoveSpeed(_actor, _actor.m_BattleItemGradeOption.ItemGradeOption[i].i32OptionValue);
 				break;

@@ -458,21 +458,21 @@ public class CBattleManager
             case Teldetec.COMMON.eHERO_DETAIL_STAT.CRITICAL:
                 {
                     dbStatValue = _HeroDetail.P_Critical;
-					dbStatValue += NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ItemOption_P_Critical);
+					dbStatValue += NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.RATE_ADD_PHY_CRI_CHANCE);
                     dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.PHYSICS_CRITICAL_DAMAGE_UP);
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.MCRITICAL:
                 {
                     dbStatValue = _HeroDetail.M_Critical;
-					dbStatValue += NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ItemOption_M_Critical);
+					dbStatValue += NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.RATE_ADD_SKILL_CRI_CHANCE);
                     dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.MAGIC_CRITICAL_DAMAGE_UP);
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.ADDPHYCRIDAMAGE:
                 {
                     dbStatValue = 150;
-					dbStatValue += NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ItemOption_PhyCriticalDamage);
+					dbStatValue += NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.RATE_ADD_PHY_CRI_DAMAGE);
                     dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.PHYSICAL_CRITICAL);
                     dbStatValue += _HeroDetail.AddPhyCriDamage;
                 }
@@ -480,21 +480,21 @@ public class CBattleManager
             case Teldetec.COMMON.eHERO_DETAIL_STAT.ADDSKILLCRIDAMAGE:
                 {
                     dbStatValue = 150;
-					dbStatValue += NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ItemOption_SkillCriticalDamage);
+					dbStatValue += NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.RATE_ADD_SKILL_CRI_DAMAGE);
                     dbStatValue += _HeroDetail.AddSkillCriDamage;
                     dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.SKILL_CRITICAL);
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.ADDDAMGE:
                 {
-                    dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ItemOption_AdditionalDamage);
+                    dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.RATE_ADD_DAMAGE);
                     dbStatValue += _HeroDetail.AddDamage;
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.ACCURACY:
                 {
                     dbStatValue = _HeroDetail.P_HitRate;
-					dbStatValue += NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ItemOption_Accurate);
+					dbStatValue += NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.RATE_ADD_HIT);
                     dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.PHYSICAL_HIT_ACCURACY_UP);
                 }
                 break;
@@ -540,74 +540,74 @@ public class CBattleManager
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.ADDPHYHPDRAIN:
                 {
-					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ItemOption_HPDrain_Phy);
+					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.RATE_ADD_PHY_HP_DRAIN);
                     dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.PHYSICAL_ABSORPTION);
                     dbStatValue += _HeroDetail.AddPhyHPDrain;
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.ADDSKILLHPDRAIN:
                 {
-					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ItemOption_HPDrain_Mag);
+					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.RATE_ADD_SKILL_HP_DRAIN);
                     dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.MAGIC_ABSORPTION);
 					dbStatValue += _HeroDetail.AddSkillHPDrain;
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.IGNOREPHYDEFDAMAGE:
                 {
-					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ItemOption_IgnorePhyDefDamage);
+					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ADD_IGNORE_PHY_DEFENSE_DAMAGE);
                     dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.PHYSICAL_PENETRATION);
                     dbStatValue += _HeroDetail.IgnorePhyDefDamage;
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.IGNORESKILLDEFDAMAGE:
                 {
-					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ItemOption_IgnoreSkillDefDamage);
+					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ADD_IGNORE_SKILL_DEFENSE_DAMAGE);
                     dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.MAGIC_PENETRATION);
                     dbStatValue += _HeroDetail.IgnoreSkillDefDamage;
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.REFLECTPHYDAMAGE:
                 {
-					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ItemOption_ReflectPhyDamage);
+					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.RATE_ADD_REFLECT_PHY_DAMAGE);
                     dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.PHYSICAL_REFLECTION);
                     dbStatValue += _HeroDetail.ReflectPhyDamage;
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.REFLECTSKILLDAMAGE:
                 {
-					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ItemOption_ReflectSkillDamage);
+					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.RATE_ADD_REFLECT_SKILL_DAMAGE);
                     dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.MAGIC_REFLECTION);
                     dbStatValue += _HeroDetail.ReflectSkillDamage;
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.REDUCE_HIT_DAMAGE:
                 {
-					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ItemOption_ReduceHitDamage);
+					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.RATE_REDUCE_HIT_DAMAGE);
                     dbStatValue += _HeroDetail.ReduceHitDamage;
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.EVADERATE:
                 {
                     dbStatValue = _HeroDetail.P_EvadeRate;
-					dbStatValue += NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ItemOption_Evde);
+					dbStatValue += NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.RATE_ADD_EVASION);
                     dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.PHYSICAL_EVASION_UP);
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.REDUCEPHYCRICHANCE:
                 {
-					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ItemOption_ReducePhyCriticalChance);
+					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.RATE_REDUCE_PHY_CRI_HIT_CHANCE);
                     dbStatValue += _HeroDetail.ReducePhyCriHitChance;
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.REDUCESKILLCRICHANCE:
                 {
-					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ItemOption_ReduceSkillCriticalChance);
+					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.RATE_REDUCE_SKILL_CRI_HIT_CHANCE);
                     dbStatValue += _HeroDetail.ReduceSkillCriHitChance;
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.HP_REGEN:
                 {
-					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ItemOption_HPRecover);
+					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ADD_HP_REGEN);
                     dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.HEALTH_BOOST);
                     dbStatValue += _HeroDetail.HPRegen;
                 }
@@ -625,7 +625,7 @@ public class CBattleManager
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.MAX_HP_FLAT:
                 {
-					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ItemOption_MaxHP_Flat);
+					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ADD_MAX_HP);
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.MAT_FLAT:
@@ -635,7 +635,7 @@ public class CBattleManager
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.REDUCE_COOLTIME:
                 {
-					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ItemOption_ReduceCoolTime);
+					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.RATE_REDUCE_COOLTIME);
                     dbStatValue += _HeroDetail.ReduceCoolTime;
                     dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.COOLDOWN_REDUCTION);
                 }
@@ -653,12 +653,12 @@ public class CBattleManager
                 break; 
             case Teldetec.COMMON.eHERO_DETAIL_STAT.MAG_DEFENSE_FLAT:
                 {
-					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ItemOption_MagDefense_Flat);
+					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ADD_SKILL_DEFENSE);
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.DEFENSE_FLAT:
                 {
-					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ItemOption_Defense_Flat);
+					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ADD_PHY_DEFENSE);
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.ELEMENTDAMAGE:
@@ -669,92 +669,92 @@ public class CBattleManager
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.REDUCE_PROBLEM:
                 {
-					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ItemOption_ReduceProblem);
+					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ADD_REDUCE_PROBLEM);
                     dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.DEBUFF_HALVED_PROC_CHANCE);
                     dbStatValue += _HeroDetail.ReduceProblem;
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.REDUCE_PROBLEM_TIME:
                 {
-					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ItemOption_ReduceProblemTime);
+					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.RATE_REDUCE_PROBLEM_TIME);
                     dbStatValue += _HeroDetail.ReduceProblemTime;
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.RESIST_SILENCE:
                 {
-					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ItemOption_Resist_Silence);
+					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ADD_RESIST_SILENCE);
                     dbStatValue += _HeroDetail.Resist_Silence;
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.RESIST_OPPRESSION:
                 {
-					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ItemOption_Resist_Oppression);
+					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ADD_RESIST_OPPRESSION);
                     dbStatValue += _HeroDetail.Resist_Oppression;
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.RESIST_KNOCKBACK:
                 {
-					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ItemOption_Resist_KnockBack);
+					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ADD_RESIST_KNOCKBACK);
                     dbStatValue += _HeroDetail.Resist_Knockback;
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.RESIST_PULL:
                 {
-					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ItemOption_Resist_Pull);
+					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ADD_RESIST_PULL);
                     dbStatValue += _HeroDetail.Resist_Pull;
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.RESIST_STUN:
                 {
-					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ItemOption_Resist_Stun);
+					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ADD_RESIST_STUN);
                     dbStatValue += _HeroDetail.Resist_Stun;
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.RESIST_BIND:
                 {
-					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ItemOption_Resist_Bind);
+					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ADD_RESIST_BIND);
                     dbStatValue += _HeroDetail.Resist_Bind;
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.RESIST_AIRBONE:
                 {
-					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ItemOption_Resist_Airbone);
+					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ADD_RESIST_AIRBORNE);
                     dbStatValue += _HeroDetail.Resist_Airborne;
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.RESIST_TERROR:
                 {
-					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ItemOption_Resist_Terror);
+					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ADD_RESIST_TERROR);
                     dbStatValue += _HeroDetail.Resist_Terror;
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.RESIST_SLEEP:
                 {
-					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ItemOption_Resist_Sleep);
+					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ADD_RESIST_SLEEP);
                     dbStatValue += _HeroDetail.Resist_Sleep;
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.RESIST_SHOCK:
                 {
-					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ItemOption_Resist_Shock);
+					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ADD_RESIST_SHOCK);
                     dbStatValue += _HeroDetail.Resist_Shock;
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.RESIST_NORECOVER:
                 {
-					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ItemOption_Resist_Norecover);
+					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ADD_RESIST_NORECOVER);
                     dbStatValue += _HeroDetail.Resist_Norecover;
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.RESIST_PROVOKE:
                 {
-					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ItemOption_Resist_Provoke);
+					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ADD_RESIST_PROVOKE);
                     dbStatValue += _HeroDetail.Resist_Provoke;
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.RESIST_DEBUFF:
                 {
-					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ItemOption_Resist_Debuff);
+					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ADD_RESIST_DEBUFF);
                     dbStatValue += _HeroDetail.Resist_Debuff;
                 }
                 break;
