@@ -332,4 +332,22 @@ public class TablesTests
 		unshipped.LoadTXT(Root, "ndt/agit/no_such_table");
 		Assert.Null(unshipped.GetAgit_Research_Info(102));
 	}
+
+	// a battle effect is made on its holder by its code from the shipped effect table (a hit lasts its life time); a
+	// code the table lacks makes no effect data (logged as an error)
+	[Fact]
+	public void EffectsAreMadeOnTheirHolderByTheirCodeFromTheShippedTable()
+	{
+		LoadTablesAsTheGameDoes();
+		UnityEngine.GameObject holder = new UnityEngine.GameObject("hero");
+
+		SFXEffect stun = EffectManager.Instance.CreateEffect(holder, "FX_DEBUFF_STUN", null);
+		Assert.Same(holder.transform, stun.transform.parent);
+		Assert.Equal(eEFFECT_POS.STATE, stun.baseData.EffectInfo.eEffectPos);
+		Assert.Equal(1f, EffectUtility.MakeEffectBaseData(holder, "FX_HIT_DEFAULT_RED").LifeTime);
+
+		Assert.Null(EffectUtility.MakeEffectBaseData(holder, "FX_NO_SUCH_EFFECT"));
+		EffectManager.Instance.RemoveEffect(stun.ID);
+		UnityEngine.Object.Destroy(holder);
+	}
 }
