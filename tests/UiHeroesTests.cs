@@ -522,6 +522,75 @@ public class UiHeroesTests
 		}
 	}
 
+	// Job: constellations. From the hero management's constellation menu a hero's card opens its constellation;
+	// a star opens its popup, whose rise button asks the game server to raise the star; the answer keeps the
+	// star's count and the hero's potential, and the popup shows the new count.
+	[Fact]
+	public void ConstellationStarRiseAsksTheServerAndTheAnswerShowsTheNewCount()
+	{
+		LoadHeroTables();
+		TableSkillTree_Info.Instance.LoadTXT(Root, "ndt/skilltree/skill_tree_info");
+		TableSkillTree_ButtonPos.Instance.LoadTXT(Root, "ndt/skilltree/skill_tree_button_pos");
+		TableSkillTree_Exp.Instance.LoadTXT(Root, "ndt/skilltree/skill_tree_exp");
+		clHeroInfo knight = Owned(11, 1001, 5);
+		knight.i32Potential = 30;
+		ReceiveHeroes(knight, Owned(21, 1002, 5));
+		GS_USER_HEROS_CONSTELLATION_NFY stars = new GS_USER_HEROS_CONSTELLATION_NFY();
+		stars.subPacketCnt = 1;
+		clHeroConstellation knightStars = new clHeroConstellation();
+		knightStars.i64HeroID = 11;
+		Receive(ePACKET_ID.GS_USER_HEROS_CONSTELLATION_NFY, stars, knightStars);
+		((GameObject)Resources.Load("Mobile/UI/Controls/Constellation_Hero")).GetComponent<UIHeroManagement_ConstellationCard>();
+		((GameObject)Resources.Load("Mobile/UI/Controls/Star_Point")).GetComponent<UIConstellation_StarPoint>();
+		using (GameServer server = new GameServer())
+		{
+			Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+			InLobby();
+			UILobby.Instance.Open_HeroManagement();
+			UIHeroManagement_Main main = UIFormManager.Instance.FindUIForm<UIHeroManagement_Main>("HeroManagement_Main");
+			Control<UIButton>(main, "DLG_HeroManage_EntranceMenu/Button_Constellation").OnClick();
+			UIHeroManagement_ConstellationList list = UIFormManager.Instance.FindUIForm<UIHeroManagement_ConstellationList>("HeroManagement_HeroList_Constellation");
+			foreach (UIHeroManagement_ConstellationCard card in list.GetComponentsInChildren<UIHeroManagement_ConstellationCard>(true))
+				if (card.CardInfo != null && card.CardInfo._HeroSortData.i64HeroID == 11)
+					card.SendMessage("OnClick");
+			UIHeroManagement_Constellation constellation = UIFormManager.Instance.FindUIForm<UIHeroManagement_Constellation>("HeroManagement_Constellation");
+			Assert.True(constellation.Visible);
+			UIConstellation_StarPoint first = null;
+			foreach (UIConstellation_StarPoint star in constellation.GetComponentsInChildren<UIConstellation_StarPoint>(true))
+				if (star.GetTierIndex() == 0) first = star;
+			first.StarButton.GetComponent<UIButton>().OnClick();
+			UIConstellation_Popup popup = UIFormManager.Instance.FindUIForm<UIConstellation_Popup>("HeroManagement_Constellation_Popup");
+			Assert.True(popup.Visible);
+			UILabel count = Control<UILabel>(popup, "Label_Grade");
+			Assert.Equal("0/5", count.text);
+
+			Control<UIButton>(popup, "Btn_Up").OnClick();
+
+			ReceivedPacket got = server.WaitPacket(Wait);
+			Assert.Equal((int)ePACKET_ID.GS_HERO_CONSTELLATION_TIER_UP_REQ, got.Type);
+			GS_HERO_CONSTELLATION_TIER_UP_REQ req = new GS_HERO_CONSTELLATION_TIER_UP_REQ();
+			TKMarshal.DeSerialize(got.Body, 0, req);
+			Assert.Equal(11L, req.HeroID);
+			Assert.Equal((short)0, req.TierIndex);
+
+			GS_HERO_CONSTELLATION_TIER_UP_ACK ack = new GS_HERO_CONSTELLATION_TIER_UP_ACK();
+			ack.Result = (int)eRESULT.R_OK;
+			ack.HeroID = 11;
+			ack.TierIndex = 0;
+			ack.TierCount = 1;
+			ack.ConstellationLv = 1;
+			ack.TotalUsePotential = 10;
+			ack.CurPotential = 20;
+			Receive(ePACKET_ID.GS_HERO_CONSTELLATION_TIER_UP_ACK, ack);
+
+			Assert.Equal("1/5", count.text);
+			byte lastStar = 0;
+			Assert.Equal(1, User.Instance.HerosInvetory.GetHeroStarCountbyHeroID(11, 0, ref lastStar));
+			Assert.Equal(20, User.Instance.HerosInvetory.GetHeroInfoByID(11).i32Potential);
+			BaseNet_Game.GetInstance().Quit();
+		}
+	}
+
 	// The lobby as the hero screens open from it: the stage, the lobby object and the 3D view's camera of its scene.
 	static void InLobby()
 	{

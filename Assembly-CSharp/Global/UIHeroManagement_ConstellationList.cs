@@ -27,8 +27,9 @@ public class UIHeroManagement_ConstellationList : UIForm
 		if (_tHeroList == null)
 			Init();
 
-		_tHeroList.Initialize();
+		// the list is filled first, then sorted by the saved sort option
 		_tHeroList.SetHeroList();
+		_tHeroList.Initialize();
 	}
 
 	public GameObject Get_Tutorial_GetConstellationHero()
