@@ -659,18 +659,14 @@ public class UiLobbyTests
         return info;
     }
 
-    // The achievement tables' category column: a mission row goes to its period's missions, an event row's number to
-    // its event; the quest category and term are read whatever their case.
+    // The table columns read by name: the achievement category (an event row's number is no category, it names the
+    // event), the quest category whatever its case; a store tap the store does not have falls to MAX.
     [Fact]
-    public void AchievementRowsAreSortedByTheirCategoryColumn()
+    public void AchievementAndStoreColumnsAreReadByTheirDeclaredNames()
     {
-        string root = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/";
-        TableMission_Detail.Instance.LoadTXT(root, "ndt/mission_detail");
-        NrAchieve_Detail daily = TableMission_Detail.Instance.GetByIndex(102);
-        Assert.Equal(eACHIEVEMENT_TYPE.DAILY, daily.AchievementType);
-        Assert.Equal(eQUEST_CATEGORY.ETC, daily.QuestCategory);
-        Assert.Equal(eACHIEVEMENT_TERM.all_complete, daily.AchievementTerm);
+        Assert.Equal(eACHIEVEMENT_TYPE.DAILY, TableManager.Instance.GetAchievementTypeByString("DAILY"));
         Assert.Equal(eACHIEVEMENT_TYPE.MAX, TableManager.Instance.GetAchievementTypeByString("7"));
+        Assert.Equal(eQUEST_CATEGORY.GUILD_RAID, TableManager.Instance.GetQuestCategoryByString("guild_raid"));
         Assert.Equal(eSTORE_TAP.MAX, TableManager.Instance.GetStoreTapByString("first"));
     }
 
@@ -712,6 +708,19 @@ public class UiLobbyTests
             PlayerLoop.Step(0.6f);
             missions.Open();
             Assert.NotNull(Sent(server, ePACKET_ID.GS_MISSION_CHECK_REQ, 5000));
+
+            // The daily tab shows the mission table's daily rows that the server's mission list names.
+            TableMission_Detail.Instance.LoadTXT(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/", "ndt/mission_detail");
+            Control<UIToggle>(missions, "Btn_Daily").value = true;
+            PlayerLoop.Step(0.2f);
+            GS_ACHIEVEMENT_LIST_ACK list = new GS_ACHIEVEMENT_LIST_ACK();
+            list.IsMission = list.IsAll = true;
+            list.subPacketCnt = list.subMaxCnt = 2;
+            ServerAnswers(server, ePACKET_ID.GS_ACHIEVEMENT_LIST_ACK, list,
+                Achievement(101, eACHIEVEMENT_TYPE.DAILY, 101, 1, eACHIEVEMENT_STATE.NOT_COMPLETE),
+                Achievement(102, eACHIEVEMENT_TYPE.DAILY, 102, 0, eACHIEVEMENT_STATE.NOT_COMPLETE));
+            Assert.Equal(2, Control<ScrollGrid.CustomGrid>(missions, "Grid_Mission")._dataManager._TotalDataCount);
+            Assert.Equal(eACHIEVEMENT_TERM.all_complete, User.Instance.AchievementManager.GetAchievementDataByIndex(eACHIEVEMENT_TYPE.DAILY, 102).detail.AchievementTerm);
             BaseNet_Game.GetInstance().Quit();
         }
     }
