@@ -254,6 +254,13 @@ public class ItemsTests
         Hold(stones);
     }
 
+    // The game's texts, as the start loads them (the notices and rune names shown).
+    static void LoadTexts()
+    {
+        ValtaNix.NTextManager.Instance._contextLoader = new ValtaNix.ContextLoader.AtFile();
+        ValtaNix.NTextManager.Instance.LoadFromGroupListContext(new ValtaNix.NDataReader { UseFileNameEncryption = true }.GetFileString(Root + "ndt/textgrouplist.ndt"), Root, true, "[TextFiles]");
+    }
+
     // The notices that are showing (the notify form shows the last three).
     static bool Notified(string text)
     {
@@ -316,6 +323,7 @@ public class ItemsTests
         {
             Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
             User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_RANDOM_OPTION_CHANGE_ACK, 0f);
+            LoadTexts();
             TableItem_Option_Change.Instance.LoadTXT(Root, "ndt/item/item_option_change");
             HoldItems();
             HoldStones(801, 2);
@@ -326,7 +334,7 @@ public class ItemsTests
             Listed(form, "DLG_Inven/Grid_InventoryMaterial", 801).BtnClick();
             Control<UIButton>(form, "DLG_Option/Btn_Option_Start").OnClick();
 
-            Assert.True(Notified(TableText.Instance.GetTextByNotify("284")));
+            Assert.True(Notified("You do not have enough materials."));
             Assert.Null(server.WaitPacket(300));
             BaseNet_Game.GetInstance().Quit();
         }
@@ -392,6 +400,41 @@ public class ItemsTests
             Assert.Equal(21102, User.Instance.ItemInventory.GetItemByPosTypeItemPos(req.i16PosType_Dest, 0).i32ItemUnique);
             Assert.Equal(0L, User.Instance.ItemInventory.GetItemByPosTypeItemPos(req.i16PosType_Material, 3).i64ItemID);
             Assert.Equal(3000L, User.Instance.Money());
+            BaseNet_Game.GetInstance().Quit();
+        }
+    }
+
+    // Compose refuses without sending: with no material picked a notice asks for one; with the material but not
+    // the gold the compose costs, the shop offer opens.
+    [Fact]
+    public void ComposeRefusesWithoutMaterialOrGold()
+    {
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_EVOLUTION_REQ, 0f);
+            User.Instance.SetMoney(1000, false);
+            LoadTexts();
+            TableItem_Equipment.Instance.LoadTXT(Root, "ndt/item/item_equipment");
+            TableItem_Evolution_Info.Instance.LoadTXT(Root, "ndt/item/item_evolution_info");
+            TableItem_Evolution_Group_Link.Instance.LoadTXT(Root, "ndt/item/item_evolution_group_link");
+            User.Instance.ItemInventory.InitInvenInfo();
+            clClient_Item_Info material = Held(504, 21101, 3, 1);
+            material.Item.byItemRank = (byte)eITEM_RANK.MITHRIL_3;
+            Hold(Held(501, 21101, 0, 1), material);
+            PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
+            UISmithy_Item_Compose form = UIFormManager.Instance.GetUIForm<UISmithy_Item_Compose>("Lobby_Smithy_Item_Compose", "UI Root (2D)", TsLoadRequest.LoadType.None);
+            form.SetSelectItem(User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 0));
+            UIButton start = Control<UIButton>(form, "DLG_Compose_Start/Btn_Compose_Start");
+
+            start.OnClick();
+            Assert.True(Notified("Choose the material item."));
+
+            Listed(form, "DLG_Inven/Grid_InventoryMaterial", 504).BtnClick();
+            start.OnClick();
+            Assert.True(UIFormManager.Instance.FindUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX).Visible);
+            Assert.Null(server.WaitPacket(300));
+            UIFormManager.Instance.CloseUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX);
             BaseNet_Game.GetInstance().Quit();
         }
     }
@@ -639,8 +682,7 @@ public class ItemsTests
     [Fact]
     public void RuneGotPopupShowsTheRuneAndItsOkButtonTellsTheRuneFormAndCloses()
     {
-        ValtaNix.NTextManager.Instance._contextLoader = new ValtaNix.ContextLoader.AtFile();
-        ValtaNix.NTextManager.Instance.LoadFromGroupListContext(new ValtaNix.NDataReader { UseFileNameEncryption = true }.GetFileString(Root + "ndt/textgrouplist.ndt"), Root, true, "[TextFiles]");
+        LoadTexts();
         TableRune_Info.Instance.LoadTXT(Root, "ndt/rune/rune_info");
         UIRuneGetInfo runeGet = UIFormManager.Instance.GetUIForm<UIRuneGetInfo>(UIFormName.UI_RUNE_GET_INFO,
             UIFormLayerName.ROOT_FORM, TsLoadRequest.LoadType.None);
@@ -710,6 +752,7 @@ public class ItemsTests
         {
             Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
             User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_RANK_SET_REQ, 0f);
+            LoadTexts();
             TableItem_RankUp.Instance.LoadTXT(Root, "ndt/item/item_rankup");
             User.Instance.SetMoney(100, false);
             HoldItems();
@@ -723,7 +766,7 @@ public class ItemsTests
             UISmithy_Strength3 form = UIFormManager.Instance.GetUIForm<UISmithy_Strength3>("Lobby_InDoor_Smithy_Strength_3", "UI Root (2D)", TsLoadRequest.LoadType.None);
 
             form.OnClick_Item(User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 3));
-            Assert.True(Notified(TableText.Instance.GetTextByNotify("155")));
+            Assert.True(Notified("This item is already at its highest rank."));
             Assert.NotEqual(505L, form.StrengthItem_ITEM.i64ItemID);
 
             form.OnClick_Item(User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 5));
