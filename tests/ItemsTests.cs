@@ -184,7 +184,7 @@ public class ItemsTests
 
             GS_ITEM_LOCK_ACK ack = new GS_ITEM_LOCK_ACK();
             ack.i32Result = 0; ack.iLock = 1; ack.i64ItemID = 503; ack.i16PosType = req.i16PosType; ack.i16ItemPos = 2; ack.i64StateAtb = 2;
-            Answer(ePACKET_ID.GS_ITEM_LOCK_ACK, ack);
+            Answer(server, ePACKET_ID.GS_ITEM_LOCK_ACK, ack);
             Assert.True(User.Instance.ItemInventory.GetItemByPosTypeItemPos(req.i16PosType, 2).IsStateAtb(2));
             BaseNet_Game.GetInstance().Quit();
         }
@@ -223,7 +223,7 @@ public class ItemsTests
             ack._NewItemData[0].clItem.i16PosType = (short)eITEM_POSTYPE.INVEN_NORMAL;
             ack._NewItemData[0].clItem.i64ItemNum = 3;
             ack._NewItemData[0].bItemAdd = true;
-            Answer(ePACKET_ID.GS_ITEM_EQUIP_DECOMPOSITION_ACK, ack);
+            Answer(server, ePACKET_ID.GS_ITEM_EQUIP_DECOMPOSITION_ACK, ack);
 
             Assert.False(form.Visible);
             Assert.Equal(0L, User.Instance.ItemInventory.GetItemByPosTypeItemPos(req.i16PosType, req.i16ItemPos).i64ItemID);
