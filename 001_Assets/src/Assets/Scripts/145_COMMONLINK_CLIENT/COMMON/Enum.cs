@@ -1443,8 +1443,6 @@ namespace Teldetec.COMMON
 		GOLD, // 골드
 		HEART, // 하트
 		eMAX
-		,
-		HEARTS,
 	}
 
 	public enum eSetType
