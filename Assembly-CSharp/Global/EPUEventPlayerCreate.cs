@@ -27,7 +27,7 @@ public class EPUEventPlayerCreate : EPUEvent
 	public long ConditionAtb;
 	public int Episode;
 	public eAllyType AllyType = eAllyType.None;
-	public eElementType ElementType = eElementType.TYPE_COUNT;
+	public eElementType ElementType = eElementType.MAX;
 	public bool IsShowCap = true;
 	public bool IsShowDress = true;
 	public clHeroConstellation HeroConstellation;
@@ -47,7 +47,7 @@ public class EPUEventPlayerCreate : EPUEvent
 	{
 		Episode = 0;
 		AllyType = eAllyType.None;
-		ElementType = eElementType.TYPE_COUNT;
+		ElementType = eElementType.MAX;
 		IsShowCap = true;
 		IsShowDress = true;
 		HeroConstellation = null;

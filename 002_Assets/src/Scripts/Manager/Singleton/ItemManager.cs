@@ -274,10 +274,10 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
             case eAttack_Stat.AGILITY:
                 rt = "Win_I_Agility";
                 break;
-            case eAttack_Stat.INTELLECT:
+            case eAttack_Stat.INT:
                 rt = "Win_I_Intellect";
                 break;
-            case eAttack_Stat.STRENGTH:
+            case eAttack_Stat.STR:
                 rt = "Win_I_Strengh";
                 break;
         }

@@ -707,19 +707,19 @@ public class UISmithy_Item_Select2_CMovePanel : CMovePanel
 
     private void _onSortStart(eSORT_WAY eSortWay, eFILTER_SORT_OPTION eFilterOption)
     {
-        if (eFilterOption == eFILTER_SORT_OPTION.eLIFE)
+        if (eFilterOption == eFILTER_SORT_OPTION.HEALTH_POINT)
         {
             _gridEquipItem._dataManager._TotalDataList.Sort(MelreLix.SortUtility.SortByHeroInfoLife);
         }
-        else if(eFilterOption == eFILTER_SORT_OPTION.eMAGICDEF)
+        else if(eFilterOption == eFILTER_SORT_OPTION.DIFFENSE_MAGIC)
         {
             _gridEquipItem._dataManager._TotalDataList.Sort(MelreLix.SortUtility.SortByHeroInfoMagicDef);
         }
-        else if (eFilterOption == eFILTER_SORT_OPTION.eDEFENCE)
+        else if (eFilterOption == eFILTER_SORT_OPTION.DIFFENSE_PHYSICAL)
         {
             _gridEquipItem._dataManager._TotalDataList.Sort(MelreLix.SortUtility.SortByHeroInfoDefence);
         }
-        else if (eFilterOption == eFILTER_SORT_OPTION.eATTACK)
+        else if (eFilterOption == eFILTER_SORT_OPTION.ATTACK_POINT)
         {
             _gridEquipItem._dataManager._TotalDataList.Sort(MelreLix.SortUtility.SortByHeroInfoAttack);
         }
@@ -779,7 +779,7 @@ public class UISmithy_Item_Select2_CMovePanel : CMovePanel
     {
         _eSortWay = User.Instance.GetHeroSortWayOption("HeroSortItemSelect");
 
-        _eFilterOption = eFILTER_SORT_OPTION.eMaxCount;
+        _eFilterOption = eFILTER_SORT_OPTION.MAX;
 
         eFILTER_SORT_OPTION curFilter = User.Instance.GetHeroFilterSortOption("HeroSortItemSelect");
         _onSort(_eSortWay, curFilter);
@@ -806,25 +806,25 @@ public class UISmithy_Item_Select2_CMovePanel : CMovePanel
     //체력순
     private void _onSortFilter_HealthPoint()
     {
-        _onSort(_eSortWay, eFILTER_SORT_OPTION.eLIFE);
+        _onSort(_eSortWay, eFILTER_SORT_OPTION.HEALTH_POINT);
     }
 
     //마법방어
     private void _onSortFilter_DiffenseMagic()
     {
-        _onSort(_eSortWay, eFILTER_SORT_OPTION.eMAGICDEF);
+        _onSort(_eSortWay, eFILTER_SORT_OPTION.DIFFENSE_MAGIC);
     }
 
     //물리방어
     private void _onSortFilter_DiffensePhysical()
     {
-        _onSort(_eSortWay, eFILTER_SORT_OPTION.eDEFENCE);
+        _onSort(_eSortWay, eFILTER_SORT_OPTION.DIFFENSE_PHYSICAL);
     }
 
     //공격력
     private void _onSortFilter_AttackPoint()
     {
-        _onSort(_eSortWay, eFILTER_SORT_OPTION.eATTACK);
+        _onSort(_eSortWay, eFILTER_SORT_OPTION.ATTACK_POINT);
     }
 
     //전투력

@@ -24,7 +24,7 @@ public class UIBattleTeam_FriendsSelect : UIForm
 
 	private long										m_i64SelectFriendUserID;
 	private eSORT_WAY		_eSortWay = eSORT_WAY.SORT_DOWN;
-	private eFILTER_SORT_OPTION	_eFilterOption = eFILTER_SORT_OPTION.ByLevel;
+	private eFILTER_SORT_OPTION	_eFilterOption = eFILTER_SORT_OPTION.LEVEL;
 
 	private List<object>		_ListFriendObject = new List<object> ();
 
@@ -216,21 +216,21 @@ public class UIBattleTeam_FriendsSelect : UIForm
 	
 	private void _onSortStart( eSORT_WAY eSortWay, eFILTER_SORT_OPTION eFilterOption )
 	{
-		if( eFilterOption == eFILTER_SORT_OPTION.ByHealthPoint )
+		if( eFilterOption == eFILTER_SORT_OPTION.HEALTH_POINT )
 			m_cgFriendList._dataManager._TotalDataList.Sort( MelreLix.SortUtility.SortByHeroInfoLife );
-		else if( eFilterOption == eFILTER_SORT_OPTION.ByDiffenseMagic )
+		else if( eFilterOption == eFILTER_SORT_OPTION.DIFFENSE_MAGIC )
 			m_cgFriendList._dataManager._TotalDataList.Sort( SortUtility.SortByHeroInfoMagicDef );
-		else if( eFilterOption == eFILTER_SORT_OPTION.ByDiffenseNormal )
+		else if( eFilterOption == eFILTER_SORT_OPTION.DIFFENSE_PHYSICAL )
 			m_cgFriendList._dataManager._TotalDataList.Sort( SortUtility.SortByHeroInfoDefence );
-		else if( eFilterOption == eFILTER_SORT_OPTION.ByAttackPoint )
+		else if( eFilterOption == eFILTER_SORT_OPTION.ATTACK_POINT )
 			m_cgFriendList._dataManager._TotalDataList.Sort( SortUtility.SortByHeroInfoAttack );
-		else if( eFilterOption == eFILTER_SORT_OPTION.ByFightPower )
+		else if( eFilterOption == eFILTER_SORT_OPTION.FIGHT_POWER )
 			m_cgFriendList._dataManager._TotalDataList.Sort( SortUtility.SortByHeroInfoFightPower );
-		else if( eFilterOption == eFILTER_SORT_OPTION.ByLevel )
+		else if( eFilterOption == eFILTER_SORT_OPTION.LEVEL )
 			m_cgFriendList._dataManager._TotalDataList.Sort( SortUtility.SortByHeroInfoLevel );
-		else if( eFilterOption == eFILTER_SORT_OPTION.ByGrade )
+		else if( eFilterOption == eFILTER_SORT_OPTION.GRADE )
 			m_cgFriendList._dataManager._TotalDataList.Sort( SortUtility.SortByHeroInfoGrade );
-		else if( eFilterOption == eFILTER_SORT_OPTION.ByRarity )
+		else if( eFilterOption == eFILTER_SORT_OPTION.RARITY )
 			m_cgFriendList._dataManager._TotalDataList.Sort( SortUtility.SortByHeroInfoRarity );
 		
 		if( eSortWay == eSORT_WAY.SORT_UP )
@@ -289,41 +289,41 @@ public class UIBattleTeam_FriendsSelect : UIForm
 	
 	private void _onSortFilter_HealthPoint()
 	{
-		_onSort(_eSortWay, eFILTER_SORT_OPTION.ByHealthPoint );
+		_onSort(_eSortWay, eFILTER_SORT_OPTION.HEALTH_POINT );
 	}
 	
 	private void _onSortFilter_DiffenseMagic()
 	{
-		_onSort(_eSortWay, eFILTER_SORT_OPTION.ByDiffenseMagic );
+		_onSort(_eSortWay, eFILTER_SORT_OPTION.DIFFENSE_MAGIC );
 	}
 	
 	private void _onSortFilter_DiffensePhysical()
 	{
-		_onSort(_eSortWay, eFILTER_SORT_OPTION.ByDiffenseNormal );
+		_onSort(_eSortWay, eFILTER_SORT_OPTION.DIFFENSE_PHYSICAL );
 	}
 	
 	private void _onSortFilter_AttackPoint()
 	{
-		_onSort(_eSortWay, eFILTER_SORT_OPTION.ByAttackPoint );
+		_onSort(_eSortWay, eFILTER_SORT_OPTION.ATTACK_POINT );
 	}
 	
 	private void _onSortFilter_FightPower()
 	{
-		_onSort(_eSortWay, eFILTER_SORT_OPTION.ByFightPower );
+		_onSort(_eSortWay, eFILTER_SORT_OPTION.FIGHT_POWER );
 	}
 	
 	private void _onSortFilter_Level()
 	{
-		_onSort(_eSortWay, eFILTER_SORT_OPTION.ByLevel );
+		_onSort(_eSortWay, eFILTER_SORT_OPTION.LEVEL );
 	}
 	
 	private void _onSortFilter_Grade()
 	{
-		_onSort(_eSortWay, eFILTER_SORT_OPTION.ByGrade );
+		_onSort(_eSortWay, eFILTER_SORT_OPTION.GRADE );
 	}
 	
 	private void _onSortFilter_Rarity()
 	{
-		_onSort(_eSortWay, eFILTER_SORT_OPTION.ByRarity );
+		_onSort(_eSortWay, eFILTER_SORT_OPTION.RARITY );
 	}
 }

@@ -175,40 +175,40 @@ public class UIConstellation_Process_Star : UIForm
         {
             switch ((eConstellationType)skillTreeInfo.TierID)
             {
-                case eConstellationType.eCT_Aries:
+                case eConstellationType.Aries:
                     constellationName = "2509";
                     break;
-                case eConstellationType.eCT_Taurus:
+                case eConstellationType.Taurus:
                     constellationName = "2510";
                     break;
-                case eConstellationType.eCT_Gemini:
+                case eConstellationType.Gemini:
                     constellationName = "2511";
                     break;
-                case eConstellationType.eCT_Cancer:
+                case eConstellationType.Cancer:
                     constellationName = "2512";
                     break;
-                case eConstellationType.eCT_Leo:
+                case eConstellationType.Leo:
                     constellationName = "2513";
                     break;
-                case eConstellationType.eCT_Virgo:
+                case eConstellationType.Virgo:
                     constellationName = "2514";
                     break;
-                case eConstellationType.eCT_Libra:
+                case eConstellationType.Libra:
                     constellationName = "2515";
                     break;
-                case eConstellationType.eCT_Scorpius:
+                case eConstellationType.Scorpio:
                     constellationName = "2516";
                     break;
-                case eConstellationType.eCT_SagIttarius:
+                case eConstellationType.Sagittarius:
                     constellationName = "2517";
                     break;
-                case eConstellationType.eCT_Capricorn:
+                case eConstellationType.Capricormus:
                     constellationName = "2518";
                     break;
-                case eConstellationType.eCT_Aquarius:
+                case eConstellationType.Aquarius:
                     constellationName = "2519";
                     break;
-                case eConstellationType.eCT_Pisces:
+                case eConstellationType.Pisces:
                     constellationName = "2520";
                     break;
                 default:

@@ -371,7 +371,7 @@ public class UILobby_Camp_AddHero : UIForm
     public void OpenInitializeFilter()
     {
         _eSortWay       = User.Instance.GetHeroSortWayOption("HeroSortCampAdd");
-        _eFilterOption  = eFILTER_SORT_OPTION.MAX_NUMBER;
+        _eFilterOption  = eFILTER_SORT_OPTION.MAX;
         eFILTER_SORT_OPTION eTemp = User.Instance.GetHeroFilterSortOption("HeroSortCampAdd");
 
         _onSort(_eSortWay, eTemp);

@@ -414,7 +414,7 @@ public class StgBattlePVP : StageBase
 						reloadChar.HeroConstellation,
 						reloadChar.IsShowCap,
 						reloadChar.IsShowDress,
-						eElementType.ET_NONE
+						eElementType.NONE
 						);
 				}
 
@@ -448,7 +448,7 @@ public class StgBattlePVP : StageBase
 						reloadChar.HeroConstellation,
 						reloadChar.IsShowCap,
 						reloadChar.IsShowDress,
-						eElementType.ET_NONE
+						eElementType.NONE
 						);
 				}
 			}

@@ -33,7 +33,7 @@ public class ActorCreateAgent
     public static void CreatePlayer( byte battleSolt, long unique, int kind, long uid, string username, 
                                     double MaxHP, double HP, bool skillcharge, short Level, 
                                     Vector3 pos, int DummyTeamID, byte Grade, byte Rarity, bool isFighting, ITEM[] EquipItem, float AddSpeed, 
-                                    long i64ConditionAtb, long i64SkillLevel, eAllyType allyType, clHeroConstellation _heroConstellation, bool isShowCap = true, bool isShowDress = true, eElementType elementType = eElementType.TYPE_COUNT )
+                                    long i64ConditionAtb, long i64SkillLevel, eAllyType allyType, clHeroConstellation _heroConstellation, bool isShowCap = true, bool isShowDress = true, eElementType elementType = eElementType.MAX )
     {
         Actor actor = ActorManager.Instance.CreateActor( unique, kind, pos, uid, Level, Grade, Rarity, EquipItem, allyType );
         actor.PlayData.BattleSlot = battleSolt;
@@ -160,7 +160,7 @@ public class ActorCreateAgent
         NrTSingleton<ItemManager>.Instance.MakeActorItemOptionApply(actor);
         NrTSingleton<SkillTreeManager>.Instance.MakeActorItemOptionApply(actor);
 
-        if (elementType != eElementType.TYPE_COUNT)
+        if (elementType != eElementType.MAX)
         {
             actor.PlayData.ElementType = elementType;
         }
@@ -202,7 +202,7 @@ public class ActorCreateAgent
 
     static public Actor CreateSummonReLoad( long UserID, long unique, int kind, Vector3 vPos, short Level ,double MaxHP,
                                             long parentUnique, byte Grade, byte rarity, long LifeTime, eAllyType allyType ,int skillCodeUnique,
-                                            eElementType ElementTye = eElementType.TYPE_COUNT)
+                                            eElementType ElementTye = eElementType.MAX)
     {
         Actor actor = ActorManager.Instance.CreateActor(unique, kind, vPos, UserID, Level, Grade, rarity, allyType, true);
         
@@ -245,7 +245,7 @@ public class ActorCreateAgent
         if(actor.IsSummon)
            actor.gameObject.SetActive(true);
 
-        if (ElementTye != eElementType.TYPE_COUNT)
+        if (ElementTye != eElementType.MAX)
         {
             actor.PlayData.ElementType = ElementTye;
         }
@@ -278,7 +278,7 @@ public class ActorCreateAgent
 
     static public Actor CreateSummon(long UserID, long unique, int kind, Vector3 vPos, short Level, double MaxHP,
                                     long parentUnique, byte Grade, byte rarity, long LifeTime, eAllyType allyType, int skillCodeUnique,
-                                    eElementType ElementTye = eElementType.TYPE_COUNT)
+                                    eElementType ElementTye = eElementType.MAX)
     {
         Actor actor = null;
         if (PreLoadEnemy == true)
@@ -404,7 +404,7 @@ public class ActorCreateAgent
             actor.SetShadowActive(false); // 그림자 끄기
         }
 
-        if (ElementTye != eElementType.TYPE_COUNT)
+        if (ElementTye != eElementType.MAX)
         {
             actor.PlayData.ElementType = ElementTye;
         }

@@ -187,7 +187,7 @@ public partial class User : MonoBehaviour
 		}
 		else if (COMMON_Type.IsAtb(i32Atb, 0x20))
 		{
-			return eFILTER_SORT_OPTION.eFILTER_SORT_OPTION_RARE;
+			return eFILTER_SORT_OPTION.RARITY;
 		}
 		else if (COMMON_Type.IsAtb(i32Atb, 0x40))
 		{
@@ -203,11 +203,11 @@ public partial class User : MonoBehaviour
 		}
 		else if (COMMON_Type.IsAtb(i32Atb, 0x200))
 		{
-			return eFILTER_SORT_OPTION.eFILTER_SORT_OPTION_ATTACK;
+			return eFILTER_SORT_OPTION.ATTACK_POINT;
 		}
 		else if (COMMON_Type.IsAtb(i32Atb, 0x400))
 		{
-			return eFILTER_SORT_OPTION.eFILTER_SORT_OPTION_DEFENCE;
+			return eFILTER_SORT_OPTION.DIFFENSE_PHYSICAL;
 		}
 		else
 		{
@@ -269,7 +269,7 @@ public partial class User : MonoBehaviour
 			case eFILTER_SORT_OPTION.eFILTER_SORT_OPTION_CAMP:
 				i32Atb = 0x10;
 				break;
-			case eFILTER_SORT_OPTION.eFILTER_SORT_OPTION_RARE:
+			case eFILTER_SORT_OPTION.RARITY:
 				i32Atb = 0x20;
 				break;
 			case eFILTER_SORT_OPTION.eFILTER_SORT_OPTION_ACQUIRE_DATE:
@@ -281,10 +281,10 @@ public partial class User : MonoBehaviour
 			case eFILTER_SORT_OPTION.eFILTER_SORT_OPTION_PRE_DEV:
 				i32Atb = 0x100;
 				break;
-			case eFILTER_SORT_OPTION.eFILTER_SORT_OPTION_ATTACK:
+			case eFILTER_SORT_OPTION.ATTACK_POINT:
 				i32Atb = 0x200;
 				break;
-			case eFILTER_SORT_OPTION.eFILTER_SORT_OPTION_DEFENCE:
+			case eFILTER_SORT_OPTION.DIFFENSE_PHYSICAL:
 				i32Atb = 0x400;
 				break;
 		}
@@ -397,7 +397,7 @@ public partial class User : MonoBehaviour
 			case eFILTER_SORT_OPTION.eFILTER_SORT_OPTION_CAMP:
 				// 진영
 				return NrTSingleton<TableText>.Instance.GetTextByInterface("827");
-			case eFILTER_SORT_OPTION.eFILTER_SORT_OPTION_RARE:
+			case eFILTER_SORT_OPTION.RARITY:
 				// 레어
 				return NrTSingleton<TableText>.Instance.GetTextByInterface("1060");
 			case eFILTER_SORT_OPTION.eFILTER_SORT_OPTION_ACQUIRE_DATE:
@@ -409,10 +409,10 @@ public partial class User : MonoBehaviour
 			case eFILTER_SORT_OPTION.eFILTER_SORT_OPTION_PRE_DEV:
 				// 프리뷰
 				return NrTSingleton<TableText>.Instance.GetTextByInterface("2461");
-			case eFILTER_SORT_OPTION.eFILTER_SORT_OPTION_ATTACK:
+			case eFILTER_SORT_OPTION.ATTACK_POINT:
 				// 공격력
 				return NrTSingleton<TableText>.Instance.GetTextByInterface("181");
-			case eFILTER_SORT_OPTION.eFILTER_SORT_OPTION_DEFENCE:
+			case eFILTER_SORT_OPTION.DIFFENSE_PHYSICAL:
 				// 방어력
 				return NrTSingleton<TableText>.Instance.GetTextByInterface("2680");
 			default:

@@ -167,23 +167,23 @@ public class UIHeroList_TeamEdit : UIForm
             User.Instance.SetHeroSortValue("HeroSortTeamEdit", sortType);
             User.Instance.SetHeroSortValue("HeroSortTeamEdit", sortFilter);
             
-            if (sortFilter == eFILTER_SORT_OPTION.LIFE)
+            if (sortFilter == eFILTER_SORT_OPTION.HEALTH_POINT)
             {
                 _grHeroList._dataManager._TotalDataList.Sort(SortUtility.SortByHeroInfoLife);
             }
-            else if (sortFilter == eFILTER_SORT_OPTION.MAGIC_DEFENCE)
+            else if (sortFilter == eFILTER_SORT_OPTION.DIFFENSE_MAGIC)
             {
                 _grHeroList._dataManager._TotalDataList.Sort(SortUtility.SortByHeroInfoMagicDef);
             }
-            else if (sortFilter == eFILTER_SORT_OPTION.DEFENCE)
+            else if (sortFilter == eFILTER_SORT_OPTION.DIFFENSE_PHYSICAL)
             {
                 _grHeroList._dataManager._TotalDataList.Sort(SortUtility.SortByHeroInfoDefence);
             }
-            else if (sortFilter == eFILTER_SORT_OPTION.ATTACK)
+            else if (sortFilter == eFILTER_SORT_OPTION.ATTACK_POINT)
             {
                 _grHeroList._dataManager._TotalDataList.Sort(SortUtility.SortByHeroInfoAttack);
             }
-            else if (sortFilter == eFILTER_SORT_OPTION.FIGHTING_POWER)
+            else if (sortFilter == eFILTER_SORT_OPTION.FIGHT_POWER)
             {
                 _grHeroList._dataManager._TotalDataList.Sort(SortUtility.SortByHeroInfoFightPower);
             }
@@ -633,11 +633,11 @@ public class UIHeroList_TeamEdit : UIForm
         BindControl<Transform>(ref _tfDragObjectParent, "Panel_DragObject");
 
         BindControl<UIToggle>(ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.LEVEL], "Btn_Level");
-        BindControl<UIToggle>(ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.LIFE], "Btn_Life");
-        BindControl<UIToggle>(ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.ATTACK], "Btn_Attack");
-        BindControl<UIToggle>(ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.DEFENCE], "Btn_Defence");
-        BindControl<UIToggle>(ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.MAGIC_DEFENCE], "Btn_MagicDefence");
-        BindControl<UIToggle>(ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.FIGHTING_POWER], "Btn_FightingPower");
+        BindControl<UIToggle>(ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.HEALTH_POINT], "Btn_Life");
+        BindControl<UIToggle>(ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.ATTACK_POINT], "Btn_Attack");
+        BindControl<UIToggle>(ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.DIFFENSE_PHYSICAL], "Btn_Defence");
+        BindControl<UIToggle>(ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.DIFFENSE_MAGIC], "Btn_MagicDefence");
+        BindControl<UIToggle>(ref _toggleFilterOption[(int)eFILTER_SORT_OPTION.FIGHT_POWER], "Btn_FightingPower");
     }
 
     public override void BindUIEvents()
@@ -769,31 +769,31 @@ public class UIHeroList_TeamEdit : UIForm
 
     private void BtnClick_FilterLife()
     {
-        _eFilterOption = Teldetec.COMMON.eFILTER_SORT_OPTION.LIFE;
+        _eFilterOption = Teldetec.COMMON.eFILTER_SORT_OPTION.HEALTH_POINT;
         _SelectFilter();
     }
 
     private void BtnClick_FilterMagicDef()
     {
-        _eFilterOption = Teldetec.COMMON.eFILTER_SORT_OPTION.MAGIC_DEFENCE;
+        _eFilterOption = Teldetec.COMMON.eFILTER_SORT_OPTION.DIFFENSE_MAGIC;
         _SelectFilter();
     }
 
     private void BtnClick_FilterDefence()
     {
-        _eFilterOption = Teldetec.COMMON.eFILTER_SORT_OPTION.DEFENCE;
+        _eFilterOption = Teldetec.COMMON.eFILTER_SORT_OPTION.DIFFENSE_PHYSICAL;
         _SelectFilter();
     }
 
     private void BtnClick_FilterAttack()
     {
-        _eFilterOption = Teldetec.COMMON.eFILTER_SORT_OPTION.ATTACK;
+        _eFilterOption = Teldetec.COMMON.eFILTER_SORT_OPTION.ATTACK_POINT;
         _SelectFilter();
     }
 
     private void BtnClick_FilterFightingPower()
     {
-        _eFilterOption = Teldetec.COMMON.eFILTER_SORT_OPTION.FIGHTING_POWER;
+        _eFilterOption = Teldetec.COMMON.eFILTER_SORT_OPTION.FIGHT_POWER;
         _SelectFilter();
     }
 

@@ -388,7 +388,7 @@ public class UIEnterBattle_Scenario : UIForm
 					}
 					else
 					{
-						_uiSoldierCard[i].SetHeroElement( eElementType.Elmt_None );
+						_uiSoldierCard[i].SetHeroElement( eElementType.NONE );
 					}
 					ObjectPools.Release( summmonerInfo );
 				}
@@ -614,8 +614,8 @@ public class UIEnterBattle_Scenario : UIForm
 
 		switch ( m_BattleInfo.eStageElementType )
 		{
-		case eElementType.Elmt_Fire:
-		case eElementType.Elmt_Aqua:
+		case eElementType.FIRE:
+		case eElementType.WATER:
 		case eElementType.Elmt_Wood:
 		case eElementType.Elmt_Light:
 		case eElementType.Elmt_Dark:

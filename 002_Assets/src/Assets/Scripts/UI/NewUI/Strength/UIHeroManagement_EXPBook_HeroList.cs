@@ -8,7 +8,7 @@ using UnityEngine;
 
 public class UIHeroManagement_ExpBook_HeroList : CMovePanel
 {
-    private eFILTER_SORT_OPTION _eFilterOption = eFILTER_SORT_OPTION.eFILTER_SORT_OPTION_FIGHTINGPOWER;
+    private eFILTER_SORT_OPTION _eFilterOption = eFILTER_SORT_OPTION.FIGHT_POWER;
 
     private eSORT_WAY _eSortWay;
 
@@ -124,27 +124,27 @@ public class UIHeroManagement_ExpBook_HeroList : CMovePanel
 
     private void BtnClick_FilterAttack()
     {
-        this.FilterSelect(eFILTER_SORT_OPTION.eFILTER_SORT_OPTION_ATTACK);
+        this.FilterSelect(eFILTER_SORT_OPTION.ATTACK_POINT);
     }
 
     private void BtnClick_FilterLife()
     {
-        this.FilterSelect(eFILTER_SORT_OPTION.eFILTER_SORT_OPTION_HP);
+        this.FilterSelect(eFILTER_SORT_OPTION.HEALTH_POINT);
     }
 
     private void BtnClick_FilterMagicDef()
     {
-        this.FilterSelect(eFILTER_SORT_OPTION.eFILTER_SORT_OPTION_MAGIC_DEFFENCE);
+        this.FilterSelect(eFILTER_SORT_OPTION.DIFFENSE_MAGIC);
     }
 
     private void BtnClick_FilterDefence()
     {
-        this.FilterSelect(eFILTER_SORT_OPTION.eFILTER_SORT_OPTION_DEFFENCE);
+        this.FilterSelect(eFILTER_SORT_OPTION.DIFFENSE_PHYSICAL);
     }
 
     private void BtnClick_FilterFightingPower()
     {
-        this.FilterSelect(eFILTER_SORT_OPTION.eFILTER_SORT_OPTION_FIGHTINGPOWER);
+        this.FilterSelect(eFILTER_SORT_OPTION.FIGHT_POWER);
     }
 
     private void BtnClick_FilterLevel()
@@ -235,31 +235,31 @@ public class UIHeroManagement_ExpBook_HeroList : CMovePanel
         {
             return;
         }
-        if (_eHeroSortFilter == eFILTER_SORT_OPTION.eFILTER_SORT_OPTION_ATTACK)
+        if (_eHeroSortFilter == eFILTER_SORT_OPTION.ATTACK_POINT)
         {
             this.m_HeroProductsCG._dataManager._TotalDataList.Sort(new Comparison<object>(SortUtility.SortByHeroInfoAttack));
         }
         else
         {
-            if (_eHeroSortFilter == eFILTER_SORT_OPTION.eFILTER_SORT_OPTION_HP)
+            if (_eHeroSortFilter == eFILTER_SORT_OPTION.HEALTH_POINT)
             {
                 this.m_HeroProductsCG._dataManager._TotalDataList.Sort(new Comparison<object>(SortUtility.SortByHeroInfoLife));
             }
             else
             {
-                if (_eHeroSortFilter == eFILTER_SORT_OPTION.eFILTER_SORT_OPTION_MAGIC_DEFFENCE)
+                if (_eHeroSortFilter == eFILTER_SORT_OPTION.DIFFENSE_MAGIC)
                 {
                     this.m_HeroProductsCG._dataManager._TotalDataList.Sort(new Comparison<object>(SortUtility.SortByHeroInfoMagicDef));
                 }
                 else
                 {
-                    if (_eHeroSortFilter == eFILTER_SORT_OPTION.eFILTER_SORT_OPTION_DEFFENCE)
+                    if (_eHeroSortFilter == eFILTER_SORT_OPTION.DIFFENSE_PHYSICAL)
                     {
                         this.m_HeroProductsCG._dataManager._TotalDataList.Sort(new Comparison<object>(SortUtility.SortByHeroInfoDefence));
                     }
                     else
                     {
-                        if (_eHeroSortFilter == eFILTER_SORT_OPTION.eFILTER_SORT_OPTION_FIGHTINGPOWER)
+                        if (_eHeroSortFilter == eFILTER_SORT_OPTION.FIGHT_POWER)
                         {
                             this.m_HeroProductsCG._dataManager._TotalDataList.Sort(new Comparison<object>(SortUtility.SortByHeroInfoFightPower));
                         }

@@ -169,8 +169,8 @@ public class UIEnterBattle_MazeBattle : UIForm
 
 		switch( _tableBattleInfo.eStageElementType )
 		{
-			case eElementType.EET_FIRE:
-			case eElementType.EET_WATER:
+			case eElementType.FIRE:
+			case eElementType.WATER:
 			case eElementType.EET_GRASS:
 			case eElementType.EET_LIGHT:
 			case eElementType.EET_DARK:
@@ -219,7 +219,7 @@ public class UIEnterBattle_MazeBattle : UIForm
 					}
 					else
 					{
-						this._uiSoldierCard[i32Slot].SetHeroElement( eElementType.EET_FIRE );
+						this._uiSoldierCard[i32Slot].SetHeroElement( eElementType.FIRE );
 					}
 
 					Core.Memory.ObjectPools.Release( clHeroSide );

@@ -347,15 +347,15 @@ public class UIHeroManagement_HeroList_CMovePanel : CMovePanel
 
     private void _onSortStart(eSORT_WAY eSortWay, eFILTER_SORT_OPTION eFilterOption)
     {
-        if (eFilterOption == eFILTER_SORT_OPTION.FILTER_LIFE)
+        if (eFilterOption == eFILTER_SORT_OPTION.HEALTH_POINT)
             _grHeroList._dataManager._TotalDataList.Sort(SortUtility.SortByHeroInfoLife); //카드인벤토리 생명력순으로 데이터 정렬
-        else if (eFilterOption == eFILTER_SORT_OPTION.FILTER_MAGIC_DEFENCE)
+        else if (eFilterOption == eFILTER_SORT_OPTION.DIFFENSE_MAGIC)
             _grHeroList._dataManager._TotalDataList.Sort(SortUtility.SortByHeroInfoMagicDef); //카드인벤토리 마법방어력순으로 데이터 정렬
-        else if (eFilterOption == eFILTER_SORT_OPTION.FILTER_DEFENCE)
+        else if (eFilterOption == eFILTER_SORT_OPTION.DIFFENSE_PHYSICAL)
             _grHeroList._dataManager._TotalDataList.Sort(SortUtility.SortByHeroInfoDefence); //카드인벤토리 방어력순으로 데이터 정렬 
-        else if (eFilterOption == eFILTER_SORT_OPTION.FILTER_ATTACK)
+        else if (eFilterOption == eFILTER_SORT_OPTION.ATTACK_POINT)
             _grHeroList._dataManager._TotalDataList.Sort(SortUtility.SortByHeroInfoAttack); //카드인벤토리 공격력순으로 데이터 정렬  
-        else if (eFilterOption == eFILTER_SORT_OPTION.FILTER_FIGHTING_POWER)
+        else if (eFilterOption == eFILTER_SORT_OPTION.FIGHT_POWER)
             _grHeroList._dataManager._TotalDataList.Sort(SortUtility.SortByHeroInfoFightPower); //카드인벤토리 전투력순으로 데이터 정렬  
         else if (eFilterOption == eFILTER_SORT_OPTION.LEVEL)
             _grHeroList._dataManager._TotalDataList.Sort(SortUtility.SortByHeroInfoLevel); //카드인벤토리 레벨순(경과시간)으로 데이터 정렬  
@@ -429,23 +429,23 @@ public class UIHeroManagement_HeroList_CMovePanel : CMovePanel
     //병사 소팅 순서 필터링
     private void _onSortFilter_HealthPoint()
     {
-        _onSort(_eSortWay, eFILTER_SORT_OPTION.FILTER_LIFE);
+        _onSort(_eSortWay, eFILTER_SORT_OPTION.HEALTH_POINT);
     }
     private void _onSortFilter_DiffenseMagic()
     {
-        _onSort(_eSortWay, eFILTER_SORT_OPTION.FILTER_MAGIC_DEFENCE);
+        _onSort(_eSortWay, eFILTER_SORT_OPTION.DIFFENSE_MAGIC);
     }
     private void _onSortFilter_DiffensePhysical()
     {
-        _onSort(_eSortWay, eFILTER_SORT_OPTION.FILTER_DEFENCE);
+        _onSort(_eSortWay, eFILTER_SORT_OPTION.DIFFENSE_PHYSICAL);
     }
     private void _onSortFilter_AttackPoint()
     {
-        _onSort(_eSortWay, eFILTER_SORT_OPTION.FILTER_ATTACK);
+        _onSort(_eSortWay, eFILTER_SORT_OPTION.ATTACK_POINT);
     }
     private void _onSortFilter_FightPower()
     {
-        _onSort(_eSortWay, eFILTER_SORT_OPTION.FILTER_FIGHTING_POWER);
+        _onSort(_eSortWay, eFILTER_SORT_OPTION.FIGHT_POWER);
     }
     private void _onSortFilter_Level()
     {
