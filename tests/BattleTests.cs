@@ -487,7 +487,7 @@ public class BattleTests
         UIFormManager.Instance.OpenUIForm<UIEnterBattle_Scenario>("Battle_Enter_Select2");
 
         PROTOCOL.GAME.GS_BATTLE_ROOM_CREATE_ACK ack = new PROTOCOL.GAME.GS_BATTLE_ROOM_CREATE_ACK();
-        ack.i32result = (int)eRESULT.R_SUCCESS;
+        ack.i32result = (int)eRESULT.R_OK;
         ack.i64Battleunique = 77;
         ack.ScenarioID = 1;
         ack.BattleMapID = 1;

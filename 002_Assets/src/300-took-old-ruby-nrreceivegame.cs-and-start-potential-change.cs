@@ -273,7 +273,7 @@ namespace PROTOCOL
             ,
 			                                                                           typeof(PROTOCOL.GAME.GS_STONE_EVOLUTION_ACK)) as PROTOCOL.GAME.GS_STONE_EVOLUTION_ACK;
 
-			if( ack.i32Result == (int)eRESULT.SUCCESS)
+			if( ack.i32Result == (int)eRESULT.R_OK)
 			{
 				long i64BeforeNum = ack._NewItemData.clItem.i64ItemNum - User.Instance.GetItemNum( ack._NewItemData.clItem.i32ItemUnique);
 				

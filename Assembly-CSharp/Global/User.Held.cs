@@ -291,7 +291,7 @@ public partial class User
             for (int i = 0; i < recvA.CreatePlayerInfo.Length; ++i)
             {
                 CREATE_PLAYER_INFO info = recvA.CreatePlayerInfo[i];
-                if (info.Result != (int)eRESULT.OZ_OK)
+                if (info.Result != (int)eRESULT.R_OK)
                 {
                     continue;
                 }

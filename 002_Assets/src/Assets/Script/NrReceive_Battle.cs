@@ -477,7 +477,7 @@ namespace PROTOCOL
 		    {
 				for (int i = 0; i < 20; ++i)
 				{
-					if (recvA.CreatePlayerInfo[i].Result != (int)eRESULT.OZ_OK)
+					if (recvA.CreatePlayerInfo[i].Result != (int)eRESULT.R_OK)
 						continue;
 
 					Battle_Create_Character(recvA.CreatePlayerInfo[i].Slot,recvA.CreatePlayerInfo[i].Unique ,recvA.CreatePlayerInfo[i].Kind,recvA.CreatePlayerInfo[i].Spawn,recvA.CreatePlayerInfo[i].Episode,recvA.CreatePlayerInfo[i].Result,recvA.CreatePlayerInfo[i].uid,recvA.CreatePlayerInfo[i].MaxHP,recvA.CreatePlayerInfo[i].x,recvA.CreatePlayerInfo[i].y,recvA.CreatePlayerInfo[i].z,recvA.CreatePlayerInfo[i].SkillCharge,recvA.CreatePlayerInfo[i].Level,recvA.CreatePlayerInfo[i].DummyTeamID,recvA.CreatePlayerInfo[i].Grade,recvA.CreatePlayerInfo[i].Rarity,recvA.CreatePlayerInfo[i].byEnemyKind,recvA.CreatePlayerInfo[i].IsFighting,recvA.CreatePlayerInfo[i].AddSpeed,recvA.CreatePlayerInfo[i].UserName,0,0,recvA.CreatePlayerInfo[i].EquipItem,recvA.CreatePlayerInfo[i].AllyType,recvA.CreatePlayerInfo[i].byElementType,recvA.CreatePlayerInfo[i].IsShowCostumeCap,recvA.CreatePlayerInfo[i].IsShowCostumeDress,recvA.CreatePlayerInfo[i].HeroConstellation);

@@ -344,7 +344,7 @@ public class CMailManager
 
     public void CheckTakeGiftAll(eMailType mailtype, eRESULT result)
     {
-        if (result != eRESULT.SUCC)
+        if (result != eRESULT.R_OK)
         {
             _TakeGiftAll_Index++;
         }
@@ -512,7 +512,7 @@ public class CMailManager
                                                 false);
         
         _bTakeGiftAll = true;
-        CheckTakeGiftAll(mailtype, eRESULT.SUCC);
+        CheckTakeGiftAll(mailtype, eRESULT.R_OK);
         return true;
     }
     public bool Request_MailDeleteAll(eMailType mailtype)

@@ -23,7 +23,7 @@ namespace PROTOCOL
 			GAME.GS_MAIL_RECEIVE_REWARD_ACK kAck = (GAME.GS_MAIL_RECEIVE_REWARD_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iUseSize, typeof(GAME.GS_MAIL_RECEIVE_REWARD_ACK));
 
 			UIItemReward_View kRewardView = UIFormManager.Instance.OpenUIForm<UIItemReward_View>("ItemReward_View", TsLoadRequest.LoadType.None, "UI Root (2D)");
-			if (kAck.i32Result == (int)eRESULT.INFO_OK)
+			if (kAck.i32Result == (int)eRESULT.R_OK)
 			{
 				ITEM_INFO kItemInfo = NrTSingleton<ItemManager>.Instance.GetItemInfo(kAck.i32ItemUnique);
 				bool bIsExistSender = false;
@@ -202,7 +202,7 @@ namespace PROTOCOL
 					UIFormManager.Instance.CloseUIForm<UIItemReward_View>("ItemReward_View");
 			}
 
-			if (kAck.i32Result != (int)eRESULT.INFO_OK)
+			if (kAck.i32Result != (int)eRESULT.R_OK)
 			{
 				UnityEngine.Debug.LogError("GS_MAIL_RECEIVE_REWARD_ACK Result:" + kAck.i32Result + " MailID:" + kAck.MailID + " ItemUnique:" + kAck.i32ItemUnique + " ItemNum:" + kAck.i64ItemNum);
 			}
@@ -344,7 +344,7 @@ namespace PROTOCOL
 			int iUseSize = 0;
 			GAME.GS_CHARCREATE_INFO_ACK kAck = (GAME.GS_CHARCREATE_INFO_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iUseSize, typeof(GAME.GS_CHARCREATE_INFO_ACK));
 
-			if (kAck.i32Result == (int)eRESULT.INFO_OK)
+			if (kAck.i32Result == (int)eRESULT.R_OK)
 			{
 				User.Instance.byPortrait = kAck.byPortrait;
 
@@ -377,7 +377,7 @@ namespace PROTOCOL
 
 			User.Instance.UseItem = false;
 
-			if (kAck.i32Result == (int)eRESULT.INFO_OK)
+			if (kAck.i32Result == (int)eRESULT.R_OK)
 			{
 				ITEM_INFO pItem = NrTSingleton<ItemManager>.Instance.GetItemInfo((int)kAck.ItemUnique);
 				if (null != pItem)
@@ -406,7 +406,7 @@ namespace PROTOCOL
 			int iUseSize = 0;
 			GAME.GS_HERO_LEVEL_SET_ACK kAck = (GAME.GS_HERO_LEVEL_SET_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iUseSize, typeof(GAME.GS_HERO_LEVEL_SET_ACK));
 
-			if (kAck.i32Result == (int)eRESULT.INFO_OK)
+			if (kAck.i32Result == (int)eRESULT.R_OK)
 			{
 				User.Instance.HerosInvetory.SetHeroExpByID(kAck.i64HeroID, kAck.i64AfterExp, kAck.i16Level, kAck.byGrade);
 

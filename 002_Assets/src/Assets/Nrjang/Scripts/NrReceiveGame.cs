@@ -382,7 +382,7 @@ namespace PROTOCOL
                 list_port.Add(pak);
             }
 
-            if (_info.Result == (short)eRESULT.SUCC)
+            if (_info.Result == (short)eRESULT.R_OK)
             {
                 UIWeeklyRewardPopup _UIWeeklyRewardPopup =
                     UIFormManager.Instance.OpenUIForm<UIWeeklyRewardPopup>("PVP_Raid_Weekly_Reward",
@@ -465,7 +465,7 @@ namespace PROTOCOL
             int iRemnant = 0;
             var _info = (GS_ONEDAY_REWARD_INFO_NFY)(ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iRemnant, typeof(GS_ONEDAY_REWARD_INFO_NFY)));
 
-            if (_info.Result == (int)eRESULT.SUCC)
+            if (_info.Result == (int)eRESULT.R_OK)
             {
                 int _key = _info.Info.OneDayBattleType - 1;
                 if (_key >= 0 && _key < (int)eONEDAY_BATTLE_TYPE.eMAX)
@@ -568,7 +568,7 @@ namespace PROTOCOL
                 list_port.Add(pak);
             }
 
-            if (_info.Result == (short)eRESULT.SUCC)
+            if (_info.Result == (short)eRESULT.R_OK)
             {
                 User.Instance.SetOnedayRewardATB(_info.OneDayRewardATB, (eONEDAY_BATTLE_TYPE)_info.OneDayBattleType);
 

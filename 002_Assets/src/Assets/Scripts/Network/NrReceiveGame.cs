@@ -24,7 +24,7 @@ namespace PROTOCOL
             GAME.GS_BATTLE_REVIVE_ACK sPacket = (GAME.GS_BATTLE_REVIVE_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out nWriteSize, typeof(GAME.GS_BATTLE_REVIVE_ACK));
 
             UIFormManager.Instance.CloseUIForm<UIBattleFinish_FailRetryPopup>("Battle_Fail_Result_Retry");
-            if (sPacket.i32Result == (int)eRESULT.SUCC)
+            if (sPacket.i32Result == (int)eRESULT.R_OK)
             {
                 // 부활에 소모한 수량 갱신
                 User.Instance.SetItemAddDec(sPacket._NeedItem, true);
@@ -137,7 +137,7 @@ namespace PROTOCOL
             int nWriteSize = 0;
             GAME.GS_ATTENDANCE_REWARD_ACK sPacket = (GAME.GS_ATTENDANCE_REWARD_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out nWriteSize, typeof(GAME.GS_ATTENDANCE_REWARD_ACK));
 
-            if (sPacket.i32Result == (int)eRESULT.SUCC)
+            if (sPacket.i32Result == (int)eRESULT.R_OK)
             {
                 User.Instance.AddAttendanceData(sPacket._AttendanceData);
                 switch ((eATTENDANCE_TYPE)sPacket._AttendanceData.byType)
@@ -262,7 +262,7 @@ namespace PROTOCOL
             int nWriteSize = 0;
             GAME.GS_LEADER_WEAPON_TYPE_CHANGE_ACK sPacket = (GAME.GS_LEADER_WEAPON_TYPE_CHANGE_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out nWriteSize, typeof(GAME.GS_LEADER_WEAPON_TYPE_CHANGE_ACK));
 
-            if (sPacket.i32Result == (int)eRESULT.SUCC)
+            if (sPacket.i32Result == (int)eRESULT.R_OK)
             {
                 clHeroInfo heroInfo = User.Instance.GetLeaderHeroInfo();
                 if (heroInfo != null)
@@ -353,7 +353,7 @@ namespace PROTOCOL
             int nWriteSize = 0;
             GAME.GS_CHAT_BLOCK_ACK sPacket = (GAME.GS_CHAT_BLOCK_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out nWriteSize, typeof(GAME.GS_CHAT_BLOCK_ACK));
 
-            if (sPacket.i32Result == (int)eRESULT.SUCC)
+            if (sPacket.i32Result == (int)eRESULT.R_OK)
             {
                 User.Instance.AddChatBlockData(sPacket._ChatBlockData);
             }
@@ -398,7 +398,7 @@ namespace PROTOCOL
 
             UIFormManager.Instance.EnableUITouch(true);
 
-            if (sPacket.i32Result == (int)eRESULT.SUCC)
+            if (sPacket.i32Result == (int)eRESULT.R_OK)
             {
                 User.Instance.SetExpeditionInfo(sPacket._ExpeditionInfo);
 
@@ -427,7 +427,7 @@ namespace PROTOCOL
             int nWriteSize = 0;
             GAME.GS_EXPEDITION_START_ACK sPacket = (GAME.GS_EXPEDITION_START_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out nWriteSize, typeof(GAME.GS_EXPEDITION_START_ACK));
 
-            if (sPacket.i32Result == (int)eRESULT.SUCC)
+            if (sPacket.i32Result == (int)eRESULT.R_OK)
             {
                 EXPEDITION_INFO newExpeditionInfo = ObjectPools.Acquire<EXPEDITION_INFO>();
                 newExpeditionInfo.Set(User.Instance.m_ExpeditionInfo);     // 이전에 보관되어 있는 정보
@@ -472,7 +472,7 @@ namespace PROTOCOL
             int nWriteSize = 0;
             GAME.GS_EXPEDITION_COMPLETE_ACK sPacket = (GAME.GS_EXPEDITION_COMPLETE_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out nWriteSize, typeof(GAME.GS_EXPEDITION_COMPLETE_ACK));
 
-            if (sPacket.i32Result == (int)eRESULT.SUCC)
+            if (sPacket.i32Result == (int)eRESULT.R_OK)
             {
                 for (int i = 0; i < 4; ++i)
                 {

@@ -382,7 +382,7 @@ namespace PROTOCOL
             int size;
             GS_BILLING_CHECK_ACK stBillingCheckAck = (GS_BILLING_CHECK_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out size, typeof(GS_BILLING_CHECK_ACK));
 
-            if ( (eRESULT)stBillingCheckAck.Result != eRESULT.SUCC )
+            if ( (eRESULT)stBillingCheckAck.Result != eRESULT.R_OK )
             {
                 UIFormManager.Instance.OpenSystemMsgBox(NrTSingleton<TableText>.Instance.GetTextByInterface("2206"), NrTSingleton<TableText>.Instance.GetTextByInterface("2207"), null, true);
                 if ( (eRESULT)stBillingCheckAck.Result != eRESULT.FAIL_BILLING_HASH_CHK_ERROR )//해킹 추적(동일계정으로 컴퓨터에서 결재시도)한 유저는 소모,재조정 필요없음 
@@ -401,7 +401,7 @@ namespace PROTOCOL
                             GS_BILLING_ITEM_RECODE_REQ packet = new GS_BILLING_ITEM_RECODE_REQ();
                             packet.byType = (byte)(eBILLING_RECORDING_TYPE.CASH_BUY_RESULT);
                             packet.byStoreType = (byte)(eBILLING_CHECK_STORE.STORECHK_GOOGLE);
-                            packet.Result = (int)eRESULT.SUCC;
+                            packet.Result = (int)eRESULT.R_OK;
                             packet.i64ItemMallIndex = stBillingCheckAck.i64ItemMallIndex;
                             SendPacket.GetInstance().SendObject(ePACKET_ID.GS_BILLING_ITEM_RECODE_REQ, packet);
                         }
@@ -431,7 +431,7 @@ namespace PROTOCOL
                 arraySize += size;
             }
 
-            if ( (eRESULT)billingMakeItemNfy.iResult != eRESULT.SUCC )  // 구매 실패일때만 이쪽을 타게됨.
+            if ( (eRESULT)billingMakeItemNfy.iResult != eRESULT.R_OK )  // 구매 실패일때만 이쪽을 타게됨.
             {
                 NrTableItem_Store shopProduct = NrTSingleton<TableItem_Store>.Instance.GetItem_Store(billingMakeItemNfy.i16MallIndex);
                 if ( null != shopProduct && BillingManager.eBillingType == eBillingManager_Type.BillingManager_Google )
@@ -444,7 +444,7 @@ namespace PROTOCOL
                 }
             }
 
-            if ( billingMakeItemNfy.iResult == (int)eRESULT.SUCC )
+            if ( billingMakeItemNfy.iResult == (int)eRESULT.R_OK )
             {
                 //코인 추가
                 if ( billingMakeItemNfy._StoreData.i16StoreIndex > 0 )

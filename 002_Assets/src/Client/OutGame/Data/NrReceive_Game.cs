@@ -21,7 +21,7 @@ namespace PROTOCOL
 
             Debug.LogError("GS_FRIEND_REQUEST_ACK = " + (eRESULT)packetData.iResult + " " + packetData.Info.Name);
 
-            if (packetData.iResult == (int)eRESULT.SUCC)
+            if (packetData.iResult == (int)eRESULT.R_OK)
             {
                 User.Instance.FriendManager.AddFriend(packetData.Info);
                 User.Instance.FriendManager.UpdateNewFriendCheckTime();
@@ -43,7 +43,7 @@ namespace PROTOCOL
             int iLocalSize = 0;
             GS_FRIEND_ACCEPT_ACK packetData = (GS_FRIEND_ACCEPT_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iLocalSize, typeof(PROTOCOL.GAME.GS_FRIEND_ACCEPT_ACK));
 
-            if (packetData.iResult == (int)eRESULT.SUCC)
+            if (packetData.iResult == (int)eRESULT.R_OK)
             {
                 User.Instance.FriendManager.ChangeState(packetData.FriendID, eFRIEND_STATE.eFRIEND_STATE_FRIEND);
                 User.Instance.FriendManager.UpdateNewFriendCheckTime();
@@ -63,7 +63,7 @@ namespace PROTOCOL
             int iLocalSize = 0;
             GS_FRIEND_DELETE_ACK packetData = (GS_FRIEND_DELETE_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iLocalSize, typeof(PROTOCOL.GAME.GS_FRIEND_DELETE_ACK));
 
-            if (packetData.iResult == (int)eRESULT.SUCC)
+            if (packetData.iResult == (int)eRESULT.R_OK)
             { //성공
                 User.Instance.FriendManager.DeleteFriend(packetData.FriendID);
                 User.Instance.FriendManager.UpdateNewFriendCheckTime();
@@ -104,7 +104,7 @@ namespace PROTOCOL
             {
                 FRIEND_POINT_WORK_INFO packetSubData = (FRIEND_POINT_WORK_INFO)ReceivePakcet.DeserializePacket(btBuffer, iIndex + iSize, out iLocalSize, typeof(FRIEND_POINT_WORK_INFO));
                 iSize += iLocalSize;
-                if (packetSubData.Result == (int)eRESULT.SUCC)
+                if (packetSubData.Result == (int)eRESULT.R_OK)
                 {
                     UIFriendListItem.FriendItemInfo friendInfo = User.Instance.FriendManager.GetFriendInfo(packetSubData.FriendID);
                     if (friendInfo != null)
@@ -118,7 +118,7 @@ namespace PROTOCOL
                     }
                 }
             }
-            if (packetData.iResult == (int)eRESULT.SUCC)
+            if (packetData.iResult == (int)eRESULT.R_OK)
             {
                 short friendShipPoint = User.Instance.FriendManager.GetFriendShipPoint();
 
@@ -146,7 +146,7 @@ namespace PROTOCOL
             {
                 FRIEND_POINT_WORK_INFO packetSubData = (FRIEND_POINT_WORK_INFO)ReceivePakcet.DeserializePacket(btBuffer, iIndex + iSize, out iLocalSize, typeof(FRIEND_POINT_WORK_INFO));
                 iSize += iLocalSize;
-                if (packetSubData.Result == (int)eRESULT.SUCC)
+                if (packetSubData.Result == (int)eRESULT.R_OK)
                 {
                     UIFriendListItem.FriendItemInfo friendInfo = User.Instance.FriendManager.GetFriendInfo(packetSubData.FriendID);
                     if (friendInfo != null)
@@ -160,7 +160,7 @@ namespace PROTOCOL
                     }
                 }
             }
-            if (packetData.iResult == (int)eRESULT.SUCC)
+            if (packetData.iResult == (int)eRESULT.R_OK)
             {
                 string strText = NrTSingleton<TableText>.Instance.GetTextByNotify("231");
                 int iFriendshipPoint = packetData.subPacketCnt * NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.FRIEND_POINT_GET_NUMBER);
@@ -209,7 +209,7 @@ namespace PROTOCOL
             int iLocalSize = 0;
             GS_FRIEND_FIND_ACK packetData = (GS_FRIEND_FIND_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iLocalSize, typeof(PROTOCOL.GAME.GS_FRIEND_FIND_ACK));
 
-            if (packetData.Result == (int)eRESULT.SUCC)
+            if (packetData.Result == (int)eRESULT.R_OK)
             {
                 User.Instance.FriendManager.ShowFindList(packetData.Info);
             }
@@ -266,7 +266,7 @@ namespace PROTOCOL
 
             Debug.LogError("GS_ROULETTE_COUNT_SET_ACK = " + (eRESULT)packetData.i32Result);
 
-            if (packetData.i32Result == (int)eRESULT.SUCC)
+            if (packetData.i32Result == (int)eRESULT.R_OK)
             {
                 User.Instance.SetRouletteData(packetData.clRouletteData);
             }
@@ -280,7 +280,7 @@ namespace PROTOCOL
 
             Debug.LogError("GS_GM_FRIENDSHIPPOINT_SET_ACK = " + (eRESULT)packetData.i32Result);
 
-            if (packetData.i32Result == (int)eRESULT.SUCC)
+            if (packetData.i32Result == (int)eRESULT.R_OK)
             {
                 User.Instance.SetFriendshipPoint(packetData.i16FriendshipPoint_Update);
             }
@@ -365,7 +365,7 @@ namespace PROTOCOL
             {
                 uiMailInfo.SendMailResult((eRESULT)packetData.result);
             }
-            if (packetData.result != (int)eRESULT.SUCC) // 메일 전송이 실패했을때
+            if (packetData.result != (int)eRESULT.R_OK) // 메일 전송이 실패했을때
             {
                 TsAudioManager.Container.RequestAudioClip("UI_COMMON", "FAIL", "COMMON", NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay);
             }
@@ -379,7 +379,7 @@ namespace PROTOCOL
             int iLocalSize = 0;
             GS_MAIL_READ_ACK packetData = (GS_MAIL_READ_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iLocalSize, typeof(PROTOCOL.GAME.GS_MAIL_READ_ACK));
 
-            if (packetData.result == (int)eRESULT.SUCC)
+            if (packetData.result == (int)eRESULT.R_OK)
             {
                 User.Instance.MailManager.SetMailRead(packetData.MailID, 1);
             }
@@ -425,7 +425,7 @@ namespace PROTOCOL
             int iLocalSize = 0;
             GS_MAIL_DELETE_ALL_ACK packetData = (GS_MAIL_DELETE_ALL_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iLocalSize, typeof(PROTOCOL.GAME.GS_MAIL_DELETE_ALL_ACK));
 
-            if (packetData.Result == (int)eRESULT.SUCC)
+            if (packetData.Result == (int)eRESULT.R_OK)
             {
                 User.Instance.MailManager.RemoveMailInfo_All((eMailType)packetData.MailType);
 

@@ -90,7 +90,7 @@ public class UIMailInfo : UIForm
 
     public void SendMailResult(eRESULT result)
     {
-        if (result == eRESULT.SUCC)
+        if (result == eRESULT.R_OK)
         {
             string strNotify = NrTSingleton<TableText>.Instance.GetTextByInterface("442");
             strNotify = strNotify.Replace("@targetname@", _inputUserName.value);

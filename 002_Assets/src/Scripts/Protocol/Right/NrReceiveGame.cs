@@ -638,13 +638,13 @@ namespace PROTOCOL
 
             GS_ACTIONPOW_ADDACTIONPOW_NFY recvData = (GS_ACTIONPOW_ADDACTIONPOW_NFY)objPacket;
 
-            if (recvData.i32Result == (int)eRESULT.SUCC)
+            if (recvData.i32Result == (int)eRESULT.R_OK)
             {
                 User.Instance.SetActionPower(recvData._ActionPower);
 
                 if (recvData.i64Money_Need > 0)
                 {
-                    if (recvData.i32Result_Money == (int)eRESULT.SUCC)
+                    if (recvData.i32Result_Money == (int)eRESULT.R_OK)
                     {
                         User.Instance.SetMoney(recvData.i64Money_After, true);
                     }
@@ -657,7 +657,7 @@ namespace PROTOCOL
 
                 if (recvData.i16UserSubDataType > 0)
                 {
-                    if (recvData.i32Result_UserSubData == (int)eRESULT.SUCC)
+                    if (recvData.i32Result_UserSubData == (int)eRESULT.R_OK)
                     {
                         User.Instance.SetUserSubData((eUSERSUBDATA_TYPE)recvData.i16UserSubDataType, recvData.i64UserSubDataValue);
                     }
@@ -772,7 +772,7 @@ namespace PROTOCOL
 
             GS_LOBBYROOM_MOVE_ACK recvData = (GS_LOBBYROOM_MOVE_ACK)objPacket;
 
-            if (recvData.i32Result == (int)eRESULT.SUCC)
+            if (recvData.i32Result == (int)eRESULT.R_OK)
             {
                 User.Instance.GotoLobby = true;
                 UIFormManager.Instance.CloseUIForm<UILobbyChannel>("Lobby_Channel");

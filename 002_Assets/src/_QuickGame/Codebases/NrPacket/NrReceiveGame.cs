@@ -17,7 +17,7 @@ namespace PROTOCOL
 
             int iCurrentIndex = iTempIndex;
 
-            if (pAck.i32Result == (int)eRESULT.SUCC)
+            if (pAck.i32Result == (int)eRESULT.R_OK)
             {
                 if (NrTSingleton<UIHeroManagement_Manager>.Instance.TargetUserID != pAck._OtherUserDetailData.i64TargetUserID) // Msg가 돌아왔을떈 이미 다른 유저를 선택했다
                 {

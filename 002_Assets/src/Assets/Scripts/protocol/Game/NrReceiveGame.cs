@@ -538,7 +538,7 @@ namespace PROTOCOL
                     ui_Process.ShowEffect();
                 }
             }
-            else if(pktRecv.Result == (int)eRESULT.R_FAIL_CONSTELLATION_PORENTIAL)
+            else if(pktRecv.Result == (int)eRESULT.R_FAIL_CONSTELLATION_POTENTIAL)
             {
                 Debug.LogError("R_FAIL_CONSTELLATION_PORENTIAL Result:" + (eRESULT)pktRecv.Result +
                     " SubResult:" + pktRecv.SubResult + " HeroID : " + pktRecv.HeroID);
@@ -571,7 +571,7 @@ namespace PROTOCOL
                     ui_Process.ShowEffect();
                 }
             }
-            else if (pktRecv.Result == (int)eRESULT.R_FAIL_CONSTELLATION_PORENTION_REDUCTION)
+            else if (pktRecv.Result == (int)eRESULT.R_FAIL_POTENTIAL_REDUCTION)
             {
                 Debug.LogError("R_FAIL_CONSTELLATION_PORENTIAL Result:" + (eRESULT)pktRecv.Result +
                     " SubResult:" + pktRecv.SubResult + " HeroID : " + pktRecv.HeroID);
@@ -607,7 +607,7 @@ namespace PROTOCOL
 
                 UIFormManager.Instance.CloseUIForm<UIConfirmUseArtPopup>("Confirm_Use_Art_Popup");
             }
-            else if (pktRecv.Result == (int)eRESULT.R_FAIL_CONSTELLATION_TIER)
+            else if (pktRecv.Result == (int)eRESULT.R_FAIL_CONSTELLATION_TIER_UP_INIT)
             {
                 Debug.LogError("GS_HERO_CONSTELLATION_TIER_UP_INIT_ACK Result:" + (eRESULT)pktRecv.Result +
                     " SubResult:" + pktRecv.SubResult + " HeroID : " + pktRecv.i64HeroID);

@@ -71,7 +71,7 @@ public class UIFriendAdd_Popup : UIForm
         string strMessage = string.Empty;
         switch ((eRESULT)result)
         {
-            case eRESULT.SUCCESS:								                                    //최종 성공 경우..
+            case eRESULT.R_OK:								                                    //최종 성공 경우..
                 strMessage = NrTSingleton<TableText>.Instance.GetTextByInterface("389");            //인터페이스 id 389 ==> 신청자에게 출력되는 메세지..
                 UIFormManager.Instance.OpenNotify(strMessage, 2.5f);
 

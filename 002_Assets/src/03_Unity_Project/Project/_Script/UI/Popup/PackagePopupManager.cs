@@ -553,7 +553,7 @@ public class PackagePopupManager
 
         switch (result)
         {
-            case eRESULT.SUCCESS:
+            case eRESULT.R_OK:
                 isNotifyMsg = false;
                 break;
             case eRESULT.PACKAGE_REWARD_GET_FAIL_BY_NOTFFIOUND_PACKET:

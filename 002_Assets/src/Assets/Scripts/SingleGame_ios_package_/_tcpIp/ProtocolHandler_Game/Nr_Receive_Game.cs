@@ -303,7 +303,7 @@ namespace PROTOCOL
 			int responseLength = 0;
 			GAME.GS_USER_COMMON_ATB_ACK recvData = (GAME.GS_USER_COMMON_ATB_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out responseLength, typeof(GAME.GS_USER_COMMON_ATB_ACK));
 			
-			if(recvData.i32Result == (int)eRESULT.GS_RESULT_SUCCESS)
+			if(recvData.i32Result == (int)eRESULT.R_OK)
 			{
 				User.Instance.SetUserSubData((eUSERSUBDATA_TYPE)recvData.i16UserSubDataType, recvData.i64UserSubDataValue);
 				
@@ -348,7 +348,7 @@ namespace PROTOCOL
 			int responseLength = 0;
 			GAME.GS_USER_NAME_CHECK_ACK recvData = (GAME.GS_USER_NAME_CHECK_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out responseLength, typeof(GAME.GS_USER_NAME_CHECK_ACK));
 			
-			if( recvData.result == (int)eRESULT.GS_RESULT_SUCCESS )
+			if( recvData.result == (int)eRESULT.R_OK )
 			{
 				UIGameNameCreation uiGameName = UIFormManager.Instance.FindUIForm<UIGameNameCreation>( "LOGIN_GAMENAME" );
 				if ( uiGameName != null )
@@ -356,7 +356,7 @@ namespace PROTOCOL
 					uiGameName.CheckGameName();
 				}
 			}
-			else if(recvData.result == (int)eRESULT.GS_RESULT_ALREADY_NAME)
+			else if(recvData.result == (int)eRESULT.R_FAIL_ALREADY_NAME)
 			{
 				UIGameNameCreation uiGameName = UIFormManager.Instance.FindUIForm<UIGameNameCreation>( "LOGIN_GAMENAME" );
 				if ( uiGameName != null )
@@ -364,7 +364,7 @@ namespace PROTOCOL
 					uiGameName.ShowErrorLabel_AlreadyName();
 				}
 			}
-			else if(recvData.result == (int)eRESULT.GS_RESULT_NONAME)
+			else if(recvData.result == (int)eRESULT.R_FAIL_NO_NAME)
 			{
 				UIGameNameCreation uiGameName = UIFormManager.Instance.FindUIForm<UIGameNameCreation>( "LOGIN_GAMENAME" );
 				if ( uiGameName != null )
@@ -372,7 +372,7 @@ namespace PROTOCOL
 					uiGameName.ShowErrorLabel_NoName();
 				}
 			}
-			else if( recvData.result == (int)eRESULT.GS_RESULT_FAIL)
+			else if( recvData.result == (int)eRESULT.R_FAIL)
 			{
 				UIGameNameCreation uiGameName = UIFormManager.Instance.FindUIForm<UIGameNameCreation>( "LOGIN_GAMENAME" );
 				if ( uiGameName != null )
@@ -388,7 +388,7 @@ namespace PROTOCOL
                     uiGameName.ShowErrorLabel_ReservedName();
                 }
             }
-            else if (recvData.result == (int)eRESULT.GS_RESULT_INVALID_NAME_LENGTH)
+            else if (recvData.result == (int)eRESULT.R_FAIL_NAME_LENGTH)
             {
                 UIGameNameCreation uiGameName = UIFormManager.Instance.FindUIForm<UIGameNameCreation>("LOGIN_GAMENAME");
                 if (uiGameName != null)
@@ -413,7 +413,7 @@ namespace PROTOCOL
 			int responseLength = 0;
 			GAME.GS_MAZE_BATTLE_START_ACK recvData = (GAME.GS_MAZE_BATTLE_START_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out responseLength, typeof(GAME.GS_MAZE_BATTLE_START_ACK));
 			
-			if(recvData.i32Result == (int)eRESULT.GS_RESULT_SUCCESS)
+			if(recvData.i32Result == (int)eRESULT.R_OK)
 			{
 				UIFormManager.Instance.CloseUIForm<UIEnterBattle_MazeBattle>( "Maze_Battle_EnterInfo" );
 				UIFormManager.Instance.CloseUIForm<UILobbyContent_Achievement>( "Lobby_Content_Achievement" );
@@ -422,7 +422,7 @@ namespace PROTOCOL
 				
 				if(recvData.i64Money_Need > 0)
 				{
-					if(recvData.i32Result_Money == (int)eRESULT.GS_RESULT_SUCCESS)
+					if(recvData.i32Result_Money == (int)eRESULT.R_OK)
 					{
 						User.Instance.SetMoney( recvData.i64Money_After, true );
 					}
@@ -434,7 +434,7 @@ namespace PROTOCOL
 
 				if(recvData.i16UserSubDataType > 0)
 				{
-					if(recvData.i32Result_UserSubData == (int)eRESULT.GS_RESULT_SUCCESS)
+					if(recvData.i32Result_UserSubData == (int)eRESULT.R_OK)
 					{
 						User.Instance.SetUserSubData((eUSERSUBDATA_TYPE)recvData.i16UserSubDataType, recvData.i64UserSubDataValue);
 					}
@@ -513,7 +513,7 @@ namespace PROTOCOL
 				int iFinishItem = 0;
 				long lFinishItemNum = 0;
 				
-				if(recvData.i32Result == (int)eRESULT.GS_RESULT_SUCCESS)
+				if(recvData.i32Result == (int)eRESULT.R_OK)
 				{
 					if(recvData.byClear == 1)
 					{

@@ -746,7 +746,7 @@ public class UICharacters : UIForm
 
 	public bool IsReserveCombination()
 	{
-		if( eRESULT.SUCCESS == GetUseTagState() )
+		if( eRESULT.R_OK == GetUseTagState() )
 			return false;
 
 		if( eRESULT.ERR_CHARACTER_GROWTH_LACK_NUM == GetUseTagState() )
@@ -785,7 +785,7 @@ public class UICharacters : UIForm
 			if( MonoSPU_Single.eStateID.PROBLEM == mainActor.MonoSpuSingle.StateID )
 				return eRESULT.BATTLE_TAG_USE_CONDITION_STATE;
 		}
-		return eRESULT.SUCCESS;
+		return eRESULT.R_OK;
 	}
 
 	public bool IsUseTag( bool isShowNotify, bool isCombination = false )
@@ -797,7 +797,7 @@ public class UICharacters : UIForm
 		}
 
 		eRESULT eType = GetUseTagState();
-		if( isCombination && eType != eRESULT.SUCCESS )
+		if( isCombination && eType != eRESULT.R_OK )
 			isShowNotify = false;
 
 		if( _cTagCoolTime.isPlay() )
@@ -806,7 +806,7 @@ public class UICharacters : UIForm
 		if( IsDieSubActor() )
 			eType = eRESULT.BATTLE_TAG_USE_CONDITION_ALLIANCE;
 
-		if( eRESULT.SUCCESS != eType )
+		if( eRESULT.R_OK != eType )
 		{
 			string strNotify = string.Empty;
 

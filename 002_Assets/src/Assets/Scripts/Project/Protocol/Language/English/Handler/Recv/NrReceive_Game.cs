@@ -23,7 +23,7 @@ namespace PROTOCOL
             int iBufferSize;
             GAME.GS_ITEM_SELL_ACK ClassProtocol = (GAME.GS_ITEM_SELL_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iBufferSize, typeof(GAME.GS_ITEM_SELL_ACK));
 
-            if(ClassProtocol.result == (int)eRESULT.R_SUCCESS)
+            if(ClassProtocol.result == (int)eRESULT.R_OK)
 			{
                 User.Instance.ItemInventory.RemoveItem(ClassProtocol.SellItem);
 
@@ -63,7 +63,7 @@ namespace PROTOCOL
 
 			var uiSaleByBulk = UIFormManager.Instance.FindUIForm<UIInventory_SaleByBulk>( "Inventory_SaleByBulk" );
 
-			if(ClassProtocol.result == (int)eRESULT.R_SUCCESS)
+			if(ClassProtocol.result == (int)eRESULT.R_OK)
 			{
 				long sell_money = ClassProtocol.CurrentMoney - User.Instance.Money();
 
@@ -135,7 +135,7 @@ namespace PROTOCOL
 
 			User.Instance.UseItem = false;
 
-            if (ClassProtocol.result == (int)eRESULT.R_SUCCESS)
+            if (ClassProtocol.result == (int)eRESULT.R_OK)
             {
 				ITEM_INFO itemInfo = ItemManager.Instance.GetItemInfo((int)ClassProtocol.ItemUnique);
 				if (itemInfo != null)
@@ -182,7 +182,7 @@ namespace PROTOCOL
 			int iBufferSize;
 			GAME.GS_COMPLETEDUNGEON_DATA_ACK ClassProtocol = ( GAME.GS_COMPLETEDUNGEON_DATA_ACK )ReceivePakcet.DeserializePacket( btBuffer, iIndex, out iBufferSize, typeof( GAME.GS_COMPLETEDUNGEON_DATA_ACK ) );
 
-			if( ClassProtocol.result == (int)eRESULT.R_SUCCESS )
+			if( ClassProtocol.result == (int)eRESULT.R_OK )
 			{
 				User.Instance.SetScenarioRankReward(ClassProtocol._ScenarioRankRewardInfo);
 				User.Instance.SetCompleteDungeon(ClassProtocol._Data);
@@ -233,7 +233,7 @@ namespace PROTOCOL
 				clCOMPLETEDUNGEON_DATA clDATA = (clCOMPLETEDUNGEON_DATA)ReceivePakcet.DeserializePacket( btBuffer, iIndex + prevBufferSize, out iBufferSize, typeof(clCOMPLETEDUNGEON_DATA) );
 				prevBufferSize += iBufferSize;
 
-				if( ClassProtocol.result == (int)eRESULT.R_SUCCESS )
+				if( ClassProtocol.result == (int)eRESULT.R_OK )
 				{
 					User.Instance.SetCompleteDungeon( clDATA );
 				}
@@ -255,7 +255,7 @@ namespace PROTOCOL
 
 			UnityEngine.Debug.Log("GS_EVENTTRIGGER_DATA_ACK - Result : " + ClassProtocol.result + " " + ClassProtocol.data.Episode + "." + ClassProtocol.data.EventIdx + "." + ClassProtocol.data.TriggerIdx + "." + ClassProtocol.data.TutorialStep);
 
-			if (ClassProtocol.result ==  (int)eRESULT.R_SUCCESS )
+			if (ClassProtocol.result ==  (int)eRESULT.R_OK )
             {
 				EventKind EK = Core.Memory.ObjectPools.Acquire<EventKind>();
 				EK.SetEventKind(User.Instance.m_EventTrigger.Episode, User.Instance.m_EventTrigger.EventIdx);
@@ -280,7 +280,7 @@ namespace PROTOCOL
 							continue;
 						}
 
-						if (ClassProtocol.result == (int)eRESULT.R_SUCCESS)
+						if (ClassProtocol.result == (int)eRESULT.R_OK)
 						{
 							if (TsPlatform.IsEditor)
 							{
@@ -301,7 +301,7 @@ namespace PROTOCOL
 							continue;
 						}
 
-						if (ClassProtocol.result == (int)eRESULT.R_SUCCESS)
+						if (ClassProtocol.result == (int)eRESULT.R_OK)
 						{
 							Debug.Log("GS_EVENTTRIGGER_DATA_ACK RewardHero  : " + clRewardHeroInfo.HeroInfo.Kind);
 
@@ -357,7 +357,7 @@ namespace PROTOCOL
 
 			UIRaid_Matching raidMatching = UIFormManager.Instance.GetUIForm<UIRaid_Matching>( "Battle_Raid_Matching" );
 
-            if(ClassProtocol.result == (int)eRESULT.R_SUCCESS && ClassProtocol.GuildBattleType != (Int16)eGuildBattleType.NONE)
+            if(ClassProtocol.result == (int)eRESULT.R_OK && ClassProtocol.GuildBattleType != (Int16)eGuildBattleType.NONE)
 			{
 				raidMatching.Open();
 
@@ -370,7 +370,7 @@ namespace PROTOCOL
 				cl_RAIDUSER_DATA clRaidUserData = (cl_RAIDUSER_DATA)ReceivePakcet.DeserializePacket(btBuffer, iIndex + prevBufferSize, out iBufferSize, typeof(cl_RAIDUSER_DATA));
 				prevBufferSize += iBufferSize;
 
-                if (ClassProtocol.result == (int)eRESULT.R_SUCCESS)
+                if (ClassProtocol.result == (int)eRESULT.R_OK)
 				{
 					cl_RAIDPARTY_MEMBER_DATA clRaidPartyData = Core.Memory.ObjectPools.Acquire<cl_RAIDPARTY_MEMBER_DATA>();
 					clRaidPartyData.Add(clRaidUserData);
@@ -383,7 +383,7 @@ namespace PROTOCOL
 
 			if(ClassProtocol.bySingleRaid != 1)
 			{
-				if(ClassProtocol.result != (int)eRESULT.R_SUCCESS)
+				if(ClassProtocol.result != (int)eRESULT.R_OK)
 				{
 					if( ClassProtocol.result == (int)eRESULT.R_FAIL_RAID_PARTY_MAKE_MAX_COUNT )
 					{
@@ -431,7 +431,7 @@ namespace PROTOCOL
                 }
             }
 
-			if(ClassProtocol.iResult == (int)eRESULT.R_SUCCESS)
+			if(ClassProtocol.iResult == (int)eRESULT.R_OK)
 			{
 				for(int i = 0; i < battle_items.Length; ++i)
 				{
@@ -478,7 +478,7 @@ namespace PROTOCOL
 			Debug.LogError(StringBuilder.StringFormat("GS_RAIDBATTLE_CONNECT_NFY _RESULT {0}", ClassProtocol.result));
 			
 			var raid_match = UIFormManager.Instance.CloseUIForm<UIRaid_Matching>( "Battle_Raid_Matching" );
-			if( ClassProtocol.result == (int)eRESULT.R_SUCCESS )
+			if( ClassProtocol.result == (int)eRESULT.R_OK )
 			{
 				User.Instance.RaidUnique = ClassProtocol.unique;
 				User.Instance._ConnectBattleServer = User.eConnectBattleServer.eRaidBattleServer;
@@ -511,7 +511,7 @@ namespace PROTOCOL
 
 			BaseNet_Battle.GetInstance().Quit();
 
-			if (ClassProtocol.result == (int)eRESULT.R_SUCCESS)
+			if (ClassProtocol.result == (int)eRESULT.R_OK)
 			{
 				User.Instance.PVPUnique = ClassProtocol.unique;
 				User.Instance._ConnectBattleServer = User.eConnectBattleServer.ePvPBattleServer;
@@ -544,7 +544,7 @@ namespace PROTOCOL
 				
 			var uiEnterSelectScenario = UIFormManager.Instance.GetUIForm<UIEnterBattle_Scenario>( "Battle_Enter_Select2" );
 
-			if( ClassProtocol.i32result == (int)eRESULT.R_SUCCESS )
+			if( ClassProtocol.i32result == (int)eRESULT.R_OK )
 			{
 				if( temEdit != null && temEdit.Visible )
 				{
@@ -598,12 +598,12 @@ namespace PROTOCOL
 			int iBufferSize;
 			GAME.GS_BATTLE_ROOM_CREATE_ACK ClassProtocol = (GAME.GS_BATTLE_ROOM_CREATE_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iBufferSize, typeof(GAME.GS_BATTLE_ROOM_CREATE_ACK));
 
-			if( ClassProtocol.i32result != (int)eRESULT.R_SUCCESS )
+			if( ClassProtocol.i32result != (int)eRESULT.R_OK )
 			{
 				UnityEngine.Debug.LogError("GS_BATTLE_ROOM_CREATE_ACK Result : " + (eRESULT)ClassProtocol.i32result);
 			}
 
-			if( ClassProtocol.i32result == (int)eRESULT.R_SUCCESS )
+			if( ClassProtocol.i32result == (int)eRESULT.R_OK )
 			{
 				User.Instance.BattleRoomUnique = ClassProtocol.i64Battleunique;
 
@@ -675,7 +675,7 @@ namespace PROTOCOL
 			GAME.GS_DEFENSE_BATTLE_ROOM_CREATE_ACK ClassProtocol = (GAME.GS_DEFENSE_BATTLE_ROOM_CREATE_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out iBufferSize, typeof(GAME.GS_DEFENSE_BATTLE_ROOM_CREATE_ACK));
 
 
-			if( ClassProtocol.i32result == (int)eRESULT.R_SUCCESS )
+			if( ClassProtocol.i32result == (int)eRESULT.R_OK )
 			{
 				User.Instance.BattleRoomUnique = ClassProtocol.i64Battleunique;
 				User.Instance.eRoomType = eBattleRoomType.Defence;
