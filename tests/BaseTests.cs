@@ -499,7 +499,7 @@ public class BaseTests
     [Fact]
     public void BestItemForAHerosSlotIsTheStrongestItemOfThatSlot()
     {
-        foreach (var kind in new[] { (20301, eItem_Type.ARMOR_HELM), (20302, eItem_Type.ARMOR_SHOES) })
+        foreach (var kind in new[] { (20301, eItem_Type.HELMET), (20302, eItem_Type.BOOTS) })
         {
             ITEM_INFO info = new ITEM_INFO();
             info.i32ItemUnique = kind.Item1;

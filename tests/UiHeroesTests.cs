@@ -475,7 +475,7 @@ public class UiHeroesTests
 		User.Instance.ItemInventory.InitInvenInfo();
 		ITEM_INFO mail = new ITEM_INFO();
 		mail.i32ItemUnique = 30101;
-		mail.eItemType = eItem_Type.ARMOR_ARMOR;
+		mail.eItemType = eItem_Type.ARMOR;
 		foundation.NrTSingleton<ItemManager>.Instance.AddItemInfo(ref mail);
 		clClient_Item_Info held = new clClient_Item_Info();
 		held.Item.i64ItemID = 601;

@@ -72,25 +72,25 @@ public static class Define_Item
             case Teldetec.COMMON.eItem_Type.WEAPON_GUN_DEFAULT:
                 eEquipItemPosType = Teldetec.COMMON.eEQUIPITEM_POSTYPE.SUBWEAPON;
                 break;
-            case Teldetec.COMMON.eItem_Type.ARMOR_HELM:
+            case Teldetec.COMMON.eItem_Type.HELMET:
                 eEquipItemPosType = Teldetec.COMMON.eEQUIPITEM_POSTYPE.HELMET;
                 break;
-            case Teldetec.COMMON.eItem_Type.ARMOR_GLOVE:
+            case Teldetec.COMMON.eItem_Type.GLOVE:
                 eEquipItemPosType = Teldetec.COMMON.eEQUIPITEM_POSTYPE.GLOVE;
                 break;
-            case Teldetec.COMMON.eItem_Type.ARMOR_ARMOR:
+            case Teldetec.COMMON.eItem_Type.ARMOR:
                 eEquipItemPosType = Teldetec.COMMON.eEQUIPITEM_POSTYPE.ARMOR;
                 break;
-            case Teldetec.COMMON.eItem_Type.ARMOR_SHOES:
+            case Teldetec.COMMON.eItem_Type.BOOTS:
                 eEquipItemPosType = Teldetec.COMMON.eEQUIPITEM_POSTYPE.BOOTS;
                 break;
             case Teldetec.COMMON.eItem_Type.ARMOR_SHEILD:
                 eEquipItemPosType = Teldetec.COMMON.eEQUIPITEM_POSTYPE.SHEILD_DEFAULT;
                 break;           
-            case Teldetec.COMMON.eItem_Type.ACCESSORIS_LRING:
+            case Teldetec.COMMON.eItem_Type.RING:
                 eEquipItemPosType = Teldetec.COMMON.eEQUIPITEM_POSTYPE.RING;
                 break;
-            case Teldetec.COMMON.eItem_Type.ACCESSORIS_RRING:
+            case Teldetec.COMMON.eItem_Type.BRACELET:
                 eEquipItemPosType = Teldetec.COMMON.eEQUIPITEM_POSTYPE.BRACELET;
                 break;
             default: 
@@ -112,22 +112,22 @@ public static class Define_Item
                 return Teldetec.COMMON.eItem_Type.WEAPON_GUN_DEFAULT;
 
             case Teldetec.COMMON.eEQUIPITEM_POSTYPE.RING:
-                return Teldetec.COMMON.eItem_Type.ACCESSORIS_LRING;
+                return Teldetec.COMMON.eItem_Type.RING;
 
             case Teldetec.COMMON.eEQUIPITEM_POSTYPE.BRACELET:
-                return Teldetec.COMMON.eItem_Type.ACCESSORIS_RRING;
+                return Teldetec.COMMON.eItem_Type.BRACELET;
 
             case Teldetec.COMMON.eEQUIPITEM_POSTYPE.GLOVE:
-                return Teldetec.COMMON.eItem_Type.ARMOR_GLOVE;
+                return Teldetec.COMMON.eItem_Type.GLOVE;
 
             case Teldetec.COMMON.eEQUIPITEM_POSTYPE.BOOTS:
-                return Teldetec.COMMON.eItem_Type.ARMOR_SHOES;
+                return Teldetec.COMMON.eItem_Type.BOOTS;
 
             case Teldetec.COMMON.eEQUIPITEM_POSTYPE.ARMOR:
-                return Teldetec.COMMON.eItem_Type.ARMOR_ARMOR;
+                return Teldetec.COMMON.eItem_Type.ARMOR;
 
             case Teldetec.COMMON.eEQUIPITEM_POSTYPE.HELMET:
-                return Teldetec.COMMON.eItem_Type.ARMOR_HELM;
+                return Teldetec.COMMON.eItem_Type.HELMET;
 
             case Teldetec.COMMON.eEQUIPITEM_POSTYPE.SHEILD_DEFAULT:
                 return Teldetec.COMMON.eItem_Type.ARMOR_SHEILD;

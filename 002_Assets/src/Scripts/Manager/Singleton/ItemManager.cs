@@ -321,11 +321,11 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
             case eItem_Type.None:
                 rt = foundation.NrTSingleton<TableText>.Instance.GetText("interface", "1050");
                     break;
-            case eItem_Type.Weapon_Sword:
-            case eItem_Type.Weapon_Spear:
-            case eItem_Type.Weapon_Axe:
-            case eItem_Type.Weapon_Bow:
-            case eItem_Type.Weapon_Staff:
+            case eItem_Type.SWORD:
+            case eItem_Type.SPEAR:
+            case eItem_Type.AXE:
+            case eItem_Type.BOW:
+            case eItem_Type.STAFF:
                     rt = foundation.NrTSingleton<TableText>.Instance.GetText("interface", "1051");
                 break;
             case eItem_Type.ACC_Helm:
@@ -1245,11 +1245,11 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
     {
         switch (eItemType)
         {
-            case eItem_Type.Weapon_Sword:
-            case eItem_Type.Weapon_Spear:
-            case eItem_Type.Weapon_Axe:
-            case eItem_Type.Weapon_Bow:
-            case eItem_Type.Weapon_Staff:
+            case eItem_Type.SWORD:
+            case eItem_Type.SPEAR:
+            case eItem_Type.AXE:
+            case eItem_Type.BOW:
+            case eItem_Type.STAFF:
             case eItem_Type.ACC_Helm:
             case eItem_Type.ACC_Armor:
             case eItem_Type.ACC_Glove:

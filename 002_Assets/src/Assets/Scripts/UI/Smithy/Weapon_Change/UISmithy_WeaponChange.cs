@@ -33,7 +33,7 @@ public class UISmithy_WeaponChange : UIForm
 
     private long m_i64HeroID = 0;
 
-    private eItem_Type m_eItemType = eItem_Type.WEAPON_SWORD;
+    private eItem_Type m_eItemType = eItem_Type.SWORD;
 
     #region overeide
 
@@ -49,16 +49,16 @@ public class UISmithy_WeaponChange : UIForm
         BindControl(m_tfAfterItem, ref m_lbAfterItem, "Label_After_Weapon");
 
         BindControl(m_tfDLG, ref m_tfWeapon, "Weapon_List");
-        BindControl(m_tfWeapon, ref m_btWeapon[(int)eItem_Type.WEAPON_SWORD - 1], "Weapon_Change_Sword");
-        BindControl(m_btWeapon[(int)eItem_Type.WEAPON_SWORD - 1].transform, ref m_spWeapon[(int)eItem_Type.WEAPON_SWORD - 1], "Check");
-        BindControl(m_tfWeapon, ref m_btWeapon[(int)eItem_Type.WEAPON_SPEAR - 1], "Weapon_Change_Spear");
-        BindControl(m_btWeapon[(int)eItem_Type.WEAPON_SPEAR - 1].transform, ref m_spWeapon[(int)eItem_Type.WEAPON_SPEAR - 1], "Check");
-        BindControl(m_tfWeapon, ref m_btWeapon[(int)eItem_Type.WEAPON_AXE - 1], "Weapon_Change_Axe");
-        BindControl(m_btWeapon[(int)eItem_Type.WEAPON_AXE - 1].transform, ref m_spWeapon[(int)eItem_Type.WEAPON_AXE - 1], "Check");
-        BindControl(m_tfWeapon, ref m_btWeapon[(int)eItem_Type.WEAPON_BOW - 1], "Weapon_Change_Bow");
-        BindControl(m_btWeapon[(int)eItem_Type.WEAPON_BOW - 1].transform, ref m_spWeapon[(int)eItem_Type.WEAPON_BOW - 1], "Check");
-        BindControl(m_tfWeapon, ref m_btWeapon[(int)eItem_Type.WEAPON_STAFF - 1], "Weapon_Change_Wand");
-        BindControl(m_btWeapon[(int)eItem_Type.WEAPON_STAFF - 1].transform, ref m_spWeapon[(int)eItem_Type.WEAPON_STAFF - 1], "Check");
+        BindControl(m_tfWeapon, ref m_btWeapon[(int)eItem_Type.SWORD - 1], "Weapon_Change_Sword");
+        BindControl(m_btWeapon[(int)eItem_Type.SWORD - 1].transform, ref m_spWeapon[(int)eItem_Type.SWORD - 1], "Check");
+        BindControl(m_tfWeapon, ref m_btWeapon[(int)eItem_Type.SPEAR - 1], "Weapon_Change_Spear");
+        BindControl(m_btWeapon[(int)eItem_Type.SPEAR - 1].transform, ref m_spWeapon[(int)eItem_Type.SPEAR - 1], "Check");
+        BindControl(m_tfWeapon, ref m_btWeapon[(int)eItem_Type.AXE - 1], "Weapon_Change_Axe");
+        BindControl(m_btWeapon[(int)eItem_Type.AXE - 1].transform, ref m_spWeapon[(int)eItem_Type.AXE - 1], "Check");
+        BindControl(m_tfWeapon, ref m_btWeapon[(int)eItem_Type.BOW - 1], "Weapon_Change_Bow");
+        BindControl(m_btWeapon[(int)eItem_Type.BOW - 1].transform, ref m_spWeapon[(int)eItem_Type.BOW - 1], "Check");
+        BindControl(m_tfWeapon, ref m_btWeapon[(int)eItem_Type.STAFF - 1], "Weapon_Change_Wand");
+        BindControl(m_btWeapon[(int)eItem_Type.STAFF - 1].transform, ref m_spWeapon[(int)eItem_Type.STAFF - 1], "Check");
 
         BindControl(m_tfDLG, ref m_tfSum, "Sum_Slot");
         BindControl(m_tfSum, ref m_lbNeedItem, "Label_UseArt");
@@ -74,11 +74,11 @@ public class UISmithy_WeaponChange : UIForm
     {
         BindEvent(m_btWeaponChange,     new EventDelegate.Callback(BtnClick_WeaponChange)   );
 
-        BindEvent(m_btWeapon[(int)eItem_Type.WEAPON_SWORD - 1], new EventDelegate.Callback(BtnClick_Sword));
-        BindEvent(m_btWeapon[(int)eItem_Type.WEAPON_SPEAR - 1], new EventDelegate.Callback(BtnClick_Spear));
-        BindEvent(m_btWeapon[(int)eItem_Type.WEAPON_AXE   - 1], new EventDelegate.Callback(BtnClick_Axe));
-        BindEvent(m_btWeapon[(int)eItem_Type.WEAPON_BOW   - 1], new EventDelegate.Callback(BtnClick_Bow));
-        BindEvent(m_btWeapon[(int)eItem_Type.WEAPON_STAFF - 1], new EventDelegate.Callback(BtnClick_Staff));
+        BindEvent(m_btWeapon[(int)eItem_Type.SWORD - 1], new EventDelegate.Callback(BtnClick_Sword));
+        BindEvent(m_btWeapon[(int)eItem_Type.SPEAR - 1], new EventDelegate.Callback(BtnClick_Spear));
+        BindEvent(m_btWeapon[(int)eItem_Type.AXE   - 1], new EventDelegate.Callback(BtnClick_Axe));
+        BindEvent(m_btWeapon[(int)eItem_Type.BOW   - 1], new EventDelegate.Callback(BtnClick_Bow));
+        BindEvent(m_btWeapon[(int)eItem_Type.STAFF - 1], new EventDelegate.Callback(BtnClick_Staff));
     }
 
     public override void Init()
@@ -111,7 +111,7 @@ public class UISmithy_WeaponChange : UIForm
         m_i64HeroID = 0;
 
         {
-            for (int i = 0; i < (int)eItem_Type.WEAPON_STAFF; i++)
+            for (int i = 0; i < (int)eItem_Type.STAFF; i++)
             {
                 m_spWeapon[i].gameObject.SetActive(false);
             }
@@ -208,14 +208,14 @@ public class UISmithy_WeaponChange : UIForm
             return;
         }
 
-        if(m_ItemInfo_Before.eItemType == eItem_Type.WEAPON_SWORD)
+        if(m_ItemInfo_Before.eItemType == eItem_Type.SWORD)
         {
             // 원판이랑 변경할려는 무기랑 같음
             UIFormManager.Instance.OpenNotify(TableText.Instance.GetTextByNotify("400"), 2.5f);
             return;
         }
 
-        SetItemInfo(eItem_Type.WEAPON_SWORD);
+        SetItemInfo(eItem_Type.SWORD);
     }
 
     void BtnClick_Spear()
@@ -226,14 +226,14 @@ public class UISmithy_WeaponChange : UIForm
             return;
         }
 
-        if (m_ItemInfo_Before.eItemType == eItem_Type.WEAPON_SPEAR)
+        if (m_ItemInfo_Before.eItemType == eItem_Type.SPEAR)
         {
             // 원판이랑 변경할려는 무기랑 같음
             UIFormManager.Instance.OpenNotify(TableText.Instance.GetTextByNotify("400"), 2.5f);
             return;
         }
 
-        SetItemInfo(eItem_Type.WEAPON_SPEAR);
+        SetItemInfo(eItem_Type.SPEAR);
     }
 
     void BtnClick_Axe()
@@ -244,14 +244,14 @@ public class UISmithy_WeaponChange : UIForm
             return;
         }
 
-        if (m_ItemInfo_Before.eItemType == eItem_Type.WEAPON_AXE)
+        if (m_ItemInfo_Before.eItemType == eItem_Type.AXE)
         {
             // 원판이랑 변경할려는 무기랑 같음
             UIFormManager.Instance.OpenNotify(TableText.Instance.GetTextByNotify("400"), 2.5f);
             return;
         }
 
-        SetItemInfo(eItem_Type.WEAPON_AXE);
+        SetItemInfo(eItem_Type.AXE);
     }
 
     void BtnClick_Bow()
@@ -262,14 +262,14 @@ public class UISmithy_WeaponChange : UIForm
             return;
         }
 
-        if (m_ItemInfo_Before.eItemType == eItem_Type.WEAPON_BOW)
+        if (m_ItemInfo_Before.eItemType == eItem_Type.BOW)
         {
             // 원판이랑 변경할려는 무기랑 같음
             UIFormManager.Instance.OpenNotify(TableText.Instance.GetTextByNotify("400"), 2.5f);
             return;
         }
 
-        SetItemInfo(eItem_Type.WEAPON_BOW);
+        SetItemInfo(eItem_Type.BOW);
     }
 
     void BtnClick_Staff()
@@ -280,14 +280,14 @@ public class UISmithy_WeaponChange : UIForm
             return;
         }
 
-        if (m_ItemInfo_Before.eItemType == eItem_Type.WEAPON_STAFF)
+        if (m_ItemInfo_Before.eItemType == eItem_Type.STAFF)
         {
             // 원판이랑 변경할려는 무기랑 같음
             UIFormManager.Instance.OpenNotify(TableText.Instance.GetTextByNotify("400"), 2.5f);
             return;
         }
 
-        SetItemInfo(eItem_Type.WEAPON_STAFF);
+        SetItemInfo(eItem_Type.STAFF);
     }
 
     public void SetItemInfo(eItem_Type eItemType)
@@ -314,7 +314,7 @@ public class UISmithy_WeaponChange : UIForm
         User.Instance.SetItemName(_ItemInfo_After, m_Item_After, m_lbAfterItem);
 
         // 무기 체크 표시
-        for (int i = 0; i < (int)eItem_Type.WEAPON_STAFF; i++)
+        for (int i = 0; i < (int)eItem_Type.STAFF; i++)
         {
             if(i + 1 == (int)eItemType)
             {

@@ -455,7 +455,7 @@ public class CBattleManager
 
         switch( eHeroDetailStat )
         {
-            case Teldetec.COMMON.eHERO_DETAIL_STAT.CRITICAL:
+            case Teldetec.COMMON.eHERO_DETAIL_STAT.PCRITICAL:
                 {
                     dbStatValue = _HeroDetail.P_Critical;
 					dbStatValue += NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.RATE_ADD_PHY_CRI_CHANCE);
@@ -469,7 +469,7 @@ public class CBattleManager
                     dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.MAGIC_CRITICAL_DAMAGE_UP);
                 }
                 break;
-            case Teldetec.COMMON.eHERO_DETAIL_STAT.ADDPHYCRIDAMAGE:
+            case Teldetec.COMMON.eHERO_DETAIL_STAT.INC_PCRITICAL_DAMAGE:
                 {
                     dbStatValue = 150;
 					dbStatValue += NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.RATE_ADD_PHY_CRI_DAMAGE);
@@ -477,7 +477,7 @@ public class CBattleManager
                     dbStatValue += _HeroDetail.AddPhyCriDamage;
                 }
                 break;
-            case Teldetec.COMMON.eHERO_DETAIL_STAT.ADDSKILLCRIDAMAGE:
+            case Teldetec.COMMON.eHERO_DETAIL_STAT.INC_MCRITICAL_DAMAGE:
                 {
                     dbStatValue = 150;
 					dbStatValue += NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.RATE_ADD_SKILL_CRI_DAMAGE);
@@ -485,13 +485,13 @@ public class CBattleManager
                     dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.SKILL_CRITICAL);
                 }
                 break;
-            case Teldetec.COMMON.eHERO_DETAIL_STAT.ADDDAMGE:
+            case Teldetec.COMMON.eHERO_DETAIL_STAT.INC_DAMAGE:
                 {
                     dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.RATE_ADD_DAMAGE);
                     dbStatValue += _HeroDetail.AddDamage;
                 }
                 break;
-            case Teldetec.COMMON.eHERO_DETAIL_STAT.ACCURACY:
+            case Teldetec.COMMON.eHERO_DETAIL_STAT.HITRATE:
                 {
                     dbStatValue = _HeroDetail.P_HitRate;
 					dbStatValue += NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.RATE_ADD_HIT);
@@ -538,42 +538,42 @@ public class CBattleManager
                     dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.MAGIC_CRITICAL_RESIST);
                 }
                 break;
-            case Teldetec.COMMON.eHERO_DETAIL_STAT.ADDPHYHPDRAIN:
+            case Teldetec.COMMON.eHERO_DETAIL_STAT.PDRAIN:
                 {
 					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.RATE_ADD_PHY_HP_DRAIN);
                     dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.PHYSICAL_ABSORPTION);
                     dbStatValue += _HeroDetail.AddPhyHPDrain;
                 }
                 break;
-            case Teldetec.COMMON.eHERO_DETAIL_STAT.ADDSKILLHPDRAIN:
+            case Teldetec.COMMON.eHERO_DETAIL_STAT.MDRAIN:
                 {
 					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.RATE_ADD_SKILL_HP_DRAIN);
                     dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.MAGIC_ABSORPTION);
 					dbStatValue += _HeroDetail.AddSkillHPDrain;
                 }
                 break;
-            case Teldetec.COMMON.eHERO_DETAIL_STAT.IGNOREPHYDEFDAMAGE:
+            case Teldetec.COMMON.eHERO_DETAIL_STAT.IGNORE_PDEFENSE_DAMAGE:
                 {
 					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ADD_IGNORE_PHY_DEFENSE_DAMAGE);
                     dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.PHYSICAL_PENETRATION);
                     dbStatValue += _HeroDetail.IgnorePhyDefDamage;
                 }
                 break;
-            case Teldetec.COMMON.eHERO_DETAIL_STAT.IGNORESKILLDEFDAMAGE:
+            case Teldetec.COMMON.eHERO_DETAIL_STAT.IGNORE_MDEFENSE_DAMAGE:
                 {
 					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ADD_IGNORE_SKILL_DEFENSE_DAMAGE);
                     dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.MAGIC_PENETRATION);
                     dbStatValue += _HeroDetail.IgnoreSkillDefDamage;
                 }
                 break;
-            case Teldetec.COMMON.eHERO_DETAIL_STAT.REFLECTPHYDAMAGE:
+            case Teldetec.COMMON.eHERO_DETAIL_STAT.PREFLECT_DAMAGE:
                 {
 					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.RATE_ADD_REFLECT_PHY_DAMAGE);
                     dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.PHYSICAL_REFLECTION);
                     dbStatValue += _HeroDetail.ReflectPhyDamage;
                 }
                 break;
-            case Teldetec.COMMON.eHERO_DETAIL_STAT.REFLECTSKILLDAMAGE:
+            case Teldetec.COMMON.eHERO_DETAIL_STAT.MREFLECT_DAMAGE:
                 {
 					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.RATE_ADD_REFLECT_SKILL_DAMAGE);
                     dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.MAGIC_REFLECTION);
@@ -593,13 +593,13 @@ public class CBattleManager
                     dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.PHYSICAL_EVASION_UP);
                 }
                 break;
-            case Teldetec.COMMON.eHERO_DETAIL_STAT.REDUCEPHYCRICHANCE:
+            case Teldetec.COMMON.eHERO_DETAIL_STAT.REDUCE_HIT_PCRITICAL:
                 {
 					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.RATE_REDUCE_PHY_CRI_HIT_CHANCE);
                     dbStatValue += _HeroDetail.ReducePhyCriHitChance;
                 }
                 break;
-            case Teldetec.COMMON.eHERO_DETAIL_STAT.REDUCESKILLCRICHANCE:
+            case Teldetec.COMMON.eHERO_DETAIL_STAT.REDUCE_HIT_MCRITICAL:
                 {
 					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.RATE_REDUCE_SKILL_CRI_HIT_CHANCE);
                     dbStatValue += _HeroDetail.ReduceSkillCriHitChance;
@@ -623,7 +623,7 @@ public class CBattleManager
                     dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.ELEMENTAL_RESIST);
                 }
                 break;
-            case Teldetec.COMMON.eHERO_DETAIL_STAT.MAX_HP_FLAT:
+            case Teldetec.COMMON.eHERO_DETAIL_STAT.INC_HP:
                 {
 					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ADD_MAX_HP);
                 }
@@ -651,17 +651,17 @@ public class CBattleManager
 					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ItemOption_ComboAttackChance);
                 }
                 break; 
-            case Teldetec.COMMON.eHERO_DETAIL_STAT.MAG_DEFENSE_FLAT:
+            case Teldetec.COMMON.eHERO_DETAIL_STAT.INC_MDEFENSE:
                 {
 					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ADD_SKILL_DEFENSE);
                 }
                 break;
-            case Teldetec.COMMON.eHERO_DETAIL_STAT.DEFENSE_FLAT:
+            case Teldetec.COMMON.eHERO_DETAIL_STAT.INC_PDEFENSE:
                 {
 					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ADD_PHY_DEFENSE);
                 }
                 break;
-            case Teldetec.COMMON.eHERO_DETAIL_STAT.ELEMENTDAMAGE:
+            case Teldetec.COMMON.eHERO_DETAIL_STAT.ELEMENTAL_DAMAGE:
                 {
 					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ItemOption_ElementalDamage);
                     dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.ELEMENTAL_DAMAGE_BONUS);
@@ -716,7 +716,7 @@ public class CBattleManager
                     dbStatValue += _HeroDetail.Resist_Bind;
                 }
                 break;
-            case Teldetec.COMMON.eHERO_DETAIL_STAT.RESIST_AIRBONE:
+            case Teldetec.COMMON.eHERO_DETAIL_STAT.RESIST_AIRBORNE:
                 {
 					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ADD_RESIST_AIRBORNE);
                     dbStatValue += _HeroDetail.Resist_Airborne;
@@ -815,28 +815,28 @@ public class CBattleManager
 
             switch (eHeroDetailStat)
             {
-                case Teldetec.COMMON.eHERO_DETAIL_STAT.CRITICAL:
+                case Teldetec.COMMON.eHERO_DETAIL_STAT.PCRITICAL:
                 case Teldetec.COMMON.eHERO_DETAIL_STAT.MCRITICAL:
-                case Teldetec.COMMON.eHERO_DETAIL_STAT.ADDPHYCRIDAMAGE:
-                case Teldetec.COMMON.eHERO_DETAIL_STAT.ADDSKILLCRIDAMAGE:
-                case Teldetec.COMMON.eHERO_DETAIL_STAT.ADDDAMGE:
-                case Teldetec.COMMON.eHERO_DETAIL_STAT.ACCURACY:
+                case Teldetec.COMMON.eHERO_DETAIL_STAT.INC_PCRITICAL_DAMAGE:
+                case Teldetec.COMMON.eHERO_DETAIL_STAT.INC_MCRITICAL_DAMAGE:
+                case Teldetec.COMMON.eHERO_DETAIL_STAT.INC_DAMAGE:
+                case Teldetec.COMMON.eHERO_DETAIL_STAT.HITRATE:
                 case Teldetec.COMMON.eHERO_DETAIL_STAT.CRITICAL_RESIST:
-                case Teldetec.COMMON.eHERO_DETAIL_STAT.ADDPHYHPDRAIN:
-                case Teldetec.COMMON.eHERO_DETAIL_STAT.ADDSKILLHPDRAIN:
-                case Teldetec.COMMON.eHERO_DETAIL_STAT.REFLECTPHYDAMAGE:
-                case Teldetec.COMMON.eHERO_DETAIL_STAT.REFLECTSKILLDAMAGE:
+                case Teldetec.COMMON.eHERO_DETAIL_STAT.PDRAIN:
+                case Teldetec.COMMON.eHERO_DETAIL_STAT.MDRAIN:
+                case Teldetec.COMMON.eHERO_DETAIL_STAT.PREFLECT_DAMAGE:
+                case Teldetec.COMMON.eHERO_DETAIL_STAT.MREFLECT_DAMAGE:
                 case Teldetec.COMMON.eHERO_DETAIL_STAT.REDUCE_HIT_DAMAGE:
                 case Teldetec.COMMON.eHERO_DETAIL_STAT.EVADERATE:
-                case Teldetec.COMMON.eHERO_DETAIL_STAT.REDUCEPHYCRICHANCE:
-                case Teldetec.COMMON.eHERO_DETAIL_STAT.REDUCESKILLCRICHANCE:
+                case Teldetec.COMMON.eHERO_DETAIL_STAT.REDUCE_HIT_PCRITICAL:
+                case Teldetec.COMMON.eHERO_DETAIL_STAT.REDUCE_HIT_MCRITICAL:
                 case Teldetec.COMMON.eHERO_DETAIL_STAT.ELEMENTRESIST:
-                case Teldetec.COMMON.eHERO_DETAIL_STAT.MAX_HP_FLAT:
+                case Teldetec.COMMON.eHERO_DETAIL_STAT.INC_HP:
                 case Teldetec.COMMON.eHERO_DETAIL_STAT.MAT_FLAT:
                 case Teldetec.COMMON.eHERO_DETAIL_STAT.REDUCE_COOLTIME:
                 case Teldetec.COMMON.eHERO_DETAIL_STAT.ADDCOMBOATK:
                 case Teldetec.COMMON.eHERO_DETAIL_STAT.M_CRITICAL_RESIST:
-                case Teldetec.COMMON.eHERO_DETAIL_STAT.ELEMENTDAMAGE:
+                case Teldetec.COMMON.eHERO_DETAIL_STAT.ELEMENTAL_DAMAGE:
                 case Teldetec.COMMON.eHERO_DETAIL_STAT.REDUCE_PROBLEM_TIME:
                 case Teldetec.COMMON.eHERO_DETAIL_STAT.ELEMENT_FIRE:
                 case Teldetec.COMMON.eHERO_DETAIL_STAT.ELEMENT_WATER:
@@ -849,19 +849,19 @@ public class CBattleManager
                     {
                         return SetStatValueTextPercent(dbStatValue);
                     }
-                case Teldetec.COMMON.eHERO_DETAIL_STAT.IGNOREPHYDEFDAMAGE:
-                case Teldetec.COMMON.eHERO_DETAIL_STAT.IGNORESKILLDEFDAMAGE:
+                case Teldetec.COMMON.eHERO_DETAIL_STAT.IGNORE_PDEFENSE_DAMAGE:
+                case Teldetec.COMMON.eHERO_DETAIL_STAT.IGNORE_MDEFENSE_DAMAGE:
                 case Teldetec.COMMON.eHERO_DETAIL_STAT.HP_REGEN:
                 case Teldetec.COMMON.eHERO_DETAIL_STAT.COMBOATKPROB:
-                case Teldetec.COMMON.eHERO_DETAIL_STAT.MAG_DEFENSE_FLAT:
-                case Teldetec.COMMON.eHERO_DETAIL_STAT.DEFENSE_FLAT:
+                case Teldetec.COMMON.eHERO_DETAIL_STAT.INC_MDEFENSE:
+                case Teldetec.COMMON.eHERO_DETAIL_STAT.INC_PDEFENSE:
                 case Teldetec.COMMON.eHERO_DETAIL_STAT.RESIST_SILENCE:
                 case Teldetec.COMMON.eHERO_DETAIL_STAT.RESIST_OPPRESSION:
                 case Teldetec.COMMON.eHERO_DETAIL_STAT.RESIST_KNOCKBACK:
                 case Teldetec.COMMON.eHERO_DETAIL_STAT.RESIST_PULL:
                 case Teldetec.COMMON.eHERO_DETAIL_STAT.RESIST_STUN:
                 case Teldetec.COMMON.eHERO_DETAIL_STAT.RESIST_BIND:
-                case Teldetec.COMMON.eHERO_DETAIL_STAT.RESIST_AIRBONE:
+                case Teldetec.COMMON.eHERO_DETAIL_STAT.RESIST_AIRBORNE:
                 case Teldetec.COMMON.eHERO_DETAIL_STAT.RESIST_TERROR:
                 case Teldetec.COMMON.eHERO_DETAIL_STAT.RESIST_SLEEP:
                 case Teldetec.COMMON.eHERO_DETAIL_STAT.RESIST_SHOCK:
