@@ -59,7 +59,7 @@ public class UIItemDetailView : UIItemDetailPopup
 	// The item of a shop list shown before it is bought: no equip buttons, the cost kept for the buy.
 	public void SetInfo_ForBuy(int i32ListIndex, ITEM item, long i64Cost, UISecretStore_Reset.eCOST_KIND eCostKind, Vector3 vPos)
 	{
-		SetInfo(item, 0, UIItemDetailViewManager.eWINDOW_STATE.REWARD, vPos, eEQUIPITEM_POSTYPE.EQUIPITEM_POSTYPE_NONE, eUI_FORM.UI_FORM_LOBBY);
+		SetInfo(item, 0, UIItemDetailViewManager.eWINDOW_STATE.REWARD, vPos, eEQUIPITEM_POSTYPE.INVALID, eUI_FORM.UI_FORM_LOBBY);
 		_i32BuyListIndex = i32ListIndex;
 		_i64BuyCost = i64Cost;
 		_eBuyCostKind = eCostKind;

@@ -377,7 +377,7 @@ public class UIGuildInfo_Window : UIForm
         UIHeroManagement_HeroInfo pui = UIFormManager.Instance.FindUIForm<UIHeroManagement_HeroInfo>("HeroDetailInfo_dlg_4");
         if (pui != null)
         {
-            pui.TeamOutButtonShow(eBattleRoomType.BRT_PVE);
+            pui.TeamOutButtonShow(eBattleRoomType.eBattleRoomType_PVE);
         }
     }
 

@@ -594,7 +594,7 @@ public class NormalBoss_AppearAction : MonoBehaviour
             // 미로 전투 일 경우에만 tap to start 
             if (User.Instance.IsBattleType(eBattleRoomType.eBattleRoomType_MAZE))
             {
-                if(Battle.Instance.MazeBattleInfo.eClearCondition == eCLEARCONDITION.eCLEARCONDITION_DEFEAT_BOSS )
+                if(Battle.Instance.MazeBattleInfo.eClearCondition == eCLEARCONDITION.BOSSKILL )
                 {
                     UIPlayCount ui = UIFormManager.Instance.OpenUIForm<UIPlayCount>("BATTLE_PLAYCOUNT", TsLoadRequest.LoadType.None, "UI Root (2D)");
                     ui.StartBattle();

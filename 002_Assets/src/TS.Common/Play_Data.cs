@@ -3140,7 +3140,7 @@ public class Play_Data : MonoBehaviour
             return;
         }
 
-        eBodyStyle bodyStyle = charInfo.IsCharAtb(eCharAtb.BODY4) ? eBodyStyle.FEMALE : eBodyStyle.MALE;
+        eBodyStyle bodyStyle = charInfo.IsCharAtb(eCharAtb.BODY4) ? eBodyStyle.eHumanFemale : eBodyStyle.eHumanMale;
         string effectCode = _GetTrailEffectCode(bodyStyle, charInfo.eWeaponType);
         if (TableEffect_Unit.Instance.Get(effectCode) != null)
         {
@@ -3171,9 +3171,9 @@ public class Play_Data : MonoBehaviour
     {
         switch (bodyStyle)
         {
-            case eBodyStyle.FEMALE:
+            case eBodyStyle.eHumanFemale:
                 return "FEMALE";
-            case eBodyStyle.MALE:
+            case eBodyStyle.eHumanMale:
                 return "MALE";
             default:
                 return string.Empty;

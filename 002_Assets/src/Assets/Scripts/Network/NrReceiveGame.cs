@@ -100,7 +100,7 @@ namespace PROTOCOL
                         IsShowTime = true;
 
                     if (User.Instance.IsBattleType(eBattleRoomType.eBattleRoomType_MAZE) == true
-                        && Battle.Instance.MazeBattleInfo.eClearCondition == Teldetec.COMMON.eCLEARCONDITION.TIME)
+                        && Battle.Instance.MazeBattleInfo.eClearCondition == Teldetec.COMMON.eCLEARCONDITION.TIMEATTACK)
                         IsShowTime = true;
 
                     // 시간표시

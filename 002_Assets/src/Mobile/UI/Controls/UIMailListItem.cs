@@ -101,7 +101,7 @@ public class UIMailListItem : MonoBehaviour
                 obj.transform.localScale = Vector3.one;
 
                 _Gift_Item = obj.GetComponent<UIInventory_Item>();
-                _Gift_Item.Initialize(eEQUIPITEM_POSTYPE.POSTYPE_NONE);
+                _Gift_Item.Initialize(eEQUIPITEM_POSTYPE.INVALID);
             }
             _giftItem = Core.Memory.ObjectPools.Acquire<ITEM>();
         }

@@ -117,9 +117,9 @@ public class UIAttendanceReward : UIForm
 
         switch (m_byAttendanceType)
         {
-            case (byte)Teldetec.COMMON.eATTENDANCE_TYPE._COMMON: break;
-            case (byte)Teldetec.COMMON.eATTENDANCE_TYPE._LEVELUP: m_strText = TableText.Instance.GetTextByInterface("2459"); break;
-            case (byte)Teldetec.COMMON.eATTENDANCE_TYPE._SPECIAL_SCHEDULE: m_strText = TableText.Instance.GetTextByInterface("1023"); break;
+            case (byte)Teldetec.COMMON.eATTENDANCE_TYPE.NORMAL: break;
+            case (byte)Teldetec.COMMON.eATTENDANCE_TYPE.LEVEL: m_strText = TableText.Instance.GetTextByInterface("2459"); break;
+            case (byte)Teldetec.COMMON.eATTENDANCE_TYPE.SPECIAL: m_strText = TableText.Instance.GetTextByInterface("1023"); break;
         }
 
         m_lbTitle.text = m_strText;
@@ -186,14 +186,14 @@ public class UIAttendanceReward : UIForm
             byte byMaxRewardDay = User.Instance.GetAttendance_MaxRewardDay(m_i16AttendanceIndex);
             switch (m_byAttendanceType)
             {
-                case (byte)Teldetec.COMMON.eATTENDANCE_TYPE._LEVELUP:
+                case (byte)Teldetec.COMMON.eATTENDANCE_TYPE.LEVEL:
                     if (m_byAttendanceDay > byMaxRewardDay)
                     {
                         m_byAttendanceDay = 1;
                         byAttendanceType2 = 0;
                     }
                     break;
-                case (byte)Teldetec.COMMON.eATTENDANCE_TYPE._SPECIAL_SCHEDULE:
+                case (byte)Teldetec.COMMON.eATTENDANCE_TYPE.SPECIAL:
                     {
                         Teldetec.COMMON.NrTableAttendance_Schedule_Info InfoCommon = User.Instance.GetAttendanceScheduleInfo(i16AttendanceIndex, User.Instance.GetLeaderLevel());
                         if (GetAttendanceScheduleInfo != null && GetAttendanceScheduleInfo.i64EndTime < i64Time)
@@ -206,7 +206,7 @@ public class UIAttendanceReward : UIForm
             }
         }
 
-        if (m_byAttendanceType == (byte)Teldetec.COMMON.eATTENDANCE_TYPE._LEVELUP)
+        if (m_byAttendanceType == (byte)Teldetec.COMMON.eATTENDANCE_TYPE.LEVEL)
         {
             m_svLevelReward.gameObject.SetActive(true);
             m_svSpecialReward.gameObject.SetActive(false);
@@ -250,7 +250,7 @@ public class UIAttendanceReward : UIForm
             return;
         }
 
-        if (m_byAttendanceType == (byte)Teldetec.COMMON.eATTENDANCE_TYPE._SPECIAL_SCHEDULE)
+        if (m_byAttendanceType == (byte)Teldetec.COMMON.eATTENDANCE_TYPE.SPECIAL)
             m_lbFinish.text = string.Empty;
         else if (GetAttendanceScheduleInfo != null)
             m_lbFinish.text = MelreLix.StringBuilder.Replace(TableText.Instance.GetTextByInterface("2460"),
@@ -414,7 +414,7 @@ public class UIAttendanceReward : UIForm
     {
         yield return new WaitForSeconds(1.0f);
 
-        if (m_byAttendanceType == (byte)Teldetec.COMMON.eATTENDANCE_TYPE._LEVELUP)
+        if (m_byAttendanceType == (byte)Teldetec.COMMON.eATTENDANCE_TYPE.LEVEL)
             ShowEffect(m_ListLevelReward, m_byAttendanceDay);
         else
             ShowEffect(m_ListSpecialReward, m_byAttendanceDay);

@@ -29,7 +29,7 @@ public class UIAttendanceSpecial : UIForm
 
     public UIAttendanceSpecial()
     {
-        m_i32MaxDay = User.Instance.GetAttendance_MaxRewardDayByType((byte)Teldetec.COMMON.eATTENDANCE_TYPE._SPECIAL_SCHEDULE);
+        m_i32MaxDay = User.Instance.GetAttendance_MaxRewardDayByType((byte)Teldetec.COMMON.eATTENDANCE_TYPE.SPECIAL);
         m_i32MaxDay = m_i32MaxDay + 1;
         if (m_i32MaxDay <= 0)
             Debug.LogError(MelreLix.StringBuilder.StringFormat("UIAttendanceSpecial MaxDay:{0}", m_i32MaxDay));
@@ -111,23 +111,23 @@ public class UIAttendanceSpecial : UIForm
 
     public void SetAttendanceSpecialInfo()
     {
-        Teldetec.COMMON.NrTableAttendance_Schedule_Info GetAttendanceScheduleInfo = User.Instance.GetNextAttendanceScheduleInfo((byte)Teldetec.COMMON.eATTENDANCE_TYPE._SPECIAL_SCHEDULE);
+        Teldetec.COMMON.NrTableAttendance_Schedule_Info GetAttendanceScheduleInfo = User.Instance.GetNextAttendanceScheduleInfo((byte)Teldetec.COMMON.eATTENDANCE_TYPE.SPECIAL);
         if (GetAttendanceScheduleInfo == null)
         {
-            Debug.LogError(MelreLix.StringBuilder.StringFormat("SetAttendanceSpecialInfo :{0}", Teldetec.COMMON.eATTENDANCE_TYPE._SPECIAL_SCHEDULE));
+            Debug.LogError(MelreLix.StringBuilder.StringFormat("SetAttendanceSpecialInfo :{0}", Teldetec.COMMON.eATTENDANCE_TYPE.SPECIAL));
             return;
         }
 
         var l_listAttendance = User.Instance.GetListAttendance_Reward(GetAttendanceScheduleInfo.i16AttendanceIndex);
         if (l_listAttendance == null)
         {
-            Debug.LogError(MelreLix.StringBuilder.StringFormat("SetAttendanceSpecialInfo :{0} :{1}", Teldetec.COMMON.eATTENDANCE_TYPE._SPECIAL_SCHEDULE, GetAttendanceScheduleInfo.i16AttendanceIndex));
+            Debug.LogError(MelreLix.StringBuilder.StringFormat("SetAttendanceSpecialInfo :{0} :{1}", Teldetec.COMMON.eATTENDANCE_TYPE.SPECIAL, GetAttendanceScheduleInfo.i16AttendanceIndex));
             return;
         }
 
         // 유저의 출석 데이터
         byte curAttenedanceDay = 0;
-        Teldetec.COMMON.ATTENDANCE_DATA kATTENDANCE_DATA = User.Instance.GetAttendanceDataByType((byte)Teldetec.COMMON.eATTENDANCE_TYPE._SPECIAL_SCHEDULE);
+        Teldetec.COMMON.ATTENDANCE_DATA kATTENDANCE_DATA = User.Instance.GetAttendanceDataByType((byte)Teldetec.COMMON.eATTENDANCE_TYPE.SPECIAL);
         if (kATTENDANCE_DATA != null)
             curAttenedanceDay = kATTENDANCE_DATA.byDay;
 
@@ -174,7 +174,7 @@ public class UIAttendanceSpecial : UIForm
 
     public void Send_GS_ATTENDANCE_REWARD_REQ()
     {
-        byte Type = (byte)Teldetec.COMMON.eATTENDANCE_TYPE._SPECIAL_SCHEDULE;
+        byte Type = (byte)Teldetec.COMMON.eATTENDANCE_TYPE.SPECIAL;
         byte Day = 0;
         Int16 MaxAttendaceRewardCount = 0;
 
@@ -186,7 +186,7 @@ public class UIAttendanceSpecial : UIForm
             //이전날 출석 체크
             byCurDay = GetCurDay();
 
-            User.Instance.Send_GS_ATTENDANCE_REWARD_REQ((byte)Teldetec.COMMON.eATTENDANCE_TYPE._SPECIAL_SCHEDULE);
+            User.Instance.Send_GS_ATTENDANCE_REWARD_REQ((byte)Teldetec.COMMON.eATTENDANCE_TYPE.SPECIAL);
             m_fDelayTime = Time.time + 3.0f;
         }
         else
@@ -216,11 +216,11 @@ public class UIAttendanceSpecial : UIForm
 
     public byte GetCurDay()
     {
-        byte Type = (byte)Teldetec.COMMON.eATTENDANCE_TYPE._SPECIAL_SCHEDULE;
+        byte Type = (byte)Teldetec.COMMON.eATTENDANCE_TYPE.SPECIAL;
         byte Day = 0;
         Int16 MaxAttendaceRewardCount = 0;
 
-        Teldetec.COMMON.ATTENDANCE_DATA kATTENDANCE_DATA = User.Instance.GetAttendanceDataByType((byte)Teldetec.COMMON.eATTENDANCE_TYPE._SPECIAL_SCHEDULE);
+        Teldetec.COMMON.ATTENDANCE_DATA kATTENDANCE_DATA = User.Instance.GetAttendanceDataByType((byte)Teldetec.COMMON.eATTENDANCE_TYPE.SPECIAL);
 
         if (kATTENDANCE_DATA != null)
             Day = kATTENDANCE_DATA.byDay;
@@ -251,7 +251,7 @@ public class UIAttendanceSpecial : UIForm
 
     public void SetAttendanceScheduleInfo()
     {
-        var InfoSpecialAttendance = User.Instance.GetAttendanceSchedule((byte)Teldetec.COMMON.eATTENDANCE_TYPE._SPECIAL_SCHEDULE);
+        var InfoSpecialAttendance = User.Instance.GetAttendanceSchedule((byte)Teldetec.COMMON.eATTENDANCE_TYPE.SPECIAL);
         if (InfoSpecialAttendance != null
         && InfoSpecialAttendance.i64StartTime > 0 && InfoSpecialAttendance.i64EndTime > 0)
         {

@@ -27,11 +27,11 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
 
     public void GetConstantInfo()
     {
-        fBATTLEPOWER_PATTACK_RATE = (float)foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(eBattleConstantType.BCT_BATTLEPOWER_PATTACK_RATE).Value;
-        fBATTLEPOWER_ATTACK_RATE = (float)foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(eBattleConstantType.BCT_BATTLEPOWER_ATTACK_RATE).Value;
-        fBATTLEPOWER_PDEFENSE_RATE = (float)foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(eBattleConstantType.BCT_BATTLEPOWER_PDEFENSE_RATE).Value;
-        fBATTLEPOWER_MDEFENSE_RATE = (float)foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(eBattleConstantType.BCT_BATTLEPOWER_MDEFENSE_RATE).Value;
-        fBATTLEPOWER_HP_RATE = (float)foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(eBattleConstantType.BCT_BATTLEPOWER_HP_RATE).Value;
+        fBATTLEPOWER_PATTACK_RATE = (float)foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(eBattleConstantType.BATTLEPOWER_PATTACK_RATE).Value;
+        fBATTLEPOWER_ATTACK_RATE = (float)foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(eBattleConstantType.BATTLEPOWER_ATTACK_RATE).Value;
+        fBATTLEPOWER_PDEFENSE_RATE = (float)foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(eBattleConstantType.BATTLEPOWER_PDEFENSE_RATE).Value;
+        fBATTLEPOWER_MDEFENSE_RATE = (float)foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(eBattleConstantType.BATTLEPOWER_MDEFENSE_RATE).Value;
+        fBATTLEPOWER_HP_RATE = (float)foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(eBattleConstantType.BATTLEPOWER_HP_RATE).Value;
     }
 
     // 영웅 타입 정보

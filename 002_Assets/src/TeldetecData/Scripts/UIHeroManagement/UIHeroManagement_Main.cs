@@ -1305,13 +1305,13 @@ public class UIHeroManagement_Main : UIForm
 
     public void OpenHeroSelectMunu()
     {
-        eBodyStyle bodyStyle = eBodyStyle.male;
+        eBodyStyle bodyStyle = eBodyStyle.eHumanMale;
         NrTableCharInfo _CharInfo = NrTSingleton<TableCharInfo>.Instance.Get(User.Instance.HerosInvetory.GetLeaderHeroKind());
         
             if (_CharInfo != null)
             {
                 if (_CharInfo.IsCharAtb(2199023255552L))
-                    bodyStyle = eBodyStyle.female;
+                    bodyStyle = eBodyStyle.eHumanFemale;
             }
 
         

@@ -991,7 +991,7 @@ public class Actor : MonoBehaviour
 				}
 				
 				if (actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.EK_BOSS_RAID ||
-				    actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.EK_BOSS_WORLD)
+				    actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.WorldBoss)
 				{
 					if (actor._SPU.StateID == MonoSPU.eStateID.CASTING ||
 					    actor._SPU.StateID == MonoSPU.eStateID.SKILL)
@@ -1262,7 +1262,7 @@ public class Actor : MonoBehaviour
 
 	public Vector3 GetTargetPoint(Vector3 src, int targetIndex)
 	{
-		if (PlayData.CharInfo.eEnemyKind == eEnemyKind.EK_BOSS_WORLD)			// 월드보스 예외처리
+		if (PlayData.CharInfo.eEnemyKind == eEnemyKind.WorldBoss)			// 월드보스 예외처리
 		{
 			return TargetPoint[targetIndex];
 		}
@@ -1273,7 +1273,7 @@ public class Actor : MonoBehaviour
 	public Vector3 GetNearTargetPoint(Vector3 src)
 	{
 		// 월드보스 예외처리
-		if (PlayData.CharInfo.eEnemyKind == eEnemyKind.EK_BOSS_WORLD)
+		if (PlayData.CharInfo.eEnemyKind == eEnemyKind.WorldBoss)
 		{
 			Vector3 retVec = Vector3.zero;
 			
@@ -1313,7 +1313,7 @@ public class Actor : MonoBehaviour
 	public Vector3 GetNearTargetPoint(Vector3 src, bool isCloseRange, ref int targetIndex)
 	{
 		// 월드보스 예외처리
-		if (PlayData.CharInfo.eEnemyKind == eEnemyKind.EK_BOSS_WORLD)
+		if (PlayData.CharInfo.eEnemyKind == eEnemyKind.WorldBoss)
 		{
 			Vector3 retVec = Vector3.zero;
 			
@@ -1410,7 +1410,7 @@ public class Actor : MonoBehaviour
 	public Vector3 GetNearTargetPointBySrc(Vector3 src, Vector3 targetPos)
 	{
 		// 월드보스 예외처리
-		if (PlayData.CharInfo.eEnemyKind == eEnemyKind.EK_BOSS_WORLD)
+		if (PlayData.CharInfo.eEnemyKind == eEnemyKind.WorldBoss)
 		{
 			Vector3 retVec = Vector3.zero;
 			
@@ -1647,7 +1647,7 @@ public class Actor : MonoBehaviour
 	public bool IsWorldRaidBoss()
 	{
 		// 월드보스
-		if (_playData.CharInfo.eEnemyKind == eEnemyKind.EK_BOSS_WORLD)
+		if (_playData.CharInfo.eEnemyKind == eEnemyKind.WorldBoss)
 		{
 			return true;
 		}

@@ -53,22 +53,22 @@ public class UIHeroManagement_TeamEdit : UIForm
 
 	public void BtnClick_Raid()
 	{
-		SetOpenBattleTeamEdit(eBattleRoomType.eBRT_RAID);			// 레이드
+		SetOpenBattleTeamEdit(eBattleRoomType.eBattleRoomType_RAID);			// 레이드
 	}
 
 	public void BtnClick_PVP()
 	{
-		SetOpenBattleTeamEdit(eBattleRoomType.eBRT_PVP);			// PVP
+		SetOpenBattleTeamEdit(eBattleRoomType.eBattleRoomType_PVP);			// PVP
 	}
 
 	public void BtnClick_Maze()
 	{
-		SetOpenBattleTeamEdit(eBattleRoomType.eBRT_MAZE);			// MAZE
+		SetOpenBattleTeamEdit(eBattleRoomType.eBattleRoomType_MAZE);			// MAZE
 	}
 
 	public void BtnClick_DepravityTemple()
 	{
-		SetOpenBattleTeamEdit(eBattleRoomType.eBRT_DEPRAVITY_TEMPLE);
+		SetOpenBattleTeamEdit(eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE);
 	}
 
 	public override void Open()

@@ -774,14 +774,14 @@ public class UIExpedition_Info : UIForm
 			GameObject pObject = MelreLix.ResourcesUtility.AddChildPrefab("Mobile/UI/Controls/InventoryItem", m_tfParent.transform, false);
 			pObject.transform.localPosition = Vector3.zero;
 			m_InvenItem = pObject.GetComponent<UIInventory_Item>();
-			m_InvenItem.Initialize(eEQUIPITEM_POSTYPE.None);
+			m_InvenItem.Initialize(eEQUIPITEM_POSTYPE.INVALID);
 		}
 		
 		public void Init()
 		{
 			if(m_InvenItem != null)
 			{
-				m_InvenItem.Initialize(eEQUIPITEM_POSTYPE.None);
+				m_InvenItem.Initialize(eEQUIPITEM_POSTYPE.INVALID);
 			}
 		}
 
@@ -791,7 +791,7 @@ public class UIExpedition_Info : UIForm
 			{
 				return;
 			}
-			m_InvenItem.SetData(item, false, false, eEQUIPITEM_POSTYPE.None);
+			m_InvenItem.SetData(item, false, false, eEQUIPITEM_POSTYPE.INVALID);
 			m_InvenItem.HideNewImage();
 			m_InvenItem.Click = UIFormManager.Instance.ShowItemInfoDetail;
 		}

@@ -333,7 +333,7 @@ internal class UIBattle_Pause : UIForm
 
     private void _SendBattleRoomOut()
     {
-        if (User.Instance.IsBattleType(eBattleRoomType.BRT_MAZE))
+        if (User.Instance.IsBattleType(eBattleRoomType.eBattleRoomType_MAZE))
         {
             InputUtility.GameStart();
             User.Instance.Send_GS_MAZE_BATTLE_FINISH_REQ(false, 1);

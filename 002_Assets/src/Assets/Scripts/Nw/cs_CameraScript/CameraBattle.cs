@@ -213,7 +213,7 @@ public class CameraBattle : MonoBehaviour
 		//각맵마다 카메라 위치가 달라 읽어와서 변경
 		_fDistance = foundation.NrTSingleton<TableBattle_Map_Area>.Instance.Get(SpawnManager.Instance.CurrentScenarioID, SpawnManager.Instance.CurrentBattleMapID, User.Instance.RandomMapIndex).Camera_Distance;
 
-		_fCameraMoveSpeed=foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo (Teldetec.COMMON.eBattleConstantType.camera_move_speed).Value;
+		_fCameraMoveSpeed=foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo (Teldetec.COMMON.eBattleConstantType.CAMERA_MOVESPEED_VALUE).Value;
 
 		//줌인시 사정거리
 		float tRange = foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance
@@ -417,7 +417,7 @@ public class CameraBattle : MonoBehaviour
 	{
 		_fCameraMoveSpeed = 10.0f;
 		SingleAutoCameraMove(User.Instance.FocusUnique);
-		_fCameraMoveSpeed = foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo (Teldetec.COMMON.eBattleConstantType.camera_move_speed).Value;
+		_fCameraMoveSpeed = foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo (Teldetec.COMMON.eBattleConstantType.CAMERA_MOVESPEED_VALUE).Value;
 	}
 
 	void _MoveToCameraPosition()

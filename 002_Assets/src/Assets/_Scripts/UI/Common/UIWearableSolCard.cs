@@ -194,7 +194,7 @@ public class UIWearableSolCard : MonoBehaviour {
 				NrTableCharInfo info = foundation.NrTSingleton<TableCharInfo>.Instance.Get(_heroInfo.Kind);
 				_spriteEquipIcon.spriteName = foundation.NrTSingleton<ItemManager>.Instance.GetWeaponBGName(info.eWeaponType);
 				break;
-			case eEQUIPITEM_POSTYPE.POSTYPE_HEAD:
+			case eEQUIPITEM_POSTYPE.HELMET:
 				_spriteEquipIcon.spriteName = "Win_I_InvenSlot_Hermet";
 				break;
 			case eEQUIPITEM_POSTYPE.ARMOR:

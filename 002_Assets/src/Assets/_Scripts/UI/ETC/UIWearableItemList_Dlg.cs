@@ -166,7 +166,7 @@ public class UIWearableItemList_Dlg : CMovePanel
 				}
 				this.Send_GS_ITEM_STATEATB_GROUP_DEL_NEW_REQ(equipableItems,eITEM_POSTYPE.INVEN_EQUIPMENT);
 			}
-			else if( equipItemPosType == eEQUIPITEM_POSTYPE.POSTYPE_HEAD || equipItemPosType == eEQUIPITEM_POSTYPE.ARMOR ||
+			else if( equipItemPosType == eEQUIPITEM_POSTYPE.HELMET || equipItemPosType == eEQUIPITEM_POSTYPE.ARMOR ||
 				equipItemPosType == eEQUIPITEM_POSTYPE.POSTYPE_ARM || equipItemPosType == eEQUIPITEM_POSTYPE.POSTYPE_LEG )
 			{
 				ITEM[]  equipableItems = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.INVEN_EQUIPMENT);

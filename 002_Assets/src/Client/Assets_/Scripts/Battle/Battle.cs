@@ -488,7 +488,7 @@ public class Battle : MonoBehaviour
             case Teldetec.COMMON.eCLEARCONDITION.LASTBOSS:
                 break;
 
-            case Teldetec.COMMON.eCLEARCONDITION.TIME:
+            case Teldetec.COMMON.eCLEARCONDITION.TIMEATTACK:
                 break;
 
             case Teldetec.COMMON.eCLEARCONDITION.LASTWAVE:
@@ -924,7 +924,7 @@ public class Battle : MonoBehaviour
                     }
                     else if (User.Instance.IsBattleType(Teldetec.COMMON.eBattleRoomType.IllusionScenario))
                     {
-                        if (MazeBattleInfo.eClearCondition == Teldetec.COMMON.eCLEARCONDITION.TIME)
+                        if (MazeBattleInfo.eClearCondition == Teldetec.COMMON.eCLEARCONDITION.TIMEATTACK)
                         {
                             if (m_i64PlayTimeSec >= MazeBattleInfo.i64Param[0] && UIBattle.Instance.IsBattleFinish == false)
                                 UIBattle.Instance.SetBattleFinish(false);

@@ -148,10 +148,10 @@ public class UINewCharacter : UIForm
 		leaderModel.Leader3DModel = new GameObject();
 		leaderModel.PartLoad = leaderModel.Leader3DModel.AddComponent<ActorPartLoad>();
 
-		leaderModel.Leader3DModel.transform.position = bodyStyle == eBodyStyle.MALE ? HERO_POS_M : HERO_POS_F;
-		leaderModel.Leader3DModel.transform.rotation = bodyStyle == eBodyStyle.MALE ? Quaternion.AngleAxis(256.2212f, Vector3.up) : Quaternion.AngleAxis(180f, Vector3.up);
+		leaderModel.Leader3DModel.transform.position = bodyStyle == eBodyStyle.eHumanMale ? HERO_POS_M : HERO_POS_F;
+		leaderModel.Leader3DModel.transform.rotation = bodyStyle == eBodyStyle.eHumanMale ? Quaternion.AngleAxis(256.2212f, Vector3.up) : Quaternion.AngleAxis(180f, Vector3.up);
 
-		if (bodyStyle == eBodyStyle.MALE)
+		if (bodyStyle == eBodyStyle.eHumanMale)
 			leaderModel.Leader3DModel.transform.localScale = Vector3.one * 1.05f;
 
 		leaderModel.PartLoad.SetParam(bodyStyle);
@@ -161,7 +161,7 @@ public class UINewCharacter : UIForm
 
 		int kindF = _heroStatus.FemaleCharKind;
 		int kindM = _heroStatus.MaleCharKind;
-		int kind = bodyStyle == eBodyStyle.MALE ? kindM : kindF;
+		int kind = bodyStyle == eBodyStyle.eHumanMale ? kindM : kindF;
 		leaderModel.PartLoad.LoadNewChar(kind, false);
 
 		leaderModel.IsFinishLoad = false;
@@ -173,14 +173,14 @@ public class UINewCharacter : UIForm
 
 		_heroStatus = NrTSingleton<TableHeroStatus>.Instance.Get(eWEAPON_TYPE.TWO_HAND);
 
-		if (bodyStyle == eBodyStyle.MALE)
+		if (bodyStyle == eBodyStyle.eHumanMale)
 		{
 			setCharPath[(int)PartSystem.ePartType.armor] = StringBuilder.StringFormat("bundle/hero/humanm/parts/{0}", _heroStatus.HM_ArmorPath);
 			setCharPath[(int)PartSystem.ePartType.boots] = StringBuilder.StringFormat("bundle/hero/humanm/parts/{0}", _heroStatus.HM_BootsPath);
 			setCharPath[(int)PartSystem.ePartType.glove] = StringBuilder.StringFormat("bundle/hero/humanm/parts/{0}", _heroStatus.HM_GlovePath);
 			setCharPath[(int)PartSystem.ePartType.helmet] = StringBuilder.StringFormat("bundle/hero/humanm/parts/{0}", _heroStatus.HM_HelmetPath);
 		}
-		else if (bodyStyle == eBodyStyle.FEMALE)
+		else if (bodyStyle == eBodyStyle.eHumanFemale)
 		{
 			setCharPath[(int)PartSystem.ePartType.armor] = StringBuilder.StringFormat("bundle/hero/humanf/parts/{0}", _heroStatus.HF_ArmorPath);
 			setCharPath[(int)PartSystem.ePartType.boots] = StringBuilder.StringFormat("bundle/hero/humanf/parts/{0}", _heroStatus.HF_BootsPath);
@@ -224,7 +224,7 @@ public class UINewCharacter : UIForm
 		SFXEffect sfxEffect = EffectManager.Instance.CreateEffect(baseData, _EffectCallback);
 		sfxEffect.transform.localScale = Vector3.one;
 
-		_eBodyStyle = eBodyStyle.FEMALE;
+		_eBodyStyle = eBodyStyle.eHumanFemale;
 
 		_btnChooseF.enabled = false;
 		_btnChooseM.enabled = false;
@@ -238,7 +238,7 @@ public class UINewCharacter : UIForm
 		SFXEffect sfxEffect = EffectManager.Instance.CreateEffect(baseData, _EffectCallback);
 		sfxEffect.transform.localScale = Vector3.one;
 
-		_eBodyStyle = eBodyStyle.MALE;
+		_eBodyStyle = eBodyStyle.eHumanMale;
 
 		_btnChooseF.enabled = false;
 		_btnChooseM.enabled = false;
@@ -278,7 +278,7 @@ public class UINewCharacter : UIForm
 		_leaderModelInfo[(int)_eBodyStyle].Leader3DModel.transform.position    = HERO_POS_SEL;
 		_leaderModelInfo[(int)_eBodyStyle].Leader3DModel.transform.rotation    = Quaternion.AngleAxis(180f, Vector3.up);
 
-		if (_eBodyStyle == eBodyStyle.MALE)
+		if (_eBodyStyle == eBodyStyle.eHumanMale)
 			_leaderModelInfo[(int)_eBodyStyle].Leader3DModel.transform.localScale = Vector3.one;
 
 		int count = _leaderModelInfo[(int)_eBodyStyle].FakeShadow.Length;
@@ -333,10 +333,10 @@ public class UINewCharacter : UIForm
 	{
 		LightProbeSwitcher.Instance.SwitchProbe (LightProbeSwitcher.LightProbeMapKey.eLightProbeMapKey_Choose_Char);
 
-		_leaderModelInfo[(int)_eBodyStyle].Leader3DModel.transform.position = _eBodyStyle == eBodyStyle.MALE ? HERO_POS_M : HERO_POS_F;
-		_leaderModelInfo[(int)_eBodyStyle].Leader3DModel.transform.rotation = _eBodyStyle == eBodyStyle.MALE ? Quaternion.AngleAxis(256.2212f, Vector3.up) : Quaternion.AngleAxis(180f, Vector3.up);
+		_leaderModelInfo[(int)_eBodyStyle].Leader3DModel.transform.position = _eBodyStyle == eBodyStyle.eHumanMale ? HERO_POS_M : HERO_POS_F;
+		_leaderModelInfo[(int)_eBodyStyle].Leader3DModel.transform.rotation = _eBodyStyle == eBodyStyle.eHumanMale ? Quaternion.AngleAxis(256.2212f, Vector3.up) : Quaternion.AngleAxis(180f, Vector3.up);
 
-		if (_eBodyStyle == eBodyStyle.MALE)
+		if (_eBodyStyle == eBodyStyle.eHumanMale)
 			_leaderModelInfo[(int)_eBodyStyle].Leader3DModel.transform.localScale = Vector3.one * 1.05f;
 
 		int count = _leaderModelInfo[(int)_eBodyStyle].FakeShadow.Length;
@@ -347,7 +347,7 @@ public class UINewCharacter : UIForm
 
 		int kindF = _heroStatus.FemaleCharKind;
 		int kindM = _heroStatus.MaleCharKind;
-		int kind = _eBodyStyle == eBodyStyle.MALE ? kindM : kindF;
+		int kind = _eBodyStyle == eBodyStyle.eHumanMale ? kindM : kindF;
 
 		string szAniKind = NrTSingleton<TableCharInfo>.Instance.Get(kind).szModelpath;
 		_leaderModelInfo[(int)_eBodyStyle].PartLoad.SwitchAnimation(szAniKind, kind, true, _FinishSwitchAnimation);
@@ -435,8 +435,8 @@ public class UINewCharacter : UIForm
 				GameObject effectAsset = ResourcesUtility.CreatePrefab("Mobile/Prefabs/Picking/fx_target_select_loop/fx_target_select_loop", false);
 
 				// 효과 위치 잡기
-				float confOffset_Y = (i == (int)eBodyStyle.FEMALE ? -0.6f : -0.75f);
-				float confOffset_X = dummyTr.position.x + (i == (int)eBodyStyle.FEMALE ? 0f : -0.3f);
+				float confOffset_Y = (i == (int)eBodyStyle.eHumanFemale ? -0.6f : -0.75f);
+				float confOffset_X = dummyTr.position.x + (i == (int)eBodyStyle.eHumanFemale ? 0f : -0.3f);
 				float p_Y = dummyTr.position.y + confOffset_Y;
 				effectAsset.transform.position = new Vector3(confOffset_X, p_Y, dummyTr.position.z);
 

@@ -128,7 +128,7 @@ public class HeroSelect_Menu_Left : CMovePanel
         int i32FemaleHeroKind = foundation.NrTSingleton<TableHeroStatus>.Instance.Get(eWEAPON_TYPE.WEAPON_SWORD).FemaleCharKind;
         int i32MaleHeroKind = foundation.NrTSingleton<TableHeroStatus>.Instance.Get(eWEAPON_TYPE.WEAPON_SWORD).MaleCharKind;
 
-        _i32HeroKind = (_eBodyStyle == eBodyStyle.BODY_WOMAN) ? i32FemaleHeroKind : i32MaleHeroKind;
+        _i32HeroKind = (_eBodyStyle == eBodyStyle.eHumanFemale) ? i32FemaleHeroKind : i32MaleHeroKind;
 
         _SetAnimationInfo();
 
@@ -141,7 +141,7 @@ public class HeroSelect_Menu_Left : CMovePanel
         int i32FemaleHeroKind = foundation.NrTSingleton<TableHeroStatus>.Instance.Get(eWEAPON_TYPE.WEAPON_TYPE_HALFBERD).FemaleCharKind;
         int i32MaleHeroKind = foundation.NrTSingleton<TableHeroStatus>.Instance.Get(eWEAPON_TYPE.WEAPON_TYPE_HALFBERD).MaleCharKind;
 
-        _i32HeroKind = (_eBodyStyle == eBodyStyle.BODY_WOMAN) ? i32FemaleHeroKind : i32MaleHeroKind;
+        _i32HeroKind = (_eBodyStyle == eBodyStyle.eHumanFemale) ? i32FemaleHeroKind : i32MaleHeroKind;
 
         _ChangeBtnSprites();
 
@@ -155,7 +155,7 @@ public class HeroSelect_Menu_Left : CMovePanel
         int i32FemaleHeroKind = foundation.NrTSingleton<TableHeroStatus>.Instance.Get(eWEAPON_TYPE.WEAPON_AXE).FemaleCharKind;
         int i32MaleHeroKind = foundation.NrTSingleton<TableHeroStatus>.Instance.Get(eWEAPON_TYPE.WEAPON_AXE).MaleCharKind;
 
-        _i32HeroKind = (_eBodyStyle == eBodyStyle.BODY_WOMAN) ? i32FemaleHeroKind : i32MaleHeroKind;
+        _i32HeroKind = (_eBodyStyle == eBodyStyle.eHumanFemale) ? i32FemaleHeroKind : i32MaleHeroKind;
 
         _ChangeBtnSprites();
 
@@ -169,7 +169,7 @@ public class HeroSelect_Menu_Left : CMovePanel
         int i32FemaleHeroKind = foundation.NrTSingleton<TableHeroStatus>.Instance.Get(eWEAPON_TYPE.WEAPON_TYPE_CROSSBOW).FemaleCharKind;
         int i32MaleHeroKind = foundation.NrTSingleton<TableHeroStatus>.Instance.Get(eWEAPON_TYPE.WEAPON_TYPE_CROSSBOW).MaleCharKind;
 
-        _i32HeroKind = (_eBodyStyle == eBodyStyle.BODY_WOMAN) ? i32FemaleHeroKind : i32MaleHeroKind;
+        _i32HeroKind = (_eBodyStyle == eBodyStyle.eHumanFemale) ? i32FemaleHeroKind : i32MaleHeroKind;
 
         _ChangeBtnSprites();
 
@@ -183,7 +183,7 @@ public class HeroSelect_Menu_Left : CMovePanel
         int i32FemaleHeroKind = foundation.NrTSingleton<TableHeroStatus>.Instance.Get(eWEAPON_TYPE.WEAPON_STAFF).FemaleCharKind;
         int i32MaleHeroKind = foundation.NrTSingleton<TableHeroStatus>.Instance.Get(eWEAPON_TYPE.WEAPON_STAFF).MaleCharKind;
 
-        _i32HeroKind = (_eBodyStyle == eBodyStyle.BODY_WOMAN) ? i32FemaleHeroKind : i32MaleHeroKind;
+        _i32HeroKind = (_eBodyStyle == eBodyStyle.eHumanFemale) ? i32FemaleHeroKind : i32MaleHeroKind;
 
         _ChangeBtnSprites();
 

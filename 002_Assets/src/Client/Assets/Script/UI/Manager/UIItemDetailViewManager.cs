@@ -218,7 +218,7 @@ public class UIItemDetailViewManager : UIForm
         }
 
         if ( User.Instance.Send_GS_ITEM_MOVE_REQ( _selectHeroSerialNum, (short)eITEM_MOVE_CONTENT.HERO_UNEQUIP,
-                                                         (short)eEQUIPITEM_POSTYPE.EQUIPITEM_POSTYPE_NONE, item,
+                                                         (short)eEQUIPITEM_POSTYPE.INVALID, item,
                                                          eITEM_MOVE_CONTENT.NONE_TYPE) == false )
         {
             return;

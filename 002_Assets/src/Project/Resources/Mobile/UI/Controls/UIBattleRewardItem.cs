@@ -71,7 +71,7 @@ public class UIBattleRewardItem : MonoBehaviour
                         UIInventory_Item uiInventory_Item = item.GetComponent<UIInventory_Item>();
                         if (uiInventory_Item != null)
                         {
-                            uiInventory_Item.SetData(_tDropItemInfo.tItem, false, false, eEQUIPITEM_POSTYPE.NONE);
+                            uiInventory_Item.SetData(_tDropItemInfo.tItem, false, false, eEQUIPITEM_POSTYPE.INVALID);
                             uiInventory_Item.HideNewImage();
                         }
                     }
@@ -96,7 +96,7 @@ public class UIBattleRewardItem : MonoBehaviour
                         UIInventory_Item uiInventory_Item = item.GetComponent<UIInventory_Item>();
                         if (uiInventory_Item != null)
                         {
-                            uiInventory_Item.SetData(_tDropItemInfo.tItem, false, false, eEQUIPITEM_POSTYPE.NONE);
+                            uiInventory_Item.SetData(_tDropItemInfo.tItem, false, false, eEQUIPITEM_POSTYPE.INVALID);
                             uiInventory_Item.HideNewImage();
                         }
                     }
@@ -124,7 +124,7 @@ public class UIBattleRewardItem : MonoBehaviour
                         UIInventory_Item uiInventory_Item = item.GetComponent<UIInventory_Item>();
                         if (uiInventory_Item != null)
                         {
-                            uiInventory_Item.SetData(_tDropItemInfo.tItem, false, false, eEQUIPITEM_POSTYPE.NONE);
+                            uiInventory_Item.SetData(_tDropItemInfo.tItem, false, false, eEQUIPITEM_POSTYPE.INVALID);
                             uiInventory_Item.HideNewImage();
                         }
                     }
@@ -175,7 +175,7 @@ public class UIBattleRewardItem : MonoBehaviour
                             if (uiInventory_Item != null)
                             {
                                 _tDropItemInfo.tItem.i64ItemNum = _tDropItemInfo.i64ItemNum;
-                                uiInventory_Item.SetData(_tDropItemInfo.tItem, false, false, eEQUIPITEM_POSTYPE.NONE);
+                                uiInventory_Item.SetData(_tDropItemInfo.tItem, false, false, eEQUIPITEM_POSTYPE.INVALID);
                                 uiInventory_Item.HideNewImage();
                             }
                         }
@@ -201,7 +201,7 @@ public class UIBattleRewardItem : MonoBehaviour
                             if (uiInventory_Item != null)
                             {
                                 _tDropItemInfo.tItem.i64ItemNum = _tDropItemInfo.i64ItemNum;
-                                uiInventory_Item.SetData(_tDropItemInfo.tItem, false, false, eEQUIPITEM_POSTYPE.NONE);
+                                uiInventory_Item.SetData(_tDropItemInfo.tItem, false, false, eEQUIPITEM_POSTYPE.INVALID);
                                 uiInventory_Item.HideNewImage();
                             }
                         }

@@ -311,13 +311,13 @@ public class UIEnterBattle_MazeBattle : UIForm
 						_spStageInfo.spriteName = "Bat_T_Normal";
 					}
 					break;
-				case eCLEARCONDITION.CLEAR_TIMEATTACK:
+				case eCLEARCONDITION.TIMEATTACK:
 					{
 						this._lbStageInfo.text = NrTSingleton<TableText>.Instance.GetTextByInterface( "2008" ); // 제한 시간 내에 목표를 달성해야 하는 경우
 						_spStageInfo.spriteName = "Bat_T_TimeAttack";
 					}
 					break;
-				case eCLEARCONDITION.KILL_BOSS:
+				case eCLEARCONDITION.BOSSKILL:
 					{
 						this._lbStageInfo.text = NrTSingleton<TableText>.Instance.GetTextByInterface( "2009" ); // 보스 몬스터 사냥이 목표인 경우
 						_spStageInfo.spriteName = "bat_T_BossKill";

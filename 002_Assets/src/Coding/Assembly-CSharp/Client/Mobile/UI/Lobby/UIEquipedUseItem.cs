@@ -20,7 +20,7 @@ public class UIEquipedUseItem : MonoBehaviour {
 
 	public void	Initialize()
 	{
-		if(_tInventoryItem) _tInventoryItem.Initialize(eEQUIPITEM_POSTYPE.eEQUIPITEM_POS_NONE);
+		if(_tInventoryItem) _tInventoryItem.Initialize(eEQUIPITEM_POSTYPE.INVALID);
 
         _labelUseLevel.text = string.Empty;
 
@@ -41,7 +41,7 @@ public class UIEquipedUseItem : MonoBehaviour {
 		{
             if (_tItem.i32ItemUnique <= 0)
             {
-    			_tInventoryItem.Initialize(eEQUIPITEM_POSTYPE.eEQUIPITEM_POS_NONE);
+    			_tInventoryItem.Initialize(eEQUIPITEM_POSTYPE.INVALID);
             }
             else
             {
@@ -96,7 +96,7 @@ public class UIEquipedUseItem : MonoBehaviour {
             goInventoryItem.transform.localPosition = Vector3.zero;
             _tInventoryItem = goInventoryItem.GetComponent<UIInventory_Item>();
 
-            _tInventoryItem.Initialize(eEQUIPITEM_POSTYPE.eEQUIPITEM_POS_NONE);
+            _tInventoryItem.Initialize(eEQUIPITEM_POSTYPE.INVALID);
 
             if (_tItem.i32ItemUnique > 0)
             {

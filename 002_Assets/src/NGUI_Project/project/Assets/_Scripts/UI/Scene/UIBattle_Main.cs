@@ -507,7 +507,7 @@ public class UIBattle_Main : UIForm
 			case eCLEARCONDITION.CLEAR_WAVE:
 				m_spMazeTimer.spriteName = "Bat_T_ClearWave";
 				break;
-			case eCLEARCONDITION.CLEAR_TIMEATTACK:
+			case eCLEARCONDITION.TIMEATTACK:
 				m_spMazeTimer.spriteName = "Bat_T_TimeAttack";
 				break;
 			default:
@@ -1815,7 +1815,7 @@ public class UIBattle_Main : UIForm
 		{
 			m_tfTimer.gameObject.SetActive(bShow);
 		}
-		else if (User.Instance.IsBattleType(eBattleRoomType.eBattleRoomType_MAZE) && Battle.Instance.MazeBattleInfo.eClearCondition == eCLEARCONDITION.CLEAR_TIMEATTACK)
+		else if (User.Instance.IsBattleType(eBattleRoomType.eBattleRoomType_MAZE) && Battle.Instance.MazeBattleInfo.eClearCondition == eCLEARCONDITION.TIMEATTACK)
 		{
 			m_tfMazeTimer.gameObject.SetActive(bShow);
 		}
@@ -1834,7 +1834,7 @@ public class UIBattle_Main : UIForm
 			}
 			SetTimeText(0L);
 		}
-		if (User.Instance.IsBattleType(eBattleRoomType.eBattleRoomType_MAZE) && Battle.Instance.MazeBattleInfo.eClearCondition == eCLEARCONDITION.CLEAR_TIMEATTACK)
+		if (User.Instance.IsBattleType(eBattleRoomType.eBattleRoomType_MAZE) && Battle.Instance.MazeBattleInfo.eClearCondition == eCLEARCONDITION.TIMEATTACK)
 		{
 			SetMazeTimer(Battle.Instance.MazeBattleInfo.i64Param[0]);
 		}

@@ -48,7 +48,7 @@ namespace PROTOCOL
                 User.Instance.EventScene = (eBattleRoomEventScene)stPacket.byUserEventScene;
             
             // 보스 액션 탈출 했을때
-            if (User.Instance.EventScene == eBattleRoomEventScene._0_NONE)
+            if (User.Instance.EventScene == eBattleRoomEventScene.NONE)
             {
                 UIBattle_Main battleMainUI = UIFormManager.Instance.GetUIForm<UIBattle_Main>("Battle_Main", "UI Root (2D)", TsLoadRequest.LoadType.None);
                 if (battleMainUI != null)
@@ -69,7 +69,7 @@ namespace PROTOCOL
             {
                 User.Instance.EventScene = (eBattleRoomEventScene)stPacket.byBattleEventScene;
 
-                if (User.Instance.EventScene != eBattleRoomEventScene._0_NONE)
+                if (User.Instance.EventScene != eBattleRoomEventScene.NONE)
                 {
                     NrTSingleton<NrChattingManager>.Instance.SetActiveAllChattingUI(false);
                     CameraBattle.Instance.SetAutoCameraMoveUse(false);
@@ -78,7 +78,7 @@ namespace PROTOCOL
                     {
                         if (battleMapInfo.eMapType == eBATTLE_MAPTYPE._2_WORLDBOSS)
                         {
-                            if (User.Instance.EventScene == eBattleRoomEventScene._1_INTRO)
+                            if (User.Instance.EventScene == eBattleRoomEventScene.INTRO)
                             {
                                 WorldBoss_IntroAction introAction = Camera.main.gameObject.GetComponent<WorldBoss_IntroAction>();
                                 if (introAction == null)
@@ -86,7 +86,7 @@ namespace PROTOCOL
                                     introAction = Camera.main.gameObject.AddComponent<WorldBoss_IntroAction>();
                                 }
                             }
-                            else if (User.Instance.EventScene == eBattleRoomEventScene._3_MAIN)
+                            else if (User.Instance.EventScene == eBattleRoomEventScene.MAIN)
                             {
                                 WorldBoss_MainAction introAction = Camera.main.gameObject.GetComponent<WorldBoss_MainAction>();
                                 if (introAction == null)
@@ -94,7 +94,7 @@ namespace PROTOCOL
                                     introAction = Camera.main.gameObject.AddComponent<WorldBoss_MainAction>();
                                 }
                             }
-                            else if (User.Instance.EventScene == eBattleRoomEventScene._2_APPEAR)
+                            else if (User.Instance.EventScene == eBattleRoomEventScene.APPEAR)
                             {
                                 WorldBoss_AppearAction introAction = Camera.main.gameObject.GetComponent<WorldBoss_AppearAction>();
                                 if (introAction == null)
@@ -105,7 +105,7 @@ namespace PROTOCOL
                         }
                         else if (battleMapInfo.eMapType == eBATTLE_MAPTYPE._1_WEEKBOSS)
                         {
-                            if (User.Instance.EventScene == eBattleRoomEventScene._2_APPEAR)
+                            if (User.Instance.EventScene == eBattleRoomEventScene.APPEAR)
                             {
                                 WeekBoss_IntroAction introAction = Camera.main.gameObject.GetComponent<WeekBoss_IntroAction>();
                                 if (introAction == null)
@@ -117,7 +117,7 @@ namespace PROTOCOL
                         }
                         else if (battleMapInfo.eMapType == eBATTLE_MAPTYPE._0_NORMAL)
                         {
-                            if (User.Instance.EventScene == eBattleRoomEventScene._1_INTRO)
+                            if (User.Instance.EventScene == eBattleRoomEventScene.INTRO)
                             {
                                 NormalBoss_IntroAction introAction = Camera.main.gameObject.AddComponent<NormalBoss_IntroAction>();
                                 if (introAction == null)
@@ -138,7 +138,7 @@ namespace PROTOCOL
                     }
                     UIBattle.Instance.UseRevivalSkill = true;
                 }
-                else if (User.Instance.EventScene == eBattleRoomEventScene._0_NONE)
+                else if (User.Instance.EventScene == eBattleRoomEventScene.NONE)
                 {
                     UIFormManager.Instance.OpenUIForm<UINames>("NAMES", TsLoadRequest.LoadType.None, "UI Root (2D)");
                     UIFormManager.Instance.OpenUIForm<UICharacters>("CHARACTERS", TsLoadRequest.LoadType.None, "UI Root (2D)");
