@@ -329,6 +329,7 @@ public class BattleTests
     public void CutScene_WorldBossPhasePlaysTheMapsSceneThenBringsTheCameraBackToTheHero()
     {
         PlayerLoop.Reset();
+        TableEffect_Unit.Instance.LoadTXT(Root, "ndt/effect_unit");
         GameObject cam = new GameObject("Main Camera");
         cam.tag = "MainCamera";
         cam.AddComponent<Camera>();
@@ -350,9 +351,10 @@ public class BattleTests
         Assert.Equal(fog.ProductionFogEnd, RenderSettings.fogEndDistance);
         Assert.NotNull(CutSceneManager.Instance.transform.Find(Define.eCutScene.CutScene_WorldRaid_FireDragon_Phase.ToString()));
 
-        PlayerLoop.RunFrames(70);
+        // the phase camera turns back to the hero, then the battle's auto camera follows the hero at its battle distance
+        PlayerLoop.RunFrames(200);
         Assert.Equal(10f, cam.transform.position.x, 2);
-        Assert.Equal(45f, cam.transform.position.z, 2);
+        Assert.Equal(20f - CameraBattle.Instance.DEFAULT_DISTANCE, cam.transform.position.z, 2);
         ActorManager.Instance.RemoveAll();
     }
 
@@ -399,20 +401,6 @@ public class BattleTests
 
     static readonly string Root = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/";
 
-    // Test data: rows for the effects a battle pools and its screens show, which the shipped effect table lacks yet.
-    static string BattleEffectRows()
-    {
-        string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "battle-effects") + "/";
-        System.IO.Directory.CreateDirectory(dir);
-        System.Text.StringBuilder rows = new System.Text.StringBuilder("[Table]\n#EFFECT_CODE\tEFFECT_TYPE\tEFFECT_POS\tBONE_NAME\tSCALE\tLIFE_TIME\n");
-        foreach (string code in new[] { "ETC_FX_MONSTER_EMERGE", "ETC_ITEM_COIN", "ETC_ITEM_COIN_MOVE", "FX_CAST_TAG_SWORD", "FX_HIT_BLOOD_CRITICAL",
-            "FX_HIT_DEFAULT_RED", "FX_HIT_DIE", "FX_TARGET_DIRECTION", "FX_TARGET_GREENRING", "FX_TARGET_REDRING", "FX_UI_ATTACKBUTTON_ACTIVE",
-            "FX_UI_FACEHIT", "FX_UI_FURYBUTTON", "FX_UI_RING_AUTO", "FX_UI_RING_AUTO_BLUE", "FX_UI_SKILLBUTTON_ACTIVE", "FX_UI_TAGBUTTONON_ACTIVE", "FX_UI_TAGSKILLBUTTON", "FX_UI_ANICOUNT", "ETC_FX_BOSS_AURA" })
-            rows.Append(code).Append("\tEFFECT_POS\tNONE\t\t1\t0\n");
-        System.IO.File.WriteAllText(dir + "battle_effects.ndt", rows.ToString());
-        return dir;
-    }
-
     // The tables StgInitialize reads that a battle stands on, the player's two heroes in the battle team, the
     // main camera and the map's navigation grid (the map's art and grid data are not shipped).
     static void PrepareBattle(string gridName, params int[] kinds)
@@ -434,7 +422,6 @@ public class BattleTests
         TableBattle_Map_Info.Instance.LoadTXT(Root, "ndt/map/battle_map_info");
         TableBattleInfo.Instance.LoadTXT(Root, "ndt/battle/battle_info");
         TableEffect_Unit.Instance.LoadTXT(Root, "ndt/effect_unit");
-        TableEffect_Unit.Instance.LoadTXT(BattleEffectRows(), "battle_effects");
         TableCombination_Skill.Instance.LoadTXT(Root, "ndt/combination_skill");
         TsBundle.Option.SetProtocolRootPath(TsBundle.Protocol.FILE, Root);
         WaveManager.Instance.LoadFile(1, 1, 1, 1, "battle/scenario_normal/level_1_1_1");

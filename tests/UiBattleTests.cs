@@ -345,39 +345,12 @@ public class UiBattleTests
             System.Threading.Thread.Sleep(5);
     }
 
-    // The battle screen effects that the HUD puts on its buttons (effect table rows; art stays blank). Returns what
-    // puts the effect table back as it was, so that later battle scenes run without them as before.
-    static System.Action LoadBattleScreenEffects()
-    {
-        string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "uibattle-effects") + "/";
-        System.IO.Directory.CreateDirectory(dir);
-        string rows = "[Table]\n#EFFECT_CODE\tEFFECT_TYPE\tEFFECT_POS\tBONE_NAME\tSCALE\tLIFE_TIME\n";
-        System.Collections.Generic.List<string> added = new System.Collections.Generic.List<string>();
-        foreach (string code in new string[] { "FX_UI_RING_AUTO_BLUE", "FX_UI_RING_AUTO", "FX_UI_ATTACKBUTTON_ACTIVE", "FX_UI_FURYBUTTON",
-            "FX_UI_TAGSKILLBUTTON", "FX_UI_SKILLBUTTON_ACTIVE", "FX_UI_ANICOUNT" })
-        {
-            rows += code + "\tUI\tMIDDLE\t\t1\t0\n";
-            if (TableEffect_Unit.Instance.Get(code) == null)
-                added.Add(code);
-        }
-        System.IO.File.WriteAllText(dir + "battle_screen_effect.ndt", rows);
-        TableEffect_Unit.Instance.LoadTXT(dir, "battle_screen_effect");
-        System.Reflection.BindingFlags field = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
-        return delegate
-        {
-            System.Collections.IDictionary table = (System.Collections.IDictionary)typeof(TableEffect_Unit).GetField("_dicTable", field).GetValue(TableEffect_Unit.Instance);
-            foreach (string code in added)
-                table.Remove(code);
-            ((System.Collections.Generic.HashSet<string>)typeof(TableEffect_Unit).GetField("_loadedFiles", field).GetValue(TableEffect_Unit.Instance)).Remove(dir + "battle_screen_effect");
-        };
-    }
-
     // Job: the battle HUD - the battle stage makes the battle scene's UIBattle and opens the HUD; its auto button asks the battle server for auto
     // attack and the answer lights the auto ring; the auto skill button then asks for auto skills and the answer checks it.
     [Fact]
     public void BattleHudAutoButtonsAskTheBattleServerAndShowItsAnswer()
     {
-        System.Action unloadEffects = LoadBattleScreenEffects();
+        TableEffect_Unit.Instance.LoadTXT(Root, "ndt/effect_unit");
         foundation.NrTSingleton<TableCommon_Constant>.Instance.Initialize();
         foundation.NrTSingleton<QualityManager>.Instance.Initialize();
         eBattleRoomType roomType = User.Instance.eRoomType;
@@ -425,7 +398,6 @@ public class UiBattleTests
             PlayerLoop.RunFrames(1);        // the battle scene leaves and closes its screens
             User.Instance.IsAutoBattle = BATTLE_AUTOTYPE.NONE;
             User.Instance.eRoomType = roomType;
-            unloadEffects();
         }
     }
 
