@@ -3837,7 +3837,7 @@ public class Play_Data : MonoBehaviour
             }
 
             //  XXX : 패시브 스킬일 경우. 쿨타임 감소의 경우 기존 패시브 대신 원래 능력치 보정 수치로만 계산한다.
-            if (skill.Skill_Info.eSkillUseType != SkillUseType.PASSIVE)
+            if (skill.Skill_Info.eSkillUseType != SkillUseType.HERO_PASSIVE)
             {
                 continue;
             }

@@ -18,6 +18,7 @@ namespace Teldetec.COMMON
 		SKILL_Dash,
 		SKILL_DEBUFF_FIELD_MOVE,
 		
+		MAX,
 		BOMB,
 		SKILL_PATTERN_TYPE_DASH,
 		SKILL_PATTERN_TYPE_GROGGY,
@@ -33,7 +34,6 @@ namespace Teldetec.COMMON
 		SKILL_PATTERN_TYPE_WARP_ATTACK,
 		SKILL_PATTERN_TYPE_WARP_STAY,
 		_12,
-		MAX
 	}
 	
 	public enum BATTLE_AUTOTYPE
@@ -79,8 +79,8 @@ namespace Teldetec.COMMON
 	{
 		HERO,
 		MONSTER,
+		MAX,
 		DASH,
-		MAX
 	}
 	
 	public enum HitType
@@ -165,6 +165,7 @@ namespace Teldetec.COMMON
 		COND_DIE_TO_LIFETIME,				// 시간에 의해 죽었을 때
 		COND_DIE,							// 죽었을 때.
 		COND_CREATE_CHARACTER,				// 캐릭터가 탄생했을 때
+		MAX,
 		ALWAYS,
 		PASSIVE_ACTION_DAMAGE,
 		PASSIVE_ACTION_P_CRITICAL,
@@ -172,10 +173,6 @@ namespace Teldetec.COMMON
 		PASSIVE_ALLY_D_CRITICAL,
 		PASSIVE_ALL_MY_HP_OVER_PERCENT,
 		PASSIVE_ALL_MY_HP_UNDER_PERCENT,
-		PASSIVE_CREATE_CHARACTER,
-		PASSIVE_DIE,
-		PASSIVE_DIE_TO_ENEMY,
-		PASSIVE_DIE_TO_LIFE_TIME,
 		PASSIVE_ENEMY_ALL_PROBLEM,
 		PASSIVE_ENEMY_DAMAGE,
 		PASSIVE_ENEMY_D_CRITICAL,
@@ -186,13 +183,11 @@ namespace Teldetec.COMMON
 		PASSIVE_MY_NEAR_ENEMY_HP_UNDER_PERCENT,
 		PASSIVE_MY_P_SKILL_CRITICAL_USE,
 		PASSIVE_MY_P_SKILL_USE,
-		PASSIVE_MY_SKILL_USE,
 		PASSIVE_MY_USE_SKILL_DEFENSE,
 		PASSIVE_MY_USE_SKILL_D_CRITICAL,
 		PASSIVE_STOP_USE,
 		PASSIVE_TAG_USE,
 		PASSIVE_TARGET,
-		MAX
 	};
 	
 	public enum PassiveEffectType
@@ -223,25 +218,10 @@ namespace Teldetec.COMMON
 		PS_ADD_HP_REGEN,					// Hp 지속 회복 추가		(*a*)
 		PS_ADD_REDUCE_PROBLEM,				// 상태이상 감소
 		PS_RATE_REDUCE_PROBLEM_TIME,		// 상태이상 시간 감소
-		PASSIVE_ADD_DAMAGE,
-		PASSIVE_ADD_HP_GEN,
-		PASSIVE_ADD_M_CRI_DAMAGE,
-		PASSIVE_ADD_M_DAMAGE_TO_HP,
-		PASSIVE_ADD_P_CRI_DAMAGE,
-		PASSIVE_ADD_P_DAMAGE_TO_HP,
-		PASSIVE_DAMAGE_TO_M_REFLEX,
-		PASSIVE_DAMAGE_TO_P_REFLEX,
-		PASSIVE_IGNORE_M_DEFENSE_DAMAGE,
-		PASSIVE_IGNORE_P_DEFENSE_DAMAGE,
+		MAX,
 		PASSIVE_M_DEFENSE,
 		PASSIVE_P_DEFENSE,
-		PASSIVE_REDUCE_COOLTIME,
-		PASSIVE_REDUCE_HIT_DAMAGE,
-		PASSIVE_REDUCE_M_CRI_HIT_CHANCE,
-		PASSIVE_REDUCE_PROBLEM,
 		PASSIVE_REDUCE_PROBLEM_TIME,
-		PASSIVE_REDUCE_P_CRI_HIT_CHANCE,
-		MAX
 	};
 	
 	public enum PassiveTargetType
@@ -251,17 +231,18 @@ namespace Teldetec.COMMON
 		WE,
 		ENEMY,
 		PARENT,				// 내가 먼저니라 타겟이 됐을 때
+		MAX,
 		ALLENEMY,
 		ALLMY,
 		ALLMY_BUT_CHAR,
 		SUMMON,
-		MAX
 	};
 
 	public enum Pose
 	{
 		Base,
 		Guard,
+		MAX,
 		BATTLE,
 		Back,
 		Battle,
@@ -273,7 +254,6 @@ namespace Teldetec.COMMON
 		None,
 		Normal,
 		STF,
-		MAX
 	};
 	
 	public enum ProjectorType
@@ -289,6 +269,7 @@ namespace Teldetec.COMMON
 		SECTOR2,		//. 부채꼴2
 		SECTOR3,
 		DASH,
+		MAX,
 		COMMON_SKILL_GRID,
 		DASH_SKILL,
 		DONUT_HALF,
@@ -313,7 +294,6 @@ namespace Teldetec.COMMON
 		SECTOR3_SKILL,
 		SECTOR_SKILL,
 		TrangleLine,
-		MAX
 	}
 	
 	public enum RaidMapOpenTestControl
@@ -347,11 +327,11 @@ namespace Teldetec.COMMON
 		short_distance,
 		user,	
 		low_hp,	
+		MAX,
 		FRIEND_HP,
 		LONG,
 		PLAYER,
 		SHOT,
-		MAX
 	}
 
 	public enum SkillGetOutType
@@ -360,11 +340,11 @@ namespace Teldetec.COMMON
 		Touch,		//. 만지면 도망감.
 		Shake,		//. 흔들면 도망감.
 		Tag,		//. Tag하면 도망감. -테이블 추가 설정이 필요함.
+		MAX,
 		ESCAPE_AUTO,
 		ESCAPE_USER,
 		SkillGetOutType_HitClose,
 		SkillGetOutType_HitOpen,
-		MAX
 	}
 	
 	public enum SkillType
@@ -404,6 +384,7 @@ namespace Teldetec.COMMON
 		
 		MULTISHOT_TARGET,
 		
+		MAX,
 		AREA_BELOW_TARGET,
 		AREA_BELOW_TARGET_PARENT,
 		ATTACK_CHARGE_TOGLE_SKILL,
@@ -432,7 +413,6 @@ namespace Teldetec.COMMON
 		PROJECTILE_EFFECT_TARGET,
 		PROJECTILE_TARGET,
 		RAID_BOSS_SKILL,
-		RESURRECTION,
 		SKILL12,
 		SKILL16,
 		SKILL17,
@@ -452,7 +432,6 @@ namespace Teldetec.COMMON
 		SKILL_TYPE_CONTINUOUS,
 		SKILL_TYPE_FATALITY,
 		SKILL_TYPE_FIELD_ATTACK,
-		SKILL_TYPE_FIELD_BUFF,
 		SKILL_TYPE_FIELD_BUFF_TOGGLE,
 		SKILL_TYPE_MAGIC,
 		SKILL_TYPE_MAGIC_ATTACK,
@@ -469,7 +448,6 @@ namespace Teldetec.COMMON
 		SKILL_TYPE_MULTI_SECTOR,
 		SKILL_TYPE_PASSIVE_ATTACK,
 		SKILL_TYPE_PASSIVE_SPECIAL,
-		SKILL_TYPE_PROVOCATION,
 		SKILL_TYPE_SUMMON_RANDOM,
 		SKILL_TYPE_SUMMON_REBORN,
 		SKILL_TYPE_WARP,
@@ -485,7 +463,6 @@ namespace Teldetec.COMMON
 		TOGLE_ATTRIBUTE_AND_PARTICLECOLLISION,
 		TOGLE_ATTRIBUTE_TAKE_DAMAGE,
 		TRANSFORM,
-		MAX
 	};
 
 	public enum SkillUseType
@@ -494,27 +471,22 @@ namespace Teldetec.COMMON
 		HERO_PASSIVE,
 		HERO_COMBINATION,
 		FINISH_ATTACK_SKILL,
+		MAX,
 		AI,
 		ALL_TARGET,
 		Ally,
 		Attack,
-		Combination,
 		CombinationActive,
 		Common,
 		DEFAULT,
-		Finish,
 		LEADERSKILL,
 		LastActive,
 		Normal_Skill,
-		PASSIVE,
-		Passive,
 		SKILL_AUTO_USE,
 		SKILL_TREE_PLAYER_USER,
 		SKILL_USE_PASSIVE,
 		TYPE_3,
 		Type0,
-		ePASSIVE,
-		MAX
 	}
 
 	public enum StateType
@@ -539,6 +511,7 @@ namespace Teldetec.COMMON
 		Shock,
 		Provoke,
 		Debuff,
+		MAX,
 		ACTOR_COMA,
 		ACTOR_TARGET_FIND,
 		Already_RunAway,
@@ -561,7 +534,6 @@ namespace Teldetec.COMMON
 		PROBLEM_CLEAR_CONTINUE,
 		PROBLEM_KNOCKBACK,
 		PROBLEM_KNOCKBACK_ANOTHER,
-		SILENCED,
 		SKILL_ATTACK,
 		STATE1,
 		STATE10,
@@ -587,7 +559,6 @@ namespace Teldetec.COMMON
 		ST_ATKDOWN,
 		ST_BLIND_WHOLE,
 		ST_CONFUSION,
-		ST_STUN,
 		Somnus,
 		TAUNT,
 		Taunt,
@@ -595,23 +566,16 @@ namespace Teldetec.COMMON
 		WORD,
 		s_Armor,
 		s_AttackGuardOff,
-		s_Bind,
 		s_Drag,
 		s_Fear,
 		s_Helpless,
-		s_Knockback,
 		s_KnockbackFromObject,
-		s_None,
 		s_Paralyze,
 		s_Poison,
 		s_Sacrifice,
-		s_Silence,
 		s_StandUp,
-		s_Stun,
 		s_Taunt,
-		s_Terror,
 		s_UpperSmash,
-		MAX
 	};	
 
 	public enum TargetType
@@ -627,6 +591,7 @@ namespace Teldetec.COMMON
 		NONTARGET_MULTISHOT_HIT,	//	논타겟 스킬( 충돌무시 ) 여러개 생성, 잠시 멈췄다가
 		NONTARGET_MULTISHOT_PASS,	//	논타겟 스킬( 충돌무시 ) 여러개 생성, 잠시 멈췄다가 충돌무시
 		NONTARGET_FOLLOW_ACTOR,
+		MAX,
 		ALLY_ALL,
 		AREA_TARGET_NOT_EFFECT,
 		AREA_TARGET_SKILL,
@@ -667,7 +632,6 @@ namespace Teldetec.COMMON
 		TOUCH_ALLY,
 		TOUCH_ENEMY,
 		Zone1,
-		MAX
 	};
 	
 	public enum UseType

@@ -29,7 +29,7 @@ public class PassiveManager : NrTSingleton<PassiveManager>
 		DyPassive_SkillMakeApplyFuns = new Dictionary<byte, _Passive_SkillMakeDelegate>();
 		
 		// 평타 일정 확률로 쿨초기화, 공통	
-		DyPassive_SkillMakeApplyFuns.Add((byte)PassiveEffectType.PASSIVE_REDUCE_COOLTIME	, PassiveRateReduceCoolTime );	// 패시브_일정확률확률로 쿨타임초기화
+		DyPassive_SkillMakeApplyFuns.Add((byte)PassiveEffectType.PS_RATE_REDUCE_COOLTIME	, PassiveRateReduceCoolTime );	// 패시브_일정확률확률로 쿨타임초기화
 	}
 	
 	/**
@@ -115,7 +115,7 @@ public class PassiveManager : NrTSingleton<PassiveManager>
 	{
 		for( int i = 0; i < _actor.m_BattlePassiveSkill.PassiveSkill.Length; ++i )
 		{	
-			if( CheckMainCondition( _actor, i, PassiveConditionType.PASSIVE_MY_SKILL_USE ) == false ) {
+			if( CheckMainCondition( _actor, i, PassiveConditionType.COND_SKILL_USE ) == false ) {
 				continue;
 			}		
 			
@@ -318,7 +318,7 @@ public class PassiveManager : NrTSingleton<PassiveManager>
 	{
 		for( int i = 0; i < _actor.m_BattlePassiveSkill.PassiveSkill.Length; ++i )
 		{	
-			if( CheckMainCondition( _actor, i, PassiveConditionType.PASSIVE_DIE_TO_ENEMY ) == false ) {
+			if( CheckMainCondition( _actor, i, PassiveConditionType.COND_DIE_TO_ENEMY ) == false ) {
 				continue;
 			}		
 			
@@ -334,7 +334,7 @@ public class PassiveManager : NrTSingleton<PassiveManager>
 	{
 		for( int i = 0; i < _actor.m_BattlePassiveSkill.PassiveSkill.Length; ++i )
 		{	
-			if( CheckMainCondition( _actor, i, PassiveConditionType.PASSIVE_DIE_TO_LIFE_TIME ) == false ) {
+			if( CheckMainCondition( _actor, i, PassiveConditionType.COND_DIE_TO_LIFETIME ) == false ) {
 				continue;
 			}		
 			
@@ -350,7 +350,7 @@ public class PassiveManager : NrTSingleton<PassiveManager>
 	{
 		for( int i = 0; i < _actor.m_BattlePassiveSkill.PassiveSkill.Length; ++i )
 		{	
-			if( CheckMainCondition( _actor, i, PassiveConditionType.PASSIVE_DIE ) == false ) {
+			if( CheckMainCondition( _actor, i, PassiveConditionType.COND_DIE ) == false ) {
 				continue;
 			}		
 			
@@ -366,7 +366,7 @@ public class PassiveManager : NrTSingleton<PassiveManager>
 	{
 		for( int i = 0; i < _actor.m_BattlePassiveSkill.PassiveSkill.Length; ++i )
 		{	
-			if( CheckMainCondition( _actor, i, PassiveConditionType.PASSIVE_CREATE_CHARACTER ) == false ) {
+			if( CheckMainCondition( _actor, i, PassiveConditionType.COND_CREATE_CHARACTER ) == false ) {
 				continue;
 			}		
 			
@@ -824,10 +824,10 @@ public class PassiveManager : NrTSingleton<PassiveManager>
 				}
 				
 				// 현재 2방 공격으로 인하여 한놈만 남으면은 패시브 버프 취소
-				if( _actor.m_BattlePassiveSkill.PassiveSkill[index].byMainCondition_Type == PassiveConditionType.PASSIVE_CREATE_CHARACTER ) {
+				if( _actor.m_BattlePassiveSkill.PassiveSkill[index].byMainCondition_Type == PassiveConditionType.COND_CREATE_CHARACTER ) {
 					ActorList[i].PlayData.DefenseType =  Teldetec.COMMON.eDefenseType.SUMMON;
 				}
-				else if( _actor.m_BattlePassiveSkill.PassiveSkill[index].byMainCondition_Type == PassiveConditionType.PASSIVE_DIE ) {
+				else if( _actor.m_BattlePassiveSkill.PassiveSkill[index].byMainCondition_Type == PassiveConditionType.COND_DIE ) {
 					if( ActorManager.Instance.GetSummonCount(ActorList[i].CharUnique) <= 1 ) {
 						ActorList[i].PlayData.DefenseType =  Teldetec.COMMON.eDefenseType.NONE;
 					}
@@ -939,91 +939,91 @@ public class PassiveManager : NrTSingleton<PassiveManager>
 			for( int j = 0; j < _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo.Length; ++j )
 			{			
 				// 피해량 (%)
-				if( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].byType == (byte)PassiveEffectType.PASSIVE_ADD_DAMAGE ) {
+				if( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].byType == (byte)PassiveEffectType.PS_RATE_ADD_DAMAGE ) {
 					_passive.fAddDamage = GetBuffValue_A( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].i32Level
 																, _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].fValue
 																, _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].fInc );
 				}
 				// 받는 피해량 (%)
-				else if( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].byType == (byte)PassiveEffectType.PASSIVE_REDUCE_HIT_DAMAGE ) {
+				else if( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].byType == (byte)PassiveEffectType.PS_RATE_REDUCE_HIT_DAMAGE ) {
 					_passive.fReduceHitDamage = GetBuffValue_A( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].i32Level
 																		, _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].fValue
 																		, _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].fInc );
 				}
 				// 물리 크리티컬 피해량
-				else if( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].byType == (byte)PassiveEffectType.PASSIVE_ADD_P_CRI_DAMAGE ) {
+				else if( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].byType == (byte)PassiveEffectType.PS_RATE_ADD_PHY_CRI_DAMAGE ) {
 					_passive.fAddPhyCriDamage = GetBuffValue_A( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].i32Level
 																		, _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].fValue
 																		, _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].fInc );
 				}
 				// 스킬 크리티컬 피해량
-				else if( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].byType == (byte)PassiveEffectType.PASSIVE_ADD_M_CRI_DAMAGE ) {
+				else if( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].byType == (byte)PassiveEffectType.PS_RATE_ADD_SKILL_CRI_DAMAGE ) {
 					_passive.fAddSkillCriDamage = GetBuffValue_A( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].i32Level
 																		, _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].fValue
 																		, _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].fInc );
 				}
 				// 물리 피해에 따른 체력 흡수량
-				else if( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].byType == (byte)PassiveEffectType.PASSIVE_ADD_P_DAMAGE_TO_HP ) {
+				else if( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].byType == (byte)PassiveEffectType.PS_RATE_ADD_PHY_HP_DRAIN ) {
 					_passive.fAddPhyHPDrain	= GetBuffValue_A( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].i32Level
 																		, _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].fValue
 																		, _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].fInc );
 				}
 				// 마법 피해에 따른 체력 흡수량
-				else if( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].byType == (byte)PassiveEffectType.PASSIVE_ADD_M_DAMAGE_TO_HP ) {
+				else if( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].byType == (byte)PassiveEffectType.PS_RATE_ADD_SKILL_HP_DRAIN ) {
 					_passive.fAddSkillHPDrain = GetBuffValue_A( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].i32Level
 																		, _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].fValue
 																		, _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].fInc );
 				}
 				// 받는 물리 크리티컬 확률
-				else if( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].byType == (byte)PassiveEffectType.PASSIVE_REDUCE_P_CRI_HIT_CHANCE ) {
+				else if( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].byType == (byte)PassiveEffectType.PS_RATE_REDUCE_PHY_CRI_HIT_CHANCE ) {
 					_passive.fReducePhyCriHitChance	= GetBuffValue_B( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].i32Level
 																		, _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].fValue
 																		, _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].fInc );
 				}
 				// 받는 스킬 크리티컬 확률
-				else if( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].byType == (byte)PassiveEffectType.PASSIVE_REDUCE_M_CRI_HIT_CHANCE ) {
+				else if( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].byType == (byte)PassiveEffectType.PS_RATE_REDUCE_SKILL_CRI_HIT_CHANCE ) {
 					_passive.fReduceSkillCriHitChance = GetBuffValue_B( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].i32Level
 																			, _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].fValue
 																			, _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].fInc );
 				}
 				// 물리 방어력 무시
-				else if( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].byType == (byte)PassiveEffectType.PASSIVE_IGNORE_P_DEFENSE_DAMAGE ) {
+				else if( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].byType == (byte)PassiveEffectType.PS_ADD_IGNORE_PHY_DEFENSE_DAMAGE ) {
 					_passive.fIgnorePhyDefDamage = GetBuffValue_B( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].i32Level
 																		, _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].fValue
 																		, _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].fInc );
 				}
 				// 마법 방어력 무시
-				else if( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].byType == (byte)PassiveEffectType.PASSIVE_IGNORE_M_DEFENSE_DAMAGE ) {
+				else if( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].byType == (byte)PassiveEffectType.PS_ADD_IGNORE_SKILL_DEFENSE_DAMAGE ) {
 					_passive.fIgnoreSkillDefDamage = GetBuffValue_B( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].i32Level
 																		, _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].fValue
 																		, _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].fInc );
 				}
 				// 받는 물리 피해를 반사
-				else if( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].byType == (byte)PassiveEffectType.PASSIVE_DAMAGE_TO_P_REFLEX ) {
+				else if( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].byType == (byte)PassiveEffectType.PS_RATE_ADD_REFLECT_PHY_DAMAGE ) {
 					_passive.fReflectPhyDamage = GetBuffValue_A( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].i32Level
 																		, _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].fValue
 																		, _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].fInc );
 				}
 				// 받는 마법 피해를 반사
-				else if( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].byType == (byte)PassiveEffectType.PASSIVE_DAMAGE_TO_M_REFLEX ) {
+				else if( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].byType == (byte)PassiveEffectType.PS_RATE_ADD_REFLECT_SKILL_DAMAGE ) {
 					_passive.fReflectSkillDamage = GetBuffValue_A( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].i32Level
 																		, _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].fValue
 																		, _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].fInc );
 				}
 				// 쿨타임 감소
-				else if( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].byType == (byte)PassiveEffectType.PASSIVE_REDUCE_COOLTIME ) {
+				else if( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].byType == (byte)PassiveEffectType.PS_RATE_REDUCE_COOLTIME ) {
 					_passive.fReduceCoolTime = GetBuffValue_A( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].i32Level
 																		, _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].fValue
 																		, _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].fInc );
 				}
 				// 초당회복
-				else if( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].byType == (byte)PassiveEffectType.PASSIVE_ADD_HP_GEN ) {
+				else if( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].byType == (byte)PassiveEffectType.PS_ADD_HP_REGEN ) {
 					_passive.i32HPRegen = (int)GetBuffValue_B( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].i32Level
 																		, _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].fValue
 																		, _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].fInc );
 				}
 				// 받는 상태이상 감소
-				else if( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].byType == (byte)PassiveEffectType.PASSIVE_REDUCE_PROBLEM ) {
+				else if( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].byType == (byte)PassiveEffectType.PS_ADD_REDUCE_PROBLEM ) {
 					_passive.fReduceProblem = GetBuffValue_B( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].i32Level
 																		, _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].fValue
 																		, _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].fInc );

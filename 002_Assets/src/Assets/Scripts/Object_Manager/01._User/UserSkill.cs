@@ -650,7 +650,7 @@ public class UserSkill
                     actorTarget.PlayData.Provoke_effectID = Source.ID;
                 }
             }
-            else if (_battle_skill_info.eSkillType == Teldetec.COMMON.SkillType.RESURRECTION)
+            else if (_battle_skill_info.eSkillType == Teldetec.COMMON.SkillType.REVIVAL)
             {
                 effectBase = EffectUtility.MakeEffectBaseData(actorTarget.gameObject, actorTarget.Position, HitCharEff);
 
@@ -705,7 +705,7 @@ public class UserSkill
     {
         bool bUseAlly = false;
         if (_battle_skill_info.eSkillType == Teldetec.COMMON.SkillType.LINK_ATTACK_SKILL ||
-            _battle_skill_info.eSkillType == Teldetec.COMMON.SkillType.RESURRECTION ||
+            _battle_skill_info.eSkillType == Teldetec.COMMON.SkillType.REVIVAL ||
             _battle_skill_info.eSkillType == Teldetec.COMMON.SkillType.BUFF ||
             _battle_skill_info.eSkillType == Teldetec.COMMON.SkillType.TOGLE_ATTRIBUTE_TAKE_DAMAGE ||
             _battle_skill_info.eSkillType == Teldetec.COMMON.SkillType.AREA_BELOW_TARGET)
@@ -1257,7 +1257,7 @@ public class UserSkill
         if (_battle_skill_info.eTargetType == Teldetec.COMMON.TargetType.ENEMY_TARGET ||
            _battle_skill_info.eTargetType == Teldetec.COMMON.TargetType.AREA_TARGET_SKILL)
         {
-            if (_battle_skill_info.eSkillType == Teldetec.COMMON.SkillType.RESURRECTION)
+            if (_battle_skill_info.eSkillType == Teldetec.COMMON.SkillType.REVIVAL)
             {
                 DeadTargetCollect_Client(_skillUsePos);
             }
@@ -1296,7 +1296,7 @@ public class UserSkill
                 continue;
             if (targetActor.PlayData.IsFighting == false)
                 continue;
-            if (targetActor.PlayData.HP <= 0d && _battle_skill_info.eSkillType != Teldetec.COMMON.SkillType.RESURRECTION)   // 체력 0인 상태이고 부활스킬 아닐때는 제외
+            if (targetActor.PlayData.HP <= 0d && _battle_skill_info.eSkillType != Teldetec.COMMON.SkillType.REVIVAL)   // 체력 0인 상태이고 부활스킬 아닐때는 제외
                 continue;
             if (IsSkillType_UseAlly() == false)
             {
@@ -1335,7 +1335,7 @@ public class UserSkill
                 case Teldetec.COMMON.SkillType.HIDEANDSEEK:
                     _ProvokeTo(targetActor);
                     break;
-                case Teldetec.COMMON.SkillType.RESURRECTION:
+                case Teldetec.COMMON.SkillType.REVIVAL:
                     _RevivalTo(targetActor);
                     break;
 

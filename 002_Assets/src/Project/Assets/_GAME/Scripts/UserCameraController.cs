@@ -482,7 +482,7 @@ public class UIUserSkillIcon : MonoBehaviour
         }
 
         if (actor.ProblemState == Teldetec.COMMON.StateType.NOT_USE_SKILL ||
-            actor.ProblemState == Teldetec.COMMON.StateType.SILENCED ||
+            actor.ProblemState == Teldetec.COMMON.StateType.Silence ||
             actor.ProblemState == Teldetec.COMMON.StateType.Stun ||
             actor.ProblemState == Teldetec.COMMON.StateType.STONE)
         {
@@ -495,7 +495,7 @@ public class UIUserSkillIcon : MonoBehaviour
                 {
                     msg = TableText.Instance.GetTextByNotify("301");
                 }
-                else if (actor.ProblemState == Teldetec.COMMON.StateType.SILENCED)
+                else if (actor.ProblemState == Teldetec.COMMON.StateType.Silence)
                 {
                     msg = TableText.Instance.GetTextByNotify("307");
                 }

@@ -24,7 +24,7 @@ public partial class MonoSPU_Single : MonoBehaviour
         NrTableBattle_Skill_Info pSkillInfo = NrTSingleton<TableBattle_Skill_Info>.Instance.Get(_i64ProblemSkillUnique);
         if (pSkillInfo != null)
         {
-            if (pSkillInfo.eSkillUseType != SkillUseType.ePASSIVE && m_actor.ProblemState != StateType.s_None && _i64ProblemSkillUnique != 0)
+            if (pSkillInfo.eSkillUseType != SkillUseType.HERO_PASSIVE && m_actor.ProblemState != StateType.NONE && _i64ProblemSkillUnique != 0)
             {
                 m_actor.InitProblemState();
                 if(_problemEffect != null)
@@ -56,7 +56,7 @@ public partial class MonoSPU_Single : MonoBehaviour
 
         switch (_eStateType)
         {
-            case StateType.s_Stun:
+            case StateType.Stun:
                 {
                     m_actor.SetProblemState_UI(true, true);
                 }
@@ -89,7 +89,7 @@ public partial class MonoSPU_Single : MonoBehaviour
                     m_actor.StartAirborne(_TargetPosition);
                 }
                 break;
-            case StateType.s_Knockback:
+            case StateType.Knockback:
                 {
                     m_actor.SetProblemState_UI(true, true);
                     _TargetPosition = (Vector3)lists[5];
@@ -108,14 +108,14 @@ public partial class MonoSPU_Single : MonoBehaviour
                     _useKnockBack = true;
                 }
                 break;
-            case StateType.s_Bind:
+            case StateType.Bind:
                 break;
-            case StateType.s_Terror:
+            case StateType.Terror:
                 {
                     m_actor.PlayData.TargetUnique = -1;
                     m_actor.PlayData.TargetActor = null;
                     m_actor.SetProblemState_UI(true, true);
-                    m_actor.ProblemState = StateType.s_Terror;
+                    m_actor.ProblemState = StateType.Terror;
                     _cResetTerrorPosTime.Set(3.0f);
                     _cResetTerrorPosTime.Play();
                     _TargetPosition = m_actor.Position;
@@ -153,7 +153,7 @@ public partial class MonoSPU_Single : MonoBehaviour
                 }
                 break;
             case StateType.s_Sacrifice:
-            case StateType.s_Silence:
+            case StateType.Silence:
             case StateType.s_AttackGuardOff:
             case StateType.s_Helpless:
             case StateType.s_Poison:
@@ -289,11 +289,11 @@ public partial class MonoSPU_Single : MonoBehaviour
                 _AfterProblem();
             }
 
-            _eStateType = StateType.s_None;
+            _eStateType = StateType.NONE;
         }
         else
         {
-            if (_eStateType == Teldetec.COMMON.StateType.s_Fear || _eStateType == Teldetec.COMMON.StateType.s_Terror)
+            if (_eStateType == Teldetec.COMMON.StateType.s_Fear || _eStateType == Teldetec.COMMON.StateType.Terror)
             {
                 //이동한다.
                 Vector3 transposition;
@@ -316,7 +316,7 @@ public partial class MonoSPU_Single : MonoBehaviour
                     direction.Normalize();
                     _CharRotate(direction);
                 }
-                if (_eStateType == Teldetec.COMMON.StateType.s_Terror)
+                if (_eStateType == Teldetec.COMMON.StateType.Terror)
                 {
                     if (_cResetTerrorPosTime.CheckTime())
                     {
@@ -337,7 +337,7 @@ public partial class MonoSPU_Single : MonoBehaviour
                     }
                 }
             }
-            else if (_eStateType == Teldetec.COMMON.StateType.s_Knockback || _eStateType == Teldetec.COMMON.StateType.s_KnockbackFromObject)
+            else if (_eStateType == Teldetec.COMMON.StateType.Knockback || _eStateType == Teldetec.COMMON.StateType.s_KnockbackFromObject)
             {
 
                 //일정 거리 만큼 이동
@@ -405,9 +405,9 @@ public partial class MonoSPU_Single : MonoBehaviour
             }
         }
 
-        if (_eStateType == StateType.s_Stun || _eStateType == StateType.s_Taunt || _eStateType == StateType.s_UpperSmash
+        if (_eStateType == StateType.Stun || _eStateType == StateType.s_Taunt || _eStateType == StateType.s_UpperSmash
 
-            || _eStateType == StateType.s_Drag  || _eStateType == StateType.s_Knockback || _eStateType == StateType.s_KnockbackFromObject || _eStateType ==  StateType.s_Terror
+            || _eStateType == StateType.s_Drag  || _eStateType == StateType.Knockback || _eStateType == StateType.s_KnockbackFromObject || _eStateType ==  StateType.Terror
             || m_actor.ProblemState == Teldetec.COMMON.StateType.s_StandUp)
         {
             m_actor.SetProblemState_UI(false, true);
@@ -418,25 +418,25 @@ public partial class MonoSPU_Single : MonoBehaviour
             transform.position = new Vector3(transform.position.x, _currentCharPosY, transform.position.z);
             m_actor.navMeshAgent.enabled = true;
         }
-        else if (_eStateType == Teldetec.COMMON.StateType.s_Knockback)
+        else if (_eStateType == Teldetec.COMMON.StateType.Knockback)
         {
             m_actor.PlayData.SetDefaultMoveSpeed(m_actor.m_ItemAbility);
         }
         else if (_eStateType == StateType.s_Taunt)
         {
-            m_actor.ProblemState = Teldetec.COMMON.StateType.s_None;
+            m_actor.ProblemState = Teldetec.COMMON.StateType.NONE;
         }
-        else if (_eStateType == StateType.s_Terror)
+        else if (_eStateType == StateType.Terror)
         {
             _cResetTerrorPosTime.Stop();
-            m_actor.ProblemState = Teldetec.COMMON.StateType.s_None;
+            m_actor.ProblemState = Teldetec.COMMON.StateType.NONE;
         }
         else if (m_actor.ProblemState == Teldetec.COMMON.StateType.s_StandUp)
         {
             m_actor.SetProblemState_ShockTime();
         }
 
-        if (_problemEffect != null && m_actor.ProblemState == Teldetec.COMMON.StateType.s_None)
+        if (_problemEffect != null && m_actor.ProblemState == Teldetec.COMMON.StateType.NONE)
         {
             _problemEffect.Delete();
         }

@@ -250,7 +250,7 @@ public partial class MonoSPU_Single : MonoBehaviour {
 			transform.LookAt(skillTargetPos, Vector3.up);
 		}		
 
-		if (m_Skill.Skill_Info.eSkillUseType != SkillUseType.Passive)
+		if (m_Skill.Skill_Info.eSkillUseType != SkillUseType.HERO_PASSIVE)
 		{
 			float sqrDistance = Vector3.Distance(m_actor.Position, skillTargetPos);
 			sqrDistance -= m_actor.PlayData.CharInfo.fScale*m_actor.PlayData.CharInfo.fCapsuleRadius;
@@ -276,7 +276,7 @@ public partial class MonoSPU_Single : MonoBehaviour {
 		Point Pos = new Point();
 		if ( m_Skill.Skill_Detail.fCastingTime == 0 || bUseCasting ) 
 		{
-			if(m_Skill.Skill_Info.eTargetType != TargetType.Ally2 && m_Skill.Skill_Info.eSkillUseType != SkillUseType.Passive)
+			if(m_Skill.Skill_Info.eTargetType != TargetType.Ally2 && m_Skill.Skill_Info.eSkillUseType != SkillUseType.HERO_PASSIVE)
 			{
 				if (NavGridMain.GetCridCoord(skillTargetPos, out Pos) )
 				{
@@ -353,7 +353,7 @@ public partial class MonoSPU_Single : MonoBehaviour {
 				m_actor.PlayData.DefenseType = eDefenseType.DefenseFront;				
 			}
 			
-			if(m_Skill.Skill_Info.eSkillType == SkillType.Body4 || m_Skill.Skill_Info.eSkillUseType == SkillUseType.Passive) 
+			if(m_Skill.Skill_Info.eSkillType == SkillType.Body4 || m_Skill.Skill_Info.eSkillUseType == SkillUseType.HERO_PASSIVE) 
 			{
 				m_actor.PlayData.DefenseType = eDefenseType.DefenseFront;				
 			}
@@ -423,7 +423,7 @@ public partial class MonoSPU_Single : MonoBehaviour {
 
 			if ( m_actor.CharUnique == User.Instance.FocusUnique && 
 				m_Skill.Skill_Info.eSkillUseType != SkillUseType.Ally && 
-				m_Skill.Skill_Info.eSkillUseType != SkillUseType.Passive &&
+				m_Skill.Skill_Info.eSkillUseType != SkillUseType.HERO_PASSIVE &&
 				foundation.NrTSingleton<QualityManager>.Instance.IsSkillProduction == true)
 			{
 				if (m_Skill.CheckSkillCameraAction())

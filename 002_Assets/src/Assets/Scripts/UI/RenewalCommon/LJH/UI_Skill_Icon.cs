@@ -383,7 +383,7 @@ public class UISkillIcon : MonoBehaviour
 
         if (COMMON_Type.IsBattleSingle(User.Instance.eRoomType))
         {
-            if (_act.ProblemState == StateType.ST_STUN
+            if (_act.ProblemState == StateType.Stun
             || _act.ProblemState == StateType.ST_CONFUSION
             || _act.ProblemState == StateType.ST_ATKDOWN)
             {
@@ -391,7 +391,7 @@ public class UISkillIcon : MonoBehaviour
                 if (uiSkillMessage != null)
                 {
                     string message = string.Empty;
-                    if (_act.ProblemState == StateType.ST_STUN)
+                    if (_act.ProblemState == StateType.Stun)
                         message = foundation.NrTSingleton<TableText>.Instance.GetTextByNotify("301");
                     else if (_act.ProblemState == StateType.ST_CONFUSION)
                         message = foundation.NrTSingleton<TableText>.Instance.GetTextByNotify("308");
@@ -470,7 +470,7 @@ public class UISkillIcon : MonoBehaviour
             //상태 이상
             if (_IsProblom())
             {
-                if (_act.ProblemState != StateType.ST_STUN)
+                if (_act.ProblemState != StateType.Stun)
                 {
                     if (_act.ProblemState != StateType.ST_BLIND_WHOLE)
                     {

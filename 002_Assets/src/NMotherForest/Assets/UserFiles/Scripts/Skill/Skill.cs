@@ -951,7 +951,7 @@ public class Skill
 				}
 				effectPool.SetWeapon(text);
 			}
-			else if (this._battle_skill_info.eSkillType == SkillType.SKILL_TYPE_FIELD_BUFF || this._battle_skill_info.eSkillType == SkillType.SKILL_TYPE_MAGIC_FIELD_WEAPON || this._battle_skill_info.eSkillType == SkillType.SKILL_TYPE_FIELD_ATTACK || this._battle_skill_info.eSkillType == SkillType.SKILL_TYPE_MAGIC_FIELD_SKILL_ATTACK || this._battle_skill_info.eSkillType == SkillType.SKILL_TYPE_FIELD_BUFF_TOGGLE)
+			else if (this._battle_skill_info.eSkillType == SkillType.BUFF_FIELD || this._battle_skill_info.eSkillType == SkillType.SKILL_TYPE_MAGIC_FIELD_WEAPON || this._battle_skill_info.eSkillType == SkillType.SKILL_TYPE_FIELD_ATTACK || this._battle_skill_info.eSkillType == SkillType.SKILL_TYPE_MAGIC_FIELD_SKILL_ATTACK || this._battle_skill_info.eSkillType == SkillType.SKILL_TYPE_FIELD_BUFF_TOGGLE)
 			{
 				vPos.y += 0.1f;
 				this._vUseEffectPosition = vPos;
@@ -1108,7 +1108,7 @@ public class Skill
 				{
 					return;
 				}
-				if (this.Skill_Info.eSkillUseType == SkillUseType.Combination && this._actor.CharUnique == User.Instance.FocusUnique)
+				if (this.Skill_Info.eSkillUseType == SkillUseType.HERO_COMBINATION && this._actor.CharUnique == User.Instance.FocusUnique)
 				{
 					ActorManager.Instance.GetUICharacters.StartCombinationScene();
 					Vector3 position2 = this._skillUsePos;
@@ -1306,7 +1306,7 @@ public class Skill
 			origin = this._actor.Position;
 			gameObject = this._actor.gameObject;
 		}
-		else if (this._battle_skill_info.eSkillType == SkillType.SKILL_TYPE_FIELD_ATTACK || this._battle_skill_info.eSkillType == SkillType.SKILL_TYPE_FIELD_BUFF)
+		else if (this._battle_skill_info.eSkillType == SkillType.SKILL_TYPE_FIELD_ATTACK || this._battle_skill_info.eSkillType == SkillType.BUFF_FIELD)
 		{
 			origin = pos;
 		}
@@ -1343,7 +1343,7 @@ public class Skill
 			case SkillType.HEAL:
 				origin = actor.Position;
 				break;
-			case SkillType.SKILL_TYPE_PROVOCATION:
+			case SkillType.PROVOKE:
 				gameObject = actor.gameObject;
 				lifeTime = this._battle_skill_code.HitCharStateTime;
 				break;
@@ -1378,7 +1378,7 @@ public class Skill
 				effectPool.baseData.LifeTime = lifeTime;
 			}
 			EffectUtility.OnCallbak(effectPool);
-			if (this._battle_skill_info.eSkillType == SkillType.SKILL_TYPE_PROVOCATION)
+			if (this._battle_skill_info.eSkillType == SkillType.PROVOKE)
 			{
 				actor.PlayData.Provoke_effectID = effectPool.ID;
 			}
@@ -1490,7 +1490,7 @@ public class Skill
 	public bool IsSkillType_UseAlly()
 	{
 		bool result = false;
-		if (this._battle_skill_info.eSkillType == SkillType.HEAL || this._battle_skill_info.eSkillType == SkillType.REVIVAL || this._battle_skill_info.eSkillType == SkillType.SKILL_TYPE_MAGIC_BUFF || this._battle_skill_info.eSkillType == SkillType.SKILL_TYPE_FIELD_BUFF || this._battle_skill_info.eSkillType == SkillType.SKILL_TYPE_MAGIC_FIELD_WEAPON)
+		if (this._battle_skill_info.eSkillType == SkillType.HEAL || this._battle_skill_info.eSkillType == SkillType.REVIVAL || this._battle_skill_info.eSkillType == SkillType.SKILL_TYPE_MAGIC_BUFF || this._battle_skill_info.eSkillType == SkillType.BUFF_FIELD || this._battle_skill_info.eSkillType == SkillType.SKILL_TYPE_MAGIC_FIELD_WEAPON)
 		{
 			result = true;
 		}
@@ -1940,7 +1940,7 @@ public class Skill
 
 	private double _GetFinshAttackDamage(ref HitType hitType, Actor targetActor)
 	{
-		double num = this._actor.MonoSpuSingle.GetDamage(ref hitType, targetActor, this._battle_skill_detail.damage_p_atk, SkillUseType.Finish);
+		double num = this._actor.MonoSpuSingle.GetDamage(ref hitType, targetActor, this._battle_skill_detail.damage_p_atk, SkillUseType.FINISH_ATTACK_SKILL);
 		return num;
 	}
 
@@ -1952,7 +1952,7 @@ public class Skill
 		}
 		HitType hitType = HitType.eNONE;
 		double num = 0.0;
-		if (this.Skill_Info.eSkillUseType == SkillUseType.Finish || this.Skill_Info.eDamageType == eDAMAGE_TYPE.FINISH_ATK)
+		if (this.Skill_Info.eSkillUseType == SkillUseType.FINISH_ATTACK_SKILL || this.Skill_Info.eDamageType == eDAMAGE_TYPE.FINISH_ATK)
 		{
 			num = this._GetFinshAttackDamage(ref hitType, targetActor);
 		}
@@ -2048,7 +2048,7 @@ public class Skill
 			this._WarpActor();
 		}
 		foundation.NrTSingleton<ItemManager>.Instance.ActorSkillUseOptionApply(this._actor, this._siSkillUnique);
-		if (this._battle_skill_info.eSkillUseType != SkillUseType.Finish && this._battle_skill_info.eDamageType == eDAMAGE_TYPE.NEAR_ATK)
+		if (this._battle_skill_info.eSkillUseType != SkillUseType.FINISH_ATTACK_SKILL && this._battle_skill_info.eDamageType == eDAMAGE_TYPE.NEAR_ATK)
 		{
 			foundation.NrTSingleton<PassiveManager>.Instance.PassiveSkillUseApply(this._actor);
 		}
@@ -2096,7 +2096,7 @@ public class Skill
 		{
 			num = nrTableCharAniHitTime.HitTime(text);
 		}
-		if (this.Skill_Info.eSkillUseType == SkillUseType.Finish)
+		if (this.Skill_Info.eSkillUseType == SkillUseType.FINISH_ATTACK_SKILL)
 		{
 			num /= this._actor.PlayData.GetAttackSpeed();
 		}
@@ -2120,7 +2120,7 @@ public class Skill
 		{
 			num = nrTableCharAniHitTime.HitTime(ActorManager.Instance.GetCharAniType(castingAnimation));
 		}
-		if (this.Skill_Info.eSkillUseType == SkillUseType.Finish)
+		if (this.Skill_Info.eSkillUseType == SkillUseType.FINISH_ATTACK_SKILL)
 		{
 			num /= this._actor.PlayData.GetAttackSpeed();
 		}
@@ -2167,7 +2167,7 @@ public class Skill
 		}
 		else
 		{
-			if (this._battle_skill_info.eSkillType == SkillType.SKILL_TYPE_FIELD_BUFF || this._battle_skill_info.eSkillType == SkillType.SKILL_TYPE_FIELD_ATTACK || this._battle_skill_info.eSkillType == SkillType.SKILL_TYPE_MAGIC_FIELD_WEAPON || this._battle_skill_info.eSkillType == SkillType.SKILL_TYPE_MAGIC_FIELD_SKILL_ATTACK || this._battle_skill_info.eSkillType == SkillType.SKILL_TYPE_MAGIC_FIELD_BUFF)
+			if (this._battle_skill_info.eSkillType == SkillType.BUFF_FIELD || this._battle_skill_info.eSkillType == SkillType.SKILL_TYPE_FIELD_ATTACK || this._battle_skill_info.eSkillType == SkillType.SKILL_TYPE_MAGIC_FIELD_WEAPON || this._battle_skill_info.eSkillType == SkillType.SKILL_TYPE_MAGIC_FIELD_SKILL_ATTACK || this._battle_skill_info.eSkillType == SkillType.SKILL_TYPE_MAGIC_FIELD_BUFF)
 			{
 				CBattleManager.Instance.FieldSkillCreate(this._actor, this.Skill_Unique, this._skillUsePos, this._battle_skill_detail.siGrade, this.Skill_Level, false, 0);
 				return;
@@ -2283,7 +2283,7 @@ public class Skill
 										case SkillType.SKILL_TYPE_CHARAGGRO_UP:
 											this._BuffNDeBuffTo(actor3, this._skillUsePos, Play_Data.eBnDTpye.POSITION, bProblem2);
 											break;
-										case SkillType.SKILL_TYPE_PROVOCATION:
+										case SkillType.PROVOKE:
 											this._ProvokeTo(actor3);
 											break;
 										case SkillType.REVIVAL:
@@ -2424,7 +2424,7 @@ public class Skill
 				}
 			}
 		}
-		if (this.Skill_Info.eSkillUseType == SkillUseType.Combination)
+		if (this.Skill_Info.eSkillUseType == SkillUseType.HERO_COMBINATION)
 		{
 			float num5 = 0f;
 			Char_Define.eCharAnimationType stateAniType = Char_Define.eCharAnimationType.revivedown1;
@@ -2507,7 +2507,7 @@ public class Skill
 		{
 			return false;
 		}
-		if (this._battle_skill_info.eSkillUseType == SkillUseType.Finish && (targetActor.MonoSpuSingle.StateID == MonoSPU_Single.eStateID.PROBLEM || targetActor.ProblemState == StateType.PROBLEM_CLEAR_CONTINUE))
+		if (this._battle_skill_info.eSkillUseType == SkillUseType.FINISH_ATTACK_SKILL && (targetActor.MonoSpuSingle.StateID == MonoSPU_Single.eStateID.PROBLEM || targetActor.ProblemState == StateType.PROBLEM_CLEAR_CONTINUE))
 		{
 			return false;
 		}
