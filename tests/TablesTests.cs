@@ -350,4 +350,28 @@ public class TablesTests
 		EffectManager.Instance.RemoveEffect(stun.ID);
 		UnityEngine.Object.Destroy(holder);
 	}
+	// a type column reads as the declared enum member of that name (helmets, boots, no fixed option, an ordinary map area,
+	// a defence rune and its summoner skill, the hero detail stats), and a name no member has reads MAX instead of throwing
+	[Fact]
+	public void TypeColumnsReadAsTheirDeclaredEnumValues()
+	{
+		LoadTablesAsTheGameDoes();
+
+		ITEM_INFO helmet = ItemManager.Instance.GetItemInfo(21101);
+		Assert.Equal(eItem_Type.HELMET, helmet.eItemType);
+		Assert.Equal((byte)eItemOption_Type.NONE, helmet._ItemFixedOption[0].byOptionType);
+		Assert.Equal(eItem_Type.BOOTS, ItemManager.Instance.GetItemInfo(21201).eItemType);
+		Assert.Equal(eItem_Type.HELMET, TableItem_Evolution_Info.Instance.GetItem_Evolution_Info(101).eItemType);
+		Assert.Equal(eMapType.NONE, TableBattle_Map_Area.Instance.Get(1, 1, 1).Map_Type);
+		NrTableRune_Info defence = TableRune_Info.Instance.GetRuneInfo(7002);
+		Assert.Equal(COMMON_Type.eRUNETYPE.DEFENSE, defence.eRuneType);
+		Assert.Equal(COMMON_Type.eSummonerSkillCode.DEFENCE, defence.eSkillCode);
+		NrTableDetatilStat_Info hit = TableDetatilStat_Info.Instance.Get(eHERO_DETAIL_STAT.HITRATE);
+		Assert.Equal(1.5f, hit.fFightPower);
+		Assert.Equal("Hit Rate", hit.strText);
+		Assert.Equal(4, TableDetatilStat_Info.Instance.GetListAlI().Count);
+
+		Assert.Equal(eItem_Type.MAX, TableManager.Instance.GetItemTypeByString("EQUIP_HEADGEAR"));
+		Assert.Equal(eHERO_DETAIL_STAT.MAX, TableManager.Instance.GetHeroDetailStatByString("no_such_stat"));
+	}
 }

@@ -238,7 +238,7 @@ public class TableManager : foundation.NrTSingleton<TableManager>
     {
         for (int i = 0; i < (int)eMapType.MAX; ++i)
         {
-            if (m_strMapType[i].Equals(strCompare) == true)
+            if (((eMapType)i).ToString().ToLower().Equals(strCompare) == true)
                 return (eMapType)i;
         }
 
@@ -597,7 +597,7 @@ public class TableManager : foundation.NrTSingleton<TableManager>
     {
         for (int i = 0; i < (int)eHERO_DETAIL_STAT.MAX; ++i)
         {
-            if (m_strHeroDetailStat[i].Equals(strCompare) == true)
+            if (((eHERO_DETAIL_STAT)i).ToString().ToLower().Equals(strCompare) == true)
                 return (eHERO_DETAIL_STAT)i;
         }
 
@@ -685,7 +685,7 @@ public class TableManager : foundation.NrTSingleton<TableManager>
     {
         for (int i = 0; i < (int)eItem_Type.MAX; ++i)
         {
-            if (m_strItemType[i].Equals(strCompare) == true)
+            if (((eItem_Type)i).ToString().Equals(strCompare) == true)
                 return (eItem_Type)i;
         }
 
@@ -707,7 +707,7 @@ public class TableManager : foundation.NrTSingleton<TableManager>
     {
         for (int i = 0; i < (int)eItemOption_Type.MAX; ++i)
         {
-            if (m_strItemOptionType[i].Equals(strCompare) == true)
+            if (((eItemOption_Type)i).ToString().Equals(strCompare) == true)
                 return (eItemOption_Type)i;
         }
 
@@ -834,11 +834,9 @@ public class TableManager : foundation.NrTSingleton<TableManager>
 
     public COMMON_Type.eRUNETYPE GetRuneTypeByString(string strCompare)
     {
-        for (int i = 0; i < (int)COMMON_Type.eRUNETYPE.MAX; ++i)
-        {
-            if (m_strRuneType[i].Equals(strCompare) == true)
-                return (COMMON_Type.eRUNETYPE)i;
-        }
+        COMMON_Type.eRUNETYPE eType;
+        if (System.Enum.TryParse(strCompare, true, out eType))
+            return eType;
 
         return COMMON_Type.eRUNETYPE.MAX;
     }
@@ -847,7 +845,7 @@ public class TableManager : foundation.NrTSingleton<TableManager>
     {
         for (int i = 0; i < (int)COMMON_Type.eSummonerSkillCode.MAX; ++i)
         {
-            if (m_strSummonerSkillCode[i].Equals(strCompare) == true)
+            if (((COMMON_Type.eSummonerSkillCode)i).ToString().ToLower().Equals(strCompare) == true)
                 return (COMMON_Type.eSummonerSkillCode)i;
         }
 
