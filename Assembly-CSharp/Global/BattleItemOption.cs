@@ -4,7 +4,7 @@ using Teldetec.COMMON;
 /// ItemGradeOption[type] holds the type and the sum of its values.</summary>
 public class BattleItemOption : Core.Memory.IPoolable
 {
-	public const int MAX_OPTION_TYPE = 48;
+	public const int MAX_OPTION_TYPE = (int)eItemOption_Type.MAX;
 
 	public cl_ITEM_OPTION[] ItemGradeOption = new cl_ITEM_OPTION[MAX_OPTION_TYPE];
 
