@@ -678,8 +678,8 @@ public class Play_Data : MonoBehaviour
             PassiveBnDLists[i] = new PassiveBase();
         }
 
-        BuffIconLists = new BuffIconInfo[(int)eBuffIcon.COUNT];
-        for (int i = 0; i < (int)eBuffIcon.COUNT; ++i)
+        BuffIconLists = new BuffIconInfo[(int)eBuffIcon.MAX];
+        for (int i = 0; i < (int)eBuffIcon.MAX; ++i)
         {
             BuffIconLists[i] = new BuffIconInfo();
         }
@@ -1260,7 +1260,7 @@ public class Play_Data : MonoBehaviour
             Skill skill_Info = baseData.TargetActor.SkillMgr.GetSkillByUnique(baseData.siSkillUnique);
             if (skill_Info != null)
             {
-                skill_Info.ApplyBuffEffect(eBuffEffect_Progress.eBuffEffect_Progress_Start, GetActor);
+                skill_Info.ApplyBuffEffect(eBuffEffect_Progress.FIRST, GetActor);
             }
         }
 
@@ -1347,7 +1347,7 @@ public class Play_Data : MonoBehaviour
                 Skill skill_Info = baseData.TargetActor.SkillMgr.GetSkillByUnique(baseData.siSkillUnique);
                 if (skill_Info != null)
                 {
-                    skill_Info.ApplyBuffEffect(eBuffEffect_Progress.eBuffEffect_Progress_End, GetActor);
+                    skill_Info.ApplyBuffEffect(eBuffEffect_Progress.LAST, GetActor);
                 }
             }
         }
@@ -1718,7 +1718,7 @@ public class Play_Data : MonoBehaviour
         }
 
 
-        for (int i = 0; i < (int)eBuffIcon.COUNT; ++i)
+        for (int i = 0; i < (int)eBuffIcon.MAX; ++i)
         {
             //  기존 버프가 똑같이 걸려있을때.
             if (BuffIconLists[i].spriteName == spriteName)
@@ -1775,10 +1775,10 @@ public class Play_Data : MonoBehaviour
         BuffIconLists[index].Init();
 
         //  (index + 1) 버프 아이템 계속 당겨오기. 아이템이 없을때까지..
-        for (int i = index; i < (int)eBuffIcon.COUNT; ++i)
+        for (int i = index; i < (int)eBuffIcon.MAX; ++i)
         {
             //  에러 체크.
-            if (i + 1 >= (int)eBuffIcon.COUNT)
+            if (i + 1 >= (int)eBuffIcon.MAX)
             {
                 continue;
             }
@@ -1824,7 +1824,7 @@ public class Play_Data : MonoBehaviour
                 return;
             }
 
-            for (int i = 0; i < (int)eBuffIcon.COUNT; ++i)
+            for (int i = 0; i < (int)eBuffIcon.MAX; ++i)
             {
                 _uiCharacters.SetBuffIcon(BattleSlot, i, BuffIconLists[i].spriteName);
             }
@@ -1840,7 +1840,7 @@ public class Play_Data : MonoBehaviour
                     return;
                 }
 
-                for (int i = 0; i < (int)eBuffIcon.COUNT; ++i)
+                for (int i = 0; i < (int)eBuffIcon.MAX; ++i)
                 {
                     _uiBattleMain.SetBossBuffIcon(i, BuffIconLists[i].spriteName);
                 }
@@ -1860,7 +1860,7 @@ public class Play_Data : MonoBehaviour
             return;
         }
 
-        for (int i = 0; i < (int)eBuffIcon.COUNT; ++i)
+        for (int i = 0; i < (int)eBuffIcon.MAX; ++i)
         {
             if (BuffIconLists[i] == null)
             {
@@ -2178,7 +2178,7 @@ public class Play_Data : MonoBehaviour
         }
 
         //  9 -> 0.  아이콘 지울경우 삭제후 뒤에거 땡겨오고.. 정지해버림.
-        for (int i = ((int)eBuffIcon.COUNT - 1); i >= 0; i--)
+        for (int i = ((int)eBuffIcon.MAX - 1); i >= 0; i--)
         {
             //  비어있거나 무한 버프일 경우 다음.
             if (BuffIconLists[i].skillunique == 0)
@@ -2718,7 +2718,7 @@ public class Play_Data : MonoBehaviour
                 return;
             }
 
-            for (int i = 0; i < (int)eBuffIcon.COUNT; ++i)
+            for (int i = 0; i < (int)eBuffIcon.MAX; ++i)
             {
                 BuffIconLists[i].Init();
                 _uiCharacters.SetBuffIcon(BattleSlot, i, BuffIconLists[i].spriteName);
@@ -2735,7 +2735,7 @@ public class Play_Data : MonoBehaviour
                     return;
                 }
 
-                for (int i = 0; i < (int)eBuffIcon.COUNT; ++i)
+                for (int i = 0; i < (int)eBuffIcon.MAX; ++i)
                 {
                     BuffIconLists[i].Init();
                     _uiBattleMain.SetBossBuffIcon(i, BuffIconLists[i].spriteName);

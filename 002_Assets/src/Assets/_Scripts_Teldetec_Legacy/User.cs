@@ -550,7 +550,7 @@ public partial class User : MonoBehaviour
                             UIFormManager.Instance.OpenUIForm<UIIndoorGuildCamp>("Lobby_InDoor_GuildCamp",
                                 TsLoadRequest.LoadType.None, "UI Root (2D)");
 
-                        if (eEnterContent == eENTERCONTENT.GUILD_ITEM_MAKE)
+                        if (eEnterContent == eENTERCONTENT.GUILD_MAKEITEM)
                         {
                             uiGuildCamp.BtnClick_Make();
                         }
@@ -657,7 +657,7 @@ public partial class User : MonoBehaviour
                 {
                     UIIndoorGuildCamp uiGuildCamp = UIFormManager.Instance.OpenUIForm<UIIndoorGuildCamp>("Lobby_InDoor_GuildCamp", TsLoadRequest.LoadType.None, "UI Root (2D)");
 
-                    if (eEnterContent == eENTERCONTENT.GUILD_ITEM_MAKE)
+                    if (eEnterContent == eENTERCONTENT.GUILD_MAKEITEM)
                     {
                         uiGuildCamp.BtnClick_Make();
                     }

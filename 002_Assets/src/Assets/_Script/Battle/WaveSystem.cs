@@ -380,7 +380,7 @@ public class WaveSystem
             {
                 _AfterCreateEnemyDataSystem.AfterCreateEnemySet(enemyInfo.DIE_INDEX, enemyInfo);
             }
-            else if (enemyInfo.CREATE_TYPE == Teldetec.COMMON.eENEMY_CREATE_TYPE.eCREATE_BY_SUMMON)
+            else if (enemyInfo.CREATE_TYPE == Teldetec.COMMON.eENEMY_CREATE_TYPE.SUMMON)
             {
                 _SummonCreateEnemyDataSystem.SummonCreateEnemySet(enemyInfo.INDEX, enemyInfo);
             }
@@ -425,7 +425,7 @@ public class WaveSystem
 
             if ((TableCharInfo.Instance.Get(enemyInfo.ENEMY_KIND).eEnemyKind != Teldetec.COMMON.eEnemyKind.Object)
                 && (TableCharInfo.Instance.Get(enemyInfo.ENEMY_KIND).eEnemyKind != Teldetec.COMMON.eEnemyKind.Rune)
-                && (enemyInfo.CREATE_TYPE != Teldetec.COMMON.eENEMY_CREATE_TYPE.eCREATE_BY_SUMMON))
+                && (enemyInfo.CREATE_TYPE != Teldetec.COMMON.eENEMY_CREATE_TYPE.SUMMON))
             {
                 _siCurrentWaveEnemyCount += enemyInfo.ENEMY_COUNT;
                 ActorManager.Instance.ActorGroup.EnemyTotalCount += enemyInfo.ENEMY_COUNT;
@@ -614,7 +614,7 @@ public class WaveSystem
                     IsSameZone = true;
 
                 if (_createEnemys[i].CREATE_TYPE == Teldetec.COMMON.eENEMY_CREATE_TYPE.eON_WITH_OTHER_MONSTER_DIE
-                    || _createEnemys[i].CREATE_TYPE == Teldetec.COMMON.eENEMY_CREATE_TYPE.eCREATE_BY_SUMMON)
+                    || _createEnemys[i].CREATE_TYPE == Teldetec.COMMON.eENEMY_CREATE_TYPE.SUMMON)
                 {
                     IsSameZone = true;
                 }
@@ -1149,7 +1149,7 @@ public class WaveSystem
         {
             // 등장 몬스터의 정면 방향을 변수 진영으로 설정
             {
-                if (actor_enemy.PlayData.CREATE_TYPE == Teldetec.COMMON.eENEMY_CREATE_TYPE.eCREATE_BY_SUMMON
+                if (actor_enemy.PlayData.CREATE_TYPE == Teldetec.COMMON.eENEMY_CREATE_TYPE.SUMMON
                     || actor_enemy.PlayData.CREATE_TYPE == Teldetec.COMMON.eENEMY_CREATE_TYPE.eON_WITH_OTHER_MONSTER_DIE)
                 {
                     actor_enemy.MonoSpuSingle.ActionMonster();
@@ -1227,7 +1227,7 @@ public class WaveSystem
 
         if (rCharInfo.eEnemyKind != Teldetec.COMMON.eEnemyKind.Object
             && rCharInfo.eEnemyKind != Teldetec.COMMON.eEnemyKind.Rune
-            && enemy.CREATE_TYPE != Teldetec.COMMON.eENEMY_CREATE_TYPE.eCREATE_BY_SUMMON)
+            && enemy.CREATE_TYPE != Teldetec.COMMON.eENEMY_CREATE_TYPE.SUMMON)
         {
             _siEnemyCount++;
             ActorManager.Instance.AddActorCount(actor_enemy.AllyType);

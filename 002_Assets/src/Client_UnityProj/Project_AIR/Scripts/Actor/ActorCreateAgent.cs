@@ -332,7 +332,7 @@ public class ActorCreateAgent
         {
             actor.PlayData.CreateHpAndName(actor.Root3DGameObject.transform, actor.UserID, false, actor.PlayData.BattleSlot, false);
         }
-        if (actor.PlayData.CREATE_TYPE == eENEMY_CREATE_TYPE.ENEMY_CRE_SUMMON ||
+        if (actor.PlayData.CREATE_TYPE == eENEMY_CREATE_TYPE.SUMMON ||
             actor.PlayData.CREATE_TYPE == eENEMY_CREATE_TYPE.ENEMY_CRE_REBIRTHT)
         {
             if (actor.MonoSPU != null)
@@ -701,7 +701,7 @@ public class ActorCreateAgent
                 table.eEnemyKind != eEnemyKind.TYPE_ARDEAN_CIRCLE &&
                 !table.IsCharAtb(16))
             {
-                if (actor.PlayData.CREATE_TYPE == eENEMY_CREATE_TYPE.ENEMY_CRE_SUMMON ||
+                if (actor.PlayData.CREATE_TYPE == eENEMY_CREATE_TYPE.SUMMON ||
                     actor.PlayData.CREATE_TYPE == eENEMY_CREATE_TYPE.ENEMY_CRE_REBIRTHT)
                 {
                     if (actor.MonoSPU != null)

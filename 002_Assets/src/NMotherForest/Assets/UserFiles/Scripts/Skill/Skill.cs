@@ -1211,7 +1211,7 @@ public class Skill
 
 	public void ApplyBuffEffect(eBuffEffect_Progress effectProgresss, Actor target)
 	{
-		if (effectProgresss == eBuffEffect_Progress.Start)
+		if (effectProgresss == eBuffEffect_Progress.FIRST)
 		{
 			int siBattleSkillCodeUnique = this.Skill_Info.siBattleSkillCodeUnique;
 			string hitCharContinueEffect = this.Skill_Code.HitCharContinueEffect;
@@ -1250,7 +1250,7 @@ public class Skill
 				}
 			}
 		}
-		else if (effectProgresss == eBuffEffect_Progress.End)
+		else if (effectProgresss == eBuffEffect_Progress.LAST)
 		{
 			target.PlayData.DisableBuffEffect(this.Skill_Unique);
 			target.gameObject.transform.localScale /= this.Skill_Detail.fModel_Size;

@@ -201,6 +201,7 @@ namespace Teldetec.COMMON
 		defense,
 		eventraid,
 		temple,
+		MAX,
 		BATTLE_MAPTYPE_RAID,
 		BATTLE_SCENARIO_RAID,
 		DUNGEON,
@@ -217,7 +218,6 @@ namespace Teldetec.COMMON
 		_0_NORMAL,
 		_1_WEEKBOSS,
 		_2_WORLDBOSS,
-		MAX
 	}
 	public enum eBattleConstantType
 	{
@@ -441,6 +441,7 @@ namespace Teldetec.COMMON
 		eRANK_Type_PVP,
 		eRANK_Type_RAID,
 		eRANK_Type_Maxslot = eRANK_Type_RAID,
+		eRANK_Type_MAX,
 		AI_PVP,
 		BATTLE_RANK_4,
 		BATTLE_RANK_BATTLE_HERO,
@@ -448,7 +449,6 @@ namespace Teldetec.COMMON
 		NORMAL,
 		UnderValue,
 		eBattleRANK_Type_PVP_AI,
-		eRANK_Type_MAX
 	}
 	public enum eBattleRaidUserState : int
 	{
@@ -504,7 +504,6 @@ namespace Teldetec.COMMON
 		TUTORIAL_GIFT01,
 		TUTORIAL_GIFT02,
 		_2_RESOURCE_LOAD_OK,
-		_3_START_PLAY,
 		eBattleRoomState_End,
 	}
 	public enum eBattleRoomType : int
@@ -692,17 +691,11 @@ namespace Teldetec.COMMON
 		FIRST,
 		ONGOING,
 		LAST
-		,
-		End,
-		Start,
-		eBuffEffect_Progress_End,
-		eBuffEffect_Progress_Start,
 	}
 	public enum eBuffIcon : int
 	{
 		e01,
 		e02,
-		COUNT,
 		MAX
 	}
 	public enum eBulletHitType : int
@@ -711,9 +704,9 @@ namespace Teldetec.COMMON
 		HIT,
 		PASS,
 		SPLASH,
+		MAX,
 		AREA_ATTACK,
 		BASE,
-		MAX
 	}
 	public enum eBulletMoveType : int
 	{
@@ -721,10 +714,10 @@ namespace Teldetec.COMMON
 		eBULLET_MOVE_TYPE_LINE,
 		eBULLET_MOVE_TYPE_CURVE,
 		eBULLET_MOVE_TYPE_PASS,
+		eBULLET_MOVE_TYPE_MAX,
 		NONTARGET_LINE,
 		TARGETED_CURVE,
 		TARGETED_LINE,
-		eBULLET_MOVE_TYPE_MAX
 	}
 	public enum eCAMP_SLOT : int
 	{
@@ -769,11 +762,11 @@ namespace Teldetec.COMMON
 		AXE,
 		BOW,
 		STAFF,
+		MAX,
 		eCOMBINATION_SKILL_INDEX_ACCESSORY,
 		eCOMBINATION_SKILL_INDEX_ARMOR,
 		eCOMBINATION_SKILL_INDEX_HELMET,
 		eCOMBINATION_SKILL_INDEX_ONEHAND,
-		MAX
 	}
 	public enum eCOMMUNITY_TYPE : int
 	{
@@ -815,6 +808,7 @@ namespace Teldetec.COMMON
 		NPC,
 		Patch_NPC,
 		DummyGuildMember,
+		MAX,
 		BOSS,
 		Boss,
 		CHAR_TYPE_ALLY,
@@ -826,7 +820,6 @@ namespace Teldetec.COMMON
 		NORMAL,
 		REMOTE,
 		eCHARTYPE_BOSS,
-		MAX
 	}
 	public enum eCommonConstantType
 	{
@@ -1090,17 +1083,17 @@ namespace Teldetec.COMMON
 	{
 		MAG, // 마법
 		PHY, // 물리
+		MAX,
 		FINISH_ATK,
 		NEAR_ATK,
-		MAX
 	}
 	public enum eDT_StageType : int
 	{
 		normal,		//일반 스테이지
 		weekreward, // 주간 보상 스테이지
 		boss,		// 보스 보상 스테이지
+		MAX,
 		DT_REWARD_BOX,
-		MAX
 	}
 	public enum eDefenseType
 	{
@@ -1155,9 +1148,7 @@ namespace Teldetec.COMMON
 		SUMMON
 		,
 		BATTLE_MANAGED,
-		BATTLE_SUMMONED,
 		ENEMY_CRE_REBIRTHT,
-		ENEMY_CRE_SUMMON,
 		ENEMY_ENCOUNTER,
 		ENEMY_SUMMON01,
 		INVOKE,
@@ -1167,7 +1158,6 @@ namespace Teldetec.COMMON
 		TOTEM,
 		VITALIZE,
 		WAVE,
-		eCREATE_BY_SUMMON,
 		eON_WITH_OTHER_MONSTER_DIE,
 	}
 	public enum eENTERCONTENT : int
@@ -1178,7 +1168,6 @@ namespace Teldetec.COMMON
 		GUILD_MAKEITEM,
 		BARRACKS,
 		GUARD_OPEN,
-		GUILD_ITEM_MAKE,
 		OPEN,
 		PACKAGE,
 		PUSH_ENTER,

@@ -253,7 +253,7 @@ namespace PROTOCOL
 
             User.Instance.RoomState = (eBattleRoomState)stPacket.byBattleRoomState;
 
-            if (User.Instance.RoomState == eBattleRoomState._3_START_PLAY)
+            if (User.Instance.RoomState == eBattleRoomState.eBattleRoomState_Start)
             {
                 UIFormManager.Instance.EnableUITouch(true);
             }

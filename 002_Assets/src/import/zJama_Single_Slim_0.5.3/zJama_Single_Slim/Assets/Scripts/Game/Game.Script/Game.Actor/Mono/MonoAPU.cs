@@ -577,7 +577,7 @@ public class MonoAPU : MonoBehaviour
                 !_targetActor.PlayData.isDie())
             {
                 //예외 사항 처리. 해당 조건은 소환형 몬스터의 조건은 다름
-                if (_actor.PlayData.CREATE_TYPE == eENEMY_CREATE_TYPE.BATTLE_SUMMONED && _actor.PlayData.IsInvokeAggro == false)
+                if (_actor.PlayData.CREATE_TYPE == eENEMY_CREATE_TYPE.SUMMON && _actor.PlayData.IsInvokeAggro == false)
                 {
                     continue;
                 }
@@ -955,7 +955,7 @@ public class MonoAPU : MonoBehaviour
         if (m_actor.MonoSpuSingle.StateID == MonoSPU_Single.eStateID.SKILL) return;
         //Move 강제 이동이 아니고 소환형이 아니면  
         if (m_actor.MonoSpuSingle.StateID == MonoSPU_Single.eStateID.MOVETO &&
-            m_actor.PlayData.CREATE_TYPE != eENEMY_CREATE_TYPE.BATTLE_SUMMONED &&
+            m_actor.PlayData.CREATE_TYPE != eENEMY_CREATE_TYPE.SUMMON &&
             SearchConditionType != eSearchConditionType.eSEARCH_GUARD_CONTROL_HERO)
         {
             return;
@@ -1325,7 +1325,7 @@ public class MonoAPU : MonoBehaviour
             return;
         }
 
-        if (m_targetActor.AllyType == User.Instance.MyAllyType && m_actor.PlayData.CREATE_TYPE == eENEMY_CREATE_TYPE.BATTLE_SUMMONED)//몬스터를 일반적인 경우에만 컨트롤하고. 히트할때.
+        if (m_targetActor.AllyType == User.Instance.MyAllyType && m_actor.PlayData.CREATE_TYPE == eENEMY_CREATE_TYPE.SUMMON)//몬스터를 일반적인 경우에만 컨트롤하고. 히트할때.
         {
             m_actor.PlayData.SetInvokeCheck(true);
         }
