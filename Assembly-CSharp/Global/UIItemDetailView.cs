@@ -53,7 +53,7 @@ public class UIItemDetailView : UIItemDetailPopup
 		_eUIForm = eUIForm;
 		_i32BuyListIndex = -1;
 
-		SetInfo(item, equipPosType, 0, eWEAPON_TYPE.MAX, ToWindowState(eWindowState), vPos, null);
+		SetInfo(item, equipPosType, 0, eWEAPON_TYPE.MAX_WEAPON_NUM, ToWindowState(eWindowState), vPos, null);
 	}
 
 	// The item of a shop list shown before it is bought: no equip buttons, the cost kept for the buy.

@@ -29,7 +29,7 @@ public class UIItemDetailView_New : UIItemDetailPopup
 		_eEquipPosType = equipPosType;
 		_eUIForm = eUIForm;
 
-		SetInfo(item, equipPosType, 0, eWEAPON_TYPE.MAX, eWindowState, vPos, _delegate);
+		SetInfo(item, equipPosType, 0, eWEAPON_TYPE.MAX_WEAPON_NUM, eWindowState, vPos, _delegate);
 	}
 
 	public void SetCompareItem(ITEM equipedItem)

@@ -277,7 +277,7 @@ public class UILobby : MonoBehaviour
 			if( _tContentNotice != null )
 				_tContentNotice.Close();
 
-			if( User.Instance.eCurrentLocation != ePlayerLocation.GUILD )
+			if( User.Instance.eCurrentLocation != ePlayerLocation.Location_GuildCamp )
 				User.Instance.HideGuildProduceInfo();
 
 			if( _tNames != null )

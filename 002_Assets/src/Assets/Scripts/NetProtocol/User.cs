@@ -51,7 +51,7 @@ public partial class User : MonoBehaviour
 		}
 		eEQUIPITEM_POSTYPE equipPosTypeByItemType = Define_Item.GetEquipPosTypeByItemType(itemInfo.eItemType);
 		int num = 0;
-		eWEAPON_TYPE weaponType = eWEAPON_TYPE.eWEAPON_MAX;
+		eWEAPON_TYPE weaponType = eWEAPON_TYPE.MAX_WEAPON_NUM;
 		if (itemInfo.GetItemRankType() == eITEM_RANK_TYPE.eITEM_RANK_NORMALA)
 		{
 			weaponType = itemInfo.GetWeaponType();
@@ -113,7 +113,7 @@ public partial class User : MonoBehaviour
 		{
 			return;
 		}
-		eWEAPON_TYPE eWEAPON_TYPE = eWEAPON_TYPE.eWEAPON_MAX;
+		eWEAPON_TYPE eWEAPON_TYPE = eWEAPON_TYPE.MAX_WEAPON_NUM;
 		if (_ItemInfo.GetItemRankType() == eITEM_RANK_TYPE.eITEM_RANK_NORMALA)
 		{
 			eWEAPON_TYPE = _ItemInfo.GetWeaponType();

@@ -169,7 +169,7 @@ public class UIConstellationList_CMovePanel : CMovePanel
             this._grHeroList._dataManager._TotalDataList.Sort(MelreLix.SortUtility.SortByHeroInfoRarity);
         }
 
-        if (eSortWay == eSORT_WAY.DESC)
+        if (eSortWay == eSORT_WAY.DESCENDING)
         {
             this._grHeroList._dataManager._TotalDataList.Reverse();
         }
@@ -182,14 +182,14 @@ public class UIConstellationList_CMovePanel : CMovePanel
     {
         switch (this._eSortWay)
         {
-            case eSORT_WAY.DESC:
-                this._onSort(eSORT_WAY.ASC, this._eFilterOption);
+            case eSORT_WAY.DESCENDING:
+                this._onSort(eSORT_WAY.ASCENDING, this._eFilterOption);
                 break;
-            case eSORT_WAY.ASC:
-                this._onSort(eSORT_WAY.DESC, this._eFilterOption);
+            case eSORT_WAY.ASCENDING:
+                this._onSort(eSORT_WAY.DESCENDING, this._eFilterOption);
                 break;
             case eSORT_WAY.MAX:
-                this._onSort(eSORT_WAY.DESC, this._eFilterOption);
+                this._onSort(eSORT_WAY.DESCENDING, this._eFilterOption);
                 break;
         }
     }

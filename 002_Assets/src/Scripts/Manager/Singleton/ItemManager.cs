@@ -396,7 +396,7 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
 
         eITEM_POSTYPE eItemPosType = Define_Item.GetItemPosTypeByItemType(itemInfo.eItemType);
 
-        if (eItemPosType == eITEM_POSTYPE.INVEN_EQUIPMENT && eHeroWeaponType != eWEAPON_TYPE.MAX)
+        if (eItemPosType == eITEM_POSTYPE.INVEN_EQUIPMENT && eHeroWeaponType != eWEAPON_TYPE.MAX_WEAPON_NUM)
         {
             if (itemInfo.GetWeaponType() == eHeroWeaponType)
             {

@@ -31,7 +31,7 @@ public class UISmithy_Item_Select2_CMovePanel : CMovePanel
     private List<Teldetec.COMMON.ITEM> m_ListItem = new List<Teldetec.COMMON.ITEM>();
     private List<clHeroInfo> m_listHeroInfo = new List<clHeroInfo>();
     private List<clHeroInfo> m_listHeroInfo_Camp = new List<clHeroInfo>();
-    private eSORT_WAY _eSortWay = eSORT_WAY.eDESC;
+    private eSORT_WAY _eSortWay = eSORT_WAY.DESCENDING;
     private eFILTER_SORT_OPTION _eFilterOption = eFILTER_SORT_OPTION.LEVEL;
 
     #region ## 초기화 ##
@@ -740,7 +740,7 @@ public class UISmithy_Item_Select2_CMovePanel : CMovePanel
             _gridEquipItem._dataManager._TotalDataList.Sort(MelreLix.SortUtility.SortByHeroInfoRarity);
         }
 
-        if (eSortWay == eSORT_WAY.eASC)
+        if (eSortWay == eSORT_WAY.ASCENDING)
         {
             _gridEquipItem._dataManager._TotalDataList.Reverse();
         }
@@ -753,14 +753,14 @@ public class UISmithy_Item_Select2_CMovePanel : CMovePanel
     {
         switch (_eSortWay)
         {
-            case eSORT_WAY.eDESC:
-                _onSort(eSORT_WAY.eASC, _eFilterOption);
+            case eSORT_WAY.DESCENDING:
+                _onSort(eSORT_WAY.ASCENDING, _eFilterOption);
                 break;
-            case eSORT_WAY.eASC:
-                _onSort(eSORT_WAY.eDESC, _eFilterOption);
+            case eSORT_WAY.ASCENDING:
+                _onSort(eSORT_WAY.DESCENDING, _eFilterOption);
                 break;
             case eSORT_WAY.eMaxCount:
-                _onSort(eSORT_WAY.eASC, _eFilterOption);
+                _onSort(eSORT_WAY.ASCENDING, _eFilterOption);
                 break;
         }
     }

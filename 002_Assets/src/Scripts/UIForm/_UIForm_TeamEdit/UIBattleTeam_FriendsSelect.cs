@@ -23,7 +23,7 @@ public class UIBattleTeam_FriendsSelect : UIForm
 	private UIToggle[]  _toggleFilterOption = new UIToggle[8];
 
 	private long										m_i64SelectFriendUserID;
-	private eSORT_WAY		_eSortWay = eSORT_WAY.SORT_DOWN;
+	private eSORT_WAY		_eSortWay = eSORT_WAY.DESCENDING;
 	private eFILTER_SORT_OPTION	_eFilterOption = eFILTER_SORT_OPTION.LEVEL;
 
 	private List<object>		_ListFriendObject = new List<object> ();
@@ -233,7 +233,7 @@ public class UIBattleTeam_FriendsSelect : UIForm
 		else if( eFilterOption == eFILTER_SORT_OPTION.RARITY )
 			m_cgFriendList._dataManager._TotalDataList.Sort( SortUtility.SortByHeroInfoRarity );
 		
-		if( eSortWay == eSORT_WAY.SORT_UP )
+		if( eSortWay == eSORT_WAY.ASCENDING )
 			m_cgFriendList._dataManager._TotalDataList.Reverse();
 		
 		m_cgFriendList._initializer.RefreshData();
@@ -245,15 +245,15 @@ public class UIBattleTeam_FriendsSelect : UIForm
 		switch( _eSortWay )
 		{
 		case eSORT_WAY.SORT_ORDER:
-			_onSort(eSORT_WAY.SORT_UP, _eFilterOption);
+			_onSort(eSORT_WAY.ASCENDING, _eFilterOption);
 			break;
 			
-		case eSORT_WAY.SORT_UP:
-			_onSort(eSORT_WAY.SORT_DOWN, _eFilterOption);
+		case eSORT_WAY.ASCENDING:
+			_onSort(eSORT_WAY.DESCENDING, _eFilterOption);
 			break;
 
-		case eSORT_WAY.SORT_DOWN:
-			_onSort(eSORT_WAY.SORT_UP, _eFilterOption);
+		case eSORT_WAY.DESCENDING:
+			_onSort(eSORT_WAY.ASCENDING, _eFilterOption);
 			break;
 		}
 	}

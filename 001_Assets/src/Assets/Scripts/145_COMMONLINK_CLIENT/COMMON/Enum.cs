@@ -1032,6 +1032,7 @@ namespace Teldetec.COMMON
 		location_Hero,
 		Location_SecretStore,
 		Location_Unknown,
+		MAX,
 		AGIT_CONSTRUCT,
 		AGIT_DESTROY,
 		AGIT_GUARD_BUILD,
@@ -1039,23 +1040,15 @@ namespace Teldetec.COMMON
 		AGIT_VISIT_BUILDING,
 		BARRACKS_MAIN,
 		BATTLE_STAGE_SEL,
-		BLACKSMITH,
 		BUILDING,
 		Building_Content,
-		GUILD,
 		INDOOR,
 		INDOOR_OBJ_CENTER,
-		LOBBY_AGIT,
-		LOBBY_BARRACKS,
 		LOBBY_BATTLE,
 		LOBBY_FRIEND,
-		LOBBY_GUILD_CAMP,
 		LOBBY_INDOOR,
-		LOBBY_INN,
 		LOBBY_IN_BUILDING,
 		LOBBY_MAP,
-		LOBBY_PVP,
-		LOBBY_RAID,
 		LOCATION_TOWN,
 		MATCH_SELECT,
 		MERCENARY,
@@ -1074,7 +1067,6 @@ namespace Teldetec.COMMON
 		eLocation_RaidBattle,
 		eLocation_Stage,
 		eLocation_World,
-		MAX
 	}
 	public enum ePvP_AI_SELECT_ENEMY_HERO
 	{
@@ -1264,24 +1256,12 @@ namespace Teldetec.COMMON
     {
         ASCENDING = 0,//오름차순
         DESCENDING,//내림차순
-        ASC,
-        DESC,
-        DOWN,
         MAXCOUNT,
-        SORT_DOWN,
         SORT_ORDER,
-        SORT_UP,
-        SORT_WAY_DOWN,
         SORT_WAY_NONE,
-        SORT_WAY_UP,
-        UP,
-        eASC,
-        eDESC,
-        eDown,
         eMaxCount,
         eSORT_WAY_HIGH,
         eSORT_WAY_LOW,
-        eUp,
         MAX
     }
 	public enum eSTORE_BUY_TYPE
@@ -1650,7 +1630,6 @@ namespace Teldetec.COMMON
 		GUN,
 		LANCE,
 		MAGIC,
-		MAX,
 		PIERCE,
 		QUARTEF_STAFF,
 		SIDE_BLADE,
@@ -1664,7 +1643,6 @@ namespace Teldetec.COMMON
 		eBIG_UNKNOWN,
 		eMACE,
 		eSHOTTER,
-		eWEAPON_MAX,
 		eWEAPON_TYPE_ACCESSORY,
 		eWEAPON_TYPE_ARMOR,
 		eWEAPON_TYPE_ARROW,

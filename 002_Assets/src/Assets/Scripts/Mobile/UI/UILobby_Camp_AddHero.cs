@@ -330,7 +330,7 @@ public class UILobby_Camp_AddHero : UIForm
             m_cgHeroList._dataManager._TotalDataList.Sort(MelreLix.SortUtility.SortByHeroInfoRarity);
         }
 
-        if (eSortWay == eSORT_WAY.UP)
+        if (eSortWay == eSORT_WAY.ASCENDING)
             m_cgHeroList._dataManager._TotalDataList.Reverse();
         
         m_cgHeroList._initializer.RefreshData();
@@ -341,16 +341,16 @@ public class UILobby_Camp_AddHero : UIForm
     {
         switch (_eSortWay)
         {
-            case eSORT_WAY.UP:
-                _onSort(eSORT_WAY.DOWN, _eFilterOption);
+            case eSORT_WAY.ASCENDING:
+                _onSort(eSORT_WAY.DESCENDING, _eFilterOption);
                 break;
 
-            case eSORT_WAY.DOWN:
-                _onSort(eSORT_WAY.UP, _eFilterOption);
+            case eSORT_WAY.DESCENDING:
+                _onSort(eSORT_WAY.ASCENDING, _eFilterOption);
                 break;
 
             case eSORT_WAY.MAX:
-                _onSort(eSORT_WAY.UP, _eFilterOption);
+                _onSort(eSORT_WAY.ASCENDING, _eFilterOption);
                 break;
         }
     }

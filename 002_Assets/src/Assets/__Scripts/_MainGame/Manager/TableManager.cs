@@ -521,13 +521,13 @@ public class TableManager : foundation.NrTSingleton<TableManager>
 
     public eWEAPON_TYPE GetWeaponTypeByString(string strCompare)
     {
-        for (int i = 0; i < (int)eWEAPON_TYPE.MAX; ++i)
+        for (int i = 0; i < (int)eWEAPON_TYPE.MAX_WEAPON_NUM; ++i)
         {
             if (m_strWeaponType[i].Equals(strCompare) == true)
                 return (eWEAPON_TYPE)i;
         }
 
-        return eWEAPON_TYPE.MAX;
+        return eWEAPON_TYPE.MAX_WEAPON_NUM;
     }
 
     public eGuildBattleType GetGuildBattleTypeByString(string strCompare)

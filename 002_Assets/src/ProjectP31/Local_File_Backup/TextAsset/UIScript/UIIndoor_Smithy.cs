@@ -154,7 +154,7 @@ public class UIIndoorSmithy : UIForm
 		
 		if ((null != lobbyMain) && (true == lobbyMain.Visible))
 		{
-			lobbyMain.SwitchUI_PlayerLocation(Teldetec.COMMON.ePlayerLocation.BLACKSMITH);
+			lobbyMain.SwitchUI_PlayerLocation(Teldetec.COMMON.ePlayerLocation.Location_Smithy);
 		}
 		
 		_SetViewport();

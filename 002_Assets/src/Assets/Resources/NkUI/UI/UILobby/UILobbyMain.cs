@@ -1145,7 +1145,7 @@ public class UILobbyMain : UIForm
     {
 	    User.Instance.eCurrentLocation = location;
 
-        if (location == ePlayerLocation.LOBBY_AGIT)//아지트 
+        if (location == ePlayerLocation.Location_Agit)//아지트 
         {
             SetLeftMenu(false);
             SetBottomLeftMenu(false);
@@ -1241,13 +1241,13 @@ public class UILobbyMain : UIForm
             _btnEpisodeSelect.gameObject.SetActive(false);
             SetContentLimit();
         }
-        else if (     location == ePlayerLocation.LOBBY_INN
-                  ||  location == ePlayerLocation.LOBBY_GUILD_CAMP
-                  ||  location == ePlayerLocation.LOBBY_BARRACKS
+        else if (     location == ePlayerLocation.Location_Pub
+                  ||  location == ePlayerLocation.Location_GuildCamp
+                  ||  location == ePlayerLocation.Location_Barracks
                   ||  location == ePlayerLocation.LOBBY_FRIEND
                   ||  location == ePlayerLocation.LOBBY_IN_BUILDING
-                  ||  location == ePlayerLocation.LOBBY_RAID
-                  ||  location == ePlayerLocation.LOBBY_PVP
+                  ||  location == ePlayerLocation.Location_Raid
+                  ||  location == ePlayerLocation.Location_PVP
                   )
         {
             // 건물 들어가기 전에 CloseUI 가 일어나서 UIForm_CallBack이 호출되기 때문에 강제로 끔.

@@ -191,7 +191,7 @@ public class UIHeroList_TeamEdit : UIForm
             {
                 _grHeroList._dataManager._TotalDataList.Sort(SortUtility.SortByHeroInfoLevel);
             }
-            if (sortType == eSORT_WAY.UP)
+            if (sortType == eSORT_WAY.ASCENDING)
             {
                 _grHeroList._dataManager._TotalDataList.Reverse();
             }
@@ -709,7 +709,7 @@ public class UIHeroList_TeamEdit : UIForm
         _eFilterOption = User.Instance.GetHeroFilterSortOption("HeroSortTeamEdit");
         _filterOptionCollider.gameObject.SetActive(false);
 
-        if (_eSortWay == Teldetec.COMMON.eSORT_WAY.UP)
+        if (_eSortWay == Teldetec.COMMON.eSORT_WAY.ASCENDING)
         {
             _toggleSortType.value = true;
         }
@@ -805,13 +805,13 @@ public class UIHeroList_TeamEdit : UIForm
 
     private void BtnClick_UpOrDown()
     {
-        if (_eSortWay == Teldetec.COMMON.eSORT_WAY.UP)
+        if (_eSortWay == Teldetec.COMMON.eSORT_WAY.ASCENDING)
         {
-            _eSortWay = Teldetec.COMMON.eSORT_WAY.DOWN;
+            _eSortWay = Teldetec.COMMON.eSORT_WAY.DESCENDING;
         }
-        else if (_eSortWay == Teldetec.COMMON.eSORT_WAY.DOWN)
+        else if (_eSortWay == Teldetec.COMMON.eSORT_WAY.DESCENDING)
         {
-            _eSortWay = Teldetec.COMMON.eSORT_WAY.UP;
+            _eSortWay = Teldetec.COMMON.eSORT_WAY.ASCENDING;
         }
         _uiHeroList.SortHeroCard(_eFilterOption, _eSortWay);
     }

@@ -43,7 +43,7 @@ public class UIHeroManagement_HeroList_CMovePanel : CMovePanel
     List<clHeroInfo> m_listHeroInfo = new List<clHeroInfo>();
     List<clHeroInfo> m_listHeroInfo_Camp = new List<clHeroInfo>();
 
-    eSORT_WAY _eSortWay = eSORT_WAY.SORT_WAY_DOWN;				//병사리스트의 정렬순서값
+    eSORT_WAY _eSortWay = eSORT_WAY.DESCENDING;				//병사리스트의 정렬순서값
     eFILTER_SORT_OPTION _eFilterOption = eFILTER_SORT_OPTION.LEVEL;	//병사리스트의 정렬옵션값
 
     public void Init(UIForm form)
@@ -364,7 +364,7 @@ public class UIHeroManagement_HeroList_CMovePanel : CMovePanel
         else if (eFilterOption == eFILTER_SORT_OPTION.RARITY)
             _grHeroList._dataManager._TotalDataList.Sort(SortUtility.SortByHeroInfoRarity); //카드인벤토리 희귀도순으로 데이터 정렬
 
-        if (eSortWay == eSORT_WAY.SORT_WAY_UP) //데이터 정렬순서 설정
+        if (eSortWay == eSORT_WAY.ASCENDING) //데이터 정렬순서 설정
         {
             _grHeroList._dataManager._TotalDataList.Reverse(); //카드인벤토리 순서역전으로 데이터 정렬
         }
@@ -378,14 +378,14 @@ public class UIHeroManagement_HeroList_CMovePanel : CMovePanel
     {
         switch (_eSortWay)
         {
-            case eSORT_WAY.SORT_WAY_DOWN:
-                _onSort(eSORT_WAY.SORT_WAY_UP, _eFilterOption);
+            case eSORT_WAY.DESCENDING:
+                _onSort(eSORT_WAY.ASCENDING, _eFilterOption);
                 break;
-            case eSORT_WAY.SORT_WAY_UP:
-                _onSort(eSORT_WAY.SORT_WAY_DOWN, _eFilterOption);
+            case eSORT_WAY.ASCENDING:
+                _onSort(eSORT_WAY.DESCENDING, _eFilterOption);
                 break;
             case eSORT_WAY.SORT_WAY_NONE:
-                _onSort(eSORT_WAY.SORT_WAY_UP, _eFilterOption);
+                _onSort(eSORT_WAY.ASCENDING, _eFilterOption);
                 break;
             default:
                 break;

@@ -60,7 +60,7 @@ public class UIBattleTeamEdit2 : UIForm
 	
 	
 	private eFILTER_SORT_OPTION	_eFilterOption	= eFILTER_SORT_OPTION.FIGHT_POWER;
-	private eSORT_WAY			_eSortWay		= eSORT_WAY.eDown;
+	private eSORT_WAY			_eSortWay		= eSORT_WAY.DESCENDING;
 	
 	
 	private UIButton	_btnFilterOrder;		// 沥氰 滚瓢
@@ -1646,7 +1646,7 @@ public class UIBattleTeamEdit2 : UIForm
 		_eSortWay		= User.Instance.GetHeroSortWayOption("HeroSortTeamEdit");
 		_eFilterOption	= User.Instance.GetHeroFilterSortOption("HeroSortTeamEdit");
 		
-		if (_eSortWay == eSORT_WAY.eUp)
+		if (_eSortWay == eSORT_WAY.ASCENDING)
 		{
 			_toggleSortType.value = true;
 		}
@@ -1756,13 +1756,13 @@ public class UIBattleTeamEdit2 : UIForm
 	
 	private void Event_UpOrDown()
 	{
-		if (_eSortWay == eSORT_WAY.eDown)
+		if (_eSortWay == eSORT_WAY.DESCENDING)
 		{
-			_eSortWay = eSORT_WAY.eUp;
+			_eSortWay = eSORT_WAY.ASCENDING;
 		}
-		else if (_eSortWay == eSORT_WAY.eUp)
+		else if (_eSortWay == eSORT_WAY.ASCENDING)
 		{
-			_eSortWay = eSORT_WAY.eDown;
+			_eSortWay = eSORT_WAY.DESCENDING;
 		}
 		
 		_SortHeroCard(_eFilterOption, _eSortWay);
@@ -1877,7 +1877,7 @@ public class UIBattleTeamEdit2 : UIForm
 			_grHeroList._dataManager._TotalDataList.Sort(MelreLix.SortUtility.SortByHeroInfoRarity);
 		}
 
-		if (sortType == eSORT_WAY.eUp)
+		if (sortType == eSORT_WAY.ASCENDING)
 		{
 			_grHeroList._dataManager._TotalDataList.Reverse();
 		}

@@ -457,7 +457,7 @@ public class UIIndoorGuildCamp : UIForm
         UILobbyMain mainUI = UIFormManager.Instance.GetUIForm<UILobbyMain>("Lobby_Main3", "UI Root (2D)", TsLoadRequest.LoadType.None);
         if (mainUI != null && mainUI.Visible)
         {
-            mainUI.SwitchUI_PlayerLocation(ePlayerLocation.GUILD);
+            mainUI.SwitchUI_PlayerLocation(ePlayerLocation.Location_GuildCamp);
         }
 
         NrTSingleton<ViewUIManager>.Instance.SetCamera(eViewUICameraPosition.GuildCamp);
