@@ -1091,8 +1091,8 @@ public class Actor : MonoBehaviour
 					else 
 					{
 						// 적과의 충돌
-						if (actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.EK_BASIC ||
-						    actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.EK_MINI_BOSS)
+						if (actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.Normal ||
+						    actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.MiddleBoss)
 						{
 							if (null != animator)
 							{
@@ -1143,10 +1143,10 @@ public class Actor : MonoBehaviour
 				}
 				
 				// 일반 몬스터가 관여된 충돌은 처리하지 않음
-				if (this.PlayData.CharInfo.eEnemyKind == eEnemyKind.EK_BASIC
-				    || this.PlayData.CharInfo.eEnemyKind == eEnemyKind.EK_MINI_BOSS
-				    || actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.EK_BASIC
-				    || actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.EK_MINI_BOSS)
+				if (this.PlayData.CharInfo.eEnemyKind == eEnemyKind.Normal
+				    || this.PlayData.CharInfo.eEnemyKind == eEnemyKind.MiddleBoss
+				    || actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.Normal
+				    || actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.MiddleBoss)
 				{
 					return;
 				}
@@ -1625,7 +1625,7 @@ public class Actor : MonoBehaviour
 	public bool IsBoss()
 	{
 		// 미니보스 이상이면 전부 보스로 간주한다.
-		if (_playData.CharInfo.eEnemyKind >= eEnemyKind.EK_MINI_BOSS)
+		if (_playData.CharInfo.eEnemyKind >= eEnemyKind.MiddleBoss)
 		{
 			return true;
 		}

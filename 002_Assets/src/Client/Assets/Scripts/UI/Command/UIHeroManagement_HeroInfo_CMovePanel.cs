@@ -1566,8 +1566,8 @@ public class UIHeroManagement_HeroInfo_CMovePanel : CMovePanel
                 {
                     _onOpenWeapon();
                 }
-                else if( item.EquipItemPosType == eEQUIPITEM_POSTYPE.eEQUIPITEM_POSTYPE_LIGHT_ARMOR_CLOTH || item.EquipItemPosType == eEQUIPITEM_POSTYPE.eEQUIPITEM_POSTYPE_HEAVY_ARMOR_IRON ||
-                    item.EquipItemPosType == eEQUIPITEM_POSTYPE.eEQUIPITEM_POSTYPE_HELMET_CAP || item.EquipItemPosType == eEQUIPITEM_POSTYPE.eEQUIPITEM_POSTYPE_GLOVES_OVER_GLOVES )
+                else if( item.EquipItemPosType == eEQUIPITEM_POSTYPE.ARMOR || item.EquipItemPosType == eEQUIPITEM_POSTYPE.ARMOR ||
+                    item.EquipItemPosType == eEQUIPITEM_POSTYPE.eEQUIPITEM_POSTYPE_HELMET_CAP || item.EquipItemPosType == eEQUIPITEM_POSTYPE.GLOVE )
                 {
                     _onOpenArmor();
                 }
