@@ -193,7 +193,7 @@ namespace PROTOCOL
 
 				if( NeedItemInfo != null)
 				{
-					if( ack.PackageType.i16PackageType == (short)Teldetec.COMMON.ePACKAGE_TYPE.DAY_30)
+					if( ack.PackageType.i16PackageType == (short)Teldetec.COMMON.ePACKAGE_TYPE.DAYS_30)
 					{
 						itemRewardView.ShowItemList( false, PackagePopupManager.Instance.PackagePurchaseAction_30Day);
 					}

@@ -794,7 +794,7 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
                     if (rt != 0)
                         return rt;
                     break;
-                case eITEM_RANK_TYPE.ARMOR:
+                case eITEM_RANK_TYPE.DEFENSE:
                     rt = _CompareIntagerASC((int)_eItemPostype1, (int)_eItemPostype2);
                     if (rt != 0)
                         return rt;
@@ -802,7 +802,7 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
                     if (rt != 0)
                         return rt;
                     break;
-				case eITEM_RANK_TYPE.ACC:
+				case eITEM_RANK_TYPE.ACCESSORY:
                     rt = _CompareIntagerASC((int)_eItemPostype1, (int)_eItemPostype2);
                     if (rt != 0)
                         return rt;
@@ -963,8 +963,8 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
             switch (ItemInfo.GetItemRankType())
             {
                 case eITEM_RANK_TYPE.WEAPON:
-                case eITEM_RANK_TYPE.ARMOR:
-                case eITEM_RANK_TYPE.ACC:
+                case eITEM_RANK_TYPE.DEFENSE:
+                case eITEM_RANK_TYPE.ACCESSORY:
                 case eITEM_RANK_TYPE.OVER:
                     EQUIPItemMakeByItemData(DB_ITEM, ref item);
                     break;
@@ -983,8 +983,8 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
             switch (ItemInfo.GetItemRankType())
             {
                 case eITEM_RANK_TYPE.WEAPON:
-                case eITEM_RANK_TYPE.ARMOR:
-                case eITEM_RANK_TYPE.ACC:
+                case eITEM_RANK_TYPE.DEFENSE:
+                case eITEM_RANK_TYPE.ACCESSORY:
                 case eITEM_RANK_TYPE.OVER:
                     EQUIPItemMakeByItemData(ref _Item);
                     break;
@@ -1143,12 +1143,12 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
                     _Item.MaxAttack = _Item.MaxAttack + tableInfo.i32Enchant_Value;
                 }
                 break;
-            case eITEM_RANK_TYPE.ARMOR:
+            case eITEM_RANK_TYPE.DEFENSE:
                 {
                     _Item.PHY_Defense = _Item.PHY_Defense + tableInfo.i32Enchant_Value;
                 }
                 break;
-            case eITEM_RANK_TYPE.ACC:
+            case eITEM_RANK_TYPE.ACCESSORY:
                 {
                     _Item.MAG_Defense = _Item.MAG_Defense + tableInfo.i32Enchant_Value;
                 }
@@ -1202,9 +1202,9 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
             {
                 case eITEM_RANK_TYPE.WEAPON:
                     return foundation.NrTSingleton<TableText>.Instance.GetTextByInterface("2140");
-                case eITEM_RANK_TYPE.ARMOR:
+                case eITEM_RANK_TYPE.DEFENSE:
                     return foundation.NrTSingleton<TableText>.Instance.GetTextByInterface("2141");
-                case eITEM_RANK_TYPE.ACC:
+                case eITEM_RANK_TYPE.ACCESSORY:
                     return foundation.NrTSingleton<TableText>.Instance.GetTextByInterface("2142");
             }
         }
@@ -1224,8 +1224,8 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
         switch (eItemType.GetItemRankType())
         {
             case eITEM_RANK_TYPE.WEAPON:
-            case eITEM_RANK_TYPE.ARMOR:
-            case eITEM_RANK_TYPE.ACC:
+            case eITEM_RANK_TYPE.DEFENSE:
+            case eITEM_RANK_TYPE.ACCESSORY:
                 eResultType = eDropItemType.eEQUIP;
                 break;
             default:

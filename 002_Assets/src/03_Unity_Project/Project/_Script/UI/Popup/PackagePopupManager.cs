@@ -404,7 +404,7 @@ public class PackagePopupManager
             //서버 측 체크가 잘 안되는 관계로 클라이언트에서 일단 보상 호출해두고 서버에서 보상을 주는지 안주는지 체크하기로
             if (User.Instance.PackageData.CheckReward30Day_Today() == true)
             {
-                PackagePopupManager.Instance.Send_PackageReward(ePACKAGE_TYPE.PACKAGE_30DAY);
+                PackagePopupManager.Instance.Send_PackageReward(ePACKAGE_TYPE.DAYS_30);
                 return true;
             }
 
@@ -432,7 +432,7 @@ public class PackagePopupManager
         if (User.Instance.PackageData.CheckReward30Day_Today() == false)
             return;
 
-        Send_PackageReward(ePACKAGE_TYPE.PACKAGE_30DAY);           
+        Send_PackageReward(ePACKAGE_TYPE.DAYS_30);           
     }
 
     public void PackagePurchaseAction_Growth()
@@ -490,7 +490,7 @@ public class PackagePopupManager
         UIPackageRewardPopup reward = UIFormManager.Instance.OpenUIForm<UIPackageRewardPopup>("PackageReward", TsLoadRequest.LoadType.None, "UI Root (2D)");
         if (reward != null)
         {
-            reward.SetPackageType(ePACKAGE_TYPE.PACKAGE_30DAY, User.Instance.PackageData.Get30DayRewardNum(), false);
+            reward.SetPackageType(ePACKAGE_TYPE.DAYS_30, User.Instance.PackageData.Get30DayRewardNum(), false);
         }
     }
 
@@ -511,7 +511,7 @@ public class PackagePopupManager
         {
             if (item_info.IsItemAtb(32768L))
             {
-                type = ePACKAGE_TYPE.PACKAGE_30DAY;
+                type = ePACKAGE_TYPE.DAYS_30;
             }
             else if (item_info.IsItemAtb(65536L))
             {
@@ -523,7 +523,7 @@ public class PackagePopupManager
         {
             if (item_bonus_info.IsItemAtb(32768L))
             {
-                type = ePACKAGE_TYPE.PACKAGE_30DAY;
+                type = ePACKAGE_TYPE.DAYS_30;
             }
             else if (item_bonus_info.IsItemAtb(65536L))
             {
@@ -546,7 +546,7 @@ public class PackagePopupManager
 
         if (type == ePACKAGE_TYPE.GROWTH)
             title = NrTSingleton<TableText>.Instance.GetTextByInterface("2226");
-        else if (type == ePACKAGE_TYPE.PACKAGE_30DAY)
+        else if (type == ePACKAGE_TYPE.DAYS_30)
             title = NrTSingleton<TableText>.Instance.GetTextByInterface("2225");
         else
             title = NrTSingleton<TableText>.Instance.GetTextByInterface("1793");

@@ -311,7 +311,7 @@ public class UIPackagePopup : UIForm
 
 		_labelWithdraw.text = NrTSingleton<TableText>.Instance.GetTextByInterface("2280");
 
-		PACKAGE_TYPE_INFO day30_Info = User.Instance.PackageData.GetTypeInfo(ePACKAGE_TYPE.DAY30);
+		PACKAGE_TYPE_INFO day30_Info = User.Instance.PackageData.GetTypeInfo(ePACKAGE_TYPE.DAYS_30);
 
 		int remainDate = 0;
 		if (day30_Info.i32NextPackageID > 0 && User.Instance.PackageData.CheckEnablePeriod_30Day(ref remainDate) == false)
@@ -702,7 +702,7 @@ public class UIPackagePopup : UIForm
 	{
 		if (_NowPackagePopupType == ePACKAGE_POPUP_TYPE.Day30) 
 		{
-			_doProductBuy(0, ePACKAGE_TYPE.DAY30);
+			_doProductBuy(0, ePACKAGE_TYPE.DAYS_30);
 		}
 		else if (_NowPackagePopupType == ePACKAGE_POPUP_TYPE.PremiumShop) 
 		{
@@ -715,7 +715,7 @@ public class UIPackagePopup : UIForm
 	{
 		if (_NowPackagePopupType == ePACKAGE_POPUP_TYPE.Day30) 
 		{
-			_doProductBuy(0, ePACKAGE_TYPE.DAY30);
+			_doProductBuy(0, ePACKAGE_TYPE.DAYS_30);
 		}
 		else if (_NowPackagePopupType == ePACKAGE_POPUP_TYPE.PremiumShop)
 		{
@@ -728,7 +728,7 @@ public class UIPackagePopup : UIForm
 	{
 		if (_NowPackagePopupType == ePACKAGE_POPUP_TYPE.Day30)
 		{
-			_doProductBuy(0, ePACKAGE_TYPE.DAY30);
+			_doProductBuy(0, ePACKAGE_TYPE.DAYS_30);
 		}
 		else if (_NowPackagePopupType == ePACKAGE_POPUP_TYPE.PremiumShop)
 		{
@@ -774,14 +774,14 @@ public class UIPackagePopup : UIForm
 	{
 		NrTableItem_Store storeInfo = null;
 
-		if (buyPackageType == ePACKAGE_TYPE.DAY30)
+		if (buyPackageType == ePACKAGE_TYPE.DAYS_30)
 		{
 			storeInfo = NrTSingleton<TableItem_Store>.Instance.GetItem_Store((Int16)_popup_info.i32SellItemIndex[index]);
 
 			int remainDate = 0;
 			if (User.Instance.PackageData.CheckEnablePeriod_30Day(ref remainDate) == false)
 			{
-				PackagePopupManager.Instance.ShowResultNotify(eRESULT.ERR_PACKAGE_REMAIN_DATE, ePACKAGE_TYPE.DAY30);
+				PackagePopupManager.Instance.ShowResultNotify(eRESULT.ERR_PACKAGE_REMAIN_DATE, ePACKAGE_TYPE.DAYS_30);
 				return;
 			}
 		}

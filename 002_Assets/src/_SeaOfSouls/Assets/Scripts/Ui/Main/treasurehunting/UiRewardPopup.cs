@@ -19,7 +19,7 @@ public class UIPackageRewardPopup : UIForm
     private Vector3 _vecSingleButtonPosition = new Vector3(0, -170, 0);
     private Vector3 _vecDoubleButtonPosition = new Vector3(-120, -170, 0);
 
-    private ePACKAGE_TYPE _NowtPackageType = ePACKAGE_TYPE.PKT_MAX;
+    private ePACKAGE_TYPE _NowtPackageType = ePACKAGE_TYPE.MAX;
 
     private Color _colorRed = new Color(0.921568627450980f, 0.027450980392157f, 0.027450980392157f, 1.0f);
     private Color _colorWhite = new Color(0.9137255f, 0.8745098f, 0.7490196f, 1.0f);
@@ -61,7 +61,7 @@ public class UIPackageRewardPopup : UIForm
     {
         base.CallbackClose();
 
-        if (PackagePopupManager.Instance.IsOpenPopup && _NowtPackageType == ePACKAGE_TYPE.PKT_30DAY)
+        if (PackagePopupManager.Instance.IsOpenPopup && _NowtPackageType == ePACKAGE_TYPE.DAYS_30)
         {
             PackagePopupManager.Instance.OpenPopup_Finish(null);
         }
@@ -77,9 +77,9 @@ public class UIPackageRewardPopup : UIForm
     {
         _NowtPackageType = type;
 
-        if (type == ePACKAGE_TYPE.PKT_GROWTH)
+        if (type == ePACKAGE_TYPE.GROWTH)
             _SetPackage_Growth(rewardNum);
-        else if (type == ePACKAGE_TYPE.PKT_30DAY)
+        else if (type == ePACKAGE_TYPE.DAYS_30)
             _SetPackage_30Day(rewardNum, bReward);
     }
 
@@ -137,7 +137,7 @@ public class UIPackageRewardPopup : UIForm
 
         string sText = string.Empty;
 
-        PACKAGE_TYPE_INFO _info = User.Instance.PackageData.GetTypeInfo(ePACKAGE_TYPE.PKT_GROWTH);
+        PACKAGE_TYPE_INFO _info = User.Instance.PackageData.GetTypeInfo(ePACKAGE_TYPE.GROWTH);
         if(_info.i32NowPackageID == 0)
         {
             _labelGetItem_Growth.text = string.Empty;
@@ -183,7 +183,7 @@ public class UIPackageRewardPopup : UIForm
     {
         Close();
 
-        if (PackagePopupManager.Instance.IsOpenPopup && _NowtPackageType == ePACKAGE_TYPE.PKT_30DAY)
+        if (PackagePopupManager.Instance.IsOpenPopup && _NowtPackageType == ePACKAGE_TYPE.DAYS_30)
         {
             PackagePopupManager.Instance.OpenPopup_Finish(null);
         }

@@ -271,7 +271,7 @@ public class UIIndoorStoreItem : MonoBehaviour
         else
         {
             ePACKAGE_TYPE packageType = PackagePopupManager.Instance.GetPackageType_StoreData(_Item_Store);
-            if (packageType == ePACKAGE_TYPE.DIRECT_30DAY)
+            if (packageType == ePACKAGE_TYPE.DAYS_30)
             {
                 int i32EnablePeriod = 0;
                 string strText = string.Empty;

@@ -659,7 +659,7 @@ public class UISmithy_Inscription : UIForm
             if (itemInfo == null)
                 continue;
 
-            if (itemInfo.GetItemRankType() != eITEM_RANK_TYPE.ARMOR)
+            if (itemInfo.GetItemRankType() != eITEM_RANK_TYPE.DEFENSE)
                 continue;
 
             itemList.Add(iniItems[i]);
