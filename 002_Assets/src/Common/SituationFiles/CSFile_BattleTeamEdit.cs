@@ -1678,7 +1678,7 @@ public class UIBattleTeamEdit : UIForm
 
     public void InitTeamEditInDeffenseStage(NrTableDefense_StageInfo defenseStageInfo, GameObject map_TeamEdit)
     {
-        InitTeamEdit(eBattleRoomType.DEFENCEMODE
+        InitTeamEdit(eBattleRoomType.eBattleRoomType_DEFENSE
             , false
             , 0
             , defenseStageInfo.i32BattleMapID
@@ -1952,7 +1952,7 @@ public class UIBattleTeamEdit : UIForm
 
                     ObjectPools.Release(teamLeader);
                 }
-                else if (_eBattleType == eBattleRoomType.DEFENCEMODE)
+                else if (_eBattleType == eBattleRoomType.eBattleRoomType_DEFENSE)
                 {
                     var uiBarrack = UIFormManager.Instance.GetUIForm<UIIndoorBarracks>("Lobby_InDoor_Barracks", "UI Root (2D)", TsLoadRequest.LoadType.None);
                     if (null != uiBarrack)
@@ -2858,7 +2858,7 @@ public class UIBattleTeamEdit : UIForm
 
     private void BtnClick_BattleStart()
     {
-        if (_eBattleType == eBattleRoomType.DEFENCEMODE)
+        if (_eBattleType == eBattleRoomType.eBattleRoomType_DEFENSE)
         {
             cl_BATTLESTATE_HERO Heroinfo = User.Instance.HerosInvetory.GET_BATTLESTATE_HERO(eBattleStateType.eBattleStateType_DefenseBattle);
             if (Heroinfo != null)

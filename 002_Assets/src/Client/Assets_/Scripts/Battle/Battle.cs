@@ -508,7 +508,7 @@ public class Battle : MonoBehaviour
 
     private void _CheckBattleFinish()
     {
-        if (User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.DefenseStage)
+        if (User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.eBattleRoomType_DEFENSE)
         {
             if (User.Instance.IsOptionBtn)
             {

@@ -678,7 +678,7 @@ namespace PROTOCOL
 			if( ClassProtocol.i32result == (int)eRESULT.R_OK )
 			{
 				User.Instance.BattleRoomUnique = ClassProtocol.i64Battleunique;
-				User.Instance.eRoomType = eBattleRoomType.Defence;
+				User.Instance.eRoomType = eBattleRoomType.eBattleRoomType_DEFENSE;
 
 				User.Instance.RandomMapIndex = ClassProtocol.i32RandomMapIndex;
 				User.Instance.ZoneIndex = 1;

@@ -642,7 +642,7 @@ public class UIPVP_LobbyBattleMatch : UIForm
 
 	public void SetEnemyData(GS_AI_PVP_PRACTICE_BATTLE_MATCHING_ACK enemyData)
 	{
-		_eBattleRoomType = eBattleRoomType.PRACTICE;
+		_eBattleRoomType = eBattleRoomType.eBattleRoomType_PVP_PRACTICE;
 		RANK_USER_BATTLEDATA_INFO _enemyUserBattleData = new RANK_USER_BATTLEDATA_INFO();
 		AI_HERO_DATA _enemyHeroData = enemyData.AI_ENEMY_HERO_DATA; ;
 
@@ -896,7 +896,7 @@ public class UIPVP_LobbyBattleMatch : UIForm
 		{
 			BtnClick_StartBattle();
 		}
-		else if (_eBattleRoomType == eBattleRoomType.PRACTICE)
+		else if (_eBattleRoomType == eBattleRoomType.eBattleRoomType_PVP_PRACTICE)
 		{
 			BtnClick_StartPractice();
 		}
