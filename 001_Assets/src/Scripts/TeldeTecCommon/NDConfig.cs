@@ -41,25 +41,8 @@ namespace Teldetec.COMMON
 		NONE,
 		AUTO_BATTLE,
 		AUTO_SKILL,		
-		AUTOBATTLE_OFF,
-		AUTOBATTLE_ON,
-		AUTOBATTLE_SKILL,
+		MAX,
 		AUTO_ALL,
-		AUTO_OFF,
-		AUTO_ON_ATTACK,
-		AUTO_ON_SKILL,
-		AutoBattle_Attack,
-		AutoBattle_AttackSkill,
-		BATTLE_AUTOTYPE_ATK,
-		BATTLE_AUTOTYPE_OFF,
-		BATTLE_AUTOTYPE_SKILL,
-		BATTLE_AUTO_NO,
-		MANUAL,
-		ManualBattle,
-		NORMAL,
-		NOTUSE,
-		eAUTONONE,
-		MAX
 	}
 	
 	public enum CastingEffectPos
@@ -122,9 +105,7 @@ namespace Teldetec.COMMON
 		NORMAL,
 		NORMAL_HIT,
 		Normal,
-		REVIVE,
 		STRONG_DAMAGE,
-		WIFF,
 		eHitType_FinalStrikeCritical,
 		eNONE,
 	}

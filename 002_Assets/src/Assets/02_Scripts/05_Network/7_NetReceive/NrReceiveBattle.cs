@@ -131,7 +131,7 @@ namespace PROTOCOL
             if (actor != null)
             {
                 actor.Position = new Vector3(rev_packet.x, actor.Position.y, rev_packet.z);
-                actor.PlayData.SetHP(rev_packet.HP, HitType.REVIVE);
+                actor.PlayData.SetHP(rev_packet.HP, HitType.REVIVAL);
                 actor.MonoSPU.SetLiveOrDie(true);
                 actor.m_isDieActionEnd = false;
                 actor.PlayData.IsFighting = true;

@@ -200,7 +200,7 @@ public partial class MonoSPU_Single : MonoBehaviour {
             {
                 // 빗나감
                 final_damage = 0.0f;
-                hitType = HitType.WIFF;
+                hitType = HitType.MISS;
                 strongAttack = false;
             }
             else
@@ -278,7 +278,7 @@ public partial class MonoSPU_Single : MonoBehaviour {
             final_damage = 1;
         }
 
-        if (hitType != HitType.WIFF)
+        if (hitType != HitType.MISS)
         {
             // 흡혈대미지 체크
             if (m_actor.DrainTarget_CharUnique == targetActor.CharUnique)
@@ -335,7 +335,7 @@ public partial class MonoSPU_Single : MonoBehaviour {
         }
 
         final_damage = Battle.Instance.Recommend_BattlePower(m_actor, final_damage);
-        if (final_damage < 1 && hitType != HitType.WIFF)
+        if (final_damage < 1 && hitType != HitType.MISS)
         {
             final_damage = 1;
         }
@@ -437,7 +437,7 @@ public partial class MonoSPU_Single : MonoBehaviour {
             {
                 //콤보_대미지(스킬, 무기 수정)
                 if (type != HitType.HT_HP_DRAIN &&
-                    type != HitType.WIFF)
+                    type != HitType.MISS)
                 {
                     ActorManager.Instance.GetUIBattle_Main.AddComboNum();
                 }

@@ -239,7 +239,7 @@ namespace GameStage
 
 			GameObject goInputBattle = new GameObject("InputBattle", typeof(InputBattle));
 			goInputBattle.transform.parent = InputTouch.Instance.transform;
-			User.Instance.LogbIsAutoBattle_Raid = BATTLE_AUTOTYPE.AUTO_OFF;
+			User.Instance.LogbIsAutoBattle_Raid = BATTLE_AUTOTYPE.NONE;
 
 			while (UIBattle.Instance == false)
 				yield return true;
