@@ -201,7 +201,7 @@ namespace Teldetec.COMMON
 		defense,
 		eventraid,
 		temple,
-		BATTLE_MAPTYPE_RAID,
+		MAX,
 		BATTLE_SCENARIO_RAID,
 		DUNGEON,
 		NORMAL,
@@ -211,13 +211,11 @@ namespace Teldetec.COMMON
 		REDICT_MAP,
 		WEEKBOSS,
 		WEEKLY_RAID,
-		WORLD,
 		WORLDBOSS,
 		WORLD_BOSS,
 		_0_NORMAL,
 		_1_WEEKBOSS,
 		_2_WORLDBOSS,
-		MAX
 	}
 	public enum eBattleConstantType
 	{
@@ -416,10 +414,7 @@ namespace Teldetec.COMMON
 		RECOMMEND_BAMONSTER,
 		SKILL_DRAIN_APPLY,
 		STAT_AVERAGEATTACK,
-		STAT_DEFENSE,
-		STAT_HP,
 		STAT_MP,
-		SUMMON_MAX,
 		SkillTreeOptionType_D,
 		TAG_GAUGE_CHARGE,
 		TAG_GAUGE_MAX,
@@ -441,14 +436,13 @@ namespace Teldetec.COMMON
 		eRANK_Type_PVP,
 		eRANK_Type_RAID,
 		eRANK_Type_Maxslot = eRANK_Type_RAID,
+		eRANK_Type_MAX,
 		AI_PVP,
 		BATTLE_RANK_4,
 		BATTLE_RANK_BATTLE_HERO,
 		BATTLE_RANK_TYPE_DIA,
 		NORMAL,
 		UnderValue,
-		eBattleRANK_Type_PVP_AI,
-		eRANK_Type_MAX
 	}
 	public enum eBattleRaidUserState : int
 	{
@@ -504,7 +498,6 @@ namespace Teldetec.COMMON
 		TUTORIAL_GIFT01,
 		TUTORIAL_GIFT02,
 		_2_RESOURCE_LOAD_OK,
-		_3_START_PLAY,
 		eBattleRoomState_End,
 	}
 	public enum eBattleRoomType : int
@@ -526,7 +519,6 @@ namespace Teldetec.COMMON
 		eBattleRoomType_GUILDWAR_OtherUser,
 		eBattleRoomType_PVP_PRACTICE,
 		Achieve,
-		Adventure_Single,
 		BATTLEROOM_INFOVIEW,
 		BATTLEROOM_NORMAL,
 		BATTLE_PVP_REPLAY,
@@ -579,7 +571,6 @@ namespace Teldetec.COMMON
 		IllusionScenario,
 		MAZE_DUNGEON,
 		MULTI_ARENA,
-		NORMAL_STAGE,
 		NOT_SETTING,
 		NRBATTLE_ROOM_TYPE_GUILD,
 		PRACTICE,
@@ -620,7 +611,6 @@ namespace Teldetec.COMMON
 		eBattleRoomType_ENVPVP,
 		eBattleRoomType_ENVPVP_Practice,
 		eBattleRoomType_ENVRaid,
-		eBattleRoomType_SAOLO,
 		eBattleRoomType_Story,
 		eBattleRoom_Demo,
 		eEveryMap,
@@ -692,17 +682,11 @@ namespace Teldetec.COMMON
 		FIRST,
 		ONGOING,
 		LAST
-		,
-		End,
-		Start,
-		eBuffEffect_Progress_End,
-		eBuffEffect_Progress_Start,
 	}
 	public enum eBuffIcon : int
 	{
 		e01,
 		e02,
-		COUNT,
 		MAX
 	}
 	public enum eBulletHitType : int
@@ -711,9 +695,9 @@ namespace Teldetec.COMMON
 		HIT,
 		PASS,
 		SPLASH,
+		MAX,
 		AREA_ATTACK,
 		BASE,
-		MAX
 	}
 	public enum eBulletMoveType : int
 	{
@@ -721,10 +705,10 @@ namespace Teldetec.COMMON
 		eBULLET_MOVE_TYPE_LINE,
 		eBULLET_MOVE_TYPE_CURVE,
 		eBULLET_MOVE_TYPE_PASS,
+		eBULLET_MOVE_TYPE_MAX,
 		NONTARGET_LINE,
 		TARGETED_CURVE,
 		TARGETED_LINE,
-		eBULLET_MOVE_TYPE_MAX
 	}
 	public enum eCAMP_SLOT : int
 	{
@@ -769,11 +753,11 @@ namespace Teldetec.COMMON
 		AXE,
 		BOW,
 		STAFF,
+		MAX,
 		eCOMBINATION_SKILL_INDEX_ACCESSORY,
 		eCOMBINATION_SKILL_INDEX_ARMOR,
 		eCOMBINATION_SKILL_INDEX_HELMET,
 		eCOMBINATION_SKILL_INDEX_ONEHAND,
-		MAX
 	}
 	public enum eCOMMUNITY_TYPE : int
 	{
@@ -815,6 +799,7 @@ namespace Teldetec.COMMON
 		NPC,
 		Patch_NPC,
 		DummyGuildMember,
+		MAX,
 		BOSS,
 		Boss,
 		CHAR_TYPE_ALLY,
@@ -826,7 +811,6 @@ namespace Teldetec.COMMON
 		NORMAL,
 		REMOTE,
 		eCHARTYPE_BOSS,
-		MAX
 	}
 	public enum eCommonConstantType
 	{
@@ -1090,17 +1074,17 @@ namespace Teldetec.COMMON
 	{
 		MAG, // 마법
 		PHY, // 물리
+		MAX,
 		FINISH_ATK,
 		NEAR_ATK,
-		MAX
 	}
 	public enum eDT_StageType : int
 	{
 		normal,		//일반 스테이지
 		weekreward, // 주간 보상 스테이지
 		boss,		// 보스 보상 스테이지
+		MAX,
 		DT_REWARD_BOX,
-		MAX
 	}
 	public enum eDefenseType
 	{
@@ -1155,9 +1139,7 @@ namespace Teldetec.COMMON
 		SUMMON
 		,
 		BATTLE_MANAGED,
-		BATTLE_SUMMONED,
 		ENEMY_CRE_REBIRTHT,
-		ENEMY_CRE_SUMMON,
 		ENEMY_ENCOUNTER,
 		ENEMY_SUMMON01,
 		INVOKE,
@@ -1167,7 +1149,6 @@ namespace Teldetec.COMMON
 		TOTEM,
 		VITALIZE,
 		WAVE,
-		eCREATE_BY_SUMMON,
 		eON_WITH_OTHER_MONSTER_DIE,
 	}
 	public enum eENTERCONTENT : int
@@ -1178,7 +1159,6 @@ namespace Teldetec.COMMON
 		GUILD_MAKEITEM,
 		BARRACKS,
 		GUARD_OPEN,
-		GUILD_ITEM_MAKE,
 		OPEN,
 		PACKAGE,
 		PUSH_ENTER,
@@ -1230,10 +1210,7 @@ namespace Teldetec.COMMON
 		SHIELD,
 		SUBWEAPON,
 		TREASURE_BOX,
-		eEQUIPITEM_POSTYPE_GLOVES_OVER_GLOVES,
-		eEQUIPITEM_POSTYPE_HEAVY_ARMOR_IRON,
 		eEQUIPITEM_POSTYPE_HELMET_CAP,
-		eEQUIPITEM_POSTYPE_LIGHT_ARMOR_CLOTH,
 		eEQUIPITEM_POSTYPE_NECKLACE_AMULET,
 		eEQUIPITEM_POSTYPE_RING_BRACELEY,
 		eEQUIP_POSTYPE_BATTLE_STATE,
@@ -1310,9 +1287,7 @@ namespace Teldetec.COMMON
 		CAPTAIN_BOSS,
 		ControlObject,
 		Crystal,
-		EK_BASIC,
 		EK_BOSS_RAID,
-		EK_MINI_BOSS,
 		FIRE_ARROW,
 		FIRE_WALL,
 		FIXED_TURRET,
