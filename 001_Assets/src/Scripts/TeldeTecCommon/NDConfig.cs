@@ -41,8 +41,25 @@ namespace Teldetec.COMMON
 		NONE,
 		AUTO_BATTLE,
 		AUTO_SKILL,		
-		MAX,
+		AUTOBATTLE_OFF,
+		AUTOBATTLE_ON,
+		AUTOBATTLE_SKILL,
 		AUTO_ALL,
+		AUTO_OFF,
+		AUTO_ON_ATTACK,
+		AUTO_ON_SKILL,
+		AutoBattle_Attack,
+		AutoBattle_AttackSkill,
+		BATTLE_AUTOTYPE_ATK,
+		BATTLE_AUTOTYPE_OFF,
+		BATTLE_AUTOTYPE_SKILL,
+		BATTLE_AUTO_NO,
+		MANUAL,
+		ManualBattle,
+		NORMAL,
+		NOTUSE,
+		eAUTONONE,
+		MAX
 	}
 	
 	public enum CastingEffectPos

@@ -252,7 +252,7 @@ namespace GameStage
             new GameObject("GroupCenter", typeof(GroupCenter));
             Battle.Instance.BattleInit(SpawnManager.Instance.CurrentScenarioID, SpawnManager.Instance.CurrentBattleMapID, SpawnManager.Instance.CurrentFloorUnique, SpawnManager.Instance.CurrentBattleMapDifficultLevel, false);
 
-            User.Instance.LogbIsAutoBattle_Maze = BATTLE_AUTOTYPE.NONE;
+            User.Instance.LogbIsAutoBattle_Maze = BATTLE_AUTOTYPE.eAUTONONE;
 
             var goInputBattle = new GameObject("InputBattle", typeof(InputBattle));
             goInputBattle.transform.parent = InputTouch.Instance.transform;
@@ -647,7 +647,7 @@ namespace GameStage
             UIFormManager.Instance.CloseUIForm<UIChattingSubMenu>("Lobby_Community_Chatting_SubMenu");
 
             ActorManager.Instance.GetUIBattle_Main.SetAutoBattle(User.Instance.GetAutoBattle_Maze());
-            if (User.Instance.IsRepeatBattle() && User.Instance.GetAutoBattle_Maze() == BATTLE_AUTOTYPE.NONE)
+            if (User.Instance.IsRepeatBattle() && User.Instance.GetAutoBattle_Maze() == BATTLE_AUTOTYPE.eAUTONONE)
                 ActorManager.Instance.GetUIBattle_Main.BtnClick_SetAutoBattle();
 
 

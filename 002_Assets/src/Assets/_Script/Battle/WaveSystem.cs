@@ -958,11 +958,11 @@ public class WaveSystem
             // 자동전투 원래로 복구
             if (User.Instance.IsAutoTypeBattle() == true)
             {
-                if (User.Instance.IsAutoBattle == Teldetec.COMMON.BATTLE_AUTOTYPE.NONE)
+                if (User.Instance.IsAutoBattle == Teldetec.COMMON.BATTLE_AUTOTYPE.ManualBattle)
                     actor.MonoApu.ActionType = MonoAPU.eActionType.eNO_USE;
-                else if (User.Instance.IsAutoBattle == Teldetec.COMMON.BATTLE_AUTOTYPE.AUTO_BATTLE)
+                else if (User.Instance.IsAutoBattle == Teldetec.COMMON.BATTLE_AUTOTYPE.AutoBattle_Attack)
                     actor.MonoApu.ActionType = MonoAPU.eActionType.eATTACK;
-                else if (User.Instance.IsAutoBattle == Teldetec.COMMON.BATTLE_AUTOTYPE.AUTO_SKILL)
+                else if (User.Instance.IsAutoBattle == Teldetec.COMMON.BATTLE_AUTOTYPE.AutoBattle_AttackSkill)
                     actor.MonoApu.ActionType = MonoAPU.eActionType.eATTACKnSKILL;
             }
             // 내가 조작하는 케릭터가 아니면 기본 상태로 

@@ -192,7 +192,7 @@ namespace GameStage
 			GameObject hBattlePvP = new GameObject("UIBattlePVP", typeof(UIBattlePVP));
 			GameObject hGroupCenter = new GameObject("GroupCenter", typeof(GroupCenter));
 
-			User.Instance.LogbIsAutoBattle_PvP = BATTLE_AUTOTYPE.NONE;
+			User.Instance.LogbIsAutoBattle_PvP = BATTLE_AUTOTYPE.NOTUSE;
 
 			GameObject goInputBattle = new GameObject("InputBattle", typeof(InputBattle));
 			goInputBattle.transform.parent = InputTouch.Instance.transform;

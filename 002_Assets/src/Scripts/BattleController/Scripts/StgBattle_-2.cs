@@ -279,7 +279,7 @@ namespace GameStage
             new GameObject("GroupCenter", typeof(GroupCenter));
 
             Battle.Instance.BattleInit(SpawnManager.Instance.CurrentScenarioID, SpawnManager.Instance.CurrentBattleMapID, SpawnManager.Instance.CurrentFloorUnique, SpawnManager.Instance.CurrentBattleMapDifficultLevel, false);            
-            User.Instance.LogbIsAutoBattle = BATTLE_AUTOTYPE.NONE;
+            User.Instance.LogbIsAutoBattle = BATTLE_AUTOTYPE.BATTLE_AUTO_NO;
 
             GameObject goInputBattle = new GameObject("InputBattle", typeof(InputBattle));									
             goInputBattle.transform.parent = InputTouch.Instance.transform;
@@ -690,7 +690,7 @@ namespace GameStage
             ActorManager.Instance.GetUIBattle_Main.SetAutoBattle(User.Instance.GetAutoBattle());
 
             //재도전 처리
-            if (User.Instance.IsRepeatBattle() && User.Instance.GetAutoBattle() == BATTLE_AUTOTYPE.NONE)
+            if (User.Instance.IsRepeatBattle() && User.Instance.GetAutoBattle() == BATTLE_AUTOTYPE.BATTLE_AUTO_NO)
             {
                 ActorManager.Instance.GetUIBattle_Main.BtnClick_SetAutoBattle();
             }

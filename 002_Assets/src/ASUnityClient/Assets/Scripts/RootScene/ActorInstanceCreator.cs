@@ -376,20 +376,20 @@ public class ActorInstanceCreator : MonoBehaviour
 				// Battle Single에서는 MonoAPUBoss를 안달아서.. 수정
 				else if(User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_MAZE)
 				{
-					if (User.Instance.GetAutoBattle_Maze() == BATTLE_AUTOTYPE.NONE)
+					if (User.Instance.GetAutoBattle_Maze() == BATTLE_AUTOTYPE.BATTLE_AUTOTYPE_OFF)
 						_actor.MonoApu.ActionType = MonoAPU.eActionType.eNO_USE;
-					else if (User.Instance.GetAutoBattle_Maze() == BATTLE_AUTOTYPE.AUTO_BATTLE)
+					else if (User.Instance.GetAutoBattle_Maze() == BATTLE_AUTOTYPE.BATTLE_AUTOTYPE_ATK)
 						_actor.MonoApu.ActionType = MonoAPU.eActionType.eATTACK;
-					else if (User.Instance.GetAutoBattle_Maze() == BATTLE_AUTOTYPE.AUTO_SKILL)
+					else if (User.Instance.GetAutoBattle_Maze() == BATTLE_AUTOTYPE.BATTLE_AUTOTYPE_SKILL)
 						_actor.MonoApu.ActionType = MonoAPU.eActionType.eATTACKnSKILL;
 				}
 				else
 				{
-					if (User.Instance.GetAutoBattle() == BATTLE_AUTOTYPE.NONE)
+					if (User.Instance.GetAutoBattle() == BATTLE_AUTOTYPE.BATTLE_AUTOTYPE_OFF)
 						_actor.MonoApu.ActionType = MonoAPU.eActionType.eNO_USE;
-					else if (User.Instance.GetAutoBattle() == BATTLE_AUTOTYPE.AUTO_BATTLE)
+					else if (User.Instance.GetAutoBattle() == BATTLE_AUTOTYPE.BATTLE_AUTOTYPE_ATK)
 						_actor.MonoApu.ActionType = MonoAPU.eActionType.eATTACK;
-					else if (User.Instance.GetAutoBattle() == BATTLE_AUTOTYPE.AUTO_SKILL)
+					else if (User.Instance.GetAutoBattle() == BATTLE_AUTOTYPE.BATTLE_AUTOTYPE_SKILL)
 						_actor.MonoApu.ActionType = MonoAPU.eActionType.eATTACKnSKILL;
 				}
 

@@ -495,7 +495,7 @@ public class StgBattlePVP : StageBase
 			// 자동 선택 확정
 			PROTOCOL.BATTLE.BS_PVP_BATTLE_SET_AUTO_BATTLE_REQ req = ObjectPools.Acquire<PROTOCOL.BATTLE.BS_PVP_BATTLE_SET_AUTO_BATTLE_REQ>();
 			{
-				req.bIsAutoBattle = (byte)BATTLE_AUTOTYPE.NONE;
+				req.bIsAutoBattle = (byte)BATTLE_AUTOTYPE.MANUAL;
 				req.Battleunique = User.Instance.BattleRoomUnique;
 			}
 			{

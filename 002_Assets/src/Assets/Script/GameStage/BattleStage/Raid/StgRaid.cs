@@ -239,7 +239,7 @@ namespace GameStage
 
 			GameObject goInputBattle = new GameObject("InputBattle", typeof(InputBattle));
 			goInputBattle.transform.parent = InputTouch.Instance.transform;
-			User.Instance.LogbIsAutoBattle_Raid = BATTLE_AUTOTYPE.NONE;
+			User.Instance.LogbIsAutoBattle_Raid = BATTLE_AUTOTYPE.AUTO_OFF;
 
 			while (UIBattle.Instance == false)
 				yield return true;

@@ -1144,7 +1144,7 @@ public class UIEnterBattle_Scenario : UIForm
 			SpawnManager.Instance.CurrentBattleMapDifficultLevel, true
 			);
 
-		User.Instance.LogbIsAutoBattle = BATTLE_AUTOTYPE.NONE;
+		User.Instance.LogbIsAutoBattle = BATTLE_AUTOTYPE.NORMAL;
 		UIBattle.Instance.IsBattleFinish = false;
 		UIBattle.Instance.FinishResult = false;
 
@@ -1354,7 +1354,7 @@ public class UIEnterBattle_Scenario : UIForm
 
 		ActorManager.Instance.GetUIBattle_Main.SetAutoBattle( User.Instance.GetAutoBattle() );
 
-		if ( User.Instance.IsRepeatBattle() && User.Instance.GetAutoBattle() == BATTLE_AUTOTYPE.NONE )
+		if ( User.Instance.IsRepeatBattle() && User.Instance.GetAutoBattle() == BATTLE_AUTOTYPE.NORMAL )
 		{
 			ActorManager.Instance.GetUIBattle_Main.BtnClick_SetAutoBattle();
 		}

@@ -190,7 +190,7 @@ namespace GameStage
             new GameObject("UIBattle", typeof(UIBattle));
             new GameObject("GroupCenter", typeof(GroupCenter));
             Battle.Instance.BattleInit(SpawnManager.Instance.CurrentScenarioID, SpawnManager.Instance.CurrentBattleMapID, SpawnManager.Instance.CurrentFloorUnique, SpawnManager.Instance.CurrentBattleMapDifficultLevel, false);			
-            User.Instance.LogbIsAutoBattle = Teldetec.COMMON.BATTLE_AUTOTYPE.NONE;
+            User.Instance.LogbIsAutoBattle = Teldetec.COMMON.BATTLE_AUTOTYPE.MANUAL;
             GameObject goInputBattle = new GameObject("InputBattle", typeof(InputBattle));
             goInputBattle.transform.parent = InputTouch.Instance.transform;
             UIBattle.Instance.IsBattleFinish = false;
