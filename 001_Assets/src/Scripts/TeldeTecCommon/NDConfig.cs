@@ -122,9 +122,7 @@ namespace Teldetec.COMMON
 		NORMAL,
 		NORMAL_HIT,
 		Normal,
-		REVIVE,
 		STRONG_DAMAGE,
-		WIFF,
 		eHitType_FinalStrikeCritical,
 		eNONE,
 	}
