@@ -30,7 +30,7 @@ public class UIMiningRes
 
 	public void Init(UIForm form, Teldetec.COMMON.eAGIT_BUILDING_TYPE agitType)
 	{
-		if( agitType < Teldetec.COMMON.eAGIT_BUILDING_TYPE.CASTLE_TYPE_WOOD ) return;
+		if( agitType < Teldetec.COMMON.eAGIT_BUILDING_TYPE.WOOD ) return;
 
 		_AgitType = agitType;
 
@@ -71,17 +71,17 @@ public class UIMiningRes
 
         switch (_AgitType)
         {
-            case Teldetec.COMMON.eAGIT_BUILDING_TYPE.CASTLE_TYPE_WOOD:
+            case Teldetec.COMMON.eAGIT_BUILDING_TYPE.WOOD:
                 strEffectName = "FX_UI_AGITWOOD";
                 v3Position.z = -700f;
                 m_v3WindPosition = new Vector3(-150, 200, 0);
                 break;
-            case Teldetec.COMMON.eAGIT_BUILDING_TYPE.CASTLE_TYPE_IRON:
+            case Teldetec.COMMON.eAGIT_BUILDING_TYPE.IRON:
                 strEffectName = "FX_UI_AGITIRON";
                 v3Position.z = 0f;
                 m_v3WindPosition = new Vector3(155, 210, 0);
                 break;
-            case Teldetec.COMMON.eAGIT_BUILDING_TYPE.CASTLE_TYPE_CRYSTAL:
+            case Teldetec.COMMON.eAGIT_BUILDING_TYPE.CRYSTAL:
                 strEffectName = "FX_UI_AGITCRYSTAL";
                 v3Position.z = 700f;
                 m_v3WindPosition = new Vector3(400, -150, 0);
@@ -165,21 +165,21 @@ public class UIMiningRes
 
         switch ((Teldetec.COMMON.eAGIT_BUILDING_TYPE)kAgitBuilding.byBuildingType)
         {
-            case Teldetec.COMMON.eAGIT_BUILDING_TYPE.CASTLE_TYPE_WOOD:
+            case Teldetec.COMMON.eAGIT_BUILDING_TYPE.WOOD:
                 NrTableAgit_Building_Wood kWoodMining = NrTSingleton<TableAgit_Building_Wood>.Instance.GetAgit_Building_Wood(kAgitBuilding.byBuildingType, kAgitBuilding.byLevel);
                 if (kWoodMining == null ) return;
 
                 toAddResource = kWoodMining.GetProductionNum(timeSec, researchRelic, researchMining);
                 break;
 
-            case Teldetec.COMMON.eAGIT_BUILDING_TYPE.CASTLE_TYPE_IRON:
+            case Teldetec.COMMON.eAGIT_BUILDING_TYPE.IRON:
                 NrTableAgit_Building_Iron kIronMining = NrTSingleton<TableAgit_Building_Iron>.Instance.GetAgit_Building_Iron(kAgitBuilding.byBuildingType, kAgitBuilding.byLevel);
                 if (kIronMining == null) return;
 
                 toAddResource = kIronMining.GetProductionNum(timeSec, researchRelic, researchMining);
                 break;
 
-            case Teldetec.COMMON.eAGIT_BUILDING_TYPE.CASTLE_TYPE_CRYSTAL:
+            case Teldetec.COMMON.eAGIT_BUILDING_TYPE.CRYSTAL:
                 NrTableAgit_Building_Crystal kCrystalMining = NrTSingleton<TableAgit_Building_Crystal>.Instance.GetAgit_Building_Crystal(kAgitBuilding.byBuildingType, kAgitBuilding.byLevel);
                 if (kCrystalMining == null) return;
 
@@ -199,13 +199,13 @@ public class UIMiningRes
 		bool isSuccess = false;
         switch (_AgitType)
         {
-			case Teldetec.COMMON.eAGIT_BUILDING_TYPE.CASTLE_TYPE_IRON:
+			case Teldetec.COMMON.eAGIT_BUILDING_TYPE.IRON:
 				isSuccess = User.Instance.Send_GS_AGIT_PRODUCTION_IRON_REQ();
 				break;
-			case Teldetec.COMMON.eAGIT_BUILDING_TYPE.CASTLE_TYPE_WOOD:
+			case Teldetec.COMMON.eAGIT_BUILDING_TYPE.WOOD:
 				isSuccess = User.Instance.Send_GS_AGIT_PRODUCTION_WOOD_REQ();
 				break;
-			case Teldetec.COMMON.eAGIT_BUILDING_TYPE.CASTLE_TYPE_CRYSTAL:
+			case Teldetec.COMMON.eAGIT_BUILDING_TYPE.CRYSTAL:
 				isSuccess = User.Instance.Send_GS_AGIT_PRODUCTION_CRYSTAL_REQ();
 				break;
 			default:
