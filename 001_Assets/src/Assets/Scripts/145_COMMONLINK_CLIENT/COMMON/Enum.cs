@@ -138,8 +138,8 @@ namespace Teldetec.COMMON
 		PVP,
 		RAID,
 
+		eGuildBattleType_MAX,
 		BanEtaliasRule,
-		GBT_RAID,
 		GUILD_BATTLE_LAIDS,
 		GUILD_BATTLE_SUPPRESSION,
 		GUILD_DAYRAID,
@@ -154,7 +154,6 @@ namespace Teldetec.COMMON
 		count,
 		eGuildBattleType_Attack,
 		eGuildBattleType_Normal,
-		eGuildBattleType_MAX
 	}
 
 	public enum eGuildRankType

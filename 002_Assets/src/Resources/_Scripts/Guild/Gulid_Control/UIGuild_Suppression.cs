@@ -130,7 +130,7 @@ public class UISuppressionInfo
 		TextParser.Instance.ReplaceParam( ref strText , TableText.Instance.GetTextByInterface( "1958" ) , "num" , battleCount );
 		lb_BattleCount.text = strText;
 		
-		eONEDAY_BATTLE_TYPE eOneDayType = COMMON_Type.GetGuildOneDayBattleTypeByMapID( eGuildBattleType.GBT_RAID );
+		eONEDAY_BATTLE_TYPE eOneDayType = COMMON_Type.GetGuildOneDayBattleTypeByMapID( eGuildBattleType.RAID );
 		int i = ( int )eOneDayType - 1;
 		if( i >= 0 && i < User.Instance.OneDay_BattleRewardInfo.Length )
 		{
@@ -374,7 +374,7 @@ public class UISuppressionInfo
 		_EnableRewardButton( false );
 		
 		PROTOCOL.GAME.GS_ONEDAY_REWARD_SEND_MAIL_REQ sendPacket = Core.Memory.ObjectPools.Acquire<PROTOCOL.GAME.GS_ONEDAY_REWARD_SEND_MAIL_REQ>();
-		sendPacket.OneDayBattleType = ( int )COMMON_Type.GetGuildOneDayBattleTypeByMapID( eGuildBattleType.GBT_RAID );
+		sendPacket.OneDayBattleType = ( int )COMMON_Type.GetGuildOneDayBattleTypeByMapID( eGuildBattleType.RAID );
 		PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_ONEDAY_REWARD_SEND_MAIL_REQ , sendPacket );
 		Core.Memory.ObjectPools.Release( sendPacket );
 	}
