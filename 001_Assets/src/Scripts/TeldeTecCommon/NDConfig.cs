@@ -314,8 +314,6 @@ namespace Teldetec.COMMON
 	{
 		eRaidMap_NOT_Open,
 		eRaidMap_Open
-		,
-		COMPLETE,
 	}	
 	
 	public enum SKILL_TARGET
