@@ -589,4 +589,73 @@ public class BattleTests
         Assert.NotNull(team[0].MonoSpuSingle);    // a single player's battle: each unit runs the single state machine
         Assert.NotNull(ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType)[0].MonoSpuSingle);
     }
+
+    // ---------------------------------------------------------------- tutorial stage
+
+    static void Receive<T>(PROTOCOL.GAME.ID.ePACKET_ID id, T packet)
+    {
+        byte[] bytes = PROTOCOL.SendPacketBase.MakePacket((int)id, packet);
+        PROTOCOL.BaseNet_Game.GetInstance().Receive(bytes, PROTOCOL.BaseNet.HEADER_SIZE, new PROTOCOL.BASE.PacketHeader((int)id));
+    }
+
+    // Job: the tutorial stage - a new account's user data names the first tutorial event; StgInitialize starts it,
+    // its trigger takes the game into StgTutorial on the tutorial map, puts the first two heroes on the map and a
+    // goblin before them; the leader kills it with the attack button and the finished event goes to the game server.
+    [Fact]
+    public void Tutorial_NewAccountsFirstEventPlaysTheFirstBattleInStgTutorialAndReportsItDone()
+    {
+        using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
+        {
+            PrepareBattle("tutorial_field");
+            Teldetec.COMMON.eBattleRoomType roomType = User.Instance.eRoomType;
+            int scenario = SpawnManager.Instance.CurrentScenarioID, map = SpawnManager.Instance.CurrentBattleMapID, floor = SpawnManager.Instance.CurrentFloorUnique, randomMap = User.Instance.RandomMapIndex;
+            Application.platform = RuntimePlatform.WindowsEditor;
+            Assert.True(PROTOCOL.BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            new GameObject("GameMain").AddComponent<GameMain>();
+            PlayerLoop.RunFrames(5);
+
+            PROTOCOL.GAME.GS_USER_DATA_NFY data = new PROTOCOL.GAME.GS_USER_DATA_NFY();
+            data.EventTriggerData.Episode = 1;
+            data.EventTriggerData.EventIdx = 1;
+            data.i64CorrectTime = System.DateTime.Now.Ticks;
+            Receive(PROTOCOL.GAME.ID.ePACKET_ID.GS_USER_DATA_NFY, data);
+            PROTOCOL.GAME.GS_USER_DATA_CHECK_NFY check = new PROTOCOL.GAME.GS_USER_DATA_CHECK_NFY();
+            check.result = 1;
+            Receive(PROTOCOL.GAME.ID.ePACKET_ID.GS_USER_DATA_CHECK_NFY, check);
+
+            List<Actor> enemies = null;
+            Assert.True(PlayerLoop.RunUntil(() => (enemies = ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType)).Count == 1 && enemies[0].FinishLoad, 900));
+            Assert.Equal("StgTutorial", InHouse.Framework.StageSystem.GetCurrentStageName());
+            Assert.Equal(10000, SpawnManager.Instance.CurrentBattleMapID);
+            Assert.Equal(Teldetec.COMMON.eBattleRoomType.eBattleRoomType_TUTORIAL, User.Instance.eRoomType);
+            List<Actor> team = ActorManager.Instance.GetActorList(User.Instance.MyAllyType);
+            Assert.Equal(2, team.Count);
+            Assert.Equal(1002, ActorManager.Instance.GetActor(User.Instance.FocusUnique).PlayData.Kind);
+            Assert.Equal(2001, enemies[0].PlayData.Kind);
+
+            UIBattle_Main main = ActorManager.Instance.GetUIBattle_Main;
+            main.Btn_press(null, true);
+            ServerStandIn.ReceivedPacket done = null;
+            Assert.True(PlayerLoop.RunUntil(() => (done = server.WaitPacket(1)) != null, 900));
+            main.Btn_press(null, false);
+            Assert.True(enemies[0].PlayData.isDie());
+            Assert.Equal((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_EVENTTRIGGER_DATA_REQ, done.Type);
+            PROTOCOL.GAME.GS_EVENTTRIGGER_DATA_REQ req = new PROTOCOL.GAME.GS_EVENTTRIGGER_DATA_REQ();
+            TKMarshal.DeSerialize(done.Body, 0, req);
+            Assert.Equal(0, req.data.Episode);
+            Assert.Equal(1, req.data.EventIdx);
+            PROTOCOL.BaseNet_Game.GetInstance().Quit();
+            ActorManager.Instance.RemoveAll();
+            User.Instance.m_EventTrigger.Init();
+            User.Instance.IsNewGameName = false;
+            EventManager.Instance.InitEventData();
+            Application.platform = RuntimePlatform.Android;
+            User.Instance.eRoomType = roomType;
+            SpawnManager.Instance.CurrentScenarioID = scenario;
+            SpawnManager.Instance.CurrentBattleMapID = map;
+            SpawnManager.Instance.CurrentFloorUnique = floor;
+            User.Instance.RandomMapIndex = randomMap;
+            PlayerLoop.Reset();
+        }
+    }
 }

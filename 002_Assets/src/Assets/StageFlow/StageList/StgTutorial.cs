@@ -36,7 +36,7 @@ namespace GameStage
 
             StartTaskSerial(_CreateUIScript());
 			
-			User.Instance.eRoomType = Teldetec.COMMON.eBattleRoomType.MULTI_ARENA;
+			User.Instance.eRoomType = Teldetec.COMMON.eBattleRoomType.eBattleRoomType_TUTORIAL;
 
             StartTaskSerial(_InitSetting());
             StartTaskSerial(PostLoadProc());
