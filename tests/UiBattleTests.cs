@@ -354,7 +354,7 @@ public class UiBattleTests
         foundation.NrTSingleton<TableCommon_Constant>.Instance.Initialize();
         foundation.NrTSingleton<QualityManager>.Instance.Initialize();
         eBattleRoomType roomType = User.Instance.eRoomType;
-        User.Instance.eRoomType = eBattleRoomType.Scenario;
+        User.Instance.eRoomType = eBattleRoomType.eBattleRoomType_RAID;
         User.Instance.BattleRoomUnique = 9001;
         User.Instance.IsAutoBattle = BATTLE_AUTOTYPE.NONE;
         using (GameServer server = new GameServer())

@@ -395,7 +395,7 @@ public class UiHeroesTests
 			Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
 			UIBattleTeamEdit2 edit = UIFormManager.Instance.OpenUIForm<UIBattleTeamEdit2>("HeroList_TeamEdit2", TsLoadRequest.LoadType.None, "UI Root (2D)");
 			edit.JustShow();
-			edit.OpenHeroList(eBattleRoomType.eBRT_SCENARIO);
+			edit.OpenHeroList(eBattleRoomType.eBattleRoomType_PVE);
 
 			edit.DragDropEnd(UIForm.FindControl(edit.transform, "4_Suporter1/Sprite_SolIcnSlot").gameObject, 31);
 			Assert.Equal(new long[] { 11, 21, 31, 0, 0, 0, 0 }, TeamSent(server));

@@ -333,7 +333,7 @@ namespace GameStage
             ActorManager.Instance.GetUIBattleScenarioSelect.LoadEffect();
             
             User.Instance.BattleReLaod.Remove();
-            User.Instance.eRoomType = eBattleRoomType.INVALID;
+            User.Instance.eRoomType = eBattleRoomType.eBattleRoomType_NONE;
 
             UIFormManager.Instance.OpenUIForm<UINames>("NAMES");
             UIFormManager.Instance.CloseUIForm<UIFadeIO>("FADE_INOUT");

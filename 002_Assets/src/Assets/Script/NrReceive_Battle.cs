@@ -333,7 +333,7 @@ namespace PROTOCOL
                 if (uiBase.UIObject.activeInHierarchy) UIFormManager.Instance.CloseUIForm<UIBattleStageSelect>("Lobby_Bat_StageSelect");
 
             }
-            else if (User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_ENVRaid)
+            else if (User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_RAID)
             {
                 if (UIBattle.Instance.IsReBattle_Challenge == false)
                 {
@@ -485,19 +485,19 @@ namespace PROTOCOL
 			}
 			else
 			{
-                if (recvA.BattleType == (int)eBattleRoomType.eBattleRoomType_ENVRaid)
+                if (recvA.BattleType == (int)eBattleRoomType.eBattleRoomType_RAID)
 				{
 					User.Instance.SetRaidBattleCreateCharacter(recvA);
 				}
-				else if (recvA.BattleType == (int)eBattleRoomType.eBattleRoomType_ENVPVP)
+				else if (recvA.BattleType == (int)eBattleRoomType.eBattleRoomType_PVP)
 				{
 					User.Instance.SetPvPBattleCreateCharacter(recvA);
 				}
-				else if (recvA.BattleType == (int)eBattleRoomType.eBattleRoomType_ENVGuildPVP)
+				else if (recvA.BattleType == (int)eBattleRoomType.eBattleRoomType_PVP_GUILD)
 				{
 					User.Instance.SetGuildPvPBattleCreateCharacter(recvA);
 				}
-				else if (recvA.BattleType == (int)eBattleRoomType.eBattleRoomType_ENVPVP_Practice)
+				else if (recvA.BattleType == (int)eBattleRoomType.eBattleRoomType_PVP_PRACTICE)
 				{
 					User.Instance.SetPvPBattleCreateCharacter(recvA);
 				}

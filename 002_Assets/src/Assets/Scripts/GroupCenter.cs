@@ -714,7 +714,7 @@ public class GroupCenter : MonoBehaviour
 		{
 			return;
 		}
-		if (User.Instance.eRoomType != eBattleRoomType.BattleRoomType_GuildRaid)
+		if (User.Instance.eRoomType != eBattleRoomType.GUILDRAID)
 		{
 			return;
 		}

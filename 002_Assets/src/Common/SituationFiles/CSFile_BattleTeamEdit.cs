@@ -526,7 +526,7 @@ public class UIBattleTeamEdit : UIForm
 
         UIFormManager.Instance.CloseUIForm<UIHeroList_TeamEdit>("HeroList_TeamEdit");
 
-        if (StageSystem.GetCurrentStageID() == (int)Stage.eSTAGELIST.Lobby && _eBattleType == eBattleRoomType.RAID_MULTI)
+        if (StageSystem.GetCurrentStageID() == (int)Stage.eSTAGELIST.Lobby && _eBattleType == eBattleRoomType.eBattleRoomType_RAID)
         {
             if (null != User.Instance.Map_Char && User.Instance.Map_Char.activeInHierarchy)
             {
@@ -780,7 +780,7 @@ public class UIBattleTeamEdit : UIForm
         UIHeroList_TeamEdit uiHeroList = UIFormManager.Instance.GetUIForm<UIHeroList_TeamEdit>("HeroList_TeamEdit", "UI Root (2D)", TsLoadRequest.LoadType.None);
 
         uiHeroList.Open();
-        uiHeroList.OpenHeroList(eBattleRoomType.RAID_MULTI, this._Surface, true);
+        uiHeroList.OpenHeroList(eBattleRoomType.eBattleRoomType_RAID, this._Surface, true);
     }
 
     public void SetRaidTeamEdit(Int64 i64ChangeHeroID)
@@ -809,7 +809,7 @@ public class UIBattleTeamEdit : UIForm
         Load3DModeling();        
     }
 
-    public void InitTeamEdit_ForTeamEdit(int i32ScenarioID, int i32BattleMapID, int i32Floor, Int16 i16DifficultLevel, bool isLoad3DModel, eBattleRoomType roomType = eBattleRoomType.SCENARIO, eStateTeamEditPanel eTeamEditPanel = eStateTeamEditPanel.eMain, bool isSoldierCardSort = true)
+    public void InitTeamEdit_ForTeamEdit(int i32ScenarioID, int i32BattleMapID, int i32Floor, Int16 i16DifficultLevel, bool isLoad3DModel, eBattleRoomType roomType = eBattleRoomType.eBattleRoomType_PVE, eStateTeamEditPanel eTeamEditPanel = eStateTeamEditPanel.eMain, bool isSoldierCardSort = true)
     {
         _iScenarioID = 0;
 
@@ -905,7 +905,7 @@ public class UIBattleTeamEdit : UIForm
     
     private void _onClickCancelChangePosition()
     {
-        if (_eBattleType == eBattleRoomType.SCENARIO || _eBattleType == eBattleRoomType.GUARDIAN_BATTLE || _eBattleType == eBattleRoomType.GUILD_PVP_DEFENCE || _eBattleType == eBattleRoomType.eBattleRoomType_MAZE || _eBattleType == eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE)
+        if (_eBattleType == eBattleRoomType.eBattleRoomType_PVE || _eBattleType == eBattleRoomType.GUARDIAN_BATTLE || _eBattleType == eBattleRoomType.GUILD_PVP_DEFENCE || _eBattleType == eBattleRoomType.eBattleRoomType_MAZE || _eBattleType == eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE)
         {
             if (_bChangePosition)
             {
@@ -940,7 +940,7 @@ public class UIBattleTeamEdit : UIForm
 
         _bIsSingle = isSingle;
 
-        if (battleType == eBattleRoomType.RAID_MULTI)
+        if (battleType == eBattleRoomType.eBattleRoomType_RAID)
         {       
             bool isRaidParty = false;
             _labelMultiStart.text = NrTSingleton<TableText>.Instance.GetTextByInterface("1583");
@@ -1042,7 +1042,7 @@ public class UIBattleTeamEdit : UIForm
         if (false == NrTSingleton<ContentLimit>.Instance.IsRuneLimit())
         {
             // 영웅 관리에서는 갈 수 없도록.
-            if (_eBattleType == eBattleRoomType.SCENARIO || _eBattleType == eBattleRoomType.RAID_MULTI)
+            if (_eBattleType == eBattleRoomType.eBattleRoomType_PVE || _eBattleType == eBattleRoomType.eBattleRoomType_RAID)
             {
                 NGUITools.SetActive(m_RunePageSelect.gameObject, true);
             }
@@ -1056,7 +1056,7 @@ public class UIBattleTeamEdit : UIForm
             NGUITools.SetActive(m_RunePageSelect.gameObject, false);
         }
 
-        if (_eBattleType == eBattleRoomType.RAID_MULTI && isRaidMultiMode)
+        if (_eBattleType == eBattleRoomType.eBattleRoomType_RAID && isRaidMultiMode)
         {
             for (int i = 0; i < _tRaidPartyMemberData.Length; i++)
             {
@@ -1134,7 +1134,7 @@ public class UIBattleTeamEdit : UIForm
         if (false == NrTSingleton<ContentLimit>.Instance.IsRuneLimit())
         {
             // 영웅 관리에서는 갈 수 없도록. 
-            if (_eBattleType == eBattleRoomType.SCENARIO || _eBattleType == eBattleRoomType.RAID_MULTI || _eBattleType == eBattleRoomType.eBattleRoomType_MAZE)
+            if (_eBattleType == eBattleRoomType.eBattleRoomType_PVE || _eBattleType == eBattleRoomType.eBattleRoomType_RAID || _eBattleType == eBattleRoomType.eBattleRoomType_MAZE)
             {
                 NGUITools.SetActive(m_RunePageSelect.gameObject, true);
             }
@@ -1351,7 +1351,7 @@ public class UIBattleTeamEdit : UIForm
                 }
 
                 Vector3 vecEffectBasePos = Vector3.zero;
-                if (_eBattleType == eBattleRoomType.RAID_MULTI)
+                if (_eBattleType == eBattleRoomType.eBattleRoomType_RAID)
                     vecEffectBasePos = _vecTeamEffectRaid[i];
                 else
                     vecEffectBasePos = _vecTeamEffect[i];
@@ -1363,7 +1363,7 @@ public class UIBattleTeamEdit : UIForm
             }
             else
             {
-                if (_eBattleType == eBattleRoomType.RAID_MULTI)
+                if (_eBattleType == eBattleRoomType.eBattleRoomType_RAID)
                     _trTeamEffect[i].localPosition = _vecTeamEffectRaid[i];
                 else
                     _trTeamEffect[i].localPosition = _vecTeamEffect[i];
@@ -1384,7 +1384,7 @@ public class UIBattleTeamEdit : UIForm
         {
             if (i <= iMaxHeroCount)
             {
-                if (_eBattleType == eBattleRoomType.RAID_MULTI)
+                if (_eBattleType == eBattleRoomType.eBattleRoomType_RAID)
                 {
                     if (i <= 1)
                     {
@@ -1849,7 +1849,7 @@ public class UIBattleTeamEdit : UIForm
 
                     ObjectPools.Release(teamLeader);
                 }
-                else if (_eBattleType == eBattleRoomType.RAID_MULTI)
+                else if (_eBattleType == eBattleRoomType.eBattleRoomType_RAID)
                 {
                     _trCharAttribute.gameObject.SetActive(false);
                     NrTSingleton<ViewUIManager>.Instance.EnableViewUI(ViewUIManager.eViewType.ViewType_Lobby);
@@ -2040,7 +2040,7 @@ public class UIBattleTeamEdit : UIForm
                         uiEnterBattle._setTeamInfo();
                     }
                 }
-                else if (_eBattleType == eBattleRoomType.RAID_MULTI)
+                else if (_eBattleType == eBattleRoomType.eBattleRoomType_RAID)
                 {
                     if ((_isRaidMultiMode && !_isRaidPartyMaker && _raidPartyUnique > 0) || _isRaidInvite)
                     {
@@ -2085,7 +2085,7 @@ public class UIBattleTeamEdit : UIForm
             case eStateTeamEditPanel.eHeroAllocate:
                 SetTeamEditState(eStateTeamEditPanel.eMain);
 
-                if (_eBattleType != eBattleRoomType.RAID_MULTI)
+                if (_eBattleType != eBattleRoomType.eBattleRoomType_RAID)
                 {
                     SetMoveCamera(eCameraPosBySelectedSlot.eNone);
                 }
@@ -2614,7 +2614,7 @@ public class UIBattleTeamEdit : UIForm
 
                     UIFormManager.Instance.OpenUIForm<UIPVP_MatchingStandby>("Battle_PVP_Matching_StandBy", TsLoadRequest.LoadType.None, "UI Root (2D)");
                 }
-                else if (_eBattleType == eBattleRoomType.RAID_MULTI)
+                else if (_eBattleType == eBattleRoomType.eBattleRoomType_RAID)
                 {
                     if (_raidPartyUnique > 0 && _isRaidPartyMaker)
                     {
@@ -2655,7 +2655,7 @@ public class UIBattleTeamEdit : UIForm
         }
         else
         {
-            if (_eBattleType == eBattleRoomType.SCENARIO && !_bIsSingle)
+            if (_eBattleType == eBattleRoomType.eBattleRoomType_PVE && !_bIsSingle)
             {
                 SpawnManager.Instance.CurrentScenarioID = _iScenarioID;
                 SpawnManager.Instance.CurrentBattleMapID = _iBattleMapID;
@@ -2701,7 +2701,7 @@ public class UIBattleTeamEdit : UIForm
             }
         }
 
-        if (_eBattleType == eBattleRoomType.RAID_MULTI || COMMON_Type.IsBattlePVP(_eBattleType))
+        if (_eBattleType == eBattleRoomType.eBattleRoomType_RAID || COMMON_Type.IsBattlePVP(_eBattleType))
         {
             // Hard 모드는 행동력을 차감 하지 않는다.
             if (false == COMMON_Type.IsHardMode(this._iBattleMapID))
@@ -2737,7 +2737,7 @@ public class UIBattleTeamEdit : UIForm
             }
             else
             {
-                if (_eBattleType == eBattleRoomType.RAID_MULTI)
+                if (_eBattleType == eBattleRoomType.eBattleRoomType_RAID)
                 {
                     checkResult = false;
                 }
@@ -2816,7 +2816,7 @@ public class UIBattleTeamEdit : UIForm
 
             if (_isRaidPartyMaker)
             {
-                InitTeamEditInRaid(eBattleRoomType.RAID_MULTI, _iScenarioID, _iBattleMapID, _iFloor, _iDifficultLevel, null, true, true);
+                InitTeamEditInRaid(eBattleRoomType.eBattleRoomType_RAID, _iScenarioID, _iBattleMapID, _iFloor, _iDifficultLevel, null, true, true);
             }
 
 
@@ -2907,7 +2907,7 @@ public class UIBattleTeamEdit : UIForm
                 return;
             }
 
-            if (_eBattleType == eBattleRoomType.SCENARIO)
+            if (_eBattleType == eBattleRoomType.eBattleRoomType_PVE)
             {
                 if (User.Instance.GetActionPower(eACTIONPOWER_TYPE.EACTIONPOWER_TYPE_BATTLE) <= 0)
                 {
@@ -2933,7 +2933,7 @@ public class UIBattleTeamEdit : UIForm
 
 
             }
-            else if (_eBattleType == eBattleRoomType.RAID_MULTI)
+            else if (_eBattleType == eBattleRoomType.eBattleRoomType_RAID)
             {
 				// 길드 토벌전
 				if ( _eStateTeamEditPanel == eStateTeamEditPanel.eGuildRaid )
@@ -3039,7 +3039,7 @@ public class UIBattleTeamEdit : UIForm
     {
         if (!CheckActionPow())
             return;
-        _eBattleType = eBattleRoomType.GUILD_PVP;
+        _eBattleType = eBattleRoomType.eBattleRoomType_PVP_GUILD;
 
         GS_PVP_BATTLE_ADDUSER_REQ req = ObjectPools.Acquire<GS_PVP_BATTLE_ADDUSER_REQ>();
         req.byBattleType = (byte)this._eBattleType;
@@ -3067,7 +3067,7 @@ public class UIBattleTeamEdit : UIForm
             SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_BATTLE_ADDUSER_REQ, req);
             ObjectPools.Release(req);
         }
-        else if (_eBattleType == eBattleRoomType.RAID_MULTI)
+        else if (_eBattleType == eBattleRoomType.eBattleRoomType_RAID)
         {
             SpawnManager.Instance.CurrentScenarioID = _iScenarioID;
             SpawnManager.Instance.CurrentBattleMapID = _iBattleMapID;
@@ -3133,9 +3133,9 @@ public class UIBattleTeamEdit : UIForm
         }
     }
 
-    private void Init3DCamera(bool bValue, eBattleRoomType battleType = eBattleRoomType.SCENARIO)
+    private void Init3DCamera(bool bValue, eBattleRoomType battleType = eBattleRoomType.eBattleRoomType_PVE)
     {
-        if (battleType == eBattleRoomType.RAID_MULTI && _isRaidMultiMode)
+        if (battleType == eBattleRoomType.eBattleRoomType_RAID && _isRaidMultiMode)
         {
             NrTSingleton<ViewUIManager>.Instance.SetCamera(Define.eViewUICameraPosition.TeamEdit_Raid_1);
         }
@@ -3200,7 +3200,7 @@ public class UIBattleTeamEdit : UIForm
     private int GetBattleMaxHeroCount()
     {
         int iMaxHeroCount = 0;
-        if (_eBattleType == eBattleRoomType.SCENARIO || _eBattleType == eBattleRoomType.GUARDIAN_BATTLE  || _eBattleType == eBattleRoomType.eBattleRoomType_MAZE)
+        if (_eBattleType == eBattleRoomType.eBattleRoomType_PVE || _eBattleType == eBattleRoomType.GUARDIAN_BATTLE  || _eBattleType == eBattleRoomType.eBattleRoomType_MAZE)
         {
             iMaxHeroCount = 4;
         }
@@ -3209,7 +3209,7 @@ public class UIBattleTeamEdit : UIForm
         {
             iMaxHeroCount = 5;
         }
-        else if (_eBattleType == eBattleRoomType.RAID_MULTI)
+        else if (_eBattleType == eBattleRoomType.eBattleRoomType_RAID)
         {
             iMaxHeroCount = 10;
         }
@@ -3230,7 +3230,7 @@ public class UIBattleTeamEdit : UIForm
         int iMaxHeroCount = GetBattleMaxHeroCount();
 
         int iMaxSurfaceCount = 0;
-        if (_eBattleType == eBattleRoomType.RAID_MULTI)
+        if (_eBattleType == eBattleRoomType.eBattleRoomType_RAID)
         {
             iMaxSurfaceCount = 10;
         }
@@ -3255,7 +3255,7 @@ public class UIBattleTeamEdit : UIForm
 
             _Surface[i] = map_TeamEdit.transform.FindChild(objController).gameObject.GetComponent<UIDragDropSoldierCardSurface_TeamEdit>();
 
-            if (_eBattleType == eBattleRoomType.RAID_MULTI)
+            if (_eBattleType == eBattleRoomType.eBattleRoomType_RAID)
             {
                 if (_isRaidMultiMode)
                 {
@@ -3282,7 +3282,7 @@ public class UIBattleTeamEdit : UIForm
             {
                 _Surface[i].InitSurface((short)i, true, _eBattleType);
 
-                if (_eBattleType == eBattleRoomType.RAID_MULTI)
+                if (_eBattleType == eBattleRoomType.eBattleRoomType_RAID)
                 {
                     if (_isRaidTeamEdit)
                     {
@@ -3346,7 +3346,7 @@ public class UIBattleTeamEdit : UIForm
     private void _InitSurfaceEnable()
     {
         short maxSurfaceIndex = 4;
-        if (_eBattleType == eBattleRoomType.RAID_MULTI)
+        if (_eBattleType == eBattleRoomType.eBattleRoomType_RAID)
         {
             maxSurfaceIndex = 1;
         }
@@ -3438,7 +3438,7 @@ public class UIBattleTeamEdit : UIForm
             }
             else
             {
-                if(_eBattleType == eBattleRoomType.RAID_MULTI)
+                if(_eBattleType == eBattleRoomType.eBattleRoomType_RAID)
                 {
                     if(i > 1)
                     {
@@ -3593,13 +3593,13 @@ public class UIBattleTeamEdit : UIForm
             }
             else
             {
-                if(_eBattleType != eBattleRoomType.RAID_MULTI)
+                if(_eBattleType != eBattleRoomType.eBattleRoomType_RAID)
                 {
                     _uiHeroAttribute[slot].SetTeamInfo(slot+1, false, _eBattleType, User.Instance.Name);
                 }                
             }
 
-            if (_eBattleType == eBattleRoomType.RAID_MULTI)
+            if (_eBattleType == eBattleRoomType.eBattleRoomType_RAID)
             {
                 if (_isRaidMultiMode)
                 {
@@ -3635,7 +3635,7 @@ public class UIBattleTeamEdit : UIForm
                 _uiHeroAttribute[slot].transform.localScale = _vecAttributeScale[slot + 1];
             }
             
-            if (_eBattleType != eBattleRoomType.RAID_MULTI)
+            if (_eBattleType != eBattleRoomType.eBattleRoomType_RAID)
             {
                 _uiHeroAttribute[slot].gameObject.SetActive(true);
             }
@@ -3698,7 +3698,7 @@ public class UIBattleTeamEdit : UIForm
     {
         COMMON_Type.eEditSlot iMaxSlot = COMMON_Type.eEditSlot.EDITSLOT_SOLDIER_ALL;
 
-        if (_eBattleType == eBattleRoomType.RAID_MULTI)
+        if (_eBattleType == eBattleRoomType.eBattleRoomType_RAID)
         {
             iMaxSlot = COMMON_Type.eEditSlot.EDITSLOT_SOLDIER_TWO;
         }
@@ -3734,7 +3734,7 @@ public class UIBattleTeamEdit : UIForm
         int myHero = User.Instance.HerosInvetory.GetHeroCount();
         int maxMember = 0;
 
-        if (_eBattleType == eBattleRoomType.RAID_MULTI)
+        if (_eBattleType == eBattleRoomType.eBattleRoomType_RAID)
         {
             maxMember = 10;
         }
@@ -3808,7 +3808,7 @@ public class UIBattleTeamEdit : UIForm
             return;
         }
 
-         if (_eBattleType == eBattleRoomType.RAID_MULTI && slot >= 2)
+         if (_eBattleType == eBattleRoomType.eBattleRoomType_RAID && slot >= 2)
          {
              return;  
          }
@@ -3888,11 +3888,11 @@ public class UIBattleTeamEdit : UIForm
         }
         else
         {
-            if (_eBattleType == eBattleRoomType.SCENARIO || _eBattleType == eBattleRoomType.GUARDIAN_BATTLE || _eBattleType == eBattleRoomType.RAID_MULTI || _eBattleType == eBattleRoomType.eBattleRoomType_MAZE  || _eBattleType == eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE || _eBattleType == eBattleRoomType.GUILD_PVP_DEFENCE)
+            if (_eBattleType == eBattleRoomType.eBattleRoomType_PVE || _eBattleType == eBattleRoomType.GUARDIAN_BATTLE || _eBattleType == eBattleRoomType.eBattleRoomType_RAID || _eBattleType == eBattleRoomType.eBattleRoomType_MAZE  || _eBattleType == eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE || _eBattleType == eBattleRoomType.GUILD_PVP_DEFENCE)
             {
                 if (_Surface[slot].SerialNumber > 0)
                 {
-                    if (_eBattleType == eBattleRoomType.RAID_MULTI)
+                    if (_eBattleType == eBattleRoomType.eBattleRoomType_RAID)
                     {
                         if (!_isRaidTeamEdit)
                         {
@@ -3941,7 +3941,7 @@ public class UIBattleTeamEdit : UIForm
                 }
                 else
                 {
-                    if (_eBattleType == eBattleRoomType.RAID_MULTI)
+                    if (_eBattleType == eBattleRoomType.eBattleRoomType_RAID)
                     {
                         _setMoveCameraInRaid((Define.eViewUICameraPosition)((int)Define.eViewUICameraPosition.TeamEdit_Raid_1 + posNum));
                     }
@@ -4810,10 +4810,10 @@ public class UIBattleTeamEdit : UIForm
     {
         switch (_eBattleType)
         {
-            case eBattleRoomType.SCENARIO:
+            case eBattleRoomType.eBattleRoomType_PVE:
                 return NrTSingleton<TableText>.Instance.GetTextByInterface("987");
 
-            case eBattleRoomType.RAID_MULTI:
+            case eBattleRoomType.eBattleRoomType_RAID:
                 return NrTSingleton<TableText>.Instance.GetTextByInterface("988");
 
             case eBattleRoomType.GUARDIAN_BATTLE:

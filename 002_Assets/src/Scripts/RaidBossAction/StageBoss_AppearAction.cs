@@ -270,7 +270,7 @@ public class StageBoss_AppearAction : MonoBehaviour
 			UIFormManager.Instance.CloseUIForm<UIFadeIO>("FADE_INOUT");
 		}
 
-		if (User.Instance.eRoomType == eBattleRoomType.SCENARIO || User.Instance.eRoomType == eBattleRoomType.MAZE_DUNGEON)
+		if (User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_PVE || User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_MAZE)
 		{
 			Battle.Instance.SetEventScene(eBattleRoomEventScene.NONE);
 		}
@@ -565,7 +565,7 @@ public class StageBoss_AppearAction : MonoBehaviour
 		bool boHasTimer = false;
 		if (User.Instance.IsBattletypeScenario())
 			boHasTimer = true;
-		if (User.Instance.IsBattleType(eBattleRoomType.MAZE_DUNGEON) && Battle.Instance.MazeBattleInfo.eClearCondition == eCLEARCONDITION.SURVIVAL)
+		if (User.Instance.IsBattleType(eBattleRoomType.eBattleRoomType_MAZE) && Battle.Instance.MazeBattleInfo.eClearCondition == eCLEARCONDITION.SURVIVAL)
 			boHasTimer = true;
 		
 

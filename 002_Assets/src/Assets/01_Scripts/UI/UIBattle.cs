@@ -228,7 +228,7 @@ public class UIBattle : MonoBehaviour
 		UIFormManager.Instance.CloseUIForm<UIBattleStageSelect>("Lobby_Bat_StageSelect");
 		UIFormManager.Instance.CloseUIForm<UIRaid_MatchingStandby>("Battle_Raid_Matching_StandBy_New");
 		UIFormManager.Instance.CloseUIForm<UIBattleTeamEdit2>("HeroList_TeamEdit2");
-		if (User.Instance.eRoomType != eBattleRoomType.ROOM_TYPE_SINGLE)
+		if (User.Instance.eRoomType != eBattleRoomType.eBattleRoomType_PVE)
 		{
 			UIFormManager.Instance.CloseUIForm<UIChattingWindow>("Lobby_Community_Chatting");
 		}
@@ -446,7 +446,7 @@ public class UIBattle : MonoBehaviour
 		{
 			ActorManager.Instance.GetUIBattle_Main.BtnClick_RepeatBattle();
 		}
-		if (!User.Instance.IsOptionBtn && User.Instance.IsBattleType(eBattleRoomType.ROOM_TYPE_SINGLE) && m_i32ReviveCount == 0)
+		if (!User.Instance.IsOptionBtn && User.Instance.IsBattleType(eBattleRoomType.eBattleRoomType_PVE) && m_i32ReviveCount == 0)
 		{
 			UIBattleFinish_FailRetryPopup uIForm = UIFormManager.Instance.GetUIForm<UIBattleFinish_FailRetryPopup>("Battle_Fail_Result_Retry", "UI Root (2D)");
 			if (uIForm != null)
@@ -1239,7 +1239,7 @@ public class UIBattle : MonoBehaviour
 
 	public void FinishProcess()
 	{
-		if (User.Instance.eRoomType == eBattleRoomType.ROOM_TYPE_SINGLE)
+		if (User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_PVE)
 		{
 			UnityEngine.Debug.Log("FinishProcess 1");
 			bool flag = BaseNet_Game.GetInstance().IsSocketConnected();

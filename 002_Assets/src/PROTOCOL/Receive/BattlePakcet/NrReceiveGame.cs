@@ -104,7 +104,7 @@ namespace PROTOCOL
 			PROTOCOL.GAME.GS_RAIDBATTLE_CREATE_NFY gS_RAIDBATTLE_CREATE_NFY = (PROTOCOL.GAME.GS_RAIDBATTLE_CREATE_NFY)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out num, typeof(PROTOCOL.GAME.GS_RAIDBATTLE_CREATE_NFY));
 			int result = num;
 			User.Instance.BattleRoomUnique = gS_RAIDBATTLE_CREATE_NFY.i64Battleunique;
-			User.Instance.eRoomType = eBattleRoomType.RANDOM_RAID;
+			User.Instance.eRoomType = eBattleRoomType.eBattleRoomType_RAID;
 			User.Instance.ZoneIndex = 1;
 			for (int i = 0; i < gS_RAIDBATTLE_CREATE_NFY.subPacketCnt; i++)
 			{

@@ -60,7 +60,7 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
             MaxHP = baseHp + incHp;
         }
 
-		if(User.Instance.eRoomType == eBattleRoomType.TowerBattle)
+		if(User.Instance.eRoomType == eBattleRoomType.TOWER)
 		{
 			MaxHP =  MaxHP * (1.0f + foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(eBattleConstantType.BCT_BOAT_TOWER_BATTLE_VALUE).Value);			
 		}

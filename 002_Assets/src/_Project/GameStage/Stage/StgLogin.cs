@@ -153,7 +153,7 @@ namespace GameStage
               UILogin login = UIFormManager.Instance.OpenUIForm<UILogin>("LOGIN");
               if (login != null)
               {
-                  User.Instance.eRoomType = Teldetec.COMMON.eBattleRoomType.SINGLE;
+                  User.Instance.eRoomType = Teldetec.COMMON.eBattleRoomType.eBattleRoomType_PVE;
               }
 
               if (false == TsPlatform.IsEditor)

@@ -560,7 +560,7 @@ public partial class User : MonoBehaviour
 	/// </summary>
 	public void SetOffDefaultGrid_PVP()
 	{
-		if (User.Instance.eRoomType == eBattleRoomType.ENUM_BATTLEROOM_TYPE_PVP_STANDARD)
+		if (User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_PVP)
 		{
 			List<Actor> ActorList = ActorManager.Instance.GetActorList(User.Instance.MyAllyType);
 			for (int i = 0; i < ActorList.Count; ++i)

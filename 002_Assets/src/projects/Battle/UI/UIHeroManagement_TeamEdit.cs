@@ -48,7 +48,7 @@ public class UIHeroManagement_TeamEdit : UIForm
 
 	public void BtnClick_Scenario()
 	{
-		SetOpenBattleTeamEdit(eBattleRoomType.eBRT_SCENARIO);			// 시나리오
+		SetOpenBattleTeamEdit(eBattleRoomType.eBattleRoomType_PVE);			// 시나리오
 	}
 
 	public void BtnClick_Raid()

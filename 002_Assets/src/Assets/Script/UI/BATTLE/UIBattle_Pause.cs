@@ -338,7 +338,7 @@ internal class UIBattle_Pause : UIForm
             InputUtility.GameStart();
             User.Instance.Send_GS_MAZE_BATTLE_FINISH_REQ(false, 1);
         }
-        else if (User.Instance.IsBattleType(eBattleRoomType.BRT_MAZE_TOWER))
+        else if (User.Instance.IsBattleType(eBattleRoomType.eBattleRoomType_MAZE))
         {
             InputUtility.GameStart();
             if (Battle.Instance != null)

@@ -108,7 +108,7 @@ namespace GameStage
             StageAid.Progress.AddLoadingQuotas(1);
             yield return true;
 
-			User.Instance.eRoomType = eBattleRoomType.eBattleRoomType_Story;
+			User.Instance.eRoomType = eBattleRoomType.eBattleRoomType_PRE_PLAY;
             SpawnManager.Instance.CurrentScenarioID = 0;
             SpawnManager.Instance.CurrentBattleMapID = _siBattleMapID;
             SpawnManager.Instance.CurrentFloorUnique = _siFloorID;

@@ -71,7 +71,7 @@ namespace PROTOCOL
             UIFormManager.Instance.EnableUITouch(true);
             User.Instance.BattleReLaod.Remove();
 
-            if (User.Instance.eRoomType == eBattleRoomType.Guild_Pvp)
+            if (User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_PVP_GUILD)
             {
                 // 길드PVP
                 if (StageSystem.GetCurrentStageID() == 8)

@@ -1896,7 +1896,7 @@ public class UIHeroManagement_Manager : foundation.NrTSingleton<UIHeroManagement
 
 			_onClose();
 
-			if( TEMP_uiBattleTeamEdit.eBattleType == Teldetec.COMMON.eBattleRoomType.eROOM_GUILD_RAID )
+			if( TEMP_uiBattleTeamEdit.eBattleType == Teldetec.COMMON.eBattleRoomType.GUILDRAID )
 			{
 				TEMP_uiBattleTeamEdit.InitTeamEdit_ForRaidTeamEdit( true, TEMP_uiBattleTeamEdit._eStateTeamEditPanel );
 				TEMP_uiBattleTeamEdit.SetRaidTeamEdit( heroID );
@@ -1925,7 +1925,7 @@ public class UIHeroManagement_Manager : foundation.NrTSingleton<UIHeroManagement
 	{
 		UIBattleTeamEdit		TEMP_uiBattleTeamEdit = UIFormManager.Instance.OpenUIForm<UIBattleTeamEdit>( "Lobby_Bat_TeamEdit_Dlg", TsLoadRequest.LoadType.None, "UI Root (2D)" );
 
-		if( TEMP_uiBattleTeamEdit.eBattleType == Teldetec.COMMON.eBattleRoomType.eROOM_GUILD_RAID )
+		if( TEMP_uiBattleTeamEdit.eBattleType == Teldetec.COMMON.eBattleRoomType.GUILDRAID )
 		{
 			_onClose();
 			TEMP_uiBattleTeamEdit.InitTeamEdit_ForRaidTeamEdit( false, TEMP_uiBattleTeamEdit._eStateTeamEditPanel );
@@ -1943,7 +1943,7 @@ public class UIHeroManagement_Manager : foundation.NrTSingleton<UIHeroManagement
 			{
 				battleStateType = eBattleStateType.League;
 			}
-			else if( TEMP_uiBattleTeamEdit.eBattleType == eBattleRoomType.eROOM_GUILD_PVP )
+			else if( TEMP_uiBattleTeamEdit.eBattleType == eBattleRoomType.eBattleRoomType_PVP_GUILD )
 			{
 				battleStateType = eBattleStateType.eBattleStateType_GuildPVPBattle;
 			}

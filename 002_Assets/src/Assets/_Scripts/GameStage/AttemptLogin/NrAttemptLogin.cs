@@ -309,7 +309,7 @@ public class NrAttemptLogin : MonoBehaviour
 		if (User.Instance.BattleReLaod.IsReLoad == false)
 		{
             if (User.Instance.IsBattletypeScenario() == true || User.Instance.IsBattlePVP() == true || User.Instance.IsBattlePVP_Practice() == true
-                || User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.eBattleRoom_Demo || User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.eBattleRoomType_TUTORIAL
+                || User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.eBattleRoomType_PRE_PLAY || User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.eBattleRoomType_TUTORIAL
 				|| User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.FromLevel || User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.Type_GameOptionTest || InHouse.Framework.StageSystem.GetCurrentStageID() == 18)
 				
 			{

@@ -250,12 +250,12 @@ public class StgBattlePVP : StageBase
 		UIPVP_LobbyBattleMatch uiPVPMatchin = UIFormManager.Instance.GetUIForm<UIPVP_LobbyBattleMatch>("PVP_LOBBY_BattleMatch", "UI Root (2D)");
 		if( uiPVPMatchin != null)
 		{
-			if( uiPVPMatchin.BattleRoomType == Teldetec.COMMON.eBattleRoomType.BTROOM_GUILD ) User.Instance.eRoomType = Teldetec.COMMON.eBattleRoomType.BTROOM_GUILD;
-			else User.Instance.eRoomType = Teldetec.COMMON.eBattleRoomType.BTROOM_FRIEND;
+			if( uiPVPMatchin.BattleRoomType == Teldetec.COMMON.eBattleRoomType.eBattleRoomType_PVP_GUILD ) User.Instance.eRoomType = Teldetec.COMMON.eBattleRoomType.eBattleRoomType_PVP_GUILD;
+			else User.Instance.eRoomType = Teldetec.COMMON.eBattleRoomType.eBattleRoomType_PVP_PRACTICE;
 		}
 		else 
 		{
-			User.Instance.eRoomType = Teldetec.COMMON.eBattleRoomType.BTROOM_FRIEND;
+			User.Instance.eRoomType = Teldetec.COMMON.eBattleRoomType.eBattleRoomType_PVP_PRACTICE;
 		}
 		
 		User.Instance.RandomMapIndex = 1;

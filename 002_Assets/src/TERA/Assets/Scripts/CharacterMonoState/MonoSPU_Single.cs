@@ -511,7 +511,7 @@ public partial class MonoSPU_Single : MonoBehaviour
                 UIBattle.Instance.BossActor = m_actor;
                 SetFinishBattle(true, m_actor.CharUnique, false, 0f);
             }
-            else if (User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.Boss_Raid)
+            else if (User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.eBattleRoomType_RAID)
             {
                 SetFinishBattle(true, m_actor.CharUnique, false, 0f);
             }
@@ -602,7 +602,7 @@ public partial class MonoSPU_Single : MonoBehaviour
                     _cTagDelayTime.Play();
                 }
             }
-            else if (User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.Boss_Raid)
+            else if (User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.eBattleRoomType_RAID)
             {
                 int soldierCount = 0;
 
@@ -714,7 +714,7 @@ public partial class MonoSPU_Single : MonoBehaviour
                     _DropEffect(eDropItemType.Drop_1); // 궁게이지 드랍
                 }
             }
-            else if (User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.Boss_Raid)
+            else if (User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.eBattleRoomType_RAID)
             {
                 if (m_actor.PlayData.CharInfo.eEnemyKind >= eEnemyKind.Boss)
                 {
@@ -762,7 +762,7 @@ public partial class MonoSPU_Single : MonoBehaviour
 
         if (m_actor.PlayData.CharInfo.eEnemyKind >= eEnemyKind.Boss)
         {
-            if (User.Instance.IsBattleType(Teldetec.COMMON.eBattleRoomType.Boss_Raid))
+            if (User.Instance.IsBattleType(Teldetec.COMMON.eBattleRoomType.eBattleRoomType_RAID))
             {
                 return true;
             }

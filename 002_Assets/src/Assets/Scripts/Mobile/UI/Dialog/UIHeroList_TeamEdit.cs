@@ -87,11 +87,11 @@ public class UIHeroList_TeamEdit : UIForm
             {
                 eBattleStateType = Teldetec.COMMON.eBattleStateType.eBattleStateType_GuildPVPBattle;
             }
-            else if (_eBattleRoomType == Teldetec.COMMON.eBattleRoomType.e6_Raid)
+            else if (_eBattleRoomType == Teldetec.COMMON.eBattleRoomType.eBattleRoomType_RAID)
             {
                 eBattleStateType = Teldetec.COMMON.eBattleStateType.eBattleStateType_RaidBattle;
             }
-            else if (_eBattleRoomType == Teldetec.COMMON.eBattleRoomType.e11_DefIncursion)
+            else if (_eBattleRoomType == Teldetec.COMMON.eBattleRoomType.eBattleRoomType_DEFENSE)
             {
                 eBattleStateType = Teldetec.COMMON.eBattleStateType.eBattleStateType_DefenseBattle;
             }
@@ -254,11 +254,11 @@ public class UIHeroList_TeamEdit : UIForm
             {
                 eBattleStateType = Teldetec.COMMON.eBattleStateType.eBattleStateType_GuildPVPBattle;
             }
-            else if (_eBattleRoomType == Teldetec.COMMON.eBattleRoomType.e6_Raid)
+            else if (_eBattleRoomType == Teldetec.COMMON.eBattleRoomType.eBattleRoomType_RAID)
             {
                 eBattleStateType = Teldetec.COMMON.eBattleStateType.eBattleStateType_RaidBattle;
             }
-            else if (_eBattleRoomType == Teldetec.COMMON.eBattleRoomType.e11_DefIncursion)
+            else if (_eBattleRoomType == Teldetec.COMMON.eBattleRoomType.eBattleRoomType_DEFENSE)
             {
                 eBattleStateType = Teldetec.COMMON.eBattleStateType.eBattleStateType_DefenseBattle;
             }
@@ -476,11 +476,11 @@ public class UIHeroList_TeamEdit : UIForm
             {
                 eBattleStateType = Teldetec.COMMON.eBattleStateType.eBattleStateType_GuildPVPBattle;
             }
-            else if (battleRoomType == Teldetec.COMMON.eBattleRoomType.e6_Raid)
+            else if (battleRoomType == Teldetec.COMMON.eBattleRoomType.eBattleRoomType_RAID)
             {
                 eBattleStateType = Teldetec.COMMON.eBattleStateType.eBattleStateType_RaidBattle;
             }
-            else if (battleRoomType == Teldetec.COMMON.eBattleRoomType.e11_DefIncursion)
+            else if (battleRoomType == Teldetec.COMMON.eBattleRoomType.eBattleRoomType_DEFENSE)
             {
                 eBattleStateType = Teldetec.COMMON.eBattleStateType.eBattleStateType_DefenseBattle;
             }
@@ -853,11 +853,11 @@ public class UIHeroList_TeamEdit : UIForm
         {
             eBattleType = Teldetec.COMMON.eBattleStateType.eBattleStateType_GuildPVPBattle;
         }
-        else if (_eBattleRoomType == Teldetec.COMMON.eBattleRoomType.e6_Raid)
+        else if (_eBattleRoomType == Teldetec.COMMON.eBattleRoomType.eBattleRoomType_RAID)
         {
             eBattleType = Teldetec.COMMON.eBattleStateType.eBattleStateType_RaidBattle;
         }
-        else if (_eBattleRoomType == Teldetec.COMMON.eBattleRoomType.e11_DefIncursion)
+        else if (_eBattleRoomType == Teldetec.COMMON.eBattleRoomType.eBattleRoomType_DEFENSE)
         {
             eBattleType = Teldetec.COMMON.eBattleStateType.eBattleStateType_DefenseBattle;
         }

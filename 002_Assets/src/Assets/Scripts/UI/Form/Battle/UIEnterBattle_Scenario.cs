@@ -807,7 +807,7 @@ public class UIEnterBattle_Scenario : UIForm
 		if ( editForm != null )
 		{
 			editForm.JustShow();
-			editForm.OpenHeroList( eBattleRoomType.BATTLE_ROOM_TYPE_SCENARIO );
+			editForm.OpenHeroList( eBattleRoomType.eBattleRoomType_PVE );
 		}
 	}
 

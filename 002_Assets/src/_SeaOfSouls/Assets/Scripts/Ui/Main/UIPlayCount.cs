@@ -150,7 +150,7 @@ public class UIPlayCount : UIForm
 	void _WarpReq()
 	{
 
-		if (User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_PVP || User.Instance.eRoomType == eBattleRoomType.BATTLE_PVP_REPLAY)
+		if (User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_PVP || User.Instance.eRoomType == eBattleRoomType.PVP_REPLAY)
 		{
 			Battle.Instance.BattleWaveWarpChar();
 		}
@@ -171,7 +171,7 @@ public class UIPlayCount : UIForm
 
 		CameraBattle.Instance.SetDirectChangeCamera();
 #if !UNITY_EDITOR
-		if (User.Instance.eRoomType != eBattleRoomType.BATTLE_SCENARIO)
+		if (User.Instance.eRoomType != eBattleRoomType.eBattleRoomType_PVE)
 		{
 			MelreLix.ScreenUtility.FadeIn(1.3f);
 		}
@@ -248,7 +248,7 @@ public class UIPlayCount : UIForm
 	public void StartBattle()
 	{
 		UIFormManager.Instance.EnableUITouch(true);
-		if (User.Instance.IsBattletypeScenario() || User.Instance.IsBattleType(eBattleRoomType.BATTLE_SP_TUTORIAL))
+		if (User.Instance.IsBattletypeScenario() || User.Instance.IsBattleType(eBattleRoomType.eBattleRoomType_TUTORIAL))
 		{
 			Battle.Instance.StartBattle();
             UIBattle_Main uiMain = UIFormManager.Instance.OpenUIForm<UIBattle_Main>("Battle_Main");
@@ -335,7 +335,7 @@ public class UIPlayCount : UIForm
 		sfxEffect.transform.position = Vector3.zero;
 
 		
-		if (User.Instance.IsBattletypeScenario() || User.Instance.IsBattleType(eBattleRoomType.BATTLE_SP_TUTORIAL))
+		if (User.Instance.IsBattletypeScenario() || User.Instance.IsBattleType(eBattleRoomType.eBattleRoomType_TUTORIAL))
 		{
 			Battle.Instance.StartBattle();
 			UIBattle_Main uiMain = UIFormManager.Instance.OpenUIForm<UIBattle_Main>("Battle_Main");

@@ -657,7 +657,7 @@ public class UICharacters : UIForm
 			}
 			else
 			{
-				if( eBattleRoomType.SINGLE == User.Instance.eRoomType
+				if( eBattleRoomType.eBattleRoomType_PVE == User.Instance.eRoomType
 					||
 					eBattleRoomType.SINGLE_PRACTICE == User.Instance.eRoomType )
 				{

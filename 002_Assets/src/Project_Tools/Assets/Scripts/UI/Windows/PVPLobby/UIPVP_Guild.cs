@@ -371,7 +371,7 @@ public class UIPVP_Guild : UIForm
         if (heroListTeamEdit != null)
         {
             heroListTeamEdit.JustShow();
-            heroListTeamEdit.OpenHeroList(Teldetec.COMMON.eBattleRoomType.NRBATTLE_ROOM_TYPE_GUILD);
+            heroListTeamEdit.OpenHeroList(Teldetec.COMMON.eBattleRoomType.eBattleRoomType_PVP_GUILD);
         }
     }
 

@@ -16,7 +16,7 @@ public class UIHeroManagement_HeroInfo : UIForm
 
     private UIHeroManagement_DragDelegate _TouchDrag = null;
 
-    private Teldetec.COMMON.eBattleRoomType _eBattleRoomType = Teldetec.COMMON.eBattleRoomType.NOT_SETTING;
+    private Teldetec.COMMON.eBattleRoomType _eBattleRoomType = Teldetec.COMMON.eBattleRoomType.eBattleRoomType_NONE;
 
     private long    _i64HeroID = 0;
 
@@ -61,7 +61,7 @@ public class UIHeroManagement_HeroInfo : UIForm
     {
         base.Open();
 
-        if (_eBattleRoomType == Teldetec.COMMON.eBattleRoomType.NOT_SETTING)
+        if (_eBattleRoomType == Teldetec.COMMON.eBattleRoomType.eBattleRoomType_NONE)
         {
             TeamOutButtonHide();
         }
@@ -258,14 +258,14 @@ public class UIHeroManagement_HeroInfo : UIForm
     public void TeamOutButtonHide()
     {
         _btnTemOut.gameObject.SetActive(false);
-        _eBattleRoomType = Teldetec.COMMON.eBattleRoomType.NOT_SETTING;
+        _eBattleRoomType = Teldetec.COMMON.eBattleRoomType.eBattleRoomType_NONE;
     }
 
     public void TeamOutButtonShow(Teldetec.COMMON.eBattleRoomType eType)
     {
         _eBattleRoomType = eType;
 
-        if(eType == Teldetec.COMMON.eBattleRoomType.NOT_SETTING)
+        if(eType == Teldetec.COMMON.eBattleRoomType.eBattleRoomType_NONE)
             _btnTemOut.gameObject.SetActive(false);
         else
             _btnTemOut.gameObject.SetActive(true);

@@ -401,7 +401,7 @@ public class UIGuild_Suppression : UIForm
         if (MyBattleForm != null)
         {
             MyBattleForm.JustShow();
-            MyBattleForm.OpenHeroList(eBattleRoomType.Guild_Suppression);
+            MyBattleForm.OpenHeroList(eBattleRoomType.GUILD_SUPPRESSION);
         }
     }
 
