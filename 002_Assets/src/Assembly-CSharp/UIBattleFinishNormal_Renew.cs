@@ -2118,7 +2118,7 @@ public class UIBattleFinishNormal_Renew : UIForm
 
         if (isVictory)
         {
-            setText = MelreLix.StringBuilder.StringFormat("+{0}", NrTSingleton<TableBattle_ConstantInfo>.Instance.GetValue(eBattleConstantType.PVP_VICTORY_ADD_MEDAL));
+            setText = MelreLix.StringBuilder.StringFormat("+{0}", NrTSingleton<TableBattle_ConstantInfo>.Instance.GetValue(eBattleConstantType.PVP_VICTORY_POINT_BASE));
 
             int winCnt = User.Instance.Rank_BattleInfo[0].SuccessiveVictorCnt;
 
@@ -2136,12 +2136,12 @@ public class UIBattleFinishNormal_Renew : UIForm
 
                 winCnt = Math.Min(winCnt, 9);
 
-                eBattleConstantType addMedal = (eBattleConstantType)((int)eBattleConstantType.PVP_CONTINUE_VICTORY_ADD_MEDAL_FIRST + winCnt);
-                if (addMedal >= eBattleConstantType.PVP_CONTINUE_VICTORY_ADD_MEDAL_FIRST &&
-                   addMedal <= eBattleConstantType.PVP_CONTINUE_VICTORY_ADD_MEDAL_FIFTY)
+                eBattleConstantType addMedal = (eBattleConstantType)((int)eBattleConstantType.PVP_VICTORY_POINT_BASE + winCnt);
+                if (addMedal >= eBattleConstantType.PVP_VICTORY_POINT_BASE &&
+                   addMedal <= eBattleConstantType.PVP_VICTORY_POINT_9)
                 {
                     long addWin = NrTSingleton<TableBattle_ConstantInfo>.Instance.GetValue(addMedal) -
-                                    NrTSingleton<TableBattle_ConstantInfo>.Instance.GetValue(eBattleConstantType.PVP_VICTORY_ADD_MEDAL);
+                                    NrTSingleton<TableBattle_ConstantInfo>.Instance.GetValue(eBattleConstantType.PVP_VICTORY_POINT_BASE);
 
                     this._labelWinStreakPoint_PVP.text = MelreLix.StringBuilder.StringFormat("+{0}", addWin);
                 }
@@ -2149,7 +2149,7 @@ public class UIBattleFinishNormal_Renew : UIForm
         }
         else
         {
-            long point = NrTSingleton<TableBattle_ConstantInfo>.Instance.GetValue(eBattleConstantType.PVP_DEFEAT_ADD_MEDAL);
+            long point = NrTSingleton<TableBattle_ConstantInfo>.Instance.GetValue(eBattleConstantType.PVP_LOSE_POINT);
 
             if (point > 0)
             {

@@ -3739,7 +3739,7 @@ public class Play_Data : MonoBehaviour
                 ItemHPDrain += (dotdmg * 0.01f * baseData.TargetActor.PlayData._OriginalAbilities.AddSkillHPDrain);
 
                 // 드레인 퍼센트 제한을 체크한다
-                float AddSkillHPDrainPercentLimite = TableBattle_ConstantInfo.Instance.GetFloatValue(eBattleConstantType.DRAIN_MAX_PERCENT);
+                float AddSkillHPDrainPercentLimite = TableBattle_ConstantInfo.Instance.GetFloatValue(eBattleConstantType.HP_DRAIN_LIMIT_SKILL);
                 double fMaxHPDrain = (baseData.TargetActor.PlayData.MAX_HP * 0.01f) * AddSkillHPDrainPercentLimite;
                 if (ItemHPDrain > fMaxHPDrain) ItemHPDrain = fMaxHPDrain;
 

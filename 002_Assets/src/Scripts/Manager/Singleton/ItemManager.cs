@@ -79,7 +79,7 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
        if (monster_Detail == null)
 			return takeExp;
 
-        takeExp = (long)(attackDamage/monster_Detail.hp* monster_Detail.Take_Exp* foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(eBattleConstantType.BCT_LASTATTACK_EXP_RATE).Value);
+        takeExp = (long)(attackDamage/monster_Detail.hp* monster_Detail.Take_Exp* foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(eBattleConstantType.HIT_EXP_RATE).Value);
 												           
 		return takeExp;
 	}
@@ -102,7 +102,7 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
 		}
 
         takeExp = (long)(monster_Detail.Take_Exp
-                       * (1.0f - foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(eBattleConstantType.BCT_LASTATTACK_EXP_RATE).Value));
+                       * (1.0f - foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(eBattleConstantType.HIT_EXP_RATE).Value));
 
 		return takeExp;
 	}
@@ -1873,14 +1873,14 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
     {
 		float Speed = (float)_actor.PlayData.AttackSpeed + (float)((_actor.PlayData._OriginalAbilities.AttackSpeed * 0.001) * AddAttackSpeed);
         
-		_actor.PlayData.AttackSpeed = Math.Min((float)foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.GetFloatValue(eBattleConstantType.BCT_AttackSpeed_MAX), Math.Max(0f, Speed));
+		_actor.PlayData.AttackSpeed = Math.Min((float)foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.GetFloatValue(eBattleConstantType.MAX_ATTACK_SPEED), Math.Max(0f, Speed));
     }
 
     private void ItemOptionApplyRateMoveSpeed(Actor _actor, int RateMoveSpeed)
     {
         float Speed = _actor.PlayData.MoveSpeed + (float)(_actor.PlayData._OriginalAbilities.MoveSpeed * 0.001) * RateMoveSpeed;
 
-        _actor.PlayData.MoveSpeed = Math.Min(foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.GetFloatValue(eBattleConstantType.BCT_MoveSpeed_MAX), Math.Max(0f, Speed));
+        _actor.PlayData.MoveSpeed = Math.Min(foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.GetFloatValue(eBattleConstantType.MAX_MOVE_SPEED), Math.Max(0f, Speed));
     }
 
     private void ItemOptionApplyRateAddPhyCriChance(Actor _actor, int i32PhyCriChange)

@@ -292,7 +292,7 @@ public partial class MonoSPU_Single : MonoBehaviour {
                 drain += final_damage * 0.01f * m_actor.PlayData._OriginalAbilities.AddPhyHPDrain;
 
                 //흡혈 대미지 한계치 적용
-                float skill_skill_id_btlct_name_drain = NrTSingleton<TableBattle_ConstantInfo>.Instance.GetFloatValue(eBattleConstantType.SkillTreeOptionType_D);
+                float skill_skill_id_btlct_name_drain = NrTSingleton<TableBattle_ConstantInfo>.Instance.GetFloatValue(eBattleConstantType.HP_DRAIN_LIMIT_ATTACK);
                 double stack_max = (m_actor.PlayData.MAX_HP * 0.01f) * skill_skill_id_btlct_name_drain;
                 if (drain > stack_max)
                 {

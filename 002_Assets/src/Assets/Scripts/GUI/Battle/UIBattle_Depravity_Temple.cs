@@ -78,7 +78,7 @@ public class UIBattle_Raid_Main_Contribute : UIForm
     public override void Init()
     {
         base.Init();
-		_i64BattleRoomConnectTime = (long)(foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(eBattleConstantType.BATTLE_REQUEST_CONNECT_TIMEOVER).Value * 10000000f);
+		_i64BattleRoomConnectTime = (long)(foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(eBattleConstantType.BATTLEROOM_CONNECT_LIMITTIME).Value * 10000000f);
 
     }
 

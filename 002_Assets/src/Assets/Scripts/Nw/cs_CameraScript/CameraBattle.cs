@@ -217,7 +217,7 @@ public class CameraBattle : MonoBehaviour
 
 		//줌인시 사정거리
 		float tRange = foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance
-										.Get_BattleConstantInfo (Teldetec.COMMON.eBattleConstantType.engae_camera_zoom).Value;
+										.Get_BattleConstantInfo (Teldetec.COMMON.eBattleConstantType.LONG_RANGE_ZOOM_DISTANCE).Value;
 
 		CameraBattle.Instance.EngageZoomInDistance = tRange * -1.0f;
 		_bPVPMode = false;
@@ -1224,7 +1224,7 @@ public class CameraBattle : MonoBehaviour
 		{
 			// 원근뷰는 엔개이지 시스템 자체가 없음
 			_bIsEngage = false;
-			_fDistance = foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo (Teldetec.COMMON.eBattleConstantType.camera_wide_shot).Value*-1;
+			_fDistance = foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo (Teldetec.COMMON.eBattleConstantType.LONG_CAMERA_VIEW_DISTANCE).Value*-1;
 
 			SetUseEngageZoom(false);
 			_skillCameraAction.Step_Restore();
@@ -1240,11 +1240,11 @@ public class CameraBattle : MonoBehaviour
 
 			if (tActor.PlayData.CharInfo.IsCloseRange())
 			{
-				tCharType = foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo (Teldetec.COMMON.eBattleConstantType.engae_camera_zoom_close).Value;
+				tCharType = foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo (Teldetec.COMMON.eBattleConstantType.CLOSE_RANGE_ZOOM_DISTANCE).Value;
 			}
 			else
 			{
-				tCharType = foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo (Teldetec.COMMON.eBattleConstantType.engae_camera_zoom).Value;
+				tCharType = foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo (Teldetec.COMMON.eBattleConstantType.LONG_RANGE_ZOOM_DISTANCE).Value;
 			}
 
 			_fDistance = foundation.NrTSingleton<TableBattle_Map_Area>.Instance.Get

@@ -60,11 +60,11 @@ public class TableBattle_ConstantInfo : NrTSingleton<TableBattle_ConstantInfo>
 				break;
 
 			case eBATTLE_DIFFICULTYLEVEL.NORMAL:
-				eType = eBattleConstantType.BATTLE_CONSTANT_AUTO_SKILL_MONEY_1;
+				eType = eBattleConstantType.AUTO_SKILL_GOLD_NORMAL;
 				break;
 
 			case eBATTLE_DIFFICULTYLEVEL.HARD:
-				eType = eBattleConstantType.BATTLE_CONSTANT_AUTO_SKILL_MONEY_2;
+				eType = eBattleConstantType.AUTO_SKILL_GOLD_HARD;
 				break;			
 		}
 

@@ -220,8 +220,8 @@ public class Battle : MonoBehaviour
 
     public float GetBattleDamage(float MinAttack, float MaxAttack, float Defense)
     {
-        float dh = foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(Teldetec.COMMON.eBattleConstantType.DH_VALUE).Value;
-        float min = foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(Teldetec.COMMON.eBattleConstantType.MIN_DAMAGE).Value;
+        float dh = foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(Teldetec.COMMON.eBattleConstantType.DAMAGE_BY_DEFENSE).Value;
+        float min = foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(Teldetec.COMMON.eBattleConstantType.MIN_DAMAGE_RATE).Value;
 
 
         float _min = (MinAttack) * (MinAttack / (MinAttack + Defense * dh));
@@ -238,7 +238,7 @@ public class Battle : MonoBehaviour
     // 회피율 주사위
     public bool IsEvade(float AttackHeroPhitrate, float targetHeroPhitrate)
     {
-        float hitval = foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(Teldetec.COMMON.eBattleConstantType.HIT_PERCENT).Value;
+        float hitval = foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(Teldetec.COMMON.eBattleConstantType.MIN_PHITRATE).Value;
 
         float tval = Math.Max(Math.Min(100.0f, (AttackHeroPhitrate - targetHeroPhitrate)), hitval);
 
@@ -248,7 +248,7 @@ public class Battle : MonoBehaviour
 
     public bool IsCritical(float HeroCritiCal)
     {
-        float MaxCriticalPercent = foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(Teldetec.COMMON.eBattleConstantType.MAX_CRITICAL).Value;
+        float MaxCriticalPercent = foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(Teldetec.COMMON.eBattleConstantType.PCRITICAL_MAX_VALUE).Value;
 
         float itmp = 0;
         itmp = Math.Min(HeroCritiCal, MaxCriticalPercent);

@@ -109,9 +109,9 @@ public class PvPBattlRoomUser : IPoolable
 
 	public static double GetContributionValue( double damage, double heal, int kill )
 	{
-		double	value	= damage *	NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo( eBattleConstantType.Battle_Contribution1		).Value +
-						  heal *	NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo( eBattleConstantType.Battle_Contribution2		).Value +
-						  kill *	NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo( eBattleConstantType.Battle_Contribution3		).Value;
+		double	value	= damage *	NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo( eBattleConstantType.PVP_DAMAGE_CONTRIBUTION		).Value +
+						  heal *	NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo( eBattleConstantType.PVP_HEAL_CONTRIBUTION		).Value +
+						  kill *	NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo( eBattleConstantType.PVP_KILL_CONTRIBUTION		).Value;
 		return value;
 	}
 }

@@ -187,7 +187,7 @@ public partial class MonoSPU_Single : MonoBehaviour {
 			if (m_actor.AllyType == User.Instance.MyAllyType && m_actor.PlayData.CharInfo.IsCloseRange() && _cCloseRangeDashDelayTime.CheckTime()) {
 
 				float curDelta = (_DashStartPoint - m_actor.Position).sqrMagnitude;
-				float limitDash = foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(eBattleConstantType.BattleDashLimitRange).Value;
+				float limitDash = foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(eBattleConstantType.MAX_APPROACH_DASH_DISTANCE).Value;
 
 				//돌진 시작
 				float delta = m_actor.PlayData.AttackRange * foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(eBattleConstantType.BattleDashAttackRangePersent).Value;

@@ -550,7 +550,7 @@ public class UISkillIcon : MonoBehaviour
             }
 
             Vector3 position = new Vector3(datshPoint.x, datshPoint.y, datshPoint.z);
-            position *= foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(eBattleConstantType.DASH_DISTANCE).Value;
+            position *= foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(eBattleConstantType.ACTIVE_DASH_DISTANCE).Value;
             position = _act.Position + position;
             position.y = _act.Position.y;
 

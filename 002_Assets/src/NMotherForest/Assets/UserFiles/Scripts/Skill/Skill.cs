@@ -1899,7 +1899,7 @@ public class Skill
 			double num21 = (double)foundation.NrTSingleton<SkillTreeManager>.Instance.ActorSkillTreeSkillHPDrainApply(this._actor, num10);
 			num18 = num19 + num20 + num21;
 			num18 += num10 * 0.00999999977648258 * (double)this._actor.PlayData._OriginalAbilities.AddSkillHPDrain;
-			float floatValue = foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.GetFloatValue(eBattleConstantType.SKILL_DRAIN_APPLY);
+			float floatValue = foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.GetFloatValue(eBattleConstantType.HP_DRAIN_LIMIT_SKILL);
 			double num22 = (double)this._actor.PlayData.MAX_HP * 0.00999999977648258 * (double)floatValue;
 			if (num18 > num22)
 			{

@@ -239,7 +239,7 @@ public class UIBattlePVP_Panel : UIForm
         if (null != CameraBattle.Instance)
         {
             NrTableBattle_ConstantInfo tBattle_ConstantInfo_GamePlayTime = foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(
-                eBattleConstantType.BATTLE_CAMERA_SPEED);
+                eBattleConstantType.CAMERA_MOVESPEED_VALUE);
             CameraBattle.Instance.CameraMoveSpeed = tBattle_ConstantInfo_GamePlayTime.Value;
         }
     }

@@ -403,9 +403,9 @@ public class UICharacters : UIForm
 
 		if (false == _cRecorveryTime.isPlay() && subSlotActor.PlayData.HP < subSlotActor.PlayData.MAX_HP )
 		{
-			eBattleConstantType eType = eBattleConstantType.WAIT_RECOVERY_INTERVAL;
+			eBattleConstantType eType = eBattleConstantType.PVE_RECOVERY_INTERVAL;
 			if (User.Instance.IsBattlePVP() || User.Instance.IsBattlePVP_Practice())
-			eType = eBattleConstantType.WAIT_PVP_RECOVERY_INTERVAL;
+			eType = eBattleConstantType.PVP_RECOVERY_INTERVAL;
 
 			float value = NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(eType).Value;
 				
@@ -415,9 +415,9 @@ public class UICharacters : UIForm
 
 		if (_cRecorveryTime.CheckDotInterval() && Time.timeScale != 0)
 		{
-			eBattleConstantType eType = eBattleConstantType.WAIT_RECOVERY;
+			eBattleConstantType eType = eBattleConstantType.PVE_RECOVERY_RATE;
 			if (User.Instance.IsBattlePVP() || User.Instance.IsBattlePVP_Practice())
-			eType = eBattleConstantType.WAIT_PVP_RECOVERY;
+			eType = eBattleConstantType.PVP_RECOVERY_RATE;
 
 			float percent = NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(eType).Value;
 			

@@ -1440,9 +1440,9 @@ public class UIBattle_Main : UIForm
 	{
 		if (m_cTimeCombinationChargeCheck.CheckDotInterval() && TutorialManager.Instance.IsActiveUI(TUTORIAL_ACTIVE.ACTIVE_BATTLE_MOVE) && User.Instance.IsBattleSingle())
 		{
-			if (fCombinationGauge < NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(eBattleConstantType.TAG_GAUGE_MAX).Value)
+			if (fCombinationGauge < NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(eBattleConstantType.COMBINATION_SKILL_MAX_GAUGE).Value)
 			{
-				_AddComboSkillGauge(NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(eBattleConstantType.TAG_GAUGE_CHARGE).Value / 10f);
+				_AddComboSkillGauge(NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(eBattleConstantType.COMBINATION_SKILL_CHARGE_RATE).Value / 10f);
 			}
 			else
 			{
@@ -1455,7 +1455,7 @@ public class UIBattle_Main : UIForm
 	{
 		if (TutorialManager.Instance.IsActiveUI(TUTORIAL_ACTIVE.ACTIVE_BATTLE_MOVE) && User.Instance.IsBattleSingle())
 		{
-			float maxGauge = NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(eBattleConstantType.TAG_GAUGE_MAX).Value;
+			float maxGauge = NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(eBattleConstantType.COMBINATION_SKILL_MAX_GAUGE).Value;
 			fCombinationGauge += addValue;
 			if (fCombinationGauge > maxGauge)
 			{
@@ -1469,7 +1469,7 @@ public class UIBattle_Main : UIForm
 
 	public void FullComboSkillGauge()
 	{
-		fCombinationGauge = NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(eBattleConstantType.TAG_GAUGE_MAX).Value;
+		fCombinationGauge = NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(eBattleConstantType.COMBINATION_SKILL_MAX_GAUGE).Value;
 		_PlayCombinationChargeCheck();
 		SetCombinationCooltime(1f);
 		m_spCombinationGauge.fillAmount = 1f;

@@ -88,7 +88,7 @@ public class MonoAPUBoss : MonoBehaviour
         _pattern = new APUPattern();
         foundation.NrTSingleton<TableAIPattern_List>.Instance.Get_AIPattern_List(m_actor.PlayData.CharInfo.ai_pattern,ref _pattern_list);
 
-        _i16SummonMaxCount = (short)foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(Teldetec.COMMON.eBattleConstantType.MAX_SUMMON_COUNT).Value;
+        _i16SummonMaxCount = (short)foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(Teldetec.COMMON.eBattleConstantType.SUMMON_MAX_COUNT).Value;
     }
 
     public void Init()
@@ -374,7 +374,7 @@ public class MonoAPUBoss : MonoBehaviour
             Vector3 distTemp = m_targetActor.Position - m_actor.Position;
             float distSqr = distTemp.sqrMagnitude;
 
-            float _fCheckDis = foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(Teldetec.COMMON.eBattleConstantType.ENEMY_SIGHT_MODE).Value;
+            float _fCheckDis = foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(Teldetec.COMMON.eBattleConstantType.MONSTER_VIEW).Value;
             
             //방어타워 기본 스킬 거리에서만 구동
             if (m_actor.PlayData.CharInfo.IsCharAtb(16) == true && 

@@ -610,7 +610,7 @@ public class UIPVP_Guild : UIForm
         m_GuildBattleData.Set(data);
 
         if (data.ReSetTime <= 0)
-            m_GuildBattleData.BattleNum = (Int32)NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo( Teldetec.COMMON.eBattleConstantType.ARENA_RESET_COUNT ).Value;
+            m_GuildBattleData.BattleNum = (Int32)NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo( Teldetec.COMMON.eBattleConstantType.GUILD_BATTLE_CONQUER_MAX_BATTLE_NUM ).Value;
 
         string stUIMessage = string.Empty;
         NrTSingleton<TextParser>.Instance.ReplaceParam(ref stUIMessage,

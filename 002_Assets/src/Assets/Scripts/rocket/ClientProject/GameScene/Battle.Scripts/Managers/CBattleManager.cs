@@ -63,7 +63,7 @@ public class CBattleManager
 
     public float GetBattleDamage(float baseAttack, float Defense)
     {
-        float MinCorrection = NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(Teldetec.COMMON.eBattleConstantType.BATTLE_MIN_DAMAGE_CORRECTION).Value;
+        float MinCorrection = NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(Teldetec.COMMON.eBattleConstantType.DAMAGE_BY_DEFENSE).Value;
         float MaxCorrection = NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(Teldetec.COMMON.eBattleConstantType.BATTLE_MAX_DAMAGE_CORRECTION).Value;
 
         double decDamage = baseAttack * (baseAttack / (baseAttack + (Defense * MinCorrection)));
@@ -75,7 +75,7 @@ public class CBattleManager
     public float GetMagBattleDamage(float baseDamage, float Defense)
     {
         //스킬데미지
-        float MinCorrection = NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(Teldetec.COMMON.eBattleConstantType.BATTLE_MIN_MAG_CORRECTION).Value;
+        float MinCorrection = NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(Teldetec.COMMON.eBattleConstantType.MDAMAGE_BY_MDEFENSE).Value;
         float MaxCorrection = NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(Teldetec.COMMON.eBattleConstantType.BATTLE_MAX_MAG_CORRECTION).Value;
 
         double decDamage = baseDamage * (baseDamage / (baseDamage + (Defense * MinCorrection)));
@@ -87,7 +87,7 @@ public class CBattleManager
     public bool IsMagCritiCal(float HeroCritiCal)
     {
 
-        float MaxCirtical = NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(Teldetec.COMMON.eBattleConstantType.BATTLE_MAX_MAG_CIRCLE).Value;
+        float MaxCirtical = NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(Teldetec.COMMON.eBattleConstantType.MCRITICAL_MAX_VALUE).Value;
         HeroCritiCal = System.Math.Min(HeroCritiCal, MaxCirtical);
 
         return NrTSingleton<Teldetec.COMMON.clRandom>.Instance.IsRandomPassCheck(HeroCritiCal, 100);
@@ -97,7 +97,7 @@ public class CBattleManager
     public bool IsHit(float AttackHeroPhitrate, float targetHeroPhitrate)
     {
         //맞출확률 보정치
-        float MinHitRate = NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(Teldetec.COMMON.eBattleConstantType.BATTLE_MIN_HITRATE).Value;
+        float MinHitRate = NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(Teldetec.COMMON.eBattleConstantType.MIN_PHITRATE).Value;
         float Hit = AttackHeroPhitrate;
         float hitrate = (float)System.Math.Max(System.Math.Min(100f, Hit - targetHeroPhitrate), MinHitRate);
 
@@ -106,7 +106,7 @@ public class CBattleManager
 
     public bool IsCritiCal(float HeroCritiCal, float comboBuff)
     {
-        float MaxCirtical = NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(Teldetec.COMMON.eBattleConstantType.BATTLE_MAX_CIRCLE).Value;
+        float MaxCirtical = NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(Teldetec.COMMON.eBattleConstantType.PCRITICAL_MAX_VALUE).Value;
 
         //크리셀치기 보정치
         float Cirtical = HeroCritiCal + comboBuff;
@@ -366,7 +366,7 @@ public class CBattleManager
 	{
 		int iTotalPowerValue = GetFightPower(_HeroInfo.Kind, _HeroInfo.GetGrade(), _ItemAbility, _CharAbility, _BattleItemGradeOption, _BattleSkillTree);
 
-        int i32BattlePowerValueAbilitySkill = (int)NrTSingleton<TableBattle_ConstantInfo>.Instance.GetValue( Teldetec.COMMON.eBattleConstantType.BATTLEPOWER_VALUE_ABILITY_SKILL );
+        int i32BattlePowerValueAbilitySkill = (int)NrTSingleton<TableBattle_ConstantInfo>.Instance.GetValue( Teldetec.COMMON.eBattleConstantType.BATTLEPOWER_SKILL_RATE );
         NrTableBattle_Skill_Unlock sTableBattle_Skill_Unlock = NrTSingleton<TableBattle_Skill_Unlock>.Instance.GetBattleSkillUnlock(_HeroInfo.Kind);
 
 		for( short i32DataIndex = 0; i32DataIndex < 5; i32DataIndex++ )
@@ -407,7 +407,7 @@ public class CBattleManager
 			dbTotalPowerValue += dbStatValue;
 		}
 
-        dbMulValue					= NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo( Teldetec.COMMON.eBattleConstantType.STAT_AVERAGEATTACK       ).Value;
+        dbMulValue					= NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo( Teldetec.COMMON.eBattleConstantType.BATTLEPOWER_ATTACK_RATE       ).Value;
         dbStatValue           = _CharAbility.GetAttackValue()   ;
 		dbTotalPowerValue		+= dbStatValue * dbMulValue;
 
@@ -415,7 +415,7 @@ public class CBattleManager
         dbStatValue            = _CharAbility.DEFENSE		;
 		dbTotalPowerValue		+= dbStatValue * dbMulValue;
 
-        dbMulValue					= NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo( Teldetec.COMMON.eBattleConstantType.STAT_MP               ).Value ;
+        dbMulValue					= NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo( Teldetec.COMMON.eBattleConstantType.BATTLEPOWER_MDEFENSE_RATE               ).Value ;
         dbStatValue             = _CharAbility.MAG_DEFENSE   ;
 		dbTotalPowerValue		+= dbStatValue * dbMulValue;
 

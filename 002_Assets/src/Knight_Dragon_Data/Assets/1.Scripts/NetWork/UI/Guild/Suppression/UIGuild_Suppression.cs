@@ -163,7 +163,7 @@ public class UIGuild_Suppression : UIForm
 
         //! 첫도전일때 검사
         if (data.ReSetTime <= 0)
-            guildBattleData.BattleNum = (int)foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(eBattleConstantType.GUILD_SUPPRESSION).Value;
+            guildBattleData.BattleNum = (int)foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(eBattleConstantType.GUILD_BATTLE_CONQUER_MAX_BATTLE_NUM).Value;
 
         _SuppressionInfo.SetBattleCount(guildBattleData.BattleNum);
     }

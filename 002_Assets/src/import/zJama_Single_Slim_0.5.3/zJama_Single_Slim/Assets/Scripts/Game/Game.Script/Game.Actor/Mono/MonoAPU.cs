@@ -203,7 +203,7 @@ public class MonoAPU : MonoBehaviour
         }
 
         float Dist = (m_actor.Position - ControlHero.Position).sqrMagnitude;
-        float Dist_Max = TableBattle_ConstantInfo.Instance.Get_BattleConstantInfo(eBattleConstantType.CPU_ALONG_DISTANCE).Value;
+        float Dist_Max = TableBattle_ConstantInfo.Instance.Get_BattleConstantInfo(eBattleConstantType.AI_MOVE_SCOPE).Value;
         if(Dist > Dist_Max*Dist_Max)
         {
             Vector3 hero_backwardpos = -ControlHero.transform.forward;
@@ -637,7 +637,7 @@ public class MonoAPU : MonoBehaviour
             {
                 Vector3 mytargetdir = m_targetActor.Position - m_actor.Position;
                 float dist = mytargetdir.sqrMagnitude;
-                float defaultdist = TableBattle_ConstantInfo.Instance.Get_BattleConstantInfo(eBattleConstantType.CPU_ATTACK_RANGE).Value;
+                float defaultdist = TableBattle_ConstantInfo.Instance.Get_BattleConstantInfo(eBattleConstantType.AI_ATTACK_SCOPE).Value;
                 defaultdist *= defaultdist;
                 if (defaultdist >= dist)
                 {
@@ -653,7 +653,7 @@ public class MonoAPU : MonoBehaviour
             {
                 Vector3 mytargetdir = m_targetActor.Position - m_actor.Position;
                 float dist = mytargetdir.sqrMagnitude;
-                float defaultdist = TableBattle_ConstantInfo.Instance.Get_BattleConstantInfo(eBattleConstantType.CPU_ATTACK_RANGE).Value;
+                float defaultdist = TableBattle_ConstantInfo.Instance.Get_BattleConstantInfo(eBattleConstantType.AI_ATTACK_SCOPE).Value;
                 defaultdist *= defaultdist;
                 if (defaultdist >= dist)
                 {
@@ -840,7 +840,7 @@ public class MonoAPU : MonoBehaviour
             m_usingSkill = null;
             m_targetActor = null;
             m_targetUnique = 0;
-            _cSkillTerm.Set(TableBattle_ConstantInfo.Instance.Get_BattleConstantInfo(eBattleConstantType.CPU_WAIT_TIME_AFTER_SKILL).Value);
+            _cSkillTerm.Set(TableBattle_ConstantInfo.Instance.Get_BattleConstantInfo(eBattleConstantType.BATTLE_AI_SKILL_TERM).Value);
             _cSkillTerm.Play();
         }
         else
