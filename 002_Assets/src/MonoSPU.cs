@@ -762,7 +762,7 @@ public class MonoSPU : MonoBehaviour
 
 			// 보스이이펙트크기조절
 			float scale = 1.0f;
-			if (targetActor.PlayData.CharInfo.eEnemyKind >= eEnemyKind.BOSS_GRIFFIN)
+			if (targetActor.PlayData.CharInfo.eEnemyKind >= eEnemyKind.Boss)
 			{
 				scale = SCALE_BOSS;
 			}
@@ -1798,7 +1798,7 @@ public class MonoSPU : MonoBehaviour
         if (COMMON_Type.IsMyChar(User.Instance.UserID, m_actor.UserID, User.Instance.eRoomType, m_actor.PlayData.BattleSlot) == true && m_actor.PlayData.TargetActor != null)
             m_actor.PlayData.TargetActor.PlayData.SetDefaultGrid(false);
 
-		if(m_actor.PlayData.CharInfo.eEnemyKind >= eEnemyKind.BOSS_GOLEM)
+		if(m_actor.PlayData.CharInfo.eEnemyKind >= eEnemyKind.Boss)
 		{
 			m_actor.PlayData.TargetActor.PlayData.LineEnable = false;
 			MelreLix.HighlightingSystem.SetOutline(m_actor.PlayData.TargetActor.GetSkinnedMeshRenderer(), Color.red, false );
@@ -2948,7 +2948,7 @@ public class MonoSPU : MonoBehaviour
         m_actor.PlayData.TargetActor = null;
 
         // 보스몬스터일시 오라 제거.
-        if (m_actor.PlayData.CharInfo.eChartype == eCharType.BOSS && m_actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.BOSS_GRIFFIN && m_actor.PlayData.BossAura != null)
+        if (m_actor.PlayData.CharInfo.eChartype == eCharType.BOSS && m_actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.Boss && m_actor.PlayData.BossAura != null)
         {
             GameObject.Destroy(m_actor.PlayData.BossAura);
         }
@@ -2997,7 +2997,7 @@ public class MonoSPU : MonoBehaviour
         }
 		
 		// 보스몬스터 이펙트 유지.
-		if (m_actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.BOSS_GRIFFIN ||
+		if (m_actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.Boss ||
 			m_actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.BOSS_JIAN ||
 			m_actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.BOSS_CREATURE_VALKYRIE3)
 			return false;

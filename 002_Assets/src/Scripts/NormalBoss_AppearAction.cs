@@ -70,7 +70,7 @@ public class NormalBoss_AppearAction : MonoBehaviour
                     continue;
 
 
-                if (actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.eEnemyKind_Lord)
+                if (actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.Boss)
                 {
                     _bossActor = actor;
                     break;
@@ -498,7 +498,7 @@ public class NormalBoss_AppearAction : MonoBehaviour
                     continue;
 
 
-                if (actor.PlayData.CharInfo.eEnemyKind >= eEnemyKind.eEnemyKind_Lord)
+                if (actor.PlayData.CharInfo.eEnemyKind >= eEnemyKind.Boss)
                 {
                     _bossActor = actor;
                     break;

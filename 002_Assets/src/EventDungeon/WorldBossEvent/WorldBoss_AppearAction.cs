@@ -95,7 +95,7 @@ public class WorldBoss_AppearAction : MonoBehaviour
                     if (null == tActor)
                         continue;
 
-                    if (tActor.PlayData.CharInfo.eEnemyKind == Teldetec.COMMON.eEnemyKind.eARTS_BOSS)
+                    if (tActor.PlayData.CharInfo.eEnemyKind == Teldetec.COMMON.eEnemyKind.WorldBoss)
                     {
                         _Boss = tActor;
                     }

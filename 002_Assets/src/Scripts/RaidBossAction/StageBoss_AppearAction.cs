@@ -211,7 +211,7 @@ public class StageBoss_AppearAction : MonoBehaviour
 				if (actor == null)
 					continue;
 
-				if (actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.RAID)
+				if (actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.eEnemyKind_Raid)
 				{
 					_bossActor = actor;
 					_bossActor.animator.cullingMode = AnimatorCullingMode.AlwaysAnimate;

@@ -865,7 +865,7 @@ public class WaveSystem
         for (int i = 0; i < enemyCount; ++i)
         {
             Actor actor = actorList[i];
-            if (actor.PlayData.CharInfo.eEnemyKind == Teldetec.COMMON.eEnemyKind.RAID_BOSS)
+            if (actor.PlayData.CharInfo.eEnemyKind == Teldetec.COMMON.eEnemyKind.eEnemyKind_Raid)
             {
                 int cellPos = foundation.NrTSingleton<TableRaid_Boss_Pos>.Instance.Get(actor.PlayData.Kind).Phase2_PosCell[0];
                 actor.Position = Core.NavMeshPlus.NavGridMain.GetWorldPosition(cellPos);
@@ -1142,7 +1142,7 @@ public class WaveSystem
         if (actor_enemy.MonoApuBoss != null)
             actor_enemy.MonoApuBoss.ActionType = MonoAPUBoss.eActionType.eATTACK;	// 전투유지중이면 deactive 전투시작시 active 
 
-        if (actor_enemy.PlayData.CharInfo.eEnemyKind != Teldetec.COMMON.eEnemyKind.SMALL_BOSS
+        if (actor_enemy.PlayData.CharInfo.eEnemyKind != Teldetec.COMMON.eEnemyKind.MiddleBoss
             && actor_enemy.PlayData.CharInfo.eEnemyKind != Teldetec.COMMON.eEnemyKind.Object
             && actor_enemy.PlayData.CharInfo.eEnemyKind != Teldetec.COMMON.eEnemyKind.Rune
             && actor_enemy.PlayData.CharInfo.IsCharAtb((long)Teldetec.COMMON.CHAR_ATB.TOWER_1) == false)

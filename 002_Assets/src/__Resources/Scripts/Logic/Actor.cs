@@ -990,7 +990,7 @@ public class Actor : MonoBehaviour
 					return;
 				}
 				
-				if (actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.EK_BOSS_RAID ||
+				if (actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.WeekBoss ||
 				    actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.WorldBoss)
 				{
 					if (actor._SPU.StateID == MonoSPU.eStateID.CASTING ||
@@ -1302,7 +1302,7 @@ public class Actor : MonoBehaviour
 			return retVec;
 		}
 		// 주간보스
-		else if (PlayData.CharInfo.eEnemyKind == eEnemyKind.EK_BOSS_RAID)
+		else if (PlayData.CharInfo.eEnemyKind == eEnemyKind.WeekBoss)
 		{
 			return _GetWeekBossTargetPoint(src);
 		}
@@ -1354,7 +1354,7 @@ public class Actor : MonoBehaviour
 			return retVec;
 		}
 		// 주간보스
-		else if (PlayData.CharInfo.eEnemyKind == eEnemyKind.EK_BOSS_RAID && isCloseRange == true)
+		else if (PlayData.CharInfo.eEnemyKind == eEnemyKind.WeekBoss && isCloseRange == true)
 		{
 			return _GetWeekBossTargetPoint(src);
 		}
@@ -1636,7 +1636,7 @@ public class Actor : MonoBehaviour
 	public bool IsRaidBoss()
 	{
 		// 주간보스 이상이면
-		if (_playData.CharInfo.eEnemyKind >= eEnemyKind.EK_BOSS_RAID)
+		if (_playData.CharInfo.eEnemyKind >= eEnemyKind.WeekBoss)
 		{
 			return true;
 		}

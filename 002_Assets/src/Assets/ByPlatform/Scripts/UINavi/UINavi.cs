@@ -46,7 +46,7 @@ public class UINavi : MonoBehaviour {
 			_naviPortrait.spriteName = "enemy";
 
 			if ( _myActor.PlayData.CharInfo.eEnemyKind == Teldetec.COMMON.eEnemyKind.Boss ||
-			    _myActor.PlayData.CharInfo.eEnemyKind == Teldetec.COMMON.eEnemyKind.elite ||
+			    _myActor.PlayData.CharInfo.eEnemyKind == Teldetec.COMMON.eEnemyKind.eEnemyKind_Elite ||
 			    _myActor.PlayData.CharInfo.eEnemyKind == Teldetec.COMMON.eEnemyKind.name)
 			           {
 					_naviPortrait.spriteName = "boss";

@@ -121,7 +121,7 @@ class WorldBoss_MainAction : MonoBehaviour
 
             for (int i = 0; i < actorlist.Count; i++)
             {
-                if (actorlist[i].PlayData.CharInfo.eEnemyKind != Teldetec.COMMON.eEnemyKind.BASS)
+                if (actorlist[i].PlayData.CharInfo.eEnemyKind != Teldetec.COMMON.eEnemyKind.WorldBoss)
                     continue;
 
                 _bossActor = actorlist[i];

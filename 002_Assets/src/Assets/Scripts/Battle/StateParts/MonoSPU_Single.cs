@@ -536,7 +536,7 @@ public partial class MonoSPU_Single : MonoBehaviour {
         }
         SFXEffect hit = EffectManager.Instance.GetEffectPool(effectCode, 0f);
         float scale = 1f;
-        if (targetActor.PlayData.CharInfo.eEnemyKind >= eEnemyKind.eEnemyKind_Boss_Leader)
+        if (targetActor.PlayData.CharInfo.eEnemyKind >= eEnemyKind.Boss)
         {
             scale = SCALE_BOSS;
         }

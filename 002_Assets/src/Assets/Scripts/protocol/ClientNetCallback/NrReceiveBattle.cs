@@ -647,7 +647,7 @@ namespace PROTOCOL
                 {
                     Actor BossMonster = _BossActorList[i];
 
-                    if (BossMonster.PlayData.CharInfo.eEnemyKind == eEnemyKind.eBOSS_RAID)
+                    if (BossMonster.PlayData.CharInfo.eEnemyKind == eEnemyKind.eEnemyKind_Raid)
                     {
                         BossMonster.PlayData.TargetActor = TargetActor;
                         BossMonster.PlayData.TargetUnique = TargetActor.CharUnique;

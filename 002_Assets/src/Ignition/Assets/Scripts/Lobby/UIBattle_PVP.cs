@@ -366,7 +366,7 @@ public class UIBattlePVP :  MonoBehaviour
 			if( enemyActorList[i].PlayData.isDie() == true )
 				continue;
 
-			if( enemyActorList[i].PlayData.CharInfo.eEnemyKind == eEnemyKind.Raid )
+			if( enemyActorList[i].PlayData.CharInfo.eEnemyKind == eEnemyKind.eEnemyKind_Raid )
 				continue;
 
 			var curDistance	= Vector3.Distance( focusActor.Position, enemyActorList[i].Position );

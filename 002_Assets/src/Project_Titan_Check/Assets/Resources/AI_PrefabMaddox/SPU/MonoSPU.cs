@@ -860,7 +860,7 @@ public partial class MonoSPU_Single : MonoBehaviour
                 }
             }
 
-            if(m_actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.BOSS_RAID && m_actor.PlayData.HP <= (m_actor.PlayData.MAX_HP * 0.5) && Battle.Instance.WorldBossPhase == false)
+            if(m_actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.eEnemyKind_Raid && m_actor.PlayData.HP <= (m_actor.PlayData.MAX_HP * 0.5) && Battle.Instance.WorldBossPhase == false)
             {
                 Battle.Instance.WorldBossPhase = true;
 
@@ -892,7 +892,7 @@ public partial class MonoSPU_Single : MonoBehaviour
                         continue;
                     }
 
-                    if (actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.BOSS_RAID)
+                    if (actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.eEnemyKind_Raid)
                     {
                         actor.MonoApuBoss.ActionType = MonoAPUBoss.eActionType.eNO_USE;
                     }

@@ -101,7 +101,7 @@ public class MonoAPUBoss : MonoBehaviour
         SearchActionType = eSearchActionType.eUSE;
         if (User.Instance.eRoomType == eBattleRoomType.eEveryMap)
         {
-            if (MonsterKind >= eEnemyKind.eSmallBoss)
+            if (MonsterKind >= eEnemyKind.MiddleBoss)
                 SearchConditionType = eSearchConditionType.eSEARCH_AGGRESSIVE_BIG;
             else
                 SearchConditionType = eSearchConditionType.eSEARCH_COGNITION;
