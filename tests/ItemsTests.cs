@@ -598,6 +598,47 @@ public class ItemsTests
         }
     }
 
+    // Job: runes equipped. The rune screen opens on its equip tab with the held runes listed; the rune picked in
+    // the list and the OK button ask the game server to set it in the first empty slot of its type; the answer
+    // takes it from the held runes and sets it in that slot of the page, which the screen then shows filled, so
+    // the next rune goes to the slot after it.
+    [Fact]
+    public void RuneEquipSendsThePickedRuneAndTheAnswerSetsItInTheFirstEmptySlot()
+    {
+        using (GameServer server = new GameServer())
+        {
+            CRuneInventory runes = User.Instance.RuneInventory;
+            runes.AllClearRuneEquipInfo();
+            runes.DecRuneInveNum(7001, 0);
+            UIRuneManager form = RuneScreen(server, "Button_Tab_Equip", 7001, COMMON_Type.eRUNETYPE.RUNETYPE_ATTACK, 2);
+            form.Open();
+            Assert.Equal(COMMON_Type.eRuneManageState.EQUIP, form.eRuneManageState);
+            // The rune's line in the list is picked (the line widget calls the list's pick handler).
+            object list = typeof(UIRuneManager).GetField("_tRuneInvenItem", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+            MethodInfo pick = typeof(UIRune_InvenItem).GetMethod("_setSelectedRuneInfo", BindingFlags.Instance | BindingFlags.NonPublic);
+
+            pick.Invoke(list, new object[] { 7001 });
+            Control<UIButton>(form, "Button_Ok").OnClick();
+            GS_RUNE_ONE_EQUIP_REQ req = Sent<GS_RUNE_ONE_EQUIP_REQ>(server, ePACKET_ID.GS_RUNE_ONE_EQUIP_REQ);
+            Assert.Equal(new[] { 1, 7001, 0 }, new[] { (int)req.iEquip, req.RuneEquipInfo.i32RuneUnique, (int)req.RuneEquipInfo.i16InvenIndex });
+
+            GS_RUNE_ONE_EQUIP_ACK ack = new GS_RUNE_ONE_EQUIP_ACK();
+            ack.i32Result = 0;
+            ack.iEquip = 1;
+            ack.RuneEquipInfo = req.RuneEquipInfo;
+            ack.i64AfterRuneNum = 1;
+            Answer(server, ePACKET_ID.GS_RUNE_ONE_EQUIP_ACK, ack);
+            Assert.Equal(1, runes.GetRuneInvenNum(7001));
+            Assert.Equal(7001, runes.GetRuneEquipInfoByRuneType(0, COMMON_Type.eRUNETYPE.RUNETYPE_ATTACK, 0).i32RuneUnique);
+            Assert.Equal(7001, form.GetChangingEquipInfo()[(int)COMMON_Type.eRUNETYPE.RUNETYPE_ATTACK][0].i32RuneUnique);
+
+            pick.Invoke(list, new object[] { 7001 });
+            Control<UIButton>(form, "Button_Ok").OnClick();
+            Assert.Equal(1, Sent<GS_RUNE_ONE_EQUIP_REQ>(server, ePACKET_ID.GS_RUNE_ONE_EQUIP_REQ).RuneEquipInfo.i16InvenIndex);
+            BaseNet_Game.GetInstance().Quit();
+        }
+    }
+
     // Dismantle and the lucky roulette show what came in the item-got popup; its OK button closes it and
     // tells the form that opened it, once.
     [Fact]
@@ -653,7 +694,8 @@ public class ItemsTests
         Assert.Equal(0, inven.GetRuneInvenNum(7002));
     }
 
-    // A rune set in a page slot is found by page, type and slot; taking it off leaves the slot empty.
+    // A rune set in a page slot is found by page, type and slot (the type holds all its slots once one is set);
+    // taking it off leaves the slot empty.
     [Fact]
     public void RuneEquipSlotsAreKeptByPageTypeAndSlot()
     {
@@ -668,7 +710,7 @@ public class ItemsTests
         inven.AddRuneEquipInfo(equip);
 
         clRUNE_EQUIP_INFO[] slots = inven.GetRuneEquipInfo(1, COMMON_Type.eRUNETYPE.RUNETYPE_DEFENCE);
-        Assert.Equal(3, slots.Length);
+        Assert.Equal(COMMON.nRUNE_EQUIP_MAX, slots.Length);
         Assert.Equal(7101, slots[2].i32RuneUnique);
         Assert.Null(inven.GetRuneEquipInfo(0, COMMON_Type.eRUNETYPE.RUNETYPE_DEFENCE));
         Assert.Equal(7101, inven.GetRuneEquipInfoByRuneType(1, COMMON_Type.eRUNETYPE.RUNETYPE_DEFENCE, 2).i32RuneUnique);

@@ -145,6 +145,7 @@ public class CRuneInventory
         slot.i16InvenIndex = i16InvenIndex;
     }
 
+    // The slots of one rune type on a page, all COMMON.nRUNE_EQUIP_MAX of them once one is set (null before).
     public clRUNE_EQUIP_INFO[] GetRuneEquipInfo(short i16InvPage, COMMON_Type.eRUNETYPE eRuneType)
     {
         List<clRUNE_EQUIP_INFO>[] page;
@@ -199,7 +200,7 @@ public class CRuneInventory
         List<clRUNE_EQUIP_INFO> slots = page[type];
         if (tEquipInfo.i16InvenIndex >= slots.Count && !bCreate)
             return null;
-        while (slots.Count <= tEquipInfo.i16InvenIndex)
+        while (slots.Count <= tEquipInfo.i16InvenIndex || slots.Count < COMMON.nRUNE_EQUIP_MAX)
         {
             clRUNE_EQUIP_INFO empty = new clRUNE_EQUIP_INFO();
             empty.i16InvPage = tEquipInfo.i16InvPage;

@@ -4,7 +4,7 @@ namespace Teldetec.COMMON
     /// type on a page and the highest rune grade (a rune of it can't be composed or evolved further).</summary>
     public static partial class COMMON
     {
-        public const short nRUNE_EQUIP_MAX = 9;
+        public const short nRUNE_EQUIP_MAX = CRUNE_PACKET_INFO.SLOT_COUNT;
         public const int nRUNE_LEVEL_MAX = 3;
     }
 }

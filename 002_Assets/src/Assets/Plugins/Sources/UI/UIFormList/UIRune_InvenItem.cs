@@ -146,6 +146,11 @@ public class UIRune_InvenItem
 			return;
 		}
 
+		for (int i = 0; i < _listRuneInvenInfo.Count; i++)	// the picked line is the rune the OK and sell buttons take
+		{
+			if (_listRuneInvenInfo[i].RuneInfo.i32RuneUnique == i32RuneUnique) { _tSelectedRuneInfo.Set(_listRuneInvenInfo[i].RuneInfo); }
+		}
+
 
 		NrTableRune_Info runeTable			= TableRune_Info.Instance.GetRuneInfo(i32RuneUnique);
 		string strRuneName					= string.Empty;

@@ -121,6 +121,13 @@ public class UIRuneManager : UIForm
 		for( int i = 0 ; i < _listRuneItem.Length ; ++i )
 		{
 			_listRuneItem[i] = new List<clRUNE_EQUIP_INFO>();
+			for( short j = 0 ; j < COMMON.nRUNE_EQUIP_MAX ; ++j )	// the slots of this rune type on the page
+			{
+				clRUNE_EQUIP_INFO tSlot = new clRUNE_EQUIP_INFO();
+				tSlot.eRuneType = (COMMON_Type.eRUNETYPE)i;
+				tSlot.i16InvenIndex = j;
+				_listRuneItem[i].Add( tSlot );
+			}
 		}
 				
 		if( _tRuneInvenItem == null ) 	{ _tRuneInvenItem = new UIRune_InvenItem(); }
@@ -617,6 +624,10 @@ public class UIRuneManager : UIForm
 			tGS_RUNE_ONE_EQUIP_REQ.RuneEquipInfo.eRuneType = tRuneInfo.eRuneType;
 
 			short siSlotIndex = -1;
+			for( short j = 0 ; siSlotIndex < 0 && j < _listRuneItem[(int)tRuneInfo.eRuneType].Count ; ++j )	// the first empty slot of its type
+			{
+				if( _listRuneItem[(int)tRuneInfo.eRuneType][j].i32RuneUnique <= 0 ) { siSlotIndex = j; }
+			}
 
 			if( siSlotIndex < 0 )
 			{
