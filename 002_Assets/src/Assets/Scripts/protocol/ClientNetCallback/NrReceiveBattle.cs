@@ -71,7 +71,7 @@ namespace PROTOCOL
             UIFormManager.Instance.EnableUITouch(true);
             User.Instance.BattleReLaod.Remove();
 
-            if (User.Instance.eRoomType == eBattleRoomType.Guild_Pvp)
+            if (User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_PVP_GUILD)
             {
                 // 길드PVP
                 if (StageSystem.GetCurrentStageID() == 8)
@@ -647,7 +647,7 @@ namespace PROTOCOL
                 {
                     Actor BossMonster = _BossActorList[i];
 
-                    if (BossMonster.PlayData.CharInfo.eEnemyKind == eEnemyKind.eBOSS_RAID)
+                    if (BossMonster.PlayData.CharInfo.eEnemyKind == eEnemyKind.eEnemyKind_Raid)
                     {
                         BossMonster.PlayData.TargetActor = TargetActor;
                         BossMonster.PlayData.TargetUnique = TargetActor.CharUnique;
