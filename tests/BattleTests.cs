@@ -658,4 +658,78 @@ public class BattleTests
             PlayerLoop.Reset();
         }
     }
+
+    // ---------------------------------------------------------------- defense stage
+
+    // Job: the defense stage - the team edit screen set up for the guard post (the defense stage table's map) takes
+    // the game into StgDefense with its start button; the stage asks the game server for the room, puts the guard
+    // (unit 9501) on its post and sends the waves' goblins one at a time; leaving the battle reports it to the game
+    // server, whose answer pays the gold earned.
+    [Fact]
+    public void Defense_StartButtonEntersStgDefenseWhichGuardsThePostAgainstTheWavesUntilTheBattleIsLeft()
+    {
+        using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
+        {
+            PrepareBattle("guard_post", 1002, 1003, 1002, 1003);
+            Teldetec.COMMON.eBattleRoomType roomType = User.Instance.eRoomType;
+            int scenario = SpawnManager.Instance.CurrentScenarioID, map = SpawnManager.Instance.CurrentBattleMapID, floor = SpawnManager.Instance.CurrentFloorUnique, randomMap = User.Instance.RandomMapIndex;
+            TableDefense_StageInfo.Instance.LoadTXT(Root, "ndt/battle/defense_battle/defense_battle");
+            WaveManager.Instance.LoadFile(0, 20001, 1, 1, "battle/defense/level_0_20001_1");
+            cl_BATTLESTATE_HERO defense = new cl_BATTLESTATE_HERO();
+            defense.BattlestateType = (int)Teldetec.COMMON.eBattleStateType.eBattleStateType_DefenseBattle;
+            for (int i = 0; i < 4; ++i)
+                defense.i64HeroID[i] = 11 + i;
+            User.Instance.HerosInvetory.SET_BATTLESTATE_HERO(defense);
+            Assert.True(PROTOCOL.BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            new GameObject("GameMain").AddComponent<GameMain>();
+            PlayerLoop.RunFrames(3);
+
+            new GameObject("Camera", typeof(Camera)).transform.parent = new GameObject("View UI (3D)").transform;    // the lobby scene's 3D view
+            SpawnManager.Instance.DefenseStageUnique = 1;
+            UIBattleTeamEdit edit = UIFormManager.Instance.OpenUIForm<UIBattleTeamEdit>("Lobby_Bat_TeamEdit_Dlg");
+            GameObject mapEdit = Object.Instantiate(Resources.Load("Map/@map_edit") as GameObject);    // the team edit map's art: a blank stand-in
+            edit.InitTeamEditInDeffenseStage(TableDefense_StageInfo.Instance.GetDefenseStageInfo(1), mapEdit);
+            PlayerLoop.RunFrames(10);
+            UIForm.FindControl(edit.transform, "Btn_Start").GetComponent<UIButton>().OnClick();
+
+            ServerStandIn.ReceivedPacket room = null;
+            Assert.True(PlayerLoop.RunUntil(() => (room = server.WaitPacket(50)) != null, 300));
+            Assert.Equal((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_DEFENSE_BATTLE_ROOM_CREATE_REQ, room.Type);
+            PROTOCOL.GAME.GS_DEFENSE_BATTLE_ROOM_CREATE_ACK created = new PROTOCOL.GAME.GS_DEFENSE_BATTLE_ROOM_CREATE_ACK();
+            created.i32result = 0;
+            created.i64Battleunique = 88;
+            created.i32RandomMapIndex = 1;
+            Receive(PROTOCOL.GAME.ID.ePACKET_ID.GS_DEFENSE_BATTLE_ROOM_CREATE_ACK, created);
+
+            List<Actor> enemies = null;
+            Assert.True(PlayerLoop.RunUntil(() => (enemies = ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType)).Count > 0, 900));
+            Assert.Equal("StgDefense", InHouse.Framework.StageSystem.GetCurrentStageName());
+            Assert.Equal(Teldetec.COMMON.eBattleRoomType.eBattleRoomType_DEFENSE, User.Instance.eRoomType);
+            Assert.Equal(20001, SpawnManager.Instance.CurrentBattleMapID);
+            Actor guard = ActorManager.Instance.GetActor(Battle.Instance.GuardCharUnique);
+            Assert.Equal(9501, guard.PlayData.Kind);
+            Assert.Equal(NavGridMain.GetWorldPosition(528), guard.Position);
+            Assert.Equal(2001, enemies[0].PlayData.Kind);
+
+            ActorManager.Instance.GetUIBattle_Main.BtnClick_GoToLobby(null);
+            ServerStandIn.ReceivedPacket finish = server.WaitPacket(5000);
+            Assert.Equal((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_DEFENSE_BATTLE_FINISH_REQ, finish.Type);
+            PROTOCOL.GAME.GS_DEFENSE_BATTLE_FINISH_ACK paid = new PROTOCOL.GAME.GS_DEFENSE_BATTLE_FINISH_ACK();
+            paid.i32Result = 0;
+            paid.i64AddMoney = 50;
+            paid.i64AfterMoney = 1050;
+            Receive(PROTOCOL.GAME.ID.ePACKET_ID.GS_DEFENSE_BATTLE_FINISH_ACK, paid);
+            Assert.Equal(1050L, User.Instance.Money());
+            Assert.True(UIFormManager.Instance.FindUIForm<UIBattleFinishNormal_Reward>("Battle_Normal_Finish_Reward").Visible);
+
+            PROTOCOL.BaseNet_Game.GetInstance().Quit();
+            ActorManager.Instance.RemoveAll();
+            User.Instance.eRoomType = roomType;
+            SpawnManager.Instance.CurrentScenarioID = scenario;
+            SpawnManager.Instance.CurrentBattleMapID = map;
+            SpawnManager.Instance.CurrentFloorUnique = floor;
+            User.Instance.RandomMapIndex = randomMap;
+            PlayerLoop.Reset();
+        }
+    }
 }

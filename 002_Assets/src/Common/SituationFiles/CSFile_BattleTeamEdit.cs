@@ -2870,7 +2870,7 @@ public class UIBattleTeamEdit : UIForm
 
                     for (int i = 0; i < arHeroRank.Length; ++i)
                     {
-                        if (_Surface[i] != null)
+                        if (_Surface[i] != null && _Surface[i].IsOpenSlot)
                         {
                             arHeroRank[i] = NrTSingleton<TableCharInfo>.Instance.Get(_Surface[i].CharKind).iGrade;
                         }

@@ -190,6 +190,8 @@ namespace GameStage
 			Progress.AddLoadingQuotas(1);
 			yield return true;
 
+			Battle.Instance.InitWaveSystem(false);
+
 			int raondomMapIndex = User.Instance.RandomMapIndex;
 			NrTableBattle_Map_Area mapArea = NrTSingleton<TableBattle_Map_Area>.Instance.Get(SpawnManager.Instance.CurrentScenarioID, SpawnManager.Instance.CurrentBattleMapID, raondomMapIndex);
 
@@ -258,7 +260,7 @@ namespace GameStage
 
 			position = NavGridMain.GetWorldPosition(mapArea.GetDefensePosition(1));
 
-			ActorCreateAgent.CreatePlayerDefense(0, charUnique, kind, 0, DummyCharLevel, position, DummyCharGrade, false);
+			ActorCreateAgent.CreatePlayerDefense(1, charUnique, kind, 0, DummyCharLevel, position, DummyCharGrade, false);
 			
 			Battle.Instance.GuardCharUnique = charUnique;
 
