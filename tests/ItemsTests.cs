@@ -190,8 +190,9 @@ public class ItemsTests
         }
     }
 
-    // Job: dismantling. The dismantle form, given an item as the smithy's dismantle button gives it, asks the game
-    // server to dismantle it; the answer takes the item out of the bag, puts the stones got in and closes the form.
+    // Job: dismantling. The dismantle form, given an item as the smithy's dismantle button gives it, shows what the
+    // dismantle costs (equipment dismantle table, by the item's evolution group) and asks the game server to
+    // dismantle it; the answer takes the item out of the bag, puts the stones got in and closes the form.
     [Fact]
     public void DismantleSendsTheItemAndTheAnswerSwapsItForWhatCame()
     {
@@ -199,13 +200,17 @@ public class ItemsTests
         {
             Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
             User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_EQUIP_DECOMPOSITION_REQ, 0f);
+            TableEquip_Decomposition.Instance.LoadTXT(Root, "ndt/item/equip_decomposition");
+            User.Instance.SetMoney(1000, false);
             HoldItems();
+            foundation.NrTSingleton<ItemManager>.Instance.GetItemInfo(20201).i16EvolutionGroup = 201;
             Info(60012, eItem_Type.NORMAL);
             PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
             PrefabWithScript<UIAcquirableItem>("Mobile/UI/Controls/Show_ItemList");
             UISmithy_Item_Dismantle form = UIFormManager.Instance.GetUIForm<UISmithy_Item_Dismantle>("Smithy_Item_Item_Dismantle", "UI Root (2D)", TsLoadRequest.LoadType.None);
             form.Open();
             form.SetDismantleItem(User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 1));
+            Assert.Equal("300", Control<UILabel>(form, "DLG_Dismantle_Window/Label_Dismantle_Gold").text);
 
             Control<UIButton>(form, "DLG_Dismantle_Window/Btn_Dismantle_Start").OnClick();
 
@@ -742,9 +747,10 @@ public class ItemsTests
         Assert.False(runeGet.Visible);
     }
 
-    // Job: strengthening at the smithy. The smithy gives the strengthen form a helmet; another helmet is picked
-    // from the material list; the start button asks the game server to strengthen the one with the other; the
-    // answer raises the rank of the held item, uses up the material item and sets the gold left.
+    // Job: strengthening at the smithy. The smithy gives the strengthen form a helmet, which shows its option by
+    // name (item option type table) and value; another helmet is picked from the material list; the start button
+    // asks the game server to strengthen the one with the other; the answer raises the rank of the held item, uses
+    // up the material item and sets the gold left.
     [Fact]
     public void StrengthenStartSendsTheItemAndItsMaterialAndTheAnswerRaisesItsRank()
     {
@@ -753,11 +759,18 @@ public class ItemsTests
             Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
             User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_RANK_SET_REQ, 0f);
             TableItem_RankUp.Instance.LoadTXT(Root, "ndt/item/item_rankup");
+            TableItem_Option_Type.Instance.LoadTXT(Root, "ndt/item/item_option_type");
+            LoadTexts();
             HoldItems();
             Info(20102, eItem_Type.HELMET).i32QualityLevel = 1;
+            ITEM helm = User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 2);
+            helm._ItemOption[0].byOptionType = (byte)eItemOption_Type.ADD_MAX_HP;
+            helm._ItemOption[0].i32OptionValue = 120;
             PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
             UISmithy_Strength3 form = UIFormManager.Instance.GetUIForm<UISmithy_Strength3>("Lobby_InDoor_Smithy_Strength_3", "UI Root (2D)", TsLoadRequest.LoadType.None);
-            form.OnClick_Item(User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 2));
+            form.OnClick_Item(helm);
+            Assert.Equal("Max HP", Control<UILabel>(form, "Label_RandomStat01").text);
+            Assert.Equal("120", Control<UILabel>(form, "Label_RandomStat01LowNum").text);
 
             Listed(form, "DLG_Strength_Material_Inven/Grid_InventoryMaterial", 501).BtnClick();
             Control<UIButton>(form, "Btn_Strength_Start").OnClick();
