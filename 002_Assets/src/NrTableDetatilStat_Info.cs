@@ -4,7 +4,7 @@ using ValtaNix;
 
 public class NrTableDetatilStat_Info
 {
-    public eHERO_DETAIL_STAT eHeroDetailStat = eHERO_DETAIL_STAT.eUnknow;
+    public eHERO_DETAIL_STAT eHeroDetailStat = eHERO_DETAIL_STAT.MAX;
     public string strText = string.Empty;
     public float fFightPower;
 

@@ -110,7 +110,7 @@ public class SkillManager : MonoBehaviour {
                     nSkillLevel = Teldetec.COMMON.COMMON_Type.GetSkillLevelByUnion(i64SkillLevel, i) ;
 
                     if (heroConstellation != null && !_CharInfo.szSkillTreeGroup.Equals("none"))
-                        User.Instance.IsChangeSkillUnique(heroConstellation, _CharInfo.szSkillTreeGroup, (Teldetec.COMMON.eSkillTreeTierType)((int)Teldetec.COMMON.eSkillTreeTierType.ttSkill1 + i), ref skillUnique);
+                        User.Instance.IsChangeSkillUnique(heroConstellation, _CharInfo.szSkillTreeGroup, (Teldetec.COMMON.eSkillTreeTierType)((int)Teldetec.COMMON.eSkillTreeTierType.ACTIVE1_SKILL_CHANGE + i), ref skillUnique);
                 }
                 else
                 {

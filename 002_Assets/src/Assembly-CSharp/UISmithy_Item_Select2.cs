@@ -184,18 +184,18 @@ public class UISmithy_Item_Select2 : UIForm
                     eItem_Type type = item.eItemType;
                     switch (type)
                     {
-                        case eItem_Type.ITEMTYPE_EQUIP_SWORD:
+                        case eItem_Type.SWORD:
                         case eItem_Type.ITEMTYPE_EQUIP_MACE:
                         case eItem_Type.ITEMTYPE_EQUIP_STICK:
-                        case eItem_Type.ITEMTYPE_EQUIP_BOW:
-                        case eItem_Type.ITEMTYPE_EQUIP_STAFF:
+                        case eItem_Type.BOW:
+                        case eItem_Type.STAFF:
                             eInvenState = eINVEN_STATE.eWeapon;
                             break;
 
                         case eItem_Type.ITEMTYPE_EQUIP_CLOAK:
-                        case eItem_Type.ITEMTYPE_EQUIP_HELMET:
-                        case eItem_Type.ITEMTYPE_EQUIP_BODY:
-                        case eItem_Type.ITEMTYPE_EQUIP_FOOT:
+                        case eItem_Type.HELMET:
+                        case eItem_Type.ARMOR:
+                        case eItem_Type.BOOTS:
                             eInvenState = eINVEN_STATE.eDefence;
                             break;
 

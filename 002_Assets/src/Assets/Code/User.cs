@@ -742,7 +742,7 @@ public partial class User : MonoBehaviour
     public bool IsChangeSkillUnique(clHeroConstellation heroConstellation, string treeGroup, eSkillTreeTierType tierType, ref short skillUnique)
     {
         // 오러 티어가 아니면 변경계통이 아니므로 넘어간다.
-        if (tierType < eSkillTreeTierType.SkillTreeTierType_Aura_First || tierType > eSkillTreeTierType.SkillTreeTierType_Aura_Last)
+        if (tierType < eSkillTreeTierType.ACTIVE1_SKILL_CHANGE || tierType > eSkillTreeTierType.PASSIVE_SKILL_CHANGE)
             return false;
 
         var SkillTree = foundation.NrTSingleton<TableSkillTree_Info>.Instance.Get(treeGroup);
@@ -778,7 +778,7 @@ public partial class User : MonoBehaviour
     public bool IsChangeSkillUnique( long i64HeroID, int i32CharKind, string treeGroup, eSkillTreeTierType tierType, ref short skillUnique )
     {
         // 오러 티어가 아니면 변경계통이 아니므로 넘어간다.
-        if( tierType < eSkillTreeTierType.SkillTreeTierType_Aura_First || tierType > eSkillTreeTierType.SkillTreeTierType_Aura_Last )
+        if( tierType < eSkillTreeTierType.ACTIVE1_SKILL_CHANGE || tierType > eSkillTreeTierType.PASSIVE_SKILL_CHANGE )
             return false;
 
         var SkillTree = foundation.NrTSingleton<TableSkillTree_Info>.Instance.Get( treeGroup );

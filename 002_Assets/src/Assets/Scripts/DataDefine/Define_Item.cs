@@ -57,16 +57,16 @@ public static class Define_Item
             case Teldetec.COMMON.eItem_Type.WEAPON_DEFAULT:
                 eEquipItemPosType = Teldetec.COMMON.eEQUIPITEM_POSTYPE.WEAPON;
                 break;
-            case Teldetec.COMMON.eItem_Type.WEAPON_SWORD_DEFAULT:
+            case Teldetec.COMMON.eItem_Type.SWORD:
                 eEquipItemPosType = Teldetec.COMMON.eEQUIPITEM_POSTYPE.WEAPON;
                 break;
-            case Teldetec.COMMON.eItem_Type.WEAPON_AXE_DEFAULT:
+            case Teldetec.COMMON.eItem_Type.AXE:
                 eEquipItemPosType = Teldetec.COMMON.eEQUIPITEM_POSTYPE.WEAPON;
                 break;
-            case Teldetec.COMMON.eItem_Type.WEAPON_CROSSBOW_DEFAULT:
+            case Teldetec.COMMON.eItem_Type.BOW:
                 eEquipItemPosType = Teldetec.COMMON.eEQUIPITEM_POSTYPE.WEAPON;
                 break;
-            case Teldetec.COMMON.eItem_Type.WEAPON_STAFF_DEFAULT:
+            case Teldetec.COMMON.eItem_Type.STAFF:
                 eEquipItemPosType = Teldetec.COMMON.eEQUIPITEM_POSTYPE.WEAPON;
                 break;
             case Teldetec.COMMON.eItem_Type.WEAPON_GUN_DEFAULT:
@@ -136,7 +136,7 @@ public static class Define_Item
                 break;
         }
 
-        return Teldetec.COMMON.eItem_Type.COMMON_MAX;
+        return Teldetec.COMMON.eItem_Type.MAX;
     }
 
     public static string GetWeaponTypeToString(Teldetec.COMMON.eWEAPON_TYPE weaponType)

@@ -79,7 +79,7 @@ public class BattlePassiveSkill : IPoolable
 			short skillUnique = i16SkillUnique[(int)num];
 			if (heroConstellation != null && num == 3 && _Actor.PlayData.CharInfo.eChartype == eCharType.HERO && !_Actor.PlayData.CharInfo.szSkillTreeGroup.Equals("none"))
 			{
-				User.Instance.IsChangeSkillUnique(heroConstellation, _Actor.PlayData.CharInfo.szSkillTreeGroup, eSkillTreeTierType.Active_4, ref skillUnique);
+				User.Instance.IsChangeSkillUnique(heroConstellation, _Actor.PlayData.CharInfo.szSkillTreeGroup, eSkillTreeTierType.PASSIVE_SKILL_CHANGE, ref skillUnique);
 			}
 			NrTablePassive_Detail nrTablePassive_Detail = NrTSingleton<TablePassive_Detail>.Instance.Get(skillUnique, _Actor.PlayData.GRADE);
 			if (nrTablePassive_Detail == null)

@@ -318,7 +318,7 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
         string rt = string.Empty;
         switch (itemType)
         {
-            case eItem_Type.None:
+            case eItem_Type.NORMAL:
                 rt = foundation.NrTSingleton<TableText>.Instance.GetText("interface", "1050");
                     break;
             case eItem_Type.SWORD:
@@ -328,16 +328,16 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
             case eItem_Type.STAFF:
                     rt = foundation.NrTSingleton<TableText>.Instance.GetText("interface", "1051");
                 break;
-            case eItem_Type.ACC_Helm:
+            case eItem_Type.HELMET:
                 rt = foundation.NrTSingleton<TableText>.Instance.GetText("interface", "1052");
                 break;
-            case eItem_Type.ACC_Armor:
+            case eItem_Type.ARMOR:
                 rt = foundation.NrTSingleton<TableText>.Instance.GetText("interface", "1053");
                 break;
-            case eItem_Type.ACC_Glove:
+            case eItem_Type.GLOVE:
                 rt = foundation.NrTSingleton<TableText>.Instance.GetText("interface", "1054");
                 break;
-            case eItem_Type.ACC_Boat:
+            case eItem_Type.BOOTS:
                 rt = foundation.NrTSingleton<TableText>.Instance.GetText("interface", "1055");
                 break;
             case eItem_Type.ACC_Necklace:
@@ -346,7 +346,7 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
             case eItem_Type.ACC_Cape:
                 rt = foundation.NrTSingleton<TableText>.Instance.GetText("interface", "1056");
                 break;
-            case eItem_Type.ACC_Ring:
+            case eItem_Type.RING:
                 rt = foundation.NrTSingleton<TableText>.Instance.GetText("interface", "1057");
                 break;
             case eItem_Type.ACC_Shoes:
@@ -1250,10 +1250,10 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
             case eItem_Type.AXE:
             case eItem_Type.BOW:
             case eItem_Type.STAFF:
-            case eItem_Type.ACC_Helm:
-            case eItem_Type.ACC_Armor:
-            case eItem_Type.ACC_Glove:
-            case eItem_Type.ACC_Boat:
+            case eItem_Type.HELMET:
+            case eItem_Type.ARMOR:
+            case eItem_Type.GLOVE:
+            case eItem_Type.BOOTS:
             case eItem_Type.ACC_Necklace:
             case eItem_Type.ACC_Cape:
             case eItem_Type.ACC_Leg_Armor:
@@ -1548,16 +1548,16 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
                 rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.Skill_Jump);
                 break;
             case eHERO_DETAIL_STAT.T_Stun_Ato:
-                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.Problem_Reduce);
+                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.ADD_REDUCE_PROBLEM);
                 break;
             case eHERO_DETAIL_STAT.T_Stun_Time:
-                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.Problem_Time_Reduce);
+                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.RATE_REDUCE_PROBLEM_TIME);
                 break;
-            case eHERO_DETAIL_STAT.EXP_UP:
-                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.Exp_Up);
+            case eHERO_DETAIL_STAT.INC_EXP:
+                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.RATE_ADD_EXP);
                 break;
-            case eHERO_DETAIL_STAT.GOLD_UP:
-                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.Gold_Up);
+            case eHERO_DETAIL_STAT.INC_GOLD:
+                rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.RATE_ADD_GOLD);
                 break;
             case eHERO_DETAIL_STAT.M_CRIRATE_RDUCTION:
                 rValue = foundation.NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, eItemOption_Type.Boss_Damage);

@@ -511,7 +511,7 @@ public class UIItemDetailPopup
                 return itemInfo.eItemType;
         }
 
-        return eItem_Type.MAXCOUNT;
+        return eItem_Type.MAX;
     }
 
     // 잠금

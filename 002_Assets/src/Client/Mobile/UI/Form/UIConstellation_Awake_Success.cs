@@ -135,23 +135,23 @@ public class UIConstellation_Awake_Success : UIForm
 		skillTree.SkillTreeSet(CharInfo.szSkillTreeGroup, heroConstellation, heroInfo.byRarity);
 		
 		NrTableHero_Detail Hero_DetailInfo = TableHero_Detail.Instance.Get(CharInfo.siUnique, CharInfo.iGrade);
-		double addHp = CBattleManager.Instance.GetStatValue(Hero_DetailInfo, itemAbility, charAbility, item_option, skillTree, eHERO_DETAIL_STAT.HP_ADD);
+		double addHp = CBattleManager.Instance.GetStatValue(Hero_DetailInfo, itemAbility, charAbility, item_option, skillTree, eHERO_DETAIL_STAT.INC_HP);
 		_label_NewHP.text = StringBuilder.StringFormat("{0}", new object[] { (int)Math.Round((double)charAbility.MaxHP + addHp) });
 		
 		
-		int attackAdd = (int)CBattleManager.Instance.GetStatValue(Hero_DetailInfo, itemAbility, charAbility, item_option, skillTree, eHERO_DETAIL_STAT.ATTACK_ALL_ADD);
+		int attackAdd = (int)CBattleManager.Instance.GetStatValue(Hero_DetailInfo, itemAbility, charAbility, item_option, skillTree, eHERO_DETAIL_STAT.INC_ATTACK);
 		int attackValue = charAbility.GetAttackValue();
 		var attack = (int)Math.Round((attackValue + attackValue * attackAdd * 0.01f));
 		_label_NewAttack.text = attack.ToString();
 		
-		int peDefAdd = (int)CBattleManager.Instance.GetStatValue(Hero_DetailInfo, itemAbility, charAbility, item_option, skillTree, eHERO_DETAIL_STAT.DEFENCE_ALL_ADD);
-		int pdefAdd = (int)CBattleManager.Instance.GetStatValue(Hero_DetailInfo, itemAbility, charAbility, item_option, skillTree, eHERO_DETAIL_STAT.DEFENCE_P_ADD);
+		int peDefAdd = (int)CBattleManager.Instance.GetStatValue(Hero_DetailInfo, itemAbility, charAbility, item_option, skillTree, eHERO_DETAIL_STAT.INC_PDEFENSE_RATE);
+		int pdefAdd = (int)CBattleManager.Instance.GetStatValue(Hero_DetailInfo, itemAbility, charAbility, item_option, skillTree, eHERO_DETAIL_STAT.INC_PDEFENSE);
 		int peDef = charAbility.DEFENSE;
 		int pdef = (int)Math.Round((peDef + (peDef * peDefAdd * 0.01f) + pdefAdd));
 		_label_NewPhyDef.text = pdef.ToString();
 		
-		int maDefAdd = (int)CBattleManager.Instance.GetStatValue(Hero_DetailInfo, itemAbility, charAbility, item_option, skillTree, eHERO_DETAIL_STAT.DEFENCE_M_ALL_ADD);
-		int mdefAdd = (int)CBattleManager.Instance.GetStatValue(Hero_DetailInfo, itemAbility, charAbility, item_option, skillTree, eHERO_DETAIL_STAT.DEFENCE_M_ADD);
+		int maDefAdd = (int)CBattleManager.Instance.GetStatValue(Hero_DetailInfo, itemAbility, charAbility, item_option, skillTree, eHERO_DETAIL_STAT.INC_MDEFENSE_RATE);
+		int mdefAdd = (int)CBattleManager.Instance.GetStatValue(Hero_DetailInfo, itemAbility, charAbility, item_option, skillTree, eHERO_DETAIL_STAT.INC_MDEFENSE);
 		int maDef = charAbility.MAG_DEFENSE;
 		int mdef = (int)Math.Round(maDef + (maDef * maDefAdd * 0.01f) + mdefAdd);
 		_label_NewMagDef.text = mdef.ToString();
@@ -164,19 +164,19 @@ public class UIConstellation_Awake_Success : UIForm
 		
 		_label_OldHP.text = StringBuilder.StringFormat("{0}", new object[] { (int)Math.Round((double)charAbility.MaxHP + addHp) });
 		
-		attackAdd = (int)CBattleManager.Instance.GetStatValue(Hero_DetailInfo, itemAbility, charAbility, item_option, skillTree, eHERO_DETAIL_STAT.ATTACK_ALL_ADD);
+		attackAdd = (int)CBattleManager.Instance.GetStatValue(Hero_DetailInfo, itemAbility, charAbility, item_option, skillTree, eHERO_DETAIL_STAT.INC_ATTACK);
 		attackValue = charAbility.GetAttackValue();
 		attack = (int)Math.Round((attackValue + attackValue * attackAdd * 0.01f));
 		_label_OldAttack.text = attack.ToString();
 		
-		peDefAdd = (int)CBattleManager.Instance.GetStatValue(Hero_DetailInfo, itemAbility, charAbility, item_option, skillTree, eHERO_DETAIL_STAT.DEFENCE_ALL_ADD);
-		pdefAdd = (int)CBattleManager.Instance.GetStatValue(Hero_DetailInfo, itemAbility, charAbility, item_option, skillTree, eHERO_DETAIL_STAT.DEFENCE_P_ADD);
+		peDefAdd = (int)CBattleManager.Instance.GetStatValue(Hero_DetailInfo, itemAbility, charAbility, item_option, skillTree, eHERO_DETAIL_STAT.INC_PDEFENSE_RATE);
+		pdefAdd = (int)CBattleManager.Instance.GetStatValue(Hero_DetailInfo, itemAbility, charAbility, item_option, skillTree, eHERO_DETAIL_STAT.INC_PDEFENSE);
 		peDef = charAbility.DEFENSE;
 		pdef = (int)Math.Round((peDef + (peDef * peDefAdd * 0.01f) + pdefAdd));
 		_label_OldPhyDef.text = pdef.ToString();
 		
-		maDefAdd = (int)CBattleManager.Instance.GetStatValue(Hero_DetailInfo, itemAbility, charAbility, item_option, skillTree, eHERO_DETAIL_STAT.DEFENCE_M_ALL_ADD);
-		mdefAdd = (int)CBattleManager.Instance.GetStatValue(Hero_DetailInfo, itemAbility, charAbility, item_option, skillTree, eHERO_DETAIL_STAT.DEFENCE_M_ADD);
+		maDefAdd = (int)CBattleManager.Instance.GetStatValue(Hero_DetailInfo, itemAbility, charAbility, item_option, skillTree, eHERO_DETAIL_STAT.INC_MDEFENSE_RATE);
+		mdefAdd = (int)CBattleManager.Instance.GetStatValue(Hero_DetailInfo, itemAbility, charAbility, item_option, skillTree, eHERO_DETAIL_STAT.INC_MDEFENSE);
 		maDef = charAbility.MAG_DEFENSE;
 		mdef = (int)Math.Round(maDef + (maDef * maDefAdd * 0.01f) + mdefAdd);
 		_label_OldMagDef.text = mdef.ToString();

@@ -470,26 +470,26 @@ public partial class User : MonoBehaviour
 				}
 
 				{
-					double dblMaxHPpercent = CBattleManager.Instance.GetStatValue(_HeroDetailData, _DetailItemAbility, _DetailCharAbility, _BattleItemOption, _BattleSkillTree, Teldetec.COMMON.eHERO_DETAIL_STAT.eSTAT_MAX_HP_PERCENT);
+					double dblMaxHPpercent = CBattleManager.Instance.GetStatValue(_HeroDetailData, _DetailItemAbility, _DetailCharAbility, _BattleItemOption, _BattleSkillTree, Teldetec.COMMON.eHERO_DETAIL_STAT.INC_HP);
 					_HeroSortData.MaxHP = _HeroDetailInfo.CharAbility.MaxHP + dblMaxHPpercent;
 				}
 
 				{
-					Int32 i32HeroDetailAttackPercent = (Int32)CBattleManager.Instance.GetStatValue(_HeroDetailData, _DetailItemAbility, _DetailCharAbility, _BattleItemOption, _BattleSkillTree, Teldetec.COMMON.eHERO_DETAIL_STAT.eSTAT_ATTACK_PERCENT);
+					Int32 i32HeroDetailAttackPercent = (Int32)CBattleManager.Instance.GetStatValue(_HeroDetailData, _DetailItemAbility, _DetailCharAbility, _BattleItemOption, _BattleSkillTree, Teldetec.COMMON.eHERO_DETAIL_STAT.INC_ATTACK);
 					Int32 i32CharAttack = (Int32)_HeroDetailInfo.CharAbility.GetAttackValue();
 					_HeroSortData.Attack = (Int32)Math.Round(i32CharAttack + (i32CharAttack * i32HeroDetailAttackPercent * 0.01f));
 				}
 
 				{
-					Int32 i32HeroDetailDefencePercent = (Int32)CBattleManager.Instance.GetStatValue(_HeroDetailData, _DetailItemAbility, _DetailCharAbility, _BattleItemOption, _BattleSkillTree, Teldetec.COMMON.eHERO_DETAIL_STAT.eSTAT_DEFENCE_PERCENT);
-					Int32 i32HeroDetailDefence = (Int32)CBattleManager.Instance.GetStatValue(_HeroDetailData, _DetailItemAbility, _DetailCharAbility, _BattleItemOption, _BattleSkillTree, Teldetec.COMMON.eHERO_DETAIL_STAT.eSTAT_DEFENCE);
+					Int32 i32HeroDetailDefencePercent = (Int32)CBattleManager.Instance.GetStatValue(_HeroDetailData, _DetailItemAbility, _DetailCharAbility, _BattleItemOption, _BattleSkillTree, Teldetec.COMMON.eHERO_DETAIL_STAT.INC_PDEFENSE_RATE);
+					Int32 i32HeroDetailDefence = (Int32)CBattleManager.Instance.GetStatValue(_HeroDetailData, _DetailItemAbility, _DetailCharAbility, _BattleItemOption, _BattleSkillTree, Teldetec.COMMON.eHERO_DETAIL_STAT.INC_PDEFENSE);
 					Int32 i32CharDefence = (Int32)_HeroDetailInfo.CharAbility.DEFENSE;
 					_HeroSortData.Defence = (Int32)Math.Round(i32CharDefence + (i32CharDefence * i32HeroDetailDefencePercent * 0.01f) + i32HeroDetailDefence);
 				}
 
 				{
-					Int32 i32HeroDetailMagicDefPercent = (Int32)CBattleManager.Instance.GetStatValue(_HeroDetailData, _DetailItemAbility, _DetailCharAbility, _BattleItemOption, _BattleSkillTree, Teldetec.COMMON.eHERO_DETAIL_STAT.eSTAT_MAGIC_DEF_PERCENT);
-					Int32 i32HeroDetailMagicDef = (Int32)CBattleManager.Instance.GetStatValue(_HeroDetailData, _DetailItemAbility, _DetailCharAbility, _BattleItemOption, _BattleSkillTree, Teldetec.COMMON.eHERO_DETAIL_STAT.eSTAT_MAGIC_DEF);
+					Int32 i32HeroDetailMagicDefPercent = (Int32)CBattleManager.Instance.GetStatValue(_HeroDetailData, _DetailItemAbility, _DetailCharAbility, _BattleItemOption, _BattleSkillTree, Teldetec.COMMON.eHERO_DETAIL_STAT.INC_MDEFENSE_RATE);
+					Int32 i32HeroDetailMagicDef = (Int32)CBattleManager.Instance.GetStatValue(_HeroDetailData, _DetailItemAbility, _DetailCharAbility, _BattleItemOption, _BattleSkillTree, Teldetec.COMMON.eHERO_DETAIL_STAT.INC_MDEFENSE);
 					Int32 i32CharMagicDef = (Int32)_HeroDetailInfo.CharAbility.MAG_DEFENSE;
 					_HeroSortData.MagicDef = (Int32)Math.Round(i32CharMagicDef + (i32CharMagicDef * i32HeroDetailMagicDefPercent * 0.01f) + i32HeroDetailMagicDef);
 				}

@@ -120,7 +120,7 @@ public class UISmithy_WeaponChange : UIForm
         m_lbNeedItem.text = string.Empty;
         m_lbMyItem.text = string.Empty;
 
-        m_eItemType = eItem_Type.NONE;
+        m_eItemType = eItem_Type.NORMAL;
 
         m_lbBeforeItem.text = string.Empty;
         m_lbAfterItem.text = string.Empty;

@@ -1375,25 +1375,25 @@ public class UIHeroManagement_HeroInfo_CMovePanel : CMovePanel
 
         double dbValue = 0;
         //생명력
-        dbValue = CBattleManager.Instance.GetStatValue(heroDetail, equipItemAbillity, charAbillity, gradeOption, skillTree, eHERO_DETAIL_STAT.eHERO_DETAIL_STAT_HP);
+        dbValue = CBattleManager.Instance.GetStatValue(heroDetail, equipItemAbillity, charAbillity, gradeOption, skillTree, eHERO_DETAIL_STAT.INC_HP);
         _lbHeroStat_HP.text = StringBuilder.StringFormat("{0}", (int)System.Math.Round(tempHeroDatelInfo.CharAbility.MaxHP + dbValue));
 
         //공격력
-        int i32AttackType       = (int)CBattleManager.Instance.GetStatValue(heroDetail, equipItemAbillity, charAbillity, gradeOption, skillTree, eHERO_DETAIL_STAT.eHERO_DETAIL_STAT_ATT_P_ATTACK_POWER_RATE);
+        int i32AttackType       = (int)CBattleManager.Instance.GetStatValue(heroDetail, equipItemAbillity, charAbillity, gradeOption, skillTree, eHERO_DETAIL_STAT.INC_ATTACK);
         int i32AttackValue      = tempHeroDatelInfo.CharAbility.GetAttackValue();
         int i32Attack           = (int)System.Math.Round(i32AttackValue + i32AttackValue * i32AttackType * 0.01f );
         _lbHeroStat_Attack.text = StringBuilder.StringFormat("{0}", i32Attack);
             
         //물리방어력
-        int i32PhysicalType       = (int)CBattleManager.Instance.GetStatValue(heroDetail, equipItemAbillity, charAbillity, gradeOption, skillTree, eHERO_DETAIL_STAT.eHERO_DETAIL_STAT_ATT_P_DEFENSE_POWER_RATE);
-        int i32PhysicalFlat       = ( int )CBattleManager.Instance.GetStatValue(heroDetail, equipItemAbillity, charAbillity, gradeOption, skillTree, eHERO_DETAIL_STAT.eHERO_DETAIL_STAT_ATT_P_DEFENSE_POWER_FLAT);
+        int i32PhysicalType       = (int)CBattleManager.Instance.GetStatValue(heroDetail, equipItemAbillity, charAbillity, gradeOption, skillTree, eHERO_DETAIL_STAT.INC_PDEFENSE_RATE);
+        int i32PhysicalFlat       = ( int )CBattleManager.Instance.GetStatValue(heroDetail, equipItemAbillity, charAbillity, gradeOption, skillTree, eHERO_DETAIL_STAT.INC_PDEFENSE);
         int i32Defense            = tempHeroDatelInfo.CharAbility.DEFENSE; 
         int i32TotalDefense       = ( int )System.Math.Round(i32Defense + i32Defense * i32PhysicalType * 0.01f + i32PhysicalFlat);
         _lbHeroStat_Defense_Physical.text = StringBuilder.StringFormat("{0}", i32TotalDefense);
 
         //마법방어력
-        int i32MagicType        = (int)CBattleManager.Instance.GetStatValue(heroDetail, equipItemAbillity, charAbillity, gradeOption, skillTree, eHERO_DETAIL_STAT.eHERO_DETAIL_STAT_ATT_M_DEFENSE_POWER_RATE);
-        int i32MagicFlat        = ( int )CBattleManager.Instance.GetStatValue(heroDetail, equipItemAbillity, charAbillity, gradeOption, skillTree, eHERO_DETAIL_STAT.eHERO_DETAIL_STAT_ATT_M_DEFENSE_POWER_FLAT);
+        int i32MagicType        = (int)CBattleManager.Instance.GetStatValue(heroDetail, equipItemAbillity, charAbillity, gradeOption, skillTree, eHERO_DETAIL_STAT.INC_MDEFENSE_RATE);
+        int i32MagicFlat        = ( int )CBattleManager.Instance.GetStatValue(heroDetail, equipItemAbillity, charAbillity, gradeOption, skillTree, eHERO_DETAIL_STAT.INC_MDEFENSE);
         int i32MagicDefense     = tempHeroDatelInfo.CharAbility.MAG_DEFENSE;
         int i32MagicTotalDefense = ( int )System.Math.Round(i32MagicDefense + i32MagicDefense * i32MagicType * 0.01f + i32MagicFlat);
         _lbHeroStat_Defense_Magic.text = StringBuilder.StringFormat("{0}", i32MagicTotalDefense);

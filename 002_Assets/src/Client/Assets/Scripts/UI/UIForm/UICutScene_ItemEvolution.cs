@@ -486,23 +486,23 @@ public class UICutScene_ItemEvolution : UIForm
         string strItemResource = string.Empty;
         switch ((eItem_Type)_StrengthInfo.ItemType)
         {
-            case eItem_Type.ITEM_TYPE_NORMAL_SWORD:
+            case eItem_Type.SWORD:
             case eItem_Type.ITEM_TYPE_NORMAL_HAMMER:
-            case eItem_Type.ITEM_TYPE_NORMAL_SPEAR:
-            case eItem_Type.ITEM_TYPE_NORMAL_WAND:
+            case eItem_Type.SPEAR:
+            case eItem_Type.STAFF:
             case eItem_Type.ITEM_TYPE_NORMAL_PISTOL:
                 strItemResource = "bundle/npc/gear_sword_mobile";
                 break;
-            case eItem_Type.ITEM_TYPE_NORMAL_HELMET:
+            case eItem_Type.HELMET:
                 strItemResource = "bundle/npc/gear_armet_mobile";
                 break;
-            case eItem_Type.ITEM_TYPE_NORMAL_ARMOR:
+            case eItem_Type.ARMOR:
                 strItemResource = "bundle/npc/gear_armor_mobile";
                 break;
-            case eItem_Type.ITEM_TYPE_NORMAL_GLOVE:
+            case eItem_Type.GLOVE:
                 strItemResource = "bundle/npc/gear_gloves_mobile";
                 break;
-            case eItem_Type.ITEM_TYPE_NORMAL_ARMOR2:
+            case eItem_Type.BOOTS:
                 strItemResource = "bundle/npc/gear_sabaton_mobile";
                 break;
             case eItem_Type.ITEM_TYPE_SACRED_SWORD:

@@ -161,7 +161,7 @@ public class UIHeroManagement_Evolve : UIForm
 		
 		if (!m_CharInfo_Evolve.szSkillTreeGroup.Equals("none"))
 		{
-			User.Instance.IsChangeSkillUnique(m_i64HeroID, m_CharInfo_Evolve.siUnique, m_CharInfo_Evolve.szSkillTreeGroup, (eSkillTreeTierType)(_index + (int)eSkillTreeTierType.TERMINATION),  ref i16SkillUnique);
+			User.Instance.IsChangeSkillUnique(m_i64HeroID, m_CharInfo_Evolve.siUnique, m_CharInfo_Evolve.szSkillTreeGroup, (eSkillTreeTierType)(_index + (int)eSkillTreeTierType.ACTIVE1_SKILL_CHANGE),  ref i16SkillUnique);
 		}
 
 		string m_strSkill_Explain = string.Empty;
@@ -617,7 +617,7 @@ public class UIHeroManagement_Evolve : UIForm
 
 			if (!m_CharInfo_Evolve.szSkillTreeGroup.Equals("none"))
 			{
-				User.Instance.IsChangeSkillUnique(m_i64HeroID, m_CharInfo_Evolve.siUnique, m_CharInfo_Evolve.szSkillTreeGroup, (eSkillTreeTierType)(k + (int)eSkillTreeTierType.TERMINATION),  ref i16SkillUnique);
+				User.Instance.IsChangeSkillUnique(m_i64HeroID, m_CharInfo_Evolve.siUnique, m_CharInfo_Evolve.szSkillTreeGroup, (eSkillTreeTierType)(k + (int)eSkillTreeTierType.ACTIVE1_SKILL_CHANGE),  ref i16SkillUnique);
 			}
 
 			if (k == 0 || k == 1 || k == 2)

@@ -436,7 +436,7 @@ public class UIHeroManagement_HeroSkill : UIForm
             short i16SkillUnique = m_CharInfo.i16SkillUnique[i];
             if ((false == m_CharInfo.szSkillTreeGroup.Equals("none")))
             {
-                User.Instance.IsChangeSkillUnique(m_i64HeroID, m_CharInfo.siUnique, m_CharInfo.szSkillTreeGroup, (eSkillTreeTierType)((int)eSkillTreeTierType.SKILL_0 + i), ref i16SkillUnique);
+                User.Instance.IsChangeSkillUnique(m_i64HeroID, m_CharInfo.siUnique, m_CharInfo.szSkillTreeGroup, (eSkillTreeTierType)((int)eSkillTreeTierType.ACTIVE1_SKILL_CHANGE + i), ref i16SkillUnique);
             }
 
             if (i == (int)eSkillTreeGroup.ATK_BAS || i == (int)eSkillTreeGroup.ATK_UP || i == (int)eSkillTreeGroup.ATK_DOWN)

@@ -495,7 +495,7 @@ public class CBattleManager
                 {
                     dbStatValue = _HeroDetail.P_HitRate;
 					dbStatValue += NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.RATE_ADD_HIT);
-                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.PHYSICAL_HIT_ACCURACY_UP);
+                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.HIT_RATE);
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.ATTACKSPEED:
@@ -541,42 +541,42 @@ public class CBattleManager
             case Teldetec.COMMON.eHERO_DETAIL_STAT.PDRAIN:
                 {
 					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.RATE_ADD_PHY_HP_DRAIN);
-                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.PHYSICAL_ABSORPTION);
+                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.PHY_HP_DRAIN);
                     dbStatValue += _HeroDetail.AddPhyHPDrain;
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.MDRAIN:
                 {
 					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.RATE_ADD_SKILL_HP_DRAIN);
-                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.MAGIC_ABSORPTION);
+                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.SKILL_HP_DRAIN);
 					dbStatValue += _HeroDetail.AddSkillHPDrain;
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.IGNORE_PDEFENSE_DAMAGE:
                 {
 					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ADD_IGNORE_PHY_DEFENSE_DAMAGE);
-                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.PHYSICAL_PENETRATION);
+                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.IGNORE_PHY_DEFENSE_DAMAGE);
                     dbStatValue += _HeroDetail.IgnorePhyDefDamage;
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.IGNORE_MDEFENSE_DAMAGE:
                 {
 					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ADD_IGNORE_SKILL_DEFENSE_DAMAGE);
-                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.MAGIC_PENETRATION);
+                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.IGNORE_SKILL_DEFENSE_DAMAGE);
                     dbStatValue += _HeroDetail.IgnoreSkillDefDamage;
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.PREFLECT_DAMAGE:
                 {
 					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.RATE_ADD_REFLECT_PHY_DAMAGE);
-                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.PHYSICAL_REFLECTION);
+                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.REFLECT_PHY_DAMAGE);
                     dbStatValue += _HeroDetail.ReflectPhyDamage;
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.MREFLECT_DAMAGE:
                 {
 					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.RATE_ADD_REFLECT_SKILL_DAMAGE);
-                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.MAGIC_REFLECTION);
+                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.REFLECT_SKILL_DAMAGE);
                     dbStatValue += _HeroDetail.ReflectSkillDamage;
                 }
                 break;
@@ -590,7 +590,7 @@ public class CBattleManager
                 {
                     dbStatValue = _HeroDetail.P_EvadeRate;
 					dbStatValue += NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.RATE_ADD_EVASION);
-                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.PHYSICAL_EVASION_UP);
+                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.EVASION);
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.REDUCE_HIT_PCRITICAL:
@@ -608,7 +608,7 @@ public class CBattleManager
             case Teldetec.COMMON.eHERO_DETAIL_STAT.HP_REGEN:
                 {
 					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ADD_HP_REGEN);
-                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.HEALTH_BOOST);
+                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.HP_REGEN);
                     dbStatValue += _HeroDetail.HPRegen;
                 }
                 break;
@@ -637,7 +637,7 @@ public class CBattleManager
                 {
 					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.RATE_REDUCE_COOLTIME);
                     dbStatValue += _HeroDetail.ReduceCoolTime;
-                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.COOLDOWN_REDUCTION);
+                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.REDUCE_COOLTIME);
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.ADDCOMBOATK:
@@ -664,13 +664,13 @@ public class CBattleManager
             case Teldetec.COMMON.eHERO_DETAIL_STAT.ELEMENTAL_DAMAGE:
                 {
 					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ItemOption_ElementalDamage);
-                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.ELEMENTAL_DAMAGE_BONUS);
+                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.ELEMENTAL_DAMAGE);
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.REDUCE_PROBLEM:
                 {
 					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ADD_REDUCE_PROBLEM);
-                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.DEBUFF_HALVED_PROC_CHANCE);
+                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.REDUCE_PROBLEM);
                     dbStatValue += _HeroDetail.ReduceProblem;
                 }
                 break;

@@ -459,7 +459,7 @@ public class UIInventory_Inven : CMovePanel
 
         m_eTapType = eTAP_TYPE.NORMAL;
         SetButtonFeedback(_btnItemSortNormal, _lbItemSortNormal);
-        BtnClick_ItemSort(eITEM_POSTYPE.INVEN_NORMAL, eItem_Type.NONE);
+        BtnClick_ItemSort(eITEM_POSTYPE.INVEN_NORMAL, eItem_Type.NORMAL);
     }
 
     public void BtnClick_ItemSortWeapon()
@@ -495,7 +495,7 @@ public class UIInventory_Inven : CMovePanel
         }
         m_eTapType = eTAP_TYPE.ARMOR;
         SetButtonFeedback(_btnItemSortArmor, _lbItemSortArmor);
-        BtnClick_ItemSort(eITEM_POSTYPE.INVEN_EQUIPMENT, eItem_Type.Shield);
+        BtnClick_ItemSort(eITEM_POSTYPE.INVEN_EQUIPMENT, eItem_Type.ARMOR);
     }
 
     public void BtnClick_ItemSortGlove()
@@ -919,7 +919,7 @@ public class UIInventory_Inven : CMovePanel
     public void CheckNewAddItem(eItem_Type eItemType)
     {
         bool bNew = false;
-        if (eItemType == eItem_Type.NONE || eItemType == eItem_Type.MATERIAL)
+        if (eItemType == eItem_Type.NORMAL || eItemType == eItem_Type.MATERIAL)
         {
             bNew = User.Instance.ItemInventory.IsNewAddItemByItemPosType(eITEM_POSTYPE.INVEN_NORMAL, eItemType);
         }
@@ -1020,7 +1020,7 @@ public class UIInventory_Inven : CMovePanel
                 return eTAP_TYPE.WEAPON;
             case eItem_Type.HELMET:
                 return eTAP_TYPE.HELMET;
-            case eItem_Type.Shield:
+            case eItem_Type.ARMOR:
                 return eTAP_TYPE.ARMOR;
             case eItem_Type.GLOVE:
                 return eTAP_TYPE.GLOVE;
@@ -1046,7 +1046,7 @@ public class UIInventory_Inven : CMovePanel
             case eTAP_TYPE.HELMET:
                 return eItem_Type.HELMET;
             case eTAP_TYPE.ARMOR:
-                return eItem_Type.Shield;
+                return eItem_Type.ARMOR;
             case eTAP_TYPE.GLOVE:
                 return eItem_Type.GLOVE;
             case eTAP_TYPE.BOOTS:
@@ -1056,7 +1056,7 @@ public class UIInventory_Inven : CMovePanel
             case eTAP_TYPE.COSTUME:
                 return eItem_Type.Costume_Production;
             default:
-                return eItem_Type.NONE;
+                return eItem_Type.NORMAL;
         }
     }
 
