@@ -2114,7 +2114,7 @@ public class MonoSPU : MonoBehaviour
 		m_actor.PlayData.PlayTrailEffect(eAniType, speed);
 		
 		NrTableBattle_Skill_Code skillCode = m_Skill.Skill_Code;
-		if (skillInfo.strSkillAiType == AIPatternType._12)
+		if (skillInfo.strSkillAiType == AIPatternType.Warp_Attack)
 		{
 			m_actor.Position = skillTargetPos;
 			m_actor.animator.cullingMode = AnimatorCullingMode.AlwaysAnimate;

@@ -563,7 +563,7 @@ public class SkillManager : MonoBehaviour {
             if(iter == null)
                 continue;
             
-            if (iter.Skill_Info.eSkillUseType != Teldetec.COMMON.SkillUseType.LastActive)
+            if (iter.Skill_Info.eSkillUseType != Teldetec.COMMON.SkillUseType.FINISH_ATTACK_SKILL)
                 continue;
 
             return i;
@@ -581,7 +581,7 @@ public class SkillManager : MonoBehaviour {
             if(iter == null)
                 continue;
             
-            if (iter.Skill_Info.eSkillUseType != Teldetec.COMMON.SkillUseType.CombinationActive)
+            if (iter.Skill_Info.eSkillUseType != Teldetec.COMMON.SkillUseType.HERO_COMBINATION)
                 continue;
 
             return i;

@@ -434,7 +434,7 @@ public class Play_Data : MonoBehaviour
     // 캐릭터 속도 증감 버프 관련.
     float m_fAddSpeed = 0f;
 
-    private Pose ePose = Pose.None;
+    private Pose ePose = Pose.Base;
 
     //  유니크 구속 방어 관련 플레그
     eDefenseType _eDefenseType = eDefenseType.NONE;
@@ -1325,7 +1325,7 @@ public class Play_Data : MonoBehaviour
         {
 
             DisableBuffEffect(baseData.siSkillUnique);
-            ePose = Pose.None;
+            ePose = Pose.Base;
 
             if (GetActor.MonoSpuSingle.StateID == MonoSPU_Single.eStateID.STAY)
             {
@@ -3920,7 +3920,7 @@ public class Play_Data : MonoBehaviour
         public double fReflectDamage = 0.0f;
         public float fModelSize = 0f;
 
-        public Pose ePose = Pose.None;
+        public Pose ePose = Pose.Base;
 
         public bool bApplyBnD = false;
 
@@ -3972,7 +3972,7 @@ public class Play_Data : MonoBehaviour
             fAggro = 0f;
             fReflectDamage = 0f;
             fModelSize = 1.0f;
-            ePose = Pose.None;
+            ePose = Pose.Base;
 
             bApplyBnD = false;
 

@@ -19,21 +19,6 @@ namespace Teldetec.COMMON
 		SKILL_DEBUFF_FIELD_MOVE,
 		
 		MAX,
-		BOMB,
-		SKILL_PATTERN_TYPE_DASH,
-		SKILL_PATTERN_TYPE_GROGGY,
-		SKILL_PATTERN_TYPE_RAID_BOSS,
-		SKILL_PATTERN_TYPE_SECTOR_RAID_BOSS,
-		SKILL_PATTERN_TYPE_SKILL,
-		SKILL_PATTERN_TYPE_SKILL_AFTER_MOVE,
-		SKILL_PATTERN_TYPE_SKILL_LINE,
-		SKILL_PATTERN_TYPE_SKILL_MULTIDAMAGE,
-		SKILL_PATTERN_TYPE_SKILL_PIERCE,
-		SKILL_PATTERN_TYPE_SUMMON,
-		SKILL_PATTERN_TYPE_WARP,
-		SKILL_PATTERN_TYPE_WARP_ATTACK,
-		SKILL_PATTERN_TYPE_WARP_STAY,
-		_12,
 	}
 	
 	public enum BATTLE_AUTOTYPE
@@ -217,9 +202,6 @@ namespace Teldetec.COMMON
 		PS_ADD_REDUCE_PROBLEM,				// 상태이상 감소
 		PS_RATE_REDUCE_PROBLEM_TIME,		// 상태이상 시간 감소
 		MAX,
-		PASSIVE_M_DEFENSE,
-		PASSIVE_P_DEFENSE,
-		PASSIVE_REDUCE_PROBLEM_TIME,
 	};
 	
 	public enum PassiveTargetType
@@ -230,10 +212,6 @@ namespace Teldetec.COMMON
 		ENEMY,
 		PARENT,				// 내가 먼저니라 타겟이 됐을 때
 		MAX,
-		ALLENEMY,
-		ALLMY,
-		ALLMY_BUT_CHAR,
-		SUMMON,
 	};
 
 	public enum Pose
@@ -249,7 +227,6 @@ namespace Teldetec.COMMON
 		Front,
 		Move,
 		NORMAL,
-		None,
 		Normal,
 		STF,
 	};
@@ -324,10 +301,6 @@ namespace Teldetec.COMMON
 		user,	
 		low_hp,	
 		MAX,
-		FRIEND_HP,
-		LONG,
-		PLAYER,
-		SHOT,
 	}
 
 	public enum SkillGetOutType
@@ -472,17 +445,12 @@ namespace Teldetec.COMMON
 		ALL_TARGET,
 		Ally,
 		Attack,
-		CombinationActive,
 		Common,
-		DEFAULT,
 		LEADERSKILL,
-		LastActive,
 		Normal_Skill,
 		SKILL_AUTO_USE,
 		SKILL_TREE_PLAYER_USER,
-		SKILL_USE_PASSIVE,
 		TYPE_3,
-		Type0,
 	}
 
 	public enum StateType
@@ -814,8 +782,8 @@ namespace Teldetec.COMMON
 		NONE,
 		PRODUCTION,
 		BATTLE,
+		MAX,
 		CRAFTING,
-		MAX
 	}
 
 	public enum eAGIT_RESEARCH

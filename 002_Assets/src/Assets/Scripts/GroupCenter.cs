@@ -582,7 +582,7 @@ public class GroupCenter : MonoBehaviour
 			{
 				isUsing = ActorManager.Instance.GetUICharacters.IsUseingCombinationSkill();
 			}
-			if (actor.SkillMgr.GetSkillByIndex(actor.MonoSpuSingle.UseSkillIndex) != null && actor.SkillMgr.GetSkillByIndex(actor.MonoSpuSingle.UseSkillIndex).Skill_Info.eSkillUseType == SkillUseType.SKILL_USE_PASSIVE)
+			if (actor.SkillMgr.GetSkillByIndex(actor.MonoSpuSingle.UseSkillIndex) != null && actor.SkillMgr.GetSkillByIndex(actor.MonoSpuSingle.UseSkillIndex).Skill_Info.eSkillUseType == SkillUseType.HERO_PASSIVE)
 			{
 				isUsing = false;
 			}
@@ -593,7 +593,7 @@ public class GroupCenter : MonoBehaviour
 			{
 				isUsing = true;
 			}
-			if (actor.SkillMgr.GetSkillByIndex(actor.MonoSPU.UseSkillIndex) != null && actor.SkillMgr.GetSkillByIndex(actor.MonoSPU.UseSkillIndex).Skill_Info.eSkillUseType == SkillUseType.SKILL_USE_PASSIVE)
+			if (actor.SkillMgr.GetSkillByIndex(actor.MonoSPU.UseSkillIndex) != null && actor.SkillMgr.GetSkillByIndex(actor.MonoSPU.UseSkillIndex).Skill_Info.eSkillUseType == SkillUseType.HERO_PASSIVE)
 			{
 				isUsing = false;
 			}

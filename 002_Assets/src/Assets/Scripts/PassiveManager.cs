@@ -415,7 +415,7 @@ public class PassiveManager : NrTSingleton<PassiveManager>
 				continue;
 			}
 			
-			if( nowCoolCheckSkill.Skill_Info.eSkillUseType != SkillUseType.DEFAULT ) {
+			if( nowCoolCheckSkill.Skill_Info.eSkillUseType != SkillUseType.HERO_ACTIVE ) {
 				continue;
 			}
 			
@@ -722,7 +722,7 @@ public class PassiveManager : NrTSingleton<PassiveManager>
 			BuffApply( _actor, _actor, index, _actor.m_BattlePassiveSkill.PassiveSkill[index].byMainCondition_Type );
 		}
 		// 아군 전체 (캐릭터별)
-		else if( _actor.m_BattlePassiveSkill.PassiveSkill[index].byTargetType == PassiveTargetType.ALLMY_BUT_CHAR ) {			
+		else if( _actor.m_BattlePassiveSkill.PassiveSkill[index].byTargetType == PassiveTargetType.FRIEND ) {			
 			
 			List<Actor> ActorList = ActorManager.Instance.GetActorList( _actor.AllyType );
 			
@@ -751,7 +751,7 @@ public class PassiveManager : NrTSingleton<PassiveManager>
 			}			
 		}
 		// 아군 전체
-		else if( _actor.m_BattlePassiveSkill.PassiveSkill[index].byTargetType == PassiveTargetType.ALLMY) {
+		else if( _actor.m_BattlePassiveSkill.PassiveSkill[index].byTargetType == PassiveTargetType.WE) {
 			
 			List<Actor> ActorList = ActorManager.Instance.GetActorList( _actor.AllyType );
 			
@@ -775,7 +775,7 @@ public class PassiveManager : NrTSingleton<PassiveManager>
 			}						
 		}
 		// 적군 전체
-		else if( _actor.m_BattlePassiveSkill.PassiveSkill[index].byTargetType == PassiveTargetType.ALLENEMY ) {
+		else if( _actor.m_BattlePassiveSkill.PassiveSkill[index].byTargetType == PassiveTargetType.ENEMY ) {
 			
 			List<Actor> EnemyActorList = ActorManager.Instance.GetEnemyActorList( _actor.AllyType );
 			
@@ -798,7 +798,7 @@ public class PassiveManager : NrTSingleton<PassiveManager>
 				BuffApply( _actor, EnemyActorList[i], index, _actor.m_BattlePassiveSkill.PassiveSkill[index].byMainCondition_Type );
 			}						
 		}
-		else if( _actor.m_BattlePassiveSkill.PassiveSkill[index].byTargetType == PassiveTargetType.SUMMON ) {
+		else if( _actor.m_BattlePassiveSkill.PassiveSkill[index].byTargetType == PassiveTargetType.PARENT ) {
 			
 			List<Actor> ActorList = ActorManager.Instance.GetActorList( _actor.AllyType );
 			
@@ -889,12 +889,12 @@ public class PassiveManager : NrTSingleton<PassiveManager>
 					continue;
 				}
 				
-				if( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].byType == (byte)PassiveEffectType.PASSIVE_P_DEFENSE ) {
+				if( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].byType == (byte)PassiveEffectType.PS_ADD_PHY_DEFENSE ) {
 					_passive.fP_Defense	= GetBuffValue_B( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].i32Level
 																	, _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].fValue
 																	, _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].fInc );
 				}
-				if( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].byType == (byte)PassiveEffectType.PASSIVE_M_DEFENSE ) {
+				if( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].byType == (byte)PassiveEffectType.PS_ADD_SKILL_DEFENSE ) {
 					_passive.fM_Defense	= GetBuffValue_B( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].i32Level
 																	, _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].fValue
 																	, _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].fInc );
@@ -1029,7 +1029,7 @@ public class PassiveManager : NrTSingleton<PassiveManager>
 																		, _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].fInc );
 				}
 				// 상태이상 지속시간 감소
-				else if( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].byType == (byte)PassiveEffectType.PASSIVE_REDUCE_PROBLEM_TIME ) {
+				else if( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].byType == (byte)PassiveEffectType.PS_RATE_REDUCE_PROBLEM_TIME ) {
 					_passive.fReduceProblemTime = GetBuffValue_A( _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].i32Level
 																		, _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].fValue
 																		, _sourceActor.m_BattlePassiveSkill.PassiveSkill[index].PassiveEffectInfo[j].fInc );

@@ -2342,7 +2342,7 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
                 if (_skill.COOL_TIMEMAX <= 0)
                     continue;
 
-                if (_skill.Skill_Info.eSkillUseType == SkillUseType.Type0 && _skill.Skill_Info.eSkillType != SkillType.DEFAULT_ATTACT)
+                if (_skill.Skill_Info.eSkillUseType == SkillUseType.HERO_ACTIVE && _skill.Skill_Info.eSkillType != SkillType.DEFAULT_ATTACT)
 				{
                     MaxCoolTime = _skill.COOL_TIMEMAX - (float)((_skill.ORIGINAL_COOL_TIMEMAX * 0.001) * Value);
                     if (MaxCoolTime < 1)

@@ -342,7 +342,7 @@ public partial class MonoSPU_Single : MonoBehaviour {
 			
 			m_actor.PlayData.PlayTrailEffect(eSkillCastNAni, fAnimationSpeed);
 			
-			if (m_Skill.Skill_Info.strSkillAiType == AIPatternType.BOMB) 
+			if (m_Skill.Skill_Info.strSkillAiType == AIPatternType.Warp_Attack) 
 			{
 				m_actor.Position = skillTargetPos;
 			}

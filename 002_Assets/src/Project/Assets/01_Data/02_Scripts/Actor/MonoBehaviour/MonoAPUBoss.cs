@@ -56,7 +56,7 @@ public class MonoAPUBoss : MonoBehaviour
     short _oldpatternCount = -1;
     int _unique;
 
-    AIPatternType _type = AIPatternType.SKILL_PATTERN_TYPE_SKILL;
+    AIPatternType _type = AIPatternType.SKILL_Once;
 
     eRESULT eResult = eRESULT.skill_none;
 
@@ -528,13 +528,13 @@ public class MonoAPUBoss : MonoBehaviour
     {
         if (_skill.Skill_Info.eSkillTarget == SKILL_TARGET.none)
             return;
-        else if (_skill.Skill_Info.eSkillTarget == SKILL_TARGET.LONG)
+        else if (_skill.Skill_Info.eSkillTarget == SKILL_TARGET.long_distance)
             BASE_SEARCH(eSearchConditionType.eSEARCH_LONG, true);
-        else if (_skill.Skill_Info.eSkillTarget == SKILL_TARGET.SHOT)
+        else if (_skill.Skill_Info.eSkillTarget == SKILL_TARGET.short_distance)
             BASE_SEARCH(eSearchConditionType.eSEARCH_SHOT, true);
-        else if (_skill.Skill_Info.eSkillTarget == SKILL_TARGET.PLAYER)
+        else if (_skill.Skill_Info.eSkillTarget == SKILL_TARGET.user)
             BASE_SEARCH(eSearchConditionType.eSEARCH_USER, true);
-        else if (_skill.Skill_Info.eSkillTarget == SKILL_TARGET.FRIEND_HP)
+        else if (_skill.Skill_Info.eSkillTarget == SKILL_TARGET.low_hp)
             BASE_SEARCH(eSearchConditionType.eSEARCH_HP_SMALL, true);
     }
 
@@ -722,7 +722,7 @@ public class MonoAPUBoss : MonoBehaviour
 
                                 switch (_type)
                                 {
-                                    case AIPatternType.SKILL_PATTERN_TYPE_SKILL:
+                                    case AIPatternType.SKILL_Once:
                                         {
                                             Vector3 _pos = m_targetActor.Position;
                                             if (_skill.Skill_Info.eTargetType == TargetType.NONE ||
@@ -733,19 +733,19 @@ public class MonoAPUBoss : MonoBehaviour
                                             _pattern.Pattern_Skill(m_actor, _pos, _skill.MyListIndex);
                                         }
                                         break;
-                                    case AIPatternType.SKILL_PATTERN_TYPE_SKILL_AFTER_MOVE:
+                                    case AIPatternType.SKILL_afterMOVE:
                                         _pattern.Pattern_Skill_AfterMove(m_actor, m_targetActor.Position, _skill.MyListIndex, SpawnManager.Instance.CurrentScenarioID, SpawnManager.Instance.CurrentBattleMapID, User.Instance.RandomMapIndex);
                                         break;
-                                    case AIPatternType.SKILL_PATTERN_TYPE_SKILL_LINE:
+                                    case AIPatternType.SKILL_Line:
                                         _pattern.Pattern_Skill_Line(m_actor, m_targetActor.Position, _skill.MyListIndex);
                                         break;
-                                    case AIPatternType.SKILL_PATTERN_TYPE_RAID_BOSS:
+                                    case AIPatternType.SKILL_Line_Spot:
                                         _pattern.Pattern_Skill_Line(m_actor, _skill.SKill_Position.RaidBossDrawPos[0], _skill.MyListIndex);
                                         break;
-                                    case AIPatternType.SKILL_PATTERN_TYPE_SECTOR_RAID_BOSS:
+                                    case AIPatternType.SKILL_Sector:
                                         _pattern.Pattern_SKILL_Sector(m_actor, m_targetActor.Position, _skill.MyListIndex);
                                         break;
-                                    case AIPatternType.SKILL_PATTERN_TYPE_SUMMON:
+                                    case AIPatternType.SKILL_SUMMON:
                                         //소환시 총 캐릭터 인구수 80까지만
                                         int iCount = ActorManager.Instance.GetActorCount(m_actor.AllyType);
                                         int iCountLimit = _skill.Skill_Detail.siSummonCount;
@@ -766,27 +766,27 @@ public class MonoAPUBoss : MonoBehaviour
                                             
                                         }
                                         break;
-                                    case AIPatternType.SKILL_PATTERN_TYPE_SKILL_PIERCE:
+                                    case AIPatternType.SKILL_Pierce:
                                         _pattern.Pattern_Skill_Pierce(m_actor, m_targetActor.Position, _skill.MyListIndex);
                                         break;
-                                    case AIPatternType.SKILL_PATTERN_TYPE_SKILL_MULTIDAMAGE:
+                                    case AIPatternType.SKILL_MultiDamage:
                                         _pattern.Pattern_Skill_MultiDamage(m_actor, m_targetActor.Position, _skill.MyListIndex);
                                         break;
-                                    case AIPatternType.SKILL_PATTERN_TYPE_GROGGY:
+                                    case AIPatternType.MySelf_Groggy:
                                         _pattern.Pattern_MySelf_Groggy(m_actor, _unique);
                                         break;
-                                    case AIPatternType.SKILL_PATTERN_TYPE_WARP:
+                                    case AIPatternType.Return_RandomPos:
                                         _pattern.Pattern_Animation_Warp(m_actor, _unique, UnityEngine.Random.Range(0, 3));
                                         break;
-                                    case AIPatternType.SKILL_PATTERN_TYPE_WARP_STAY:
+                                    case AIPatternType.Animation_Warp:
                                         {
                                             _pattern.Pattern_Animation_Warp(m_actor, _unique, -1);
                                         }
                                         break;
-                                    case AIPatternType.SKILL_PATTERN_TYPE_WARP_ATTACK:
+                                    case AIPatternType.Warp_Attack:
                                         _pattern.Pattern_Warp_Attack(m_actor, m_targetActor.Position, _skill.MyListIndex);
                                         break;
-                                    case AIPatternType.SKILL_PATTERN_TYPE_DASH:
+                                    case AIPatternType.SKILL_Dash:
                                         _pattern.Pattern_Skill_Dash(m_actor, m_targetActor.Position, _skill.MyListIndex);
                                         break;
                                     default:
