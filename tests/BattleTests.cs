@@ -244,7 +244,7 @@ public class BattleTests
         knight.PlayData.MAX_HP = 1000;
         Teldetec.COMMON.cl_PASSIVE_SKILL passive = knight.m_BattlePassiveSkill.PassiveSkill[0];
         passive.i64Unique = 501;
-        passive.byMainCondition_Type = Teldetec.COMMON.PassiveConditionType.PASSIVE_MY_HP_UNDER_PERCENT;
+        passive.byMainCondition_Type = Teldetec.COMMON.PassiveConditionType.COND_HP_DOWN_MYSELF;
         passive.fMainCondition_Value = 30f;
         passive.byTargetType = Teldetec.COMMON.PassiveTargetType.MYSELF;
         passive.fApplyTime = -1f;

@@ -70,11 +70,9 @@ public class UIAgit_Manager : NrTSingleton<UIAgit_Manager>
 		switch (eBuilding)
 		{
 			case eAGIT_BUILDING_TYPE.FORGE:
-			case eAGIT_BUILDING_TYPE.WORKSHOP:
 				OpenAgitMenu(eAGIT_UI_TYPE.BUILDING_MAKEITEM, eBuilding);
 				break;
 			case eAGIT_BUILDING_TYPE.ACADEMY:
-			case eAGIT_BUILDING_TYPE.RESEARCH_LAB:
 				OpenAgitMenu(eAGIT_UI_TYPE.BUILDING_MAKESKILL_UPGRADE, eBuilding);
 				break;
 			case eAGIT_BUILDING_TYPE.STORAGE:

@@ -39,7 +39,7 @@ public class PassiveManager : NrTSingleton<PassiveManager>
 	{
 		for( int i = 0; i < _actor.m_BattlePassiveSkill.PassiveSkill.Length; ++i )
 		{	
-			if( CheckMainCondition( _actor, i, PassiveConditionType.PASSIVE_MY_P_SKILL_USE ) == false ) {
+			if( CheckMainCondition( _actor, i, PassiveConditionType.COND_ATTACK ) == false ) {
 				continue;
 			}		
 			
@@ -58,7 +58,7 @@ public class PassiveManager : NrTSingleton<PassiveManager>
 	{
 		for( int i = 0; i < _actor.m_BattlePassiveSkill.PassiveSkill.Length; ++i )
 		{	
-			if( CheckMainCondition( _actor, i, PassiveConditionType.PASSIVE_MY_P_SKILL_CRITICAL_USE ) == false ) {
+			if( CheckMainCondition( _actor, i, PassiveConditionType.COND_ATTACK_CRITICAL ) == false ) {
 				continue;
 			}		
 			
@@ -77,7 +77,7 @@ public class PassiveManager : NrTSingleton<PassiveManager>
 	{
 		for( int i = 0; i < _actor.m_BattlePassiveSkill.PassiveSkill.Length; ++i )
 		{	
-			if( CheckMainCondition( _actor, i, PassiveConditionType.PASSIVE_MY_USE_SKILL_DEFENSE ) == false ) {
+			if( CheckMainCondition( _actor, i, PassiveConditionType.COND_DEFENSE ) == false ) {
 				continue;
 			}		
 			
@@ -96,7 +96,7 @@ public class PassiveManager : NrTSingleton<PassiveManager>
 	{
 		for( int i = 0; i < _actor.m_BattlePassiveSkill.PassiveSkill.Length; ++i )
 		{	
-			if( CheckMainCondition( _actor, i, PassiveConditionType.PASSIVE_MY_USE_SKILL_D_CRITICAL ) == false ) {
+			if( CheckMainCondition( _actor, i, PassiveConditionType.COND_DEFENSE_CRITICAL ) == false ) {
 				continue;
 			}		
 			
@@ -134,7 +134,7 @@ public class PassiveManager : NrTSingleton<PassiveManager>
 	{
 		for( int i = 0; i < _actor.m_BattlePassiveSkill.PassiveSkill.Length; ++i )
 		{	
-			if( CheckMainCondition( _actor, i, PassiveConditionType.PASSIVE_ACTION_DAMAGE ) == false ) {
+			if( CheckMainCondition( _actor, i, PassiveConditionType.COND_SKILL_HIT ) == false ) {
 				continue;
 			}		
 			
@@ -153,7 +153,7 @@ public class PassiveManager : NrTSingleton<PassiveManager>
 	{
 		for( int i = 0; i < _actor.m_BattlePassiveSkill.PassiveSkill.Length; ++i )
 		{	
-			if( CheckMainCondition( _actor, i, PassiveConditionType.PASSIVE_ACTION_P_CRITICAL ) == false ) {
+			if( CheckMainCondition( _actor, i, PassiveConditionType.COND_SKILL_HIT_CRITICAL ) == false ) {
 				continue;
 			}		
 			
@@ -172,7 +172,7 @@ public class PassiveManager : NrTSingleton<PassiveManager>
 	{		
 		for( int i = 0; i < _target.m_BattlePassiveSkill.PassiveSkill.Length; ++i )
 		{	
-			if( CheckMainCondition( _target, i, PassiveConditionType.PASSIVE_TAG_USE ) == true ) {
+			if( CheckMainCondition( _target, i, PassiveConditionType.COND_TAG ) == true ) {
 				continue;
 			}
 			
@@ -180,8 +180,8 @@ public class PassiveManager : NrTSingleton<PassiveManager>
 			// 동맹이면
 			if( ( _hitType == HitType.HEAL || _hitType == HitType.DODGE || _hitType == HitType.HEAL_CRITICAL ) && _actor.AllyType == _target.AllyType )
 			{				
-				if( CheckMainCondition( _target, i, PassiveConditionType.PASSIVE_ALLY_DAMAGE ) == false 
-					&& CheckMainCondition( _target, i, PassiveConditionType.PASSIVE_ALLY_D_CRITICAL ) == false ) {
+				if( CheckMainCondition( _target, i, PassiveConditionType.COND_SKILL_DEFENSE_BYFRIEND ) == false 
+					&& CheckMainCondition( _target, i, PassiveConditionType.COND_SKILL_DEFENSE_CRITICAL_BYFRIEND ) == false ) {
 					continue;
 				}
 			}
@@ -189,15 +189,15 @@ public class PassiveManager : NrTSingleton<PassiveManager>
 			else if( _actor.AllyType != _target.AllyType )
 			{
 				if( _hitType == HitType.NORMAL || _hitType == HitType.DODGE ) {						
-					if( CheckMainCondition( _target, i, PassiveConditionType.PASSIVE_ENEMY_DAMAGE ) == false ) {
+					if( CheckMainCondition( _target, i, PassiveConditionType.COND_SKILL_DEFENSE_BYENEMY ) == false ) {
 						continue;
 					}
 				}
 				// 크리티컬	
 				else if( _hitType == HitType.CRITICAL ) {
 					
-					if( CheckMainCondition( _target, i, PassiveConditionType.PASSIVE_ENEMY_DAMAGE ) == false 
-						&& CheckMainCondition( _target, i, PassiveConditionType.PASSIVE_ENEMY_D_CRITICAL ) == false ) {
+					if( CheckMainCondition( _target, i, PassiveConditionType.COND_SKILL_DEFENSE_BYENEMY ) == false 
+						&& CheckMainCondition( _target, i, PassiveConditionType.COND_SKILL_DEFENSE_CRITICAL_BYENEMY ) == false ) {
 					continue;
 					}
 				}
@@ -225,12 +225,12 @@ public class PassiveManager : NrTSingleton<PassiveManager>
 				continue;
 			}
 			
-			if( _actor.m_BattlePassiveSkill.PassiveSkill[i].byMainCondition_Type != PassiveConditionType.PASSIVE_MY_HP_OVER_PERCENT 
-				&& _actor.m_BattlePassiveSkill.PassiveSkill[i].byMainCondition_Type != PassiveConditionType.PASSIVE_MY_HP_UNDER_PERCENT ) {								
+			if( _actor.m_BattlePassiveSkill.PassiveSkill[i].byMainCondition_Type != PassiveConditionType.COND_HP_UP_MYSELF 
+				&& _actor.m_BattlePassiveSkill.PassiveSkill[i].byMainCondition_Type != PassiveConditionType.COND_HP_DOWN_MYSELF ) {								
 				continue;
 			}
 			
-			if( _actor.m_BattlePassiveSkill.PassiveSkill[i].byMainCondition_Type == PassiveConditionType.PASSIVE_MY_HP_OVER_PERCENT ) 
+			if( _actor.m_BattlePassiveSkill.PassiveSkill[i].byMainCondition_Type == PassiveConditionType.COND_HP_UP_MYSELF ) 
 			{
 				if( _actor.PlayData.HP <= ( (_actor.PlayData.MAX_HP) * ( _actor.m_BattlePassiveSkill.PassiveSkill[i].fMainCondition_Value * 0.01f ) ) ) {
 			
@@ -241,7 +241,7 @@ public class PassiveManager : NrTSingleton<PassiveManager>
 					continue;
 				}
 			}
-			else if(  _actor.m_BattlePassiveSkill.PassiveSkill[i].byMainCondition_Type == PassiveConditionType.PASSIVE_MY_HP_UNDER_PERCENT )
+			else if(  _actor.m_BattlePassiveSkill.PassiveSkill[i].byMainCondition_Type == PassiveConditionType.COND_HP_DOWN_MYSELF )
 			{
 				if( _actor.PlayData.HP >= ( ( _actor.PlayData.MAX_HP ) * ( _actor.m_BattlePassiveSkill.PassiveSkill[i].fMainCondition_Value * 0.01f ) ) ) {
 			
@@ -270,7 +270,7 @@ public class PassiveManager : NrTSingleton<PassiveManager>
 	{
 		for( int i = 0; i < _actor.m_BattlePassiveSkill.PassiveSkill.Length; ++i )
 		{	
-			if( CheckMainCondition( _actor, i, PassiveConditionType.PASSIVE_STOP_USE ) == false ) {
+			if( CheckMainCondition( _actor, i, PassiveConditionType.COND_INPROBLEM_MYSELF ) == false ) {
 				continue;
 			}		
 			
@@ -286,7 +286,7 @@ public class PassiveManager : NrTSingleton<PassiveManager>
 	{
 		for( int i = 0; i < _actor.m_BattlePassiveSkill.PassiveSkill.Length; ++i )
 		{	
-			if( CheckMainCondition( _actor, i, PassiveConditionType.PASSIVE_TAG_USE ) == false ) {
+			if( CheckMainCondition( _actor, i, PassiveConditionType.COND_TAG ) == false ) {
 				continue;
 			}		
 			
@@ -464,9 +464,9 @@ public class PassiveManager : NrTSingleton<PassiveManager>
 			return true;
 		}
 		
-		if( _actor.m_BattlePassiveSkill.PassiveSkill[index].bySubCondition_Type == PassiveConditionType.PASSIVE_STOP_USE 
-			|| _actor.m_BattlePassiveSkill.PassiveSkill[index].bySubCondition_Type == PassiveConditionType.PASSIVE_ENEMY_ALL_PROBLEM 
-			|| _actor.m_BattlePassiveSkill.PassiveSkill[index].bySubCondition_Type == PassiveConditionType.PASSIVE_MY_ENEMY_ALL_PROBLEM ) 
+		if( _actor.m_BattlePassiveSkill.PassiveSkill[index].bySubCondition_Type == PassiveConditionType.COND_INPROBLEM_MYSELF 
+			|| _actor.m_BattlePassiveSkill.PassiveSkill[index].bySubCondition_Type == PassiveConditionType.COND_INPROBLEM_FRIEND 
+			|| _actor.m_BattlePassiveSkill.PassiveSkill[index].bySubCondition_Type == PassiveConditionType.COND_INPROBLEM_ENEMY ) 
 		{
 			float _iProb = _actor.m_BattlePassiveSkill.PassiveSkill[index].fSubCondition_Value 
 							+ ( ( _actor.m_BattlePassiveSkill.PassiveSkill[index].i32Level - 1) * _actor.m_BattlePassiveSkill.PassiveSkill[index].fSubCondition_Inc );
@@ -484,25 +484,25 @@ public class PassiveManager : NrTSingleton<PassiveManager>
 		switch( _actor.m_BattlePassiveSkill.PassiveSkill[index].bySubCondition_Type )
 		{
 		// 피 % 이상
-		case PassiveConditionType.PASSIVE_MY_HP_OVER_PERCENT:
+		case PassiveConditionType.COND_HP_UP_MYSELF:
 			if( _actor.PlayData.HP > _actor.PlayData.MAX_HP*(_value*0.01f) ) {
 				return true;
 			}
 			break;
 		// 피 % 이하
-		case PassiveConditionType.PASSIVE_MY_HP_UNDER_PERCENT:
+		case PassiveConditionType.COND_HP_DOWN_MYSELF:
 			if( _actor.PlayData.HP < _actor.PlayData.MAX_HP*(_value*0.01f) ) {
 				return true;
 			}
 			break;
 		// 스킬을 사용할 수 없는 상태
-		case PassiveConditionType.PASSIVE_STOP_USE:
+		case PassiveConditionType.COND_INPROBLEM_MYSELF:
 			if( _actor.MonoSpuSingle.StateID == MonoSPU_Single.eStateID.PROBLEM ) {
 				return true;
 			}
 			break;
 		// 아군 중 피 % 이상
-		case PassiveConditionType.PASSIVE_ALL_MY_HP_OVER_PERCENT:
+		case PassiveConditionType.COND_HP_UP_FRIEND:
 			{
 				if( AllActorList == null ) {
 					return false;
@@ -537,7 +537,7 @@ public class PassiveManager : NrTSingleton<PassiveManager>
 			break;
 		
 		// 아군 중 피 % 이하
-		case PassiveConditionType.PASSIVE_ALL_MY_HP_UNDER_PERCENT:
+		case PassiveConditionType.COND_HP_DOWN_FRIEND:
 			{
 				if( AllActorList == null ) {
 					return false;
@@ -571,7 +571,7 @@ public class PassiveManager : NrTSingleton<PassiveManager>
 			}
 			break;
 		// 아군 중 stop 사용상태
-		case PassiveConditionType.PASSIVE_ENEMY_ALL_PROBLEM:
+		case PassiveConditionType.COND_INPROBLEM_FRIEND:
 			{
 				if( AllActorList == null ) {
 					return false;
@@ -601,7 +601,7 @@ public class PassiveManager : NrTSingleton<PassiveManager>
 			break;
 		
 		// 가까이적 중 피 % 이상
-		case PassiveConditionType.PASSIVE_MY_NEAR_ENEMY_HP_OVER_PERCENT:
+		case PassiveConditionType.COND_HP_UP_ENEMY:
 			{
 				if( EnemyActorList == null ) {
 					return false;
@@ -632,7 +632,7 @@ public class PassiveManager : NrTSingleton<PassiveManager>
 			}
 			break;
 		// 가까이적 중 피 % 이하
-		case PassiveConditionType.PASSIVE_MY_NEAR_ENEMY_HP_UNDER_PERCENT:
+		case PassiveConditionType.COND_HP_DOWN_ENEMY:
 			{
 				if( EnemyActorList == null ) {
 					return false;
@@ -663,7 +663,7 @@ public class PassiveManager : NrTSingleton<PassiveManager>
 			}
 			break;
 		// 가까이적 중 STOP 사용상태
-		case PassiveConditionType.PASSIVE_MY_ENEMY_ALL_PROBLEM:
+		case PassiveConditionType.COND_INPROBLEM_ENEMY:
 			{
 				if( EnemyActorList == null ) {
 					return false;

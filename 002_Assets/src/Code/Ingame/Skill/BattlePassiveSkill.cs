@@ -45,7 +45,7 @@ public class BattlePassiveSkill : IPoolable
 	{
 		for (short i = 0; i < 5; i++)
 		{
-			if (this.PassiveSkill[i].byMainCondition_Type <= PassiveConditionType.ALWAYS)
+			if (this.PassiveSkill[i].byMainCondition_Type <= PassiveConditionType.NONE)
 			{
 				return i;
 			}

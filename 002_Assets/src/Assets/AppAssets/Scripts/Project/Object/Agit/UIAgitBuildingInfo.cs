@@ -101,12 +101,12 @@ public class UIAgitBuildingInfo
 		Teldetec.COMMON.eAGIT_BUILDING_TYPE agitType = this._AgitType;
 		switch (agitType)
 		{
-		case Teldetec.COMMON.eAGIT_BUILDING_TYPE.RESEARCH_LAB:
+		case Teldetec.COMMON.eAGIT_BUILDING_TYPE.ACADEMY:
 			this._listWorkType.Add(Teldetec.COMMON.eAGIT_WORK_TYPE.UPGRADE_RESERECH_LAB);
 			this._listWorkType.Add(Teldetec.COMMON.eAGIT_WORK_TYPE.RESEARCH_1_TYPE);
 			this._listWorkType.Add(Teldetec.COMMON.eAGIT_WORK_TYPE.RESEARCH_2_TYPE);
 			break;
-		case Teldetec.COMMON.eAGIT_BUILDING_TYPE.WORKSHOP:
+		case Teldetec.COMMON.eAGIT_BUILDING_TYPE.FORGE:
 			this._listWorkType.Add(Teldetec.COMMON.eAGIT_WORK_TYPE.UPGRADE_WORKSHOP);
 			this._listWorkType.Add(Teldetec.COMMON.eAGIT_WORK_TYPE.MAKING_1_TYPE);
 			this._listWorkType.Add(Teldetec.COMMON.eAGIT_WORK_TYPE.MAKING_2_TYPE);
@@ -139,7 +139,7 @@ public class UIAgitBuildingInfo
 			this._listWorkType.Add(Teldetec.COMMON.eAGIT_WORK_TYPE.AGIT_STRATEGY_OIL);
 			this._listWorkType.Add(Teldetec.COMMON.eAGIT_WORK_TYPE.AGIT_STRATEGY_DALTA);
 			break;
-		case Teldetec.COMMON.eAGIT_BUILDING_TYPE.COMMAND:
+		case Teldetec.COMMON.eAGIT_BUILDING_TYPE.GOVERNMENT:
 			this._listWorkType.Add(Teldetec.COMMON.eAGIT_WORK_TYPE.UPGRADE_COMMAND);
 			this._listWorkType.Add(Teldetec.COMMON.eAGIT_WORK_TYPE.RESEARCH_1_TYPE_COMMAND);
 			this._listWorkType.Add(Teldetec.COMMON.eAGIT_WORK_TYPE.RESEARCH_2_TYPE_COMMAND);
@@ -329,7 +329,7 @@ public class UIAgitBuildingInfo
 
 	private void _CheckMakeItem()
 	{
-		if(_AgitType != Teldetec.COMMON.eAGIT_BUILDING_TYPE.WORKSHOP)
+		if(_AgitType != Teldetec.COMMON.eAGIT_BUILDING_TYPE.FORGE)
 			return;
 
 		short slotCount 		= User.Instance.GetAgitUseItemMakeOpenSlotCount();
@@ -536,7 +536,7 @@ public class UIAgitBuildingInfo
 		{
 			return;
 		}
-		if(_AgitType != Teldetec.COMMON.eAGIT_BUILDING_TYPE.WORKSHOP && IsWork_ALL())
+		if(_AgitType != Teldetec.COMMON.eAGIT_BUILDING_TYPE.FORGE && IsWork_ALL())
 			return;
 
 		UIMyAgitMain uimyAgitMain = UIFormManager.Instance.GetUIForm<UIMyAgitMain>("Agit_Main_MyAgit", "UI Root (2D)", TsLoadRequest.LoadType.None);
