@@ -129,6 +129,51 @@ public class UiBattleTests
         Assert.False(User.Instance.dicPvpUserData.ContainsKey(77));
     }
 
+    // Job: the PvP lobby and matching - the lobby map opens the PvP lobby; its start button
+    // opens the match screen, which loads the player's leader from its parts, and asks the game server for a rival.
+    [Fact]
+    public void PvpLobbyStartOpensTheMatchScreenWithTheLeaderAndAsksForARival()
+    {
+        TableCharInfo.Instance.LoadTXT(Root, "ndt/charinfo");
+        TableHero_Default_Shape.Instance.LoadTXT(Root, "ndt/char/hero_default_shape");
+        TableEffect_Unit.Instance.LoadTXT(Root, "ndt/effect_unit");
+        foundation.NrTSingleton<TableCommon_Constant>.Instance.Initialize();
+        foundation.NrTSingleton<QualityManager>.Instance.Initialize();
+        LoadLobbyView();
+        if (User.Instance.GetLeaderKind() == 0)
+        {
+            clHeroInfo leader = new clHeroInfo();
+            leader.Kind = 1001;         // the knight leads
+            leader.i64HeroID = 11;
+            leader.iGrade = 1;
+            User.Instance.HerosInvetory.SetHero(leader);
+        }
+        SetTeam(eBattleStateType.eBattleStateType_PvPBattle);
+        User.Instance.SetActionPower(eACTIONPOWER_TYPE.PVP, 5);
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            UIPVP_LobbyMain lobby = UIFormManager.Instance.OpenUIForm<UIPVP_LobbyMain>("PVP_LOBBY_MAIN", TsLoadRequest.LoadType.None, "UI Root (2D)");
+            lobby.SetPanelTitle();
+
+            ActorPartLoad[] before = Object.FindObjectsOfType<ActorPartLoad>();
+
+            Control<UIButton>(lobby, "Btn_StartBattle").OnClick();
+
+            Assert.NotNull(Request(server, ePACKET_ID.GS_AI_PVP_BATTLE_MATCHING_REQ));
+            UIPVP_LobbyBattleMatch match = UIFormManager.Instance.FindUIForm<UIPVP_LobbyBattleMatch>("PVP_LOBBY_BattleMatch");
+            Assert.True(match.Visible);
+            Assert.False(lobby.Visible);
+            PlayerLoop.RunFrames(10);       // the leader's animation, bone, parts and weapon load one after another
+            ActorPartLoad model = System.Array.Find(Object.FindObjectsOfType<ActorPartLoad>(), each => System.Array.IndexOf(before, each) < 0);
+            Assert.Equal(1, model.transform.childCount);
+            Assert.Equal(4, model.transform.GetChild(0).childCount);      // the bone holds head, arms and body
+            Assert.Equal(Vector3.one * 10000f, model.transform.position);  // kept out of sight until the rival is there
+            UIFormManager.Instance.CloseUIForm<UIPVP_LobbyBattleMatch>("PVP_LOBBY_BattleMatch");
+            BaseNet_Game.GetInstance().Quit();
+        }
+    }
+
     // Job: the cut-scenes - a hero bought in the shop is unlocked by the server's answer, which plays the hero-get
     // cut-scene: the card comes face down; when its clip ends the hero's name and the OK button show.
     [Fact]

@@ -81,6 +81,12 @@ public class TsBundleService : MonoBehaviour
 			bundle = AssetBundle.CreateFromMemoryImmediate(bytes ?? new byte[0]);
 			mainAsset = bundle.LoadAsset(wItem.assetName, typeof(GameObject));
 		}
+		else if (wItem.itemType == ItemType.ANIMATION || (wItem.itemType >= ItemType.PART_HELMET && wItem.itemType <= ItemType.PART_COSTUME_DRESS))
+		{
+			// a leader's animation or part bundle: blank, its list of animation or bone names empty
+			bundle = AssetBundle.CreateFromMemoryImmediate(bytes ?? new byte[0]);
+			bundle.LoadAsset(wItem.itemType == ItemType.ANIMATION ? "animationFileNames" : "bonenames", typeof(NrHolderStrings));
+		}
 		wItem.Complete(bytes, bundle, mainAsset);
 	}
 }

@@ -258,6 +258,10 @@ namespace UnityEngine
             string key = type.FullName + ":" + name;
             Object o;
             if (m_Assets.TryGetValue(key, out o) && o) return o;
+            // untyped, an asset is the one the bundle holds under that name, whatever its type
+            if (type == typeof(Object))
+                foreach (KeyValuePair<string, Object> held in m_Assets)
+                    if (held.Key.EndsWith(":" + name) && held.Value) return held.Value;
             o = Resources.Placeholder(name, type);
             if (o != null) m_Assets[key] = o;
             return o;
