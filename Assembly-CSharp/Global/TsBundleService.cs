@@ -37,6 +37,8 @@ public class TsBundleService : MonoBehaviour
 		if (wItem.isCompleteAsyncOp)
 		{
 			progress.IncProgress();
+			if (_IsPartItem(wItem.itemType) && wItem.safeBundle != null)
+				_HoldNameList(wItem.safeBundle, wItem.itemType);
 			wItem.CompleteAgain();
 			yield break;
 		}
@@ -81,12 +83,23 @@ public class TsBundleService : MonoBehaviour
 			bundle = AssetBundle.CreateFromMemoryImmediate(bytes ?? new byte[0]);
 			mainAsset = bundle.LoadAsset(wItem.assetName, typeof(GameObject));
 		}
-		else if (wItem.itemType == ItemType.ANIMATION || (wItem.itemType >= ItemType.PART_HELMET && wItem.itemType <= ItemType.PART_COSTUME_DRESS))
+		else if (_IsPartItem(wItem.itemType))
 		{
-			// a leader's animation or part bundle: blank, its list of animation or bone names empty
 			bundle = AssetBundle.CreateFromMemoryImmediate(bytes ?? new byte[0]);
-			bundle.LoadAsset(wItem.itemType == ItemType.ANIMATION ? "animationFileNames" : "bonenames", typeof(NrHolderStrings));
+			_HoldNameList(bundle, wItem.itemType);
 		}
 		wItem.Complete(bytes, bundle, mainAsset);
+	}
+
+	static bool _IsPartItem(ItemType itemType)
+	{
+		return itemType == ItemType.ANIMATION || (itemType >= ItemType.PART_HELMET && itemType <= ItemType.PART_COSTUME_DRESS);
+	}
+
+	// a leader's animation or part bundle (the animation's may be the model bundle loaded before): blank, its list of
+	// animation or bone names empty
+	static void _HoldNameList(AssetBundle bundle, ItemType itemType)
+	{
+		bundle.LoadAsset(itemType == ItemType.ANIMATION ? "animationFileNames" : "bonenames", typeof(NrHolderStrings));
 	}
 }
