@@ -732,4 +732,67 @@ public class BattleTests
             PlayerLoop.Reset();
         }
     }
+
+    // ---------------------------------------------------------------- maze stage
+
+    // Job: the maze stage - the game server's answer to the maze start takes the lobby into StgBattleMaze on the
+    // floor's battle, which puts the maze team on the map and runs the floor's wave; holding the attack button the
+    // leader clears the last wave, which is the floor's clear condition, and the cleared floor goes to the game server.
+    [Fact]
+    public void Maze_StartAnswerEntersStgBattleMazeAndTheClearedFloorIsReportedToTheGameServer()
+    {
+        using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
+        {
+            PrepareBattle("maze_hall", 1001, 1002);
+            Teldetec.COMMON.eBattleRoomType roomType = User.Instance.eRoomType;
+            int scenario = SpawnManager.Instance.CurrentScenarioID, map = SpawnManager.Instance.CurrentBattleMapID, floor = SpawnManager.Instance.CurrentFloorUnique, randomMap = User.Instance.RandomMapIndex;
+            TableMazeBattle_Info.Instance.LoadTXT(Root, "ndt/battle/maze_battle/maze_battle_info");
+            WaveManager.Instance.LoadFile(0, 20002, 1, 1, "battle/maze/level_0_20002_1");
+            cl_BATTLESTATE_HERO maze = new cl_BATTLESTATE_HERO();
+            maze.BattlestateType = (int)Teldetec.COMMON.eBattleStateType.eBattleStateType_MazeBattle;
+            maze.i64HeroID[0] = 11;
+            maze.i64HeroID[1] = 12;
+            User.Instance.HerosInvetory.SET_BATTLESTATE_HERO(maze);
+            Assert.True(PROTOCOL.BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            new GameObject("GameMain").AddComponent<GameMain>();
+            new GameObject(UILobby.NAME, typeof(UILobby));
+            PlayerLoop.RunFrames(3);
+
+            PROTOCOL.GAME.GS_MAZE_BATTLE_START_ACK start = new PROTOCOL.GAME.GS_MAZE_BATTLE_START_ACK();
+            start.i32Result = 0;
+            start.i32FloorID = 1;
+            start.i64StartTimeSec = Teldetec.COMMON.COMMON_Type.GetCorrectTimeSec();
+            Receive(PROTOCOL.GAME.ID.ePACKET_ID.GS_MAZE_BATTLE_START_ACK, start);
+
+            List<Actor> enemies = null;
+            Assert.True(PlayerLoop.RunUntil(() => BattleTimer.Instance.IsPlay() && (enemies = ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType)).Count == 1, 900));
+            Assert.Equal("StgBattleMaze", InHouse.Framework.StageSystem.GetCurrentStageName());
+            Assert.Equal(Teldetec.COMMON.eBattleRoomType.eBattleRoomType_MAZE, User.Instance.eRoomType);
+            Assert.Equal(20002, SpawnManager.Instance.CurrentBattleMapID);
+            Assert.Equal(2, ActorManager.Instance.GetActorList(User.Instance.MyAllyType).Count);
+            Assert.Equal(1001, ActorManager.Instance.GetActor(User.Instance.FocusUnique).PlayData.Kind);
+
+            UIBattle_Main main = ActorManager.Instance.GetUIBattle_Main;
+            main.Btn_press(null, true);
+            ServerStandIn.ReceivedPacket finish = null;
+            Assert.True(PlayerLoop.RunUntil(() => (finish = server.WaitPacket(1)) != null, 900));
+            main.Btn_press(null, false);
+            Assert.True(enemies[0].PlayData.isDie());
+            Assert.True(UIBattle.Instance.FinishResult);
+            Assert.Equal((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_MAZE_BATTLE_FINISH_REQ, finish.Type);
+            PROTOCOL.GAME.GS_MAZE_BATTLE_FINISH_REQ req = new PROTOCOL.GAME.GS_MAZE_BATTLE_FINISH_REQ();
+            TKMarshal.DeSerialize(finish.Body, 0, req);
+            Assert.Equal(1, req.i32FloorID);
+            Assert.Equal(1, req.byClear);
+
+            PROTOCOL.BaseNet_Game.GetInstance().Quit();
+            ActorManager.Instance.RemoveAll();
+            User.Instance.eRoomType = roomType;
+            SpawnManager.Instance.CurrentScenarioID = scenario;
+            SpawnManager.Instance.CurrentBattleMapID = map;
+            SpawnManager.Instance.CurrentFloorUnique = floor;
+            User.Instance.RandomMapIndex = randomMap;
+            PlayerLoop.Reset();
+        }
+    }
 }

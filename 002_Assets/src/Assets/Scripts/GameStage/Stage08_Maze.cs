@@ -653,6 +653,7 @@ namespace GameStage
 
             Battle.Instance.StartWaveSystem();
             Battle.Instance.StartBattleTime();
+            Battle.Instance.StartBattle();
         }
 
         #region Ă­â ĂŹÂ¤Ă­Ë Ă­ËÂĄĂŹÂ¤Ă­Ë. Ă­âĂŹâÂ¤ ĂŹÂ°â¤Ă­ĂŹË. ĂŹÂ Ă­ËĂŹÂ¤Ă­ĂŹË¤ ĂŹÂ¤ĂŹÂźĂŹÂ¤ĂŹÂ¤

@@ -546,7 +546,7 @@ public class Battle : MonoBehaviour
                 m_RewardDelayTime.Stop();
             }
         }
-        else if(User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.IllusionScenario)
+        else if(User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.eBattleRoomType_MAZE)
         {
             if(IsFinishBattle && IsFinishReq )
             {
@@ -692,7 +692,7 @@ public class Battle : MonoBehaviour
 
     void Update()
     {
-        if (User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.IllusionScenario)
+        if (User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.eBattleRoomType_MAZE)
             _CheckMazeBattle();                 //미궁의 탑
 
 
@@ -922,7 +922,7 @@ public class Battle : MonoBehaviour
                     {
                         ActorManager.Instance.GetUIBattle_Main.SetTimeText(m_i64PlayTimeSec);
                     }
-                    else if (User.Instance.IsBattleType(Teldetec.COMMON.eBattleRoomType.IllusionScenario))
+                    else if (User.Instance.IsBattleType(Teldetec.COMMON.eBattleRoomType.eBattleRoomType_MAZE))
                     {
                         if (MazeBattleInfo.eClearCondition == Teldetec.COMMON.eCLEARCONDITION.TIMEATTACK)
                         {
