@@ -467,7 +467,7 @@ public class BattleTests
 
     // Enters the first stage as the game does on the game server's answer to the room creation, and runs frames
     // until the first wave stands on the map; returns the enemies' list.
-    static List<Actor> EnterFirstStage()
+    internal static List<Actor> EnterFirstStage()
     {
         PrepareBattle("green_field", 1001, 1002);
         new GameObject("GameMain").AddComponent<GameMain>();

@@ -446,6 +446,32 @@ public class UiBattleTests
         }
     }
 
+    // Job: the battle HUD - in the battle stage (entered on the room answer) the HUD's option button pauses the battle
+    // under the pause popup, which stands in for the HUD; its play button closes it and the battle clock runs again.
+    [Fact]
+    public void BattleHudPauseButtonPausesTheBattleStageUntilPlay()
+    {
+        BattleTests.EnterFirstStage();
+        UIBattle_Main hud = ActorManager.Instance.GetUIBattle_Main;
+
+        Control<UIButton>(hud, "OptionButton").OnClick();
+
+        UIForm pause = UIFormManager.Instance.FindUIForm<UIForm>("Pause_Popup");
+        Assert.True(pause.Visible);
+        Assert.False(hud.Visible);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.False(BattleTimer.Instance.IsPlay());
+        Assert.True(Battle.Instance.StopTimer);
+
+        Control<UIButton>(pause, "Btn_Play").OnClick();
+
+        Assert.False(pause.Visible);
+        Assert.True(hud.Visible);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(BattleTimer.Instance.IsPlay());
+        Assert.False(Battle.Instance.StopTimer);
+    }
+
     // Job: the result of a PvP battle - the PvP battle opens the result in its PvP menu; the game server's point notice
     // shows the player's new PvP point and the lobby button asks the game server to go back to the lobby.
     [Fact]
