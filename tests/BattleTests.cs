@@ -9,8 +9,32 @@ using Xunit;
 
 /// <summary>Battle part: event triggers, grid path search, tutorial steps, unit states, waves.</summary>
 [Collection("Engine")]
-public class BattleTests
+public class BattleTests : System.IDisposable
 {
+    // What a battle leaves in the game's singletons (a stage's exit clears most of it; the tests leave no stage):
+    // taken back after each test, so that the tests, here and in the other parts, do not depend on their order.
+    readonly Teldetec.COMMON.eBattleRoomType _roomType = User.Instance.eRoomType;
+    readonly int _scenario = SpawnManager.Instance.CurrentScenarioID, _map = SpawnManager.Instance.CurrentBattleMapID,
+        _floor = SpawnManager.Instance.CurrentFloorUnique, _randomMap = User.Instance.RandomMapIndex;
+
+    public void Dispose()
+    {
+        PROTOCOL.BaseNet_Game.GetInstance().Quit();
+        ActorManager.Instance.RemoveAll();
+        ActorCreateAgent.PreLoadEnemy = false;
+        User.Instance.HerosInvetory.InitHeroInfo();
+        User.Instance.m_EventTrigger.Init();
+        User.Instance.IsNewGameName = false;
+        EventManager.Instance.InitEventData();
+        User.Instance.eRoomType = _roomType;
+        SpawnManager.Instance.CurrentScenarioID = _scenario;
+        SpawnManager.Instance.CurrentBattleMapID = _map;
+        SpawnManager.Instance.CurrentFloorUnique = _floor;
+        User.Instance.RandomMapIndex = _randomMap;
+        Application.platform = RuntimePlatform.Android;
+        PlayerLoop.Reset();
+    }
+
     // ---------------------------------------------------------------- event triggers
 
     const string DelayTrigger =
@@ -338,6 +362,7 @@ public class BattleTests
         new GameObject("GroupCenter", typeof(GroupCenter));
         StgFogControll fog = new GameObject("@map").AddComponent<StgFogControll>();
         SpawnManager.Instance.CurrentBattleMapID = 5010;
+        User.Instance.eRoomType = Teldetec.COMMON.eBattleRoomType.eBattleRoomType_NONE;    // the phase action alone, no battle room
         Actor hero = Actor.CreateActor(new GameObject("party"), new Vector3(10f, 0f, 20f), "hero");
         hero.PlayData.HP = 100;
         User.Instance.FocusUnique = 4242;
@@ -407,6 +432,7 @@ public class BattleTests
     {
         PlayerLoop.Reset();
         ActorManager.Instance.RemoveAll();
+        ActorCreateAgent.PreLoadEnemy = false;    // as the last battle stage's exit leaves it
         TutorialManager.Instance.Initialize();
         TableCharInfo.Instance.LoadTXT(Root, "ndt/charinfo");
         TableCharAniInfo.Instance.LoadTXT(Root, "ndt/charaniinfo");
@@ -607,8 +633,6 @@ public class BattleTests
         using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
         {
             PrepareBattle("tutorial_field");
-            Teldetec.COMMON.eBattleRoomType roomType = User.Instance.eRoomType;
-            int scenario = SpawnManager.Instance.CurrentScenarioID, map = SpawnManager.Instance.CurrentBattleMapID, floor = SpawnManager.Instance.CurrentFloorUnique, randomMap = User.Instance.RandomMapIndex;
             Application.platform = RuntimePlatform.WindowsEditor;
             Assert.True(PROTOCOL.BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
             new GameObject("GameMain").AddComponent<GameMain>();
@@ -644,18 +668,6 @@ public class BattleTests
             TKMarshal.DeSerialize(done.Body, 0, req);
             Assert.Equal(0, req.data.Episode);
             Assert.Equal(1, req.data.EventIdx);
-            PROTOCOL.BaseNet_Game.GetInstance().Quit();
-            ActorManager.Instance.RemoveAll();
-            User.Instance.m_EventTrigger.Init();
-            User.Instance.IsNewGameName = false;
-            EventManager.Instance.InitEventData();
-            Application.platform = RuntimePlatform.Android;
-            User.Instance.eRoomType = roomType;
-            SpawnManager.Instance.CurrentScenarioID = scenario;
-            SpawnManager.Instance.CurrentBattleMapID = map;
-            SpawnManager.Instance.CurrentFloorUnique = floor;
-            User.Instance.RandomMapIndex = randomMap;
-            PlayerLoop.Reset();
         }
     }
 
@@ -671,8 +683,6 @@ public class BattleTests
         using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
         {
             PrepareBattle("guard_post", 1002, 1003, 1002, 1003);
-            Teldetec.COMMON.eBattleRoomType roomType = User.Instance.eRoomType;
-            int scenario = SpawnManager.Instance.CurrentScenarioID, map = SpawnManager.Instance.CurrentBattleMapID, floor = SpawnManager.Instance.CurrentFloorUnique, randomMap = User.Instance.RandomMapIndex;
             TableDefense_StageInfo.Instance.LoadTXT(Root, "ndt/battle/defense_battle/defense_battle");
             WaveManager.Instance.LoadFile(0, 20001, 1, 1, "battle/defense/level_0_20001_1");
             cl_BATTLESTATE_HERO defense = new cl_BATTLESTATE_HERO();
@@ -722,14 +732,6 @@ public class BattleTests
             Assert.Equal(1050L, User.Instance.Money());
             Assert.True(UIFormManager.Instance.FindUIForm<UIBattleFinishNormal_Reward>("Battle_Normal_Finish_Reward").Visible);
 
-            PROTOCOL.BaseNet_Game.GetInstance().Quit();
-            ActorManager.Instance.RemoveAll();
-            User.Instance.eRoomType = roomType;
-            SpawnManager.Instance.CurrentScenarioID = scenario;
-            SpawnManager.Instance.CurrentBattleMapID = map;
-            SpawnManager.Instance.CurrentFloorUnique = floor;
-            User.Instance.RandomMapIndex = randomMap;
-            PlayerLoop.Reset();
         }
     }
 
@@ -744,8 +746,6 @@ public class BattleTests
         using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
         {
             PrepareBattle("maze_hall", 1001, 1002);
-            Teldetec.COMMON.eBattleRoomType roomType = User.Instance.eRoomType;
-            int scenario = SpawnManager.Instance.CurrentScenarioID, map = SpawnManager.Instance.CurrentBattleMapID, floor = SpawnManager.Instance.CurrentFloorUnique, randomMap = User.Instance.RandomMapIndex;
             TableMazeBattle_Info.Instance.LoadTXT(Root, "ndt/battle/maze_battle/maze_battle_info");
             WaveManager.Instance.LoadFile(0, 20002, 1, 1, "battle/maze/level_0_20002_1");
             cl_BATTLESTATE_HERO maze = new cl_BATTLESTATE_HERO();
@@ -785,14 +785,6 @@ public class BattleTests
             Assert.Equal(1, req.i32FloorID);
             Assert.Equal(1, req.byClear);
 
-            PROTOCOL.BaseNet_Game.GetInstance().Quit();
-            ActorManager.Instance.RemoveAll();
-            User.Instance.eRoomType = roomType;
-            SpawnManager.Instance.CurrentScenarioID = scenario;
-            SpawnManager.Instance.CurrentBattleMapID = map;
-            SpawnManager.Instance.CurrentFloorUnique = floor;
-            User.Instance.RandomMapIndex = randomMap;
-            PlayerLoop.Reset();
         }
     }
 }
