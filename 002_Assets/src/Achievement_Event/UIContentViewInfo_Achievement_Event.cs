@@ -30,7 +30,7 @@ public class UIContentViewInfo_Achievement_Event : MonoBehaviour
 	//--------------------------------------------------------------
 	public void SetContentViewInfo()
 	{
-		bool IsLocked = foundation.NrTSingleton<Hero_Contentlimit>.Instance.CheckContentLimit(Teldetec.COMMON.eHEROCONTENTLIMIT.eHERO_ACHIEVEMENT);
+		bool IsLocked = foundation.NrTSingleton<Hero_Contentlimit>.Instance.CheckContentLimit(Teldetec.COMMON.eHEROCONTENTLIMIT.Achievement);
 		if (IsLocked)
 		{
 			gameObject.SetActive(false);

@@ -1674,7 +1674,7 @@ public class CHerosInventory
 
         ITEM pEquipItems = null;
 
-        eWEAPON_TYPE filterWeaponType = eWEAPON_TYPE.eBIG_UNKNOWN;
+        eWEAPON_TYPE filterWeaponType = eWEAPON_TYPE.MAX_WEAPON_NUM;
         if (_ItemInfo.GetItemRankType() == eITEM_RANK_TYPE.FILTER_ATTACK)
         {
             filterWeaponType = _ItemInfo.GetWeaponType();

@@ -3190,7 +3190,7 @@ public class Play_Data : MonoBehaviour
                 return "SPEAR";
             case eWEAPON_TYPE.WEAPON_AXE:
                 return "AXE";
-            case eWEAPON_TYPE.ARROW:
+            case eWEAPON_TYPE.WEAPON_BOW:
                 return "BOW";
             case eWEAPON_TYPE.WEAPON_STAFF:
                 return "STAFF";

@@ -100,7 +100,7 @@ public class UILobbyChallenge : UIForm
 
 		SetLockedLabelTexts(ref WorldRaidSprite_Locked, Teldetec.COMMON.eHEROCONTENTLIMIT.WORLDRAID);
         SetLockedLabelTexts(ref WeeklyRaidSprite_Locked, Teldetec.COMMON.eHEROCONTENTLIMIT.DAYRAID);
-		SetLockedLabelTexts(ref Maze_Sprite_Locked, Teldetec.COMMON.eHEROCONTENTLIMIT.MAZE);
+		SetLockedLabelTexts(ref Maze_Sprite_Locked, Teldetec.COMMON.eHEROCONTENTLIMIT.MAZEBATTLE);
         SetLockedLabelTexts(ref PVP_HeroDuel_Sprite_Locked, Teldetec.COMMON.eHEROCONTENTLIMIT.PVP);
         SetLockedLabelTexts(ref Expedition_Sprite_Locked, Teldetec.COMMON.eHEROCONTENTLIMIT.EXPEDITION);
         SetLockedLabelTexts(ref DepravityTemple_Sprite_Locked, Teldetec.COMMON.eHEROCONTENTLIMIT.S_TEMPLE);
@@ -275,7 +275,7 @@ public class UILobbyChallenge : UIForm
             }
 		}
 
-        if (User.Instance.HeroContentLimitByType(Teldetec.COMMON.eHEROCONTENTLIMIT.MAZE) == true)
+        if (User.Instance.HeroContentLimitByType(Teldetec.COMMON.eHEROCONTENTLIMIT.MAZEBATTLE) == true)
         {
             if (Maze_Sprite_Locked != null)
             {
@@ -305,7 +305,7 @@ public class UILobbyChallenge : UIForm
                 Expedition_Sprite_Locked.SetActive(false);
         }
 
-        if (User.Instance.HeroContentLimitByType(Teldetec.COMMON.eHEROCONTENTLIMIT.TEMPLE) == true)
+        if (User.Instance.HeroContentLimitByType(Teldetec.COMMON.eHEROCONTENTLIMIT.DEPRAVITYTEMPLE) == true)
         {
             if (DepravityTemple_Sprite_Locked != null)
             {
@@ -726,7 +726,7 @@ public class UILobbyChallenge : UIForm
         }
 		
         //MAZE
-		if( User.Instance.HeroContentLimitByType(Teldetec.COMMON.eHEROCONTENTLIMIT.MAZE) == true )
+		if( User.Instance.HeroContentLimitByType(Teldetec.COMMON.eHEROCONTENTLIMIT.MAZEBATTLE) == true )
         {
             m_lbNotifyCount[(int)eCHALLENGE_MENU.MAZE].gameObject.SetActive(false);
         }
@@ -745,7 +745,7 @@ public class UILobbyChallenge : UIForm
 				}
         }
 
-        if ( User.Instance.HeroContentLimitByType(Teldetec.COMMON.eHEROCONTENTLIMIT.TEMPLE) == true )
+        if ( User.Instance.HeroContentLimitByType(Teldetec.COMMON.eHEROCONTENTLIMIT.DEPRAVITYTEMPLE) == true )
         {
             m_lbNotifyCount[(int)eCHALLENGE_MENU.TEMPLE].gameObject.SetActive(false);
         }

@@ -720,7 +720,7 @@ public partial class User : MonoBehaviour
 
                 if (uiStageSelect == null || !uiStageSelect.Visible)
                 {
-                    uiLobbyMain.SwitchUI_PlayerLocation(ePlayerLocation.RUN);
+                    uiLobbyMain.SwitchUI_PlayerLocation(ePlayerLocation.Location_Lobby);
                     User.Instance.ShowQuestComplete();
                 }
             }

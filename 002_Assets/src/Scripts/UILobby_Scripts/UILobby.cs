@@ -117,7 +117,7 @@ public class UILobby : MonoBehaviour
 		if			(_tLobbyMain != null )
 		{
 			_tLobbyMain.Open();
-			_tLobbyMain.SwitchUI_PlayerLocation( ePlayerLocation.LOBBY_MAP );
+			_tLobbyMain.SwitchUI_PlayerLocation( ePlayerLocation.Location_Lobby );
 			_tLobbyMain.SetUserInfo();
 		}
 
@@ -232,7 +232,7 @@ public class UILobby : MonoBehaviour
 		{
 			if (bActive)
 			{
-				if( User.Instance.eCurrentLocation == ePlayerLocation.LOBBY_MAP )
+				if( User.Instance.eCurrentLocation == ePlayerLocation.Location_Lobby )
 				{
 					_tLobbyMain.SetBottomLeftMenu(bActive);
 					_tLobbyMain.SetLeftMenu(bActive);
@@ -249,7 +249,7 @@ public class UILobby : MonoBehaviour
 		{
 			if( User.Instance.eCurrentLocation != ePlayerLocation.Location_GuildCamp )
 			{
-				if(User.Instance.eCurrentLocation == ePlayerLocation.LOBBY_MAP )
+				if(User.Instance.eCurrentLocation == ePlayerLocation.Location_Lobby )
 				{
 					if( _tContentNotice != null )
 						_tContentNotice.Open();
@@ -345,7 +345,7 @@ public class UILobby : MonoBehaviour
 				UIBattleStageSelect tBattleStageUI = UIFormManager.Instance.FindUIForm<UIBattleStageSelect>( "Lobby_Bat_StageSelect" );
 				if( tBattleStageUI == null || tBattleStageUI.Visible == false )
 				{
-					tLobbyMainUI.SwitchUI_PlayerLocation( ePlayerLocation.LOBBY_MAP );
+					tLobbyMainUI.SwitchUI_PlayerLocation( ePlayerLocation.Location_Lobby );
 
 					User.Instance.ShowQuestComplete();
 				}

@@ -163,7 +163,7 @@ public static class Define_Item
                 }
                 break;
 
-            case Teldetec.COMMON.eWEAPON_TYPE.CROSSBOW:
+            case Teldetec.COMMON.eWEAPON_TYPE.WEAPON_BOW:
                 {
                     strIndex = foundation.NrTSingleton<TableText>.Instance.GetText("interface", "1039");
                 }

@@ -692,7 +692,7 @@ namespace GameStage
             var iseContentsLimit = false;
 
             // ĂŹË¤Ă­ĂŹ¨ĂŹË¤ĂŹâĂŹËĂŹâ ĂŹâË¤Ă­ËÂ˘
-            iseContentsLimit = foundation.NrTSingleton<Hero_Contentlimit>.Instance.CheckContentLimit(eHEROCONTENTLIMIT.eH_CONTENTLIMIT_INGAME_AUTOBATTLE);
+            iseContentsLimit = foundation.NrTSingleton<Hero_Contentlimit>.Instance.CheckContentLimit(eHEROCONTENTLIMIT.AutoBattle);
             if (iseContentsLimit == true)
             {
                 UIBattle.Instance.SetUseAutoBattle(false);
@@ -701,7 +701,7 @@ namespace GameStage
             UIBattle.Instance.SetUseAutoSkill(false);
 
             // ĂŹص¸ĂŹâ¤ĂŹÂ¤ Ă­âĂŹâ¤Ă­Ë ĂŹâË¤Ă­ËÂ˘
-            iseContentsLimit = foundation.NrTSingleton<Hero_Contentlimit>.Instance.CheckContentLimit(eHEROCONTENTLIMIT.eH_CONTENTLIMIT_BATTLE_TAG);
+            iseContentsLimit = foundation.NrTSingleton<Hero_Contentlimit>.Instance.CheckContentLimit(eHEROCONTENTLIMIT.Tag);
             if (iseContentsLimit == true)
             {
                 var _UICharacters = UIFormManager.Instance.OpenUIForm<UICharacters>("CHARACTERS", TsLoadRequest.LoadType.None, "UI Root (2D)");

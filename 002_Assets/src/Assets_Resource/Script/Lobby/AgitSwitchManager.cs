@@ -6,7 +6,7 @@ public class AgitSwitchManager
 	{
 		UIMyAgitMain uIMyAgitMain = UIFormManager.Instance.GetUIForm<UIMyAgitMain>( "Agit_Main_MyAgit", "UI Root (2D)" );
 
-		if( location == Teldetec.COMMON.ePlayerLocation.MY_AGIT )
+		if( location == Teldetec.COMMON.ePlayerLocation.Location_Agit )
 		{
 			if( uIMyAgitMain.isActiveAndEnabled == false )
 			{

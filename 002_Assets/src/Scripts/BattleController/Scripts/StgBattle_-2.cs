@@ -490,7 +490,7 @@ namespace GameStage
                     baseData = EffectUtility.MakeEffectBaseData(new Vector3(10000, 10000, 10000), "FX_CAST_TAG_AXE");
                     EffectManager.Instance.CreateEffectPool(baseData, EffectUtility.OnCallbak, "FX_CAST_TAG_AXE", 1, true);
                     break;
-                case eWEAPON_TYPE.eWEAPON_TYPE_ARROW: // 원거리
+                case eWEAPON_TYPE.WEAPON_BOW: // 원거리
                     baseData = EffectUtility.MakeEffectBaseData(new Vector3(10000, 10000, 10000), "FX_CAST_TAG_ARROW");
                     EffectManager.Instance.CreateEffectPool(baseData, EffectUtility.OnCallbak, "FX_CAST_TAG_ARROW", 1, true);
                     break;

@@ -221,7 +221,7 @@ public class UIHeroManagement_Main : UIForm
                     
                     if(editTeam != null && editTeam.gameObject.activeSelf == false)
                     {
-                        uiLobbyMain.SwitchUI_PlayerLocation(ePlayerLocation.eCharSelect);
+                        uiLobbyMain.SwitchUI_PlayerLocation(ePlayerLocation.location_Hero);
                     }
 
                     if (editTeam == null || editTeam.gameObject.activeInHierarchy == false)
@@ -311,7 +311,7 @@ public class UIHeroManagement_Main : UIForm
                     
                     if(editTeam != null && editTeam.gameObject.activeSelf == false)
                     {
-                        uiLobbyMain.SwitchUI_PlayerLocation(ePlayerLocation.eCharSelect);
+                        uiLobbyMain.SwitchUI_PlayerLocation(ePlayerLocation.location_Hero);
                     }
                 }
 
@@ -346,7 +346,7 @@ public class UIHeroManagement_Main : UIForm
                 {
                     if (uiLobbyMain != null)
                     {
-                        uiLobbyMain.SwitchUI_PlayerLocation(ePlayerLocation.eCharSelect);
+                        uiLobbyMain.SwitchUI_PlayerLocation(ePlayerLocation.location_Hero);
                     }
 
                     UIFormManager.Instance.OpenUIForm<UILobbyUserInfo>("Lobby_UserInfo", TsLoadRequest.LoadType.None, "UI Root (2D)");

@@ -374,8 +374,8 @@ public class UISoldierCard : MonoBehaviour
 		switch(eWeaponType)
 		{
 		case eWEAPON_TYPE.WEAPON_SWORD:	szType = "Sword";		break;
-		case eWEAPON_TYPE.AX:		szType = "Axe";			break;
-		case eWEAPON_TYPE.LANCE:	szType = "Spear";		break;
+		case eWEAPON_TYPE.WEAPON_AXE:		szType = "Axe";			break;
+		case eWEAPON_TYPE.WEAPON_SPEAR:	szType = "Spear";		break;
 		case eWEAPON_TYPE.WEAPON_BOW:		szType = "Arrow";		break;
 		case eWEAPON_TYPE.WEAPON_STAFF:	szType = "Stick";		break;
 		}

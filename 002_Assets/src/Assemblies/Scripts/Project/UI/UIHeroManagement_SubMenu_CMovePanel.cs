@@ -59,9 +59,9 @@ public class UIHeroManagement_SubMenu_CMovePanel : CMovePanel
 	void _onClickSkillManager()
 	{
 		// Skill Manage 기능 제한 확인.
-		if ( NrTSingleton<Hero_Contentlimit>.Instance.CheckContentLimit(Teldetec.COMMON.eHEROCONTENTLIMIT.eSkillManage) == true )
+		if ( NrTSingleton<Hero_Contentlimit>.Instance.CheckContentLimit(Teldetec.COMMON.eHEROCONTENTLIMIT.SkillUp) == true )
 		{
-			UIFormManager.Instance.OpenNotify( NrTSingleton<Hero_Contentlimit>.Instance.GetString(Teldetec.COMMON.eHEROCONTENTLIMIT.eSkillManage), 2.5f ); 
+			UIFormManager.Instance.OpenNotify( NrTSingleton<Hero_Contentlimit>.Instance.GetString(Teldetec.COMMON.eHEROCONTENTLIMIT.SkillUp), 2.5f ); 
 
 			return;
 		}

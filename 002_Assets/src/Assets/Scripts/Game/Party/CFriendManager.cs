@@ -558,7 +558,7 @@ public class CFriendManager
 			case ePlayerLocation.Location_Lobby:
 				result = NrTSingleton<TableText>.Instance.GetTextByInterface("6");
 				break;
-			case ePlayerLocation.eLocation_Stage:
+			case ePlayerLocation.Location_Senario:
 				int stage = (value / 1000);
 				int difficulty = (value % 1000);
 				result = NrTSingleton<TableText>.Instance.GetTextByInterface("7");
@@ -567,13 +567,13 @@ public class CFriendManager
 			case ePlayerLocation.eLocation_Dungeon:
 				result = NrTSingleton<TableText>.Instance.GetTextByInterface("401");
 				break;
-			case ePlayerLocation.eLocation_ArenaBattle:
+			case ePlayerLocation.Location_PVP:
 				result = NrTSingleton<TableText>.Instance.GetTextByInterface("402");
 				break;
 			case ePlayerLocation.eLocation_World:
 				result = NrTSingleton<TableText>.Instance.GetTextByInterface("44");
 				break;
-			case ePlayerLocation.eLocation_RaidBattle:
+			case ePlayerLocation.Location_Raid:
 				result = NrTSingleton<TableText>.Instance.GetTextByInterface("403");
 				break;
 		}

@@ -255,7 +255,7 @@ public class UIMyAgitMain : UIForm
 
         // 메인 로비를 오픈 시.
         UILobbyMain lobbyMain = UIFormManager.Instance.OpenUIForm<UILobbyMain>("Lobby_Main3", TsLoadRequest.LoadType.None, "UI Root (2D)");
-        lobbyMain.SwitchUI_PlayerLocation(ePlayerLocation.PLAYERLOCATION_BASE);
+        lobbyMain.SwitchUI_PlayerLocation(ePlayerLocation.Location_Lobby);
 
         // 채팅 화면 오픈.
         UIChattingWindow uiChatting = UIFormManager.Instance.OpenUIForm<UIChattingWindow>("Lobby_Community_Chatting", TsLoadRequest.LoadType.None, "UI Root (2D)");

@@ -318,7 +318,7 @@ public class UIIndoorSmithy : UIForm
 			}
 			else if (true == lobbyMain.Visible)
 			{
-				lobbyMain.SwitchUI_PlayerLocation(Teldetec.COMMON.ePlayerLocation.BUILDING);
+				lobbyMain.SwitchUI_PlayerLocation(Teldetec.COMMON.ePlayerLocation.Location_Smithy);
 			}
 		}
 		_uiSmithyStrength.Close();

@@ -1385,7 +1385,7 @@ public class UILobbyMain : UIForm
 
     void BtnClick_OpenSmithy()
     {
-        if( NrTSingleton<Hero_Contentlimit>.Instance.CheckContentLimit( eHEROCONTENTLIMIT.HERO_CONTENTLIMIT_EQUIPMENT_SHOP, (int)User.Instance.GetLeaderLevel(), User.Instance.i32NowScenarioID, User.Instance.i32NowMapID, User.Instance.i32NowFloorID, User.Instance.i16NowDifficultyLevel ) == true )
+        if( NrTSingleton<Hero_Contentlimit>.Instance.CheckContentLimit( eHEROCONTENTLIMIT.BlackSmith, (int)User.Instance.GetLeaderLevel(), User.Instance.i32NowScenarioID, User.Instance.i32NowMapID, User.Instance.i32NowFloorID, User.Instance.i16NowDifficultyLevel ) == true )
         {
             UIFormManager.Instance.OpenNotify(NrTSingleton<TableText>.Instance.GetTextByNotify("271"), 2.5f);
             return;
@@ -1440,7 +1440,7 @@ public class UILobbyMain : UIForm
 
     void BtnClick_SecretStore()
     {
-        if( NrTSingleton<Hero_Contentlimit>.Instance.CheckContentLimit((eHEROCONTENTLIMIT.HERO_CONTENTLIMIT_SECRET_SHOP) ) == true )
+        if( NrTSingleton<Hero_Contentlimit>.Instance.CheckContentLimit((eHEROCONTENTLIMIT.Secret_Store) ) == true )
         {
             UIFormManager.Instance.OpenNotify(NrTSingleton<TableText>.Instance.GetTextByNotify("369"), 2.5f);
             return;

@@ -58,7 +58,7 @@ public class UIContentViewInfo_GuideQuest : MonoBehaviour
     //=====================================
     public void SetContentViewInfo( bool bActive = false )
     {
-        bool isContentLimit = foundation.NrTSingleton<Hero_Contentlimit>.Instance.CheckContentLimit( Teldetec.COMMON.eHEROCONTENTLIMIT.QUESTGUIDE );
+        bool isContentLimit = foundation.NrTSingleton<Hero_Contentlimit>.Instance.CheckContentLimit( Teldetec.COMMON.eHEROCONTENTLIMIT.GuideQuest );
         if( true == isContentLimit || false == bActive )
         {
             gameObject.SetActive( false );

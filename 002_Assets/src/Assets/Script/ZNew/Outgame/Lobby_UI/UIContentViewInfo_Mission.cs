@@ -54,7 +54,7 @@ public class UIContentViewInfo_Mission : MonoBehaviour
 	//=====================================
 	public void SetContentViewInfo()
 	{
-		bool isContentLimit = foundation.NrTSingleton<Hero_Contentlimit>.Instance.CheckContentLimit( Teldetec.COMMON.eHEROCONTENTLIMIT.QUESTGUIDE );
+		bool isContentLimit = foundation.NrTSingleton<Hero_Contentlimit>.Instance.CheckContentLimit( Teldetec.COMMON.eHEROCONTENTLIMIT.GuideQuest );
 		if( true == isContentLimit )
 		{
 			gameObject.SetActive( false );

@@ -127,7 +127,7 @@ public class UIIndoorStore : UIForm
 		UILobbyMain kLobbyMain_UI = UIFormManager.Instance.GetUIForm<UILobbyMain>("Lobby_Main3");
 		if (kLobbyMain_UI != null && kLobbyMain_UI.Visible)
 		{
-			kLobbyMain_UI.SwitchUI_PlayerLocation(Teldetec.COMMON.ePlayerLocation.Building_Content);
+			kLobbyMain_UI.SwitchUI_PlayerLocation(Teldetec.COMMON.ePlayerLocation.Location_Shop);
 		}
 
 		m_eStoreTap = eSTORE_TAP.MAX;

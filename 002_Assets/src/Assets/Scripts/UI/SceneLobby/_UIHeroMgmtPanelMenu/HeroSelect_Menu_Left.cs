@@ -100,10 +100,10 @@ public class HeroSelect_Menu_Left : CMovePanel
                 case eWEAPON_TYPE.WEAPON_AXE:
                     BtnClick_WeaponAxe();
                     break;
-                case eWEAPON_TYPE.WEAPON_TYPE_CROSSBOW:
+                case eWEAPON_TYPE.WEAPON_BOW:
                     BtnClick_WeaponBow();
                     break;
-                case eWEAPON_TYPE.WEAPON_TYPE_HALFBERD:
+                case eWEAPON_TYPE.WEAPON_SPEAR:
                     BtnClick_WeaponSpear();
                     break;
                 case eWEAPON_TYPE.WEAPON_STAFF:
@@ -138,8 +138,8 @@ public class HeroSelect_Menu_Left : CMovePanel
     {
         _eSelectWeaponType = WeaponType.eSpear;
 
-        int i32FemaleHeroKind = foundation.NrTSingleton<TableHeroStatus>.Instance.Get(eWEAPON_TYPE.WEAPON_TYPE_HALFBERD).FemaleCharKind;
-        int i32MaleHeroKind = foundation.NrTSingleton<TableHeroStatus>.Instance.Get(eWEAPON_TYPE.WEAPON_TYPE_HALFBERD).MaleCharKind;
+        int i32FemaleHeroKind = foundation.NrTSingleton<TableHeroStatus>.Instance.Get(eWEAPON_TYPE.WEAPON_SPEAR).FemaleCharKind;
+        int i32MaleHeroKind = foundation.NrTSingleton<TableHeroStatus>.Instance.Get(eWEAPON_TYPE.WEAPON_SPEAR).MaleCharKind;
 
         _i32HeroKind = (_eBodyStyle == eBodyStyle.eHumanFemale) ? i32FemaleHeroKind : i32MaleHeroKind;
 
@@ -166,8 +166,8 @@ public class HeroSelect_Menu_Left : CMovePanel
     {
         _eSelectWeaponType = WeaponType.eBow;
 
-        int i32FemaleHeroKind = foundation.NrTSingleton<TableHeroStatus>.Instance.Get(eWEAPON_TYPE.WEAPON_TYPE_CROSSBOW).FemaleCharKind;
-        int i32MaleHeroKind = foundation.NrTSingleton<TableHeroStatus>.Instance.Get(eWEAPON_TYPE.WEAPON_TYPE_CROSSBOW).MaleCharKind;
+        int i32FemaleHeroKind = foundation.NrTSingleton<TableHeroStatus>.Instance.Get(eWEAPON_TYPE.WEAPON_BOW).FemaleCharKind;
+        int i32MaleHeroKind = foundation.NrTSingleton<TableHeroStatus>.Instance.Get(eWEAPON_TYPE.WEAPON_BOW).MaleCharKind;
 
         _i32HeroKind = (_eBodyStyle == eBodyStyle.eHumanFemale) ? i32FemaleHeroKind : i32MaleHeroKind;
 
@@ -251,8 +251,8 @@ public class HeroSelect_Menu_Left : CMovePanel
         {
             case WeaponType.eSword: weaponType = eWEAPON_TYPE.WEAPON_SWORD; break;
             case WeaponType.eAxe: weaponType = eWEAPON_TYPE.WEAPON_AXE; break;
-            case WeaponType.eBow: weaponType = eWEAPON_TYPE.WEAPON_TYPE_CROSSBOW; break;
-            case WeaponType.eSpear: weaponType = eWEAPON_TYPE.WEAPON_TYPE_HALFBERD; break;
+            case WeaponType.eBow: weaponType = eWEAPON_TYPE.WEAPON_BOW; break;
+            case WeaponType.eSpear: weaponType = eWEAPON_TYPE.WEAPON_SPEAR; break;
             case WeaponType.eStaff: weaponType = eWEAPON_TYPE.WEAPON_STAFF; break;
         }
 

@@ -723,11 +723,11 @@ public class UICutScene_HeroRandomBox : UIForm
 		string weaponName = string.Empty;
 
 		switch( eWeaponType ) {
-		case eWEAPON_TYPE.eMACE: weaponName = "Sword"; break;
+		case eWEAPON_TYPE.WEAPON_SWORD: weaponName = "Sword"; break;
 		case eWEAPON_TYPE.WEAPON_AXE: weaponName = "Axe"; break;
 		case eWEAPON_TYPE.WEAPON_SPEAR: weaponName = "Spear"; break;
-		case eWEAPON_TYPE.eSHOTTER: weaponName = "Arrow"; break;
-		case eWEAPON_TYPE.eASSASSIN: weaponName = "Stick"; break;
+		case eWEAPON_TYPE.WEAPON_BOW: weaponName = "Arrow"; break;
+		case eWEAPON_TYPE.WEAPON_STAFF: weaponName = "Stick"; break;
 		}
 
 		return weaponName;

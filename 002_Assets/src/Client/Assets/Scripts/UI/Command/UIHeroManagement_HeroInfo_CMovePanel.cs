@@ -1041,7 +1041,7 @@ public class UIHeroManagement_HeroInfo_CMovePanel : CMovePanel
             _tfItemPosition[i].gameObject.SetActive(false);
         }
 
-        if (NrTSingleton<Hero_Contentlimit>.Instance.CheckContentLimit(eHEROCONTENTLIMIT.USER_PVP))
+        if (NrTSingleton<Hero_Contentlimit>.Instance.CheckContentLimit(eHEROCONTENTLIMIT.PVP))
         {
             _btFriendlyMatch.gameObject.SetActive(false);
 

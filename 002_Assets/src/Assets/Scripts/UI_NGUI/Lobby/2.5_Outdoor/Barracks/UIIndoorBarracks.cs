@@ -61,7 +61,7 @@ public class UIIndoorBarracks : UIForm
         UILobbyMain uiLobbyMain = UIFormManager.Instance.GetUIForm<UILobbyMain>("Lobby_Main3");
         if (uiLobbyMain != null)
         {
-            uiLobbyMain.SwitchUI_PlayerLocation(Teldetec.COMMON.ePlayerLocation.BARRACKS_MAIN);
+            uiLobbyMain.SwitchUI_PlayerLocation(Teldetec.COMMON.ePlayerLocation.Location_Barracks);
         }
 
         UIFormManager.Instance.OpenUIForm<UILobbyUserInfo>("Lobby_UserInfo");

@@ -1044,9 +1044,9 @@ public class UICharacters : UIForm
 
 		switch( mainTagActor.PlayData.CharInfo.eWeaponType )
 		{
-		case eWEAPON_TYPE.BATTLE_AXE:	strFXKey = "FX_CAST_TAG_AXE"; break;
+		case eWEAPON_TYPE.WEAPON_AXE:	strFXKey = "FX_CAST_TAG_AXE"; break;
 		case eWEAPON_TYPE.WEAPON_SWORD : strFXKey = "FX_CAST_TAG_SWORD"; break;
-		case eWEAPON_TYPE.QUARTEF_STAFF: strFXKey= "FX_CAST_TAG_SPEAR"; break;
+		case eWEAPON_TYPE.WEAPON_SPEAR: strFXKey= "FX_CAST_TAG_SPEAR"; break;
 		case eWEAPON_TYPE.WEAPON_BOW : strFXKey = "FX_CAST_TAG_STAFF"; break;
 		case eWEAPON_TYPE.WEAPON_STAFF : strFXKey = "FX_CAST_TAG_ARROW";break;
 		}

@@ -762,11 +762,11 @@ public class UILobbyUserInfo : UIForm
                 case NrTablePoint_List.eTypePoint.Scenario:         //시나리오
                     break;
                 case NrTablePoint_List.eTypePoint.DailyRaid:        //요일레이드
-                    if (foundation.NrTSingleton<Hero_Contentlimit>.Instance.CheckContentLimit(Teldetec.COMMON.eHEROCONTENTLIMIT.REIADDAILY, (int)User.Instance.GetLeaderLevel(), User.Instance.i32NowScenarioID, User.Instance.i32NowMapID, User.Instance.i32NowFloorID, (int)User.Instance.i16NowDifficultyLevel))
+                    if (foundation.NrTSingleton<Hero_Contentlimit>.Instance.CheckContentLimit(Teldetec.COMMON.eHEROCONTENTLIMIT.DAYRAID, (int)User.Instance.GetLeaderLevel(), User.Instance.i32NowScenarioID, User.Instance.i32NowMapID, User.Instance.i32NowFloorID, (int)User.Instance.i16NowDifficultyLevel))
                         continue;
                     break;
                 case NrTablePoint_List.eTypePoint.Raid:             //월드레이드
-                    if (foundation.NrTSingleton<Hero_Contentlimit>.Instance.CheckContentLimit(Teldetec.COMMON.eHEROCONTENTLIMIT.REIAD, (int)User.Instance.GetLeaderLevel(), User.Instance.i32NowScenarioID, User.Instance.i32NowMapID, User.Instance.i32NowFloorID, (int)User.Instance.i16NowDifficultyLevel))
+                    if (foundation.NrTSingleton<Hero_Contentlimit>.Instance.CheckContentLimit(Teldetec.COMMON.eHEROCONTENTLIMIT.WORLDRAID, (int)User.Instance.GetLeaderLevel(), User.Instance.i32NowScenarioID, User.Instance.i32NowMapID, User.Instance.i32NowFloorID, (int)User.Instance.i16NowDifficultyLevel))
                         continue;
                     break;
                 case NrTablePoint_List.eTypePoint.PVP:              //PVP
@@ -774,11 +774,11 @@ public class UILobbyUserInfo : UIForm
                         continue;
                     break;
                 case NrTablePoint_List.eTypePoint.MAZE_BATTLE:        //미궁던전
-                    if (foundation.NrTSingleton<Hero_Contentlimit>.Instance.CheckContentLimit(Teldetec.COMMON.eHEROCONTENTLIMIT.MAZE, (int)User.Instance.GetLeaderLevel(), User.Instance.i32NowScenarioID, User.Instance.i32NowMapID, User.Instance.i32NowFloorID, (int)User.Instance.i16NowDifficultyLevel))
+                    if (foundation.NrTSingleton<Hero_Contentlimit>.Instance.CheckContentLimit(Teldetec.COMMON.eHEROCONTENTLIMIT.MAZEBATTLE, (int)User.Instance.GetLeaderLevel(), User.Instance.i32NowScenarioID, User.Instance.i32NowMapID, User.Instance.i32NowFloorID, (int)User.Instance.i16NowDifficultyLevel))
                         continue;
                     break;
                 case NrTablePoint_List.eTypePoint.DEPARAVITY_TEMPLE:  //타락사원
-                    if (foundation.NrTSingleton<Hero_Contentlimit>.Instance.CheckContentLimit(Teldetec.COMMON.eHEROCONTENTLIMIT.TEMPLE, (int)User.Instance.GetLeaderLevel(), User.Instance.i32NowScenarioID, User.Instance.i32NowMapID, User.Instance.i32NowFloorID, (int)User.Instance.i16NowDifficultyLevel))
+                    if (foundation.NrTSingleton<Hero_Contentlimit>.Instance.CheckContentLimit(Teldetec.COMMON.eHEROCONTENTLIMIT.DEPRAVITYTEMPLE, (int)User.Instance.GetLeaderLevel(), User.Instance.i32NowScenarioID, User.Instance.i32NowMapID, User.Instance.i32NowFloorID, (int)User.Instance.i16NowDifficultyLevel))
                         continue;
                     break;
                 case NrTablePoint_List.eTypePoint.EXPEDITION:       //원정대
