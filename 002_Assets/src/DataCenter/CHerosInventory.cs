@@ -1675,7 +1675,7 @@ public class CHerosInventory
         ITEM pEquipItems = null;
 
         eWEAPON_TYPE filterWeaponType = eWEAPON_TYPE.MAX_WEAPON_NUM;
-        if (_ItemInfo.GetItemRankType() == eITEM_RANK_TYPE.FILTER_ATTACK)
+        if (_ItemInfo.GetItemRankType() == eITEM_RANK_TYPE.WEAPON)
         {
             filterWeaponType = _ItemInfo.GetWeaponType();
         }
@@ -1683,7 +1683,7 @@ public class CHerosInventory
         for (int i = 0; i < m_ListHeros.Count; ++i)
         {
             //.. 착용무기가 철퇴류이면 철퇴류만 장착가능
-            if (_ItemInfo.GetItemRankType() == eITEM_RANK_TYPE.FILTER_ATTACK)
+            if (_ItemInfo.GetItemRankType() == eITEM_RANK_TYPE.WEAPON)
             {
                 NrTableCharInfo _CharInfo = NrTSingleton<TableCharInfo>.Instance.Get(m_ListHeros[i].Kind);
                 if (_CharInfo.eWeaponType != filterWeaponType)

@@ -53,7 +53,7 @@ public class UIInventoryItemsEquippedInspection : MonoBehaviour
 		case Teldetec.COMMON.eITEM_RANK_TYPE.WEAPON:
 			_uiSpriteWeaponBG.spriteName = "Default_01";
 			break;
-		case Teldetec.COMMON.eITEM_RANK_TYPE.ITEM_RANK_TYPE_ARMOR:
+		case Teldetec.COMMON.eITEM_RANK_TYPE.DEFENSE:
 			_uiSpriteArmorBG.spriteName = "Default_01";
 			break;
 		case Teldetec.COMMON.eITEM_RANK_TYPE.ACCESSORY:

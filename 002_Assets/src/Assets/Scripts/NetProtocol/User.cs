@@ -52,7 +52,7 @@ public partial class User : MonoBehaviour
 		eEQUIPITEM_POSTYPE equipPosTypeByItemType = Define_Item.GetEquipPosTypeByItemType(itemInfo.eItemType);
 		int num = 0;
 		eWEAPON_TYPE weaponType = eWEAPON_TYPE.MAX_WEAPON_NUM;
-		if (itemInfo.GetItemRankType() == eITEM_RANK_TYPE.eITEM_RANK_NORMALA)
+		if (itemInfo.GetItemRankType() == eITEM_RANK_TYPE.WEAPON)
 		{
 			weaponType = itemInfo.GetWeaponType();
 			NrTableCharInfo charInfo = NrTSingleton<TableCharInfo>.Instance.Get(_HeroInfo.Kind);
@@ -114,7 +114,7 @@ public partial class User : MonoBehaviour
 			return;
 		}
 		eWEAPON_TYPE eWEAPON_TYPE = eWEAPON_TYPE.MAX_WEAPON_NUM;
-		if (_ItemInfo.GetItemRankType() == eITEM_RANK_TYPE.eITEM_RANK_NORMALA)
+		if (_ItemInfo.GetItemRankType() == eITEM_RANK_TYPE.WEAPON)
 		{
 			eWEAPON_TYPE = _ItemInfo.GetWeaponType();
 		}
@@ -132,7 +132,7 @@ public partial class User : MonoBehaviour
 			}
 			if (_ItemInfo.eItemType == itemInfo.eItemType)
 			{
-				if (_ItemInfo.GetItemRankType() == eITEM_RANK_TYPE.eITEM_RANK_NORMALA)
+				if (_ItemInfo.GetItemRankType() == eITEM_RANK_TYPE.WEAPON)
 				{
 					if (eWEAPON_TYPE != itemInfo.GetWeaponType())
 					{

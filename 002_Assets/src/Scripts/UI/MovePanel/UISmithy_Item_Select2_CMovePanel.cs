@@ -370,7 +370,7 @@ public class UISmithy_Item_Select2_CMovePanel : CMovePanel
                         itemTable = ItemManager.Instance.GetItemInfo(invenItems[i].i32ItemUnique);
                         if (itemTable == null)
                             continue;
-                        if (itemTable.GetItemRankType() != eITEM_RANK_TYPE.eDEFENCE)
+                        if (itemTable.GetItemRankType() != eITEM_RANK_TYPE.DEFENSE)
                             continue;
 
                         m_ListItem.Add(invenItems[i]);

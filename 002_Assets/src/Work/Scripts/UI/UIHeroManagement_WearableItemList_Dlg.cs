@@ -242,7 +242,7 @@ public class UIHeroManagement_WearableItemList_Dlg : CMovePanel
 						if( tempItemInfo.i16UseLevel > heroLevel ) continue;
 						// 아이템의 Rank 가 방어구인지 판별
 
-						if( tempItemInfo.GetItemRankType() != Teldetec.COMMON.eITEM_RANK_TYPE.ITEM_RANK_TYPE_ARMOR ) continue;
+						if( tempItemInfo.GetItemRankType() != Teldetec.COMMON.eITEM_RANK_TYPE.DEFENSE ) continue;
 						
 						// 대표 영웅 전용 장비 확인
 						if( tempItemInfo.IsItemAtb( ITEM_ATB_HERO_ALONE )

@@ -594,7 +594,7 @@ public class UIInventory_SaleByBulk : UIForm
 				return false;
 			}
 		}
-		else if (_ItemInfo.GetItemRankType() == eITEM_RANK_TYPE.DEFENCE)
+		else if (_ItemInfo.GetItemRankType() == eITEM_RANK_TYPE.DEFENSE)
 		{
 			eItem_Type eItemType = _ItemInfo.eItemType;
 			if (eItemType != eItem_Type.ArmorHeadUpper)
@@ -627,7 +627,7 @@ public class UIInventory_SaleByBulk : UIForm
 				return false;
 			}
 		}
-		else if (_ItemInfo.GetItemRankType() == eITEM_RANK_TYPE.ASSIS)
+		else if (_ItemInfo.GetItemRankType() == eITEM_RANK_TYPE.ACCESSORY)
 		{
 			if (!this.IsItemSaleAtb(this.m_i32ItemSaleAtbKind[5]))
 			{

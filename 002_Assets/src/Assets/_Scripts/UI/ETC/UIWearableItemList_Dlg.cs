@@ -147,7 +147,7 @@ public class UIWearableItemList_Dlg : CMovePanel
 						if(itemInfo == null) 
 							continue;
 
-						if(itemInfo.GetItemRankType () != eITEM_RANK_TYPE.ITEM_RANKTYPE_NONE) 
+						if(itemInfo.GetItemRankType () != eITEM_RANK_TYPE.NONE) 
 							continue;
 						
 						if(itemInfo.IsItemAtb(2048L) && User.Instance.HerosInvetory.IsLeader(heroinfo.i64HeroID) == false)

@@ -273,7 +273,7 @@ public class UISmithy_Evolution_EquipItemList : CMovePanel
                                 ITEM_INFO itemInfo2 = NrTSingleton<ItemManager>.Instance.GetItemInfo(itemsByItemPosType2[m].i32ItemUnique);
                                 if (itemInfo2 != null)
                                 {
-                                    if (itemInfo2.GetItemRankType() == eITEM_RANK_TYPE.eITEM_RANK_TYPE_ARMOR)
+                                    if (itemInfo2.GetItemRankType() == eITEM_RANK_TYPE.DEFENSE)
                                     {
                                         if (itemInfo2.i16EvolutionGroup > 0)
                                         {
@@ -425,7 +425,7 @@ public class UISmithy_Evolution_EquipItemList : CMovePanel
                             _onSortWeapon();
                             break;
                         }
-                    case eITEM_RANK_TYPE.eITEM_RANK_TYPE_ARMOR:
+                    case eITEM_RANK_TYPE.DEFENSE:
                         {
                             _onSortDefence();
                             break;

@@ -743,7 +743,7 @@ public class UIHeroManagement_HeroInfo_CMovePanel : CMovePanel
                     continue;
                 }
 
-                if (temp_Item_Info.GetItemRankType() != eITEM_RANK_TYPE.eITEM_RANK_TYPE_ARMOR)
+                if (temp_Item_Info.GetItemRankType() != eITEM_RANK_TYPE.DEFENSE)
                 {
                     continue;
                 }

@@ -250,15 +250,15 @@ public class UIGuild_ProduceSelect : UIForm {
 			if( tbItem_Design == null )
 				continue;
 
-			if( tbItem_Design.eItemRankType == Teldetec.COMMON.eITEM_RANK_TYPE.COMMON)
+			if( tbItem_Design.eItemRankType == Teldetec.COMMON.eITEM_RANK_TYPE.WEAPON)
 			{
 				m_ListItem[(int)eSORT_ITEM.WEAPON].Add(clItemList[i]);
 			}
-			else if( tbItem_Design.eItemRankType == Teldetec.COMMON.eITEM_RANK_TYPE.CORE)
+			else if( tbItem_Design.eItemRankType == Teldetec.COMMON.eITEM_RANK_TYPE.ACCESSORY)
 			{
 				m_ListItem[(int)eSORT_ITEM.ACCESSORY].Add(clItemList[i]);				
 			}
-			else if( tbItem_Design.eItemRankType == Teldetec.COMMON.eITEM_RANK_TYPE.NOTICE)
+			else if( tbItem_Design.eItemRankType == Teldetec.COMMON.eITEM_RANK_TYPE.DEFENSE)
 			{
 				m_ListItem[(int)eSORT_ITEM.DEFENSE].Add(clItemList[i]);
 			}
