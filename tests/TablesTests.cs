@@ -201,16 +201,16 @@ public class TablesTests
 		TableGuildContentsReward.Instance.LoadTXT(Root, "ndt/battle/guild_contents_reward");
 		TableGuildContentsReward table = TableGuildContentsReward.Instance;
 
-		Assert.Equal(3, table.GetGuildOneDay_RewardCount(eONEDAY_BATTLE_TYPE.GUILD_BATTLE));
-		eONEDAY_REWARD_INDEX second = table.GetGuildOneDay_RewardATB(eONEDAY_BATTLE_TYPE.GUILD_BATTLE, 1);
+		Assert.Equal(3, table.GetGuildOneDay_RewardCount(eONEDAY_BATTLE_TYPE.eGUILD_PVP));
+		eONEDAY_REWARD_INDEX second = table.GetGuildOneDay_RewardATB(eONEDAY_BATTLE_TYPE.eGUILD_PVP, 1);
 		Assert.Equal(eONEDAY_REWARD_INDEX.eONEDAY_REWARD_2, second);
-		NrTableGuildContentsReward reward = table.GetGuildOneDay_RewardInfoByAtb(eONEDAY_BATTLE_TYPE.GUILD_BATTLE, (int)second);
+		NrTableGuildContentsReward reward = table.GetGuildOneDay_RewardInfoByAtb(eONEDAY_BATTLE_TYPE.eGUILD_PVP, (int)second);
 		Assert.Equal(3, reward.i32Chanllenge_Cnt);
 		Assert.Equal(new[] { 50002, 50004 }, reward.i32item_unique);
 		Assert.Equal(new long[] { 1, 3 }, reward.i64Item_num);
-		Assert.Equal(5, table.GetMaxWinByBattleType(eONEDAY_BATTLE_TYPE.GUILD_BATTLE));
+		Assert.Equal(5, table.GetMaxWinByBattleType(eONEDAY_BATTLE_TYPE.eGUILD_PVP));
 
-		Assert.Equal(eONEDAY_REWARD_INDEX.eONEDAY_REWARD_NONE, table.GetGuildOneDay_RewardATB(eONEDAY_BATTLE_TYPE.GUILD_BATTLE, 3));
+		Assert.Equal(eONEDAY_REWARD_INDEX.eONEDAY_REWARD_NONE, table.GetGuildOneDay_RewardATB(eONEDAY_BATTLE_TYPE.eGUILD_PVP, 3));
 		Assert.Equal(0, table.GetGuildOneDay_RewardCount(eONEDAY_BATTLE_TYPE.ePVP));
 		Assert.Equal(0, table.GetMaxWinByBattleType(eONEDAY_BATTLE_TYPE.ePVP));
 		Assert.Null(table.GetGuildOneDay_RewardInfoByAtb(eONEDAY_BATTLE_TYPE.eRAID, (int)eONEDAY_REWARD_INDEX.eONEDAY_REWARD_2));

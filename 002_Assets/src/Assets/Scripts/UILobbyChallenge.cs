@@ -637,13 +637,13 @@ public class UILobbyChallenge : UIForm
 						continue;
 
 					// 보상 받는 카운트를 채우지 못한 경우
-					if( pvpInfo.i32BattleCount > User.Instance.OneDay_BattleRewardInfo[(int)Teldetec.COMMON.eONEDAY_BATTLE_TYPE.PVP_REWARD].BattleCnt )
+					if( pvpInfo.i32BattleCount > User.Instance.OneDay_BattleRewardInfo[(int)Teldetec.COMMON.eONEDAY_BATTLE_TYPE.ePVP].BattleCnt )
 						continue;
 
 					long reward = (int)Teldetec.COMMON.COMMON_Type.GetOneDayRewardByIndex((byte)(i + 1));
 
 					// 보상 받기 전에는 알람아이콘 표시
-					if (User.Instance.IsOnedayRewardCheckATB(reward, Teldetec.COMMON.eONEDAY_BATTLE_TYPE.PVP_REWARD) == false)
+					if (User.Instance.IsOnedayRewardCheckATB(reward, Teldetec.COMMON.eONEDAY_BATTLE_TYPE.ePVP) == false)
 					{
 						isTodayReward = true;
 						break;

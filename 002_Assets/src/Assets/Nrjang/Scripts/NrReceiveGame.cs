@@ -429,7 +429,7 @@ namespace PROTOCOL
                 User.Instance.OneDay_BattleRewardInfo[_key].Set(_info.Info);
             }
 
-            if (_info.Info.OneDayBattleType == (int) eONEDAY_BATTLE_TYPE.BASIC_MATCHING)
+            if (_info.Info.OneDayBattleType == (int) eONEDAY_BATTLE_TYPE.ePVP)
             {
                 UIPVP_LobbyMain _ui = UIFormManager.Instance.FindUIForm<UIPVP_LobbyMain>("PVP_LOBBY_MAIN");
 
@@ -447,7 +447,7 @@ namespace PROTOCOL
                     _ui.InitOneDayRewardData();
                 }
             }
-            else if (_info.Info.OneDayBattleType == (int)eONEDAY_BATTLE_TYPE.RESEARCH_RAID)
+            else if (_info.Info.OneDayBattleType == (int)eONEDAY_BATTLE_TYPE.eRAID)
             {
                 UIEnterBattle_Raid _ui = UIFormManager.Instance.FindUIForm<UIEnterBattle_Raid>("PVP_RAID_ENTERBATTLE");
 

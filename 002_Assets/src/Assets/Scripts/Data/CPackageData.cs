@@ -156,7 +156,7 @@ public class CPackageData
 			return false;
 		}
 		Teldetec.COMMON.ePACKAGE_TYPE packageType_StoreData = PackagePopupManager.Instance.GetPackageType_StoreData(storeData);
-		if (packageType_StoreData == Teldetec.COMMON.ePACKAGE_TYPE.MONTHLY)
+		if (packageType_StoreData == Teldetec.COMMON.ePACKAGE_TYPE.DAYS_30)
 		{
 			int num = 0;
 			if (!this.CheckEnablePeriod_30Day(ref num))
@@ -208,7 +208,7 @@ public class CPackageData
             }
         }
         Teldetec.COMMON.ePACKAGE_TYPE packageType_StoreData = PackagePopupManager.Instance.GetPackageType_StoreData(storeData);
-        if (packageType_StoreData == Teldetec.COMMON.ePACKAGE_TYPE.MONTHLY)
+        if (packageType_StoreData == Teldetec.COMMON.ePACKAGE_TYPE.DAYS_30)
         {
             int num2 = 0;
             if (!this.CheckEnablePeriod_30Day(ref num2))
@@ -221,7 +221,7 @@ public class CPackageData
 
     public bool IsFinish_30Day()
     {
-        Teldetec.COMMON.PACKAGE_TYPE_INFO tYPE_INFO = _arTypeInfo[(int)Teldetec.COMMON.ePACKAGE_TYPE.MONTHLY];
+        Teldetec.COMMON.PACKAGE_TYPE_INFO tYPE_INFO = _arTypeInfo[(int)Teldetec.COMMON.ePACKAGE_TYPE.DAYS_30];
         if (tYPE_INFO.i32NowPackageID == 0)
         {
             return true;
@@ -235,7 +235,7 @@ public class CPackageData
 
     public bool CheckEnablePeriod_30Day(ref int lastDays)
     {
-        Teldetec.COMMON.PACKAGE_TYPE_INFO tYPE_INFO = _arTypeInfo[(int)Teldetec.COMMON.ePACKAGE_TYPE.MONTHLY];
+        Teldetec.COMMON.PACKAGE_TYPE_INFO tYPE_INFO = _arTypeInfo[(int)Teldetec.COMMON.ePACKAGE_TYPE.DAYS_30];
         if (tYPE_INFO.i32NowPackageID == 0)
         {
             return true;
@@ -252,11 +252,11 @@ public class CPackageData
 
     public bool CheckReward30Day_Today()
     {
-        if (_arTypeInfo[(int)Teldetec.COMMON.ePACKAGE_TYPE.MONTHLY].i32NowPackageID == 0)
+        if (_arTypeInfo[(int)Teldetec.COMMON.ePACKAGE_TYPE.DAYS_30].i32NowPackageID == 0)
         {
             return false;
         }
-        Teldetec.COMMON.PACKAGE_TYPE_INFO tYPE_INFO = this._arTypeInfo[(int)Teldetec.COMMON.ePACKAGE_TYPE.MONTHLY];
+        Teldetec.COMMON.PACKAGE_TYPE_INFO tYPE_INFO = this._arTypeInfo[(int)Teldetec.COMMON.ePACKAGE_TYPE.DAYS_30];
         DateTime correctTime = Teldetec.COMMON.COMMON_Type.GetCorrectTime();
         if (tYPE_INFO.i64LastGetInfo >= correctTime.Ticks)
         {
@@ -281,11 +281,11 @@ public class CPackageData
 
     public long Get30DayRewardNum()
     {
-        if (_arTypeInfo[(int)Teldetec.COMMON.ePACKAGE_TYPE.MONTHLY].i32NowPackageID == 0)
+        if (_arTypeInfo[(int)Teldetec.COMMON.ePACKAGE_TYPE.DAYS_30].i32NowPackageID == 0)
         {
             return 0L;
         }
-        Teldetec.COMMON.PACKAGE_TYPE_INFO tYPE_INFO = this._arTypeInfo[(int)Teldetec.COMMON.ePACKAGE_TYPE.MONTHLY];
+        Teldetec.COMMON.PACKAGE_TYPE_INFO tYPE_INFO = this._arTypeInfo[(int)Teldetec.COMMON.ePACKAGE_TYPE.DAYS_30];
         Teldetec.COMMON.ITEM_INFO itemInfo = NrTSingleton<ItemManager>.Instance.GetItemInfo(tYPE_INFO.i32NowPackageID);
         if (itemInfo == null)
         {

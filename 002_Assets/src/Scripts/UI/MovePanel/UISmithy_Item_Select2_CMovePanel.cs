@@ -633,7 +633,7 @@ public class UISmithy_Item_Select2_CMovePanel : CMovePanel
                 eWEAPON_TYPE.WEAPON_NONE,
                 UIItemDetailViewManager.eWINDOW_STATE.NORMAL,
                 UIItemDetailViewManager.eWindowPosition.eNormal,
-                eUI_FORM.eINVENTORYMGR,
+                eUI_FORM.INVENTORY,
                 0);
         }
     }

@@ -412,6 +412,7 @@ namespace Teldetec.COMMON
 		DEFENSE,
 		ACCESSORY,
 		COSTUME,
+		MAX,
 		COMMON,
 		NORMAL,
 		OVER,
@@ -420,7 +421,6 @@ namespace Teldetec.COMMON
 		XP_ITEM,
 		eRT_MAGIC,
 		QUEST,
-		MAX,
 	}
     public enum eITEM_SALE_KIND
     {
@@ -808,15 +808,8 @@ namespace Teldetec.COMMON
 		eRAID,
         eMAX
         ,
-        BASIC_MATCHING,
         CHALLENGEMODE_REWARD,
-        GUILD_BATTLE,
-        GUILD_BATTLE_TYPE2,
-        ONEDAY_REWARD_RAID,
         ONEDAY_VALSIEGE,
-        PVP_REWARD,
-        RESEARCH_RAID,
-        eONEDAY_BATTLE_PVP_AI_RANK,
     }
     public enum eONEDAY_REWARD_INDEX
     {
@@ -886,7 +879,6 @@ namespace Teldetec.COMMON
 		EVENT,
 		GACHA,
 		HEIGHT,
-		MONTHLY,
 		NONE,
 		PACKAGE_TYPE_NONE,
 		PERIOD,
@@ -1376,14 +1368,12 @@ namespace Teldetec.COMMON
 		COOLTIME, // 쿨타임 주기 일자별
 		
 		CHARGE_PACKAGE,
-		DAILY,
 		DAY_10,
 		DAY_2,
 		DAY_3,
 		DAY_5,
 		DAY_6,
 		FREEBUY,
-		MONTHLY,
 		WEEKLY,
 		WEEKLY_4_DAYS,
 		WEEKLY_5_DAYS,
@@ -1422,12 +1412,9 @@ namespace Teldetec.COMMON
 		SMITHY_DIRECTION,
 		UI_FORM_LOBBY,
 		eAchievement,
-		eINVENTORYMGR,
-		eUIF_INVENTORY_EQUIP,
 		eUIForm_NONE,
 		eUI_FORM_ENCHANT,
 		eUI_FORM_EVOLUTION,
-		eUI_FORM_HEROINFO,
 		eUI_FORM_STRENGTHEN,
 		MAX,
 	}

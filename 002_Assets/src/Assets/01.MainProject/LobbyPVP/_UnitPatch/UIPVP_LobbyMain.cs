@@ -201,7 +201,7 @@ public class UIPVP_LobbyMain : UIForm
     void _InitOneDayReward()
     {
         var sendData = ObjectPools.Acquire<GS_ONEDAY_REWARD_GET_REQ>();
-        sendData.OneDayBattleType = (byte)eONEDAY_BATTLE_TYPE.eONEDAY_BATTLE_PVP_AI_RANK;
+        sendData.OneDayBattleType = (byte)eONEDAY_BATTLE_TYPE.ePVP;
         SendPacket.GetInstance().SendObject(ePACKET_ID.GS_ONEDAY_REWARD_GET_REQ, sendData);
         ObjectPools.Release(sendData);
     }
@@ -380,7 +380,7 @@ public class UIPVP_LobbyMain : UIForm
                 continue;
 
             long i64RewardCheck = COMMON_Type.GetOneDayRewardByIndex((byte)(i + 1));
-            if (User.Instance.IsOnedayRewardCheckATB(i64RewardCheck, eONEDAY_BATTLE_TYPE.eONEDAY_BATTLE_PVP_AI_RANK))
+            if (User.Instance.IsOnedayRewardCheckATB(i64RewardCheck, eONEDAY_BATTLE_TYPE.ePVP))
                 continue;
 
             m_bRewardButtonActive = true;
@@ -483,7 +483,7 @@ public class UIPVP_LobbyMain : UIForm
         m_bRewardButtonActive = false;
 
         var sendData = ObjectPools.Acquire<GS_ONEDAY_REWARD_SEND_MAIL_REQ>();
-        sendData.OneDayBattleType = (byte)eONEDAY_BATTLE_TYPE.eONEDAY_BATTLE_PVP_AI_RANK;
+        sendData.OneDayBattleType = (byte)eONEDAY_BATTLE_TYPE.ePVP;
         SendPacket.GetInstance().SendObject(ePACKET_ID.GS_ONEDAY_REWARD_SEND_MAIL_REQ, sendData);
         ObjectPools.Release(sendData);
     }

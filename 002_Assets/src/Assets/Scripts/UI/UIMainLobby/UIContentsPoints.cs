@@ -216,7 +216,7 @@ public class UIContentsPoints : MonoBehaviour
 
                     int battleCount = User.Instance.OneDay_BattleRewardInfo[1].BattleCnt;
 
-                    int maxCount = TableGuildContentsReward.Instance.GetMaxWinByBattleType(eONEDAY_BATTLE_TYPE.GUILD_BATTLE_TYPE2);
+                    int maxCount = TableGuildContentsReward.Instance.GetMaxWinByBattleType(eONEDAY_BATTLE_TYPE.eGUILD_PVP);
 
                     if (battleCount > maxCount)
                     {

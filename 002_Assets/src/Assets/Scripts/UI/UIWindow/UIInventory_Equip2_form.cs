@@ -208,7 +208,7 @@ public class UIInventory_Equip2 : UIForm
 			{
 				NrTableCharInfo charInfo = foundation.NrTSingleton<TableCharInfo>.Instance.Get(solCard.CharKind);
 				itemDetailView.SelectHeroSerial = solCard.HeroSerialNumber;
-				itemDetailView.SetInfo(item, (Teldetec.COMMON.eEQUIPITEM_POSTYPE)item.i16ItemPos, charInfo.eWeaponType, UIItemDetailViewManager.eWINDOW_STATE.NORMAL, UIItemDetailViewManager.eWindowPosition.eNormal, Teldetec.COMMON.eUI_FORM.eUIF_INVENTORY_EQUIP, 0);
+				itemDetailView.SetInfo(item, (Teldetec.COMMON.eEQUIPITEM_POSTYPE)item.i16ItemPos, charInfo.eWeaponType, UIItemDetailViewManager.eWINDOW_STATE.NORMAL, UIItemDetailViewManager.eWindowPosition.eNormal, Teldetec.COMMON.eUI_FORM.INVENTORY, 0);
 			}
 		}
 		Core.Memory.ObjectPools.Release(itemTemp); 
@@ -512,7 +512,7 @@ public class UIInventory_Equip2 : UIForm
 					{
 						//item info창
 						itemDetailView.SetInfo(m_tempitem, (Teldetec.COMMON.eEQUIPITEM_POSTYPE)item.Item.i16ItemPos, charInfo.eWeaponType
-							, UIItemDetailViewManager.eWINDOW_STATE.NORMAL, UIItemDetailViewManager.eWindowPosition.eNormal, Teldetec.COMMON.eUI_FORM.eUIF_INVENTORY_EQUIP, 0);
+							, UIItemDetailViewManager.eWINDOW_STATE.NORMAL, UIItemDetailViewManager.eWindowPosition.eNormal, Teldetec.COMMON.eUI_FORM.INVENTORY, 0);
 					}
 				}
 			}
@@ -551,7 +551,7 @@ public class UIInventory_Equip2 : UIForm
 					{
 						itemDetailView.SelectHeroSerial = _selectedSoldierCard.HeroSerialNumber;
 						itemDetailView.SetInfo(itemTemp, equipItemPosType, (Teldetec.COMMON.eWEAPON_TYPE)0
-							, UIItemDetailViewManager.eWINDOW_STATE.NORMAL, UIItemDetailViewManager.eWindowPosition.eNormal, Teldetec.COMMON.eUI_FORM.eUIF_INVENTORY_EQUIP, 0); 
+							, UIItemDetailViewManager.eWINDOW_STATE.NORMAL, UIItemDetailViewManager.eWindowPosition.eNormal, Teldetec.COMMON.eUI_FORM.INVENTORY, 0); 
 					}
 				}
 			}

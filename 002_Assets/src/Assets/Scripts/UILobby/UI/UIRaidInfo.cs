@@ -494,7 +494,7 @@ public class UIRaidInfo
         m_bRewardButtonActive = false;
 
         GS_ONEDAY_REWARD_SEND_MAIL_REQ send = Core.Memory.ObjectPools.Acquire<GS_ONEDAY_REWARD_SEND_MAIL_REQ>();
-        send.OneDayBattleType = (byte)Teldetec.COMMON.eONEDAY_BATTLE_TYPE.ONEDAY_REWARD_RAID;
+        send.OneDayBattleType = (byte)Teldetec.COMMON.eONEDAY_BATTLE_TYPE.eRAID;
         SendPacket.GetInstance().SendObject(ePACKET_ID.GS_ONEDAY_REWARD_SEND_MAIL_REQ, send);
         Core.Memory.ObjectPools.Release(send);
     }
@@ -809,7 +809,7 @@ public class UIRaidInfo
 	#region Daily Reward
     public void InitOneDayRewardData()
     {
-        int iPhaseIndex = User.Instance.OneDay_BattleRewardInfo[(int)Teldetec.COMMON.eONEDAY_BATTLE_TYPE.ONEDAY_REWARD_RAID - 1].PhaseIndex;
+        int iPhaseIndex = User.Instance.OneDay_BattleRewardInfo[(int)Teldetec.COMMON.eONEDAY_BATTLE_TYPE.eRAID - 1].PhaseIndex;
         int maxPhaseCount = NrTSingleton<TableChallenge_Reward>.Instance.GetMaxPhaseCount();
         if (iPhaseIndex > maxPhaseCount)
             iPhaseIndex = maxPhaseCount;
@@ -841,12 +841,12 @@ public class UIRaidInfo
             if (challengeReward == null)
                 continue;
 
-            if (challengeReward.i32ChallengePhase > User.Instance.OneDay_BattleRewardInfo[(int)Teldetec.COMMON.eONEDAY_BATTLE_TYPE.ONEDAY_REWARD_RAID - 1].PhaseIndex)
+            if (challengeReward.i32ChallengePhase > User.Instance.OneDay_BattleRewardInfo[(int)Teldetec.COMMON.eONEDAY_BATTLE_TYPE.eRAID - 1].PhaseIndex)
                 continue;
 
             long rewardGroup = Teldetec.COMMON.COMMON_Type.GetOneDayRewardByIndex((byte)(i + 1));
 
-            if (User.Instance.IsOnedayRewardCheckATB(rewardGroup, Teldetec.COMMON.eONEDAY_BATTLE_TYPE.ONEDAY_REWARD_RAID))
+            if (User.Instance.IsOnedayRewardCheckATB(rewardGroup, Teldetec.COMMON.eONEDAY_BATTLE_TYPE.eRAID))
                 continue;
 
             m_bRewardButtonActive = true;

@@ -1524,7 +1524,7 @@ public class UIHeroManagement_HeroInfo_CMovePanel : CMovePanel
                 if (uiItemDetailView != null)
                 {
                     uiItemDetailView.SelectHeroSerial = _clHeroInfo.i64HeroID;
-                    uiItemDetailView.SetInfo(tempItem, item.EquipItemPosType, default(eWEAPON_TYPE), UIItemDetailViewManager.eWINDOW_STATE.REWARD, UIItemDetailViewManager.eWindowPosition.eNormal, eUI_FORM.eUI_FORM_HEROINFO, uiItemDetailView.SelectHeroSerial);
+                    uiItemDetailView.SetInfo(tempItem, item.EquipItemPosType, default(eWEAPON_TYPE), UIItemDetailViewManager.eWINDOW_STATE.REWARD, UIItemDetailViewManager.eWindowPosition.eNormal, eUI_FORM.HERO_MANAGEMENT, uiItemDetailView.SelectHeroSerial);
                 }
             }
 
@@ -1554,7 +1554,7 @@ public class UIHeroManagement_HeroInfo_CMovePanel : CMovePanel
                         if ( uiItemDetailView != null )
                         {
                             uiItemDetailView.SelectHeroSerial = _clHeroInfo.i64HeroID;
-                            uiItemDetailView.SetInfo( currItem, item.EquipItemPosType, default(eWEAPON_TYPE), UIItemDetailViewManager.eWINDOW_STATE.NORMAL, UIItemDetailViewManager.eWindowPosition.eNormal, eUI_FORM.eUI_FORM_HEROINFO, 0 );
+                            uiItemDetailView.SetInfo( currItem, item.EquipItemPosType, default(eWEAPON_TYPE), UIItemDetailViewManager.eWINDOW_STATE.NORMAL, UIItemDetailViewManager.eWindowPosition.eNormal, eUI_FORM.HERO_MANAGEMENT, 0 );
                         }
                     }   
                 }

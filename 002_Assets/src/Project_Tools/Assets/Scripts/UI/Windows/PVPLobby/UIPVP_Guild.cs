@@ -250,7 +250,7 @@ public class UIPVP_Guild : UIForm
     private void _InitOneDayReward()
     {
         GS_ONEDAY_REWARD_GET_REQ sendPacket = Core.Memory.ObjectPools.Acquire<GS_ONEDAY_REWARD_GET_REQ>();
-        sendPacket.OneDayBattleType = (byte)Teldetec.COMMON.eONEDAY_BATTLE_TYPE.GUILD_BATTLE;
+        sendPacket.OneDayBattleType = (byte)Teldetec.COMMON.eONEDAY_BATTLE_TYPE.eGUILD_PVP;
         
         SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_ONEDAY_REWARD_GET_REQ, sendPacket );
         Core.Memory.ObjectPools.Release(sendPacket);
@@ -268,7 +268,7 @@ public class UIPVP_Guild : UIForm
 
     private bool _IsFullBattleCount()
     {
-        if (User.Instance.OneDay_BattleRewardInfo[(byte)Teldetec.COMMON.eONEDAY_BATTLE_TYPE.GUILD_BATTLE - 1].BattleCnt >= m_i16MaxBattleCount)
+        if (User.Instance.OneDay_BattleRewardInfo[(byte)Teldetec.COMMON.eONEDAY_BATTLE_TYPE.eGUILD_PVP - 1].BattleCnt >= m_i16MaxBattleCount)
         {
             return true;
         }
@@ -284,7 +284,7 @@ public class UIPVP_Guild : UIForm
         }
         
         GS_ONEDAY_REWARD_SEND_MAIL_REQ sendPacket = Core.Memory.ObjectPools.Acquire<GS_ONEDAY_REWARD_SEND_MAIL_REQ>();
-        sendPacket.OneDayBattleType = (byte)Teldetec.COMMON.eONEDAY_BATTLE_TYPE.GUILD_BATTLE;
+        sendPacket.OneDayBattleType = (byte)Teldetec.COMMON.eONEDAY_BATTLE_TYPE.eGUILD_PVP;
         
         SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_ONEDAY_REWARD_SEND_MAIL_REQ, sendPacket );
         Core.Memory.ObjectPools.Release(sendPacket);
@@ -664,8 +664,8 @@ public class UIPVP_Guild : UIForm
 
     public void InitOneDayRewardData()
     {
-        int i32BattleCount = User.Instance.OneDay_BattleRewardInfo[(byte)Teldetec.COMMON.eONEDAY_BATTLE_TYPE.GUILD_BATTLE - 1].BattleCnt;
-        int i32MaxBattleCount = (int)NrTSingleton<TableGuildContentsReward>.Instance.GetMaxWinByBattleType(Teldetec.COMMON.eONEDAY_BATTLE_TYPE.GUILD_BATTLE);
+        int i32BattleCount = User.Instance.OneDay_BattleRewardInfo[(byte)Teldetec.COMMON.eONEDAY_BATTLE_TYPE.eGUILD_PVP - 1].BattleCnt;
+        int i32MaxBattleCount = (int)NrTSingleton<TableGuildContentsReward>.Instance.GetMaxWinByBattleType(Teldetec.COMMON.eONEDAY_BATTLE_TYPE.eGUILD_PVP);
 
         if (i32BattleCount > i32MaxBattleCount)
         {
@@ -746,8 +746,8 @@ public class UIGuildPVP_RewardInfo
         CheckGetReward();
 
         //BattleCount
-        Teldetec.COMMON.eONEDAY_REWARD_INDEX eOneDayReward = NrTSingleton<TableGuildContentsReward>.Instance.GetGuildOneDay_RewardATB(Teldetec.COMMON.eONEDAY_BATTLE_TYPE.GUILD_BATTLE, m_byteRewardIndex - 1);
-        NrTableGuildContentsReward guildRewardInfo = NrTSingleton<TableGuildContentsReward>.Instance.GetGuildOneDay_RewardInfoByAtb(Teldetec.COMMON.eONEDAY_BATTLE_TYPE.GUILD_BATTLE, (int)eOneDayReward);
+        Teldetec.COMMON.eONEDAY_REWARD_INDEX eOneDayReward = NrTSingleton<TableGuildContentsReward>.Instance.GetGuildOneDay_RewardATB(Teldetec.COMMON.eONEDAY_BATTLE_TYPE.eGUILD_PVP, m_byteRewardIndex - 1);
+        NrTableGuildContentsReward guildRewardInfo = NrTSingleton<TableGuildContentsReward>.Instance.GetGuildOneDay_RewardInfoByAtb(Teldetec.COMMON.eONEDAY_BATTLE_TYPE.eGUILD_PVP, (int)eOneDayReward);
         
         if (guildRewardInfo != null)
         {
@@ -775,7 +775,7 @@ public class UIGuildPVP_RewardInfo
     public void CheckGetReward()
     {
         Int64 i64OneDayRewardATB = (Int64)Teldetec.COMMON.COMMON_Type.GetOneDayRewardByIndex(m_byteRewardIndex);
-        if (User.Instance.IsOnedayRewardCheckATB(i64OneDayRewardATB, Teldetec.COMMON.eONEDAY_BATTLE_TYPE.GUILD_BATTLE))
+        if (User.Instance.IsOnedayRewardCheckATB(i64OneDayRewardATB, Teldetec.COMMON.eONEDAY_BATTLE_TYPE.eGUILD_PVP))
         {
             m_spRewardIcon.color = new Color(118 / 255.0f, 118 / 255.0f, 118 / 255.0f, 255 / 255.0f);
             m_spRewardComplete.gameObject.SetActive(true);           

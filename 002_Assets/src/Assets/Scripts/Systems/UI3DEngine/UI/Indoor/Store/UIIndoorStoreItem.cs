@@ -410,7 +410,7 @@ public class UIIndoorStoreItem : MonoBehaviour
         }
         else if (purchaseType == eStore_Purchase_Type.FINITE_FREE_LIMIT)
         {
-			if(m_Store_Schedule_Info.schedule_type == eStore_Schedule_Type.DAILY)
+			if(m_Store_Schedule_Info.schedule_type == eStore_Schedule_Type.DAY)
 			{
 				m_lbBuyFreeTimer.text = TableText.Instance.GetTextByInterface("2576");
 			}
@@ -457,7 +457,7 @@ public class UIIndoorStoreItem : MonoBehaviour
             }
             else if (purchaseType == eStore_Purchase_Type.FINITE_FREE_LIMIT || purchaseType == eStore_Purchase_Type.INFINITE_PAY_LIMIT)
             {
-                if (m_Store_Schedule_Info.schedule_type == eStore_Schedule_Type.DAILY)
+                if (m_Store_Schedule_Info.schedule_type == eStore_Schedule_Type.DAY)
                 {
                     m_strText = TableText.Instance.GetTextByInterface("1973");
                     byte byCount = (byte)(m_Store_Schedule_Info.byMax_Buy_Count - m_byBuyCount);
@@ -599,7 +599,7 @@ public class UIIndoorStoreItem : MonoBehaviour
         string strText = string.Empty;
         switch (type)
         {
-            case eStore_Schedule_Type.MONTHLY: strText = TableText.Instance.GetTextByInterface("2529"); break;
+            case eStore_Schedule_Type.MONTH: strText = TableText.Instance.GetTextByInterface("2529"); break;
             case eStore_Schedule_Type.WEEKLY: strText = TableText.Instance.GetTextByInterface("2530"); break;
             case eStore_Schedule_Type.DAY_2: strText = TableText.Instance.GetTextByInterface("2531"); break;
             case eStore_Schedule_Type.DAY_3: strText = TableText.Instance.GetTextByInterface("2532"); break;
