@@ -389,7 +389,7 @@ public class MonoSPU : MonoBehaviour
                 {
                     if (m_AniNum == 3)
                     {
-                        hitType = HitType.HIT_TYPE11;
+                        hitType = HitType.STRONG;
                     }
                 }
 
@@ -430,7 +430,7 @@ public class MonoSPU : MonoBehaviour
 
 			skill.ApplyEffect(data.TargetUnique, Vector3.zero);
 
-			if (data.hitType == HitType.HIT_TYPE2)
+			if (data.hitType == HitType.HEAL)
 			{
 				data.Damage *= -1;
 			}
@@ -526,11 +526,11 @@ public class MonoSPU : MonoBehaviour
 
 			if (COMMON_Type.IsMyChar(User.Instance.UserID, actor.UserID, User.Instance.eRoomType, actor.PlayData.BattleSlot) == true)
 			{
-				if (type == HitType.HIT_TYPE1)
+				if (type == HitType.CRITICAL)
 				{
 					CameraBattle.Instance.GetCameraShake.Shaking(CameraShake.eShakingPower.MIDDLE, true, CameraShake.eShakeRot.Rot_X);
 				}
-				else if (type == HitType.HIT_TYPE11)
+				else if (type == HitType.STRONG)
 				{
 					CameraBattle.Instance.GetCameraShake.Shaking(CameraShake.eShakingPower.HIGH, true, CameraShake.eShakeRot.Rot_X);
 				}
@@ -547,7 +547,7 @@ public class MonoSPU : MonoBehaviour
                 }
 			}
 
-            if (type == HitType.HIT_TYPE1 || type == HitType.HIT_TYPE11)
+            if (type == HitType.CRITICAL || type == HitType.STRONG)
 			{
 				// 크리티컬이펙트
 				SFXEffect effect = EffectManager.Instance.GetEffectPool("FX_HIT_BLOOD_CRITICAL", 0f, true);
@@ -566,7 +566,7 @@ public class MonoSPU : MonoBehaviour
 
             if (COMMON_Type.IsMyChar(User.Instance.UserID, actor.UserID, User.Instance.eRoomType, actor.PlayData.BattleSlot) == true)
             {
-                if (type != HitType.HIT_TYPE5)
+                if (type != HitType.MISS)
                 {
                     ActorManager.Instance.GetUIBattle_Main.AddComboNum();
                 }
@@ -579,13 +579,13 @@ public class MonoSPU : MonoBehaviour
 
     public void DefenseDamage(float damage)
     {
-        m_actor.PlayData.SetDamage(damage, HitType.HIT_TYPE0);
+        m_actor.PlayData.SetDamage(damage, HitType.ATTACK);
         _BlinkEffect();
 
         CameraBattle.Instance.GetCameraShake.Shaking(CameraShake.eShakingPower.MIDDLE, false, CameraShake.eShakeRot.Rot_X);
     }
 
-    public void SetHP(bool bServerHp, double fHP,  HitType hitType = HitType.HIT_TYPE0)
+    public void SetHP(bool bServerHp, double fHP,  HitType hitType = HitType.ATTACK)
     {
         double dHp = 0.0;
 
@@ -622,7 +622,7 @@ public class MonoSPU : MonoBehaviour
     
 	public void SetDie()
 	{
-		m_actor.PlayData.SetHP(-1, HitType.HIT_TYPE0);
+		m_actor.PlayData.SetHP(-1, HitType.ATTACK);
 
         if( m_actor.PlayData.HP <= 0d )
         {
@@ -650,7 +650,7 @@ public class MonoSPU : MonoBehaviour
 
             if (COMMON_Type.IsMyChar(User.Instance.UserID, actor.UserID, User.Instance.eRoomType, actor.PlayData.BattleSlot) == true)
             {
-                if (type != HitType.HIT_TYPE2 && type != HitType.HIT_TYPE5)
+                if (type != HitType.HEAL && type != HitType.MISS)
                 {
                     ActorManager.Instance.GetUIBattle_Main.AddComboNum();
                 }

@@ -9,5 +9,5 @@ public class SKILL_HIT_DATA
 	public long SkillUnique;
 	public double Damage;
 	public double HP;
-	public HitType hitType = HitType.HIT_TYPE0;
+	public HitType hitType = HitType.ATTACK;
 }

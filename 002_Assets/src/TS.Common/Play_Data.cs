@@ -2639,7 +2639,7 @@ public class Play_Data : MonoBehaviour
         }
     }
 
-    public void SetHP(double hp, HitType hitType = HitType.HIT_NONE)
+    public void SetHP(double hp, HitType hitType = HitType.ATTACK)
     {
         //  회복 불가 상태 관련 작업.
         if (GetActor.ProblemState == StateType.STATE_DETOX && hitType == HitType.HEAL) // 회복 불가 상태일때 회복기이면. 체력 호출 차단.
@@ -2769,11 +2769,11 @@ public class Play_Data : MonoBehaviour
 
         if (recoveryHP >= MAX_HP)
         {
-            SetHP(MAX_HP, HitType.HIT_NONE);
+            SetHP(MAX_HP, HitType.ATTACK);
         }
         else
         {
-            SetHP(recoveryHP, HitType.HIT_NONE);
+            SetHP(recoveryHP, HitType.ATTACK);
         }
     }
 
@@ -3722,7 +3722,7 @@ public class Play_Data : MonoBehaviour
 
     public void SetDotDamage(Play_Data.Base baseData)
     {
-        if ((baseData.eHitType == HitType.HIT_NONE || baseData.eHitType == HitType.CRITICAL))
+        if ((baseData.eHitType == HitType.ATTACK || baseData.eHitType == HitType.CRITICAL))
         {
             double dotdmg = (double)baseData.fDotDamage;
 
@@ -3774,8 +3774,8 @@ public class Play_Data : MonoBehaviour
             if (ItemHPDrainDotdmg > 0)
             {
                 ItemHPDrainDotdmg = Math.Max(1, ItemHPDrainDotdmg);
-                baseData.TargetActor.PlayData.SetDamage(ItemHPDrainDotdmg, HitType.HIT_NONE);
-                baseData.TargetActor.MonoSpuSingle.SetHP(ItemHPDrainDotdmg, HitType.HIT_NONE);
+                baseData.TargetActor.PlayData.SetDamage(ItemHPDrainDotdmg, HitType.ATTACK);
+                baseData.TargetActor.MonoSpuSingle.SetHP(ItemHPDrainDotdmg, HitType.ATTACK);
             }
 
             //============================================================================
@@ -3792,7 +3792,7 @@ public class Play_Data : MonoBehaviour
 
         if (baseData.fAggro != 0)
         {
-            if (baseData.eHitType == HitType.HIT_NONE)
+            if (baseData.eHitType == HitType.ATTACK)
             {
                 m_Aggressive.Set(baseData.TargetActor.CharUnique, baseData.fAggro);
             }
@@ -3911,7 +3911,7 @@ public class Play_Data : MonoBehaviour
         public float fReduceProblemTime = 0f;
 
         /// 도트데미지 타입.( 일반공격 or 스킬공격 )
-        public HitType eHitType = HitType.HIT_NONE;
+        public HitType eHitType = HitType.ATTACK;
         public StateType eStateType = StateType.NONE;
         /// 도트데미지..
         public double fDotDamage = 0.0f;

@@ -188,7 +188,7 @@ public class PassiveManager : NrTSingleton<PassiveManager>
 			// 적이면
 			else if( _actor.AllyType != _target.AllyType )
 			{
-				if( _hitType == HitType.NORMAL || _hitType == HitType.DODGE ) {						
+				if( _hitType == HitType.ATTACK || _hitType == HitType.DODGE ) {						
 					if( CheckMainCondition( _target, i, PassiveConditionType.COND_SKILL_DEFENSE_BYENEMY ) == false ) {
 						continue;
 					}

@@ -40,7 +40,7 @@ namespace PROTOCOL
 
                         // 전체 캐릭터 
                         refActor.PlayData.CreateHpAndName(refActor.Root3DGameObject.transform, refActor.UserID, false, refActor.PlayData.BattleSlot, false);
-                        refActor.PlayData.SetHP(refActor.PlayData.MAX_HP, HitType.DAMAGE);                      // HP 초기화
+                        refActor.PlayData.SetHP(refActor.PlayData.MAX_HP, HitType.ATTACK);                      // HP 초기화
                         refActor.MonoSpuSingle.SetLiveOrDie(true);                                              // 살아 있도록 한다.
                         refActor.MonoSpuSingle.ChangeState(refActor.MonoSpuSingle.spuStay);                     // 초기화
 

@@ -279,7 +279,7 @@ namespace PROTOCOL
                     actor.PlayData.IsFighting = Sub_Packet.IsFighting;
                     
                     if(User.Instance.UserID == actor.UserID)
-                        actor.PlayData.SetHP(actor.PlayData.HP, HitType.NORMAL);
+                        actor.PlayData.SetHP(actor.PlayData.HP, HitType.ATTACK);
                     
                     ValidLis.Add(Sub_Packet.CharUnique);
                 }
@@ -383,7 +383,7 @@ namespace PROTOCOL
 
             if (actor != null)
             {
-                actor.PlayData.SetDamage(Packet.ReflectDamage, HitType.NORMAL, false);
+                actor.PlayData.SetDamage(Packet.ReflectDamage, HitType.ATTACK, false);
                 actor.PlayData.HP -= Packet.ReflectDamage;
             }
 
@@ -400,7 +400,7 @@ namespace PROTOCOL
 
             if (actor != null)
             {
-                actor.PlayData.SetDamage(Packet.ReflectDamage, HitType.NORMAL, false);
+                actor.PlayData.SetDamage(Packet.ReflectDamage, HitType.ATTACK, false);
                 actor.PlayData.HP -= Packet.ReflectDamage;
             }
 
@@ -417,7 +417,7 @@ namespace PROTOCOL
 
             if (actor != null)
             {
-                actor.PlayData.SetDamage(Packet.ReflectDamage, HitType.NORMAL, false);
+                actor.PlayData.SetDamage(Packet.ReflectDamage, HitType.ATTACK, false);
                 actor.PlayData.HP -= Packet.ReflectDamage;
             }
 
@@ -434,7 +434,7 @@ namespace PROTOCOL
 
             if (actor != null)
             {
-                actor.PlayData.SetDamage(Packet.ReflectDamage, HitType.NORMAL, false);
+                actor.PlayData.SetDamage(Packet.ReflectDamage, HitType.ATTACK, false);
                 actor.PlayData.HP -= Packet.ReflectDamage;
             }
 

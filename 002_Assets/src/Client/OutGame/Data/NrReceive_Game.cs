@@ -295,7 +295,7 @@ namespace PROTOCOL
             Actor actor = ActorManager.Instance.GetActor(packetData.i64CharUnique);
             if (actor != null)
             {
-                actor.PlayData.SetHP(packetData.fHP, HitType.NORMAL);
+                actor.PlayData.SetHP(packetData.fHP, HitType.ATTACK);
             }
 
             return iLocalSize;

@@ -2032,7 +2032,7 @@ public class Actor : MonoBehaviour
 		float damage_Max = COMMON_Type.GetSkillDamage_P_atk(PlayData.MaxAttack, PlayData.BUFF_MaxAttack, skillLevel, skillDetail.damage_p_atk, skillDetail.fInc_damage_p_atk);
 		
 		// 데미지를 주는 스킬(대미지타입 == MAGIC)
-		preBnD.eHitType = HitType.HIT;		// 별 다른 타입이 없을 경우 여기로 옴.
+		preBnD.eHitType = HitType.ATTACK;		// 별 다른 타입이 없을 경우 여기로 옴.
 		
 		if (skillDetail.fDotDamage > 0 || skillDetail.fInc_DotDamage > 0)
 		{

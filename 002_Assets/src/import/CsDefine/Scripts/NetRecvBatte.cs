@@ -147,7 +147,7 @@ internal partial class NrReceiveBattle : BaseReceive
 		if (actor != null)
         {            
             actor.MonoSPU.DefenseDamage(msgAck.Damage);
-            actor.MonoSPU.SetHP(false, msgAck.Damage, Teldetec.COMMON.HitType.NONE);
+            actor.MonoSPU.SetHP(false, msgAck.Damage, Teldetec.COMMON.HitType.ATTACK);
         }
 
 		return iIndex;

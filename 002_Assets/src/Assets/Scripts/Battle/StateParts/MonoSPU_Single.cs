@@ -62,7 +62,7 @@ public partial class MonoSPU_Single : MonoBehaviour {
             m_actor.MonoApu.SearchConditionType = MonoAPU.eSearchConditionType.eSEARCH_AGGRESSIVE_BIG;
         }
 
-        if (type == HitType.CRITICAL || type == HitType.STRONG_DAMAGE)
+        if (type == HitType.CRITICAL || type == HitType.STRONG)
         {
             if (COMMON_Type.IsMyChar(User.Instance.UserID, m_actor.UserID, User.Instance.eRoomType, m_actor.PlayData.BattleSlot))
             {
@@ -251,9 +251,9 @@ public partial class MonoSPU_Single : MonoBehaviour {
             final_damage = 1;
         }
 
-        if (strongAttack && hitType == HitType.DAMAGE)
+        if (strongAttack && hitType == HitType.ATTACK)
         {
-            hitType = HitType.STRONG_DAMAGE;
+            hitType = HitType.STRONG;
         }
 
         final_damage -= NrTSingleton<SkillTreeManager>.Instance.ActorSkillTreeReduceDamageApply(targetActor, m_actor, final_damage);
@@ -329,7 +329,7 @@ public partial class MonoSPU_Single : MonoBehaviour {
             if (reflect > 0)
             {
                 reflect = Math.Max(1, reflect);
-                m_actor.PlayData.SetDamage(reflect, HitType.DAMAGE, false);
+                m_actor.PlayData.SetDamage(reflect, HitType.ATTACK, false);
                 m_actor.MonoSpuSingle.SetHP(reflect);
             }
         }
@@ -346,14 +346,14 @@ public partial class MonoSPU_Single : MonoBehaviour {
 
     public void DefenseDamage(double damage)
     {
-        m_actor.PlayData.SetDamage(damage, HitType.DAMAGE);
+        m_actor.PlayData.SetDamage(damage, HitType.ATTACK);
 
         //카메라 쉐이킹
         CameraBattle.Instance.GetCameraShake.Shaking(CameraShake.eShakingPower.MIDDLE, false, CameraShake.eShakeRot.Rot_X);
     }
 
     // HP 변경 OnResponse
-    public void SetHP(double damage, HitType hitType = HitType.DAMAGE, StateType stateType = StateType.Normal)
+    public void SetHP(double damage, HitType hitType = HitType.ATTACK, StateType stateType = StateType.Normal)
     {
         //라운드 패배시 HP 변경이 없도록 먼저 리턴 처리
         if (UIBattle.Instance.IsBattleFinish)

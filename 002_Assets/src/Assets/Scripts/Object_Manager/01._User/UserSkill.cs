@@ -1011,7 +1011,7 @@ public class UserSkill
         Actor actor = ActorManager.Instance.GetActor(User.Instance.FocusUnique);
         if (actor == null) { return; }
 
-        Teldetec.COMMON.HitType hitType = Teldetec.COMMON.HitType.NORMAL;
+        Teldetec.COMMON.HitType hitType = Teldetec.COMMON.HitType.ATTACK;
         float min = Teldetec.COMMON.COMMON_Type.GetSkillDamage_P_atk(actor.PlayData.MinAttack, actor.PlayData.BUFF_MinAttack, Skill_Level, _battle_skill_detail.damage_p_atk, _battle_skill_detail.fInc_damage_p_atk);
         float max = Teldetec.COMMON.COMMON_Type.GetSkillDamage_P_atk(actor.PlayData.MaxAttack, actor.PlayData.BUFF_MaxAttack, Skill_Level, _battle_skill_detail.damage_p_atk, _battle_skill_detail.fInc_damage_p_atk);
         float defense = targetActor.PlayData.M_Defense + targetActor.PlayData.BUFF_M_Defense;
@@ -1083,7 +1083,7 @@ public class UserSkill
     void _RevivalTo(Actor targetActor)
     {
         double val = targetActor.PlayData.MAX_HP * ((_battle_skill_detail.fHeal + _battle_skill_detail.fInc_Heal * (Skill_Level - 1)) * 0.01f);
-        targetActor.PlayData.SetHP(val, Teldetec.COMMON.HitType.NORMAL);
+        targetActor.PlayData.SetHP(val, Teldetec.COMMON.HitType.ATTACK);
         targetActor.MonoSpuSingle.SetLiveOrDie(true);
         ApplyEffect(targetActor.CharUnique, targetActor.Position);
         targetActor.MonoSpuSingle.ChangeState(targetActor.MonoSpuSingle.spuStay);

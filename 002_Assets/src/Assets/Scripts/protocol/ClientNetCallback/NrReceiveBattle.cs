@@ -250,7 +250,7 @@ namespace PROTOCOL
             Actor actor = ActorManager.Instance.GetActor(receivedPacket.i64CharUnique);
             if (actor != null)
             {
-                actor.PlayData.SetHP(receivedPacket.fCharHP, HitType.Normal);
+                actor.PlayData.SetHP(receivedPacket.fCharHP, HitType.ATTACK);
                 actor.MonoSPU.SetLiveOrDie(true);
 
                 if (actor.UserID == User.Instance.UserID)
@@ -263,7 +263,7 @@ namespace PROTOCOL
             Actor waitActor = ActorManager.Instance.GetActor(receivedPacket.i64WaitCharUnique);
             if (waitActor != null)
             {
-                waitActor.PlayData.SetHP(receivedPacket.fWaitCharHP, HitType.Normal);
+                waitActor.PlayData.SetHP(receivedPacket.fWaitCharHP, HitType.ATTACK);
                 waitActor.MonoSPU.SetLiveOrDie(true);
             }
 
@@ -415,7 +415,7 @@ namespace PROTOCOL
 				{
 					if (actor.PlayData.isDie() == false)
 					{
-						actor.PlayData.SetHP(receivedPacket.fCharHP, HitType.Normal);
+						actor.PlayData.SetHP(receivedPacket.fCharHP, HitType.ATTACK);
 
 						Actor changingActor = ActorManager.Instance.GetActor(receivedPacket.i64CharUnique);
 						if (changingActor != null)
@@ -517,7 +517,7 @@ namespace PROTOCOL
                     {
                         if (actor.PlayData.isDie() == false)
                         {
-                            actor.PlayData.SetHP(receivedPacket.fCharHP, HitType.Normal);
+                            actor.PlayData.SetHP(receivedPacket.fCharHP, HitType.ATTACK);
 
                             Actor waitActor = ActorManager.Instance.GetActor(receivedPacket.i64WaitUnique);
                             if (waitActor != null)
@@ -623,7 +623,7 @@ namespace PROTOCOL
             Actor actor = ActorManager.Instance.GetActor(receivedPacket.i64CharUnique);
             if (actor != null)
             {
-                actor.PlayData.SetHP(receivedPacket.fHP, HitType.Normal);
+                actor.PlayData.SetHP(receivedPacket.fHP, HitType.ATTACK);
             }
 
             return TotalSize;

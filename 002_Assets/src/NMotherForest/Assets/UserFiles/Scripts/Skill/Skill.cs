@@ -1927,8 +1927,8 @@ public class Skill
 		if (num24 > 0.0)
 		{
 			num24 = Math.Max(1.0, num24);
-			this._actor.PlayData.SetDamage(num24, HitType.eNONE, false);
-			this._actor.MonoSpuSingle.SetHP(num24, HitType.eNONE, StateType.NONE);
+			this._actor.PlayData.SetDamage(num24, HitType.ATTACK, false);
+			this._actor.MonoSpuSingle.SetHP(num24, HitType.ATTACK, StateType.NONE);
 		}
 		num10 = (double)Battle.Instance.Recommend_BattlePower(this._actor, num10);
 		if (num10 < 1.0)
@@ -1950,7 +1950,7 @@ public class Skill
 		{
 			return;
 		}
-		HitType hitType = HitType.eNONE;
+		HitType hitType = HitType.ATTACK;
 		double num = 0.0;
 		if (this.Skill_Info.eSkillUseType == SkillUseType.FINISH_ATTACK_SKILL || this.Skill_Info.eDamageType == eDAMAGE_TYPE.FINISH_ATK)
 		{
@@ -2034,7 +2034,7 @@ public class Skill
 	private void _RevivalTo(Actor targetActor)
 	{
 		double num = targetActor.PlayData.MAX_HP * (double)((this._battle_skill_detail.fHeal + (float)(this.Skill_Level - 1) * this._battle_skill_detail.fInc_Heal) * 0.01f);
-		targetActor.PlayData.SetHP(num, HitType.eNONE);
+		targetActor.PlayData.SetHP(num, HitType.ATTACK);
 		targetActor.MonoSpuSingle.SetLiveOrDie(true);
 		this.ApplyEffect((int)targetActor.CharUnique, targetActor.Position);
 		targetActor.MonoSpuSingle.ChangeState(targetActor.MonoSpuSingle.spuStay, new ValueType[0]);

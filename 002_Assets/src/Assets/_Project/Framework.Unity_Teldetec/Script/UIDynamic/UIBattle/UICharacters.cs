@@ -549,7 +549,7 @@ public class UICharacters : UIForm
 	{
 		if( _i64CharUnique_main == GetCharUniqueBySlot( slot ) ) //메인캐릭터가 변경되서 다른값이 나오는 문제로.. 내부에서 비교해줌
 		{
-			if( HitType.Damage == hitType && _spHpGage_main.fillAmount > hpAmount && null != m_fxFaceHit
+			if( HitType.ATTACK == hitType && _spHpGage_main.fillAmount > hpAmount && null != m_fxFaceHit
 				&& false == _cDamageTime[0].isPlay())
 			{
 				_cDamageTime[0].Play();
@@ -578,7 +578,7 @@ public class UICharacters : UIForm
 			{
 				if( _Teammate[i].m_i64CharUnique == GetCharUniqueBySlot( slot ) )
 				{
-					if( HitType.Damage == hitType && _spHpGage_main.fillAmount > hpAmount && false == _cDamageTime[(i+1)].isPlay())
+					if( HitType.ATTACK == hitType && _spHpGage_main.fillAmount > hpAmount && false == _cDamageTime[(i+1)].isPlay())
 					{
 						_cDamageTime[(i+1)].Play();
 

@@ -76,7 +76,7 @@ public class Action_Actor_SetDamage : Action
             }
 
             if (_actor.MonoSpuSingle != null)
-                _actor.MonoSpuSingle.SetDamageByEvent(dDamage, Teldetec.COMMON.HitType.NORMAL_HIT);
+                _actor.MonoSpuSingle.SetDamageByEvent(dDamage, Teldetec.COMMON.HitType.ATTACK);
         }
 
         return true;

@@ -450,7 +450,7 @@ public class UIName : MonoBehaviour
         StringBuilder strb = new StringBuilder();
         switch (type)
         {
-            case Teldetec.COMMON.HitType.Normal:
+            case Teldetec.COMMON.HitType.ATTACK:
             case Teldetec.COMMON.HitType.AreaDamage:
                 
                 if (allyType == User.Instance.MyAllyType)

@@ -253,7 +253,7 @@ public partial class MonoSPU_Single : MonoBehaviour {		//1.공격
 					_AttackCount++;
 				}
 
-				HitType hitType = HitType.HIT_TYPE_NONE;
+				HitType hitType = HitType.ATTACK;
 				double dmage = 0;
 
 				if (m_actor.PlayData.CharInfo.IsCloseRange() == true)		//근거리일 때(타겟을 기준)
@@ -299,7 +299,7 @@ public partial class MonoSPU_Single : MonoBehaviour {		//1.공격
 							if (a_Target.PlayData.DefenseType == eDefenseType.CANT_ATTACK)
 								continue;
 
-							hitType = HitType.HIT_TYPE_NONE;
+							hitType = HitType.ATTACK;
 							dmage = GetDamage(ref hitType, a_Target);
 							MakeEffectAndApply(m_actor, a_Target, "FX_HIT_DEFAULT_RED");
 
@@ -315,7 +315,7 @@ public partial class MonoSPU_Single : MonoBehaviour {		//1.공격
 				else				//원거리일 때(타겟을 향함)
 				{
 					if (m_actor.PlayData.TargetActor != null)
-						m_actor.MonoSpuSingle.CreateBullet(m_actor.PlayData.TargetActor.CharUnique, 0, HitType.HIT_TYPE_NONE);
+						m_actor.MonoSpuSingle.CreateBullet(m_actor.PlayData.TargetActor.CharUnique, 0, HitType.ATTACK);
 				}
 			}
 
