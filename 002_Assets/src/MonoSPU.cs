@@ -2560,17 +2560,17 @@ public class MonoSPU : MonoBehaviour
         switch (_eStateType)
         {
             #region Type1~5
-            case StateType.STATE1:
+            case StateType.Stun:
                 {
                     // 스턴
                     m_actor.SetProblemState_UI(true);
                 }
                 break;
 
-            case StateType.STATE2:
+            case StateType.Sleep:
                 {
                     // 슬립
-                    m_actor.ProblemState = StateType.STATE2;
+                    m_actor.ProblemState = StateType.Sleep;
                     m_actor.SetProblemState_UI(true);
                 }
                 break;
@@ -2582,7 +2582,7 @@ public class MonoSPU : MonoBehaviour
                 }
                 break;
 
-            case StateType.STATE4:
+            case StateType.Airborne:
                 {
                     // 에어본
                     m_actor.SetProblemState_UI(true);
@@ -2600,7 +2600,7 @@ public class MonoSPU : MonoBehaviour
                 break;
 
             // 넉백처럼 날라갔다가 제자리가는 것 - AI
-            case StateType.STATE5:
+            case StateType.Knockback:
                 {
                     m_actor.SetProblemState_UI(true);
 
@@ -2613,7 +2613,7 @@ public class MonoSPU : MonoBehaviour
                 }
                 break;
 
-            case StateType.STATE6:
+            case StateType.Pull:
                 {
                     m_actor.SetProblemState_UI(true);
 
@@ -2655,7 +2655,7 @@ public class MonoSPU : MonoBehaviour
                 }
                 break;
                 
-			case StateType.STATE12:
+			case StateType.Flying:
 				{
 					m_actor.SetProblemState_UI(true);
 					
@@ -2681,9 +2681,9 @@ public class MonoSPU : MonoBehaviour
                 m_actor.SetProblemState(_eStateType, (float)lists[1]);
                 return;
             }
-			case StateType.STATE17:	// stun
+			case StateType.Shock:	// stun
 			{
-				if (m_actor.ProblemState != StateType.STATE17)
+				if (m_actor.ProblemState != StateType.Shock)
 				{
 					m_actor.SetProblemState(_eStateType, (float)lists[1]);
 					ChangeState(spuStay);
@@ -2817,7 +2817,7 @@ public class MonoSPU : MonoBehaviour
 				MoveForward(vPosition, m_actor.PlayData.GetTotalMoveSpeed());
 			}
         }
-        else if (_eStateType == StateType.STATE5 || _eStateType == StateType.STATE6)
+        else if (_eStateType == StateType.Knockback || _eStateType == StateType.Pull)
         {
             // 날아갔다가 돌아옴(MoveTo)
             if ((m_actor.Position - _v3KnockbackPos).sqrMagnitude > 0f)
@@ -2854,28 +2854,28 @@ public class MonoSPU : MonoBehaviour
         }
 
         // UI 끄는 부분
-        if (_eStateType == StateType.STATE1 || _eStateType == StateType.STATE2 ||
-            _eStateType == StateType.STATE4 || _eStateType == StateType.STATE12 ||
-			_eStateType == StateType.STATE5 || _eStateType == StateType.STATE6 ||
-			_eStateType == StateType.STATE9 || m_actor.ProblemState == StateType.STATE17)
+        if (_eStateType == StateType.Stun || _eStateType == StateType.Sleep ||
+            _eStateType == StateType.Airborne || _eStateType == StateType.Flying ||
+			_eStateType == StateType.Knockback || _eStateType == StateType.Pull ||
+			_eStateType == StateType.STATE9 || m_actor.ProblemState == StateType.Shock)
         {
             m_actor.SetProblemState_UI(false);
         }
 
         // 수동 보정이 필요한 경우
-		if (_eStateType == StateType.STATE4 || _eStateType == StateType.STATE12 )
+		if (_eStateType == StateType.Airborne || _eStateType == StateType.Flying )
         {
             transform.position = new Vector3(transform.position.x, _currentCharPosY, transform.position.z);
 
             if (m_actor.navMeshAgent != null)
                 m_actor.navMeshAgent.enabled = true;
         }
-		else if (_eStateType == StateType.STATE5 || _eStateType == StateType.STATE6)
+		else if (_eStateType == StateType.Knockback || _eStateType == StateType.Pull)
         {
             // 날아갔다가 돌아옴(MoveTo)
             m_actor.Position = _v3KnockbackPos;
         }
-        else if (_eStateType == StateType.STATE2 || _eStateType == StateType.STATE9)
+        else if (_eStateType == StateType.Sleep || _eStateType == StateType.STATE9)
         {
             m_actor.ProblemState = StateType.NONE;
         }

@@ -2602,7 +2602,7 @@ public class Play_Data : MonoBehaviour
     public void SetDamage(double hp, HitType type, bool bIsSelected = false)
     {
         //  회복 불가 상태 관련 작업.
-        if (GetActor.ProblemState == StateType.STATE_DETOX && type == HitType.HEAL) // 회복 불가 상태일때 회복기이면. 데미지 표시 하지 않음.
+        if (GetActor.ProblemState == StateType.Norecover && type == HitType.HEAL) // 회복 불가 상태일때 회복기이면. 데미지 표시 하지 않음.
         {
             hp = 0.0f;
         }
@@ -2642,7 +2642,7 @@ public class Play_Data : MonoBehaviour
     public void SetHP(double hp, HitType hitType = HitType.ATTACK)
     {
         //  회복 불가 상태 관련 작업.
-        if (GetActor.ProblemState == StateType.STATE_DETOX && hitType == HitType.HEAL) // 회복 불가 상태일때 회복기이면. 체력 호출 차단.
+        if (GetActor.ProblemState == StateType.Norecover && hitType == HitType.HEAL) // 회복 불가 상태일때 회복기이면. 체력 호출 차단.
         {
             return;
         }
@@ -3505,19 +3505,19 @@ public class Play_Data : MonoBehaviour
         }
 
         //  00040000 : 힐방해 저항
-        if (_CharInfo.IsCharAtb(eCharAtb.VOODOO_112) && code.HitCharStateType == StateType.STATE_DETOX)
+        if (_CharInfo.IsCharAtb(eCharAtb.VOODOO_112) && code.HitCharStateType == StateType.Norecover)
         {
             bRet = true;
         }
 
         //  00080000 : 도발 저항
-        if (_CharInfo.IsCharAtb(eCharAtb.VOODOO_113) && code.HitCharStateType == StateType.STATE_PROBLEM)
+        if (_CharInfo.IsCharAtb(eCharAtb.VOODOO_113) && code.HitCharStateType == StateType.Provoke)
         {
             bRet = true;
         }
 
         //  00100000 : 부정적 버프 저항
-        if (_CharInfo.IsCharAtb(eCharAtb.VOODOO_114) && code.HitCharStateType == StateType.STATE_CURSE)
+        if (_CharInfo.IsCharAtb(eCharAtb.VOODOO_114) && code.HitCharStateType == StateType.Debuff)
         {
             bRet = true;
         }
@@ -3619,19 +3619,19 @@ public class Play_Data : MonoBehaviour
         }
 
         //  00001000 : 힐방해 무효화
-        if (_CharInfo.IsCharAtb(eCharAtb.INVALIDATION_ITEM_112) && code.HitCharStateType == StateType.STATE_DETOX)
+        if (_CharInfo.IsCharAtb(eCharAtb.INVALIDATION_ITEM_112) && code.HitCharStateType == StateType.Norecover)
         {
             return false;
         }
 
         //  00002000 : 도발 무효화
-        if (_CharInfo.IsCharAtb(eCharAtb.INVALIDATION_ITEM_113) && code.HitCharStateType == StateType.STATE_PROBLEM)
+        if (_CharInfo.IsCharAtb(eCharAtb.INVALIDATION_ITEM_113) && code.HitCharStateType == StateType.Provoke)
         {
             return false;
         }
 
         //  00004000 : 부정적 버프 무효화
-        if (_CharInfo.IsCharAtb(eCharAtb.INVALIDATION_ITEM_114) && code.HitCharStateType == StateType.STATE_CURSE)
+        if (_CharInfo.IsCharAtb(eCharAtb.INVALIDATION_ITEM_114) && code.HitCharStateType == StateType.Debuff)
         {
             return false;
         }
@@ -3701,15 +3701,15 @@ public class Play_Data : MonoBehaviour
         {
             return RESIST_Shock;
         }
-        else if (stateType == StateType.STATE_DETOX)
+        else if (stateType == StateType.Norecover)
         {
             return RESIST_Norecover;
         }
-        else if (stateType == StateType.STATE_PROBLEM)
+        else if (stateType == StateType.Provoke)
         {
             return RESIST_Provoke;
         }
-        else if (stateType == StateType.STATE_CURSE)
+        else if (stateType == StateType.Debuff)
         {
             return RESIST_Debuff;
         }

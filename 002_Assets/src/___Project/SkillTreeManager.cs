@@ -238,7 +238,7 @@ public class SkillTreeManager : foundation.NrTSingleton<SkillTreeManager>
 
 	private double SkillTreeApplyRateAddPhyHPDrain(Actor actor, double damage , float Value)
 	{
-		if(actor.ProblemState == StateType.Somnus) // 수면
+		if(actor.ProblemState == StateType.Sleep) // 수면
 			return 0;
 		
 		double fValue = damage/100 * Value;
@@ -279,7 +279,7 @@ public class SkillTreeManager : foundation.NrTSingleton<SkillTreeManager>
 
 	private double SkillTreeApplyRateAddSkillHPDrain(Actor actor, double damage , float Value)
 	{
-		if(actor.ProblemState == StateType.Somnus) // 수면
+		if(actor.ProblemState == StateType.Sleep) // 수면
 			return 0;
 
 		double fValue = damage *0.01* Value;

@@ -1716,11 +1716,11 @@ public class Actor : MonoBehaviour
 	{
 		// UI BTN 끔.
 		// 다른 UI 계산에 같이 넣으면 같이 초기화되므로 과감히 여기에 넣어줌.
-		if (ProblemState == StateType.FEAR || ProblemState == StateType.DASH)
+		if (ProblemState == StateType.Terror || ProblemState == StateType.DASH)
 		{
 			SetProblemState_UI(false);
 		}
-		else if (ProblemState == StateType.MENT)
+		else if (ProblemState == StateType.Shock)
 		{
 			_cProblemTime_ShockCheck.Stop();
 		}
@@ -1740,7 +1740,7 @@ public class Actor : MonoBehaviour
 			_cProblemTime.Set(time);
 			_cProblemTime.Play();
 			
-			if( ProblemState == StateType.FEAR || ProblemState == StateType.DASH )
+			if( ProblemState == StateType.Terror || ProblemState == StateType.DASH )
 			{
 				SetProblemState_UI(true);
 			}
@@ -1764,14 +1764,14 @@ public class Actor : MonoBehaviour
 			}
 
 			// 충격 주는 체크
-			if( false == this.PlayData.isDie() && ProblemState == StateType.MENT && _cProblemTime_ShockCheck.CheckTime() )
+			if( false == this.PlayData.isDie() && ProblemState == StateType.Shock && _cProblemTime_ShockCheck.CheckTime() )
 			{
 				_cProblemTime_ShockCheck.Stop();
 
 				if (COMMON_Type.IsBattleSingle(User.Instance.eRoomType))
 				{
 					MonoSpuSingle.ChangeState(MonoSpuSingle.spuProblem, 
-					                          StateType.MENT, 2.0f, 0, Char_Define.eCharAnimationType.BStay1,
+					                          StateType.Shock, 2.0f, 0, Char_Define.eCharAnimationType.BStay1,
 					                          0, transform.position, Vector3.zero, SkillGetOutType.NONE, 0, 0);
 				}
 			}
@@ -1805,7 +1805,7 @@ public class Actor : MonoBehaviour
 	// 공포값 설정하면서 시간 값 적용하기.
 	public void SetProblemState_ShockTime()
 	{
-		if( ProblemState != StateType.MENT )
+		if( ProblemState != StateType.Shock )
 		{
 			return;
 		}
@@ -2205,7 +2205,7 @@ public class Actor : MonoBehaviour
 			}
 		}
 		// 공포
-		else if (skill_tb.IsEraseAtb((Int64)SKILL_PROBLEM_ATB.MENT2) && targetActor.ProblemState == StateType.FEAR)
+		else if (skill_tb.IsEraseAtb((Int64)SKILL_PROBLEM_ATB.MENT2) && targetActor.ProblemState == StateType.Terror)
 		{			
 			targetActor.InitProblemState();
 			if( null != targetActor.MonoSpuSingle._problemEffect )
@@ -2214,7 +2214,7 @@ public class Actor : MonoBehaviour
 			}
 		}
 		// 도발
-		else if (skill_tb.IsEraseAtb((Int64)SKILL_PROBLEM_ATB.PROVOKE) && targetActor.MonoSpuSingle.eStateType == StateType.TAUNT)
+		else if (skill_tb.IsEraseAtb((Int64)SKILL_PROBLEM_ATB.PROVOKE) && targetActor.MonoSpuSingle.eStateType == StateType.Provoke)
 		{
 			targetActor.MonoSpuSingle.ChangeState(MonoSpuSingle.spuStay);	// 도발 해제
 		}
@@ -2244,7 +2244,7 @@ public class Actor : MonoBehaviour
 			targetActor.MonoSpuSingle.ChangeState(MonoSpuSingle.spuStay);	// 빙결 해제
 		}
 		// 충격
-		else if( skill_tb.IsEraseAtb((Int64)SKILL_PROBLEM_ATB.MENT_SHOCK) && targetActor.ProblemState == StateType.MENT )
+		else if( skill_tb.IsEraseAtb((Int64)SKILL_PROBLEM_ATB.MENT_SHOCK) && targetActor.ProblemState == StateType.Shock )
 		{
 			if( targetActor.MonoSpuSingle.StateID == MonoSPU_Single.eStateID.PROBLEM )
 			{	// 몸부림 상태였다면

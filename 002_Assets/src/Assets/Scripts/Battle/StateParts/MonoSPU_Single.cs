@@ -353,7 +353,7 @@ public partial class MonoSPU_Single : MonoBehaviour {
     }
 
     // HP 변경 OnResponse
-    public void SetHP(double damage, HitType hitType = HitType.ATTACK, StateType stateType = StateType.Normal)
+    public void SetHP(double damage, HitType hitType = HitType.ATTACK, StateType stateType = StateType.NONE)
     {
         //라운드 패배시 HP 변경이 없도록 먼저 리턴 처리
         if (UIBattle.Instance.IsBattleFinish)
@@ -377,7 +377,7 @@ public partial class MonoSPU_Single : MonoBehaviour {
 
         m_actor.PlayData.SetHP(finalhp, hitType);
 
-        if (stateType != StateType.EscapeRegion && stateType != StateType.Knockback && stateType != StateType.Taunt &&
+        if (stateType != StateType.EscapeRegion && stateType != StateType.Knockback && stateType != StateType.Provoke &&
             m_actor.PlayData.HP <= 0)
         {
             // 데미지에 의한 죽었을 때

@@ -1027,7 +1027,7 @@ public class UserSkill
             realDamage *= 1.5f;
         }
         targetActor.MonoSpuSingle.SetSKillHit(actor.CharUnique, _siSkillUnique, realDamage, hitType);
-        targetActor.MonoSpuSingle.SetHP(realDamage, hitType, Teldetec.COMMON.StateType.NORMAL);
+        targetActor.MonoSpuSingle.SetHP(realDamage, hitType, Teldetec.COMMON.StateType.NONE);
 
         if (!targetActor.PlayData.isDie())
             targetActor.MonoSpuSingle.DamageMotion();
@@ -1051,7 +1051,7 @@ public class UserSkill
 
         Heal *= -1;
 
-        targetActor.MonoSpuSingle.SetHP(Heal, hitType, Teldetec.COMMON.StateType.NORMAL);
+        targetActor.MonoSpuSingle.SetHP(Heal, hitType, Teldetec.COMMON.StateType.NONE);
     }
 
     long Buff_DrainTargetUnique = 0;
@@ -1420,7 +1420,7 @@ public class UserSkill
         if (targetActor.PlayData.ImmuneItemCheck(_siSkillUnique))
             return false;
 
-        if (_battle_skill_code.HitCharStateType == Teldetec.COMMON.StateType.KNOCKBACK_TARGET)
+        if (_battle_skill_code.HitCharStateType == Teldetec.COMMON.StateType.Knockback)
         {
             if ((_battle_skill_info.eProjectorType != Teldetec.COMMON.ProjectorType.LINE_SKILL) && (_battle_skill_info.eProjectorType != Teldetec.COMMON.ProjectorType.SECTOR_SKILL))
             {
@@ -1433,7 +1433,7 @@ public class UserSkill
             _battle_skill_code.HitCharStateType == Teldetec.COMMON.StateType.UNTARGETABLE)
             return true;
 
-        if (_battle_skill_code.HitCharStateType != Teldetec.COMMON.StateType.NORMAL)
+        if (_battle_skill_code.HitCharStateType != Teldetec.COMMON.StateType.NONE)
         {
             float value = _battle_skill_code.HitCharStateTime;
 

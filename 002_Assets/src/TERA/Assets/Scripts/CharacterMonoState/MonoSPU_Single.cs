@@ -62,9 +62,9 @@ public partial class MonoSPU_Single : MonoBehaviour
                 }
                 break;
 
-            case StateType.s_Taunt:
+            case StateType.Provoke:
                 {
-                    m_actor.ProblemState = StateType.s_Taunt;
+                    m_actor.ProblemState = StateType.Provoke;
                     m_actor.SetProblemState_UI(true, true);               
                 }
                 break;
@@ -405,7 +405,7 @@ public partial class MonoSPU_Single : MonoBehaviour
             }
         }
 
-        if (_eStateType == StateType.Stun || _eStateType == StateType.s_Taunt || _eStateType == StateType.s_UpperSmash
+        if (_eStateType == StateType.Stun || _eStateType == StateType.Provoke || _eStateType == StateType.s_UpperSmash
 
             || _eStateType == StateType.s_Drag  || _eStateType == StateType.Knockback || _eStateType == StateType.s_KnockbackFromObject || _eStateType ==  StateType.Terror
             || m_actor.ProblemState == Teldetec.COMMON.StateType.s_StandUp)
@@ -422,7 +422,7 @@ public partial class MonoSPU_Single : MonoBehaviour
         {
             m_actor.PlayData.SetDefaultMoveSpeed(m_actor.m_ItemAbility);
         }
-        else if (_eStateType == StateType.s_Taunt)
+        else if (_eStateType == StateType.Provoke)
         {
             m_actor.ProblemState = Teldetec.COMMON.StateType.NONE;
         }

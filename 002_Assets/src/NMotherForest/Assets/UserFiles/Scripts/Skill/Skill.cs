@@ -2535,7 +2535,7 @@ public class Skill
 		}
 		Vector3 position = this._actor.Position;
 		Vector3 position2 = Vector3.zero;
-		if (this._battle_skill_code.HitCharStateType == StateType.PROBLEM_KNOCKBACK)
+		if (this._battle_skill_code.HitCharStateType == StateType.Knockback)
 		{
 			if (this._battle_skill_info.eProjectorType != ProjectorType.PROJECTOR_LINE_BOMB && this._battle_skill_info.eProjectorType != ProjectorType.SECTOR)
 			{

@@ -714,7 +714,7 @@ public partial class MonoSPU_Single : MonoBehaviour {		//1.공격
 		}
 		
 		if(monoSPUSingle.StateID == MonoSPU_Single.eStateID.PROBLEM &&
-			targetActor.ProblemState != StateType.HIT_AIR_BORNE )
+			targetActor.ProblemState != StateType.Airborne )
 		{
 			//風属性以外では吹き飛ばさない
 			return;
