@@ -404,10 +404,10 @@ public class MonoSPU : MonoBehaviour
                 Skill skill = m_actor.SkillMgr.GetSkillByIndex(i16SkillIndex);
                 // 레이드 스킬에서 스킬 생성은 애니메이션 이벤트에서 직접 호출합니다. 
                 if (skill != null 
-                    && skill.GetSkillType() != SkillType.SKILL25
-                    && skill.GetSkillType() != SkillType.SKILL26
-                    && skill.GetSkillType() != SkillType.SKILL19
-                    && skill.GetSkillType() != SkillType.SKILL21
+                    && skill.GetSkillType() != SkillType.SKILLBULLET
+                    && skill.GetSkillType() != SkillType.SKILLBULLET_HIT4
+                    && skill.GetSkillType() != SkillType.BUFF_FIELD
+                    && skill.GetSkillType() != SkillType.DEBUFF_FIELD
                    )
                 {
                     skill.UseEffect(skillTargetPos);
@@ -467,14 +467,14 @@ public class MonoSPU : MonoBehaviour
 			Skill skill = m_actor.SkillMgr.GetSkillByIndex(i16SkillIndex);
             // 레이드 스킬에서 스킬 생성은 애니메이션 이벤트에서 직접 호출합니다. 
 			if (skill != null 
-				&& skill.GetSkillType() != SkillType.SKILL25
-				&& skill.GetSkillType() != SkillType.SKILL26
-				&& skill.GetSkillType() != SkillType.SKILL19
-				&& skill.GetSkillType() != SkillType.SKILL21
-                && skill.GetSkillType() != SkillType.SKILL20
-                && skill.GetSkillType() != SkillType.SKILL22
-                && skill.GetSkillType() != SkillType.SKILL23
-                && skill.GetSkillType() != SkillType.SKILL24
+				&& skill.GetSkillType() != SkillType.SKILLBULLET
+				&& skill.GetSkillType() != SkillType.SKILLBULLET_HIT4
+				&& skill.GetSkillType() != SkillType.BUFF_FIELD
+				&& skill.GetSkillType() != SkillType.DEBUFF_FIELD
+                && skill.GetSkillType() != SkillType.BUFF_FIELD_FOLLOWACTOR
+                && skill.GetSkillType() != SkillType.DEBUFF_FIELD_FOLLOWACTOR
+                && skill.GetSkillType() != SkillType.DEBUFF_FIELD_MOVE
+                && skill.GetSkillType() != SkillType.DEBUFF_FIELD_ACTION
            )
 			{
 				skill.UseEffect(skillTargetPos);
@@ -1020,7 +1020,7 @@ public class MonoSPU : MonoBehaviour
 
         if (skill != null)
         {
-            if (skill.Skill_Info.eTargetType == TargetType.TARGET3 || skill.Skill_Info.eTargetType == TargetType.TARGET4)
+            if (skill.Skill_Info.eTargetType == TargetType.NOW_CHARPOS || skill.Skill_Info.eTargetType == TargetType.ONLY_MYSELF)
             {
                 isTouch = true;
             }
@@ -2055,31 +2055,31 @@ public class MonoSPU : MonoBehaviour
 		if ( m_actor.PlayData.CharInfo.eEnemyKind != eEnemyKind.BOSS_CREATURE_VALKYRIE3 
             && m_actor.PlayData.CharInfo.eEnemyKind != eEnemyKind.NPC_VALKYRIE
             && m_actor.PlayData.CharInfo.eEnemyKind != eEnemyKind.NPC_USER
-            && skillInfo.eTargetType != TargetType.TARGET3 
-			&& skillInfo.eTargetType != TargetType.TARGET4 )
+            && skillInfo.eTargetType != TargetType.NOW_CHARPOS 
+			&& skillInfo.eTargetType != TargetType.ONLY_MYSELF )
 		{
 			transform.LookAt( skillTargetPos, Vector3.up );
 		}
 		
 		if( m_actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.BOSS_CREATURE_VALKYRIE3
             && skillInfo.eProjectorType == ProjectorType.PROJECTOR_BOX_TYPE
-            && skillInfo.eTargetType == TargetType.TARGET_1)
+            && skillInfo.eTargetType == TargetType.MULTI)
 		{
 			transform.LookAt( skillTargetPos, Vector3.up );
 			Vector3 vRot = new Vector3( 0.0f, transform.localRotation.eulerAngles.y, 0.0f );
 			transform.localRotation = Quaternion.Euler( vRot );
 		}
 
-        if( skillInfo.eTargetType != TargetType.TARGET2 && _ePreStateID != eStateID.CASTING )
+        if( skillInfo.eTargetType != TargetType.SINGLE && _ePreStateID != eStateID.CASTING )
         {
             m_Skill.DrawNonTargetArea(skillTargetPos);
         }
 
-		if (skillInfo.eSkillType == SkillType.SKILL24)
+		if (skillInfo.eSkillType == SkillType.DEBUFF_FIELD_ACTION)
 		{
 			m_Skill._actionChange = true;
 		}
-		else if( skillInfo.eSkillType == SkillType.SKILL12 )
+		else if( skillInfo.eSkillType == SkillType.DASH_BULLET )
 		{
 			m_vDistance = skillTargetPos - transform.position;
 		}
@@ -2201,7 +2201,7 @@ public class MonoSPU : MonoBehaviour
         }
 
 		
-		if (m_Skill.Skill_Info.eSkillType == SkillType.SKILL23)
+		if (m_Skill.Skill_Info.eSkillType == SkillType.DEBUFF_FIELD_MOVE)
 		{
 			// 타겟을 따라가기
 			if( m_actor.PlayData.TargetActor == null )
@@ -2241,7 +2241,7 @@ public class MonoSPU : MonoBehaviour
 		
 		
 		// 특정 스킬 이동
-		if( m_Skill.Skill_Info.eSkillType == SkillType.SKILL12 )
+		if( m_Skill.Skill_Info.eSkillType == SkillType.DASH_BULLET )
 		{
 			Vector3 vPosition;
 			
@@ -2307,7 +2307,7 @@ public class MonoSPU : MonoBehaviour
  
         if (m_actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.BOSS_CREATURE_VALKYRIE3
             && m_Skill.Skill_Info.eProjectorType == ProjectorType.PROJECTOR_BOX_TYPE
-            && m_Skill.Skill_Info.eTargetType == TargetType.TARGET_1 )
+            && m_Skill.Skill_Info.eTargetType == TargetType.MULTI )
         {
             transform.localRotation = Quaternion.Euler(TableRaid_Boss_Pos.Instance.Get(m_actor.PlayData.Kind).Phase1_Rotation[0]);
         }
@@ -2354,7 +2354,7 @@ public class MonoSPU : MonoBehaviour
         
         if(m_actor.AllyType != User.Instance.MyAllyType)
         {
-            if (skillInfo.eTargetType != TargetType.TARGET2)
+            if (skillInfo.eTargetType != TargetType.SINGLE)
             {
                 m_actor.SkillMgr.InitCoolTime(i16SkillIndex);
 
@@ -2370,7 +2370,7 @@ public class MonoSPU : MonoBehaviour
 				}
             }
 
-            if (skillInfo.eSkillType == SkillType.SKILL28 || skillInfo.eTargetType == TargetType.TARGET7)
+            if (skillInfo.eSkillType == SkillType.RAIDBOSS_MOVESECTOR || skillInfo.eTargetType == TargetType.NONTARGET_CURVE)
             {
 				float interval = TableBattle_Skill_Detail.Instance.Get( skillUnique, m_actor.PlayData.GRADE).fInterval;
 				Vector3 drawPos = TableBattle_Skill_Position.Instance.Get( skillUnique, m_actor.PlayData.GRADE).RaidBossDrawPos[ 0 ];
@@ -2391,7 +2391,7 @@ public class MonoSPU : MonoBehaviour
 				}
 				else
 				{
-				    if (skillInfo.eSkillType != SkillType.SKILL16 && skillInfo.eSkillType != SkillType.SKILL17)
+				    if (skillInfo.eSkillType != SkillType.MULTIDAMAGE && skillInfo.eSkillType != SkillType.MULTIDAMAGE_TARGET)
 				    {
 				        m_Skill.DrawNonTargetArea(v3targetPos);
 				    }

@@ -1669,7 +1669,7 @@ public class Actor : MonoBehaviour
 		// 이동기 스킬이면 AutoSelect Target으로 인한 방향 전환을 무시한다.
 		if (this.PlayData.CharInfo != null
 		    && this.PlayData.CharInfo.IsCharAtb( (Int64)Teldetec.COMMON.CHAR_ATB.SELECT_ADJUST )
-		    && skillInfo.Skill_Info.eTargetType != Teldetec.COMMON.TargetType.CURRENT_POS
+		    && skillInfo.Skill_Info.eTargetType != Teldetec.COMMON.TargetType.NOW_CHARPOS
 		    && skillInfo.Skill_Info.eTargetType != Teldetec.COMMON.TargetType.LAST_DIRECTION)
 		{
 			if (_TargetActor != null)

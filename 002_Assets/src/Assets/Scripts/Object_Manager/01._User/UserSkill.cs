@@ -1255,7 +1255,7 @@ public class UserSkill
         }
 
         if (_battle_skill_info.eTargetType == Teldetec.COMMON.TargetType.ENEMY_TARGET ||
-           _battle_skill_info.eTargetType == Teldetec.COMMON.TargetType.AREA_TARGET_SKILL)
+           _battle_skill_info.eTargetType == Teldetec.COMMON.TargetType.TERRAIN)
         {
             if (_battle_skill_info.eSkillType == Teldetec.COMMON.SkillType.REVIVAL)
             {
@@ -1277,11 +1277,11 @@ public class UserSkill
                 }
             }
         }
-        else if (_battle_skill_info.eTargetType == Teldetec.COMMON.TargetType.AREA_TARGET_NOT_EFFECT)
+        else if (_battle_skill_info.eTargetType == Teldetec.COMMON.TargetType.NOW_CHARPOS)
         {
             TargetCollect_Client(actor.Position);
         }
-        else if (_battle_skill_info.eTargetType == Teldetec.COMMON.TargetType.SELF_TARGET_SKILL)
+        else if (_battle_skill_info.eTargetType == Teldetec.COMMON.TargetType.ONLY_MYSELF)
         {
             TargetCollect_Single_Client(actor.CharUnique);
         }

@@ -2235,11 +2235,11 @@ public class Skill
 						this.TargetCollect_Client(this._skillUsePos);
 					}
 				}
-				else if (this._battle_skill_info.eTargetType == TargetType.TARGET_ALLY_ARRVE)
+				else if (this._battle_skill_info.eTargetType == TargetType.NOW_CHARPOS)
 				{
 					this.TargetCollect_Client(this._actor.Position);
 				}
-				else if (this._battle_skill_info.eTargetType == TargetType.TARGET_MYSELF)
+				else if (this._battle_skill_info.eTargetType == TargetType.ONLY_MYSELF)
 				{
 					this.TargetCollect_Single_Client(this._actor.CharUnique);
 				}
@@ -2383,11 +2383,11 @@ public class Skill
 				{
 					this.TargetCollect_Line_Client(this._actor.Position, this._skillUsePos);
 				}
-				else if (this._battle_skill_info.eTargetType == TargetType.TARGET_ALLY_ARRVE)
+				else if (this._battle_skill_info.eTargetType == TargetType.NOW_CHARPOS)
 				{
 					this.TargetCollect_Client(this._actor.Position);
 				}
-				else if (this._battle_skill_info.eTargetType == TargetType.TARGET_MYSELF)
+				else if (this._battle_skill_info.eTargetType == TargetType.ONLY_MYSELF)
 				{
 					this.TargetCollect_Single_Client(this._actor.CharUnique);
 				}
@@ -2565,7 +2565,7 @@ public class Skill
 					position = COMMON_Type.Math_Line1(this._skillUsePos.x, this._skillUsePos.z, targetActor.Position.x, targetActor.Position.z, 0.5f);
 				}
 			}
-			if (this._battle_skill_info.eTargetType == TargetType.TARGET_ALLY_ARRVE)
+			if (this._battle_skill_info.eTargetType == TargetType.NOW_CHARPOS)
 			{
 				position2 = COMMON_Type.Math_Line1(position.x, position.z, targetActor.Position.x, targetActor.Position.z, this._actor.PlayData.CharInfo.fCapsuleRadius);
 				position2.y = position.y;

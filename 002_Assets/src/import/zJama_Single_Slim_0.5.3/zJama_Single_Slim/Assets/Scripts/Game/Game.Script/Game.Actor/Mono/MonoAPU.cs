@@ -1148,7 +1148,7 @@ public class MonoAPU : MonoBehaviour
                 }
 
                 // 수동 스킬 제외
-                if (skill.GetSkillType() == SkillType.SKILL_TYPE11)
+                if (skill.GetSkillType() == SkillType.DASH)
                 {
                     continue;
                 }
