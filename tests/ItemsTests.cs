@@ -279,7 +279,8 @@ public class ItemsTests
         return false;
     }
 
-    // Job: changing an item's options. The smithy gives the option form a helmet; the option stones are picked
+    // Job: changing an item's options. The smithy gives the option form a helmet, which shows its option by name,
+    // value and the range it may take (item option and option group tables); the option stones are picked
     // from the material list; the start button asks the game server to change the helmet's options; the answer
     // closes the form and gives the held item its new options (an item not strengthened takes the base values).
     [Fact]
@@ -290,11 +291,21 @@ public class ItemsTests
             Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
             User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_RANDOM_OPTION_CHANGE_ACK, 0f);
             TableItem_Option_Change.Instance.LoadTXT(Root, "ndt/item/item_option_change");
+            TableItem_Option_Type.Instance.LoadTXT(Root, "ndt/item/item_option_type");
+            TableItem_Option.Instance.LoadTXT(Root, "ndt/item/item_option");
+            TableItem_OptionGroup.Instance.LoadTXT(Root, "ndt/item/item_option_group");
+            LoadTexts();
             HoldItems();
             HoldStones(801, 10);
+            Info(20102, eItem_Type.HELMET).i32QualityLevel = 1;
+            ITEM held = User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 2);
+            held._ItemOption[0].byOptionType = (byte)eItemOption_Type.ADD_MAX_HP;
+            held._ItemOption[0].i32OptionValue = 150;
             PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
             UISmithy_Item_Option form = UIFormManager.Instance.GetUIForm<UISmithy_Item_Option>("Smithy_Item_Option", "UI Root (2D)", TsLoadRequest.LoadType.None);
-            form.SetSelectItem(User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 2));
+            form.SetSelectItem(held);
+            Assert.Equal(new[] { "[008bff]Max HP", "[008bff]150", "[100~200]" }, new[] { Control<UILabel>(form, "DLG_Option/Label_Option1").text,
+                Control<UILabel>(form, "DLG_Option/Label_Up1").text, Control<UILabel>(form, "DLG_Option/Label_MinMax1").text });
 
             Listed(form, "DLG_Inven/Grid_InventoryMaterial", 801).BtnClick();
             Control<UIButton>(form, "DLG_Option/Btn_Option_Start").OnClick();
