@@ -1927,8 +1927,8 @@ public class Skill
 		if (num24 > 0.0)
 		{
 			num24 = Math.Max(1.0, num24);
-			this._actor.PlayData.SetDamage(num24, HitType.eNONE, false);
-			this._actor.MonoSpuSingle.SetHP(num24, HitType.eNONE, StateType.NONE);
+			this._actor.PlayData.SetDamage(num24, HitType.ATTACK, false);
+			this._actor.MonoSpuSingle.SetHP(num24, HitType.ATTACK, StateType.NONE);
 		}
 		num10 = (double)Battle.Instance.Recommend_BattlePower(this._actor, num10);
 		if (num10 < 1.0)
@@ -1950,7 +1950,7 @@ public class Skill
 		{
 			return;
 		}
-		HitType hitType = HitType.eNONE;
+		HitType hitType = HitType.ATTACK;
 		double num = 0.0;
 		if (this.Skill_Info.eSkillUseType == SkillUseType.FINISH_ATTACK_SKILL || this.Skill_Info.eDamageType == eDAMAGE_TYPE.FINISH_ATK)
 		{
@@ -2034,7 +2034,7 @@ public class Skill
 	private void _RevivalTo(Actor targetActor)
 	{
 		double num = targetActor.PlayData.MAX_HP * (double)((this._battle_skill_detail.fHeal + (float)(this.Skill_Level - 1) * this._battle_skill_detail.fInc_Heal) * 0.01f);
-		targetActor.PlayData.SetHP(num, HitType.eNONE);
+		targetActor.PlayData.SetHP(num, HitType.ATTACK);
 		targetActor.MonoSpuSingle.SetLiveOrDie(true);
 		this.ApplyEffect((int)targetActor.CharUnique, targetActor.Position);
 		targetActor.MonoSpuSingle.ChangeState(targetActor.MonoSpuSingle.spuStay, new ValueType[0]);
@@ -2235,11 +2235,11 @@ public class Skill
 						this.TargetCollect_Client(this._skillUsePos);
 					}
 				}
-				else if (this._battle_skill_info.eTargetType == TargetType.TARGET_ALLY_ARRVE)
+				else if (this._battle_skill_info.eTargetType == TargetType.NOW_CHARPOS)
 				{
 					this.TargetCollect_Client(this._actor.Position);
 				}
-				else if (this._battle_skill_info.eTargetType == TargetType.TARGET_MYSELF)
+				else if (this._battle_skill_info.eTargetType == TargetType.ONLY_MYSELF)
 				{
 					this.TargetCollect_Single_Client(this._actor.CharUnique);
 				}
@@ -2383,11 +2383,11 @@ public class Skill
 				{
 					this.TargetCollect_Line_Client(this._actor.Position, this._skillUsePos);
 				}
-				else if (this._battle_skill_info.eTargetType == TargetType.TARGET_ALLY_ARRVE)
+				else if (this._battle_skill_info.eTargetType == TargetType.NOW_CHARPOS)
 				{
 					this.TargetCollect_Client(this._actor.Position);
 				}
-				else if (this._battle_skill_info.eTargetType == TargetType.TARGET_MYSELF)
+				else if (this._battle_skill_info.eTargetType == TargetType.ONLY_MYSELF)
 				{
 					this.TargetCollect_Single_Client(this._actor.CharUnique);
 				}
@@ -2535,7 +2535,7 @@ public class Skill
 		}
 		Vector3 position = this._actor.Position;
 		Vector3 position2 = Vector3.zero;
-		if (this._battle_skill_code.HitCharStateType == StateType.PROBLEM_KNOCKBACK)
+		if (this._battle_skill_code.HitCharStateType == StateType.Knockback)
 		{
 			if (this._battle_skill_info.eProjectorType != ProjectorType.PROJECTOR_LINE_BOMB && this._battle_skill_info.eProjectorType != ProjectorType.SECTOR)
 			{
@@ -2565,7 +2565,7 @@ public class Skill
 					position = COMMON_Type.Math_Line1(this._skillUsePos.x, this._skillUsePos.z, targetActor.Position.x, targetActor.Position.z, 0.5f);
 				}
 			}
-			if (this._battle_skill_info.eTargetType == TargetType.TARGET_ALLY_ARRVE)
+			if (this._battle_skill_info.eTargetType == TargetType.NOW_CHARPOS)
 			{
 				position2 = COMMON_Type.Math_Line1(position.x, position.z, targetActor.Position.x, targetActor.Position.z, this._actor.PlayData.CharInfo.fCapsuleRadius);
 				position2.y = position.y;
