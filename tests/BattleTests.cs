@@ -589,4 +589,108 @@ public class BattleTests
         Assert.NotNull(team[0].MonoSpuSingle);    // a single player's battle: each unit runs the single state machine
         Assert.NotNull(ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType)[0].MonoSpuSingle);
     }
+
+    // ---------------------------------------------------------------- PvP and raid stages
+
+    static Teldetec.COMMON.CREATE_PLAYER_INFO Unit(byte slot, long unique, int kind, long uid, Teldetec.COMMON.eAllyType ally, float x, float z)
+    {
+        Teldetec.COMMON.CREATE_PLAYER_INFO info = new Teldetec.COMMON.CREATE_PLAYER_INFO();
+        info.Slot = slot;
+        info.Unique = unique;
+        info.Kind = kind;
+        info.uid = uid;
+        info.Result = (int)eRESULT.R_OK;
+        info.MaxHP = 1000;
+        info.Level = 10;
+        info.Grade = 1;
+        info.Rarity = 1;
+        info.IsFighting = slot == 1;
+        info.AllyType = (byte)ally;
+        info.x = x;
+        info.z = z;
+        return info;
+    }
+
+    static byte[] Body(object head, params object[] subs)
+    {
+        List<byte> body = new List<byte>(TKMarshal.Serialize(head));
+        foreach (object sub in subs)
+            body.AddRange(TKMarshal.Serialize(sub));
+        return body.ToArray();
+    }
+
+    // Job: the PvP stage entered and played - the battle server's room message takes the game into StgBattlePVP,
+    // the server's list of both teams puts them on the arena, the stage tells the server it is ready; the battle
+    // server's messages play the fight and its finish message ends the battle with the result of the player's side.
+    [Fact]
+    public void PvP_BattleServersRoomMessageEntersStgBattlePVPAndItsFinishMessageEndsTheFight()
+    {
+        PrepareBattle("arena", 1002, 1003);
+        new GameObject("GameMain").AddComponent<GameMain>();
+        using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
+        {
+            Assert.True(PROTOCOL.BaseNet_Battle.GetInstance().ConnectBattleServer(server.Address, server.Port));
+            PROTOCOL.BATTLE.BS_PVP_BATTLE_CREATE_NFY room = new PROTOCOL.BATTLE.BS_PVP_BATTLE_CREATE_NFY();
+            room.i64Battleunique = 88;
+            room.i32BattleMapID = 1003;
+            room.i32BattleType = (int)Teldetec.COMMON.eBattleRoomType.BTROOM_FRIEND;
+            room.subPacketCnt = 2;
+            PvPBattlRoomUser me = new PvPBattlRoomUser();
+            me.UID = 5001;
+            me.allyType = (byte)Teldetec.COMMON.eAllyType.eAllyType_Ally1;
+            PvPBattlRoomUser other = new PvPBattlRoomUser();
+            other.UID = 6001;
+            other.allyType = (byte)Teldetec.COMMON.eAllyType.eAllyType_Ally2;
+            server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_PVP_BATTLE_CREATE_NFY, Body(room, me, other));
+
+            PROTOCOL.BATTLE.BS_BATTLE_CREATE_CHARACTER_ALL_ACK teams = new PROTOCOL.BATTLE.BS_BATTLE_CREATE_CHARACTER_ALL_ACK();
+            teams.BattleType = (int)Teldetec.COMMON.eBattleRoomType.eBattleRoomType_ENVPVP;
+            foreach (Teldetec.COMMON.CREATE_PLAYER_INFO empty in teams.CreatePlayerInfo)
+                empty.Result = (int)eRESULT.R_FAIL;
+            teams.CreatePlayerInfo[0] = Unit(1, 101, 1002, 5001, Teldetec.COMMON.eAllyType.eAllyType_Ally1, 10f, 10f);
+            teams.CreatePlayerInfo[1] = Unit(1, 201, 1003, 6001, Teldetec.COMMON.eAllyType.eAllyType_Ally2, 10f, 20f);
+            server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_CREATE_CHARACTER_ALL_ACK, TKMarshal.Serialize(teams));
+
+            // the stage's loading ends by starting the battle clock and leaving the characters' creation
+            Assert.True(PlayerLoop.RunUntil(() => ActorManager.Instance.GetActor(201) != null && !User.Instance.IsCreateBattleChar, 600));
+            Assert.Equal("StgBattlePVP", InHouse.Framework.StageSystem.GetCurrentStageName());
+            Assert.True(BattleTimer.Instance.IsPlay());
+            Assert.Equal(1002, ActorManager.Instance.GetActorList(User.Instance.MyAllyType)[0].PlayData.Kind);
+            Actor rival = ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType)[0];
+            Assert.Equal(1003, rival.PlayData.Kind);
+            Assert.Equal(88L, User.Instance.BattleRoomUnique);
+            ServerStandIn.ReceivedPacket got;
+            while ((got = server.WaitPacket(2000)) != null && got.Type != (int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_PVP_BATTLE_BATTLEUSERSTATE_REQ) { }
+            Assert.NotNull(got);    // the stage told the battle server it is ready
+
+            Actor hero = ActorManager.Instance.GetActor(101);
+            Assert.Equal(1000, hero.PlayData.HP);
+
+            // the battle server plays the fight: the rival hits the hero, the hero steps to a point
+            PROTOCOL.BATTLE.BS_EPU_HIT_NFY hit = new PROTOCOL.BATTLE.BS_EPU_HIT_NFY();
+            hit.Unique = 201;
+            hit.TargetUnique = 101;
+            hit.Damage = 400;
+            hit.HP = 600;
+            server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_EPU_HIT_NFY, TKMarshal.Serialize(hit));
+            PROTOCOL.BATTLE.BS_EPU_MOVETO_ACK move = new PROTOCOL.BATTLE.BS_EPU_MOVETO_ACK();
+            move.Unique = 101;
+            move.x = 14f;
+            move.z = 10f;
+            server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_EPU_MOVETO_ACK, TKMarshal.Serialize(move));
+            Assert.True(PlayerLoop.RunUntil(() => hero.PlayData.HP == 600 && hero.Position.x > 13.5f, 600));
+
+            PROTOCOL.BATTLE.BS_EPU_DIE_ACK die = new PROTOCOL.BATTLE.BS_EPU_DIE_ACK();
+            die.Unique = 201;
+            server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_EPU_DIE_ACK, TKMarshal.Serialize(die));
+            PROTOCOL.BATTLE.BS_PvP_BATTLE_FINISH_NFY finish = new PROTOCOL.BATTLE.BS_PvP_BATTLE_FINISH_NFY();
+            finish.BattleResult = (int)Teldetec.COMMON.eAllyType.eAllyType_Ally1;
+            finish.DieUnique = 201;
+            server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_PvP_BATTLE_FINISH_NFY, TKMarshal.Serialize(finish));
+            Assert.True(PlayerLoop.RunUntil(() => UIBattlePVP.Instance.IsFinish, 300));
+            Assert.True(UIBattlePVP.Instance.IsVictory);
+            Assert.True(Camera.main.GetComponent<ActionCameraController>().BattleResult);    // the win's camera move
+            PROTOCOL.BaseNet_Battle.GetInstance().Quit();
+        }
+    }
 }
