@@ -633,7 +633,7 @@ public class BattleTests
             PROTOCOL.BATTLE.BS_PVP_BATTLE_CREATE_NFY room = new PROTOCOL.BATTLE.BS_PVP_BATTLE_CREATE_NFY();
             room.i64Battleunique = 88;
             room.i32BattleMapID = 1003;
-            room.i32BattleType = (int)Teldetec.COMMON.eBattleRoomType.BTROOM_FRIEND;
+            room.i32BattleType = (int)Teldetec.COMMON.eBattleRoomType.eBattleRoomType_PVP;
             room.subPacketCnt = 2;
             PvPBattlRoomUser me = new PvPBattlRoomUser();
             me.UID = 5001;
@@ -644,7 +644,7 @@ public class BattleTests
             server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_PVP_BATTLE_CREATE_NFY, Body(room, me, other));
 
             PROTOCOL.BATTLE.BS_BATTLE_CREATE_CHARACTER_ALL_ACK teams = new PROTOCOL.BATTLE.BS_BATTLE_CREATE_CHARACTER_ALL_ACK();
-            teams.BattleType = (int)Teldetec.COMMON.eBattleRoomType.eBattleRoomType_ENVPVP;
+            teams.BattleType = (int)Teldetec.COMMON.eBattleRoomType.eBattleRoomType_PVP;
             foreach (Teldetec.COMMON.CREATE_PLAYER_INFO empty in teams.CreatePlayerInfo)
                 empty.Result = (int)eRESULT.R_FAIL;
             teams.CreatePlayerInfo[0] = Unit(1, 101, 1002, 5001, Teldetec.COMMON.eAllyType.eAllyType_Ally1, 10f, 10f);

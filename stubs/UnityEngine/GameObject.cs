@@ -17,6 +17,7 @@ namespace UnityEngine
         internal bool m_ActiveSelf = true;
         internal bool m_DontDestroyOnLoad;
         internal bool m_Placeholder;
+        internal bool m_WokeAtRoot;     // a copy of a placeholder prefab made active at the root
         internal bool m_IsAsset;       // a loaded prefab: not in the scene, never active
         string m_Tag = "Untagged";
         int m_Layer;
@@ -137,6 +138,14 @@ namespace UnityEngine
             if (type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type)) return null;
             Component c = AddComponent(type);
             c.FillBlankControls();
+            // A blank script on a copy of a placeholder prefab made at the root stands for one the prefab held, which
+            // woke when the copy was made, even where the copy was put under a hidden parent since.
+            Behaviour b = c as Behaviour;
+            if (b != null && !b.m_Awoken && m_WokeAtRoot && m_ActiveSelf && c is MonoBehaviour)
+            {
+                b.m_Awoken = true;
+                PlayerLoop.CallMessage((MonoBehaviour)c, "Awake", null, false);
+            }
             return c;
         }
 

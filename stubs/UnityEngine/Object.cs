@@ -130,6 +130,7 @@ namespace UnityEngine
             if (parent != null) clone.transform.SetParent(parent, false);
             if (placed) { clone.transform.position = position; clone.transform.rotation = rotation; }
             clone.m_ActiveSelf = active;
+            clone.m_WokeAtRoot = clone.m_Placeholder && parent == null && active;
             clone.RefreshActivation();
             if (srcComp != null) return map[srcComp];
             return clone;
