@@ -389,7 +389,7 @@ public class MonoSPU : MonoBehaviour
                 {
                     if (m_AniNum == 3)
                     {
-                        hitType = HitType.HIT_TYPE11;
+                        hitType = HitType.STRONG;
                     }
                 }
 
@@ -404,10 +404,10 @@ public class MonoSPU : MonoBehaviour
                 Skill skill = m_actor.SkillMgr.GetSkillByIndex(i16SkillIndex);
                 // 레이드 스킬에서 스킬 생성은 애니메이션 이벤트에서 직접 호출합니다. 
                 if (skill != null 
-                    && skill.GetSkillType() != SkillType.SKILL25
-                    && skill.GetSkillType() != SkillType.SKILL26
-                    && skill.GetSkillType() != SkillType.SKILL19
-                    && skill.GetSkillType() != SkillType.SKILL21
+                    && skill.GetSkillType() != SkillType.SKILLBULLET
+                    && skill.GetSkillType() != SkillType.SKILLBULLET_HIT4
+                    && skill.GetSkillType() != SkillType.BUFF_FIELD
+                    && skill.GetSkillType() != SkillType.DEBUFF_FIELD
                    )
                 {
                     skill.UseEffect(skillTargetPos);
@@ -430,7 +430,7 @@ public class MonoSPU : MonoBehaviour
 
 			skill.ApplyEffect(data.TargetUnique, Vector3.zero);
 
-			if (data.hitType == HitType.HIT_TYPE2)
+			if (data.hitType == HitType.HEAL)
 			{
 				data.Damage *= -1;
 			}
@@ -467,14 +467,14 @@ public class MonoSPU : MonoBehaviour
 			Skill skill = m_actor.SkillMgr.GetSkillByIndex(i16SkillIndex);
             // 레이드 스킬에서 스킬 생성은 애니메이션 이벤트에서 직접 호출합니다. 
 			if (skill != null 
-				&& skill.GetSkillType() != SkillType.SKILL25
-				&& skill.GetSkillType() != SkillType.SKILL26
-				&& skill.GetSkillType() != SkillType.SKILL19
-				&& skill.GetSkillType() != SkillType.SKILL21
-                && skill.GetSkillType() != SkillType.SKILL20
-                && skill.GetSkillType() != SkillType.SKILL22
-                && skill.GetSkillType() != SkillType.SKILL23
-                && skill.GetSkillType() != SkillType.SKILL24
+				&& skill.GetSkillType() != SkillType.SKILLBULLET
+				&& skill.GetSkillType() != SkillType.SKILLBULLET_HIT4
+				&& skill.GetSkillType() != SkillType.BUFF_FIELD
+				&& skill.GetSkillType() != SkillType.DEBUFF_FIELD
+                && skill.GetSkillType() != SkillType.BUFF_FIELD_FOLLOWACTOR
+                && skill.GetSkillType() != SkillType.DEBUFF_FIELD_FOLLOWACTOR
+                && skill.GetSkillType() != SkillType.DEBUFF_FIELD_MOVE
+                && skill.GetSkillType() != SkillType.DEBUFF_FIELD_ACTION
            )
 			{
 				skill.UseEffect(skillTargetPos);
@@ -526,11 +526,11 @@ public class MonoSPU : MonoBehaviour
 
 			if (COMMON_Type.IsMyChar(User.Instance.UserID, actor.UserID, User.Instance.eRoomType, actor.PlayData.BattleSlot) == true)
 			{
-				if (type == HitType.HIT_TYPE1)
+				if (type == HitType.CRITICAL)
 				{
 					CameraBattle.Instance.GetCameraShake.Shaking(CameraShake.eShakingPower.MIDDLE, true, CameraShake.eShakeRot.Rot_X);
 				}
-				else if (type == HitType.HIT_TYPE11)
+				else if (type == HitType.STRONG)
 				{
 					CameraBattle.Instance.GetCameraShake.Shaking(CameraShake.eShakingPower.HIGH, true, CameraShake.eShakeRot.Rot_X);
 				}
@@ -547,7 +547,7 @@ public class MonoSPU : MonoBehaviour
                 }
 			}
 
-            if (type == HitType.HIT_TYPE1 || type == HitType.HIT_TYPE11)
+            if (type == HitType.CRITICAL || type == HitType.STRONG)
 			{
 				// 크리티컬이펙트
 				SFXEffect effect = EffectManager.Instance.GetEffectPool("FX_HIT_BLOOD_CRITICAL", 0f, true);
@@ -566,7 +566,7 @@ public class MonoSPU : MonoBehaviour
 
             if (COMMON_Type.IsMyChar(User.Instance.UserID, actor.UserID, User.Instance.eRoomType, actor.PlayData.BattleSlot) == true)
             {
-                if (type != HitType.HIT_TYPE5)
+                if (type != HitType.MISS)
                 {
                     ActorManager.Instance.GetUIBattle_Main.AddComboNum();
                 }
@@ -579,13 +579,13 @@ public class MonoSPU : MonoBehaviour
 
     public void DefenseDamage(float damage)
     {
-        m_actor.PlayData.SetDamage(damage, HitType.HIT_TYPE0);
+        m_actor.PlayData.SetDamage(damage, HitType.ATTACK);
         _BlinkEffect();
 
         CameraBattle.Instance.GetCameraShake.Shaking(CameraShake.eShakingPower.MIDDLE, false, CameraShake.eShakeRot.Rot_X);
     }
 
-    public void SetHP(bool bServerHp, double fHP,  HitType hitType = HitType.HIT_TYPE0)
+    public void SetHP(bool bServerHp, double fHP,  HitType hitType = HitType.ATTACK)
     {
         double dHp = 0.0;
 
@@ -622,7 +622,7 @@ public class MonoSPU : MonoBehaviour
     
 	public void SetDie()
 	{
-		m_actor.PlayData.SetHP(-1, HitType.HIT_TYPE0);
+		m_actor.PlayData.SetHP(-1, HitType.ATTACK);
 
         if( m_actor.PlayData.HP <= 0d )
         {
@@ -650,7 +650,7 @@ public class MonoSPU : MonoBehaviour
 
             if (COMMON_Type.IsMyChar(User.Instance.UserID, actor.UserID, User.Instance.eRoomType, actor.PlayData.BattleSlot) == true)
             {
-                if (type != HitType.HIT_TYPE2 && type != HitType.HIT_TYPE5)
+                if (type != HitType.HEAL && type != HitType.MISS)
                 {
                     ActorManager.Instance.GetUIBattle_Main.AddComboNum();
                 }
@@ -1020,7 +1020,7 @@ public class MonoSPU : MonoBehaviour
 
         if (skill != null)
         {
-            if (skill.Skill_Info.eTargetType == TargetType.TARGET3 || skill.Skill_Info.eTargetType == TargetType.TARGET4)
+            if (skill.Skill_Info.eTargetType == TargetType.NOW_CHARPOS || skill.Skill_Info.eTargetType == TargetType.ONLY_MYSELF)
             {
                 isTouch = true;
             }
@@ -2055,31 +2055,31 @@ public class MonoSPU : MonoBehaviour
 		if ( m_actor.PlayData.CharInfo.eEnemyKind != eEnemyKind.BOSS_CREATURE_VALKYRIE3 
             && m_actor.PlayData.CharInfo.eEnemyKind != eEnemyKind.NPC_VALKYRIE
             && m_actor.PlayData.CharInfo.eEnemyKind != eEnemyKind.NPC_USER
-            && skillInfo.eTargetType != TargetType.TARGET3 
-			&& skillInfo.eTargetType != TargetType.TARGET4 )
+            && skillInfo.eTargetType != TargetType.NOW_CHARPOS 
+			&& skillInfo.eTargetType != TargetType.ONLY_MYSELF )
 		{
 			transform.LookAt( skillTargetPos, Vector3.up );
 		}
 		
 		if( m_actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.BOSS_CREATURE_VALKYRIE3
             && skillInfo.eProjectorType == ProjectorType.PROJECTOR_BOX_TYPE
-            && skillInfo.eTargetType == TargetType.TARGET_1)
+            && skillInfo.eTargetType == TargetType.MULTI)
 		{
 			transform.LookAt( skillTargetPos, Vector3.up );
 			Vector3 vRot = new Vector3( 0.0f, transform.localRotation.eulerAngles.y, 0.0f );
 			transform.localRotation = Quaternion.Euler( vRot );
 		}
 
-        if( skillInfo.eTargetType != TargetType.TARGET2 && _ePreStateID != eStateID.CASTING )
+        if( skillInfo.eTargetType != TargetType.SINGLE && _ePreStateID != eStateID.CASTING )
         {
             m_Skill.DrawNonTargetArea(skillTargetPos);
         }
 
-		if (skillInfo.eSkillType == SkillType.SKILL24)
+		if (skillInfo.eSkillType == SkillType.DEBUFF_FIELD_ACTION)
 		{
 			m_Skill._actionChange = true;
 		}
-		else if( skillInfo.eSkillType == SkillType.SKILL12 )
+		else if( skillInfo.eSkillType == SkillType.DASH_BULLET )
 		{
 			m_vDistance = skillTargetPos - transform.position;
 		}
@@ -2201,7 +2201,7 @@ public class MonoSPU : MonoBehaviour
         }
 
 		
-		if (m_Skill.Skill_Info.eSkillType == SkillType.SKILL23)
+		if (m_Skill.Skill_Info.eSkillType == SkillType.DEBUFF_FIELD_MOVE)
 		{
 			// 타겟을 따라가기
 			if( m_actor.PlayData.TargetActor == null )
@@ -2241,7 +2241,7 @@ public class MonoSPU : MonoBehaviour
 		
 		
 		// 특정 스킬 이동
-		if( m_Skill.Skill_Info.eSkillType == SkillType.SKILL12 )
+		if( m_Skill.Skill_Info.eSkillType == SkillType.DASH_BULLET )
 		{
 			Vector3 vPosition;
 			
@@ -2307,7 +2307,7 @@ public class MonoSPU : MonoBehaviour
  
         if (m_actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.BOSS_CREATURE_VALKYRIE3
             && m_Skill.Skill_Info.eProjectorType == ProjectorType.PROJECTOR_BOX_TYPE
-            && m_Skill.Skill_Info.eTargetType == TargetType.TARGET_1 )
+            && m_Skill.Skill_Info.eTargetType == TargetType.MULTI )
         {
             transform.localRotation = Quaternion.Euler(TableRaid_Boss_Pos.Instance.Get(m_actor.PlayData.Kind).Phase1_Rotation[0]);
         }
@@ -2354,7 +2354,7 @@ public class MonoSPU : MonoBehaviour
         
         if(m_actor.AllyType != User.Instance.MyAllyType)
         {
-            if (skillInfo.eTargetType != TargetType.TARGET2)
+            if (skillInfo.eTargetType != TargetType.SINGLE)
             {
                 m_actor.SkillMgr.InitCoolTime(i16SkillIndex);
 
@@ -2370,7 +2370,7 @@ public class MonoSPU : MonoBehaviour
 				}
             }
 
-            if (skillInfo.eSkillType == SkillType.SKILL28 || skillInfo.eTargetType == TargetType.TARGET7)
+            if (skillInfo.eSkillType == SkillType.RAIDBOSS_MOVESECTOR || skillInfo.eTargetType == TargetType.NONTARGET_CURVE)
             {
 				float interval = TableBattle_Skill_Detail.Instance.Get( skillUnique, m_actor.PlayData.GRADE).fInterval;
 				Vector3 drawPos = TableBattle_Skill_Position.Instance.Get( skillUnique, m_actor.PlayData.GRADE).RaidBossDrawPos[ 0 ];
@@ -2391,7 +2391,7 @@ public class MonoSPU : MonoBehaviour
 				}
 				else
 				{
-				    if (skillInfo.eSkillType != SkillType.SKILL16 && skillInfo.eSkillType != SkillType.SKILL17)
+				    if (skillInfo.eSkillType != SkillType.MULTIDAMAGE && skillInfo.eSkillType != SkillType.MULTIDAMAGE_TARGET)
 				    {
 				        m_Skill.DrawNonTargetArea(v3targetPos);
 				    }
@@ -2560,17 +2560,17 @@ public class MonoSPU : MonoBehaviour
         switch (_eStateType)
         {
             #region Type1~5
-            case StateType.STATE1:
+            case StateType.Stun:
                 {
                     // 스턴
                     m_actor.SetProblemState_UI(true);
                 }
                 break;
 
-            case StateType.STATE2:
+            case StateType.Sleep:
                 {
                     // 슬립
-                    m_actor.ProblemState = StateType.STATE2;
+                    m_actor.ProblemState = StateType.Sleep;
                     m_actor.SetProblemState_UI(true);
                 }
                 break;
@@ -2582,7 +2582,7 @@ public class MonoSPU : MonoBehaviour
                 }
                 break;
 
-            case StateType.STATE4:
+            case StateType.Airborne:
                 {
                     // 에어본
                     m_actor.SetProblemState_UI(true);
@@ -2600,7 +2600,7 @@ public class MonoSPU : MonoBehaviour
                 break;
 
             // 넉백처럼 날라갔다가 제자리가는 것 - AI
-            case StateType.STATE5:
+            case StateType.Knockback:
                 {
                     m_actor.SetProblemState_UI(true);
 
@@ -2613,7 +2613,7 @@ public class MonoSPU : MonoBehaviour
                 }
                 break;
 
-            case StateType.STATE6:
+            case StateType.Pull:
                 {
                     m_actor.SetProblemState_UI(true);
 
@@ -2655,7 +2655,7 @@ public class MonoSPU : MonoBehaviour
                 }
                 break;
                 
-			case StateType.STATE12:
+			case StateType.Flying:
 				{
 					m_actor.SetProblemState_UI(true);
 					
@@ -2681,9 +2681,9 @@ public class MonoSPU : MonoBehaviour
                 m_actor.SetProblemState(_eStateType, (float)lists[1]);
                 return;
             }
-			case StateType.STATE17:	// stun
+			case StateType.Shock:	// stun
 			{
-				if (m_actor.ProblemState != StateType.STATE17)
+				if (m_actor.ProblemState != StateType.Shock)
 				{
 					m_actor.SetProblemState(_eStateType, (float)lists[1]);
 					ChangeState(spuStay);
@@ -2817,7 +2817,7 @@ public class MonoSPU : MonoBehaviour
 				MoveForward(vPosition, m_actor.PlayData.GetTotalMoveSpeed());
 			}
         }
-        else if (_eStateType == StateType.STATE5 || _eStateType == StateType.STATE6)
+        else if (_eStateType == StateType.Knockback || _eStateType == StateType.Pull)
         {
             // 날아갔다가 돌아옴(MoveTo)
             if ((m_actor.Position - _v3KnockbackPos).sqrMagnitude > 0f)
@@ -2854,28 +2854,28 @@ public class MonoSPU : MonoBehaviour
         }
 
         // UI 끄는 부분
-        if (_eStateType == StateType.STATE1 || _eStateType == StateType.STATE2 ||
-            _eStateType == StateType.STATE4 || _eStateType == StateType.STATE12 ||
-			_eStateType == StateType.STATE5 || _eStateType == StateType.STATE6 ||
-			_eStateType == StateType.STATE9 || m_actor.ProblemState == StateType.STATE17)
+        if (_eStateType == StateType.Stun || _eStateType == StateType.Sleep ||
+            _eStateType == StateType.Airborne || _eStateType == StateType.Flying ||
+			_eStateType == StateType.Knockback || _eStateType == StateType.Pull ||
+			_eStateType == StateType.STATE9 || m_actor.ProblemState == StateType.Shock)
         {
             m_actor.SetProblemState_UI(false);
         }
 
         // 수동 보정이 필요한 경우
-		if (_eStateType == StateType.STATE4 || _eStateType == StateType.STATE12 )
+		if (_eStateType == StateType.Airborne || _eStateType == StateType.Flying )
         {
             transform.position = new Vector3(transform.position.x, _currentCharPosY, transform.position.z);
 
             if (m_actor.navMeshAgent != null)
                 m_actor.navMeshAgent.enabled = true;
         }
-		else if (_eStateType == StateType.STATE5 || _eStateType == StateType.STATE6)
+		else if (_eStateType == StateType.Knockback || _eStateType == StateType.Pull)
         {
             // 날아갔다가 돌아옴(MoveTo)
             m_actor.Position = _v3KnockbackPos;
         }
-        else if (_eStateType == StateType.STATE2 || _eStateType == StateType.STATE9)
+        else if (_eStateType == StateType.Sleep || _eStateType == StateType.STATE9)
         {
             m_actor.ProblemState = StateType.NONE;
         }
