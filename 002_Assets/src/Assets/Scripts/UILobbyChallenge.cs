@@ -684,7 +684,7 @@ public class UILobbyChallenge : UIForm
         }
         else
         {
-            int raidWorldAP = User.Instance.GetActionPowerData(Teldetec.COMMON.eACTIONPOWER_TYPE.RAID_WORLD).i32ActionPower;
+            int raidWorldAP = User.Instance.GetActionPowerData(Teldetec.COMMON.eACTIONPOWER_TYPE.RAID).i32ActionPower;
 
             if (raidWorldAP > 0)
             {

@@ -551,7 +551,7 @@ public class UIBattleTeamEdit : UIForm
 
                         if (statusUI != null)
                         {
-                            statusUI.SetActionPower(eACTIONPOWER_TYPE.EACTIONPOWER_TYPE_BATTLE, false);
+                            statusUI.SetActionPower(eACTIONPOWER_TYPE.SCENARIO, false);
                         }
 
                         UIFormManager.Instance.ShowUIForm<UIContentsNotification>("ContentsNotification");
@@ -1888,7 +1888,7 @@ public class UIBattleTeamEdit : UIForm
 
                             else
                             {
-                                statusUI.SetActionPower(eACTIONPOWER_TYPE.EACTIONPOWER_TYPE_BATTLE, false);
+                                statusUI.SetActionPower(eACTIONPOWER_TYPE.SCENARIO, false);
                             }
                         }
 
@@ -2694,7 +2694,7 @@ public class UIBattleTeamEdit : UIForm
     {
         if (COMMON_Type.IsBattletypeScenario(_eBattleType))
         {
-            if (User.Instance.GetActionPower(eACTIONPOWER_TYPE.EACTIONPOWER_TYPE_BATTLE) <= 0)
+            if (User.Instance.GetActionPower(eACTIONPOWER_TYPE.SCENARIO) <= 0)
             {
                 UIFormManager.Instance.OpenNotify(NrTSingleton<TableText>.Instance.GetText("notify", 25.ToString()), 2.5f, 0f);
                 return false;
@@ -2909,7 +2909,7 @@ public class UIBattleTeamEdit : UIForm
 
             if (_eBattleType == eBattleRoomType.eBattleRoomType_PVE)
             {
-                if (User.Instance.GetActionPower(eACTIONPOWER_TYPE.EACTIONPOWER_TYPE_BATTLE) <= 0)
+                if (User.Instance.GetActionPower(eACTIONPOWER_TYPE.SCENARIO) <= 0)
                 {
                     UIFormManager.Instance.OpenNotify(NrTSingleton<TableText>.Instance.GetText("notify", 25.ToString()), 2.5f, 0f);
                     return;

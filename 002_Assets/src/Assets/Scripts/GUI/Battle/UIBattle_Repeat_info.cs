@@ -13,7 +13,7 @@ public class UIBattle_Repeat_Info : UIForm
 	    if(m_repeatLabel)
 	    {
 	        m_repeatLabel.transform.parent.gameObject.SetActive(false);
-            Teldetec.COMMON.ACTIONPOWER actionPower = User.Instance.GetActionPowerData(eACTIONPOWER_TYPE.BATTLE);
+            Teldetec.COMMON.ACTIONPOWER actionPower = User.Instance.GetActionPowerData(eACTIONPOWER_TYPE.SCENARIO);
             if( null == actionPower)
             {
                 return;
@@ -88,7 +88,7 @@ public class UIBattle_Repeat_Info : UIForm
 
         _i32ActionPower = actionPower.i32ActionPower;
         System.String text = string.Empty;
-        if (actionPowerType == eACTIONPOWER_TYPE.BATTLE)
+        if (actionPowerType == eACTIONPOWER_TYPE.SCENARIO)
         {
             foundation.NrTSingleton<TextParser>.Instance.ReplaceParam( 
                 ref text,
@@ -122,7 +122,7 @@ public class UIBattle_Repeat_Info : UIForm
 
         _i32ActionPower = actionPower.i32ActionPower;
         System.String text = string.Empty;
-        if (actionPowerType == eACTIONPOWER_TYPE.BATTLE)
+        if (actionPowerType == eACTIONPOWER_TYPE.SCENARIO)
         {
             foundation.NrTSingleton<TextParser>.Instance.ReplaceParam( 
                 ref text,
@@ -153,7 +153,7 @@ public class UIBattle_Repeat_Info : UIForm
 
         _i32ActionPower = actionPower.i32ActionPower;
         System.String text = string.Empty;
-        if (actionPowerType == eACTIONPOWER_TYPE.BATTLE)
+        if (actionPowerType == eACTIONPOWER_TYPE.SCENARIO)
         {
             foundation.NrTSingleton<TextParser>.Instance.ReplaceParam( 
                 ref text,

@@ -83,12 +83,12 @@ public class UserSkill
     void _SetRangeProjector()
     {
         // ProjectorType이 선형, 부채꼴, 대시 스킬일 경우 스킬범위 Projector 생성하지 않는다.
-        if(Teldetec.COMMON.ProjectorType.LINE_SKILL == _battle_skill_info.eProjectorType ||
-           Teldetec.COMMON.ProjectorType.LINE2_SKILL == _battle_skill_info.eProjectorType ||
-           Teldetec.COMMON.ProjectorType.SECTOR_SKILL == _battle_skill_info.eProjectorType ||
-           Teldetec.COMMON.ProjectorType.SECTOR2_SKILL == _battle_skill_info.eProjectorType ||
-           Teldetec.COMMON.ProjectorType.SECTOR3_SKILL == _battle_skill_info.eProjectorType ||
-           Teldetec.COMMON.ProjectorType.DASH_SKILL == _battle_skill_info.eProjectorType)
+        if(Teldetec.COMMON.ProjectorType.LINE == _battle_skill_info.eProjectorType ||
+           Teldetec.COMMON.ProjectorType.LINE2 == _battle_skill_info.eProjectorType ||
+           Teldetec.COMMON.ProjectorType.SECTOR == _battle_skill_info.eProjectorType ||
+           Teldetec.COMMON.ProjectorType.SECTOR2 == _battle_skill_info.eProjectorType ||
+           Teldetec.COMMON.ProjectorType.SECTOR3 == _battle_skill_info.eProjectorType ||
+           Teldetec.COMMON.ProjectorType.DASH == _battle_skill_info.eProjectorType)
             return;
 
         _goRangeArea = MelreLix.ResourcesUtility.CreatePrefab("Mobile/Prefabs/Projector/Grid Projector", false);
@@ -106,31 +106,31 @@ public class UserSkill
         string strMaterialPath = null;
         switch (_battle_skill_info.eProjectorType)
         {
-            case Teldetec.COMMON.ProjectorType.COMMON_SKILL_GRID:
+            case Teldetec.COMMON.ProjectorType.CIRCLE_A:
                 strMaterialPath = "Mobile/Prefabs/Projector/Materials/Grid Material CIRCLE_A";
                 break;
-            case Teldetec.COMMON.ProjectorType.ICE_SKILL_GRID:
+            case Teldetec.COMMON.ProjectorType.CIRCLE_H:
                 strMaterialPath = "Mobile/Prefabs/Projector/Materials/Grid Material CIRCLE_H";
                 break;
-            case Teldetec.COMMON.ProjectorType.FIRE_SKILL_GRID:
+            case Teldetec.COMMON.ProjectorType.CIRCLE_M:
                 strMaterialPath = "Mobile/Prefabs/Projector/Materials/Grid Material CIRCLE_M";
                 break;
-            case Teldetec.COMMON.ProjectorType.LINE_SKILL:
+            case Teldetec.COMMON.ProjectorType.LINE:
                 strMaterialPath = "Mobile/Prefabs/Projector/Materials/Grid Material Line";
                 break;
-            case Teldetec.COMMON.ProjectorType.LINE2_SKILL:
+            case Teldetec.COMMON.ProjectorType.LINE2:
                 strMaterialPath = "Mobile/Prefabs/Projector/Materials/Grid Material Line2";
                 break;
-            case Teldetec.COMMON.ProjectorType.SECTOR_SKILL:
+            case Teldetec.COMMON.ProjectorType.SECTOR:
                 strMaterialPath = "Mobile/Prefabs/Projector/Materials/Grid Material Sector";
                 break;
-            case Teldetec.COMMON.ProjectorType.SECTOR2_SKILL:
+            case Teldetec.COMMON.ProjectorType.SECTOR2:
                 strMaterialPath = "Mobile/Prefabs/Projector/Materials/Grid Material Sector2";
                 break;
-            case Teldetec.COMMON.ProjectorType.SECTOR3_SKILL:
+            case Teldetec.COMMON.ProjectorType.SECTOR3:
                 strMaterialPath = "Mobile/Prefabs/Projector/Materials/Grid Material Sector3";
                 break;
-            case Teldetec.COMMON.ProjectorType.DASH_SKILL:
+            case Teldetec.COMMON.ProjectorType.DASH:
                 strMaterialPath = "Mobile/Prefabs/Projector/Materials/Grid Material DASH";
                 break;
         }
@@ -1187,7 +1187,7 @@ public class UserSkill
             return;
 
         // 설치형
-        if (_battle_skill_info.eProjectorType == Teldetec.COMMON.ProjectorType.LINE_SKILL)
+        if (_battle_skill_info.eProjectorType == Teldetec.COMMON.ProjectorType.LINE)
             TargetCollect_Line_Client(actor.Position, _skillUsePos);
         else
             TargetCollect_Client(_skillUsePos);
@@ -1267,7 +1267,7 @@ public class UserSkill
             }
             else
             {
-                if (_battle_skill_info.eProjectorType == Teldetec.COMMON.ProjectorType.LINE_SKILL)
+                if (_battle_skill_info.eProjectorType == Teldetec.COMMON.ProjectorType.LINE)
                 {
                     TargetCollect_Line_Client(actor.Position, _skillUsePos);
                 }
@@ -1422,7 +1422,7 @@ public class UserSkill
 
         if (_battle_skill_code.HitCharStateType == Teldetec.COMMON.StateType.Knockback)
         {
-            if ((_battle_skill_info.eProjectorType != Teldetec.COMMON.ProjectorType.LINE_SKILL) && (_battle_skill_info.eProjectorType != Teldetec.COMMON.ProjectorType.SECTOR_SKILL))
+            if ((_battle_skill_info.eProjectorType != Teldetec.COMMON.ProjectorType.LINE) && (_battle_skill_info.eProjectorType != Teldetec.COMMON.ProjectorType.SECTOR))
             {
                 pos = _skillUsePos;
             }
