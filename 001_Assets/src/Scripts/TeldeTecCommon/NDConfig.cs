@@ -26,13 +26,12 @@ namespace Teldetec.COMMON
 		NONE,
 		AUTO_BATTLE,
 		AUTO_SKILL,		
+		MAX,
 		AUTOBATTLE_OFF,
 		AUTOBATTLE_ON,
 		AUTOBATTLE_SKILL,
 		AUTO_ALL,
 		AUTO_OFF,
-		AUTO_ON_ATTACK,
-		AUTO_ON_SKILL,
 		AutoBattle_Attack,
 		AutoBattle_AttackSkill,
 		BATTLE_AUTOTYPE_ATK,
@@ -44,7 +43,6 @@ namespace Teldetec.COMMON
 		NORMAL,
 		NOTUSE,
 		eAUTONONE,
-		MAX
 	}
 	
 	public enum CastingEffectPos
