@@ -451,6 +451,8 @@ public class UiBattleTests
     [Fact]
     public void BattleHudPauseButtonPausesTheBattleStageUntilPlay()
     {
+        eBattleRoomType roomType = User.Instance.eRoomType;
+        int scenario = SpawnManager.Instance.CurrentScenarioID, map = SpawnManager.Instance.CurrentBattleMapID, floor = SpawnManager.Instance.CurrentFloorUnique, randomMap = User.Instance.RandomMapIndex;
         BattleTests.EnterFirstStage();
         UIBattle_Main hud = ActorManager.Instance.GetUIBattle_Main;
 
@@ -470,6 +472,14 @@ public class UiBattleTests
         Assert.Equal(1f, Time.timeScale);
         Assert.True(BattleTimer.Instance.IsPlay());
         Assert.False(Battle.Instance.StopTimer);
+        InHouse.Framework.StageSystem.GetCurrentStage().OnExit();     // the battle stage left, nothing of it running on
+        new InHouse.Framework.StageSystem();
+        PlayerLoop.Reset();
+        User.Instance.eRoomType = roomType;
+        SpawnManager.Instance.CurrentScenarioID = scenario;
+        SpawnManager.Instance.CurrentBattleMapID = map;
+        SpawnManager.Instance.CurrentFloorUnique = floor;
+        User.Instance.RandomMapIndex = randomMap;
     }
 
     // Job: the result of a PvP battle - the PvP battle opens the result in its PvP menu; the game server's point notice
