@@ -100,7 +100,7 @@ public class UILobbyChallenge : UIForm
 
 		SetLockedLabelTexts(ref WorldRaidSprite_Locked, Teldetec.COMMON.eHEROCONTENTLIMIT.WORLDRAID);
         SetLockedLabelTexts(ref WeeklyRaidSprite_Locked, Teldetec.COMMON.eHEROCONTENTLIMIT.DAYRAID);
-		SetLockedLabelTexts(ref Maze_Sprite_Locked, Teldetec.COMMON.eHEROCONTENTLIMIT.MAZE);
+		SetLockedLabelTexts(ref Maze_Sprite_Locked, Teldetec.COMMON.eHEROCONTENTLIMIT.MAZEBATTLE);
         SetLockedLabelTexts(ref PVP_HeroDuel_Sprite_Locked, Teldetec.COMMON.eHEROCONTENTLIMIT.PVP);
         SetLockedLabelTexts(ref Expedition_Sprite_Locked, Teldetec.COMMON.eHEROCONTENTLIMIT.EXPEDITION);
         SetLockedLabelTexts(ref DepravityTemple_Sprite_Locked, Teldetec.COMMON.eHEROCONTENTLIMIT.S_TEMPLE);
@@ -275,7 +275,7 @@ public class UILobbyChallenge : UIForm
             }
 		}
 
-        if (User.Instance.HeroContentLimitByType(Teldetec.COMMON.eHEROCONTENTLIMIT.MAZE) == true)
+        if (User.Instance.HeroContentLimitByType(Teldetec.COMMON.eHEROCONTENTLIMIT.MAZEBATTLE) == true)
         {
             if (Maze_Sprite_Locked != null)
             {
@@ -305,7 +305,7 @@ public class UILobbyChallenge : UIForm
                 Expedition_Sprite_Locked.SetActive(false);
         }
 
-        if (User.Instance.HeroContentLimitByType(Teldetec.COMMON.eHEROCONTENTLIMIT.TEMPLE) == true)
+        if (User.Instance.HeroContentLimitByType(Teldetec.COMMON.eHEROCONTENTLIMIT.DEPRAVITYTEMPLE) == true)
         {
             if (DepravityTemple_Sprite_Locked != null)
             {
@@ -637,13 +637,13 @@ public class UILobbyChallenge : UIForm
 						continue;
 
 					// 보상 받는 카운트를 채우지 못한 경우
-					if( pvpInfo.i32BattleCount > User.Instance.OneDay_BattleRewardInfo[(int)Teldetec.COMMON.eONEDAY_BATTLE_TYPE.PVP_REWARD].BattleCnt )
+					if( pvpInfo.i32BattleCount > User.Instance.OneDay_BattleRewardInfo[(int)Teldetec.COMMON.eONEDAY_BATTLE_TYPE.ePVP].BattleCnt )
 						continue;
 
 					long reward = (int)Teldetec.COMMON.COMMON_Type.GetOneDayRewardByIndex((byte)(i + 1));
 
 					// 보상 받기 전에는 알람아이콘 표시
-					if (User.Instance.IsOnedayRewardCheckATB(reward, Teldetec.COMMON.eONEDAY_BATTLE_TYPE.PVP_REWARD) == false)
+					if (User.Instance.IsOnedayRewardCheckATB(reward, Teldetec.COMMON.eONEDAY_BATTLE_TYPE.ePVP) == false)
 					{
 						isTodayReward = true;
 						break;
@@ -684,7 +684,7 @@ public class UILobbyChallenge : UIForm
         }
         else
         {
-            int raidWorldAP = User.Instance.GetActionPowerData(Teldetec.COMMON.eACTIONPOWER_TYPE.RAID_WORLD).i32ActionPower;
+            int raidWorldAP = User.Instance.GetActionPowerData(Teldetec.COMMON.eACTIONPOWER_TYPE.RAID).i32ActionPower;
 
             if (raidWorldAP > 0)
             {
@@ -726,7 +726,7 @@ public class UILobbyChallenge : UIForm
         }
 		
         //MAZE
-		if( User.Instance.HeroContentLimitByType(Teldetec.COMMON.eHEROCONTENTLIMIT.MAZE) == true )
+		if( User.Instance.HeroContentLimitByType(Teldetec.COMMON.eHEROCONTENTLIMIT.MAZEBATTLE) == true )
         {
             m_lbNotifyCount[(int)eCHALLENGE_MENU.MAZE].gameObject.SetActive(false);
         }
@@ -745,7 +745,7 @@ public class UILobbyChallenge : UIForm
 				}
         }
 
-        if ( User.Instance.HeroContentLimitByType(Teldetec.COMMON.eHEROCONTENTLIMIT.TEMPLE) == true )
+        if ( User.Instance.HeroContentLimitByType(Teldetec.COMMON.eHEROCONTENTLIMIT.DEPRAVITYTEMPLE) == true )
         {
             m_lbNotifyCount[(int)eCHALLENGE_MENU.TEMPLE].gameObject.SetActive(false);
         }
