@@ -411,10 +411,14 @@ public class BattleTests
         TableCharInfo.Instance.LoadTXT(Root, "ndt/charinfo");
         TableCharAniInfo.Instance.LoadTXT(Root, "ndt/charaniinfo");
         TableCharInfo.Instance.LoadAniInfo();
+        TableCharAniHitTime.Instance.LoadTXT(Root, "ndt/char_hittime");
+        TableMonster_Detail.Instance.LoadTXT(Root, "ndt/monster_detail");
+        TablePassive_Detail.Instance.LoadTXT(Root, "ndt/passive/passive_detail");
         TableBattle_Skill_Info.Instance.LoadTXT(Root, "ndt/battle_skill_info");
         TableBattle_Skill_Detail.Instance.LoadTXT(Root, "ndt/battle_skill_detail");
         TableBattle_Skill_Code.Instance.LoadTXT(Root, "ndt/battle_skill_code");
         TableBattle_Skill_Position.Instance.LoadTXT(Root, "ndt/battle_skill_position");
+        TableBattle_Skill_Unlock.Instance.LoadTXT(Root, "ndt/battle_skill_unlock");
         TableHero_Detail.Instance.LoadTXT(Root, "ndt/hero_detail");
         TableLevel_Exp.Instance.LoadTXT(Root, "ndt/level_exp");
         TablePassive_Info.Instance.LoadTXT(Root, "ndt/passive/passive_info");
@@ -588,5 +592,35 @@ public class BattleTests
         Assert.Equal(2, team.Count);
         Assert.NotNull(team[0].MonoSpuSingle);    // a single player's battle: each unit runs the single state machine
         Assert.NotNull(ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType)[0].MonoSpuSingle);
+    }
+
+    // Job: skills, damage and passives - in the story battle the knight's skill is one its unit uses by itself once
+    // charged (SKILL_AUTO_USE): the knight's AI casts it on the goblins, the blow lands at the hit time of the knight's
+    // skill animation (char_hittime), and every goblin in the skill's circle loses the skill's damage in whole points
+    // (its base damage and its share of the knight's attack; this battle sets no defense or element factors, and a
+    // critical adds half); the knight's passive that answers a skill hit raises its critical rate for a while.
+    [Fact]
+    public void Skill_KnightsSkillHitsTheGoblinsAtItsHitTimeAndItsPassiveAnswersTheHit()
+    {
+        List<Actor> goblins = EnterFirstStage();
+        Actor knight = ActorManager.Instance.GetActor(User.Instance.FocusUnique);
+        Skill skill = knight.SkillMgr.GetSkillByIndex(0);
+        Assert.Equal(101, skill.Skill_Unique);
+        double hp = goblins[0].PlayData.HP;
+        Assert.Equal(hp, goblins[0].PlayData.MAX_HP);
+        Assert.Equal(0f, knight.PlayData.BUFF_P_Critical);
+
+        Assert.True(PlayerLoop.RunUntil(() => knight.MonoSpuSingle.StateID == MonoSPU_Single.eStateID.SKILL, 300));
+        float cast = Time.time;
+        Assert.True(PlayerLoop.RunUntil(() => goblins[0].PlayData.HP < hp, 60));
+        Assert.InRange(Time.time - cast, 0.45f, 0.55f);
+
+        NrTableBattle_Skill_Detail detail = skill.Skill_Detail;
+        int damage = (int)(detail.fDamage + (skill.Skill_Level - 1) * detail.fInc_Damage
+            + Teldetec.COMMON.COMMON_Type.GetSkillDamage_P_atk(knight.PlayData.MinAttack, 0, skill.Skill_Level, detail.damage_p_atk, detail.fInc_damage_p_atk));
+        foreach (Actor goblin in goblins)
+            Assert.Contains(hp - goblin.PlayData.HP, new double[] { damage, damage * 1.5 });
+        Assert.Equal(15f, knight.PlayData.BUFF_P_Critical);
+        Assert.False(skill.Skill_OnCharged);
     }
 }

@@ -41,8 +41,8 @@ public class TablesTests
 		NrTableCharInfo knight = TableCharInfo.Instance.Get(1001);
 		Assert.Equal("hero_knight", knight.charKey);
 		Assert.Equal(eOccupational.TANKER, knight.Occupational);
-		Assert.Equal(new short[] { 101, 0, 0, 0, 0, 0, 0 }, knight.i16SkillUnique);
-		Assert.Equal(1.2f, knight._CharAniInfo.AniTime("attack"));
+		Assert.Equal(new short[] { 101, 0, 0, 501, 0, 0, 0 }, knight.i16SkillUnique);
+		Assert.Equal(1.2f, knight._CharAniInfo.AniTime("attack1"));
 		Assert.Equal(1002, TableCharInfo.Instance.GetCharKindByHeroCode("HERO_ARCHER"));
 		Assert.Equal("Wizard", TableCharInfo.Instance.GetCharNameByCharKind(1003));
 

@@ -6,8 +6,9 @@ using UnityEngine;
 /// monster, the user's skill and waiting. They move the unit on the navigation grid like its other move states.</summary>
 public partial class MonoSPU_Single
 {
-	// The unit's animation components and the name of the animation it plays now.
-	Animation mAnimation_Legacy { get { return m_actor.GetComponentInChildren<Animation>(); } }
+	// The unit's animation components and the name of the animation it plays now: a model plays either by its
+	// Animator or by the legacy Animation on the model itself (effects under the unit carry Animations of their own).
+	Animation mAnimation_Legacy { get { return m_actor.Root3DGameObject == null || m_actor.animator != null ? null : m_actor.Root3DGameObject.GetComponent<Animation>(); } }
 	Animator mAnimator { get { return m_actor.animator; } }
 	string CurAnimationType_String { get { return ActorManager.Instance.GetCharAniType(m_actor.CurrentAniType); } }
 

@@ -1007,7 +1007,7 @@ public class Battle : MonoBehaviour
 
         if (_isRBTeamFightPower)
         {
-            if (atkActor.PlayData.CharInfo.eChartype == Teldetec.COMMON.eCharType.MONSTER)
+            if (atkActor.PlayData.CharInfo.eChartype == Teldetec.COMMON.eCharType.Enemy)
             {
                 damage *= foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.GetFloatValue(Teldetec.COMMON.eBattleConstantType.RECOMMEND_BAMONSTER);
             }
