@@ -63,7 +63,7 @@ public class CBattleManager
 
     public float GetBattleDamage(float baseAttack, float Defense)
     {
-        float MinCorrection = NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(Teldetec.COMMON.eBattleConstantType.BATTLE_MIN_DAMAGE_CORRECTION).Value;
+        float MinCorrection = NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(Teldetec.COMMON.eBattleConstantType.DAMAGE_BY_DEFENSE).Value;
         float MaxCorrection = NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(Teldetec.COMMON.eBattleConstantType.BATTLE_MAX_DAMAGE_CORRECTION).Value;
 
         double decDamage = baseAttack * (baseAttack / (baseAttack + (Defense * MinCorrection)));
@@ -75,7 +75,7 @@ public class CBattleManager
     public float GetMagBattleDamage(float baseDamage, float Defense)
     {
         //스킬데미지
-        float MinCorrection = NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(Teldetec.COMMON.eBattleConstantType.BATTLE_MIN_MAG_CORRECTION).Value;
+        float MinCorrection = NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(Teldetec.COMMON.eBattleConstantType.MDAMAGE_BY_MDEFENSE).Value;
         float MaxCorrection = NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(Teldetec.COMMON.eBattleConstantType.BATTLE_MAX_MAG_CORRECTION).Value;
 
         double decDamage = baseDamage * (baseDamage / (baseDamage + (Defense * MinCorrection)));
@@ -87,7 +87,7 @@ public class CBattleManager
     public bool IsMagCritiCal(float HeroCritiCal)
     {
 
-        float MaxCirtical = NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(Teldetec.COMMON.eBattleConstantType.BATTLE_MAX_MAG_CIRCLE).Value;
+        float MaxCirtical = NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(Teldetec.COMMON.eBattleConstantType.MCRITICAL_MAX_VALUE).Value;
         HeroCritiCal = System.Math.Min(HeroCritiCal, MaxCirtical);
 
         return NrTSingleton<Teldetec.COMMON.clRandom>.Instance.IsRandomPassCheck(HeroCritiCal, 100);
@@ -97,7 +97,7 @@ public class CBattleManager
     public bool IsHit(float AttackHeroPhitrate, float targetHeroPhitrate)
     {
         //맞출확률 보정치
-        float MinHitRate = NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(Teldetec.COMMON.eBattleConstantType.BATTLE_MIN_HITRATE).Value;
+        float MinHitRate = NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(Teldetec.COMMON.eBattleConstantType.MIN_PHITRATE).Value;
         float Hit = AttackHeroPhitrate;
         float hitrate = (float)System.Math.Max(System.Math.Min(100f, Hit - targetHeroPhitrate), MinHitRate);
 
@@ -106,7 +106,7 @@ public class CBattleManager
 
     public bool IsCritiCal(float HeroCritiCal, float comboBuff)
     {
-        float MaxCirtical = NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(Teldetec.COMMON.eBattleConstantType.BATTLE_MAX_CIRCLE).Value;
+        float MaxCirtical = NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo(Teldetec.COMMON.eBattleConstantType.PCRITICAL_MAX_VALUE).Value;
 
         //크리셀치기 보정치
         float Cirtical = HeroCritiCal + comboBuff;
@@ -366,7 +366,7 @@ public class CBattleManager
 	{
 		int iTotalPowerValue = GetFightPower(_HeroInfo.Kind, _HeroInfo.GetGrade(), _ItemAbility, _CharAbility, _BattleItemGradeOption, _BattleSkillTree);
 
-        int i32BattlePowerValueAbilitySkill = (int)NrTSingleton<TableBattle_ConstantInfo>.Instance.GetValue( Teldetec.COMMON.eBattleConstantType.BATTLEPOWER_VALUE_ABILITY_SKILL );
+        int i32BattlePowerValueAbilitySkill = (int)NrTSingleton<TableBattle_ConstantInfo>.Instance.GetValue( Teldetec.COMMON.eBattleConstantType.BATTLEPOWER_SKILL_RATE );
         NrTableBattle_Skill_Unlock sTableBattle_Skill_Unlock = NrTSingleton<TableBattle_Skill_Unlock>.Instance.GetBattleSkillUnlock(_HeroInfo.Kind);
 
 		for( short i32DataIndex = 0; i32DataIndex < 5; i32DataIndex++ )
@@ -407,7 +407,7 @@ public class CBattleManager
 			dbTotalPowerValue += dbStatValue;
 		}
 
-        dbMulValue					= NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo( Teldetec.COMMON.eBattleConstantType.STAT_AVERAGEATTACK       ).Value;
+        dbMulValue					= NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo( Teldetec.COMMON.eBattleConstantType.BATTLEPOWER_ATTACK_RATE       ).Value;
         dbStatValue           = _CharAbility.GetAttackValue()   ;
 		dbTotalPowerValue		+= dbStatValue * dbMulValue;
 
@@ -415,7 +415,7 @@ public class CBattleManager
         dbStatValue            = _CharAbility.DEFENSE		;
 		dbTotalPowerValue		+= dbStatValue * dbMulValue;
 
-        dbMulValue					= NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo( Teldetec.COMMON.eBattleConstantType.STAT_MP               ).Value ;
+        dbMulValue					= NrTSingleton<TableBattle_ConstantInfo>.Instance.Get_BattleConstantInfo( Teldetec.COMMON.eBattleConstantType.BATTLEPOWER_MDEFENSE_RATE               ).Value ;
         dbStatValue             = _CharAbility.MAG_DEFENSE   ;
 		dbTotalPowerValue		+= dbStatValue * dbMulValue;
 
@@ -495,7 +495,7 @@ public class CBattleManager
                 {
                     dbStatValue = _HeroDetail.P_HitRate;
 					dbStatValue += NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.RATE_ADD_HIT);
-                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.PHYSICAL_HIT_ACCURACY_UP);
+                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.HIT_RATE);
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.ATTACKSPEED:
@@ -541,42 +541,42 @@ public class CBattleManager
             case Teldetec.COMMON.eHERO_DETAIL_STAT.PDRAIN:
                 {
 					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.RATE_ADD_PHY_HP_DRAIN);
-                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.PHYSICAL_ABSORPTION);
+                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.PHY_HP_DRAIN);
                     dbStatValue += _HeroDetail.AddPhyHPDrain;
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.MDRAIN:
                 {
 					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.RATE_ADD_SKILL_HP_DRAIN);
-                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.MAGIC_ABSORPTION);
+                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.SKILL_HP_DRAIN);
 					dbStatValue += _HeroDetail.AddSkillHPDrain;
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.IGNORE_PDEFENSE_DAMAGE:
                 {
 					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ADD_IGNORE_PHY_DEFENSE_DAMAGE);
-                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.PHYSICAL_PENETRATION);
+                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.IGNORE_PHY_DEFENSE_DAMAGE);
                     dbStatValue += _HeroDetail.IgnorePhyDefDamage;
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.IGNORE_MDEFENSE_DAMAGE:
                 {
 					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ADD_IGNORE_SKILL_DEFENSE_DAMAGE);
-                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.MAGIC_PENETRATION);
+                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.IGNORE_SKILL_DEFENSE_DAMAGE);
                     dbStatValue += _HeroDetail.IgnoreSkillDefDamage;
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.PREFLECT_DAMAGE:
                 {
 					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.RATE_ADD_REFLECT_PHY_DAMAGE);
-                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.PHYSICAL_REFLECTION);
+                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.REFLECT_PHY_DAMAGE);
                     dbStatValue += _HeroDetail.ReflectPhyDamage;
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.MREFLECT_DAMAGE:
                 {
 					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.RATE_ADD_REFLECT_SKILL_DAMAGE);
-                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.MAGIC_REFLECTION);
+                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.REFLECT_SKILL_DAMAGE);
                     dbStatValue += _HeroDetail.ReflectSkillDamage;
                 }
                 break;
@@ -590,7 +590,7 @@ public class CBattleManager
                 {
                     dbStatValue = _HeroDetail.P_EvadeRate;
 					dbStatValue += NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.RATE_ADD_EVASION);
-                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.PHYSICAL_EVASION_UP);
+                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.EVASION);
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.REDUCE_HIT_PCRITICAL:
@@ -608,7 +608,7 @@ public class CBattleManager
             case Teldetec.COMMON.eHERO_DETAIL_STAT.HP_REGEN:
                 {
 					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ADD_HP_REGEN);
-                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.HEALTH_BOOST);
+                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.HP_REGEN);
                     dbStatValue += _HeroDetail.HPRegen;
                 }
                 break;
@@ -637,7 +637,7 @@ public class CBattleManager
                 {
 					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.RATE_REDUCE_COOLTIME);
                     dbStatValue += _HeroDetail.ReduceCoolTime;
-                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.COOLDOWN_REDUCTION);
+                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.REDUCE_COOLTIME);
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.ADDCOMBOATK:
@@ -664,13 +664,13 @@ public class CBattleManager
             case Teldetec.COMMON.eHERO_DETAIL_STAT.ELEMENTAL_DAMAGE:
                 {
 					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ItemOption_ElementalDamage);
-                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.ELEMENTAL_DAMAGE_BONUS);
+                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.ELEMENTAL_DAMAGE);
                 }
                 break;
             case Teldetec.COMMON.eHERO_DETAIL_STAT.REDUCE_PROBLEM:
                 {
 					dbStatValue = NrTSingleton<TableItem_Option_Type>.Instance.GetFloatByItemOptionType(_BattleItemGradeOption, Teldetec.COMMON.eItemOption_Type.ADD_REDUCE_PROBLEM);
-                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.DEBUFF_HALVED_PROC_CHANCE);
+                    dbStatValue += _BattleSkillTree.GetFloatBySkillTreeType( Teldetec.COMMON.eSkillTreeTierType.REDUCE_PROBLEM);
                     dbStatValue += _HeroDetail.ReduceProblem;
                 }
                 break;
