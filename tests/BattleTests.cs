@@ -412,6 +412,7 @@ public class BattleTests
         TableCharAniInfo.Instance.LoadTXT(Root, "ndt/charaniinfo");
         TableCharInfo.Instance.LoadAniInfo();
         TableCharAniHitTime.Instance.LoadTXT(Root, "ndt/char_hittime");
+        TableBulletInfo.Instance.LoadTXT(Root, "ndt/bulletinfo");
         TableMonster_Detail.Instance.LoadTXT(Root, "ndt/monster_detail");
         TablePassive_Detail.Instance.LoadTXT(Root, "ndt/passive/passive_detail");
         TableBattle_Skill_Info.Instance.LoadTXT(Root, "ndt/battle_skill_info");

@@ -41,6 +41,7 @@ namespace UnityEngine
             Time.inFixedTimeStep = true;
             foreach (MonoBehaviour mb in live) if (IsRunning(mb) && mb.m_Started) CallMessage(mb, "FixedUpdate", null, false);
             Time.inFixedTimeStep = false;
+            StepTriggers();
             StepCoroutines(typeof(WaitForFixedUpdate));
             foreach (MonoBehaviour mb in live) if (IsRunning(mb) && mb.m_Started) CallMessage(mb, "Update", null, false);
             StepAgents(Time.deltaTime);
