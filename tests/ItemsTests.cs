@@ -758,8 +758,9 @@ public class ItemsTests
         Assert.False(runeGet.Visible);
     }
 
-    // Job: strengthening at the smithy. The smithy gives the strengthen form a helmet, which shows its option by
-    // name (item option type table) and value; another helmet is picked from the material list; the start button
+    // Job: strengthening at the smithy. The smithy gives the strengthen form an awakened helmet, which shows its
+    // defence without what the awakening adds (item awake table) and its option by name (item option type table)
+    // and value; another helmet is picked from the material list; the start button
     // asks the game server to strengthen the one with the other; the answer raises the rank of the held item, uses
     // up the material item and sets the gold left.
     [Fact]
@@ -771,10 +772,18 @@ public class ItemsTests
             User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_RANK_SET_REQ, 0f);
             TableItem_RankUp.Instance.LoadTXT(Root, "ndt/item/item_rankup");
             TableItem_Option_Type.Instance.LoadTXT(Root, "ndt/item/item_option_type");
+            TableItem_Awake.Instance.LoadTXT(Root, "ndt/item/item_awake");
             LoadTexts();
             HoldItems();
-            Info(20102, eItem_Type.HELMET).i32QualityLevel = 1;
+            ITEM_INFO steel = Info(20102, eItem_Type.HELMET);
+            steel.i32QualityLevel = 1;
+            steel.i32PhyDefense = 30;
+            clClient_Item_Info awakened = Held(503, 20102, 2, 4);
+            awakened.Item.byAwakeLevel = 1;
+            Hold(awakened);
             ITEM helm = User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 2);
+            foundation.NrTSingleton<ItemManager>.Instance.ItemMakeByItemData(ref helm);    // its stats, as the smithy answers make them
+            Assert.Equal(40, helm.PHY_Defense);
             helm._ItemOption[0].byOptionType = (byte)eItemOption_Type.ADD_MAX_HP;
             helm._ItemOption[0].i32OptionValue = 120;
             PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
@@ -782,6 +791,7 @@ public class ItemsTests
             form.OnClick_Item(helm);
             Assert.Equal("Max HP", Control<UILabel>(form, "Label_RandomStat01").text);
             Assert.Equal("120", Control<UILabel>(form, "Label_RandomStat01LowNum").text);
+            Assert.Equal("[ffe082]30", Control<UILabel>(form, "Label_Stat01LowNum").text);
 
             Listed(form, "DLG_Strength_Material_Inven/Grid_InventoryMaterial", 501).BtnClick();
             Control<UIButton>(form, "Btn_Strength_Start").OnClick();

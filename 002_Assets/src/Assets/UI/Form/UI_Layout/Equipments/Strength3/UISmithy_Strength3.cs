@@ -701,7 +701,7 @@ public class UISmithy_Strength3 : UIForm
 				SetItemBaseValue_MagDefense(clInfosData, i32_AwakeValue, ref i32Index);
 				break;
 
-			case eITEM_RANK_TYPE.SHIELD:
+			case eITEM_RANK_TYPE.DEFENSE:
 				SetItemBaseValue_PhyDefense(clInfosData, i32_AwakeValue, ref i32Index);
 				SetItemBaseValue_MagDefense(clInfosData, i32_AwakeValue, ref i32Index);
 				SetItemBaseValue_Attack(clInfosData, i32_AwakeValue, ref i32Index);
@@ -743,7 +743,7 @@ public class UISmithy_Strength3 : UIForm
                     default:
                     case eITEM_RANK_TYPE.WEAPON:
                         break;
-                    case eITEM_RANK_TYPE.SHIELD:
+                    case eITEM_RANK_TYPE.DEFENSE:
                         i32Enchant_Value = 0;
                         break;
                     case eITEM_RANK_TYPE.ACCESSORY:
@@ -774,7 +774,7 @@ public class UISmithy_Strength3 : UIForm
                     case eITEM_RANK_TYPE.WEAPON:
                         i32Enchant_Value = 0;
                         break;
-                    case eITEM_RANK_TYPE.SHIELD:
+                    case eITEM_RANK_TYPE.DEFENSE:
                         break;
                     case eITEM_RANK_TYPE.ACCESSORY:
                         i32Enchant_Value = 0;
@@ -801,7 +801,7 @@ public class UISmithy_Strength3 : UIForm
                     case eITEM_RANK_TYPE.WEAPON:
                         i32Enchant_Value = 0;
                         break;
-                    case eITEM_RANK_TYPE.SHIELD:
+                    case eITEM_RANK_TYPE.DEFENSE:
                         i32Enchant_Value = 0;
                         break;
                     case eITEM_RANK_TYPE.ACCESSORY:
@@ -1783,7 +1783,7 @@ public class UISmithy_Strength3 : UIForm
 				continue;
 			}
 
-			if (itemData.GetItemRankType() != eITEM_RANK_TYPE.SHIELD)
+			if (itemData.GetItemRankType() != eITEM_RANK_TYPE.DEFENSE)
 			{
 				continue;											// tItemAttribute.txt -> ItemRankType 을 검사함. 장비가 아니라면 방패 아이템에서 빼버림.
 			}
@@ -1864,7 +1864,7 @@ public class UISmithy_Strength3 : UIForm
 		int max_value = 0;
 		switch (_ItemInfo.GetItemRankType())
 		{
-			case eITEM_RANK_TYPE.SHIELD:
+			case eITEM_RANK_TYPE.DEFENSE:
 			case eITEM_RANK_TYPE.ACCESSORY:
 				{
 					min_value = _Item.PHY_Defense;
@@ -2271,7 +2271,7 @@ public class UISmithy_Strength3 : UIForm
 						}
 						break;
 
-					case eITEM_RANK_TYPE.SHIELD:
+					case eITEM_RANK_TYPE.DEFENSE:
 						{
 							OnClick_Sort_Armor();
 
