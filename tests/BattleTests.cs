@@ -926,4 +926,41 @@ public class BattleTests : System.IDisposable
 
         }
     }
+
+    // ---------------------------------------------------------------- event stage
+
+    // Job: the event stage - a story event's trigger (run by the event manager, as the game loaded its event data)
+    // moves the game into StgEvent, the staging space, where the player's leader is put on once the stage has
+    // loaded; the trigger's exit action then fades out and asks the game server for the lobby room.
+    [Fact]
+    public void Event_TriggerEntersStgEventPutsTheLeaderOnAndLeavesForTheLobby()
+    {
+        using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
+        {
+            PrepareBattle("event_isle", 1001);
+            TableHero_Default_Shape.Instance.LoadTXT(Root, "ndt/char/hero_default_shape");
+            Assert.True(PROTOCOL.BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            new GameObject("GameMain").AddComponent<GameMain>();
+            PlayerLoop.RunFrames(3);
+            EventManager.Instance.InitEventData();
+            EventManager.Instance.LoadEventInfo();
+            EventKind kind = Kind(1, 1);
+            EventTriggerManager.Instance.AddTriggerGroup(kind, EventTriggerEditUtil.LoadText(
+                "<EventTriggers><Trigger Name=\"isle\" Enable=\"True\"><Event Type=\"Event_Loop\" />" +
+                "<Action Type=\"Action_EventStage\"><Field Name=\"ShowLeader\" Value=\"True\" /></Action>" +
+                "<Action Type=\"Action_EventStageExit\" /></Trigger></EventTriggers>"));
+            EventTriggerManager.Instance.SetActive(kind, true);
+            EventManager.Instance.NOWEPISODE = 1;
+            EventManager.Instance.ActiveUpdate = true;
+
+            Assert.True(PlayerLoop.RunUntil(() => EventManager.Instance.EventMap_LoadComplete && ActorManager.Instance.GetAllActorList().Count == 1, 600));
+            Assert.Equal("StgEvent", InHouse.Framework.StageSystem.GetCurrentStageName());
+            Assert.True(EventManager.Instance.IsEventActive);
+            Assert.Equal(1001, ActorManager.Instance.GetAllActorList()[0].PlayData.Kind);
+
+            ServerStandIn.ReceivedPacket lobby = null;
+            Assert.True(PlayerLoop.RunUntil(() => (lobby = server.WaitPacket(1)) != null, 600));
+            Assert.Equal((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_LOBBYROOM_MYIN_REQ, lobby.Type);
+        }
+    }
 }
