@@ -462,7 +462,7 @@ public class UiLobbyTests
             Assert.Contains(TableItem_Store.Instance.GetItem_StoreTap((short)eSTORE_TAP.PACKAGE), row => row.i16Index == 31);
 
             UIIndoorStoreConfirm confirm = UIFormManager.Instance.OpenUIForm<UIIndoorStoreConfirm>("Lobby_Indoor_Shop_Confirm", TsLoadRequest.LoadType.None);
-            confirm.SetStoreItemInfo(31, eSTORE_SELECT_WEAPON.eSSW_MAX, 1);
+            confirm.SetStoreItemInfo(31, eSTORE_SELECT_WEAPON.MAX, 1);
             Control<UIButton>(confirm, "Window/ButtonPurcahse").OnClick();
             Assert.False(confirm.Visible);
 

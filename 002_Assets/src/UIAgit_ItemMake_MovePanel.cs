@@ -162,8 +162,8 @@ public class UIAgit_ItemMake_MovePanel : CMovePanel
 
         List<System.Object> listItemInfo = new List<System.Object>();
 
-        eMAKE_SKILL_TYPE eMakeStart = eMAKE_SKILL_TYPE._NULL;
-        eMAKE_SKILL_TYPE eMakeEnd = eMAKE_SKILL_TYPE._NULL;
+        eMAKE_SKILL_TYPE eMakeStart = eMAKE_SKILL_TYPE.NONE;
+        eMAKE_SKILL_TYPE eMakeEnd = eMAKE_SKILL_TYPE.NONE;
 
         switch (sortItemType)
         {

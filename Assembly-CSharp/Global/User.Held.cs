@@ -110,7 +110,7 @@ public partial class User
         ContentsType = Define.eContentsType.None;
         BackGroundContentsType = Define.eContentsType.None;
         EnterLobbyState = Define.eBuildingType.BuildingTypeMAX;
-        eLobbyEnterMsg = eLobbyEnterMessage.INVALID;
+        eLobbyEnterMsg = eLobbyEnterMessage.None;
         ClearHeroUnlockCondition();
         InitCompleteDungeon();
         InitStoreDataAll();

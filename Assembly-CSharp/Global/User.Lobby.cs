@@ -17,7 +17,7 @@ public partial class User
     /// <summary>The building to open when the lobby is entered (after a battle, a shortcut).</summary>
     public Define.eBuildingType EnterLobbyState = Define.eBuildingType.BuildingTypeMAX;
     /// <summary>The message to show when the lobby is entered (why the battle ended).</summary>
-    public eLobbyEnterMessage eLobbyEnterMsg = eLobbyEnterMessage.INVALID;
+    public eLobbyEnterMessage eLobbyEnterMsg = eLobbyEnterMessage.None;
 
     public Vector3 LobbyPosition = Vector3.zero;
     public short LobbyLevel = 0;

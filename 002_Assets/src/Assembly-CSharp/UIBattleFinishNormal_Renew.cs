@@ -2012,7 +2012,7 @@ public class UIBattleFinishNormal_Renew : UIForm
             if (User.Instance.m_NewDepravityTempleManager.IsEquipDisableItem(heroInfo.i64HeroID))
                 continue;
 
-            if (heroInfo.GetHeroPosType() == eHEROPOSTYPE.HEROPOS_DEFAULT)
+            if (heroInfo.GetHeroPosType() == eHEROPOSTYPE.NORMAL)
             {
                 listNewHero.Add(heroInfo);
             }

@@ -423,7 +423,7 @@ public class CHerosInventory
             if (m_Heros[i].i64HeroID == exclusionHero)
                 continue;
 
-            if (nFightPow < m_Heros[i].GetFightPower() && m_Heros[i].GetHeroPosType() == eHEROPOSTYPE.INVEN_HERO)
+            if (nFightPow < m_Heros[i].GetFightPower() && m_Heros[i].GetHeroPosType() == eHEROPOSTYPE.NORMAL)
             {
                 nFightPow = m_Heros[i].GetFightPower();
                 FightPowHeroSID = m_Heros[i].i64HeroID;

@@ -648,7 +648,7 @@ namespace GameStage
                     break;
                 }
             }
-            User.Instance.eLobbyEnterMsg = eLobbyEnterMessage.INVALID;
+            User.Instance.eLobbyEnterMsg = eLobbyEnterMessage.None;
 
             StageAid.Progress.IncreaseProgress(1);               //!< 처리 했다고 알림
             UIOptionControl.RefreshSoundSetting();

@@ -592,7 +592,7 @@ public partial class User : MonoBehaviour
 
     public byte GetCombinationSkillLevel(eCOMBINATION_SKILL_INDEX eCombinationSkillIndex)
     {
-        var i64CombinationSkillLevel = GetUserSubDataValue(eUSERSUBDATA_TYPE.eUSERSUBDATA_TYPE_COMBINATION_SKILL);
+        var i64CombinationSkillLevel = GetUserSubDataValue(eUSERSUBDATA_TYPE.COMBINATION_SKILLLEVEL);
 
         SUBDATA_UNION subData = ObjectPools.Acquire<SUBDATA_UNION>();
         subData.nSubData = i64CombinationSkillLevel;

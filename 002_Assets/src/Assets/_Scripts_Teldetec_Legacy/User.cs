@@ -444,7 +444,7 @@ public partial class User : MonoBehaviour
                 {
                     (object)TsPlatform.GetPlatformPostfix()
                 });
-            case eSTORE_SELECT_WEAPON.SELECT_WEAPON_AX:
+            case eSTORE_SELECT_WEAPON.AXE:
                 return StringBuilder.StringFormat("bundle/ui_image/bg/texture_box_ax{0}.assetbundle", new object[1]
                 {
                     (object)TsPlatform.GetPlatformPostfix()
@@ -454,7 +454,7 @@ public partial class User : MonoBehaviour
                 {
                     (object)TsPlatform.GetPlatformPostfix()
                 });
-            case eSTORE_SELECT_WEAPON.SELECT_WEAPON_WAND:
+            case eSTORE_SELECT_WEAPON.STAFF:
                 return StringBuilder.StringFormat("bundle/ui_image/bg/texture_box_wand{0}.assetbundle", new object[1]
                 {
                     (object)TsPlatform.GetPlatformPostfix()
@@ -483,7 +483,7 @@ public partial class User : MonoBehaviour
                 {
                     (object)TsPlatform.GetPlatformPostfix()
                 });
-            case eSTORE_SELECT_WEAPON.SELECT_WEAPON_AX:
+            case eSTORE_SELECT_WEAPON.AXE:
                 return StringBuilder.StringFormat("bundle/ui_image/bg/texture_box_axs{0}.assetbundle", new object[1]
                 {
                     (object)TsPlatform.GetPlatformPostfix()
@@ -493,7 +493,7 @@ public partial class User : MonoBehaviour
                 {
                     (object)TsPlatform.GetPlatformPostfix()
                 });
-            case eSTORE_SELECT_WEAPON.SELECT_WEAPON_WAND:
+            case eSTORE_SELECT_WEAPON.STAFF:
                 return StringBuilder.StringFormat("bundle/ui_image/bg/texture_box_wands{0}.assetbundle", new object[1]
                 {
                     (object)TsPlatform.GetPlatformPostfix()

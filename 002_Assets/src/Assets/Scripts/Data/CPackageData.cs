@@ -425,7 +425,7 @@ public class CPackageData
     public NrTablePopup_Info GetGrowthInfo(int level)
     {
 
-        List<NrTablePopup_Info> info_Type = NrTSingleton<TablePopup_Info>.Instance.GetInfo_Type(Teldetec.COMMON.ePOPUP_TYPE.GROWTH_PACKAGE);
+        List<NrTablePopup_Info> info_Type = NrTSingleton<TablePopup_Info>.Instance.GetInfo_Type(Teldetec.COMMON.ePOPUP_TYPE.GROWTH);
         if (info_Type == null || info_Type.Count == 0)
         {
             return null;

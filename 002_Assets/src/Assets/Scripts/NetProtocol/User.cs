@@ -333,7 +333,7 @@ public partial class User : MonoBehaviour
 	}
 	public byte GetCampGrade()
 	{
-		long userSubDataValue = this.GetUserSubDataValue(eUSERSUBDATA_TYPE.US_ATB_CAMP);
+		long userSubDataValue = this.GetUserSubDataValue(eUSERSUBDATA_TYPE.CAMP_INFO);
 		SUBDATA_UNION sUBDATA_UNION = ObjectPools.Acquire<SUBDATA_UNION>();
 		sUBDATA_UNION.nSubData = userSubDataValue;
 		byte b = (byte)sUBDATA_UNION.n8SubData_1;
@@ -346,7 +346,7 @@ public partial class User : MonoBehaviour
 	}
 	public bool IsCampSlotOpen(eCAMP_SLOT eCampSlot)
 	{
-		long userSubDataValue = User.Instance.GetUserSubDataValue(eUSERSUBDATA_TYPE.US_ATB_CAMP);
+		long userSubDataValue = User.Instance.GetUserSubDataValue(eUSERSUBDATA_TYPE.CAMP_INFO);
 		SUBDATA_UNION sUBDATA_UNION = ObjectPools.Acquire<SUBDATA_UNION>();
 		sUBDATA_UNION.nSubData = userSubDataValue;
 		byte b = (byte)sUBDATA_UNION.n8SubData_2;

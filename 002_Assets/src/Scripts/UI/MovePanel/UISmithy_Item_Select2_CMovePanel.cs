@@ -759,7 +759,7 @@ public class UISmithy_Item_Select2_CMovePanel : CMovePanel
             case eSORT_WAY.ASCENDING:
                 _onSort(eSORT_WAY.DESCENDING, _eFilterOption);
                 break;
-            case eSORT_WAY.eMaxCount:
+            case eSORT_WAY.MAX:
                 _onSort(eSORT_WAY.ASCENDING, _eFilterOption);
                 break;
         }

@@ -398,7 +398,7 @@ public class UIHeroManagement_WearableItemList_Dlg : CMovePanel
 		if( _selectedHeroInfo.i64HeroID == 0 ) return;
 		if( item.i32ItemUnique == 0 ) return;
 
-		User.Instance.Send_GS_ITEM_MOVE_REQ( _selectedHeroInfo.i64HeroID, (short)Teldetec.COMMON.eITEM_POSTYPE.HEROEQUIPPED, (short)_equipItemPosType, item, Teldetec.COMMON.eITEM_MOVE_CONTENT.ITEM_MOVE_CONTENT_NONE );
+		User.Instance.Send_GS_ITEM_MOVE_REQ( _selectedHeroInfo.i64HeroID, (short)Teldetec.COMMON.eITEM_POSTYPE.HEROEQUIPPED, (short)_equipItemPosType, item, Teldetec.COMMON.eITEM_MOVE_CONTENT.NORMAL );
 	}
 
 	

@@ -222,17 +222,9 @@ namespace Teldetec.COMMON
 	{
 		NORMAL = 0,
 		CAMP,
-		HEROPOS_DEFAULT,
-		HEROPOS_INVENTORY,
 		HEROPOS_READY,
-		HERO_POST_TYPE_CAMP,
 		HERO_POST_TYPE_INDOOR,
-		INVENTORY,
-		INVENY,
-		INVEN_HERO,
-		POSTYPE_CAMP,
 		POSTYPE_HERO,
-		eHEROPOSTYPE_NONE,
 		MAX,
 	}
 	public enum eHERO_DETAIL_STAT
@@ -381,14 +373,10 @@ namespace Teldetec.COMMON
 		AUTO_UNEQUIP,
 
 		CHANGE,
-		DEFAULT,
 		EQUIP,
 		EQUIP_POS_TO_INVEN_POS,
 		HERO_EQUIP,
 		HERO_UNEQUIP,
-		ITEM_MOVE_CONTENT_NONE,
-		NONE,
-		NONE_TYPE,
 		eITEM_MOVE_CONTENT_WEAPON_RELEASE,
 		MAX,
 	}
@@ -699,7 +687,6 @@ namespace Teldetec.COMMON
 		ENTER_DUNGEON,
 		ENTER_PVP,
 		ENTER_RAID,
-		INVALID,
 		SINGLE_NOCONNECTION_TIMEOUT,
 	}
 	public enum eMAIL_SUB_TYPE
@@ -727,7 +714,6 @@ namespace Teldetec.COMMON
 		IRREGULAR,
 		ITEM_SKILL_NO,
 		SHAPE,
-		_NULL,
 		MAX,
 	}
 	public enum eMASTER_LEVEL
@@ -846,11 +832,8 @@ namespace Teldetec.COMMON
 		NextTarget,
 		NoReady,
 		GET,
-		NOT_RECEIVE_POSIBLE,
 		OPENED,
 		RECEIVE,
-		RECEIVE_COMPLITE,
-		RECEIVE_POSIBLE,
 		MAX
 	}
 
@@ -860,13 +843,9 @@ namespace Teldetec.COMMON
         DAYS_30,
         GROWTH,
         LEVEL,
-        Day30,
-        Growth_All,
         NONE,
         PKT_GOLD_1,
         PackageStore,
-        PremiumShop,
-        TYPE_30DAY,
         eTYPE_NOTIFY,
         MAX
     }
@@ -900,13 +879,10 @@ namespace Teldetec.COMMON
         PREMIUM,
         POPUP_30DAY_REWARD,
         FINISH,
-        GROWTH_PACKAGE,
-        POPUP_30DAY,
         POPUP_PACKAGE,
         POPUP_PACKAGE_PART,
         TutorialScenario,
         eMARKET_SINGLE,
-        eTYPE_30DAY,
         MAX
 	}
 
@@ -1141,23 +1117,15 @@ namespace Teldetec.COMMON
         PARENTTIER,
         THIRD,
         TIER,
-        eSTBT_BRONZE,
         eSTBT_CYCLE,
-        eSTBT_NONE,
-        eSTBT_SILVER,
         eSTBT_SQUARE,
-        eSTBT_START,
     }
 	public enum eSORT_WAY
     {
         ASCENDING = 0,//오름차순
         DESCENDING,//내림차순
-        MAXCOUNT,
         SORT_ORDER,
         SORT_WAY_NONE,
-        eMaxCount,
-        eSORT_WAY_HIGH,
-        eSORT_WAY_LOW,
         MAX
     }
 	public enum eSTORE_BUY_TYPE
@@ -1176,10 +1144,6 @@ namespace Teldetec.COMMON
 		STAFF,
 		RANDOM,
 		POINT,
-		SELECT_WEAPON_AX,
-		SELECT_WEAPON_WAND,
-		STORE_SELECT_WEAPON_NONE,
-		eSSW_MAX,
 		MAX
 	}
 	public enum eSTORE_TAP
@@ -1440,14 +1404,8 @@ namespace Teldetec.COMMON
 		CAMP_INFO,
 		COMBINATION_SKILLLEVEL,
 
-        AGIT_ITEM_MAKE_SLOT_LOCK_RELEASE_TIME,
-        AGIT_ITEM_MAKE_SLOT_LOCK_RELEASE_TIME_2,
-        CAMP,
-        GUILD_JOIN_DELAY_TIME,
         LAST_GUILD_RELEASE_TIME,
         OPTIONMASK,
-        US_ATB_CAMP,
-        eUSERSUBDATA_TYPE_COMBINATION_SKILL,
         MAX
     }
 	public enum eUSER_COMMON_ATB_TYPE
@@ -1457,12 +1415,7 @@ namespace Teldetec.COMMON
 		AUTOSKILL,
 		SHOW_COSTUME_CAP,
 		SHOW_COSTUME_DRESS,
-		USER_COMMON_ATB_FLAG_AUTO_SKILL_USE,
-		USER_COMMON_ATB_FLAG_COSTUME_CAP_USE,
-		USER_COMMON_ATB_FLAG_COSTUME_DRESS_USE,
 		USER_COMMON_ATB_FLAG_FREE_ACTIONPOWER_USE,
-		eUSER_COMMON_ATB_TYPE_COSTUME_CAP_ATTACH,
-		eUSER_COMMON_ATB_TYPE_COSTUME_DRESS_ATTACH,
 		MAX
 	}
 	public enum eUSER_DETAIL_TYPE

@@ -76,13 +76,13 @@ public class UIConstellation_StarPoint : MonoBehaviour
             _sfxEffect = null;
         }
 
-        if (_skillTreeInfo.eSkillTreeButtonType == eSKILL_TREE_BUTTON_TYPE.eSTBT_START)
+        if (_skillTreeInfo.eSkillTreeButtonType == eSKILL_TREE_BUTTON_TYPE.START)
         {
             var baseData = EffectUtility.MakeEffectBaseData(this.gameObject, "FX_UI_STARGLOW_SILVER");
             _sfxEffect = EffectManager.Instance.CreateEffect(baseData, new SFXEffect.CallBack(_EffectCallback));
         }
         else if (_skillTreeInfo.eSkillTreeButtonType == eSKILL_TREE_BUTTON_TYPE.eSTBT_SQUARE
-                || _skillTreeInfo.eSkillTreeButtonType == eSKILL_TREE_BUTTON_TYPE.eSTBT_SILVER)
+                || _skillTreeInfo.eSkillTreeButtonType == eSKILL_TREE_BUTTON_TYPE.SILVER)
         {
             var baseData = EffectUtility.MakeEffectBaseData(this.gameObject, "FX_UI_STARGLOW_GOLD");
             _sfxEffect = EffectManager.Instance.CreateEffect(baseData, new SFXEffect.CallBack(_EffectCallback));
@@ -106,21 +106,21 @@ public class UIConstellation_StarPoint : MonoBehaviour
 
     private void _SetBtnType(eSKILL_TREE_BUTTON_TYPE type)
     {
-        if (type == eSKILL_TREE_BUTTON_TYPE.eSTBT_START)
+        if (type == eSKILL_TREE_BUTTON_TYPE.START)
         {
             _tfStart.gameObject.SetActive(true);
             _tfBronze.gameObject.SetActive(false);
             _tfSilver.gameObject.SetActive(false);
             _tfGold.gameObject.SetActive(false);
         }
-        else if (type == eSKILL_TREE_BUTTON_TYPE.eSTBT_BRONZE)
+        else if (type == eSKILL_TREE_BUTTON_TYPE.BRONZE)
         {
             _tfStart.gameObject.SetActive(false);
             _tfBronze.gameObject.SetActive(true);
             _tfSilver.gameObject.SetActive(false);
             _tfGold.gameObject.SetActive(false);
         }
-        else if (type == eSKILL_TREE_BUTTON_TYPE.eSTBT_SILVER
+        else if (type == eSKILL_TREE_BUTTON_TYPE.SILVER
             || type == eSKILL_TREE_BUTTON_TYPE.eSTBT_SQUARE
             || type == eSKILL_TREE_BUTTON_TYPE.eSTBT_CYCLE)
         {
@@ -163,7 +163,7 @@ public class UIConstellation_StarPoint : MonoBehaviour
     public eSKILL_TREE_BUTTON_TYPE GetSkillTreeButtonType()
     {
         if (_skillTreeInfo == null)
-            return eSKILL_TREE_BUTTON_TYPE.eSTBT_NONE;
+            return eSKILL_TREE_BUTTON_TYPE.NONE;
 
         return _skillTreeInfo.eSkillTreeButtonType;
     }

@@ -175,7 +175,7 @@ public class UILobby_Camp_AddHero : UIForm
             if (heroInfo == null || heroInfo.i64HeroID <= 0) continue;
 
             //출전중인 캐릭터도 제거
-            if (heroInfo.iHeroPosType != (int)eHEROPOSTYPE.INVENTORY) continue;
+            if (heroInfo.iHeroPosType != (int)eHEROPOSTYPE.NORMAL) continue;
             if (User.Instance.HerosInvetory.IsBattleStateHero(eBattleStateType.CAMP_SET, heroInfo.i64HeroID)) continue;
 
             nLimitLevel = NrTSingleton<TableHero_Level_Limit>.Instance.GetHero_Level_Limit(heroInfo.GetGrade());
@@ -215,7 +215,7 @@ public class UILobby_Camp_AddHero : UIForm
 
     public void Click_SelectHero(UILobby_Camp_AddHero_Info _Camp_AddHero_Info)
     {
-        int nCurHeroCount = User.Instance.HerosInvetory.GetHeroCountByHeroPosType(eHEROPOSTYPE.INVENTORY);
+        int nCurHeroCount = User.Instance.HerosInvetory.GetHeroCountByHeroPosType(eHEROPOSTYPE.NORMAL);
         nCurHeroCount = nCurHeroCount - 1;          // 마지막 영웅도 들어갈 수 있으니 빼줘요
         int nCampSlotCount = NrTSingleton<TableCommon_Constant>.Instance.GetCommonConstantValueByType(eCommonConstantType.INCAMP_SLOTMAX);
         if (nCampSlotCount > nCurHeroCount)

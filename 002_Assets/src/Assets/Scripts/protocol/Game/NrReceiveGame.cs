@@ -381,7 +381,7 @@ namespace PROTOCOL
 
                 UILobby_Camp_Main ui = UIFormManager.Instance.FindUIForm<UILobby_Camp_Main>("Lobby_Camp_Main");
 
-                if (pktRecv.byHeroPosType == (byte)eHEROPOSTYPE.HEROPOS_INVENTORY)
+                if (pktRecv.byHeroPosType == (byte)eHEROPOSTYPE.NORMAL)
                 {
                     if (pktRecv.i64AddMoney > 0)
                         User.Instance.SetMoney(pktRecv.i64AfterMoney);

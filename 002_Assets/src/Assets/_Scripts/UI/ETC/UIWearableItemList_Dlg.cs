@@ -274,7 +274,7 @@ public class UIWearableItemList_Dlg : CMovePanel
 		if(item.i32ItemUnique == 0)
 			return;
 
-		User.Instance.Send_GS_ITEM_MOVE_REQ(this._selectedHeroInfo.i64HeroID,20,(short)this._equipItemPosType,item,eITEM_MOVE_CONTENT.ITEM_MOVE_CONTENT_NONE);
+		User.Instance.Send_GS_ITEM_MOVE_REQ(this._selectedHeroInfo.i64HeroID,20,(short)this._equipItemPosType,item,eITEM_MOVE_CONTENT.NORMAL);
 	}
 
 	private void BtnClick_CompareItem(ITEM item)

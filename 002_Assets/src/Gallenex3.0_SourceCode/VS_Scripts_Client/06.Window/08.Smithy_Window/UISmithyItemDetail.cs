@@ -445,7 +445,7 @@ public class UISmithyItemDetail : UIForm
 		{
 			return;
 		}
-		if (!User.Instance.Send_GS_ITEM_MOVE_REQ(this._charSerialNum, -1, 0, this._item, eITEM_MOVE_CONTENT.DEFAULT))
+		if (!User.Instance.Send_GS_ITEM_MOVE_REQ(this._charSerialNum, -1, 0, this._item, eITEM_MOVE_CONTENT.NORMAL))
 		{
 			return;
 		}

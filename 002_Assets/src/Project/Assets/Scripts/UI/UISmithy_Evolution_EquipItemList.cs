@@ -161,7 +161,7 @@ public class UISmithy_Evolution_EquipItemList : CMovePanel
                                 {
                                     m_listHeroInfo.Add(heroInfoByIndex);
                                 }
-                                else if (heroInfoByIndex.GetHeroPosType() == eHEROPOSTYPE.HERO_POST_TYPE_CAMP)
+                                else if (heroInfoByIndex.GetHeroPosType() == eHEROPOSTYPE.CAMP)
                                 {
                                     m_listHeroInfo_Camp.Add(heroInfoByIndex);
                                 }

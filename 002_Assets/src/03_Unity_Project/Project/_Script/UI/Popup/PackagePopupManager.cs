@@ -60,7 +60,7 @@ public class PackagePopupManager
         _strBasePlayerPrefs_PopupView[(int)ePACKAGE_POPUP_TYPE.GROWTH] = "Popup_Package_Growth";
         _strBasePlayerPrefs_PopupView[(int)ePACKAGE_POPUP_TYPE.LEVEL] = "Popup_Package_Level";
 
-        _dicOpenPopup.Add(ePOPUP_TYPE.POPUP_30DAY, _OpenPopup_30Day);
+        _dicOpenPopup.Add(ePOPUP_TYPE.DAY30, _OpenPopup_30Day);
         _dicOpenPopup.Add(ePOPUP_TYPE.GROWTH, _OpenPopup_Growth);
         _dicOpenPopup.Add(ePOPUP_TYPE.ATTENDANCE_SPECIAL, _OpenPopup_Attendance_Special);
         _dicOpenPopup.Add(ePOPUP_TYPE.ATTENDANCE, _OpenPopup_Attendance);

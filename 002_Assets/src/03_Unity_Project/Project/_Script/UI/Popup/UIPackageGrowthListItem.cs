@@ -83,12 +83,12 @@ public class UIPackageGrowthListItem : MonoBehaviour
         _Sprite_Order.gameObject.SetActive(false);      //완료 순서
         switch (_ItemInfo.RewardState)
         {
-            case Teldetec.COMMON.ePACKAGE_GROWTH_STATE.RECEIVE_COMPLITE: //수령 완료
+            case Teldetec.COMMON.ePACKAGE_GROWTH_STATE.Completed: //수령 완료
                 _Btn_Receive.isEnabled = false;
                 _Sprite_Order.gameObject.SetActive(false);
                 _Complete.SetActive(true);
                 break;
-            case Teldetec.COMMON.ePACKAGE_GROWTH_STATE.RECEIVE_POSIBLE:  //수령 가능
+            case Teldetec.COMMON.ePACKAGE_GROWTH_STATE.NextTarget:  //수령 가능
                 if (_ItemInfo.TargetLevel <= User.Instance.GetLeaderLevel())
                 {
                     _Btn_Receive.isEnabled = true;
@@ -101,7 +101,7 @@ public class UIPackageGrowthListItem : MonoBehaviour
                 _Sprite_Order.gameObject.SetActive(true);
                 _Complete.SetActive(false);
                 break;
-            case Teldetec.COMMON.ePACKAGE_GROWTH_STATE.NOT_RECEIVE_POSIBLE:
+            case Teldetec.COMMON.ePACKAGE_GROWTH_STATE.NoReady:
                 strText = StringBuilder.StringFormat("[d2d2d2]{0}", strText);
                 _Btn_Receive.isEnabled = false;
                 _Sprite_Order.gameObject.SetActive(false);
@@ -123,7 +123,7 @@ public class UIPackageGrowthListItem : MonoBehaviour
         strText = strText.Replace("@num@", strTemp);
         _Label_ArtNum_immediate.text = strText;
 
-        if (_ItemInfo.RewardState == Teldetec.COMMON.ePACKAGE_GROWTH_STATE.RECEIVE_COMPLITE)
+        if (_ItemInfo.RewardState == Teldetec.COMMON.ePACKAGE_GROWTH_STATE.Completed)
             _Complete.SetActive(true);
         else
             _Complete.SetActive(false);

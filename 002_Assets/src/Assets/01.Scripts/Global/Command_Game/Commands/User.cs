@@ -777,7 +777,7 @@ public partial class User : MonoBehaviour
         }
 
         long i64DelayTime = 864000000000L;
-        i64DelayTime += Instance.GetUserSubDataValue( eUSERSUBDATA_TYPE.GUILD_JOIN_DELAY_TIME );
+        i64DelayTime += Instance.GetUserSubDataValue( eUSERSUBDATA_TYPE.GUILD_JOIN_DELAY );
         if( i64DelayTime > COMMON_Type.GetNowTimeTicks() )
         {
             UIFormManager.Instance.OpenNotify( GetGuildJoinDelayText(i64DelayTime) , 2.5f, 0.0f );

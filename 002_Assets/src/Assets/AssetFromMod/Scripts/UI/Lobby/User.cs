@@ -326,7 +326,7 @@ public partial class User
                 break;
             case 3:
                 long temp_i64Time = COMMON_Type.GetCorrectTimeSec();
-                long i64OpenSlot = GetUserSubDataValue(eUSERSUBDATA_TYPE.AGIT_ITEM_MAKE_SLOT_LOCK_RELEASE_TIME);
+                long i64OpenSlot = GetUserSubDataValue(eUSERSUBDATA_TYPE.ITEM_MAKE_SLOT_4);
 
                 if (i64OpenSlot > temp_i64Time)
                 {
@@ -335,7 +335,7 @@ public partial class User
                 break;
             case 4:
                 long temp_i64Time2 = COMMON_Type.GetCorrectTimeSec();
-                long i64OpenSlot2 = GetUserSubDataValue(eUSERSUBDATA_TYPE.AGIT_ITEM_MAKE_SLOT_LOCK_RELEASE_TIME_2);
+                long i64OpenSlot2 = GetUserSubDataValue(eUSERSUBDATA_TYPE.ITEM_MAKE_SLOT_5);
 
                 if (i64OpenSlot2 > temp_i64Time2)
                 {

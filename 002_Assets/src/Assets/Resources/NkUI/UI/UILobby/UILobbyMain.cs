@@ -1634,7 +1634,7 @@ public class UILobbyMain : UIForm
             UIPackagePopup ui = UIFormManager.Instance.OpenUIForm<UIPackagePopup>( "Package_Popup" );
             if( ui != null )
             {
-                System.Collections.Generic.List<NrTablePopup_Info> info = NrTSingleton<TablePopup_Info>.Instance.GetInfo_Type( ePOPUP_TYPE.eTYPE_30DAY );
+                System.Collections.Generic.List<NrTablePopup_Info> info = NrTSingleton<TablePopup_Info>.Instance.GetInfo_Type( ePOPUP_TYPE.DAY30 );
                 ui.OpenPackageType_TableInfo( ePACKAGE_POPUP_TYPE.eTYPE_NOTIFY , info[0] );
             }
         }

@@ -311,7 +311,7 @@ namespace PROTOCOL
 				{
 					case eUSER_COMMON_ATB_TYPE.USER_COMMON_ATB_FLAG_FREE_ACTIONPOWER_USE :
 						break;
-					case eUSER_COMMON_ATB_TYPE.USER_COMMON_ATB_FLAG_AUTO_SKILL_USE :
+					case eUSER_COMMON_ATB_TYPE.AUTOSKILL :
 					{
 						UIEnterBattle_Scenario uiScenario =  UIFormManager.Instance.FindUIForm<UIEnterBattle_Scenario>( "Battle_Enter_Select2" );
 						if(uiScenario != null)
@@ -320,13 +320,13 @@ namespace PROTOCOL
 						}	
 						break;
 					}
-					case eUSER_COMMON_ATB_TYPE.USER_COMMON_ATB_FLAG_COSTUME_CAP_USE :
+					case eUSER_COMMON_ATB_TYPE.SHOW_COSTUME_CAP :
 					{
 						UIHeroManagement_HeroInfo uiHeroDetail = UIFormManager.Instance.FindUIForm<UIHeroManagement_HeroInfo>( "HeroDetailInfo_dlg_4" );
 						if (uiHeroDetail != null ) uiHeroDetail.ShowCostume(PartSystem.ePartType.costume_cap);
 						break;
 					}
-					case eUSER_COMMON_ATB_TYPE.USER_COMMON_ATB_FLAG_COSTUME_DRESS_USE :
+					case eUSER_COMMON_ATB_TYPE.SHOW_COSTUME_DRESS :
 					{
 						UIHeroManagement_HeroInfo uiHeroDetail = UIFormManager.Instance.FindUIForm<UIHeroManagement_HeroInfo>( "HeroDetailInfo_dlg_4" );
 						if (uiHeroDetail != null ) uiHeroDetail.ShowCostume(PartSystem.ePartType.costume_dress);

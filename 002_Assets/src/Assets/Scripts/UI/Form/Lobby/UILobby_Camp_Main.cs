@@ -97,7 +97,7 @@ public class UILobby_Camp_Main : UIForm
             {
                 eCampSlotState      = eCAMP_SLOT_STATE.eSLOT_NONE;
 
-                long        nSubData        = User.Instance.GetUserSubDataValue(eUSERSUBDATA_TYPE.CAMP);
+                long        nSubData        = User.Instance.GetUserSubDataValue(eUSERSUBDATA_TYPE.CAMP_INFO);
                 SUBDATA_UNION TempSubData   = Core.Memory.ObjectPools.Acquire<SUBDATA_UNION>();
                 TempSubData.nSubData        = nSubData;
                 byte    by8SubData_3        = (byte)TempSubData.n8SubData_2;

@@ -740,7 +740,7 @@ public class UIIndoorStore : UIForm
 				NrTableStore_Schedule_Info schedule_Table = NrTSingleton<TableStore_Schedule_Info>.Instance.GetStore_Schedule_Info(table.i16Schedule_Index);
 				if( schedule_Table != null && User.Instance.IsFreeBuyStoreItem(schedule_Table, i16Index ) == true )
 				{
-					User.Instance.Send_GS_PURCHASE_PRICE_REQ(i16Index, eSTORE_SELECT_WEAPON.eSSW_MAX, ePACKAGE_TYPE.eIn, 1);
+					User.Instance.Send_GS_PURCHASE_PRICE_REQ(i16Index, eSTORE_SELECT_WEAPON.MAX, ePACKAGE_TYPE.eIn, 1);
 					return;
 				}
 
@@ -759,7 +759,7 @@ public class UIIndoorStore : UIForm
 
 				if ( table.IsStoreCost() == false && table.i64ItemNum_Need <= 0L)
 				{
-					User.Instance.Send_GS_PURCHASE_PRICE_REQ(i16Index, eSTORE_SELECT_WEAPON.eSSW_MAX, ePACKAGE_TYPE.eIn, 1);
+					User.Instance.Send_GS_PURCHASE_PRICE_REQ(i16Index, eSTORE_SELECT_WEAPON.MAX, ePACKAGE_TYPE.eIn, 1);
 					return;
 				}
 			}
@@ -799,7 +799,7 @@ public class UIIndoorStore : UIForm
 			UIIndoorStoreNumSelect kUI = UIFormManager.Instance.OpenUIForm<UIIndoorStoreNumSelect>("Lobby_Indoor_Shop_NumSelect", TsLoadRequest.LoadType.None);
 			if (kUI != null)
 			{
-				kUI.SetStoreItemInfo(i16Index, eSTORE_SELECT_WEAPON.eSSW_MAX, 1);
+				kUI.SetStoreItemInfo(i16Index, eSTORE_SELECT_WEAPON.MAX, 1);
 			}
 		}
 		else
@@ -808,7 +808,7 @@ public class UIIndoorStore : UIForm
 			UIIndoorStoreConfirm kUI = UIFormManager.Instance.OpenUIForm<UIIndoorStoreConfirm>("Lobby_Indoor_Shop_Confirm", TsLoadRequest.LoadType.None);
 			if (kUI != null)
 			{
-				kUI.SetStoreItemInfo(i16Index, eSTORE_SELECT_WEAPON.eSSW_MAX, 1);
+				kUI.SetStoreItemInfo(i16Index, eSTORE_SELECT_WEAPON.MAX, 1);
 			}
 		}
 	}

@@ -98,15 +98,15 @@ public class UIHeroManagement_ExpBook_HeroList : CMovePanel
 
     private void BtnClick_UpOrDown()
     {
-        if (this._eSortWay == eSORT_WAY.eSORT_WAY_LOW)
+        if (this._eSortWay == eSORT_WAY.ASCENDING)
         {
-            this._eSortWay = eSORT_WAY.eSORT_WAY_HIGH;
+            this._eSortWay = eSORT_WAY.DESCENDING;
         }
         else
         {
-            if (this._eSortWay == eSORT_WAY.eSORT_WAY_HIGH)
+            if (this._eSortWay == eSORT_WAY.DESCENDING)
             {
-                this._eSortWay = eSORT_WAY.eSORT_WAY_LOW;
+                this._eSortWay = eSORT_WAY.ASCENDING;
             }
         }
         this.SortHeroCard(this._eFilterOption, this._eSortWay);
@@ -177,7 +177,7 @@ public class UIHeroManagement_ExpBook_HeroList : CMovePanel
         this._eSortWay = User.Instance.GetHeroSortWayOption("HeroSortExpBook");
         this._eFilterOption = eFILTER_SORT_OPTION.MAX;
         eFILTER_SORT_OPTION hSortFilter = User.Instance.GetHeroFilterSortOption("HeroSortExpBook");
-        if (this._eSortWay == eSORT_WAY.eSORT_WAY_HIGH)
+        if (this._eSortWay == eSORT_WAY.DESCENDING)
         {
             this.m_SortTypeToggle.value = true;
         }
@@ -288,7 +288,7 @@ public class UIHeroManagement_ExpBook_HeroList : CMovePanel
                 }
             }
         }
-        if (_eHeroSortType == eSORT_WAY.eSORT_WAY_LOW)
+        if (_eHeroSortType == eSORT_WAY.ASCENDING)
         {
             this.m_HeroProductsCG._dataManager._TotalDataList.Reverse();
         }

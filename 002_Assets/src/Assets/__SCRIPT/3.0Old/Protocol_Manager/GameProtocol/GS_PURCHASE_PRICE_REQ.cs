@@ -14,7 +14,7 @@ namespace PROTOCOL.GAME
         public void OnAcquire()
         {
             i16Index = (Int16)eBUY_ERROR.Index_Err;
-            i16StoreSelectWeapon = (Int16)eSTORE_SELECT_WEAPON.STORE_SELECT_WEAPON_NONE;
+            i16StoreSelectWeapon = (Int16)eSTORE_SELECT_WEAPON.MAX;
             i16PackageType = (Int16)ePACKAGE_TYPE.PACKAGE_TYPE_NONE;
             i64ItemNum = 1;
         }

@@ -201,7 +201,7 @@ public class UIItemDetailViewManager : UIForm
         }
 
         if ( User.Instance.Send_GS_ITEM_MOVE_REQ( _selectHeroSerialNum, (short)eITEM_MOVE_CONTENT.HERO_EQUIP, (short)(eEquipItemPosType), 
-                                                         item, eITEM_MOVE_CONTENT.NONE_TYPE) == false)
+                                                         item, eITEM_MOVE_CONTENT.NORMAL) == false)
         {
             return;
         }
@@ -219,7 +219,7 @@ public class UIItemDetailViewManager : UIForm
 
         if ( User.Instance.Send_GS_ITEM_MOVE_REQ( _selectHeroSerialNum, (short)eITEM_MOVE_CONTENT.HERO_UNEQUIP,
                                                          (short)eEQUIPITEM_POSTYPE.INVALID, item,
-                                                         eITEM_MOVE_CONTENT.NONE_TYPE) == false )
+                                                         eITEM_MOVE_CONTENT.NORMAL) == false )
         {
             return;
         }

@@ -111,7 +111,7 @@ public class UIWearableUseItemList : UIForm
     void _onClickUseItem(ITEM item)
     {
         Debug.LogError("_onClickUseItem(" + item.i32ItemUnique + ")");
-        if (User.Instance.Send_GS_ITEM_MOVE_REQ(0, (byte)eITEM_MOVE_CONTENT.EQUIP_POS_TO_INVEN_POS, (short)_eUserEquipItemPos, item, eITEM_MOVE_CONTENT.NONE))
+        if (User.Instance.Send_GS_ITEM_MOVE_REQ(0, (byte)eITEM_MOVE_CONTENT.EQUIP_POS_TO_INVEN_POS, (short)_eUserEquipItemPos, item, eITEM_MOVE_CONTENT.NORMAL))
             Close();
     }
 }

@@ -541,7 +541,7 @@ public class UIHeroManagement_HeroInfo_CMovePanel : CMovePanel
 	{
         bool bShow = !_spShowCostumeCap.gameObject.activeInHierarchy;
 
-        User.Instance.Send_GS_USER_COMMON_ATB_REQ(!bShow, eUSER_COMMON_ATB_TYPE.eUSER_COMMON_ATB_TYPE_COSTUME_CAP_ATTACH);
+        User.Instance.Send_GS_USER_COMMON_ATB_REQ(!bShow, eUSER_COMMON_ATB_TYPE.SHOW_COSTUME_CAP);
         _btnShowCostumeCap.isEnabled = false;
         _showBtnCostumeCapTime.Set(0.2f);
         _showBtnCostumeCapTime.Play();
@@ -550,7 +550,7 @@ public class UIHeroManagement_HeroInfo_CMovePanel : CMovePanel
 	{
         bool bShow = !_spShowCostumeDress.gameObject.activeInHierarchy;
 
-        User.Instance.Send_GS_USER_COMMON_ATB_REQ(!bShow,eUSER_COMMON_ATB_TYPE.eUSER_COMMON_ATB_TYPE_COSTUME_DRESS_ATTACH);
+        User.Instance.Send_GS_USER_COMMON_ATB_REQ(!bShow,eUSER_COMMON_ATB_TYPE.SHOW_COSTUME_DRESS);
         _btnShowCostumeDress.isEnabled = false;
         _showBtnCostumeDressTime.Set(0.2f);
         _showBtnCostumeDressTime.Play();

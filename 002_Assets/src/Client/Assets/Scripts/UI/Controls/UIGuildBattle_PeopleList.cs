@@ -487,7 +487,7 @@ public class UIGuildBattle_PeopleList : UIForm
             case eSORT_WAY.ASCENDING:
                 _onSort(eSORT_WAY.DESCENDING, _eFilterOption);
                 break;
-            case eSORT_WAY.MAXCOUNT:
+            case eSORT_WAY.MAX:
                 _onSort(eSORT_WAY.ASCENDING, _eFilterOption);
                 break;
         }

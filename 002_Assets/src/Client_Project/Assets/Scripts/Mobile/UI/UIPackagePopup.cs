@@ -178,15 +178,15 @@ public class UIPackagePopup : UIForm
 
 		switch (type) 
 		{
-		case ePACKAGE_POPUP_TYPE.PremiumShop:
+		case ePACKAGE_POPUP_TYPE.PREMIUM:
 			{		
 				_Open_Premium();
 			}break;
-		case ePACKAGE_POPUP_TYPE.Day30:
+		case ePACKAGE_POPUP_TYPE.DAYS_30:
 			{
 				_Open_30Day();	
 			}break;
-		case ePACKAGE_POPUP_TYPE.Growth_All:
+		case ePACKAGE_POPUP_TYPE.GROWTH:
 			{
 				_Open_Growth();								
 			}break;
@@ -212,15 +212,15 @@ public class UIPackagePopup : UIForm
 
 		switch (_NowPackagePopupType)
 		{
-		case ePACKAGE_POPUP_TYPE.PremiumShop:
+		case ePACKAGE_POPUP_TYPE.PREMIUM:
 			{
 				BtnClick_Close();
 			}break;
-		case ePACKAGE_POPUP_TYPE.Day30:
+		case ePACKAGE_POPUP_TYPE.DAYS_30:
 			{
 				BtnClick_Close();
 			}break;
-		case ePACKAGE_POPUP_TYPE.Growth_All:
+		case ePACKAGE_POPUP_TYPE.GROWTH:
 			{
 				_Open_Growth();								
 			}break;
@@ -250,7 +250,7 @@ public class UIPackagePopup : UIForm
 			_textureBundle_Normal.mainTexture = textureCacheFile;
 		}
 
-		_DoNotView = PackagePopupManager.Instance.IsPopup_View(ePACKAGE_POPUP_TYPE.PremiumShop);
+		_DoNotView = PackagePopupManager.Instance.IsPopup_View(ePACKAGE_POPUP_TYPE.PREMIUM);
 		_toggleCheck_DoNotView.value = _DoNotView;
 
 		NrTableItem_Store storeInfo = null;		
@@ -403,7 +403,7 @@ public class UIPackagePopup : UIForm
 		_SetBuyButton(_buttonBuy_Normal[1], _labelBuy_Normal[1], storeInfo, true);
 		_SetBuyButton(_buttonBuy_Normal[2], _labelBuy_Normal[2], storeInfo, false);
 
-		_DoNotView = PackagePopupManager.Instance.IsPopup_View(ePACKAGE_POPUP_TYPE.Day30);
+		_DoNotView = PackagePopupManager.Instance.IsPopup_View(ePACKAGE_POPUP_TYPE.DAYS_30);
 		_toggleCheck_DoNotView.value = _DoNotView;
 	}
 	//히든
@@ -424,7 +424,7 @@ public class UIPackagePopup : UIForm
 			_textureBundle_Growth.mainTexture = textureCacheFile;			
 		}
 
-		_DoNotView = PackagePopupManager.Instance.IsPopup_View(ePACKAGE_POPUP_TYPE.Growth_All);
+		_DoNotView = PackagePopupManager.Instance.IsPopup_View(ePACKAGE_POPUP_TYPE.GROWTH);
 		_toggleCheck_DoNotView.value = _DoNotView;
 
 		bool bRefundNotify = true;
@@ -700,11 +700,11 @@ public class UIPackagePopup : UIForm
 	// 일반 1
 	private void BtnClick_Buy_Normal1()
 	{
-		if (_NowPackagePopupType == ePACKAGE_POPUP_TYPE.Day30) 
+		if (_NowPackagePopupType == ePACKAGE_POPUP_TYPE.DAYS_30) 
 		{
 			_doProductBuy(0, ePACKAGE_TYPE.DAYS_30);
 		}
-		else if (_NowPackagePopupType == ePACKAGE_POPUP_TYPE.PremiumShop) 
+		else if (_NowPackagePopupType == ePACKAGE_POPUP_TYPE.PREMIUM) 
 		{
 			_doProductBuy(0, ePACKAGE_TYPE.BASIC);		
 		}
@@ -713,11 +713,11 @@ public class UIPackagePopup : UIForm
 	// 일반 2
 	private void BtnClick_Buy_Normal2()
 	{
-		if (_NowPackagePopupType == ePACKAGE_POPUP_TYPE.Day30) 
+		if (_NowPackagePopupType == ePACKAGE_POPUP_TYPE.DAYS_30) 
 		{
 			_doProductBuy(0, ePACKAGE_TYPE.DAYS_30);
 		}
-		else if (_NowPackagePopupType == ePACKAGE_POPUP_TYPE.PremiumShop)
+		else if (_NowPackagePopupType == ePACKAGE_POPUP_TYPE.PREMIUM)
 		{
 			_doProductBuy(1, ePACKAGE_TYPE.BASIC);
 		}	
@@ -726,11 +726,11 @@ public class UIPackagePopup : UIForm
 	// 일반 3
 	private void BtnClick_Buy_Normal3()
 	{
-		if (_NowPackagePopupType == ePACKAGE_POPUP_TYPE.Day30)
+		if (_NowPackagePopupType == ePACKAGE_POPUP_TYPE.DAYS_30)
 		{
 			_doProductBuy(0, ePACKAGE_TYPE.DAYS_30);
 		}
-		else if (_NowPackagePopupType == ePACKAGE_POPUP_TYPE.PremiumShop)
+		else if (_NowPackagePopupType == ePACKAGE_POPUP_TYPE.PREMIUM)
 		{
 			_doProductBuy(2, ePACKAGE_TYPE.BASIC);
 		}		

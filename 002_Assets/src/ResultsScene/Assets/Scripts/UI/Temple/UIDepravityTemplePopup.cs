@@ -498,7 +498,7 @@ public class UIDepravityTemplePopup : UIForm
                 continue;
 
             // 영웅이 배치되어 있으면 넘어간다.
-            if (Teldetec.COMMON.eHEROPOSTYPE.eHEROPOSTYPE_NONE != heroInfo.GetHeroPosType())
+            if (Teldetec.COMMON.eHEROPOSTYPE.NORMAL != heroInfo.GetHeroPosType())
                 continue;
 
             list.Add(heroInfo);

@@ -183,7 +183,7 @@ public class UIItemDetailManager : UIForm
         {
             return;
         }
-        if (!User.Instance.Send_GS_ITEM_MOVE_REQ(this._selectHeroSerialNum, 20, (short)eEquipItemPosType, item, eITEM_MOVE_CONTENT.NONE))
+        if (!User.Instance.Send_GS_ITEM_MOVE_REQ(this._selectHeroSerialNum, 20, (short)eEquipItemPosType, item, eITEM_MOVE_CONTENT.NORMAL))
         {
             return;
         }
@@ -195,7 +195,7 @@ public class UIItemDetailManager : UIForm
         {
             return;
         }
-        if (!User.Instance.Send_GS_ITEM_MOVE_REQ(this._selectHeroSerialNum, -1, 0, item, eITEM_MOVE_CONTENT.NONE))
+        if (!User.Instance.Send_GS_ITEM_MOVE_REQ(this._selectHeroSerialNum, -1, 0, item, eITEM_MOVE_CONTENT.NORMAL))
         {
             return;
         }

@@ -386,7 +386,7 @@ public class UIPVP_Guild : UIForm
             if (tmpInfo == null) continue;
             if (tmpInfo.Kind == 0) continue;
             if (tmpInfo.i64HeroID == 0) continue;
-            if (tmpInfo.GetHeroPosType() != Teldetec.COMMON.eHEROPOSTYPE.INVENY) continue;
+            if (tmpInfo.GetHeroPosType() != Teldetec.COMMON.eHEROPOSTYPE.NORMAL) continue;
 
             returnList.Add(tmpInfo);
         }

@@ -590,7 +590,7 @@ public class UISmithy_Inscription : UIForm
             {
                 m_listHeroInfo.Add(tempHeroInfo);
             }
-            else if (tempHeroInfo.GetHeroPosType() == eHEROPOSTYPE.POSTYPE_CAMP)
+            else if (tempHeroInfo.GetHeroPosType() == eHEROPOSTYPE.CAMP)
             {
                 m_listHeroInfo_Camp.Add(tempHeroInfo);
             }
