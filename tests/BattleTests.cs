@@ -691,6 +691,124 @@ public class BattleTests
             Assert.True(UIBattlePVP.Instance.IsVictory);
             Assert.True(Camera.main.GetComponent<ActionCameraController>().BattleResult);    // the win's camera move
             PROTOCOL.BaseNet_Battle.GetInstance().Quit();
+            ActorManager.Instance.RemoveAll();
+        }
+    }
+
+    // Enters a raid as the battle server starts it: its room message on the raid map, the player's team and the
+    // kinds of the raid's enemies to load; runs frames until StgRaid has loaded and the team stands on the map,
+    // then the server puts the boss (the ogre king) on the map. Returns the boss.
+    static Actor EnterRaid(ServerStandIn.GameServer server, short mapId, string grid)
+    {
+        PrepareBattle(grid, 1002, 1003);
+        Object.DontDestroyOnLoad(new GameObject("@map", typeof(StgFogControll)));    // the raid map's art (not shipped) holds its fog
+        new GameObject("GameMain").AddComponent<GameMain>();
+        Assert.True(PROTOCOL.BaseNet_Battle.GetInstance().ConnectBattleServer(server.Address, server.Port));
+        PROTOCOL.BATTLE.BS_RAIDBATTLE_CREATE_NFY room = new PROTOCOL.BATTLE.BS_RAIDBATTLE_CREATE_NFY();
+        room.Mapindex = mapId;
+        room.i64Battleunique = 99;
+        room.i16DifficultyLevel = 1;
+        room.randomMap = 1;
+        room.BattleRoomType = (int)Teldetec.COMMON.eBattleRoomType.eBattleRoomType_RAID;
+        room.subPacketCnt = 1;
+        PROTOCOL.BattleRoomUser me = new PROTOCOL.BattleRoomUser();
+        me.UserID = 5001;
+        server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_RAIDBATTLE_CREATE_NFY, Body(room, me));
+        PROTOCOL.BATTLE.BS_BATTLE_CREATE_CHARACTER_ALL_ACK team = new PROTOCOL.BATTLE.BS_BATTLE_CREATE_CHARACTER_ALL_ACK();
+        team.BattleType = (int)Teldetec.COMMON.eBattleRoomType.eBattleRoomType_RAID;
+        foreach (Teldetec.COMMON.CREATE_PLAYER_INFO empty in team.CreatePlayerInfo)
+            empty.Result = (int)eRESULT.R_FAIL;
+        team.CreatePlayerInfo[0] = Unit(1, 101, 1002, 5001, Teldetec.COMMON.eAllyType.eAllyType_Ally1, 10f, 10f);
+        team.CreatePlayerInfo[1] = Unit(2, 102, 1003, 5001, Teldetec.COMMON.eAllyType.eAllyType_Ally1, 11f, 10f);
+        server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_CREATE_CHARACTER_ALL_ACK, TKMarshal.Serialize(team));
+        PROTOCOL.BATTLE.BS_BATTLE_WAVE_ENEMY_COLLECT_NFY kinds = new PROTOCOL.BATTLE.BS_BATTLE_WAVE_ENEMY_COLLECT_NFY();
+        kinds.subPacketCnt = 1;
+        PROTOCOL.BATTLE.SubPacket_WaveEnemyKind boss = new PROTOCOL.BATTLE.SubPacket_WaveEnemyKind();
+        boss.Kind = 2101;
+        server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_WAVE_ENEMY_COLLECT_NFY, Body(kinds, boss));
+
+        Assert.True(PlayerLoop.RunUntil(() => ActorManager.Instance.GetActorList(User.Instance.MyAllyType).Count == 2 && !User.Instance.IsCreateBattleChar, 900));
+        Assert.Equal("StgRaid", InHouse.Framework.StageSystem.GetCurrentStageName());
+        Assert.Equal(99L, User.Instance.BattleRoomUnique);
+        Assert.True(BattleTimer.Instance.IsPlay());
+
+        PROTOCOL.BATTLE.BS_BATTLE_ENEMY_CREATE_NFY spawn = new PROTOCOL.BATTLE.BS_BATTLE_ENEMY_CREATE_NFY();
+        spawn.CharUnique = 301;
+        spawn.Kind = 2101;
+        spawn.Level = 1;
+        spawn.Grade = 1;
+        spawn.x = 10f;
+        spawn.z = 20f;
+        spawn.ZoneIndex = 1;
+        server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_ENEMY_CREATE_NFY, TKMarshal.Serialize(spawn));
+        Actor ogre = null;
+        Assert.True(PlayerLoop.RunUntil(() => (ogre = ActorManager.Instance.GetActor(301)) != null && ogre.FinishLoad, 600));
+        return ogre;
+    }
+
+    // Job: the raid stage entered and played - the battle server's raid room message takes the game into StgRaid,
+    // which waits for the team and the raid's enemies the server sends, loads them and starts the battle; the
+    // server's boss spawn, the hits it reckons and its finish message (31: the raid is won) end the raid won.
+    [Fact]
+    public void Raid_BattleServersRaidRoomMessageEntersStgRaidAndTheRaidIsWonWhenTheBossFalls()
+    {
+        using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
+        {
+            Actor ogre = EnterRaid(server, 302, "goblin_fort");
+            Assert.Equal(Teldetec.COMMON.eAllyType.eAllyType_Ally2, ogre.AllyType);
+            Assert.Equal(MonoSPU.eStateID.STAY, ogre.MonoSPU.StateID);
+
+            // the battle server keeps the boss's HP: its sync gives it, its hits take from it
+            PROTOCOL.BATTLE.BS_BATTLE_SYNCHRO_HP_NFY sync = new PROTOCOL.BATTLE.BS_BATTLE_SYNCHRO_HP_NFY();
+            sync.i64CharUnique = 301;
+            sync.fHP = 5000;
+            server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_SYNCHRO_HP_NFY, TKMarshal.Serialize(sync));
+            PROTOCOL.BATTLE.BS_EPU_HIT_NFY hit = new PROTOCOL.BATTLE.BS_EPU_HIT_NFY();
+            hit.Unique = 101;
+            hit.TargetUnique = 301;
+            hit.Damage = 400;
+            hit.HP = 4600;
+            server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_EPU_HIT_NFY, TKMarshal.Serialize(hit));
+            Assert.True(PlayerLoop.RunUntil(() => ogre.PlayData.HP == 4600, 300));
+
+            PROTOCOL.BATTLE.BS_EPU_DIE_ACK die = new PROTOCOL.BATTLE.BS_EPU_DIE_ACK();
+            die.Unique = 301;
+            server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_EPU_DIE_ACK, TKMarshal.Serialize(die));
+            PROTOCOL.BATTLE.BS_BATTLE_FINISH_NFY finish = new PROTOCOL.BATTLE.BS_BATTLE_FINISH_NFY();
+            finish.BattleResult = 31;
+            finish.DieUnique = 301;
+            server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_FINISH_NFY, TKMarshal.Serialize(finish));
+            Assert.True(PlayerLoop.RunUntil(() => UIBattle.Instance.IsBattleFinish, 300));
+            Assert.True(UIBattle.Instance.FinishResult);
+            Assert.Equal(MonoSPU.eStateID.DIE, ogre.MonoSPU.StateID);
+            PROTOCOL.BaseNet_Battle.GetInstance().Quit();
+            ActorManager.Instance.RemoveAll();
+        }
+    }
+
+    // Job: the world boss raid - the same raid room message on a world raid map (Ogre Lair) makes StgRaid load the
+    // map's world raid cut scenes (start, appear, finish, phase) before the fight; the boss stands, and the server's
+    // finish message with another result than the win (31) ends the raid lost.
+    [Fact]
+    public void WorldBoss_RaidRoomOnAWorldRaidMapLoadsItsCutScenesAndAFinishWithoutTheWinEndsItLost()
+    {
+        using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
+        {
+            Actor ogre = EnterRaid(server, 301, "ogre_lair");
+            Assert.Equal(Teldetec.COMMON.eBATTLE_MAPTYPE.worldraid, TableBattle_Map_Info.Instance.Get(0, 301).eMapType);
+            foreach (Define.eCutScene scene in new[] { Define.eCutScene.CutScene_WorldRaid_Start, Define.eCutScene.CutScene_WorldRaid_Appear, Define.eCutScene.CutScene_WorldRaid_Finish, Define.eCutScene.CutScene_WorldRaid_Phase })
+                Assert.NotNull(CutSceneManager.Instance.transform.Find(CutSceneManager.Instance.GetCutSceneType(scene, 301).ToString()));
+            Assert.False(ogre.PlayData.isDie());
+
+            PROTOCOL.BATTLE.BS_BATTLE_FINISH_NFY finish = new PROTOCOL.BATTLE.BS_BATTLE_FINISH_NFY();
+            finish.BattleResult = 2;
+            finish.DieUnique = 101;
+            server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_FINISH_NFY, TKMarshal.Serialize(finish));
+            Assert.True(PlayerLoop.RunUntil(() => UIBattle.Instance.IsBattleFinish, 300));
+            Assert.False(UIBattle.Instance.FinishResult);
+            Assert.Equal(101L, UIBattle.Instance.DieActorUnique);
+            PROTOCOL.BaseNet_Battle.GetInstance().Quit();
+            ActorManager.Instance.RemoveAll();
         }
     }
 
