@@ -338,6 +338,7 @@ public class BattleTests
         new GameObject("GroupCenter", typeof(GroupCenter));
         StgFogControll fog = new GameObject("@map").AddComponent<StgFogControll>();
         SpawnManager.Instance.CurrentBattleMapID = 5010;
+        User.Instance.eRoomType = Teldetec.COMMON.eBattleRoomType.eBattleRoomType_NONE;    // the phase action alone, no battle room
         Actor hero = Actor.CreateActor(new GameObject("party"), new Vector3(10f, 0f, 20f), "hero");
         hero.PlayData.HP = 100;
         User.Instance.FocusUnique = 4242;
@@ -407,6 +408,7 @@ public class BattleTests
     {
         PlayerLoop.Reset();
         ActorManager.Instance.RemoveAll();
+        ActorCreateAgent.PreLoadEnemy = false;    // as the last battle stage's exit leaves it
         TutorialManager.Instance.Initialize();
         TableCharInfo.Instance.LoadTXT(Root, "ndt/charinfo");
         TableCharAniInfo.Instance.LoadTXT(Root, "ndt/charaniinfo");
