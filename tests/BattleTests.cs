@@ -9,8 +9,32 @@ using Xunit;
 
 /// <summary>Battle part: event triggers, grid path search, tutorial steps, unit states, waves.</summary>
 [Collection("Engine")]
-public class BattleTests
+public class BattleTests : System.IDisposable
 {
+    // What a battle leaves in the game's singletons (a stage's exit clears most of it; the tests leave no stage):
+    // taken back after each test, so that the tests, here and in the other parts, do not depend on their order.
+    readonly Teldetec.COMMON.eBattleRoomType _roomType = User.Instance.eRoomType;
+    readonly int _scenario = SpawnManager.Instance.CurrentScenarioID, _map = SpawnManager.Instance.CurrentBattleMapID,
+        _floor = SpawnManager.Instance.CurrentFloorUnique, _randomMap = User.Instance.RandomMapIndex;
+
+    public void Dispose()
+    {
+        PROTOCOL.BaseNet_Game.GetInstance().Quit();
+        ActorManager.Instance.RemoveAll();
+        ActorCreateAgent.PreLoadEnemy = false;
+        User.Instance.HerosInvetory.InitHeroInfo();
+        User.Instance.m_EventTrigger.Init();
+        User.Instance.IsNewGameName = false;
+        EventManager.Instance.InitEventData();
+        User.Instance.eRoomType = _roomType;
+        SpawnManager.Instance.CurrentScenarioID = _scenario;
+        SpawnManager.Instance.CurrentBattleMapID = _map;
+        SpawnManager.Instance.CurrentFloorUnique = _floor;
+        User.Instance.RandomMapIndex = _randomMap;
+        Application.platform = RuntimePlatform.Android;
+        PlayerLoop.Reset();
+    }
+
     // ---------------------------------------------------------------- event triggers
 
     const string DelayTrigger =
@@ -413,10 +437,15 @@ public class BattleTests
         TableCharInfo.Instance.LoadTXT(Root, "ndt/charinfo");
         TableCharAniInfo.Instance.LoadTXT(Root, "ndt/charaniinfo");
         TableCharInfo.Instance.LoadAniInfo();
+        TableCharAniHitTime.Instance.LoadTXT(Root, "ndt/char_hittime");
+        TableBulletInfo.Instance.LoadTXT(Root, "ndt/bulletinfo");
+        TableMonster_Detail.Instance.LoadTXT(Root, "ndt/monster_detail");
+        TablePassive_Detail.Instance.LoadTXT(Root, "ndt/passive/passive_detail");
         TableBattle_Skill_Info.Instance.LoadTXT(Root, "ndt/battle_skill_info");
         TableBattle_Skill_Detail.Instance.LoadTXT(Root, "ndt/battle_skill_detail");
         TableBattle_Skill_Code.Instance.LoadTXT(Root, "ndt/battle_skill_code");
         TableBattle_Skill_Position.Instance.LoadTXT(Root, "ndt/battle_skill_position");
+        TableBattle_Skill_Unlock.Instance.LoadTXT(Root, "ndt/battle_skill_unlock");
         TableHero_Detail.Instance.LoadTXT(Root, "ndt/hero_detail");
         TableLevel_Exp.Instance.LoadTXT(Root, "ndt/level_exp");
         TablePassive_Info.Instance.LoadTXT(Root, "ndt/passive/passive_info");
@@ -590,6 +619,36 @@ public class BattleTests
         Assert.Equal(2, team.Count);
         Assert.NotNull(team[0].MonoSpuSingle);    // a single player's battle: each unit runs the single state machine
         Assert.NotNull(ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType)[0].MonoSpuSingle);
+    }
+
+    // Job: skills, damage and passives - in the story battle the knight's skill is one its unit uses by itself once
+    // charged (SKILL_AUTO_USE): the knight's AI casts it on the goblins, the blow lands at the hit time of the knight's
+    // skill animation (char_hittime), and every goblin in the skill's circle loses the skill's damage in whole points
+    // (its base damage and its share of the knight's attack; this battle sets no defense or element factors, and a
+    // critical adds half); the knight's passive that answers a skill hit raises its critical rate for a while.
+    [Fact]
+    public void Skill_KnightsSkillHitsTheGoblinsAtItsHitTimeAndItsPassiveAnswersTheHit()
+    {
+        List<Actor> goblins = EnterFirstStage();
+        Actor knight = ActorManager.Instance.GetActor(User.Instance.FocusUnique);
+        Skill skill = knight.SkillMgr.GetSkillByIndex(0);
+        Assert.Equal(101, skill.Skill_Unique);
+        double hp = goblins[0].PlayData.HP;
+        Assert.Equal(hp, goblins[0].PlayData.MAX_HP);
+        Assert.Equal(0f, knight.PlayData.BUFF_P_Critical);
+
+        Assert.True(PlayerLoop.RunUntil(() => knight.MonoSpuSingle.StateID == MonoSPU_Single.eStateID.SKILL, 300));
+        float cast = Time.time;
+        Assert.True(PlayerLoop.RunUntil(() => goblins[0].PlayData.HP < hp, 60));
+        Assert.InRange(Time.time - cast, 0.45f, 0.55f);
+
+        NrTableBattle_Skill_Detail detail = skill.Skill_Detail;
+        int damage = (int)(detail.fDamage + (skill.Skill_Level - 1) * detail.fInc_Damage
+            + Teldetec.COMMON.COMMON_Type.GetSkillDamage_P_atk(knight.PlayData.MinAttack, 0, skill.Skill_Level, detail.damage_p_atk, detail.fInc_damage_p_atk));
+        foreach (Actor goblin in goblins)
+            Assert.Contains(hp - goblin.PlayData.HP, new double[] { damage, damage * 1.5 });
+        Assert.Equal(15f, knight.PlayData.BUFF_P_Critical);
+        Assert.False(skill.Skill_OnCharged);
     }
 
     // ---------------------------------------------------------------- PvP and raid stages
@@ -831,8 +890,6 @@ public class BattleTests
         using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
         {
             PrepareBattle("tutorial_field");
-            Teldetec.COMMON.eBattleRoomType roomType = User.Instance.eRoomType;
-            int scenario = SpawnManager.Instance.CurrentScenarioID, map = SpawnManager.Instance.CurrentBattleMapID, floor = SpawnManager.Instance.CurrentFloorUnique, randomMap = User.Instance.RandomMapIndex;
             Application.platform = RuntimePlatform.WindowsEditor;
             Assert.True(PROTOCOL.BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
             new GameObject("GameMain").AddComponent<GameMain>();
@@ -868,18 +925,6 @@ public class BattleTests
             TKMarshal.DeSerialize(done.Body, 0, req);
             Assert.Equal(0, req.data.Episode);
             Assert.Equal(1, req.data.EventIdx);
-            PROTOCOL.BaseNet_Game.GetInstance().Quit();
-            ActorManager.Instance.RemoveAll();
-            User.Instance.m_EventTrigger.Init();
-            User.Instance.IsNewGameName = false;
-            EventManager.Instance.InitEventData();
-            Application.platform = RuntimePlatform.Android;
-            User.Instance.eRoomType = roomType;
-            SpawnManager.Instance.CurrentScenarioID = scenario;
-            SpawnManager.Instance.CurrentBattleMapID = map;
-            SpawnManager.Instance.CurrentFloorUnique = floor;
-            User.Instance.RandomMapIndex = randomMap;
-            PlayerLoop.Reset();
         }
     }
 
@@ -895,8 +940,6 @@ public class BattleTests
         using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
         {
             PrepareBattle("guard_post", 1002, 1003, 1002, 1003);
-            Teldetec.COMMON.eBattleRoomType roomType = User.Instance.eRoomType;
-            int scenario = SpawnManager.Instance.CurrentScenarioID, map = SpawnManager.Instance.CurrentBattleMapID, floor = SpawnManager.Instance.CurrentFloorUnique, randomMap = User.Instance.RandomMapIndex;
             TableDefense_StageInfo.Instance.LoadTXT(Root, "ndt/battle/defense_battle/defense_battle");
             WaveManager.Instance.LoadFile(0, 20001, 1, 1, "battle/defense/level_0_20001_1");
             cl_BATTLESTATE_HERO defense = new cl_BATTLESTATE_HERO();
@@ -946,14 +989,59 @@ public class BattleTests
             Assert.Equal(1050L, User.Instance.Money());
             Assert.True(UIFormManager.Instance.FindUIForm<UIBattleFinishNormal_Reward>("Battle_Normal_Finish_Reward").Visible);
 
-            PROTOCOL.BaseNet_Game.GetInstance().Quit();
-            ActorManager.Instance.RemoveAll();
-            User.Instance.eRoomType = roomType;
-            SpawnManager.Instance.CurrentScenarioID = scenario;
-            SpawnManager.Instance.CurrentBattleMapID = map;
-            SpawnManager.Instance.CurrentFloorUnique = floor;
-            User.Instance.RandomMapIndex = randomMap;
-            PlayerLoop.Reset();
+        }
+    }
+
+    // ---------------------------------------------------------------- maze stage
+
+    // Job: the maze stage - the game server's answer to the maze start takes the lobby into StgBattleMaze on the
+    // floor's battle, which puts the maze team on the map and runs the floor's wave; holding the attack button the
+    // leader clears the last wave, which is the floor's clear condition, and the cleared floor goes to the game server.
+    [Fact]
+    public void Maze_StartAnswerEntersStgBattleMazeAndTheClearedFloorIsReportedToTheGameServer()
+    {
+        using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
+        {
+            PrepareBattle("maze_hall", 1001, 1002);
+            TableMazeBattle_Info.Instance.LoadTXT(Root, "ndt/battle/maze_battle/maze_battle_info");
+            WaveManager.Instance.LoadFile(0, 20002, 1, 1, "battle/maze/level_0_20002_1");
+            cl_BATTLESTATE_HERO maze = new cl_BATTLESTATE_HERO();
+            maze.BattlestateType = (int)Teldetec.COMMON.eBattleStateType.eBattleStateType_MazeBattle;
+            maze.i64HeroID[0] = 11;
+            maze.i64HeroID[1] = 12;
+            User.Instance.HerosInvetory.SET_BATTLESTATE_HERO(maze);
+            Assert.True(PROTOCOL.BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            new GameObject("GameMain").AddComponent<GameMain>();
+            new GameObject(UILobby.NAME, typeof(UILobby));
+            PlayerLoop.RunFrames(3);
+
+            PROTOCOL.GAME.GS_MAZE_BATTLE_START_ACK start = new PROTOCOL.GAME.GS_MAZE_BATTLE_START_ACK();
+            start.i32Result = 0;
+            start.i32FloorID = 1;
+            start.i64StartTimeSec = Teldetec.COMMON.COMMON_Type.GetCorrectTimeSec();
+            Receive(PROTOCOL.GAME.ID.ePACKET_ID.GS_MAZE_BATTLE_START_ACK, start);
+
+            List<Actor> enemies = null;
+            Assert.True(PlayerLoop.RunUntil(() => BattleTimer.Instance.IsPlay() && (enemies = ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType)).Count == 1, 900));
+            Assert.Equal("StgBattleMaze", InHouse.Framework.StageSystem.GetCurrentStageName());
+            Assert.Equal(Teldetec.COMMON.eBattleRoomType.eBattleRoomType_MAZE, User.Instance.eRoomType);
+            Assert.Equal(20002, SpawnManager.Instance.CurrentBattleMapID);
+            Assert.Equal(2, ActorManager.Instance.GetActorList(User.Instance.MyAllyType).Count);
+            Assert.Equal(1001, ActorManager.Instance.GetActor(User.Instance.FocusUnique).PlayData.Kind);
+
+            UIBattle_Main main = ActorManager.Instance.GetUIBattle_Main;
+            main.Btn_press(null, true);
+            ServerStandIn.ReceivedPacket finish = null;
+            Assert.True(PlayerLoop.RunUntil(() => (finish = server.WaitPacket(1)) != null, 900));
+            main.Btn_press(null, false);
+            Assert.True(enemies[0].PlayData.isDie());
+            Assert.True(UIBattle.Instance.FinishResult);
+            Assert.Equal((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_MAZE_BATTLE_FINISH_REQ, finish.Type);
+            PROTOCOL.GAME.GS_MAZE_BATTLE_FINISH_REQ req = new PROTOCOL.GAME.GS_MAZE_BATTLE_FINISH_REQ();
+            TKMarshal.DeSerialize(finish.Body, 0, req);
+            Assert.Equal(1, req.i32FloorID);
+            Assert.Equal(1, req.byClear);
+
         }
     }
 }
