@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public static partial class PlayerLoop
     {
-        static readonly HashSet<long> s_TriggerPairs = new HashSet<long>();
+        static readonly Dictionary<long, KeyValuePair<Collider, Collider>> s_TriggerPairs = new Dictionary<long, KeyValuePair<Collider, Collider>>();
 
         static void StepTriggers()
         {
@@ -25,7 +25,7 @@ namespace UnityEngine
             }
             if (!anyBody && s_TriggerPairs.Count == 0) return;
 
-            HashSet<long> touching = new HashSet<long>();
+            Dictionary<long, KeyValuePair<Collider, Collider>> touching = new Dictionary<long, KeyValuePair<Collider, Collider>>();
             List<KeyValuePair<Collider, Collider>> entered = new List<KeyValuePair<Collider, Collider>>();
             for (int i = 0; i < colliders.Count; i++)
             {
@@ -40,12 +40,20 @@ namespace UnityEngine
                     Vector3 ca = SphereOf(a, out ra), cb = SphereOf(b, out rb);
                     if ((ca - cb).sqrMagnitude > (ra + rb) * (ra + rb)) continue;
                     long key = PairKey(a, b);
-                    touching.Add(key);
-                    if (!s_TriggerPairs.Contains(key)) entered.Add(new KeyValuePair<Collider, Collider>(a, b));
+                    touching[key] = new KeyValuePair<Collider, Collider>(a, b);
+                    if (!s_TriggerPairs.ContainsKey(key)) entered.Add(touching[key]);
                 }
             }
+            List<KeyValuePair<Collider, Collider>> exited = new List<KeyValuePair<Collider, Collider>>();
+            foreach (KeyValuePair<long, KeyValuePair<Collider, Collider>> p in s_TriggerPairs)
+                if (!touching.ContainsKey(p.Key)) exited.Add(p.Value);
             s_TriggerPairs.Clear();
-            foreach (long key in touching) s_TriggerPairs.Add(key);
+            foreach (KeyValuePair<long, KeyValuePair<Collider, Collider>> p in touching) s_TriggerPairs.Add(p.Key, p.Value);
+            foreach (KeyValuePair<Collider, Collider> p in exited)
+            {
+                SendTrigger(p.Key, p.Value, "OnTriggerExit");
+                SendTrigger(p.Value, p.Key, "OnTriggerExit");
+            }
             foreach (KeyValuePair<Collider, Collider> p in entered)
             {
                 SendTrigger(p.Key, p.Value, "OnTriggerEnter");
