@@ -514,7 +514,7 @@ public class UIAgitBuildingInfo
 				return this._listWorkType[i];
 			}
 		}
-		return Teldetec.COMMON.eAGIT_WORK_TYPE.ENUM_COUNT;
+		return Teldetec.COMMON.eAGIT_WORK_TYPE.MAX;
 	}
 
 	public void ShowProduct(long i64Product)
