@@ -85,7 +85,7 @@ public static class Define_Item
                 eEquipItemPosType = Teldetec.COMMON.eEQUIPITEM_POSTYPE.BOOTS;
                 break;
             case Teldetec.COMMON.eItem_Type.ARMOR_SHEILD:
-                eEquipItemPosType = Teldetec.COMMON.eEQUIPITEM_POSTYPE.SHEILD_DEFAULT;
+                eEquipItemPosType = Teldetec.COMMON.eEQUIPITEM_POSTYPE.SHIELD;
                 break;           
             case Teldetec.COMMON.eItem_Type.RING:
                 eEquipItemPosType = Teldetec.COMMON.eEQUIPITEM_POSTYPE.RING;
@@ -129,7 +129,7 @@ public static class Define_Item
             case Teldetec.COMMON.eEQUIPITEM_POSTYPE.HELMET:
                 return Teldetec.COMMON.eItem_Type.HELMET;
 
-            case Teldetec.COMMON.eEQUIPITEM_POSTYPE.SHEILD_DEFAULT:
+            case Teldetec.COMMON.eEQUIPITEM_POSTYPE.SHIELD:
                 return Teldetec.COMMON.eItem_Type.ARMOR_SHEILD;
 
             default:

@@ -238,13 +238,13 @@ internal class UIRaid_StageLevelSelect : UIForm
             if (null != itemIcon)
             {
                 itemIcon.gameObject.layer = (int)TsLayer.VIEW_UI;
-                itemIcon.Initialize( eEQUIPITEM_POSTYPE.eEquipItem_InventoryNomal );
+                itemIcon.Initialize( eEQUIPITEM_POSTYPE.MAX );
 
                 ITEM item       = Core.Memory.ObjectPools.Acquire<Teldetec.COMMON.ITEM>();
                 item.i32ItemUnique = ItemInfo.i32ItemUnique;
                 item.byItemGrade = 1;
 
-                itemIcon.SetData( item, false, false, eEQUIPITEM_POSTYPE.eEquipItem_InventoryNomal);
+                itemIcon.SetData( item, false, false, eEQUIPITEM_POSTYPE.MAX);
 
                 Core.Memory.ObjectPools.Release(item);
 
@@ -274,7 +274,7 @@ internal class UIRaid_StageLevelSelect : UIForm
                 break;
             }
 
-            _itemList[i].Initialize(eEQUIPITEM_POSTYPE.eEquipItem_InventoryNomal);
+            _itemList[i].Initialize(eEQUIPITEM_POSTYPE.MAX);
 
             if( battleInfo.DropItemList[i] <= 0 )
             {
@@ -289,7 +289,7 @@ internal class UIRaid_StageLevelSelect : UIForm
                 item.i32ItemUnique = info.i32ItemUnique;
                 item.byItemGrade = 1;
 
-                _itemList[i].SetData( item, false, false, eEQUIPITEM_POSTYPE.eEquipItem_InventoryNomal);
+                _itemList[i].SetData( item, false, false, eEQUIPITEM_POSTYPE.MAX);
 
                 Core.Memory.ObjectPools.Release(item);
             }

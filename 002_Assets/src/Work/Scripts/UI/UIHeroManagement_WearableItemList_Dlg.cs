@@ -258,8 +258,8 @@ public class UIHeroManagement_WearableItemList_Dlg : CMovePanel
 				Send_GS_ITEM_STATEATB_GROUP_DEL_NEW_REQ( arrItem, Teldetec.COMMON.eITEM_POSTYPE.INVEN_EQUIPMENT );
 
 			}
-			else if( equipItemPosType == Teldetec.COMMON.eEQUIPITEM_POSTYPE.EQUIPITEM_POSTYPE_ACCESSORY ||
-			         equipItemPosType == Teldetec.COMMON.eEQUIPITEM_POSTYPE.EQUIPITEM_POSTYPE_ACCESSORY_2 )
+			else if( equipItemPosType == Teldetec.COMMON.eEQUIPITEM_POSTYPE.RING ||
+			         equipItemPosType == Teldetec.COMMON.eEQUIPITEM_POSTYPE.BRACELET )
 			{
 				Teldetec.COMMON.ITEM[] arrItem = User.Instance.ItemInventory.GetItemsByItemPosType( Teldetec.COMMON.eITEM_POSTYPE.INVEN_EQUIPMENT );
 				if( arrItem != null )

@@ -163,7 +163,7 @@ public class UIWearableSolCard : MonoBehaviour {
 					{
 						this._labelEquipText.text = StringBuilder.StringFormat(foundation.NrTSingleton<TableText>.Instance.GetText("interface","1130") + "    " + this._equipItem.GetAttackValue());
 					}
-					else if(equipPosType == eEQUIPITEM_POSTYPE.POSTYPE_ACC1 || equipPosType == eEQUIPITEM_POSTYPE.POSTYPE_ACC2)
+					else if(equipPosType == eEQUIPITEM_POSTYPE.RING || equipPosType == eEQUIPITEM_POSTYPE.BRACELET)
 					{
 						this._labelEquipText.text = StringBuilder.StringFormat(foundation.NrTSingleton<TableText>.Instance.GetText("interface","1063") + "    " + this._equipItem.MAG_Defense );
 					}
@@ -200,16 +200,16 @@ public class UIWearableSolCard : MonoBehaviour {
 			case eEQUIPITEM_POSTYPE.ARMOR:
 				_spriteEquipIcon.spriteName = "Win_I_InvenSlot_Armor";
 				break;
-			case eEQUIPITEM_POSTYPE.POSTYPE_ARM:
+			case eEQUIPITEM_POSTYPE.GLOVE:
 				_spriteEquipIcon.spriteName = "Win_I_InvenSlot_Glove";
 				break;
-			case eEQUIPITEM_POSTYPE.POSTYPE_LEG:
+			case eEQUIPITEM_POSTYPE.BOOTS:
 				_spriteEquipIcon.spriteName = "Win_I_InvenSlot_Boots";
 				break;
-			case eEQUIPITEM_POSTYPE.POSTYPE_ACC1:
+			case eEQUIPITEM_POSTYPE.RING:
 				_spriteEquipIcon.spriteName = "Win_I_InvenSlot_Acc1";
 				break;
-			case eEQUIPITEM_POSTYPE.POSTYPE_ACC2:
+			case eEQUIPITEM_POSTYPE.BRACELET:
 				_spriteEquipIcon.spriteName = "Win_I_InvenSlot_Acc2";
 				break;
 			case eEQUIPITEM_POSTYPE.POSTYPE_HEROMSG1:

@@ -167,7 +167,7 @@ public class UIWearableItemList_Dlg : CMovePanel
 				this.Send_GS_ITEM_STATEATB_GROUP_DEL_NEW_REQ(equipableItems,eITEM_POSTYPE.INVEN_EQUIPMENT);
 			}
 			else if( equipItemPosType == eEQUIPITEM_POSTYPE.HELMET || equipItemPosType == eEQUIPITEM_POSTYPE.ARMOR ||
-				equipItemPosType == eEQUIPITEM_POSTYPE.POSTYPE_ARM || equipItemPosType == eEQUIPITEM_POSTYPE.POSTYPE_LEG )
+				equipItemPosType == eEQUIPITEM_POSTYPE.GLOVE || equipItemPosType == eEQUIPITEM_POSTYPE.BOOTS )
 			{
 				ITEM[]  equipableItems = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.INVEN_EQUIPMENT);
 				int heroLevel = User.Instance.HerosInvetory.GetHeroLevel(heroinfo.i64HeroID);
@@ -189,7 +189,7 @@ public class UIWearableItemList_Dlg : CMovePanel
 				}
 				this.Send_GS_ITEM_STATEATB_GROUP_DEL_NEW_REQ(equipableItems,eITEM_POSTYPE.INVEN_EQUIPMENT);
 			}
-			else if( equipItemPosType == eEQUIPITEM_POSTYPE.POSTYPE_ACC1 || equipItemPosType == eEQUIPITEM_POSTYPE.POSTYPE_ACC2)
+			else if( equipItemPosType == eEQUIPITEM_POSTYPE.RING || equipItemPosType == eEQUIPITEM_POSTYPE.BRACELET)
 			{
 				ITEM[]  equipableItems = User.Instance.ItemInventory.GetItemsByItemPosType(eITEM_POSTYPE.INVEN_EQUIPMENT);
 				int heroLevel = User.Instance.HerosInvetory.GetHeroLevel(heroinfo.i64HeroID);

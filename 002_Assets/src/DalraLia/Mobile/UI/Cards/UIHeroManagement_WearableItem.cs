@@ -67,7 +67,7 @@ public class UIHeroManagement_WearableItem : MonoBehaviour
 			GameObject go = ResourcesUtility.AddChildPrefab("Mobile/UI/Controls/InventoryItem", this.transform, false);			
 			go.transform.localPosition = Vector3.zero;
 			_uiInventoryItem = go.GetComponent<UIInventory_Item>();
-			_uiInventoryItem.Initialize(eEQUIPITEM_POSTYPE.EQUIPITEM_EMPTY);
+			_uiInventoryItem.Initialize(eEQUIPITEM_POSTYPE.MAX);
 			
 			if (_ItemInfo.i16ItemInvenIdx >= 0)
 			{
@@ -98,7 +98,7 @@ public class UIHeroManagement_WearableItem : MonoBehaviour
 		_item.AddItem(item);
 		if (_uiInventoryItem != null)
 		{
-			_uiInventoryItem.SetData(item, false, false, eEQUIPITEM_POSTYPE.EQUIPITEM_EMPTY);
+			_uiInventoryItem.SetData(item, false, false, eEQUIPITEM_POSTYPE.MAX);
 			_uiInventoryItem.Click = _ItemClick;
 			_uiInventoryItem.SetBlockStateDT(_ItemInfo.IsBlockStateDT);
 		}

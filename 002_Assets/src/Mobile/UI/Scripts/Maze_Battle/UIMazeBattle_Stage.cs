@@ -79,7 +79,7 @@ public class UIMazeBattle_Stage : MonoBehaviour
             MelreLix.ScreenUtility.ChangeLayerWithAllChildren(inventoryItem.transform, (int)TsLayer.UI);
             inventoryItem.transform.localPosition = Vector3.zero;
             _uiInventoryItem_FirstReward = inventoryItem.GetComponent<UIInventory_Item>();
-            _uiInventoryItem_FirstReward.Initialize(eEQUIPITEM_POSTYPE.EQUIPITEM_POSTYPE_MAZEBATTLE);
+            _uiInventoryItem_FirstReward.Initialize(eEQUIPITEM_POSTYPE.MAX);
 
             _btRewardItemIcon_FirstReward.onClick.Clear();
             _btRewardItemIcon_FirstReward.onClick.Add(new EventDelegate(_onRewardItemIcon_FirstReward));
@@ -91,7 +91,7 @@ public class UIMazeBattle_Stage : MonoBehaviour
             MelreLix.ScreenUtility.ChangeLayerWithAllChildren(inventoryItem.transform, (int)TsLayer.UI);
             inventoryItem.transform.localPosition = Vector3.zero;
             _uiInventoryItem_RepeatReward = inventoryItem.GetComponent<UIInventory_Item>();
-            _uiInventoryItem_RepeatReward.Initialize(eEQUIPITEM_POSTYPE.EQUIPITEM_POSTYPE_MAZEBATTLE);
+            _uiInventoryItem_RepeatReward.Initialize(eEQUIPITEM_POSTYPE.MAX);
 
             _btRewardItemIcon_RepeatReward.onClick.Clear();
             _btRewardItemIcon_RepeatReward.onClick.Add(new EventDelegate(_onRewardItemIcon_RepeatReward));
@@ -238,13 +238,13 @@ public class UIMazeBattle_Stage : MonoBehaviour
 
                 if (_uiInventoryItem_FirstReward != null)
                 {
-                    _uiInventoryItem_FirstReward.SetData(firstItem, false, false, eEQUIPITEM_POSTYPE.EQUIPITEM_POSTYPE_MAZEBATTLE);
+                    _uiInventoryItem_FirstReward.SetData(firstItem, false, false, eEQUIPITEM_POSTYPE.MAX);
                     _uiInventoryItem_FirstReward.HideNewImage();
                 }
 
                 if (_uiInventoryItem_RepeatReward != null)
                 {
-                    _uiInventoryItem_RepeatReward.SetData(repeatItem, false, false, eEQUIPITEM_POSTYPE.EQUIPITEM_POSTYPE_MAZEBATTLE);
+                    _uiInventoryItem_RepeatReward.SetData(repeatItem, false, false, eEQUIPITEM_POSTYPE.MAX);
                     _uiInventoryItem_RepeatReward.HideNewImage();
                 }
 

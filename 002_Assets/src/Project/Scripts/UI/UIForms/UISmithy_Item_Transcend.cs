@@ -308,7 +308,7 @@ public class UISmithy_Item_Transcend_TranscendWindow_CMovePanel : CMovePanel
 	{
 		for(int i=0; i<_uiInventoryItem.Length; ++i)
 		{
-			_uiInventoryItem[i].Initialize(Teldetec.COMMON.eEQUIPITEM_POSTYPE.EQUIP);
+			_uiInventoryItem[i].Initialize(Teldetec.COMMON.eEQUIPITEM_POSTYPE.MAX);
 		}
 
 		_clItem_BaseItem.Init();
@@ -540,12 +540,12 @@ public class UISmithy_Item_Transcend_TranscendWindow_CMovePanel : CMovePanel
 	{
 		TsAudioManager.Container.RequestAudioClip("UI_COMMON", "BUTTON", "TOUCH", NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay);
 
-		_uiInventoryItem[(int)eTranscendSlot.BASE_ITEM].SetData(clItem, false, false, Teldetec.COMMON.eEQUIPITEM_POSTYPE.EQUIP);
+		_uiInventoryItem[(int)eTranscendSlot.BASE_ITEM].SetData(clItem, false, false, Teldetec.COMMON.eEQUIPITEM_POSTYPE.MAX);
 		_clItem_BaseItem.AddItem(clItem);
 		
 		for(int i=1; i<_uiInventoryItem.Length; ++i)
 		{
-			_uiInventoryItem[i].Initialize(Teldetec.COMMON.eEQUIPITEM_POSTYPE.EQUIP);
+			_uiInventoryItem[i].Initialize(Teldetec.COMMON.eEQUIPITEM_POSTYPE.MAX);
 		}
 
 		TsAudioManager.Container.RequestAudioClip("UI_COMMON", "BUTTON", "TOUCH", NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay);
@@ -709,7 +709,7 @@ public class UISmithy_Item_Transcend_TranscendWindow_CMovePanel : CMovePanel
 		
 		if(_clItem_Material[i32MaterialSlot] != null)
 		{
-			_uiInventoryItem[i32MaterialSlot + 1].SetData(_clItem_Material[i32MaterialSlot], false, false, Teldetec.COMMON.eEQUIPITEM_POSTYPE.EQUIP);
+			_uiInventoryItem[i32MaterialSlot + 1].SetData(_clItem_Material[i32MaterialSlot], false, false, Teldetec.COMMON.eEQUIPITEM_POSTYPE.MAX);
 		}
 		
 		_setMaterialInfo();
@@ -805,7 +805,7 @@ public class UISmithy_Item_Transcend_TranscendWindow_CMovePanel : CMovePanel
 	{
 		if(i64ItemID_Material <= 0)
 		{
-			_uiInventoryItem[(int)eTranscendSlot.RESULT_ITEM].Initialize(Teldetec.COMMON.eEQUIPITEM_POSTYPE.EQUIP);
+			_uiInventoryItem[(int)eTranscendSlot.RESULT_ITEM].Initialize(Teldetec.COMMON.eEQUIPITEM_POSTYPE.MAX);
 			return;
 		}
 		
@@ -828,7 +828,7 @@ public class UISmithy_Item_Transcend_TranscendWindow_CMovePanel : CMovePanel
 
 		if(isNoMaterial)
 		{
-			_uiInventoryItem[(int)eTranscendSlot.RESULT_ITEM].Initialize(Teldetec.COMMON.eEQUIPITEM_POSTYPE.EQUIP);
+			_uiInventoryItem[(int)eTranscendSlot.RESULT_ITEM].Initialize(Teldetec.COMMON.eEQUIPITEM_POSTYPE.MAX);
 			return;
 		}
 
@@ -847,7 +847,7 @@ public class UISmithy_Item_Transcend_TranscendWindow_CMovePanel : CMovePanel
 		clItem_Material.byItemRank = 0;
 		clItem_Material.byTranscendenceStep++;
 
-		_uiInventoryItem[(int)eTranscendSlot.RESULT_ITEM].SetData(clItem_Material, false, false, Teldetec.COMMON.eEQUIPITEM_POSTYPE.EQUIP);
+		_uiInventoryItem[(int)eTranscendSlot.RESULT_ITEM].SetData(clItem_Material, false, false, Teldetec.COMMON.eEQUIPITEM_POSTYPE.MAX);
 		
 		ObjectPools.Release(clItem_Material);
 	}

@@ -47,7 +47,7 @@ public class UISmithy_Evolution_EvolutionList : CMovePanel
             GameObject objInventoryItem = MelreLix.ResourcesUtility.AddChildPrefab("Mobile/UI/Controls/InventoryItem", _tfInventoryItem);
             objInventoryItem.transform.localPosition = Vector3.zero;
             _uiInventoryItem = objInventoryItem.GetComponent<UIInventory_Item>();
-            _uiInventoryItem.Initialize(eEQUIPITEM_POSTYPE.FUSION);
+            _uiInventoryItem.Initialize(eEQUIPITEM_POSTYPE.MAX);
         }
     }
 
@@ -71,11 +71,11 @@ public class UISmithy_Evolution_EvolutionList : CMovePanel
         {
             if (tableItemInfo.i32ItemUnique > 0)
             {
-                _uiInventoryItem.SetData(clItem, false, false, eEQUIPITEM_POSTYPE.FUSION);
+                _uiInventoryItem.SetData(clItem, false, false, eEQUIPITEM_POSTYPE.MAX);
             }
             else
             {
-                _uiInventoryItem.Initialize(eEQUIPITEM_POSTYPE.FUSION);
+                _uiInventoryItem.Initialize(eEQUIPITEM_POSTYPE.MAX);
             }                            
         }
         _lbItemName.text = tableItemInfo.strName;

@@ -189,7 +189,7 @@ public class UIEnterBattle_Scenario : UIForm
 			GameObject obj = MelreLix.ResourcesUtility.AddChildPrefab( "Mobile/UI/Controls/InventoryItem", _tfRepeatRewardItem, false );
 			obj.transform.localPosition = Vector3.zero;
 			_uiRepeatRewardItem = obj.GetComponent<UIInventory_Item>();
-			_uiRepeatRewardItem.Initialize( eEQUIPITEM_POSTYPE.EQUIPITEM_POSTYPE_PRESENT_REWARD );
+			_uiRepeatRewardItem.Initialize( eEQUIPITEM_POSTYPE.MAX );
 		}
 
 		// 소환사/영웅 카드
@@ -244,7 +244,7 @@ public class UIEnterBattle_Scenario : UIForm
 			{
 				if ( item420056.i64ItemNum > 0 )
 				{
-					item.SetData( item420056, false, false, eEQUIPITEM_POSTYPE.EQUIPITEM_POSTYPE_PRESENT_REWARD );
+					item.SetData( item420056, false, false, eEQUIPITEM_POSTYPE.MAX );
 					item.HideNewImage();
 				}
 				else // ==0
@@ -252,7 +252,7 @@ public class UIEnterBattle_Scenario : UIForm
 					ITEM fakeItem = ObjectPools.Acquire<ITEM>();
 					fakeItem.i32ItemUnique = 420056;
 					fakeItem.i64ItemNum = 0;
-					item.SetData( fakeItem, false, false, eEQUIPITEM_POSTYPE.EQUIPITEM_POSTYPE_PRESENT_REWARD );
+					item.SetData( fakeItem, false, false, eEQUIPITEM_POSTYPE.MAX );
 					item.HideNewImage();
 				}
 			}
@@ -261,7 +261,7 @@ public class UIEnterBattle_Scenario : UIForm
 				ITEM fakeItem = ObjectPools.Acquire<ITEM>();
 				fakeItem.i32ItemUnique = 420056;
 				fakeItem.i64ItemNum = 0;
-				item.SetData( fakeItem, false, false, eEQUIPITEM_POSTYPE.EQUIPITEM_POSTYPE_PRESENT_REWARD );
+				item.SetData( fakeItem, false, false, eEQUIPITEM_POSTYPE.MAX );
 				item.HideNewImage();
 			}
 		}
@@ -540,7 +540,7 @@ public class UIEnterBattle_Scenario : UIForm
 		i16Repeat_Group_Index[ 0 ] = 0;
 		if ( _uiRepeatRewardItem != null )
 		{
-			_uiRepeatRewardItem.SetData( null, false, false, eEQUIPITEM_POSTYPE.EQUIPITEM_POSTYPE_PRESENT_REWARD );
+			_uiRepeatRewardItem.SetData( null, false, false, eEQUIPITEM_POSTYPE.MAX );
 		}
 	}
 
@@ -564,7 +564,7 @@ public class UIEnterBattle_Scenario : UIForm
 				{
 					if ( item420056.i64ItemNum > 0 )
 					{
-						item.SetData( item420056, false, false, eEQUIPITEM_POSTYPE.EQUIPITEM_POSTYPE_PRESENT_REWARD );
+						item.SetData( item420056, false, false, eEQUIPITEM_POSTYPE.MAX );
 						item.HideNewImage();
 					}
 					else // ==0
@@ -572,7 +572,7 @@ public class UIEnterBattle_Scenario : UIForm
 						ITEM fakeItem = ObjectPools.Acquire<ITEM>();
 						fakeItem.i32ItemUnique = 420056;
 						fakeItem.i64ItemNum = 0;
-						item.SetData( fakeItem, false, false, eEQUIPITEM_POSTYPE.EQUIPITEM_POSTYPE_PRESENT_REWARD );
+						item.SetData( fakeItem, false, false, eEQUIPITEM_POSTYPE.MAX );
 						item.HideNewImage();
 					}
 				}
@@ -581,7 +581,7 @@ public class UIEnterBattle_Scenario : UIForm
 					ITEM fakeItem = ObjectPools.Acquire<ITEM>();
 					fakeItem.i32ItemUnique = 420056;
 					fakeItem.i64ItemNum = 0;
-					item.SetData( fakeItem, false, false, eEQUIPITEM_POSTYPE.EQUIPITEM_POSTYPE_PRESENT_REWARD );
+					item.SetData( fakeItem, false, false, eEQUIPITEM_POSTYPE.MAX );
 					item.HideNewImage();
 				}
 			}
@@ -731,7 +731,7 @@ public class UIEnterBattle_Scenario : UIForm
 
 		if ( _uiRepeatRewardItem != null )
 		{			
-			_uiRepeatRewardItem.SetData( rewardItem, false, false, eEQUIPITEM_POSTYPE.EQUIPITEM_POSTYPE_PRESENT_REWARD );
+			_uiRepeatRewardItem.SetData( rewardItem, false, false, eEQUIPITEM_POSTYPE.MAX );
 		}
 		
 		if ( repeatCount > 0 )

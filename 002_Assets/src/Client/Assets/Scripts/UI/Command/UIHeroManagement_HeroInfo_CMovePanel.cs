@@ -1567,11 +1567,11 @@ public class UIHeroManagement_HeroInfo_CMovePanel : CMovePanel
                     _onOpenWeapon();
                 }
                 else if( item.EquipItemPosType == eEQUIPITEM_POSTYPE.ARMOR || item.EquipItemPosType == eEQUIPITEM_POSTYPE.ARMOR ||
-                    item.EquipItemPosType == eEQUIPITEM_POSTYPE.eEQUIPITEM_POSTYPE_HELMET_CAP || item.EquipItemPosType == eEQUIPITEM_POSTYPE.GLOVE )
+                    item.EquipItemPosType == eEQUIPITEM_POSTYPE.HELMET || item.EquipItemPosType == eEQUIPITEM_POSTYPE.GLOVE )
                 {
                     _onOpenArmor();
                 }
-                else if( item.EquipItemPosType == eEQUIPITEM_POSTYPE.eEQUIPITEM_POSTYPE_NECKLACE_AMULET || item.EquipItemPosType == eEQUIPITEM_POSTYPE.eEQUIPITEM_POSTYPE_RING_BRACELEY )
+                else if( item.EquipItemPosType == eEQUIPITEM_POSTYPE.BRACELET || item.EquipItemPosType == eEQUIPITEM_POSTYPE.RING )
                 {
                     _onOpenAccessory();
                 }

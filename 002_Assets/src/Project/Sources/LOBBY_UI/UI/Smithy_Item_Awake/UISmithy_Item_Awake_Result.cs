@@ -58,7 +58,7 @@ public class UISmithy_Item_Awake_Result : UIForm
         GameObject objInventoryItem = ResourcesUtility.AddChildPrefab("Mobile/UI/Controls/InventoryItem", _tfInventoryItem_Slot, false);
         objInventoryItem.transform.localPosition = Vector3.zero;
         _uiInventoryItem = objInventoryItem.GetComponent<UIInventory_Item>();
-        _uiInventoryItem.Initialize(eEQUIPITEM_POSTYPE.DEFAULT_EMPTY_SLOT);
+        _uiInventoryItem.Initialize(eEQUIPITEM_POSTYPE.MAX);
     }
 
     public override void CallbackClose()
@@ -68,7 +68,7 @@ public class UISmithy_Item_Awake_Result : UIForm
 
     public void Set(ITEM item, byte success, bool isUseStamp)
     {
-        _uiInventoryItem.SetData(item, false, false, eEQUIPITEM_POSTYPE.DEFAULT_EMPTY_SLOT);
+        _uiInventoryItem.SetData(item, false, false, eEQUIPITEM_POSTYPE.MAX);
         _clItem.AddItem(item);
 
         _uiLabel_Awake_State.text = ItemManager.Instance.GetItemAwakeState(_clItem.i32ItemUnique);

@@ -83,7 +83,7 @@ public class UISmithy_Item_Compose_ComposeWindow_CMovePanel : CMovePanel
     {
         for (int i = 0; i < _uiInventoryItem.Length; ++i)
         {
-            _uiInventoryItem[i].Initialize(eEQUIPITEM_POSTYPE.DEFAULT_EMPTY_SLOT);
+            _uiInventoryItem[i].Initialize(eEQUIPITEM_POSTYPE.MAX);
         }
 
         _clItem_BaseItem.Init();
@@ -197,10 +197,10 @@ public class UISmithy_Item_Compose_ComposeWindow_CMovePanel : CMovePanel
 
     private void _setSelectItem_byITEM(ITEM clItem)
     {
-        _uiInventoryItem[(int)eComposeSlot.BASE_ITEM].SetData(clItem, false, false, eEQUIPITEM_POSTYPE.DEFAULT_EMPTY_SLOT);
+        _uiInventoryItem[(int)eComposeSlot.BASE_ITEM].SetData(clItem, false, false, eEQUIPITEM_POSTYPE.MAX);
         _clItem_BaseItem.AddItem(clItem);
-        _uiInventoryItem[(int)eComposeSlot.MATERIAL_ITEM].Initialize(eEQUIPITEM_POSTYPE.DEFAULT_EMPTY_SLOT);
-        _uiInventoryItem[(int)eComposeSlot.RESULT_ITEM].Initialize(eEQUIPITEM_POSTYPE.DEFAULT_EMPTY_SLOT);
+        _uiInventoryItem[(int)eComposeSlot.MATERIAL_ITEM].Initialize(eEQUIPITEM_POSTYPE.MAX);
+        _uiInventoryItem[(int)eComposeSlot.RESULT_ITEM].Initialize(eEQUIPITEM_POSTYPE.MAX);
 
         TsAudioManager.Container.RequestAudioClip("UI_COMMON",
                                                                                "BUTTON",
@@ -236,7 +236,7 @@ public class UISmithy_Item_Compose_ComposeWindow_CMovePanel : CMovePanel
 
         if(_clItem_Material != null)
         {
-            _uiInventoryItem[(int)eComposeSlot.MATERIAL_ITEM].SetData(_clItem_Material, false, false, eEQUIPITEM_POSTYPE.DEFAULT_EMPTY_SLOT);
+            _uiInventoryItem[(int)eComposeSlot.MATERIAL_ITEM].SetData(_clItem_Material, false, false, eEQUIPITEM_POSTYPE.MAX);
         }
 
         _setResultItem(i64ItemID);
@@ -247,7 +247,7 @@ public class UISmithy_Item_Compose_ComposeWindow_CMovePanel : CMovePanel
     {
         if (i64ItemID_Material <= 0)
         {
-            _uiInventoryItem[(int)eComposeSlot.RESULT_ITEM].Initialize(eEQUIPITEM_POSTYPE.DEFAULT_EMPTY_SLOT);
+            _uiInventoryItem[(int)eComposeSlot.RESULT_ITEM].Initialize(eEQUIPITEM_POSTYPE.MAX);
             return;
         }
 
@@ -264,7 +264,7 @@ public class UISmithy_Item_Compose_ComposeWindow_CMovePanel : CMovePanel
         clItemResult.byItemRank = 0;
         clItemResult.byTranscendenceStep = 0;
 
-        _uiInventoryItem[(int)eComposeSlot.RESULT_ITEM].SetData(clItemResult, false, false, eEQUIPITEM_POSTYPE.DEFAULT_EMPTY_SLOT);
+        _uiInventoryItem[(int)eComposeSlot.RESULT_ITEM].SetData(clItemResult, false, false, eEQUIPITEM_POSTYPE.MAX);
         _uiInventoryItem[(int)eComposeSlot.RESULT_ITEM].SetActiveItemSymbol(false);
     }
 

@@ -87,7 +87,7 @@ public class UIDepravityTempleEnd : UIForm
             {
                 m_uiRewardItem[i].gameObject.SetActive(true);
 
-                m_uiRewardItem[i].SetData(item, false, false, Teldetec.COMMON.eEQUIPITEM_POSTYPE.eEQUIP_POSTYPE_BATTLE_STATE);
+                m_uiRewardItem[i].SetData(item, false, false, Teldetec.COMMON.eEQUIPITEM_POSTYPE.MAX);
                 m_uiRewardItem[i].HideNewImage();
                 m_uiRewardItem[i].Click = UIFormManager.Instance.ShowItemInfoDetail;
             }

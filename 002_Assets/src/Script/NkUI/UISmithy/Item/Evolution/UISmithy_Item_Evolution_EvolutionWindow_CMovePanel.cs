@@ -147,7 +147,7 @@ public class UISmithy_Item_Evolution_EvolutionWindow_CMovePanel : CMovePanel
 	{
 		for (int i = 0; i < _uiInventoryItem.Length; i++)
 		{
-			_uiInventoryItem[i].Initialize(eEQUIPITEM_POSTYPE.ETC);
+			_uiInventoryItem[i].Initialize(eEQUIPITEM_POSTYPE.MAX);
 		}
 
 		_clItem_BaseItem.Init();
@@ -441,10 +441,10 @@ public class UISmithy_Item_Evolution_EvolutionWindow_CMovePanel : CMovePanel
 	{
 		TsAudioManager.Container.RequestAudioClip("UI_COMMON", "BUTTON", "TOUCH", new TsBundle.PostProcPerItem(NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay));
 
-		_uiInventoryItem[0].SetData(clItem, false, false, eEQUIPITEM_POSTYPE.ETC);
+		_uiInventoryItem[0].SetData(clItem, false, false, eEQUIPITEM_POSTYPE.MAX);
 		_clItem_BaseItem.AddItem(clItem);
-		_uiInventoryItem[1].Initialize(eEQUIPITEM_POSTYPE.ETC);
-		_uiInventoryItem[2].Initialize(eEQUIPITEM_POSTYPE.ETC);
+		_uiInventoryItem[1].Initialize(eEQUIPITEM_POSTYPE.MAX);
+		_uiInventoryItem[2].Initialize(eEQUIPITEM_POSTYPE.MAX);
 
 		TsAudioManager.Container.RequestAudioClip("UI_COMMON", "BUTTON", "TOUCH", new TsBundle.PostProcPerItem(NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay));
 
@@ -563,7 +563,7 @@ public class UISmithy_Item_Evolution_EvolutionWindow_CMovePanel : CMovePanel
 		if (_clItem_Material != null)
 		{
 			_clItem_Material.DelStateAtb(1);
-			_uiInventoryItem[1].SetData(_clItem_Material, false, false, eEQUIPITEM_POSTYPE.ETC);
+			_uiInventoryItem[1].SetData(_clItem_Material, false, false, eEQUIPITEM_POSTYPE.MAX);
 		}
 
 		_setMaterialInfo();
@@ -625,7 +625,7 @@ public class UISmithy_Item_Evolution_EvolutionWindow_CMovePanel : CMovePanel
 	{
 		if (i64ItemID_Material <= 0)
 		{
-			_uiInventoryItem[(int)eEvolutionSlot.RESULT_ITEM].Initialize(eEQUIPITEM_POSTYPE.ETC);
+			_uiInventoryItem[(int)eEvolutionSlot.RESULT_ITEM].Initialize(eEQUIPITEM_POSTYPE.MAX);
 			return;
 		}
 
@@ -644,6 +644,6 @@ public class UISmithy_Item_Evolution_EvolutionWindow_CMovePanel : CMovePanel
 		_clTemp.byTranscendenceStep		= 0;
 
 
-		_uiInventoryItem[2].SetData(_clTemp, false, false, eEQUIPITEM_POSTYPE.ETC);
+		_uiInventoryItem[2].SetData(_clTemp, false, false, eEQUIPITEM_POSTYPE.MAX);
 	}
 }

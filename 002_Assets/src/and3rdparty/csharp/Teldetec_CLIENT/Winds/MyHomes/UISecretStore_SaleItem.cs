@@ -46,7 +46,7 @@ public class UISecretStore_SaleItem : MonoBehaviour
             GameObject goItem = ResourcesUtility.AddChildPrefab("Mobile/UI/Controls/InventoryItem", _trItem, false);
             goItem.transform.localPosition = Vector3.zero;
             _uiItem = goItem.GetComponent<UIInventory_Item>();
-            _uiItem.Initialize(eEQUIPITEM_POSTYPE.TREASURE_BOX);
+            _uiItem.Initialize(eEQUIPITEM_POSTYPE.MAX);
         }
         _btnBuy.onClick.Clear();
         _btnBuy.onClick.Add(new EventDelegate(_onClick_Buy));
@@ -58,7 +58,7 @@ public class UISecretStore_SaleItem : MonoBehaviour
     {
         if (null != _uiItem)
         {
-            _uiItem.Initialize(eEQUIPITEM_POSTYPE.TREASURE_BOX);
+            _uiItem.Initialize(eEQUIPITEM_POSTYPE.MAX);
         }
 
         _clItemInfo.Init();
@@ -114,7 +114,7 @@ public class UISecretStore_SaleItem : MonoBehaviour
         item.i32ItemUnique = secretStore.i32ItemUnique;
         item.i64ItemNum = secretStore.i64ItemNum;
         item.byItemGrade = itemInfo.byItemGrade;
-        _uiItem.SetData(item, false, false, eEQUIPITEM_POSTYPE.TREASURE_BOX);
+        _uiItem.SetData(item, false, false, eEQUIPITEM_POSTYPE.MAX);
 
         Core.Memory.ObjectPools.Release(item);
 

@@ -86,7 +86,7 @@ public class UIEnterBattle_MazeBattle : UIForm
 			GameObject goItem = MelreLix.ResourcesUtility.AddChildPrefab( "Mobile/UI/Controls/InventoryItem", this._tInventoryItem, false );
 			goItem.transform.localPosition = Vector3.zero;
 			this._uiInventoryItem = goItem.GetComponent<UIInventory_Item>();
-			this._uiInventoryItem.Initialize( eEQUIPITEM_POSTYPE.EIPT_MAZE_BATTLE_REWARD_ITEM );
+			this._uiInventoryItem.Initialize( eEQUIPITEM_POSTYPE.MAX );
 		}
 
 		for( int i32Loop = 0; i32Loop < 4; i32Loop++ )
@@ -285,7 +285,7 @@ public class UIEnterBattle_MazeBattle : UIForm
 
 			if( this._uiInventoryItem != null )
 			{
-				this._uiInventoryItem.SetData( clItem, false, false, eEQUIPITEM_POSTYPE.EIPT_MAZE_BATTLE_REWARD_ITEM );
+				this._uiInventoryItem.SetData( clItem, false, false, eEQUIPITEM_POSTYPE.MAX );
 				this._uiInventoryItem.HideNewImage();
 			}
 			Core.Memory.ObjectPools.Release( clItem );

@@ -80,7 +80,7 @@ public class UISmithy_Item_Dismantle_CMovePanel : CMovePanel
             go.transform.localPosition = Vector3.zero;
 
             _uiItem_Dismantle = go.GetComponent<UIInventory_Item>();
-            _uiItem_Dismantle.Initialize(eEQUIPITEM_POSTYPE.MATERIAL);
+            _uiItem_Dismantle.Initialize(eEQUIPITEM_POSTYPE.MAX);
         }
 
         if (_uiItem_Result != null)
@@ -144,7 +144,7 @@ public class UISmithy_Item_Dismantle_CMovePanel : CMovePanel
             _clItemDismantle.Init();
         }
 
-        _uiItem_Dismantle.Initialize(eEQUIPITEM_POSTYPE.MATERIAL);
+        _uiItem_Dismantle.Initialize(eEQUIPITEM_POSTYPE.MAX);
 
         for (int i = 0; i < (int)eDISMANTLE_RESULT_SLOT.MAX; ++i)
         {
@@ -172,7 +172,7 @@ public class UISmithy_Item_Dismantle_CMovePanel : CMovePanel
 
         if(_uiItem_Dismantle != null)
         {
-            _uiItem_Dismantle.SetData(_clItemDismantle, false, false, eEQUIPITEM_POSTYPE.MATERIAL);
+            _uiItem_Dismantle.SetData(_clItemDismantle, false, false, eEQUIPITEM_POSTYPE.MAX);
         }
     }
 

@@ -775,7 +775,7 @@ public class UISmithy_Inscription : UIForm
         sInfo.ItemGrade = newItem.byItemGrade - 1;
         smithy.SetSmithyScene(sInfo);
 
-        _inscriptionItem.SetData(newItem, false, false, eEQUIPITEM_POSTYPE.INSCRIPTION);
+        _inscriptionItem.SetData(newItem, false, false, eEQUIPITEM_POSTYPE.MAX);
         _InscriptionInfo.SetItemInfo(newItem);
 
         _bStrengthResult = true;
@@ -1002,12 +1002,12 @@ public class UISmithy_Inscription : UIForm
             if (_item == null)
                 return;
 
-            _item.Initialize(eEQUIPITEM_POSTYPE.INSCRIPTION);
+            _item.Initialize(eEQUIPITEM_POSTYPE.MAX);
         }
 
         public void SetInfo(ITEM item, short iteminvenidx)
         {
-            _item.SetData(item, false, false, eEQUIPITEM_POSTYPE.INSCRIPTION);
+            _item.SetData(item, false, false, eEQUIPITEM_POSTYPE.MAX);
 
             System.Text.StringBuilder sb = new System.Text.StringBuilder();
             _objEquipItemInfo.name = sb.AppendFormat("{0}_{1}", item.byItemGrade, item.i32ItemUnique).ToString();
