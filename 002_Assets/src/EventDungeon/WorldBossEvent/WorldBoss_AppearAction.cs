@@ -264,7 +264,7 @@ public class WorldBoss_AppearAction : MonoBehaviour
         PROTOCOL.BATTLE.BS_BATTLE_ROOM_USER_EVENTSCENE_REQ tPacket = Core.Memory.ObjectPools.Acquire<PROTOCOL.BATTLE.BS_BATTLE_ROOM_USER_EVENTSCENE_REQ>();
 
         tPacket.BattleRoomUnique = User.Instance.BattleRoomUnique;
-        tPacket.byEventScene = (byte)Teldetec.COMMON.eBattleRoomEventScene.ROOM_NOW;
+        tPacket.byEventScene = (byte)Teldetec.COMMON.eBattleRoomEventScene.NONE;
         PROTOCOL.SendBattlePacket.GetInstance().SendObject(268435765, tPacket);
 
         Core.Memory.ObjectPools.Release(tPacket);
@@ -296,7 +296,7 @@ public class WorldBoss_AppearAction : MonoBehaviour
             uiBattle_Skill_Message.Show();
         }
         
-        User.Instance.EventScene = Teldetec.COMMON.eBattleRoomEventScene.ROOM_NOW;
+        User.Instance.EventScene = Teldetec.COMMON.eBattleRoomEventScene.NONE;
 
         CameraBattle.Instance.SetAutoCameraMoveUse(true);
 

@@ -96,7 +96,7 @@ public class WorldBoss_FinishAction : UnityEngine.MonoBehaviour
         Camera.main.transform.localRotation = _oriCamRotation;
         Camera.main.transform.position = _oriCamPosition;
 
-        User.Instance.EventScene = Teldetec.COMMON.eBattleRoomEventScene.ROOM_NOW;
+        User.Instance.EventScene = Teldetec.COMMON.eBattleRoomEventScene.NONE;
 
         CameraBattle.Instance.SetAutoCameraMoveUse(true);
 

@@ -90,12 +90,12 @@ class WorldBoss_IntroAction : UnityEngine.MonoBehaviour
         PROTOCOL.BATTLE.BS_BATTLE_ROOM_USER_EVENTSCENE_REQ tPacket = Core.Memory.ObjectPools.Acquire<PROTOCOL.BATTLE.BS_BATTLE_ROOM_USER_EVENTSCENE_REQ>();
 
         tPacket.BattleRoomUnique = User.Instance.BattleRoomUnique;
-        tPacket.byEventScene = (byte)Teldetec.COMMON.eBattleRoomEventScene.ROOM_NOW;
+        tPacket.byEventScene = (byte)Teldetec.COMMON.eBattleRoomEventScene.NONE;
         PROTOCOL.SendBattlePacket.GetInstance().SendObject(268435765, tPacket);
 
         Core.Memory.ObjectPools.Release(tPacket);
 
-        User.Instance.EventScene = Teldetec.COMMON.eBattleRoomEventScene.ROOM_NOW;
+        User.Instance.EventScene = Teldetec.COMMON.eBattleRoomEventScene.NONE;
         CameraBattle.Instance.SetAutoCameraMoveUse(true);
 
         GroupCenter.Instance.ClearGroup();

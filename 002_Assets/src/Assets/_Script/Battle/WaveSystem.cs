@@ -459,7 +459,7 @@ public class WaveSystem
             {
                 CameraBattle.Instance.SetAutoCameraMoveUse(false);
                 UIFormManager.Instance.EnableUITouch(false);
-                if (User.Instance.EventScene == Teldetec.COMMON.eBattleRoomEventScene.BOSS_INTRUODUCTION)
+                if (User.Instance.EventScene == Teldetec.COMMON.eBattleRoomEventScene.INTRO)
                 {
                     NormalBoss_IntroAction enemySpawn = Camera.main.gameObject.AddComponent<NormalBoss_IntroAction>();
                     if (enemySpawn == null)
@@ -582,7 +582,7 @@ public class WaveSystem
         if (BattleTimer.Instance.IsPlay() == false || _isPauseWaveSystem)
             return;
 
-        if (_eventType == Teldetec.COMMON.eBattleRoomEventScene.BOSS_INTRUODUCTION || _eventType == Teldetec.COMMON.eBattleRoomEventScene.ZONE_SUDDEN)
+        if (_eventType == Teldetec.COMMON.eBattleRoomEventScene.INTRO || _eventType == Teldetec.COMMON.eBattleRoomEventScene.ZONE_SUDDEN)
             return;
 
         float orgTime = Time.realtimeSinceStartup - _startTime; // 웨이브 출발 지점부터 몬스터가 등장하기까지의 시간

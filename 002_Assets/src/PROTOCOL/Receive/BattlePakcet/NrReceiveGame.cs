@@ -355,7 +355,7 @@ namespace PROTOCOL
 					{
 						if (nrTableBattle_Map_Info.eMapType == eBATTLE_MAPTYPE.WORLDBOSS)
 						{
-							if (User.Instance.EventScene == eBattleRoomEventScene.WORLDBOSS_BEFORE_MONSTER_APPEAR_SIGN)
+							if (User.Instance.EventScene == eBattleRoomEventScene.INTRO)
 							{
 								WorldBoss_IntroAction worldBoss_IntroAction = UnityEngine.Camera.main.gameObject.GetComponent<WorldBoss_IntroAction>();
 								if (worldBoss_IntroAction == null)
@@ -363,7 +363,7 @@ namespace PROTOCOL
 									worldBoss_IntroAction = UnityEngine.Camera.main.gameObject.AddComponent<WorldBoss_IntroAction>();
 								}
 							}
-							else if (User.Instance.EventScene == eBattleRoomEventScene.EVENT_MONSTER_APPEAR_SIGN)
+							else if (User.Instance.EventScene == eBattleRoomEventScene.MAIN)
 							{
 								WorldBoss_MainAction worldBoss_MainAction = UnityEngine.Camera.main.gameObject.GetComponent<WorldBoss_MainAction>();
 								if (worldBoss_MainAction == null)
@@ -371,7 +371,7 @@ namespace PROTOCOL
 									worldBoss_MainAction = UnityEngine.Camera.main.gameObject.AddComponent<WorldBoss_MainAction>();
 								}
 							}
-							else if (User.Instance.EventScene == eBattleRoomEventScene.BATTLE_BOSS_APPEAR_BEFORE)
+							else if (User.Instance.EventScene == eBattleRoomEventScene.APPEAR)
 							{
 								WorldBoss_AppearAction worldBoss_AppearAction = UnityEngine.Camera.main.gameObject.GetComponent<WorldBoss_AppearAction>();
 								if (worldBoss_AppearAction == null)
@@ -382,7 +382,7 @@ namespace PROTOCOL
 						}
 						else if (nrTableBattle_Map_Info.eMapType == eBATTLE_MAPTYPE.WEEKBOSS)
 						{
-							if (User.Instance.EventScene == eBattleRoomEventScene.BATTLE_BOSS_APPEAR_BEFORE)
+							if (User.Instance.EventScene == eBattleRoomEventScene.APPEAR)
 							{
 								WeekBoss_IntroAction weekBoss_IntroAction = UnityEngine.Camera.main.gameObject.GetComponent<WeekBoss_IntroAction>();
 								if (weekBoss_IntroAction == null)
@@ -394,7 +394,7 @@ namespace PROTOCOL
 						}
 						else if (nrTableBattle_Map_Info.eMapType == eBATTLE_MAPTYPE.DUNGEON)
 						{
-							if (User.Instance.EventScene == eBattleRoomEventScene.WORLDBOSS_BEFORE_MONSTER_APPEAR_SIGN)
+							if (User.Instance.EventScene == eBattleRoomEventScene.INTRO)
 							{
 								NormalBoss_IntroAction normalBoss_IntroAction = UnityEngine.Camera.main.gameObject.AddComponent<NormalBoss_IntroAction>();
 								if (normalBoss_IntroAction == null)

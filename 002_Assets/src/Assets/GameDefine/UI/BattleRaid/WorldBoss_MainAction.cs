@@ -196,11 +196,11 @@ class WorldBoss_MainAction : MonoBehaviour
         {
             BS_BATTLE_ROOM_USER_EVENTSCENE_REQ pkSendPacket = Core.Memory.ObjectPools.Acquire<BS_BATTLE_ROOM_USER_EVENTSCENE_REQ>();
             pkSendPacket.BattleRoomUnique = User.Instance.BattleRoomUnique;
-            pkSendPacket.byEventScene = (int)Teldetec.COMMON.eBattleRoomEventScene.END_BEGIN;
+            pkSendPacket.byEventScene = (int)Teldetec.COMMON.eBattleRoomEventScene.NONE;
             PROTOCOL.SendBattlePacket.GetInstance().SendObject(PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_ROOM_USER_EVENTSCENE_REQ, pkSendPacket);
 
             Core.Memory.ObjectPools.Release(pkSendPacket);
-            User.Instance.EventScene = Teldetec.COMMON.eBattleRoomEventScene.END_BEGIN;
+            User.Instance.EventScene = Teldetec.COMMON.eBattleRoomEventScene.NONE;
 
 
             CameraBattle.Instance.SetAutoCameraMoveUse(true);

@@ -161,7 +161,7 @@ public class WorldBoss_PhaseAction : MonoBehaviour
     {
         BS_BATTLE_ROOM_USER_EVENTSCENE_REQ pkSendPacket = Core.Memory.ObjectPools.Acquire<BS_BATTLE_ROOM_USER_EVENTSCENE_REQ>();
         pkSendPacket.BattleRoomUnique = User.Instance.BattleRoomUnique;
-        pkSendPacket.byEventScene = (int)Teldetec.COMMON.eBattleRoomEventScene.END_BEGIN;
+        pkSendPacket.byEventScene = (int)Teldetec.COMMON.eBattleRoomEventScene.NONE;
 
         PROTOCOL.SendBattlePacket.GetInstance().SendObject(PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_ROOM_USER_EVENTSCENE_REQ, pkSendPacket);
         Core.Memory.ObjectPools.Release(pkSendPacket);
@@ -175,7 +175,7 @@ public class WorldBoss_PhaseAction : MonoBehaviour
         UIPlayCount uiPlayCount = UIFormManager.Instance.OpenUIForm<UIPlayCount>("BATTLE_PLAYCOUNT", TsLoadRequest.LoadType.None);
         uiPlayCount.StartBattle();
 
-        User.Instance.EventScene = Teldetec.COMMON.eBattleRoomEventScene.END_BEGIN;
+        User.Instance.EventScene = Teldetec.COMMON.eBattleRoomEventScene.NONE;
 
         CameraBattle.Instance.SetAutoCameraMoveUse(true);
 

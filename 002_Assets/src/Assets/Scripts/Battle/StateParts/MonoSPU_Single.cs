@@ -50,7 +50,7 @@ public partial class MonoSPU_Single : MonoBehaviour {
                 }
                 actorSingle.MonoSpuSingle.ChangeState(actorSingle.MonoSpuSingle.spuStay);
             }
-            Battle.Instance.SetEventScene(eBattleRoomEventScene.eBattleRoomEventScene_Raid2Warp);//워프하라고 알려줌
+            Battle.Instance.SetEventScene(eBattleRoomEventScene.PHASE);//워프하라고 알려줌
         }
         _BlinkEffect();
         m_actor.PlayData.SetDamage(fDamage, type);

@@ -653,13 +653,13 @@ namespace GameStage
 				ActorManager.Instance.GetUIBattle_Main.SetAutoBattle(User.Instance.IsAutoBattle);
 
 				//VIP 관전 처리
-				if(User.Instance.EventScene != eBattleRoomEventScene.INIT)
+				if(User.Instance.EventScene != eBattleRoomEventScene.NONE)
 				{
-					User.Instance.EventScene = eBattleRoomEventScene.INIT;
+					User.Instance.EventScene = eBattleRoomEventScene.NONE;
 
 					PROTOCOL.BATTLE.BS_BATTLE_ROOM_USER_EVENTSCENE_REQ	event_req	= Core.Memory.ObjectPools.Acquire<PROTOCOL.BATTLE.BS_BATTLE_ROOM_USER_EVENTSCENE_REQ>();
 					event_req.BattleRoomUnique = User.Instance.BattleRoomUnique;
-					event_req.byEventScene = (byte)eBattleRoomEventScene.INIT;
+					event_req.byEventScene = (byte)eBattleRoomEventScene.NONE;
 					PROTOCOL.SendBattlePacket.GetInstance().SendObject( PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_ROOM_USER_EVENTSCENE_REQ, event_req);
 					Core.Memory.ObjectPools.Release(event_req);
 				}

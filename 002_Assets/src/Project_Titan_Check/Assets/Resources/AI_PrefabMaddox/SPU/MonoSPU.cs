@@ -903,7 +903,7 @@ public partial class MonoSPU_Single : MonoBehaviour
                     actor.MonoSpuSingle.ChangeState(actor.MonoSpuSingle.spuStay);
                 }
 
-                Battle.Instance.SetEventScene(eBattleRoomEventScene.SCENE_RAID_PHASE2);
+                Battle.Instance.SetEventScene(eBattleRoomEventScene.PHASE);
             }
 
             _BlinkEffect();

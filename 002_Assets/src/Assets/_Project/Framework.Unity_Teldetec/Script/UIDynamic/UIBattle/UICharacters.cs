@@ -1168,7 +1168,7 @@ public class UICharacters : UIForm
 			ActionCameraController zaction = Camera.main.gameObject.AddComponent<ActionCameraController>();
 			zaction.BattleResult = UIBattle.Instance.FinishResult;
 		}
-		else if( User.Instance.EventScene == eBattleRoomEventScene.NORMALBOSS_APPEAR )
+		else if( User.Instance.EventScene == eBattleRoomEventScene.APPEAR )
 		{
 			NormalBoss_AppearAction action = Camera.main.gameObject.AddComponent<NormalBoss_AppearAction>();
 			if( null == action )
