@@ -437,7 +437,7 @@ public class Play_Data : MonoBehaviour
     private Pose ePose = Pose.None;
 
     //  유니크 구속 방어 관련 플레그
-    eDefenseType _eDefenseType = eDefenseType.NONE;
+    eDefenseType _eDefenseType = eDefenseType.eNormal;
 
     //  유니크 소환 타입
     eENEMY_CREATE_TYPE _eCREATE_TYPE = eENEMY_CREATE_TYPE.NONE;
@@ -2221,7 +2221,7 @@ public class Play_Data : MonoBehaviour
         {
             _cUnbeatableTime.Stop();
 
-            DefenseType = eDefenseType.NONE;
+            DefenseType = eDefenseType.eNormal;
         }
     }
 

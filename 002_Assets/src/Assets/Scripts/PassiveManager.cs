@@ -829,7 +829,7 @@ public class PassiveManager : NrTSingleton<PassiveManager>
 				}
 				else if( _actor.m_BattlePassiveSkill.PassiveSkill[index].byMainCondition_Type == PassiveConditionType.COND_DIE ) {
 					if( ActorManager.Instance.GetSummonCount(ActorList[i].CharUnique) <= 1 ) {
-						ActorList[i].PlayData.DefenseType =  Teldetec.COMMON.eDefenseType.NONE;
+						ActorList[i].PlayData.DefenseType =  Teldetec.COMMON.eDefenseType.eNormal;
 					}
 				}
 				

@@ -529,7 +529,7 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
                 return "Icon_Water";
             case eElementType.FIRE:
                 return "Icon_Fire";
-            case eElementType.WIND:
+            case eElementType.AIR:
                 return "Icon_Wind";
             case eElementType.EARTH:
                 return "Icon_Earth";
@@ -548,7 +548,7 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
                 return foundation.NrTSingleton<TableText>.Instance.GetTextByInterface("1012");
             case eElementType.FIRE:
                 return foundation.NrTSingleton<TableText>.Instance.GetTextByInterface("1000");
-            case eElementType.WIND:
+            case eElementType.AIR:
                 return foundation.NrTSingleton<TableText>.Instance.GetTextByInterface("1013");
             case eElementType.EARTH:
                 return foundation.NrTSingleton<TableText>.Instance.GetTextByInterface("1014");

@@ -159,7 +159,7 @@ public partial class MonoSPU_Single : MonoBehaviour {
         if (targetActor.PlayData.IsFighting == false)
             return 0;
 
-        if (targetActor.PlayData.DefenseType == eDefenseType.ePERFECT_DEFENSE)
+        if (targetActor.PlayData.DefenseType == eDefenseType.eUnbeatable)
             return 0;
 
         //SC-6641 버프 높은 확률로 대미지

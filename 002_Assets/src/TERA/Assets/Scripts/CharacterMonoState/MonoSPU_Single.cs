@@ -387,7 +387,7 @@ public partial class MonoSPU_Single : MonoBehaviour
     //-----------------------------------------------------------------------------------------------
     void ExitProblem()
     {
-        m_actor.PlayData.DefenseType = Teldetec.COMMON.eDefenseType.None;
+        m_actor.PlayData.DefenseType = Teldetec.COMMON.eDefenseType.eNormal;
 
         NrTableBattle_Skill_Info pSkillInfo = NrTSingleton<TableBattle_Skill_Info>.Instance.Get(_i64ProblemSkillUnique);
         if (pSkillInfo != null)

@@ -204,7 +204,7 @@ public class APUPattern
 		if (posNum == -1)
 		{
 			actor.Position = Vector3.zero;
-			actor.PlayData.DefenseType = eDefenseType.IMMUNITY;
+			actor.PlayData.DefenseType = eDefenseType.eUnbeatable;
 		}
 		else
 		{

@@ -604,7 +604,7 @@ public partial class MonoSPU_Single : MonoBehaviour {
 		
 		_navGridAgent.useDash = false;
 		
-		m_actor.PlayData.DefenseType = eDefenseType.None;
+		m_actor.PlayData.DefenseType = eDefenseType.eNormal;
 		
 		m_Skill.InitNonTargetAreaPos();
 		
@@ -810,6 +810,6 @@ public partial class MonoSPU_Single : MonoBehaviour {
 
 	void ExitCasting()
 	{		
-		m_actor.PlayData.DefenseType = eDefenseType.None;
+		m_actor.PlayData.DefenseType = eDefenseType.eNormal;
 	}
 }

@@ -842,7 +842,7 @@ public partial class MonoSPU_Single : MonoBehaviour
     public void SetDamage(long srcActorID, double fDamage, HitType type)
     {
         //! 대미지를 받지앟는 액터
-        if (m_actor.PlayData.DefenseType == eDefenseType.DefenseType_None)
+        if (m_actor.PlayData.DefenseType == eDefenseType.eUnbeatable)
             return;
 
         if (fDamage == 0 && type != HitType.MISS)

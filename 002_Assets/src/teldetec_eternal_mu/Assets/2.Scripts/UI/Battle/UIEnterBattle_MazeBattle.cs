@@ -171,9 +171,9 @@ public class UIEnterBattle_MazeBattle : UIForm
 		{
 			case eElementType.FIRE:
 			case eElementType.WATER:
-			case eElementType.EET_GRASS:
-			case eElementType.EET_LIGHT:
-			case eElementType.EET_DARK:
+			case eElementType.Elmt_Wood:
+			case eElementType.Elmt_Light:
+			case eElementType.Elmt_Dark:
 				{
 					this._spElement.spriteName = ItemManager.GetElementIconName( _tableBattleInfo.eStageElementType );
 					_lbElement.text = ItemManager.GetElementText( _tableBattleInfo.eStageElementType );

@@ -321,7 +321,7 @@ public class MonoAPU : MonoBehaviour
         else if (ActionType == eSearchActionType.eSTAY && m_actor.MonoSpuSingle.StateID != MonoSPU_Single.eStateID.STAY)
         {
         }
-        else if (m_targetActor != null && !m_targetActor.PlayData.isDie() && m_targetActor.PlayData.DefenseType == eDefenseType.DEFENSE_TYPE0 && m_targetActor.PlayData.IsFighting && m_targetActor.AllyType != m_actor.AllyType)
+        else if (m_targetActor != null && !m_targetActor.PlayData.isDie() && m_targetActor.PlayData.DefenseType == eDefenseType.eNormal && m_targetActor.PlayData.IsFighting && m_targetActor.AllyType != m_actor.AllyType)
         {//타겟이 있으면 패스(아군이면 무시함.)
 
         }
