@@ -636,7 +636,7 @@ namespace PROTOCOL
 			if (ack.BossWave)
 			{
 				Debug.LogWarning("BS_BATTLE_WAVE_WARP_ACK ack.BossWave : " + ack.BossWave);
-				if (TableBattle_Map_Info.Instance.Get(SpawnManager.Instance.CurrentScenarioID, SpawnManager.Instance.CurrentBattleMapID).eMapType == eBATTLE_MAPTYPE.BATTLE_SCENARIO_RAID)
+				if (TableBattle_Map_Info.Instance.Get(SpawnManager.Instance.CurrentScenarioID, SpawnManager.Instance.CurrentBattleMapID).eMapType == eBATTLE_MAPTYPE.worldraid)
 				{
 					CameraBattle.Instance.IsWorldBoss = true;
 				}

@@ -353,7 +353,7 @@ namespace PROTOCOL
 					NrTableBattle_Map_Info nrTableBattle_Map_Info = foundation.NrTSingleton<TableBattle_Map_Info>.Instance.Get(gS_BATTLE_ROOM_USER_EVENTSCENE_NFY.ScenarioID, gS_BATTLE_ROOM_USER_EVENTSCENE_NFY.BattleMapID);
 					if (nrTableBattle_Map_Info != null)
 					{
-						if (nrTableBattle_Map_Info.eMapType == eBATTLE_MAPTYPE.WORLDBOSS)
+						if (nrTableBattle_Map_Info.eMapType == eBATTLE_MAPTYPE.worldraid)
 						{
 							if (User.Instance.EventScene == eBattleRoomEventScene.INTRO)
 							{
@@ -380,7 +380,7 @@ namespace PROTOCOL
 								}
 							}
 						}
-						else if (nrTableBattle_Map_Info.eMapType == eBATTLE_MAPTYPE.WEEKBOSS)
+						else if (nrTableBattle_Map_Info.eMapType == eBATTLE_MAPTYPE.dayraid)
 						{
 							if (User.Instance.EventScene == eBattleRoomEventScene.APPEAR)
 							{
@@ -392,7 +392,7 @@ namespace PROTOCOL
 								}
 							}
 						}
-						else if (nrTableBattle_Map_Info.eMapType == eBATTLE_MAPTYPE.DUNGEON)
+						else if (nrTableBattle_Map_Info.eMapType == eBATTLE_MAPTYPE.scenario)
 						{
 							if (User.Instance.EventScene == eBattleRoomEventScene.INTRO)
 							{
@@ -425,7 +425,7 @@ namespace PROTOCOL
 					}
 					CameraBattle.Instance.SetAutoCameraMoveUse(true);
 					NrTableBattle_Map_Info nrTableBattle_Map_Info2 = foundation.NrTSingleton<TableBattle_Map_Info>.Instance.Get(gS_BATTLE_ROOM_USER_EVENTSCENE_NFY.ScenarioID, gS_BATTLE_ROOM_USER_EVENTSCENE_NFY.BattleMapID);
-					if (nrTableBattle_Map_Info2 != null && nrTableBattle_Map_Info2.eMapType == eBATTLE_MAPTYPE.WEEKBOSS)
+					if (nrTableBattle_Map_Info2 != null && nrTableBattle_Map_Info2.eMapType == eBATTLE_MAPTYPE.dayraid)
 					{
 						List<Actor> enemyActorList = ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType);
 						if (enemyActorList != null)

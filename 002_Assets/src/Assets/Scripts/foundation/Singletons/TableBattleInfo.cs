@@ -81,7 +81,7 @@ public class TableBattleInfo : NrTSingleton<TableBattleInfo>
 			{
 				_tableBattleInfoList[kTableBattleInfo.ScenarioID][kTableBattleInfo.MapID][kTableBattleInfo.FloorID].Add(kTableBattleInfo.Difficulty_level, kTableBattleInfo);
 
-				if (kNrTableBattle_Map_Info != null && kNrTableBattle_Map_Info.eMapType == eBATTLE_MAPTYPE.NORMAL)
+				if (kNrTableBattle_Map_Info != null && kNrTableBattle_Map_Info.eMapType == eBATTLE_MAPTYPE.scenario)
 				{
 					BattleInfoKey addInfo = new BattleInfoKey();
 					addInfo.BattleMapID = kTableBattleInfo.MapID;

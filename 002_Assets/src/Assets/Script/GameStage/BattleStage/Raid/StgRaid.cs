@@ -207,11 +207,11 @@ namespace GameStage
 			{
 				if (null != PerformanceChecker._check)
 				{
-					if (mapInfo.eMapType == eBATTLE_MAPTYPE.WEEKLY_RAID)
+					if (mapInfo.eMapType == eBATTLE_MAPTYPE.dayraid)
 					{
 						PerformanceChecker._check.PerformanceCheckStart(PerformanceChecker.eContentType.WeekRaid);
 					}
-					else if (mapInfo.eMapType == eBATTLE_MAPTYPE.WORLD_BOSS)
+					else if (mapInfo.eMapType == eBATTLE_MAPTYPE.worldraid)
 					{
 						PerformanceChecker._check.PerformanceCheckStart(PerformanceChecker.eContentType.WorldRaid);
 					}
@@ -401,7 +401,7 @@ namespace GameStage
 			Progress.IncreaseProgress(1f);
 
 			NrTableBattle_Map_Info	mapInfo		= NrTSingleton<TableBattle_Map_Info>.Instance.Get(_siScenarioID, _siBattleMapID);
-			if (null != mapInfo && mapInfo.eMapType == eBATTLE_MAPTYPE.WORLD_BOSS)
+			if (null != mapInfo && mapInfo.eMapType == eBATTLE_MAPTYPE.worldraid)
 			{
 				int CurrentMapID = SpawnManager.Instance.CurrentBattleMapID;
 				Define.eCutScene cutscene = CutSceneManager.Instance.GetCutSceneType(Define.eCutScene.CutScene_WorldRaid_Start, CurrentMapID);

@@ -201,20 +201,10 @@ namespace Teldetec.COMMON
 		eventraid,
 		temple,
 		MAX,
-		BATTLE_SCENARIO_RAID,
-		DUNGEON,
-		NORMAL,
 		OUTDOOR,
 		RAID,
 		RAID_RESOURCE,
 		REDICT_MAP,
-		WEEKBOSS,
-		WEEKLY_RAID,
-		WORLDBOSS,
-		WORLD_BOSS,
-		_0_NORMAL,
-		_1_WEEKBOSS,
-		_2_WORLDBOSS,
 	}
 	public enum eBattleConstantType
 	{

@@ -76,7 +76,7 @@ namespace PROTOCOL
                     NrTableBattle_Map_Info battleMapInfo = NrTSingleton<TableBattle_Map_Info>.Instance.Get(stPacket.ScenarioID, stPacket.BattleMapID);
                     if (battleMapInfo != null)
                     {
-                        if (battleMapInfo.eMapType == eBATTLE_MAPTYPE._2_WORLDBOSS)
+                        if (battleMapInfo.eMapType == eBATTLE_MAPTYPE.worldraid)
                         {
                             if (User.Instance.EventScene == eBattleRoomEventScene.INTRO)
                             {
@@ -103,7 +103,7 @@ namespace PROTOCOL
                                 }
                             }
                         }
-                        else if (battleMapInfo.eMapType == eBATTLE_MAPTYPE._1_WEEKBOSS)
+                        else if (battleMapInfo.eMapType == eBATTLE_MAPTYPE.dayraid)
                         {
                             if (User.Instance.EventScene == eBattleRoomEventScene.APPEAR)
                             {
@@ -115,7 +115,7 @@ namespace PROTOCOL
                                 }
                             }
                         }
-                        else if (battleMapInfo.eMapType == eBATTLE_MAPTYPE._0_NORMAL)
+                        else if (battleMapInfo.eMapType == eBATTLE_MAPTYPE.scenario)
                         {
                             if (User.Instance.EventScene == eBattleRoomEventScene.INTRO)
                             {
@@ -151,7 +151,7 @@ namespace PROTOCOL
                     CameraBattle.Instance.SetAutoCameraMoveUse(true);
 
                     NrTableBattle_Map_Info mapInfo = NrTSingleton<TableBattle_Map_Info>.Instance.Get(stPacket.ScenarioID, stPacket.BattleMapID);
-                    if (mapInfo != null && mapInfo.eMapType == eBATTLE_MAPTYPE._1_WEEKBOSS)
+                    if (mapInfo != null && mapInfo.eMapType == eBATTLE_MAPTYPE.dayraid)
                     {
                         List<Actor> enemyList = ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType);
                         if (enemyList != null)
