@@ -238,7 +238,7 @@ public class WaveSystem
                 continue;
             }
 
-            if (_createEnemys[i].CREATE_TYPE != Teldetec.COMMON.eENEMY_CREATE_TYPE.eON_WITH_OTHER_MONSTER_DIE)
+            if (_createEnemys[i].CREATE_TYPE != Teldetec.COMMON.eENEMY_CREATE_TYPE.AFTERDIE)
             {
                 continue;
             }
@@ -376,7 +376,7 @@ public class WaveSystem
         for (int i = 0, iZ = _currentWave.Count(); i < iZ; ++i)
         {
             Wave.EnemyInfo enemyInfo = _currentWave.GetEnemyInfo(i);
-            if (enemyInfo.CREATE_TYPE == Teldetec.COMMON.eENEMY_CREATE_TYPE.eON_WITH_OTHER_MONSTER_DIE)
+            if (enemyInfo.CREATE_TYPE == Teldetec.COMMON.eENEMY_CREATE_TYPE.AFTERDIE)
             {
                 _AfterCreateEnemyDataSystem.AfterCreateEnemySet(enemyInfo.DIE_INDEX, enemyInfo);
             }
@@ -613,7 +613,7 @@ public class WaveSystem
                 if (User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.eBattleRoomType_MAZE)
                     IsSameZone = true;
 
-                if (_createEnemys[i].CREATE_TYPE == Teldetec.COMMON.eENEMY_CREATE_TYPE.eON_WITH_OTHER_MONSTER_DIE
+                if (_createEnemys[i].CREATE_TYPE == Teldetec.COMMON.eENEMY_CREATE_TYPE.AFTERDIE
                     || _createEnemys[i].CREATE_TYPE == Teldetec.COMMON.eENEMY_CREATE_TYPE.SUMMON)
                 {
                     IsSameZone = true;
@@ -1150,7 +1150,7 @@ public class WaveSystem
             // 등장 몬스터의 정면 방향을 변수 진영으로 설정
             {
                 if (actor_enemy.PlayData.CREATE_TYPE == Teldetec.COMMON.eENEMY_CREATE_TYPE.SUMMON
-                    || actor_enemy.PlayData.CREATE_TYPE == Teldetec.COMMON.eENEMY_CREATE_TYPE.eON_WITH_OTHER_MONSTER_DIE)
+                    || actor_enemy.PlayData.CREATE_TYPE == Teldetec.COMMON.eENEMY_CREATE_TYPE.AFTERDIE)
                 {
                     actor_enemy.MonoSpuSingle.ActionMonster();
 
@@ -1212,7 +1212,7 @@ public class WaveSystem
 
         _AfterCreateEnemyDataSystem.WaveSystemCreateEnemySet(enemy.INDEX, actor_enemy.CharUnique);
 
-        if (enemy.CREATE_TYPE == Teldetec.COMMON.eENEMY_CREATE_TYPE.eON_WITH_OTHER_MONSTER_DIE)
+        if (enemy.CREATE_TYPE == Teldetec.COMMON.eENEMY_CREATE_TYPE.AFTERDIE)
         {
             _AfterCreateEnemyDataSystem.CheckAfterEnemyWaitLoad(enemy.INDEX, enemy.KIND, enemy.ZONE_IDX);
             actor_enemy.MonoApuBoss.SearchConditionType = MonoAPUBoss.eSearchConditionType.eSEARCH_COGNITION;

@@ -528,7 +528,7 @@ public partial class MonoSPU_Single : MonoBehaviour
             collider.enabled = false;
         }
 
-        if (m_actor.PlayData.CREATE_TYPE == Teldetec.COMMON.eENEMY_CREATE_TYPE.ENEMY_SUMMON01 ||
+        if (m_actor.PlayData.CREATE_TYPE == Teldetec.COMMON.eENEMY_CREATE_TYPE.SUMMON ||
             m_actor.PlayData.CREATE_TYPE == Teldetec.COMMON.eENEMY_CREATE_TYPE.ENEMY_ENCOUNTER)
         {
             m_actor.animator.enabled = true;   //소환몹 진화시 다죽는 버그가 있어서..
@@ -700,7 +700,7 @@ public partial class MonoSPU_Single : MonoBehaviour
         {
             if (m_actor.PlayData.CharInfo.eEnemyKind != eEnemyKind.Object
                 && m_actor.PlayData.CharInfo.eEnemyKind != eEnemyKind.Totem
-                && m_actor.PlayData.CREATE_TYPE != Teldetec.COMMON.eENEMY_CREATE_TYPE.ENEMY_SUMMON01
+                && m_actor.PlayData.CREATE_TYPE != Teldetec.COMMON.eENEMY_CREATE_TYPE.SUMMON
                 && m_actor.PlayData.CharInfo.IsSummonType() == false)
             {
 				ActorManager.Instance.DeleteActor(m_actor.AllyType);

@@ -949,18 +949,6 @@ namespace Teldetec.COMMON
 		Scorpio,		//전갈자리
 		Sagittarius,	//사수자리
 		Capricormus,	//염소자리
-		ART_EDUCATION,
-		CULTUREINDUSTRY,
-		EARTH_SCIENCE,
-		FASHION,
-		FOLKETHOC,
-		HUMANITIES,
-		LIFE_SCIENCE,
-		MAGIC,
-		PHYSICAL_EDUCATION,
-		PHYSICS,
-		SOCIAL,
-		TECHNOLOGY_HOMEECONOMAIC,
 	}
 	public enum eDAMAGE_TYPE : int
 	{
@@ -1027,7 +1015,6 @@ namespace Teldetec.COMMON
 		BATTLE_MANAGED,
 		ENEMY_CRE_REBIRTHT,
 		ENEMY_ENCOUNTER,
-		ENEMY_SUMMON01,
 		INVOKE,
 		NONE,
 		ONCE,
@@ -1035,7 +1022,6 @@ namespace Teldetec.COMMON
 		TOTEM,
 		VITALIZE,
 		WAVE,
-		eON_WITH_OTHER_MONSTER_DIE,
 	}
 	public enum eENTERCONTENT : int
 	{

@@ -203,40 +203,40 @@ public class UIConstellation_Process : UIForm
         {
             switch ((Teldetec.COMMON.eConstellationType)skillTreeInfo.TierID)
             {
-                case Teldetec.COMMON.eConstellationType.PHYSICS:                      //  1. 물리
+                case Teldetec.COMMON.eConstellationType.Aries:                      //  1. 물리
                     tmpStr = "2509";
                     break;
-                case Teldetec.COMMON.eConstellationType.MAGIC:                        //  2. 마법
+                case Teldetec.COMMON.eConstellationType.Taurus:                        //  2. 마법
                     tmpStr = "2510";
                     break;
-                case Teldetec.COMMON.eConstellationType.HUMANITIES:                   //  3. 인문
+                case Teldetec.COMMON.eConstellationType.Gemini:                   //  3. 인문
                     tmpStr = "2511";
                     break;
-                case Teldetec.COMMON.eConstellationType.SOCIAL:                       //  4. 사회
+                case Teldetec.COMMON.eConstellationType.Cancer:                       //  4. 사회
                     tmpStr = "2512";
                     break;
-                case Teldetec.COMMON.eConstellationType.LIFE_SCIENCE:                 //  5. 생명
+                case Teldetec.COMMON.eConstellationType.Leo:                 //  5. 생명
                     tmpStr = "2513";
                     break;
-                case Teldetec.COMMON.eConstellationType.EARTH_SCIENCE:                //  6. 지구
+                case Teldetec.COMMON.eConstellationType.Virgo:                //  6. 지구
                     tmpStr = "2514";
                     break;
-                case Teldetec.COMMON.eConstellationType.PHYSICAL_EDUCATION:           //  7. 체육
+                case Teldetec.COMMON.eConstellationType.Libra:           //  7. 체육
                     tmpStr = "2515";
                     break;
-                case Teldetec.COMMON.eConstellationType.ART_EDUCATION:                //  8. 예체능
+                case Teldetec.COMMON.eConstellationType.Scorpio:                //  8. 예체능
                     tmpStr = "2516";
                     break;
-                case Teldetec.COMMON.eConstellationType.TECHNOLOGY_HOMEECONOMAIC:      //  9. 기술
+                case Teldetec.COMMON.eConstellationType.Sagittarius:      //  9. 기술
                     tmpStr = "2517";
                     break;
-                case Teldetec.COMMON.eConstellationType.FOLKETHOC:                    //  10. 민속학
+                case Teldetec.COMMON.eConstellationType.Capricormus:                    //  10. 민속학
                     tmpStr = "2518";
                     break;
-                case Teldetec.COMMON.eConstellationType.FASHION:                      //  11. 패션
+                case Teldetec.COMMON.eConstellationType.Aquarius:                      //  11. 패션
                     tmpStr = "2519";
                     break;
-                case Teldetec.COMMON.eConstellationType.CULTUREINDUSTRY:              //  12. 문화
+                case Teldetec.COMMON.eConstellationType.Pisces:              //  12. 문화
                     tmpStr = "2520";
                     break;
             }
