@@ -773,7 +773,7 @@ public class MonoSPU : MonoBehaviour
             if (srcActor.PlayData.CharInfo.IsLeader() == true)
                 weapon = StringBuilder.StringFormat("{0}{1}", weapon, "_HERO");
             effect.SetWeapon(weapon);
-            if (User.Instance.IsBattleType(eBattleRoomType.eBattleRoomType_RAID) == true && targetActor.PlayData.CharInfo.eChartype == eCharType.MONSTER)
+            if (User.Instance.IsBattleType(eBattleRoomType.eBattleRoomType_RAID) == true && targetActor.PlayData.CharInfo.eChartype == eCharType.Enemy)
             {
                 targetActor.MonoSPU.HitEffect(effect.baseData.EffectInfo.fLifeTime);
             }
@@ -2911,7 +2911,7 @@ public class MonoSPU : MonoBehaviour
 		if (User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_RAID
 			&& User.Instance.GuildBattleType == eGuildBattleType.NONE
 			&& m_actor.UserID == 0
-			&& m_actor.PlayData.CharInfo.eChartype == eCharType.MONSTER)
+			&& m_actor.PlayData.CharInfo.eChartype == eCharType.Enemy)
         {
         }
         else
@@ -2948,7 +2948,7 @@ public class MonoSPU : MonoBehaviour
         m_actor.PlayData.TargetActor = null;
 
         // 보스몬스터일시 오라 제거.
-        if (m_actor.PlayData.CharInfo.eChartype == eCharType.BOSS && m_actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.Boss && m_actor.PlayData.BossAura != null)
+        if (m_actor.PlayData.CharInfo.eChartype == eCharType.Enemy && m_actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.Boss && m_actor.PlayData.BossAura != null)
         {
             GameObject.Destroy(m_actor.PlayData.BossAura);
         }

@@ -105,7 +105,7 @@ public class SkillManager : MonoBehaviour {
                 
                 short skillUnique = _CharInfo.i16SkillUnique[i];                
 
-                if (_CharInfo.eChartype == Teldetec.COMMON.eCharType.Hero)
+                if (_CharInfo.eChartype == Teldetec.COMMON.eCharType.Player)
                 {
                     nSkillLevel = Teldetec.COMMON.COMMON_Type.GetSkillLevelByUnion(i64SkillLevel, i) ;
 

@@ -726,7 +726,7 @@ public class Play_Data : MonoBehaviour
         _OriginalAbilities.Init();
 
 
-        if (charInfo.eChartype == eCharType.MONSTER)
+        if (charInfo.eChartype == eCharType.Enemy)
         {
             NrTableMonster_Detail monsterDetail = TableMonster_Detail.Instance.Get(charInfo.mon_typeid, charInfo.iGrade, m_level);
 
@@ -982,7 +982,7 @@ public class Play_Data : MonoBehaviour
             return;
         }
 
-        if (charInfo.eChartype != eCharType.MONSTER)
+        if (charInfo.eChartype != eCharType.Enemy)
         {
 
             NrTableHero_Detail heroDetail = TableHero_Detail.Instance.Get(charInfo.siUnique, charInfo.iGrade);

@@ -77,7 +77,7 @@ public class BattlePassiveSkill : IPoolable
 				return;
 			}
 			short skillUnique = i16SkillUnique[(int)num];
-			if (heroConstellation != null && num == 3 && _Actor.PlayData.CharInfo.eChartype == eCharType.HERO && !_Actor.PlayData.CharInfo.szSkillTreeGroup.Equals("none"))
+			if (heroConstellation != null && num == 3 && _Actor.PlayData.CharInfo.eChartype == eCharType.Player && !_Actor.PlayData.CharInfo.szSkillTreeGroup.Equals("none"))
 			{
 				User.Instance.IsChangeSkillUnique(heroConstellation, _Actor.PlayData.CharInfo.szSkillTreeGroup, eSkillTreeTierType.PASSIVE_SKILL_CHANGE, ref skillUnique);
 			}

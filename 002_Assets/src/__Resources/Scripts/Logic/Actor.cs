@@ -590,7 +590,7 @@ public class Actor : MonoBehaviour
 	{
 		_bFinishLoad = true;
 		
-		if ( COMMON_Type.IsBattleSingle(User.Instance.eRoomType) && PlayData.CharInfo.eChartype == eCharType.CT_CHAR)
+		if ( COMMON_Type.IsBattleSingle(User.Instance.eRoomType) && PlayData.CharInfo.eChartype == eCharType.Player)
 		{
 			StartInvoke_MonoAPU();			
 		}
@@ -2155,7 +2155,7 @@ public class Actor : MonoBehaviour
 		skillatk = CBattleManager.Instance.GetElementDamage(skillatk, this, targetActor);
 		
 		// 원거리 데미지 보정
-		if (targetActor.PlayData.CharInfo.eChartype == eCharType.CT_CHAR)
+		if (targetActor.PlayData.CharInfo.eChartype == eCharType.Player)
 		{
 			eBattleConstantType nWeaponType = COMMON_Type.GetWeaponTypeByBattleConstantType(targetActor.PlayData.CharInfo.eWeaponType);
 			if (nWeaponType != 0)

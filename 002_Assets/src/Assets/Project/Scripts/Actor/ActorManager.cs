@@ -1502,7 +1502,7 @@ public class ActorManager
 				{
 					_actorList[i].MonoSpuSingle.Character_MoveStop();
 					_actorList[i].PlayData.SetPauseBnD(true);
-					if(_actorList[i].PlayData.CharInfo.eChartype == eCharType.Boss && 
+					if(_actorList[i].PlayData.CharInfo.eChartype == eCharType.Enemy && 
 						_actorList[i].MonoSpuSingle.StateID == MonoSPU_Single.eStateID.PROBLEM)
 						_actorList[i].MonoSpuSingle.PauseProblem(true);
 				}
@@ -1538,7 +1538,7 @@ public class ActorManager
 			{
 
 				_actorList[i].PlayData.SetPauseBnD(false);
-				if(_actorList[i].PlayData.CharInfo.eChartype == eCharType.Boss && 
+				if(_actorList[i].PlayData.CharInfo.eChartype == eCharType.Enemy && 
 					_actorList[i].MonoSpuSingle.StateID == MonoSPU_Single.eStateID.PROBLEM)
 					_actorList[i].MonoSpuSingle.PauseProblem(false);
 			}
@@ -1642,7 +1642,7 @@ public class ActorManager
 					charObj.MonoApu.ActionType = MonoAPU.eActionType.eNO_USE;
 					charObj.MonoApu.ClearTarget();
 				}
-				else if(charObj.PlayData.CharInfo.eChartype == eCharType.Boss)
+				else if(charObj.PlayData.CharInfo.eChartype == eCharType.Enemy)
 				{
 					charObj.MonoApuBoss.ActionType = MonoAPUBoss.eActionType.eNO_USE;
 					charObj.MonoApuBoss.ClearTarget();
@@ -1666,7 +1666,7 @@ public class ActorManager
 					if(null != Battle.Instance && Battle.Instance.IsMoveTypeWaveClear())
 						continue;
 				}
-				else if(charObj.PlayData.CharInfo.eChartype == eCharType.Boss)
+				else if(charObj.PlayData.CharInfo.eChartype == eCharType.Enemy)
 				{
 					charObj.MonoApuBoss.ActionType = charObj.MonoApuBoss.SaveActionType;
 				}

@@ -262,7 +262,7 @@ public partial class MonoSPU_Single : MonoBehaviour {
         final_damage = CBattleManager.Instance.GetElementDamage(final_damage, m_actor, targetActor);
 
         //갈림길 적용(특성 무기 : 활 -> 전사 갈림길 추가, 전체 추가 대미지 피해량 감소)
-        if (targetActor.PlayData.CharInfo.eChartype == eCharType.CHAR_TYPE_ALLY)
+        if (targetActor.PlayData.CharInfo.eChartype == eCharType.Player)
         {
             //갈림길(특성 무기)
             eBattleConstantType battle_constant = COMMON_Type.GetWeaponTypeByBattleConstantType(targetActor.PlayData.CharInfo.eWeaponType);
@@ -559,7 +559,7 @@ public partial class MonoSPU_Single : MonoBehaviour {
             }
             hit.SetWeapon(kWeaponKey);
 
-            if (targetActor.PlayData.CharInfo.eChartype == eCharType.CHAR_TYPE_ALLY)
+            if (targetActor.PlayData.CharInfo.eChartype == eCharType.Player)
             {
                 targetActor.MonoSpuSingle.HitEffect(hit.baseData.EffectInfo.fLifeTime);
             }

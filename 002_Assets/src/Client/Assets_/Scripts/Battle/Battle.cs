@@ -1007,11 +1007,11 @@ public class Battle : MonoBehaviour
 
         if (_isRBTeamFightPower)
         {
-            if (atkActor.PlayData.CharInfo.eChartype == Teldetec.COMMON.eCharType.MONSTER)
+            if (atkActor.PlayData.CharInfo.eChartype == Teldetec.COMMON.eCharType.Enemy)
             {
                 damage *= foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.GetFloatValue(Teldetec.COMMON.eBattleConstantType.RECOMMEND_BAMONSTER);
             }
-            else if (atkActor.PlayData.CharInfo.eChartype == Teldetec.COMMON.eCharType.BOSS)
+            else if (atkActor.PlayData.CharInfo.eChartype == Teldetec.COMMON.eCharType.Enemy)
             {
                 damage *= foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.GetFloatValue(Teldetec.COMMON.eBattleConstantType.RECOMMEND_BABOSS);
             }

@@ -692,17 +692,8 @@ namespace Teldetec.COMMON
 		Patch_NPC,
 		DummyGuildMember,
 		MAX,
-		BOSS,
-		Boss,
-		CHAR_TYPE_ALLY,
-		CT_CHAR,
-		HERO,
-		Hero,
-		MONSTER,
-		Monster,
 		NORMAL,
 		REMOTE,
-		eCHARTYPE_BOSS,
 	}
 	public enum eCommonConstantType
 	{

@@ -23,7 +23,7 @@ public class Action_CharAPUSetting : Action
                 continue;
             }
 
-            if( targetActor.PlayData.CharInfo.eChartype == Teldetec.COMMON.eCharType.eCHARTYPE_BOSS)
+            if( targetActor.PlayData.CharInfo.eChartype == Teldetec.COMMON.eCharType.Enemy)
             {
                 if( targetActor.MonoApuBoss != null)
                 {

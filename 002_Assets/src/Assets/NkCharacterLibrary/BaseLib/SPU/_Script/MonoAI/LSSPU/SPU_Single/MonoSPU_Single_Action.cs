@@ -390,7 +390,7 @@ public partial class MonoSPU_Single : MonoBehaviour {		//1.공격
 								{
 									b_DoAttack = false;
 								}
-								else if (m_actor.PlayData.CharInfo.eChartype == eCharType.BOSS && m_actor.MonoApuBoss.ActionType == MonoAPUBoss.eActionType.eNO_USE)
+								else if (m_actor.PlayData.CharInfo.eChartype == eCharType.Enemy && m_actor.MonoApuBoss.ActionType == MonoAPUBoss.eActionType.eNO_USE)
 									b_DoAttack = false;
 
 								if (b_DoAttack == true)
