@@ -7,15 +7,15 @@ namespace MelreLix
 {
     public class SortUtility
     {
-        private static eBattleStateType _eBattleStateType = eBattleStateType.eBattleState_None;
+        private static eBattleStateType _eBattleStateType = eBattleStateType.eBattleStateType_SingleBattle;
 
         public static int SortByHeroInfo(clHeroInfo _A, clHeroInfo _B)
         {
             int iSlotNumA = 0;
             int iSlotNumB = 0;
 
-            iSlotNumA = User.Instance.HerosInvetory.GetBattleSlotBySerialNumber(eBattleStateType.eBattleState_None, _A.i64HeroID);
-            iSlotNumB = User.Instance.HerosInvetory.GetBattleSlotBySerialNumber(eBattleStateType.eBattleState_None, _B.i64HeroID);
+            iSlotNumA = User.Instance.HerosInvetory.GetBattleSlotBySerialNumber(eBattleStateType.eBattleStateType_SingleBattle, _A.i64HeroID);
+            iSlotNumB = User.Instance.HerosInvetory.GetBattleSlotBySerialNumber(eBattleStateType.eBattleStateType_SingleBattle, _B.i64HeroID);
 
             if (iSlotNumA > 0 || iSlotNumB > 0)
                 if (iSlotNumA != iSlotNumB)

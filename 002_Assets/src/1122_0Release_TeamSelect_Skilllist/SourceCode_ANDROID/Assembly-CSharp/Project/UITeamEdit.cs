@@ -71,7 +71,7 @@ public class UITeamEdit : MonoBehaviour
 				continue;
 			}
 			
-			byte battleSlot = User.Instance.HerosInvetory.GetBattleSlotBySerialNumber(eBattleStateType.IS_NOT_IN_BATTLE, HeroInfo.i64HeroID);
+			byte battleSlot = User.Instance.HerosInvetory.GetBattleSlotBySerialNumber(eBattleStateType.eBattleStateType_SingleBattle, HeroInfo.i64HeroID);
 			AddCharacter(HeroInfo.Kind, HeroInfo.i64HeroID, battleSlot);
 			
 			if (1 <= battleSlot && 8 > battleSlot)

@@ -176,7 +176,7 @@ public class UILobby_Camp_AddHero : UIForm
 
             //출전중인 캐릭터도 제거
             if (heroInfo.iHeroPosType != (int)eHEROPOSTYPE.INVENTORY) continue;
-            if (User.Instance.HerosInvetory.IsBattleStateHero(eBattleStateType.CAMP_SET, heroInfo.i64HeroID)) continue;
+            if (User.Instance.HerosInvetory.IsBattleStateHero(eBattleStateType.eBattleStateType_SingleBattle, heroInfo.i64HeroID)) continue;
 
             nLimitLevel = NrTSingleton<TableHero_Level_Limit>.Instance.GetHero_Level_Limit(heroInfo.GetGrade());
             if (nLimitLevel <= heroInfo.GetLevel()) continue;

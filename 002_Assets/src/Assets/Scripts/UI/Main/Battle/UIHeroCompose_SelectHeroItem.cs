@@ -46,7 +46,7 @@ public class UIHeroCompose_SelectHeroItem : MonoBehaviour
 		{
 			if (info.i64HeroID == heroserial)
 			{
-				byte i8BattleSlot = User.Instance.HerosInvetory.GetBattleSlotBySerialNumber(eBattleStateType.BS_ENROLLED, info.i64HeroID);
+				byte i8BattleSlot = User.Instance.HerosInvetory.GetBattleSlotBySerialNumber(eBattleStateType.eBattleStateType_SingleBattle, info.i64HeroID);
 				HeroIcon.SetCharacter(info.Kind, info.i64HeroID, i8BattleSlot, textureID, eUIPanelType.eUIPanelType_UIPub_HeroMix);
 			}
 			else

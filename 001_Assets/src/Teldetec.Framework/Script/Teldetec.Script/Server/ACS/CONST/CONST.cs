@@ -545,16 +545,11 @@ namespace Teldetec.COMMON
 		eBattleStateType_GuildRaidBattle,
 		eBattleStateType_MAX,
 		BATTLE_TYPE_FEARDUNGEON,
-		BS_ENROLLED,
-		CAMP_SET,
 		CHALLENGE,
-		IS_NOT_IN_BATTLE,
 		League,
-		NONE,
 		QUEST,
 		SYNDICATEQUEST,
 		e6_PVE_NEBULA,
-		eBattleState_None,
 	}
 	public enum eBillingManager_Type : int
 	{

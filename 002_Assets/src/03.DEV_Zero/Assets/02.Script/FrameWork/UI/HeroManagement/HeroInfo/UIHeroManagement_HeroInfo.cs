@@ -273,7 +273,7 @@ public class UIHeroManagement_HeroInfo : UIForm
 
     private void BtnClick_TeamOut()
     {
-        Teldetec.COMMON.eBattleStateType eType = Teldetec.COMMON.eBattleStateType.NONE;
+        Teldetec.COMMON.eBattleStateType eType = Teldetec.COMMON.eBattleStateType.eBattleStateType_SingleBattle;
 
         if (Teldetec.COMMON.COMMON_Type.IsBattlePVP(_eBattleRoomType) == true)
         {
