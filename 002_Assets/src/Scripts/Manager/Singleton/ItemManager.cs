@@ -271,7 +271,7 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
             case eAttack_Stat.STAT:
                 rt = "Win_I_Power";
                 break;
-            case eAttack_Stat.AGILITY:
+            case eAttack_Stat.DEX:
                 rt = "Win_I_Agility";
                 break;
             case eAttack_Stat.INT:

@@ -161,10 +161,10 @@ public class UIRaid_MatchingStandby : UIForm
 
                 switch (charInfo.eAttackStat)
                 {
-                    case eAttack_Stat.DEF:          s = "Shield"; break;
-                    case eAttack_Stat.NormalAtk:    s = "Ax";     break;
-                    case eAttack_Stat.LongAtk:      s = "Arrow";  break;
-                    case eAttack_Stat.MagicAtk:     s = "Stick";  break;
+                    case eAttack_Stat.VIT:          s = "Shield"; break;
+                    case eAttack_Stat.STR:    s = "Ax";     break;
+                    case eAttack_Stat.DEX:      s = "Arrow";  break;
+                    case eAttack_Stat.INT:     s = "Stick";  break;
                 }
 
                 _heroClassMark[0][i].spriteName = s;
@@ -213,10 +213,10 @@ public class UIRaid_MatchingStandby : UIForm
 
                         switch (charInfo.eAttackStat)
                         {
-                            case eAttack_Stat.DEF:          s = "Shield"; break;
-                            case eAttack_Stat.NormalAtk:    s = "Ax";     break;
-                            case eAttack_Stat.LongAtk:      s = "Arrow";  break;
-                            case eAttack_Stat.MagicAtk:     s = "Stick";  break;
+                            case eAttack_Stat.VIT:          s = "Shield"; break;
+                            case eAttack_Stat.STR:    s = "Ax";     break;
+                            case eAttack_Stat.DEX:      s = "Arrow";  break;
+                            case eAttack_Stat.INT:     s = "Stick";  break;
                         }
 
                         _heroClassMark[i][j].spriteName = s;

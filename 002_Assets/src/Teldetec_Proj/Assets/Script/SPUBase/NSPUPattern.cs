@@ -208,11 +208,11 @@ public class APUPattern
 		}
 		else
 		{
-			if (User.Instance.RoomState == eBattleRoomState.RAIDBATTLE_PHASE1)
+			if (User.Instance.RoomState == eBattleRoomState.eBattleRoomState_Start_Phase1)
 			{
 				actor.Position = Core.NavMeshPlus.NavGridMain.GetWorldPosition( NrTSingleton<TableRaid_Boss_Pos>.Instance.Get( actor.PlayData.Kind ).Phase1_PosCell[posNum] );
 			}
-			else if (User.Instance.RoomState == eBattleRoomState.RAIDBATTLE_PHASE2)
+			else if (User.Instance.RoomState == eBattleRoomState.eBattleRoomState_Start_Phase2)
 			{
 				actor.Position = Core.NavMeshPlus.NavGridMain.GetWorldPosition( NrTSingleton<TableRaid_Boss_Pos>.Instance.Get( actor.PlayData.Kind ).Phase2_PosCell[posNum] );
 			}

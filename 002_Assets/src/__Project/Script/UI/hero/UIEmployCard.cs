@@ -102,16 +102,16 @@ public class UIEmployCard : CEmploySlot {
 			string typeKind = string.Empty;
 			switch( charInfo.eAttackStat )
 			{
-			case eAttack_Stat.BULLET:
+			case eAttack_Stat.VIT:
 				typeKind = "Shield";
 				break;
-			case eAttack_Stat.MELEE:
+			case eAttack_Stat.STR:
 				typeKind = "Ax";
 				break;
-			case eAttack_Stat.RANGE:
+			case eAttack_Stat.DEX:
 				typeKind = "Arrow";
 				break;
-			case eAttack_Stat.RUNNING:
+			case eAttack_Stat.INT:
 				typeKind = "Stick";
 				break;
 			}

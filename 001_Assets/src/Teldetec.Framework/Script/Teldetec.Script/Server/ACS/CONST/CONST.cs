@@ -171,15 +171,6 @@ namespace Teldetec.COMMON
 		VIT,
 		INT,
 		MAX,
-		AGILITY,
-		BULLET,
-		DEF,
-		LongAtk,
-		MELEE,
-		MagicAtk,
-		NormalAtk,
-		RANGE,
-		RUNNING,
 		STAT,
 	}
 	public enum eBATTLE_DIFFICULTYLEVEL : int
@@ -421,16 +412,13 @@ namespace Teldetec.COMMON
 		eBattleRoomState_Start_Phase1_End,
 		eBattleRoomState_Start_Phase2,
 		eBattleRoomState_Start_Phase2_End,
+		eBattleRoomState_End,
 		ATTACK_TROOP,
 		MONSTER_DROP_ITEM,
 		Observer,
 		PHASE_FIELD_MESSAGE,
-		RAIDBATTLE_PHASE1,
-		RAIDBATTLE_PHASE2,
 		TUTORIAL_GIFT01,
 		TUTORIAL_GIFT02,
-		_2_RESOURCE_LOAD_OK,
-		eBattleRoomState_End,
 	}
 	public enum eBattleRoomType : int
 	{

@@ -257,7 +257,7 @@ namespace PROTOCOL
             {
                 UIFormManager.Instance.EnableUITouch(true);
             }
-            else if (User.Instance.RoomState == eBattleRoomState._2_RESOURCE_LOAD_OK)
+            else if (User.Instance.RoomState == eBattleRoomState.eBattleRoomState_Block)
             {
                 UIBattlePVP_Panel BataleBarUI = UIFormManager.Instance.GetUIForm<UIBattlePVP_Panel>("Battle_PVP_Main", "UI Root (2D)", TsLoadRequest.LoadType.None);
 
