@@ -1011,7 +1011,7 @@ public class UserSkill
         Actor actor = ActorManager.Instance.GetActor(User.Instance.FocusUnique);
         if (actor == null) { return; }
 
-        Teldetec.COMMON.HitType hitType = Teldetec.COMMON.HitType.NORMAL;
+        Teldetec.COMMON.HitType hitType = Teldetec.COMMON.HitType.ATTACK;
         float min = Teldetec.COMMON.COMMON_Type.GetSkillDamage_P_atk(actor.PlayData.MinAttack, actor.PlayData.BUFF_MinAttack, Skill_Level, _battle_skill_detail.damage_p_atk, _battle_skill_detail.fInc_damage_p_atk);
         float max = Teldetec.COMMON.COMMON_Type.GetSkillDamage_P_atk(actor.PlayData.MaxAttack, actor.PlayData.BUFF_MaxAttack, Skill_Level, _battle_skill_detail.damage_p_atk, _battle_skill_detail.fInc_damage_p_atk);
         float defense = targetActor.PlayData.M_Defense + targetActor.PlayData.BUFF_M_Defense;
@@ -1027,7 +1027,7 @@ public class UserSkill
             realDamage *= 1.5f;
         }
         targetActor.MonoSpuSingle.SetSKillHit(actor.CharUnique, _siSkillUnique, realDamage, hitType);
-        targetActor.MonoSpuSingle.SetHP(realDamage, hitType, Teldetec.COMMON.StateType.NORMAL);
+        targetActor.MonoSpuSingle.SetHP(realDamage, hitType, Teldetec.COMMON.StateType.NONE);
 
         if (!targetActor.PlayData.isDie())
             targetActor.MonoSpuSingle.DamageMotion();
@@ -1051,7 +1051,7 @@ public class UserSkill
 
         Heal *= -1;
 
-        targetActor.MonoSpuSingle.SetHP(Heal, hitType, Teldetec.COMMON.StateType.NORMAL);
+        targetActor.MonoSpuSingle.SetHP(Heal, hitType, Teldetec.COMMON.StateType.NONE);
     }
 
     long Buff_DrainTargetUnique = 0;
@@ -1083,7 +1083,7 @@ public class UserSkill
     void _RevivalTo(Actor targetActor)
     {
         double val = targetActor.PlayData.MAX_HP * ((_battle_skill_detail.fHeal + _battle_skill_detail.fInc_Heal * (Skill_Level - 1)) * 0.01f);
-        targetActor.PlayData.SetHP(val, Teldetec.COMMON.HitType.NORMAL);
+        targetActor.PlayData.SetHP(val, Teldetec.COMMON.HitType.ATTACK);
         targetActor.MonoSpuSingle.SetLiveOrDie(true);
         ApplyEffect(targetActor.CharUnique, targetActor.Position);
         targetActor.MonoSpuSingle.ChangeState(targetActor.MonoSpuSingle.spuStay);
@@ -1255,7 +1255,7 @@ public class UserSkill
         }
 
         if (_battle_skill_info.eTargetType == Teldetec.COMMON.TargetType.ENEMY_TARGET ||
-           _battle_skill_info.eTargetType == Teldetec.COMMON.TargetType.AREA_TARGET_SKILL)
+           _battle_skill_info.eTargetType == Teldetec.COMMON.TargetType.TERRAIN)
         {
             if (_battle_skill_info.eSkillType == Teldetec.COMMON.SkillType.REVIVAL)
             {
@@ -1277,11 +1277,11 @@ public class UserSkill
                 }
             }
         }
-        else if (_battle_skill_info.eTargetType == Teldetec.COMMON.TargetType.AREA_TARGET_NOT_EFFECT)
+        else if (_battle_skill_info.eTargetType == Teldetec.COMMON.TargetType.NOW_CHARPOS)
         {
             TargetCollect_Client(actor.Position);
         }
-        else if (_battle_skill_info.eTargetType == Teldetec.COMMON.TargetType.SELF_TARGET_SKILL)
+        else if (_battle_skill_info.eTargetType == Teldetec.COMMON.TargetType.ONLY_MYSELF)
         {
             TargetCollect_Single_Client(actor.CharUnique);
         }
@@ -1420,7 +1420,7 @@ public class UserSkill
         if (targetActor.PlayData.ImmuneItemCheck(_siSkillUnique))
             return false;
 
-        if (_battle_skill_code.HitCharStateType == Teldetec.COMMON.StateType.KNOCKBACK_TARGET)
+        if (_battle_skill_code.HitCharStateType == Teldetec.COMMON.StateType.Knockback)
         {
             if ((_battle_skill_info.eProjectorType != Teldetec.COMMON.ProjectorType.LINE_SKILL) && (_battle_skill_info.eProjectorType != Teldetec.COMMON.ProjectorType.SECTOR_SKILL))
             {
@@ -1433,7 +1433,7 @@ public class UserSkill
             _battle_skill_code.HitCharStateType == Teldetec.COMMON.StateType.UNTARGETABLE)
             return true;
 
-        if (_battle_skill_code.HitCharStateType != Teldetec.COMMON.StateType.NORMAL)
+        if (_battle_skill_code.HitCharStateType != Teldetec.COMMON.StateType.NONE)
         {
             float value = _battle_skill_code.HitCharStateTime;
 
