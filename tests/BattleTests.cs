@@ -9,8 +9,32 @@ using Xunit;
 
 /// <summary>Battle part: event triggers, grid path search, tutorial steps, unit states, waves.</summary>
 [Collection("Engine")]
-public class BattleTests
+public class BattleTests : System.IDisposable
 {
+    // What a battle leaves in the game's singletons (a stage's exit clears most of it; the tests leave no stage):
+    // taken back after each test, so that the tests, here and in the other parts, do not depend on their order.
+    readonly Teldetec.COMMON.eBattleRoomType _roomType = User.Instance.eRoomType;
+    readonly int _scenario = SpawnManager.Instance.CurrentScenarioID, _map = SpawnManager.Instance.CurrentBattleMapID,
+        _floor = SpawnManager.Instance.CurrentFloorUnique, _randomMap = User.Instance.RandomMapIndex;
+
+    public void Dispose()
+    {
+        PROTOCOL.BaseNet_Game.GetInstance().Quit();
+        ActorManager.Instance.RemoveAll();
+        ActorCreateAgent.PreLoadEnemy = false;
+        User.Instance.HerosInvetory.InitHeroInfo();
+        User.Instance.m_EventTrigger.Init();
+        User.Instance.IsNewGameName = false;
+        EventManager.Instance.InitEventData();
+        User.Instance.eRoomType = _roomType;
+        SpawnManager.Instance.CurrentScenarioID = _scenario;
+        SpawnManager.Instance.CurrentBattleMapID = _map;
+        SpawnManager.Instance.CurrentFloorUnique = _floor;
+        User.Instance.RandomMapIndex = _randomMap;
+        Application.platform = RuntimePlatform.Android;
+        PlayerLoop.Reset();
+    }
+
     // ---------------------------------------------------------------- event triggers
 
     const string DelayTrigger =
@@ -338,6 +362,7 @@ public class BattleTests
         new GameObject("GroupCenter", typeof(GroupCenter));
         StgFogControll fog = new GameObject("@map").AddComponent<StgFogControll>();
         SpawnManager.Instance.CurrentBattleMapID = 5010;
+        User.Instance.eRoomType = Teldetec.COMMON.eBattleRoomType.eBattleRoomType_NONE;    // the phase action alone, no battle room
         Actor hero = Actor.CreateActor(new GameObject("party"), new Vector3(10f, 0f, 20f), "hero");
         hero.PlayData.HP = 100;
         User.Instance.FocusUnique = 4242;
@@ -407,6 +432,7 @@ public class BattleTests
     {
         PlayerLoop.Reset();
         ActorManager.Instance.RemoveAll();
+        ActorCreateAgent.PreLoadEnemy = false;    // as the last battle stage's exit leaves it
         TutorialManager.Instance.Initialize();
         TableCharInfo.Instance.LoadTXT(Root, "ndt/charinfo");
         TableCharAniInfo.Instance.LoadTXT(Root, "ndt/charaniinfo");
@@ -746,8 +772,6 @@ public class BattleTests
         using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
         {
             PrepareBattle("tutorial_field");
-            Teldetec.COMMON.eBattleRoomType roomType = User.Instance.eRoomType;
-            int scenario = SpawnManager.Instance.CurrentScenarioID, map = SpawnManager.Instance.CurrentBattleMapID, floor = SpawnManager.Instance.CurrentFloorUnique, randomMap = User.Instance.RandomMapIndex;
             Application.platform = RuntimePlatform.WindowsEditor;
             Assert.True(PROTOCOL.BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
             new GameObject("GameMain").AddComponent<GameMain>();
@@ -783,18 +807,6 @@ public class BattleTests
             TKMarshal.DeSerialize(done.Body, 0, req);
             Assert.Equal(0, req.data.Episode);
             Assert.Equal(1, req.data.EventIdx);
-            PROTOCOL.BaseNet_Game.GetInstance().Quit();
-            ActorManager.Instance.RemoveAll();
-            User.Instance.m_EventTrigger.Init();
-            User.Instance.IsNewGameName = false;
-            EventManager.Instance.InitEventData();
-            Application.platform = RuntimePlatform.Android;
-            User.Instance.eRoomType = roomType;
-            SpawnManager.Instance.CurrentScenarioID = scenario;
-            SpawnManager.Instance.CurrentBattleMapID = map;
-            SpawnManager.Instance.CurrentFloorUnique = floor;
-            User.Instance.RandomMapIndex = randomMap;
-            PlayerLoop.Reset();
         }
     }
 
@@ -810,8 +822,6 @@ public class BattleTests
         using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
         {
             PrepareBattle("guard_post", 1002, 1003, 1002, 1003);
-            Teldetec.COMMON.eBattleRoomType roomType = User.Instance.eRoomType;
-            int scenario = SpawnManager.Instance.CurrentScenarioID, map = SpawnManager.Instance.CurrentBattleMapID, floor = SpawnManager.Instance.CurrentFloorUnique, randomMap = User.Instance.RandomMapIndex;
             TableDefense_StageInfo.Instance.LoadTXT(Root, "ndt/battle/defense_battle/defense_battle");
             WaveManager.Instance.LoadFile(0, 20001, 1, 1, "battle/defense/level_0_20001_1");
             cl_BATTLESTATE_HERO defense = new cl_BATTLESTATE_HERO();
@@ -861,14 +871,59 @@ public class BattleTests
             Assert.Equal(1050L, User.Instance.Money());
             Assert.True(UIFormManager.Instance.FindUIForm<UIBattleFinishNormal_Reward>("Battle_Normal_Finish_Reward").Visible);
 
-            PROTOCOL.BaseNet_Game.GetInstance().Quit();
-            ActorManager.Instance.RemoveAll();
-            User.Instance.eRoomType = roomType;
-            SpawnManager.Instance.CurrentScenarioID = scenario;
-            SpawnManager.Instance.CurrentBattleMapID = map;
-            SpawnManager.Instance.CurrentFloorUnique = floor;
-            User.Instance.RandomMapIndex = randomMap;
-            PlayerLoop.Reset();
+        }
+    }
+
+    // ---------------------------------------------------------------- maze stage
+
+    // Job: the maze stage - the game server's answer to the maze start takes the lobby into StgBattleMaze on the
+    // floor's battle, which puts the maze team on the map and runs the floor's wave; holding the attack button the
+    // leader clears the last wave, which is the floor's clear condition, and the cleared floor goes to the game server.
+    [Fact]
+    public void Maze_StartAnswerEntersStgBattleMazeAndTheClearedFloorIsReportedToTheGameServer()
+    {
+        using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
+        {
+            PrepareBattle("maze_hall", 1001, 1002);
+            TableMazeBattle_Info.Instance.LoadTXT(Root, "ndt/battle/maze_battle/maze_battle_info");
+            WaveManager.Instance.LoadFile(0, 20002, 1, 1, "battle/maze/level_0_20002_1");
+            cl_BATTLESTATE_HERO maze = new cl_BATTLESTATE_HERO();
+            maze.BattlestateType = (int)Teldetec.COMMON.eBattleStateType.eBattleStateType_MazeBattle;
+            maze.i64HeroID[0] = 11;
+            maze.i64HeroID[1] = 12;
+            User.Instance.HerosInvetory.SET_BATTLESTATE_HERO(maze);
+            Assert.True(PROTOCOL.BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            new GameObject("GameMain").AddComponent<GameMain>();
+            new GameObject(UILobby.NAME, typeof(UILobby));
+            PlayerLoop.RunFrames(3);
+
+            PROTOCOL.GAME.GS_MAZE_BATTLE_START_ACK start = new PROTOCOL.GAME.GS_MAZE_BATTLE_START_ACK();
+            start.i32Result = 0;
+            start.i32FloorID = 1;
+            start.i64StartTimeSec = Teldetec.COMMON.COMMON_Type.GetCorrectTimeSec();
+            Receive(PROTOCOL.GAME.ID.ePACKET_ID.GS_MAZE_BATTLE_START_ACK, start);
+
+            List<Actor> enemies = null;
+            Assert.True(PlayerLoop.RunUntil(() => BattleTimer.Instance.IsPlay() && (enemies = ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType)).Count == 1, 900));
+            Assert.Equal("StgBattleMaze", InHouse.Framework.StageSystem.GetCurrentStageName());
+            Assert.Equal(Teldetec.COMMON.eBattleRoomType.eBattleRoomType_MAZE, User.Instance.eRoomType);
+            Assert.Equal(20002, SpawnManager.Instance.CurrentBattleMapID);
+            Assert.Equal(2, ActorManager.Instance.GetActorList(User.Instance.MyAllyType).Count);
+            Assert.Equal(1001, ActorManager.Instance.GetActor(User.Instance.FocusUnique).PlayData.Kind);
+
+            UIBattle_Main main = ActorManager.Instance.GetUIBattle_Main;
+            main.Btn_press(null, true);
+            ServerStandIn.ReceivedPacket finish = null;
+            Assert.True(PlayerLoop.RunUntil(() => (finish = server.WaitPacket(1)) != null, 900));
+            main.Btn_press(null, false);
+            Assert.True(enemies[0].PlayData.isDie());
+            Assert.True(UIBattle.Instance.FinishResult);
+            Assert.Equal((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_MAZE_BATTLE_FINISH_REQ, finish.Type);
+            PROTOCOL.GAME.GS_MAZE_BATTLE_FINISH_REQ req = new PROTOCOL.GAME.GS_MAZE_BATTLE_FINISH_REQ();
+            TKMarshal.DeSerialize(finish.Body, 0, req);
+            Assert.Equal(1, req.i32FloorID);
+            Assert.Equal(1, req.byClear);
+
         }
     }
 }
