@@ -41,10 +41,10 @@ public class ContentLimit : NrTSingleton<ContentLimit>
     public bool IsLimitMail() { return IsLimit(eCONTENTLIMIT.MAIL); }
     public bool IsLimitItemExchange() { return IsLimit(eCONTENTLIMIT.ITEMEXCHANGE); }
 
-    // PvP, the world raid and the day raid sit in the challenge tab: closing the tab closes all three.
-    public bool IsLimitPVP() { return IsLimit(eCONTENTLIMIT.CHALLENGE) || IsLimit(eCONTENTLIMIT.PVP); }
-    public bool IsLimitWorldRaid() { return IsLimit(eCONTENTLIMIT.CHALLENGE) || IsLimit(eCONTENTLIMIT.WORLDRAID); }
-    public bool IsLimitDayRaid() { return IsLimit(eCONTENTLIMIT.CHALLENGE) || IsLimit(eCONTENTLIMIT.DAYRAID); }
+    // PvP, the world raid and the day raid sit in the challenge tab: the server closes them with it.
+    public bool IsLimitPVP() { return IsLimit(eCONTENTLIMIT.CHALLENGE); }
+    public bool IsLimitWorldRaid() { return IsLimit(eCONTENTLIMIT.CHALLENGE); }
+    public bool IsLimitDayRaid() { return IsLimit(eCONTENTLIMIT.CHALLENGE); }
 
     // The scenario contents open up to a scenario and a battle map (0: no bound).
     public int GetScenarioScenarioLimitValue()

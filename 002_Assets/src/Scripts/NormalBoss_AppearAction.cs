@@ -658,7 +658,7 @@ public class NormalBoss_AppearAction : MonoBehaviour
         
         if(User.Instance.IsBattleType(eBattleRoomType.eBattleRoomType_MAZE))
         {
-            if( Battle.Instance.MazeBattleInfo.eClearCondition == eCLEARCONDITION.eCLEARCONDITION_REMAIN_TIME )
+            if( Battle.Instance.MazeBattleInfo.eClearCondition == eCLEARCONDITION.TIMEATTACK )
             {
                 bShowTimer = true;
             }

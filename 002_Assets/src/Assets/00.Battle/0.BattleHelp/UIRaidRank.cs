@@ -124,7 +124,7 @@ public class UIRaidRank
 	{
 		PROTOCOL.GAME.GS_RANK_PAGE_REQ req = Core.Memory.ObjectPools.Acquire<PROTOCOL.GAME.GS_RANK_PAGE_REQ>();
 		req.Page = page;
-		req.RankType = (int)Teldetec.COMMON.eBattleRANK_Type.UnderValue;
+		req.RankType = (int)Teldetec.COMMON.eBattleRANK_Type.eRANK_Type_RAID;
 		PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_RANK_PAGE_REQ, req);
 		Core.Memory.ObjectPools.Release(req);
 	}
@@ -133,7 +133,7 @@ public class UIRaidRank
 	{
 		PROTOCOL.GAME.GS_RANK_BY_MYRANK_REQ req = Core.Memory.ObjectPools.Acquire<PROTOCOL.GAME.GS_RANK_BY_MYRANK_REQ>();
 		req.range = 2;
-		req.RankType = (int)Teldetec.COMMON.eBattleRANK_Type.UnderValue;
+		req.RankType = (int)Teldetec.COMMON.eBattleRANK_Type.eRANK_Type_RAID;
 		PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_RANK_BY_MYRANK_REQ, req);
 		Core.Memory.ObjectPools.Release(req);
 	}
@@ -152,7 +152,7 @@ public class UIRaidRank
 		}
 
 
-		if (User.Instance.IsShowRankingList (Teldetec.COMMON.eBattleRANK_Type.UnderValue))
+		if (User.Instance.IsShowRankingList (Teldetec.COMMON.eBattleRANK_Type.eRANK_Type_RAID))
 		{
 			System.Collections.Generic.List<object> Temp = new System.Collections.Generic.List<object>();
 			for (int i = 0; i< data.Count; i++)
@@ -231,7 +231,7 @@ public class UIRaidRank
 	void _ShowNoRankMessage()
 	{
 		bool Value = false;
-		if (User.Instance.IsShowRankingList (Teldetec.COMMON.eBattleRANK_Type.UnderValue) == false)
+		if (User.Instance.IsShowRankingList (Teldetec.COMMON.eBattleRANK_Type.eRANK_Type_RAID) == false)
 		{
 			Value = true;
 		}

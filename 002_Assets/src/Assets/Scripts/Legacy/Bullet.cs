@@ -302,7 +302,7 @@ public class Bullet : MonoBehaviour
 			}
 		}
 		_sfxEffect.transform.LookAt (_vTargetPos);
-		_eBulletMoveType = eBulletMoveType.TARGETED_CURVE;
+		_eBulletMoveType = eBulletMoveType.eBULLET_MOVE_TYPE_CURVE;
 	}
     /// <summary>
     /// RecycleRemove
@@ -464,7 +464,7 @@ public class Bullet : MonoBehaviour
         _sfxEffect.Position = _vStartPos;
 
         _fHight = 1.5f;
-        _eBulletMoveType = eBulletMoveType.TARGETED_CURVE;
+        _eBulletMoveType = eBulletMoveType.eBULLET_MOVE_TYPE_CURVE;
 		_eNonTargetType = (TargetType)TableBattle_Skill_Info.Instance.Get((int)skillKind).eTargetType;
 		_fSpeed = TableBattle_Skill_Detail.Instance.Get((int)skillKind, actorGrade).fBullet_Speed;
 
@@ -602,7 +602,7 @@ public class Bullet : MonoBehaviour
             }
 
 			//범위공격
-			if (_eBulletHitType == eBulletHitType.AREA_ATTACK)
+			if (_eBulletHitType == eBulletHitType.SPLASH)
 			{
 				//같은 팀한테 먼저 물어본다.
 				System.Collections.Generic.List<Actor> tarActor = ActorManager.Instance.GetEnemyActorList(_sourceActor.AllyType);
@@ -644,7 +644,7 @@ public class Bullet : MonoBehaviour
 				}
 			}
         }
-		if (_eBulletHitType == eBulletHitType.BASE || _eBulletHitType == eBulletHitType.AREA_ATTACK) {
+		if (_eBulletHitType == eBulletHitType.HIT || _eBulletHitType == eBulletHitType.SPLASH) {
 			RecycleRemove ();
 		}
     }
@@ -663,11 +663,11 @@ public class Bullet : MonoBehaviour
             return;
         }
 		{
-			if (_eBulletMoveType == eBulletMoveType.TARGETED_LINE || _eBulletMoveType == eBulletMoveType.NONTARGET_LINE) {
+			if (_eBulletMoveType == eBulletMoveType.eBULLET_MOVE_TYPE_LINE || _eBulletMoveType == eBulletMoveType.eBULLET_MOVE_TYPE_LINE) {
 				_MoveLine ();
 				_RotationLine ();
 			}
-			else if (_eBulletMoveType == eBulletMoveType.TARGETED_CURVE) {
+			else if (_eBulletMoveType == eBulletMoveType.eBULLET_MOVE_TYPE_CURVE) {
 				_MoveCurve ();
 				_RotationCurve ();
 			}

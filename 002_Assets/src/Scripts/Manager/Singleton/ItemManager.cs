@@ -1180,7 +1180,7 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
     {
         eDropItemType eResultType = eDropItemType.eNONE;
         if (iUnique == 999999)
-            return eDropItemType.GLOD;
+            return eDropItemType.eMONEY;
 
         ITEM_INFO _ItemInfo = foundation.NrTSingleton<ItemManager>.Instance.GetItemInfo(iUnique);
 
@@ -1320,7 +1320,7 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
     public bool IsItemBundle(int ItemUnique)
     {
         eDropItemType _DropItemType = foundation.NrTSingleton<ItemManager>.Instance.GetItemDropType(ItemUnique);
-        return _DropItemType == eDropItemType.BUNDLE || _DropItemType == eDropItemType.QUEST || _DropItemType == eDropItemType.GLOD ? true : false;
+        return _DropItemType == eDropItemType.BUNDLE || _DropItemType == eDropItemType.QUEST || _DropItemType == eDropItemType.eMONEY ? true : false;
     }
 
     public long GetItemSellPrice(int i32QualityLevel, byte byItemRank)

@@ -271,7 +271,7 @@ public class UIBattleTeam_FriendsSelect : UIForm
 	public void OpenInitializeFilter()
 	{
 		_eSortWay = User.Instance.GetHeroSortWayOption("HeroSortBattleTeamFriendList");
-		_eFilterOption = eFILTER_SORT_OPTION.SORT_LIMIT;
+		_eFilterOption = eFILTER_SORT_OPTION.MAX;
 		
 		eFILTER_SORT_OPTION findOption = User.Instance.GetHeroFilterSortOption("HeroSortBattleTeamFriendList");
 		_onSort( _eSortWay, findOption );

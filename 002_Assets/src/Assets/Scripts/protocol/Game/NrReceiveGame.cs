@@ -396,7 +396,7 @@ namespace PROTOCOL
 
                     if (ui != null)
                     {
-                        ui.RefreshSlotInfo(pktRecv.bySlotIndex, eCAMP_SLOT_STATE.CAMP_SLOT_BASIC, null);
+                        ui.RefreshSlotInfo(pktRecv.bySlotIndex, eCAMP_SLOT_STATE.EMPTY, null);
                     }
 
                     UILobbyChallenge ui_Challenge = UIFormManager.Instance.FindUIForm<UILobbyChallenge>("Lobby_Challenge");
@@ -428,7 +428,7 @@ namespace PROTOCOL
                     if (ui != null)
                     {
                         Teldetec.COMMON.CAMP_HERO_DATA campHeroData = User.Instance.GetCampHeroData(pktRecv.bySlotIndex);
-                        ui.RefreshSlotInfo(pktRecv.bySlotIndex, eCAMP_SLOT_STATE.CAMP_SLOT_HERO, campHeroData);
+                        ui.RefreshSlotInfo(pktRecv.bySlotIndex, eCAMP_SLOT_STATE.USE, campHeroData);
                     }
                 }
                 foundation.NrTSingleton<LocalPushManager>.Instance.Send_Push_Camp(pktRecv.bySlotIndex);
@@ -499,7 +499,7 @@ namespace PROTOCOL
                 UILobby_Camp_Main ui = UIFormManager.Instance.FindUIForm<UILobby_Camp_Main>("Lobby_Camp_Main");
                 if (ui != null)
                 {
-                    ui.RefreshSlotInfo(pktRecv.bySlotIndex, eCAMP_SLOT_STATE.CAMP_SLOT_BASIC, null);
+                    ui.RefreshSlotInfo(pktRecv.bySlotIndex, eCAMP_SLOT_STATE.EMPTY, null);
                     ui.ShowCampSlotOpenEffect();
                 }
             }

@@ -485,13 +485,13 @@ public class Battle : MonoBehaviour
 
                 break;
 
-            case Teldetec.COMMON.eCLEARCONDITION.LASTBOSS:
+            case Teldetec.COMMON.eCLEARCONDITION.BOSSKILL:
                 break;
 
             case Teldetec.COMMON.eCLEARCONDITION.TIMEATTACK:
                 break;
 
-            case Teldetec.COMMON.eCLEARCONDITION.LASTWAVE:
+            case Teldetec.COMMON.eCLEARCONDITION.WAVECOUNT:
                 {
                     if (m_WaveSystem.IsFinalWave() && m_WaveSystem.IsEndWave() && UIBattle.Instance.IsBattleFinish == false)
                     {

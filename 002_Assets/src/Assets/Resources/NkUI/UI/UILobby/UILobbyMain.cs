@@ -1585,7 +1585,7 @@ public class UILobbyMain : UIForm
         _tfEventDetial2.gameObject.SetActive(false);
 
         //경험치 획득이벤트
-        EVENT_DETAIL_DATA eventData = User.Instance.GetEventDetailInfoEventDetailType(eEVENT_DETAIL_TYPE.eEVENT_DETAIL_EXP);
+        EVENT_DETAIL_DATA eventData = User.Instance.GetEventDetailInfoEventDetailType(eEVENT_DETAIL_TYPE.BUFF_EXP);
         if (eventData != null)
         {
             _tfEventDetial.gameObject.SetActive(true);
@@ -1597,7 +1597,7 @@ public class UILobbyMain : UIForm
         }
 
         //보물 상자 이벤트
-        eventData = User.Instance.GetEventDetailInfoEventDetailType(eEVENT_DETAIL_TYPE.eEVENT_DETAIL_TREASUREBOX);
+        eventData = User.Instance.GetEventDetailInfoEventDetailType(eEVENT_DETAIL_TYPE.BUFF_PROP);
         if (eventData != null)
         {
             if( _tfEventDetial.gameObject.activeInHierarchy == false )

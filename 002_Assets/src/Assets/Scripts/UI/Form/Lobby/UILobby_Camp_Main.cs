@@ -89,13 +89,13 @@ public class UILobby_Camp_Main : UIForm
         SetUpgradeInfo();
 
         CAMP_HERO_DATA		    TempCampHeroData    = null;
-        eCAMP_SLOT_STATE        eCampSlotState      = eCAMP_SLOT_STATE.eSLOT_NONE;
+        eCAMP_SLOT_STATE        eCampSlotState      = eCAMP_SLOT_STATE.EMPTY;
         for (byte i = 0; i < (byte)eCAMP_SLOT.MAX; i++)
         {
             TempCampHeroData        = User.Instance.GetCampHeroData(i);
             if (null == TempCampHeroData || 0 >= TempCampHeroData.i64HeroID)
             {
-                eCampSlotState      = eCAMP_SLOT_STATE.eSLOT_NONE;
+                eCampSlotState      = eCAMP_SLOT_STATE.EMPTY;
 
                 long        nSubData        = User.Instance.GetUserSubDataValue(eUSERSUBDATA_TYPE.CAMP_INFO);
                 SUBDATA_UNION TempSubData   = Core.Memory.ObjectPools.Acquire<SUBDATA_UNION>();
@@ -182,7 +182,7 @@ public class UILobby_Camp_Main : UIForm
     {
         switch (_Camp_Slot_Data.m_eCampSlotState)
         {
-            case eCAMP_SLOT_STATE.eSLOT_NONE:		// 클릭하여 영웅 배치하기
+            case eCAMP_SLOT_STATE.EMPTY:		// 클릭하여 영웅 배치하기
                 {
                     UILobby_Camp_AddHero TempUI = UIFormManager.Instance.OpenUIForm<UILobby_Camp_AddHero>("Lobby_Camp_AddHero");
                     if (null != TempUI)
@@ -257,7 +257,7 @@ public class UILobby_Camp_Main : UIForm
 
         m_Camp_Slot_Data[bySlotIndex].SetData(bySlotIndex, eCampSlotState, _CampHeroData);
 
-        if (2 == bySlotIndex && eCAMP_SLOT_STATE.eSLOT_NONE == eCampSlotState)
+        if (2 == bySlotIndex && eCAMP_SLOT_STATE.EMPTY == eCampSlotState)
         {
             m_Camp_Slot_Data[3].SetSlotOpenButton();
         }

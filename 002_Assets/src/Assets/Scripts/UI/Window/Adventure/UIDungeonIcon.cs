@@ -299,7 +299,7 @@ public class UIDungeonIcon : MonoBehaviour
             return;
         }
 
-        if (TableData.StageType == Teldetec.COMMON.eDT_StageType.DT_REWARD_BOX) // 보상 상자
+        if (TableData.StageType == Teldetec.COMMON.eDT_StageType.weekreward) // 보상 상자
         {
             this._tranRewardBox.gameObject.SetActive(true);
             if (User.Instance.m_NewDepravityTempleManager.IsAlreadyGetWeekReward(TableData.i16AreaID, TableData.i32StageID))

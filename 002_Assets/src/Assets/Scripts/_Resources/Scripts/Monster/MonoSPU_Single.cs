@@ -18,7 +18,7 @@ public partial class MonoSPU_Single : MonoBehaviour
 			tmpEffect.transform.forward = this.transform.forward * (-1f);
 			tmpEffect.transform.localScale = Vector3.one;
 
-			if (item == Teldetec.COMMON.eDropItemType.Coin)
+			if (item == Teldetec.COMMON.eDropItemType.eMONEY)
 			{
 				TsAudioManager.Container.RequestAudioClip("UI_ITEM", "COIN", "OCCUR", NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay);
 			}

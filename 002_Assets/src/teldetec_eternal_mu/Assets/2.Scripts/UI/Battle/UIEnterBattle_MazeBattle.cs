@@ -323,7 +323,7 @@ public class UIEnterBattle_MazeBattle : UIForm
 						_spStageInfo.spriteName = "bat_T_BossKill";
 					}
 					break;
-				case eCLEARCONDITION.CLEAR_WAVE:
+				case eCLEARCONDITION.WAVECOUNT:
 					{
 						this._lbStageInfo.text = NrTSingleton<TableText>.Instance.GetTextByInterface( "2010" ); // 웨이브 클리어가 목표인 경우
 						_spStageInfo.spriteName = "Bat_T_ClearWave";

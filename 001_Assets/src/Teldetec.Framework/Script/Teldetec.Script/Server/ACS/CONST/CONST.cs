@@ -178,8 +178,8 @@ namespace Teldetec.COMMON
 		NORMAL = 1,
 		HARD,
 		VERYHARD,
+		MAX,
 		EASY,
-		MAX
 	}
 	public enum eBATTLE_MAPTYPE : int
 	{
@@ -374,8 +374,6 @@ namespace Teldetec.COMMON
 		BATTLE_RANK_4,
 		BATTLE_RANK_BATTLE_HERO,
 		BATTLE_RANK_TYPE_DIA,
-		NORMAL,
-		UnderValue,
 	}
 	public enum eBattleRaidUserState : int
 	{
@@ -571,8 +569,6 @@ namespace Teldetec.COMMON
 		PASS,
 		SPLASH,
 		MAX,
-		AREA_ATTACK,
-		BASE,
 	}
 	public enum eBulletMoveType : int
 	{
@@ -581,9 +577,6 @@ namespace Teldetec.COMMON
 		eBULLET_MOVE_TYPE_CURVE,
 		eBULLET_MOVE_TYPE_PASS,
 		eBULLET_MOVE_TYPE_MAX,
-		NONTARGET_LINE,
-		TARGETED_CURVE,
-		TARGETED_LINE,
 	}
 	public enum eCAMP_SLOT : int
 	{
@@ -591,17 +584,14 @@ namespace Teldetec.COMMON
 		SLOT_2,
 		SLOT_3,
 		SLOT_4,
+		MAX,
 		SLOT_5,
-		MAX
 	}
 	public enum eCAMP_SLOT_STATE : int
 	{
 		EMPTY,
 		LOCK,
 		USE,
-		CAMP_SLOT_BASIC,
-		CAMP_SLOT_HERO,
-		eSLOT_NONE,
 		MAX
 	}
 	public enum eCLEARCONDITION : int
@@ -613,12 +603,8 @@ namespace Teldetec.COMMON
 		MAX,
 		ALLMONSTER,
 		CLEAR,
-		CLEAR_WAVE,
-		LASTBOSS,
-		LASTWAVE,
 		SURVIVAL,
 		TIMELY,
-		eCLEARCONDITION_REMAIN_TIME,
 	}
 	public enum eCOMBINATION_SKILL_INDEX
 	{
@@ -660,9 +646,6 @@ namespace Teldetec.COMMON
 		ACHIEVEMENT,
 		ABUSE,
 		ITEMEXCHANGE,
-		PVP,
-		WORLDRAID,
-		DAYRAID,
 		MAX
 	}
 	public enum eCharType : int
@@ -938,7 +921,6 @@ namespace Teldetec.COMMON
 		weekreward, // 주간 보상 스테이지
 		boss,		// 보스 보상 스테이지
 		MAX,
-		DT_REWARD_BOX,
 	}
 	public enum eDefenseType
 	{
@@ -966,9 +948,7 @@ namespace Teldetec.COMMON
 
 		eDROPITEMTYPE,
 		BUNDLE,
-		Coin,
 		Drop_1,
-		GLOD,
 		QUEST,
 	}
 	public enum eDungeonElementType
@@ -1003,12 +983,12 @@ namespace Teldetec.COMMON
 		CAMP,
 		STORE_GOLD,
 		GUILD_MAKEITEM,
+		MAX,
 		BARRACKS,
 		GUARD_OPEN,
 		OPEN,
 		PACKAGE,
 		PUSH_ENTER,
-		MAX,
 	}
 	public enum eEQUIPITEM_POSTYPE : int
 	{
@@ -1043,8 +1023,6 @@ namespace Teldetec.COMMON
 	{
 		BUFF_EXP,
 		BUFF_PROP,
-		eEVENT_DETAIL_EXP,
-		eEVENT_DETAIL_TREASUREBOX,
 		MAX
 	}
 	public enum eEXPEDITION_GROUP : int
@@ -1156,8 +1134,6 @@ namespace Teldetec.COMMON
 		RARITY,
 		CONSTELLATION,
 		MAX,
-		FILTER_NONE,
-		SORT_LIMIT,
 		eFILTER_SORT_OPTION_ACQUIRE_DATE,
 		eFILTER_SORT_OPTION_BASIC,
 		eFILTER_SORT_OPTION_CAMP,

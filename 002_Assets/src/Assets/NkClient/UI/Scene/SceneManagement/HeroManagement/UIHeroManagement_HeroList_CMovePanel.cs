@@ -404,7 +404,7 @@ public class UIHeroManagement_HeroList_CMovePanel : CMovePanel
     public void OpenInitializeFilter()
     {
         _eSortWay = User.Instance.GetHeroSortWayOption("HeroSortHeroList");
-        _eFilterOption = eFILTER_SORT_OPTION.FILTER_NONE;
+        _eFilterOption = eFILTER_SORT_OPTION.MAX;
         eFILTER_SORT_OPTION _eSortOption = User.Instance.GetHeroFilterSortOption("HeroSortHeroList");
         _onSort(_eSortWay, _eSortOption);
     }

@@ -504,7 +504,7 @@ public class UIBattle_Main : UIForm
 			case eCLEARCONDITION.BOSSKILL:
 				m_spMazeTimer.spriteName = "bat_T_BossKill";
 				break;
-			case eCLEARCONDITION.CLEAR_WAVE:
+			case eCLEARCONDITION.WAVECOUNT:
 				m_spMazeTimer.spriteName = "Bat_T_ClearWave";
 				break;
 			case eCLEARCONDITION.TIMEATTACK:

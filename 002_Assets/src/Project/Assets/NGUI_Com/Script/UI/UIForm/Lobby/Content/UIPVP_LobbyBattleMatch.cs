@@ -515,7 +515,7 @@ public class UIPVP_LobbyBattleMatch : UIForm
 
 		if (null == rankDataInfo)
 		{
-			Debug.LogError(StringBuilder.StringFormat("RANK_SCORES_DATA_INFO Type:{0} is Null!!!", eBattleRANK_Type.NORMAL));
+			Debug.LogError(StringBuilder.StringFormat("RANK_SCORES_DATA_INFO Type:{0} is Null!!!", eBattleRANK_Type.eRANK_Type_PVP));
 
 			return;
 		}
