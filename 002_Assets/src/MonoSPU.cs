@@ -2948,7 +2948,7 @@ public class MonoSPU : MonoBehaviour
         m_actor.PlayData.TargetActor = null;
 
         // 보스몬스터일시 오라 제거.
-        if (m_actor.PlayData.CharInfo.eChartype == eCharType.BOSS && m_actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.Boss && m_actor.PlayData.BossAura != null)
+        if (m_actor.PlayData.CharInfo.eChartype == eCharType.Enemy && m_actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.Boss && m_actor.PlayData.BossAura != null)
         {
             GameObject.Destroy(m_actor.PlayData.BossAura);
         }

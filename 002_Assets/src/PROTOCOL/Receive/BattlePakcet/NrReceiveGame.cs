@@ -353,9 +353,9 @@ namespace PROTOCOL
 					NrTableBattle_Map_Info nrTableBattle_Map_Info = foundation.NrTSingleton<TableBattle_Map_Info>.Instance.Get(gS_BATTLE_ROOM_USER_EVENTSCENE_NFY.ScenarioID, gS_BATTLE_ROOM_USER_EVENTSCENE_NFY.BattleMapID);
 					if (nrTableBattle_Map_Info != null)
 					{
-						if (nrTableBattle_Map_Info.eMapType == eBATTLE_MAPTYPE.WORLDBOSS)
+						if (nrTableBattle_Map_Info.eMapType == eBATTLE_MAPTYPE.worldraid)
 						{
-							if (User.Instance.EventScene == eBattleRoomEventScene.WORLDBOSS_BEFORE_MONSTER_APPEAR_SIGN)
+							if (User.Instance.EventScene == eBattleRoomEventScene.INTRO)
 							{
 								WorldBoss_IntroAction worldBoss_IntroAction = UnityEngine.Camera.main.gameObject.GetComponent<WorldBoss_IntroAction>();
 								if (worldBoss_IntroAction == null)
@@ -363,7 +363,7 @@ namespace PROTOCOL
 									worldBoss_IntroAction = UnityEngine.Camera.main.gameObject.AddComponent<WorldBoss_IntroAction>();
 								}
 							}
-							else if (User.Instance.EventScene == eBattleRoomEventScene.EVENT_MONSTER_APPEAR_SIGN)
+							else if (User.Instance.EventScene == eBattleRoomEventScene.MAIN)
 							{
 								WorldBoss_MainAction worldBoss_MainAction = UnityEngine.Camera.main.gameObject.GetComponent<WorldBoss_MainAction>();
 								if (worldBoss_MainAction == null)
@@ -371,7 +371,7 @@ namespace PROTOCOL
 									worldBoss_MainAction = UnityEngine.Camera.main.gameObject.AddComponent<WorldBoss_MainAction>();
 								}
 							}
-							else if (User.Instance.EventScene == eBattleRoomEventScene.BATTLE_BOSS_APPEAR_BEFORE)
+							else if (User.Instance.EventScene == eBattleRoomEventScene.APPEAR)
 							{
 								WorldBoss_AppearAction worldBoss_AppearAction = UnityEngine.Camera.main.gameObject.GetComponent<WorldBoss_AppearAction>();
 								if (worldBoss_AppearAction == null)
@@ -380,9 +380,9 @@ namespace PROTOCOL
 								}
 							}
 						}
-						else if (nrTableBattle_Map_Info.eMapType == eBATTLE_MAPTYPE.WEEKBOSS)
+						else if (nrTableBattle_Map_Info.eMapType == eBATTLE_MAPTYPE.dayraid)
 						{
-							if (User.Instance.EventScene == eBattleRoomEventScene.BATTLE_BOSS_APPEAR_BEFORE)
+							if (User.Instance.EventScene == eBattleRoomEventScene.APPEAR)
 							{
 								WeekBoss_IntroAction weekBoss_IntroAction = UnityEngine.Camera.main.gameObject.GetComponent<WeekBoss_IntroAction>();
 								if (weekBoss_IntroAction == null)
@@ -392,9 +392,9 @@ namespace PROTOCOL
 								}
 							}
 						}
-						else if (nrTableBattle_Map_Info.eMapType == eBATTLE_MAPTYPE.DUNGEON)
+						else if (nrTableBattle_Map_Info.eMapType == eBATTLE_MAPTYPE.scenario)
 						{
-							if (User.Instance.EventScene == eBattleRoomEventScene.WORLDBOSS_BEFORE_MONSTER_APPEAR_SIGN)
+							if (User.Instance.EventScene == eBattleRoomEventScene.INTRO)
 							{
 								NormalBoss_IntroAction normalBoss_IntroAction = UnityEngine.Camera.main.gameObject.AddComponent<NormalBoss_IntroAction>();
 								if (normalBoss_IntroAction == null)
@@ -425,7 +425,7 @@ namespace PROTOCOL
 					}
 					CameraBattle.Instance.SetAutoCameraMoveUse(true);
 					NrTableBattle_Map_Info nrTableBattle_Map_Info2 = foundation.NrTSingleton<TableBattle_Map_Info>.Instance.Get(gS_BATTLE_ROOM_USER_EVENTSCENE_NFY.ScenarioID, gS_BATTLE_ROOM_USER_EVENTSCENE_NFY.BattleMapID);
-					if (nrTableBattle_Map_Info2 != null && nrTableBattle_Map_Info2.eMapType == eBATTLE_MAPTYPE.WEEKBOSS)
+					if (nrTableBattle_Map_Info2 != null && nrTableBattle_Map_Info2.eMapType == eBATTLE_MAPTYPE.dayraid)
 					{
 						List<Actor> enemyActorList = ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType);
 						if (enemyActorList != null)

@@ -271,7 +271,7 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
             case eAttack_Stat.STAT:
                 rt = "Win_I_Power";
                 break;
-            case eAttack_Stat.AGILITY:
+            case eAttack_Stat.DEX:
                 rt = "Win_I_Agility";
                 break;
             case eAttack_Stat.INT:
@@ -529,7 +529,7 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
                 return "Icon_Water";
             case eElementType.FIRE:
                 return "Icon_Fire";
-            case eElementType.WIND:
+            case eElementType.AIR:
                 return "Icon_Wind";
             case eElementType.EARTH:
                 return "Icon_Earth";
@@ -548,7 +548,7 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
                 return foundation.NrTSingleton<TableText>.Instance.GetTextByInterface("1012");
             case eElementType.FIRE:
                 return foundation.NrTSingleton<TableText>.Instance.GetTextByInterface("1000");
-            case eElementType.WIND:
+            case eElementType.AIR:
                 return foundation.NrTSingleton<TableText>.Instance.GetTextByInterface("1013");
             case eElementType.EARTH:
                 return foundation.NrTSingleton<TableText>.Instance.GetTextByInterface("1014");
@@ -1180,7 +1180,7 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
     {
         eDropItemType eResultType = eDropItemType.eNONE;
         if (iUnique == 999999)
-            return eDropItemType.GLOD;
+            return eDropItemType.eMONEY;
 
         ITEM_INFO _ItemInfo = foundation.NrTSingleton<ItemManager>.Instance.GetItemInfo(iUnique);
 
@@ -1320,7 +1320,7 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
     public bool IsItemBundle(int ItemUnique)
     {
         eDropItemType _DropItemType = foundation.NrTSingleton<ItemManager>.Instance.GetItemDropType(ItemUnique);
-        return _DropItemType == eDropItemType.BUNDLE || _DropItemType == eDropItemType.QUEST || _DropItemType == eDropItemType.GLOD ? true : false;
+        return _DropItemType == eDropItemType.BUNDLE || _DropItemType == eDropItemType.QUEST || _DropItemType == eDropItemType.eMONEY ? true : false;
     }
 
     public long GetItemSellPrice(int i32QualityLevel, byte byItemRank)

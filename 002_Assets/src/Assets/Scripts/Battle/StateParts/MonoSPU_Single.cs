@@ -50,7 +50,7 @@ public partial class MonoSPU_Single : MonoBehaviour {
                 }
                 actorSingle.MonoSpuSingle.ChangeState(actorSingle.MonoSpuSingle.spuStay);
             }
-            Battle.Instance.SetEventScene(eBattleRoomEventScene.eBattleRoomEventScene_Raid2Warp);//워프하라고 알려줌
+            Battle.Instance.SetEventScene(eBattleRoomEventScene.PHASE);//워프하라고 알려줌
         }
         _BlinkEffect();
         m_actor.PlayData.SetDamage(fDamage, type);
@@ -159,7 +159,7 @@ public partial class MonoSPU_Single : MonoBehaviour {
         if (targetActor.PlayData.IsFighting == false)
             return 0;
 
-        if (targetActor.PlayData.DefenseType == eDefenseType.ePERFECT_DEFENSE)
+        if (targetActor.PlayData.DefenseType == eDefenseType.eUnbeatable)
             return 0;
 
         //SC-6641 버프 높은 확률로 대미지
@@ -262,7 +262,7 @@ public partial class MonoSPU_Single : MonoBehaviour {
         final_damage = CBattleManager.Instance.GetElementDamage(final_damage, m_actor, targetActor);
 
         //갈림길 적용(특성 무기 : 활 -> 전사 갈림길 추가, 전체 추가 대미지 피해량 감소)
-        if (targetActor.PlayData.CharInfo.eChartype == eCharType.CHAR_TYPE_ALLY)
+        if (targetActor.PlayData.CharInfo.eChartype == eCharType.Player)
         {
             //갈림길(특성 무기)
             eBattleConstantType battle_constant = COMMON_Type.GetWeaponTypeByBattleConstantType(targetActor.PlayData.CharInfo.eWeaponType);
@@ -559,7 +559,7 @@ public partial class MonoSPU_Single : MonoBehaviour {
             }
             hit.SetWeapon(kWeaponKey);
 
-            if (targetActor.PlayData.CharInfo.eChartype == eCharType.CHAR_TYPE_ALLY)
+            if (targetActor.PlayData.CharInfo.eChartype == eCharType.Player)
             {
                 targetActor.MonoSpuSingle.HitEffect(hit.baseData.EffectInfo.fLifeTime);
             }

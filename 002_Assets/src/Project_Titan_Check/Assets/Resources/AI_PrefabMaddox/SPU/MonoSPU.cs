@@ -842,7 +842,7 @@ public partial class MonoSPU_Single : MonoBehaviour
     public void SetDamage(long srcActorID, double fDamage, HitType type)
     {
         //! 대미지를 받지앟는 액터
-        if (m_actor.PlayData.DefenseType == eDefenseType.DefenseType_None)
+        if (m_actor.PlayData.DefenseType == eDefenseType.eUnbeatable)
             return;
 
         if (fDamage == 0 && type != HitType.MISS)
@@ -903,7 +903,7 @@ public partial class MonoSPU_Single : MonoBehaviour
                     actor.MonoSpuSingle.ChangeState(actor.MonoSpuSingle.spuStay);
                 }
 
-                Battle.Instance.SetEventScene(eBattleRoomEventScene.SCENE_RAID_PHASE2);
+                Battle.Instance.SetEventScene(eBattleRoomEventScene.PHASE);
             }
 
             _BlinkEffect();
