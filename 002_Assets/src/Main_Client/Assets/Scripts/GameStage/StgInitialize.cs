@@ -127,6 +127,8 @@ namespace GameStage
             InHouse.Framework.StageAid.Progress.IncreaseProgress(1f);
             TableBattleInfo.Instance.LoadTXT(strRootPath, "ndt/battle/battle_info");
             TableGuildBattleInfo.Instance.LoadTXT(strRootPath, "ndt/battle/guild_battle_info");
+            TableMazeBattle_Info.Instance.LoadTXT(strRootPath, "ndt/battle/maze_battle/maze_battle_info");
+            TableDefense_StageInfo.Instance.LoadTXT(strRootPath, "ndt/battle/defense_battle/defense_battle");
             TableButton_PointPosInfo.Instance.LoadTXT(strRootPath, "ndt/map/battle_point_button_pos");
             TableButton_PosInfo.Instance.LoadTXT(strRootPath, "ndt/map/battle_button_pos");
             TableHeroList.Instance.LoadTXT(strRootPath, "ndt/char/hero_list");
