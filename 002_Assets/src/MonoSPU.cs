@@ -1730,7 +1730,7 @@ public class MonoSPU : MonoBehaviour
 		eROOTMOTION_MOVETYPE eroofMoveType = (eROOTMOTION_MOVETYPE)moveType;
 		
 		if (m_actor.listTriggerActorUnique.Count == 0 && m_actor.bTriggerMapWall == false && m_actor.PlayData.MoveSpeed > 0 && 
-			eroofMoveType != eROOTMOTION_MOVETYPE.eROOTMOTION_MOVETYPE_0)
+			eroofMoveType != eROOTMOTION_MOVETYPE.START)
 		{
 			m_actor.animator.applyRootMotion = true;
 			m_actor.bActive_rootAniEndPos = true;

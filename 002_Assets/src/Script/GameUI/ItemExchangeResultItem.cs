@@ -299,7 +299,7 @@ public class UIItemExchange_ResultItem : MonoBehaviour
 		string strText = string.Empty;
 		switch (_clItemExchange_ResultItem_Info.byLimitType)
 		{
-			case (byte)eITEM_EXCHANGE_LIMIT_TYPE.DAILY:				//데일리 제한
+			case (byte)eITEM_EXCHANGE_LIMIT_TYPE.DAY:				//데일리 제한
 				strText = NrTSingleton<TableText>.Instance.GetTextByInterface("2669");
 				break;
 			case (byte)eITEM_EXCHANGE_LIMIT_TYPE.LIMITED_COUNT:		//전체 제한
@@ -380,7 +380,7 @@ public class UIItemExchange_ResultItem : MonoBehaviour
 		string strText = string.Empty;
 		switch (_clItemExchange_ResultItem_Info.byLimitType)
 		{
-			case (byte)eITEM_EXCHANGE_LIMIT_TYPE.DAILY:				//데일리 제한
+			case (byte)eITEM_EXCHANGE_LIMIT_TYPE.DAY:				//데일리 제한
 				strText = NrTSingleton<TableText>.Instance.GetTextByInterface("2669");
 				break;
 			case (byte)eITEM_EXCHANGE_LIMIT_TYPE.LIMITED_COUNT:		//전체 제한

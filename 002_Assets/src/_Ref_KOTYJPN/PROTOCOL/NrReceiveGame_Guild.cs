@@ -308,7 +308,7 @@ namespace PROTOCOL
 
 				switch((eGUILD_JOIN_TYPE)kPACKET.i16GuildJoinType)
 				{
-					case eGUILD_JOIN_TYPE.eGUILD_JOIN_TYPE_PERMIT_APPLICANT:
+					case eGUILD_JOIN_TYPE.JOIN:
 					{					
 						break;
 					}
@@ -316,7 +316,7 @@ namespace PROTOCOL
 					{
 						break;
 					}
-					case eGUILD_JOIN_TYPE.eGUILD_JOIN_TYPE_FREE_JOIN:
+					case eGUILD_JOIN_TYPE.AUTO_JOIN:
 					{
 						UIFormManager.Instance.CloseUIForm<UIMailInfo>("Lobby_Community_MailInfo");
 						break;

@@ -50,13 +50,13 @@ public class UIRaid_Battle_Vote_Player : MonoBehaviour
 
 	public void ClickButton(eVoteStarte isOK)
 	{
-		if (isOK == eVoteStarte.VS_YES)
+		if (isOK == eVoteStarte.eOK)
 		{
 			_spOK.gameObject.SetActive(value: true);
 			_spNo.gameObject.SetActive(value: false);
 			_spLoading.gameObject.SetActive(value: false);
 		}
-		else if (isOK == eVoteStarte.VS_NO)
+		else if (isOK == eVoteStarte.eNO)
 		{
 			_spOK.gameObject.SetActive(value: false);
 			_spNo.gameObject.SetActive(value: true);

@@ -106,8 +106,6 @@ namespace Teldetec.COMMON
 		JOIN = 0,
 		AUTO_JOIN	= 1,
 		INVITE_JOIN	= 2,
-		eGUILD_JOIN_TYPE_FREE_JOIN,
-		eGUILD_JOIN_TYPE_PERMIT_APPLICANT,
 		MAX,
 }
 	public enum eGUILD_SEARCH_TPYE
@@ -352,7 +350,6 @@ namespace Teldetec.COMMON
     {
         RANK_EXP,
 
-        RANK,
         MAX
     }
 	public enum eITEM_EXCHANGE_LIMIT_TYPE
@@ -360,7 +357,6 @@ namespace Teldetec.COMMON
         NONE,
         DAY,
         
-        DAILY,
         LIMITED_COUNT,
         MAX
     }
@@ -418,7 +414,6 @@ namespace Teldetec.COMMON
         GLOVE,
         BOOTS,
         ACCESSORY,		
-        HELMAT,
         MAX		
     }
 	public enum eITEM_SET_OPTION_PIECE
@@ -553,7 +548,6 @@ namespace Teldetec.COMMON
 		RARE,
 		MAX	= 2,
 		DP0,
-		ITEM_GRADE_WHITE,
 		SET,
 	}
 	public enum eItem_Type
@@ -671,7 +665,6 @@ namespace Teldetec.COMMON
         CAMP = 1, //1 ~ 10 까지 로컬푸시 예약 ID
         CAMP_MAX = 10,
         EXPEDITION = 11,
-        CAMP_SLOT_1,
         MAX,
     }
 
@@ -735,7 +728,6 @@ namespace Teldetec.COMMON
 		DAILY = 0,
 		WEEKLY,
 		MONTHLY,
-		eMISSION_TYPE_COUNT,
 		MAX,
 	}
 	public enum eMailInfoType
@@ -891,7 +883,6 @@ namespace Teldetec.COMMON
 		Lobby = 0,
 		Store,
 		None,
-		OPEN,
 		PVL_CLOSE,
 		MAX
 	}
@@ -1057,7 +1048,6 @@ namespace Teldetec.COMMON
 		START,
 		HIT,
 		END,
-		eROOTMOTION_MOVETYPE_0,
 		MAX,
 	}
 	public enum eRaidPartyMemberState_Type
@@ -1132,7 +1122,6 @@ namespace Teldetec.COMMON
 	{
 		ITEM = 0,
 		HERO,
-		GOLDHERO,
 		MAX
 	}
 	public enum eSTORE_SELECT_WEAPON
@@ -1287,9 +1276,7 @@ namespace Teldetec.COMMON
 		EXP,
 		HERO,
 		STAGE_Bonus_Specialize,
-		STAGE_Not,
 		STAGE_Relic_Specialize,
-		STAGE_Spoils_Specialize,
 		MAX,
 	}
 
@@ -1429,8 +1416,6 @@ namespace Teldetec.COMMON
 		eNONE = 0,
 		eOK,
 		eNO,
-		VS_NO,
-		VS_YES,
 	}
 	public enum eWEAPON_TYPE
 	{

@@ -180,7 +180,7 @@ public class UIInventory_SaleByBulk : UIForm
 
 	private void BtnClick_Helmat()
 	{
-		this.ChangeItemKind(2, eITEM_SALE_KIND.HELMAT);
+		this.ChangeItemKind(2, eITEM_SALE_KIND.HELMET);
 	}
 
 	private void BtnClick_Armor()

@@ -430,7 +430,7 @@ public class TableItem_Store : NrTSingleton<TableItem_Store>
 		Int64 tick = COMMON_Type.GetCorrectTimeTicks();
 		for (int i = 0; i < _Return.Count; i++)
 		{
-			if(_Return[i].i16StoreBuyType == (int)eSTORE_BUY_TYPE.GOLDHERO)
+			if(_Return[i].i16StoreBuyType == (int)eSTORE_BUY_TYPE.HERO)
 				continue;
 
 			if (_Return[i].i32ItemUnique != i32CharKind)

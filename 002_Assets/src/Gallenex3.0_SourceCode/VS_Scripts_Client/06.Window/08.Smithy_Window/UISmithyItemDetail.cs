@@ -238,7 +238,7 @@ public class UISmithyItemDetail : UIForm
 			this._trItemBuy.gameObject.SetActive(true);
 			if (this._uiSpriteGrade != null && this._item.byItemGrade == 0)
 			{
-				this._uiSpriteGrade.spriteName = NrTSingleton<ItemManager>.Instance.GetItemGradeName(eItem_Rarity.ITEM_GRADE_WHITE, 1);
+				this._uiSpriteGrade.spriteName = NrTSingleton<ItemManager>.Instance.GetItemGradeName(eItem_Rarity.NORMAL, 1);
 			}
 			this._i64Cost_Buy = i64Cost;
 			this._lbCost_Buy.text = MelreLix.StringUtility.ConvertStringToMoney(i64Cost);
@@ -356,7 +356,7 @@ public class UISmithyItemDetail : UIForm
 		}
 		if (this._uiSpriteGrade != null && this._item.byItemGrade == 0)
 		{
-			this._uiSpriteGrade.spriteName = NrTSingleton<ItemManager>.Instance.GetItemGradeName(eItem_Rarity.ITEM_GRADE_WHITE, 1);
+			this._uiSpriteGrade.spriteName = NrTSingleton<ItemManager>.Instance.GetItemGradeName(eItem_Rarity.NORMAL, 1);
 		}
 		this._uiLabelItemName.text = text2;
 		this._uiSprite.spriteName = text;

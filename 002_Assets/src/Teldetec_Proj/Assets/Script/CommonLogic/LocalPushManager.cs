@@ -118,7 +118,7 @@ public class LocalPushManager : NrTSingleton< LocalPushManager >
 
 	int _GetLocalPushID_Camp( byte bySlotIndex )
 	{
-		return (int)eLOCALPUSH_ID.CAMP_SLOT_1 + (int)bySlotIndex;
+		return (int)eLOCALPUSH_ID.CAMP + (int)bySlotIndex;
 	}
 
 	bool Check_Local_Push_Camp( byte bySlotIndex, ref int i32LocalPushID )

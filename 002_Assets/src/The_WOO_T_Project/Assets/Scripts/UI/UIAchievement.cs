@@ -649,7 +649,7 @@ public class UIMissionList : UIForm {
 	/// <summary>
 	/// 미션 메뉴
 	/// </summary>
-	eMISSION_TYPE _eMissionMenu = eMISSION_TYPE.eMISSION_TYPE_COUNT;
+	eMISSION_TYPE _eMissionMenu = eMISSION_TYPE.MAX;
 
 	/// <summary>
 	/// 미션 목록을 요청중
@@ -667,7 +667,7 @@ public class UIMissionList : UIForm {
 
 		base.Open();
 
-		_eMissionMenu = eMISSION_TYPE.eMISSION_TYPE_COUNT;
+		_eMissionMenu = eMISSION_TYPE.MAX;
 		ShaderUtility.EnabledBlur(true);
 
 		UILobbyMain main = UIFormManager.Instance.GetUIForm<UILobbyMain>("Lobby_Main3", "UI Root (2D)", TsLoadRequest.LoadType.None);

@@ -163,7 +163,7 @@ public class UIIndoorStore : UIForm
 		}
 
 		// Indoor Shop의 경우 패키지 초기화 과정에서 open함수 내부에서 호출시 타이밍 이슈로 순서가 꼬임
-		PackagePopupManager.Instance.Process_PopupView(Teldetec.COMMON.ePOPUP_VIEW_LOCATION.OPEN, false);
+		PackagePopupManager.Instance.Process_PopupView(Teldetec.COMMON.ePOPUP_VIEW_LOCATION.Store, false);
 
 		// 하루에 한번 이벤트: 출석체크 보상을 수령하지 않고 상점 출석체크 보상 팝업을 열었을 경우, 정해진 placement 에 맞춰서 광고 보이기
 		if(User.Instance.IsAttendanceRewardShow())

@@ -229,11 +229,11 @@ public class UIDungeonIcon : MonoBehaviour
         }
 
         // 요일 이벤트 - 특화 던전 확인
-        bool isRatioEventOrBuff = (battleInfo.StageSpecialize == Teldetec.COMMON.eStage_Specialize.STAGE_Not) ? false : true;
+        bool isRatioEventOrBuff = (battleInfo.StageSpecialize == Teldetec.COMMON.eStage_Specialize.NONE) ? false : true;
         string specialText = string.Empty;
         Color specialColor = Color.white;
 
-        if (battleInfo.StageSpecialize == Teldetec.COMMON.eStage_Specialize.STAGE_Spoils_Specialize)
+        if (battleInfo.StageSpecialize == Teldetec.COMMON.eStage_Specialize.ITEM)
         {
             specialText = "2020"; // 전리품 특화
         }

@@ -375,7 +375,7 @@ public class UISmithy_Strength3 : UIForm
 				}
 
 				long i64OriginalBaseEXP				= 0;
-				i64OriginalBaseEXP					= clItem.GetSubDataValue(eITEMSUBDATA_TYPE.RANK);
+				i64OriginalBaseEXP					= clItem.GetSubDataValue(eITEMSUBDATA_TYPE.RANK_EXP);
 				i64OriginalBaseEXP										+= i64TotalExp;
 				
 				byResultRank			= _getStrengthRank(clItem, i64OriginalBaseEXP);
@@ -446,7 +446,7 @@ public class UISmithy_Strength3 : UIForm
 				NrTableItem_RankUp _NeedExp = foundation.NrTSingleton<TableItem_RankUp>.Instance.GetItem_RankUp(clInfosData.i32QualityLevel, clItem.byItemRank);
 
 				long i64Base = 0;
-				i64Base = clItem.GetSubDataValue(eITEMSUBDATA_TYPE.RANK);
+				i64Base = clItem.GetSubDataValue(eITEMSUBDATA_TYPE.RANK_EXP);
 				float fPercent = (i64Base - _NeedExp.i64Need_Enchant_TotalEXP) > 0 ? ((float)(i64Base - _NeedExp.i64Need_Enchant_TotalEXP) / (float)(_NeedExpToNextLv.i64Need_Enchant_TotalEXP - _NeedExp.i64Need_Enchant_TotalEXP)) * 100.0f : 0;
 
 				_slItemStrengthPercent.value = fPercent > 0 ? fPercent / 100.0f : 0;
@@ -668,7 +668,7 @@ public class UISmithy_Strength3 : UIForm
 			}
 
 			long i64Base					= 0;
-			i64Base							= _Item.GetSubDataValue(eITEMSUBDATA_TYPE.RANK);
+			i64Base							= _Item.GetSubDataValue(eITEMSUBDATA_TYPE.RANK_EXP);
 			ITEM_INFO clInfosData			= foundation.NrTSingleton<ItemManager>.Instance.GetItemInfo(_Item.i32ItemUnique);
 			NrTableItem_RankUp _NeedExpToNextLv	= foundation.NrTSingleton<TableItem_RankUp>.Instance.GetItem_RankUp(clInfosData.i32QualityLevel, (byte)(_Item.byItemRank + 1));
 			NrTableItem_RankUp _NeedExp		= foundation.NrTSingleton<TableItem_RankUp>.Instance.GetItem_RankUp(clInfosData.i32QualityLevel, _Item.byItemRank);
@@ -906,7 +906,7 @@ public class UISmithy_Strength3 : UIForm
 			}
 
 			long i64MaximumExp = _item_RankUp_List[byMaxRank].i64Need_Enchant_TotalEXP;
-			i64MaximumExp -= clItem.GetSubDataValue(eITEMSUBDATA_TYPE.RANK);
+			i64MaximumExp -= clItem.GetSubDataValue(eITEMSUBDATA_TYPE.RANK_EXP);
 			i64MaximumExp -= i64TotalExp;
 			if (i64MaximumExp <= 0) { return 0; }
 
