@@ -485,13 +485,13 @@ public class Battle : MonoBehaviour
 
                 break;
 
-            case Teldetec.COMMON.eCLEARCONDITION.LASTBOSS:
+            case Teldetec.COMMON.eCLEARCONDITION.BOSSKILL:
                 break;
 
             case Teldetec.COMMON.eCLEARCONDITION.TIMEATTACK:
                 break;
 
-            case Teldetec.COMMON.eCLEARCONDITION.LASTWAVE:
+            case Teldetec.COMMON.eCLEARCONDITION.WAVECOUNT:
                 {
                     if (m_WaveSystem.IsFinalWave() && m_WaveSystem.IsEndWave() && UIBattle.Instance.IsBattleFinish == false)
                     {
@@ -1011,7 +1011,7 @@ public class Battle : MonoBehaviour
             {
                 damage *= foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.GetFloatValue(Teldetec.COMMON.eBattleConstantType.RECOMMEND_BAMONSTER);
             }
-            else if (atkActor.PlayData.CharInfo.eChartype == Teldetec.COMMON.eCharType.BOSS)
+            else if (atkActor.PlayData.CharInfo.eChartype == Teldetec.COMMON.eCharType.Enemy)
             {
                 damage *= foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.GetFloatValue(Teldetec.COMMON.eBattleConstantType.RECOMMEND_BABOSS);
             }

@@ -86,7 +86,7 @@ public class UIEnterBattle_MazeBattle : UIForm
 			GameObject goItem = MelreLix.ResourcesUtility.AddChildPrefab( "Mobile/UI/Controls/InventoryItem", this._tInventoryItem, false );
 			goItem.transform.localPosition = Vector3.zero;
 			this._uiInventoryItem = goItem.GetComponent<UIInventory_Item>();
-			this._uiInventoryItem.Initialize( eEQUIPITEM_POSTYPE.EIPT_MAZE_BATTLE_REWARD_ITEM );
+			this._uiInventoryItem.Initialize( eEQUIPITEM_POSTYPE.MAX );
 		}
 
 		for( int i32Loop = 0; i32Loop < 4; i32Loop++ )
@@ -171,9 +171,9 @@ public class UIEnterBattle_MazeBattle : UIForm
 		{
 			case eElementType.FIRE:
 			case eElementType.WATER:
-			case eElementType.EET_GRASS:
-			case eElementType.EET_LIGHT:
-			case eElementType.EET_DARK:
+			case eElementType.Elmt_Wood:
+			case eElementType.Elmt_Light:
+			case eElementType.Elmt_Dark:
 				{
 					this._spElement.spriteName = ItemManager.GetElementIconName( _tableBattleInfo.eStageElementType );
 					_lbElement.text = ItemManager.GetElementText( _tableBattleInfo.eStageElementType );
@@ -285,7 +285,7 @@ public class UIEnterBattle_MazeBattle : UIForm
 
 			if( this._uiInventoryItem != null )
 			{
-				this._uiInventoryItem.SetData( clItem, false, false, eEQUIPITEM_POSTYPE.EIPT_MAZE_BATTLE_REWARD_ITEM );
+				this._uiInventoryItem.SetData( clItem, false, false, eEQUIPITEM_POSTYPE.MAX );
 				this._uiInventoryItem.HideNewImage();
 			}
 			Core.Memory.ObjectPools.Release( clItem );
@@ -323,7 +323,7 @@ public class UIEnterBattle_MazeBattle : UIForm
 						_spStageInfo.spriteName = "bat_T_BossKill";
 					}
 					break;
-				case eCLEARCONDITION.CLEAR_WAVE:
+				case eCLEARCONDITION.WAVECOUNT:
 					{
 						this._lbStageInfo.text = NrTSingleton<TableText>.Instance.GetTextByInterface( "2010" ); // 웨이브 클리어가 목표인 경우
 						_spStageInfo.spriteName = "Bat_T_ClearWave";

@@ -59,6 +59,7 @@ namespace Teldetec.COMMON
 		STRATEGY_RATE_ADD_EVASION,
 		STRATEGY_ADD_MAX_HP,
 		STRATEGY_RATE_ADD_MOVE_SPEED,
+		MAX,
 		AGIT_STRATEGY_BENEFIT_1,
 		AGIT_STRATEGY_BENEFIT_2,
 		AGIT_STRATEGY_BOW,
@@ -75,7 +76,6 @@ namespace Teldetec.COMMON
 		CRIT_DEF_UPGRADE,
 		CRIT_MARGIN_UPGRADE,
 		CRIT_UPGRADE,
-		ENUM_COUNT,
 		ENVIRMENT_1_TYPE,
 		ENVIRMENT_2_TYPE,
 		FORCE_RECOVERY_TIME_UPGRADE,
@@ -104,7 +104,6 @@ namespace Teldetec.COMMON
 		UPGRADE_STORAGE,
 		UPGRADE_WORKSHOP,
 		WAPONLIGHT_UPGRADE,
-		MAX
 	}
 	public enum eAPK_TYPE_TYPE : int
 	{
@@ -172,15 +171,6 @@ namespace Teldetec.COMMON
 		VIT,
 		INT,
 		MAX,
-		AGILITY,
-		BULLET,
-		DEF,
-		LongAtk,
-		MELEE,
-		MagicAtk,
-		NormalAtk,
-		RANGE,
-		RUNNING,
 		STAT,
 	}
 	public enum eBATTLE_DIFFICULTYLEVEL : int
@@ -188,8 +178,8 @@ namespace Teldetec.COMMON
 		NORMAL = 1,
 		HARD,
 		VERYHARD,
+		MAX,
 		EASY,
-		MAX
 	}
 	public enum eBATTLE_MAPTYPE : int
 	{
@@ -202,20 +192,10 @@ namespace Teldetec.COMMON
 		eventraid,
 		temple,
 		MAX,
-		BATTLE_SCENARIO_RAID,
-		DUNGEON,
-		NORMAL,
 		OUTDOOR,
 		RAID,
 		RAID_RESOURCE,
 		REDICT_MAP,
-		WEEKBOSS,
-		WEEKLY_RAID,
-		WORLDBOSS,
-		WORLD_BOSS,
-		_0_NORMAL,
-		_1_WEEKBOSS,
-		_2_WORLDBOSS,
 	}
 	public enum eBattleConstantType
 	{
@@ -394,8 +374,6 @@ namespace Teldetec.COMMON
 		BATTLE_RANK_4,
 		BATTLE_RANK_BATTLE_HERO,
 		BATTLE_RANK_TYPE_DIA,
-		NORMAL,
-		UnderValue,
 	}
 	public enum eBattleRaidUserState : int
 	{
@@ -416,21 +394,11 @@ namespace Teldetec.COMMON
 		BATTLEROOM_GAME_TIMER,
 		BATTLEROOM_START_COUNT,
 		BATTLESCENE_TUTORIAL,
-		BATTLE_BOSS_APPEAR_BEFORE,
-		BOSS_INTRUODUCTION,
-		END_BEGIN,
 		ESCAPE,
-		EVENT_MONSTER_APPEAR_SIGN,
-		INIT,
 		NEXT_AREA,
-		NORMALBOSS_APPEAR,
 		ROOM1_REWARD,
-		ROOM_NOW,
-		SCENE_RAID_PHASE2,
 		SCENE_TOWER_BOSS_CUTSCENE,
-		WORLDBOSS_BEFORE_MONSTER_APPEAR_SIGN,
 		ZONE_SUDDEN,
-		eBattleRoomEventScene_Raid2Warp,
 	}
 	public enum eBattleRoomState : int
 	{
@@ -442,16 +410,13 @@ namespace Teldetec.COMMON
 		eBattleRoomState_Start_Phase1_End,
 		eBattleRoomState_Start_Phase2,
 		eBattleRoomState_Start_Phase2_End,
+		eBattleRoomState_End,
 		ATTACK_TROOP,
 		MONSTER_DROP_ITEM,
 		Observer,
 		PHASE_FIELD_MESSAGE,
-		RAIDBATTLE_PHASE1,
-		RAIDBATTLE_PHASE2,
 		TUTORIAL_GIFT01,
 		TUTORIAL_GIFT02,
-		_2_RESOURCE_LOAD_OK,
-		eBattleRoomState_End,
 	}
 	public enum eBattleRoomType : int
 	{
@@ -566,16 +531,11 @@ namespace Teldetec.COMMON
 		eBattleStateType_GuildRaidBattle,
 		eBattleStateType_MAX,
 		BATTLE_TYPE_FEARDUNGEON,
-		BS_ENROLLED,
-		CAMP_SET,
 		CHALLENGE,
-		IS_NOT_IN_BATTLE,
 		League,
-		NONE,
 		QUEST,
 		SYNDICATEQUEST,
 		e6_PVE_NEBULA,
-		eBattleState_None,
 	}
 	public enum eBillingManager_Type : int
 	{
@@ -609,8 +569,6 @@ namespace Teldetec.COMMON
 		PASS,
 		SPLASH,
 		MAX,
-		AREA_ATTACK,
-		BASE,
 	}
 	public enum eBulletMoveType : int
 	{
@@ -619,9 +577,6 @@ namespace Teldetec.COMMON
 		eBULLET_MOVE_TYPE_CURVE,
 		eBULLET_MOVE_TYPE_PASS,
 		eBULLET_MOVE_TYPE_MAX,
-		NONTARGET_LINE,
-		TARGETED_CURVE,
-		TARGETED_LINE,
 	}
 	public enum eCAMP_SLOT : int
 	{
@@ -629,17 +584,14 @@ namespace Teldetec.COMMON
 		SLOT_2,
 		SLOT_3,
 		SLOT_4,
+		MAX,
 		SLOT_5,
-		MAX
 	}
 	public enum eCAMP_SLOT_STATE : int
 	{
 		EMPTY,
 		LOCK,
 		USE,
-		CAMP_SLOT_BASIC,
-		CAMP_SLOT_HERO,
-		eSLOT_NONE,
 		MAX
 	}
 	public enum eCLEARCONDITION : int
@@ -651,12 +603,8 @@ namespace Teldetec.COMMON
 		MAX,
 		ALLMONSTER,
 		CLEAR,
-		CLEAR_WAVE,
-		LASTBOSS,
-		LASTWAVE,
 		SURVIVAL,
 		TIMELY,
-		eCLEARCONDITION_REMAIN_TIME,
 	}
 	public enum eCOMBINATION_SKILL_INDEX
 	{
@@ -698,9 +646,6 @@ namespace Teldetec.COMMON
 		ACHIEVEMENT,
 		ABUSE,
 		ITEMEXCHANGE,
-		PVP,
-		WORLDRAID,
-		DAYRAID,
 		MAX
 	}
 	public enum eCharType : int
@@ -713,17 +658,8 @@ namespace Teldetec.COMMON
 		Patch_NPC,
 		DummyGuildMember,
 		MAX,
-		BOSS,
-		Boss,
-		CHAR_TYPE_ALLY,
-		CT_CHAR,
-		HERO,
-		Hero,
-		MONSTER,
-		Monster,
 		NORMAL,
 		REMOTE,
-		eCHARTYPE_BOSS,
 	}
 	public enum eCommonConstantType
 	{
@@ -970,18 +906,6 @@ namespace Teldetec.COMMON
 		Scorpio,		//전갈자리
 		Sagittarius,	//사수자리
 		Capricormus,	//염소자리
-		ART_EDUCATION,
-		CULTUREINDUSTRY,
-		EARTH_SCIENCE,
-		FASHION,
-		FOLKETHOC,
-		HUMANITIES,
-		LIFE_SCIENCE,
-		MAGIC,
-		PHYSICAL_EDUCATION,
-		PHYSICS,
-		SOCIAL,
-		TECHNOLOGY_HOMEECONOMAIC,
 	}
 	public enum eDAMAGE_TYPE : int
 	{
@@ -997,7 +921,6 @@ namespace Teldetec.COMMON
 		weekreward, // 주간 보상 스테이지
 		boss,		// 보스 보상 스테이지
 		MAX,
-		DT_REWARD_BOX,
 	}
 	public enum eDefenseType
 	{
@@ -1006,18 +929,12 @@ namespace Teldetec.COMMON
 		,
 		BITTER,
 		CANT_ATTACK,
-		DEFENSE_TYPE0,
 		DEFENSE_TYPE1,
 		DefenceStun,
 		DefenseFront,
-		DefenseType_None,
-		IMMUNITY,
-		NONE,
 		Non_Attackable,
-		None,
 		PROTECTED,
 		SUMMON,
-		ePERFECT_DEFENSE,
 	}
 	public enum eDropItemType
 	{
@@ -1031,9 +948,7 @@ namespace Teldetec.COMMON
 
 		eDROPITEMTYPE,
 		BUNDLE,
-		Coin,
 		Drop_1,
-		GLOD,
 		QUEST,
 	}
 	public enum eDungeonElementType
@@ -1054,7 +969,6 @@ namespace Teldetec.COMMON
 		BATTLE_MANAGED,
 		ENEMY_CRE_REBIRTHT,
 		ENEMY_ENCOUNTER,
-		ENEMY_SUMMON01,
 		INVOKE,
 		NONE,
 		ONCE,
@@ -1062,7 +976,6 @@ namespace Teldetec.COMMON
 		TOTEM,
 		VITALIZE,
 		WAVE,
-		eON_WITH_OTHER_MONSTER_DIE,
 	}
 	public enum eENTERCONTENT : int
 	{
@@ -1070,12 +983,12 @@ namespace Teldetec.COMMON
 		CAMP,
 		STORE_GOLD,
 		GUILD_MAKEITEM,
+		MAX,
 		BARRACKS,
 		GUARD_OPEN,
 		OPEN,
 		PACKAGE,
 		PUSH_ENTER,
-		MAX,
 	}
 	public enum eEQUIPITEM_POSTYPE : int
 	{
@@ -1093,48 +1006,23 @@ namespace Teldetec.COMMON
 		AMULET,
 		BELT,
 		DECO_SHIELD,
-		DEFAULT_EMPTY_SLOT,
-		EIPT_MAZE_BATTLE_REWARD_ITEM,
-		EQUIP,
-		EQUIPITEM_EMPTY,
-		EQUIPITEM_POSTYPE_ACCESSORY,
-		EQUIPITEM_POSTYPE_ACCESSORY_2,
-		EQUIPITEM_POSTYPE_MAZEBATTLE,
 		EQUIPITEM_POSTYPE_PANTS,
-		EQUIPITEM_POSTYPE_PRESENT_REWARD,
 		EQUIPITEM_POSTYPE_SHIRTS,
 		EQUIPITEM_POSTYPE_SUBWEAPON_B,
 		EQUIPITEM_POSTYPE_SUBWEAPON_G,
 		EQUIPITEM_POSTYPE_SUBWEAPON_L,
-		ETC,
-		FUSION,
-		INSCRIPTION,
-		MATERIAL,
 		NECKLACE,
-		POSTYPE_ACC1,
-		POSTYPE_ACC2,
 		POSTYPE_AMULET,
-		POSTYPE_ARM,
 		POSTYPE_HEROMSG1,
 		POSTYPE_HEROMSG2,
-		POSTYPE_LEG,
 		POSTYPE_PROTECT,
-		SHEILD_DEFAULT,
 		SHIELD,
 		SUBWEAPON,
-		TREASURE_BOX,
-		eEQUIPITEM_POSTYPE_HELMET_CAP,
-		eEQUIPITEM_POSTYPE_NECKLACE_AMULET,
-		eEQUIPITEM_POSTYPE_RING_BRACELEY,
-		eEQUIP_POSTYPE_BATTLE_STATE,
-		eEquipItem_InventoryNomal,
 	}
 	public enum eEVENT_DETAIL_TYPE : int
 	{
 		BUFF_EXP,
 		BUFF_PROP,
-		eEVENT_DETAIL_EXP,
-		eEVENT_DETAIL_TREASUREBOX,
 		MAX
 	}
 	public enum eEXPEDITION_GROUP : int
@@ -1154,16 +1042,12 @@ namespace Teldetec.COMMON
 		AIR,
 		EARTH,
 		MAX,
-		EET_DARK,
-		EET_GRASS,
-		EET_LIGHT,
 		ELEMENT_TYPE_ELECTRICITY,
 		ELEMENT_TYPE_IRON,
 		Elmt_Dark,
 		Elmt_Light,
 		Elmt_Wood,
 		RAINBOW,
-		WIND,
 		eELEMENT_ANUBIS,
 		eELEMENT_DIVA,
 		eELEMENT_JETITO,
@@ -1250,8 +1134,6 @@ namespace Teldetec.COMMON
 		RARITY,
 		CONSTELLATION,
 		MAX,
-		FILTER_NONE,
-		SORT_LIMIT,
 		eFILTER_SORT_OPTION_ACQUIRE_DATE,
 		eFILTER_SORT_OPTION_BASIC,
 		eFILTER_SORT_OPTION_CAMP,
