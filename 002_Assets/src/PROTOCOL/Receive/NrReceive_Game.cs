@@ -506,7 +506,7 @@ namespace PROTOCOL
 				uiscript._onClose(true);
 
 				//DBC 매칭
-				if (uiscript.BattleRoomType == eBattleRoomType.PVP_DBC_RANDOM)
+				if (uiscript.BattleRoomType == eBattleRoomType.eBattleRoomType_PVP)
 				{
 					NrTSingleton<UIHeroManagement_Manager>.Instance.OpenOtherUserInfo_ReOpen();
 				}

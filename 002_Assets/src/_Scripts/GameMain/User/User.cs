@@ -74,7 +74,7 @@ public partial class User : MonoBehaviour
 	/// </summary>
 	void _onOpenShopMsgBox_Gold(GameObject obj)
 	{
-		if (Instance.IsBattleType(eBattleRoomType.ENUM_BATTLEROOM_TYPE_MAINLOBBY))
+		if (Instance.IsBattleType(eBattleRoomType.eBattleRoomType_NONE))
 		{
 			NrTableBuildInfo Info = NrTSingleton<TableBuildInfo>.Instance.Get((int)Define.eBuildingType.Shop);
 
@@ -94,7 +94,7 @@ public partial class User : MonoBehaviour
 	/// </summary>
 	void _onOpenShopMsgBox_Hearts(GameObject obj)
 	{
-		if (Instance.IsBattleType(eBattleRoomType.ENUM_BATTLEROOM_TYPE_MAINLOBBY))
+		if (Instance.IsBattleType(eBattleRoomType.eBattleRoomType_NONE))
 		{
 			NrTableBuildInfo Info = NrTSingleton<TableBuildInfo>.Instance.Get((int)Define.eBuildingType.Shop);
 

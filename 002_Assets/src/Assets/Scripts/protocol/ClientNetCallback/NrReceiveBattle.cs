@@ -132,7 +132,7 @@ namespace PROTOCOL
                     UIPVP_LobbyBattleMatch uiPanel = UIFormManager.Instance.GetUIForm<UIPVP_LobbyBattleMatch>("PVP_LOBBY_BattleMatch");
                     if (uiPanel != null)
                     {
-                        if (uiPanel.BattleRoomType == Teldetec.COMMON.eBattleRoomType.random_arena)
+                        if (uiPanel.BattleRoomType == Teldetec.COMMON.eBattleRoomType.eBattleRoomType_PVP)
                         {
                             foundation.NrTSingleton<Net_BattleCheck>.Instance.NetCheckSTOP();
                             // 실제 여긴 타지만 에러 팝업방지

@@ -457,7 +457,6 @@ namespace Teldetec.COMMON
 		Consecutively,
 		CoopBattleMap,
 		Dungeon,
-		ENUM_BATTLEROOM_TYPE_MAINLOBBY,
 		ETC_BATTLE,
 		EVENT_STAGE,
 		EVENTradeSKILL,
@@ -471,7 +470,6 @@ namespace Teldetec.COMMON
 		GUILD_WAR_AMBUSH_DEFENDER,
 		IllusionScenario,
 		MULTI_ARENA,
-		PVP_DBC_RANDOM,
 		PVP_REPLAY,
 		PersonalWarFive,
 		QUEST,
@@ -500,7 +498,6 @@ namespace Teldetec.COMMON
 		eROOM_CHALLENGE,
 		eROOM_GUILD_AUTO,
 		eROOM_LEAGUE,
-		random_arena,
 	}
 
 	public enum eBattleSoltIndexType : int
