@@ -389,6 +389,7 @@ public class UiLobbyTests
         using (GameServer server = new GameServer())
         {
             Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            TableSecretStore_Reset.Instance.LoadTXT(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/", "ndt/secret_store_reset");
             User.Instance.SetSendPacket(ePACKET_ID.GS_USER_SECRETSTORE_ITEM_GET_REQ, 0f);
             UILobbyMain main = UIFormManager.Instance.GetUIForm<UILobbyMain>("Lobby_Main3");
 

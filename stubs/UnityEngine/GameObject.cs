@@ -93,12 +93,15 @@ namespace UnityEngine
 
         // ---- components ----
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-        public Component AddComponent(Type componentType)
+        public Component AddComponent(Type componentType) { return AddComponent(componentType, false); }
+        // blank: a script that a placeholder prefab holds, whose serialized references are set before it wakes.
+        internal Component AddComponent(Type componentType, bool blank)
         {
             if (componentType == typeof(Transform)) return m_Transform;
             Component c = (Component)Activator.CreateInstance(componentType, true);
             c.m_GameObject = this;
             m_Components.Add(c);
+            if (blank) c.FillBlankControls();
             Behaviour b = c as Behaviour;
             if (b != null) b.OnAdded();
             if (c is MonoBehaviour) PlayerLoop.Register((MonoBehaviour)c);
@@ -136,8 +139,7 @@ namespace UnityEngine
         internal Component CreateBlankComponent(Type type)
         {
             if (type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type)) return null;
-            Component c = AddComponent(type);
-            c.FillBlankControls();
+            Component c = AddComponent(type, true);
             // A blank script on a copy of a placeholder prefab made at the root stands for one the prefab held, which
             // woke when the copy was made, even where the copy was put under a hidden parent since.
             Behaviour b = c as Behaviour;
