@@ -472,6 +472,7 @@ public class ItemsTests
     static UIRuneManager RuneScreen(GameServer server, string tab, int rune, COMMON_Type.eRUNETYPE type, int count)
     {
         Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+        PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
         TableRune_Info.Instance.LoadTXT(Root, "ndt/rune/rune_info");
         TableRuneCompose_Info.Instance.LoadTXT(Root, "ndt/rune/rune_compose_info");
         User.Instance.RuneInventory.AddRuneInveNum(rune, type, count);
@@ -479,6 +480,17 @@ public class ItemsTests
         Control<UIToggle>(form, tab).value = false;
         Control<UIToggle>(form, tab).value = true;
         return form;
+    }
+
+    // The newest line of the rune list showing the rune's icon (lines of a list made before are destroyed at frame end).
+    static UIInventory_Item RuneLine(UIForm form, string icon)
+    {
+        UIInventory_Item line = null;
+        foreach (Transform child in Control<UIGrid>(form, "Grid_RuneItem").transform)
+            if (child.GetComponent<UIInventory_Item>().ItemIconName == icon)
+                line = child.GetComponent<UIInventory_Item>();
+        Assert.NotNull(line);
+        return line;
     }
 
     static clRUNE_INFO Rune(int unique, COMMON_Type.eRUNETYPE type)
@@ -629,11 +641,7 @@ public class ItemsTests
             UIRuneManager form = RuneScreen(server, "Button_Tab_Equip", 7001, COMMON_Type.eRUNETYPE.RUNETYPE_ATTACK, 2);
             form.Open();
             Assert.Equal(COMMON_Type.eRuneManageState.EQUIP, form.eRuneManageState);
-            // The rune's line in the list is picked (the line widget calls the list's pick handler).
-            object list = typeof(UIRuneManager).GetField("_tRuneInvenItem", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
-            MethodInfo pick = typeof(UIRune_InvenItem).GetMethod("_setSelectedRuneInfo", BindingFlags.Instance | BindingFlags.NonPublic);
-
-            pick.Invoke(list, new object[] { 7001 });
+            RuneLine(form, "Icon_Rune_Attack_01").BtnClick();
             Control<UIButton>(form, "Button_Ok").OnClick();
             GS_RUNE_ONE_EQUIP_REQ req = Sent<GS_RUNE_ONE_EQUIP_REQ>(server, ePACKET_ID.GS_RUNE_ONE_EQUIP_REQ);
             Assert.Equal(new[] { 1, 7001, 0 }, new[] { (int)req.iEquip, req.RuneEquipInfo.i32RuneUnique, (int)req.RuneEquipInfo.i16InvenIndex });
@@ -648,7 +656,7 @@ public class ItemsTests
             Assert.Equal(7001, runes.GetRuneEquipInfoByRuneType(0, COMMON_Type.eRUNETYPE.RUNETYPE_ATTACK, 0).i32RuneUnique);
             Assert.Equal(7001, form.GetChangingEquipInfo()[(int)COMMON_Type.eRUNETYPE.RUNETYPE_ATTACK][0].i32RuneUnique);
 
-            pick.Invoke(list, new object[] { 7001 });
+            RuneLine(form, "Icon_Rune_Attack_01").BtnClick();
             Control<UIButton>(form, "Button_Ok").OnClick();
             Assert.Equal(1, Sent<GS_RUNE_ONE_EQUIP_REQ>(server, ePACKET_ID.GS_RUNE_ONE_EQUIP_REQ).RuneEquipInfo.i16InvenIndex);
             BaseNet_Game.GetInstance().Quit();

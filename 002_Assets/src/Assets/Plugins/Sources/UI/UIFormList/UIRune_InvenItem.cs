@@ -98,7 +98,21 @@ public class UIRune_InvenItem
 
 	void _createItemSlot()
 	{
+		InitRuneInInventory();
 
+		for (int i = 0; i < _listRuneInvenInfo.Count; i++)
+		{
+			int i32RuneUnique				= _listRuneInvenInfo[i].RuneInfo.i32RuneUnique;
+			NrTableRune_Info runeTable		= TableRune_Info.Instance.GetRuneInfo(i32RuneUnique);
+			UIInventory_Item runeSlot		= UIInventory_Item.AddInventoryItem(_gridRuneInInventory.transform);
+
+			if (runeTable != null)
+			{
+				runeSlot.SetIcon(runeTable.strIconFile);
+			}
+			runeSlot.SetCount(_listRuneInvenInfo[i].RuneInfo.i64RuneNum);
+			runeSlot.Click					= delegate(UIInventory_Item item) { _setSelectedRuneInfo(i32RuneUnique); };
+		}
 	}
 
 	void _setRuneInfoInInventory(COMMON_Type.eRuneManageState runeManageState)
@@ -107,6 +121,7 @@ public class UIRune_InvenItem
 
 		if (_listRuneInvenInfo != null)
 		{
+			_createItemSlot();
 			_gridRuneInInventory.repositionNow = true;
 			_scrollViewInventory.UpdatePosition();
 		}
