@@ -683,6 +683,7 @@ public class BattleTests : System.IDisposable
     // Job: the PvP stage entered and played - the battle server's room message takes the game into StgBattlePVP,
     // the server's list of both teams puts them on the arena, the stage tells the server it is ready; the battle
     // server's messages play the fight and its finish message ends the battle with the result of the player's side.
+    // Both sides field the same kind, whose model bundle both actors ask for at once: both finish loading.
     [Fact]
     public void PvP_BattleServersRoomMessageEntersStgBattlePVPAndItsFinishMessageEndsTheFight()
     {
@@ -709,7 +710,7 @@ public class BattleTests : System.IDisposable
             foreach (Teldetec.COMMON.CREATE_PLAYER_INFO empty in teams.CreatePlayerInfo)
                 empty.Result = (int)eRESULT.R_FAIL;
             teams.CreatePlayerInfo[0] = Unit(1, 101, 1002, 5001, Teldetec.COMMON.eAllyType.eAllyType_Ally1, 10f, 10f);
-            teams.CreatePlayerInfo[1] = Unit(1, 201, 1003, 6001, Teldetec.COMMON.eAllyType.eAllyType_Ally2, 10f, 20f);
+            teams.CreatePlayerInfo[1] = Unit(1, 201, 1002, 6001, Teldetec.COMMON.eAllyType.eAllyType_Ally2, 10f, 20f);
             server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_CREATE_CHARACTER_ALL_ACK, TKMarshal.Serialize(teams));
 
             // the stage's loading ends by starting the battle clock and leaving the characters' creation
@@ -718,7 +719,7 @@ public class BattleTests : System.IDisposable
             Assert.True(BattleTimer.Instance.IsPlay());
             Assert.Equal(1002, ActorManager.Instance.GetActorList(User.Instance.MyAllyType)[0].PlayData.Kind);
             Actor rival = ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType)[0];
-            Assert.Equal(1003, rival.PlayData.Kind);
+            Assert.True(rival.PlayData.Kind == 1002 && rival.FinishLoad && ActorManager.Instance.GetActor(101).FinishLoad);
             Assert.Equal(88L, User.Instance.BattleRoomUnique);
             ServerStandIn.ReceivedPacket got;
             while ((got = server.WaitPacket(2000)) != null && got.Type != (int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_PVP_BATTLE_BATTLEUSERSTATE_REQ) { }
@@ -1066,15 +1067,18 @@ public class BattleTests : System.IDisposable
             EventTriggerManager.Instance.AddTriggerGroup(kind, EventTriggerEditUtil.LoadText(
                 "<EventTriggers><Trigger Name=\"isle\" Enable=\"True\"><Event Type=\"Event_Loop\" />" +
                 "<Action Type=\"Action_EventStage\"><Field Name=\"ShowLeader\" Value=\"True\" /></Action>" +
+                "<Action Type=\"Action_EventStage_AddHero\"><Field Name=\"CharacterKind\" Value=\"1002\" /></Action>" +
                 "<Action Type=\"Action_EventStageExit\" /></Trigger></EventTriggers>"));
             EventTriggerManager.Instance.SetActive(kind, true);
             EventManager.Instance.NOWEPISODE = 1;
             EventManager.Instance.ActiveUpdate = true;
 
-            Assert.True(PlayerLoop.RunUntil(() => EventManager.Instance.EventMap_LoadComplete && ActorManager.Instance.GetAllActorList().Count == 1, 600));
+            Assert.True(PlayerLoop.RunUntil(() => EventManager.Instance.EventMap_LoadComplete && ActorManager.Instance.GetAllActorList().Count == 2
+                && ActorManager.Instance.GetAllActorList().TrueForAll(actor => actor.FinishLoad), 600));
             Assert.Equal("StgEvent", InHouse.Framework.StageSystem.GetCurrentStageName());
             Assert.True(EventManager.Instance.IsEventActive);
             Assert.Equal(1001, ActorManager.Instance.GetAllActorList()[0].PlayData.Kind);
+            Assert.Equal(1002, ActorManager.Instance.GetAllActorList()[1].PlayData.Kind);    // a second hero, added by the trigger
 
             ServerStandIn.ReceivedPacket lobby = null;
             Assert.True(PlayerLoop.RunUntil(() => (lobby = server.WaitPacket(1)) != null, 600));

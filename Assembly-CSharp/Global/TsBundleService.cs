@@ -78,7 +78,7 @@ public class TsBundleService : MonoBehaviour
 		// art is not rebuilt: a model or effect bundle, shipped or not, gives the engine stand-in's blank placeholder
 		AssetBundle bundle = null;
 		Object mainAsset = null;
-		if (wItem.itemType == ItemType.GAMEOBJECT)
+		if (wItem.itemType == ItemType.GAMEOBJECT || wItem.itemType == ItemType.USER_ASSETB)
 		{
 			bundle = AssetBundle.CreateFromMemoryImmediate(bytes ?? new byte[0]);
 			mainAsset = bundle.LoadAsset(wItem.assetName, typeof(GameObject));

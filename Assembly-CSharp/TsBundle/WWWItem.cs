@@ -1,17 +1,18 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace TsBundle
 {
 	// One bundle or file to download: its path under the protocol's root, what kind of item it is,
-	// and the callback that gets it once downloaded.
+	// and the callbacks that get it once downloaded.
 	public class WWWItem : IDownloadedItem
 	{
 		string _assetPath;
 		string _stackName;
 		ItemType _itemType = ItemType.UNDEFINED;
 		Protocol _protocol = Protocol.FILE;
-		PostProcPerItem _callback;
-		object _callbackParam;
+		// every caller that asked for the item while it was pending, each with its own param
+		List<KeyValuePair<PostProcPerItem, object>> _callbacks = new List<KeyValuePair<PostProcPerItem, object>>();
 		string _sceneName;
 		int _indexParam;
 		bool _loadAll;
@@ -55,11 +56,10 @@ namespace TsBundle
 
 		public void SetCallback(PostProcPerItem callback, object param = null)
 		{
-			_callback = callback;
-			_callbackParam = param;
+			_callbacks.Add(new KeyValuePair<PostProcPerItem, object>(callback, param));
 		}
 
-		// The download has ended: keep what it gave and hand it to the callback.
+		// The download has ended: keep what it gave and hand it to each callback set since the last end, once.
 		public void Complete(byte[] bytes, AssetBundle bundle, Object mainAsset)
 		{
 			_bytes = bytes;
@@ -68,8 +68,11 @@ namespace TsBundle
 			_mainAsset = mainAsset;
 			_isComplete = true;
 
-			if (_callback != null)
-				_callback(this, _callbackParam);
+			var callbacks = _callbacks;
+			_callbacks = new List<KeyValuePair<PostProcPerItem, object>>();
+			foreach (var cb in callbacks)
+				if (cb.Key != null)
+					cb.Key(this, cb.Value);
 
 			if (unloadImmediate && _bundle != null)
 			{
@@ -78,7 +81,7 @@ namespace TsBundle
 			}
 		}
 
-		// An item downloaded before: hand it again to the callback set since.
+		// An item downloaded before: hand it again to the callbacks set since.
 		public void CompleteAgain()
 		{
 			Complete(_bytes, _bundle, _mainAsset);
