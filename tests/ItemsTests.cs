@@ -100,6 +100,18 @@ public class ItemsTests
         Answer(ePACKET_ID.GS_USER_ITEMS_INFO_NFY, nfy, Held(501, 20101, 0, 2), Held(502, 20201, 1, 5), Held(503, 20102, 2, 4));
     }
 
+    // The smithy opened as the lobby's smithy button opens it, over the lobby scene's 3D view (the smithy's
+    // cut scenes move its camera up to the smith).
+    static void OpenSmithy()
+    {
+        if (GameObject.Find("View UI (3D)") == null)
+            new GameObject("Camera", typeof(Camera)).transform.parent = new GameObject("View UI (3D)").transform;
+        TableNpc_Talk.Instance.LoadTXT(Root, "ndt/npc_talk");    // the smith's greeting, as the start loads it
+        if (UILobby.Instance == null)
+            new GameObject(UILobby.NAME, typeof(UILobby));
+        UILobby.Instance.Open_Smithy();
+    }
+
     // The inventory opened as the lobby's bag button opens it.
     static UIInventoryBox OpenInventoryWithItems()
     {
@@ -207,6 +219,7 @@ public class ItemsTests
             Info(60012, eItem_Type.NORMAL);
             PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
             PrefabWithScript<UIAcquirableItem>("Mobile/UI/Controls/Show_ItemList");
+            OpenSmithy();
             UISmithy_Item_Dismantle form = UIFormManager.Instance.GetUIForm<UISmithy_Item_Dismantle>("Smithy_Item_Item_Dismantle", "UI Root (2D)", TsLoadRequest.LoadType.None);
             form.Open();
             form.SetDismantleItem(User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 1));
@@ -302,6 +315,7 @@ public class ItemsTests
             held._ItemOption[0].byOptionType = (byte)eItemOption_Type.ADD_MAX_HP;
             held._ItemOption[0].i32OptionValue = 150;
             PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
+            OpenSmithy();
             UISmithy_Item_Option form = UIFormManager.Instance.GetUIForm<UISmithy_Item_Option>("Smithy_Item_Option", "UI Root (2D)", TsLoadRequest.LoadType.None);
             form.SetSelectItem(held);
             Assert.Equal(new[] { "[008bff]Max HP", "[008bff]150", "[100~200]" }, new[] { Control<UILabel>(form, "DLG_Option/Label_Option1").text,
@@ -795,6 +809,7 @@ public class ItemsTests
             helm._ItemOption[0].byOptionType = (byte)eItemOption_Type.ADD_MAX_HP;
             helm._ItemOption[0].i32OptionValue = 120;
             PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
+            OpenSmithy();
             UISmithy_Strength3 form = UIFormManager.Instance.GetUIForm<UISmithy_Strength3>("Lobby_InDoor_Smithy_Strength_3", "UI Root (2D)", TsLoadRequest.LoadType.None);
             form.OnClick_Item(helm);
             Assert.Equal("Max HP", Control<UILabel>(form, "Label_RandomStat01").text);
