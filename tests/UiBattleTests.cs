@@ -140,14 +140,7 @@ public class UiBattleTests
         foundation.NrTSingleton<TableCommon_Constant>.Instance.Initialize();
         foundation.NrTSingleton<QualityManager>.Instance.Initialize();
         LoadLobbyView();
-        if (User.Instance.GetLeaderKind() == 0)
-        {
-            clHeroInfo leader = new clHeroInfo();
-            leader.Kind = 1001;         // the knight leads
-            leader.i64HeroID = 11;
-            leader.iGrade = 1;
-            User.Instance.HerosInvetory.SetHero(leader);
-        }
+        EnsureLeader();
         SetTeam(eBattleStateType.eBattleStateType_PvPBattle);
         User.Instance.SetActionPower(eACTIONPOWER_TYPE.PVP, 5);
         using (GameServer server = new GameServer())
@@ -482,14 +475,8 @@ public class UiBattleTests
         User.Instance.RandomMapIndex = randomMap;
     }
 
-    // Job: the result of a PvP battle - the PvP battle opens the result in its PvP menu; the game server's point notice
-    // shows the player's new PvP point and the lobby button asks the game server to go back to the lobby.
-    [Fact]
-    public void PvpResultShowsTheServersPvpPointAndGoesBackToTheLobby()
+    static void EnsureLeader()
     {
-        TableText.Instance.LoadTextList_TXT(Root);
-        TableCharInfo.Instance.LoadTXT(Root, "ndt/charinfo");
-        foundation.NrTSingleton<TableCommon_Constant>.Instance.Initialize();
         if (User.Instance.GetLeaderKind() == 0)
         {
             clHeroInfo leader = new clHeroInfo();
@@ -498,6 +485,17 @@ public class UiBattleTests
             leader.iGrade = 1;
             User.Instance.HerosInvetory.SetHero(leader);
         }
+    }
+
+    // Job: the result of a PvP battle - the PvP battle opens the result in its PvP menu; the game server's point notice
+    // shows the player's new PvP point and the lobby button asks the game server to go back to the lobby.
+    [Fact]
+    public void PvpResultShowsTheServersPvpPointAndGoesBackToTheLobby()
+    {
+        TableText.Instance.LoadTextList_TXT(Root);
+        TableCharInfo.Instance.LoadTXT(Root, "ndt/charinfo");
+        foundation.NrTSingleton<TableCommon_Constant>.Instance.Initialize();
+        EnsureLeader();
         eBattleRoomType roomType = User.Instance.eRoomType;
         User.Instance.eRoomType = eBattleRoomType.eBattleRoomType_PVP;
         ActorManager.Instance.RemoveAll();      // no actors left over from an earlier battle
