@@ -290,13 +290,23 @@ public class UiHeroesTests
 	}
 
 	// Job: promoting a hero. The promotion screen of the archer shows what it becomes (the wizard, whose unlock
-	// links the archer); its button asks the server to unlock that for this hero, and the answer turns the hero
-	// into the wizard in the inventory.
+	// links the archer) and the soul stones it takes (item soul stone table), held in the bag; its button asks the
+	// server to unlock that for this hero, and the answer turns the hero into the wizard in the inventory.
 	[Fact]
 	public void PromotingAHeroSendsItsNextUnlockAndTheAnswerChangesTheHero()
 	{
 		LoadUnlockTables();
+		TableItem_SoulStone.Instance.LoadTXT(Root, "ndt/item/item_soulstone");
 		ReceiveHeroes(Owned(11, 1001, 5), Owned(21, 1002, 5));
+		User.Instance.ItemInventory.InitInvenInfo();
+		GS_USER_ITEMS_INFO_NFY items = new GS_USER_ITEMS_INFO_NFY();
+		items.subPacketCnt = 1;
+		clClient_Item_Info stones = new clClient_Item_Info();
+		stones.Item.i64ItemID = 901;
+		stones.Item.i32ItemUnique = 20001;
+		stones.Item.i64ItemNum = 20;
+		stones.Item.i16PosType = (short)eITEM_POSTYPE.INVEN_NORMAL;
+		Receive(ePACKET_ID.GS_USER_ITEMS_INFO_NFY, items, stones);
 		using (GameServer server = new GameServer())
 		{
 			Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
@@ -342,8 +352,8 @@ public class UiHeroesTests
 		return false;
 	}
 
-	// A hire the server refuses adds no hero: the notice says why (here the level limit) and the archer is
-	// still there to be hired.
+	// A hire the server refuses adds no hero: the notice says why (here the level of the character it needs) and
+	// the archer is still there to be hired.
 	[Fact]
 	public void RefusedHireAddsNoHeroAndTellsWhy()
 	{
@@ -355,12 +365,12 @@ public class UiHeroesTests
 		UIHeroManagement_HeroEmployInfo_Renew info = OpenEmployInfo(2);
 
 		GS_HERO_UNLOCK_SET_ACK ack = new GS_HERO_UNLOCK_SET_ACK();
-		ack.i32Result = (int)COMMON_Type.eHEROUNLOCKRESULT.eHEROUNLOCKRESULT_LIMITLEVEL;
+		ack.i32Result = (int)COMMON_Type.eHEROUNLOCKRESULT.eHEROUNLOCKRESULT_NOHAVECHARMINLEVEL;
 		ack.i16UnlockUnique = 2;
 		ack._HeroInfo = Owned(22, 1002, 1);
 		Receive(ePACKET_ID.GS_HERO_UNLOCK_SET_ACK, ack);
 
-		Assert.True(Notified("Your level is too low."));
+		Assert.True(Notified("The character level is too low."));
 		Assert.False(User.Instance.HerosInvetory.IsHaveHeroByCharKind(1002));
 		info.SetHeroUnlockUnique(2, false);
 		Assert.True(Control<UIButton>(info, "DLG_HeroDetail/Button_Set/Btn_Hire").gameObject.activeSelf);
