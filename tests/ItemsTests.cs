@@ -88,28 +88,41 @@ public class ItemsTests
         return held;
     }
 
+    // The item tables as the start loads them: the texts first (the names are read as the rows load), then the items.
+    static void LoadItemTables()
+    {
+        LoadTexts();
+        TableItem_Equipment.Instance.LoadTXT(Root, "ndt/item/item_equipment");
+        TableItem_Good.Instance.LoadTXT(Root, "ndt/item/item_goods");
+        TableItem_Material.Instance.LoadTXT(Root, "ndt/item/item_material");
+    }
+
     // The items the server sends at login (GS_USER_ITEMS_INFO_NFY): two helmets and boots in the equipment bag.
     static void HoldItems()
     {
+        LoadItemTables();
         User.Instance.ItemInventory.InitInvenInfo();
-        Info(20101, eItem_Type.HELMET).strName = "Iron Helm";
-        Info(20102, eItem_Type.HELMET).strName = "Steel Helm";
-        Info(20201, eItem_Type.BOOTS);
         GS_USER_ITEMS_INFO_NFY nfy = new GS_USER_ITEMS_INFO_NFY();
         nfy.subPacketCnt = 3;
-        Answer(ePACKET_ID.GS_USER_ITEMS_INFO_NFY, nfy, Held(501, 20101, 0, 2), Held(502, 20201, 1, 5), Held(503, 20102, 2, 4));
+        Answer(ePACKET_ID.GS_USER_ITEMS_INFO_NFY, nfy, Held(501, 21101, 0, 2), Held(502, 21201, 1, 5), Held(503, 21102, 2, 4));
     }
 
     // The smithy opened as the lobby's smithy button opens it, over the lobby scene's 3D view (the smithy's
     // cut scenes move its camera up to the smith).
     static void OpenSmithy()
     {
+        Lobby().Open_Smithy();
+    }
+
+    // The lobby, its scene's 3D view and the buildings' NPC greetings, as the start loads them.
+    static UILobby Lobby()
+    {
         if (GameObject.Find("View UI (3D)") == null)
             new GameObject("Camera", typeof(Camera)).transform.parent = new GameObject("View UI (3D)").transform;
-        TableNpc_Talk.Instance.LoadTXT(Root, "ndt/npc_talk");    // the smith's greeting, as the start loads it
+        TableNpc_Talk.Instance.LoadTXT(Root, "ndt/npc_talk");
         if (UILobby.Instance == null)
             new GameObject(UILobby.NAME, typeof(UILobby));
-        UILobby.Instance.Open_Smithy();
+        return UILobby.Instance;
     }
 
     // The inventory opened as the lobby's bag button opens it.
@@ -181,7 +194,7 @@ public class ItemsTests
 
             UIItemDetailViewManager detail = UIFormManager.Instance.FindUIForm<UIItemDetailViewManager>("Popup_ItemDetailView");
             Transform panel = ShownPanel(detail);
-            Assert.Equal("[fff4d3]Steel Helm", UIForm.FindControl(panel, "Label_Title").GetComponent<UILabel>().text);
+            Assert.Equal("[fff4d3]Iron Helmet", UIForm.FindControl(panel, "Label_Title").GetComponent<UILabel>().text);
             Assert.Equal("+4", UIForm.FindControl(panel, "Label_Rank").GetComponent<UILabel>().text);
 
             UIForm.FindControl(panel, "Btn_Lock").GetComponent<UIButton>().OnClick();
@@ -215,8 +228,6 @@ public class ItemsTests
             TableEquip_Decomposition.Instance.LoadTXT(Root, "ndt/item/equip_decomposition");
             User.Instance.SetMoney(1000, false);
             HoldItems();
-            foundation.NrTSingleton<ItemManager>.Instance.GetItemInfo(20201).i16EvolutionGroup = 201;
-            Info(60012, eItem_Type.NORMAL);
             PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
             PrefabWithScript<UIAcquirableItem>("Mobile/UI/Controls/Show_ItemList");
             OpenSmithy();
@@ -262,10 +273,10 @@ public class ItemsTests
         Answer(ePACKET_ID.GS_USER_ITEMS_INFO_NFY, parts.ToArray());
     }
 
-    // Option stones in the normal bag (their item kind is marked as an option-change material).
+    // Option stones in the normal bag (the material table marks their item kind as an option-change material).
     static void HoldStones(long id, long count)
     {
-        Info(60012, eItem_Type.NORMAL).i64ItemAtb = (long)eITEM_ATB.ITEM_ATB_ETC8;
+        LoadItemTables();
         clClient_Item_Info stones = Held(id, 60012, 0, 1);
         stones.Item.i16PosType = (short)eITEM_POSTYPE.INVEN_NORMAL;
         stones.Item.i64ItemNum = count;
@@ -310,7 +321,6 @@ public class ItemsTests
             LoadTexts();
             HoldItems();
             HoldStones(801, 10);
-            Info(20102, eItem_Type.HELMET).i32QualityLevel = 1;
             ITEM held = User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 2);
             held._ItemOption[0].byOptionType = (byte)eItemOption_Type.ADD_MAX_HP;
             held._ItemOption[0].i32OptionValue = 150;
@@ -393,7 +403,7 @@ public class ItemsTests
             Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
             User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_EVOLUTION_REQ, 0f);
             User.Instance.SetMoney(5000, false);
-            TableItem_Equipment.Instance.LoadTXT(Root, "ndt/item/item_equipment");
+            LoadItemTables();
             TableItem_Evolution_Info.Instance.LoadTXT(Root, "ndt/item/item_evolution_info");
             TableItem_Evolution_Group_Link.Instance.LoadTXT(Root, "ndt/item/item_evolution_group_link");
             User.Instance.ItemInventory.InitInvenInfo();
@@ -444,8 +454,7 @@ public class ItemsTests
             Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
             User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_EVOLUTION_REQ, 0f);
             User.Instance.SetMoney(1000, false);
-            LoadTexts();
-            TableItem_Equipment.Instance.LoadTXT(Root, "ndt/item/item_equipment");
+            LoadItemTables();
             TableItem_Evolution_Info.Instance.LoadTXT(Root, "ndt/item/item_evolution_info");
             TableItem_Evolution_Group_Link.Instance.LoadTXT(Root, "ndt/item/item_evolution_group_link");
             User.Instance.ItemInventory.InitInvenInfo();
@@ -549,9 +558,9 @@ public class ItemsTests
         }
     }
 
-    // Job: the lucky roulette. The inn makes the wheel and its item-got popup; the start button asks the game
-    // server for a spin; the answer puts the item won in the bag and sets the wheel going; when it stops the
-    // popup shows what came.
+    // Job: the lucky roulette. The lobby opens the inn (its keeper greets the player), which makes the wheel and its
+    // item-got popup; the start button asks the game server for a spin; the answer puts the item won (a helmet of the item
+    // table) in the bag and sets the wheel going; when it stops the helmet is revealed and the popup shows what came.
     [Fact]
     public void RouletteStartAsksForASpinAndTheAnswerPutsTheItemWonInTheBag()
     {
@@ -560,7 +569,8 @@ public class ItemsTests
             Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
             User.Instance.UserID = 4401;
             User.Instance.ItemInventory.InitInvenInfo();
-            Info(50002, eItem_Type.NORMAL);
+            LoadItemTables();
+            TableEffect_Unit.Instance.LoadTXT(Root, "ndt/effect_unit");    // the reveal's effect
             foreach (eCommonConstantType constant in new[] { eCommonConstantType.ROULETTE_POWER_MAX, eCommonConstantType.ROULETTE_COST_FRIEND_POINT })
             {
                 COMMON_CONSTANT_DATA data = new COMMON_CONSTANT_DATA();    // as the server's table data gives them
@@ -572,7 +582,9 @@ public class ItemsTests
             new GameObject("@map_hero").transform.parent = wheel3D.transform;
             new GameObject("hero_employment_roulette").transform.parent = wheel3D.transform.Find("@map_hero");
             new GameObject("roulette_02").transform.parent = wheel3D.transform.Find("@map_hero/hero_employment_roulette");
-            UIFormManager.Instance.GetUIForm<UIIndoorInn>("Lobby_InDoor_Inn", "UI Root (2D)", TsLoadRequest.LoadType.None);
+            Lobby().Open_Inn();
+            UIIndoorInn inn = null;
+            Assert.True(PlayerLoop.RunUntil(() => (inn = UIFormManager.Instance.FindUIForm<UIIndoorInn>("Lobby_InDoor_Inn")) != null && inn.Visible, 600));
             UILuckyRoulette roulette = UIFormManager.Instance.FindUIForm<UILuckyRoulette>("Inn_LuckyRoulette");
             UILuckyRoulette_ItemGet itemGet = UIFormManager.Instance.FindUIForm<UILuckyRoulette_ItemGet>("Inn_LuckyRoulette_ItemGet");
             itemGet.Close();
@@ -584,20 +596,21 @@ public class ItemsTests
             GS_ROULETTE_PLAY_ACK ack = new GS_ROULETTE_PLAY_ACK();
             ack.i32Result = 0;
             ack.i16SlotIdx = 3;
-            ack.clItemData.clItem = Held(701, 50002, 0, 1).Item;
-            ack.clItemData.clItem.i16PosType = (short)eITEM_POSTYPE.INVEN_NORMAL;
-            ack.clItemData.clItem.i64ItemNum = 2;
+            ack.clItemData.clItem = Held(701, 21101, 0, 1).Item;
             ack.clItemData.bItemAdd = true;
             Answer(server, ePACKET_ID.GS_ROULETTE_PLAY_ACK, ack);
 
-            Assert.Equal(2L, User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_NORMAL, 0).i64ItemNum);
+            Assert.Equal(701L, User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 0).i64ItemID);
             Assert.True(UIForm.FindControl(roulette.transform, "Sprite_Roulette").GetComponent<UIRoulette>().IsActionRoulette());
             Assert.False(itemGet.Visible);
 
-            Assert.True(PlayerLoop.RunUntil(() => itemGet.Visible, 3000));    // the wheel slows to a stop
+            Assert.True(PlayerLoop.RunUntil(() => itemGet.Visible, 3000));    // the wheel slows to a stop, the helmet is revealed
             Assert.False(UIForm.FindControl(roulette.transform, "Sprite_Roulette").GetComponent<UIRoulette>().IsActionRoulette());
-            Assert.Equal(50002, itemGet.ItemData.clItem.i32ItemUnique);
-            Assert.Equal("x2", Control<UILabel>(itemGet, "Label_ItemNum").text);
+            Assert.True(UIFormManager.Instance.FindUIForm<UICutScene_ItemRandom>("Lobby_Direct_ItemRandom").Visible);
+            Assert.Equal(21101, itemGet.ItemData.clItem.i32ItemUnique);
+            Assert.Equal("x1", Control<UILabel>(itemGet, "Label_ItemNum").text);
+            UIFormManager.Instance.CloseUIForm<UICutScene_ItemRandom>("Lobby_Direct_ItemRandom");
+            inn.Close();
             Object.Destroy(wheel3D);
             BaseNet_Game.GetInstance().Quit();
             User.Instance.UserID = 0;
@@ -797,15 +810,12 @@ public class ItemsTests
             TableItem_Awake.Instance.LoadTXT(Root, "ndt/item/item_awake");
             LoadTexts();
             HoldItems();
-            ITEM_INFO steel = Info(20102, eItem_Type.HELMET);
-            steel.i32QualityLevel = 1;
-            steel.i32PhyDefense = 30;
-            clClient_Item_Info awakened = Held(503, 20102, 2, 4);
+            clClient_Item_Info awakened = Held(503, 21102, 2, 4);
             awakened.Item.byAwakeLevel = 1;
             Hold(awakened);
             ITEM helm = User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 2);
             foundation.NrTSingleton<ItemManager>.Instance.ItemMakeByItemData(ref helm);    // its stats, as the smithy answers make them
-            Assert.Equal(40, helm.PHY_Defense);
+            Assert.Equal(30, helm.PHY_Defense);
             helm._ItemOption[0].byOptionType = (byte)eItemOption_Type.ADD_MAX_HP;
             helm._ItemOption[0].i32OptionValue = 120;
             PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
@@ -814,7 +824,7 @@ public class ItemsTests
             form.OnClick_Item(helm);
             Assert.Equal("Max HP", Control<UILabel>(form, "Label_RandomStat01").text);
             Assert.Equal("120", Control<UILabel>(form, "Label_RandomStat01LowNum").text);
-            Assert.Equal("[ffe082]30", Control<UILabel>(form, "Label_Stat01LowNum").text);
+            Assert.Equal("[ffe082]20", Control<UILabel>(form, "Label_Stat01LowNum").text);
 
             Listed(form, "DLG_Strength_Material_Inven/Grid_InventoryMaterial", 501).BtnClick();
             Control<UIButton>(form, "Btn_Strength_Start").OnClick();
@@ -855,8 +865,7 @@ public class ItemsTests
             TableItem_RankUp.Instance.LoadTXT(Root, "ndt/item/item_rankup");
             User.Instance.SetMoney(100, false);
             HoldItems();
-            Info(20102, eItem_Type.HELMET).i32QualityLevel = 1;
-            clClient_Item_Info top = Held(505, 20102, 3, 4), locked = Held(506, 20101, 4, 2), ranked = Held(507, 20102, 5, 4);
+            clClient_Item_Info top = Held(505, 21102, 3, 4), locked = Held(506, 21101, 4, 2), ranked = Held(507, 21102, 5, 4);
             top.Item.byItemRank = (byte)eITEM_RANK.MITHRIL_3;
             locked.Item.i64StateAtb = 2;
             ranked.Item.byItemRank = 1;
