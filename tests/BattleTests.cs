@@ -523,7 +523,8 @@ public class BattleTests : System.IDisposable
     // Job: a battle stage entered and played - the game server's answer to the room creation takes the open stage
     // select screen into StgBattle, which loads, preloads the waves' enemies, puts the team on the map and starts
     // the waves; holding the attack button the leader kills the goblins of the first wave, which brings on the
-    // ogre king's wave, and the battle ends won when the boss falls.
+    // ogre king's wave, and the battle ends won when the boss falls; the game server's answer to the finish puts the
+    // rewards it names (a goblin fang of the item tables) in the bag.
     [Fact]
     public void Battle_RoomCreatedAnswerEntersStgBattleAndTheBattleIsWonWhenTheBossFalls()
     {
@@ -546,6 +547,30 @@ public class BattleTests : System.IDisposable
         Assert.Equal(MonoSPU_Single.eStateID.DIE, enemies[2].MonoSpuSingle.StateID);
         Assert.False(leader.PlayData.isDie());
         main.Btn_press(null, false);
+
+        // the game server's answer to the finish pays the stage's rewards: gold and a goblin fang (the item tables)
+        ValtaNix.NTextManager.Instance._contextLoader = new ValtaNix.ContextLoader.AtFile();
+        ValtaNix.NTextManager.Instance.LoadFromGroupListContext(new ValtaNix.NDataReader { UseFileNameEncryption = true }.GetFileString(Root + "ndt/textgrouplist.ndt"), Root, true, "[TextFiles]");
+        TableItem_Good.Instance.LoadTXT(Root, "ndt/item/item_goods");
+        TableItem_Material.Instance.LoadTXT(Root, "ndt/item/item_material");
+        User.Instance.ItemInventory.InitInvenInfo();
+        PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_ACK paid = new PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_ACK();
+        paid.iResult = 0;
+        paid.subPacketCnt = 2;
+        Teldetec.COMMON.cl_ITEM_DATA gold = new Teldetec.COMMON.cl_ITEM_DATA(), fang = new Teldetec.COMMON.cl_ITEM_DATA();
+        gold.clItem.i32ItemUnique = 999999;
+        gold.clItem.i64ItemNum = 100;
+        gold.bItemAdd = true;
+        fang.clItem.i64ItemID = 801;
+        fang.clItem.i32ItemUnique = 10001;
+        fang.clItem.i64ItemNum = 1;
+        fang.clItem.i16PosType = (short)Teldetec.COMMON.eITEM_POSTYPE.INVEN_NORMAL;
+        fang.bItemAdd = true;
+        byte[] body = Body(paid, gold, fang), packet = new byte[PROTOCOL.BaseNet.HEADER_SIZE + body.Length];
+        body.CopyTo(packet, PROTOCOL.BaseNet.HEADER_SIZE);
+        PROTOCOL.BaseNet_Game.GetInstance().Receive(packet, PROTOCOL.BaseNet.HEADER_SIZE, new PROTOCOL.BASE.PacketHeader((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_SINGLE_BATTLE_FINISH_ACK));
+        Assert.Equal(1L, User.Instance.ItemInventory.GetItemNumByItemUnique(10001));
+        Assert.Equal("Goblin Fang", foundation.NrTSingleton<ItemManager>.Instance.GetItemInfo(10001).strName);
     }
 
     // Job: a tutorial step run by its trigger - the tutorial's trigger action names the step "form the team with the
