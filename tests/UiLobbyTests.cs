@@ -381,28 +381,85 @@ public class UiLobbyTests
         TsPlatform.Operator.EnableLocalPush(true); // the form's night-push default turned the device's pushes off
     }
 
+    static readonly string Root = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/";
+
+    // The texts, then the tables that name their texts, as the start loads them.
+    static void LoadTexts()
+    {
+        ValtaNix.NTextManager.Instance._contextLoader = new ValtaNix.ContextLoader.AtFile();
+        ValtaNix.NTextManager.Instance.LoadFromGroupListContext(new ValtaNix.NDataReader { UseFileNameEncryption = true }.GetFileString(Root + "ndt/textgrouplist.ndt"), Root, true, "[TextFiles]");
+        TableItem_Equipment.Instance.LoadTXT(Root, "ndt/item/item_equipment");
+        TableItem_Good.Instance.LoadTXT(Root, "ndt/item/item_goods");
+        TableItem_Material.Instance.LoadTXT(Root, "ndt/item/item_material");
+    }
+
     // Job: the shop (secret store). The lobby's secret store button asks the game server for the store's goods;
-    // the server's list opens the store under its own title, and with no renewal used yet its reset button is on.
+    // the server's list opens the store under its own title, and with no renewal used yet its reset button is on;
+    // a listed slot shows its goods (secret store table) by name and price, and its buy button shows the goods to buy.
     [Fact]
     public void SecretStoreButtonAsksForTheGoodsAndTheServersListOpensTheStore()
     {
         using (GameServer server = new GameServer())
         {
             Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            TableSecretStore_Reset.Instance.LoadTXT(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/", "ndt/secret_store_reset");
+            LoadTexts();
+            TableSecretStore_Reset.Instance.LoadTXT(Root, "ndt/secret_store_reset");
+            TableItem_SecretStore.Instance.LoadTXT(Root, "ndt/item/item_secret_store");
+            TableSecretStore_Discount.Instance.LoadTXT(Root, "ndt/secret_store_discount");
             User.Instance.SetSendPacket(ePACKET_ID.GS_USER_SECRETSTORE_ITEM_GET_REQ, 0f);
             UILobbyMain main = UIFormManager.Instance.GetUIForm<UILobbyMain>("Lobby_Main3");
 
             Control<UIButton>(main, "Btn_SecretShop").OnClick();
 
             Assert.Equal((int)ePACKET_ID.GS_USER_SECRETSTORE_ITEM_GET_REQ, server.WaitPacket(5000).Type);
-            ServerAnswers(server, ePACKET_ID.GS_USER_SECRETSTORE_ITEM_NFY, new GS_USER_SECRETSTORE_ITEM_NFY());
+            GS_USER_SECRETSTORE_ITEM_NFY goods = new GS_USER_SECRETSTORE_ITEM_NFY();
+            goods.UserSecretStore.STORE_ITEM_DATA[0].ListIndex = 0;
+            goods.UserSecretStore.STORE_ITEM_DATA[0].StoreIndex = 1;
+            goods.UserSecretStore.STORE_ITEM_DATA[0].StoreDisIndex = 1;
+            ServerAnswers(server, ePACKET_ID.GS_USER_SECRETSTORE_ITEM_NFY, goods);
             UISecretStore store = UIFormManager.Instance.FindUIForm<UISecretStore>("Lobby_InDoor_SecretShop");
             Assert.True(store.Visible);
             Assert.True(UIFormManager.Instance.IsTitleGameObjectData(store.gameObject.name));
             Assert.True(Control<UIButton>(store, "Btn_Reset").isEnabled);
+
+            Transform slot = UIForm.FindControl(store.transform, "Shop_Buy_SecretItem_Tr1").GetChild(0);
+            Assert.Equal("Option Stone", slot.Find("_lbItemName").GetComponent<UILabel>().text);
+            Assert.Equal("500", slot.Find("_lbItemPrice_After").GetComponent<UILabel>().text);
+            slot.Find("_btnBuy").GetComponent<UIButton>().OnClick();
+            UIItemDetailViewManager detail = UIFormManager.Instance.FindUIForm<UIItemDetailViewManager>("Popup_ItemDetailView");
+            Assert.True(detail.Visible);
+            Transform panel = null;
+            foreach (Transform child in detail.transform)
+                if (child.gameObject.activeSelf && child.name.StartsWith("ItemDetailPopup"))
+                    panel = child;
+            Assert.Equal("[fff4d3]Option Stone", UIForm.FindControl(panel, "Label_Title").GetComponent<UILabel>().text);
+            detail.CallbackClose();
             BaseNet_Game.GetInstance().Quit();
         }
+    }
+
+    // Job: the shop. The lobby's shop opens the store with a button for each tab that the tab table opens, named
+    // by its text.
+    [Fact]
+    public void ShopOpensWithTheTabsOfTheTabTable()
+    {
+        LoadTexts();
+        TableItem_Store_Tap_Info.Instance.LoadTXT(Root, "ndt/item/item_store_tap_info");
+        if (UILobby.Instance == null)
+            new GameObject(UILobby.NAME, typeof(UILobby));
+        GameObject tabButton = (GameObject)Resources.Load("Mobile/UI/Controls/Shop_Button_Tab");    // the tab button's art holds its script
+        if (tabButton.GetComponent<UIStore_TabButton>() == null)
+            tabButton.AddComponent<UIStore_TabButton>();
+
+        UILobby.Instance.Open_Shop();
+
+        UIIndoorStore store = UIFormManager.Instance.FindUIForm<UIIndoorStore>("Lobby_Indoor_Shop2");
+        Assert.True(store.Visible);
+        List<string> tabs = Control<ScrollGrid.CustomGrid>(store, "Btn_Tabs")._dataManager._TotalDataList.ConvertAll(tab => ((UIStore_TabButton.StoreTabButtonInfo)tab).Text_Button);
+        Assert.Equal(new[] { "Packages", "Gold" }, tabs.ToArray());
+        UIFormManager.Instance.CloseUIForm<UIIndoorStore>("Lobby_Indoor_Shop2");
+        foundation.NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(ePACKET_ID.GS_MAIL_GETLIST_REQ, true);    // the store's mail request had no answer
+        PlayerLoop.RunUntil(() => foundation.NrTSingleton<CheckPacketManager>.Instance.CheckPacketEnable(ePACKET_ID.GS_MAIL_GETLIST_REQ, false), 300);    // and the next waits half a second
     }
 
     static string[] ChatLines(Define.eChattingTabType tab)
