@@ -168,11 +168,13 @@ public class UiHeroesTests
 		LoadHeroTables();
 		TableBattle_Skill_Info.Instance.LoadTXT(Root, "ndt/battle_skill_info");
 		TablePassive_Info.Instance.LoadTXT(Root, "ndt/passive/passive_info");
+		TableSkill_Upgrade.Instance.LoadTXT(Root, "ndt/skill_upgrade");
+		TableBattle_Skill_Unlock.Instance.LoadTXT(Root, "ndt/battle_skill_unlock");
 	}
 
-	// Job: a hero's skill tree. The skill screen shows the hero's skills from charinfo; a chosen skill's upgrade
-	// button asks the game server to raise it; the answer keeps the new levels in the hero inventory and the skill
-	// shows its new level.
+	// Job: a hero's skill tree. The skill screen shows the hero's skills from charinfo; a chosen skill below the
+	// highest level of the hero's grade (skill upgrade table) shows its upgrade button, which asks the game server to
+	// raise it; the answer keeps the new levels in the hero inventory and the skill shows its new level.
 	[Fact]
 	public void SkillUpgradeAsksTheServerAndTheAnswerShowsTheNewLevel()
 	{
@@ -186,6 +188,8 @@ public class UiHeroesTests
 			Assert.Equal("Archer", Control<UILabel>(skill, "DLG_HeroSkill/Label_HeroName").text);
 
 			Control<UIButton>(skill, "Sprite_Skill01/Btn_BG").OnClick();
+			Assert.True(UIForm.FindControl(skill.transform, "DLG_HeroSkill/SkillComplete").gameObject.activeSelf);
+			Assert.Equal("0/5", Control<UILabel>(skill, "Sprite_Skill01/Label_SubTitle_UseSkill (2)").text);
 			Control<UIButton>(skill, "DLG_HeroSkill/SkillComplete/Btn_Go").OnClick();
 
 			ReceivedPacket got = server.WaitPacket(Wait);
@@ -202,7 +206,7 @@ public class UiHeroesTests
 			Receive(ePACKET_ID.GS_SKILL_LEVEL_UP_ACK, ack);
 
 			Assert.Equal(2L, User.Instance.HerosInvetory.GetHeroInfoByID(21).i64SkillLevel);
-			Assert.StartsWith("2/", Control<UILabel>(skill, "Sprite_Skill01/Label_SubTitle_UseSkill (2)").text);
+			Assert.Equal("2/5", Control<UILabel>(skill, "Sprite_Skill01/Label_SubTitle_UseSkill (2)").text);
 			BaseNet_Game.GetInstance().Quit();
 		}
 	}
@@ -296,6 +300,8 @@ public class UiHeroesTests
 	public void PromotingAHeroSendsItsNextUnlockAndTheAnswerChangesTheHero()
 	{
 		LoadUnlockTables();
+		ValtaNix.NTextManager.Instance._contextLoader = new ValtaNix.ContextLoader.AtFile();
+		ValtaNix.NTextManager.Instance.LoadFromGroupListContext(new ValtaNix.NDataReader().GetFileString(Root + "ndt/textgrouplist.ndt"), Root, true, "[TextFiles]");
 		TableItem_SoulStone.Instance.LoadTXT(Root, "ndt/item/item_soulstone");
 		ReceiveHeroes(Owned(11, 1001, 5), Owned(21, 1002, 5));
 		User.Instance.ItemInventory.InitInvenInfo();
@@ -314,6 +320,8 @@ public class UiHeroesTests
 			UIHeroManagement_Evolve evolve = UIFormManager.Instance.OpenUIForm<UIHeroManagement_Evolve>("HeroManagement_Evolve", TsLoadRequest.LoadType.None, "UI Root (2D)");
 			evolve.SetHero(21);
 			Assert.Equal("Wizard", Control<UILabel>(evolve, "DLG_HeroDetail/Label_HeroName").text);
+			Assert.Equal("[ffffff]Have 20 Hero Soul Stone", Control<UILabel>(evolve, "DLG_HeroDetail/DLG_Evolve_Conditions/Condition_name02").text);
+			Assert.Equal("[ffffff]20/20", Control<UILabel>(evolve, "DLG_HeroDetail/DLG_Evolve_Conditions/Condition_numbers02").text);
 
 			Control<UIButton>(evolve, "DLG_HeroDetail/Btn_Hire").OnClick();
 

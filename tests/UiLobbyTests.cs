@@ -577,8 +577,8 @@ public class UiLobbyTests
     }
 
     // Job: guides (guide quests). The server's notice of a finished guide quest marks it finished (a guild guide quest
-    // stays apart); the guide quest form's reward button asks the game server for that quest's reward, and the
-    // server's answer shows the reward.
+    // stays apart); the guide quest form lists the quests of its group (guide quest table) and how many are done; its
+    // reward button asks the game server for that quest's reward, and the server's answer shows the reward.
     [Fact]
     public void FinishedGuideQuestsRewardButtonAsksTheServerAndTheAnswerShowsTheReward()
     {
@@ -602,7 +602,12 @@ public class UiLobbyTests
             Assert.True(User.Instance.GuideQuestManager.GuideQuest.IsComplete);
             Assert.Equal(7, User.Instance.GuideQuestManager.GuildQuest.QuestNumber);
 
+            LoadTexts();
+            TableGuide_Quest.Instance.LoadTXT(Root, "ndt/guide_quest");
             UIGuideQuestShortcut guide = UIFormManager.Instance.OpenUIForm<UIGuideQuestShortcut>("QuestGuideShortcut_List2", TsLoadRequest.LoadType.None, "UI Root (2D)");
+            Assert.Equal("First Steps", Control<UILabel>(guide, "QuestGuide_Left/Label_Title").text);
+            Assert.Equal(3, Control<ScrollGrid.CustomGrid>(guide, "QuestGuide_Left/Grid")._dataManager._TotalDataCount);
+            Assert.Equal("2 / 3", Control<UILabel>(guide, "QuestGuide_Left/QuestRpt_Progress_Label").text);
             Control<UIButton>(guide, "QuestGuide_Right/Quest_Ing/Btn_Reward").OnClick();
 
             ReceivedPacket got = server.WaitPacket(5000);
