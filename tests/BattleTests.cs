@@ -1073,9 +1073,10 @@ public class BattleTests : System.IDisposable
 
     // ---------------------------------------------------------------- event stage
 
-    // Job: the event stage - a story event's trigger (run by the event manager, as the game loaded its event data)
-    // moves the game into StgEvent, the staging space, where the player's leader is put on once the stage has
-    // loaded; the trigger's exit action then fades out and asks the game server for the lobby room.
+    // Job: the event stage - the first story event of episode 1 (its trigger file, loaded by the event manager for
+    // the event the server names, as the event table counts them) moves the game into StgEvent, the staging space,
+    // where the player's leader is put on once the stage has loaded; the trigger's exit action then fades out and
+    // asks the game server for the lobby room.
     [Fact]
     public void Event_TriggerEntersStgEventPutsTheLeaderOnAndLeavesForTheLobby()
     {
@@ -1086,15 +1087,12 @@ public class BattleTests : System.IDisposable
             Assert.True(PROTOCOL.BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
             new GameObject("GameMain").AddComponent<GameMain>();
             PlayerLoop.RunFrames(3);
+            TableEventInfo.Instance.LoadTXT(Root, "ndt/eventinfo");
             EventManager.Instance.InitEventData();
             EventManager.Instance.LoadEventInfo();
-            EventKind kind = Kind(1, 1);
-            EventTriggerManager.Instance.AddTriggerGroup(kind, EventTriggerEditUtil.LoadText(
-                "<EventTriggers><Trigger Name=\"isle\" Enable=\"True\"><Event Type=\"Event_Loop\" />" +
-                "<Action Type=\"Action_EventStage\"><Field Name=\"ShowLeader\" Value=\"True\" /></Action>" +
-                "<Action Type=\"Action_EventStage_AddHero\"><Field Name=\"CharacterKind\" Value=\"1002\" /></Action>" +
-                "<Action Type=\"Action_EventStageExit\" /></Trigger></EventTriggers>"));
-            EventTriggerManager.Instance.SetActive(kind, true);
+            User.Instance.m_EventTrigger.Episode = 1;    // the event the server's user data names, set as StgInitialize sets it
+            User.Instance.m_EventTrigger.EventIdx = 1;
+            Assert.True(EventManager.Instance.SetEventKIND(User.Instance.m_EventTrigger));
             EventManager.Instance.NOWEPISODE = 1;
             EventManager.Instance.ActiveUpdate = true;
 
