@@ -53,7 +53,7 @@ namespace PROTOCOL
                 _bDisconnected = false;
                 return true;
             }
-            catch (SocketException e)
+            catch (Exception e) when (e is SocketException || e is ArgumentException)
             {
                 _bDisconnected = true;
                 UnityEngine.Debug.LogWarning("connect failed " + ip + ":" + port + " " + e.Message);
@@ -167,6 +167,8 @@ namespace PROTOCOL
                 index += header.size;
                 Receive(packet, HEADER_SIZE, header);
                 count++;
+                if (_recvLength < index)        // the handler closed the connection: what was left went with it
+                    return count;
             }
             Buffer.BlockCopy(_recvBuffer, index, _recvBuffer, 0, _recvLength - index);
             _recvLength -= index;

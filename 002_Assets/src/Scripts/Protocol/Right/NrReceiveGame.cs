@@ -491,7 +491,7 @@ namespace PROTOCOL
             {
                 if (recvData.byIsReLogin == 0)
                 {
-                    User.Instance.eRoomType = eBattleRoomType.eBattleRoomType_PVE;
+                    User.Instance.eRoomType = eBattleRoomType.eBattleRoomType_NONE;
                     GS_SINGLE_BATTLE_INIT_REQ packet = ObjectPools.Acquire<GS_SINGLE_BATTLE_INIT_REQ>();
 
                     SendPacket.GetInstance().SendObject(ePACKET_ID.GS_SINGLE_BATTLE_INIT_REQ, packet);

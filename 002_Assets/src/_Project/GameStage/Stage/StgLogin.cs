@@ -153,7 +153,7 @@ namespace GameStage
               UILogin login = UIFormManager.Instance.OpenUIForm<UILogin>("LOGIN");
               if (login != null)
               {
-                  User.Instance.eRoomType = Teldetec.COMMON.eBattleRoomType.eBattleRoomType_PVE;
+                  User.Instance.eRoomType = Teldetec.COMMON.eBattleRoomType.eBattleRoomType_NONE;
               }
 
               if (false == TsPlatform.IsEditor)

@@ -1,0 +1,191 @@
+using System.Collections.Generic;
+using System.IO;
+using InHouse.Framework;
+using PROTOCOL;
+using PROTOCOL.GAME;
+using PROTOCOL.GAME.ID;
+using ServerStandIn;
+using Teldetec.COMMON;
+using UnityEngine;
+using Xunit;
+
+// The game from its first scene: GameMain, the login screen's own button, the login and game servers on loopback
+// answering as a server does, StgInitialize, and on into StgLobby with the lobby's main form shown.
+public static class FromStart
+{
+    static GameServer _login;
+    static int _loginPort;
+
+    // The stages entered since the start, and the exceptions the log got.
+    public static readonly List<string> Entered = new List<string>();
+    public static readonly List<string> Exceptions = new List<string>();
+
+    // The game server stand-in the game is connected to (null before ToLobby / after Reset).
+    public static GameServer Server;
+
+    static void OnLog(string text, string stack, LogType type)
+    {
+        if (type == LogType.Exception)
+            Exceptions.Add(text + "\n" + stack);
+    }
+
+    // Opens the first scene as the game starts, nobody logged in yet, and runs frames to the login screen.
+    public static UILogin ToLogin()
+    {
+        Reset();
+        Application.platform = RuntimePlatform.WindowsEditor;
+        Application.logMessageReceived += OnLog;
+        User.Instance.UserID = 0;
+        new GameObject("GameMain").AddComponent<GameMain>();
+        StageSystem.ChangeStageEvent += OnStage;
+        Assert.True(RunUntil(() => UIFormManager.Instance.FindUIForm<UILogin>("LOGIN") != null));
+        return UIFormManager.Instance.FindUIForm<UILogin>("LOGIN");
+    }
+
+    static void OnStage(int id)
+    {
+        Entered.Add(StageSystem.GetCurrentStageName());
+    }
+
+    // Logs in through the login screen's Btn_Login as `id`; the login server hands out the game server and the
+    // game server takes the key, sends the user's data (name, gold, heroes) and checks the account: result 0 an
+    // existing account, 1 a new one.
+    public static void LogIn(string id, string name, long gold, byte check, params clHeroInfo[] heroes)
+    {
+        UILogin login = UIFormManager.Instance.FindUIForm<UILogin>("LOGIN");
+        _login = new GameServer();
+        Server = new GameServer();
+        _loginPort = NetSetting.LoginServerPort;
+        NetSetting.LoginServerPort = _login.Port;
+        UIForm.FindControl(login.transform, "Input_ID").GetComponent<UIInput>().value = id;
+        UIForm.FindControl(login.transform, "Btn_Login").GetComponent<UIButton>().OnClick();
+        _login.Send((int)eLOGIN_PACKET_ID.LS_ENCRYPTKEY_NFY, TKMarshal.Serialize(new LS_ENCRYPTKEY_NFY()));
+        LS_USER_LOGIN_REQ sent = new LS_USER_LOGIN_REQ();
+        TKMarshal.DeSerialize(Wait(_login, (int)eLOGIN_PACKET_ID.LS_USER_LOGIN_REQ).Body, 0, sent);
+        Assert.Equal(id, TKMarshal.NEWString(sent.ID));
+        LS_LOGIN_SERVER_DATA_NFY data = new LS_LOGIN_SERVER_DATA_NFY();
+        data.UserID = 1001;
+        data.port = Server.Port;
+        TKMarshal.StringChar(Server.Address, ref data.IP);
+        TKMarshal.StringChar("KEY-1001", ref data.AUTHKEY);
+        _login.Send((int)eLOGIN_PACKET_ID.LS_LOGIN_SERVER_DATA_NFY, TKMarshal.Serialize(data));
+        Assert.True(RunUntil(() => Server.WaitClient(0)));
+        Server.Send((int)ePACKET_ID.GS_GAME_SERVER_CONNECT_NFY, TKMarshal.Serialize(new GS_GAME_SERVER_CONNECT_NFY()));
+        GS_GAME_SERVER_CONNECT_REQ connect = new GS_GAME_SERVER_CONNECT_REQ();
+        TKMarshal.DeSerialize(Wait(Server, (int)ePACKET_ID.GS_GAME_SERVER_CONNECT_REQ).Body, 0, connect);
+        Assert.Equal("KEY-1001", TKMarshal.NEWString(connect.AUTHKEY));     // the key the login server handed out
+        Server.Send((int)ePACKET_ID.GS_GAME_SERVER_CONNECT_ACK, TKMarshal.Serialize(new GS_GAME_SERVER_CONNECT_ACK()));
+
+        GS_USER_DATA_NFY user = new GS_USER_DATA_NFY();
+        TKMarshal.StringChar(name, ref user.UserName);
+        user.Money = gold;
+        Send(ePACKET_ID.GS_USER_DATA_NFY, user);
+        GS_USER_HEROS_INFO_NFY nfy = new GS_USER_HEROS_INFO_NFY();
+        nfy.subPacketCnt = heroes.Length;
+        List<object> parts = new List<object> { nfy };
+        parts.AddRange(heroes);
+        Send(ePACKET_ID.GS_USER_HEROS_INFO_NFY, parts.ToArray());
+        GS_USER_INFO_ACK info = new GS_USER_INFO_ACK();
+        info.byconsent = 1;         // agreed to the private info terms
+        Send(ePACKET_ID.GS_USER_INFO_ACK, info);
+        GS_USER_DATA_CHECK_NFY checkNfy = new GS_USER_DATA_CHECK_NFY();
+        checkNfy.result = check;
+        Send(ePACKET_ID.GS_USER_DATA_CHECK_NFY, checkNfy);
+    }
+
+    // A hero the user owns, as the game server sends it (the first one sent is the leader).
+    public static clHeroInfo Hero(long id, int kind, short level)
+    {
+        clHeroInfo hero = new clHeroInfo();
+        hero.i64HeroID = id;
+        hero.Kind = kind;
+        hero.SetLevel(level);
+        hero.SetGrade(1);
+        return hero;
+    }
+
+    // From the first scene to StgLobby as an existing account (leader: a level 1 knight unless heroes are given),
+    // frames run until the lobby's main form shows.
+    public static UILobbyMain ToLobby(string name, long gold, params clHeroInfo[] heroes)
+    {
+        ToLogin();
+        // The lobby map scene's main camera: the scene is art and its placeholder holds none.
+        GameObject camera = new GameObject("Main Camera", typeof(Camera));
+        camera.tag = "MainCamera";
+        Object.DontDestroyOnLoad(camera);
+        LogIn("rika", name, gold, 0, heroes.Length > 0 ? heroes : new clHeroInfo[] { Hero(11, 1001, 1) });
+        Assert.True(Wait(Server, (int)ePACKET_ID.GS_LOBBYROOM_MYIN_REQ) != null, "no lobby room asked for: " + Stages());
+        Send(ePACKET_ID.GS_LOBBYROOM_MYIN_ACK, new GS_LOBBYROOM_MYIN_ACK());
+        Assert.True(RunUntil(() => UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3") != null
+            && UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3").Visible, 3000), "no lobby: " + Stages());
+        return UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3");
+    }
+
+    // The stages entered and the exceptions logged, for a failure's message.
+    public static string Stages()
+    {
+        return string.Join(", ", Entered) + "\n" + string.Join("\n", Exceptions);
+    }
+
+    // The server's packet with its sub packets, sent to the game.
+    public static void Send(ePACKET_ID id, params object[] parts)
+    {
+        MemoryStream ms = new MemoryStream();
+        foreach (object part in parts)
+        {
+            byte[] bytes = TKMarshal.Serialize(part);
+            ms.Write(bytes, 0, bytes.Length);
+        }
+        Server.Send((int)id, ms.ToArray());
+    }
+
+    // Runs frames until the server got a packet of the type (the others it got are passed over); null if none came.
+    public static ReceivedPacket Wait(LoopbackServer server, int type)
+    {
+        for (int i = 0; i < 3000; i++)
+        {
+            PlayerLoop.Step();
+            for (ReceivedPacket packet = server.WaitPacket(1); packet != null; packet = server.WaitPacket(0))
+                if (packet.Type == type)
+                    return packet;
+        }
+        return null;
+    }
+
+    // Runs frames (as GameMain's scene does) until the condition holds; false when it never did.
+    public static bool RunUntil(System.Func<bool> condition, int frames = 300)
+    {
+        for (int i = 0; i < frames && !condition(); i++)
+        {
+            PlayerLoop.Step();
+            System.Threading.Thread.Sleep(1);
+        }
+        return condition();
+    }
+
+    // Ends the run: servers down, user and engine state as before the start.
+    public static void Reset()
+    {
+        Application.logMessageReceived -= OnLog;
+        StageSystem.ChangeStageEvent -= OnStage;
+        BaseNet_Auth.GetInstance().Quit();
+        BaseNet_Game.GetInstance().Quit();
+        BaseNet_Battle.GetInstance().Quit();
+        if (_login != null)
+        {
+            NetSetting.LoginServerPort = _loginPort;
+            _login.Dispose();
+            Server.Dispose();
+            _login = null;
+            Server = null;
+        }
+        AuthKey.RemoveAuthKey();
+        PlayerPrefs.DeleteKey("id");
+        User.Instance.UserInit();
+        User.Instance.UserID = 0;
+        Application.platform = RuntimePlatform.Android;
+        PlayerLoop.Reset();
+        Entered.Clear();
+        Exceptions.Clear();
+    }
+}
