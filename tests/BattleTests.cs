@@ -118,7 +118,6 @@ public class BattleTests : System.IDisposable
     // ---------------------------------------------------------------- grid path search
 
     // 8 x 8 cells of 1 m; a wall on x = 3 from y = 0 to y = 6 leaves a gap at the top row.
-    public static GridCells MakeGridPublic(string name) { return MakeGrid(name); }
     static GridCells MakeGrid(string name)
     {
         GridCells cells = new GridCells();
@@ -427,8 +426,8 @@ public class BattleTests : System.IDisposable
     static readonly string Root = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/";
 
     // The tables StgInitialize reads that a battle stands on, the player's two heroes in the battle team, the
-    // main camera and the map's navigation grid (the map's art and grid data are not shipped).
-    static void PrepareBattle(string gridName, params int[] kinds)
+    // main camera (the map's navigation grid comes with its map, as the stage loads it).
+    static void PrepareBattle(params int[] kinds)
     {
         PlayerLoop.Reset();
         ActorManager.Instance.RemoveAll();
@@ -478,29 +477,13 @@ public class BattleTests : System.IDisposable
         cam.tag = "MainCamera";
         cam.AddComponent<Camera>();
         Object.DontDestroyOnLoad(cam);
-
-        GridCells cells = new GridCells();
-        cells.sideLength = 32;
-        cells.cellSize = 1f;
-        cells.groupName = gridName;
-        cells.cells = new GridCell[32 * 32];
-        for (int i = 0; i < cells.cells.Length; ++i)
-        {
-            cells.cells[i] = new GridCell();
-            cells.cells[i].isNavigable = true;
-        }
-        cells.InitializeGridCell(0, 4);
-        cells.InitializeRuntimeData();
-        NavGridMain.AddContext(cells);
-        NavGridSearch.expectedSearchDepth = 1024;
-        NavGridSearch.InitializeStaticData();
     }
 
     // Enters the first stage as the game does on the game server's answer to the room creation, and runs frames
     // until the first wave stands on the map; returns the enemies' list.
     internal static List<Actor> EnterFirstStage()
     {
-        PrepareBattle("green_field", 1001, 1002);
+        PrepareBattle(1001, 1002);
         new GameObject("GameMain").AddComponent<GameMain>();
         UIFormManager.Instance.OpenUIForm<UIEnterBattle_Scenario>("Battle_Enter_Select2");
 
@@ -554,7 +537,9 @@ public class BattleTests : System.IDisposable
     [Fact]
     public void Tutorial_TriggerRunsTheTeamStepWhichPutsTheBattleTeamOnTheMap()
     {
-        PrepareBattle("green_field", 1002, 1003);
+        PrepareBattle(1002, 1003);
+        System.Collections.IEnumerator map = GameStage.CommonTasks.LoadLevelSubScene("bundle/map/green_field" + TsPlatform.GetPlatformfix() + ".assetbundle", TsBundle.Option.IndependentFromStageStackName);
+        Assert.True(PlayerLoop.RunUntil(() => !map.MoveNext(), 60));    // the map and its grid, loaded as a battle stage loads them
         User.Instance.RandomMapIndex = 1;
         SpawnManager.Instance.CurrentScenarioID = 1;
         SpawnManager.Instance.CurrentBattleMapID = 1;
@@ -597,7 +582,7 @@ public class BattleTests : System.IDisposable
     [Fact]
     public void Battle_TempleStartAnswerEntersStgBattleDTWithTheTempleTeamAndItsWave()
     {
-        PrepareBattle("green_field", 1001, 1002);
+        PrepareBattle(1001, 1002);
         cl_BATTLESTATE_HERO temple = new cl_BATTLESTATE_HERO();
         temple.BattlestateType = (int)Teldetec.COMMON.eBattleStateType.eBattleStateType_DepravityTemple;
         temple.i64HeroID[0] = 11;
@@ -687,7 +672,7 @@ public class BattleTests : System.IDisposable
     [Fact]
     public void PvP_BattleServersRoomMessageEntersStgBattlePVPAndItsFinishMessageEndsTheFight()
     {
-        PrepareBattle("arena", 1002, 1003);
+        PrepareBattle(1002, 1003);
         new GameObject("GameMain").AddComponent<GameMain>();
         using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
         {
@@ -760,9 +745,9 @@ public class BattleTests : System.IDisposable
     // Enters a raid as the battle server starts it: its room message on the raid map, the player's team and the
     // kinds of the raid's enemies to load; runs frames until StgRaid has loaded and the team stands on the map,
     // then the server puts the boss (the ogre king) on the map. Returns the boss.
-    static Actor EnterRaid(ServerStandIn.GameServer server, short mapId, string grid)
+    static Actor EnterRaid(ServerStandIn.GameServer server, short mapId)
     {
-        PrepareBattle(grid, 1002, 1003);
+        PrepareBattle(1002, 1003);
         Object.DontDestroyOnLoad(new GameObject("@map", typeof(StgFogControll)));    // the raid map's art (not shipped) holds its fog
         new GameObject("GameMain").AddComponent<GameMain>();
         Assert.True(PROTOCOL.BaseNet_Battle.GetInstance().ConnectBattleServer(server.Address, server.Port));
@@ -816,7 +801,7 @@ public class BattleTests : System.IDisposable
     {
         using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
         {
-            Actor ogre = EnterRaid(server, 302, "goblin_fort");
+            Actor ogre = EnterRaid(server, 302);
             Assert.Equal(Teldetec.COMMON.eAllyType.eAllyType_Ally2, ogre.AllyType);
             Assert.Equal(MonoSPU.eStateID.STAY, ogre.MonoSPU.StateID);
 
@@ -856,7 +841,7 @@ public class BattleTests : System.IDisposable
     {
         using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
         {
-            Actor ogre = EnterRaid(server, 301, "ogre_lair");
+            Actor ogre = EnterRaid(server, 301);
             Assert.Equal(Teldetec.COMMON.eBATTLE_MAPTYPE.worldraid, TableBattle_Map_Info.Instance.Get(0, 301).eMapType);
             foreach (Define.eCutScene scene in new[] { Define.eCutScene.CutScene_WorldRaid_Start, Define.eCutScene.CutScene_WorldRaid_Appear, Define.eCutScene.CutScene_WorldRaid_Finish, Define.eCutScene.CutScene_WorldRaid_Phase })
                 Assert.NotNull(CutSceneManager.Instance.transform.Find(CutSceneManager.Instance.GetCutSceneType(scene, 301).ToString()));
@@ -890,7 +875,7 @@ public class BattleTests : System.IDisposable
     {
         using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
         {
-            PrepareBattle("tutorial_field");
+            PrepareBattle();
             Application.platform = RuntimePlatform.WindowsEditor;
             Assert.True(PROTOCOL.BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
             new GameObject("GameMain").AddComponent<GameMain>();
@@ -940,7 +925,7 @@ public class BattleTests : System.IDisposable
     {
         using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
         {
-            PrepareBattle("guard_post", 1002, 1003, 1002, 1003);
+            PrepareBattle(1002, 1003, 1002, 1003);
             TableDefense_StageInfo.Instance.LoadTXT(Root, "ndt/battle/defense_battle/defense_battle");
             WaveManager.Instance.LoadFile(0, 20001, 1, 1, "battle/defense/level_0_20001_1");
             cl_BATTLESTATE_HERO defense = new cl_BATTLESTATE_HERO();
@@ -1003,7 +988,7 @@ public class BattleTests : System.IDisposable
     {
         using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
         {
-            PrepareBattle("maze_hall", 1001, 1002);
+            PrepareBattle(1001, 1002);
             TableMazeBattle_Info.Instance.LoadTXT(Root, "ndt/battle/maze_battle/maze_battle_info");
             WaveManager.Instance.LoadFile(0, 20002, 1, 1, "battle/maze/level_0_20002_1");
             cl_BATTLESTATE_HERO maze = new cl_BATTLESTATE_HERO();
@@ -1056,7 +1041,7 @@ public class BattleTests : System.IDisposable
     {
         using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
         {
-            PrepareBattle("event_isle", 1001);
+            PrepareBattle(1001);
             TableHero_Default_Shape.Instance.LoadTXT(Root, "ndt/char/hero_default_shape");
             Assert.True(PROTOCOL.BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
             new GameObject("GameMain").AddComponent<GameMain>();

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using UnityEngine;
 using InHouse.Framework.StageAid;
+using Core.NavMeshPlus;
 
 namespace GameStage
 {
@@ -46,7 +47,31 @@ namespace GameStage
 			TsImmortal.bundleService.RequestDownloadCoroutine(wItem, TsBundle.DownGroup.RUNTIME, bUnloadAfterDownload);
 			while (!wItem.isCompleteAsyncOp)
 				yield return true;
+			LoadNavGrids(System.IO.Path.GetFileNameWithoutExtension(path));
 			Progress.IncreaseProgress(1f);
+		}
+
+		// The navigation grids of a map scene's areas (one GridCells each, named by the area's cid), shipped beside
+		// the tables as ndt/map/grid/<map>.json: NavGridMain holds them for SwitchContext.
+		static void LoadNavGrids(string sceneName)
+		{
+			string fix = TsPlatform.GetPlatformfix();
+			if (sceneName.EndsWith(fix))
+				sceneName = sceneName.Substring(0, sceneName.Length - fix.Length);
+			string file = TsBundle.Option.GetRootPathWithoutProtocol(TsBundle.Protocol.FILE) + "ndt/map/grid/" + sceneName + ".json";
+			if (!System.IO.File.Exists(file))
+				return;
+			foreach (GridCells cells in Newtonsoft.Json.JsonConvert.DeserializeObject<GridCells[]>(System.IO.File.ReadAllText(file)))
+			{
+				cells.InitializeGridCell(0, 4);
+				cells.InitializeRuntimeData();
+				NavGridMain.AddContext(cells);
+				if (NavGridSearch.expectedSearchDepth < cells.cells.Length)
+				{
+					NavGridSearch.expectedSearchDepth = cells.cells.Length;
+					NavGridSearch.InitializeStaticData();
+				}
+			}
 		}
 
 		public static void LoadLoadingPage()
