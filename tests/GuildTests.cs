@@ -184,6 +184,26 @@ public class GuildTests
         UIForm.FindControl(form.transform, "Btn_OK").GetComponent<UIButton>().OnClick();
 
         Assert.False(form.Visible);
+
+        // two edits in a row: each is sent, the first one's answer frees the second
+        using (Session session = new Session())
+        {
+            foundation.NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(ePACKET_ID.GS_GUILD_NOTICE_WRITE_REQ, true);
+            foreach (string text in new[] { "War at nine", "War at ten" })
+            {
+                PlayerLoop.Step(0.6f);
+                form = UIFormManager.Instance.OpenUIForm<UIGuild_Notice>("Guild_Notice");
+                UIForm.FindControl(form.transform, "Input").GetComponent<UIInput>().value = text;
+                UIForm.FindControl(form.transform, "Btn_OK").GetComponent<UIButton>().OnClick();
+
+                Assert.Equal(text, TKMarshal.NEWString(Request<GS_GUILD_NOTICE_REQ>(session.Server, ePACKET_ID.GS_GUILD_NOTICE_WRITE_REQ).strGuildNotice));
+                GS_GUILD_NOTICE_ACK ack = new GS_GUILD_NOTICE_ACK();
+                ack.i32Result = 0;
+                TKMarshal.StringChar(text, ref ack.strGuildNotice);
+                Answer(session.Server, ePACKET_ID.GS_GUILD_NOTICE_ACK, ack);
+                Assert.Equal(text, TKMarshal.NEWString(User.Instance.GuildInfo.m_GuildBaseInfo.strGuildNotice));
+            }
+        }
     }
 
     const int Wait = 5000;

@@ -55,8 +55,17 @@ public class CheckPacketManager : foundation.NrTSingleton<CheckPacketManager>
 
 	public CheckPacketManager()
 	{
+		// a request and the answer that frees it share one flag (X_REQ / X_ACK; the guild notice is written with GS_GUILD_NOTICE_WRITE_REQ)
 		foreach (PROTOCOL.GAME.ID.ePACKET_ID packet in System.Enum.GetValues(typeof(PROTOCOL.GAME.ID.ePACKET_ID)))
-			_dicPacketEnable[packet] = new CheckPacketInfo();
+		{
+			string name = packet.ToString();
+			PROTOCOL.GAME.ID.ePACKET_ID ack;
+			if (false == _dicPacketEnable.ContainsKey(packet))
+				_dicPacketEnable[packet] = new CheckPacketInfo();
+			if (name.EndsWith("_REQ") && System.Enum.TryParse(name.Substring(0, name.Length - 3) + "ACK", out ack))
+				_dicPacketEnable[ack] = _dicPacketEnable[packet];
+		}
+		_dicPacketEnable[PROTOCOL.GAME.ID.ePACKET_ID.GS_GUILD_NOTICE_ACK] = _dicPacketEnable[PROTOCOL.GAME.ID.ePACKET_ID.GS_GUILD_NOTICE_WRITE_REQ];
 	}
 
 	public bool CheckPacketEnable(PROTOCOL.GAME.ID.ePACKET_ID packet, bool bNotify = true)
