@@ -117,6 +117,49 @@ public class UiLobbyTests
         Assert.False(popup.Visible);
     }
 
+    // Job: friends (two requests in a row). The friends form's search asks the game server for a player by name;
+    // the found player's row asks him as a friend, and the answer adds him. Each answer frees the next search and request.
+    [Fact]
+    public void FriendSearchRowAsksTheFoundPlayerAsAFriendTwiceInARow()
+    {
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            foreach (ePACKET_ID id in new[] { ePACKET_ID.GS_FRIEND_FIND_REQ, ePACKET_ID.GS_FRIEND_REQUEST_REQ })
+                foundation.NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(id, true);
+            ((GameObject)Resources.Load("Mobile/UI/Controls/FriendsList")).GetComponent<UIFriendListItem>();   // the row prefab's script
+            UIFriend form = UIFormManager.Instance.OpenUIForm<UIFriend>("Lobby_Community_FriendsList", TsLoadRequest.LoadType.None, "UI Root (2D)");
+            ScrollGrid.CustomGrid grid = Control<ScrollGrid.CustomGrid>(form, "Friend_Search_List/Grid");
+            foreach (string name in new[] { "Alice", "Bob" })
+            {
+                PlayerLoop.Step(0.6f);
+                Control<UIInput>(form, "Friend_Search_List/SerchFriends").value = name;
+                Control<UIButton>(form, "Friend_Search_List/Btn_Magnifier").OnClick();
+                GS_FRIEND_FIND_REQ find = new GS_FRIEND_FIND_REQ();
+                TKMarshal.DeSerialize(Sent(server, ePACKET_ID.GS_FRIEND_FIND_REQ, 5000).Body, 0, find);
+                Assert.Equal(name, TKMarshal.NEWString(find.FindName));
+                GS_FRIEND_FIND_ACK found = new GS_FRIEND_FIND_ACK();
+                found.Info = Friend(name);
+                ServerAnswers(server, ePACKET_ID.GS_FRIEND_FIND_ACK, found);
+                PlayerLoop.Step(0.6f);
+
+                UIFriendListItem row = ((UIFriendListItem.FriendItemInfo)grid._dataManager._TotalDataList[0]).FriendListItem;
+                UIForm.FindControl(row.transform, "_buttonFriendRequest").GetComponent<UIButton>().OnClick();
+                GS_FRIEND_REQUEST_REQ req = new GS_FRIEND_REQUEST_REQ();
+                TKMarshal.DeSerialize(Sent(server, ePACKET_ID.GS_FRIEND_REQUEST_REQ, 5000).Body, 0, req);
+                Assert.Equal(name, TKMarshal.NEWString(req.TargetName));
+                GS_FRIEND_REQUEST_ACK ack = new GS_FRIEND_REQUEST_ACK();
+                ack.iResult = (int)eRESULT.R_OK;
+                ack.Info = Friend(name);
+                ServerAnswers(server, ePACKET_ID.GS_FRIEND_REQUEST_ACK, ack);
+                Assert.NotNull(User.Instance.FriendManager.GetFriendInfo(name));
+            }
+            form.Close();
+            User.Instance.FriendManager.InitFriendInfo();
+            BaseNet_Game.GetInstance().Quit();
+        }
+    }
+
     // Job: options (terms and policies). The terms form opened as the first lobby entry opens it; a detail button
     // puts the web view form over the screen and the device opens that terms page.
     [Fact]
@@ -484,6 +527,44 @@ public class UiLobbyTests
         }
     }
 
+    // Job: the shop (gold goods). With too little gold, a goods priced in gold (item 999999) is refused on the spot
+    // with the gold message and nothing is sent; with gold enough its buy button asks the game server, whose
+    // answer sets the gold left.
+    [Fact]
+    public void GoldPricedGoodsIsRefusedWithTooLittleGoldAndBoughtWithEnough()
+    {
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            User.Instance.SetSendPacket(ePACKET_ID.GS_PURCHASE_PRICE_REQ, 0f);
+            TableItem_Store.Instance.LoadTXT(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/", "ndt/item/item_store");
+            foreach (long gold in new long[] { 499, 1200 })
+            {
+                User.Instance.SetMoney(gold, false);
+                UIIndoorStoreConfirm confirm = UIFormManager.Instance.OpenUIForm<UIIndoorStoreConfirm>("Lobby_Indoor_Shop_Confirm", TsLoadRequest.LoadType.None);
+                confirm.SetStoreItemInfo(13, eSTORE_SELECT_WEAPON.MAX, 1);
+                Control<UIButton>(confirm, "Window/ButtonPurcahse").OnClick();
+            }
+            UIMessageBox box = UIFormManager.Instance.FindUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX);
+            Assert.True(box.Visible);
+            Assert.Equal(foundation.NrTSingleton<TableText>.Instance.GetTextByInterface("851"), Control<UILabel>(box, "note").text);
+            box.Close();
+
+            GS_PURCHASE_PRICE_REQ req = new GS_PURCHASE_PRICE_REQ();
+            TKMarshal.DeSerialize(Sent(server, ePACKET_ID.GS_PURCHASE_PRICE_REQ, 5000).Body, 0, req);
+            Assert.Equal((short)13, req.i16Index);
+            Assert.Null(Sent(server, ePACKET_ID.GS_PURCHASE_PRICE_REQ, 300));    // the refused one was never sent
+            GS_PURCHASE_PRICE_ACK ack = new GS_PURCHASE_PRICE_ACK();
+            ack.i32Result = 0;
+            ack.i64NeedMoney = 500;
+            ack.i64AfterMoney = 700;
+            ack._StoreData.i16StoreIndex = 13;
+            ServerAnswers(server, ePACKET_ID.GS_PURCHASE_PRICE_ACK, ack);
+            Assert.Equal(700L, User.Instance.Money());
+            BaseNet_Game.GetInstance().Quit();
+        }
+    }
+
     // Job: the shop, priced by the server. A hearts-priced goods' buy goes to the game server; its answer sets the
     // hearts left, counts the purchase against the goods' store limit and opens the reward view.
     [Fact]
@@ -614,6 +695,8 @@ public class UiLobbyTests
             Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
             TableAchieve_Detail.Instance.LoadTXT(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/", "ndt/achieve_detail");
             UIFormManager.Instance.CloseUIForm<UIItemReward_View>("ItemReward_View");
+            foundation.NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(ePACKET_ID.GS_ACHIEVEMENT_REWARD_REQ, true);
+            ((GameObject)Resources.Load("Mobile/UI/Controls/AchievementListItem")).GetComponent<UIAchievementInfo>();   // the row prefab's script
             UIAchievementList list = UIFormManager.Instance.OpenUIForm<UIAchievementList>("Achievement_List", TsLoadRequest.LoadType.None, "UI Root (2D)");
             Control<UIToggle>(list, "Btn_Battle").value = true;
             PlayerLoop.Step(0.2f);
@@ -622,9 +705,10 @@ public class UiLobbyTests
             ack.IsAll = true;
             ack.subPacketCnt = ack.subMaxCnt = 3;
             ServerAnswers(server, ePACKET_ID.GS_ACHIEVEMENT_LIST_ACK, ack,
-                Achievement(11, eACHIEVEMENT_TYPE.BATTLE, 1, 40, eACHIEVEMENT_STATE.NOT_COMPLETE),
+                Achievement(11, eACHIEVEMENT_TYPE.BATTLE, 1, 40, eACHIEVEMENT_STATE.COMPLETE),
                 Achievement(12, eACHIEVEMENT_TYPE.BATTLE, 2, 10, eACHIEVEMENT_STATE.COMPLETE),
                 Achievement(13, eACHIEVEMENT_TYPE.SOLDIER, 3, 1, eACHIEVEMENT_STATE.COMPLETE));
+            PlayerLoop.Step(0.6f);
 
             ScrollGrid.CustomGrid grid = Control<ScrollGrid.CustomGrid>(list, "Grid_Achievement");
             Assert.Equal(2, grid._dataManager._TotalDataCount);
@@ -636,10 +720,20 @@ public class UiLobbyTests
             Assert.Equal(100L, max);
             Assert.Equal(40L, cur);
 
+            // two rewards in a row, each from its row's reward button: the first one's answer frees the second
+            AchievementInfo pvp = User.Instance.AchievementManager.GetAchievementDataByIndex(eACHIEVEMENT_TYPE.BATTLE, 2);
+            UIForm.FindControl(pvp.AchievementListItem.transform, "_btnReward").GetComponent<UIButton>().OnClick();
+            GS_ACHIEVEMENT_REWARD_REQ req = new GS_ACHIEVEMENT_REWARD_REQ();
+            TKMarshal.DeSerialize(Sent(server, ePACKET_ID.GS_ACHIEVEMENT_REWARD_REQ, 5000).Body, 0, req);
+            Assert.Equal(2, req.AchievementIndex);
             GS_ACHIEVEMENT_REWARD_ACK reward = new GS_ACHIEVEMENT_REWARD_ACK();
             reward.i32Result = 0;
             reward.AchievementInfo = Achievement(12, eACHIEVEMENT_TYPE.BATTLE, 2, 10, eACHIEVEMENT_STATE.END);
             ServerAnswers(server, ePACKET_ID.GS_ACHIEVEMENT_REWARD_ACK, reward);
+            PlayerLoop.Step(0.6f);
+            UIForm.FindControl(monsters.AchievementListItem.transform, "_btnReward").GetComponent<UIButton>().OnClick();
+            TKMarshal.DeSerialize(Sent(server, ePACKET_ID.GS_ACHIEVEMENT_REWARD_REQ, 5000).Body, 0, req);
+            Assert.Equal(1, req.AchievementIndex);
 
             Assert.Equal((byte)eACHIEVEMENT_STATE.END, User.Instance.AchievementManager.GetAchievementDataByIndex(eACHIEVEMENT_TYPE.BATTLE, 2).info.ACHIEVEMENT_State);
             Assert.Equal(2, grid._dataManager._TotalDataCount);
