@@ -517,6 +517,22 @@ public class UiHeroesTests
 			Assert.Equal(601L, User.Instance.ItemInventory.GetHeroEquipItemByItemPos(21, (short)eEQUIPITEM_POSTYPE.ARMOR).i64ItemID);
 			Assert.Equal(0L, User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 4).i64ItemID);
 			Assert.Equal(601L, Control<UIInventory_Item>(info, "DLG_HeroInfo/InventoryItem3/InventoryItem(Clone)").ItemID);    // the armour slot
+
+			// the un-equip button takes it off: the answer moves it to the bag and the armour slot is empty at once
+			User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_MOVE_REQ, 0f);
+			PlayerLoop.Step(5.1f);    // the hero info's buttons come back after their timer
+			Control<UIButton>(info, "Btn_Unequip").OnClick();
+			TKMarshal.DeSerialize(server.WaitPacket(Wait).Body, 0, req);
+			Assert.Equal(601L, req.i64ItemID_src);
+			ack.i16PosType_src = (short)eITEM_POSTYPE.INVEN_EQUIPMENT;
+			ack.i16ItemPos_src = 4;
+			ack.i16PosType_Origin = (short)eITEM_POSTYPE.HEROEQUIPPED;
+			ack.i16ItemPos_Origin = (short)eEQUIPITEM_POSTYPE.ARMOR;
+			ack.i16ItemMoveContent = req.i16ItemMoveContent;
+			Receive(ePACKET_ID.GS_ITEM_MOVE_ACK, ack);
+
+			Assert.Equal(601L, User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 4).i64ItemID);
+			Assert.Equal(0L, Control<UIInventory_Item>(info, "DLG_HeroInfo/InventoryItem3/InventoryItem(Clone)").ItemID);
 			User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_MOVE_REQ, 0f);
 			BaseNet_Game.GetInstance().Quit();
 		}

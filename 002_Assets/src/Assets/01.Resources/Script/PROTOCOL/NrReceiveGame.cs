@@ -83,7 +83,7 @@ namespace PROTOCOL
                     _composeUIForm.UpdateWindow();
                 }
 
-                if (aPacket.i16PosType_src == (int)Teldetec.COMMON.eITEM_POSTYPE.INVEN_EQUIPMENT)
+                if (aPacket.i16PosType_src == (int)Teldetec.COMMON.eITEM_POSTYPE.USEREQUIPPED)
                 {
                     UIFormManager.Instance.OpenNotify(foundation.NrTSingleton<TableText>.Instance.GetTextByNotify("115"), 2.5f, 0.0f);
 
