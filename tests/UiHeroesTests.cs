@@ -538,6 +538,30 @@ public class UiHeroesTests
 		}
 	}
 
+	// Job: hero skills. Hero management's skill button opens the skill tab's hero list with the user's heroes; a hero's
+	// card there opens that hero's skills.
+	[Fact]
+	public void SkillListListsTheHeroesAndACardOpensThatHerosSkills()
+	{
+		LoadHeroTables();
+		ReceiveHeroes(Owned(11, 1001, 5), Owned(21, 1002, 7));
+		InLobby();
+		UILobby.Instance.Open_HeroManagement();
+		UIHeroManagement_Main main = UIFormManager.Instance.FindUIForm<UIHeroManagement_Main>("HeroManagement_Main");
+
+		Control<UIButton>(main, "DLG_HeroManage_EntranceMenu/Button_HeroSkill").OnClick();
+
+		UIHeroManagement_HeroSkillList list = UIFormManager.Instance.FindUIForm<UIHeroManagement_HeroSkillList>("HeroManagement_HeroList_Skill");
+		Assert.True(list.Visible);
+		Assert.Equal(2, Cards(list, "DLG_SolList/Grid_Sol").Count);
+
+		Card(list, "DLG_SolList/Grid_Sol", 21).SendMessage("OnClick");
+
+		UIHeroManagement_HeroSkill skills = UIFormManager.Instance.FindUIForm<UIHeroManagement_HeroSkill>("HeroManagement_HeroSkill");
+		Assert.True(skills.Visible);
+		Assert.EndsWith("Archer", Control<UILabel>(skills, "DLG_HeroSkill/Label_HeroName").text);
+	}
+
 	// Job: constellations. From the hero management's constellation menu a hero's card opens its constellation;
 	// a star opens its popup, whose rise button asks the game server to raise the star; the answer keeps the
 	// star's count and the hero's potential, and the popup shows the new count.

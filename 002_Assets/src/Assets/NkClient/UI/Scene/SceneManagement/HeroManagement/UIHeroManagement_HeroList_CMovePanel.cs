@@ -200,7 +200,10 @@ public class UIHeroManagement_HeroList_CMovePanel : CMovePanel
 
                 _SoldierInfo.IsEvolution = bIsEvolutionLimitOpen;
 
-                _SoldierInfo.Click = NrTSingleton<UIHeroManagement_Manager>.Instance.OpenManagementMenu_ThroughHeroList;
+                if (eHeroListState == UIHeroManagement_HeroList.eHERO_LIST_STATE.HEROSKILL)
+                    _SoldierInfo.Click_HeroID = NrTSingleton<UIHeroManagement_Manager>.Instance.OpenManagementMenu_ThroughHeroSkill;
+                else
+                    _SoldierInfo.Click = NrTSingleton<UIHeroManagement_Manager>.Instance.OpenManagementMenu_ThroughHeroList;
 
                 _listSortSoldierCardinfo.Add(_SoldierInfo);			//임시리스트에 카드정보넣어줌
             }
