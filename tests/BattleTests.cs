@@ -505,30 +505,56 @@ public class BattleTests : System.IDisposable
 
     // Job: a battle stage entered and played - the game server's answer to the room creation takes the open stage
     // select screen into StgBattle, which loads, preloads the waves' enemies, puts the team on the map and starts
-    // the waves; holding the attack button the leader kills the goblins of the first wave, which brings on the
-    // ogre king's wave, and the battle ends won when the boss falls.
+    // the waves and the battle clock; holding the attack button the leader kills the goblins of the first wave, which
+    // brings on the ogre king's wave, and the battle ends won when the boss falls: the finish goes to the game server
+    // with the time played, and its answer shows the won result with the reward.
     [Fact]
     public void Battle_RoomCreatedAnswerEntersStgBattleAndTheBattleIsWonWhenTheBossFalls()
     {
-        List<Actor> enemies = EnterFirstStage();
-        Assert.Equal("StgBattle", InHouse.Framework.StageSystem.GetCurrentStageName());
-        Assert.Equal(3, ActorCreateAgent.LoadEnemyCount);
-        Actor leader = ActorManager.Instance.GetActor(User.Instance.FocusUnique);
-        Assert.Equal(1001, leader.PlayData.Kind);
-        Assert.Equal(2, ActorManager.Instance.GetActorList(User.Instance.MyAllyType).Count);
-        UIBattle_Main main = ActorManager.Instance.GetUIBattle_Main;
-        main.Btn_press(null, true);
-        Assert.True(PlayerLoop.RunUntil(() => Battle.Instance.i64TotalKillCount == 2 && enemies.Count == 3, 900));
-        Assert.Equal(2101, enemies[2].PlayData.Kind);
-        Assert.False(UIBattle.Instance.IsBattleFinish);
+        using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
+        {
+            Assert.True(PROTOCOL.BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            List<Actor> enemies = EnterFirstStage();
+            Assert.Equal("StgBattle", InHouse.Framework.StageSystem.GetCurrentStageName());
+            Assert.Equal(3, ActorCreateAgent.LoadEnemyCount);
+            Actor leader = ActorManager.Instance.GetActor(User.Instance.FocusUnique);
+            Assert.Equal(1001, leader.PlayData.Kind);
+            Assert.Equal(2, ActorManager.Instance.GetActorList(User.Instance.MyAllyType).Count);
+            UIBattle_Main main = ActorManager.Instance.GetUIBattle_Main;
+            main.Btn_press(null, true);
+            Assert.True(PlayerLoop.RunUntil(() => Battle.Instance.i64TotalKillCount == 2 && enemies.Count == 3, 900));
+            Assert.Equal(2101, enemies[2].PlayData.Kind);
+            Assert.False(UIBattle.Instance.IsBattleFinish);
 
-        main.Btn_press(null, true);    // the boss's bar reopened the battle screen, which lets the button go
-        Assert.True(PlayerLoop.RunUntil(() => UIBattle.Instance.IsBattleFinish, 900));
-        Assert.True(UIBattle.Instance.FinishResult);
-        Assert.True(Battle.Instance.IsFinishBattle);
-        Assert.Equal(MonoSPU_Single.eStateID.DIE, enemies[2].MonoSpuSingle.StateID);
-        Assert.False(leader.PlayData.isDie());
-        main.Btn_press(null, false);
+            main.Btn_press(null, true);    // the boss's bar reopened the battle screen, which lets the button go
+            Assert.True(PlayerLoop.RunUntil(() => UIBattle.Instance.IsBattleFinish, 900));
+            Assert.True(UIBattle.Instance.FinishResult);
+            Assert.True(Battle.Instance.IsFinishBattle);
+            Assert.Equal(MonoSPU_Single.eStateID.DIE, enemies[2].MonoSpuSingle.StateID);
+            Assert.False(leader.PlayData.isDie());
+            main.Btn_press(null, false);
+
+            ServerStandIn.ReceivedPacket got = null;
+            Assert.True(PlayerLoop.RunUntil(() => (got = server.WaitPacket(1)) != null && got.Type == (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_SINGLE_BATTLE_FINISH_REQ, 300));
+            PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_REQ finish = new PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_REQ();
+            TKMarshal.DeSerialize(got.Body, 0, finish);
+            Assert.Equal(31, finish.iResult);
+            Assert.True(finish.i64CompleteTime > 0);
+            Assert.Equal(finish.i64CompleteTime, Battle.Instance.PlayTimeSec);
+
+            TableItem_Equipment.Instance.LoadTXT(Root, "ndt/item/item_equipment");
+            PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_ACK won = new PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_ACK();
+            won.iResult = 0;
+            won.subPacketCnt = 1;
+            Teldetec.COMMON.cl_ITEM_DATA helmet = new Teldetec.COMMON.cl_ITEM_DATA();
+            helmet.clItem.i32ItemUnique = 21101;
+            helmet.clItem.i64ItemID = 901;
+            helmet.clItem.i64ItemNum = 1;
+            server.Send((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_SINGLE_BATTLE_FINISH_ACK, Body(won, helmet));
+            UIBattleFinishNormal_Renew result = null;
+            Assert.True(PlayerLoop.RunUntil(() => (result = UIFormManager.Instance.FindUIForm<UIBattleFinishNormal_Renew>("Battle_Normal_Finish2")) != null && result.Visible, 600));
+            Assert.Single(result.GetComponentsInChildren<UIBattleResult_Reward_Item>(true));    // the helmet's card
+        }
     }
 
     // Job: a tutorial step run by its trigger - the tutorial's trigger action names the step "form the team with the

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>The camera move at the end of a battle: added to the main camera when the finish answer comes;
-/// it closes in on the field (a win) or pulls back (a loss) for a short while, then removes itself.</summary>
+/// it closes in on the field (a win, then opens the result form) or pulls back (a loss) for a short while, then removes itself.</summary>
 public class ActionCameraController : MonoBehaviour
 {
 	public bool BattleResult = false;   // true: the battle was won
@@ -30,7 +30,12 @@ public class ActionCameraController : MonoBehaviour
 		if (_dieActor != null)
 			transform.LookAt(_dieActor.transform.position);
 		if (t >= 1f)
+		{
+			// the win shown: the battle's result form opens (a lost battle opens it with the finish answer)
+			if (BattleResult && UIBattle.Instance != null && UIBattle.Instance.IsBattleFinish)
+				UIBattle.Instance.OpenFinishUI();
 			Destroy(this);
+		}
 	}
 
 	public void SetDieActor(Actor actor)

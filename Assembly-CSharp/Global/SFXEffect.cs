@@ -91,6 +91,16 @@ public class SFXEffect : MonoBehaviour
 	void _Load(GameObject resData)
 	{
 		_resData = resData;
+		// made under a hidden holder (a result form that shows itself once its effect loaded): it loads all the same
+		if (!gameObject.activeInHierarchy)
+			TsImmortal.bundleService.StartCoroutine(_LoadHidden());
+	}
+
+	System.Collections.IEnumerator _LoadHidden()
+	{
+		yield return null;
+		if (this != null)
+			Start();
 	}
 
 	void Start()

@@ -697,6 +697,7 @@ namespace GameStage
 
             Battle.Instance.StartWaveSystem();
             Battle.Instance.StartBattleTime();
+            UIFormManager.Instance.OpenUIForm<UIPlayCount>("BATTLE_PLAYCOUNT").StartBattle();
 
             Camera viewCam = ViewUIManager.Instance.ViewCamera;
             if (viewCam != null)
