@@ -989,10 +989,18 @@ public class BattleTests : System.IDisposable
             Assert.Equal(9501, guard.PlayData.Kind);
             Assert.Equal(NavGridMain.GetWorldPosition(528), guard.Position);
             Assert.Equal(2001, enemies[0].PlayData.Kind);
+            List<Actor> team = ActorManager.Instance.GetActorList(User.Instance.MyAllyType);
+            Assert.Equal(5, team.Count);    // the guard and the defense team's four heroes, on the post's entry cells
+            Assert.Equal(NavGridMain.GetWorldPosition(132), team.Find(actor => actor.PlayData.BattleSlot == 2).Position);
+            Assert.True(PlayerLoop.RunUntil(() => Battle.Instance.i64TotalKillCount > 0, 1800));
 
             ActorManager.Instance.GetUIBattle_Main.BtnClick_GoToLobby(null);
             ServerStandIn.ReceivedPacket finish = server.WaitPacket(5000);
             Assert.Equal((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_DEFENSE_BATTLE_FINISH_REQ, finish.Type);
+            PROTOCOL.GAME.GS_DEFENSE_BATTLE_FINISH_REQ report = new PROTOCOL.GAME.GS_DEFENSE_BATTLE_FINISH_REQ();
+            TKMarshal.DeSerialize(finish.Body, 0, report);
+            Assert.Equal(1, report.i32DefenseStageUnique);
+            Assert.Equal(System.Math.Min(1000L, Battle.Instance.PlayTimeSec / 30 * 10), report.i64AddMoney);    // 10 gold each 30 s, up to 1000
             PROTOCOL.GAME.GS_DEFENSE_BATTLE_FINISH_ACK paid = new PROTOCOL.GAME.GS_DEFENSE_BATTLE_FINISH_ACK();
             paid.i32Result = 0;
             paid.i64AddMoney = 50;
@@ -1008,13 +1016,13 @@ public class BattleTests : System.IDisposable
 
     // Job: the maze stage - the game server's answer to the maze start takes the lobby into StgBattleMaze on the
     // floor's battle, which puts the maze team on the map and runs the floor's wave; holding the attack button the
-    // leader clears the last wave, which is the floor's clear condition, and the cleared floor goes to the game server.
+    // leader (the wizard, whose normal attack is a shot) clears the last wave, which is the floor's clear condition, and the cleared floor goes to the game server.
     [Fact]
     public void Maze_StartAnswerEntersStgBattleMazeAndTheClearedFloorIsReportedToTheGameServer()
     {
         using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
         {
-            PrepareBattle(1001, 1002);
+            PrepareBattle(1003, 1002);
             TableMazeBattle_Info.Instance.LoadTXT(Root, "ndt/battle/maze_battle/maze_battle_info");
             WaveManager.Instance.LoadFile(0, 20002, 1, 1, "battle/maze/level_0_20002_1");
             cl_BATTLESTATE_HERO maze = new cl_BATTLESTATE_HERO();
@@ -1039,7 +1047,7 @@ public class BattleTests : System.IDisposable
             Assert.Equal(Teldetec.COMMON.eBattleRoomType.eBattleRoomType_MAZE, User.Instance.eRoomType);
             Assert.Equal(20002, SpawnManager.Instance.CurrentBattleMapID);
             Assert.Equal(2, ActorManager.Instance.GetActorList(User.Instance.MyAllyType).Count);
-            Assert.Equal(1001, ActorManager.Instance.GetActor(User.Instance.FocusUnique).PlayData.Kind);
+            Assert.Equal(1003, ActorManager.Instance.GetActor(User.Instance.FocusUnique).PlayData.Kind);
 
             UIBattle_Main main = ActorManager.Instance.GetUIBattle_Main;
             main.Btn_press(null, true);

@@ -191,6 +191,11 @@ namespace GameStage
 			yield return true;
 
 			Battle.Instance.InitWaveSystem(false);
+			while (ActorInstanceCreator.iLoadModelCount > 0)
+			{
+				yield return true;
+			}
+			Battle.Instance.PreLoadEnemy(false);
 
 			int raondomMapIndex = User.Instance.RandomMapIndex;
 			NrTableBattle_Map_Area mapArea = NrTSingleton<TableBattle_Map_Area>.Instance.Get(SpawnManager.Instance.CurrentScenarioID, SpawnManager.Instance.CurrentBattleMapID, raondomMapIndex);
@@ -284,6 +289,8 @@ namespace GameStage
 				DummyCharGrade = _HeroInfo.GetGrade();
 				
 				i32Count++;
+				position = NavGridMain.GetWorldPosition(mapArea.GetDefensePosition(i32Count + 1));
+				ActorCreateAgent.CreatePlayerDefense((byte)(i32Count + 1), Battle.Instance.NewCharactersUnique(), kind, i64HeroID, DummyCharLevel, position, DummyCharGrade, true);
 			}
 
 			Progress.IncreaseProgress(1f);

@@ -447,8 +447,21 @@ public class Battle : MonoBehaviour
         m_WaveSystem.SummonEnemyCreate(summonindex, spawnindex);
     }
 
+    int _i32DefenseStageUnique = 0;
+    public int DefenseStageUnique { get { return _i32DefenseStageUnique; } }
+
     public void SetDefenseStageUnique(int i32DefenseStageUnique)
     {
+        _i32DefenseStageUnique = i32DefenseStageUnique;
+    }
+
+    // The gold the guard post earned: the stage's added gold for each of its time spans played, up to its most.
+    public long GetDefenseGold()
+    {
+        NrTableDefense_StageInfo info = foundation.NrTSingleton<TableDefense_StageInfo>.Instance.GetDefenseStageInfo(_i32DefenseStageUnique);
+        if (info == null || info.fIncTime <= 0f)
+            return 0;
+        return System.Math.Min(info.i64MaxGold, (long)(m_i64PlayTimeSec / info.fIncTime) * info.i64IncGold);
     }
 
     public void SetDefenseFinish(bool result)

@@ -976,6 +976,8 @@ public class UIBattle_Main : UIForm
 		else if (User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_DEFENSE)
 		{
 			PROTOCOL.GAME.GS_DEFENSE_BATTLE_FINISH_REQ req = ObjectPools.Acquire<PROTOCOL.GAME.GS_DEFENSE_BATTLE_FINISH_REQ>();
+			req.i32DefenseStageUnique = Battle.Instance.DefenseStageUnique;
+			req.i64AddMoney = Battle.Instance.GetDefenseGold();
 			PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_DEFENSE_BATTLE_FINISH_REQ, req);
 			ObjectPools.Release(req);
 			UIFormManager.Instance.OpenNotify(NrTSingleton<TableText>.Instance.GetTextByNotify("74"), 2.5f);
