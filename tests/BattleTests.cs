@@ -505,55 +505,68 @@ public class BattleTests : System.IDisposable
 
     // Job: a battle stage entered and played - the game server's answer to the room creation takes the open stage
     // select screen into StgBattle, which loads, preloads the waves' enemies, puts the team on the map and starts
-    // the waves; holding the attack button the leader kills the goblins of the first wave, which brings on the
-    // ogre king's wave, and the battle ends won when the boss falls; the game server's answer to the finish puts the
-    // rewards it names (a goblin fang of the item tables) in the bag.
+    // the waves and the battle clock; holding the attack button the leader kills the goblins of the first wave, which
+    // brings on the ogre king's wave, and the battle ends won when the boss falls: the finish goes to the game server
+    // with the time played, and its answer shows the won result with the reward.
     [Fact]
     public void Battle_RoomCreatedAnswerEntersStgBattleAndTheBattleIsWonWhenTheBossFalls()
     {
-        List<Actor> enemies = EnterFirstStage();
-        Assert.Equal("StgBattle", InHouse.Framework.StageSystem.GetCurrentStageName());
-        Assert.Equal(3, ActorCreateAgent.LoadEnemyCount);
-        Actor leader = ActorManager.Instance.GetActor(User.Instance.FocusUnique);
-        Assert.Equal(1001, leader.PlayData.Kind);
-        Assert.Equal(2, ActorManager.Instance.GetActorList(User.Instance.MyAllyType).Count);
-        UIBattle_Main main = ActorManager.Instance.GetUIBattle_Main;
-        main.Btn_press(null, true);
-        Assert.True(PlayerLoop.RunUntil(() => Battle.Instance.i64TotalKillCount == 2 && enemies.Count == 3, 900));
-        Assert.Equal(2101, enemies[2].PlayData.Kind);
-        Assert.False(UIBattle.Instance.IsBattleFinish);
+        using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
+        {
+            Assert.True(PROTOCOL.BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            List<Actor> enemies = EnterFirstStage();
+            Assert.Equal("StgBattle", InHouse.Framework.StageSystem.GetCurrentStageName());
+            Assert.Equal(3, ActorCreateAgent.LoadEnemyCount);
+            Actor leader = ActorManager.Instance.GetActor(User.Instance.FocusUnique);
+            Assert.Equal(1001, leader.PlayData.Kind);
+            Assert.Equal(2, ActorManager.Instance.GetActorList(User.Instance.MyAllyType).Count);
+            UIBattle_Main main = ActorManager.Instance.GetUIBattle_Main;
+            main.Btn_press(null, true);
+            Assert.True(PlayerLoop.RunUntil(() => Battle.Instance.i64TotalKillCount == 2 && enemies.Count == 3, 900));
+            Assert.Equal(2101, enemies[2].PlayData.Kind);
+            Assert.False(UIBattle.Instance.IsBattleFinish);
 
-        main.Btn_press(null, true);    // the boss's bar reopened the battle screen, which lets the button go
-        Assert.True(PlayerLoop.RunUntil(() => UIBattle.Instance.IsBattleFinish, 900));
-        Assert.True(UIBattle.Instance.FinishResult);
-        Assert.True(Battle.Instance.IsFinishBattle);
-        Assert.Equal(MonoSPU_Single.eStateID.DIE, enemies[2].MonoSpuSingle.StateID);
-        Assert.False(leader.PlayData.isDie());
-        main.Btn_press(null, false);
+            main.Btn_press(null, true);    // the boss's bar reopened the battle screen, which lets the button go
+            Assert.True(PlayerLoop.RunUntil(() => UIBattle.Instance.IsBattleFinish, 900));
+            Assert.True(UIBattle.Instance.FinishResult);
+            Assert.True(Battle.Instance.IsFinishBattle);
+            Assert.Equal(MonoSPU_Single.eStateID.DIE, enemies[2].MonoSpuSingle.StateID);
+            Assert.False(leader.PlayData.isDie());
+            main.Btn_press(null, false);
 
-        // the game server's answer to the finish pays the stage's rewards: gold and a goblin fang (the item tables)
-        ValtaNix.NTextManager.Instance._contextLoader = new ValtaNix.ContextLoader.AtFile();
-        ValtaNix.NTextManager.Instance.LoadFromGroupListContext(new ValtaNix.NDataReader { UseFileNameEncryption = true }.GetFileString(Root + "ndt/textgrouplist.ndt"), Root, true, "[TextFiles]");
-        TableItem_Good.Instance.LoadTXT(Root, "ndt/item/item_goods");
-        TableItem_Material.Instance.LoadTXT(Root, "ndt/item/item_material");
-        User.Instance.ItemInventory.InitInvenInfo();
-        PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_ACK paid = new PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_ACK();
-        paid.iResult = 0;
-        paid.subPacketCnt = 2;
-        Teldetec.COMMON.cl_ITEM_DATA gold = new Teldetec.COMMON.cl_ITEM_DATA(), fang = new Teldetec.COMMON.cl_ITEM_DATA();
-        gold.clItem.i32ItemUnique = 999999;
-        gold.clItem.i64ItemNum = 100;
-        gold.bItemAdd = true;
-        fang.clItem.i64ItemID = 801;
-        fang.clItem.i32ItemUnique = 10001;
-        fang.clItem.i64ItemNum = 1;
-        fang.clItem.i16PosType = (short)Teldetec.COMMON.eITEM_POSTYPE.INVEN_NORMAL;
-        fang.bItemAdd = true;
-        byte[] body = Body(paid, gold, fang), packet = new byte[PROTOCOL.BaseNet.HEADER_SIZE + body.Length];
-        body.CopyTo(packet, PROTOCOL.BaseNet.HEADER_SIZE);
-        PROTOCOL.BaseNet_Game.GetInstance().Receive(packet, PROTOCOL.BaseNet.HEADER_SIZE, new PROTOCOL.BASE.PacketHeader((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_SINGLE_BATTLE_FINISH_ACK));
-        Assert.Equal(1L, User.Instance.ItemInventory.GetItemNumByItemUnique(10001));
-        Assert.Equal("Goblin Fang", foundation.NrTSingleton<ItemManager>.Instance.GetItemInfo(10001).strName);
+            ServerStandIn.ReceivedPacket got = null;
+            Assert.True(PlayerLoop.RunUntil(() => (got = server.WaitPacket(1)) != null && got.Type == (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_SINGLE_BATTLE_FINISH_REQ, 300));
+            PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_REQ finish = new PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_REQ();
+            TKMarshal.DeSerialize(got.Body, 0, finish);
+            Assert.Equal(31, finish.iResult);
+            Assert.True(finish.i64CompleteTime > 0);
+            Assert.Equal(finish.i64CompleteTime, Battle.Instance.PlayTimeSec);
+
+            // the game server's answer to the finish pays the stage's rewards: gold and a goblin fang (the item tables)
+            ValtaNix.NTextManager.Instance._contextLoader = new ValtaNix.ContextLoader.AtFile();
+            ValtaNix.NTextManager.Instance.LoadFromGroupListContext(new ValtaNix.NDataReader { UseFileNameEncryption = true }.GetFileString(Root + "ndt/textgrouplist.ndt"), Root, true, "[TextFiles]");
+            TableItem_Good.Instance.LoadTXT(Root, "ndt/item/item_goods");
+            TableItem_Material.Instance.LoadTXT(Root, "ndt/item/item_material");
+            User.Instance.ItemInventory.InitInvenInfo();
+            PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_ACK won = new PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_ACK();
+            won.iResult = 0;
+            won.subPacketCnt = 2;
+            Teldetec.COMMON.cl_ITEM_DATA gold = new Teldetec.COMMON.cl_ITEM_DATA(), fang = new Teldetec.COMMON.cl_ITEM_DATA();
+            gold.clItem.i32ItemUnique = 999999;
+            gold.clItem.i64ItemNum = 100;
+            gold.bItemAdd = true;
+            fang.clItem.i64ItemID = 801;
+            fang.clItem.i32ItemUnique = 10001;
+            fang.clItem.i64ItemNum = 1;
+            fang.clItem.i16PosType = (short)Teldetec.COMMON.eITEM_POSTYPE.INVEN_NORMAL;
+            fang.bItemAdd = true;
+            server.Send((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_SINGLE_BATTLE_FINISH_ACK, Body(won, gold, fang));
+            UIBattleFinishNormal_Renew result = null;
+            Assert.True(PlayerLoop.RunUntil(() => (result = UIFormManager.Instance.FindUIForm<UIBattleFinishNormal_Renew>("Battle_Normal_Finish2")) != null && result.Visible, 600));
+            Assert.Single(result.GetComponentsInChildren<UIBattleResult_Reward_Item>(true));    // the fang's card
+            Assert.Equal(1L, User.Instance.ItemInventory.GetItemNumByItemUnique(10001));
+            Assert.Equal("Goblin Fang", foundation.NrTSingleton<ItemManager>.Instance.GetItemInfo(10001).strName);
+        }
     }
 
     // Job: a tutorial step run by its trigger - the tutorial's trigger action names the step "form the team with the
@@ -988,10 +1001,18 @@ public class BattleTests : System.IDisposable
             Assert.Equal(9501, guard.PlayData.Kind);
             Assert.Equal(NavGridMain.GetWorldPosition(528), guard.Position);
             Assert.Equal(2001, enemies[0].PlayData.Kind);
+            List<Actor> team = ActorManager.Instance.GetActorList(User.Instance.MyAllyType);
+            Assert.Equal(5, team.Count);    // the guard and the defense team's four heroes, on the post's entry cells
+            Assert.Equal(NavGridMain.GetWorldPosition(132), team.Find(actor => actor.PlayData.BattleSlot == 2).Position);
+            Assert.True(PlayerLoop.RunUntil(() => Battle.Instance.i64TotalKillCount > 0, 1800));
 
             ActorManager.Instance.GetUIBattle_Main.BtnClick_GoToLobby(null);
             ServerStandIn.ReceivedPacket finish = server.WaitPacket(5000);
             Assert.Equal((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_DEFENSE_BATTLE_FINISH_REQ, finish.Type);
+            PROTOCOL.GAME.GS_DEFENSE_BATTLE_FINISH_REQ report = new PROTOCOL.GAME.GS_DEFENSE_BATTLE_FINISH_REQ();
+            TKMarshal.DeSerialize(finish.Body, 0, report);
+            Assert.Equal(1, report.i32DefenseStageUnique);
+            Assert.Equal(System.Math.Min(1000L, Battle.Instance.PlayTimeSec / 30 * 10), report.i64AddMoney);    // 10 gold each 30 s, up to 1000
             PROTOCOL.GAME.GS_DEFENSE_BATTLE_FINISH_ACK paid = new PROTOCOL.GAME.GS_DEFENSE_BATTLE_FINISH_ACK();
             paid.i32Result = 0;
             paid.i64AddMoney = 50;
@@ -1007,13 +1028,13 @@ public class BattleTests : System.IDisposable
 
     // Job: the maze stage - the game server's answer to the maze start takes the lobby into StgBattleMaze on the
     // floor's battle, which puts the maze team on the map and runs the floor's wave; holding the attack button the
-    // leader clears the last wave, which is the floor's clear condition, and the cleared floor goes to the game server.
+    // leader (the wizard, whose normal attack is a shot) clears the last wave, which is the floor's clear condition, and the cleared floor goes to the game server.
     [Fact]
     public void Maze_StartAnswerEntersStgBattleMazeAndTheClearedFloorIsReportedToTheGameServer()
     {
         using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
         {
-            PrepareBattle(1001, 1002);
+            PrepareBattle(1003, 1002);
             TableMazeBattle_Info.Instance.LoadTXT(Root, "ndt/battle/maze_battle/maze_battle_info");
             WaveManager.Instance.LoadFile(0, 20002, 1, 1, "battle/maze/level_0_20002_1");
             cl_BATTLESTATE_HERO maze = new cl_BATTLESTATE_HERO();
@@ -1038,7 +1059,7 @@ public class BattleTests : System.IDisposable
             Assert.Equal(Teldetec.COMMON.eBattleRoomType.eBattleRoomType_MAZE, User.Instance.eRoomType);
             Assert.Equal(20002, SpawnManager.Instance.CurrentBattleMapID);
             Assert.Equal(2, ActorManager.Instance.GetActorList(User.Instance.MyAllyType).Count);
-            Assert.Equal(1001, ActorManager.Instance.GetActor(User.Instance.FocusUnique).PlayData.Kind);
+            Assert.Equal(1003, ActorManager.Instance.GetActor(User.Instance.FocusUnique).PlayData.Kind);
 
             UIBattle_Main main = ActorManager.Instance.GetUIBattle_Main;
             main.Btn_press(null, true);
