@@ -538,6 +538,46 @@ public class UiHeroesTests
 		}
 	}
 
+	// Job: promotion. The hero info's promotion button opens the promotion form, whose button asks the game server to
+	// promote the hero (the archer into the wizard); the accepted answer plays the promotion cut-scene, where the new
+	// hero says its line, and the cut-scene's background closes it.
+	[Fact]
+	public void PromotionAnswerPlaysTheCutSceneWhichClosesOnItsBackground()
+	{
+		LoadUnlockTables();
+		TableHeroList.Instance.LoadTXT(Root, "ndt/char/hero_list");
+		ReceiveHeroes(Owned(11, 1001, 5), Owned(21, 1002, 7));
+		using (GameServer server = new GameServer())
+		{
+			Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+			UIHeroManagement_HeroInfo info = OpenHeroInfo(21);
+			Control<UIButton>(info, "Btn_Promotion").OnClick();
+			UIHeroManagement_Evolve evolve = UIFormManager.Instance.FindUIForm<UIHeroManagement_Evolve>("HeroManagement_Evolve");
+			Control<UIButton>(evolve, "DLG_HeroDetail/Btn_Hire").OnClick();
+
+			GS_HERO_UNLOCK_SET_REQ req = new GS_HERO_UNLOCK_SET_REQ();
+			TKMarshal.DeSerialize(server.WaitPacket(Wait).Body, 0, req);
+			Assert.Equal(21L, req.i64HeroID);
+			GS_HERO_UNLOCK_SET_ACK ack = new GS_HERO_UNLOCK_SET_ACK();
+			ack.i32Result = (int)eRESULT.R_OK;
+			ack.i64HeroID = 21;
+			ack.i64ItemID = -1;
+			ack._HeroInfo = Owned(21, 1003, 7);
+			Receive(ePACKET_ID.GS_HERO_UNLOCK_SET_ACK, ack);
+
+			UICutScene_HeroEvolution scene = UIFormManager.Instance.FindUIForm<UICutScene_HeroEvolution>("Lobby_Direct_HeroEvolution");
+			Assert.True(scene.Visible);
+			PlayerLoop.Step(3.5f);
+			PlayerLoop.Step(0.5f);
+			PlayerLoop.Step();
+			Assert.True(UIFormManager.Instance.FindUIForm<UIHeroMessageBox>("HeroTalkBox").Visible);    // the wizard's line
+
+			Control<UIButton>(scene, "Btn_BG").OnClick();
+			Assert.False(scene.Visible);
+			BaseNet_Game.GetInstance().Quit();
+		}
+	}
+
 	// Job: hero skills. Hero management's skill button opens the skill tab's hero list with the user's heroes; a hero's
 	// card there opens that hero's skills.
 	[Fact]

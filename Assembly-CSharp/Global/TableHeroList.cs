@@ -6,7 +6,7 @@ using ValtaNix;
 public class TableHeroList : foundation.NrTSingleton<TableHeroList>
 {
 	private bool _isLoaded = false;
-	private Dictionary<string, NrTableHeroList> _dicHeroList = new Dictionary<string, NrTableHeroList>();
+	private Dictionary<string, NrTableHeroList> _dicHeroList = new Dictionary<string, NrTableHeroList>(System.StringComparer.OrdinalIgnoreCase);   // callers ask by the char key, lower-cased or as written
 
 	private TableHeroList() {}
 
