@@ -534,6 +534,7 @@ public class UiHeroesTests
 			Assert.Equal(601L, User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 4).i64ItemID);
 			Assert.Equal(0L, Control<UIInventory_Item>(info, "DLG_HeroInfo/InventoryItem3/InventoryItem(Clone)").ItemID);
 			User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_MOVE_REQ, 0f);
+			PlayerLoop.Step(5.1f);
 			BaseNet_Game.GetInstance().Quit();
 		}
 	}
@@ -550,6 +551,7 @@ public class UiHeroesTests
 		using (GameServer server = new GameServer())
 		{
 			Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+			User.Instance.SetSendPacket(ePACKET_ID.GS_HERO_UNLOCK_SET_REQ, 0f);
 			UIHeroManagement_HeroInfo info = OpenHeroInfo(21);
 			Control<UIButton>(info, "Btn_Promotion").OnClick();
 			UIHeroManagement_Evolve evolve = UIFormManager.Instance.FindUIForm<UIHeroManagement_Evolve>("HeroManagement_Evolve");
