@@ -655,7 +655,19 @@ public class UiLobbyTests
         using (GameServer server = new GameServer())
         {
             Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            TableAchieve_Event_Info.Instance.LoadTXT(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/", "ndt/achieve_event_info");
+            string root = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/";
+            TableAchieve_Event_Info.Instance.LoadTXT(root, "ndt/achieve_event_info");
+            TableAchieve_Event_Detail.Instance.LoadTXT(root, "ndt/achieve_event_detail");
+            foreach (ePACKET_ID id in new[] { ePACKET_ID.GS_ACHIEVEMENT_REWARD_REQ, ePACKET_ID.GS_COMPLETE_ACHIEVEMENT_EVENT_REQ })
+                foundation.NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(id, true);
+            PlayerLoop.Step(0.6f);
+            ((GameObject)Resources.Load("Mobile/UI/Controls/AchievementListItem")).GetComponent<UIAchievementInfo>();   // the row prefab's script
+            GS_ACHIEVEMENT_LIST_ACK missions = new GS_ACHIEVEMENT_LIST_ACK();
+            missions.IsAll = true;
+            missions.subPacketCnt = missions.subMaxCnt = 2;
+            ServerAnswers(server, ePACKET_ID.GS_ACHIEVEMENT_LIST_ACK, missions,
+                Achievement(1201, eACHIEVEMENT_TYPE.NEW, 201, 10, eACHIEVEMENT_STATE.COMPLETE),
+                Achievement(1202, eACHIEVEMENT_TYPE.NEW, 202, 1, eACHIEVEMENT_STATE.END));
             UILobbyContent_Achievement content = UIFormManager.Instance.OpenUIForm<UILobbyContent_Achievement>("Lobby_Content_Achievement", TsLoadRequest.LoadType.None, "UI Root (2D)");
 
             GS_ACHIEVEMENT_EVENT_INFO_ACK info = new GS_ACHIEVEMENT_EVENT_INFO_ACK();
@@ -671,6 +683,25 @@ public class UiLobbyTests
             Control<UIButton>(content, "Content_Event/Button_Click").OnClick();
             UIAchievementEventList list = UIFormManager.Instance.FindUIForm<UIAchievementEventList>("QuestGuide_Event");
             Assert.True(list.Visible);
+            Assert.Equal(2, Control<ScrollGrid.CustomGrid>(list, "Grid_Achievement")._dataManager._TotalDataCount);
+
+            // the done mission's row asks for its reward; once all are rewarded the final reward is asked for
+            PlayerLoop.Step();
+            AchievementInfo done = User.Instance.AchievementManager.GetAchievementDataByIndex(eACHIEVEMENT_TYPE.NEW, 201);
+            UIForm.FindControl(done.AchievementListItem.transform, "_btnReward").GetComponent<UIButton>().OnClick();
+            GS_ACHIEVEMENT_REWARD_REQ req = new GS_ACHIEVEMENT_REWARD_REQ();
+            TKMarshal.DeSerialize(Sent(server, ePACKET_ID.GS_ACHIEVEMENT_REWARD_REQ, 5000).Body, 0, req);
+            Assert.Equal(201, req.AchievementIndex);
+            Assert.False(Control<UIButton>(list, "Btn_FinalReward").isEnabled);
+            GS_ACHIEVEMENT_REWARD_ACK rewarded = new GS_ACHIEVEMENT_REWARD_ACK();
+            rewarded.i32Result = 0;
+            rewarded.AchievementInfo = Achievement(1201, eACHIEVEMENT_TYPE.NEW, 201, 10, eACHIEVEMENT_STATE.END);
+            ServerAnswers(server, ePACKET_ID.GS_ACHIEVEMENT_REWARD_ACK, rewarded);
+            Control<UIButton>(list, "Btn_FinalReward").OnClick();
+            GS_COMPLETE_ACHIEVEMENT_EVENT_REQ final = new GS_COMPLETE_ACHIEVEMENT_EVENT_REQ();
+            TKMarshal.DeSerialize(Sent(server, ePACKET_ID.GS_COMPLETE_ACHIEVEMENT_EVENT_REQ, 5000).Body, 0, final);
+            Assert.Equal((byte)eACHIEVEMENT_TYPE.NEW, final.AchievementType);
+            Assert.Equal((short)7, final.EventIndex);
 
             GS_COMPLETE_ACHIEVEMENT_EVENT_ACK reward = new GS_COMPLETE_ACHIEVEMENT_EVENT_ACK();
             reward.Event_Info.AchievementType = (byte)eACHIEVEMENT_TYPE.NEW;

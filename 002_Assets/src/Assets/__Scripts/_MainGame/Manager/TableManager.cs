@@ -11,6 +11,8 @@ public class TableManager : foundation.NrTSingleton<TableManager>
         { eACHIEVEMENT_TYPE.SOLDIER, "SOLDIER" },
         { eACHIEVEMENT_TYPE.EQUIPMENT, "EQUIPMENT" },
         { eACHIEVEMENT_TYPE.GENERAL, "GENERAL" },
+        { eACHIEVEMENT_TYPE.EVENT, "EVENT" },
+        { eACHIEVEMENT_TYPE.NEW, "NEW" },
         { eACHIEVEMENT_TYPE.DAILY, "DAILY" },
         { eACHIEVEMENT_TYPE.WEEKLY, "WEEKLY" },
         { eACHIEVEMENT_TYPE.MONTHLY, "MONTHLY" },
