@@ -228,11 +228,21 @@ public class UiLobbyTests
     }
 
     // Job: the agit screens. Choosing the forge on the agit main opens its item making menu; going back to the
-    // agit main (NONE) closes every building menu; the lobby's material button opens the material box inside.
+    // agit main (NONE) closes every building menu; the lobby's material button opens the material box inside,
+    // which shows the iron and wood the game server sent.
     [Fact]
     public void AgitBuildingChoiceOpensItsMenuAndBackClosesThem()
     {
         UIAgit_Manager agit = foundation.NrTSingleton<UIAgit_Manager>.Instance;
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            GS_AGIT_BUILDING_GET_ACK buildings = new GS_AGIT_BUILDING_GET_ACK();
+            buildings.i64Iron = 1200;
+            buildings.i64Wood = 800;
+            ServerAnswers(server, ePACKET_ID.GS_AGIT_BUILDING_GET_ACK, buildings);
+            BaseNet_Game.GetInstance().Quit();
+        }
 
         agit.SetAgitMenu(eAGIT_BUILDING_TYPE.FORGE);
         UIForm forge = agit.GetUIForm(UIAgit_Manager.eAGIT_UI_TYPE.BUILDING_MAKEITEM);
@@ -241,11 +251,14 @@ public class UiLobbyTests
         agit.SetAgitMenu(eAGIT_BUILDING_TYPE.NONE);
         Assert.False(forge.Visible);
 
-        UIAgit_MaterialBox box = agit.OpenAgitMenu(UIAgit_Manager.eAGIT_UI_TYPE.BUILDING_MATERIAL_INVENTORY, eAGIT_BUILDING_TYPE.END) as UIAgit_MaterialBox;
-        Assert.NotNull(box);
+        Control<UIButton>(UIFormManager.Instance.GetUIForm<UILobbyMain>("Lobby_Main3"), "Btn_OpenMaterialBox").OnClick();
+        UIAgit_MaterialBox box = agit.GetUIForm(UIAgit_Manager.eAGIT_UI_TYPE.BUILDING_MATERIAL_INVENTORY) as UIAgit_MaterialBox;
         Assert.True(box.Visible);
+        Assert.Equal("1,200", Control<UILabel>(box, "Label_IronNum").text);
+        Assert.Equal("800", Control<UILabel>(box, "Label_WoodNum").text);
         agit.CloseAllMenu();
         Assert.False(box.Visible);
+        User.Instance.InitAgit();
     }
 
     static int[] Shown(ScrollGrid.CustomGrid grid)
