@@ -763,7 +763,7 @@ public class BattleTests : System.IDisposable
     static Actor EnterRaid(ServerStandIn.GameServer server, short mapId, string grid)
     {
         PrepareBattle(grid, 1002, 1003);
-        Object.DontDestroyOnLoad(new GameObject("@map", typeof(StgFogControll)));    // the raid map's art (not shipped) holds its fog
+        RenderSettings.fogStartDistance = 0f;
         new GameObject("GameMain").AddComponent<GameMain>();
         Assert.True(PROTOCOL.BaseNet_Battle.GetInstance().ConnectBattleServer(server.Address, server.Port));
         PROTOCOL.BATTLE.BS_RAIDBATTLE_CREATE_NFY room = new PROTOCOL.BATTLE.BS_RAIDBATTLE_CREATE_NFY();
@@ -791,6 +791,7 @@ public class BattleTests : System.IDisposable
 
         Assert.True(PlayerLoop.RunUntil(() => ActorManager.Instance.GetActorList(User.Instance.MyAllyType).Count == 2 && !User.Instance.IsCreateBattleChar, 900));
         Assert.Equal("StgRaid", InHouse.Framework.StageSystem.GetCurrentStageName());
+        Assert.Equal(30f, RenderSettings.fogStartDistance);    // the raid map's stage fog
         Assert.Equal(99L, User.Instance.BattleRoomUnique);
         Assert.True(BattleTimer.Instance.IsPlay());
 

@@ -116,7 +116,6 @@ public class ItemsTests
     static UIInventoryBox OpenInventoryWithItems()
     {
         HoldItems();
-        PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
         return UIFormManager.Instance.OpenUIForm<UIInventoryBox>("Lobby_Inventory_Full", TsLoadRequest.LoadType.None, "UI Root (2D)");
     }
 
@@ -217,8 +216,6 @@ public class ItemsTests
             HoldItems();
             foundation.NrTSingleton<ItemManager>.Instance.GetItemInfo(20201).i16EvolutionGroup = 201;
             Info(60012, eItem_Type.NORMAL);
-            PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
-            PrefabWithScript<UIAcquirableItem>("Mobile/UI/Controls/Show_ItemList");
             OpenSmithy();
             UISmithy_Item_Dismantle form = UIFormManager.Instance.GetUIForm<UISmithy_Item_Dismantle>("Smithy_Item_Item_Dismantle", "UI Root (2D)", TsLoadRequest.LoadType.None);
             form.Open();
@@ -314,7 +311,6 @@ public class ItemsTests
             ITEM held = User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 2);
             held._ItemOption[0].byOptionType = (byte)eItemOption_Type.ADD_MAX_HP;
             held._ItemOption[0].i32OptionValue = 150;
-            PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
             OpenSmithy();
             UISmithy_Item_Option form = UIFormManager.Instance.GetUIForm<UISmithy_Item_Option>("Smithy_Item_Option", "UI Root (2D)", TsLoadRequest.LoadType.None);
             form.SetSelectItem(held);
@@ -357,7 +353,6 @@ public class ItemsTests
             TableItem_Option_Change.Instance.LoadTXT(Root, "ndt/item/item_option_change");
             HoldItems();
             HoldStones(801, 2);
-            PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
             UISmithy_Item_Option form = UIFormManager.Instance.GetUIForm<UISmithy_Item_Option>("Smithy_Item_Option", "UI Root (2D)", TsLoadRequest.LoadType.None);
             form.SetSelectItem(User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 2));
 
@@ -400,7 +395,6 @@ public class ItemsTests
             clClient_Item_Info material = Held(504, 21101, 3, 1);
             material.Item.byItemRank = (byte)eITEM_RANK.MITHRIL_3;
             Hold(Held(501, 21101, 0, 1), material);
-            PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
             UISmithy_Item_Compose form = UIFormManager.Instance.GetUIForm<UISmithy_Item_Compose>("Lobby_Smithy_Item_Compose", "UI Root (2D)", TsLoadRequest.LoadType.None);
             form.SetSelectItem(User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 0));
 
@@ -452,7 +446,6 @@ public class ItemsTests
             clClient_Item_Info material = Held(504, 21101, 3, 1);
             material.Item.byItemRank = (byte)eITEM_RANK.MITHRIL_3;
             Hold(Held(501, 21101, 0, 1), material);
-            PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
             UISmithy_Item_Compose form = UIFormManager.Instance.GetUIForm<UISmithy_Item_Compose>("Lobby_Smithy_Item_Compose", "UI Root (2D)", TsLoadRequest.LoadType.None);
             form.SetSelectItem(User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 0));
             UIButton start = Control<UIButton>(form, "DLG_Compose_Start/Btn_Compose_Start");
@@ -486,7 +479,6 @@ public class ItemsTests
     static UIRuneManager RuneScreen(GameServer server, string tab, int rune, COMMON_Type.eRUNETYPE type, int count)
     {
         Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-        PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
         TableRune_Info.Instance.LoadTXT(Root, "ndt/rune/rune_info");
         TableRuneCompose_Info.Instance.LoadTXT(Root, "ndt/rune/rune_compose_info");
         User.Instance.RuneInventory.AddRuneInveNum(rune, type, count);
@@ -808,7 +800,6 @@ public class ItemsTests
             Assert.Equal(40, helm.PHY_Defense);
             helm._ItemOption[0].byOptionType = (byte)eItemOption_Type.ADD_MAX_HP;
             helm._ItemOption[0].i32OptionValue = 120;
-            PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
             OpenSmithy();
             UISmithy_Strength3 form = UIFormManager.Instance.GetUIForm<UISmithy_Strength3>("Lobby_InDoor_Smithy_Strength_3", "UI Root (2D)", TsLoadRequest.LoadType.None);
             form.OnClick_Item(helm);
@@ -861,7 +852,6 @@ public class ItemsTests
             locked.Item.i64StateAtb = 2;
             ranked.Item.byItemRank = 1;
             Hold(top, locked, ranked);
-            PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
             UISmithy_Strength3 form = UIFormManager.Instance.GetUIForm<UISmithy_Strength3>("Lobby_InDoor_Smithy_Strength_3", "UI Root (2D)", TsLoadRequest.LoadType.None);
 
             form.OnClick_Item(User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 3));

@@ -389,7 +389,6 @@ public class UiHeroesTests
 		team.BattleStateHero.i64HeroID[0] = 11;
 		team.BattleStateHero.i64HeroID[1] = 21;
 		Receive(ePACKET_ID.GS_BATTLESTATE_HERO_ACK, team);
-		((GameObject)Resources.Load("Mobile/UI/Controls/SolCard")).GetComponent<UISoldierCard>();    // the hero card prefab's script
 		using (GameServer server = new GameServer())
 		{
 			Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
@@ -540,8 +539,6 @@ public class UiHeroesTests
 		clHeroConstellation knightStars = new clHeroConstellation();
 		knightStars.i64HeroID = 11;
 		Receive(ePACKET_ID.GS_USER_HEROS_CONSTELLATION_NFY, stars, knightStars);
-		((GameObject)Resources.Load("Mobile/UI/Controls/Constellation_Hero")).GetComponent<UIHeroManagement_ConstellationCard>();
-		((GameObject)Resources.Load("Mobile/UI/Controls/Star_Point")).GetComponent<UIConstellation_StarPoint>();
 		using (GameServer server = new GameServer())
 		{
 			Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
@@ -602,7 +599,6 @@ public class UiHeroesTests
 			new GameObject(UILobby.NAME, typeof(UILobby));
 		if (GameObject.Find("View UI (3D)") == null)
 			new GameObject("Camera", typeof(Camera)).transform.parent = new GameObject("View UI (3D)").transform;
-		((GameObject)Resources.Load("Mobile/UI/Controls/SolCard")).GetComponent<UISoldierCard>();    // the hero card prefab's script
 	}
 
 

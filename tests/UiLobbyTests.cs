@@ -353,6 +353,8 @@ public class UiLobbyTests
     [Fact]
     public void OptionFormSavesLowGraphicsAndMusicOffAndClosingReturnsToTheLobby()
     {
+        string runFolder = Application.RunFolder;
+        Application.RunFolder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "options-" + System.Guid.NewGuid());
         foundation.NrTSingleton<TableCommon_Constant>.Instance.Initialize();
         if (UILobby.Instance == null)
             new GameObject("UILobby", typeof(UILobby));
@@ -379,6 +381,14 @@ public class UiLobbyTests
         Assert.False(option.Visible);
         Assert.True(main.Visible);
         TsPlatform.Operator.EnableLocalPush(true); // the form's night-push default turned the device's pushes off
+
+        // the program quits (as the lobby's power button does) and starts again: both settings come back
+        Application.Quit();
+        Application.CancelQuit();
+        Application.RunFolder = Application.RunFolder;
+        Assert.Equal(3, PlayerPrefs.GetInt("GraphicsSetting"));
+        Assert.Equal(1, PlayerPrefs.GetInt("BgmSetting"));
+        Application.RunFolder = runFolder;
     }
 
     // Job: the shop (secret store). The lobby's secret store button asks the game server for the store's goods;

@@ -35,7 +35,7 @@ namespace GameStage
 				GC.Collect();
 		}
 
-		// Loads a map scene bundle (through the bundle service) and waits until it is there.
+		// Loads a map scene bundle (through the bundle service), adds its scene to the loaded ones and waits until it is there.
 		public static IEnumerator LoadLevelSubScene(string path, string stackName, bool bUnloadAfterDownload = false)
 		{
 			Progress.AddLoadingQuotas(1);
@@ -45,6 +45,9 @@ namespace GameStage
 			wItem.SetCallback(null, null);
 			TsImmortal.bundleService.RequestDownloadCoroutine(wItem, TsBundle.DownGroup.RUNTIME, bUnloadAfterDownload);
 			while (!wItem.isCompleteAsyncOp)
+				yield return true;
+			AsyncOperation asyncOp = Application.LoadLevelAdditiveAsync(wItem.sceneName);
+			while (!asyncOp.isDone)
 				yield return true;
 			Progress.IncreaseProgress(1f);
 		}

@@ -14,7 +14,14 @@ public class StgFogControll : MonoBehaviour
 		FOG_FRENZY,
 	}
 
-	public static GameObject m_Object = null;
+	static GameObject s_Object = null;
+
+	// The map object holding the fog: kept by the script as it wakes; while none did, the battle map's root ("@map"),
+	// which holds the script in the map's art.
+	public static GameObject m_Object
+	{
+		get { return s_Object != null ? s_Object : GameObject.Find("@map"); }
+	}
 
 	public float StageFogStart = 30f;
 	public float StageFogEnd = 80f;
@@ -23,13 +30,13 @@ public class StgFogControll : MonoBehaviour
 
 	private void Awake()
 	{
-		m_Object = gameObject;
+		s_Object = gameObject;
 	}
 
 	private void OnDestroy()
 	{
-		if (m_Object == gameObject)
-			m_Object = null;
+		if (s_Object == gameObject)
+			s_Object = null;
 	}
 
 	public void FogDistanceControll(eFOG_TYPE type)

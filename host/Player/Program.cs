@@ -41,6 +41,7 @@ public static class Program
 
 		Console.WriteLine(string.Format("[stage] settled in {0} after {1} frames: {2}",
 			StageSystem.GetCurrentStageName(), frame, string.Join(" -> ", entered.ToArray())));
+		Application.Quit();    // the player closes: the engine saves the preferences
 		return entered.Count > 0 ? 0 : 1;
 	}
 }

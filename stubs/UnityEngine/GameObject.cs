@@ -138,7 +138,8 @@ namespace UnityEngine
 
         internal Component CreateBlankComponent(Type type)
         {
-            if (type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type)) return null;
+            // a destroyed object compares equal to null and holds nothing
+            if (m_Destroyed || type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type)) return null;
             Component c = AddComponent(type, true);
             // A blank script on a copy of a placeholder prefab made at the root stands for one the prefab held, which
             // woke when the copy was made, even where the copy was put under a hidden parent since.
@@ -248,11 +249,11 @@ namespace UnityEngine
                     Transform t = go.m_Transform.Find(path.Substring(slash + 1));
                     if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
                 }
-                return null;
+                return FindArt(path);
             }
             foreach (GameObject go in s_All)
                 if (!go.m_Destroyed && go.m_Name == name && go.activeInHierarchy) return go;
-            return null;
+            return FindArt(name);
         }
         public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
         public static GameObject FindGameObjectWithTag(string tag)
@@ -288,6 +289,7 @@ namespace UnityEngine
                 if (mb == null || mb.m_Destroyed) continue;
                 if (PlayerLoop.CallMessage(mb, methodName, value, true)) received = true;
             }
+            if (!received && m_Placeholder) received = SendToArtScript(methodName, value);
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }

@@ -85,6 +85,7 @@ namespace UnityEngine
                 foreach (Component c in go.m_Components) c.m_Destroyed = true;
             }
             GameObject.s_All.Clear();
+            UnityEngine.SceneManagement.SceneManager.s_Placeholders.Clear();
             s_Behaviours.Clear();
             s_Agents.Clear();
             s_Coroutines.Clear();

@@ -1,4 +1,4 @@
-// Stand-in for Unity's PlayerPrefs: kept in memory and saved to a file under the run folder.
+// Stand-in for Unity's PlayerPrefs: kept in memory and saved to a file under the run folder (by Save, and when the application quits).
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,4 +1,9 @@
 // Stand-in for Unity's scene management: loading a scene (at the end of the frame) destroys the objects that are not kept with DontDestroyOnLoad.
+// A scene added to the loaded ones (LoadSceneMode.Additive: the game's maps, from their scene bundles) is art that
+// isn't here, a placeholder: while one is loaded, GameObject.Find of what nothing live answers gives a blank object of
+// that scene (made the first time, destroyed with the scene), and Camera.main its blank main camera; the names the code
+// gives its own objects are not answered, so code that makes an object when a lookup finds none still makes it
+// (GameObject.FindArt).
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -34,6 +39,8 @@ namespace UnityEngine.SceneManagement
         /// <summary>The scenes of the build, by index; a scene loaded by a new name is added.</summary>
         public static readonly List<string> BuildScenes = new List<string>();
         static Scene s_Active = new Scene { m_Name = "Start", m_Index = 0 };
+        /// <summary>The placeholder scenes loaded (added to the scene loaded alone).</summary>
+        internal static readonly List<string> s_Placeholders = new List<string>();
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
         public static event UnityAction<Scene> sceneUnloaded;
@@ -75,11 +82,13 @@ namespace UnityEngine.SceneManagement
                 if (mode == LoadSceneMode.Single)
                 {
                     PlayerLoop.DestroySceneObjects();
+                    s_Placeholders.Clear();
                     if (sceneUnloaded != null) sceneUnloaded(old);
                     s_Active = scene;
                     Time.LevelLoaded();
                     if (activeSceneChanged != null) activeSceneChanged(old, scene);
                 }
+                else s_Placeholders.Add(sceneName);
                 if (sceneLoaded != null) sceneLoaded(scene, mode);
                 PlayerLoop.BroadcastToAll("OnLevelWasLoaded", scene.m_Index);
                 op.Finish();

@@ -1,5 +1,7 @@
 // Stand-in for Unity's GameObject: an object holding loaded art that isn't there (a blank placeholder under it)
-// finds the art's scripts in that placeholder.
+// finds the art's scripts in that placeholder; a message handed to a placeholder with the data of a script (a type
+// declared in that script, as a list row's data is declared in its row script) reaches that script, made blank; a
+// placeholder scene answers a lookup of its art with blank objects (see SceneManager).
 namespace UnityEngine
 {
     public sealed partial class GameObject
@@ -17,6 +19,37 @@ namespace UnityEngine
                 foreach (Transform t in go.m_Transform.m_Children) queue.Enqueue(t);
             }
             return null;
+        }
+
+        static readonly System.Collections.Generic.List<GameObject> s_ArtRoots = new System.Collections.Generic.List<GameObject>();
+
+        // What a placeholder scene holds under a path that nothing live answers: a blank root of that scene, made once
+        // (what was made and is now hidden is not found, as Unity finds only active objects). Not a name the code gives
+        // its own objects: a script's class name, alone or after '@' or '_' (UILobby, GroupCenter, @EventManager, _Battle).
+        static GameObject FindArt(string path)
+        {
+            string[] parts = path.Trim('/').Split('/');
+            System.Type script = PlayerLoop.FindType(parts[parts.Length - 1].TrimStart('@', '_'));
+            if (UnityEngine.SceneManagement.SceneManager.s_Placeholders.Count == 0 || (script != null && typeof(MonoBehaviour).IsAssignableFrom(script))) return null;
+            s_ArtRoots.RemoveAll(r => r.m_Destroyed);
+            if (s_ArtRoots.Exists(r => r.m_Name == parts[0])) return null;
+            s_ArtRoots.Add(CreatePlaceholder(parts[0]));
+            return Find(path);
+        }
+
+        // The message's value, or the items of an object[] value, whose type is declared inside a script that has
+        // the method: that script is the one the art holds here.
+        internal bool SendToArtScript(string methodName, object value)
+        {
+            object[] items = value as object[] ?? new object[] { value };
+            foreach (object item in items)
+                for (System.Type t = item == null ? null : item.GetType().DeclaringType; t != null; t = t.DeclaringType)
+                {
+                    if (!typeof(MonoBehaviour).IsAssignableFrom(t) || t.GetMethod(methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic) == null) continue;
+                    MonoBehaviour script = CreateBlankComponent(t) as MonoBehaviour;
+                    return script != null && PlayerLoop.CallMessage(script, methodName, value, true);
+                }
+            return false;
         }
     }
 }
