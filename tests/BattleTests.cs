@@ -474,11 +474,6 @@ public class BattleTests : System.IDisposable
         }
         User.Instance.HerosInvetory.SET_BATTLESTATE_HERO(team);
 
-        GameObject cam = new GameObject("Main Camera");
-        cam.tag = "MainCamera";
-        cam.AddComponent<Camera>();
-        Object.DontDestroyOnLoad(cam);
-
         GridCells cells = new GridCells();
         cells.sideLength = 32;
         cells.cellSize = 1f;
@@ -564,7 +559,9 @@ public class BattleTests : System.IDisposable
         Battle.Instance.BattleInit(1, 1, 1, 1);
         new GameObject("UIBattle", typeof(UIBattle));
         new GameObject("GroupCenter", typeof(GroupCenter));
-        Camera.main.gameObject.AddComponent<CameraBattle>();
+        GameObject cam = new GameObject("Main Camera", typeof(Camera));
+        cam.tag = "MainCamera";
+        cam.AddComponent<CameraBattle>();
         UIFormManager.Instance.OpenUIForm<UIBattle_Main>("Battle_Main");
         EventTriggerManager manager = EventTriggerManager.Instance;
         manager.InitEventData();
@@ -590,6 +587,7 @@ public class BattleTests : System.IDisposable
         Assert.Equal(MonoAPU.eActionType.eNO_USE, team[0].MonoApu.ActionType);
         ActorManager.Instance.RemoveAll();
         Object.DestroyImmediate(Battle.Instance.gameObject);
+        Object.DestroyImmediate(cam);
     }
 
     // Job: the other battle stages - the game server's answer to the depravity temple's start takes the game into

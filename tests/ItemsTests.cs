@@ -560,15 +560,13 @@ public class ItemsTests
                 data.fValue = 30f;
                 TableCommon_Constant.Instance.AddData(data);
             }
-            GameObject wheel3D = new GameObject("Battle");    // the lobby map's wheel
-            new GameObject("@map_hero").transform.parent = wheel3D.transform;
-            new GameObject("hero_employment_roulette").transform.parent = wheel3D.transform.Find("@map_hero");
-            new GameObject("roulette_02").transform.parent = wheel3D.transform.Find("@map_hero/hero_employment_roulette");
-            UIFormManager.Instance.GetUIForm<UIIndoorInn>("Lobby_InDoor_Inn", "UI Root (2D)", TsLoadRequest.LoadType.None);
-            UILuckyRoulette roulette = UIFormManager.Instance.FindUIForm<UILuckyRoulette>("Inn_LuckyRoulette");
+            if (UILobby.Instance == null)
+                new GameObject(UILobby.NAME, typeof(UILobby));
+            TableNpc_Talk.Instance.LoadTXT(Root, "ndt/npc_talk");    // the innkeeper's greeting, as the start loads it
+            UILobby.Instance.Open_Inn();    // the inn's map (with the wheel) loaded, the inn opened on its roulette
+            UILuckyRoulette roulette = null;
+            Assert.True(PlayerLoop.RunUntil(() => (roulette = UIFormManager.Instance.FindUIForm<UILuckyRoulette>("Inn_LuckyRoulette")) != null && roulette.Visible, 300));
             UILuckyRoulette_ItemGet itemGet = UIFormManager.Instance.FindUIForm<UILuckyRoulette_ItemGet>("Inn_LuckyRoulette_ItemGet");
-            itemGet.Close();
-            roulette.Open();    // as the inn opens it when its camera has turned to the wheel
 
             Control<UIButton>(roulette, "Btn_Start").OnClick();
             Assert.Equal(4401L, Sent<GS_ROULETTE_PLAY_REQ>(server, ePACKET_ID.GS_ROULETTE_PLAY_REQ).i64UserID);
@@ -590,9 +588,10 @@ public class ItemsTests
             Assert.False(UIForm.FindControl(roulette.transform, "Sprite_Roulette").GetComponent<UIRoulette>().IsActionRoulette());
             Assert.Equal(50002, itemGet.ItemData.clItem.i32ItemUnique);
             Assert.Equal("x2", Control<UILabel>(itemGet, "Label_ItemNum").text);
-            Object.Destroy(wheel3D);
             BaseNet_Game.GetInstance().Quit();
             User.Instance.UserID = 0;
+            Application.LoadLevel("Empty");    // the inn's map left
+            PlayerLoop.RunFrames(1);
         }
     }
 

@@ -35,14 +35,20 @@ namespace UnityEngine
         internal override void OnAdded() { s_Cameras.Add(this); }
         internal override void DestroyComponent() { s_Cameras.Remove(this); base.DestroyComponent(); }
 
-        /// <summary>The first enabled camera tagged MainCamera.</summary>
+        static Camera s_ArtCamera;
+
+        /// <summary>The first enabled camera tagged MainCamera; with none, a placeholder scene's own (made once, blank).</summary>
         public static Camera main
         {
             get
             {
                 foreach (Camera c in s_Cameras)
                     if (c && c.isActiveAndEnabled && c.gameObject.CompareTag("MainCamera")) return c;
-                return null;
+                if (s_ArtCamera || UnityEngine.SceneManagement.SceneManager.s_Placeholders.Count == 0) return null;
+                GameObject go = GameObject.CreatePlaceholder("Main Camera");
+                go.tag = "MainCamera";
+                s_ArtCamera = go.AddComponent<Camera>();
+                return s_ArtCamera;
             }
         }
         public static Camera current { get { return main; } }
