@@ -118,7 +118,6 @@ public class BattleTests : System.IDisposable
     // ---------------------------------------------------------------- grid path search
 
     // 8 x 8 cells of 1 m; a wall on x = 3 from y = 0 to y = 6 leaves a gap at the top row.
-    public static GridCells MakeGridPublic(string name) { return MakeGrid(name); }
     static GridCells MakeGrid(string name)
     {
         GridCells cells = new GridCells();
@@ -427,8 +426,8 @@ public class BattleTests : System.IDisposable
     static readonly string Root = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/";
 
     // The tables StgInitialize reads that a battle stands on, the player's two heroes in the battle team, the
-    // main camera and the map's navigation grid (the map's art and grid data are not shipped).
-    static void PrepareBattle(string gridName, params int[] kinds)
+    // main camera (the map's navigation grid comes with its map, as the stage loads it).
+    static void PrepareBattle(params int[] kinds)
     {
         PlayerLoop.Reset();
         ActorManager.Instance.RemoveAll();
@@ -473,29 +472,13 @@ public class BattleTests : System.IDisposable
             team.i64HeroID[i] = hero.i64HeroID;
         }
         User.Instance.HerosInvetory.SET_BATTLESTATE_HERO(team);
-
-        GridCells cells = new GridCells();
-        cells.sideLength = 32;
-        cells.cellSize = 1f;
-        cells.groupName = gridName;
-        cells.cells = new GridCell[32 * 32];
-        for (int i = 0; i < cells.cells.Length; ++i)
-        {
-            cells.cells[i] = new GridCell();
-            cells.cells[i].isNavigable = true;
-        }
-        cells.InitializeGridCell(0, 4);
-        cells.InitializeRuntimeData();
-        NavGridMain.AddContext(cells);
-        NavGridSearch.expectedSearchDepth = 1024;
-        NavGridSearch.InitializeStaticData();
     }
 
     // Enters the first stage as the game does on the game server's answer to the room creation, and runs frames
     // until the first wave stands on the map; returns the enemies' list.
     internal static List<Actor> EnterFirstStage()
     {
-        PrepareBattle("green_field", 1001, 1002);
+        PrepareBattle(1001, 1002);
         new GameObject("GameMain").AddComponent<GameMain>();
         UIFormManager.Instance.OpenUIForm<UIEnterBattle_Scenario>("Battle_Enter_Select2");
 
@@ -518,7 +501,8 @@ public class BattleTests : System.IDisposable
     // Job: a battle stage entered and played - the game server's answer to the room creation takes the open stage
     // select screen into StgBattle, which loads, preloads the waves' enemies, puts the team on the map and starts
     // the waves; holding the attack button the leader kills the goblins of the first wave, which brings on the
-    // ogre king's wave, and the battle ends won when the boss falls.
+    // ogre king's wave, and the battle ends won when the boss falls; the game server's answer to the finish puts the
+    // rewards it names (a goblin fang of the item tables) in the bag.
     [Fact]
     public void Battle_RoomCreatedAnswerEntersStgBattleAndTheBattleIsWonWhenTheBossFalls()
     {
@@ -541,6 +525,30 @@ public class BattleTests : System.IDisposable
         Assert.Equal(MonoSPU_Single.eStateID.DIE, enemies[2].MonoSpuSingle.StateID);
         Assert.False(leader.PlayData.isDie());
         main.Btn_press(null, false);
+
+        // the game server's answer to the finish pays the stage's rewards: gold and a goblin fang (the item tables)
+        ValtaNix.NTextManager.Instance._contextLoader = new ValtaNix.ContextLoader.AtFile();
+        ValtaNix.NTextManager.Instance.LoadFromGroupListContext(new ValtaNix.NDataReader { UseFileNameEncryption = true }.GetFileString(Root + "ndt/textgrouplist.ndt"), Root, true, "[TextFiles]");
+        TableItem_Good.Instance.LoadTXT(Root, "ndt/item/item_goods");
+        TableItem_Material.Instance.LoadTXT(Root, "ndt/item/item_material");
+        User.Instance.ItemInventory.InitInvenInfo();
+        PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_ACK paid = new PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_ACK();
+        paid.iResult = 0;
+        paid.subPacketCnt = 2;
+        Teldetec.COMMON.cl_ITEM_DATA gold = new Teldetec.COMMON.cl_ITEM_DATA(), fang = new Teldetec.COMMON.cl_ITEM_DATA();
+        gold.clItem.i32ItemUnique = 999999;
+        gold.clItem.i64ItemNum = 100;
+        gold.bItemAdd = true;
+        fang.clItem.i64ItemID = 801;
+        fang.clItem.i32ItemUnique = 10001;
+        fang.clItem.i64ItemNum = 1;
+        fang.clItem.i16PosType = (short)Teldetec.COMMON.eITEM_POSTYPE.INVEN_NORMAL;
+        fang.bItemAdd = true;
+        byte[] body = Body(paid, gold, fang), packet = new byte[PROTOCOL.BaseNet.HEADER_SIZE + body.Length];
+        body.CopyTo(packet, PROTOCOL.BaseNet.HEADER_SIZE);
+        PROTOCOL.BaseNet_Game.GetInstance().Receive(packet, PROTOCOL.BaseNet.HEADER_SIZE, new PROTOCOL.BASE.PacketHeader((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_SINGLE_BATTLE_FINISH_ACK));
+        Assert.Equal(1L, User.Instance.ItemInventory.GetItemNumByItemUnique(10001));
+        Assert.Equal("Goblin Fang", foundation.NrTSingleton<ItemManager>.Instance.GetItemInfo(10001).strName);
     }
 
     // Job: a tutorial step run by its trigger - the tutorial's trigger action names the step "form the team with the
@@ -549,7 +557,9 @@ public class BattleTests : System.IDisposable
     [Fact]
     public void Tutorial_TriggerRunsTheTeamStepWhichPutsTheBattleTeamOnTheMap()
     {
-        PrepareBattle("green_field", 1002, 1003);
+        PrepareBattle(1002, 1003);
+        System.Collections.IEnumerator map = GameStage.CommonTasks.LoadLevelSubScene("bundle/map/green_field" + TsPlatform.GetPlatformfix() + ".assetbundle", TsBundle.Option.IndependentFromStageStackName);
+        Assert.True(PlayerLoop.RunUntil(() => !map.MoveNext(), 60));    // the map and its grid, loaded as a battle stage loads them
         User.Instance.RandomMapIndex = 1;
         SpawnManager.Instance.CurrentScenarioID = 1;
         SpawnManager.Instance.CurrentBattleMapID = 1;
@@ -595,7 +605,7 @@ public class BattleTests : System.IDisposable
     [Fact]
     public void Battle_TempleStartAnswerEntersStgBattleDTWithTheTempleTeamAndItsWave()
     {
-        PrepareBattle("green_field", 1001, 1002);
+        PrepareBattle(1001, 1002);
         cl_BATTLESTATE_HERO temple = new cl_BATTLESTATE_HERO();
         temple.BattlestateType = (int)Teldetec.COMMON.eBattleStateType.eBattleStateType_DepravityTemple;
         temple.i64HeroID[0] = 11;
@@ -685,7 +695,7 @@ public class BattleTests : System.IDisposable
     [Fact]
     public void PvP_BattleServersRoomMessageEntersStgBattlePVPAndItsFinishMessageEndsTheFight()
     {
-        PrepareBattle("arena", 1002, 1003);
+        PrepareBattle(1002, 1003);
         new GameObject("GameMain").AddComponent<GameMain>();
         using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
         {
@@ -758,9 +768,9 @@ public class BattleTests : System.IDisposable
     // Enters a raid as the battle server starts it: its room message on the raid map, the player's team and the
     // kinds of the raid's enemies to load; runs frames until StgRaid has loaded and the team stands on the map,
     // then the server puts the boss (the ogre king) on the map. Returns the boss.
-    static Actor EnterRaid(ServerStandIn.GameServer server, short mapId, string grid)
+    static Actor EnterRaid(ServerStandIn.GameServer server, short mapId)
     {
-        PrepareBattle(grid, 1002, 1003);
+        PrepareBattle(1002, 1003);
         RenderSettings.fogStartDistance = 0f;
         new GameObject("GameMain").AddComponent<GameMain>();
         Assert.True(PROTOCOL.BaseNet_Battle.GetInstance().ConnectBattleServer(server.Address, server.Port));
@@ -815,7 +825,7 @@ public class BattleTests : System.IDisposable
     {
         using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
         {
-            Actor ogre = EnterRaid(server, 302, "goblin_fort");
+            Actor ogre = EnterRaid(server, 302);
             Assert.Equal(Teldetec.COMMON.eAllyType.eAllyType_Ally2, ogre.AllyType);
             Assert.Equal(MonoSPU.eStateID.STAY, ogre.MonoSPU.StateID);
 
@@ -855,7 +865,7 @@ public class BattleTests : System.IDisposable
     {
         using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
         {
-            Actor ogre = EnterRaid(server, 301, "ogre_lair");
+            Actor ogre = EnterRaid(server, 301);
             Assert.Equal(Teldetec.COMMON.eBATTLE_MAPTYPE.worldraid, TableBattle_Map_Info.Instance.Get(0, 301).eMapType);
             foreach (Define.eCutScene scene in new[] { Define.eCutScene.CutScene_WorldRaid_Start, Define.eCutScene.CutScene_WorldRaid_Appear, Define.eCutScene.CutScene_WorldRaid_Finish, Define.eCutScene.CutScene_WorldRaid_Phase })
                 Assert.NotNull(CutSceneManager.Instance.transform.Find(CutSceneManager.Instance.GetCutSceneType(scene, 301).ToString()));
@@ -889,7 +899,7 @@ public class BattleTests : System.IDisposable
     {
         using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
         {
-            PrepareBattle("tutorial_field");
+            PrepareBattle();
             Application.platform = RuntimePlatform.WindowsEditor;
             Assert.True(PROTOCOL.BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
             new GameObject("GameMain").AddComponent<GameMain>();
@@ -939,7 +949,7 @@ public class BattleTests : System.IDisposable
     {
         using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
         {
-            PrepareBattle("guard_post", 1002, 1003, 1002, 1003);
+            PrepareBattle(1002, 1003, 1002, 1003);
             TableDefense_StageInfo.Instance.LoadTXT(Root, "ndt/battle/defense_battle/defense_battle");
             WaveManager.Instance.LoadFile(0, 20001, 1, 1, "battle/defense/level_0_20001_1");
             cl_BATTLESTATE_HERO defense = new cl_BATTLESTATE_HERO();
@@ -1002,7 +1012,7 @@ public class BattleTests : System.IDisposable
     {
         using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
         {
-            PrepareBattle("maze_hall", 1001, 1002);
+            PrepareBattle(1001, 1002);
             TableMazeBattle_Info.Instance.LoadTXT(Root, "ndt/battle/maze_battle/maze_battle_info");
             WaveManager.Instance.LoadFile(0, 20002, 1, 1, "battle/maze/level_0_20002_1");
             cl_BATTLESTATE_HERO maze = new cl_BATTLESTATE_HERO();
@@ -1055,7 +1065,7 @@ public class BattleTests : System.IDisposable
     {
         using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
         {
-            PrepareBattle("event_isle", 1001);
+            PrepareBattle(1001);
             TableHero_Default_Shape.Instance.LoadTXT(Root, "ndt/char/hero_default_shape");
             Assert.True(PROTOCOL.BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
             new GameObject("GameMain").AddComponent<GameMain>();

@@ -290,13 +290,23 @@ public class UiHeroesTests
 	}
 
 	// Job: promoting a hero. The promotion screen of the archer shows what it becomes (the wizard, whose unlock
-	// links the archer); its button asks the server to unlock that for this hero, and the answer turns the hero
-	// into the wizard in the inventory.
+	// links the archer) and the soul stones it takes (item soul stone table), held in the bag; its button asks the
+	// server to unlock that for this hero, and the answer turns the hero into the wizard in the inventory.
 	[Fact]
 	public void PromotingAHeroSendsItsNextUnlockAndTheAnswerChangesTheHero()
 	{
 		LoadUnlockTables();
+		TableItem_SoulStone.Instance.LoadTXT(Root, "ndt/item/item_soulstone");
 		ReceiveHeroes(Owned(11, 1001, 5), Owned(21, 1002, 5));
+		User.Instance.ItemInventory.InitInvenInfo();
+		GS_USER_ITEMS_INFO_NFY items = new GS_USER_ITEMS_INFO_NFY();
+		items.subPacketCnt = 1;
+		clClient_Item_Info stones = new clClient_Item_Info();
+		stones.Item.i64ItemID = 901;
+		stones.Item.i32ItemUnique = 20001;
+		stones.Item.i64ItemNum = 20;
+		stones.Item.i16PosType = (short)eITEM_POSTYPE.INVEN_NORMAL;
+		Receive(ePACKET_ID.GS_USER_ITEMS_INFO_NFY, items, stones);
 		using (GameServer server = new GameServer())
 		{
 			Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
@@ -342,8 +352,8 @@ public class UiHeroesTests
 		return false;
 	}
 
-	// A hire the server refuses adds no hero: the notice says why (here the level limit) and the archer is
-	// still there to be hired.
+	// A hire the server refuses adds no hero: the notice says why (here the level of the character it needs) and
+	// the archer is still there to be hired.
 	[Fact]
 	public void RefusedHireAddsNoHeroAndTellsWhy()
 	{
@@ -355,12 +365,12 @@ public class UiHeroesTests
 		UIHeroManagement_HeroEmployInfo_Renew info = OpenEmployInfo(2);
 
 		GS_HERO_UNLOCK_SET_ACK ack = new GS_HERO_UNLOCK_SET_ACK();
-		ack.i32Result = (int)COMMON_Type.eHEROUNLOCKRESULT.eHEROUNLOCKRESULT_LIMITLEVEL;
+		ack.i32Result = (int)COMMON_Type.eHEROUNLOCKRESULT.eHEROUNLOCKRESULT_NOHAVECHARMINLEVEL;
 		ack.i16UnlockUnique = 2;
 		ack._HeroInfo = Owned(22, 1002, 1);
 		Receive(ePACKET_ID.GS_HERO_UNLOCK_SET_ACK, ack);
 
-		Assert.True(Notified("Your level is too low."));
+		Assert.True(Notified("The character level is too low."));
 		Assert.False(User.Instance.HerosInvetory.IsHaveHeroByCharKind(1002));
 		info.SetHeroUnlockUnique(2, false);
 		Assert.True(Control<UIButton>(info, "DLG_HeroDetail/Button_Set/Btn_Hire").gameObject.activeSelf);
@@ -516,9 +526,49 @@ public class UiHeroesTests
 			Assert.Equal(601L, User.Instance.ItemInventory.GetHeroEquipItemByItemPos(21, (short)eEQUIPITEM_POSTYPE.ARMOR).i64ItemID);
 			Assert.Equal(0L, User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 4).i64ItemID);
 			Assert.Equal(601L, Control<UIInventory_Item>(info, "DLG_HeroInfo/InventoryItem3/InventoryItem(Clone)").ItemID);    // the armour slot
+
+			// the un-equip button takes it off: the answer moves it to the bag and the armour slot is empty at once
+			User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_MOVE_REQ, 0f);
+			PlayerLoop.Step(5.1f);    // the hero info's buttons come back after their timer
+			Control<UIButton>(info, "Btn_Unequip").OnClick();
+			TKMarshal.DeSerialize(server.WaitPacket(Wait).Body, 0, req);
+			Assert.Equal(601L, req.i64ItemID_src);
+			ack.i16PosType_src = (short)eITEM_POSTYPE.INVEN_EQUIPMENT;
+			ack.i16ItemPos_src = 4;
+			ack.i16PosType_Origin = (short)eITEM_POSTYPE.HEROEQUIPPED;
+			ack.i16ItemPos_Origin = (short)eEQUIPITEM_POSTYPE.ARMOR;
+			ack.i16ItemMoveContent = req.i16ItemMoveContent;
+			Receive(ePACKET_ID.GS_ITEM_MOVE_ACK, ack);
+
+			Assert.Equal(601L, User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 4).i64ItemID);
+			Assert.Equal(0L, Control<UIInventory_Item>(info, "DLG_HeroInfo/InventoryItem3/InventoryItem(Clone)").ItemID);
 			User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_MOVE_REQ, 0f);
 			BaseNet_Game.GetInstance().Quit();
 		}
+	}
+
+	// Job: hero skills. Hero management's skill button opens the skill tab's hero list with the user's heroes; a hero's
+	// card there opens that hero's skills.
+	[Fact]
+	public void SkillListListsTheHeroesAndACardOpensThatHerosSkills()
+	{
+		LoadHeroTables();
+		ReceiveHeroes(Owned(11, 1001, 5), Owned(21, 1002, 7));
+		InLobby();
+		UILobby.Instance.Open_HeroManagement();
+		UIHeroManagement_Main main = UIFormManager.Instance.FindUIForm<UIHeroManagement_Main>("HeroManagement_Main");
+
+		Control<UIButton>(main, "DLG_HeroManage_EntranceMenu/Button_HeroSkill").OnClick();
+
+		UIHeroManagement_HeroSkillList list = UIFormManager.Instance.FindUIForm<UIHeroManagement_HeroSkillList>("HeroManagement_HeroList_Skill");
+		Assert.True(list.Visible);
+		Assert.Equal(2, Cards(list, "DLG_SolList/Grid_Sol").Count);
+
+		Card(list, "DLG_SolList/Grid_Sol", 21).SendMessage("OnClick");
+
+		UIHeroManagement_HeroSkill skills = UIFormManager.Instance.FindUIForm<UIHeroManagement_HeroSkill>("HeroManagement_HeroSkill");
+		Assert.True(skills.Visible);
+		Assert.EndsWith("Archer", Control<UILabel>(skills, "DLG_HeroSkill/Label_HeroName").text);
 	}
 
 	// Job: constellations. From the hero management's constellation menu a hero's card opens its constellation;
