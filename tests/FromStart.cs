@@ -109,10 +109,6 @@ public static class FromStart
     public static UILobbyMain ToLobby(string name, long gold, params clHeroInfo[] heroes)
     {
         ToLogin();
-        // The lobby map scene's main camera: the scene is art and its placeholder holds none.
-        GameObject camera = new GameObject("Main Camera", typeof(Camera));
-        camera.tag = "MainCamera";
-        Object.DontDestroyOnLoad(camera);
         LogIn("rika", name, gold, 0, heroes.Length > 0 ? heroes : new clHeroInfo[] { Hero(11, 1001, 1) });
         Assert.True(Wait(Server, (int)ePACKET_ID.GS_LOBBYROOM_MYIN_REQ) != null, "no lobby room asked for: " + Stages());
         Send(ePACKET_ID.GS_LOBBYROOM_MYIN_ACK, new GS_LOBBYROOM_MYIN_ACK());
