@@ -472,11 +472,6 @@ public class BattleTests : System.IDisposable
             team.i64HeroID[i] = hero.i64HeroID;
         }
         User.Instance.HerosInvetory.SET_BATTLESTATE_HERO(team);
-
-        GameObject cam = new GameObject("Main Camera");
-        cam.tag = "MainCamera";
-        cam.AddComponent<Camera>();
-        Object.DontDestroyOnLoad(cam);
     }
 
     // Enters the first stage as the game does on the game server's answer to the room creation, and runs frames
@@ -587,7 +582,9 @@ public class BattleTests : System.IDisposable
         Battle.Instance.BattleInit(1, 1, 1, 1);
         new GameObject("UIBattle", typeof(UIBattle));
         new GameObject("GroupCenter", typeof(GroupCenter));
-        Camera.main.gameObject.AddComponent<CameraBattle>();
+        GameObject cam = new GameObject("Main Camera", typeof(Camera));
+        cam.tag = "MainCamera";
+        cam.AddComponent<CameraBattle>();
         UIFormManager.Instance.OpenUIForm<UIBattle_Main>("Battle_Main");
         EventTriggerManager manager = EventTriggerManager.Instance;
         manager.InitEventData();
@@ -613,6 +610,7 @@ public class BattleTests : System.IDisposable
         Assert.Equal(MonoAPU.eActionType.eNO_USE, team[0].MonoApu.ActionType);
         ActorManager.Instance.RemoveAll();
         Object.DestroyImmediate(Battle.Instance.gameObject);
+        Object.DestroyImmediate(cam);
     }
 
     // Job: the other battle stages - the game server's answer to the depravity temple's start takes the game into
@@ -786,7 +784,7 @@ public class BattleTests : System.IDisposable
     static Actor EnterRaid(ServerStandIn.GameServer server, short mapId)
     {
         PrepareBattle(1002, 1003);
-        Object.DontDestroyOnLoad(new GameObject("@map", typeof(StgFogControll)));    // the raid map's art (not shipped) holds its fog
+        RenderSettings.fogStartDistance = 0f;
         new GameObject("GameMain").AddComponent<GameMain>();
         Assert.True(PROTOCOL.BaseNet_Battle.GetInstance().ConnectBattleServer(server.Address, server.Port));
         PROTOCOL.BATTLE.BS_RAIDBATTLE_CREATE_NFY room = new PROTOCOL.BATTLE.BS_RAIDBATTLE_CREATE_NFY();
@@ -814,6 +812,7 @@ public class BattleTests : System.IDisposable
 
         Assert.True(PlayerLoop.RunUntil(() => ActorManager.Instance.GetActorList(User.Instance.MyAllyType).Count == 2 && !User.Instance.IsCreateBattleChar, 900));
         Assert.Equal("StgRaid", InHouse.Framework.StageSystem.GetCurrentStageName());
+        Assert.Equal(30f, RenderSettings.fogStartDistance);    // the raid map's stage fog
         Assert.Equal(99L, User.Instance.BattleRoomUnique);
         Assert.True(BattleTimer.Instance.IsPlay());
 
