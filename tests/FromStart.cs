@@ -105,7 +105,7 @@ public static class FromStart
     }
 
     // From the first scene to StgLobby as an existing account (leader: a level 1 knight unless heroes are given),
-    // frames run until the lobby's main form shows.
+    // frames run until the lobby stage has done its loading and its main form shows.
     public static UILobbyMain ToLobby(string name, long gold, params clHeroInfo[] heroes)
     {
         ToLogin();
@@ -116,7 +116,7 @@ public static class FromStart
         LogIn("rika", name, gold, 0, heroes.Length > 0 ? heroes : new clHeroInfo[] { Hero(11, 1001, 1) });
         Assert.True(Wait(Server, (int)ePACKET_ID.GS_LOBBYROOM_MYIN_REQ) != null, "no lobby room asked for: " + Stages());
         Send(ePACKET_ID.GS_LOBBYROOM_MYIN_ACK, new GS_LOBBYROOM_MYIN_ACK());
-        Assert.True(RunUntil(() => UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3") != null
+        Assert.True(RunUntil(() => StageSystem.GetCurrentStage() is GameStage.StgLobby && !StageSystem.GetCurrentStage().IsWorkingPrework
             && UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3").Visible, 3000), "no lobby: " + Stages());
         return UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3");
     }
@@ -179,6 +179,13 @@ public static class FromStart
             _login = null;
             Server = null;
         }
+        // as the game's own return to the login (Net_GameCheck.ArrangeStage) clears them
+        ActorManager.Instance.RemoveAll();
+        ActorManager.Instance.ClearLobbyActor();
+        UIFormManager.Instance.DestroyUIFormAll();
+        foundation.NrTSingleton<NrChattingManager>.Instance.Init();
+        // the request flags as at the game's start (a flag set before the clock's reset would wait on the old time)
+        typeof(foundation.NrTSingleton<CheckPacketManager>).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         AuthKey.RemoveAuthKey();
         PlayerPrefs.DeleteKey("id");
         User.Instance.UserInit();

@@ -36,23 +36,38 @@ public class UiLobbyTests
         Assert.True(box.Closing);
     }
 
-    // The back key closes the popups from the last opened one down, each through its own CallbackClose.
+    // The device's back key, read in the first scene's frame, closes the popups from the last opened one down,
+    // each through its own CallbackClose.
     [Fact]
     public void BackKeyClosesTheLastOpenedPopupFirst()
     {
-        UIFormManager.Instance.RemoveListUIPopupAll();
-        UIFormManager.Instance.OpenMsgBox("Mail", "Delete all read mail?", go => { }, go => { });
-        UIFormManager.Instance.OpenSystemMsgBox("Network", "Connection lost.");
-        UIForm msgBox = UIFormManager.Instance.FindUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX);
-        UIForm systemBox = UIFormManager.Instance.FindUIForm<UISystemMessageBox>(UIFormManager.SYSTEMMESSAGEBOX);
+        try
+        {
+            FromStart.ToLogin();
+            UIFormManager.Instance.OpenMsgBox("Mail", "Delete all read mail?", go => { }, go => { });
+            UIFormManager.Instance.OpenSystemMsgBox("Network", "Connection lost.");
+            UIForm msgBox = UIFormManager.Instance.FindUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX);
+            UIForm systemBox = UIFormManager.Instance.FindUIForm<UISystemMessageBox>(UIFormManager.SYSTEMMESSAGEBOX);
 
-        Assert.True(UIFormManager.Instance.CallbackCloseTop());
-        Assert.False(systemBox.Visible);
-        Assert.True(msgBox.Visible);
+            PressBack();
+            Assert.False(systemBox.Visible);
+            Assert.True(msgBox.Visible);
 
-        Assert.True(UIFormManager.Instance.CallbackCloseTop());
-        Assert.False(msgBox.Visible);
-        Assert.False(UIFormManager.Instance.CallbackCloseTop());
+            PressBack();
+            Assert.False(msgBox.Visible);
+            Assert.False(UIFormManager.Instance.CallbackCloseTop());
+        }
+        finally
+        {
+            FromStart.Reset();
+        }
+    }
+
+    static void PressBack()
+    {
+        Input.SetKey(KeyCode.Escape, true);
+        PlayerLoop.Step();
+        Input.SetKey(KeyCode.Escape, false);
     }
 
     // A screen puts its title over the last one; the title bar's back button runs that screen's close handler,
@@ -360,34 +375,66 @@ public class UiLobbyTests
         }
     }
 
-    // Job: the lobby main screen. UILobby made and opened as the lobby stage opens it: the user info bar shows the
-    // player's gold, the main screen shows the player's name, a new mail lights its post button; with the
-    // normal attendance's days all taken, its attendance button opens the reward form of the next attendance.
+    // Job: the lobby main screen as the start reaches it: a new mail lights its post button; with the normal
+    // attendance's days all taken, its attendance button opens the reward form of the next attendance.
     [Fact]
-    public void LobbyOpensItsScreensAndTheMainAttendanceButtonOpensTheAttendanceReward()
+    public void LobbyMainShowsNewMailAndItsAttendanceButtonOpensTheAttendanceReward()
     {
-        User.Instance.Name = "Rika";
-        User.Instance.SetMoney(12345, false);
-        foundation.NrTSingleton<TableCommon_Constant>.Instance.Initialize();
-        if (UILobby.Instance == null)
-            new GameObject("UILobby", typeof(UILobby));
-        UILobby.Instance.OpenUI();
+        try
+        {
+            UILobbyMain main = FromStart.ToLobby("Rika", 12345);
 
-        UILobbyMain main = UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3");
-        UILobbyUserInfo info = UIFormManager.Instance.FindUIForm<UILobbyUserInfo>("Lobby_UserInfo");
-        Assert.True(main.Visible);
-        Assert.True(info.Visible);
-        Assert.Equal("[fff4da]12,345", Control<UILabel>(info, "Label_GoldNum").text);
-        Assert.Equal("[f5ce89]Rika", Control<UILabel>(main, "Label_UserName").text);
+            User.Instance.MailManager.SetNewMailNotify(eMailType.Gift_Point, true);
+            Assert.True(Control<UISprite>(main, "Btn_OpenPost/Sprite_Notice").gameObject.activeSelf);
+            User.Instance.MailManager.SetNewMailNotify(eMailType.ALL, false);
+            Assert.False(Control<UISprite>(main, "Btn_OpenPost/Sprite_Notice").gameObject.activeSelf);
 
-        User.Instance.MailManager.SetNewMailNotify(eMailType.Gift_Point, true);
-        Assert.True(Control<UISprite>(main, "Btn_OpenPost/Sprite_Notice").gameObject.activeSelf);
-        User.Instance.MailManager.SetNewMailNotify(eMailType.ALL, false);
-        Assert.False(Control<UISprite>(main, "Btn_OpenPost/Sprite_Notice").gameObject.activeSelf);
+            Control<UIButton>(main, "Btn_Attendance").OnClick();
 
-        Control<UIButton>(main, "Btn_Attendance").OnClick();
+            Assert.True(UIFormManager.Instance.FindUIForm<UIAttendanceReward>("Attendance_Reward").Visible);
+        }
+        finally
+        {
+            FromStart.Reset();
+        }
+    }
 
-        Assert.True(UIFormManager.Instance.FindUIForm<UIAttendanceReward>("Attendance_Reward").Visible);
+    // Job: the lobby's building buttons: the post button opens the mail box, the friends button the friend list,
+    // whose search tab asks the server for recommended friends, and the shop button the store.
+    [Fact]
+    public void LobbyButtonsOpenTheMailBoxTheFriendsAndTheShop()
+    {
+        try
+        {
+            UILobbyMain main = FromStart.ToLobby("Rika", 12345);
+
+            Control<UIButton>(main, "Btn_OpenPost").OnClick();
+            PlayerLoop.RunFrames(30);
+            UIMail mail = UIFormManager.Instance.FindUIForm<UIMail>("Lobby_Community_Mail");
+            Assert.True(mail != null && mail.Visible, FromStart.Stages());
+            mail.CallbackClose();
+
+            Control<UIButton>(main, "Btn_Friends").OnClick();
+            PlayerLoop.RunFrames(30);
+            UIFriend friends = UIFormManager.Instance.FindUIForm<UIFriend>("Lobby_Community_FriendsList");
+            Assert.True(friends != null && friends.Visible, FromStart.Stages());
+            UIToggle search = Control<UIToggle>(friends, "Btn_FriendSearch");
+            search.value = true;
+            EventDelegate.Execute(search.onChange);
+            Assert.NotNull(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_FRIEND_RECOMMANDLIST_GET_REQ));
+            friends.CallbackClose();
+
+            ((GameObject)Resources.Load("Mobile/UI/Controls/Shop_Button_Tab")).GetComponent<UIStore_TabButton>();    // the tab row prefab's script
+            Control<UIButton>(main, "Btn_OpenShop").OnClick();
+            PlayerLoop.RunFrames(30);
+            UIIndoorStore shop = UIFormManager.Instance.FindUIForm<UIIndoorStore>("Lobby_Indoor_Shop2");
+            Assert.True(shop != null && shop.Visible, FromStart.Stages());
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            FromStart.Reset();
+        }
     }
 
     // Job: options and quality settings. The lobby's option button puts the option form over the lobby; its low

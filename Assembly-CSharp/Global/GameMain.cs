@@ -34,6 +34,7 @@ public class GameMain : MonoBehaviour
 		PROTOCOL.BaseNet_Game.GetInstance().Update();
 		PROTOCOL.BaseNet_Battle.GetInstance().Update();
 		foundation.NrTSingleton<NrUpdaeProcessor>.Instance.Update();
+		UIFormManager.Instance.UpdateKeyDownEscape();      // the device's back key
 		_stageSystem.Update();
 	}
 

@@ -73,6 +73,7 @@ public partial class User
     {
         IsTableLoadComplete = true;
         InitAttendanceReward();
+        FriendManager.Initialize_RecommandList();
     }
 
     /// <summary>The player logged out or the connection was reset: everything he held is forgotten.</summary>
@@ -109,7 +110,7 @@ public partial class User
         BattleReLaod.Remove();
         ContentsType = Define.eContentsType.None;
         BackGroundContentsType = Define.eContentsType.None;
-        EnterLobbyState = Define.eBuildingType.BuildingTypeMAX;
+        EnterLobbyState = Define.eBuildingType.none;
         eLobbyEnterMsg = eLobbyEnterMessage.None;
         ClearHeroUnlockCondition();
         InitCompleteDungeon();

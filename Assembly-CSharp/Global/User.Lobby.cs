@@ -15,7 +15,7 @@ public partial class User
     /// <summary>The content to go back to when a form over it closes.</summary>
     public Define.eContentsType BackGroundContentsType = Define.eContentsType.None;
     /// <summary>The building to open when the lobby is entered (after a battle, a shortcut).</summary>
-    public Define.eBuildingType EnterLobbyState = Define.eBuildingType.BuildingTypeMAX;
+    public Define.eBuildingType EnterLobbyState = Define.eBuildingType.none;
     /// <summary>The message to show when the lobby is entered (why the battle ended).</summary>
     public eLobbyEnterMessage eLobbyEnterMsg = eLobbyEnterMessage.None;
 

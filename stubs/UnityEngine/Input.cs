@@ -60,11 +60,11 @@ namespace UnityEngine
         public static int touchCount { get { return s_Touches.Length; } }
         public static Touch GetTouch(int index) { return s_Touches[index]; }
 
-        /// <summary>Presses or releases a key (or mouse button) as of the current frame.</summary>
+        /// <summary>Presses or releases a key (or mouse button) between frames: the next frame sees it go down or up.</summary>
         public static void SetKey(KeyCode key, bool down)
         {
-            if (down) { if (s_Held.Add(key)) s_Down[key] = Time.frameCount; }
-            else if (s_Held.Remove(key)) s_Up[key] = Time.frameCount;
+            if (down) { if (s_Held.Add(key)) s_Down[key] = Time.frameCount + 1; }
+            else if (s_Held.Remove(key)) s_Up[key] = Time.frameCount + 1;
         }
         public static void SetAxis(string axisName, float value) { s_Axes[axisName] = value; }
 
