@@ -604,7 +604,8 @@ public class BattleTests : System.IDisposable
     }
 
     // Job: the other battle stages - the game server's answer to the depravity temple's start takes the game into
-    // StgBattleDT with the battle of the answer's index, which puts the temple team on the map and runs its waves.
+    // StgBattleDT with the battle of the answer's index, which puts the temple team on the map and runs its waves;
+    // holding the attack button (once the stage has loaded) the leader clears the goblins and the boss, which ends it won.
     [Fact]
     public void Battle_TempleStartAnswerEntersStgBattleDTWithTheTempleTeamAndItsWave()
     {
@@ -622,7 +623,7 @@ public class BattleTests : System.IDisposable
         byte[] packet = PROTOCOL.SendPacketBase.MakePacket((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_DEPRAVITY_TEMPLE_START_ACK, ack);
         PROTOCOL.BaseNet_Game.GetInstance().Receive(packet, PROTOCOL.BaseNet.HEADER_SIZE, new PROTOCOL.BASE.PacketHeader((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_DEPRAVITY_TEMPLE_START_ACK));
 
-        Assert.True(PlayerLoop.RunUntil(() => ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType).Count == 2, 600));
+        Assert.True(PlayerLoop.RunUntil(() => ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType).Count == 2 && !InHouse.Framework.StageAid.Progress.isWorking, 600));
         Assert.Equal("StgBattleDT", InHouse.Framework.StageSystem.GetCurrentStageName());
         Assert.Equal(Teldetec.COMMON.eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE, User.Instance.eRoomType);
         Assert.Equal(1, SpawnManager.Instance.BattleInfoIndex);
@@ -630,6 +631,15 @@ public class BattleTests : System.IDisposable
         Assert.Equal(2, team.Count);
         Assert.NotNull(team[0].MonoSpuSingle);    // a single player's battle: each unit runs the single state machine
         Assert.NotNull(ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType)[0].MonoSpuSingle);
+
+        UIBattle_Main main = ActorManager.Instance.GetUIBattle_Main;
+        main.Btn_press(null, true);
+        Assert.True(PlayerLoop.RunUntil(() => Battle.Instance.i64TotalKillCount == 2 && ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType).Count == 3, 900));
+        main.Btn_press(null, true);    // the boss's bar reopened the battle screen, which lets the button go
+        Assert.True(PlayerLoop.RunUntil(() => UIBattle.Instance.IsBattleFinish, 1800));
+        main.Btn_press(null, false);
+        Assert.True(UIBattle.Instance.FinishResult);
+        Assert.True(Battle.Instance.IsFinishBattle);
     }
 
     // Job: skills, damage and passives - in the story battle the knight's skill is one its unit uses by itself once

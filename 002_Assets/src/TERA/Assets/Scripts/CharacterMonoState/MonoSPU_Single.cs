@@ -511,7 +511,7 @@ public partial class MonoSPU_Single : MonoBehaviour
                 UIBattle.Instance.BossActor = m_actor;
                 SetFinishBattle(true, m_actor.CharUnique, false, 0f);
             }
-            else if (User.Instance.eRoomType == Teldetec.COMMON.eBattleRoomType.eBattleRoomType_RAID)
+            else if (COMMON_Type.IsBattleTypeDepravityTemple(User.Instance.eRoomType))
             {
                 SetFinishBattle(true, m_actor.CharUnique, false, 0f);
             }
