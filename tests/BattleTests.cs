@@ -472,11 +472,6 @@ public class BattleTests : System.IDisposable
             team.i64HeroID[i] = hero.i64HeroID;
         }
         User.Instance.HerosInvetory.SET_BATTLESTATE_HERO(team);
-
-        GameObject cam = new GameObject("Main Camera");
-        cam.tag = "MainCamera";
-        cam.AddComponent<Camera>();
-        Object.DontDestroyOnLoad(cam);
     }
 
     // Enters the first stage as the game does on the game server's answer to the room creation, and runs frames
@@ -542,18 +537,30 @@ public class BattleTests : System.IDisposable
             Assert.True(finish.i64CompleteTime > 0);
             Assert.Equal(finish.i64CompleteTime, Battle.Instance.PlayTimeSec);
 
-            TableItem_Equipment.Instance.LoadTXT(Root, "ndt/item/item_equipment");
+            // the game server's answer to the finish pays the stage's rewards: gold and a goblin fang (the item tables)
+            ValtaNix.NTextManager.Instance._contextLoader = new ValtaNix.ContextLoader.AtFile();
+            ValtaNix.NTextManager.Instance.LoadFromGroupListContext(new ValtaNix.NDataReader { UseFileNameEncryption = true }.GetFileString(Root + "ndt/textgrouplist.ndt"), Root, true, "[TextFiles]");
+            TableItem_Good.Instance.LoadTXT(Root, "ndt/item/item_goods");
+            TableItem_Material.Instance.LoadTXT(Root, "ndt/item/item_material");
+            User.Instance.ItemInventory.InitInvenInfo();
             PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_ACK won = new PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_ACK();
             won.iResult = 0;
-            won.subPacketCnt = 1;
-            Teldetec.COMMON.cl_ITEM_DATA helmet = new Teldetec.COMMON.cl_ITEM_DATA();
-            helmet.clItem.i32ItemUnique = 21101;
-            helmet.clItem.i64ItemID = 901;
-            helmet.clItem.i64ItemNum = 1;
-            server.Send((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_SINGLE_BATTLE_FINISH_ACK, Body(won, helmet));
+            won.subPacketCnt = 2;
+            Teldetec.COMMON.cl_ITEM_DATA gold = new Teldetec.COMMON.cl_ITEM_DATA(), fang = new Teldetec.COMMON.cl_ITEM_DATA();
+            gold.clItem.i32ItemUnique = 999999;
+            gold.clItem.i64ItemNum = 100;
+            gold.bItemAdd = true;
+            fang.clItem.i64ItemID = 801;
+            fang.clItem.i32ItemUnique = 10001;
+            fang.clItem.i64ItemNum = 1;
+            fang.clItem.i16PosType = (short)Teldetec.COMMON.eITEM_POSTYPE.INVEN_NORMAL;
+            fang.bItemAdd = true;
+            server.Send((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_SINGLE_BATTLE_FINISH_ACK, Body(won, gold, fang));
             UIBattleFinishNormal_Renew result = null;
             Assert.True(PlayerLoop.RunUntil(() => (result = UIFormManager.Instance.FindUIForm<UIBattleFinishNormal_Renew>("Battle_Normal_Finish2")) != null && result.Visible, 600));
-            Assert.Single(result.GetComponentsInChildren<UIBattleResult_Reward_Item>(true));    // the helmet's card
+            Assert.Single(result.GetComponentsInChildren<UIBattleResult_Reward_Item>(true));    // the fang's card
+            Assert.Equal(1L, User.Instance.ItemInventory.GetItemNumByItemUnique(10001));
+            Assert.Equal("Goblin Fang", foundation.NrTSingleton<ItemManager>.Instance.GetItemInfo(10001).strName);
         }
     }
 
@@ -575,7 +582,9 @@ public class BattleTests : System.IDisposable
         Battle.Instance.BattleInit(1, 1, 1, 1);
         new GameObject("UIBattle", typeof(UIBattle));
         new GameObject("GroupCenter", typeof(GroupCenter));
-        Camera.main.gameObject.AddComponent<CameraBattle>();
+        GameObject cam = new GameObject("Main Camera", typeof(Camera));
+        cam.tag = "MainCamera";
+        cam.AddComponent<CameraBattle>();
         UIFormManager.Instance.OpenUIForm<UIBattle_Main>("Battle_Main");
         EventTriggerManager manager = EventTriggerManager.Instance;
         manager.InitEventData();
@@ -601,6 +610,7 @@ public class BattleTests : System.IDisposable
         Assert.Equal(MonoAPU.eActionType.eNO_USE, team[0].MonoApu.ActionType);
         ActorManager.Instance.RemoveAll();
         Object.DestroyImmediate(Battle.Instance.gameObject);
+        Object.DestroyImmediate(cam);
     }
 
     // Job: the other battle stages - the game server's answer to the depravity temple's start takes the game into
@@ -784,7 +794,7 @@ public class BattleTests : System.IDisposable
     static Actor EnterRaid(ServerStandIn.GameServer server, short mapId)
     {
         PrepareBattle(1002, 1003);
-        Object.DontDestroyOnLoad(new GameObject("@map", typeof(StgFogControll)));    // the raid map's art (not shipped) holds its fog
+        RenderSettings.fogStartDistance = 0f;
         new GameObject("GameMain").AddComponent<GameMain>();
         Assert.True(PROTOCOL.BaseNet_Battle.GetInstance().ConnectBattleServer(server.Address, server.Port));
         PROTOCOL.BATTLE.BS_RAIDBATTLE_CREATE_NFY room = new PROTOCOL.BATTLE.BS_RAIDBATTLE_CREATE_NFY();
@@ -812,6 +822,7 @@ public class BattleTests : System.IDisposable
 
         Assert.True(PlayerLoop.RunUntil(() => ActorManager.Instance.GetActorList(User.Instance.MyAllyType).Count == 2 && !User.Instance.IsCreateBattleChar, 900));
         Assert.Equal("StgRaid", InHouse.Framework.StageSystem.GetCurrentStageName());
+        Assert.Equal(30f, RenderSettings.fogStartDistance);    // the raid map's stage fog
         Assert.Equal(99L, User.Instance.BattleRoomUnique);
         Assert.True(BattleTimer.Instance.IsPlay());
 
@@ -1077,9 +1088,10 @@ public class BattleTests : System.IDisposable
 
     // ---------------------------------------------------------------- event stage
 
-    // Job: the event stage - a story event's trigger (run by the event manager, as the game loaded its event data)
-    // moves the game into StgEvent, the staging space, where the player's leader is put on once the stage has
-    // loaded; the trigger's exit action then fades out and asks the game server for the lobby room.
+    // Job: the event stage - the first story event of episode 1 (its trigger file, loaded by the event manager for
+    // the event the server names, as the event table counts them) moves the game into StgEvent, the staging space,
+    // where the player's leader is put on once the stage has loaded; the trigger's exit action then fades out and
+    // asks the game server for the lobby room.
     [Fact]
     public void Event_TriggerEntersStgEventPutsTheLeaderOnAndLeavesForTheLobby()
     {
@@ -1090,15 +1102,12 @@ public class BattleTests : System.IDisposable
             Assert.True(PROTOCOL.BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
             new GameObject("GameMain").AddComponent<GameMain>();
             PlayerLoop.RunFrames(3);
+            TableEventInfo.Instance.LoadTXT(Root, "ndt/eventinfo");
             EventManager.Instance.InitEventData();
             EventManager.Instance.LoadEventInfo();
-            EventKind kind = Kind(1, 1);
-            EventTriggerManager.Instance.AddTriggerGroup(kind, EventTriggerEditUtil.LoadText(
-                "<EventTriggers><Trigger Name=\"isle\" Enable=\"True\"><Event Type=\"Event_Loop\" />" +
-                "<Action Type=\"Action_EventStage\"><Field Name=\"ShowLeader\" Value=\"True\" /></Action>" +
-                "<Action Type=\"Action_EventStage_AddHero\"><Field Name=\"CharacterKind\" Value=\"1002\" /></Action>" +
-                "<Action Type=\"Action_EventStageExit\" /></Trigger></EventTriggers>"));
-            EventTriggerManager.Instance.SetActive(kind, true);
+            User.Instance.m_EventTrigger.Episode = 1;    // the event the server's user data names, set as StgInitialize sets it
+            User.Instance.m_EventTrigger.EventIdx = 1;
+            Assert.True(EventManager.Instance.SetEventKIND(User.Instance.m_EventTrigger));
             EventManager.Instance.NOWEPISODE = 1;
             EventManager.Instance.ActiveUpdate = true;
 

@@ -168,11 +168,13 @@ public class UiHeroesTests
 		LoadHeroTables();
 		TableBattle_Skill_Info.Instance.LoadTXT(Root, "ndt/battle_skill_info");
 		TablePassive_Info.Instance.LoadTXT(Root, "ndt/passive/passive_info");
+		TableSkill_Upgrade.Instance.LoadTXT(Root, "ndt/skill_upgrade");
+		TableBattle_Skill_Unlock.Instance.LoadTXT(Root, "ndt/battle_skill_unlock");
 	}
 
-	// Job: a hero's skill tree. The skill screen shows the hero's skills from charinfo; a chosen skill's upgrade
-	// button asks the game server to raise it; the answer keeps the new levels in the hero inventory and the skill
-	// shows its new level.
+	// Job: a hero's skill tree. The skill screen shows the hero's skills from charinfo; a chosen skill below the
+	// highest level of the hero's grade (skill upgrade table) shows its upgrade button, which asks the game server to
+	// raise it; the answer keeps the new levels in the hero inventory and the skill shows its new level.
 	[Fact]
 	public void SkillUpgradeAsksTheServerAndTheAnswerShowsTheNewLevel()
 	{
@@ -186,6 +188,8 @@ public class UiHeroesTests
 			Assert.Equal("Archer", Control<UILabel>(skill, "DLG_HeroSkill/Label_HeroName").text);
 
 			Control<UIButton>(skill, "Sprite_Skill01/Btn_BG").OnClick();
+			Assert.True(UIForm.FindControl(skill.transform, "DLG_HeroSkill/SkillComplete").gameObject.activeSelf);
+			Assert.Equal("0/5", Control<UILabel>(skill, "Sprite_Skill01/Label_SubTitle_UseSkill (2)").text);
 			Control<UIButton>(skill, "DLG_HeroSkill/SkillComplete/Btn_Go").OnClick();
 
 			ReceivedPacket got = server.WaitPacket(Wait);
@@ -202,7 +206,7 @@ public class UiHeroesTests
 			Receive(ePACKET_ID.GS_SKILL_LEVEL_UP_ACK, ack);
 
 			Assert.Equal(2L, User.Instance.HerosInvetory.GetHeroInfoByID(21).i64SkillLevel);
-			Assert.StartsWith("2/", Control<UILabel>(skill, "Sprite_Skill01/Label_SubTitle_UseSkill (2)").text);
+			Assert.Equal("2/5", Control<UILabel>(skill, "Sprite_Skill01/Label_SubTitle_UseSkill (2)").text);
 			BaseNet_Game.GetInstance().Quit();
 		}
 	}
@@ -290,13 +294,25 @@ public class UiHeroesTests
 	}
 
 	// Job: promoting a hero. The promotion screen of the archer shows what it becomes (the wizard, whose unlock
-	// links the archer); its button asks the server to unlock that for this hero, and the answer turns the hero
-	// into the wizard in the inventory.
+	// links the archer) and the soul stones it takes (item soul stone table), held in the bag; its button asks the
+	// server to unlock that for this hero, and the answer turns the hero into the wizard in the inventory.
 	[Fact]
 	public void PromotingAHeroSendsItsNextUnlockAndTheAnswerChangesTheHero()
 	{
 		LoadUnlockTables();
+		ValtaNix.NTextManager.Instance._contextLoader = new ValtaNix.ContextLoader.AtFile();
+		ValtaNix.NTextManager.Instance.LoadFromGroupListContext(new ValtaNix.NDataReader().GetFileString(Root + "ndt/textgrouplist.ndt"), Root, true, "[TextFiles]");
+		TableItem_SoulStone.Instance.LoadTXT(Root, "ndt/item/item_soulstone");
 		ReceiveHeroes(Owned(11, 1001, 5), Owned(21, 1002, 5));
+		User.Instance.ItemInventory.InitInvenInfo();
+		GS_USER_ITEMS_INFO_NFY items = new GS_USER_ITEMS_INFO_NFY();
+		items.subPacketCnt = 1;
+		clClient_Item_Info stones = new clClient_Item_Info();
+		stones.Item.i64ItemID = 901;
+		stones.Item.i32ItemUnique = 20001;
+		stones.Item.i64ItemNum = 20;
+		stones.Item.i16PosType = (short)eITEM_POSTYPE.INVEN_NORMAL;
+		Receive(ePACKET_ID.GS_USER_ITEMS_INFO_NFY, items, stones);
 		using (GameServer server = new GameServer())
 		{
 			Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
@@ -304,6 +320,8 @@ public class UiHeroesTests
 			UIHeroManagement_Evolve evolve = UIFormManager.Instance.OpenUIForm<UIHeroManagement_Evolve>("HeroManagement_Evolve", TsLoadRequest.LoadType.None, "UI Root (2D)");
 			evolve.SetHero(21);
 			Assert.Equal("Wizard", Control<UILabel>(evolve, "DLG_HeroDetail/Label_HeroName").text);
+			Assert.Equal("[ffffff]Have 20 Hero Soul Stone", Control<UILabel>(evolve, "DLG_HeroDetail/DLG_Evolve_Conditions/Condition_name02").text);
+			Assert.Equal("[ffffff]20/20", Control<UILabel>(evolve, "DLG_HeroDetail/DLG_Evolve_Conditions/Condition_numbers02").text);
 
 			Control<UIButton>(evolve, "DLG_HeroDetail/Btn_Hire").OnClick();
 
@@ -342,8 +360,8 @@ public class UiHeroesTests
 		return false;
 	}
 
-	// A hire the server refuses adds no hero: the notice says why (here the level limit) and the archer is
-	// still there to be hired.
+	// A hire the server refuses adds no hero: the notice says why (here the level of the character it needs) and
+	// the archer is still there to be hired.
 	[Fact]
 	public void RefusedHireAddsNoHeroAndTellsWhy()
 	{
@@ -355,12 +373,12 @@ public class UiHeroesTests
 		UIHeroManagement_HeroEmployInfo_Renew info = OpenEmployInfo(2);
 
 		GS_HERO_UNLOCK_SET_ACK ack = new GS_HERO_UNLOCK_SET_ACK();
-		ack.i32Result = (int)COMMON_Type.eHEROUNLOCKRESULT.eHEROUNLOCKRESULT_LIMITLEVEL;
+		ack.i32Result = (int)COMMON_Type.eHEROUNLOCKRESULT.eHEROUNLOCKRESULT_NOHAVECHARMINLEVEL;
 		ack.i16UnlockUnique = 2;
 		ack._HeroInfo = Owned(22, 1002, 1);
 		Receive(ePACKET_ID.GS_HERO_UNLOCK_SET_ACK, ack);
 
-		Assert.True(Notified("Your level is too low."));
+		Assert.True(Notified("The character level is too low."));
 		Assert.False(User.Instance.HerosInvetory.IsHaveHeroByCharKind(1002));
 		info.SetHeroUnlockUnique(2, false);
 		Assert.True(Control<UIButton>(info, "DLG_HeroDetail/Button_Set/Btn_Hire").gameObject.activeSelf);
@@ -389,7 +407,6 @@ public class UiHeroesTests
 		team.BattleStateHero.i64HeroID[0] = 11;
 		team.BattleStateHero.i64HeroID[1] = 21;
 		Receive(ePACKET_ID.GS_BATTLESTATE_HERO_ACK, team);
-		((GameObject)Resources.Load("Mobile/UI/Controls/SolCard")).GetComponent<UISoldierCard>();    // the hero card prefab's script
 		using (GameServer server = new GameServer())
 		{
 			Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
@@ -517,9 +534,91 @@ public class UiHeroesTests
 			Assert.Equal(601L, User.Instance.ItemInventory.GetHeroEquipItemByItemPos(21, (short)eEQUIPITEM_POSTYPE.ARMOR).i64ItemID);
 			Assert.Equal(0L, User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 4).i64ItemID);
 			Assert.Equal(601L, Control<UIInventory_Item>(info, "DLG_HeroInfo/InventoryItem3/InventoryItem(Clone)").ItemID);    // the armour slot
+
+			// the un-equip button takes it off: the answer moves it to the bag and the armour slot is empty at once
 			User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_MOVE_REQ, 0f);
+			PlayerLoop.Step(5.1f);    // the hero info's buttons come back after their timer
+			Control<UIButton>(info, "Btn_Unequip").OnClick();
+			TKMarshal.DeSerialize(server.WaitPacket(Wait).Body, 0, req);
+			Assert.Equal(601L, req.i64ItemID_src);
+			ack.i16PosType_src = (short)eITEM_POSTYPE.INVEN_EQUIPMENT;
+			ack.i16ItemPos_src = 4;
+			ack.i16PosType_Origin = (short)eITEM_POSTYPE.HEROEQUIPPED;
+			ack.i16ItemPos_Origin = (short)eEQUIPITEM_POSTYPE.ARMOR;
+			ack.i16ItemMoveContent = req.i16ItemMoveContent;
+			Receive(ePACKET_ID.GS_ITEM_MOVE_ACK, ack);
+
+			Assert.Equal(601L, User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 4).i64ItemID);
+			Assert.Equal(0L, Control<UIInventory_Item>(info, "DLG_HeroInfo/InventoryItem3/InventoryItem(Clone)").ItemID);
+			User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_MOVE_REQ, 0f);
+			PlayerLoop.Step(5.1f);
 			BaseNet_Game.GetInstance().Quit();
 		}
+	}
+
+	// Job: promotion. The hero info's promotion button opens the promotion form, whose button asks the game server to
+	// promote the hero (the archer into the wizard); the accepted answer plays the promotion cut-scene, where the new
+	// hero says its line, and the cut-scene's background closes it.
+	[Fact]
+	public void PromotionAnswerPlaysTheCutSceneWhichClosesOnItsBackground()
+	{
+		LoadUnlockTables();
+		TableHeroList.Instance.LoadTXT(Root, "ndt/char/hero_list");
+		ReceiveHeroes(Owned(11, 1001, 5), Owned(21, 1002, 7));
+		using (GameServer server = new GameServer())
+		{
+			Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+			User.Instance.SetSendPacket(ePACKET_ID.GS_HERO_UNLOCK_SET_REQ, 0f);
+			UIHeroManagement_HeroInfo info = OpenHeroInfo(21);
+			Control<UIButton>(info, "Btn_Promotion").OnClick();
+			UIHeroManagement_Evolve evolve = UIFormManager.Instance.FindUIForm<UIHeroManagement_Evolve>("HeroManagement_Evolve");
+			Control<UIButton>(evolve, "DLG_HeroDetail/Btn_Hire").OnClick();
+
+			GS_HERO_UNLOCK_SET_REQ req = new GS_HERO_UNLOCK_SET_REQ();
+			TKMarshal.DeSerialize(server.WaitPacket(Wait).Body, 0, req);
+			Assert.Equal(21L, req.i64HeroID);
+			GS_HERO_UNLOCK_SET_ACK ack = new GS_HERO_UNLOCK_SET_ACK();
+			ack.i32Result = (int)eRESULT.R_OK;
+			ack.i64HeroID = 21;
+			ack.i64ItemID = -1;
+			ack._HeroInfo = Owned(21, 1003, 7);
+			Receive(ePACKET_ID.GS_HERO_UNLOCK_SET_ACK, ack);
+
+			UICutScene_HeroEvolution scene = UIFormManager.Instance.FindUIForm<UICutScene_HeroEvolution>("Lobby_Direct_HeroEvolution");
+			Assert.True(scene.Visible);
+			PlayerLoop.Step(3.5f);
+			PlayerLoop.Step(0.5f);
+			PlayerLoop.Step();
+			Assert.True(UIFormManager.Instance.FindUIForm<UIHeroMessageBox>("HeroTalkBox").Visible);    // the wizard's line
+
+			Control<UIButton>(scene, "Btn_BG").OnClick();
+			Assert.False(scene.Visible);
+			BaseNet_Game.GetInstance().Quit();
+		}
+	}
+
+	// Job: hero skills. Hero management's skill button opens the skill tab's hero list with the user's heroes; a hero's
+	// card there opens that hero's skills.
+	[Fact]
+	public void SkillListListsTheHeroesAndACardOpensThatHerosSkills()
+	{
+		LoadHeroTables();
+		ReceiveHeroes(Owned(11, 1001, 5), Owned(21, 1002, 7));
+		InLobby();
+		UILobby.Instance.Open_HeroManagement();
+		UIHeroManagement_Main main = UIFormManager.Instance.FindUIForm<UIHeroManagement_Main>("HeroManagement_Main");
+
+		Control<UIButton>(main, "DLG_HeroManage_EntranceMenu/Button_HeroSkill").OnClick();
+
+		UIHeroManagement_HeroSkillList list = UIFormManager.Instance.FindUIForm<UIHeroManagement_HeroSkillList>("HeroManagement_HeroList_Skill");
+		Assert.True(list.Visible);
+		Assert.Equal(2, Cards(list, "DLG_SolList/Grid_Sol").Count);
+
+		Card(list, "DLG_SolList/Grid_Sol", 21).SendMessage("OnClick");
+
+		UIHeroManagement_HeroSkill skills = UIFormManager.Instance.FindUIForm<UIHeroManagement_HeroSkill>("HeroManagement_HeroSkill");
+		Assert.True(skills.Visible);
+		Assert.EndsWith("Archer", Control<UILabel>(skills, "DLG_HeroSkill/Label_HeroName").text);
 	}
 
 	// Job: constellations. From the hero management's constellation menu a hero's card opens its constellation;
@@ -540,8 +639,6 @@ public class UiHeroesTests
 		clHeroConstellation knightStars = new clHeroConstellation();
 		knightStars.i64HeroID = 11;
 		Receive(ePACKET_ID.GS_USER_HEROS_CONSTELLATION_NFY, stars, knightStars);
-		((GameObject)Resources.Load("Mobile/UI/Controls/Constellation_Hero")).GetComponent<UIHeroManagement_ConstellationCard>();
-		((GameObject)Resources.Load("Mobile/UI/Controls/Star_Point")).GetComponent<UIConstellation_StarPoint>();
 		using (GameServer server = new GameServer())
 		{
 			Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
@@ -602,7 +699,6 @@ public class UiHeroesTests
 			new GameObject(UILobby.NAME, typeof(UILobby));
 		if (GameObject.Find("View UI (3D)") == null)
 			new GameObject("Camera", typeof(Camera)).transform.parent = new GameObject("View UI (3D)").transform;
-		((GameObject)Resources.Load("Mobile/UI/Controls/SolCard")).GetComponent<UISoldierCard>();    // the hero card prefab's script
 	}
 
 

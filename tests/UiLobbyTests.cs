@@ -117,6 +117,49 @@ public class UiLobbyTests
         Assert.False(popup.Visible);
     }
 
+    // Job: friends (two requests in a row). The friends form's search asks the game server for a player by name;
+    // the found player's row asks him as a friend, and the answer adds him. Each answer frees the next search and request.
+    [Fact]
+    public void FriendSearchRowAsksTheFoundPlayerAsAFriendTwiceInARow()
+    {
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            foreach (ePACKET_ID id in new[] { ePACKET_ID.GS_FRIEND_FIND_REQ, ePACKET_ID.GS_FRIEND_REQUEST_REQ })
+                foundation.NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(id, true);
+            ((GameObject)Resources.Load("Mobile/UI/Controls/FriendsList")).GetComponent<UIFriendListItem>();   // the row prefab's script
+            UIFriend form = UIFormManager.Instance.OpenUIForm<UIFriend>("Lobby_Community_FriendsList", TsLoadRequest.LoadType.None, "UI Root (2D)");
+            ScrollGrid.CustomGrid grid = Control<ScrollGrid.CustomGrid>(form, "Friend_Search_List/Grid");
+            foreach (string name in new[] { "Alice", "Bob" })
+            {
+                PlayerLoop.Step(0.6f);
+                Control<UIInput>(form, "Friend_Search_List/SerchFriends").value = name;
+                Control<UIButton>(form, "Friend_Search_List/Btn_Magnifier").OnClick();
+                GS_FRIEND_FIND_REQ find = new GS_FRIEND_FIND_REQ();
+                TKMarshal.DeSerialize(Sent(server, ePACKET_ID.GS_FRIEND_FIND_REQ, 5000).Body, 0, find);
+                Assert.Equal(name, TKMarshal.NEWString(find.FindName));
+                GS_FRIEND_FIND_ACK found = new GS_FRIEND_FIND_ACK();
+                found.Info = Friend(name);
+                ServerAnswers(server, ePACKET_ID.GS_FRIEND_FIND_ACK, found);
+                PlayerLoop.Step(0.6f);
+
+                UIFriendListItem row = ((UIFriendListItem.FriendItemInfo)grid._dataManager._TotalDataList[0]).FriendListItem;
+                UIForm.FindControl(row.transform, "_buttonFriendRequest").GetComponent<UIButton>().OnClick();
+                GS_FRIEND_REQUEST_REQ req = new GS_FRIEND_REQUEST_REQ();
+                TKMarshal.DeSerialize(Sent(server, ePACKET_ID.GS_FRIEND_REQUEST_REQ, 5000).Body, 0, req);
+                Assert.Equal(name, TKMarshal.NEWString(req.TargetName));
+                GS_FRIEND_REQUEST_ACK ack = new GS_FRIEND_REQUEST_ACK();
+                ack.iResult = (int)eRESULT.R_OK;
+                ack.Info = Friend(name);
+                ServerAnswers(server, ePACKET_ID.GS_FRIEND_REQUEST_ACK, ack);
+                Assert.NotNull(User.Instance.FriendManager.GetFriendInfo(name));
+            }
+            form.Close();
+            User.Instance.FriendManager.InitFriendInfo();
+            BaseNet_Game.GetInstance().Quit();
+        }
+    }
+
     // Job: options (terms and policies). The terms form opened as the first lobby entry opens it; a detail button
     // puts the web view form over the screen and the device opens that terms page.
     [Fact]
@@ -185,11 +228,21 @@ public class UiLobbyTests
     }
 
     // Job: the agit screens. Choosing the forge on the agit main opens its item making menu; going back to the
-    // agit main (NONE) closes every building menu; the lobby's material button opens the material box inside.
+    // agit main (NONE) closes every building menu; the lobby's material button opens the material box inside,
+    // which shows the iron and wood the game server sent.
     [Fact]
     public void AgitBuildingChoiceOpensItsMenuAndBackClosesThem()
     {
         UIAgit_Manager agit = foundation.NrTSingleton<UIAgit_Manager>.Instance;
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            GS_AGIT_BUILDING_GET_ACK buildings = new GS_AGIT_BUILDING_GET_ACK();
+            buildings.i64Iron = 1200;
+            buildings.i64Wood = 800;
+            ServerAnswers(server, ePACKET_ID.GS_AGIT_BUILDING_GET_ACK, buildings);
+            BaseNet_Game.GetInstance().Quit();
+        }
 
         agit.SetAgitMenu(eAGIT_BUILDING_TYPE.FORGE);
         UIForm forge = agit.GetUIForm(UIAgit_Manager.eAGIT_UI_TYPE.BUILDING_MAKEITEM);
@@ -198,11 +251,14 @@ public class UiLobbyTests
         agit.SetAgitMenu(eAGIT_BUILDING_TYPE.NONE);
         Assert.False(forge.Visible);
 
-        UIAgit_MaterialBox box = agit.OpenAgitMenu(UIAgit_Manager.eAGIT_UI_TYPE.BUILDING_MATERIAL_INVENTORY, eAGIT_BUILDING_TYPE.END) as UIAgit_MaterialBox;
-        Assert.NotNull(box);
+        Control<UIButton>(UIFormManager.Instance.GetUIForm<UILobbyMain>("Lobby_Main3"), "Btn_OpenMaterialBox").OnClick();
+        UIAgit_MaterialBox box = agit.GetUIForm(UIAgit_Manager.eAGIT_UI_TYPE.BUILDING_MATERIAL_INVENTORY) as UIAgit_MaterialBox;
         Assert.True(box.Visible);
+        Assert.Equal("1,200", Control<UILabel>(box, "Label_IronNum").text);
+        Assert.Equal("800", Control<UILabel>(box, "Label_WoodNum").text);
         agit.CloseAllMenu();
         Assert.False(box.Visible);
+        User.Instance.InitAgit();
     }
 
     static int[] Shown(ScrollGrid.CustomGrid grid)
@@ -353,6 +409,8 @@ public class UiLobbyTests
     [Fact]
     public void OptionFormSavesLowGraphicsAndMusicOffAndClosingReturnsToTheLobby()
     {
+        string runFolder = Application.RunFolder;
+        Application.RunFolder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "options-" + System.Guid.NewGuid());
         foundation.NrTSingleton<TableCommon_Constant>.Instance.Initialize();
         if (UILobby.Instance == null)
             new GameObject("UILobby", typeof(UILobby));
@@ -379,30 +437,95 @@ public class UiLobbyTests
         Assert.False(option.Visible);
         Assert.True(main.Visible);
         TsPlatform.Operator.EnableLocalPush(true); // the form's night-push default turned the device's pushes off
+
+        // the program quits (as the lobby's power button does) and starts again: both settings come back
+        Application.Quit();
+        Application.CancelQuit();
+        Application.RunFolder = Application.RunFolder;
+        Assert.Equal(3, PlayerPrefs.GetInt("GraphicsSetting"));
+        Assert.Equal(1, PlayerPrefs.GetInt("BgmSetting"));
+        Application.RunFolder = runFolder;
+    }
+
+    static readonly string Root = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/";
+
+    // The texts, then the tables that name their texts, as the start loads them.
+    static void LoadTexts()
+    {
+        ValtaNix.NTextManager.Instance._contextLoader = new ValtaNix.ContextLoader.AtFile();
+        ValtaNix.NTextManager.Instance.LoadFromGroupListContext(new ValtaNix.NDataReader { UseFileNameEncryption = true }.GetFileString(Root + "ndt/textgrouplist.ndt"), Root, true, "[TextFiles]");
+        TableItem_Equipment.Instance.LoadTXT(Root, "ndt/item/item_equipment");
+        TableItem_Good.Instance.LoadTXT(Root, "ndt/item/item_goods");
+        TableItem_Material.Instance.LoadTXT(Root, "ndt/item/item_material");
     }
 
     // Job: the shop (secret store). The lobby's secret store button asks the game server for the store's goods;
-    // the server's list opens the store under its own title, and with no renewal used yet its reset button is on.
+    // the server's list opens the store under its own title, and with no renewal used yet its reset button is on;
+    // a listed slot shows its goods (secret store table) by name and price, and its buy button shows the goods to buy.
     [Fact]
     public void SecretStoreButtonAsksForTheGoodsAndTheServersListOpensTheStore()
     {
         using (GameServer server = new GameServer())
         {
             Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            TableSecretStore_Reset.Instance.LoadTXT(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/", "ndt/secret_store_reset");
+            LoadTexts();
+            TableSecretStore_Reset.Instance.LoadTXT(Root, "ndt/secret_store_reset");
+            TableItem_SecretStore.Instance.LoadTXT(Root, "ndt/item/item_secret_store");
+            TableSecretStore_Discount.Instance.LoadTXT(Root, "ndt/secret_store_discount");
             User.Instance.SetSendPacket(ePACKET_ID.GS_USER_SECRETSTORE_ITEM_GET_REQ, 0f);
             UILobbyMain main = UIFormManager.Instance.GetUIForm<UILobbyMain>("Lobby_Main3");
 
             Control<UIButton>(main, "Btn_SecretShop").OnClick();
 
             Assert.Equal((int)ePACKET_ID.GS_USER_SECRETSTORE_ITEM_GET_REQ, server.WaitPacket(5000).Type);
-            ServerAnswers(server, ePACKET_ID.GS_USER_SECRETSTORE_ITEM_NFY, new GS_USER_SECRETSTORE_ITEM_NFY());
+            GS_USER_SECRETSTORE_ITEM_NFY goods = new GS_USER_SECRETSTORE_ITEM_NFY();
+            goods.UserSecretStore.STORE_ITEM_DATA[0].ListIndex = 0;
+            goods.UserSecretStore.STORE_ITEM_DATA[0].StoreIndex = 1;
+            goods.UserSecretStore.STORE_ITEM_DATA[0].StoreDisIndex = 1;
+            ServerAnswers(server, ePACKET_ID.GS_USER_SECRETSTORE_ITEM_NFY, goods);
             UISecretStore store = UIFormManager.Instance.FindUIForm<UISecretStore>("Lobby_InDoor_SecretShop");
             Assert.True(store.Visible);
             Assert.True(UIFormManager.Instance.IsTitleGameObjectData(store.gameObject.name));
             Assert.True(Control<UIButton>(store, "Btn_Reset").isEnabled);
+
+            Transform slot = UIForm.FindControl(store.transform, "Shop_Buy_SecretItem_Tr1").GetChild(0);
+            Assert.Equal("Option Stone", slot.Find("_lbItemName").GetComponent<UILabel>().text);
+            Assert.Equal("500", slot.Find("_lbItemPrice_After").GetComponent<UILabel>().text);
+            slot.Find("_btnBuy").GetComponent<UIButton>().OnClick();
+            UIItemDetailViewManager detail = UIFormManager.Instance.FindUIForm<UIItemDetailViewManager>("Popup_ItemDetailView");
+            Assert.True(detail.Visible);
+            Transform panel = null;
+            foreach (Transform child in detail.transform)
+                if (child.gameObject.activeSelf && child.name.StartsWith("ItemDetailPopup"))
+                    panel = child;
+            Assert.Equal("[fff4d3]Option Stone", UIForm.FindControl(panel, "Label_Title").GetComponent<UILabel>().text);
+            detail.CallbackClose();
             BaseNet_Game.GetInstance().Quit();
         }
+    }
+
+    // Job: the shop. The lobby's shop opens the store with a button for each tab that the tab table opens, named
+    // by its text.
+    [Fact]
+    public void ShopOpensWithTheTabsOfTheTabTable()
+    {
+        LoadTexts();
+        TableItem_Store_Tap_Info.Instance.LoadTXT(Root, "ndt/item/item_store_tap_info");
+        if (UILobby.Instance == null)
+            new GameObject(UILobby.NAME, typeof(UILobby));
+        GameObject tabButton = (GameObject)Resources.Load("Mobile/UI/Controls/Shop_Button_Tab");    // the tab button's art holds its script
+        if (tabButton.GetComponent<UIStore_TabButton>() == null)
+            tabButton.AddComponent<UIStore_TabButton>();
+
+        UILobby.Instance.Open_Shop();
+
+        UIIndoorStore store = UIFormManager.Instance.FindUIForm<UIIndoorStore>("Lobby_Indoor_Shop2");
+        Assert.True(store.Visible);
+        List<string> tabs = Control<ScrollGrid.CustomGrid>(store, "Btn_Tabs")._dataManager._TotalDataList.ConvertAll(tab => ((UIStore_TabButton.StoreTabButtonInfo)tab).Text_Button);
+        Assert.Equal(new[] { "Packages", "Gold" }, tabs.ToArray());
+        UIFormManager.Instance.CloseUIForm<UIIndoorStore>("Lobby_Indoor_Shop2");
+        foundation.NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(ePACKET_ID.GS_MAIL_GETLIST_REQ, true);    // the store's mail request had no answer
+        PlayerLoop.RunUntil(() => foundation.NrTSingleton<CheckPacketManager>.Instance.CheckPacketEnable(ePACKET_ID.GS_MAIL_GETLIST_REQ, false), 300);    // and the next waits half a second
     }
 
     static string[] ChatLines(Define.eChattingTabType tab)
@@ -484,6 +607,44 @@ public class UiLobbyTests
         }
     }
 
+    // Job: the shop (gold goods). With too little gold, a goods priced in gold (item 999999) is refused on the spot
+    // with the gold message and nothing is sent; with gold enough its buy button asks the game server, whose
+    // answer sets the gold left.
+    [Fact]
+    public void GoldPricedGoodsIsRefusedWithTooLittleGoldAndBoughtWithEnough()
+    {
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            User.Instance.SetSendPacket(ePACKET_ID.GS_PURCHASE_PRICE_REQ, 0f);
+            TableItem_Store.Instance.LoadTXT(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/", "ndt/item/item_store");
+            foreach (long gold in new long[] { 499, 1200 })
+            {
+                User.Instance.SetMoney(gold, false);
+                UIIndoorStoreConfirm confirm = UIFormManager.Instance.OpenUIForm<UIIndoorStoreConfirm>("Lobby_Indoor_Shop_Confirm", TsLoadRequest.LoadType.None);
+                confirm.SetStoreItemInfo(13, eSTORE_SELECT_WEAPON.MAX, 1);
+                Control<UIButton>(confirm, "Window/ButtonPurcahse").OnClick();
+            }
+            UIMessageBox box = UIFormManager.Instance.FindUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX);
+            Assert.True(box.Visible);
+            Assert.Equal(foundation.NrTSingleton<TableText>.Instance.GetTextByInterface("851"), Control<UILabel>(box, "note").text);
+            box.Close();
+
+            GS_PURCHASE_PRICE_REQ req = new GS_PURCHASE_PRICE_REQ();
+            TKMarshal.DeSerialize(Sent(server, ePACKET_ID.GS_PURCHASE_PRICE_REQ, 5000).Body, 0, req);
+            Assert.Equal((short)13, req.i16Index);
+            Assert.Null(Sent(server, ePACKET_ID.GS_PURCHASE_PRICE_REQ, 300));    // the refused one was never sent
+            GS_PURCHASE_PRICE_ACK ack = new GS_PURCHASE_PRICE_ACK();
+            ack.i32Result = 0;
+            ack.i64NeedMoney = 500;
+            ack.i64AfterMoney = 700;
+            ack._StoreData.i16StoreIndex = 13;
+            ServerAnswers(server, ePACKET_ID.GS_PURCHASE_PRICE_ACK, ack);
+            Assert.Equal(700L, User.Instance.Money());
+            BaseNet_Game.GetInstance().Quit();
+        }
+    }
+
     // Job: the shop, priced by the server. A hearts-priced goods' buy goes to the game server; its answer sets the
     // hearts left, counts the purchase against the goods' store limit and opens the reward view.
     [Fact]
@@ -520,8 +681,8 @@ public class UiLobbyTests
     }
 
     // Job: guides (guide quests). The server's notice of a finished guide quest marks it finished (a guild guide quest
-    // stays apart); the guide quest form's reward button asks the game server for that quest's reward, and the
-    // server's answer shows the reward.
+    // stays apart); the guide quest form lists the quests of its group (guide quest table) and how many are done; its
+    // reward button asks the game server for that quest's reward, and the server's answer shows the reward.
     [Fact]
     public void FinishedGuideQuestsRewardButtonAsksTheServerAndTheAnswerShowsTheReward()
     {
@@ -545,7 +706,12 @@ public class UiLobbyTests
             Assert.True(User.Instance.GuideQuestManager.GuideQuest.IsComplete);
             Assert.Equal(7, User.Instance.GuideQuestManager.GuildQuest.QuestNumber);
 
+            LoadTexts();
+            TableGuide_Quest.Instance.LoadTXT(Root, "ndt/guide_quest");
             UIGuideQuestShortcut guide = UIFormManager.Instance.OpenUIForm<UIGuideQuestShortcut>("QuestGuideShortcut_List2", TsLoadRequest.LoadType.None, "UI Root (2D)");
+            Assert.Equal("First Steps", Control<UILabel>(guide, "QuestGuide_Left/Label_Title").text);
+            Assert.Equal(3, Control<ScrollGrid.CustomGrid>(guide, "QuestGuide_Left/Grid")._dataManager._TotalDataCount);
+            Assert.Equal("2 / 3", Control<UILabel>(guide, "QuestGuide_Left/QuestRpt_Progress_Label").text);
             Control<UIButton>(guide, "QuestGuide_Right/Quest_Ing/Btn_Reward").OnClick();
 
             ReceivedPacket got = server.WaitPacket(5000);
@@ -574,7 +740,19 @@ public class UiLobbyTests
         using (GameServer server = new GameServer())
         {
             Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            TableAchieve_Event_Info.Instance.LoadTXT(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/", "ndt/achieve_event_info");
+            string root = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/";
+            TableAchieve_Event_Info.Instance.LoadTXT(root, "ndt/achieve_event_info");
+            TableAchieve_Event_Detail.Instance.LoadTXT(root, "ndt/achieve_event_detail");
+            foreach (ePACKET_ID id in new[] { ePACKET_ID.GS_ACHIEVEMENT_REWARD_REQ, ePACKET_ID.GS_COMPLETE_ACHIEVEMENT_EVENT_REQ })
+                foundation.NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(id, true);
+            PlayerLoop.Step(0.6f);
+            ((GameObject)Resources.Load("Mobile/UI/Controls/AchievementListItem")).GetComponent<UIAchievementInfo>();   // the row prefab's script
+            GS_ACHIEVEMENT_LIST_ACK missions = new GS_ACHIEVEMENT_LIST_ACK();
+            missions.IsAll = true;
+            missions.subPacketCnt = missions.subMaxCnt = 2;
+            ServerAnswers(server, ePACKET_ID.GS_ACHIEVEMENT_LIST_ACK, missions,
+                Achievement(1201, eACHIEVEMENT_TYPE.NEW, 201, 10, eACHIEVEMENT_STATE.COMPLETE),
+                Achievement(1202, eACHIEVEMENT_TYPE.NEW, 202, 1, eACHIEVEMENT_STATE.END));
             UILobbyContent_Achievement content = UIFormManager.Instance.OpenUIForm<UILobbyContent_Achievement>("Lobby_Content_Achievement", TsLoadRequest.LoadType.None, "UI Root (2D)");
 
             GS_ACHIEVEMENT_EVENT_INFO_ACK info = new GS_ACHIEVEMENT_EVENT_INFO_ACK();
@@ -590,6 +768,25 @@ public class UiLobbyTests
             Control<UIButton>(content, "Content_Event/Button_Click").OnClick();
             UIAchievementEventList list = UIFormManager.Instance.FindUIForm<UIAchievementEventList>("QuestGuide_Event");
             Assert.True(list.Visible);
+            Assert.Equal(2, Control<ScrollGrid.CustomGrid>(list, "Grid_Achievement")._dataManager._TotalDataCount);
+
+            // the done mission's row asks for its reward; once all are rewarded the final reward is asked for
+            PlayerLoop.Step();
+            AchievementInfo done = User.Instance.AchievementManager.GetAchievementDataByIndex(eACHIEVEMENT_TYPE.NEW, 201);
+            UIForm.FindControl(done.AchievementListItem.transform, "_btnReward").GetComponent<UIButton>().OnClick();
+            GS_ACHIEVEMENT_REWARD_REQ req = new GS_ACHIEVEMENT_REWARD_REQ();
+            TKMarshal.DeSerialize(Sent(server, ePACKET_ID.GS_ACHIEVEMENT_REWARD_REQ, 5000).Body, 0, req);
+            Assert.Equal(201, req.AchievementIndex);
+            Assert.False(Control<UIButton>(list, "Btn_FinalReward").isEnabled);
+            GS_ACHIEVEMENT_REWARD_ACK rewarded = new GS_ACHIEVEMENT_REWARD_ACK();
+            rewarded.i32Result = 0;
+            rewarded.AchievementInfo = Achievement(1201, eACHIEVEMENT_TYPE.NEW, 201, 10, eACHIEVEMENT_STATE.END);
+            ServerAnswers(server, ePACKET_ID.GS_ACHIEVEMENT_REWARD_ACK, rewarded);
+            Control<UIButton>(list, "Btn_FinalReward").OnClick();
+            GS_COMPLETE_ACHIEVEMENT_EVENT_REQ final = new GS_COMPLETE_ACHIEVEMENT_EVENT_REQ();
+            TKMarshal.DeSerialize(Sent(server, ePACKET_ID.GS_COMPLETE_ACHIEVEMENT_EVENT_REQ, 5000).Body, 0, final);
+            Assert.Equal((byte)eACHIEVEMENT_TYPE.NEW, final.AchievementType);
+            Assert.Equal((short)7, final.EventIndex);
 
             GS_COMPLETE_ACHIEVEMENT_EVENT_ACK reward = new GS_COMPLETE_ACHIEVEMENT_EVENT_ACK();
             reward.Event_Info.AchievementType = (byte)eACHIEVEMENT_TYPE.NEW;
@@ -614,6 +811,8 @@ public class UiLobbyTests
             Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
             TableAchieve_Detail.Instance.LoadTXT(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/", "ndt/achieve_detail");
             UIFormManager.Instance.CloseUIForm<UIItemReward_View>("ItemReward_View");
+            foundation.NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(ePACKET_ID.GS_ACHIEVEMENT_REWARD_REQ, true);
+            ((GameObject)Resources.Load("Mobile/UI/Controls/AchievementListItem")).GetComponent<UIAchievementInfo>();   // the row prefab's script
             UIAchievementList list = UIFormManager.Instance.OpenUIForm<UIAchievementList>("Achievement_List", TsLoadRequest.LoadType.None, "UI Root (2D)");
             Control<UIToggle>(list, "Btn_Battle").value = true;
             PlayerLoop.Step(0.2f);
@@ -622,9 +821,10 @@ public class UiLobbyTests
             ack.IsAll = true;
             ack.subPacketCnt = ack.subMaxCnt = 3;
             ServerAnswers(server, ePACKET_ID.GS_ACHIEVEMENT_LIST_ACK, ack,
-                Achievement(11, eACHIEVEMENT_TYPE.BATTLE, 1, 40, eACHIEVEMENT_STATE.NOT_COMPLETE),
+                Achievement(11, eACHIEVEMENT_TYPE.BATTLE, 1, 40, eACHIEVEMENT_STATE.COMPLETE),
                 Achievement(12, eACHIEVEMENT_TYPE.BATTLE, 2, 10, eACHIEVEMENT_STATE.COMPLETE),
                 Achievement(13, eACHIEVEMENT_TYPE.SOLDIER, 3, 1, eACHIEVEMENT_STATE.COMPLETE));
+            PlayerLoop.Step(0.6f);
 
             ScrollGrid.CustomGrid grid = Control<ScrollGrid.CustomGrid>(list, "Grid_Achievement");
             Assert.Equal(2, grid._dataManager._TotalDataCount);
@@ -636,10 +836,20 @@ public class UiLobbyTests
             Assert.Equal(100L, max);
             Assert.Equal(40L, cur);
 
+            // two rewards in a row, each from its row's reward button: the first one's answer frees the second
+            AchievementInfo pvp = User.Instance.AchievementManager.GetAchievementDataByIndex(eACHIEVEMENT_TYPE.BATTLE, 2);
+            UIForm.FindControl(pvp.AchievementListItem.transform, "_btnReward").GetComponent<UIButton>().OnClick();
+            GS_ACHIEVEMENT_REWARD_REQ req = new GS_ACHIEVEMENT_REWARD_REQ();
+            TKMarshal.DeSerialize(Sent(server, ePACKET_ID.GS_ACHIEVEMENT_REWARD_REQ, 5000).Body, 0, req);
+            Assert.Equal(2, req.AchievementIndex);
             GS_ACHIEVEMENT_REWARD_ACK reward = new GS_ACHIEVEMENT_REWARD_ACK();
             reward.i32Result = 0;
             reward.AchievementInfo = Achievement(12, eACHIEVEMENT_TYPE.BATTLE, 2, 10, eACHIEVEMENT_STATE.END);
             ServerAnswers(server, ePACKET_ID.GS_ACHIEVEMENT_REWARD_ACK, reward);
+            PlayerLoop.Step(0.6f);
+            UIForm.FindControl(monsters.AchievementListItem.transform, "_btnReward").GetComponent<UIButton>().OnClick();
+            TKMarshal.DeSerialize(Sent(server, ePACKET_ID.GS_ACHIEVEMENT_REWARD_REQ, 5000).Body, 0, req);
+            Assert.Equal(1, req.AchievementIndex);
 
             Assert.Equal((byte)eACHIEVEMENT_STATE.END, User.Instance.AchievementManager.GetAchievementDataByIndex(eACHIEVEMENT_TYPE.BATTLE, 2).info.ACHIEVEMENT_State);
             Assert.Equal(2, grid._dataManager._TotalDataCount);
