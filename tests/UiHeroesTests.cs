@@ -293,9 +293,10 @@ public class UiHeroesTests
 		Assert.False(Control<UISprite>(info, "DLG_HeroDetail/Sprite_UnlockResult").gameObject.activeSelf);
 	}
 
-	// Job: promoting a hero. The promotion screen of the archer shows what it becomes (the wizard, whose unlock
-	// links the archer) and the soul stones it takes (item soul stone table), held in the bag; its button asks the
-	// server to unlock that for this hero, and the answer turns the hero into the wizard in the inventory.
+	// Job: promoting a hero. The hero info's promotion button opens the promotion screen of the archer: it shows what
+	// it becomes (the wizard, whose unlock links the archer) and the soul stones it takes (item soul stone table), held
+	// in the bag; its button asks the server to unlock that for this hero, the answer turns the hero into the wizard
+	// in the inventory and plays the promotion cut-scene, which closes on its background.
 	[Fact]
 	public void PromotingAHeroSendsItsNextUnlockAndTheAnswerChangesTheHero()
 	{
@@ -317,8 +318,9 @@ public class UiHeroesTests
 		{
 			Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
 			User.Instance.SetSendPacket(ePACKET_ID.GS_HERO_UNLOCK_SET_REQ, 0f);
-			UIHeroManagement_Evolve evolve = UIFormManager.Instance.OpenUIForm<UIHeroManagement_Evolve>("HeroManagement_Evolve", TsLoadRequest.LoadType.None, "UI Root (2D)");
-			evolve.SetHero(21);
+			TableHeroList.Instance.LoadTXT(Root, "ndt/char/hero_list");
+			Control<UIButton>(OpenHeroInfo(21), "Btn_Promotion").OnClick();
+			UIHeroManagement_Evolve evolve = UIFormManager.Instance.FindUIForm<UIHeroManagement_Evolve>("HeroManagement_Evolve");
 			Assert.Equal("Wizard", Control<UILabel>(evolve, "DLG_HeroDetail/Label_HeroName").text);
 			Assert.Equal("[ffffff]Have 20 Hero Soul Stone", Control<UILabel>(evolve, "DLG_HeroDetail/DLG_Evolve_Conditions/Condition_name02").text);
 			Assert.Equal("[ffffff]20/20", Control<UILabel>(evolve, "DLG_HeroDetail/DLG_Evolve_Conditions/Condition_numbers02").text);
@@ -343,6 +345,16 @@ public class UiHeroesTests
 
 			Assert.Equal(1003, User.Instance.HerosInvetory.GetHeroInfoByID(21).Kind);
 			Assert.Equal(2, User.Instance.HerosInvetory.GetHeroInfoByID(21).GetGrade());
+
+			// the accepted promotion plays its cut-scene: the new hero says its line, and the background closes it
+			UICutScene_HeroEvolution scene = UIFormManager.Instance.FindUIForm<UICutScene_HeroEvolution>("Lobby_Direct_HeroEvolution");
+			Assert.True(scene.Visible);
+			PlayerLoop.Step(3.5f);
+			PlayerLoop.Step(0.5f);
+			PlayerLoop.Step(1.1f);    // the promotion button back after its timer
+			Assert.True(UIFormManager.Instance.FindUIForm<UIHeroMessageBox>("HeroTalkBox").Visible);
+			Control<UIButton>(scene, "Btn_BG").OnClick();
+			Assert.False(scene.Visible);
 			BaseNet_Game.GetInstance().Quit();
 		}
 	}
@@ -553,47 +565,6 @@ public class UiHeroesTests
 			Assert.Equal(0L, Control<UIInventory_Item>(info, "DLG_HeroInfo/InventoryItem3/InventoryItem(Clone)").ItemID);
 			User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_MOVE_REQ, 0f);
 			PlayerLoop.Step(5.1f);
-			BaseNet_Game.GetInstance().Quit();
-		}
-	}
-
-	// Job: promotion. The hero info's promotion button opens the promotion form, whose button asks the game server to
-	// promote the hero (the archer into the wizard); the accepted answer plays the promotion cut-scene, where the new
-	// hero says its line, and the cut-scene's background closes it.
-	[Fact]
-	public void PromotionAnswerPlaysTheCutSceneWhichClosesOnItsBackground()
-	{
-		LoadUnlockTables();
-		TableHeroList.Instance.LoadTXT(Root, "ndt/char/hero_list");
-		ReceiveHeroes(Owned(11, 1001, 5), Owned(21, 1002, 7));
-		using (GameServer server = new GameServer())
-		{
-			Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-			User.Instance.SetSendPacket(ePACKET_ID.GS_HERO_UNLOCK_SET_REQ, 0f);
-			UIHeroManagement_HeroInfo info = OpenHeroInfo(21);
-			Control<UIButton>(info, "Btn_Promotion").OnClick();
-			UIHeroManagement_Evolve evolve = UIFormManager.Instance.FindUIForm<UIHeroManagement_Evolve>("HeroManagement_Evolve");
-			Control<UIButton>(evolve, "DLG_HeroDetail/Btn_Hire").OnClick();
-
-			GS_HERO_UNLOCK_SET_REQ req = new GS_HERO_UNLOCK_SET_REQ();
-			TKMarshal.DeSerialize(server.WaitPacket(Wait).Body, 0, req);
-			Assert.Equal(21L, req.i64HeroID);
-			GS_HERO_UNLOCK_SET_ACK ack = new GS_HERO_UNLOCK_SET_ACK();
-			ack.i32Result = (int)eRESULT.R_OK;
-			ack.i64HeroID = 21;
-			ack.i64ItemID = -1;
-			ack._HeroInfo = Owned(21, 1003, 7);
-			Receive(ePACKET_ID.GS_HERO_UNLOCK_SET_ACK, ack);
-
-			UICutScene_HeroEvolution scene = UIFormManager.Instance.FindUIForm<UICutScene_HeroEvolution>("Lobby_Direct_HeroEvolution");
-			Assert.True(scene.Visible);
-			PlayerLoop.Step(3.5f);
-			PlayerLoop.Step(0.5f);
-			PlayerLoop.Step();
-			Assert.True(UIFormManager.Instance.FindUIForm<UIHeroMessageBox>("HeroTalkBox").Visible);    // the wizard's line
-
-			Control<UIButton>(scene, "Btn_BG").OnClick();
-			Assert.False(scene.Visible);
 			BaseNet_Game.GetInstance().Quit();
 		}
 	}
