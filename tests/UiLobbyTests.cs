@@ -234,16 +234,6 @@ public class UiLobbyTests
     public void AgitBuildingChoiceOpensItsMenuAndBackClosesThem()
     {
         UIAgit_Manager agit = foundation.NrTSingleton<UIAgit_Manager>.Instance;
-        using (GameServer server = new GameServer())
-        {
-            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            GS_AGIT_BUILDING_GET_ACK buildings = new GS_AGIT_BUILDING_GET_ACK();
-            buildings.i64Iron = 1200;
-            buildings.i64Wood = 800;
-            ServerAnswers(server, ePACKET_ID.GS_AGIT_BUILDING_GET_ACK, buildings);
-            BaseNet_Game.GetInstance().Quit();
-        }
-
         agit.SetAgitMenu(eAGIT_BUILDING_TYPE.FORGE);
         UIForm forge = agit.GetUIForm(UIAgit_Manager.eAGIT_UI_TYPE.BUILDING_MAKEITEM);
         Assert.True(forge.Visible);
@@ -251,14 +241,28 @@ public class UiLobbyTests
         agit.SetAgitMenu(eAGIT_BUILDING_TYPE.NONE);
         Assert.False(forge.Visible);
 
-        Control<UIButton>(UIFormManager.Instance.GetUIForm<UILobbyMain>("Lobby_Main3"), "Btn_OpenMaterialBox").OnClick();
-        UIAgit_MaterialBox box = agit.GetUIForm(UIAgit_Manager.eAGIT_UI_TYPE.BUILDING_MATERIAL_INVENTORY) as UIAgit_MaterialBox;
-        Assert.True(box.Visible);
-        Assert.Equal("1,200", Control<UILabel>(box, "Label_IronNum").text);
-        Assert.Equal("800", Control<UILabel>(box, "Label_WoodNum").text);
-        agit.CloseAllMenu();
-        Assert.False(box.Visible);
-        User.Instance.InitAgit();
+        try
+        {
+            UILobbyMain main = FromStart.ToLobby("Rika", 1000);
+            GS_AGIT_BUILDING_GET_ACK buildings = new GS_AGIT_BUILDING_GET_ACK();
+            buildings.i64Iron = 1200;
+            buildings.i64Wood = 800;
+            FromStart.Send(ePACKET_ID.GS_AGIT_BUILDING_GET_ACK, buildings);
+            Assert.True(FromStart.RunUntil(() => User.Instance.GetAgitWood() == 800));
+
+            Control<UIButton>(main, "Btn_OpenMaterialBox").OnClick();
+
+            UIAgit_MaterialBox box = agit.GetUIForm(UIAgit_Manager.eAGIT_UI_TYPE.BUILDING_MATERIAL_INVENTORY) as UIAgit_MaterialBox;
+            Assert.True(box.Visible);
+            Assert.Equal("1,200", Control<UILabel>(box, "Label_IronNum").text);
+            Assert.Equal("800", Control<UILabel>(box, "Label_WoodNum").text);
+            agit.CloseAllMenu();
+            Assert.False(box.Visible);
+        }
+        finally
+        {
+            FromStart.Reset();
+        }
     }
 
     static int[] Shown(ScrollGrid.CustomGrid grid)
