@@ -127,7 +127,6 @@ public class UiLobbyTests
             Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
             foreach (ePACKET_ID id in new[] { ePACKET_ID.GS_FRIEND_FIND_REQ, ePACKET_ID.GS_FRIEND_REQUEST_REQ })
                 foundation.NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(id, true);
-            ((GameObject)Resources.Load("Mobile/UI/Controls/FriendsList")).GetComponent<UIFriendListItem>();   // the row prefab's script
             UIFriend form = UIFormManager.Instance.OpenUIForm<UIFriend>("Lobby_Community_FriendsList", TsLoadRequest.LoadType.None, "UI Root (2D)");
             ScrollGrid.CustomGrid grid = Control<ScrollGrid.CustomGrid>(form, "Friend_Search_List/Grid");
             foreach (string name in new[] { "Alice", "Bob" })
@@ -706,7 +705,6 @@ public class UiLobbyTests
             TableAchieve_Detail.Instance.LoadTXT(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/", "ndt/achieve_detail");
             UIFormManager.Instance.CloseUIForm<UIItemReward_View>("ItemReward_View");
             foundation.NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(ePACKET_ID.GS_ACHIEVEMENT_REWARD_REQ, true);
-            ((GameObject)Resources.Load("Mobile/UI/Controls/AchievementListItem")).GetComponent<UIAchievementInfo>();   // the row prefab's script
             UIAchievementList list = UIFormManager.Instance.OpenUIForm<UIAchievementList>("Achievement_List", TsLoadRequest.LoadType.None, "UI Root (2D)");
             Control<UIToggle>(list, "Btn_Battle").value = true;
             PlayerLoop.Step(0.2f);

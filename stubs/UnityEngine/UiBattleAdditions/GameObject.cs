@@ -1,7 +1,8 @@
 // Stand-in for Unity's GameObject: an object holding loaded art that isn't there (a blank placeholder under it)
 // finds the art's scripts in that placeholder; a message handed to a placeholder with the data of a script (a type
-// declared in that script, as a list row's data is declared in its row script) reaches that script, made blank; a
-// placeholder scene answers a lookup of its art with blank objects (see SceneManager).
+// declared in that script, or holding a field of it, as a list row's data is declared in its row script or keeps its
+// row) reaches that script, made blank; a placeholder scene answers a lookup of its art with blank objects (see
+// SceneManager).
 namespace UnityEngine
 {
     public sealed partial class GameObject
@@ -37,18 +38,24 @@ namespace UnityEngine
             return Find(path);
         }
 
-        // The message's value, or the items of an object[] value, whose type is declared inside a script that has
-        // the method: that script is the one the art holds here.
+        // The message's value, or the items of an object[] value, names the script the art holds here: the script that
+        // declares the item's type or that a field of the item is (a list row's data keeps its row), with the method.
         internal bool SendToArtScript(string methodName, object value)
         {
             object[] items = value as object[] ?? new object[] { value };
             foreach (object item in items)
-                for (System.Type t = item == null ? null : item.GetType().DeclaringType; t != null; t = t.DeclaringType)
+            {
+                if (item == null) continue;
+                System.Collections.Generic.List<System.Type> named = new System.Collections.Generic.List<System.Type>();
+                for (System.Type t = item.GetType().DeclaringType; t != null; t = t.DeclaringType) named.Add(t);
+                foreach (System.Reflection.FieldInfo f in item.GetType().GetFields()) named.Add(f.FieldType);
+                foreach (System.Type t in named)
                 {
                     if (!typeof(MonoBehaviour).IsAssignableFrom(t) || t.GetMethod(methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic) == null) continue;
                     MonoBehaviour script = CreateBlankComponent(t) as MonoBehaviour;
                     return script != null && PlayerLoop.CallMessage(script, methodName, value, true);
                 }
+            }
             return false;
         }
     }
