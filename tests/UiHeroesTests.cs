@@ -168,11 +168,13 @@ public class UiHeroesTests
 		LoadHeroTables();
 		TableBattle_Skill_Info.Instance.LoadTXT(Root, "ndt/battle_skill_info");
 		TablePassive_Info.Instance.LoadTXT(Root, "ndt/passive/passive_info");
+		TableSkill_Upgrade.Instance.LoadTXT(Root, "ndt/skill_upgrade");
+		TableBattle_Skill_Unlock.Instance.LoadTXT(Root, "ndt/battle_skill_unlock");
 	}
 
-	// Job: a hero's skill tree. The skill screen shows the hero's skills from charinfo; a chosen skill's upgrade
-	// button asks the game server to raise it; the answer keeps the new levels in the hero inventory and the skill
-	// shows its new level.
+	// Job: a hero's skill tree. The skill screen shows the hero's skills from charinfo; a chosen skill below the
+	// highest level of the hero's grade (skill upgrade table) shows its upgrade button, which asks the game server to
+	// raise it; the answer keeps the new levels in the hero inventory and the skill shows its new level.
 	[Fact]
 	public void SkillUpgradeAsksTheServerAndTheAnswerShowsTheNewLevel()
 	{
@@ -186,6 +188,8 @@ public class UiHeroesTests
 			Assert.Equal("Archer", Control<UILabel>(skill, "DLG_HeroSkill/Label_HeroName").text);
 
 			Control<UIButton>(skill, "Sprite_Skill01/Btn_BG").OnClick();
+			Assert.True(UIForm.FindControl(skill.transform, "DLG_HeroSkill/SkillComplete").gameObject.activeSelf);
+			Assert.Equal("0/5", Control<UILabel>(skill, "Sprite_Skill01/Label_SubTitle_UseSkill (2)").text);
 			Control<UIButton>(skill, "DLG_HeroSkill/SkillComplete/Btn_Go").OnClick();
 
 			ReceivedPacket got = server.WaitPacket(Wait);
@@ -202,7 +206,7 @@ public class UiHeroesTests
 			Receive(ePACKET_ID.GS_SKILL_LEVEL_UP_ACK, ack);
 
 			Assert.Equal(2L, User.Instance.HerosInvetory.GetHeroInfoByID(21).i64SkillLevel);
-			Assert.StartsWith("2/", Control<UILabel>(skill, "Sprite_Skill01/Label_SubTitle_UseSkill (2)").text);
+			Assert.Equal("2/5", Control<UILabel>(skill, "Sprite_Skill01/Label_SubTitle_UseSkill (2)").text);
 			BaseNet_Game.GetInstance().Quit();
 		}
 	}
@@ -296,6 +300,8 @@ public class UiHeroesTests
 	public void PromotingAHeroSendsItsNextUnlockAndTheAnswerChangesTheHero()
 	{
 		LoadUnlockTables();
+		ValtaNix.NTextManager.Instance._contextLoader = new ValtaNix.ContextLoader.AtFile();
+		ValtaNix.NTextManager.Instance.LoadFromGroupListContext(new ValtaNix.NDataReader().GetFileString(Root + "ndt/textgrouplist.ndt"), Root, true, "[TextFiles]");
 		TableItem_SoulStone.Instance.LoadTXT(Root, "ndt/item/item_soulstone");
 		ReceiveHeroes(Owned(11, 1001, 5), Owned(21, 1002, 5));
 		User.Instance.ItemInventory.InitInvenInfo();
@@ -314,6 +320,8 @@ public class UiHeroesTests
 			UIHeroManagement_Evolve evolve = UIFormManager.Instance.OpenUIForm<UIHeroManagement_Evolve>("HeroManagement_Evolve", TsLoadRequest.LoadType.None, "UI Root (2D)");
 			evolve.SetHero(21);
 			Assert.Equal("Wizard", Control<UILabel>(evolve, "DLG_HeroDetail/Label_HeroName").text);
+			Assert.Equal("[ffffff]Have 20 Hero Soul Stone", Control<UILabel>(evolve, "DLG_HeroDetail/DLG_Evolve_Conditions/Condition_name02").text);
+			Assert.Equal("[ffffff]20/20", Control<UILabel>(evolve, "DLG_HeroDetail/DLG_Evolve_Conditions/Condition_numbers02").text);
 
 			Control<UIButton>(evolve, "DLG_HeroDetail/Btn_Hire").OnClick();
 
@@ -543,6 +551,48 @@ public class UiHeroesTests
 			Assert.Equal(601L, User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 4).i64ItemID);
 			Assert.Equal(0L, Control<UIInventory_Item>(info, "DLG_HeroInfo/InventoryItem3/InventoryItem(Clone)").ItemID);
 			User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_MOVE_REQ, 0f);
+			PlayerLoop.Step(5.1f);
+			BaseNet_Game.GetInstance().Quit();
+		}
+	}
+
+	// Job: promotion. The hero info's promotion button opens the promotion form, whose button asks the game server to
+	// promote the hero (the archer into the wizard); the accepted answer plays the promotion cut-scene, where the new
+	// hero says its line, and the cut-scene's background closes it.
+	[Fact]
+	public void PromotionAnswerPlaysTheCutSceneWhichClosesOnItsBackground()
+	{
+		LoadUnlockTables();
+		TableHeroList.Instance.LoadTXT(Root, "ndt/char/hero_list");
+		ReceiveHeroes(Owned(11, 1001, 5), Owned(21, 1002, 7));
+		using (GameServer server = new GameServer())
+		{
+			Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+			User.Instance.SetSendPacket(ePACKET_ID.GS_HERO_UNLOCK_SET_REQ, 0f);
+			UIHeroManagement_HeroInfo info = OpenHeroInfo(21);
+			Control<UIButton>(info, "Btn_Promotion").OnClick();
+			UIHeroManagement_Evolve evolve = UIFormManager.Instance.FindUIForm<UIHeroManagement_Evolve>("HeroManagement_Evolve");
+			Control<UIButton>(evolve, "DLG_HeroDetail/Btn_Hire").OnClick();
+
+			GS_HERO_UNLOCK_SET_REQ req = new GS_HERO_UNLOCK_SET_REQ();
+			TKMarshal.DeSerialize(server.WaitPacket(Wait).Body, 0, req);
+			Assert.Equal(21L, req.i64HeroID);
+			GS_HERO_UNLOCK_SET_ACK ack = new GS_HERO_UNLOCK_SET_ACK();
+			ack.i32Result = (int)eRESULT.R_OK;
+			ack.i64HeroID = 21;
+			ack.i64ItemID = -1;
+			ack._HeroInfo = Owned(21, 1003, 7);
+			Receive(ePACKET_ID.GS_HERO_UNLOCK_SET_ACK, ack);
+
+			UICutScene_HeroEvolution scene = UIFormManager.Instance.FindUIForm<UICutScene_HeroEvolution>("Lobby_Direct_HeroEvolution");
+			Assert.True(scene.Visible);
+			PlayerLoop.Step(3.5f);
+			PlayerLoop.Step(0.5f);
+			PlayerLoop.Step();
+			Assert.True(UIFormManager.Instance.FindUIForm<UIHeroMessageBox>("HeroTalkBox").Visible);    // the wizard's line
+
+			Control<UIButton>(scene, "Btn_BG").OnClick();
+			Assert.False(scene.Visible);
 			BaseNet_Game.GetInstance().Quit();
 		}
 	}
