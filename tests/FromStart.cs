@@ -79,6 +79,7 @@ public static class FromStart
         GS_USER_DATA_NFY user = new GS_USER_DATA_NFY();
         TKMarshal.StringChar(name, ref user.UserName);
         user.Money = gold;
+        user.i64CorrectTime = System.DateTime.Now.Ticks;    // the server's clock
         Send(ePACKET_ID.GS_USER_DATA_NFY, user);
         GS_USER_HEROS_INFO_NFY nfy = new GS_USER_HEROS_INFO_NFY();
         nfy.subPacketCnt = heroes.Length;
@@ -182,6 +183,7 @@ public static class FromStart
         foundation.NrTSingleton<NrChattingManager>.Instance.Init();
         // the request flags as at the game's start (a flag set before the clock's reset would wait on the old time)
         typeof(foundation.NrTSingleton<CheckPacketManager>).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        NrAttemptLogin.IsAttemptLogin = false;    // as at the program's start: no reconnect left pending
         AuthKey.RemoveAuthKey();
         PlayerPrefs.DeleteKey("id");
         User.Instance.UserInit();
