@@ -29,10 +29,18 @@ public static class FromStart
             Exceptions.Add(text + "\n" + stack);
     }
 
+    // A singleton as the game makes it at its start (a flag set before the clock's reset would wait on the old time;
+    // tables that a test emptied would not load again).
+    static void Fresh<T>() where T : class
+    {
+        typeof(foundation.NrTSingleton<T>).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+    }
+
     // Opens the first scene as the game starts, nobody logged in yet, and runs frames to the login screen.
     public static UILogin ToLogin()
     {
         Reset();
+        Fresh<TableCommon_Constant>();
         Application.platform = RuntimePlatform.WindowsEditor;
         Application.logMessageReceived += OnLog;
         User.Instance.UserID = 0;
@@ -53,6 +61,14 @@ public static class FromStart
     public static void LogIn(string id, string name, long gold, byte check, params clHeroInfo[] heroes)
     {
         UILogin login = UIFormManager.Instance.FindUIForm<UILogin>("LOGIN");
+        // The main camera and the 3D view's camera of the map scenes to come (lobby, character select): the scenes are
+        // art, placeholders holding neither.
+        GameObject camera = new GameObject("Main Camera", typeof(Camera));
+        camera.tag = "MainCamera";
+        Object.DontDestroyOnLoad(camera);
+        GameObject view = new GameObject("View UI (3D)");
+        new GameObject("Camera", typeof(Camera)).transform.parent = view.transform;
+        Object.DontDestroyOnLoad(view);
         _login = new GameServer();
         Server = new GameServer();
         _loginPort = NetSetting.LoginServerPort;
@@ -79,6 +95,7 @@ public static class FromStart
         GS_USER_DATA_NFY user = new GS_USER_DATA_NFY();
         TKMarshal.StringChar(name, ref user.UserName);
         user.Money = gold;
+        user.i64CorrectTime = System.DateTime.Now.Ticks;     // the server's clock
         Send(ePACKET_ID.GS_USER_DATA_NFY, user);
         GS_USER_HEROS_INFO_NFY nfy = new GS_USER_HEROS_INFO_NFY();
         nfy.subPacketCnt = heroes.Length;
@@ -109,12 +126,8 @@ public static class FromStart
     public static UILobbyMain ToLobby(string name, long gold, params clHeroInfo[] heroes)
     {
         ToLogin();
-        // The lobby map scene's main camera: the scene is art and its placeholder holds none.
-        GameObject camera = new GameObject("Main Camera", typeof(Camera));
-        camera.tag = "MainCamera";
-        Object.DontDestroyOnLoad(camera);
         LogIn("rika", name, gold, 0, heroes.Length > 0 ? heroes : new clHeroInfo[] { Hero(11, 1001, 1) });
-        Assert.True(Wait(Server, (int)ePACKET_ID.GS_LOBBYROOM_MYIN_REQ) != null, "no lobby room asked for: " + Stages());
+        Wait(Server, (int)ePACKET_ID.GS_LOBBYROOM_MYIN_REQ);
         Send(ePACKET_ID.GS_LOBBYROOM_MYIN_ACK, new GS_LOBBYROOM_MYIN_ACK());
         Assert.True(RunUntil(() => StageSystem.GetCurrentStage() is GameStage.StgLobby && !StageSystem.GetCurrentStage().IsWorkingPrework
             && UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3").Visible, 3000), "no lobby: " + Stages());
@@ -139,7 +152,7 @@ public static class FromStart
         Server.Send((int)id, ms.ToArray());
     }
 
-    // Runs frames until the server got a packet of the type (the others it got are passed over); null if none came.
+    // Runs frames until the server got a packet of the type (the others it got are passed over); fails if none came.
     public static ReceivedPacket Wait(LoopbackServer server, int type)
     {
         for (int i = 0; i < 3000; i++)
@@ -149,6 +162,7 @@ public static class FromStart
                 if (packet.Type == type)
                     return packet;
         }
+        Assert.Fail("no packet " + type + " (game server connected: " + BaseNet_Game.GetInstance().IsSocketConnected() + "): " + Stages());
         return null;
     }
 
@@ -184,8 +198,8 @@ public static class FromStart
         ActorManager.Instance.ClearLobbyActor();
         UIFormManager.Instance.DestroyUIFormAll();
         foundation.NrTSingleton<NrChattingManager>.Instance.Init();
-        // the request flags as at the game's start (a flag set before the clock's reset would wait on the old time)
-        typeof(foundation.NrTSingleton<CheckPacketManager>).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        Fresh<CheckPacketManager>();
+        NrAttemptLogin.IsAttemptLogin = false;      // an auto login a test left going
         AuthKey.RemoveAuthKey();
         PlayerPrefs.DeleteKey("id");
         User.Instance.UserInit();

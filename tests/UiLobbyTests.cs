@@ -421,7 +421,7 @@ public class UiLobbyTests
             UIToggle search = Control<UIToggle>(friends, "Btn_FriendSearch");
             search.value = true;
             EventDelegate.Execute(search.onChange);
-            Assert.NotNull(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_FRIEND_RECOMMANDLIST_GET_REQ));
+            FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_FRIEND_RECOMMANDLIST_GET_REQ);
             friends.CallbackClose();
 
             ((GameObject)Resources.Load("Mobile/UI/Controls/Shop_Button_Tab")).GetComponent<UIStore_TabButton>();    // the tab row prefab's script

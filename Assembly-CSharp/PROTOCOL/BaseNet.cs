@@ -195,7 +195,8 @@ namespace PROTOCOL
             }
             catch (TargetInvocationException e)
             {
-                UnityEngine.Debug.LogError(header.type + " : " + e.InnerException);
+                UnityEngine.Debug.LogError("the handler of packet " + header.type + " failed");
+                UnityEngine.Debug.LogException(e.InnerException);
                 return 0;
             }
         }

@@ -159,7 +159,7 @@ public class HeroSelect_Menu_Right : CMovePanel
     //무기 타입 선택
     public void BtnClick_HeroSelect()
     {
-        if (_eEnterType == UIHeroSelect_Menu.eEnterType.eCreateLeader) // 리더 생성
+        if (_eEnterType == UIHeroSelect_Menu.eEnterType.eSelectChar) // 리더 생성
         {
             UIFormManager.Instance.OpenUIForm<UIGameNameCreation>("LOGIN_GAMENAME");
         }
