@@ -120,4 +120,28 @@ public class StartTests
             FromStart.Reset();
         }
     }
+
+    // Error path: the account logs in on another device: the game server's notice, handled in the lobby, closes the
+    // connection while its packets are handled; the player is told and offered the way back to the login.
+    [Fact]
+    public void LoginElsewhereNoticeClosesTheConnectionAndTellsThePlayer()
+    {
+        try
+        {
+            FromStart.ToLobby("Rika", 0);
+            GS_OTHER_USER_LOGIN_ATTEMPT_NFY other = new GS_OTHER_USER_LOGIN_ATTEMPT_NFY();
+            other.result = 49;
+
+            FromStart.Send(ePACKET_ID.GS_OTHER_USER_LOGIN_ATTEMPT_NFY, other);
+
+            Assert.True(FromStart.RunUntil(() => UIFormManager.Instance.FindUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX) != null
+                && UIFormManager.Instance.FindUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX).Visible));
+            Assert.False(BaseNet_Game.GetInstance().IsSocketConnected());
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            FromStart.Reset();
+        }
+    }
 }
