@@ -291,6 +291,9 @@ public class GuildTests
             User.Instance.SetSendPacket(ePACKET_ID.GS_GUILD_CREATE_REQ, 0f);
             Constants(eCommonConstantType.MIN_GUILD_MAKE_LEVEL, 10f, eCommonConstantType.GUILD_MAKE_GOLD, 0f);
             User.Instance.HerosInvetory.GetLeaderHeroInfo().SetLevel(10);
+            string root = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/";    // the texts, as the start loads them
+            ValtaNix.NTextManager.Instance._contextLoader = new ValtaNix.ContextLoader.AtFile();
+            ValtaNix.NTextManager.Instance.LoadFromGroupListContext(new ValtaNix.NDataReader { UseFileNameEncryption = true }.GetFileString(root + "ndt/textgrouplist.ndt"), root, true, "[TextFiles]");
 
             UIGuildInfo_Window form = UIFormManager.Instance.OpenUIForm<UIGuildInfo_Window>("GuildInfo_Window");
             Assert.Equal(UIGuildInfo_Window.eSTATE.CREATE, form.GetState);
@@ -305,6 +308,7 @@ public class GuildTests
             createButton.OnClick();
             Assert.True(UIFormManager.Instance.FindUIForm<UIGuild_SelectSymbol>("Guild_Select_Pattern").Visible);
             createButton.OnClick();
+            Assert.Equal("Found a guild", Control<UILabel>(UIFormManager.Instance.FindUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX), "Title").text);
             Control<UIButton>(UIFormManager.Instance.FindUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX), "ButtonOK").OnClick();
 
             GS_GUILD_CREATE_REQ req = Request<GS_GUILD_CREATE_REQ>(server, ePACKET_ID.GS_GUILD_CREATE_REQ);
