@@ -506,8 +506,8 @@ public class BattleTests : System.IDisposable
     // Job: a battle stage entered and played - the game server's answer to the room creation takes the open stage
     // select screen into StgBattle, which loads, preloads the waves' enemies, puts the team on the map and starts
     // the waves; holding the attack button the leader kills the goblins of the first wave, which brings on the
-    // ogre king's wave, and the battle ends won when the boss falls; the game server's answer to the finish puts the
-    // rewards it names (a goblin fang of the item tables) in the bag.
+    // ogre king's wave, and the battle ends won when the boss falls; the game server's answer to the finish gives the
+    // rewards it names (the item tables' gold and goblin fang): the gold to the purse, the fang to the bag.
     [Fact]
     public void Battle_RoomCreatedAnswerEntersStgBattleAndTheBattleIsWonWhenTheBossFalls()
     {
@@ -552,6 +552,7 @@ public class BattleTests : System.IDisposable
         byte[] body = Body(paid, gold, fang), packet = new byte[PROTOCOL.BaseNet.HEADER_SIZE + body.Length];
         body.CopyTo(packet, PROTOCOL.BaseNet.HEADER_SIZE);
         PROTOCOL.BaseNet_Game.GetInstance().Receive(packet, PROTOCOL.BaseNet.HEADER_SIZE, new PROTOCOL.BASE.PacketHeader((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_SINGLE_BATTLE_FINISH_ACK));
+        Assert.Equal(100L, User.Instance.Money());
         Assert.Equal(1L, User.Instance.ItemInventory.GetItemNumByItemUnique(10001));
         Assert.Equal("Goblin Fang", foundation.NrTSingleton<ItemManager>.Instance.GetItemInfo(10001).strName);
     }
