@@ -472,11 +472,6 @@ public class BattleTests : System.IDisposable
             team.i64HeroID[i] = hero.i64HeroID;
         }
         User.Instance.HerosInvetory.SET_BATTLESTATE_HERO(team);
-
-        GameObject cam = new GameObject("Main Camera");
-        cam.tag = "MainCamera";
-        cam.AddComponent<Camera>();
-        Object.DontDestroyOnLoad(cam);
     }
 
     // Enters the first stage as the game does on the game server's answer to the room creation, and runs frames
@@ -505,56 +500,72 @@ public class BattleTests : System.IDisposable
 
     // Job: a battle stage entered and played - the game server's answer to the room creation takes the open stage
     // select screen into StgBattle, which loads, preloads the waves' enemies, puts the team on the map and starts
-    // the waves; holding the attack button the leader kills the goblins of the first wave, which brings on the
-    // ogre king's wave, and the battle ends won when the boss falls; the game server's answer to the finish gives the
-    // rewards it names (the item tables' gold and goblin fang): the gold to the purse, the fang to the bag.
+    // the waves and the battle clock; holding the attack button the leader kills the goblins of the first wave, which
+    // brings on the ogre king's wave, and the battle ends won when the boss falls: the finish goes to the game server
+    // with the time played, and its answer shows the won result with the reward (the gold to the purse, the fang to
+    // the bag).
     [Fact]
     public void Battle_RoomCreatedAnswerEntersStgBattleAndTheBattleIsWonWhenTheBossFalls()
     {
-        List<Actor> enemies = EnterFirstStage();
-        Assert.Equal("StgBattle", InHouse.Framework.StageSystem.GetCurrentStageName());
-        Assert.Equal(3, ActorCreateAgent.LoadEnemyCount);
-        Actor leader = ActorManager.Instance.GetActor(User.Instance.FocusUnique);
-        Assert.Equal(1001, leader.PlayData.Kind);
-        Assert.Equal(2, ActorManager.Instance.GetActorList(User.Instance.MyAllyType).Count);
-        UIBattle_Main main = ActorManager.Instance.GetUIBattle_Main;
-        main.Btn_press(null, true);
-        Assert.True(PlayerLoop.RunUntil(() => Battle.Instance.i64TotalKillCount == 2 && enemies.Count == 3, 900));
-        Assert.Equal(2101, enemies[2].PlayData.Kind);
-        Assert.False(UIBattle.Instance.IsBattleFinish);
+        using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
+        {
+            Assert.True(PROTOCOL.BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            List<Actor> enemies = EnterFirstStage();
+            Assert.Equal("StgBattle", InHouse.Framework.StageSystem.GetCurrentStageName());
+            Assert.Equal(3, ActorCreateAgent.LoadEnemyCount);
+            Actor leader = ActorManager.Instance.GetActor(User.Instance.FocusUnique);
+            Assert.Equal(1001, leader.PlayData.Kind);
+            Assert.Equal(2, ActorManager.Instance.GetActorList(User.Instance.MyAllyType).Count);
+            UIBattle_Main main = ActorManager.Instance.GetUIBattle_Main;
+            main.Btn_press(null, true);
+            Assert.True(PlayerLoop.RunUntil(() => Battle.Instance.i64TotalKillCount == 2 && enemies.Count == 3, 900));
+            Assert.Equal(2101, enemies[2].PlayData.Kind);
+            Assert.False(UIBattle.Instance.IsBattleFinish);
 
-        main.Btn_press(null, true);    // the boss's bar reopened the battle screen, which lets the button go
-        Assert.True(PlayerLoop.RunUntil(() => UIBattle.Instance.IsBattleFinish, 900));
-        Assert.True(UIBattle.Instance.FinishResult);
-        Assert.True(Battle.Instance.IsFinishBattle);
-        Assert.Equal(MonoSPU_Single.eStateID.DIE, enemies[2].MonoSpuSingle.StateID);
-        Assert.False(leader.PlayData.isDie());
-        main.Btn_press(null, false);
+            main.Btn_press(null, true);    // the boss's bar reopened the battle screen, which lets the button go
+            Assert.True(PlayerLoop.RunUntil(() => UIBattle.Instance.IsBattleFinish, 900));
+            Assert.True(UIBattle.Instance.FinishResult);
+            Assert.True(Battle.Instance.IsFinishBattle);
+            Assert.Equal(MonoSPU_Single.eStateID.DIE, enemies[2].MonoSpuSingle.StateID);
+            Assert.False(leader.PlayData.isDie());
+            main.Btn_press(null, false);
 
-        // the game server's answer to the finish pays the stage's rewards: gold and a goblin fang (the item tables)
-        ValtaNix.NTextManager.Instance._contextLoader = new ValtaNix.ContextLoader.AtFile();
-        ValtaNix.NTextManager.Instance.LoadFromGroupListContext(new ValtaNix.NDataReader { UseFileNameEncryption = true }.GetFileString(Root + "ndt/textgrouplist.ndt"), Root, true, "[TextFiles]");
-        TableItem_Good.Instance.LoadTXT(Root, "ndt/item/item_goods");
-        TableItem_Material.Instance.LoadTXT(Root, "ndt/item/item_material");
-        User.Instance.ItemInventory.InitInvenInfo();
-        PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_ACK paid = new PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_ACK();
-        paid.iResult = 0;
-        paid.subPacketCnt = 2;
-        Teldetec.COMMON.cl_ITEM_DATA gold = new Teldetec.COMMON.cl_ITEM_DATA(), fang = new Teldetec.COMMON.cl_ITEM_DATA();
-        gold.clItem.i32ItemUnique = 999999;
-        gold.clItem.i64ItemNum = 100;
-        gold.bItemAdd = true;
-        fang.clItem.i64ItemID = 801;
-        fang.clItem.i32ItemUnique = 10001;
-        fang.clItem.i64ItemNum = 1;
-        fang.clItem.i16PosType = (short)Teldetec.COMMON.eITEM_POSTYPE.INVEN_NORMAL;
-        fang.bItemAdd = true;
-        byte[] body = Body(paid, gold, fang), packet = new byte[PROTOCOL.BaseNet.HEADER_SIZE + body.Length];
-        body.CopyTo(packet, PROTOCOL.BaseNet.HEADER_SIZE);
-        PROTOCOL.BaseNet_Game.GetInstance().Receive(packet, PROTOCOL.BaseNet.HEADER_SIZE, new PROTOCOL.BASE.PacketHeader((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_SINGLE_BATTLE_FINISH_ACK));
-        Assert.Equal(100L, User.Instance.Money());
-        Assert.Equal(1L, User.Instance.ItemInventory.GetItemNumByItemUnique(10001));
-        Assert.Equal("Goblin Fang", foundation.NrTSingleton<ItemManager>.Instance.GetItemInfo(10001).strName);
+            ServerStandIn.ReceivedPacket got = null;
+            Assert.True(PlayerLoop.RunUntil(() => (got = server.WaitPacket(1)) != null && got.Type == (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_SINGLE_BATTLE_FINISH_REQ, 300));
+            PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_REQ finish = new PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_REQ();
+            TKMarshal.DeSerialize(got.Body, 0, finish);
+            Assert.Equal(31, finish.iResult);
+            Assert.True(finish.i64CompleteTime > 0);
+            Assert.Equal(finish.i64CompleteTime, Battle.Instance.PlayTimeSec);
+
+            // the game server's answer to the finish pays the stage's rewards: gold and a goblin fang (the item tables)
+            ValtaNix.NTextManager.Instance._contextLoader = new ValtaNix.ContextLoader.AtFile();
+            ValtaNix.NTextManager.Instance.LoadFromGroupListContext(new ValtaNix.NDataReader { UseFileNameEncryption = true }.GetFileString(Root + "ndt/textgrouplist.ndt"), Root, true, "[TextFiles]");
+            TableItem_Good.Instance.LoadTXT(Root, "ndt/item/item_goods");
+            TableItem_Material.Instance.LoadTXT(Root, "ndt/item/item_material");
+            User.Instance.ItemInventory.InitInvenInfo();
+            User.Instance.SetMoney(0, false);    // the purse before the pay
+            PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_ACK won = new PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_ACK();
+            won.iResult = 0;
+            won.subPacketCnt = 2;
+            Teldetec.COMMON.cl_ITEM_DATA gold = new Teldetec.COMMON.cl_ITEM_DATA(), fang = new Teldetec.COMMON.cl_ITEM_DATA();
+            gold.clItem.i32ItemUnique = 999999;
+            gold.clItem.i64ItemNum = 100;
+            gold.bItemAdd = true;
+            fang.clItem.i64ItemID = 801;
+            fang.clItem.i32ItemUnique = 10001;
+            fang.clItem.i64ItemNum = 1;
+            fang.clItem.i16PosType = (short)Teldetec.COMMON.eITEM_POSTYPE.INVEN_NORMAL;
+            fang.bItemAdd = true;
+            server.Send((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_SINGLE_BATTLE_FINISH_ACK, Body(won, gold, fang));
+            UIBattleFinishNormal_Renew result = null;
+            Assert.True(PlayerLoop.RunUntil(() => (result = UIFormManager.Instance.FindUIForm<UIBattleFinishNormal_Renew>("Battle_Normal_Finish2")) != null && result.Visible, 600));
+            Assert.Single(result.GetComponentsInChildren<UIBattleResult_Reward_Item>(true));    // the fang's card
+            Assert.Equal(100L, User.Instance.Money());
+            Assert.Equal("100", UIForm.FindControl(result.transform, "Reward_Gold/Gold_Label").GetComponent<UILabel>().text);
+            Assert.Equal(1L, User.Instance.ItemInventory.GetItemNumByItemUnique(10001));
+            Assert.Equal("Goblin Fang", foundation.NrTSingleton<ItemManager>.Instance.GetItemInfo(10001).strName);
+        }
     }
 
     // Job: a tutorial step run by its trigger - the tutorial's trigger action names the step "form the team with the
@@ -575,7 +586,9 @@ public class BattleTests : System.IDisposable
         Battle.Instance.BattleInit(1, 1, 1, 1);
         new GameObject("UIBattle", typeof(UIBattle));
         new GameObject("GroupCenter", typeof(GroupCenter));
-        Camera.main.gameObject.AddComponent<CameraBattle>();
+        GameObject cam = new GameObject("Main Camera", typeof(Camera));
+        cam.tag = "MainCamera";
+        cam.AddComponent<CameraBattle>();
         UIFormManager.Instance.OpenUIForm<UIBattle_Main>("Battle_Main");
         EventTriggerManager manager = EventTriggerManager.Instance;
         manager.InitEventData();
@@ -601,10 +614,12 @@ public class BattleTests : System.IDisposable
         Assert.Equal(MonoAPU.eActionType.eNO_USE, team[0].MonoApu.ActionType);
         ActorManager.Instance.RemoveAll();
         Object.DestroyImmediate(Battle.Instance.gameObject);
+        Object.DestroyImmediate(cam);
     }
 
     // Job: the other battle stages - the game server's answer to the depravity temple's start takes the game into
-    // StgBattleDT with the battle of the answer's index, which puts the temple team on the map and runs its waves.
+    // StgBattleDT with the battle of the answer's index, which puts the temple team on the map and runs its waves;
+    // holding the attack button (once the stage has loaded) the leader clears the goblins and the boss, which ends it won.
     [Fact]
     public void Battle_TempleStartAnswerEntersStgBattleDTWithTheTempleTeamAndItsWave()
     {
@@ -622,7 +637,7 @@ public class BattleTests : System.IDisposable
         byte[] packet = PROTOCOL.SendPacketBase.MakePacket((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_DEPRAVITY_TEMPLE_START_ACK, ack);
         PROTOCOL.BaseNet_Game.GetInstance().Receive(packet, PROTOCOL.BaseNet.HEADER_SIZE, new PROTOCOL.BASE.PacketHeader((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_DEPRAVITY_TEMPLE_START_ACK));
 
-        Assert.True(PlayerLoop.RunUntil(() => ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType).Count == 2, 600));
+        Assert.True(PlayerLoop.RunUntil(() => ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType).Count == 2 && !InHouse.Framework.StageAid.Progress.isWorking, 600));
         Assert.Equal("StgBattleDT", InHouse.Framework.StageSystem.GetCurrentStageName());
         Assert.Equal(Teldetec.COMMON.eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE, User.Instance.eRoomType);
         Assert.Equal(1, SpawnManager.Instance.BattleInfoIndex);
@@ -630,6 +645,15 @@ public class BattleTests : System.IDisposable
         Assert.Equal(2, team.Count);
         Assert.NotNull(team[0].MonoSpuSingle);    // a single player's battle: each unit runs the single state machine
         Assert.NotNull(ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType)[0].MonoSpuSingle);
+
+        UIBattle_Main main = ActorManager.Instance.GetUIBattle_Main;
+        main.Btn_press(null, true);
+        Assert.True(PlayerLoop.RunUntil(() => Battle.Instance.i64TotalKillCount == 2 && ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType).Count == 3, 900));
+        main.Btn_press(null, true);    // the boss's bar reopened the battle screen, which lets the button go
+        Assert.True(PlayerLoop.RunUntil(() => UIBattle.Instance.IsBattleFinish, 1800));
+        main.Btn_press(null, false);
+        Assert.True(UIBattle.Instance.FinishResult);
+        Assert.True(Battle.Instance.IsFinishBattle);
     }
 
     // Job: skills, damage and passives - in the story battle the knight's skill is one its unit uses by itself once
@@ -774,7 +798,7 @@ public class BattleTests : System.IDisposable
     static Actor EnterRaid(ServerStandIn.GameServer server, short mapId)
     {
         PrepareBattle(1002, 1003);
-        Object.DontDestroyOnLoad(new GameObject("@map", typeof(StgFogControll)));    // the raid map's art (not shipped) holds its fog
+        RenderSettings.fogStartDistance = 0f;
         new GameObject("GameMain").AddComponent<GameMain>();
         Assert.True(PROTOCOL.BaseNet_Battle.GetInstance().ConnectBattleServer(server.Address, server.Port));
         PROTOCOL.BATTLE.BS_RAIDBATTLE_CREATE_NFY room = new PROTOCOL.BATTLE.BS_RAIDBATTLE_CREATE_NFY();
@@ -802,6 +826,7 @@ public class BattleTests : System.IDisposable
 
         Assert.True(PlayerLoop.RunUntil(() => ActorManager.Instance.GetActorList(User.Instance.MyAllyType).Count == 2 && !User.Instance.IsCreateBattleChar, 900));
         Assert.Equal("StgRaid", InHouse.Framework.StageSystem.GetCurrentStageName());
+        Assert.Equal(30f, RenderSettings.fogStartDistance);    // the raid map's stage fog
         Assert.Equal(99L, User.Instance.BattleRoomUnique);
         Assert.True(BattleTimer.Instance.IsPlay());
 
@@ -989,10 +1014,18 @@ public class BattleTests : System.IDisposable
             Assert.Equal(9501, guard.PlayData.Kind);
             Assert.Equal(NavGridMain.GetWorldPosition(528), guard.Position);
             Assert.Equal(2001, enemies[0].PlayData.Kind);
+            List<Actor> team = ActorManager.Instance.GetActorList(User.Instance.MyAllyType);
+            Assert.Equal(5, team.Count);    // the guard and the defense team's four heroes, on the post's entry cells
+            Assert.Equal(NavGridMain.GetWorldPosition(132), team.Find(actor => actor.PlayData.BattleSlot == 2).Position);
+            Assert.True(PlayerLoop.RunUntil(() => Battle.Instance.i64TotalKillCount > 0, 1800));
 
             ActorManager.Instance.GetUIBattle_Main.BtnClick_GoToLobby(null);
             ServerStandIn.ReceivedPacket finish = server.WaitPacket(5000);
             Assert.Equal((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_DEFENSE_BATTLE_FINISH_REQ, finish.Type);
+            PROTOCOL.GAME.GS_DEFENSE_BATTLE_FINISH_REQ report = new PROTOCOL.GAME.GS_DEFENSE_BATTLE_FINISH_REQ();
+            TKMarshal.DeSerialize(finish.Body, 0, report);
+            Assert.Equal(1, report.i32DefenseStageUnique);
+            Assert.Equal(System.Math.Min(1000L, Battle.Instance.PlayTimeSec / 30 * 10), report.i64AddMoney);    // 10 gold each 30 s, up to 1000
             PROTOCOL.GAME.GS_DEFENSE_BATTLE_FINISH_ACK paid = new PROTOCOL.GAME.GS_DEFENSE_BATTLE_FINISH_ACK();
             paid.i32Result = 0;
             paid.i64AddMoney = 50;
@@ -1008,13 +1041,13 @@ public class BattleTests : System.IDisposable
 
     // Job: the maze stage - the game server's answer to the maze start takes the lobby into StgBattleMaze on the
     // floor's battle, which puts the maze team on the map and runs the floor's wave; holding the attack button the
-    // leader clears the last wave, which is the floor's clear condition, and the cleared floor goes to the game server.
+    // leader (the wizard, whose normal attack is a shot) clears the last wave, which is the floor's clear condition, and the cleared floor goes to the game server.
     [Fact]
     public void Maze_StartAnswerEntersStgBattleMazeAndTheClearedFloorIsReportedToTheGameServer()
     {
         using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
         {
-            PrepareBattle(1001, 1002);
+            PrepareBattle(1003, 1002);
             TableMazeBattle_Info.Instance.LoadTXT(Root, "ndt/battle/maze_battle/maze_battle_info");
             WaveManager.Instance.LoadFile(0, 20002, 1, 1, "battle/maze/level_0_20002_1");
             cl_BATTLESTATE_HERO maze = new cl_BATTLESTATE_HERO();
@@ -1039,7 +1072,7 @@ public class BattleTests : System.IDisposable
             Assert.Equal(Teldetec.COMMON.eBattleRoomType.eBattleRoomType_MAZE, User.Instance.eRoomType);
             Assert.Equal(20002, SpawnManager.Instance.CurrentBattleMapID);
             Assert.Equal(2, ActorManager.Instance.GetActorList(User.Instance.MyAllyType).Count);
-            Assert.Equal(1001, ActorManager.Instance.GetActor(User.Instance.FocusUnique).PlayData.Kind);
+            Assert.Equal(1003, ActorManager.Instance.GetActor(User.Instance.FocusUnique).PlayData.Kind);
 
             UIBattle_Main main = ActorManager.Instance.GetUIBattle_Main;
             main.Btn_press(null, true);

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using PROTOCOL;
 using PROTOCOL.BASE;
 using PROTOCOL.GAME;
@@ -49,22 +48,6 @@ public class ItemsTests
         T packet = new T();
         TKMarshal.DeSerialize(got.Body, 0, packet);
         return packet;
-    }
-
-    // A control prefab as the art holds it: each control field of its script points at its child of that name.
-    static void PrefabWithScript<T>(string path) where T : MonoBehaviour
-    {
-        GameObject prefab = (GameObject)Resources.Load(path);
-        T script = prefab.GetComponent<T>();
-        foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-        {
-            if (!typeof(Component).IsAssignableFrom(f.FieldType) || f.GetValue(script) != null)
-                continue;
-            Component control = prefab.transform.Find(f.Name).GetComponent(f.FieldType);
-            f.SetValue(script, control);
-            if (control is UIToggle)
-                ((UIToggle)control).activeSprite = control.GetComponent<UISprite>();
-        }
     }
 
     static ITEM_INFO Info(int unique, eItem_Type type)
@@ -129,7 +112,6 @@ public class ItemsTests
     static UIInventoryBox OpenInventoryWithItems()
     {
         HoldItems();
-        PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
         return UIFormManager.Instance.OpenUIForm<UIInventoryBox>("Lobby_Inventory_Full", TsLoadRequest.LoadType.None, "UI Root (2D)");
     }
 
@@ -228,8 +210,6 @@ public class ItemsTests
             TableEquip_Decomposition.Instance.LoadTXT(Root, "ndt/item/equip_decomposition");
             User.Instance.SetMoney(1000, false);
             HoldItems();
-            PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
-            PrefabWithScript<UIAcquirableItem>("Mobile/UI/Controls/Show_ItemList");
             OpenSmithy();
             UISmithy_Item_Dismantle form = UIFormManager.Instance.GetUIForm<UISmithy_Item_Dismantle>("Smithy_Item_Item_Dismantle", "UI Root (2D)", TsLoadRequest.LoadType.None);
             form.Open();
@@ -324,7 +304,6 @@ public class ItemsTests
             ITEM held = User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 2);
             held._ItemOption[0].byOptionType = (byte)eItemOption_Type.ADD_MAX_HP;
             held._ItemOption[0].i32OptionValue = 150;
-            PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
             OpenSmithy();
             UISmithy_Item_Option form = UIFormManager.Instance.GetUIForm<UISmithy_Item_Option>("Smithy_Item_Option", "UI Root (2D)", TsLoadRequest.LoadType.None);
             form.SetSelectItem(held);
@@ -367,7 +346,6 @@ public class ItemsTests
             TableItem_Option_Change.Instance.LoadTXT(Root, "ndt/item/item_option_change");
             HoldItems();
             HoldStones(801, 2);
-            PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
             UISmithy_Item_Option form = UIFormManager.Instance.GetUIForm<UISmithy_Item_Option>("Smithy_Item_Option", "UI Root (2D)", TsLoadRequest.LoadType.None);
             form.SetSelectItem(User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 2));
 
@@ -410,7 +388,6 @@ public class ItemsTests
             clClient_Item_Info material = Held(504, 21101, 3, 1);
             material.Item.byItemRank = (byte)eITEM_RANK.MITHRIL_3;
             Hold(Held(501, 21101, 0, 1), material);
-            PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
             UISmithy_Item_Compose form = UIFormManager.Instance.GetUIForm<UISmithy_Item_Compose>("Lobby_Smithy_Item_Compose", "UI Root (2D)", TsLoadRequest.LoadType.None);
             form.SetSelectItem(User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 0));
 
@@ -461,7 +438,6 @@ public class ItemsTests
             clClient_Item_Info material = Held(504, 21101, 3, 1);
             material.Item.byItemRank = (byte)eITEM_RANK.MITHRIL_3;
             Hold(Held(501, 21101, 0, 1), material);
-            PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
             UISmithy_Item_Compose form = UIFormManager.Instance.GetUIForm<UISmithy_Item_Compose>("Lobby_Smithy_Item_Compose", "UI Root (2D)", TsLoadRequest.LoadType.None);
             form.SetSelectItem(User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 0));
             UIButton start = Control<UIButton>(form, "DLG_Compose_Start/Btn_Compose_Start");
@@ -495,7 +471,6 @@ public class ItemsTests
     static UIRuneManager RuneScreen(GameServer server, string tab, int rune, COMMON_Type.eRUNETYPE type, int count)
     {
         Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-        PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
         TableRune_Info.Instance.LoadTXT(Root, "ndt/rune/rune_info");
         TableRuneCompose_Info.Instance.LoadTXT(Root, "ndt/rune/rune_compose_info");
         User.Instance.RuneInventory.AddRuneInveNum(rune, type, count);
@@ -578,17 +553,12 @@ public class ItemsTests
                 data.fValue = 30f;
                 TableCommon_Constant.Instance.AddData(data);
             }
-            GameObject wheel3D = new GameObject("Battle");    // the lobby map's wheel
-            new GameObject("@map_hero").transform.parent = wheel3D.transform;
-            new GameObject("hero_employment_roulette").transform.parent = wheel3D.transform.Find("@map_hero");
-            new GameObject("roulette_02").transform.parent = wheel3D.transform.Find("@map_hero/hero_employment_roulette");
-            Lobby().Open_Inn();
+            Lobby().Open_Inn();    // the inn's map (with the wheel) loaded, the inn opened on its roulette
             UIIndoorInn inn = null;
             Assert.True(PlayerLoop.RunUntil(() => (inn = UIFormManager.Instance.FindUIForm<UIIndoorInn>("Lobby_InDoor_Inn")) != null && inn.Visible, 600));
             UILuckyRoulette roulette = UIFormManager.Instance.FindUIForm<UILuckyRoulette>("Inn_LuckyRoulette");
+            Assert.True(roulette.Visible);
             UILuckyRoulette_ItemGet itemGet = UIFormManager.Instance.FindUIForm<UILuckyRoulette_ItemGet>("Inn_LuckyRoulette_ItemGet");
-            itemGet.Close();
-            roulette.Open();    // as the inn opens it when its camera has turned to the wheel
 
             Control<UIButton>(roulette, "Btn_Start").OnClick();
             Assert.Equal(4401L, Sent<GS_ROULETTE_PLAY_REQ>(server, ePACKET_ID.GS_ROULETTE_PLAY_REQ).i64UserID);
@@ -611,9 +581,10 @@ public class ItemsTests
             Assert.Equal("x1", Control<UILabel>(itemGet, "Label_ItemNum").text);
             UIFormManager.Instance.CloseUIForm<UICutScene_ItemRandom>("Lobby_Direct_ItemRandom");
             inn.Close();
-            Object.Destroy(wheel3D);
             BaseNet_Game.GetInstance().Quit();
             User.Instance.UserID = 0;
+            Application.LoadLevel("Empty");    // the inn's map left
+            PlayerLoop.RunFrames(1);
         }
     }
 
@@ -818,7 +789,6 @@ public class ItemsTests
             Assert.Equal(30, helm.PHY_Defense);
             helm._ItemOption[0].byOptionType = (byte)eItemOption_Type.ADD_MAX_HP;
             helm._ItemOption[0].i32OptionValue = 120;
-            PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
             OpenSmithy();
             UISmithy_Strength3 form = UIFormManager.Instance.GetUIForm<UISmithy_Strength3>("Lobby_InDoor_Smithy_Strength_3", "UI Root (2D)", TsLoadRequest.LoadType.None);
             form.OnClick_Item(helm);
@@ -870,7 +840,6 @@ public class ItemsTests
             locked.Item.i64StateAtb = 2;
             ranked.Item.byItemRank = 1;
             Hold(top, locked, ranked);
-            PrefabWithScript<UIInventory_Item>("Mobile/UI/Controls/InventoryItem");
             UISmithy_Strength3 form = UIFormManager.Instance.GetUIForm<UISmithy_Strength3>("Lobby_InDoor_Smithy_Strength_3", "UI Root (2D)", TsLoadRequest.LoadType.None);
 
             form.OnClick_Item(User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 3));

@@ -36,23 +36,38 @@ public class UiLobbyTests
         Assert.True(box.Closing);
     }
 
-    // The back key closes the popups from the last opened one down, each through its own CallbackClose.
+    // The device's back key, read in the first scene's frame, closes the popups from the last opened one down,
+    // each through its own CallbackClose.
     [Fact]
     public void BackKeyClosesTheLastOpenedPopupFirst()
     {
-        UIFormManager.Instance.RemoveListUIPopupAll();
-        UIFormManager.Instance.OpenMsgBox("Mail", "Delete all read mail?", go => { }, go => { });
-        UIFormManager.Instance.OpenSystemMsgBox("Network", "Connection lost.");
-        UIForm msgBox = UIFormManager.Instance.FindUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX);
-        UIForm systemBox = UIFormManager.Instance.FindUIForm<UISystemMessageBox>(UIFormManager.SYSTEMMESSAGEBOX);
+        try
+        {
+            FromStart.ToLogin();
+            UIFormManager.Instance.OpenMsgBox("Mail", "Delete all read mail?", go => { }, go => { });
+            UIFormManager.Instance.OpenSystemMsgBox("Network", "Connection lost.");
+            UIForm msgBox = UIFormManager.Instance.FindUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX);
+            UIForm systemBox = UIFormManager.Instance.FindUIForm<UISystemMessageBox>(UIFormManager.SYSTEMMESSAGEBOX);
 
-        Assert.True(UIFormManager.Instance.CallbackCloseTop());
-        Assert.False(systemBox.Visible);
-        Assert.True(msgBox.Visible);
+            PressBack();
+            Assert.False(systemBox.Visible);
+            Assert.True(msgBox.Visible);
 
-        Assert.True(UIFormManager.Instance.CallbackCloseTop());
-        Assert.False(msgBox.Visible);
-        Assert.False(UIFormManager.Instance.CallbackCloseTop());
+            PressBack();
+            Assert.False(msgBox.Visible);
+            Assert.False(UIFormManager.Instance.CallbackCloseTop());
+        }
+        finally
+        {
+            FromStart.Reset();
+        }
+    }
+
+    static void PressBack()
+    {
+        Input.SetKey(KeyCode.Escape, true);
+        PlayerLoop.Step();
+        Input.SetKey(KeyCode.Escape, false);
     }
 
     // A screen puts its title over the last one; the title bar's back button runs that screen's close handler,
@@ -127,7 +142,6 @@ public class UiLobbyTests
             Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
             foreach (ePACKET_ID id in new[] { ePACKET_ID.GS_FRIEND_FIND_REQ, ePACKET_ID.GS_FRIEND_REQUEST_REQ })
                 foundation.NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(id, true);
-            ((GameObject)Resources.Load("Mobile/UI/Controls/FriendsList")).GetComponent<UIFriendListItem>();   // the row prefab's script
             UIFriend form = UIFormManager.Instance.OpenUIForm<UIFriend>("Lobby_Community_FriendsList", TsLoadRequest.LoadType.None, "UI Root (2D)");
             ScrollGrid.CustomGrid grid = Control<ScrollGrid.CustomGrid>(form, "Friend_Search_List/Grid");
             foreach (string name in new[] { "Alice", "Bob" })
@@ -228,12 +242,12 @@ public class UiLobbyTests
     }
 
     // Job: the agit screens. Choosing the forge on the agit main opens its item making menu; going back to the
-    // agit main (NONE) closes every building menu; the lobby's material button opens the material box inside.
+    // agit main (NONE) closes every building menu; the lobby's material button opens the material box inside,
+    // which shows the iron and wood the game server sent.
     [Fact]
     public void AgitBuildingChoiceOpensItsMenuAndBackClosesThem()
     {
         UIAgit_Manager agit = foundation.NrTSingleton<UIAgit_Manager>.Instance;
-
         agit.SetAgitMenu(eAGIT_BUILDING_TYPE.FORGE);
         UIForm forge = agit.GetUIForm(UIAgit_Manager.eAGIT_UI_TYPE.BUILDING_MAKEITEM);
         Assert.True(forge.Visible);
@@ -241,11 +255,28 @@ public class UiLobbyTests
         agit.SetAgitMenu(eAGIT_BUILDING_TYPE.NONE);
         Assert.False(forge.Visible);
 
-        UIAgit_MaterialBox box = agit.OpenAgitMenu(UIAgit_Manager.eAGIT_UI_TYPE.BUILDING_MATERIAL_INVENTORY, eAGIT_BUILDING_TYPE.END) as UIAgit_MaterialBox;
-        Assert.NotNull(box);
-        Assert.True(box.Visible);
-        agit.CloseAllMenu();
-        Assert.False(box.Visible);
+        try
+        {
+            UILobbyMain main = FromStart.ToLobby("Rika", 1000);
+            GS_AGIT_BUILDING_GET_ACK buildings = new GS_AGIT_BUILDING_GET_ACK();
+            buildings.i64Iron = 1200;
+            buildings.i64Wood = 800;
+            FromStart.Send(ePACKET_ID.GS_AGIT_BUILDING_GET_ACK, buildings);
+            Assert.True(FromStart.RunUntil(() => User.Instance.GetAgitWood() == 800));
+
+            Control<UIButton>(main, "Btn_OpenMaterialBox").OnClick();
+
+            UIAgit_MaterialBox box = agit.GetUIForm(UIAgit_Manager.eAGIT_UI_TYPE.BUILDING_MATERIAL_INVENTORY) as UIAgit_MaterialBox;
+            Assert.True(box.Visible);
+            Assert.Equal("1,200", Control<UILabel>(box, "Label_IronNum").text);
+            Assert.Equal("800", Control<UILabel>(box, "Label_WoodNum").text);
+            agit.CloseAllMenu();
+            Assert.False(box.Visible);
+        }
+        finally
+        {
+            FromStart.Reset();
+        }
     }
 
     static int[] Shown(ScrollGrid.CustomGrid grid)
@@ -360,34 +391,66 @@ public class UiLobbyTests
         }
     }
 
-    // Job: the lobby main screen. UILobby made and opened as the lobby stage opens it: the user info bar shows the
-    // player's gold, the main screen shows the player's name, a new mail lights its post button; with the
-    // normal attendance's days all taken, its attendance button opens the reward form of the next attendance.
+    // Job: the lobby main screen as the start reaches it: a new mail lights its post button; with the normal
+    // attendance's days all taken, its attendance button opens the reward form of the next attendance.
     [Fact]
-    public void LobbyOpensItsScreensAndTheMainAttendanceButtonOpensTheAttendanceReward()
+    public void LobbyMainShowsNewMailAndItsAttendanceButtonOpensTheAttendanceReward()
     {
-        User.Instance.Name = "Rika";
-        User.Instance.SetMoney(12345, false);
-        foundation.NrTSingleton<TableCommon_Constant>.Instance.Initialize();
-        if (UILobby.Instance == null)
-            new GameObject("UILobby", typeof(UILobby));
-        UILobby.Instance.OpenUI();
+        try
+        {
+            UILobbyMain main = FromStart.ToLobby("Rika", 12345);
 
-        UILobbyMain main = UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3");
-        UILobbyUserInfo info = UIFormManager.Instance.FindUIForm<UILobbyUserInfo>("Lobby_UserInfo");
-        Assert.True(main.Visible);
-        Assert.True(info.Visible);
-        Assert.Equal("[fff4da]12,345", Control<UILabel>(info, "Label_GoldNum").text);
-        Assert.Equal("[f5ce89]Rika", Control<UILabel>(main, "Label_UserName").text);
+            User.Instance.MailManager.SetNewMailNotify(eMailType.Gift_Point, true);
+            Assert.True(Control<UISprite>(main, "Btn_OpenPost/Sprite_Notice").gameObject.activeSelf);
+            User.Instance.MailManager.SetNewMailNotify(eMailType.ALL, false);
+            Assert.False(Control<UISprite>(main, "Btn_OpenPost/Sprite_Notice").gameObject.activeSelf);
 
-        User.Instance.MailManager.SetNewMailNotify(eMailType.Gift_Point, true);
-        Assert.True(Control<UISprite>(main, "Btn_OpenPost/Sprite_Notice").gameObject.activeSelf);
-        User.Instance.MailManager.SetNewMailNotify(eMailType.ALL, false);
-        Assert.False(Control<UISprite>(main, "Btn_OpenPost/Sprite_Notice").gameObject.activeSelf);
+            Control<UIButton>(main, "Btn_Attendance").OnClick();
 
-        Control<UIButton>(main, "Btn_Attendance").OnClick();
+            Assert.True(UIFormManager.Instance.FindUIForm<UIAttendanceReward>("Attendance_Reward").Visible);
+        }
+        finally
+        {
+            FromStart.Reset();
+        }
+    }
 
-        Assert.True(UIFormManager.Instance.FindUIForm<UIAttendanceReward>("Attendance_Reward").Visible);
+    // Job: the lobby's building buttons: the post button opens the mail box, the friends button the friend list,
+    // whose search tab asks the server for recommended friends, and the shop button the store.
+    [Fact]
+    public void LobbyButtonsOpenTheMailBoxTheFriendsAndTheShop()
+    {
+        try
+        {
+            UILobbyMain main = FromStart.ToLobby("Rika", 12345);
+
+            Control<UIButton>(main, "Btn_OpenPost").OnClick();
+            PlayerLoop.RunFrames(30);
+            UIMail mail = UIFormManager.Instance.FindUIForm<UIMail>("Lobby_Community_Mail");
+            Assert.True(mail != null && mail.Visible, FromStart.Stages());
+            mail.CallbackClose();
+
+            Control<UIButton>(main, "Btn_Friends").OnClick();
+            PlayerLoop.RunFrames(30);
+            UIFriend friends = UIFormManager.Instance.FindUIForm<UIFriend>("Lobby_Community_FriendsList");
+            Assert.True(friends != null && friends.Visible, FromStart.Stages());
+            UIToggle search = Control<UIToggle>(friends, "Btn_FriendSearch");
+            search.value = true;
+            EventDelegate.Execute(search.onChange);
+            Assert.NotNull(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_FRIEND_RECOMMANDLIST_GET_REQ));
+            friends.CallbackClose();
+
+            ((GameObject)Resources.Load("Mobile/UI/Controls/Shop_Button_Tab")).GetComponent<UIStore_TabButton>();    // the tab row prefab's script
+            Control<UIButton>(main, "Btn_OpenShop").OnClick();
+            PlayerLoop.RunFrames(30);
+            UIIndoorStore shop = UIFormManager.Instance.FindUIForm<UIIndoorStore>("Lobby_Indoor_Shop2");
+            Assert.True(shop != null && shop.Visible, FromStart.Stages());
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            FromStart.Reset();
+        }
     }
 
     // Job: options and quality settings. The lobby's option button puts the option form over the lobby; its low
@@ -396,6 +459,8 @@ public class UiLobbyTests
     [Fact]
     public void OptionFormSavesLowGraphicsAndMusicOffAndClosingReturnsToTheLobby()
     {
+        string runFolder = Application.RunFolder;
+        Application.RunFolder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "options-" + System.Guid.NewGuid());
         foundation.NrTSingleton<TableCommon_Constant>.Instance.Initialize();
         if (UILobby.Instance == null)
             new GameObject("UILobby", typeof(UILobby));
@@ -422,6 +487,14 @@ public class UiLobbyTests
         Assert.False(option.Visible);
         Assert.True(main.Visible);
         TsPlatform.Operator.EnableLocalPush(true); // the form's night-push default turned the device's pushes off
+
+        // the program quits (as the lobby's power button does) and starts again: both settings come back
+        Application.Quit();
+        Application.CancelQuit();
+        Application.RunFolder = Application.RunFolder;
+        Assert.Equal(3, PlayerPrefs.GetInt("GraphicsSetting"));
+        Assert.Equal(1, PlayerPrefs.GetInt("BgmSetting"));
+        Application.RunFolder = runFolder;
     }
 
     static readonly string Root = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/";
@@ -717,7 +790,19 @@ public class UiLobbyTests
         using (GameServer server = new GameServer())
         {
             Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            TableAchieve_Event_Info.Instance.LoadTXT(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/", "ndt/achieve_event_info");
+            string root = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/";
+            TableAchieve_Event_Info.Instance.LoadTXT(root, "ndt/achieve_event_info");
+            TableAchieve_Event_Detail.Instance.LoadTXT(root, "ndt/achieve_event_detail");
+            foreach (ePACKET_ID id in new[] { ePACKET_ID.GS_ACHIEVEMENT_REWARD_REQ, ePACKET_ID.GS_COMPLETE_ACHIEVEMENT_EVENT_REQ })
+                foundation.NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(id, true);
+            PlayerLoop.Step(0.6f);
+            ((GameObject)Resources.Load("Mobile/UI/Controls/AchievementListItem")).GetComponent<UIAchievementInfo>();   // the row prefab's script
+            GS_ACHIEVEMENT_LIST_ACK missions = new GS_ACHIEVEMENT_LIST_ACK();
+            missions.IsAll = true;
+            missions.subPacketCnt = missions.subMaxCnt = 2;
+            ServerAnswers(server, ePACKET_ID.GS_ACHIEVEMENT_LIST_ACK, missions,
+                Achievement(1201, eACHIEVEMENT_TYPE.NEW, 201, 10, eACHIEVEMENT_STATE.COMPLETE),
+                Achievement(1202, eACHIEVEMENT_TYPE.NEW, 202, 1, eACHIEVEMENT_STATE.END));
             UILobbyContent_Achievement content = UIFormManager.Instance.OpenUIForm<UILobbyContent_Achievement>("Lobby_Content_Achievement", TsLoadRequest.LoadType.None, "UI Root (2D)");
 
             GS_ACHIEVEMENT_EVENT_INFO_ACK info = new GS_ACHIEVEMENT_EVENT_INFO_ACK();
@@ -733,6 +818,25 @@ public class UiLobbyTests
             Control<UIButton>(content, "Content_Event/Button_Click").OnClick();
             UIAchievementEventList list = UIFormManager.Instance.FindUIForm<UIAchievementEventList>("QuestGuide_Event");
             Assert.True(list.Visible);
+            Assert.Equal(2, Control<ScrollGrid.CustomGrid>(list, "Grid_Achievement")._dataManager._TotalDataCount);
+
+            // the done mission's row asks for its reward; once all are rewarded the final reward is asked for
+            PlayerLoop.Step();
+            AchievementInfo done = User.Instance.AchievementManager.GetAchievementDataByIndex(eACHIEVEMENT_TYPE.NEW, 201);
+            UIForm.FindControl(done.AchievementListItem.transform, "_btnReward").GetComponent<UIButton>().OnClick();
+            GS_ACHIEVEMENT_REWARD_REQ req = new GS_ACHIEVEMENT_REWARD_REQ();
+            TKMarshal.DeSerialize(Sent(server, ePACKET_ID.GS_ACHIEVEMENT_REWARD_REQ, 5000).Body, 0, req);
+            Assert.Equal(201, req.AchievementIndex);
+            Assert.False(Control<UIButton>(list, "Btn_FinalReward").isEnabled);
+            GS_ACHIEVEMENT_REWARD_ACK rewarded = new GS_ACHIEVEMENT_REWARD_ACK();
+            rewarded.i32Result = 0;
+            rewarded.AchievementInfo = Achievement(1201, eACHIEVEMENT_TYPE.NEW, 201, 10, eACHIEVEMENT_STATE.END);
+            ServerAnswers(server, ePACKET_ID.GS_ACHIEVEMENT_REWARD_ACK, rewarded);
+            Control<UIButton>(list, "Btn_FinalReward").OnClick();
+            GS_COMPLETE_ACHIEVEMENT_EVENT_REQ final = new GS_COMPLETE_ACHIEVEMENT_EVENT_REQ();
+            TKMarshal.DeSerialize(Sent(server, ePACKET_ID.GS_COMPLETE_ACHIEVEMENT_EVENT_REQ, 5000).Body, 0, final);
+            Assert.Equal((byte)eACHIEVEMENT_TYPE.NEW, final.AchievementType);
+            Assert.Equal((short)7, final.EventIndex);
 
             GS_COMPLETE_ACHIEVEMENT_EVENT_ACK reward = new GS_COMPLETE_ACHIEVEMENT_EVENT_ACK();
             reward.Event_Info.AchievementType = (byte)eACHIEVEMENT_TYPE.NEW;
@@ -758,7 +862,6 @@ public class UiLobbyTests
             TableAchieve_Detail.Instance.LoadTXT(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/", "ndt/achieve_detail");
             UIFormManager.Instance.CloseUIForm<UIItemReward_View>("ItemReward_View");
             foundation.NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(ePACKET_ID.GS_ACHIEVEMENT_REWARD_REQ, true);
-            ((GameObject)Resources.Load("Mobile/UI/Controls/AchievementListItem")).GetComponent<UIAchievementInfo>();   // the row prefab's script
             UIAchievementList list = UIFormManager.Instance.OpenUIForm<UIAchievementList>("Achievement_List", TsLoadRequest.LoadType.None, "UI Root (2D)");
             Control<UIToggle>(list, "Btn_Battle").value = true;
             PlayerLoop.Step(0.2f);
