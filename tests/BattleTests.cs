@@ -502,7 +502,8 @@ public class BattleTests : System.IDisposable
     // select screen into StgBattle, which loads, preloads the waves' enemies, puts the team on the map and starts
     // the waves and the battle clock; holding the attack button the leader kills the goblins of the first wave, which
     // brings on the ogre king's wave, and the battle ends won when the boss falls: the finish goes to the game server
-    // with the time played, and its answer shows the won result with the reward.
+    // with the time played, and its answer shows the won result with the reward (the gold to the purse, the fang to
+    // the bag).
     [Fact]
     public void Battle_RoomCreatedAnswerEntersStgBattleAndTheBattleIsWonWhenTheBossFalls()
     {
@@ -543,6 +544,7 @@ public class BattleTests : System.IDisposable
             TableItem_Good.Instance.LoadTXT(Root, "ndt/item/item_goods");
             TableItem_Material.Instance.LoadTXT(Root, "ndt/item/item_material");
             User.Instance.ItemInventory.InitInvenInfo();
+            User.Instance.SetMoney(0, false);    // the purse before the pay
             PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_ACK won = new PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_ACK();
             won.iResult = 0;
             won.subPacketCnt = 2;
@@ -559,6 +561,8 @@ public class BattleTests : System.IDisposable
             UIBattleFinishNormal_Renew result = null;
             Assert.True(PlayerLoop.RunUntil(() => (result = UIFormManager.Instance.FindUIForm<UIBattleFinishNormal_Renew>("Battle_Normal_Finish2")) != null && result.Visible, 600));
             Assert.Single(result.GetComponentsInChildren<UIBattleResult_Reward_Item>(true));    // the fang's card
+            Assert.Equal(100L, User.Instance.Money());
+            Assert.Equal("100", UIForm.FindControl(result.transform, "Reward_Gold/Gold_Label").GetComponent<UILabel>().text);
             Assert.Equal(1L, User.Instance.ItemInventory.GetItemNumByItemUnique(10001));
             Assert.Equal("Goblin Fang", foundation.NrTSingleton<ItemManager>.Instance.GetItemInfo(10001).strName);
         }
