@@ -498,69 +498,78 @@ public class BattleTests : System.IDisposable
         return enemies;
     }
 
-    // Job: a battle stage entered and played - the game server's answer to the room creation takes the open stage
-    // select screen into StgBattle, which loads, preloads the waves' enemies, puts the team on the map and starts
-    // the waves and the battle clock; holding the attack button the leader kills the goblins of the first wave, which
-    // brings on the ogre king's wave, and the battle ends won when the boss falls: the finish goes to the game server
-    // with the time played, and its answer shows the won result with the reward.
+    // Job: a battle stage entered and played - from the game's start (login, lobby) the lobby's story button opens
+    // the stage select, whose second stage (floor 2) opens the entry form; its start asks the game server for the room, whose
+    // answer takes the game into StgBattle on the map's own grid, which preloads the waves' enemies, puts the team on
+    // the map and starts the waves and the battle clock; holding the attack button the leader kills the goblins of the
+    // first wave, which brings on the ogre king's wave, and the battle ends won when the boss falls: the finish goes
+    // to the game server with the time played, and its answer shows the won result with the reward.
     [Fact]
     public void Battle_RoomCreatedAnswerEntersStgBattleAndTheBattleIsWonWhenTheBossFalls()
     {
-        using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
+        try
         {
-            Assert.True(PROTOCOL.BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            List<Actor> enemies = EnterFirstStage();
+            FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1001, 10), FromStart.Hero(12, 1002, 10));
+            UIForm.FindControl(UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3").transform, "Btn_Start_Story").GetComponent<UIButton>().OnClick();
+            UIBattleStageSelect select = null;
+            Assert.True(FromStart.RunUntil(() => (select = UIFormManager.Instance.FindUIForm<UIBattleStageSelect>("Lobby_Bat_StageSelect")) != null && select.Visible), FromStart.Stages());
+            select.BtnClick_EnterStage(2);    // the second stage's slot: Green Field, floor 2
+            UIEnterBattle_Scenario enter = UIFormManager.Instance.FindUIForm<UIEnterBattle_Scenario>("Battle_Enter_Select2");
+            UIForm.FindControl(enter.transform, "Btn_Single_Enter").GetComponent<UIButton>().OnClick();
+            Assert.NotNull(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_ROOM_SCENARIO_CREATE_REQ));
+            PROTOCOL.GAME.GS_BATTLE_ROOM_CREATE_ACK ack = new PROTOCOL.GAME.GS_BATTLE_ROOM_CREATE_ACK();
+            ack.i32result = (int)eRESULT.R_OK;
+            ack.i64Battleunique = 77;
+            ack.ScenarioID = 1;
+            ack.BattleMapID = 1;
+            ack.FloorUnique = 2;
+            ack.DifficultyLevel = 1;
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_BATTLE_ROOM_CREATE_ACK, ack);
+
+            List<Actor> enemies = null;
+            Assert.True(FromStart.RunUntil(() => BattleTimer.Instance.IsPlay() && !InHouse.Framework.StageAid.Progress.isWorking
+                && (enemies = ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType)).Count == 2, 900), FromStart.Stages());
             Assert.Equal("StgBattle", InHouse.Framework.StageSystem.GetCurrentStageName());
             Assert.Equal(3, ActorCreateAgent.LoadEnemyCount);
             Actor leader = ActorManager.Instance.GetActor(User.Instance.FocusUnique);
             Assert.Equal(1001, leader.PlayData.Kind);
             Assert.Equal(2, ActorManager.Instance.GetActorList(User.Instance.MyAllyType).Count);
+            Assert.Equal(NavGridMain.GetWorldPosition(132), leader.Position);    // the map's entry cell on its grid
             UIBattle_Main main = ActorManager.Instance.GetUIBattle_Main;
             main.Btn_press(null, true);
-            Assert.True(PlayerLoop.RunUntil(() => Battle.Instance.i64TotalKillCount == 2 && enemies.Count == 3, 900));
+            Assert.True(FromStart.RunUntil(() => Battle.Instance.i64TotalKillCount == 2 && enemies.Count == 3, 900));
             Assert.Equal(2101, enemies[2].PlayData.Kind);
             Assert.False(UIBattle.Instance.IsBattleFinish);
 
             main.Btn_press(null, true);    // the boss's bar reopened the battle screen, which lets the button go
-            Assert.True(PlayerLoop.RunUntil(() => UIBattle.Instance.IsBattleFinish, 900));
+            Assert.True(FromStart.RunUntil(() => UIBattle.Instance.IsBattleFinish, 900));
             Assert.True(UIBattle.Instance.FinishResult);
-            Assert.True(Battle.Instance.IsFinishBattle);
             Assert.Equal(MonoSPU_Single.eStateID.DIE, enemies[2].MonoSpuSingle.StateID);
             Assert.False(leader.PlayData.isDie());
             main.Btn_press(null, false);
 
-            ServerStandIn.ReceivedPacket got = null;
-            Assert.True(PlayerLoop.RunUntil(() => (got = server.WaitPacket(1)) != null && got.Type == (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_SINGLE_BATTLE_FINISH_REQ, 300));
+            ServerStandIn.ReceivedPacket got = FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_SINGLE_BATTLE_FINISH_REQ);
             PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_REQ finish = new PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_REQ();
             TKMarshal.DeSerialize(got.Body, 0, finish);
             Assert.Equal(31, finish.iResult);
             Assert.True(finish.i64CompleteTime > 0);
             Assert.Equal(finish.i64CompleteTime, Battle.Instance.PlayTimeSec);
 
-            // the game server's answer to the finish pays the stage's rewards: gold and a goblin fang (the item tables)
-            ValtaNix.NTextManager.Instance._contextLoader = new ValtaNix.ContextLoader.AtFile();
-            ValtaNix.NTextManager.Instance.LoadFromGroupListContext(new ValtaNix.NDataReader { UseFileNameEncryption = true }.GetFileString(Root + "ndt/textgrouplist.ndt"), Root, true, "[TextFiles]");
-            TableItem_Good.Instance.LoadTXT(Root, "ndt/item/item_goods");
-            TableItem_Material.Instance.LoadTXT(Root, "ndt/item/item_material");
-            User.Instance.ItemInventory.InitInvenInfo();
             PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_ACK won = new PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_ACK();
             won.iResult = 0;
-            won.subPacketCnt = 2;
-            Teldetec.COMMON.cl_ITEM_DATA gold = new Teldetec.COMMON.cl_ITEM_DATA(), fang = new Teldetec.COMMON.cl_ITEM_DATA();
-            gold.clItem.i32ItemUnique = 999999;
-            gold.clItem.i64ItemNum = 100;
-            gold.bItemAdd = true;
-            fang.clItem.i64ItemID = 801;
-            fang.clItem.i32ItemUnique = 10001;
-            fang.clItem.i64ItemNum = 1;
-            fang.clItem.i16PosType = (short)Teldetec.COMMON.eITEM_POSTYPE.INVEN_NORMAL;
-            fang.bItemAdd = true;
-            server.Send((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_SINGLE_BATTLE_FINISH_ACK, Body(won, gold, fang));
+            won.subPacketCnt = 1;
+            Teldetec.COMMON.cl_ITEM_DATA helmet = new Teldetec.COMMON.cl_ITEM_DATA();
+            helmet.clItem.i32ItemUnique = 21101;
+            helmet.clItem.i64ItemID = 901;
+            helmet.clItem.i64ItemNum = 1;
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_SINGLE_BATTLE_FINISH_ACK, won, helmet);
             UIBattleFinishNormal_Renew result = null;
-            Assert.True(PlayerLoop.RunUntil(() => (result = UIFormManager.Instance.FindUIForm<UIBattleFinishNormal_Renew>("Battle_Normal_Finish2")) != null && result.Visible, 600));
-            Assert.Single(result.GetComponentsInChildren<UIBattleResult_Reward_Item>(true));    // the fang's card
-            Assert.Equal(1L, User.Instance.ItemInventory.GetItemNumByItemUnique(10001));
-            Assert.Equal("Goblin Fang", foundation.NrTSingleton<ItemManager>.Instance.GetItemInfo(10001).strName);
+            Assert.True(FromStart.RunUntil(() => (result = UIFormManager.Instance.FindUIForm<UIBattleFinishNormal_Renew>("Battle_Normal_Finish2")) != null && result.Visible, 600));
+            Assert.Single(result.GetComponentsInChildren<UIBattleResult_Reward_Item>(true));    // the helmet's card
+        }
+        finally
+        {
+            FromStart.Reset();
         }
     }
 

@@ -79,6 +79,13 @@ public static class FromStart
         GS_USER_DATA_NFY user = new GS_USER_DATA_NFY();
         TKMarshal.StringChar(name, ref user.UserName);
         user.Money = gold;
+        for (int i = 0; i < user._ActionPower.Length; i++)
+            user._ActionPower[i].byActionPowerType = (byte)i;
+        user._ActionPower[(int)eACTIONPOWER_TYPE.SCENARIO].i32ActionPower = 20;   // the will that story stages take
+        for (int i = 0; i < user._BattleStateHero.Length; i++)
+            user._BattleStateHero[i].BattlestateType = i;
+        for (int i = 0; i < heroes.Length && i < 2; i++)
+            user._BattleStateHero[(int)eBattleStateType.eBattleStateType_SingleBattle].i64HeroID[i] = heroes[i].i64HeroID;    // the story team: the leader and the next
         Send(ePACKET_ID.GS_USER_DATA_NFY, user);
         GS_USER_HEROS_INFO_NFY nfy = new GS_USER_HEROS_INFO_NFY();
         nfy.subPacketCnt = heroes.Length;
