@@ -32,6 +32,7 @@ public class BattleTests : System.IDisposable
         SpawnManager.Instance.CurrentFloorUnique = _floor;
         User.Instance.RandomMapIndex = _randomMap;
         Application.platform = RuntimePlatform.Android;
+        NrAttemptLogin.IsAttemptLogin = false;    // a finish sent while the game server was away starts a new login
         PlayerLoop.Reset();
     }
 
@@ -433,6 +434,7 @@ public class BattleTests : System.IDisposable
         ActorManager.Instance.RemoveAll();
         ActorCreateAgent.PreLoadEnemy = false;    // as the last battle stage's exit leaves it
         TutorialManager.Instance.Initialize();
+        TsBundle.Option.SetProtocolRootPath(TsBundle.Protocol.FILE, Root);    // where the battle table reads its wave files
         TableCharInfo.Instance.LoadTXT(Root, "ndt/charinfo");
         TableCharAniInfo.Instance.LoadTXT(Root, "ndt/charaniinfo");
         TableCharInfo.Instance.LoadAniInfo();
@@ -453,7 +455,6 @@ public class BattleTests : System.IDisposable
         TableBattleInfo.Instance.LoadTXT(Root, "ndt/battle/battle_info");
         TableEffect_Unit.Instance.LoadTXT(Root, "ndt/effect_unit");
         TableCombination_Skill.Instance.LoadTXT(Root, "ndt/combination_skill");
-        TsBundle.Option.SetProtocolRootPath(TsBundle.Protocol.FILE, Root);
         WaveManager.Instance.LoadFile(1, 1, 1, 1, "battle/scenario_normal/level_1_1_1");
 
         User.Instance.UserID = 5001;

@@ -79,6 +79,7 @@ public static class FromStart
         GS_USER_DATA_NFY user = new GS_USER_DATA_NFY();
         TKMarshal.StringChar(name, ref user.UserName);
         user.Money = gold;
+        user.i64CorrectTime = System.DateTime.Now.Ticks;    // the server's clock
         for (int i = 0; i < user._ActionPower.Length; i++)
             user._ActionPower[i].byActionPowerType = (byte)i;
         user._ActionPower[(int)eACTIONPOWER_TYPE.SCENARIO].i32ActionPower = 20;   // the will that story stages take
