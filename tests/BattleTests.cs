@@ -524,6 +524,7 @@ public class BattleTests : System.IDisposable
             ack.ScenarioID = 1;
             ack.BattleMapID = 1;
             ack.FloorUnique = 2;
+            ack.i32RandomMapIndex = 1;
             ack.DifficultyLevel = 1;
             FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_BATTLE_ROOM_CREATE_ACK, ack);
 
@@ -567,6 +568,7 @@ public class BattleTests : System.IDisposable
             UIBattleFinishNormal_Renew result = null;
             Assert.True(FromStart.RunUntil(() => (result = UIFormManager.Instance.FindUIForm<UIBattleFinishNormal_Renew>("Battle_Normal_Finish2")) != null && result.Visible, 600));
             Assert.Single(result.GetComponentsInChildren<UIBattleResult_Reward_Item>(true));    // the helmet's card
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally
         {
