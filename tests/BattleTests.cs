@@ -475,6 +475,20 @@ public class BattleTests : System.IDisposable
         User.Instance.HerosInvetory.SET_BATTLESTATE_HERO(team);
     }
 
+    // The game server's answer to the room creation of Green Field's floor (its area 1).
+    static PROTOCOL.GAME.GS_BATTLE_ROOM_CREATE_ACK RoomCreated(int floor)
+    {
+        PROTOCOL.GAME.GS_BATTLE_ROOM_CREATE_ACK ack = new PROTOCOL.GAME.GS_BATTLE_ROOM_CREATE_ACK();
+        ack.i32result = (int)eRESULT.R_OK;
+        ack.i64Battleunique = 77;
+        ack.ScenarioID = 1;
+        ack.BattleMapID = 1;
+        ack.FloorUnique = floor;
+        ack.DifficultyLevel = 1;
+        ack.i32RandomMapIndex = 1;
+        return ack;
+    }
+
     // Enters the first stage as the game does on the game server's answer to the room creation, and runs frames
     // until the first wave stands on the map; returns the enemies' list.
     internal static List<Actor> EnterFirstStage()
@@ -483,15 +497,7 @@ public class BattleTests : System.IDisposable
         new GameObject("GameMain").AddComponent<GameMain>();
         UIFormManager.Instance.OpenUIForm<UIEnterBattle_Scenario>("Battle_Enter_Select2");
 
-        PROTOCOL.GAME.GS_BATTLE_ROOM_CREATE_ACK ack = new PROTOCOL.GAME.GS_BATTLE_ROOM_CREATE_ACK();
-        ack.i32result = (int)eRESULT.R_OK;
-        ack.i64Battleunique = 77;
-        ack.ScenarioID = 1;
-        ack.BattleMapID = 1;
-        ack.FloorUnique = 1;
-        ack.DifficultyLevel = 1;
-        ack.i32RandomMapIndex = 1;
-        byte[] packet = PROTOCOL.SendPacketBase.MakePacket((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_BATTLE_ROOM_CREATE_ACK, ack);
+        byte[] packet = PROTOCOL.SendPacketBase.MakePacket((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_BATTLE_ROOM_CREATE_ACK, RoomCreated(1));
         PROTOCOL.BaseNet_Game.GetInstance().Receive(packet, PROTOCOL.BaseNet.HEADER_SIZE, new PROTOCOL.BASE.PacketHeader((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_BATTLE_ROOM_CREATE_ACK));
 
         List<Actor> enemies = null;
@@ -518,15 +524,7 @@ public class BattleTests : System.IDisposable
             UIEnterBattle_Scenario enter = UIFormManager.Instance.FindUIForm<UIEnterBattle_Scenario>("Battle_Enter_Select2");
             UIForm.FindControl(enter.transform, "Btn_Single_Enter").GetComponent<UIButton>().OnClick();
             Assert.NotNull(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_ROOM_SCENARIO_CREATE_REQ));
-            PROTOCOL.GAME.GS_BATTLE_ROOM_CREATE_ACK ack = new PROTOCOL.GAME.GS_BATTLE_ROOM_CREATE_ACK();
-            ack.i32result = (int)eRESULT.R_OK;
-            ack.i64Battleunique = 77;
-            ack.ScenarioID = 1;
-            ack.BattleMapID = 1;
-            ack.FloorUnique = 2;
-            ack.i32RandomMapIndex = 1;
-            ack.DifficultyLevel = 1;
-            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_BATTLE_ROOM_CREATE_ACK, ack);
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_BATTLE_ROOM_CREATE_ACK, RoomCreated(2));
 
             List<Actor> enemies = null;
             Assert.True(FromStart.RunUntil(() => BattleTimer.Instance.IsPlay() && !InHouse.Framework.StageAid.Progress.isWorking
