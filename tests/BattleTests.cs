@@ -705,13 +705,18 @@ public class BattleTests : System.IDisposable
     // the server's list of both teams puts them on the arena, the stage tells the server it is ready; the battle
     // server's messages play the fight and its finish message ends the battle with the result of the player's side.
     // Both sides field the same kind, whose model bundle both actors ask for at once: both finish loading.
+    // The result comes up in its PvP menu; the game server's point notice shows the player's new PvP point and the
+    // lobby button asks the game server to go back to the lobby.
     [Fact]
     public void PvP_BattleServersRoomMessageEntersStgBattlePVPAndItsFinishMessageEndsTheFight()
     {
         PrepareBattle(1002, 1003);
+        TableText.Instance.LoadTextList_TXT(Root);
         new GameObject("GameMain").AddComponent<GameMain>();
+        using (ServerStandIn.GameServer game = new ServerStandIn.GameServer())
         using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
         {
+            Assert.True(PROTOCOL.BaseNet_Game.GetInstance().ConnectGameServer(game.Address, game.Port));
             Assert.True(PROTOCOL.BaseNet_Battle.GetInstance().ConnectBattleServer(server.Address, server.Port));
             PROTOCOL.BATTLE.BS_PVP_BATTLE_CREATE_NFY room = new PROTOCOL.BATTLE.BS_PVP_BATTLE_CREATE_NFY();
             room.i64Battleunique = 88;
@@ -773,6 +778,20 @@ public class BattleTests : System.IDisposable
             Assert.True(PlayerLoop.RunUntil(() => UIBattlePVP.Instance.IsFinish, 300));
             Assert.True(UIBattlePVP.Instance.IsVictory);
             Assert.True(Camera.main.GetComponent<ActionCameraController>().BattleResult);    // the win's camera move
+
+            UIBattleFinishNormal_Renew result = null;
+            Assert.True(PlayerLoop.RunUntil(() => (result = UIFormManager.Instance.FindUIForm<UIBattleFinishNormal_Renew>("Battle_Normal_Finish2")) != null && result.Visible, 600));
+            Assert.True(UIForm.FindControl(result.transform, "PVP_Window").gameObject.activeSelf);
+            PROTOCOL.GAME.GS_RANK_BATTLE_FINISH_BATTLEPOINT_NFY point = new PROTOCOL.GAME.GS_RANK_BATTLE_FINISH_BATTLEPOINT_NFY();
+            point.RankType = (int)Teldetec.COMMON.eBattleRANK_Type.eRANK_Type_PVP;
+            point.BattleData.BattlePoint = 1234;
+            game.Send((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_RANK_BATTLE_FINISH_BATTLEPOINT_NFY, TKMarshal.Serialize(point));
+            Assert.True(PlayerLoop.RunUntil(() => User.Instance.Rank_BattleInfo[0].BattlePoint == 1234, 300));
+            Assert.Equal("1234 pt", UIForm.FindControl(result.transform, "AllScore_Label").GetComponent<UILabel>().text);
+            UIForm.FindControl(result.transform, "Btn_GoToTown_PVP").GetComponent<UIButton>().OnClick();
+            while ((got = game.WaitPacket(2000)) != null && got.Type != (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_LOBBYROOM_MYIN_REQ) { }
+            Assert.NotNull(got);
+            PROTOCOL.BaseNet_Game.GetInstance().Quit();
             PROTOCOL.BaseNet_Battle.GetInstance().Quit();
             ActorManager.Instance.RemoveAll();
         }

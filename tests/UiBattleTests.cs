@@ -487,44 +487,6 @@ public class UiBattleTests
         }
     }
 
-    // Job: the result of a PvP battle - the PvP battle opens the result in its PvP menu; the game server's point notice
-    // shows the player's new PvP point and the lobby button asks the game server to go back to the lobby.
-    [Fact]
-    public void PvpResultShowsTheServersPvpPointAndGoesBackToTheLobby()
-    {
-        TableText.Instance.LoadTextList_TXT(Root);
-        TableCharInfo.Instance.LoadTXT(Root, "ndt/charinfo");
-        foundation.NrTSingleton<TableCommon_Constant>.Instance.Initialize();
-        EnsureLeader();
-        eBattleRoomType roomType = User.Instance.eRoomType;
-        User.Instance.eRoomType = eBattleRoomType.eBattleRoomType_PVP;
-        ActorManager.Instance.RemoveAll();      // no actors left over from an earlier battle
-        using (GameServer server = new GameServer())
-        {
-            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            GameObject scene = new GameObject(UIBattlePVP.NAME, typeof(UIBattlePVP));
-
-            UIBattlePVP.Instance.OpenFinishUI();
-
-            UIBattleFinishNormal_Renew result = UIFormManager.Instance.FindUIForm<UIBattleFinishNormal_Renew>("Battle_Normal_Finish2");
-            Assert.True(result.Visible);
-            Assert.True(Control<Transform>(result, "PVP_Window").gameObject.activeSelf);
-            GS_RANK_BATTLE_FINISH_BATTLEPOINT_NFY nfy = new GS_RANK_BATTLE_FINISH_BATTLEPOINT_NFY();
-            nfy.RankType = (int)eBattleRANK_Type.eRANK_Type_PVP;
-            nfy.BattleData.BattlePoint = 1234;
-            Answer(server, ePACKET_ID.GS_RANK_BATTLE_FINISH_BATTLEPOINT_NFY, nfy);
-
-            Assert.Equal("1234 pt", Control<UILabel>(result, "AllScore_Label").text);
-            Assert.Equal(1234, User.Instance.Rank_BattleInfo[0].BattlePoint);
-            Control<UIButton>(result, "Btn_GoToTown_PVP").OnClick();
-            Assert.NotNull(Request(server, ePACKET_ID.GS_LOBBYROOM_MYIN_REQ));
-            BaseNet_Game.GetInstance().Quit();
-            Object.DestroyImmediate(scene);
-            ActorManager.Instance.RemoveAll();
-        }
-        User.Instance.eRoomType = roomType;
-    }
-
     // Job: raids - the server opens Monday's day raid; the challenge screen's day raid button opens the raid entry on it,
     // its matching button asks the server for a raid room on that boss, and the server's answer seats the players.
     [Fact]

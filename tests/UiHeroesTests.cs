@@ -302,17 +302,8 @@ public class UiHeroesTests
 		LoadUnlockTables();
 		ValtaNix.NTextManager.Instance._contextLoader = new ValtaNix.ContextLoader.AtFile();
 		ValtaNix.NTextManager.Instance.LoadFromGroupListContext(new ValtaNix.NDataReader().GetFileString(Root + "ndt/textgrouplist.ndt"), Root, true, "[TextFiles]");
-		TableItem_SoulStone.Instance.LoadTXT(Root, "ndt/item/item_soulstone");
 		ReceiveHeroes(Owned(11, 1001, 5), Owned(21, 1002, 5));
-		User.Instance.ItemInventory.InitInvenInfo();
-		GS_USER_ITEMS_INFO_NFY items = new GS_USER_ITEMS_INFO_NFY();
-		items.subPacketCnt = 1;
-		clClient_Item_Info stones = new clClient_Item_Info();
-		stones.Item.i64ItemID = 901;
-		stones.Item.i32ItemUnique = 20001;
-		stones.Item.i64ItemNum = 20;
-		stones.Item.i16PosType = (short)eITEM_POSTYPE.INVEN_NORMAL;
-		Receive(ePACKET_ID.GS_USER_ITEMS_INFO_NFY, items, stones);
+		HoldSoulStones();
 		using (GameServer server = new GameServer())
 		{
 			Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
@@ -345,6 +336,21 @@ public class UiHeroesTests
 			Assert.Equal(2, User.Instance.HerosInvetory.GetHeroInfoByID(21).GetGrade());
 			BaseNet_Game.GetInstance().Quit();
 		}
+	}
+
+	// The archer's 20 soul stones in the bag (the promotion into the wizard takes them), as the server sends them.
+	static void HoldSoulStones()
+	{
+		TableItem_SoulStone.Instance.LoadTXT(Root, "ndt/item/item_soulstone");
+		User.Instance.ItemInventory.InitInvenInfo();
+		GS_USER_ITEMS_INFO_NFY items = new GS_USER_ITEMS_INFO_NFY();
+		items.subPacketCnt = 1;
+		clClient_Item_Info stones = new clClient_Item_Info();
+		stones.Item.i64ItemID = 901;
+		stones.Item.i32ItemUnique = 20001;
+		stones.Item.i64ItemNum = 20;
+		stones.Item.i16PosType = (short)eITEM_POSTYPE.INVEN_NORMAL;
+		Receive(ePACKET_ID.GS_USER_ITEMS_INFO_NFY, items, stones);
 	}
 
 	// The notices that are showing (the notify form shows the last three).
@@ -565,6 +571,7 @@ public class UiHeroesTests
 		LoadUnlockTables();
 		TableHeroList.Instance.LoadTXT(Root, "ndt/char/hero_list");
 		ReceiveHeroes(Owned(11, 1001, 5), Owned(21, 1002, 7));
+		HoldSoulStones();
 		using (GameServer server = new GameServer())
 		{
 			Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));

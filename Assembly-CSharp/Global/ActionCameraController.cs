@@ -34,6 +34,8 @@ public class ActionCameraController : MonoBehaviour
 			// the win shown: the battle's result form opens (a lost battle opens it with the finish answer)
 			if (BattleResult && UIBattle.Instance != null && UIBattle.Instance.IsBattleFinish)
 				UIBattle.Instance.OpenFinishUI();
+			else if (BattleResult && UIBattlePVP._instance != null && UIBattlePVP._instance.IsFinish)
+				UIBattlePVP._instance.OpenFinishUI();
 			Destroy(this);
 		}
 	}
