@@ -185,7 +185,6 @@ public static class FromStart
         typeof(foundation.NrTSingleton<CheckPacketManager>).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         NrAttemptLogin.IsAttemptLogin = false;    // as at the program's start: no reconnect left pending
         AuthKey.RemoveAuthKey();
-        NrAttemptLogin.IsAttemptLogin = false;    // no reconnection left over from an earlier run
         PlayerPrefs.DeleteKey("id");
         User.Instance.UserInit();
         User.Instance.UserID = 0;
