@@ -223,6 +223,7 @@ public class UiBattleTests
             UIExpedition_Info info = UIFormManager.Instance.OpenUIForm<UIExpedition_Info>("Expedition_Info", TsLoadRequest.LoadType.None, "UI Root (2D)");
             Assert.False(Control<UIButton>(info, "Btn_StartExpedition").gameObject.activeSelf);
             Assert.False(Control<UIButton>(info, "Btn_Commit").gameObject.activeSelf);
+            Assert.Contains(info.GetComponentsInChildren<UIExpedition_Quest>(true), row => row.GetQuestIndex() == 3);    // its list's rows
 
             Control<UIButton>(info, "Btn_Return").OnClick();
 
