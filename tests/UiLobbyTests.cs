@@ -459,7 +459,8 @@ public class UiLobbyTests
     [Fact]
     public void OptionFormSavesLowGraphicsAndMusicOffAndClosingReturnsToTheLobby()
     {
-        string runFolder = Application.RunFolder;
+        string runFolder = Application.RunFolder;    // the settings kept apart from the other tests' for the restart
+        PlayerPrefs.Save();
         Application.RunFolder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "options-" + System.Guid.NewGuid());
         foundation.NrTSingleton<TableCommon_Constant>.Instance.Initialize();
         if (UILobby.Instance == null)
