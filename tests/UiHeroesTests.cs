@@ -168,11 +168,13 @@ public class UiHeroesTests
 		LoadHeroTables();
 		TableBattle_Skill_Info.Instance.LoadTXT(Root, "ndt/battle_skill_info");
 		TablePassive_Info.Instance.LoadTXT(Root, "ndt/passive/passive_info");
+		TableSkill_Upgrade.Instance.LoadTXT(Root, "ndt/skill_upgrade");
+		TableBattle_Skill_Unlock.Instance.LoadTXT(Root, "ndt/battle_skill_unlock");
 	}
 
-	// Job: a hero's skill tree. The skill screen shows the hero's skills from charinfo; a chosen skill's upgrade
-	// button asks the game server to raise it; the answer keeps the new levels in the hero inventory and the skill
-	// shows its new level.
+	// Job: a hero's skill tree. The skill screen shows the hero's skills from charinfo; a chosen skill below the
+	// highest level of the hero's grade (skill upgrade table) shows its upgrade button, which asks the game server to
+	// raise it; the answer keeps the new levels in the hero inventory and the skill shows its new level.
 	[Fact]
 	public void SkillUpgradeAsksTheServerAndTheAnswerShowsTheNewLevel()
 	{
@@ -186,6 +188,8 @@ public class UiHeroesTests
 			Assert.Equal("Archer", Control<UILabel>(skill, "DLG_HeroSkill/Label_HeroName").text);
 
 			Control<UIButton>(skill, "Sprite_Skill01/Btn_BG").OnClick();
+			Assert.True(UIForm.FindControl(skill.transform, "DLG_HeroSkill/SkillComplete").gameObject.activeSelf);
+			Assert.Equal("0/5", Control<UILabel>(skill, "Sprite_Skill01/Label_SubTitle_UseSkill (2)").text);
 			Control<UIButton>(skill, "DLG_HeroSkill/SkillComplete/Btn_Go").OnClick();
 
 			ReceivedPacket got = server.WaitPacket(Wait);
@@ -202,7 +206,7 @@ public class UiHeroesTests
 			Receive(ePACKET_ID.GS_SKILL_LEVEL_UP_ACK, ack);
 
 			Assert.Equal(2L, User.Instance.HerosInvetory.GetHeroInfoByID(21).i64SkillLevel);
-			Assert.StartsWith("2/", Control<UILabel>(skill, "Sprite_Skill01/Label_SubTitle_UseSkill (2)").text);
+			Assert.Equal("2/5", Control<UILabel>(skill, "Sprite_Skill01/Label_SubTitle_UseSkill (2)").text);
 			BaseNet_Game.GetInstance().Quit();
 		}
 	}
@@ -289,13 +293,16 @@ public class UiHeroesTests
 		Assert.False(Control<UISprite>(info, "DLG_HeroDetail/Sprite_UnlockResult").gameObject.activeSelf);
 	}
 
-	// Job: promoting a hero. The promotion screen of the archer shows what it becomes (the wizard, whose unlock
-	// links the archer) and the soul stones it takes (item soul stone table), held in the bag; its button asks the
-	// server to unlock that for this hero, and the answer turns the hero into the wizard in the inventory.
+	// Job: promoting a hero. The hero info's promotion button opens the promotion screen of the archer: it shows what
+	// it becomes (the wizard, whose unlock links the archer) and the soul stones it takes (item soul stone table), held
+	// in the bag; its button asks the server to unlock that for this hero, the answer turns the hero into the wizard
+	// in the inventory and plays the promotion cut-scene, which closes on its background.
 	[Fact]
 	public void PromotingAHeroSendsItsNextUnlockAndTheAnswerChangesTheHero()
 	{
 		LoadUnlockTables();
+		ValtaNix.NTextManager.Instance._contextLoader = new ValtaNix.ContextLoader.AtFile();
+		ValtaNix.NTextManager.Instance.LoadFromGroupListContext(new ValtaNix.NDataReader().GetFileString(Root + "ndt/textgrouplist.ndt"), Root, true, "[TextFiles]");
 		TableItem_SoulStone.Instance.LoadTXT(Root, "ndt/item/item_soulstone");
 		ReceiveHeroes(Owned(11, 1001, 5), Owned(21, 1002, 5));
 		User.Instance.ItemInventory.InitInvenInfo();
@@ -311,9 +318,12 @@ public class UiHeroesTests
 		{
 			Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
 			User.Instance.SetSendPacket(ePACKET_ID.GS_HERO_UNLOCK_SET_REQ, 0f);
-			UIHeroManagement_Evolve evolve = UIFormManager.Instance.OpenUIForm<UIHeroManagement_Evolve>("HeroManagement_Evolve", TsLoadRequest.LoadType.None, "UI Root (2D)");
-			evolve.SetHero(21);
+			TableHeroList.Instance.LoadTXT(Root, "ndt/char/hero_list");
+			Control<UIButton>(OpenHeroInfo(21), "Btn_Promotion").OnClick();
+			UIHeroManagement_Evolve evolve = UIFormManager.Instance.FindUIForm<UIHeroManagement_Evolve>("HeroManagement_Evolve");
 			Assert.Equal("Wizard", Control<UILabel>(evolve, "DLG_HeroDetail/Label_HeroName").text);
+			Assert.Equal("[ffffff]Have 20 Hero Soul Stone", Control<UILabel>(evolve, "DLG_HeroDetail/DLG_Evolve_Conditions/Condition_name02").text);
+			Assert.Equal("[ffffff]20/20", Control<UILabel>(evolve, "DLG_HeroDetail/DLG_Evolve_Conditions/Condition_numbers02").text);
 
 			Control<UIButton>(evolve, "DLG_HeroDetail/Btn_Hire").OnClick();
 
@@ -335,6 +345,16 @@ public class UiHeroesTests
 
 			Assert.Equal(1003, User.Instance.HerosInvetory.GetHeroInfoByID(21).Kind);
 			Assert.Equal(2, User.Instance.HerosInvetory.GetHeroInfoByID(21).GetGrade());
+
+			// the accepted promotion plays its cut-scene: the new hero says its line, and the background closes it
+			UICutScene_HeroEvolution scene = UIFormManager.Instance.FindUIForm<UICutScene_HeroEvolution>("Lobby_Direct_HeroEvolution");
+			Assert.True(scene.Visible);
+			PlayerLoop.Step(3.5f);
+			PlayerLoop.Step(0.5f);
+			PlayerLoop.Step(1.1f);    // the promotion button back after its timer
+			Assert.True(UIFormManager.Instance.FindUIForm<UIHeroMessageBox>("HeroTalkBox").Visible);
+			Control<UIButton>(scene, "Btn_BG").OnClick();
+			Assert.False(scene.Visible);
 			BaseNet_Game.GetInstance().Quit();
 		}
 	}
@@ -399,7 +419,6 @@ public class UiHeroesTests
 		team.BattleStateHero.i64HeroID[0] = 11;
 		team.BattleStateHero.i64HeroID[1] = 21;
 		Receive(ePACKET_ID.GS_BATTLESTATE_HERO_ACK, team);
-		((GameObject)Resources.Load("Mobile/UI/Controls/SolCard")).GetComponent<UISoldierCard>();    // the hero card prefab's script
 		using (GameServer server = new GameServer())
 		{
 			Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
@@ -544,6 +563,7 @@ public class UiHeroesTests
 			Assert.Equal(601L, User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 4).i64ItemID);
 			Assert.Equal(0L, Control<UIInventory_Item>(info, "DLG_HeroInfo/InventoryItem3/InventoryItem(Clone)").ItemID);
 			User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_MOVE_REQ, 0f);
+			PlayerLoop.Step(5.1f);
 			BaseNet_Game.GetInstance().Quit();
 		}
 	}
@@ -590,8 +610,6 @@ public class UiHeroesTests
 		clHeroConstellation knightStars = new clHeroConstellation();
 		knightStars.i64HeroID = 11;
 		Receive(ePACKET_ID.GS_USER_HEROS_CONSTELLATION_NFY, stars, knightStars);
-		((GameObject)Resources.Load("Mobile/UI/Controls/Constellation_Hero")).GetComponent<UIHeroManagement_ConstellationCard>();
-		((GameObject)Resources.Load("Mobile/UI/Controls/Star_Point")).GetComponent<UIConstellation_StarPoint>();
 		using (GameServer server = new GameServer())
 		{
 			Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
@@ -652,7 +670,6 @@ public class UiHeroesTests
 			new GameObject(UILobby.NAME, typeof(UILobby));
 		if (GameObject.Find("View UI (3D)") == null)
 			new GameObject("Camera", typeof(Camera)).transform.parent = new GameObject("View UI (3D)").transform;
-		((GameObject)Resources.Load("Mobile/UI/Controls/SolCard")).GetComponent<UISoldierCard>();    // the hero card prefab's script
 	}
 
 

@@ -142,7 +142,6 @@ public class UiLobbyTests
             Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
             foreach (ePACKET_ID id in new[] { ePACKET_ID.GS_FRIEND_FIND_REQ, ePACKET_ID.GS_FRIEND_REQUEST_REQ })
                 foundation.NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(id, true);
-            ((GameObject)Resources.Load("Mobile/UI/Controls/FriendsList")).GetComponent<UIFriendListItem>();   // the row prefab's script
             UIFriend form = UIFormManager.Instance.OpenUIForm<UIFriend>("Lobby_Community_FriendsList", TsLoadRequest.LoadType.None, "UI Root (2D)");
             ScrollGrid.CustomGrid grid = Control<ScrollGrid.CustomGrid>(form, "Friend_Search_List/Grid");
             foreach (string name in new[] { "Alice", "Bob" })
@@ -243,12 +242,12 @@ public class UiLobbyTests
     }
 
     // Job: the agit screens. Choosing the forge on the agit main opens its item making menu; going back to the
-    // agit main (NONE) closes every building menu; the lobby's material button opens the material box inside.
+    // agit main (NONE) closes every building menu; the lobby's material button opens the material box inside,
+    // which shows the iron and wood the game server sent.
     [Fact]
     public void AgitBuildingChoiceOpensItsMenuAndBackClosesThem()
     {
         UIAgit_Manager agit = foundation.NrTSingleton<UIAgit_Manager>.Instance;
-
         agit.SetAgitMenu(eAGIT_BUILDING_TYPE.FORGE);
         UIForm forge = agit.GetUIForm(UIAgit_Manager.eAGIT_UI_TYPE.BUILDING_MAKEITEM);
         Assert.True(forge.Visible);
@@ -256,11 +255,28 @@ public class UiLobbyTests
         agit.SetAgitMenu(eAGIT_BUILDING_TYPE.NONE);
         Assert.False(forge.Visible);
 
-        UIAgit_MaterialBox box = agit.OpenAgitMenu(UIAgit_Manager.eAGIT_UI_TYPE.BUILDING_MATERIAL_INVENTORY, eAGIT_BUILDING_TYPE.END) as UIAgit_MaterialBox;
-        Assert.NotNull(box);
-        Assert.True(box.Visible);
-        agit.CloseAllMenu();
-        Assert.False(box.Visible);
+        try
+        {
+            UILobbyMain main = FromStart.ToLobby("Rika", 1000);
+            GS_AGIT_BUILDING_GET_ACK buildings = new GS_AGIT_BUILDING_GET_ACK();
+            buildings.i64Iron = 1200;
+            buildings.i64Wood = 800;
+            FromStart.Send(ePACKET_ID.GS_AGIT_BUILDING_GET_ACK, buildings);
+            Assert.True(FromStart.RunUntil(() => User.Instance.GetAgitWood() == 800));
+
+            Control<UIButton>(main, "Btn_OpenMaterialBox").OnClick();
+
+            UIAgit_MaterialBox box = agit.GetUIForm(UIAgit_Manager.eAGIT_UI_TYPE.BUILDING_MATERIAL_INVENTORY) as UIAgit_MaterialBox;
+            Assert.True(box.Visible);
+            Assert.Equal("1,200", Control<UILabel>(box, "Label_IronNum").text);
+            Assert.Equal("800", Control<UILabel>(box, "Label_WoodNum").text);
+            agit.CloseAllMenu();
+            Assert.False(box.Visible);
+        }
+        finally
+        {
+            FromStart.Reset();
+        }
     }
 
     static int[] Shown(ScrollGrid.CustomGrid grid)
@@ -443,6 +459,8 @@ public class UiLobbyTests
     [Fact]
     public void OptionFormSavesLowGraphicsAndMusicOffAndClosingReturnsToTheLobby()
     {
+        string runFolder = Application.RunFolder;
+        Application.RunFolder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "options-" + System.Guid.NewGuid());
         foundation.NrTSingleton<TableCommon_Constant>.Instance.Initialize();
         if (UILobby.Instance == null)
             new GameObject("UILobby", typeof(UILobby));
@@ -469,30 +487,95 @@ public class UiLobbyTests
         Assert.False(option.Visible);
         Assert.True(main.Visible);
         TsPlatform.Operator.EnableLocalPush(true); // the form's night-push default turned the device's pushes off
+
+        // the program quits (as the lobby's power button does) and starts again: both settings come back
+        Application.Quit();
+        Application.CancelQuit();
+        Application.RunFolder = Application.RunFolder;
+        Assert.Equal(3, PlayerPrefs.GetInt("GraphicsSetting"));
+        Assert.Equal(1, PlayerPrefs.GetInt("BgmSetting"));
+        Application.RunFolder = runFolder;
+    }
+
+    static readonly string Root = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/";
+
+    // The texts, then the tables that name their texts, as the start loads them.
+    static void LoadTexts()
+    {
+        ValtaNix.NTextManager.Instance._contextLoader = new ValtaNix.ContextLoader.AtFile();
+        ValtaNix.NTextManager.Instance.LoadFromGroupListContext(new ValtaNix.NDataReader { UseFileNameEncryption = true }.GetFileString(Root + "ndt/textgrouplist.ndt"), Root, true, "[TextFiles]");
+        TableItem_Equipment.Instance.LoadTXT(Root, "ndt/item/item_equipment");
+        TableItem_Good.Instance.LoadTXT(Root, "ndt/item/item_goods");
+        TableItem_Material.Instance.LoadTXT(Root, "ndt/item/item_material");
     }
 
     // Job: the shop (secret store). The lobby's secret store button asks the game server for the store's goods;
-    // the server's list opens the store under its own title, and with no renewal used yet its reset button is on.
+    // the server's list opens the store under its own title, and with no renewal used yet its reset button is on;
+    // a listed slot shows its goods (secret store table) by name and price, and its buy button shows the goods to buy.
     [Fact]
     public void SecretStoreButtonAsksForTheGoodsAndTheServersListOpensTheStore()
     {
         using (GameServer server = new GameServer())
         {
             Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            TableSecretStore_Reset.Instance.LoadTXT(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/", "ndt/secret_store_reset");
+            LoadTexts();
+            TableSecretStore_Reset.Instance.LoadTXT(Root, "ndt/secret_store_reset");
+            TableItem_SecretStore.Instance.LoadTXT(Root, "ndt/item/item_secret_store");
+            TableSecretStore_Discount.Instance.LoadTXT(Root, "ndt/secret_store_discount");
             User.Instance.SetSendPacket(ePACKET_ID.GS_USER_SECRETSTORE_ITEM_GET_REQ, 0f);
             UILobbyMain main = UIFormManager.Instance.GetUIForm<UILobbyMain>("Lobby_Main3");
 
             Control<UIButton>(main, "Btn_SecretShop").OnClick();
 
             Assert.Equal((int)ePACKET_ID.GS_USER_SECRETSTORE_ITEM_GET_REQ, server.WaitPacket(5000).Type);
-            ServerAnswers(server, ePACKET_ID.GS_USER_SECRETSTORE_ITEM_NFY, new GS_USER_SECRETSTORE_ITEM_NFY());
+            GS_USER_SECRETSTORE_ITEM_NFY goods = new GS_USER_SECRETSTORE_ITEM_NFY();
+            goods.UserSecretStore.STORE_ITEM_DATA[0].ListIndex = 0;
+            goods.UserSecretStore.STORE_ITEM_DATA[0].StoreIndex = 1;
+            goods.UserSecretStore.STORE_ITEM_DATA[0].StoreDisIndex = 1;
+            ServerAnswers(server, ePACKET_ID.GS_USER_SECRETSTORE_ITEM_NFY, goods);
             UISecretStore store = UIFormManager.Instance.FindUIForm<UISecretStore>("Lobby_InDoor_SecretShop");
             Assert.True(store.Visible);
             Assert.True(UIFormManager.Instance.IsTitleGameObjectData(store.gameObject.name));
             Assert.True(Control<UIButton>(store, "Btn_Reset").isEnabled);
+
+            Transform slot = UIForm.FindControl(store.transform, "Shop_Buy_SecretItem_Tr1").GetChild(0);
+            Assert.Equal("Option Stone", slot.Find("_lbItemName").GetComponent<UILabel>().text);
+            Assert.Equal("500", slot.Find("_lbItemPrice_After").GetComponent<UILabel>().text);
+            slot.Find("_btnBuy").GetComponent<UIButton>().OnClick();
+            UIItemDetailViewManager detail = UIFormManager.Instance.FindUIForm<UIItemDetailViewManager>("Popup_ItemDetailView");
+            Assert.True(detail.Visible);
+            Transform panel = null;
+            foreach (Transform child in detail.transform)
+                if (child.gameObject.activeSelf && child.name.StartsWith("ItemDetailPopup"))
+                    panel = child;
+            Assert.Equal("[fff4d3]Option Stone", UIForm.FindControl(panel, "Label_Title").GetComponent<UILabel>().text);
+            detail.CallbackClose();
             BaseNet_Game.GetInstance().Quit();
         }
+    }
+
+    // Job: the shop. The lobby's shop opens the store with a button for each tab that the tab table opens, named
+    // by its text.
+    [Fact]
+    public void ShopOpensWithTheTabsOfTheTabTable()
+    {
+        LoadTexts();
+        TableItem_Store_Tap_Info.Instance.LoadTXT(Root, "ndt/item/item_store_tap_info");
+        if (UILobby.Instance == null)
+            new GameObject(UILobby.NAME, typeof(UILobby));
+        GameObject tabButton = (GameObject)Resources.Load("Mobile/UI/Controls/Shop_Button_Tab");    // the tab button's art holds its script
+        if (tabButton.GetComponent<UIStore_TabButton>() == null)
+            tabButton.AddComponent<UIStore_TabButton>();
+
+        UILobby.Instance.Open_Shop();
+
+        UIIndoorStore store = UIFormManager.Instance.FindUIForm<UIIndoorStore>("Lobby_Indoor_Shop2");
+        Assert.True(store.Visible);
+        List<string> tabs = Control<ScrollGrid.CustomGrid>(store, "Btn_Tabs")._dataManager._TotalDataList.ConvertAll(tab => ((UIStore_TabButton.StoreTabButtonInfo)tab).Text_Button);
+        Assert.Equal(new[] { "Packages", "Gold" }, tabs.ToArray());
+        UIFormManager.Instance.CloseUIForm<UIIndoorStore>("Lobby_Indoor_Shop2");
+        foundation.NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(ePACKET_ID.GS_MAIL_GETLIST_REQ, true);    // the store's mail request had no answer
+        PlayerLoop.RunUntil(() => foundation.NrTSingleton<CheckPacketManager>.Instance.CheckPacketEnable(ePACKET_ID.GS_MAIL_GETLIST_REQ, false), 300);    // and the next waits half a second
     }
 
     static string[] ChatLines(Define.eChattingTabType tab)
@@ -648,8 +731,8 @@ public class UiLobbyTests
     }
 
     // Job: guides (guide quests). The server's notice of a finished guide quest marks it finished (a guild guide quest
-    // stays apart); the guide quest form's reward button asks the game server for that quest's reward, and the
-    // server's answer shows the reward.
+    // stays apart); the guide quest form lists the quests of its group (guide quest table) and how many are done; its
+    // reward button asks the game server for that quest's reward, and the server's answer shows the reward.
     [Fact]
     public void FinishedGuideQuestsRewardButtonAsksTheServerAndTheAnswerShowsTheReward()
     {
@@ -673,7 +756,12 @@ public class UiLobbyTests
             Assert.True(User.Instance.GuideQuestManager.GuideQuest.IsComplete);
             Assert.Equal(7, User.Instance.GuideQuestManager.GuildQuest.QuestNumber);
 
+            LoadTexts();
+            TableGuide_Quest.Instance.LoadTXT(Root, "ndt/guide_quest");
             UIGuideQuestShortcut guide = UIFormManager.Instance.OpenUIForm<UIGuideQuestShortcut>("QuestGuideShortcut_List2", TsLoadRequest.LoadType.None, "UI Root (2D)");
+            Assert.Equal("First Steps", Control<UILabel>(guide, "QuestGuide_Left/Label_Title").text);
+            Assert.Equal(3, Control<ScrollGrid.CustomGrid>(guide, "QuestGuide_Left/Grid")._dataManager._TotalDataCount);
+            Assert.Equal("2 / 3", Control<UILabel>(guide, "QuestGuide_Left/QuestRpt_Progress_Label").text);
             Control<UIButton>(guide, "QuestGuide_Right/Quest_Ing/Btn_Reward").OnClick();
 
             ReceivedPacket got = server.WaitPacket(5000);
@@ -702,7 +790,19 @@ public class UiLobbyTests
         using (GameServer server = new GameServer())
         {
             Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            TableAchieve_Event_Info.Instance.LoadTXT(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/", "ndt/achieve_event_info");
+            string root = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/";
+            TableAchieve_Event_Info.Instance.LoadTXT(root, "ndt/achieve_event_info");
+            TableAchieve_Event_Detail.Instance.LoadTXT(root, "ndt/achieve_event_detail");
+            foreach (ePACKET_ID id in new[] { ePACKET_ID.GS_ACHIEVEMENT_REWARD_REQ, ePACKET_ID.GS_COMPLETE_ACHIEVEMENT_EVENT_REQ })
+                foundation.NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(id, true);
+            PlayerLoop.Step(0.6f);
+            ((GameObject)Resources.Load("Mobile/UI/Controls/AchievementListItem")).GetComponent<UIAchievementInfo>();   // the row prefab's script
+            GS_ACHIEVEMENT_LIST_ACK missions = new GS_ACHIEVEMENT_LIST_ACK();
+            missions.IsAll = true;
+            missions.subPacketCnt = missions.subMaxCnt = 2;
+            ServerAnswers(server, ePACKET_ID.GS_ACHIEVEMENT_LIST_ACK, missions,
+                Achievement(1201, eACHIEVEMENT_TYPE.NEW, 201, 10, eACHIEVEMENT_STATE.COMPLETE),
+                Achievement(1202, eACHIEVEMENT_TYPE.NEW, 202, 1, eACHIEVEMENT_STATE.END));
             UILobbyContent_Achievement content = UIFormManager.Instance.OpenUIForm<UILobbyContent_Achievement>("Lobby_Content_Achievement", TsLoadRequest.LoadType.None, "UI Root (2D)");
 
             GS_ACHIEVEMENT_EVENT_INFO_ACK info = new GS_ACHIEVEMENT_EVENT_INFO_ACK();
@@ -718,6 +818,25 @@ public class UiLobbyTests
             Control<UIButton>(content, "Content_Event/Button_Click").OnClick();
             UIAchievementEventList list = UIFormManager.Instance.FindUIForm<UIAchievementEventList>("QuestGuide_Event");
             Assert.True(list.Visible);
+            Assert.Equal(2, Control<ScrollGrid.CustomGrid>(list, "Grid_Achievement")._dataManager._TotalDataCount);
+
+            // the done mission's row asks for its reward; once all are rewarded the final reward is asked for
+            PlayerLoop.Step();
+            AchievementInfo done = User.Instance.AchievementManager.GetAchievementDataByIndex(eACHIEVEMENT_TYPE.NEW, 201);
+            UIForm.FindControl(done.AchievementListItem.transform, "_btnReward").GetComponent<UIButton>().OnClick();
+            GS_ACHIEVEMENT_REWARD_REQ req = new GS_ACHIEVEMENT_REWARD_REQ();
+            TKMarshal.DeSerialize(Sent(server, ePACKET_ID.GS_ACHIEVEMENT_REWARD_REQ, 5000).Body, 0, req);
+            Assert.Equal(201, req.AchievementIndex);
+            Assert.False(Control<UIButton>(list, "Btn_FinalReward").isEnabled);
+            GS_ACHIEVEMENT_REWARD_ACK rewarded = new GS_ACHIEVEMENT_REWARD_ACK();
+            rewarded.i32Result = 0;
+            rewarded.AchievementInfo = Achievement(1201, eACHIEVEMENT_TYPE.NEW, 201, 10, eACHIEVEMENT_STATE.END);
+            ServerAnswers(server, ePACKET_ID.GS_ACHIEVEMENT_REWARD_ACK, rewarded);
+            Control<UIButton>(list, "Btn_FinalReward").OnClick();
+            GS_COMPLETE_ACHIEVEMENT_EVENT_REQ final = new GS_COMPLETE_ACHIEVEMENT_EVENT_REQ();
+            TKMarshal.DeSerialize(Sent(server, ePACKET_ID.GS_COMPLETE_ACHIEVEMENT_EVENT_REQ, 5000).Body, 0, final);
+            Assert.Equal((byte)eACHIEVEMENT_TYPE.NEW, final.AchievementType);
+            Assert.Equal((short)7, final.EventIndex);
 
             GS_COMPLETE_ACHIEVEMENT_EVENT_ACK reward = new GS_COMPLETE_ACHIEVEMENT_EVENT_ACK();
             reward.Event_Info.AchievementType = (byte)eACHIEVEMENT_TYPE.NEW;
@@ -743,7 +862,6 @@ public class UiLobbyTests
             TableAchieve_Detail.Instance.LoadTXT(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/", "ndt/achieve_detail");
             UIFormManager.Instance.CloseUIForm<UIItemReward_View>("ItemReward_View");
             foundation.NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(ePACKET_ID.GS_ACHIEVEMENT_REWARD_REQ, true);
-            ((GameObject)Resources.Load("Mobile/UI/Controls/AchievementListItem")).GetComponent<UIAchievementInfo>();   // the row prefab's script
             UIAchievementList list = UIFormManager.Instance.OpenUIForm<UIAchievementList>("Achievement_List", TsLoadRequest.LoadType.None, "UI Root (2D)");
             Control<UIToggle>(list, "Btn_Battle").value = true;
             PlayerLoop.Step(0.2f);
