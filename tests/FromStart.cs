@@ -61,14 +61,6 @@ public static class FromStart
     public static void LogIn(string id, string name, long gold, byte check, params clHeroInfo[] heroes)
     {
         UILogin login = UIFormManager.Instance.FindUIForm<UILogin>("LOGIN");
-        // The main camera and the 3D view's camera of the map scenes to come (lobby, character select): the scenes are
-        // art, placeholders holding neither.
-        GameObject camera = new GameObject("Main Camera", typeof(Camera));
-        camera.tag = "MainCamera";
-        Object.DontDestroyOnLoad(camera);
-        GameObject view = new GameObject("View UI (3D)");
-        new GameObject("Camera", typeof(Camera)).transform.parent = view.transform;
-        Object.DontDestroyOnLoad(view);
         _login = new GameServer();
         Server = new GameServer();
         _loginPort = NetSetting.LoginServerPort;

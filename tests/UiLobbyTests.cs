@@ -440,7 +440,6 @@ public class UiLobbyTests
             FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_FRIEND_RECOMMANDLIST_GET_REQ);
             friends.CallbackClose();
 
-            ((GameObject)Resources.Load("Mobile/UI/Controls/Shop_Button_Tab")).GetComponent<UIStore_TabButton>();    // the tab row prefab's script
             Control<UIButton>(main, "Btn_OpenShop").OnClick();
             PlayerLoop.RunFrames(30);
             UIIndoorStore shop = UIFormManager.Instance.FindUIForm<UIIndoorStore>("Lobby_Indoor_Shop2");
