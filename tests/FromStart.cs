@@ -188,9 +188,8 @@ public static class FromStart
         ActorManager.Instance.ClearLobbyActor();
         UIFormManager.Instance.DestroyUIFormAll();
         foundation.NrTSingleton<NrChattingManager>.Instance.Init();
-        // the request flags as at the game's start (a flag set before the clock's reset would wait on the old time)
-        typeof(foundation.NrTSingleton<CheckPacketManager>).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-        NrAttemptLogin.IsAttemptLogin = false;    // as at the program's start: no reconnect left pending
+        Fresh<CheckPacketManager>();
+        NrAttemptLogin.IsAttemptLogin = false;      // an auto login a test left going
         AuthKey.RemoveAuthKey();
         PlayerPrefs.DeleteKey("id");
         User.Instance.UserInit();
