@@ -554,28 +554,30 @@ public class UiLobbyTests
         }
     }
 
-    // Job: the shop. The lobby's shop opens the store with a button for each tab that the tab table opens, named
-    // by its text.
+    // Job: the shop. From the start into the lobby (the start loads the tables), the lobby's shop opens the store
+    // with a button for each tab that the tab table opens, named by its text.
     [Fact]
     public void ShopOpensWithTheTabsOfTheTabTable()
     {
-        LoadTexts();
-        TableItem_Store_Tap_Info.Instance.LoadTXT(Root, "ndt/item/item_store_tap_info");
-        if (UILobby.Instance == null)
-            new GameObject(UILobby.NAME, typeof(UILobby));
-        GameObject tabButton = (GameObject)Resources.Load("Mobile/UI/Controls/Shop_Button_Tab");    // the tab button's art holds its script
-        if (tabButton.GetComponent<UIStore_TabButton>() == null)
-            tabButton.AddComponent<UIStore_TabButton>();
+        try
+        {
+            FromStart.ToLobby("Rika", 1000);
+            GameObject tabButton = (GameObject)Resources.Load("Mobile/UI/Controls/Shop_Button_Tab");    // the tab button's art holds its script
+            if (tabButton.GetComponent<UIStore_TabButton>() == null)
+                tabButton.AddComponent<UIStore_TabButton>();
 
-        UILobby.Instance.Open_Shop();
+            UILobby.Instance.Open_Shop();
 
-        UIIndoorStore store = UIFormManager.Instance.FindUIForm<UIIndoorStore>("Lobby_Indoor_Shop2");
-        Assert.True(store.Visible);
-        List<string> tabs = Control<ScrollGrid.CustomGrid>(store, "Btn_Tabs")._dataManager._TotalDataList.ConvertAll(tab => ((UIStore_TabButton.StoreTabButtonInfo)tab).Text_Button);
-        Assert.Equal(new[] { "Packages", "Gold" }, tabs.ToArray());
-        UIFormManager.Instance.CloseUIForm<UIIndoorStore>("Lobby_Indoor_Shop2");
-        foundation.NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(ePACKET_ID.GS_MAIL_GETLIST_REQ, true);    // the store's mail request had no answer
-        PlayerLoop.RunUntil(() => foundation.NrTSingleton<CheckPacketManager>.Instance.CheckPacketEnable(ePACKET_ID.GS_MAIL_GETLIST_REQ, false), 300);    // and the next waits half a second
+            UIIndoorStore store = UIFormManager.Instance.FindUIForm<UIIndoorStore>("Lobby_Indoor_Shop2");
+            Assert.True(store.Visible);
+            List<string> tabs = Control<ScrollGrid.CustomGrid>(store, "Btn_Tabs")._dataManager._TotalDataList.ConvertAll(tab => ((UIStore_TabButton.StoreTabButtonInfo)tab).Text_Button);
+            Assert.Equal(new[] { "Packages", "Gold" }, tabs.ToArray());
+            UIFormManager.Instance.CloseUIForm<UIIndoorStore>("Lobby_Indoor_Shop2");
+        }
+        finally
+        {
+            FromStart.Reset();
+        }
     }
 
     static string[] ChatLines(Define.eChattingTabType tab)
