@@ -510,7 +510,7 @@ public class BattleTests : System.IDisposable
     // answer takes the game into StgBattle on the map's own grid, which preloads the waves' enemies, puts the team on
     // the map and starts the waves and the battle clock; holding the attack button the leader kills the goblins of the
     // first wave, which brings on the ogre king's wave, and the battle ends won when the boss falls: the finish goes
-    // to the game server with the time played, and its answer shows the won result with the reward.
+    // to the game server with the time played, and its answer shows the won result with the gold and the item earned.
     [Fact]
     public void Battle_RoomCreatedAnswerEntersStgBattleAndTheBattleIsWonWhenTheBossFalls()
     {
@@ -557,15 +557,20 @@ public class BattleTests : System.IDisposable
 
             PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_ACK won = new PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_ACK();
             won.iResult = 0;
-            won.subPacketCnt = 1;
+            won.subPacketCnt = 2;
+            Teldetec.COMMON.cl_ITEM_DATA gold = new Teldetec.COMMON.cl_ITEM_DATA();
+            gold.clItem.i32ItemUnique = 999999;
+            gold.clItem.i64ItemNum = 1150;    // the gold after the reward: 150 more
             Teldetec.COMMON.cl_ITEM_DATA helmet = new Teldetec.COMMON.cl_ITEM_DATA();
             helmet.clItem.i32ItemUnique = 21101;
             helmet.clItem.i64ItemID = 901;
             helmet.clItem.i64ItemNum = 1;
-            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_SINGLE_BATTLE_FINISH_ACK, won, helmet);
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_SINGLE_BATTLE_FINISH_ACK, won, gold, helmet);
             UIBattleFinishNormal_Renew result = null;
             Assert.True(FromStart.RunUntil(() => (result = UIFormManager.Instance.FindUIForm<UIBattleFinishNormal_Renew>("Battle_Normal_Finish2")) != null && result.Visible, 600));
             Assert.Single(result.GetComponentsInChildren<UIBattleResult_Reward_Item>(true));    // the helmet's card
+            Assert.Equal("150", UIForm.FindControl(UIForm.FindControl(result.transform, "Reward_Gold"), "Gold_Label").GetComponent<UILabel>().text);
+            Assert.Equal(1150L, User.Instance.Money());
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally
