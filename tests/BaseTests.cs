@@ -130,11 +130,11 @@ public class BaseTests
             Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
             UserDayRaidData data = new UserDayRaidData();
             data.DayRaidNum = 0;
-            data.DayRaidUpdateTime = DateTime.Now.AddHours(1).Ticks;
+            data.DayRaidUpdateTime = COMMON_Type.GetCorrectTimeTicks() + TimeSpan.TicksPerHour;    // by the game's clock
             User.Instance.m_UserDayRaidManager.SetData(data);
             Assert.False(User.Instance.m_UserDayRaidManager.DayRaidDataCheck());
 
-            data.DayRaidUpdateTime = DateTime.Now.AddMinutes(-1).Ticks;
+            data.DayRaidUpdateTime = COMMON_Type.GetCorrectTimeTicks() - TimeSpan.TicksPerMinute;
             User.Instance.m_UserDayRaidManager.SetData(data);
             Assert.True(User.Instance.m_UserDayRaidManager.DayRaidDataCheck());
             ReceivedPacket got = server.WaitPacket(5000);

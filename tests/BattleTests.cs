@@ -510,7 +510,8 @@ public class BattleTests : System.IDisposable
     // answer takes the game into StgBattle on the map's own grid, which preloads the waves' enemies, puts the team on
     // the map and starts the waves and the battle clock; holding the attack button the leader kills the goblins of the
     // first wave, which brings on the ogre king's wave, and the battle ends won when the boss falls: the finish goes
-    // to the game server with the time played, and its answer shows the won result with the gold and the item earned.
+    // to the game server with the time played, and its answer shows the won result with the reward (the gold to the
+    // purse, the fang to the bag).
     [Fact]
     public void Battle_RoomCreatedAnswerEntersStgBattleAndTheBattleIsWonWhenTheBossFalls()
     {
@@ -555,22 +556,27 @@ public class BattleTests : System.IDisposable
             Assert.True(finish.i64CompleteTime > 0);
             Assert.Equal(finish.i64CompleteTime, Battle.Instance.PlayTimeSec);
 
+            long purse = User.Instance.Money();    // the purse before the pay
             PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_ACK won = new PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_ACK();
             won.iResult = 0;
             won.subPacketCnt = 2;
-            Teldetec.COMMON.cl_ITEM_DATA gold = new Teldetec.COMMON.cl_ITEM_DATA();
+            Teldetec.COMMON.cl_ITEM_DATA gold = new Teldetec.COMMON.cl_ITEM_DATA(), fang = new Teldetec.COMMON.cl_ITEM_DATA();
             gold.clItem.i32ItemUnique = 999999;
-            gold.clItem.i64ItemNum = 1150;    // the gold after the reward: 150 more
-            Teldetec.COMMON.cl_ITEM_DATA helmet = new Teldetec.COMMON.cl_ITEM_DATA();
-            helmet.clItem.i32ItemUnique = 21101;
-            helmet.clItem.i64ItemID = 901;
-            helmet.clItem.i64ItemNum = 1;
-            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_SINGLE_BATTLE_FINISH_ACK, won, gold, helmet);
+            gold.clItem.i64ItemNum = purse + 100;    // the purse after the pay, as the server counts it
+            gold.bItemAdd = true;
+            fang.clItem.i64ItemID = 801;
+            fang.clItem.i32ItemUnique = 10001;
+            fang.clItem.i64ItemNum = 1;
+            fang.clItem.i16PosType = (short)Teldetec.COMMON.eITEM_POSTYPE.INVEN_NORMAL;
+            fang.bItemAdd = true;
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_SINGLE_BATTLE_FINISH_ACK, won, gold, fang);
             UIBattleFinishNormal_Renew result = null;
             Assert.True(FromStart.RunUntil(() => (result = UIFormManager.Instance.FindUIForm<UIBattleFinishNormal_Renew>("Battle_Normal_Finish2")) != null && result.Visible, 600));
-            Assert.Single(result.GetComponentsInChildren<UIBattleResult_Reward_Item>(true));    // the helmet's card
-            Assert.Equal("150", UIForm.FindControl(UIForm.FindControl(result.transform, "Reward_Gold"), "Gold_Label").GetComponent<UILabel>().text);
-            Assert.Equal(1150L, User.Instance.Money());
+            Assert.Single(result.GetComponentsInChildren<UIBattleResult_Reward_Item>(true));    // the fang's card
+            Assert.Equal(purse + 100, User.Instance.Money());
+            Assert.Equal("100", UIForm.FindControl(result.transform, "Reward_Gold/Gold_Label").GetComponent<UILabel>().text);
+            Assert.Equal(1L, User.Instance.ItemInventory.GetItemNumByItemUnique(10001));
+            Assert.Equal("Goblin Fang", foundation.NrTSingleton<ItemManager>.Instance.GetItemInfo(10001).strName);
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally
@@ -730,13 +736,18 @@ public class BattleTests : System.IDisposable
     // the server's list of both teams puts them on the arena, the stage tells the server it is ready; the battle
     // server's messages play the fight and its finish message ends the battle with the result of the player's side.
     // Both sides field the same kind, whose model bundle both actors ask for at once: both finish loading.
+    // The result comes up in its PvP menu; the game server's point notice shows the player's new PvP point and the
+    // lobby button asks the game server to go back to the lobby.
     [Fact]
     public void PvP_BattleServersRoomMessageEntersStgBattlePVPAndItsFinishMessageEndsTheFight()
     {
         PrepareBattle(1002, 1003);
+        TableText.Instance.LoadTextList_TXT(Root);
         new GameObject("GameMain").AddComponent<GameMain>();
+        using (ServerStandIn.GameServer game = new ServerStandIn.GameServer())
         using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
         {
+            Assert.True(PROTOCOL.BaseNet_Game.GetInstance().ConnectGameServer(game.Address, game.Port));
             Assert.True(PROTOCOL.BaseNet_Battle.GetInstance().ConnectBattleServer(server.Address, server.Port));
             PROTOCOL.BATTLE.BS_PVP_BATTLE_CREATE_NFY room = new PROTOCOL.BATTLE.BS_PVP_BATTLE_CREATE_NFY();
             room.i64Battleunique = 88;
@@ -798,6 +809,20 @@ public class BattleTests : System.IDisposable
             Assert.True(PlayerLoop.RunUntil(() => UIBattlePVP.Instance.IsFinish, 300));
             Assert.True(UIBattlePVP.Instance.IsVictory);
             Assert.True(Camera.main.GetComponent<ActionCameraController>().BattleResult);    // the win's camera move
+
+            UIBattleFinishNormal_Renew result = null;
+            Assert.True(PlayerLoop.RunUntil(() => (result = UIFormManager.Instance.FindUIForm<UIBattleFinishNormal_Renew>("Battle_Normal_Finish2")) != null && result.Visible, 600));
+            Assert.True(UIForm.FindControl(result.transform, "PVP_Window").gameObject.activeSelf);
+            PROTOCOL.GAME.GS_RANK_BATTLE_FINISH_BATTLEPOINT_NFY point = new PROTOCOL.GAME.GS_RANK_BATTLE_FINISH_BATTLEPOINT_NFY();
+            point.RankType = (int)Teldetec.COMMON.eBattleRANK_Type.eRANK_Type_PVP;
+            point.BattleData.BattlePoint = 1234;
+            game.Send((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_RANK_BATTLE_FINISH_BATTLEPOINT_NFY, TKMarshal.Serialize(point));
+            Assert.True(PlayerLoop.RunUntil(() => User.Instance.Rank_BattleInfo[0].BattlePoint == 1234, 300));
+            Assert.Equal("1234 pt", UIForm.FindControl(result.transform, "AllScore_Label").GetComponent<UILabel>().text);
+            UIForm.FindControl(result.transform, "Btn_GoToTown_PVP").GetComponent<UIButton>().OnClick();
+            while ((got = game.WaitPacket(2000)) != null && got.Type != (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_LOBBYROOM_MYIN_REQ) { }
+            Assert.NotNull(got);
+            PROTOCOL.BaseNet_Game.GetInstance().Quit();
             PROTOCOL.BaseNet_Battle.GetInstance().Quit();
             ActorManager.Instance.RemoveAll();
         }
