@@ -26,12 +26,16 @@ namespace UnityEngine
 
         // What a placeholder scene holds under a path that nothing live answers: a blank root of that scene, made once
         // (what was made and is now hidden is not found, as Unity finds only active objects). Not a name the code gives
-        // its own objects: a script's class name, alone or after '@' or '_' (UILobby, GroupCenter, @EventManager, _Battle).
+        // its own objects: the name a script gives the object it is made on, its NAME constant or else its class name,
+        // alone or after '@' or '_' (UILobby, GroupCenter, @EventManager, _Battle; the map's "Battle" is art).
         static GameObject FindArt(string path)
         {
             string[] parts = path.Trim('/').Split('/');
-            System.Type script = PlayerLoop.FindType(parts[parts.Length - 1].TrimStart('@', '_'));
-            if (UnityEngine.SceneManagement.SceneManager.s_Placeholders.Count == 0 || (script != null && typeof(MonoBehaviour).IsAssignableFrom(script))) return null;
+            string name = parts[parts.Length - 1];
+            System.Type script = PlayerLoop.FindType(name.TrimStart('@', '_'));
+            System.Reflection.FieldInfo own = script == null ? null : script.GetField("NAME", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+            bool codes = script != null && typeof(MonoBehaviour).IsAssignableFrom(script) && (own == null || name.Equals(own.GetValue(null)));
+            if (UnityEngine.SceneManagement.SceneManager.s_Placeholders.Count == 0 || codes) return null;
             s_ArtRoots.RemoveAll(r => r.m_Destroyed);
             if (s_ArtRoots.Exists(r => r.m_Name == parts[0])) return null;
             s_ArtRoots.Add(CreatePlaceholder(parts[0]));
