@@ -636,41 +636,68 @@ public class BattleTests : System.IDisposable
 
     // Job: the other battle stages - the game server's answer to the depravity temple's start takes the game into
     // StgBattleDT with the battle of the answer's index, which puts the temple team on the map and runs its waves;
-    // holding the attack button (once the stage has loaded) the leader clears the goblins and the boss, which ends it won.
+    // holding the attack button (once the stage has loaded) the leader clears the goblins and the boss, which ends it won:
+    // the finish goes to the game server with the temple's area and stage (depravity_temple_info) and the boss's hp, and
+    // its answer shows the won result with the stage's reward (depravity_temple_reward) and keeps the stage as cleared.
     [Fact]
     public void Battle_TempleStartAnswerEntersStgBattleDTWithTheTempleTeamAndItsWave()
     {
-        PrepareBattle(1001, 1002);
-        cl_BATTLESTATE_HERO temple = new cl_BATTLESTATE_HERO();
-        temple.BattlestateType = (int)Teldetec.COMMON.eBattleStateType.eBattleStateType_DepravityTemple;
-        temple.i64HeroID[0] = 11;
-        temple.i64HeroID[1] = 12;
-        User.Instance.HerosInvetory.SET_BATTLESTATE_HERO(temple);
-        new GameObject("GameMain").AddComponent<GameMain>();
+        using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
+        {
+            PrepareBattle(1001, 1002);
+            TableDepravity_Temple_Info.Instance.LoadTXT(Root, "ndt/battle/depravity_temple/depravity_temple_info");
+            TableDepravity_Temple_Reward.Instance.LoadTXT(Root, "ndt/battle/depravity_temple/depravity_temple_reward");
+            WaveManager.Instance.LoadFile(0, 401, 1, 1, "battle/scenario_normal/level_1_1_1");
+            cl_BATTLESTATE_HERO temple = new cl_BATTLESTATE_HERO();
+            temple.BattlestateType = (int)Teldetec.COMMON.eBattleStateType.eBattleStateType_DepravityTemple;
+            temple.i64HeroID[0] = 11;
+            temple.i64HeroID[1] = 12;
+            User.Instance.HerosInvetory.SET_BATTLESTATE_HERO(temple);
+            Assert.True(PROTOCOL.BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            new GameObject("GameMain").AddComponent<GameMain>();
 
-        PROTOCOL.GAME.GS_DEPRAVITY_TEMPLE_START_ACK ack = new PROTOCOL.GAME.GS_DEPRAVITY_TEMPLE_START_ACK();
-        ack.i32Result = 0;
-        ack.i16BattleIndex = 1;
-        byte[] packet = PROTOCOL.SendPacketBase.MakePacket((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_DEPRAVITY_TEMPLE_START_ACK, ack);
-        PROTOCOL.BaseNet_Game.GetInstance().Receive(packet, PROTOCOL.BaseNet.HEADER_SIZE, new PROTOCOL.BASE.PacketHeader((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_DEPRAVITY_TEMPLE_START_ACK));
+            PROTOCOL.GAME.GS_DEPRAVITY_TEMPLE_START_ACK ack = new PROTOCOL.GAME.GS_DEPRAVITY_TEMPLE_START_ACK();
+            ack.i32Result = 0;
+            ack.i16BattleIndex = 401;    // the temple's area 1, stage 1
+            Receive(PROTOCOL.GAME.ID.ePACKET_ID.GS_DEPRAVITY_TEMPLE_START_ACK, ack);
 
-        Assert.True(PlayerLoop.RunUntil(() => ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType).Count == 2 && !InHouse.Framework.StageAid.Progress.isWorking, 600));
-        Assert.Equal("StgBattleDT", InHouse.Framework.StageSystem.GetCurrentStageName());
-        Assert.Equal(Teldetec.COMMON.eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE, User.Instance.eRoomType);
-        Assert.Equal(1, SpawnManager.Instance.BattleInfoIndex);
-        List<Actor> team = ActorManager.Instance.GetActorList(User.Instance.MyAllyType);
-        Assert.Equal(2, team.Count);
-        Assert.NotNull(team[0].MonoSpuSingle);    // a single player's battle: each unit runs the single state machine
-        Assert.NotNull(ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType)[0].MonoSpuSingle);
+            Assert.True(PlayerLoop.RunUntil(() => ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType).Count == 2 && !InHouse.Framework.StageAid.Progress.isWorking, 600));
+            Assert.Equal("StgBattleDT", InHouse.Framework.StageSystem.GetCurrentStageName());
+            Assert.Equal(Teldetec.COMMON.eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE, User.Instance.eRoomType);
+            Assert.Equal(401, SpawnManager.Instance.BattleInfoIndex);
+            List<Actor> team = ActorManager.Instance.GetActorList(User.Instance.MyAllyType);
+            Assert.Equal(2, team.Count);
+            Assert.NotNull(team[0].MonoSpuSingle);    // a single player's battle: each unit runs the single state machine
+            Assert.NotNull(ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType)[0].MonoSpuSingle);
 
-        UIBattle_Main main = ActorManager.Instance.GetUIBattle_Main;
-        main.Btn_press(null, true);
-        Assert.True(PlayerLoop.RunUntil(() => Battle.Instance.i64TotalKillCount == 2 && ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType).Count == 3, 900));
-        main.Btn_press(null, true);    // the boss's bar reopened the battle screen, which lets the button go
-        Assert.True(PlayerLoop.RunUntil(() => UIBattle.Instance.IsBattleFinish, 1800));
-        main.Btn_press(null, false);
-        Assert.True(UIBattle.Instance.FinishResult);
-        Assert.True(Battle.Instance.IsFinishBattle);
+            UIBattle_Main main = ActorManager.Instance.GetUIBattle_Main;
+            main.Btn_press(null, true);
+            Assert.True(PlayerLoop.RunUntil(() => Battle.Instance.i64TotalKillCount == 2 && ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType).Count == 3, 900));
+            main.Btn_press(null, true);    // the boss's bar reopened the battle screen, which lets the button go
+            ServerStandIn.ReceivedPacket finish = null;
+            Assert.True(PlayerLoop.RunUntil(() => (finish = server.WaitPacket(1)) != null, 1800));
+            main.Btn_press(null, false);
+            Assert.True(UIBattle.Instance.FinishResult);
+            Assert.Equal((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_DEPRAVITY_TEMPLE_FINISH_REQ, finish.Type);
+            PROTOCOL.GAME.GS_DEPRAVITY_TEMPLE_FINISH_REQ req = new PROTOCOL.GAME.GS_DEPRAVITY_TEMPLE_FINISH_REQ();
+            TKMarshal.DeSerialize(finish.Body, 0, req);
+            Assert.Equal(1, req.Area);
+            Assert.Equal(1, req.Stage);
+            Assert.Equal(0, req.BossHP);    // the boss fell
+
+            PROTOCOL.GAME.GS_DEPRAVITY_TEMPLE_FINISH_ACK won = new PROTOCOL.GAME.GS_DEPRAVITY_TEMPLE_FINISH_ACK();
+            won.i32Result = 0;
+            won.Area = 1;
+            won.Stage = 1;
+            won.LastArea = 1;
+            won.LastStage = 1;
+            Receive(PROTOCOL.GAME.ID.ePACKET_ID.GS_DEPRAVITY_TEMPLE_FINISH_ACK, won);
+            UIBattleFinishNormal_Renew result = null;
+            Assert.True(PlayerLoop.RunUntil(() => (result = UIFormManager.Instance.FindUIForm<UIBattleFinishNormal_Renew>("Battle_Normal_Finish2")) != null && result.Visible, 600));
+            Assert.Equal("500", UIForm.FindControl(result.transform, "Reward_Gold/Gold_Label").GetComponent<UILabel>().text);
+            Assert.Single(result.GetComponentsInChildren<UIBattleResult_Reward_Item>(true));    // the stage's reward item (the fang) beside its gold
+            Assert.Equal(401, User.Instance.m_NewDepravityTempleManager.GetClearBattleIndex());    // the cleared stage, as the temple shows it
+        }
     }
 
     // Job: skills, damage and passives - in the story battle the knight's skill is one its unit uses by itself once

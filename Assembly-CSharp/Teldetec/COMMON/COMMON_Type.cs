@@ -374,9 +374,10 @@ namespace Teldetec.COMMON
         }
 
         // ---- depravity temple area/stage index ---------------------------------------------------------
+        // the slot of a stage in the temple's boss list (NewDepravityTempleManager.MAX_DT_BOSSINFO: 10 areas of 10 stages)
         public static int GET_DT_AREA_STAGE_INDEX(int i32Area, int i32Stage)
         {
-            return i32Area * 100 + i32Stage;
+            return (i32Area - 1) * 10 + i32Stage - 1;
         }
 
         public static int GET_DT_BONUSS_AREA_STAGE_INDEX(int i32Area, int i32Stage)
