@@ -190,6 +190,7 @@ public static class FromStart
         ActorManager.Instance.ClearLobbyActor();
         UIFormManager.Instance.DestroyUIFormAll();
         foundation.NrTSingleton<NrChattingManager>.Instance.Init();
+        foundation.NrTSingleton<UIHeroManagement_Manager>.Instance.Init();
         Fresh<CheckPacketManager>();
         NrAttemptLogin.IsAttemptLogin = false;      // an auto login a test left going
         AuthKey.RemoveAuthKey();

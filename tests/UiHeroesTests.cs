@@ -463,23 +463,29 @@ public class UiHeroesTests
 	{
 		LoadHeroTables();
 		TableHero_Detail.Instance.LoadTXT(Root, "ndt/hero_detail");
-		ReceiveHeroes(Owned(11, 1001, 5), Owned(21, 1002, 7));
-		InLobby();
+		try
+		{
+			FromStart.ToLobby("Rika", 0, Owned(11, 1001, 5), Owned(21, 1002, 7));
 
-		UILobby.Instance.Open_HeroManagement();
+			Control<UIButton>(UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3"), "Btn_Hero").OnClick();
 
-		UIHeroManagement_HeroList list = UIFormManager.Instance.FindUIForm<UIHeroManagement_HeroList>("HeroManagement_HeroList");
-		Assert.True(list.Visible);
-		Assert.Equal(2, Cards(list, "DLG_SolList/Grid_Sol").Count);
+			UIHeroManagement_HeroList list = UIFormManager.Instance.FindUIForm<UIHeroManagement_HeroList>("HeroManagement_HeroList");
+			Assert.True(list.Visible);
+			Assert.Equal(2, Cards(list, "DLG_SolList/Grid_Sol").Count);
 
-		Card(list, "DLG_SolList/Grid_Sol", 21).SendMessage("OnClick");
+			Card(list, "DLG_SolList/Grid_Sol", 21).SendMessage("OnClick");
 
-		UIHeroManagement_HeroInfo info = UIFormManager.Instance.FindUIForm<UIHeroManagement_HeroInfo>("HeroDetailInfo_dlg_4");
-		Assert.True(info.Visible);
-		Assert.EndsWith("Archer", Control<UILabel>(info, "DLG_HeroInfo/Label_SolName").text);
-		Assert.EndsWith("Lv.[e3e8ff]7", Control<UILabel>(info, "Label_Lv").text);
-		Assert.Equal("192", Control<UILabel>(info, "Label_Stat_Attack_num").text);     // 120 at level 1, 12 a level
-		Assert.Equal("1440", Control<UILabel>(info, "Label_Stat_HP_num").text);
+			UIHeroManagement_HeroInfo info = UIFormManager.Instance.FindUIForm<UIHeroManagement_HeroInfo>("HeroDetailInfo_dlg_4");
+			Assert.True(info.Visible);
+			Assert.EndsWith("Archer", Control<UILabel>(info, "DLG_HeroInfo/Label_SolName").text);
+			Assert.EndsWith("Lv.[e3e8ff]7", Control<UILabel>(info, "Label_Lv").text);
+			Assert.Equal("192", Control<UILabel>(info, "Label_Stat_Attack_num").text);     // 120 at level 1, 12 a level
+			Assert.Equal("1440", Control<UILabel>(info, "Label_Stat_HP_num").text);
+		}
+		finally
+		{
+			FromStart.Reset();
+		}
 	}
 
 	// The hero info of a hero, opened from the hero list as the lobby opens it.
@@ -574,22 +580,28 @@ public class UiHeroesTests
 	public void SkillListListsTheHeroesAndACardOpensThatHerosSkills()
 	{
 		LoadHeroTables();
-		ReceiveHeroes(Owned(11, 1001, 5), Owned(21, 1002, 7));
-		InLobby();
-		UILobby.Instance.Open_HeroManagement();
-		UIHeroManagement_Main main = UIFormManager.Instance.FindUIForm<UIHeroManagement_Main>("HeroManagement_Main");
+		try
+		{
+			FromStart.ToLobby("Rika", 0, Owned(11, 1001, 5), Owned(21, 1002, 7));
+			Control<UIButton>(UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3"), "Btn_Hero").OnClick();
+			UIHeroManagement_Main main = UIFormManager.Instance.FindUIForm<UIHeroManagement_Main>("HeroManagement_Main");
 
-		Control<UIButton>(main, "DLG_HeroManage_EntranceMenu/Button_HeroSkill").OnClick();
+			Control<UIButton>(main, "DLG_HeroManage_EntranceMenu/Button_HeroSkill").OnClick();
 
-		UIHeroManagement_HeroSkillList list = UIFormManager.Instance.FindUIForm<UIHeroManagement_HeroSkillList>("HeroManagement_HeroList_Skill");
-		Assert.True(list.Visible);
-		Assert.Equal(2, Cards(list, "DLG_SolList/Grid_Sol").Count);
+			UIHeroManagement_HeroSkillList list = UIFormManager.Instance.FindUIForm<UIHeroManagement_HeroSkillList>("HeroManagement_HeroList_Skill");
+			Assert.True(list.Visible);
+			Assert.Equal(2, Cards(list, "DLG_SolList/Grid_Sol").Count);
 
-		Card(list, "DLG_SolList/Grid_Sol", 21).SendMessage("OnClick");
+			Card(list, "DLG_SolList/Grid_Sol", 21).SendMessage("OnClick");
 
-		UIHeroManagement_HeroSkill skills = UIFormManager.Instance.FindUIForm<UIHeroManagement_HeroSkill>("HeroManagement_HeroSkill");
-		Assert.True(skills.Visible);
-		Assert.EndsWith("Archer", Control<UILabel>(skills, "DLG_HeroSkill/Label_HeroName").text);
+			UIHeroManagement_HeroSkill skills = UIFormManager.Instance.FindUIForm<UIHeroManagement_HeroSkill>("HeroManagement_HeroSkill");
+			Assert.True(skills.Visible);
+			Assert.EndsWith("Archer", Control<UILabel>(skills, "DLG_HeroSkill/Label_HeroName").text);
+		}
+		finally
+		{
+			FromStart.Reset();
+		}
 	}
 
 	// Job: constellations. From the hero management's constellation menu a hero's card opens its constellation;
