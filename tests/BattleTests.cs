@@ -32,6 +32,7 @@ public class BattleTests : System.IDisposable
         SpawnManager.Instance.CurrentFloorUnique = _floor;
         User.Instance.RandomMapIndex = _randomMap;
         Application.platform = RuntimePlatform.Android;
+        NrAttemptLogin.IsAttemptLogin = false;    // a finish sent while the game server was away starts a new login
         PlayerLoop.Reset();
     }
 
@@ -433,6 +434,7 @@ public class BattleTests : System.IDisposable
         ActorManager.Instance.RemoveAll();
         ActorCreateAgent.PreLoadEnemy = false;    // as the last battle stage's exit leaves it
         TutorialManager.Instance.Initialize();
+        TsBundle.Option.SetProtocolRootPath(TsBundle.Protocol.FILE, Root);    // where the battle table reads its wave files
         TableCharInfo.Instance.LoadTXT(Root, "ndt/charinfo");
         TableCharAniInfo.Instance.LoadTXT(Root, "ndt/charaniinfo");
         TableCharInfo.Instance.LoadAniInfo();
@@ -453,7 +455,6 @@ public class BattleTests : System.IDisposable
         TableBattleInfo.Instance.LoadTXT(Root, "ndt/battle/battle_info");
         TableEffect_Unit.Instance.LoadTXT(Root, "ndt/effect_unit");
         TableCombination_Skill.Instance.LoadTXT(Root, "ndt/combination_skill");
-        TsBundle.Option.SetProtocolRootPath(TsBundle.Protocol.FILE, Root);
         WaveManager.Instance.LoadFile(1, 1, 1, 1, "battle/scenario_normal/level_1_1_1");
 
         User.Instance.UserID = 5001;
@@ -474,6 +475,20 @@ public class BattleTests : System.IDisposable
         User.Instance.HerosInvetory.SET_BATTLESTATE_HERO(team);
     }
 
+    // The game server's answer to the room creation of Green Field's floor (its area 1).
+    static PROTOCOL.GAME.GS_BATTLE_ROOM_CREATE_ACK RoomCreated(int floor)
+    {
+        PROTOCOL.GAME.GS_BATTLE_ROOM_CREATE_ACK ack = new PROTOCOL.GAME.GS_BATTLE_ROOM_CREATE_ACK();
+        ack.i32result = (int)eRESULT.R_OK;
+        ack.i64Battleunique = 77;
+        ack.ScenarioID = 1;
+        ack.BattleMapID = 1;
+        ack.FloorUnique = floor;
+        ack.DifficultyLevel = 1;
+        ack.i32RandomMapIndex = 1;
+        return ack;
+    }
+
     // Enters the first stage as the game does on the game server's answer to the room creation, and runs frames
     // until the first wave stands on the map; returns the enemies' list.
     internal static List<Actor> EnterFirstStage()
@@ -482,15 +497,7 @@ public class BattleTests : System.IDisposable
         new GameObject("GameMain").AddComponent<GameMain>();
         UIFormManager.Instance.OpenUIForm<UIEnterBattle_Scenario>("Battle_Enter_Select2");
 
-        PROTOCOL.GAME.GS_BATTLE_ROOM_CREATE_ACK ack = new PROTOCOL.GAME.GS_BATTLE_ROOM_CREATE_ACK();
-        ack.i32result = (int)eRESULT.R_OK;
-        ack.i64Battleunique = 77;
-        ack.ScenarioID = 1;
-        ack.BattleMapID = 1;
-        ack.FloorUnique = 1;
-        ack.DifficultyLevel = 1;
-        ack.i32RandomMapIndex = 1;
-        byte[] packet = PROTOCOL.SendPacketBase.MakePacket((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_BATTLE_ROOM_CREATE_ACK, ack);
+        byte[] packet = PROTOCOL.SendPacketBase.MakePacket((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_BATTLE_ROOM_CREATE_ACK, RoomCreated(1));
         PROTOCOL.BaseNet_Game.GetInstance().Receive(packet, PROTOCOL.BaseNet.HEADER_SIZE, new PROTOCOL.BASE.PacketHeader((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_BATTLE_ROOM_CREATE_ACK));
 
         List<Actor> enemies = null;
@@ -498,69 +505,83 @@ public class BattleTests : System.IDisposable
         return enemies;
     }
 
-    // Job: a battle stage entered and played - the game server's answer to the room creation takes the open stage
-    // select screen into StgBattle, which loads, preloads the waves' enemies, puts the team on the map and starts
-    // the waves and the battle clock; holding the attack button the leader kills the goblins of the first wave, which
-    // brings on the ogre king's wave, and the battle ends won when the boss falls: the finish goes to the game server
-    // with the time played, and its answer shows the won result with the reward.
+    // Job: a battle stage entered and played - from the game's start (login, lobby) the lobby's story button opens
+    // the stage select, whose second stage (floor 2) opens the entry form; its start asks the game server for the room, whose
+    // answer takes the game into StgBattle on the map's own grid, which preloads the waves' enemies, puts the team on
+    // the map and starts the waves and the battle clock; holding the attack button the leader kills the goblins of the
+    // first wave, which brings on the ogre king's wave, and the battle ends won when the boss falls: the finish goes
+    // to the game server with the time played, and its answer shows the won result with the reward (the gold to the
+    // purse, the fang to the bag).
     [Fact]
     public void Battle_RoomCreatedAnswerEntersStgBattleAndTheBattleIsWonWhenTheBossFalls()
     {
-        using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
+        try
         {
-            Assert.True(PROTOCOL.BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            List<Actor> enemies = EnterFirstStage();
+            FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1001, 10), FromStart.Hero(12, 1002, 10));
+            UIForm.FindControl(UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3").transform, "Btn_Start_Story").GetComponent<UIButton>().OnClick();
+            UIBattleStageSelect select = null;
+            Assert.True(FromStart.RunUntil(() => (select = UIFormManager.Instance.FindUIForm<UIBattleStageSelect>("Lobby_Bat_StageSelect")) != null && select.Visible), FromStart.Stages());
+            select.BtnClick_EnterStage(2);    // the second stage's slot: Green Field, floor 2
+            UIEnterBattle_Scenario enter = UIFormManager.Instance.FindUIForm<UIEnterBattle_Scenario>("Battle_Enter_Select2");
+            UIForm.FindControl(enter.transform, "Btn_Single_Enter").GetComponent<UIButton>().OnClick();
+            Assert.NotNull(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_ROOM_SCENARIO_CREATE_REQ));
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_BATTLE_ROOM_CREATE_ACK, RoomCreated(2));
+
+            List<Actor> enemies = null;
+            Assert.True(FromStart.RunUntil(() => BattleTimer.Instance.IsPlay() && !InHouse.Framework.StageAid.Progress.isWorking
+                && (enemies = ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType)).Count == 2, 900), FromStart.Stages());
             Assert.Equal("StgBattle", InHouse.Framework.StageSystem.GetCurrentStageName());
             Assert.Equal(3, ActorCreateAgent.LoadEnemyCount);
             Actor leader = ActorManager.Instance.GetActor(User.Instance.FocusUnique);
             Assert.Equal(1001, leader.PlayData.Kind);
             Assert.Equal(2, ActorManager.Instance.GetActorList(User.Instance.MyAllyType).Count);
+            Assert.Equal(NavGridMain.GetWorldPosition(132), leader.Position);    // the map's entry cell on its grid
             UIBattle_Main main = ActorManager.Instance.GetUIBattle_Main;
             main.Btn_press(null, true);
-            Assert.True(PlayerLoop.RunUntil(() => Battle.Instance.i64TotalKillCount == 2 && enemies.Count == 3, 900));
+            Assert.True(FromStart.RunUntil(() => Battle.Instance.i64TotalKillCount == 2 && enemies.Count == 3, 900));
             Assert.Equal(2101, enemies[2].PlayData.Kind);
             Assert.False(UIBattle.Instance.IsBattleFinish);
 
             main.Btn_press(null, true);    // the boss's bar reopened the battle screen, which lets the button go
-            Assert.True(PlayerLoop.RunUntil(() => UIBattle.Instance.IsBattleFinish, 900));
+            Assert.True(FromStart.RunUntil(() => UIBattle.Instance.IsBattleFinish, 900));
             Assert.True(UIBattle.Instance.FinishResult);
-            Assert.True(Battle.Instance.IsFinishBattle);
             Assert.Equal(MonoSPU_Single.eStateID.DIE, enemies[2].MonoSpuSingle.StateID);
             Assert.False(leader.PlayData.isDie());
             main.Btn_press(null, false);
 
-            ServerStandIn.ReceivedPacket got = null;
-            Assert.True(PlayerLoop.RunUntil(() => (got = server.WaitPacket(1)) != null && got.Type == (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_SINGLE_BATTLE_FINISH_REQ, 300));
+            ServerStandIn.ReceivedPacket got = FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_SINGLE_BATTLE_FINISH_REQ);
             PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_REQ finish = new PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_REQ();
             TKMarshal.DeSerialize(got.Body, 0, finish);
             Assert.Equal(31, finish.iResult);
             Assert.True(finish.i64CompleteTime > 0);
             Assert.Equal(finish.i64CompleteTime, Battle.Instance.PlayTimeSec);
 
-            // the game server's answer to the finish pays the stage's rewards: gold and a goblin fang (the item tables)
-            ValtaNix.NTextManager.Instance._contextLoader = new ValtaNix.ContextLoader.AtFile();
-            ValtaNix.NTextManager.Instance.LoadFromGroupListContext(new ValtaNix.NDataReader { UseFileNameEncryption = true }.GetFileString(Root + "ndt/textgrouplist.ndt"), Root, true, "[TextFiles]");
-            TableItem_Good.Instance.LoadTXT(Root, "ndt/item/item_goods");
-            TableItem_Material.Instance.LoadTXT(Root, "ndt/item/item_material");
-            User.Instance.ItemInventory.InitInvenInfo();
+            long purse = User.Instance.Money();    // the purse before the pay
             PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_ACK won = new PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_ACK();
             won.iResult = 0;
             won.subPacketCnt = 2;
             Teldetec.COMMON.cl_ITEM_DATA gold = new Teldetec.COMMON.cl_ITEM_DATA(), fang = new Teldetec.COMMON.cl_ITEM_DATA();
             gold.clItem.i32ItemUnique = 999999;
-            gold.clItem.i64ItemNum = 100;
+            gold.clItem.i64ItemNum = purse + 100;    // the purse after the pay, as the server counts it
             gold.bItemAdd = true;
             fang.clItem.i64ItemID = 801;
             fang.clItem.i32ItemUnique = 10001;
             fang.clItem.i64ItemNum = 1;
             fang.clItem.i16PosType = (short)Teldetec.COMMON.eITEM_POSTYPE.INVEN_NORMAL;
             fang.bItemAdd = true;
-            server.Send((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_SINGLE_BATTLE_FINISH_ACK, Body(won, gold, fang));
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_SINGLE_BATTLE_FINISH_ACK, won, gold, fang);
             UIBattleFinishNormal_Renew result = null;
-            Assert.True(PlayerLoop.RunUntil(() => (result = UIFormManager.Instance.FindUIForm<UIBattleFinishNormal_Renew>("Battle_Normal_Finish2")) != null && result.Visible, 600));
+            Assert.True(FromStart.RunUntil(() => (result = UIFormManager.Instance.FindUIForm<UIBattleFinishNormal_Renew>("Battle_Normal_Finish2")) != null && result.Visible, 600));
             Assert.Single(result.GetComponentsInChildren<UIBattleResult_Reward_Item>(true));    // the fang's card
+            Assert.Equal(purse + 100, User.Instance.Money());
+            Assert.Equal("100", UIForm.FindControl(result.transform, "Reward_Gold/Gold_Label").GetComponent<UILabel>().text);
             Assert.Equal(1L, User.Instance.ItemInventory.GetItemNumByItemUnique(10001));
             Assert.Equal("Goblin Fang", foundation.NrTSingleton<ItemManager>.Instance.GetItemInfo(10001).strName);
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            FromStart.Reset();
         }
     }
 
@@ -715,13 +736,18 @@ public class BattleTests : System.IDisposable
     // the server's list of both teams puts them on the arena, the stage tells the server it is ready; the battle
     // server's messages play the fight and its finish message ends the battle with the result of the player's side.
     // Both sides field the same kind, whose model bundle both actors ask for at once: both finish loading.
+    // The result comes up in its PvP menu; the game server's point notice shows the player's new PvP point and the
+    // lobby button asks the game server to go back to the lobby.
     [Fact]
     public void PvP_BattleServersRoomMessageEntersStgBattlePVPAndItsFinishMessageEndsTheFight()
     {
         PrepareBattle(1002, 1003);
+        TableText.Instance.LoadTextList_TXT(Root);
         new GameObject("GameMain").AddComponent<GameMain>();
+        using (ServerStandIn.GameServer game = new ServerStandIn.GameServer())
         using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
         {
+            Assert.True(PROTOCOL.BaseNet_Game.GetInstance().ConnectGameServer(game.Address, game.Port));
             Assert.True(PROTOCOL.BaseNet_Battle.GetInstance().ConnectBattleServer(server.Address, server.Port));
             PROTOCOL.BATTLE.BS_PVP_BATTLE_CREATE_NFY room = new PROTOCOL.BATTLE.BS_PVP_BATTLE_CREATE_NFY();
             room.i64Battleunique = 88;
@@ -783,6 +809,20 @@ public class BattleTests : System.IDisposable
             Assert.True(PlayerLoop.RunUntil(() => UIBattlePVP.Instance.IsFinish, 300));
             Assert.True(UIBattlePVP.Instance.IsVictory);
             Assert.True(Camera.main.GetComponent<ActionCameraController>().BattleResult);    // the win's camera move
+
+            UIBattleFinishNormal_Renew result = null;
+            Assert.True(PlayerLoop.RunUntil(() => (result = UIFormManager.Instance.FindUIForm<UIBattleFinishNormal_Renew>("Battle_Normal_Finish2")) != null && result.Visible, 600));
+            Assert.True(UIForm.FindControl(result.transform, "PVP_Window").gameObject.activeSelf);
+            PROTOCOL.GAME.GS_RANK_BATTLE_FINISH_BATTLEPOINT_NFY point = new PROTOCOL.GAME.GS_RANK_BATTLE_FINISH_BATTLEPOINT_NFY();
+            point.RankType = (int)Teldetec.COMMON.eBattleRANK_Type.eRANK_Type_PVP;
+            point.BattleData.BattlePoint = 1234;
+            game.Send((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_RANK_BATTLE_FINISH_BATTLEPOINT_NFY, TKMarshal.Serialize(point));
+            Assert.True(PlayerLoop.RunUntil(() => User.Instance.Rank_BattleInfo[0].BattlePoint == 1234, 300));
+            Assert.Equal("1234 pt", UIForm.FindControl(result.transform, "AllScore_Label").GetComponent<UILabel>().text);
+            UIForm.FindControl(result.transform, "Btn_GoToTown_PVP").GetComponent<UIButton>().OnClick();
+            while ((got = game.WaitPacket(2000)) != null && got.Type != (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_LOBBYROOM_MYIN_REQ) { }
+            Assert.NotNull(got);
+            PROTOCOL.BaseNet_Game.GetInstance().Quit();
             PROTOCOL.BaseNet_Battle.GetInstance().Quit();
             ActorManager.Instance.RemoveAll();
         }
