@@ -29,10 +29,18 @@ public static class FromStart
             Exceptions.Add(text + "\n" + stack);
     }
 
+    // A singleton as the game makes it at its start (a flag set before the clock's reset would wait on the old time;
+    // tables that a test emptied would not load again).
+    static void Fresh<T>() where T : class
+    {
+        typeof(foundation.NrTSingleton<T>).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+    }
+
     // Opens the first scene as the game starts, nobody logged in yet, and runs frames to the login screen.
     public static UILogin ToLogin()
     {
         Reset();
+        Fresh<TableCommon_Constant>();
         Application.platform = RuntimePlatform.WindowsEditor;
         Application.logMessageReceived += OnLog;
         User.Instance.UserID = 0;
@@ -79,7 +87,7 @@ public static class FromStart
         GS_USER_DATA_NFY user = new GS_USER_DATA_NFY();
         TKMarshal.StringChar(name, ref user.UserName);
         user.Money = gold;
-        user.i64CorrectTime = System.DateTime.Now.Ticks;    // the server's clock
+        user.i64CorrectTime = System.DateTime.Now.Ticks;     // the server's clock
         for (int i = 0; i < user._ActionPower.Length; i++)
             user._ActionPower[i].byActionPowerType = (byte)i;
         user._ActionPower[(int)eACTIONPOWER_TYPE.SCENARIO].i32ActionPower = 20;   // the will that story stages take
@@ -118,7 +126,7 @@ public static class FromStart
     {
         ToLogin();
         LogIn("rika", name, gold, 0, heroes.Length > 0 ? heroes : new clHeroInfo[] { Hero(11, 1001, 1) });
-        Assert.True(Wait(Server, (int)ePACKET_ID.GS_LOBBYROOM_MYIN_REQ) != null, "no lobby room asked for: " + Stages());
+        Wait(Server, (int)ePACKET_ID.GS_LOBBYROOM_MYIN_REQ);
         Send(ePACKET_ID.GS_LOBBYROOM_MYIN_ACK, new GS_LOBBYROOM_MYIN_ACK());
         Assert.True(RunUntil(() => StageSystem.GetCurrentStage() is GameStage.StgLobby && !StageSystem.GetCurrentStage().IsWorkingPrework
             && UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3").Visible, 3000), "no lobby: " + Stages());
@@ -143,7 +151,7 @@ public static class FromStart
         Server.Send((int)id, ms.ToArray());
     }
 
-    // Runs frames until the server got a packet of the type (the others it got are passed over); null if none came.
+    // Runs frames until the server got a packet of the type (the others it got are passed over); fails if none came.
     public static ReceivedPacket Wait(LoopbackServer server, int type)
     {
         for (int i = 0; i < 3000; i++)
@@ -153,6 +161,7 @@ public static class FromStart
                 if (packet.Type == type)
                     return packet;
         }
+        Assert.Fail("no packet " + type + " (game server connected: " + BaseNet_Game.GetInstance().IsSocketConnected() + "): " + Stages());
         return null;
     }
 
