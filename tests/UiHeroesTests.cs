@@ -304,58 +304,65 @@ public class UiHeroesTests
 		ValtaNix.NTextManager.Instance._contextLoader = new ValtaNix.ContextLoader.AtFile();
 		ValtaNix.NTextManager.Instance.LoadFromGroupListContext(new ValtaNix.NDataReader().GetFileString(Root + "ndt/textgrouplist.ndt"), Root, true, "[TextFiles]");
 		TableItem_SoulStone.Instance.LoadTXT(Root, "ndt/item/item_soulstone");
-		ReceiveHeroes(Owned(11, 1001, 5), Owned(21, 1002, 5));
-		User.Instance.ItemInventory.InitInvenInfo();
-		GS_USER_ITEMS_INFO_NFY items = new GS_USER_ITEMS_INFO_NFY();
-		items.subPacketCnt = 1;
-		clClient_Item_Info stones = new clClient_Item_Info();
-		stones.Item.i64ItemID = 901;
-		stones.Item.i32ItemUnique = 20001;
-		stones.Item.i64ItemNum = 20;
-		stones.Item.i16PosType = (short)eITEM_POSTYPE.INVEN_NORMAL;
-		Receive(ePACKET_ID.GS_USER_ITEMS_INFO_NFY, items, stones);
-		using (GameServer server = new GameServer())
+		try
 		{
-			Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-			User.Instance.SetSendPacket(ePACKET_ID.GS_HERO_UNLOCK_SET_REQ, 0f);
-			TableHeroList.Instance.LoadTXT(Root, "ndt/char/hero_list");
-			Control<UIButton>(OpenHeroInfo(21), "Btn_Promotion").OnClick();
-			UIHeroManagement_Evolve evolve = UIFormManager.Instance.FindUIForm<UIHeroManagement_Evolve>("HeroManagement_Evolve");
-			Assert.Equal("Wizard", Control<UILabel>(evolve, "DLG_HeroDetail/Label_HeroName").text);
-			Assert.Equal("[ffffff]Have 20 Hero Soul Stone", Control<UILabel>(evolve, "DLG_HeroDetail/DLG_Evolve_Conditions/Condition_name02").text);
-			Assert.Equal("[ffffff]20/20", Control<UILabel>(evolve, "DLG_HeroDetail/DLG_Evolve_Conditions/Condition_numbers02").text);
+			FromStart.ToLobby("Rika", 0, Owned(11, 1001, 5), Owned(21, 1002, 5));
+			User.Instance.ItemInventory.InitInvenInfo();
+			GS_USER_ITEMS_INFO_NFY items = new GS_USER_ITEMS_INFO_NFY();
+			items.subPacketCnt = 1;
+			clClient_Item_Info stones = new clClient_Item_Info();
+			stones.Item.i64ItemID = 901;
+			stones.Item.i32ItemUnique = 20001;
+			stones.Item.i64ItemNum = 20;
+			stones.Item.i16PosType = (short)eITEM_POSTYPE.INVEN_NORMAL;
+			Receive(ePACKET_ID.GS_USER_ITEMS_INFO_NFY, items, stones);
+			using (GameServer server = new GameServer())
+			{
+				Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+				User.Instance.SetSendPacket(ePACKET_ID.GS_HERO_UNLOCK_SET_REQ, 0f);
+				TableHeroList.Instance.LoadTXT(Root, "ndt/char/hero_list");
+				Control<UIButton>(OpenHeroInfo(21), "Btn_Promotion").OnClick();
+				UIHeroManagement_Evolve evolve = UIFormManager.Instance.FindUIForm<UIHeroManagement_Evolve>("HeroManagement_Evolve");
+				Assert.Equal("Wizard", Control<UILabel>(evolve, "DLG_HeroDetail/Label_HeroName").text);
+				Assert.Equal("[ffffff]Have 20 Hero Soul Stone", Control<UILabel>(evolve, "DLG_HeroDetail/DLG_Evolve_Conditions/Condition_name02").text);
+				Assert.Equal("[ffffff]20/20", Control<UILabel>(evolve, "DLG_HeroDetail/DLG_Evolve_Conditions/Condition_numbers02").text);
 
-			Control<UIButton>(evolve, "DLG_HeroDetail/Btn_Hire").OnClick();
+				Control<UIButton>(evolve, "DLG_HeroDetail/Btn_Hire").OnClick();
 
-			ReceivedPacket got = server.WaitPacket(Wait);
-			Assert.Equal((int)ePACKET_ID.GS_HERO_UNLOCK_SET_REQ, got.Type);
-			GS_HERO_UNLOCK_SET_REQ req = new GS_HERO_UNLOCK_SET_REQ();
-			TKMarshal.DeSerialize(got.Body, 0, req);
-			Assert.Equal((short)3, req.i16UnlockUnique);
-			Assert.Equal(21L, req.i64HeroID);
+				ReceivedPacket got = FromStart.Wait(server, (int)ePACKET_ID.GS_HERO_UNLOCK_SET_REQ);
+				Assert.Equal((int)ePACKET_ID.GS_HERO_UNLOCK_SET_REQ, got.Type);
+				GS_HERO_UNLOCK_SET_REQ req = new GS_HERO_UNLOCK_SET_REQ();
+				TKMarshal.DeSerialize(got.Body, 0, req);
+				Assert.Equal((short)3, req.i16UnlockUnique);
+				Assert.Equal(21L, req.i64HeroID);
 
-			GS_HERO_UNLOCK_SET_ACK ack = new GS_HERO_UNLOCK_SET_ACK();
-			ack.i32Result = (int)eRESULT.R_OK;
-			ack.i16UnlockUnique = 3;
-			ack.i64ItemID = -1;
-			ack.i64HeroID = 21;
-			ack._HeroInfo = Owned(21, 1003, 5);
-			ack._HeroInfo.SetGrade(2);
-			Receive(ePACKET_ID.GS_HERO_UNLOCK_SET_ACK, ack);
+				GS_HERO_UNLOCK_SET_ACK ack = new GS_HERO_UNLOCK_SET_ACK();
+				ack.i32Result = (int)eRESULT.R_OK;
+				ack.i16UnlockUnique = 3;
+				ack.i64ItemID = -1;
+				ack.i64HeroID = 21;
+				ack._HeroInfo = Owned(21, 1003, 5);
+				ack._HeroInfo.SetGrade(2);
+				Receive(ePACKET_ID.GS_HERO_UNLOCK_SET_ACK, ack);
 
-			Assert.Equal(1003, User.Instance.HerosInvetory.GetHeroInfoByID(21).Kind);
-			Assert.Equal(2, User.Instance.HerosInvetory.GetHeroInfoByID(21).GetGrade());
+				Assert.Equal(1003, User.Instance.HerosInvetory.GetHeroInfoByID(21).Kind);
+				Assert.Equal(2, User.Instance.HerosInvetory.GetHeroInfoByID(21).GetGrade());
 
-			// the accepted promotion plays its cut-scene: the new hero says its line, and the background closes it
-			UICutScene_HeroEvolution scene = UIFormManager.Instance.FindUIForm<UICutScene_HeroEvolution>("Lobby_Direct_HeroEvolution");
-			Assert.True(scene.Visible);
-			PlayerLoop.Step(3.5f);
-			PlayerLoop.Step(0.5f);
-			PlayerLoop.Step(1.1f);    // the promotion button back after its timer
-			Assert.True(UIFormManager.Instance.FindUIForm<UIHeroMessageBox>("HeroTalkBox").Visible);
-			Control<UIButton>(scene, "Btn_BG").OnClick();
-			Assert.False(scene.Visible);
-			BaseNet_Game.GetInstance().Quit();
+				// the accepted promotion plays its cut-scene: the new hero says its line, and the background closes it
+				UICutScene_HeroEvolution scene = UIFormManager.Instance.FindUIForm<UICutScene_HeroEvolution>("Lobby_Direct_HeroEvolution");
+				Assert.True(scene.Visible);
+				PlayerLoop.Step(3.5f);
+				PlayerLoop.Step(0.5f);
+				PlayerLoop.Step(1.1f);    // the promotion button back after its timer
+				Assert.True(UIFormManager.Instance.FindUIForm<UIHeroMessageBox>("HeroTalkBox").Visible);
+				Control<UIButton>(scene, "Btn_BG").OnClick();
+				Assert.False(scene.Visible);
+				BaseNet_Game.GetInstance().Quit();
+			}
+		}
+		finally
+		{
+			FromStart.Reset();
 		}
 	}
 
@@ -491,8 +498,7 @@ public class UiHeroesTests
 	// The hero info of a hero, opened from the hero list as the lobby opens it.
 	static UIHeroManagement_HeroInfo OpenHeroInfo(long heroId)
 	{
-		InLobby();
-		UILobby.Instance.Open_HeroManagement();
+		Control<UIButton>(UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3"), "Btn_Hero").OnClick();
 		UIHeroManagement_HeroList list = UIFormManager.Instance.FindUIForm<UIHeroManagement_HeroList>("HeroManagement_HeroList");
 		Card(list, "DLG_SolList/Grid_Sol", heroId).SendMessage("OnClick");
 		return UIFormManager.Instance.FindUIForm<UIHeroManagement_HeroInfo>("HeroDetailInfo_dlg_4");
@@ -506,71 +512,78 @@ public class UiHeroesTests
 	{
 		LoadHeroTables();
 		TableHero_Detail.Instance.LoadTXT(Root, "ndt/hero_detail");
-		ReceiveHeroes(Owned(11, 1001, 5), Owned(21, 1002, 7));
-		User.Instance.ItemInventory.InitInvenInfo();
-		ITEM_INFO mail = new ITEM_INFO();
-		mail.i32ItemUnique = 30101;
-		mail.eItemType = eItem_Type.ARMOR;
-		foundation.NrTSingleton<ItemManager>.Instance.AddItemInfo(ref mail);
-		clClient_Item_Info held = new clClient_Item_Info();
-		held.Item.i64ItemID = 601;
-		held.Item.i32ItemUnique = 30101;
-		held.Item.i64ItemNum = 1;
-		held.Item.i16PosType = (short)eITEM_POSTYPE.INVEN_EQUIPMENT;
-		held.Item.i16ItemPos = 4;
-		GS_USER_ITEMS_INFO_NFY items = new GS_USER_ITEMS_INFO_NFY();
-		items.subPacketCnt = 1;
-		Receive(ePACKET_ID.GS_USER_ITEMS_INFO_NFY, items, held);
-		using (GameServer server = new GameServer())
+		try
 		{
-			Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-			User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_MOVE_REQ, 0f);
-			UIHeroManagement_HeroInfo info = OpenHeroInfo(21);
+			FromStart.ToLobby("Rika", 0, Owned(11, 1001, 5), Owned(21, 1002, 7));
+			User.Instance.ItemInventory.InitInvenInfo();
+			ITEM_INFO mail = new ITEM_INFO();
+			mail.i32ItemUnique = 30101;
+			mail.eItemType = eItem_Type.ARMOR;
+			foundation.NrTSingleton<ItemManager>.Instance.AddItemInfo(ref mail);
+			clClient_Item_Info held = new clClient_Item_Info();
+			held.Item.i64ItemID = 601;
+			held.Item.i32ItemUnique = 30101;
+			held.Item.i64ItemNum = 1;
+			held.Item.i16PosType = (short)eITEM_POSTYPE.INVEN_EQUIPMENT;
+			held.Item.i16ItemPos = 4;
+			GS_USER_ITEMS_INFO_NFY items = new GS_USER_ITEMS_INFO_NFY();
+			items.subPacketCnt = 1;
+			Receive(ePACKET_ID.GS_USER_ITEMS_INFO_NFY, items, held);
+			using (GameServer server = new GameServer())
+			{
+				Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+				User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_MOVE_REQ, 0f);
+				UIHeroManagement_HeroInfo info = OpenHeroInfo(21);
 
-			Control<UIButton>(info, "Btn_Auto_Equip").OnClick();
+				Control<UIButton>(info, "Btn_Auto_Equip").OnClick();
 
-			ReceivedPacket got = server.WaitPacket(Wait);
-			Assert.Equal((int)ePACKET_ID.GS_ITEM_MOVE_REQ, got.Type);
-			GS_ITEM_MOVE_REQ req = new GS_ITEM_MOVE_REQ();
-			TKMarshal.DeSerialize(got.Body, 0, req);
-			Assert.Equal(21L, req.i64HeroID);
-			Assert.Equal(601L, req.i64ItemID_src);
-			Assert.Equal((short)eEQUIPITEM_POSTYPE.ARMOR, req.i16ItemPos_src);
+				ReceivedPacket got = FromStart.Wait(server, (int)ePACKET_ID.GS_ITEM_MOVE_REQ);
+				Assert.Equal((int)ePACKET_ID.GS_ITEM_MOVE_REQ, got.Type);
+				GS_ITEM_MOVE_REQ req = new GS_ITEM_MOVE_REQ();
+				TKMarshal.DeSerialize(got.Body, 0, req);
+				Assert.Equal(21L, req.i64HeroID);
+				Assert.Equal(601L, req.i64ItemID_src);
+				Assert.Equal((short)eEQUIPITEM_POSTYPE.ARMOR, req.i16ItemPos_src);
 
-			GS_ITEM_MOVE_ACK ack = new GS_ITEM_MOVE_ACK();
-			ack.i32Result = 0;
-			ack.i64HeroID_src = 21;
-			ack.i64HeroID_Origin = 21;
-			ack.i16PosType_src = req.i16PosType_src;
-			ack.i16ItemPos_src = req.i16ItemPos_src;
-			ack.i64ItemID_src = 601;
-			ack.i16PosType_Origin = req.i16PosType_Origin;
-			ack.i16ItemPos_Origin = req.i16ItemPos_Origin;
-			ack.i16ItemMoveContent = req.i16ItemMoveContent;
-			Receive(ePACKET_ID.GS_ITEM_MOVE_ACK, ack);
+				GS_ITEM_MOVE_ACK ack = new GS_ITEM_MOVE_ACK();
+				ack.i32Result = 0;
+				ack.i64HeroID_src = 21;
+				ack.i64HeroID_Origin = 21;
+				ack.i16PosType_src = req.i16PosType_src;
+				ack.i16ItemPos_src = req.i16ItemPos_src;
+				ack.i64ItemID_src = 601;
+				ack.i16PosType_Origin = req.i16PosType_Origin;
+				ack.i16ItemPos_Origin = req.i16ItemPos_Origin;
+				ack.i16ItemMoveContent = req.i16ItemMoveContent;
+				Receive(ePACKET_ID.GS_ITEM_MOVE_ACK, ack);
 
-			Assert.Equal(601L, User.Instance.ItemInventory.GetHeroEquipItemByItemPos(21, (short)eEQUIPITEM_POSTYPE.ARMOR).i64ItemID);
-			Assert.Equal(0L, User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 4).i64ItemID);
-			Assert.Equal(601L, Control<UIInventory_Item>(info, "DLG_HeroInfo/InventoryItem3/InventoryItem(Clone)").ItemID);    // the armour slot
+				Assert.Equal(601L, User.Instance.ItemInventory.GetHeroEquipItemByItemPos(21, (short)eEQUIPITEM_POSTYPE.ARMOR).i64ItemID);
+				Assert.Equal(0L, User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 4).i64ItemID);
+				Assert.Equal(601L, Control<UIInventory_Item>(info, "DLG_HeroInfo/InventoryItem3/InventoryItem(Clone)").ItemID);    // the armour slot
 
-			// the un-equip button takes it off: the answer moves it to the bag and the armour slot is empty at once
-			User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_MOVE_REQ, 0f);
-			PlayerLoop.Step(5.1f);    // the hero info's buttons come back after their timer
-			Control<UIButton>(info, "Btn_Unequip").OnClick();
-			TKMarshal.DeSerialize(server.WaitPacket(Wait).Body, 0, req);
-			Assert.Equal(601L, req.i64ItemID_src);
-			ack.i16PosType_src = (short)eITEM_POSTYPE.INVEN_EQUIPMENT;
-			ack.i16ItemPos_src = 4;
-			ack.i16PosType_Origin = (short)eITEM_POSTYPE.HEROEQUIPPED;
-			ack.i16ItemPos_Origin = (short)eEQUIPITEM_POSTYPE.ARMOR;
-			ack.i16ItemMoveContent = req.i16ItemMoveContent;
-			Receive(ePACKET_ID.GS_ITEM_MOVE_ACK, ack);
+				// the un-equip button takes it off: the answer moves it to the bag and the armour slot is empty at once
+				User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_MOVE_REQ, 0f);
+				PlayerLoop.Step(5.1f);    // the hero info's buttons come back after their timer
+				Control<UIButton>(info, "Btn_Unequip").OnClick();
+				TKMarshal.DeSerialize(FromStart.Wait(server, (int)ePACKET_ID.GS_ITEM_MOVE_REQ).Body, 0, req);
+				Assert.Equal(601L, req.i64ItemID_src);
+				ack.i16PosType_src = (short)eITEM_POSTYPE.INVEN_EQUIPMENT;
+				ack.i16ItemPos_src = 4;
+				ack.i16PosType_Origin = (short)eITEM_POSTYPE.HEROEQUIPPED;
+				ack.i16ItemPos_Origin = (short)eEQUIPITEM_POSTYPE.ARMOR;
+				ack.i16ItemMoveContent = req.i16ItemMoveContent;
+				Receive(ePACKET_ID.GS_ITEM_MOVE_ACK, ack);
 
-			Assert.Equal(601L, User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 4).i64ItemID);
-			Assert.Equal(0L, Control<UIInventory_Item>(info, "DLG_HeroInfo/InventoryItem3/InventoryItem(Clone)").ItemID);
-			User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_MOVE_REQ, 0f);
-			PlayerLoop.Step(5.1f);
-			BaseNet_Game.GetInstance().Quit();
+				Assert.Equal(601L, User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 4).i64ItemID);
+				Assert.Equal(0L, Control<UIInventory_Item>(info, "DLG_HeroInfo/InventoryItem3/InventoryItem(Clone)").ItemID);
+				User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_MOVE_REQ, 0f);
+				PlayerLoop.Step(5.1f);
+				BaseNet_Game.GetInstance().Quit();
+			}
+		}
+		finally
+		{
+			FromStart.Reset();
 		}
 	}
 
@@ -616,79 +629,64 @@ public class UiHeroesTests
 		TableSkillTree_Exp.Instance.LoadTXT(Root, "ndt/skilltree/skill_tree_exp");
 		clHeroInfo knight = Owned(11, 1001, 5);
 		knight.i32Potential = 30;
-		ReceiveHeroes(knight, Owned(21, 1002, 5));
-		GS_USER_HEROS_CONSTELLATION_NFY stars = new GS_USER_HEROS_CONSTELLATION_NFY();
-		stars.subPacketCnt = 1;
-		clHeroConstellation knightStars = new clHeroConstellation();
-		knightStars.i64HeroID = 11;
-		Receive(ePACKET_ID.GS_USER_HEROS_CONSTELLATION_NFY, stars, knightStars);
-		using (GameServer server = new GameServer())
+		try
 		{
-			Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-			InLobby();
-			UILobby.Instance.Open_HeroManagement();
-			UIHeroManagement_Main main = UIFormManager.Instance.FindUIForm<UIHeroManagement_Main>("HeroManagement_Main");
-			Control<UIButton>(main, "DLG_HeroManage_EntranceMenu/Button_Constellation").OnClick();
-			UIHeroManagement_ConstellationList list = UIFormManager.Instance.FindUIForm<UIHeroManagement_ConstellationList>("HeroManagement_HeroList_Constellation");
-			foreach (UIHeroManagement_ConstellationCard card in list.GetComponentsInChildren<UIHeroManagement_ConstellationCard>(true))
-				if (card.CardInfo != null && card.CardInfo._HeroSortData.i64HeroID == 11)
-					card.SendMessage("OnClick");
-			UIHeroManagement_Constellation constellation = UIFormManager.Instance.FindUIForm<UIHeroManagement_Constellation>("HeroManagement_Constellation");
-			Assert.True(constellation.Visible);
-			UIConstellation_StarPoint first = null;
-			foreach (UIConstellation_StarPoint star in constellation.GetComponentsInChildren<UIConstellation_StarPoint>(true))
-				if (star.GetTierIndex() == 0) first = star;
-			first.StarButton.GetComponent<UIButton>().OnClick();
-			UIConstellation_Popup popup = UIFormManager.Instance.FindUIForm<UIConstellation_Popup>("HeroManagement_Constellation_Popup");
-			Assert.True(popup.Visible);
-			UILabel count = Control<UILabel>(popup, "Label_Grade");
-			Assert.Equal("0/5", count.text);
+			FromStart.ToLobby("Rika", 0, knight, Owned(21, 1002, 5));
+			GS_USER_HEROS_CONSTELLATION_NFY stars = new GS_USER_HEROS_CONSTELLATION_NFY();
+			stars.subPacketCnt = 1;
+			clHeroConstellation knightStars = new clHeroConstellation();
+			knightStars.i64HeroID = 11;
+			Receive(ePACKET_ID.GS_USER_HEROS_CONSTELLATION_NFY, stars, knightStars);
+			using (GameServer server = new GameServer())
+			{
+				Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+				Control<UIButton>(UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3"), "Btn_Hero").OnClick();
+				UIHeroManagement_Main main = UIFormManager.Instance.FindUIForm<UIHeroManagement_Main>("HeroManagement_Main");
+				Control<UIButton>(main, "DLG_HeroManage_EntranceMenu/Button_Constellation").OnClick();
+				UIHeroManagement_ConstellationList list = UIFormManager.Instance.FindUIForm<UIHeroManagement_ConstellationList>("HeroManagement_HeroList_Constellation");
+				foreach (UIHeroManagement_ConstellationCard card in list.GetComponentsInChildren<UIHeroManagement_ConstellationCard>(true))
+					if (card.CardInfo != null && card.CardInfo._HeroSortData.i64HeroID == 11)
+						card.SendMessage("OnClick");
+				UIHeroManagement_Constellation constellation = UIFormManager.Instance.FindUIForm<UIHeroManagement_Constellation>("HeroManagement_Constellation");
+				Assert.True(constellation.Visible);
+				UIConstellation_StarPoint first = null;
+				foreach (UIConstellation_StarPoint star in constellation.GetComponentsInChildren<UIConstellation_StarPoint>(true))
+					if (star.GetTierIndex() == 0) first = star;
+				first.StarButton.GetComponent<UIButton>().OnClick();
+				UIConstellation_Popup popup = UIFormManager.Instance.FindUIForm<UIConstellation_Popup>("HeroManagement_Constellation_Popup");
+				Assert.True(popup.Visible);
+				UILabel count = Control<UILabel>(popup, "Label_Grade");
+				Assert.Equal("0/5", count.text);
 
-			Control<UIButton>(popup, "Btn_Up").OnClick();
+				Control<UIButton>(popup, "Btn_Up").OnClick();
 
-			ReceivedPacket got = server.WaitPacket(Wait);
-			Assert.Equal((int)ePACKET_ID.GS_HERO_CONSTELLATION_TIER_UP_REQ, got.Type);
-			GS_HERO_CONSTELLATION_TIER_UP_REQ req = new GS_HERO_CONSTELLATION_TIER_UP_REQ();
-			TKMarshal.DeSerialize(got.Body, 0, req);
-			Assert.Equal(11L, req.HeroID);
-			Assert.Equal((short)0, req.TierIndex);
+				ReceivedPacket got = FromStart.Wait(server, (int)ePACKET_ID.GS_HERO_CONSTELLATION_TIER_UP_REQ);
+				Assert.Equal((int)ePACKET_ID.GS_HERO_CONSTELLATION_TIER_UP_REQ, got.Type);
+				GS_HERO_CONSTELLATION_TIER_UP_REQ req = new GS_HERO_CONSTELLATION_TIER_UP_REQ();
+				TKMarshal.DeSerialize(got.Body, 0, req);
+				Assert.Equal(11L, req.HeroID);
+				Assert.Equal((short)0, req.TierIndex);
 
-			GS_HERO_CONSTELLATION_TIER_UP_ACK ack = new GS_HERO_CONSTELLATION_TIER_UP_ACK();
-			ack.Result = (int)eRESULT.R_OK;
-			ack.HeroID = 11;
-			ack.TierIndex = 0;
-			ack.TierCount = 1;
-			ack.ConstellationLv = 1;
-			ack.TotalUsePotential = 10;
-			ack.CurPotential = 20;
-			Receive(ePACKET_ID.GS_HERO_CONSTELLATION_TIER_UP_ACK, ack);
+				GS_HERO_CONSTELLATION_TIER_UP_ACK ack = new GS_HERO_CONSTELLATION_TIER_UP_ACK();
+				ack.Result = (int)eRESULT.R_OK;
+				ack.HeroID = 11;
+				ack.TierIndex = 0;
+				ack.TierCount = 1;
+				ack.ConstellationLv = 1;
+				ack.TotalUsePotential = 10;
+				ack.CurPotential = 20;
+				Receive(ePACKET_ID.GS_HERO_CONSTELLATION_TIER_UP_ACK, ack);
 
-			Assert.Equal("1/5", count.text);
-			byte lastStar = 0;
-			Assert.Equal(1, User.Instance.HerosInvetory.GetHeroStarCountbyHeroID(11, 0, ref lastStar));
-			Assert.Equal(20, User.Instance.HerosInvetory.GetHeroInfoByID(11).i32Potential);
-			BaseNet_Game.GetInstance().Quit();
+				Assert.Equal("1/5", count.text);
+				byte lastStar = 0;
+				Assert.Equal(1, User.Instance.HerosInvetory.GetHeroStarCountbyHeroID(11, 0, ref lastStar));
+				Assert.Equal(20, User.Instance.HerosInvetory.GetHeroInfoByID(11).i32Potential);
+				BaseNet_Game.GetInstance().Quit();
+			}
 		}
-	}
-
-	// The lobby as the hero screens open from it: the stage, the lobby object and the 3D view's camera of its scene.
-	static void InLobby()
-	{
-		foundation.NrTSingleton<QualityManager>.Instance.Initialize();
-		InHouse.Framework.StageSystem stages = new InHouse.Framework.StageSystem();
-		InHouse.Framework.StageSystem.MoveStage<LobbyStage>();
-		stages.Update();
-		if (UILobby.Instance == null)
-			new GameObject(UILobby.NAME, typeof(UILobby));
-		if (GameObject.Find("View UI (3D)") == null)
-			new GameObject("Camera", typeof(Camera)).transform.parent = new GameObject("View UI (3D)").transform;
-	}
-
-
-	// The lobby stage the hero screens open from; its scene loading (maps and models are art) is left out.
-	class LobbyStage : GameStage.StgLobby
-	{
-		public override void OnEnter() { }
-		public override void OnExit() { }
+		finally
+		{
+			FromStart.Reset();
+		}
 	}
 }
