@@ -37,7 +37,7 @@ namespace UnityEngine
 
         static Camera s_ArtCamera;
 
-        /// <summary>The first enabled camera tagged MainCamera; with none, a placeholder scene's own (made once, blank).</summary>
+        /// <summary>The first enabled camera tagged MainCamera; with none, a placeholder scene's own (made once, a camera alone).</summary>
         public static Camera main
         {
             get
@@ -45,7 +45,7 @@ namespace UnityEngine
                 foreach (Camera c in s_Cameras)
                     if (c && c.isActiveAndEnabled && c.gameObject.CompareTag("MainCamera")) return c;
                 if (s_ArtCamera || UnityEngine.SceneManagement.SceneManager.s_Placeholders.Count == 0) return null;
-                GameObject go = GameObject.CreatePlaceholder("Main Camera");
+                GameObject go = new GameObject("Main Camera");    // the camera alone: what else it holds, the code adds
                 go.tag = "MainCamera";
                 s_ArtCamera = go.AddComponent<Camera>();
                 return s_ArtCamera;
