@@ -53,11 +53,6 @@ public class StartTests
         try
         {
             FromStart.ToLogin();
-            // A main camera without the opening move of the scene's art: the form hides itself for that move and shows
-            // again from its own UpdateForm, which does not run while UIForm.Hide has deactivated it.
-            GameObject camera = new GameObject("Main Camera", typeof(Camera));
-            camera.tag = "MainCamera";
-            Object.DontDestroyOnLoad(camera);
             FromStart.LogIn("rika", "", 0, 1);
 
             Assert.True(FromStart.RunUntil(() => FromStart.Entered.Contains("StgNewCharacter"), 3000), FromStart.Stages());

@@ -798,7 +798,6 @@ public class UiLobbyTests
             foreach (ePACKET_ID id in new[] { ePACKET_ID.GS_ACHIEVEMENT_REWARD_REQ, ePACKET_ID.GS_COMPLETE_ACHIEVEMENT_EVENT_REQ })
                 foundation.NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(id, true);
             PlayerLoop.Step(0.6f);
-            ((GameObject)Resources.Load("Mobile/UI/Controls/AchievementListItem")).GetComponent<UIAchievementInfo>();   // the row prefab's script
             GS_ACHIEVEMENT_LIST_ACK missions = new GS_ACHIEVEMENT_LIST_ACK();
             missions.IsAll = true;
             missions.subPacketCnt = missions.subMaxCnt = 2;
