@@ -239,13 +239,6 @@ public class UiBattleTests
     }
 
     // The challenge screen as its art has it: each content button holds a lock sprite (shown while the content is locked).
-    static void LayChallengeArt()
-    {
-        GameObject art = Resources.Load(UIFormManager.FORM_PATH + "Lobby_Challenge") as GameObject;
-        foreach (string button in new string[] { "Btn_Expedition", "Btn_HeroDuel", "Btn_TeamPVP", "Btn_Maze", "Btn_WeeklyRAID", "Btn_WorldRAID", "Btn_DepravityTemple", "Btn_Barracks" })
-            art.transform.Find(button + "/Sprite_Locked");
-    }
-
     static ReceivedPacket Request(GameServer server, ePACKET_ID id)
     {
         ReceivedPacket got;
@@ -269,7 +262,6 @@ public class UiBattleTests
         team.i64HeroID[0] = 11;
         team.i64HeroID[1] = 12;
         User.Instance.HerosInvetory.SET_BATTLESTATE_HERO(team);
-        LayChallengeArt();
         using (GameServer server = new GameServer())
         {
             Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
@@ -497,7 +489,6 @@ public class UiBattleTests
         TableBattleInfo.Instance.LoadTXT(Root, "ndt/battle/battle_info");
         foundation.NrTSingleton<TableCommon_Constant>.Instance.Initialize();
         SetTeam(eBattleStateType.eBattleStateType_RaidBattle);
-        LayChallengeArt();
         using (GameServer server = new GameServer())
         {
             Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));

@@ -1,5 +1,7 @@
 // Stand-in for Unity's Resources: text assets from real files under a Resources folder; other art
 // that isn't there comes back as a blank placeholder (a GameObject whose Find/GetComponent make blanks on demand).
+// A prefab's plain layout, "<path>.children" beside where the prefab would be (one child path a line), lays those
+// children into its placeholder: the ones the code finds only by walking the children and comparing names.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -71,6 +73,9 @@ namespace UnityEngine
                 GameObject go = GameObject.CreatePlaceholder(name);
                 go.m_IsAsset = true;
                 GameObject.s_All.Remove(go);
+                string layout = FindFile(path + ".children");
+                if (layout != null)
+                    foreach (string child in File.ReadAllLines(layout)) go.m_Transform.Find(child.Trim());
                 if (typeof(Component).IsAssignableFrom(type)) return go.GetComponent(type);
                 return go;
             }
