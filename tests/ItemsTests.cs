@@ -90,22 +90,14 @@ public class ItemsTests
         Answer(ePACKET_ID.GS_USER_ITEMS_INFO_NFY, nfy, Held(501, 21101, 0, 2), Held(502, 21201, 1, 5), Held(503, 21102, 2, 4));
     }
 
-    // The smithy opened as the lobby's smithy button opens it, over the lobby scene's 3D view (the smithy's
-    // cut scenes move its camera up to the smith).
-    static void OpenSmithy()
+    // From the start into the lobby, whose smithy button opens the smithy (its cut scenes move the lobby's 3D view's
+    // camera up to the smith); the game server the game is connected to.
+    static GameServer InSmithy()
     {
-        Lobby().Open_Smithy();
-    }
-
-    // The lobby, its scene's 3D view and the buildings' NPC greetings, as the start loads them.
-    static UILobby Lobby()
-    {
-        if (GameObject.Find("View UI (3D)") == null)
-            new GameObject("Camera", typeof(Camera)).transform.parent = new GameObject("View UI (3D)").transform;
-        TableNpc_Talk.Instance.LoadTXT(Root, "ndt/npc_talk");
-        if (UILobby.Instance == null)
-            new GameObject(UILobby.NAME, typeof(UILobby));
-        return UILobby.Instance;
+        UILobbyMain main = FromStart.ToLobby("Rika", 0);
+        Control<UIButton>(main, "Btn_OpenSmith").OnClick();
+        Assert.True(FromStart.RunUntil(() => UIFormManager.Instance.FindUIForm<UIIndoorSmithy>("Lobby_InDoor_Smithy") != null), FromStart.Stages());
+        return FromStart.Server;
     }
 
     // The inventory opened as the lobby's bag button opens it.
@@ -203,14 +195,13 @@ public class ItemsTests
     [Fact]
     public void DismantleSendsTheItemAndTheAnswerSwapsItForWhatCame()
     {
-        using (GameServer server = new GameServer())
+        try
         {
-            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            GameServer server = InSmithy();
             User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_EQUIP_DECOMPOSITION_REQ, 0f);
             TableEquip_Decomposition.Instance.LoadTXT(Root, "ndt/item/equip_decomposition");
             User.Instance.SetMoney(1000, false);
             HoldItems();
-            OpenSmithy();
             UISmithy_Item_Dismantle form = UIFormManager.Instance.GetUIForm<UISmithy_Item_Dismantle>("Smithy_Item_Item_Dismantle", "UI Root (2D)", TsLoadRequest.LoadType.None);
             form.Open();
             form.SetDismantleItem(User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 1));
@@ -218,10 +209,7 @@ public class ItemsTests
 
             Control<UIButton>(form, "DLG_Dismantle_Window/Btn_Dismantle_Start").OnClick();
 
-            ReceivedPacket got = server.WaitPacket(5000);
-            Assert.Equal((int)ePACKET_ID.GS_ITEM_EQUIP_DECOMPOSITION_REQ, got.Type);
-            GS_ITEM_EQUIP_DECOMPOSITION_REQ req = new GS_ITEM_EQUIP_DECOMPOSITION_REQ();
-            TKMarshal.DeSerialize(got.Body, 0, req);
+            GS_ITEM_EQUIP_DECOMPOSITION_REQ req = Sent<GS_ITEM_EQUIP_DECOMPOSITION_REQ>(server, ePACKET_ID.GS_ITEM_EQUIP_DECOMPOSITION_REQ);
             Assert.Equal(502L, req.i64ItemID);
 
             GS_ITEM_EQUIP_DECOMPOSITION_ACK ack = new GS_ITEM_EQUIP_DECOMPOSITION_ACK();
@@ -240,6 +228,10 @@ public class ItemsTests
             Assert.Equal(60012, stones.i32ItemUnique);
             Assert.Equal(3L, stones.i64ItemNum);
             BaseNet_Game.GetInstance().Quit();
+        }
+        finally
+        {
+            FromStart.Reset();
         }
     }
 
@@ -290,9 +282,9 @@ public class ItemsTests
     [Fact]
     public void OptionChangeStartSendsTheItemAndTheAnswerGivesItItsNewOptions()
     {
-        using (GameServer server = new GameServer())
+        try
         {
-            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            GameServer server = InSmithy();
             User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_RANDOM_OPTION_CHANGE_ACK, 0f);
             TableItem_Option_Change.Instance.LoadTXT(Root, "ndt/item/item_option_change");
             TableItem_Option_Type.Instance.LoadTXT(Root, "ndt/item/item_option_type");
@@ -304,7 +296,6 @@ public class ItemsTests
             ITEM held = User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 2);
             held._ItemOption[0].byOptionType = (byte)eItemOption_Type.ADD_MAX_HP;
             held._ItemOption[0].i32OptionValue = 150;
-            OpenSmithy();
             UISmithy_Item_Option form = UIFormManager.Instance.GetUIForm<UISmithy_Item_Option>("Smithy_Item_Option", "UI Root (2D)", TsLoadRequest.LoadType.None);
             form.SetSelectItem(held);
             Assert.Equal(new[] { "[008bff]Max HP", "[008bff]150", "[100~200]" }, new[] { Control<UILabel>(form, "DLG_Option/Label_Option1").text,
@@ -331,6 +322,10 @@ public class ItemsTests
             Assert.Equal(3, helm._ItemOption[0].byOptionType);
             Assert.Equal(120, helm._ItemOption[0].i32OptionValue);
             BaseNet_Game.GetInstance().Quit();
+        }
+        finally
+        {
+            FromStart.Reset();
         }
     }
 
@@ -533,17 +528,16 @@ public class ItemsTests
         }
     }
 
-    // Job: the lucky roulette. The lobby opens the inn (its keeper greets the player), which makes the wheel and its
+    // Job: the lucky roulette. The lobby's roulette button opens the inn (its keeper greets the player), which makes the wheel and its
     // item-got popup; the start button asks the game server for a spin; the answer puts the item won (a helmet of the item
     // table) in the bag and sets the wheel going; when it stops the helmet is revealed and the popup shows what came.
     [Fact]
     public void RouletteStartAsksForASpinAndTheAnswerPutsTheItemWonInTheBag()
     {
-        using (GameServer server = new GameServer())
+        try
         {
-            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            User.Instance.UserID = 4401;
-            User.Instance.ItemInventory.InitInvenInfo();
+            UILobbyMain main = FromStart.ToLobby("Rika", 0);
+            GameServer server = FromStart.Server;
             LoadItemTables();
             TableEffect_Unit.Instance.LoadTXT(Root, "ndt/effect_unit");    // the reveal's effect
             foreach (eCommonConstantType constant in new[] { eCommonConstantType.ROULETTE_POWER_MAX, eCommonConstantType.ROULETTE_COST_FRIEND_POINT })
@@ -553,7 +547,7 @@ public class ItemsTests
                 data.fValue = 30f;
                 TableCommon_Constant.Instance.AddData(data);
             }
-            Lobby().Open_Inn();    // the inn's map (with the wheel) loaded, the inn opened on its roulette
+            Control<UIButton>(main, "Menu_RightIconSlot/Btn_Roulette").OnClick();    // the inn's map (with the wheel) loaded, the inn opened on its roulette
             UIIndoorInn inn = null;
             Assert.True(PlayerLoop.RunUntil(() => (inn = UIFormManager.Instance.FindUIForm<UIIndoorInn>("Lobby_InDoor_Inn")) != null && inn.Visible, 600));
             UILuckyRoulette roulette = UIFormManager.Instance.FindUIForm<UILuckyRoulette>("Inn_LuckyRoulette");
@@ -561,7 +555,7 @@ public class ItemsTests
             UILuckyRoulette_ItemGet itemGet = UIFormManager.Instance.FindUIForm<UILuckyRoulette_ItemGet>("Inn_LuckyRoulette_ItemGet");
 
             Control<UIButton>(roulette, "Btn_Start").OnClick();
-            Assert.Equal(4401L, Sent<GS_ROULETTE_PLAY_REQ>(server, ePACKET_ID.GS_ROULETTE_PLAY_REQ).i64UserID);
+            Assert.Equal(User.Instance.UserID, Sent<GS_ROULETTE_PLAY_REQ>(server, ePACKET_ID.GS_ROULETTE_PLAY_REQ).i64UserID);
 
             GS_ROULETTE_PLAY_ACK ack = new GS_ROULETTE_PLAY_ACK();
             ack.i32Result = 0;
@@ -581,10 +575,10 @@ public class ItemsTests
             Assert.Equal("x1", Control<UILabel>(itemGet, "Label_ItemNum").text);
             UIFormManager.Instance.CloseUIForm<UICutScene_ItemRandom>("Lobby_Direct_ItemRandom");
             inn.Close();
-            BaseNet_Game.GetInstance().Quit();
-            User.Instance.UserID = 0;
-            Application.LoadLevel("Empty");    // the inn's map left
-            PlayerLoop.RunFrames(1);
+        }
+        finally
+        {
+            FromStart.Reset();
         }
     }
 
@@ -772,9 +766,9 @@ public class ItemsTests
     [Fact]
     public void StrengthenStartSendsTheItemAndItsMaterialAndTheAnswerRaisesItsRank()
     {
-        using (GameServer server = new GameServer())
+        try
         {
-            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            GameServer server = InSmithy();
             User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_RANK_SET_REQ, 0f);
             TableItem_RankUp.Instance.LoadTXT(Root, "ndt/item/item_rankup");
             TableItem_Option_Type.Instance.LoadTXT(Root, "ndt/item/item_option_type");
@@ -789,7 +783,6 @@ public class ItemsTests
             Assert.Equal(30, helm.PHY_Defense);
             helm._ItemOption[0].byOptionType = (byte)eItemOption_Type.ADD_MAX_HP;
             helm._ItemOption[0].i32OptionValue = 120;
-            OpenSmithy();
             UISmithy_Strength3 form = UIFormManager.Instance.GetUIForm<UISmithy_Strength3>("Lobby_InDoor_Smithy_Strength_3", "UI Root (2D)", TsLoadRequest.LoadType.None);
             form.OnClick_Item(helm);
             Assert.Equal("Max HP", Control<UILabel>(form, "Label_RandomStat01").text);
@@ -819,6 +812,10 @@ public class ItemsTests
             Assert.Equal(0L, User.Instance.ItemInventory.GetItemByPosTypeItemPos(req.i16PosType_Dest, 0).i64ItemID);
             Assert.Equal(420L, User.Instance.Money());
             BaseNet_Game.GetInstance().Quit();
+        }
+        finally
+        {
+            FromStart.Reset();
         }
     }
 

@@ -461,40 +461,43 @@ public class UiLobbyTests
         string runFolder = Application.RunFolder;    // the settings kept apart from the other tests' for the restart
         PlayerPrefs.Save();
         Application.RunFolder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "options-" + System.Guid.NewGuid());
-        foundation.NrTSingleton<TableCommon_Constant>.Instance.Initialize();
-        if (UILobby.Instance == null)
-            new GameObject("UILobby", typeof(UILobby));
-        UILobby.Instance.OpenUI();
-        UILobbyMain main = UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3");
-        foundation.NrTSingleton<QualityManager>.Instance.ChangeGraphicQuality(QualityManager.eQuality.HIGH);
+        try
+        {
+            UILobbyMain main = FromStart.ToLobby("Rika", 0);
+            foundation.NrTSingleton<QualityManager>.Instance.ChangeGraphicQuality(QualityManager.eQuality.HIGH);
 
-        Control<UIButton>(main, "Btn_OpenOption").OnClick();
+            Control<UIButton>(main, "Btn_OpenOption").OnClick();
 
-        UIOptionControl option = UIFormManager.Instance.FindUIForm<UIOptionControl>("Environment_Setting");
-        Assert.True(option.Visible);
-        Assert.False(main.Visible);
+            UIOptionControl option = UIFormManager.Instance.FindUIForm<UIOptionControl>("Environment_Setting");
+            Assert.True(option.Visible);
+            Assert.False(main.Visible);
 
-        Control<UIButton>(option, "Btn_Low").OnClick();
-        Control<UIButton>(option, "Bgm_Off_Btn").OnClick();
+            Control<UIButton>(option, "Btn_Low").OnClick();
+            Control<UIButton>(option, "Bgm_Off_Btn").OnClick();
 
-        Assert.Equal(QualityManager.eQuality.LOW, foundation.NrTSingleton<QualityManager>.Instance.GetQuality());
-        Assert.Equal(3, PlayerPrefs.GetInt("GraphicsSetting"));
-        Assert.True(TsAudio.IsMuteAudioType(EAudioType.BGM));
-        Assert.Equal(1, PlayerPrefs.GetInt("BgmSetting"));
+            Assert.Equal(QualityManager.eQuality.LOW, foundation.NrTSingleton<QualityManager>.Instance.GetQuality());
+            Assert.Equal(3, PlayerPrefs.GetInt("GraphicsSetting"));
+            Assert.True(TsAudio.IsMuteAudioType(EAudioType.BGM));
+            Assert.Equal(1, PlayerPrefs.GetInt("BgmSetting"));
 
-        Control<UIButton>(option, "Button_Close").OnClick();
+            Control<UIButton>(option, "Button_Close").OnClick();
 
-        Assert.False(option.Visible);
-        Assert.True(main.Visible);
-        TsPlatform.Operator.EnableLocalPush(true); // the form's night-push default turned the device's pushes off
+            Assert.False(option.Visible);
+            Assert.True(main.Visible);
+            TsPlatform.Operator.EnableLocalPush(true); // the form's night-push default turned the device's pushes off
 
-        // the program quits (as the lobby's power button does) and starts again: both settings come back
-        Application.Quit();
-        Application.CancelQuit();
-        Application.RunFolder = Application.RunFolder;
-        Assert.Equal(3, PlayerPrefs.GetInt("GraphicsSetting"));
-        Assert.Equal(1, PlayerPrefs.GetInt("BgmSetting"));
-        Application.RunFolder = runFolder;
+            // the program quits (as the lobby's power button does) and starts again: both settings come back
+            Application.Quit();
+            Application.CancelQuit();
+            Application.RunFolder = Application.RunFolder;
+            Assert.Equal(3, PlayerPrefs.GetInt("GraphicsSetting"));
+            Assert.Equal(1, PlayerPrefs.GetInt("BgmSetting"));
+        }
+        finally
+        {
+            FromStart.Reset();
+            Application.RunFolder = runFolder;
+        }
     }
 
     static readonly string Root = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/";
