@@ -523,8 +523,13 @@ public class BattleTests : System.IDisposable
             Assert.True(FromStart.RunUntil(() => (select = UIFormManager.Instance.FindUIForm<UIBattleStageSelect>("Lobby_Bat_StageSelect")) != null && select.Visible), FromStart.Stages());
             select.BtnClick_EnterStage(2);    // the second stage's slot: Green Field, floor 2
             UIEnterBattle_Scenario enter = UIFormManager.Instance.FindUIForm<UIEnterBattle_Scenario>("Battle_Enter_Select2");
-            UIForm.FindControl(enter.transform, "Btn_Single_Enter").GetComponent<UIButton>().OnClick();
-            Assert.NotNull(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_ROOM_SCENARIO_CREATE_REQ));
+            UIButton single = UIForm.FindControl(enter.transform, "Btn_Single_Enter").GetComponent<UIButton>();
+            Assert.Equal("x 5", UIForm.FindControl(single.transform, "Label_Num").GetComponent<UILabel>().text);    // the will the stage takes
+            single.OnClick();
+            PROTOCOL.GAME.GS_BATTLE_ROOM_CREATE_REQ req = new PROTOCOL.GAME.GS_BATTLE_ROOM_CREATE_REQ();
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_ROOM_SCENARIO_CREATE_REQ).Body, 0, req);
+            Assert.Equal(new int[] { 1, 1, 2, 1 }, new int[] { req.ScenarioID, req.BattleMapID, req.FloorUnique, req.DifficultyLevel });
+            Assert.False(single.isEnabled);    // not sent twice while the room is made
             FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_BATTLE_ROOM_CREATE_ACK, RoomCreated(2));
 
             List<Actor> enemies = null;
@@ -1010,9 +1015,9 @@ public class BattleTests : System.IDisposable
     [Fact]
     public void Defense_StartButtonEntersStgDefenseWhichGuardsThePostAgainstTheWavesUntilTheBattleIsLeft()
     {
-        using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
+        try
         {
-            PrepareBattle(1002, 1003, 1002, 1003);
+            FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1002, 10), FromStart.Hero(12, 1003, 10), FromStart.Hero(13, 1002, 10), FromStart.Hero(14, 1003, 10));
             TableDefense_StageInfo.Instance.LoadTXT(Root, "ndt/battle/defense_battle/defense_battle");
             WaveManager.Instance.LoadFile(0, 20001, 1, 1, "battle/defense/level_0_20001_1");
             cl_BATTLESTATE_HERO defense = new cl_BATTLESTATE_HERO();
@@ -1020,11 +1025,6 @@ public class BattleTests : System.IDisposable
             for (int i = 0; i < 4; ++i)
                 defense.i64HeroID[i] = 11 + i;
             User.Instance.HerosInvetory.SET_BATTLESTATE_HERO(defense);
-            Assert.True(PROTOCOL.BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            new GameObject("GameMain").AddComponent<GameMain>();
-            PlayerLoop.RunFrames(3);
-
-            new GameObject("Camera", typeof(Camera)).transform.parent = new GameObject("View UI (3D)").transform;    // the lobby scene's 3D view
             SpawnManager.Instance.DefenseStageUnique = 1;
             UIBattleTeamEdit edit = UIFormManager.Instance.OpenUIForm<UIBattleTeamEdit>("Lobby_Bat_TeamEdit_Dlg");
             GameObject mapEdit = Object.Instantiate(Resources.Load("Map/@map_edit") as GameObject);    // the team edit map's art: a blank stand-in
@@ -1032,9 +1032,7 @@ public class BattleTests : System.IDisposable
             PlayerLoop.RunFrames(10);
             UIForm.FindControl(edit.transform, "Btn_Start").GetComponent<UIButton>().OnClick();
 
-            ServerStandIn.ReceivedPacket room = null;
-            Assert.True(PlayerLoop.RunUntil(() => (room = server.WaitPacket(50)) != null, 300));
-            Assert.Equal((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_DEFENSE_BATTLE_ROOM_CREATE_REQ, room.Type);
+            Assert.NotNull(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_DEFENSE_BATTLE_ROOM_CREATE_REQ));
             PROTOCOL.GAME.GS_DEFENSE_BATTLE_ROOM_CREATE_ACK created = new PROTOCOL.GAME.GS_DEFENSE_BATTLE_ROOM_CREATE_ACK();
             created.i32result = 0;
             created.i64Battleunique = 88;
@@ -1056,8 +1054,7 @@ public class BattleTests : System.IDisposable
             Assert.True(PlayerLoop.RunUntil(() => Battle.Instance.i64TotalKillCount > 0, 1800));
 
             ActorManager.Instance.GetUIBattle_Main.BtnClick_GoToLobby(null);
-            ServerStandIn.ReceivedPacket finish = server.WaitPacket(5000);
-            Assert.Equal((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_DEFENSE_BATTLE_FINISH_REQ, finish.Type);
+            ServerStandIn.ReceivedPacket finish = FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_DEFENSE_BATTLE_FINISH_REQ);
             PROTOCOL.GAME.GS_DEFENSE_BATTLE_FINISH_REQ report = new PROTOCOL.GAME.GS_DEFENSE_BATTLE_FINISH_REQ();
             TKMarshal.DeSerialize(finish.Body, 0, report);
             Assert.Equal(1, report.i32DefenseStageUnique);
@@ -1069,7 +1066,10 @@ public class BattleTests : System.IDisposable
             Receive(PROTOCOL.GAME.ID.ePACKET_ID.GS_DEFENSE_BATTLE_FINISH_ACK, paid);
             Assert.Equal(1050L, User.Instance.Money());
             Assert.True(UIFormManager.Instance.FindUIForm<UIBattleFinishNormal_Reward>("Battle_Normal_Finish_Reward").Visible);
-
+        }
+        finally
+        {
+            FromStart.Reset();
         }
     }
 
@@ -1081,9 +1081,9 @@ public class BattleTests : System.IDisposable
     [Fact]
     public void Maze_StartAnswerEntersStgBattleMazeAndTheClearedFloorIsReportedToTheGameServer()
     {
-        using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
+        try
         {
-            PrepareBattle(1003, 1002);
+            FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1003, 10), FromStart.Hero(12, 1002, 10));
             TableMazeBattle_Info.Instance.LoadTXT(Root, "ndt/battle/maze_battle/maze_battle_info");
             WaveManager.Instance.LoadFile(0, 20002, 1, 1, "battle/maze/level_0_20002_1");
             cl_BATTLESTATE_HERO maze = new cl_BATTLESTATE_HERO();
@@ -1091,10 +1091,6 @@ public class BattleTests : System.IDisposable
             maze.i64HeroID[0] = 11;
             maze.i64HeroID[1] = 12;
             User.Instance.HerosInvetory.SET_BATTLESTATE_HERO(maze);
-            Assert.True(PROTOCOL.BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            new GameObject("GameMain").AddComponent<GameMain>();
-            new GameObject(UILobby.NAME, typeof(UILobby));
-            PlayerLoop.RunFrames(3);
 
             PROTOCOL.GAME.GS_MAZE_BATTLE_START_ACK start = new PROTOCOL.GAME.GS_MAZE_BATTLE_START_ACK();
             start.i32Result = 0;
@@ -1103,7 +1099,8 @@ public class BattleTests : System.IDisposable
             Receive(PROTOCOL.GAME.ID.ePACKET_ID.GS_MAZE_BATTLE_START_ACK, start);
 
             List<Actor> enemies = null;
-            Assert.True(PlayerLoop.RunUntil(() => BattleTimer.Instance.IsPlay() && (enemies = ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType)).Count == 1, 900));
+            Assert.True(PlayerLoop.RunUntil(() => InHouse.Framework.StageSystem.GetCurrentStageName() == "StgBattleMaze" && BattleTimer.Instance.IsPlay()
+                && (enemies = ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType)).Count == 1, 900), FromStart.Stages());
             Assert.Equal("StgBattleMaze", InHouse.Framework.StageSystem.GetCurrentStageName());
             Assert.Equal(Teldetec.COMMON.eBattleRoomType.eBattleRoomType_MAZE, User.Instance.eRoomType);
             Assert.Equal(20002, SpawnManager.Instance.CurrentBattleMapID);
@@ -1112,17 +1109,18 @@ public class BattleTests : System.IDisposable
 
             UIBattle_Main main = ActorManager.Instance.GetUIBattle_Main;
             main.Btn_press(null, true);
-            ServerStandIn.ReceivedPacket finish = null;
-            Assert.True(PlayerLoop.RunUntil(() => (finish = server.WaitPacket(1)) != null, 900));
+            ServerStandIn.ReceivedPacket finish = FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_MAZE_BATTLE_FINISH_REQ);
             main.Btn_press(null, false);
             Assert.True(enemies[0].PlayData.isDie());
             Assert.True(UIBattle.Instance.FinishResult);
-            Assert.Equal((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_MAZE_BATTLE_FINISH_REQ, finish.Type);
             PROTOCOL.GAME.GS_MAZE_BATTLE_FINISH_REQ req = new PROTOCOL.GAME.GS_MAZE_BATTLE_FINISH_REQ();
             TKMarshal.DeSerialize(finish.Body, 0, req);
             Assert.Equal(1, req.i32FloorID);
             Assert.Equal(1, req.byClear);
-
+        }
+        finally
+        {
+            FromStart.Reset();
         }
     }
 

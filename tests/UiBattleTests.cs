@@ -129,31 +129,29 @@ public class UiBattleTests
         Assert.False(User.Instance.dicPvpUserData.ContainsKey(77));
     }
 
-    // Job: the PvP lobby and matching - the lobby map opens the PvP lobby; its start button
-    // opens the match screen, which loads the player's leader from its parts, and asks the game server for a rival.
+    // Job: the PvP lobby and matching - from the start, the lobby's challenge button opens the challenge screen, whose
+    // hero duel button opens the PvP lobby; its start button opens the match screen, which loads the player's leader
+    // from its parts, and asks the game server for a rival.
     [Fact]
     public void PvpLobbyStartOpensTheMatchScreenWithTheLeaderAndAsksForARival()
     {
-        TableCharInfo.Instance.LoadTXT(Root, "ndt/charinfo");
-        TableHero_Default_Shape.Instance.LoadTXT(Root, "ndt/char/hero_default_shape");
-        TableEffect_Unit.Instance.LoadTXT(Root, "ndt/effect_unit");
-        foundation.NrTSingleton<TableCommon_Constant>.Instance.Initialize();
-        foundation.NrTSingleton<QualityManager>.Instance.Initialize();
-        LoadLobbyView();
-        EnsureLeader();
-        SetTeam(eBattleStateType.eBattleStateType_PvPBattle);
-        User.Instance.SetActionPower(eACTIONPOWER_TYPE.PVP, 5);
-        using (GameServer server = new GameServer())
+        try
         {
-            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            UIPVP_LobbyMain lobby = UIFormManager.Instance.OpenUIForm<UIPVP_LobbyMain>("PVP_LOBBY_MAIN", TsLoadRequest.LoadType.None, "UI Root (2D)");
-            lobby.SetPanelTitle();
+            UILobbyMain main = FromStart.ToLobby("Rika", 0);
+            SetTeam(eBattleStateType.eBattleStateType_PvPBattle);
+            User.Instance.SetActionPower(eACTIONPOWER_TYPE.PVP, 5);
+            Control<UIButton>(main, "Btn_Start_Challange").OnClick();
+            UILobbyChallenge challenge = null;
+            Assert.True(FromStart.RunUntil(() => (challenge = UIFormManager.Instance.FindUIForm<UILobbyChallenge>("Lobby_Challenge")) != null && challenge.Visible), FromStart.Stages());
+            Control<UIButton>(challenge, "Btn_HeroDuel").OnClick();
+            UIPVP_LobbyMain lobby = UIFormManager.Instance.FindUIForm<UIPVP_LobbyMain>("PVP_LOBBY_MAIN");
+            Assert.True(lobby.Visible);
 
             ActorPartLoad[] before = Object.FindObjectsOfType<ActorPartLoad>();
 
             Control<UIButton>(lobby, "Btn_StartBattle").OnClick();
 
-            Assert.NotNull(Request(server, ePACKET_ID.GS_AI_PVP_BATTLE_MATCHING_REQ));
+            Assert.NotNull(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_AI_PVP_BATTLE_MATCHING_REQ));
             UIPVP_LobbyBattleMatch match = UIFormManager.Instance.FindUIForm<UIPVP_LobbyBattleMatch>("PVP_LOBBY_BattleMatch");
             Assert.True(match.Visible);
             Assert.False(lobby.Visible);
@@ -162,8 +160,10 @@ public class UiBattleTests
             Assert.Equal(1, model.transform.childCount);
             Assert.Equal(4, model.transform.GetChild(0).childCount);      // the bone holds head, arms and body
             Assert.Equal(Vector3.one * 10000f, model.transform.position);  // kept out of sight until the rival is there
-            UIFormManager.Instance.CloseUIForm<UIPVP_LobbyBattleMatch>("PVP_LOBBY_BattleMatch");
-            BaseNet_Game.GetInstance().Quit();
+        }
+        finally
+        {
+            FromStart.Reset();
         }
     }
 
@@ -302,16 +302,6 @@ public class UiBattleTests
         }
     }
 
-    // The lobby scene's 3D view under the UI, with its camera, as the lobby stage's scene holds it; the view manager
-    // finds it when first made (made again here when an earlier run made it before the scene was there).
-    static void LoadLobbyView()
-    {
-        if (GameObject.Find("View UI (3D)") == null)
-            new GameObject("Camera", typeof(Camera)).transform.parent = new GameObject("View UI (3D)").transform;
-        if (ViewUIManager.Instance.ViewCamera == null)
-            typeof(foundation.NrTSingleton<ViewUIManager>).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-    }
-
     static void SetTeam(eBattleStateType type)
     {
         cl_BATTLESTATE_HERO team = new cl_BATTLESTATE_HERO();
@@ -319,53 +309,6 @@ public class UiBattleTests
         team.i64HeroID[0] = 11;
         team.i64HeroID[1] = 12;
         User.Instance.HerosInvetory.SET_BATTLESTATE_HERO(team);
-    }
-
-    // Job: choosing and entering a stage - the stage select opens the chosen stage's entry form; its start button asks
-    // the server for a new battle room on that stage, and the server's room moves the game to the battle stage.
-    [Fact]
-    public void StageSelectEntersTheChosenStageAndTheRoomMovesToTheBattleStage()
-    {
-        TableBattle_Map_Info.Instance.LoadTXT(Root, "ndt/map/battle_map_info");
-        TableBattleInfo.Instance.LoadTXT(Root, "ndt/battle/battle_info");
-        foundation.NrTSingleton<TableCommon_Constant>.Instance.Initialize();
-        LoadLobbyView();
-        User.Instance.SetActionPower(eACTIONPOWER_TYPE.SCENARIO, 20);
-        SetTeam(eBattleStateType.eBattleStateType_SingleBattle);
-        new InHouse.Framework.StageSystem();
-        using (GameServer server = new GameServer())
-        {
-            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            UIBattleStageSelect select = UIFormManager.Instance.OpenUIForm<UIBattleStageSelect>("Lobby_Bat_StageSelect");
-
-            select.BtnClick_EnterStage(2);      // battle_info 2: Green Field, floor 2
-
-            UIEnterBattle_Scenario enter = UIFormManager.Instance.FindUIForm<UIEnterBattle_Scenario>("Battle_Enter_Select2");
-            Assert.True(enter.Visible);
-            Assert.Equal("x 5", UIForm.FindControl(Control<UIButton>(enter, "Btn_Single_Enter").transform, "Label_Num").GetComponent<UILabel>().text);
-            Control<UIButton>(enter, "Btn_Single_Enter").OnClick();
-            ReceivedPacket got = Request(server, ePACKET_ID.GS_ROOM_SCENARIO_CREATE_REQ);
-            GS_BATTLE_ROOM_CREATE_REQ req = new GS_BATTLE_ROOM_CREATE_REQ();
-            TKMarshal.DeSerialize(got.Body, 0, req);
-            Assert.Equal(new int[] { 1, 1, 2, 1 }, new int[] { req.ScenarioID, req.BattleMapID, req.FloorUnique, req.DifficultyLevel });
-            Assert.False(Control<UIButton>(enter, "Btn_Single_Enter").isEnabled);
-            Assert.Equal(-1, InHouse.Framework.StageSystem.GetNextStageID());
-
-            GS_BATTLE_ROOM_CREATE_ACK ack = new GS_BATTLE_ROOM_CREATE_ACK();
-            ack.i32result = (int)eRESULT.R_OK;
-            ack.i64Battleunique = 9001;
-            ack.ScenarioID = 1;
-            ack.BattleMapID = 1;
-            ack.FloorUnique = 2;
-            ack.DifficultyLevel = 1;
-            Answer(server, ePACKET_ID.GS_BATTLE_ROOM_CREATE_ACK, ack);
-
-            Assert.Equal(9001, User.Instance.BattleRoomUnique);
-            Assert.Equal(2, SpawnManager.Instance.CurrentFloorUnique);
-            Assert.Equal(new GameStage.StgBattle().GetStageID(), InHouse.Framework.StageSystem.GetNextStageID());
-            BaseNet_Game.GetInstance().Quit();
-        }
-        new InHouse.Framework.StageSystem();
     }
 
     // The battle server's answer, read by the client's battle receive path.
@@ -466,18 +409,6 @@ public class UiBattleTests
         SpawnManager.Instance.CurrentBattleMapID = map;
         SpawnManager.Instance.CurrentFloorUnique = floor;
         User.Instance.RandomMapIndex = randomMap;
-    }
-
-    static void EnsureLeader()
-    {
-        if (User.Instance.GetLeaderKind() == 0)
-        {
-            clHeroInfo leader = new clHeroInfo();
-            leader.Kind = 1001;         // the knight leads
-            leader.i64HeroID = 11;
-            leader.iGrade = 1;
-            User.Instance.HerosInvetory.SetHero(leader);
-        }
     }
 
     // Job: raids - the server opens Monday's day raid; the challenge screen's day raid button opens the raid entry on it,
