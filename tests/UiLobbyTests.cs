@@ -509,32 +509,27 @@ public class UiLobbyTests
         TableItem_Material.Instance.LoadTXT(Root, "ndt/item/item_material");
     }
 
-    // Job: the shop (secret store). The lobby's secret store button asks the game server for the store's goods;
-    // the server's list opens the store under its own title, and with no renewal used yet its reset button is on;
-    // a listed slot shows its goods (secret store table) by name and price, and its buy button shows the goods to buy.
+    // Job: the shop (secret store). From the start into the lobby, the lobby's secret store button asks the game server
+    // for the store's goods; the server's list opens the store under its own title, and with no renewal used yet its
+    // reset button is on; a listed slot shows its goods (secret store table) by name and price, its buy button shows
+    // the goods to buy, whose buy button asks the server to sell the slot; the answer puts the goods in the bag, takes
+    // the price from the purse and marks the slot bought.
     [Fact]
-    public void SecretStoreButtonAsksForTheGoodsAndTheServersListOpensTheStore()
+    public void SecretStoreSellsASlotThroughItsBuyButtons()
     {
-        using (GameServer server = new GameServer())
+        try
         {
-            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            LoadTexts();
-            TableSecretStore_Reset.Instance.LoadTXT(Root, "ndt/secret_store_reset");
-            TableItem_SecretStore.Instance.LoadTXT(Root, "ndt/item/item_secret_store");
-            TableSecretStore_Discount.Instance.LoadTXT(Root, "ndt/secret_store_discount");
-            User.Instance.SetSendPacket(ePACKET_ID.GS_USER_SECRETSTORE_ITEM_GET_REQ, 0f);
-            UILobbyMain main = UIFormManager.Instance.GetUIForm<UILobbyMain>("Lobby_Main3");
-
+            UILobbyMain main = FromStart.ToLobby("Rika", 1000);
             Control<UIButton>(main, "Btn_SecretShop").OnClick();
 
-            Assert.Equal((int)ePACKET_ID.GS_USER_SECRETSTORE_ITEM_GET_REQ, server.WaitPacket(5000).Type);
+            FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_USER_SECRETSTORE_ITEM_GET_REQ);
             GS_USER_SECRETSTORE_ITEM_NFY goods = new GS_USER_SECRETSTORE_ITEM_NFY();
             goods.UserSecretStore.STORE_ITEM_DATA[0].ListIndex = 0;
             goods.UserSecretStore.STORE_ITEM_DATA[0].StoreIndex = 1;
             goods.UserSecretStore.STORE_ITEM_DATA[0].StoreDisIndex = 1;
-            ServerAnswers(server, ePACKET_ID.GS_USER_SECRETSTORE_ITEM_NFY, goods);
-            UISecretStore store = UIFormManager.Instance.FindUIForm<UISecretStore>("Lobby_InDoor_SecretShop");
-            Assert.True(store.Visible);
+            FromStart.Send(ePACKET_ID.GS_USER_SECRETSTORE_ITEM_NFY, goods);
+            UISecretStore store = null;
+            Assert.True(FromStart.RunUntil(() => (store = UIFormManager.Instance.FindUIForm<UISecretStore>("Lobby_InDoor_SecretShop")) != null && store.Visible));
             Assert.True(UIFormManager.Instance.IsTitleGameObjectData(store.gameObject.name));
             Assert.True(Control<UIButton>(store, "Btn_Reset").isEnabled);
 
@@ -549,8 +544,33 @@ public class UiLobbyTests
                 if (child.gameObject.activeSelf && child.name.StartsWith("ItemDetailPopup"))
                     panel = child;
             Assert.Equal("[fff4d3]Option Stone", UIForm.FindControl(panel, "Label_Title").GetComponent<UILabel>().text);
-            detail.CallbackClose();
-            BaseNet_Game.GetInstance().Quit();
+
+            UIForm.FindControl(panel, "Shop_Buy_Button").GetComponent<UIButton>().OnClick();
+
+            GS_USER_SECRETSTORE_ITEM_BUY_REQ buy = new GS_USER_SECRETSTORE_ITEM_BUY_REQ();
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_USER_SECRETSTORE_ITEM_BUY_REQ).Body, 0, buy);
+            Assert.Equal(0, buy.ListIndex);
+            GS_USER_SECRETSTORE_ITEM_BUY_ACK sold = new GS_USER_SECRETSTORE_ITEM_BUY_ACK();
+            sold.subPacketCnt = 1;
+            sold.CostType = (int)eMONEY_TYPE.GOLD;
+            sold.CurUseItemNum = 500;           // the purse after the price, as the server counts it
+            cl_ITEM_DATA stones = new cl_ITEM_DATA();
+            stones.clItem.i64ItemID = 901;
+            stones.clItem.i32ItemUnique = 60012;
+            stones.clItem.i64ItemNum = 5;
+            stones.clItem.i16PosType = (short)eITEM_POSTYPE.INVEN_NORMAL;
+            stones.bItemAdd = true;
+            FromStart.Send(ePACKET_ID.GS_USER_SECRETSTORE_ITEM_BUY_ACK, sold, stones);
+            Assert.True(FromStart.RunUntil(() => !detail.Visible));
+            Assert.Equal(5L, User.Instance.ItemInventory.GetItemNumByItemUnique(60012));
+            Assert.Equal(500L, User.Instance.Money());
+            Assert.Equal(1, User.Instance.m_SecretStorManager.GetSecretStoreDataByIndex(0).byIsBuy);
+            Assert.False(slot.Find("_btnBuy").gameObject.activeSelf);
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            FromStart.Reset();
         }
     }
 

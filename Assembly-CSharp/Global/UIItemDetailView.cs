@@ -1,3 +1,6 @@
+using PROTOCOL;
+using PROTOCOL.GAME;
+using PROTOCOL.GAME.ID;
 using Teldetec.COMMON;
 using UnityEngine;
 
@@ -17,6 +20,7 @@ public class UIItemDetailView : UIItemDetailPopup
 	private int _i32BuyListIndex = -1;
 	private long _i64BuyCost;
 	private UISecretStore_Reset.eCOST_KIND _eBuyCostKind;
+	private UIButton _btnBuy;
 
 	public ITEM ShownItem { get { return _shownItem; } }
 	public long HeroID { get { return _i64HeroID; } }
@@ -52,6 +56,8 @@ public class UIItemDetailView : UIItemDetailPopup
 		_eEquipPosType = equipPosType;
 		_eUIForm = eUIForm;
 		_i32BuyListIndex = -1;
+		if (_btnBuy != null)
+			NGUITools.SetActive(_btnBuy.gameObject, false);
 
 		SetInfo(item, equipPosType, 0, eWEAPON_TYPE.MAX_WEAPON_NUM, ToWindowState(eWindowState), vPos, null);
 	}
@@ -63,6 +69,23 @@ public class UIItemDetailView : UIItemDetailPopup
 		_i32BuyListIndex = i32ListIndex;
 		_i64BuyCost = i64Cost;
 		_eBuyCostKind = eCostKind;
+		if (_btnBuy == null)
+		{
+			_btnBuy = global::UIForm.FindControl(GoPanel.transform, "Shop_Buy_Button").GetComponent<UIButton>();
+			_btnBuy.onClick.Add(new EventDelegate(BtnClick_Buy));
+		}
+		NGUITools.SetActive(_btnBuy.gameObject, true);
+	}
+
+	// The buy button: asks the game server to sell the slot (its answer fills the bag or purse and closes the popup).
+	void BtnClick_Buy()
+	{
+		if (!User.Instance.IsSendPacket(ePACKET_ID.GS_USER_SECRETSTORE_ITEM_BUY_REQ, true))
+			return;
+		GS_USER_SECRETSTORE_ITEM_BUY_REQ req = new GS_USER_SECRETSTORE_ITEM_BUY_REQ();
+		req.ListIndex = _i32BuyListIndex;
+		SendPacket.GetInstance().SendObject(ePACKET_ID.GS_USER_SECRETSTORE_ITEM_BUY_REQ, req);
+		User.Instance.SetSendPacket(ePACKET_ID.GS_USER_SECRETSTORE_ITEM_BUY_REQ, 1f);
 	}
 
 	public void SetCompareItem(ITEM equipedItem)

@@ -720,7 +720,7 @@ public class TableManager : foundation.NrTSingleton<TableManager>
     {
         for (int i = 0; i < (int)COMMON_Type.eITEMPACK_GETTPYE.MAX; ++i)
         {
-            if (m_strItemPackGetType[i].Equals(strCompare) == true)
+            if (((COMMON_Type.eITEMPACK_GETTPYE)i).ToString().ToLower().Equals(strCompare) == true)
                 return (COMMON_Type.eITEMPACK_GETTPYE)i;
         }
 

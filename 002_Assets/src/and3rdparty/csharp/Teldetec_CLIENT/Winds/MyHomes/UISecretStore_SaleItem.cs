@@ -325,7 +325,7 @@ public class UISecretStore_SaleItem : MonoBehaviour
         if (null == _clUserSecretStoreItem || 0 >= _clUserSecretStoreItem.StoreIndex)
             return;
 
-        if (false == User.Instance.IsSendPacket(ePACKET_ID.GS_USER_SECRET_STORE_ITEM_BUY_REQ, true)) return;
+        if (false == User.Instance.IsSendPacket(ePACKET_ID.GS_USER_SECRETSTORE_ITEM_BUY_REQ, true)) return;
         TableItem_SecretStore _tableSecretStore = NrTSingleton<TableItem_SecretStore>.Instance;
         NrTableItem_SecretStore secretStore = _tableSecretStore.GetItem_SecretStore(_clUserSecretStoreItem.StoreIndex);
         if (null != secretStore)
