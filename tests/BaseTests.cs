@@ -200,6 +200,30 @@ public class BaseTests
         }
     }
 
+    // the agit keeps one work slot for each work type the game server sends (upgrades, research, skills, items,
+    // strategies): a strategy's work and an empty slot are both there to read
+    [Fact]
+    public void AgitWorkAnswerKeepsTheWorkOfEveryWorkType()
+    {
+        using (GameServer server = new GameServer())
+        {
+            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
+            GS_AGIT_WORK_GET_ACK ack = new GS_AGIT_WORK_GET_ACK();
+            Agit_Work_Data work = ack._Agit_Work_Data[(int)eAGIT_WORK_TYPE.STRATEGY_RATE_ADD_MOVE_SPEED];
+            work.i64WorkID = 77;
+            work.byWorkType = (byte)eAGIT_WORK_TYPE.STRATEGY_RATE_ADD_MOVE_SPEED;
+            work.i64CompleteTime = 123456;
+            server.Send((int)ePACKET_ID.GS_AGIT_WORK_GET_ACK, TKMarshal.Serialize(ack));
+            for (int i = 0; i < 500 && BaseNet_Game.GetInstance().Update() == 0; i++)
+                System.Threading.Thread.Sleep(5);
+
+            Assert.Equal(123456L, User.Instance.GetAgitWorkData((byte)eAGIT_WORK_TYPE.STRATEGY_RATE_ADD_MOVE_SPEED).i64CompleteTime);
+            Assert.Equal(0L, User.Instance.GetAgitWorkData((byte)eAGIT_WORK_TYPE.ITEM_MAKE_5).i64CompleteTime);
+            BaseNet_Game.GetInstance().Quit();
+            User.Instance.UserInit();
+        }
+    }
+
     static byte[] Mail(long id, long sendTime)
     {
         clMailInfo mail = new clMailInfo();

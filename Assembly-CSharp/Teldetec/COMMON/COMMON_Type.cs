@@ -12,7 +12,7 @@ namespace Teldetec.COMMON
         public delegate void OnCloseCallback();
 
         // ---- enums ---------------------------------------------------------------------------------
-        public enum AGIT_WORK_Type : byte { NONE = 0, BUILDING = 0, RESEARCH = 1, MAKE_SKILL = 2, ITEM_MAKE = 3, STRATEGY = 4, ARRAY_MAX = 5 }
+        public enum AGIT_WORK_Type : byte { NONE = 0, BUILDING = 0, RESEARCH = 1, MAKE_SKILL = 2, ITEM_MAKE = 3, STRATEGY = 4, ARRAY_MAX = (byte)eAGIT_WORK_TYPE.MAX }    // one work slot per eAGIT_WORK_TYPE, as the agit packets send them
         public enum BUILDING_Type : byte { NONE = 0, GOVERNMENT, FORGE, ACADEMY, BARRACKS, WOOD, IRON, CRYSTAL, ARRAY_MAX }
         public enum BUILDING_RESEARCH_Type : byte { NONE = 0, RESEARCH_1 = 0, RESEARCH_2 = 1, ARRAY_MAX = 2 }
         public enum MAKESKILL_Type : byte { NONE = 0, HELMET, ARMOR, GLOVE, BOOTS, ACCESSORY, WEAPON_SWORD, WEAPON_SPEAR, WEAPON_AXE, WEAPON_BOW, WEAPON_STAFF, ARRAY_MAX }
