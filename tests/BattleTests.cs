@@ -639,7 +639,9 @@ public class BattleTests : System.IDisposable
         Object.DestroyImmediate(cam);
     }
 
-    // Job: the other battle stages - the game server's answer to the depravity temple's start takes the game into
+    // Job: the other battle stages - from the game's start, the lobby's challenge button opens the challenge screen, whose
+    // temple button opens the depravity temple (its floors open no entry form yet, so the start answer comes unasked);
+    // the game server's answer to the depravity temple's start takes the game into
     // StgBattleDT with the battle of the answer's index, which puts the temple team on the map and runs its waves;
     // holding the attack button (once the stage has loaded) the leader clears the goblins and the boss, which ends it won:
     // the finish goes to the game server with the temple's area and stage (depravity_temple_info) and the boss's hp, and
@@ -647,26 +649,26 @@ public class BattleTests : System.IDisposable
     [Fact]
     public void Battle_TempleStartAnswerEntersStgBattleDTWithTheTempleTeamAndItsWave()
     {
-        using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
+        try
         {
-            PrepareBattle(1001, 1002);
-            TableDepravity_Temple_Info.Instance.LoadTXT(Root, "ndt/battle/depravity_temple/depravity_temple_info");
-            TableDepravity_Temple_Reward.Instance.LoadTXT(Root, "ndt/battle/depravity_temple/depravity_temple_reward");
-            WaveManager.Instance.LoadFile(0, 401, 1, 1, "battle/scenario_normal/level_1_1_1");
+            UILobbyMain lobby = FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1001, 10), FromStart.Hero(12, 1002, 10));
             cl_BATTLESTATE_HERO temple = new cl_BATTLESTATE_HERO();
             temple.BattlestateType = (int)Teldetec.COMMON.eBattleStateType.eBattleStateType_DepravityTemple;
             temple.i64HeroID[0] = 11;
             temple.i64HeroID[1] = 12;
             User.Instance.HerosInvetory.SET_BATTLESTATE_HERO(temple);
-            Assert.True(PROTOCOL.BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            new GameObject("GameMain").AddComponent<GameMain>();
+            UIForm.FindControl(lobby.transform, "Btn_Start_Challange").GetComponent<UIButton>().OnClick();
+            UILobbyChallenge challenge = null;
+            Assert.True(FromStart.RunUntil(() => (challenge = UIFormManager.Instance.FindUIForm<UILobbyChallenge>("Lobby_Challenge")) != null && challenge.Visible), FromStart.Stages());
+            UIForm.FindControl(challenge.transform, "Btn_DepravityTemple").GetComponent<UIButton>().OnClick();
+            Assert.True(UIFormManager.Instance.FindUIForm<UIDepravityTemple>("Depravity_Temple").Visible);
 
             PROTOCOL.GAME.GS_DEPRAVITY_TEMPLE_START_ACK ack = new PROTOCOL.GAME.GS_DEPRAVITY_TEMPLE_START_ACK();
             ack.i32Result = 0;
             ack.i16BattleIndex = 401;    // the temple's area 1, stage 1
-            Receive(PROTOCOL.GAME.ID.ePACKET_ID.GS_DEPRAVITY_TEMPLE_START_ACK, ack);
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_DEPRAVITY_TEMPLE_START_ACK, ack);
 
-            Assert.True(PlayerLoop.RunUntil(() => ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType).Count == 2 && !InHouse.Framework.StageAid.Progress.isWorking, 600));
+            Assert.True(FromStart.RunUntil(() => ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType).Count == 2 && !InHouse.Framework.StageAid.Progress.isWorking, 900), FromStart.Stages());
             Assert.Equal("StgBattleDT", InHouse.Framework.StageSystem.GetCurrentStageName());
             Assert.Equal(Teldetec.COMMON.eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE, User.Instance.eRoomType);
             Assert.Equal(401, SpawnManager.Instance.BattleInfoIndex);
@@ -677,13 +679,12 @@ public class BattleTests : System.IDisposable
 
             UIBattle_Main main = ActorManager.Instance.GetUIBattle_Main;
             main.Btn_press(null, true);
-            Assert.True(PlayerLoop.RunUntil(() => Battle.Instance.i64TotalKillCount == 2 && ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType).Count == 3, 900));
+            Assert.True(FromStart.RunUntil(() => Battle.Instance.i64TotalKillCount == 2 && ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType).Count == 3, 900));
             main.Btn_press(null, true);    // the boss's bar reopened the battle screen, which lets the button go
-            ServerStandIn.ReceivedPacket finish = null;
-            Assert.True(PlayerLoop.RunUntil(() => (finish = server.WaitPacket(1)) != null, 1800));
+            Assert.True(FromStart.RunUntil(() => UIBattle.Instance.IsBattleFinish, 1800));
             main.Btn_press(null, false);
             Assert.True(UIBattle.Instance.FinishResult);
-            Assert.Equal((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_DEPRAVITY_TEMPLE_FINISH_REQ, finish.Type);
+            ServerStandIn.ReceivedPacket finish = FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_DEPRAVITY_TEMPLE_FINISH_REQ);
             PROTOCOL.GAME.GS_DEPRAVITY_TEMPLE_FINISH_REQ req = new PROTOCOL.GAME.GS_DEPRAVITY_TEMPLE_FINISH_REQ();
             TKMarshal.DeSerialize(finish.Body, 0, req);
             Assert.Equal(1, req.Area);
@@ -696,12 +697,17 @@ public class BattleTests : System.IDisposable
             won.Stage = 1;
             won.LastArea = 1;
             won.LastStage = 1;
-            Receive(PROTOCOL.GAME.ID.ePACKET_ID.GS_DEPRAVITY_TEMPLE_FINISH_ACK, won);
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_DEPRAVITY_TEMPLE_FINISH_ACK, won);
             UIBattleFinishNormal_Renew result = null;
-            Assert.True(PlayerLoop.RunUntil(() => (result = UIFormManager.Instance.FindUIForm<UIBattleFinishNormal_Renew>("Battle_Normal_Finish2")) != null && result.Visible, 600));
+            Assert.True(FromStart.RunUntil(() => (result = UIFormManager.Instance.FindUIForm<UIBattleFinishNormal_Renew>("Battle_Normal_Finish2")) != null && result.Visible, 600));
             Assert.Equal("500", UIForm.FindControl(result.transform, "Reward_Gold/Gold_Label").GetComponent<UILabel>().text);
             Assert.Single(result.GetComponentsInChildren<UIBattleResult_Reward_Item>(true));    // the stage's reward item (the fang) beside its gold
             Assert.Equal(401, User.Instance.m_NewDepravityTempleManager.GetClearBattleIndex());    // the cleared stage, as the temple shows it
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            FromStart.Reset();
         }
     }
 
