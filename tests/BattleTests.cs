@@ -830,8 +830,8 @@ public class BattleTests : System.IDisposable
 
     // Enters a raid as the battle server starts it: its room message on the raid map, the player's team and the
     // kinds of the raid's enemies to load; runs frames until StgRaid has loaded and the team stands on the map,
-    // then the server puts the boss (the ogre king) on the map. Returns the boss.
-    static Actor EnterRaid(ServerStandIn.GameServer server, short mapId)
+    // then the server puts the boss (the ogre king, or another kind) on the map. Returns the boss.
+    static Actor EnterRaid(ServerStandIn.GameServer server, short mapId, int bossKind = 2101)
     {
         PrepareBattle(1002, 1003);
         RenderSettings.fogStartDistance = 0f;
@@ -857,7 +857,7 @@ public class BattleTests : System.IDisposable
         PROTOCOL.BATTLE.BS_BATTLE_WAVE_ENEMY_COLLECT_NFY kinds = new PROTOCOL.BATTLE.BS_BATTLE_WAVE_ENEMY_COLLECT_NFY();
         kinds.subPacketCnt = 1;
         PROTOCOL.BATTLE.SubPacket_WaveEnemyKind boss = new PROTOCOL.BATTLE.SubPacket_WaveEnemyKind();
-        boss.Kind = 2101;
+        boss.Kind = bossKind;
         server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_WAVE_ENEMY_COLLECT_NFY, Body(kinds, boss));
 
         Assert.True(PlayerLoop.RunUntil(() => ActorManager.Instance.GetActorList(User.Instance.MyAllyType).Count == 2 && !User.Instance.IsCreateBattleChar, 900));
@@ -868,7 +868,7 @@ public class BattleTests : System.IDisposable
 
         PROTOCOL.BATTLE.BS_BATTLE_ENEMY_CREATE_NFY spawn = new PROTOCOL.BATTLE.BS_BATTLE_ENEMY_CREATE_NFY();
         spawn.CharUnique = 301;
-        spawn.Kind = 2101;
+        spawn.Kind = bossKind;
         spawn.Level = 1;
         spawn.Grade = 1;
         spawn.x = 10f;
@@ -921,14 +921,28 @@ public class BattleTests : System.IDisposable
     }
 
     // Job: the world boss raid - the same raid room message on a world raid map (Ogre Lair) makes StgRaid load the
-    // map's world raid cut scenes (start, appear, finish, phase) before the fight; the boss stands, and the server's
-    // finish message with another result than the win (31) ends the raid lost.
+    // map's world raid cut scenes (start, appear, finish, phase) before the fight; the server's appearance scene plays
+    // the boss's (the Ogre Lord's) cut scene, whose intro names it, and starts the fight; the boss stands, and the
+    // server's finish message with another result than the win (31) ends the raid lost.
     [Fact]
     public void WorldBoss_RaidRoomOnAWorldRaidMapLoadsItsCutScenesAndAFinishWithoutTheWinEndsItLost()
     {
         using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
         {
-            Actor ogre = EnterRaid(server, 301);
+            TableCutSceneInfo.Instance.LoadTXT(Root, "ndt/cutscene/cutsceneinfo");
+            TableRaid_Boss_Info.Instance.LoadTXT(Root, "ndt/map/raid_boss_info");
+            TableText.Instance.LoadTextList_TXT(Root);
+            Actor ogre = EnterRaid(server, 301, 2102);
+            PROTOCOL.BATTLE.BS_BATTLE_ROOM_USER_EVENTSCENE_NFY appear = new PROTOCOL.BATTLE.BS_BATTLE_ROOM_USER_EVENTSCENE_NFY();
+            appear.byBattleEventScene = (byte)Teldetec.COMMON.eBattleRoomEventScene.APPEAR;
+            appear.BattleMapID = 301;
+            server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_ROOM_USER_EVENTSCENE_NFY, TKMarshal.Serialize(appear));
+            UIRaid_BattleIntro intro = null;
+            Assert.True(PlayerLoop.RunUntil(() => (intro = UIFormManager.Instance.FindUIForm<UIRaid_BattleIntro>("Battle_Raid_Intro")) != null, 300));
+            UILabel name = UIForm.FindControl(intro.transform, "Label_Name").GetComponent<UILabel>();
+            Assert.True(PlayerLoop.RunUntil(() => name.text.Length > 0, 300));
+            Assert.Equal("Ogre Lord", name.text);
+            Assert.True(PlayerLoop.RunUntil(() => Camera.main.GetComponent<WorldBoss_AppearAction>() == null, 300));
             Assert.Equal(Teldetec.COMMON.eBATTLE_MAPTYPE.worldraid, TableBattle_Map_Info.Instance.Get(0, 301).eMapType);
             foreach (Define.eCutScene scene in new[] { Define.eCutScene.CutScene_WorldRaid_Start, Define.eCutScene.CutScene_WorldRaid_Appear, Define.eCutScene.CutScene_WorldRaid_Finish, Define.eCutScene.CutScene_WorldRaid_Phase })
                 Assert.NotNull(CutSceneManager.Instance.transform.Find(CutSceneManager.Instance.GetCutSceneType(scene, 301).ToString()));

@@ -5,7 +5,8 @@ using UnityEngine;
 /// <summary>
 /// Plays the battle's cut scenes (the world boss's start, appearance, phase and finish). LoadCutScene takes a
 /// scene's object out of Resources ahead of time (the raid stage does it while loading), StartCutScene shows it,
-/// reports the seconds since it started to OnUpdate every frame and calls OnFinish once its animation has run through.
+/// reports the seconds since it started to OnUpdate every frame and calls OnFinish once its animation, or the cinematic
+/// data that the cut-scene table names for it, has run through.
 /// </summary>
 public class CutSceneManager : MonoBehaviour
 {
@@ -106,6 +107,12 @@ public class CutSceneManager : MonoBehaviour
 			_fLength = anim.clip.length;
 			anim.Play();
 		}
+
+		// a scene that cutscene/cutsceneinfo names runs as long as its cinematic data file (USequence XML) says
+		NrTableCutSceneInfo tInfo = TableCutSceneInfo.Instance.Get_CutSceneInfo(eType);
+		CutSceneInfo cinematic = new CutSceneInfo();
+		if (tInfo != null && TsControlUSData_Load.Instance.ReadCutScneData(TsBundle.Option.GetRootPathWithoutProtocol(TsBundle.Protocol.FILE) + tInfo.Value, cinematic))
+			_fLength = cinematic.Duration;
 	}
 
 	void Update()

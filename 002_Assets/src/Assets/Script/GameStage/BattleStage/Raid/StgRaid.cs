@@ -234,6 +234,7 @@ namespace GameStage
 			yield return true;
 
 			// create battle ui
+			new GameObject("_Battle", typeof(Battle));
 			new GameObject("UIBattle", typeof(UIBattle));
 			new GameObject("GroupCenter", typeof(GroupCenter));
 

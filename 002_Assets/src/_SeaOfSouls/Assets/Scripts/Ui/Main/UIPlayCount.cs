@@ -284,7 +284,8 @@ public class UIPlayCount : UIForm
 				for (int i = 0; i < actorAllys.Count; ++i)
 				{
 					Actor actor = actorAllys[i];
-					actor.MonoApu.ActionType = actor.MonoApu.SaveActionType;
+					if (actor.MonoApu != null)    // a raid whose units the battle server plays has no auto-play unit
+						actor.MonoApu.ActionType = actor.MonoApu.SaveActionType;
 				}
 			}
 		}
