@@ -978,7 +978,7 @@ public class BattleTests : System.IDisposable
             UIRaid_BattleIntro intro = null;
             Assert.True(PlayerLoop.RunUntil(() => (intro = UIFormManager.Instance.FindUIForm<UIRaid_BattleIntro>("Battle_Raid_Intro")) != null, 300));
             UILabel name = UIForm.FindControl(intro.transform, "Label_Name").GetComponent<UILabel>();
-            Assert.True(PlayerLoop.RunUntil(() => name.text.Length > 0, 300));
+            Assert.True(PlayerLoop.RunUntil(() => name.gameObject.activeInHierarchy, 300));
             Assert.Equal("Ogre Lord", name.text);
             Assert.True(PlayerLoop.RunUntil(() => Camera.main.GetComponent<WorldBoss_AppearAction>() == null, 300));
             Assert.Equal(Teldetec.COMMON.eBATTLE_MAPTYPE.worldraid, TableBattle_Map_Info.Instance.Get(0, 301).eMapType);

@@ -155,7 +155,7 @@ public class WorldBoss_AppearAction : MonoBehaviour
                     break;
                 case 2:
                     {
-                        _uiIntro = UIFormManager.Instance.GetUIForm<UIRaid_BattleIntro>("Battle_Raid_Intro", "UI Root (2D)");
+                        _uiIntro = UIFormManager.Instance.OpenUIForm<UIRaid_BattleIntro>("Battle_Raid_Intro", TsLoadRequest.LoadType.None, "UI Root (2D)");
                         if (_uiIntro != null)
                         {
                             GameObject parent = _uiIntro.GetNameParent().gameObject;
