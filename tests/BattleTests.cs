@@ -652,11 +652,6 @@ public class BattleTests : System.IDisposable
         try
         {
             UILobbyMain lobby = FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1001, 10), FromStart.Hero(12, 1002, 10));
-            cl_BATTLESTATE_HERO temple = new cl_BATTLESTATE_HERO();
-            temple.BattlestateType = (int)Teldetec.COMMON.eBattleStateType.eBattleStateType_DepravityTemple;
-            temple.i64HeroID[0] = 11;
-            temple.i64HeroID[1] = 12;
-            User.Instance.HerosInvetory.SET_BATTLESTATE_HERO(temple);
             UIForm.FindControl(lobby.transform, "Btn_Start_Challange").GetComponent<UIButton>().OnClick();
             UILobbyChallenge challenge = null;
             Assert.True(FromStart.RunUntil(() => (challenge = UIFormManager.Instance.FindUIForm<UILobbyChallenge>("Lobby_Challenge")) != null && challenge.Visible), FromStart.Stages());
@@ -1067,11 +1062,6 @@ public class BattleTests : System.IDisposable
             FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1002, 10), FromStart.Hero(12, 1003, 10), FromStart.Hero(13, 1002, 10), FromStart.Hero(14, 1003, 10));
             TableDefense_StageInfo.Instance.LoadTXT(Root, "ndt/battle/defense_battle/defense_battle");
             WaveManager.Instance.LoadFile(0, 20001, 1, 1, "battle/defense/level_0_20001_1");
-            cl_BATTLESTATE_HERO defense = new cl_BATTLESTATE_HERO();
-            defense.BattlestateType = (int)Teldetec.COMMON.eBattleStateType.eBattleStateType_DefenseBattle;
-            for (int i = 0; i < 4; ++i)
-                defense.i64HeroID[i] = 11 + i;
-            User.Instance.HerosInvetory.SET_BATTLESTATE_HERO(defense);
             SpawnManager.Instance.DefenseStageUnique = 1;
             UIBattleTeamEdit edit = UIFormManager.Instance.OpenUIForm<UIBattleTeamEdit>("Lobby_Bat_TeamEdit_Dlg");
             GameObject mapEdit = Object.Instantiate(Resources.Load("Map/@map_edit") as GameObject);    // the team edit map's art: a blank stand-in
@@ -1133,11 +1123,6 @@ public class BattleTests : System.IDisposable
             FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1003, 10), FromStart.Hero(12, 1002, 10));
             TableMazeBattle_Info.Instance.LoadTXT(Root, "ndt/battle/maze_battle/maze_battle_info");
             WaveManager.Instance.LoadFile(0, 20002, 1, 1, "battle/maze/level_0_20002_1");
-            cl_BATTLESTATE_HERO maze = new cl_BATTLESTATE_HERO();
-            maze.BattlestateType = (int)Teldetec.COMMON.eBattleStateType.eBattleStateType_MazeBattle;
-            maze.i64HeroID[0] = 11;
-            maze.i64HeroID[1] = 12;
-            User.Instance.HerosInvetory.SET_BATTLESTATE_HERO(maze);
 
             PROTOCOL.GAME.GS_MAZE_BATTLE_START_ACK start = new PROTOCOL.GAME.GS_MAZE_BATTLE_START_ACK();
             start.i32Result = 0;

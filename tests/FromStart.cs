@@ -92,9 +92,11 @@ public static class FromStart
             user._ActionPower[i].byActionPowerType = (byte)i;
         user._ActionPower[(int)eACTIONPOWER_TYPE.SCENARIO].i32ActionPower = 20;   // the will that story stages take
         for (int i = 0; i < user._BattleStateHero.Length; i++)
-            user._BattleStateHero[i].BattlestateType = i;
-        for (int i = 0; i < heroes.Length && i < 2; i++)
-            user._BattleStateHero[(int)eBattleStateType.eBattleStateType_SingleBattle].i64HeroID[i] = heroes[i].i64HeroID;    // the story team: the leader and the next
+        {
+            user._BattleStateHero[i].BattlestateType = i;    // each battle's team: the first four heroes, the story's the leader and the next
+            for (int j = 0; j < heroes.Length && j < (i == (int)eBattleStateType.eBattleStateType_SingleBattle ? 2 : 4); j++)
+                user._BattleStateHero[i].i64HeroID[j] = heroes[j].i64HeroID;
+        }
         Send(ePACKET_ID.GS_USER_DATA_NFY, user);
         GS_USER_HEROS_INFO_NFY nfy = new GS_USER_HEROS_INFO_NFY();
         nfy.subPacketCnt = heroes.Length;
