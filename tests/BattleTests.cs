@@ -861,15 +861,35 @@ public class BattleTests : System.IDisposable
         }
     }
 
-    // Enters a raid as the battle server starts it: its room message on the raid map, the player's team and the
-    // kinds of the raid's enemies to load; runs frames until StgRaid has loaded and the team stands on the map,
-    // then the server puts the boss (the ogre king, or another kind) on the map. Returns the boss.
-    static Actor EnterRaid(ServerStandIn.GameServer server, short mapId, int bossKind = 2101)
+    // Opens the challenge screen with the lobby's challenge button, as the player does.
+    static UILobbyChallenge OpenChallenge(UILobbyMain lobby)
     {
-        PrepareBattle(1002, 1003);
+        UIForm.FindControl(lobby.transform, "Btn_Start_Challange").GetComponent<UIButton>().OnClick();
+        UILobbyChallenge challenge = null;
+        Assert.True(FromStart.RunUntil(() => (challenge = UIFormManager.Instance.FindUIForm<UILobbyChallenge>("Lobby_Challenge")) != null && challenge.Visible), FromStart.Stages());
+        return challenge;
+    }
+
+    // The raid starts as the game server and the raid's battle server start it: the game server's notice names the
+    // battle server, which the game connects to; the battle server's greeting makes it ask for its raid, and the
+    // battle server answers with the raid room on the map, the player's team and the kinds of the raid's enemies to
+    // load; frames run until StgRaid has loaded and the team stands on the map, then the battle server puts the boss
+    // (the ogre king, or another kind) on the map. Returns the boss.
+    static Actor EnterRaid(ServerStandIn.GameServer server, short mapId, int bossKind)
+    {
         RenderSettings.fogStartDistance = 0f;
-        new GameObject("GameMain").AddComponent<GameMain>();
-        Assert.True(PROTOCOL.BaseNet_Battle.GetInstance().ConnectBattleServer(server.Address, server.Port));
+        PROTOCOL.GAME.GS_RAIDBATTLE_CONNECT_NFY connect = new PROTOCOL.GAME.GS_RAIDBATTLE_CONNECT_NFY();
+        connect.result = (int)eRESULT.R_OK;
+        connect.unique = 55;
+        TKMarshal.StringChar(server.Address, ref connect.BattleServerIP);
+        connect.Port = server.Port;
+        FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_RAIDBATTLE_CONNECT_NFY, connect);
+        Assert.True(FromStart.RunUntil(() => server.WaitClient(0)), FromStart.Stages());
+        server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_GAME_SERVER_CONNECT_NFY, TKMarshal.Serialize(new PROTOCOL.BATTLE.BS_GAME_SERVER_CONNECT_NFY()));
+        PROTOCOL.BATTLE.BS_BATTLE_GAME_SERVER_CONNECT_RAID_REQ ask = new PROTOCOL.BATTLE.BS_BATTLE_GAME_SERVER_CONNECT_RAID_REQ();
+        TKMarshal.DeSerialize(FromStart.Wait(server, (int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_GAME_SERVER_CONNECT_RAID_REQ).Body, 0, ask);
+        Assert.Equal(new long[] { 55, User.Instance.UserID }, new long[] { ask.RaidUnique, ask.UserID });
+
         PROTOCOL.BATTLE.BS_RAIDBATTLE_CREATE_NFY room = new PROTOCOL.BATTLE.BS_RAIDBATTLE_CREATE_NFY();
         room.Mapindex = mapId;
         room.i64Battleunique = 99;
@@ -878,14 +898,14 @@ public class BattleTests : System.IDisposable
         room.BattleRoomType = (int)Teldetec.COMMON.eBattleRoomType.eBattleRoomType_RAID;
         room.subPacketCnt = 1;
         PROTOCOL.BattleRoomUser me = new PROTOCOL.BattleRoomUser();
-        me.UserID = 5001;
+        me.UserID = User.Instance.UserID;
         server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_RAIDBATTLE_CREATE_NFY, Body(room, me));
         PROTOCOL.BATTLE.BS_BATTLE_CREATE_CHARACTER_ALL_ACK team = new PROTOCOL.BATTLE.BS_BATTLE_CREATE_CHARACTER_ALL_ACK();
         team.BattleType = (int)Teldetec.COMMON.eBattleRoomType.eBattleRoomType_RAID;
         foreach (Teldetec.COMMON.CREATE_PLAYER_INFO empty in team.CreatePlayerInfo)
             empty.Result = (int)eRESULT.R_FAIL;
-        team.CreatePlayerInfo[0] = Unit(1, 101, 1002, 5001, Teldetec.COMMON.eAllyType.eAllyType_Ally1, 10f, 10f);
-        team.CreatePlayerInfo[1] = Unit(2, 102, 1003, 5001, Teldetec.COMMON.eAllyType.eAllyType_Ally1, 11f, 10f);
+        team.CreatePlayerInfo[0] = Unit(1, 101, 1002, User.Instance.UserID, Teldetec.COMMON.eAllyType.eAllyType_Ally1, 10f, 10f);
+        team.CreatePlayerInfo[1] = Unit(2, 102, 1003, User.Instance.UserID, Teldetec.COMMON.eAllyType.eAllyType_Ally1, 11f, 10f);
         server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_CREATE_CHARACTER_ALL_ACK, TKMarshal.Serialize(team));
         PROTOCOL.BATTLE.BS_BATTLE_WAVE_ENEMY_COLLECT_NFY kinds = new PROTOCOL.BATTLE.BS_BATTLE_WAVE_ENEMY_COLLECT_NFY();
         kinds.subPacketCnt = 1;
@@ -893,7 +913,7 @@ public class BattleTests : System.IDisposable
         boss.Kind = bossKind;
         server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_WAVE_ENEMY_COLLECT_NFY, Body(kinds, boss));
 
-        Assert.True(PlayerLoop.RunUntil(() => ActorManager.Instance.GetActorList(User.Instance.MyAllyType).Count == 2 && !User.Instance.IsCreateBattleChar, 900));
+        Assert.True(FromStart.RunUntil(() => ActorManager.Instance.GetActorList(User.Instance.MyAllyType).Count == 2 && !User.Instance.IsCreateBattleChar, 900), FromStart.Stages());
         Assert.Equal("StgRaid", InHouse.Framework.StageSystem.GetCurrentStageName());
         Assert.Equal(30f, RenderSettings.fogStartDistance);    // the raid map's stage fog
         Assert.Equal(99L, User.Instance.BattleRoomUnique);
@@ -909,87 +929,171 @@ public class BattleTests : System.IDisposable
         spawn.ZoneIndex = 1;
         server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_ENEMY_CREATE_NFY, TKMarshal.Serialize(spawn));
         Actor ogre = null;
-        Assert.True(PlayerLoop.RunUntil(() => (ogre = ActorManager.Instance.GetActor(301)) != null && ogre.FinishLoad, 600));
+        Assert.True(FromStart.RunUntil(() => (ogre = ActorManager.Instance.GetActor(301)) != null && ogre.FinishLoad, 600), FromStart.Stages());
         return ogre;
     }
 
-    // Job: the raid stage entered and played - the battle server's raid room message takes the game into StgRaid,
+    // Job: the raid stage entered and played - from the game's start (login, lobby) the lobby's challenge button opens
+    // the challenge screen; the game server opens Monday's day raid, the day raid button opens the raid entry on it,
+    // its matching button asks the game server for a raid room on that boss, whose answer seats the players it sends;
+    // the game server's notice names the raid's battle server, whose raid room message takes the game into StgRaid,
     // which waits for the team and the raid's enemies the server sends, loads them and starts the battle; the
     // server's boss spawn, the hits it reckons and its finish message (31: the raid is won) end the raid won.
     [Fact]
     public void Raid_BattleServersRaidRoomMessageEntersStgRaidAndTheRaidIsWonWhenTheBossFalls()
     {
-        using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
+        try
         {
-            Actor ogre = EnterRaid(server, 302);
-            Assert.Equal(Teldetec.COMMON.eAllyType.eAllyType_Ally2, ogre.AllyType);
-            Assert.Equal(MonoSPU.eStateID.STAY, ogre.MonoSPU.StateID);
+            UILobbyChallenge challenge = OpenChallenge(FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1002, 10), FromStart.Hero(12, 1003, 10)));
+            PROTOCOL.GAME.GS_RAIDDAYMAPOPEN_NFY open = new PROTOCOL.GAME.GS_RAIDDAYMAPOPEN_NFY();
+            open.RaidMapType = (byte)Teldetec.COMMON.RaidMapOpenType.eRaidDayType;
+            open.subPacketCnt = 1;
+            PROTOCOL.GAME.SubPacket_RaidMapOpenInfo monday = new PROTOCOL.GAME.SubPacket_RaidMapOpenInfo();
+            monday.MapID = 302;
+            monday.MapState = (byte)Teldetec.COMMON.RaidMapState.eRaidMap_Open;
+            monday.i32DayOfWeek = (int)System.DayOfWeek.Monday;
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_RAIDDAYMAPOPEN_NFY, open, monday);
+            FromStart.RunUntil(() => false, 10);    // frames for the notice to be read
+            UIForm.FindControl(challenge.transform, "Btn_WeeklyRAID").GetComponent<UIButton>().OnClick();
 
-            // the battle server keeps the boss's HP: its sync gives it, its hits take from it
-            PROTOCOL.BATTLE.BS_BATTLE_SYNCHRO_HP_NFY sync = new PROTOCOL.BATTLE.BS_BATTLE_SYNCHRO_HP_NFY();
-            sync.i64CharUnique = 301;
-            sync.fHP = 5000;
-            server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_SYNCHRO_HP_NFY, TKMarshal.Serialize(sync));
-            PROTOCOL.BATTLE.BS_EPU_HIT_NFY hit = new PROTOCOL.BATTLE.BS_EPU_HIT_NFY();
-            hit.Unique = 101;
-            hit.TargetUnique = 301;
-            hit.Damage = 400;
-            hit.HP = 4600;
-            server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_EPU_HIT_NFY, TKMarshal.Serialize(hit));
-            Assert.True(PlayerLoop.RunUntil(() => ogre.PlayData.HP == 4600, 300));
+            UIEnterBattle_Raid enter = UIFormManager.Instance.FindUIForm<UIEnterBattle_Raid>("PVP_RAID_ENTERBATTLE");
+            Assert.True(enter.Visible);
+            Assert.False(enter.IsWorldRaid());
+            UIForm.FindControl(UIForm.FindControl(enter.transform, "UserInfo"), "Btn_StartBattle").GetComponent<UIButton>().OnClick();
+            PROTOCOL.GAME.GS_ADDRAIDBATTLEROOM_REQ req = new PROTOCOL.GAME.GS_ADDRAIDBATTLEROOM_REQ();
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_ADDRAIDBATTLEROOM_REQ).Body, 0, req);
+            Assert.Equal(302, req.BattleMapID);
+            PROTOCOL.GAME.GS_ADDRAIDBATTLEROOM_ACK ack = new PROTOCOL.GAME.GS_ADDRAIDBATTLEROOM_ACK();
+            ack.result = (int)eRESULT.R_OK;
+            ack.subPacketCnt = 1;
+            Teldetec.COMMON.cl_RAIDUSER_DATA rival = new Teldetec.COMMON.cl_RAIDUSER_DATA();
+            rival.UserID = 77;
+            TKString.StringChar("Rival", ref rival.name);
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_ADDRAIDBATTLEROOM_ACK, ack, rival);
+            UIRaid_Matching matching = UIFormManager.Instance.FindUIForm<UIRaid_Matching>("Battle_Raid_Matching");
+            UIUserMatchingInfo seat = null;
+            Assert.True(FromStart.RunUntil(() => (seat = System.Array.Find(matching.GetComponentsInChildren<UIUserMatchingInfo>(true), each => each.UserID == 77)) != null), FromStart.Stages());
+            Assert.Contains(seat.GetComponentsInChildren<UILabel>(true), label => label.text == "Rival");
 
-            PROTOCOL.BATTLE.BS_EPU_DIE_ACK die = new PROTOCOL.BATTLE.BS_EPU_DIE_ACK();
-            die.Unique = 301;
-            server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_EPU_DIE_ACK, TKMarshal.Serialize(die));
-            PROTOCOL.BATTLE.BS_BATTLE_FINISH_NFY finish = new PROTOCOL.BATTLE.BS_BATTLE_FINISH_NFY();
-            finish.BattleResult = 31;
-            finish.DieUnique = 301;
-            server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_FINISH_NFY, TKMarshal.Serialize(finish));
-            Assert.True(PlayerLoop.RunUntil(() => UIBattle.Instance.IsBattleFinish, 300));
-            Assert.True(UIBattle.Instance.FinishResult);
-            Assert.Equal(MonoSPU.eStateID.DIE, ogre.MonoSPU.StateID);
-            PROTOCOL.BaseNet_Battle.GetInstance().Quit();
-            ActorManager.Instance.RemoveAll();
+            using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
+            {
+                Actor ogre = EnterRaid(server, 302, 2101);
+                Assert.Equal(Teldetec.COMMON.eAllyType.eAllyType_Ally2, ogre.AllyType);
+                Assert.Equal(MonoSPU.eStateID.STAY, ogre.MonoSPU.StateID);
+
+                // the battle server keeps the boss's HP: its sync gives it, its hits take from it
+                PROTOCOL.BATTLE.BS_BATTLE_SYNCHRO_HP_NFY sync = new PROTOCOL.BATTLE.BS_BATTLE_SYNCHRO_HP_NFY();
+                sync.i64CharUnique = 301;
+                sync.fHP = 5000;
+                server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_SYNCHRO_HP_NFY, TKMarshal.Serialize(sync));
+                PROTOCOL.BATTLE.BS_EPU_HIT_NFY hit = new PROTOCOL.BATTLE.BS_EPU_HIT_NFY();
+                hit.Unique = 101;
+                hit.TargetUnique = 301;
+                hit.Damage = 400;
+                hit.HP = 4600;
+                server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_EPU_HIT_NFY, TKMarshal.Serialize(hit));
+                Assert.True(FromStart.RunUntil(() => ogre.PlayData.HP == 4600, 300));
+
+                PROTOCOL.BATTLE.BS_EPU_DIE_ACK die = new PROTOCOL.BATTLE.BS_EPU_DIE_ACK();
+                die.Unique = 301;
+                server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_EPU_DIE_ACK, TKMarshal.Serialize(die));
+                PROTOCOL.BATTLE.BS_BATTLE_FINISH_NFY finish = new PROTOCOL.BATTLE.BS_BATTLE_FINISH_NFY();
+                finish.BattleResult = 31;
+                finish.DieUnique = 301;
+                server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_FINISH_NFY, TKMarshal.Serialize(finish));
+                Assert.True(PlayerLoop.RunUntil(() => UIBattle.Instance.IsBattleFinish, 300));
+                Assert.True(UIBattle.Instance.FinishResult);
+                Assert.Equal(MonoSPU.eStateID.DIE, ogre.MonoSPU.StateID);
+                Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+            }
+        }
+        finally
+        {
+            FromStart.Reset();
         }
     }
 
-    // Job: the world boss raid - the same raid room message on a world raid map (Ogre Lair) makes StgRaid load the
-    // map's world raid cut scenes (start, appear, finish, phase) before the fight; the server's appearance scene plays
-    // the boss's (the Ogre Lord's) cut scene, whose intro names it, and starts the fight; the boss stands, and the
-    // server's finish message with another result than the win (31) ends the raid lost.
+    // Job: the world boss raid - from the game's start (login, lobby) the lobby's challenge button opens the challenge
+    // screen; the game server opens a world boss (Ogre Lair), the world raid button opens its select, whose normal button
+    // opens the raid entry on it; making a raid party asks the game server for it, whose answer opens the party's matching
+    // room as its maker; its start button asks for the matching, and the game server's notice names the raid's battle
+    // server. On the world raid map StgRaid loads the map's world raid cut scenes (start, appear, finish, phase) before
+    // the fight; the battle server's appearance scene plays the boss's (the Ogre Lord's) cut scene, whose intro names it,
+    // and starts the fight; the boss stands, and the server's finish message with another result than the win (31)
+    // ends the raid lost.
     [Fact]
     public void WorldBoss_RaidRoomOnAWorldRaidMapLoadsItsCutScenesAndAFinishWithoutTheWinEndsItLost()
     {
-        using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
+        try
         {
-            TableCutSceneInfo.Instance.LoadTXT(Root, "ndt/cutscene/cutsceneinfo");
-            TableRaid_Boss_Info.Instance.LoadTXT(Root, "ndt/map/raid_boss_info");
-            TableText.Instance.LoadTextList_TXT(Root);
-            Actor ogre = EnterRaid(server, 301, 2102);
-            PROTOCOL.BATTLE.BS_BATTLE_ROOM_USER_EVENTSCENE_NFY appear = new PROTOCOL.BATTLE.BS_BATTLE_ROOM_USER_EVENTSCENE_NFY();
-            appear.byBattleEventScene = (byte)Teldetec.COMMON.eBattleRoomEventScene.APPEAR;
-            appear.BattleMapID = 301;
-            server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_ROOM_USER_EVENTSCENE_NFY, TKMarshal.Serialize(appear));
-            UIRaid_BattleIntro intro = null;
-            Assert.True(PlayerLoop.RunUntil(() => (intro = UIFormManager.Instance.FindUIForm<UIRaid_BattleIntro>("Battle_Raid_Intro")) != null, 300));
-            UILabel name = UIForm.FindControl(intro.transform, "Label_Name").GetComponent<UILabel>();
-            Assert.True(PlayerLoop.RunUntil(() => name.gameObject.activeInHierarchy, 300));
-            Assert.Equal("Ogre Lord", name.text);
-            Assert.True(PlayerLoop.RunUntil(() => Camera.main.GetComponent<WorldBoss_AppearAction>() == null, 300));
-            Assert.Equal(Teldetec.COMMON.eBATTLE_MAPTYPE.worldraid, TableBattle_Map_Info.Instance.Get(0, 301).eMapType);
-            foreach (Define.eCutScene scene in new[] { Define.eCutScene.CutScene_WorldRaid_Start, Define.eCutScene.CutScene_WorldRaid_Appear, Define.eCutScene.CutScene_WorldRaid_Finish, Define.eCutScene.CutScene_WorldRaid_Phase })
-                Assert.NotNull(CutSceneManager.Instance.transform.Find(CutSceneManager.Instance.GetCutSceneType(scene, 301).ToString()));
-            Assert.False(ogre.PlayData.isDie());
+            UILobbyChallenge challenge = OpenChallenge(FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1002, 10), FromStart.Hero(12, 1003, 10)));
+            PROTOCOL.GAME.GS_RAIDWORLDMAPOPEN_NFY open = new PROTOCOL.GAME.GS_RAIDWORLDMAPOPEN_NFY();
+            open.MapID = 301;
+            open.RaidOpenState = 1;
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_RAIDWORLDMAPOPEN_NFY, open);
+            Assert.True(FromStart.RunUntil(() => UILobbyChallenge.dicWorldRaid_Normal.ContainsKey(301)));
+            UIForm.FindControl(challenge.transform, "Btn_WorldRAID").GetComponent<UIButton>().OnClick();
+            UIRaid_WorldSelect select = UIFormManager.Instance.FindUIForm<UIRaid_WorldSelect>("WorldRaid_Select");
+            UIForm.FindControl(select.transform, "Normal_Select").GetComponent<UIButton>().OnClick();
 
-            PROTOCOL.BATTLE.BS_BATTLE_FINISH_NFY finish = new PROTOCOL.BATTLE.BS_BATTLE_FINISH_NFY();
-            finish.BattleResult = 2;
-            finish.DieUnique = 101;
-            server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_FINISH_NFY, TKMarshal.Serialize(finish));
-            Assert.True(PlayerLoop.RunUntil(() => UIBattle.Instance.IsBattleFinish, 300));
-            Assert.False(UIBattle.Instance.FinishResult);
-            Assert.Equal(101L, UIBattle.Instance.DieActorUnique);
-            PROTOCOL.BaseNet_Battle.GetInstance().Quit();
-            ActorManager.Instance.RemoveAll();
+            UIEnterBattle_Raid enter = UIFormManager.Instance.FindUIForm<UIEnterBattle_Raid>("PVP_RAID_ENTERBATTLE");
+            Assert.True(enter.Visible);
+            Assert.False(select.Visible);
+            Assert.True(enter.IsWorldRaid());
+            UIForm.FindControl(UIForm.FindControl(enter.transform, "UserInfo"), "Btn_MakeRaid").GetComponent<UIButton>().OnClick();
+            PROTOCOL.GAME.GS_RAID_PARTY_CREATE_REQ req = new PROTOCOL.GAME.GS_RAID_PARTY_CREATE_REQ();
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_RAID_PARTY_CREATE_REQ).Body, 0, req);
+            Assert.Equal(301, req.BattleMapID);
+            Assert.Equal(1, req.DifficultyLevel);
+            PROTOCOL.GAME.GS_RAID_PARTY_CREATE_ACK party = new PROTOCOL.GAME.GS_RAID_PARTY_CREATE_ACK();
+            party.result = (int)eRESULT.R_OK;
+            party.Unique = 5001;
+            party.BattleMapID = 301;
+            party.FloorID = 1;
+            party.DifficultyLevel = 1;
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_RAID_PARTY_CREATE_ACK, party);
+            UIRaid_Matching matching = null;
+            Assert.True(FromStart.RunUntil(() => (matching = UIFormManager.Instance.FindUIForm<UIRaid_Matching>("Battle_Raid_Matching")) != null && matching.Visible), FromStart.Stages());
+            Assert.Equal("[bfd5ff]Ogre Lair - Lv. 1 ", UIForm.FindControl(matching.transform, "Label_Name").GetComponent<UILabel>().text);
+            UIButton start = UIForm.FindControl(matching.transform, "Btn_Start").GetComponent<UIButton>();
+            Assert.True(start.gameObject.activeSelf);
+            Assert.False(UIForm.FindControl(matching.transform, "Btn_Cancel").gameObject.activeSelf);
+            start.OnClick();
+            PROTOCOL.GAME.GS_RAID_PARTY_USER_STATE_CHANGE_REQ matchReq = new PROTOCOL.GAME.GS_RAID_PARTY_USER_STATE_CHANGE_REQ();
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_RAID_PARTY_USER_STATE_CHANGE_REQ).Body, 0, matchReq);
+            Assert.Equal(5001L, matchReq.PartyUnique);
+
+            using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
+            {
+                Actor ogre = EnterRaid(server, 301, 2102);
+                PROTOCOL.BATTLE.BS_BATTLE_ROOM_USER_EVENTSCENE_NFY appear = new PROTOCOL.BATTLE.BS_BATTLE_ROOM_USER_EVENTSCENE_NFY();
+                appear.byBattleEventScene = (byte)Teldetec.COMMON.eBattleRoomEventScene.APPEAR;
+                appear.BattleMapID = 301;
+                server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_ROOM_USER_EVENTSCENE_NFY, TKMarshal.Serialize(appear));
+                UIRaid_BattleIntro intro = null;
+                Assert.True(FromStart.RunUntil(() => (intro = UIFormManager.Instance.FindUIForm<UIRaid_BattleIntro>("Battle_Raid_Intro")) != null, 300));
+                UILabel name = UIForm.FindControl(intro.transform, "Label_Name").GetComponent<UILabel>();
+                Assert.True(FromStart.RunUntil(() => name.gameObject.activeInHierarchy, 300));
+                Assert.Equal("Ogre Lord", name.text);
+                Assert.True(FromStart.RunUntil(() => Camera.main.GetComponent<WorldBoss_AppearAction>() == null, 300));
+                Assert.Equal(Teldetec.COMMON.eBATTLE_MAPTYPE.worldraid, TableBattle_Map_Info.Instance.Get(0, 301).eMapType);
+                foreach (Define.eCutScene scene in new[] { Define.eCutScene.CutScene_WorldRaid_Start, Define.eCutScene.CutScene_WorldRaid_Appear, Define.eCutScene.CutScene_WorldRaid_Finish, Define.eCutScene.CutScene_WorldRaid_Phase })
+                    Assert.NotNull(CutSceneManager.Instance.transform.Find(CutSceneManager.Instance.GetCutSceneType(scene, 301).ToString()));
+                Assert.False(ogre.PlayData.isDie());
+
+                PROTOCOL.BATTLE.BS_BATTLE_FINISH_NFY finish = new PROTOCOL.BATTLE.BS_BATTLE_FINISH_NFY();
+                finish.BattleResult = 2;
+                finish.DieUnique = 101;
+                server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_FINISH_NFY, TKMarshal.Serialize(finish));
+                Assert.True(FromStart.RunUntil(() => UIBattle.Instance.IsBattleFinish, 300));
+                Assert.False(UIBattle.Instance.FinishResult);
+                Assert.Equal(101L, UIBattle.Instance.DieActorUnique);
+                Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+            }
+        }
+        finally
+        {
+            FromStart.Reset();
         }
     }
 
