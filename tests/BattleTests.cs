@@ -861,12 +861,14 @@ public class BattleTests : System.IDisposable
         }
     }
 
-    // Opens the challenge screen with the lobby's challenge button, as the player does.
+    // Opens the challenge screen with the lobby's challenge button, as the player does; the screen asks the game
+    // server which raids are open.
     static UILobbyChallenge OpenChallenge(UILobbyMain lobby)
     {
         UIForm.FindControl(lobby.transform, "Btn_Start_Challange").GetComponent<UIButton>().OnClick();
         UILobbyChallenge challenge = null;
         Assert.True(FromStart.RunUntil(() => (challenge = UIFormManager.Instance.FindUIForm<UILobbyChallenge>("Lobby_Challenge")) != null && challenge.Visible), FromStart.Stages());
+        FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_RAIDMAPOPEN_REQ);
         return challenge;
     }
 
@@ -934,8 +936,8 @@ public class BattleTests : System.IDisposable
     }
 
     // Job: the raid stage entered and played - from the game's start (login, lobby) the lobby's challenge button opens
-    // the challenge screen; the game server opens Monday's day raid, the day raid button opens the raid entry on it,
-    // its matching button asks the game server for a raid room on that boss, whose answer seats the players it sends;
+    // the challenge screen; the game server's answer opens Monday's day raid, the day raid button opens the raid entry
+    // on it, its matching button asks the game server for a raid room on that boss, whose answer seats the players it sends;
     // the game server's notice names the raid's battle server, whose raid room message takes the game into StgRaid,
     // which waits for the team and the raid's enemies the server sends, loads them and starts the battle; the
     // server's boss spawn, the hits it reckons and its finish message (31: the raid is won) end the raid won.
@@ -1014,9 +1016,9 @@ public class BattleTests : System.IDisposable
     }
 
     // Job: the world boss raid - from the game's start (login, lobby) the lobby's challenge button opens the challenge
-    // screen; the game server opens a world boss (Ogre Lair), the world raid button opens its select, whose normal button
-    // opens the raid entry on it; making a raid party asks the game server for it, whose answer opens the party's matching
-    // room as its maker; its start button asks for the matching, and the game server's notice names the raid's battle
+    // screen; the game server's answer opens a world boss (Ogre Lair), the world raid button opens its select, whose
+    // normal button opens the raid entry on it; making a raid party asks the game server for it, whose answer opens the
+    // party's matching room as its maker; its start button asks for the matching, and the game server's notice names the raid's battle
     // server. On the world raid map StgRaid loads the map's world raid cut scenes (start, appear, finish, phase) before
     // the fight; the battle server's appearance scene plays the boss's (the Ogre Lord's) cut scene, whose intro names it,
     // and starts the fight; the boss stands, and the server's finish message with another result than the win (31)
