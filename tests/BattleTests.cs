@@ -1112,23 +1112,36 @@ public class BattleTests : System.IDisposable
 
     // ---------------------------------------------------------------- maze stage
 
-    // Job: the maze stage - the game server's answer to the maze start takes the lobby into StgBattleMaze on the
-    // floor's battle, which puts the maze team on the map and runs the floor's wave; holding the attack button the
-    // leader (the wizard, whose normal attack is a shot) clears the last wave, which is the floor's clear condition, and the cleared floor goes to the game server.
+    // Job: the maze stage - from the game's start, the lobby's challenge button opens the challenge screen, whose maze
+    // button lists the maze floors (maze_battle_info); the first floor's entry form asks the game server to start it, and
+    // the server's answer takes the lobby into StgBattleMaze on the floor's battle, which puts the maze team on the map
+    // and runs the floor's wave (its wave file loaded with the battle table); holding the attack button the leader
+    // (the wizard, whose normal attack is a shot) clears the last wave, which is the floor's clear condition, and the
+    // cleared floor goes to the game server.
     [Fact]
     public void Maze_StartAnswerEntersStgBattleMazeAndTheClearedFloorIsReportedToTheGameServer()
     {
         try
         {
-            FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1003, 10), FromStart.Hero(12, 1002, 10));
-            TableMazeBattle_Info.Instance.LoadTXT(Root, "ndt/battle/maze_battle/maze_battle_info");
-            WaveManager.Instance.LoadFile(0, 20002, 1, 1, "battle/maze/level_0_20002_1");
+            UILobbyMain lobby = FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1003, 10), FromStart.Hero(12, 1002, 10));
+            UIForm.FindControl(lobby.transform, "Btn_Start_Challange").GetComponent<UIButton>().OnClick();
+            UILobbyChallenge challenge = null;
+            Assert.True(FromStart.RunUntil(() => (challenge = UIFormManager.Instance.FindUIForm<UILobbyChallenge>("Lobby_Challenge")) != null && challenge.Visible), FromStart.Stages());
+            UIForm.FindControl(challenge.transform, "Btn_Maze").GetComponent<UIButton>().OnClick();
+            UIMazeBattle_StageSelect floors = UIFormManager.Instance.FindUIForm<UIMazeBattle_StageSelect>("Lobby_MazeBattle_StageSelect");
+            Assert.True(floors.Visible);
+            floors.GetMazeStageInfo(1).StageListItem.Button_EnterStage.OnClick();
+            UIEnterBattle_MazeBattle entry = UIFormManager.Instance.FindUIForm<UIEnterBattle_MazeBattle>("Maze_Battle_EnterInfo");
+            UIForm.FindControl(entry.transform, "Btn_Single_Enter").GetComponent<UIButton>().OnClick();
+            PROTOCOL.GAME.GS_MAZE_BATTLE_START_REQ asked = new PROTOCOL.GAME.GS_MAZE_BATTLE_START_REQ();
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_MAZE_BATTLE_START_REQ).Body, 0, asked);
+            Assert.Equal(1, asked.i32FloorID);
 
             PROTOCOL.GAME.GS_MAZE_BATTLE_START_ACK start = new PROTOCOL.GAME.GS_MAZE_BATTLE_START_ACK();
             start.i32Result = 0;
             start.i32FloorID = 1;
             start.i64StartTimeSec = Teldetec.COMMON.COMMON_Type.GetCorrectTimeSec();
-            Receive(PROTOCOL.GAME.ID.ePACKET_ID.GS_MAZE_BATTLE_START_ACK, start);
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_MAZE_BATTLE_START_ACK, start);
 
             List<Actor> enemies = null;
             Assert.True(PlayerLoop.RunUntil(() => InHouse.Framework.StageSystem.GetCurrentStageName() == "StgBattleMaze" && BattleTimer.Instance.IsPlay()
