@@ -1055,27 +1055,30 @@ public class BattleTests : System.IDisposable
 
     // ---------------------------------------------------------------- defense stage
 
-    // Job: the defense stage - the team edit screen set up for the guard post (the defense stage table's map) takes
-    // the game into StgDefense with its start button; the stage asks the game server for the room, puts the guard
-    // (unit 9501) on its post and sends the waves' goblins one at a time; leaving the battle reports it to the game
-    // server, whose answer pays the gold earned.
+    // Job: the defense stage - from the game's start, the lobby's barracks button opens the barracks, whose militia button
+    // lists the defense stages (the table StgInitialize loads); the guard post's row opens the team edit set up for its map
+    // (the defense team as the game server sent it), whose start button takes the game into StgDefense; the stage asks
+    // the game server for the room, puts the guard (unit 9501) on its post and sends the waves' goblins one at a time;
+    // leaving the battle reports it to the game server, whose answer pays the gold earned.
     [Fact]
     public void Defense_StartButtonEntersStgDefenseWhichGuardsThePostAgainstTheWavesUntilTheBattleIsLeft()
     {
         try
         {
-            FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1002, 10), FromStart.Hero(12, 1003, 10), FromStart.Hero(13, 1002, 10), FromStart.Hero(14, 1003, 10));
-            TableDefense_StageInfo.Instance.LoadTXT(Root, "ndt/battle/defense_battle/defense_battle");
-            WaveManager.Instance.LoadFile(0, 20001, 1, 1, "battle/defense/level_0_20001_1");
-            cl_BATTLESTATE_HERO defense = new cl_BATTLESTATE_HERO();
-            defense.BattlestateType = (int)Teldetec.COMMON.eBattleStateType.eBattleStateType_DefenseBattle;
+            UILobbyMain lobby = FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1002, 10), FromStart.Hero(12, 1003, 10), FromStart.Hero(13, 1002, 10), FromStart.Hero(14, 1003, 10));
+            PROTOCOL.GAME.GS_ALLBATTLESTATE_HERO_NFY teams = new PROTOCOL.GAME.GS_ALLBATTLESTATE_HERO_NFY();    // the game server's teams: the four heroes guard
+            for (int i = 0; i < teams.BattleStateHero.Length; ++i)
+                teams.BattleStateHero[i].BattlestateType = i;
             for (int i = 0; i < 4; ++i)
-                defense.i64HeroID[i] = 11 + i;
-            User.Instance.HerosInvetory.SET_BATTLESTATE_HERO(defense);
-            SpawnManager.Instance.DefenseStageUnique = 1;
-            UIBattleTeamEdit edit = UIFormManager.Instance.OpenUIForm<UIBattleTeamEdit>("Lobby_Bat_TeamEdit_Dlg");
-            GameObject mapEdit = Object.Instantiate(Resources.Load("Map/@map_edit") as GameObject);    // the team edit map's art: a blank stand-in
-            edit.InitTeamEditInDeffenseStage(TableDefense_StageInfo.Instance.GetDefenseStageInfo(1), mapEdit);
+                teams.BattleStateHero[(int)Teldetec.COMMON.eBattleStateType.eBattleStateType_DefenseBattle].i64HeroID[i] = 11 + i;
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_ALLBATTLESTATE_HERO_NFY, teams);
+            UIForm.FindControl(lobby.transform, "Menu_RightIconSlot/Btn_Barracks").GetComponent<UIButton>().OnClick();
+            UIIndoorBarracks barracks = null;
+            Assert.True(FromStart.RunUntil(() => (barracks = UIFormManager.Instance.FindUIForm<UIIndoorBarracks>("Lobby_InDoor_Barracks")) != null && barracks.Visible, 600), FromStart.Stages());
+            UIForm.FindControl(barracks.transform, "Btn_Militia").GetComponent<UIButton>().OnClick();
+            UIDefense_Stage_Slot stage = Assert.Single(UIFormManager.Instance.FindUIForm<UIDefense_Stage_Info>("Defense_Stage_Info").GetComponentsInChildren<UIDefense_Stage_Slot>());    // the guard post
+            stage.GetComponentInChildren<UIButton>().OnClick();
+            UIBattleTeamEdit edit = UIFormManager.Instance.FindUIForm<UIBattleTeamEdit>("Lobby_Bat_TeamEdit_Dlg");
             PlayerLoop.RunFrames(10);
             UIForm.FindControl(edit.transform, "Btn_Start").GetComponent<UIButton>().OnClick();
 
@@ -1113,6 +1116,7 @@ public class BattleTests : System.IDisposable
             Receive(PROTOCOL.GAME.ID.ePACKET_ID.GS_DEFENSE_BATTLE_FINISH_ACK, paid);
             Assert.Equal(1050L, User.Instance.Money());
             Assert.True(UIFormManager.Instance.FindUIForm<UIBattleFinishNormal_Reward>("Battle_Normal_Finish_Reward").Visible);
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally
         {

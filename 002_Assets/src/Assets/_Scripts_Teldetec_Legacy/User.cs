@@ -524,7 +524,7 @@ public partial class User : MonoBehaviour
             {
                 case eLobbyContent.eBarrack:
                     {
-                        UIFormManager.Instance.OpenUIForm<UIIndoorBarracks>("Lobby_Indoor_Barracks", TsLoadRequest.LoadType.None, "UI Root (2D)");
+                        UIFormManager.Instance.OpenUIForm<UIIndoorBarracks>("Lobby_InDoor_Barracks", TsLoadRequest.LoadType.None, "UI Root (2D)");
                         ScreenUtility.FadeIn(0.3f, 0.0f, null);
                         break;
                     }
@@ -635,7 +635,7 @@ public partial class User : MonoBehaviour
         {
             case eLobbyContent.eBarrack:
                 {
-                    UIFormManager.Instance.OpenUIForm<UIIndoorBarracks>("Lobby_Indoor_Barracks", TsLoadRequest.LoadType.None, "UI Root (2D)");
+                    UIFormManager.Instance.OpenUIForm<UIIndoorBarracks>("Lobby_InDoor_Barracks", TsLoadRequest.LoadType.None, "UI Root (2D)");
                     ScreenUtility.FadeIn(0.3f, 0.0f, null);
                     break;
                 }

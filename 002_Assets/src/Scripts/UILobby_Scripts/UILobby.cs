@@ -86,7 +86,7 @@ public class UILobby : MonoBehaviour
 		_arEnterBuilding[ 9] = new _delEnterBuilding( Open_Guild		);
 		_arEnterBuilding[10] = new _delEnterBuilding( Open_Achievement	);
 		_arEnterBuilding[11] = new _delEnterBuilding( Open_Friend		);
-		_arEnterBuilding[12] = new _delEnterBuilding( Open_Challenge	);
+		_arEnterBuilding[12] = new _delEnterBuilding( Open_Barrack	);
 		_arEnterBuilding[13] = new _delEnterBuilding( Open_Channel	);
 		_arEnterBuilding[14] = new _delEnterBuilding( Open_HeroManagement	);
 		_arEnterBuilding[15] = new _delEnterBuilding( Open_Maze	);

@@ -12,6 +12,7 @@ public class UIRightIconSlot_CMovePanel : CMovePanel
 		Roulette,
 		Naver_Cafe,
 		ItemExchange,
+		Barracks,
 		
 		Max,
 	}
@@ -65,6 +66,7 @@ public class UIRightIconSlot_CMovePanel : CMovePanel
 		form.BindControl<UIButton>( _trMovePanel, ref _btnNotice[ (int)eCONTENTS_NOTICE.Roulette		], "Btn_Roulette" , 0 );
 		form.BindControl<UIButton>( _trMovePanel, ref _btnNotice[ (int)eCONTENTS_NOTICE.Naver_Cafe		], "Btn_NaverCafe" , 0 );
 		form.BindControl<UIButton>( _trMovePanel, ref _btnNotice[ (int)eCONTENTS_NOTICE.ItemExchange	], "Btn_Exchange" , 0 );
+		form.BindControl<UIButton>( _trMovePanel, ref _btnNotice[ (int)eCONTENTS_NOTICE.Barracks	], "Btn_Barracks" , 0 );
 		
 		if( TsPlatform.IsIPhone )
 			_btnNotice[ (int)eCONTENTS_NOTICE.GoogleAchieve ].gameObject.SetActive( false );
@@ -88,6 +90,7 @@ public class UIRightIconSlot_CMovePanel : CMovePanel
 		form.BindEvent( _btnNotice[ (int)eCONTENTS_NOTICE.Roulette	] , new EventDelegate.Callback( _openRoulette ) );
 		form.BindEvent( _btnNotice[ (int)eCONTENTS_NOTICE.Naver_Cafe	] , new EventDelegate.Callback( _openNaver_Cafe ) );
 		form.BindEvent( _btnNotice[ (int)eCONTENTS_NOTICE.ItemExchange	] , new EventDelegate.Callback( _openItemExchange ) );
+		form.BindEvent( _btnNotice[ (int)eCONTENTS_NOTICE.Barracks	] , new EventDelegate.Callback( _openBarracks ) );
 	
 		form.BindControl<UILabel>( _btnNotice[ (int)eCONTENTS_NOTICE.GoogleAchieve	].transform, ref Text_Achive, "Label_Name" , 0 );
 		form.BindControl<UISprite>( _btnNotice[ (int)eCONTENTS_NOTICE.GoogleAchieve	].transform, ref _spAchive, "Btn_Inn" , 0 );

@@ -93,5 +93,7 @@ public class UIDefense_Stage_Info : UIForm
 
     public void AddDefenseStageInfo(NrTableDefense_StageInfo _DefenseStageInfo)
     {
+        GameObject goSlot = NGUITools.AddChild(m_grStageInfo.gameObject, "Mobile/UI/Controls/Defense_Stage_Slot");
+        goSlot.GetComponent<UIDefense_Stage_Slot>().SetDefenseStageInfo(_DefenseStageInfo);
     }
 }

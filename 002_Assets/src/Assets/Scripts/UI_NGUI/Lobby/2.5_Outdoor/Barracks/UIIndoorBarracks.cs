@@ -195,6 +195,7 @@ public class UIIndoorBarracks : UIForm
     private void Click_Militia()
     {
         SetBottomMenuOnOff(false, true);
+        GoDefenseBattle();
     }
 
     //Test Battle
@@ -212,6 +213,9 @@ public class UIIndoorBarracks : UIForm
 
     private void GoDefenseBattle()
     {
+        UIDefense_Stage_Info uiDefenseStageInfo = UIFormManager.Instance.OpenUIForm<UIDefense_Stage_Info>("Defense_Stage_Info", TsLoadRequest.LoadType.None, "UI Root (2D)");
+        if (uiDefenseStageInfo != null)
+            uiDefenseStageInfo.SetStageInfo();
     }
 
     public void SetBottomMenuOnOff(bool bValue, bool bNPCView)
