@@ -652,11 +652,6 @@ public class BattleTests : System.IDisposable
         try
         {
             UILobbyMain lobby = FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1001, 10), FromStart.Hero(12, 1002, 10));
-            cl_BATTLESTATE_HERO temple = new cl_BATTLESTATE_HERO();
-            temple.BattlestateType = (int)Teldetec.COMMON.eBattleStateType.eBattleStateType_DepravityTemple;
-            temple.i64HeroID[0] = 11;
-            temple.i64HeroID[1] = 12;
-            User.Instance.HerosInvetory.SET_BATTLESTATE_HERO(temple);
             UIForm.FindControl(lobby.transform, "Btn_Start_Challange").GetComponent<UIButton>().OnClick();
             UILobbyChallenge challenge = null;
             Assert.True(FromStart.RunUntil(() => (challenge = UIFormManager.Instance.FindUIForm<UILobbyChallenge>("Lobby_Challenge")) != null && challenge.Visible), FromStart.Stages());
@@ -978,7 +973,7 @@ public class BattleTests : System.IDisposable
             UIRaid_BattleIntro intro = null;
             Assert.True(PlayerLoop.RunUntil(() => (intro = UIFormManager.Instance.FindUIForm<UIRaid_BattleIntro>("Battle_Raid_Intro")) != null, 300));
             UILabel name = UIForm.FindControl(intro.transform, "Label_Name").GetComponent<UILabel>();
-            Assert.True(PlayerLoop.RunUntil(() => name.text.Length > 0, 300));
+            Assert.True(PlayerLoop.RunUntil(() => name.gameObject.activeInHierarchy, 300));
             Assert.Equal("Ogre Lord", name.text);
             Assert.True(PlayerLoop.RunUntil(() => Camera.main.GetComponent<WorldBoss_AppearAction>() == null, 300));
             Assert.Equal(Teldetec.COMMON.eBATTLE_MAPTYPE.worldraid, TableBattle_Map_Info.Instance.Get(0, 301).eMapType);
@@ -1057,7 +1052,7 @@ public class BattleTests : System.IDisposable
 
     // Job: the defense stage - from the game's start, the lobby's barracks button opens the barracks, whose militia button
     // lists the defense stages (the table StgInitialize loads); the guard post's row opens the team edit set up for its map
-    // (the defense team as the game server sent it), whose start button takes the game into StgDefense; the stage asks
+    // (the defense team of the game server's user data), whose start button takes the game into StgDefense; the stage asks
     // the game server for the room, puts the guard (unit 9501) on its post and sends the waves' goblins one at a time;
     // leaving the battle reports it to the game server, whose answer pays the gold earned.
     [Fact]
@@ -1066,12 +1061,6 @@ public class BattleTests : System.IDisposable
         try
         {
             UILobbyMain lobby = FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1002, 10), FromStart.Hero(12, 1003, 10), FromStart.Hero(13, 1002, 10), FromStart.Hero(14, 1003, 10));
-            PROTOCOL.GAME.GS_ALLBATTLESTATE_HERO_NFY teams = new PROTOCOL.GAME.GS_ALLBATTLESTATE_HERO_NFY();    // the game server's teams: the four heroes guard
-            for (int i = 0; i < teams.BattleStateHero.Length; ++i)
-                teams.BattleStateHero[i].BattlestateType = i;
-            for (int i = 0; i < 4; ++i)
-                teams.BattleStateHero[(int)Teldetec.COMMON.eBattleStateType.eBattleStateType_DefenseBattle].i64HeroID[i] = 11 + i;
-            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_ALLBATTLESTATE_HERO_NFY, teams);
             UIForm.FindControl(lobby.transform, "Menu_RightIconSlot/Btn_Barracks").GetComponent<UIButton>().OnClick();
             UIIndoorBarracks barracks = null;
             Assert.True(FromStart.RunUntil(() => (barracks = UIFormManager.Instance.FindUIForm<UIIndoorBarracks>("Lobby_InDoor_Barracks")) != null && barracks.Visible, 600), FromStart.Stages());
@@ -1137,11 +1126,6 @@ public class BattleTests : System.IDisposable
             FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1003, 10), FromStart.Hero(12, 1002, 10));
             TableMazeBattle_Info.Instance.LoadTXT(Root, "ndt/battle/maze_battle/maze_battle_info");
             WaveManager.Instance.LoadFile(0, 20002, 1, 1, "battle/maze/level_0_20002_1");
-            cl_BATTLESTATE_HERO maze = new cl_BATTLESTATE_HERO();
-            maze.BattlestateType = (int)Teldetec.COMMON.eBattleStateType.eBattleStateType_MazeBattle;
-            maze.i64HeroID[0] = 11;
-            maze.i64HeroID[1] = 12;
-            User.Instance.HerosInvetory.SET_BATTLESTATE_HERO(maze);
 
             PROTOCOL.GAME.GS_MAZE_BATTLE_START_ACK start = new PROTOCOL.GAME.GS_MAZE_BATTLE_START_ACK();
             start.i32Result = 0;
