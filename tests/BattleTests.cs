@@ -1050,7 +1050,7 @@ public class BattleTests : System.IDisposable
 
     // ---------------------------------------------------------------- defense stage
 
-    // Job: the defense stage - from the game's start, the lobby's barracks button opens the barracks, whose militia button
+    // Job: the defense stage - from the game's start, the lobby's barracks button opens the barracks, whose test battle button
     // lists the defense stages (the table StgInitialize loads); the guard post's row opens the team edit set up for its map
     // (the defense team of the game server's user data), whose start button takes the game into StgDefense; the stage asks
     // the game server for the room, puts the guard (unit 9501) on its post and sends the waves' goblins one at a time;
@@ -1064,7 +1064,9 @@ public class BattleTests : System.IDisposable
             UIForm.FindControl(lobby.transform, "Menu_RightIconSlot/Btn_Barracks").GetComponent<UIButton>().OnClick();
             UIIndoorBarracks barracks = null;
             Assert.True(FromStart.RunUntil(() => (barracks = UIFormManager.Instance.FindUIForm<UIIndoorBarracks>("Lobby_InDoor_Barracks")) != null && barracks.Visible, 600), FromStart.Stages());
-            UIForm.FindControl(barracks.transform, "Btn_Militia").GetComponent<UIButton>().OnClick();
+            UIButton testBattle = UIForm.FindControl(barracks.transform, "Btn_TestBattle").GetComponent<UIButton>();
+            Assert.True(testBattle.gameObject.activeInHierarchy);
+            testBattle.OnClick();
             UIDefense_Stage_Slot stage = Assert.Single(UIFormManager.Instance.FindUIForm<UIDefense_Stage_Info>("Defense_Stage_Info").GetComponentsInChildren<UIDefense_Stage_Slot>());    // the guard post
             stage.GetComponentInChildren<UIButton>().OnClick();
             UIBattleTeamEdit edit = UIFormManager.Instance.FindUIForm<UIBattleTeamEdit>("Lobby_Bat_TeamEdit_Dlg");
@@ -1076,7 +1078,7 @@ public class BattleTests : System.IDisposable
             created.i32result = 0;
             created.i64Battleunique = 88;
             created.i32RandomMapIndex = 1;
-            Receive(PROTOCOL.GAME.ID.ePACKET_ID.GS_DEFENSE_BATTLE_ROOM_CREATE_ACK, created);
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_DEFENSE_BATTLE_ROOM_CREATE_ACK, created);
 
             List<Actor> enemies = null;
             Assert.True(PlayerLoop.RunUntil(() => (enemies = ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType)).Count > 0, 900));
@@ -1102,8 +1104,8 @@ public class BattleTests : System.IDisposable
             paid.i32Result = 0;
             paid.i64AddMoney = 50;
             paid.i64AfterMoney = 1050;
-            Receive(PROTOCOL.GAME.ID.ePACKET_ID.GS_DEFENSE_BATTLE_FINISH_ACK, paid);
-            Assert.Equal(1050L, User.Instance.Money());
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_DEFENSE_BATTLE_FINISH_ACK, paid);
+            Assert.True(FromStart.RunUntil(() => User.Instance.Money() == 1050L));
             Assert.True(UIFormManager.Instance.FindUIForm<UIBattleFinishNormal_Reward>("Battle_Normal_Finish_Reward").Visible);
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }

@@ -195,7 +195,6 @@ public class UIIndoorBarracks : UIForm
     private void Click_Militia()
     {
         SetBottomMenuOnOff(false, true);
-        GoDefenseBattle();
     }
 
     //Test Battle
@@ -209,6 +208,7 @@ public class UIIndoorBarracks : UIForm
 
         NrAudioClipDownloaded.CloseSound_Building();
         Close();
+        GoDefenseBattle();
     }
 
     private void GoDefenseBattle()
