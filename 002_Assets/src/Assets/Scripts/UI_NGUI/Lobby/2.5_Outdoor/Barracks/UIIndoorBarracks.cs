@@ -208,10 +208,14 @@ public class UIIndoorBarracks : UIForm
 
         NrAudioClipDownloaded.CloseSound_Building();
         Close();
+        GoDefenseBattle();
     }
 
     private void GoDefenseBattle()
     {
+        UIDefense_Stage_Info uiDefenseStageInfo = UIFormManager.Instance.OpenUIForm<UIDefense_Stage_Info>("Defense_Stage_Info", TsLoadRequest.LoadType.None, "UI Root (2D)");
+        if (uiDefenseStageInfo != null)
+            uiDefenseStageInfo.SetStageInfo();
     }
 
     public void SetBottomMenuOnOff(bool bValue, bool bNPCView)
