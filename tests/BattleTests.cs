@@ -1007,25 +1007,14 @@ public class BattleTests : System.IDisposable
     [Fact]
     public void Tutorial_NewAccountsFirstEventPlaysTheFirstBattleInStgTutorialAndReportsItDone()
     {
-        using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
+        try
         {
-            PrepareBattle();
-            Application.platform = RuntimePlatform.WindowsEditor;
-            Assert.True(PROTOCOL.BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            new GameObject("GameMain").AddComponent<GameMain>();
-            PlayerLoop.RunFrames(5);
-
-            PROTOCOL.GAME.GS_USER_DATA_NFY data = new PROTOCOL.GAME.GS_USER_DATA_NFY();
-            data.EventTriggerData.Episode = 1;
-            data.EventTriggerData.EventIdx = 1;
-            data.i64CorrectTime = System.DateTime.Now.Ticks;
-            Receive(PROTOCOL.GAME.ID.ePACKET_ID.GS_USER_DATA_NFY, data);
-            PROTOCOL.GAME.GS_USER_DATA_CHECK_NFY check = new PROTOCOL.GAME.GS_USER_DATA_CHECK_NFY();
-            check.result = 1;
-            Receive(PROTOCOL.GAME.ID.ePACKET_ID.GS_USER_DATA_CHECK_NFY, check);
+            FromStart.ToLogin();
+            FromStart.NextEvent = new Teldetec.COMMON.clEVENTTRIGGER_DATA { Episode = 1, EventIdx = 1 };
+            FromStart.LogIn("rika", "", 0, 1);
 
             List<Actor> enemies = null;
-            Assert.True(PlayerLoop.RunUntil(() => (enemies = ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType)).Count == 1 && enemies[0].FinishLoad, 900));
+            Assert.True(PlayerLoop.RunUntil(() => (enemies = ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType)).Count == 1 && enemies[0].FinishLoad, 3000), FromStart.Stages());
             Assert.Equal("StgTutorial", InHouse.Framework.StageSystem.GetCurrentStageName());
             Assert.Equal(10000, SpawnManager.Instance.CurrentBattleMapID);
             Assert.Equal(Teldetec.COMMON.eBattleRoomType.eBattleRoomType_TUTORIAL, User.Instance.eRoomType);
@@ -1036,15 +1025,18 @@ public class BattleTests : System.IDisposable
 
             UIBattle_Main main = ActorManager.Instance.GetUIBattle_Main;
             main.Btn_press(null, true);
-            ServerStandIn.ReceivedPacket done = null;
-            Assert.True(PlayerLoop.RunUntil(() => (done = server.WaitPacket(1)) != null, 900));
+            ServerStandIn.ReceivedPacket done = FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_EVENTTRIGGER_DATA_REQ);
             main.Btn_press(null, false);
             Assert.True(enemies[0].PlayData.isDie());
-            Assert.Equal((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_EVENTTRIGGER_DATA_REQ, done.Type);
             PROTOCOL.GAME.GS_EVENTTRIGGER_DATA_REQ req = new PROTOCOL.GAME.GS_EVENTTRIGGER_DATA_REQ();
             TKMarshal.DeSerialize(done.Body, 0, req);
             Assert.Equal(0, req.data.Episode);
             Assert.Equal(1, req.data.EventIdx);
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            FromStart.Reset();
         }
     }
 
@@ -1158,39 +1150,35 @@ public class BattleTests : System.IDisposable
 
     // ---------------------------------------------------------------- event stage
 
-    // Job: the event stage - the first story event of episode 1 (its trigger file, loaded by the event manager for
-    // the event the server names, as the event table counts them) moves the game into StgEvent, the staging space,
-    // where the player's leader is put on once the stage has loaded; the trigger's exit action then fades out and
-    // asks the game server for the lobby room.
+    // Job: the event stage - the first story event of episode 1 (its trigger file, loaded by StgInitialize for the
+    // event the server's user data names, the tutorial done) goes off in the lobby and moves the game into StgEvent,
+    // the staging space, where the player's leader is put on once the stage has loaded; the trigger's exit action
+    // then fades out and asks the game server for the lobby room.
     [Fact]
     public void Event_TriggerEntersStgEventPutsTheLeaderOnAndLeavesForTheLobby()
     {
-        using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
+        try
         {
-            PrepareBattle(1001);
-            TableHero_Default_Shape.Instance.LoadTXT(Root, "ndt/char/hero_default_shape");
-            Assert.True(PROTOCOL.BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            new GameObject("GameMain").AddComponent<GameMain>();
-            PlayerLoop.RunFrames(3);
-            TableEventInfo.Instance.LoadTXT(Root, "ndt/eventinfo");
-            EventManager.Instance.InitEventData();
-            EventManager.Instance.LoadEventInfo();
-            User.Instance.m_EventTrigger.Episode = 1;    // the event the server's user data names, set as StgInitialize sets it
-            User.Instance.m_EventTrigger.EventIdx = 1;
-            Assert.True(EventManager.Instance.SetEventKIND(User.Instance.m_EventTrigger));
-            EventManager.Instance.NOWEPISODE = 1;
-            EventManager.Instance.ActiveUpdate = true;
+            FromStart.ToLogin();
+            FromStart.NextEvent = new Teldetec.COMMON.clEVENTTRIGGER_DATA { Episode = 1, EventIdx = 1, TutorialStep = 1 << 1 };
+            FromStart.LogIn("rika", "Rika", 0, 0, FromStart.Hero(11, 1001, 1));
+            FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_LOBBYROOM_MYIN_REQ);
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_LOBBYROOM_MYIN_ACK, new PROTOCOL.GAME.GS_LOBBYROOM_MYIN_ACK());
 
             Assert.True(PlayerLoop.RunUntil(() => EventManager.Instance.EventMap_LoadComplete && ActorManager.Instance.GetAllActorList().Count == 2
-                && ActorManager.Instance.GetAllActorList().TrueForAll(actor => actor.FinishLoad), 600));
+                && ActorManager.Instance.GetAllActorList().TrueForAll(actor => actor.FinishLoad), 900), FromStart.Stages());
             Assert.Equal("StgEvent", InHouse.Framework.StageSystem.GetCurrentStageName());
+            Assert.Equal(new[] { "StgStart", "Stg1stSystemCheck", "StgLogin", "StgNPatchLauncher", "StgInitialize", "StgLobby", "StgEvent" }, FromStart.Entered);
             Assert.True(EventManager.Instance.IsEventActive);
             Assert.Equal(1001, ActorManager.Instance.GetAllActorList()[0].PlayData.Kind);
             Assert.Equal(1002, ActorManager.Instance.GetAllActorList()[1].PlayData.Kind);    // a second hero, added by the trigger
 
-            ServerStandIn.ReceivedPacket lobby = null;
-            Assert.True(PlayerLoop.RunUntil(() => (lobby = server.WaitPacket(1)) != null, 600));
-            Assert.Equal((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_LOBBYROOM_MYIN_REQ, lobby.Type);
+            Assert.NotNull(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_LOBBYROOM_MYIN_REQ));
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            FromStart.Reset();
         }
     }
 }

@@ -23,6 +23,9 @@ public static class FromStart
     // The game server stand-in the game is connected to (null before ToLobby / after Reset).
     public static GameServer Server;
 
+    // The event that the game server's user data names at the next log in (episode, event, the tutorials done); none unless set.
+    public static clEVENTTRIGGER_DATA NextEvent;
+
     static void OnLog(string text, string stack, LogType type)
     {
         if (type == LogType.Exception)
@@ -88,6 +91,8 @@ public static class FromStart
         TKMarshal.StringChar(name, ref user.UserName);
         user.Money = gold;
         user.i64CorrectTime = System.DateTime.Now.Ticks;     // the server's clock
+        user.EventTriggerData = NextEvent ?? user.EventTriggerData;
+        NextEvent = null;
         for (int i = 0; i < user._ActionPower.Length; i++)
             user._ActionPower[i].byActionPowerType = (byte)i;
         user._ActionPower[(int)eACTIONPOWER_TYPE.SCENARIO].i32ActionPower = 20;   // the will that story stages take
