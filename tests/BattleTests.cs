@@ -765,99 +765,151 @@ public class BattleTests : System.IDisposable
         return body.ToArray();
     }
 
-    // Job: the PvP stage entered and played - the battle server's room message takes the game into StgBattlePVP,
-    // the server's list of both teams puts them on the arena, the stage tells the server it is ready; the battle
-    // server's messages play the fight and its finish message ends the battle with the result of the player's side.
-    // Both sides field the same kind, whose model bundle both actors ask for at once: both finish loading.
-    // The result comes up in its PvP menu; the game server's point notice shows the player's new PvP point and the
-    // lobby button asks the game server to go back to the lobby.
+    // Job: PvP from the lobby to its finish - from the start, the lobby's challenge button opens the challenge screen,
+    // whose hero duel button opens the PvP lobby; its start button opens the match screen, which loads the player's
+    // leader from its parts and asks the game server for a rival. The rival's answer shows him; the match screen then
+    // asks the game server for the room, whose answer names the battle server: the client connects to it and, on its
+    // greeting, joins the PvP room. The battle server's room message takes the game into StgBattlePVP, its list of
+    // both teams puts them on the arena, the stage tells the server it is ready; the battle server's messages play
+    // the fight and its finish message ends the battle with the result of the player's side. Both sides field the
+    // same kind, whose model bundle both actors ask for at once: both finish loading. The result comes up in its PvP
+    // menu; the game server's point notice shows the player's new PvP point and the lobby button asks the game server
+    // to go back to the lobby.
     [Fact]
-    public void PvP_BattleServersRoomMessageEntersStgBattlePVPAndItsFinishMessageEndsTheFight()
+    public void PvP_LobbyStartMatchesARivalAndTheBattleServerPlaysTheFightInStgBattlePVP()
     {
-        PrepareBattle(1002, 1003);
-        TableText.Instance.LoadTextList_TXT(Root);
-        new GameObject("GameMain").AddComponent<GameMain>();
-        using (ServerStandIn.GameServer game = new ServerStandIn.GameServer())
-        using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
+        try
         {
-            Assert.True(PROTOCOL.BaseNet_Game.GetInstance().ConnectGameServer(game.Address, game.Port));
-            Assert.True(PROTOCOL.BaseNet_Battle.GetInstance().ConnectBattleServer(server.Address, server.Port));
-            PROTOCOL.BATTLE.BS_PVP_BATTLE_CREATE_NFY room = new PROTOCOL.BATTLE.BS_PVP_BATTLE_CREATE_NFY();
-            room.i64Battleunique = 88;
-            room.i32BattleMapID = 1003;
-            room.i32BattleType = (int)Teldetec.COMMON.eBattleRoomType.eBattleRoomType_PVP;
-            room.subPacketCnt = 2;
-            PvPBattlRoomUser me = new PvPBattlRoomUser();
-            me.UID = 5001;
-            me.allyType = (byte)Teldetec.COMMON.eAllyType.eAllyType_Ally1;
-            PvPBattlRoomUser other = new PvPBattlRoomUser();
-            other.UID = 6001;
-            other.allyType = (byte)Teldetec.COMMON.eAllyType.eAllyType_Ally2;
-            server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_PVP_BATTLE_CREATE_NFY, Body(room, me, other));
+            UILobbyMain main = FromStart.ToLobby("Rika", 0, FromStart.Hero(11, 1001, 10), FromStart.Hero(12, 1002, 10));
+            User.Instance.SetActionPower(Teldetec.COMMON.eACTIONPOWER_TYPE.PVP, 5);
+            UIForm.FindControl(main.transform, "Btn_Start_Challange").GetComponent<UIButton>().OnClick();
+            UILobbyChallenge challenge = null;
+            Assert.True(FromStart.RunUntil(() => (challenge = UIFormManager.Instance.FindUIForm<UILobbyChallenge>("Lobby_Challenge")) != null && challenge.Visible), FromStart.Stages());
+            UIForm.FindControl(challenge.transform, "Btn_HeroDuel").GetComponent<UIButton>().OnClick();
+            UIPVP_LobbyMain lobby = UIFormManager.Instance.FindUIForm<UIPVP_LobbyMain>("PVP_LOBBY_MAIN");
+            Assert.True(lobby.Visible);
 
-            PROTOCOL.BATTLE.BS_BATTLE_CREATE_CHARACTER_ALL_ACK teams = new PROTOCOL.BATTLE.BS_BATTLE_CREATE_CHARACTER_ALL_ACK();
-            teams.BattleType = (int)Teldetec.COMMON.eBattleRoomType.eBattleRoomType_PVP;
-            foreach (Teldetec.COMMON.CREATE_PLAYER_INFO empty in teams.CreatePlayerInfo)
-                empty.Result = (int)eRESULT.R_FAIL;
-            teams.CreatePlayerInfo[0] = Unit(1, 101, 1002, 5001, Teldetec.COMMON.eAllyType.eAllyType_Ally1, 10f, 10f);
-            teams.CreatePlayerInfo[1] = Unit(1, 201, 1002, 6001, Teldetec.COMMON.eAllyType.eAllyType_Ally2, 10f, 20f);
-            server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_CREATE_CHARACTER_ALL_ACK, TKMarshal.Serialize(teams));
+            ActorPartLoad[] before = Object.FindObjectsOfType<ActorPartLoad>();
 
-            // the stage's loading ends by starting the battle clock and leaving the characters' creation
-            Assert.True(PlayerLoop.RunUntil(() => ActorManager.Instance.GetActor(201) != null && !User.Instance.IsCreateBattleChar, 600));
-            Assert.Equal("StgBattlePVP", InHouse.Framework.StageSystem.GetCurrentStageName());
-            Assert.True(BattleTimer.Instance.IsPlay());
-            Assert.Equal(1002, ActorManager.Instance.GetActorList(User.Instance.MyAllyType)[0].PlayData.Kind);
-            Actor rival = ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType)[0];
-            Assert.True(rival.PlayData.Kind == 1002 && rival.FinishLoad && ActorManager.Instance.GetActor(101).FinishLoad);
-            Assert.Equal(88L, User.Instance.BattleRoomUnique);
-            ServerStandIn.ReceivedPacket got;
-            while ((got = server.WaitPacket(2000)) != null && got.Type != (int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_PVP_BATTLE_BATTLEUSERSTATE_REQ) { }
-            Assert.NotNull(got);    // the stage told the battle server it is ready
+            UIForm.FindControl(lobby.transform, "Btn_StartBattle").GetComponent<UIButton>().OnClick();
 
-            Actor hero = ActorManager.Instance.GetActor(101);
-            Assert.Equal(1000, hero.PlayData.HP);
+            Assert.NotNull(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_AI_PVP_BATTLE_MATCHING_REQ));
+            UIPVP_LobbyBattleMatch match = UIFormManager.Instance.FindUIForm<UIPVP_LobbyBattleMatch>("PVP_LOBBY_BattleMatch");
+            Assert.True(match.Visible);
+            Assert.False(lobby.Visible);
+            PlayerLoop.RunFrames(10);       // the leader's animation, bone, parts and weapon load one after another
+            ActorPartLoad model = System.Array.Find(Object.FindObjectsOfType<ActorPartLoad>(), each => System.Array.IndexOf(before, each) < 0);
+            Assert.Equal(1, model.transform.childCount);
+            Assert.Equal(4, model.transform.GetChild(0).childCount);      // the bone holds head, arms and body
+            Assert.Equal(Vector3.one * 10000f, model.transform.position);  // kept out of sight until the rival is there
 
-            // the battle server plays the fight: the rival hits the hero, the hero steps to a point
-            PROTOCOL.BATTLE.BS_EPU_HIT_NFY hit = new PROTOCOL.BATTLE.BS_EPU_HIT_NFY();
-            hit.Unique = 201;
-            hit.TargetUnique = 101;
-            hit.Damage = 400;
-            hit.HP = 600;
-            server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_EPU_HIT_NFY, TKMarshal.Serialize(hit));
-            PROTOCOL.BATTLE.BS_EPU_MOVETO_ACK move = new PROTOCOL.BATTLE.BS_EPU_MOVETO_ACK();
-            move.Unique = 101;
-            move.x = 14f;
-            move.z = 10f;
-            server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_EPU_MOVETO_ACK, TKMarshal.Serialize(move));
-            Assert.True(PlayerLoop.RunUntil(() => hero.PlayData.HP == 600 && hero.Position.x > 13.5f, 600));
+            PROTOCOL.GAME.GS_AI_PVP_BATTLE_MATCHING_ACK rival = new PROTOCOL.GAME.GS_AI_PVP_BATTLE_MATCHING_ACK();
+            rival.i32Result = 0;
+            rival.PVP_RANK_DATA[0].UserID = 6001;
+            TKMarshal.StringChar("Rival", ref rival.PVP_RANK_DATA[0].name);
+            rival.PvP_AI_ENEMY_HERO_DATA[0]._Hero[0] = FromStart.Hero(21, 1001, 10);
+            rival._Hero_Leader = FromStart.Hero(21, 1001, 10);
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_AI_PVP_BATTLE_MATCHING_ACK, rival);
+            PROTOCOL.GAME.GS_AI_PVP_BATTLE_ROOM_CREATE_REQ create = new PROTOCOL.GAME.GS_AI_PVP_BATTLE_ROOM_CREATE_REQ();
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_AI_PVP_BATTLE_ROOM_CREATE_REQ).Body, 0, create);
+            Assert.Equal((int)Teldetec.COMMON.ePvP_AI_SELECT_ENEMY_HERO.eSELECT_ENEMY_HERO_1, create.SelectIndex);
+            Assert.Equal("Rival", UIForm.FindControl(match.transform, "Label_UserName_2").GetComponent<UILabel>().text);
+            Assert.NotEqual(Vector3.one * 10000f, model.transform.position);    // both leaders in sight
 
-            PROTOCOL.BATTLE.BS_EPU_DIE_ACK die = new PROTOCOL.BATTLE.BS_EPU_DIE_ACK();
-            die.Unique = 201;
-            server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_EPU_DIE_ACK, TKMarshal.Serialize(die));
-            PROTOCOL.BATTLE.BS_PvP_BATTLE_FINISH_NFY finish = new PROTOCOL.BATTLE.BS_PvP_BATTLE_FINISH_NFY();
-            finish.BattleResult = (int)Teldetec.COMMON.eAllyType.eAllyType_Ally1;
-            finish.DieUnique = 201;
-            server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_PvP_BATTLE_FINISH_NFY, TKMarshal.Serialize(finish));
-            Assert.True(PlayerLoop.RunUntil(() => UIBattlePVP.Instance.IsFinish, 300));
-            Assert.True(UIBattlePVP.Instance.IsVictory);
-            Assert.True(Camera.main.GetComponent<ActionCameraController>().BattleResult);    // the win's camera move
+            using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
+            {
+                PROTOCOL.GAME.GS_AI_PVP_BATTLE_ROOM_CREATE_ACK created = new PROTOCOL.GAME.GS_AI_PVP_BATTLE_ROOM_CREATE_ACK();
+                created.i32result = 0;
+                FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_AI_PVP_BATTLE_ROOM_CREATE_ACK, created);
+                PROTOCOL.GAME.GS_PVPBATTLE_CONNECT_NFY address = new PROTOCOL.GAME.GS_PVPBATTLE_CONNECT_NFY();
+                address.result = (int)eRESULT.R_OK;
+                address.unique = 88;
+                address.Port = server.Port;
+                TKMarshal.StringChar(server.Address, ref address.BattleServerIP);
+                FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_PVPBATTLE_CONNECT_NFY, address);
+                Assert.True(FromStart.RunUntil(() => server.WaitClient(0)), FromStart.Stages());
+                server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_GAME_SERVER_CONNECT_NFY, TKMarshal.Serialize(new PROTOCOL.BATTLE.BS_GAME_SERVER_CONNECT_NFY()));
+                PROTOCOL.BATTLE.BS_BATTLE_GAME_SERVER_CONNECT_PVP_REQ join = new PROTOCOL.BATTLE.BS_BATTLE_GAME_SERVER_CONNECT_PVP_REQ();
+                TKMarshal.DeSerialize(FromStart.Wait(server, (int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_GAME_SERVER_CONNECT_PVP_REQ).Body, 0, join);
+                Assert.Equal(88L, join.PVPUnique);
+                Assert.Equal(User.Instance.UserID, join.UserID);
 
-            UIBattleFinishNormal_Renew result = null;
-            Assert.True(PlayerLoop.RunUntil(() => (result = UIFormManager.Instance.FindUIForm<UIBattleFinishNormal_Renew>("Battle_Normal_Finish2")) != null && result.Visible, 600));
-            Assert.True(UIForm.FindControl(result.transform, "PVP_Window").gameObject.activeSelf);
-            PROTOCOL.GAME.GS_RANK_BATTLE_FINISH_BATTLEPOINT_NFY point = new PROTOCOL.GAME.GS_RANK_BATTLE_FINISH_BATTLEPOINT_NFY();
-            point.RankType = (int)Teldetec.COMMON.eBattleRANK_Type.eRANK_Type_PVP;
-            point.BattleData.BattlePoint = 1234;
-            game.Send((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_RANK_BATTLE_FINISH_BATTLEPOINT_NFY, TKMarshal.Serialize(point));
-            Assert.True(PlayerLoop.RunUntil(() => User.Instance.Rank_BattleInfo[0].BattlePoint == 1234, 300));
-            Assert.Equal("1234 pt", UIForm.FindControl(result.transform, "AllScore_Label").GetComponent<UILabel>().text);
-            UIForm.FindControl(result.transform, "Btn_GoToTown_PVP").GetComponent<UIButton>().OnClick();
-            while ((got = game.WaitPacket(2000)) != null && got.Type != (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_LOBBYROOM_MYIN_REQ) { }
-            Assert.NotNull(got);
-            PROTOCOL.BaseNet_Game.GetInstance().Quit();
-            PROTOCOL.BaseNet_Battle.GetInstance().Quit();
-            ActorManager.Instance.RemoveAll();
+                PROTOCOL.BATTLE.BS_PVP_BATTLE_CREATE_NFY room = new PROTOCOL.BATTLE.BS_PVP_BATTLE_CREATE_NFY();
+                room.i64Battleunique = 88;
+                room.i32BattleMapID = 1003;
+                room.i32BattleType = (int)Teldetec.COMMON.eBattleRoomType.eBattleRoomType_PVP;
+                room.subPacketCnt = 2;
+                PvPBattlRoomUser me = new PvPBattlRoomUser();
+                me.UID = User.Instance.UserID;
+                me.allyType = (byte)Teldetec.COMMON.eAllyType.eAllyType_Ally1;
+                PvPBattlRoomUser other = new PvPBattlRoomUser();
+                other.UID = 6001;
+                other.allyType = (byte)Teldetec.COMMON.eAllyType.eAllyType_Ally2;
+                server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_PVP_BATTLE_CREATE_NFY, Body(room, me, other));
+
+                PROTOCOL.BATTLE.BS_BATTLE_CREATE_CHARACTER_ALL_ACK teams = new PROTOCOL.BATTLE.BS_BATTLE_CREATE_CHARACTER_ALL_ACK();
+                teams.BattleType = (int)Teldetec.COMMON.eBattleRoomType.eBattleRoomType_PVP;
+                foreach (Teldetec.COMMON.CREATE_PLAYER_INFO empty in teams.CreatePlayerInfo)
+                    empty.Result = (int)eRESULT.R_FAIL;
+                teams.CreatePlayerInfo[0] = Unit(1, 101, 1002, User.Instance.UserID, Teldetec.COMMON.eAllyType.eAllyType_Ally1, 10f, 10f);
+                teams.CreatePlayerInfo[1] = Unit(1, 201, 1002, 6001, Teldetec.COMMON.eAllyType.eAllyType_Ally2, 10f, 20f);
+                server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_CREATE_CHARACTER_ALL_ACK, TKMarshal.Serialize(teams));
+
+                // the stage's loading ends by starting the battle clock and leaving the characters' creation
+                Assert.True(FromStart.RunUntil(() => ActorManager.Instance.GetActor(201) != null && !User.Instance.IsCreateBattleChar, 600), FromStart.Stages());
+                Assert.Equal("StgBattlePVP", InHouse.Framework.StageSystem.GetCurrentStageName());
+                Assert.True(BattleTimer.Instance.IsPlay());
+                Assert.Equal(1002, ActorManager.Instance.GetActorList(User.Instance.MyAllyType)[0].PlayData.Kind);
+                Actor opponent = ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType)[0];
+                Assert.True(opponent.PlayData.Kind == 1002 && opponent.FinishLoad && ActorManager.Instance.GetActor(101).FinishLoad);
+                Assert.Equal(88L, User.Instance.BattleRoomUnique);
+                Assert.NotNull(FromStart.Wait(server, (int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_PVP_BATTLE_BATTLEUSERSTATE_REQ));    // the stage told the battle server it is ready
+
+                Actor hero = ActorManager.Instance.GetActor(101);
+                Assert.Equal(1000, hero.PlayData.HP);
+
+                // the battle server plays the fight: the rival hits the hero, the hero steps to a point
+                PROTOCOL.BATTLE.BS_EPU_HIT_NFY hit = new PROTOCOL.BATTLE.BS_EPU_HIT_NFY();
+                hit.Unique = 201;
+                hit.TargetUnique = 101;
+                hit.Damage = 400;
+                hit.HP = 600;
+                server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_EPU_HIT_NFY, TKMarshal.Serialize(hit));
+                PROTOCOL.BATTLE.BS_EPU_MOVETO_ACK move = new PROTOCOL.BATTLE.BS_EPU_MOVETO_ACK();
+                move.Unique = 101;
+                move.x = 14f;
+                move.z = 10f;
+                server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_EPU_MOVETO_ACK, TKMarshal.Serialize(move));
+                Assert.True(FromStart.RunUntil(() => hero.PlayData.HP == 600 && hero.Position.x > 13.5f, 600));
+
+                PROTOCOL.BATTLE.BS_EPU_DIE_ACK die = new PROTOCOL.BATTLE.BS_EPU_DIE_ACK();
+                die.Unique = 201;
+                server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_EPU_DIE_ACK, TKMarshal.Serialize(die));
+                PROTOCOL.BATTLE.BS_PvP_BATTLE_FINISH_NFY finish = new PROTOCOL.BATTLE.BS_PvP_BATTLE_FINISH_NFY();
+                finish.BattleResult = (int)Teldetec.COMMON.eAllyType.eAllyType_Ally1;
+                finish.DieUnique = 201;
+                server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_PvP_BATTLE_FINISH_NFY, TKMarshal.Serialize(finish));
+                Assert.True(FromStart.RunUntil(() => UIBattlePVP.Instance.IsFinish, 300));
+                Assert.True(UIBattlePVP.Instance.IsVictory);
+                Assert.True(Camera.main.GetComponent<ActionCameraController>().BattleResult);    // the win's camera move
+
+                UIBattleFinishNormal_Renew result = null;
+                Assert.True(FromStart.RunUntil(() => (result = UIFormManager.Instance.FindUIForm<UIBattleFinishNormal_Renew>("Battle_Normal_Finish2")) != null && result.Visible, 600));
+                Assert.True(UIForm.FindControl(result.transform, "PVP_Window").gameObject.activeSelf);
+                PROTOCOL.GAME.GS_RANK_BATTLE_FINISH_BATTLEPOINT_NFY point = new PROTOCOL.GAME.GS_RANK_BATTLE_FINISH_BATTLEPOINT_NFY();
+                point.RankType = (int)Teldetec.COMMON.eBattleRANK_Type.eRANK_Type_PVP;
+                point.BattleData.BattlePoint = 1234;
+                FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_RANK_BATTLE_FINISH_BATTLEPOINT_NFY, point);
+                Assert.True(FromStart.RunUntil(() => User.Instance.Rank_BattleInfo[0].BattlePoint == 1234, 300));
+                Assert.Equal("1234 pt", UIForm.FindControl(result.transform, "AllScore_Label").GetComponent<UILabel>().text);
+                UIForm.FindControl(result.transform, "Btn_GoToTown_PVP").GetComponent<UIButton>().OnClick();
+                Assert.NotNull(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_LOBBYROOM_MYIN_REQ));
+                Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+            }
+        }
+        finally
+        {
+            FromStart.Reset();
         }
     }
 

@@ -129,44 +129,6 @@ public class UiBattleTests
         Assert.False(User.Instance.dicPvpUserData.ContainsKey(77));
     }
 
-    // Job: the PvP lobby and matching - from the start, the lobby's challenge button opens the challenge screen, whose
-    // hero duel button opens the PvP lobby; its start button opens the match screen, which loads the player's leader
-    // from its parts, and asks the game server for a rival.
-    [Fact]
-    public void PvpLobbyStartOpensTheMatchScreenWithTheLeaderAndAsksForARival()
-    {
-        try
-        {
-            UILobbyMain main = FromStart.ToLobby("Rika", 0);
-            SetTeam(eBattleStateType.eBattleStateType_PvPBattle);
-            User.Instance.SetActionPower(eACTIONPOWER_TYPE.PVP, 5);
-            Control<UIButton>(main, "Btn_Start_Challange").OnClick();
-            UILobbyChallenge challenge = null;
-            Assert.True(FromStart.RunUntil(() => (challenge = UIFormManager.Instance.FindUIForm<UILobbyChallenge>("Lobby_Challenge")) != null && challenge.Visible), FromStart.Stages());
-            Control<UIButton>(challenge, "Btn_HeroDuel").OnClick();
-            UIPVP_LobbyMain lobby = UIFormManager.Instance.FindUIForm<UIPVP_LobbyMain>("PVP_LOBBY_MAIN");
-            Assert.True(lobby.Visible);
-
-            ActorPartLoad[] before = Object.FindObjectsOfType<ActorPartLoad>();
-
-            Control<UIButton>(lobby, "Btn_StartBattle").OnClick();
-
-            Assert.NotNull(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_AI_PVP_BATTLE_MATCHING_REQ));
-            UIPVP_LobbyBattleMatch match = UIFormManager.Instance.FindUIForm<UIPVP_LobbyBattleMatch>("PVP_LOBBY_BattleMatch");
-            Assert.True(match.Visible);
-            Assert.False(lobby.Visible);
-            PlayerLoop.RunFrames(10);       // the leader's animation, bone, parts and weapon load one after another
-            ActorPartLoad model = System.Array.Find(Object.FindObjectsOfType<ActorPartLoad>(), each => System.Array.IndexOf(before, each) < 0);
-            Assert.Equal(1, model.transform.childCount);
-            Assert.Equal(4, model.transform.GetChild(0).childCount);      // the bone holds head, arms and body
-            Assert.Equal(Vector3.one * 10000f, model.transform.position);  // kept out of sight until the rival is there
-        }
-        finally
-        {
-            FromStart.Reset();
-        }
-    }
-
     // Job: the cut-scenes - a hero bought in the shop is unlocked by the server's answer, which plays the hero-get
     // cut-scene: the card comes face down; when its clip ends the hero's name and the OK button show.
     [Fact]
