@@ -1102,22 +1102,26 @@ public class BattleTests : System.IDisposable
 
     // ---------------------------------------------------------------- defense stage
 
-    // Job: the defense stage - the team edit screen set up for the guard post (the defense stage table's map) takes
-    // the game into StgDefense with its start button; the stage asks the game server for the room, puts the guard
-    // (unit 9501) on its post and sends the waves' goblins one at a time; leaving the battle reports it to the game
-    // server, whose answer pays the gold earned.
+    // Job: the defense stage - from the game's start, the lobby's barracks button opens the barracks, whose test battle button
+    // lists the defense stages (the table StgInitialize loads); the guard post's row opens the team edit set up for its map
+    // (the defense team of the game server's user data), whose start button takes the game into StgDefense; the stage asks
+    // the game server for the room, puts the guard (unit 9501) on its post and sends the waves' goblins one at a time;
+    // leaving the battle reports it to the game server, whose answer pays the gold earned.
     [Fact]
     public void Defense_StartButtonEntersStgDefenseWhichGuardsThePostAgainstTheWavesUntilTheBattleIsLeft()
     {
         try
         {
-            FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1002, 10), FromStart.Hero(12, 1003, 10), FromStart.Hero(13, 1002, 10), FromStart.Hero(14, 1003, 10));
-            TableDefense_StageInfo.Instance.LoadTXT(Root, "ndt/battle/defense_battle/defense_battle");
-            WaveManager.Instance.LoadFile(0, 20001, 1, 1, "battle/defense/level_0_20001_1");
-            SpawnManager.Instance.DefenseStageUnique = 1;
-            UIBattleTeamEdit edit = UIFormManager.Instance.OpenUIForm<UIBattleTeamEdit>("Lobby_Bat_TeamEdit_Dlg");
-            GameObject mapEdit = Object.Instantiate(Resources.Load("Map/@map_edit") as GameObject);    // the team edit map's art: a blank stand-in
-            edit.InitTeamEditInDeffenseStage(TableDefense_StageInfo.Instance.GetDefenseStageInfo(1), mapEdit);
+            UILobbyMain lobby = FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1002, 10), FromStart.Hero(12, 1003, 10), FromStart.Hero(13, 1002, 10), FromStart.Hero(14, 1003, 10));
+            UIForm.FindControl(lobby.transform, "Menu_RightIconSlot/Btn_Barracks").GetComponent<UIButton>().OnClick();
+            UIIndoorBarracks barracks = null;
+            Assert.True(FromStart.RunUntil(() => (barracks = UIFormManager.Instance.FindUIForm<UIIndoorBarracks>("Lobby_InDoor_Barracks")) != null && barracks.Visible, 600), FromStart.Stages());
+            UIButton testBattle = UIForm.FindControl(barracks.transform, "Btn_TestBattle").GetComponent<UIButton>();
+            Assert.True(testBattle.gameObject.activeInHierarchy);
+            testBattle.OnClick();
+            UIDefense_Stage_Slot stage = Assert.Single(UIFormManager.Instance.FindUIForm<UIDefense_Stage_Info>("Defense_Stage_Info").GetComponentsInChildren<UIDefense_Stage_Slot>());    // the guard post
+            stage.GetComponentInChildren<UIButton>().OnClick();
+            UIBattleTeamEdit edit = UIFormManager.Instance.FindUIForm<UIBattleTeamEdit>("Lobby_Bat_TeamEdit_Dlg");
             PlayerLoop.RunFrames(10);
             UIForm.FindControl(edit.transform, "Btn_Start").GetComponent<UIButton>().OnClick();
 
@@ -1126,7 +1130,7 @@ public class BattleTests : System.IDisposable
             created.i32result = 0;
             created.i64Battleunique = 88;
             created.i32RandomMapIndex = 1;
-            Receive(PROTOCOL.GAME.ID.ePACKET_ID.GS_DEFENSE_BATTLE_ROOM_CREATE_ACK, created);
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_DEFENSE_BATTLE_ROOM_CREATE_ACK, created);
 
             List<Actor> enemies = null;
             Assert.True(PlayerLoop.RunUntil(() => (enemies = ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType)).Count > 0, 900));
@@ -1152,9 +1156,10 @@ public class BattleTests : System.IDisposable
             paid.i32Result = 0;
             paid.i64AddMoney = 50;
             paid.i64AfterMoney = 1050;
-            Receive(PROTOCOL.GAME.ID.ePACKET_ID.GS_DEFENSE_BATTLE_FINISH_ACK, paid);
-            Assert.Equal(1050L, User.Instance.Money());
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_DEFENSE_BATTLE_FINISH_ACK, paid);
+            Assert.True(FromStart.RunUntil(() => User.Instance.Money() == 1050L));
             Assert.True(UIFormManager.Instance.FindUIForm<UIBattleFinishNormal_Reward>("Battle_Normal_Finish_Reward").Visible);
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally
         {
@@ -1164,23 +1169,36 @@ public class BattleTests : System.IDisposable
 
     // ---------------------------------------------------------------- maze stage
 
-    // Job: the maze stage - the game server's answer to the maze start takes the lobby into StgBattleMaze on the
-    // floor's battle, which puts the maze team on the map and runs the floor's wave; holding the attack button the
-    // leader (the wizard, whose normal attack is a shot) clears the last wave, which is the floor's clear condition, and the cleared floor goes to the game server.
+    // Job: the maze stage - from the game's start, the lobby's challenge button opens the challenge screen, whose maze
+    // button lists the maze floors (maze_battle_info); the first floor's entry form asks the game server to start it, and
+    // the server's answer takes the lobby into StgBattleMaze on the floor's battle, which puts the maze team on the map
+    // and runs the floor's wave (its wave file loaded with the battle table); holding the attack button the leader
+    // (the wizard, whose normal attack is a shot) clears the last wave, which is the floor's clear condition, and the
+    // cleared floor goes to the game server.
     [Fact]
     public void Maze_StartAnswerEntersStgBattleMazeAndTheClearedFloorIsReportedToTheGameServer()
     {
         try
         {
-            FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1003, 10), FromStart.Hero(12, 1002, 10));
-            TableMazeBattle_Info.Instance.LoadTXT(Root, "ndt/battle/maze_battle/maze_battle_info");
-            WaveManager.Instance.LoadFile(0, 20002, 1, 1, "battle/maze/level_0_20002_1");
+            UILobbyMain lobby = FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1003, 10), FromStart.Hero(12, 1002, 10));
+            UIForm.FindControl(lobby.transform, "Btn_Start_Challange").GetComponent<UIButton>().OnClick();
+            UILobbyChallenge challenge = null;
+            Assert.True(FromStart.RunUntil(() => (challenge = UIFormManager.Instance.FindUIForm<UILobbyChallenge>("Lobby_Challenge")) != null && challenge.Visible), FromStart.Stages());
+            UIForm.FindControl(challenge.transform, "Btn_Maze").GetComponent<UIButton>().OnClick();
+            UIMazeBattle_StageSelect floors = UIFormManager.Instance.FindUIForm<UIMazeBattle_StageSelect>("Lobby_MazeBattle_StageSelect");
+            Assert.True(floors.Visible);
+            floors.GetMazeStageInfo(1).StageListItem.Button_EnterStage.OnClick();
+            UIEnterBattle_MazeBattle entry = UIFormManager.Instance.FindUIForm<UIEnterBattle_MazeBattle>("Maze_Battle_EnterInfo");
+            UIForm.FindControl(entry.transform, "Btn_Single_Enter").GetComponent<UIButton>().OnClick();
+            PROTOCOL.GAME.GS_MAZE_BATTLE_START_REQ asked = new PROTOCOL.GAME.GS_MAZE_BATTLE_START_REQ();
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_MAZE_BATTLE_START_REQ).Body, 0, asked);
+            Assert.Equal(1, asked.i32FloorID);
 
             PROTOCOL.GAME.GS_MAZE_BATTLE_START_ACK start = new PROTOCOL.GAME.GS_MAZE_BATTLE_START_ACK();
             start.i32Result = 0;
             start.i32FloorID = 1;
             start.i64StartTimeSec = Teldetec.COMMON.COMMON_Type.GetCorrectTimeSec();
-            Receive(PROTOCOL.GAME.ID.ePACKET_ID.GS_MAZE_BATTLE_START_ACK, start);
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_MAZE_BATTLE_START_ACK, start);
 
             List<Actor> enemies = null;
             Assert.True(PlayerLoop.RunUntil(() => InHouse.Framework.StageSystem.GetCurrentStageName() == "StgBattleMaze" && BattleTimer.Instance.IsPlay()
