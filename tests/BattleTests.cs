@@ -781,7 +781,6 @@ public class BattleTests : System.IDisposable
         try
         {
             UILobbyMain main = FromStart.ToLobby("Rika", 0, FromStart.Hero(11, 1001, 10), FromStart.Hero(12, 1002, 10));
-            User.Instance.SetActionPower(Teldetec.COMMON.eACTIONPOWER_TYPE.PVP, 5);
             UIForm.FindControl(main.transform, "Btn_Start_Challange").GetComponent<UIButton>().OnClick();
             UILobbyChallenge challenge = null;
             Assert.True(FromStart.RunUntil(() => (challenge = UIFormManager.Instance.FindUIForm<UILobbyChallenge>("Lobby_Challenge")) != null && challenge.Visible), FromStart.Stages());

@@ -97,6 +97,7 @@ public static class FromStart
             user._ActionPower[i].byActionPowerType = (byte)i;
         user._ActionPower[(int)eACTIONPOWER_TYPE.SCENARIO].i32ActionPower = 20;   // the will that story stages take
         user._ActionPower[(int)eACTIONPOWER_TYPE.MAZE].i32ActionPower = 5;       // the maze's entries
+        user._ActionPower[(int)eACTIONPOWER_TYPE.PVP].i32ActionPower = 5;        // the hero duel's entries
         for (int i = 0; i < user._BattleStateHero.Length; i++)
         {
             user._BattleStateHero[i].BattlestateType = i;    // each battle's team: the first four heroes, the story's the leader and the next
