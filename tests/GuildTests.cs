@@ -28,74 +28,8 @@ public class GuildTests
         return member;
     }
 
-    // job: making / joining a guild (its info and member list arrive), a duty change and leaving it
-    [Fact]
-    public void GuildMembersJoinChangeDutyAndLeave()
-    {
-        cl_GuildInfo guild = User.Instance.GuildInfo;
-        guild.Init();
-
-        cl_GuildBaseInfo baseInfo = new cl_GuildBaseInfo();
-        baseInfo.OnAcquire();
-        baseInfo.i64GuildID = 501;
-        TKMarshal.StringChar("Knights", ref baseInfo.strGuildName);
-        cl_GuildMemberInfo[] members = new cl_GuildMemberInfo[30];
-        for (int i = 0; i < 30; i++) members[i] = Member(0, "", 0);
-        members[0] = Member(10, "Master", 3);
-        members[1] = Member(11, "Rika", 1);
-        guild.AddInfo(baseInfo, members);
-
-        Assert.Equal(501L, guild.GetGuildID());
-        Assert.Equal("Knights", guild.GetGuildName());
-        Assert.Equal((short)2, guild.GetGuildMemberNum());
-        Assert.Equal(10L, guild.GetGuildMasterInfo().i64UserID);
-
-        // a new member joins, then gets a duty: the same user's entry is updated, not added twice
-        guild.AddGuildMemberInfo(Member(12, "Sora", 1));
-        guild.AddGuildMemberInfo(Member(12, "Sora", 2));
-        Assert.Equal((short)3, guild.GetGuildMemberNum());
-        Assert.Equal((byte)2, guild.GetGrade(12));
-        Assert.Equal(2, guild.GetGuildMemberTargeGradeNum(1) + guild.GetGuildMemberTargeGradeNum(2));
-
-        // leaving: the member's slot is freed; an unknown user has no grade
-        guild.DeleteGuildMemberInfo(11);
-        Assert.Equal((short)2, guild.GetGuildMemberNum());
-        Assert.Equal((byte)0, guild.GetGrade(11));
-        Assert.Null(guild.GetGuildMemberInfoByUserID(11));
-    }
-
-    // job: the guild's notice and history (an updated history entry replaces the one with the same date)
-    [Fact]
-    public void GuildNoticeAndHistory()
-    {
-        cl_GuildInfo guild = User.Instance.GuildInfo;
-        guild.Init();
-
-        char[] notice = new char[200];
-        TKMarshal.StringChar("War at nine", ref notice);
-        guild.SetGuildNotice(notice);
-        Assert.Equal("War at nine", TKMarshal.NEWString(guild.m_GuildBaseInfo.strGuildNotice));
-
-        cl_GuildHistoryInfo join = new cl_GuildHistoryInfo();
-        join.OnAcquire();
-        join.byType = 3;
-        join.i64RegDate = 1000;
-        TKMarshal.StringChar("Sora", ref join.strTargetName);
-        guild.AddGuildHistoryInfo(join);
-        Assert.Equal(1000L, guild.m_GuildHistoryInfo[0].i64RegDate);
-        Assert.Equal("Sora", TKMarshal.NEWString(guild.m_GuildHistoryInfo[0].strTargetName));
-
-        cl_GuildHistoryInfo grade = new cl_GuildHistoryInfo();
-        grade.OnAcquire();
-        grade.byType = 0;
-        grade.i64RegDate = 2000;
-        guild.AddGuildHistoryInfo(grade, 1000);
-        Assert.True(guild.m_bGuildHistory);
-        Assert.Equal(2000L, guild.m_GuildHistoryInfo[0].i64RegDate);
-        Assert.Equal(0L, guild.m_GuildHistoryInfo[1].i64RegDate);
-    }
-
-    // job: the guild war's state as GS_GUILDWAR_STATE_INFO_ACK hands it to GuildWarManager
+    // rule: the guild war's state slots as GS_GUILDWAR_STATE_INFO_ACK hands them to GuildWarManager (no screen asks
+    // for the war state or shows it)
     [Fact]
     public void GuildWarStateFromServer()
     {
@@ -132,7 +66,8 @@ public class GuildTests
         Assert.Null(manager.GetGuildWarState(-1));
     }
 
-    // job: the guild's defense and its battle results as GS_GUILDWAR_DEFENSE_GET_ACK hands them over
+    // rule: the guild's defense line and its battle results as GS_GUILDWAR_DEFENSE_GET_ACK holds them (nothing asks
+    // for them and no receive handler reads them)
     [Fact]
     public void GuildDefenseAndBattleResultsFromServer()
     {
@@ -168,151 +103,95 @@ public class GuildTests
         Assert.Null(manager.GetGuild_Defense_Info().Get_Defense_Info(40));
     }
 
-    // job: the guild notice form shows the guild's notice; OK on an unchanged notice sends nothing and closes the form
-    [Fact]
-    public void GuildNoticeFormShowsTheNoticeAndClosesOnUnchangedOk()
-    {
-        char[] notice = new char[200];
-        TKMarshal.StringChar("Old notice", ref notice);
-        User.Instance.GuildInfo.SetGuildNotice(notice);
-
-        UIGuild_Notice form = UIFormManager.Instance.OpenUIForm<UIGuild_Notice>("Guild_Notice");
-        UIInput input = UIForm.FindControl(form.transform, "Input").GetComponent<UIInput>();
-        Assert.Equal("Old notice", UIForm.FindControl(form.transform, "Label_Text_Input").GetComponent<UILabel>().text);
-        Assert.Equal("Old notice", input.value);
-
-        UIForm.FindControl(form.transform, "Btn_OK").GetComponent<UIButton>().OnClick();
-
-        Assert.False(form.Visible);
-
-        // two edits in a row: each is sent, the first one's answer frees the second
-        using (Session session = new Session())
-        {
-            foundation.NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(ePACKET_ID.GS_GUILD_NOTICE_WRITE_REQ, true);
-            foreach (string text in new[] { "War at nine", "War at ten" })
-            {
-                PlayerLoop.Step(0.6f);
-                form = UIFormManager.Instance.OpenUIForm<UIGuild_Notice>("Guild_Notice");
-                UIForm.FindControl(form.transform, "Input").GetComponent<UIInput>().value = text;
-                UIForm.FindControl(form.transform, "Btn_OK").GetComponent<UIButton>().OnClick();
-
-                Assert.Equal(text, TKMarshal.NEWString(Request<GS_GUILD_NOTICE_REQ>(session.Server, ePACKET_ID.GS_GUILD_NOTICE_WRITE_REQ).strGuildNotice));
-                GS_GUILD_NOTICE_ACK ack = new GS_GUILD_NOTICE_ACK();
-                ack.i32Result = 0;
-                TKMarshal.StringChar(text, ref ack.strGuildNotice);
-                Answer(session.Server, ePACKET_ID.GS_GUILD_NOTICE_ACK, ack);
-                Assert.Equal(text, TKMarshal.NEWString(User.Instance.GuildInfo.m_GuildBaseInfo.strGuildNotice));
-            }
-        }
-    }
-
-    const int Wait = 5000;
-
     static T Control<T>(UIForm form, string path) where T : Component
     {
         return UIForm.FindControl(form.transform, path).GetComponent<T>();
     }
 
-    static void Constants(params object[] typeValue)
+    // presses a button as a player does: one that is shown, once it is enabled
+    static void Press(Transform root, string path)
     {
-        TableCommon_Constant constants = TableCommon_Constant.Instance;
-        constants.Initialize();
-        for (int i = 0; i < typeValue.Length; i += 2)
-        {
-            COMMON_CONSTANT_DATA data = new COMMON_CONSTANT_DATA();
-            data.i16CommonConstantType = (short)(eCommonConstantType)typeValue[i];
-            data.fValue = (float)typeValue[i + 1];
-            constants.AddData(data);
-        }
+        UIButton button = UIForm.FindControl(root, path).GetComponent<UIButton>();
+        Assert.True(button.gameObject.activeInHierarchy, path + " not shown");
+        Assert.True(FromStart.RunUntil(() => button.isEnabled, 60), path + " not enabled");
+        button.OnClick();
     }
 
-    // the game server stand-in, connected, with the user (id 20) signed in without a guild; signed out on leaving
-    sealed class Session : System.IDisposable
+    static T Form<T>(string name) where T : UIForm
     {
-        public readonly GameServer Server = new GameServer();
-
-        public Session()
-        {
-            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(Server.Address, Server.Port));
-            SignIn(20);
-        }
-
-        public void Dispose()
-        {
-            BaseNet_Game.GetInstance().Quit();
-            Server.Dispose();
-            SignIn(0);
-        }
-
-        static void SignIn(long userID)
-        {
-            User.Instance.UserID = userID;
-            User.Instance.SetGuildID(0);
-            User.Instance.GuildInfo.Init();
-        }
+        T form = null;
+        Assert.True(FromStart.RunUntil(() => (form = UIFormManager.Instance.FindUIForm<T>(name)) != null && form.Visible), name + ": " + FromStart.Stages());
+        return form;
     }
 
-    // the game server's answer, handed to the client's receive path by the connection's own Update
-    static void Answer(GameServer server, ePACKET_ID id, object ack)
+    static void OkMessageBox()
     {
-        server.Send((int)id, TKMarshal.Serialize(ack));
-        for (int i = 0; i < 500 && BaseNet_Game.GetInstance().Update() == 0; i++)
-            System.Threading.Thread.Sleep(2);
+        Press(UIFormManager.Instance.FindUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX).transform, "ButtonOK");
     }
 
-    // the next request of that kind that reached the game server (the guild lists the form asks for on the way pass by)
-    static ReceivedPacket Next(GameServer server, ePACKET_ID id, int wait)
+    // the game's request of that kind, as the game server stand-in got it
+    static T Request<T>(ePACKET_ID id) where T : new()
     {
-        ReceivedPacket got = server.WaitPacket(wait);
-        while (got != null && got.Type != (int)id)
-            got = server.WaitPacket(wait);
-        return got;
-    }
-
-    static T Request<T>(GameServer server, ePACKET_ID id) where T : new()
-    {
-        ReceivedPacket got = Next(server, id, Wait);
-        Assert.NotNull(got);
         T req = new T();
-        TKMarshal.DeSerialize(got.Body, 0, req);
+        TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)id).Body, 0, req);
         return req;
     }
 
-    // job: making a guild. Without a guild the info form opens on its create side and asks for the recommended
-    // guilds; the create button first asks for a symbol, then confirms, and sends the name; the server's answer
-    // makes the user the guild's member and closes the form.
-    [Fact]
-    public void GuildInfoFormMakesAGuildThroughItsCreateButton()
+    // runs a second of frames: whether the game server got a request of that kind meanwhile
+    static bool Sent(ePACKET_ID id)
     {
-        using (Session session = new Session())
+        bool sent = false;
+        for (int i = 0; i < 30; i++)
         {
-            GameServer server = session.Server;
-            User.Instance.SetSendPacket(ePACKET_ID.GS_GUILD_RECOMMAND_INFO_REQ, 0f);
-            User.Instance.SetSendPacket(ePACKET_ID.GS_GUILD_CREATE_REQ, 0f);
-            Constants(eCommonConstantType.MIN_GUILD_MAKE_LEVEL, 10f, eCommonConstantType.GUILD_MAKE_GOLD, 0f);
-            User.Instance.HerosInvetory.GetLeaderHeroInfo().SetLevel(10);
-            string root = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/";    // the texts, as the start loads them
-            ValtaNix.NTextManager.Instance._contextLoader = new ValtaNix.ContextLoader.AtFile();
-            ValtaNix.NTextManager.Instance.LoadFromGroupListContext(new ValtaNix.NDataReader { UseFileNameEncryption = true }.GetFileString(root + "ndt/textgrouplist.ndt"), root, true, "[TextFiles]");
+            PlayerLoop.Step();
+            for (ReceivedPacket got = FromStart.Server.WaitPacket(1); got != null; got = FromStart.Server.WaitPacket(0))
+                sent |= got.Type == (int)id;
+        }
+        return sent;
+    }
 
-            UIGuildInfo_Window form = UIFormManager.Instance.OpenUIForm<UIGuildInfo_Window>("GuildInfo_Window");
+    static cl_GuildHistoryInfo History(eGUILD_HISTORY_TYPE type, long regDate, string target)
+    {
+        cl_GuildHistoryInfo history = new cl_GuildHistoryInfo();
+        history.OnAcquire();
+        history.byType = (byte)type;
+        history.i64RegDate = regDate;
+        TKMarshal.StringChar(target, ref history.strTargetName);
+        return history;
+    }
+
+    // the duty popup for a member, opened with his row's duty button in the info form's member list
+    static Transform Duty(UIForm form, long userID)
+    {
+        Press(System.Array.Find(form.GetComponentsInChildren<UIGuildRequest_List>(), row => row.m_i64UserID == userID).transform, "m_btChange");
+        return UIForm.FindControl(Form<UIGuild_DutyChange>("Popup_GuildDutyChange").transform, "Anchor_Center");
+    }
+
+    // Job: making a guild. From the game's start (the leader at the level and the user with the gold a guild takes), the
+    // lobby's guild button opens the guild info form on its create side, which asks the game server for the recommended
+    // guilds; the create button first asks for a symbol, then confirms, and sends the name; the server's answer makes
+    // the user the guild's member and closes the form.
+    [Fact]
+    public void LobbyGuildButtonMakesAGuildThroughTheInfoFormsCreateButton()
+    {
+        try
+        {
+            UILobbyMain main = FromStart.ToLobby("Rika", 100000, FromStart.Hero(11, 1001, 10));
+            Press(main.transform, "Btn_Guild");
+            UIGuildInfo_Window form = Form<UIGuildInfo_Window>("GuildInfo_Window");
             Assert.Equal(UIGuildInfo_Window.eSTATE.CREATE, form.GetState);
-            Assert.True(UIForm.FindControl(form.transform, "Left_Window_GuildCreate").gameObject.activeSelf);
-            Request<GS_GUILD_RECOMMAND_INFO_REQ>(server, ePACKET_ID.GS_GUILD_RECOMMAND_INFO_REQ);
-
             Transform create = UIForm.FindControl(form.transform, "Left_Window_GuildCreate");
-            UIForm.FindControl(create, "GuildName_Slot").GetComponent<UIInput>().value = "Knights";
-            UIButton createButton = UIForm.FindControl(create, "Btn_GuildCreate").GetComponent<UIButton>();
-            Assert.False(createButton.isEnabled);
-            PlayerLoop.RunFrames(35);
-            createButton.OnClick();
-            Assert.True(UIFormManager.Instance.FindUIForm<UIGuild_SelectSymbol>("Guild_Select_Pattern").Visible);
-            createButton.OnClick();
-            Assert.Equal("Found a guild", Control<UILabel>(UIFormManager.Instance.FindUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX), "Title").text);
-            Control<UIButton>(UIFormManager.Instance.FindUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX), "ButtonOK").OnClick();
+            Assert.True(create.gameObject.activeSelf);
+            Request<GS_GUILD_RECOMMAND_INFO_REQ>(ePACKET_ID.GS_GUILD_RECOMMAND_INFO_REQ);
 
-            GS_GUILD_CREATE_REQ req = Request<GS_GUILD_CREATE_REQ>(server, ePACKET_ID.GS_GUILD_CREATE_REQ);
-            Assert.Equal("Knights", TKMarshal.NEWString(req.strGuildName));
+            UIForm.FindControl(create, "GuildName_Slot").GetComponent<UIInput>().value = "Knights";
+            Assert.False(UIForm.FindControl(create, "Btn_GuildCreate").GetComponent<UIButton>().isEnabled);
+            Press(create, "Btn_GuildCreate");
+            Assert.True(UIFormManager.Instance.FindUIForm<UIGuild_SelectSymbol>("Guild_Select_Pattern").Visible);
+            Press(create, "Btn_GuildCreate");
+            Assert.Equal("Found a guild", Control<UILabel>(UIFormManager.Instance.FindUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX), "Title").text);
+            OkMessageBox();
+            Assert.Equal("Knights", TKMarshal.NEWString(Request<GS_GUILD_CREATE_REQ>(ePACKET_ID.GS_GUILD_CREATE_REQ).strGuildName));
 
             GS_GUILD_CREATE_ACK ack = new GS_GUILD_CREATE_ACK();
             ack.OnAcquire();
@@ -320,75 +199,50 @@ public class GuildTests
             ack._GuildBaseInfo.i64GuildID = 501;
             TKMarshal.StringChar("Knights", ref ack._GuildBaseInfo.strGuildName);
             ack._GuildMemberInfo = Member(User.Instance.UserID, "Me", 3);
-            Answer(server, ePACKET_ID.GS_GUILD_CREATE_ACK, ack);
-
-            Assert.Equal(501L, User.Instance.GetGuildID());
+            FromStart.Send(ePACKET_ID.GS_GUILD_CREATE_ACK, ack);
+            Assert.True(FromStart.RunUntil(() => User.Instance.GetGuildID() == 501L));
             Assert.Equal("Knights", User.Instance.GuildInfo.GetGuildName());
             Assert.False(form.Visible);
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            FromStart.Reset();
         }
     }
 
-    // the user (id 20) in guild 501 under the master (id 10), as GS_GUILD_INFO_ACK leaves it
-    static void InGuild(byte myGrade)
-    {
-        User.Instance.SetGuildID(501);
-        cl_GuildBaseInfo baseInfo = new cl_GuildBaseInfo();
-        baseInfo.OnAcquire();
-        baseInfo.i64GuildID = 501;
-        TKMarshal.StringChar("Knights", ref baseInfo.strGuildName);
-        cl_GuildMemberInfo[] members = new cl_GuildMemberInfo[30];
-        for (int i = 0; i < 30; i++) members[i] = Member(0, "", 0);
-        members[0] = Member(10, "Master", 3);
-        members[1] = Member(20, "Me", myGrade);
-        User.Instance.GuildInfo.Init();
-        User.Instance.GuildInfo.AddInfo(baseInfo, members);
-    }
-
-    // job: leaving a guild. A member's leave button on the info form confirms and asks the server to take the
-    // user out; the server's answer leaves the user without a guild and closes the form.
+    // Job: joining a guild. On the create side the form's own checks send nothing for a guild without a name or for a
+    // leader below the level a guild needs. The recommended guilds the server answers are listed; a row's detail
+    // button asks for that guild, whose detail shows on the info form; its join button sends the application and goes
+    // back; the server's answer that the user joined adds the user to the guild and closes the form.
     [Fact]
-    public void GuildInfoFormLeavesTheGuildThroughItsLeaveButton()
+    public void LobbyGuildButtonJoinsARecommendedGuildThroughItsDetailAndJoinButtons()
     {
-        using (Session session = new Session())
+        try
         {
-            GameServer server = session.Server;
-            InGuild(1);
-            User.Instance.SetSendPacket(ePACKET_ID.GS_GUILD_MEMBER_DELETE_REQ, 0f);
-            Constants();
+            UILobbyMain main = FromStart.ToLobby("Rika", 100000, FromStart.Hero(11, 1001, 9));
+            long me = User.Instance.UserID;
+            Press(main.transform, "Btn_Guild");
+            UIGuildInfo_Window form = Form<UIGuildInfo_Window>("GuildInfo_Window");
+            Request<GS_GUILD_RECOMMAND_INFO_REQ>(ePACKET_ID.GS_GUILD_RECOMMAND_INFO_REQ);
+            Transform create = UIForm.FindControl(form.transform, "Left_Window_GuildCreate");
+            Press(create, "Btn_GuildCreate");
+            UIForm.FindControl(create, "GuildName_Slot").GetComponent<UIInput>().value = "Knights";
+            Press(create, "Btn_GuildCreate");
+            UIGuild_SelectSymbol symbol = UIFormManager.Instance.FindUIForm<UIGuild_SelectSymbol>("Guild_Select_Pattern");
+            Assert.True(symbol == null || !symbol.Visible);
+            Assert.False(Sent(ePACKET_ID.GS_GUILD_CREATE_REQ));
 
-            UIGuildInfo_Window form = UIFormManager.Instance.OpenUIForm<UIGuildInfo_Window>("GuildInfo_Window");
-            Assert.Equal(UIGuildInfo_Window.eSTATE.JOIN, form.GetState);
-            Transform myGuild = UIForm.FindControl(form.transform, "Left_Window_MyGuild");
-            Assert.Equal("Knights", UIForm.FindControl(myGuild, "Label_GuildCreate").GetComponent<UILabel>().text);
-            PlayerLoop.RunFrames(35);
-            UIForm.FindControl(myGuild, "Btn_GuildCreate").GetComponent<UIButton>().OnClick();
-            Control<UIButton>(UIFormManager.Instance.FindUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX), "ButtonOK").OnClick();
-
-            Assert.Equal(20L, Request<GS_GUILD_MEMBER_DELETE_REQ>(server, ePACKET_ID.GS_GUILD_MEMBER_DELETE_REQ).i64TargetUserID);
-
-            GS_GUILD_MEMBER_DELETE_ACK ack = new GS_GUILD_MEMBER_DELETE_ACK();
-            ack.i32Result = (int)eRESULT.R_OK;
-            ack.i64UserID = 20;
-            ack.i64TargetUserID = 20;
-            Answer(server, ePACKET_ID.GS_GUILD_MEMBER_DELETE_ACK, ack);
-
-            Assert.Equal(0L, User.Instance.GetGuildID());
-            Assert.Null(User.Instance.GuildInfo.GetGuildMemberInfoByUserID(20));
-            Assert.False(form.Visible);
-        }
-    }
-
-    // job: joining a guild. The server's detail of another guild shows it on the info form; its join button sends
-    // the application; the server's answer that the user joined adds the user to the guild and closes the form.
-    [Fact]
-    public void GuildInfoFormJoinsAnotherGuildThroughItsJoinButton()
-    {
-        using (Session session = new Session())
-        {
-            GameServer server = session.Server;
-            User.Instance.SetSendPacket(ePACKET_ID.GS_GUILD_MEMBER_APPLICANT_REQ, 0f);
-            Constants(eCommonConstantType.MIN_GUILD_MAKE_LEVEL, 10f);
-            UIGuildInfo_Window form = UIFormManager.Instance.OpenUIForm<UIGuildInfo_Window>("GuildInfo_Window");
+            GS_GUILD_RECOMMAND_INFO_ACK recommended = new GS_GUILD_RECOMMAND_INFO_ACK();
+            recommended.OnAcquire();
+            recommended.i32Result = (int)eRESULT.R_OK;
+            recommended.GuildListInfo[0].i64GuildID = 777;
+            TKMarshal.StringChar("Dragons", ref recommended.GuildListInfo[0].strGuildName);
+            FromStart.Send(ePACKET_ID.GS_GUILD_RECOMMAND_INFO_ACK, recommended);
+            UIGuildInfo_List row = null;
+            Assert.True(FromStart.RunUntil(() => (row = System.Array.Find(form.GetComponentsInChildren<UIGuildInfo_List>(), r => r.m_i64GuildID == 777)) != null));
+            Press(row.transform, "m_btDetailInfo");
+            Assert.Equal(777L, Request<GS_GUILD_DETAIL_INFO_REQ>(ePACKET_ID.GS_GUILD_DETAIL_INFO_REQ).i64GuildID);
 
             GS_GUILD_DETAIL_INFO_ACK detail = new GS_GUILD_DETAIL_INFO_ACK();
             detail.OnAcquire();
@@ -397,227 +251,231 @@ public class GuildTests
             TKMarshal.StringChar("Dragons", ref detail._GuildBaseInfo.strGuildName);
             TKMarshal.StringChar("All welcome", ref detail._GuildBaseInfo.strIntroduce);
             detail._GuildMemberInfo[0] = Member(30, "Boss", 3);
-            Answer(server, ePACKET_ID.GS_GUILD_DETAIL_INFO_ACK, detail);
-
-            Assert.Equal(UIGuildInfo_Window.eSTATE.OTHER_GUILD, form.GetState);
+            FromStart.Send(ePACKET_ID.GS_GUILD_DETAIL_INFO_ACK, detail);
+            Assert.True(FromStart.RunUntil(() => form.GetState == UIGuildInfo_Window.eSTATE.OTHER_GUILD));
             Transform info = UIForm.FindControl(form.transform, "Left_Window_MyGuild");
             Assert.Equal("Dragons", UIForm.FindControl(info, "Label_GuildCreate").GetComponent<UILabel>().text);
             Assert.Equal("All welcome", UIForm.FindControl(info, "Sprite_GuildIntroduce/Label_Introduce").GetComponent<UILabel>().text);
-            PlayerLoop.RunFrames(35);
-            UIForm.FindControl(info, "Btn_GuildJoin").GetComponent<UIButton>().OnClick();
-
-            Assert.Equal(777L, Request<GS_GUILD_MEMBER_APPLICANT_REQ>(server, ePACKET_ID.GS_GUILD_MEMBER_APPLICANT_REQ).i64GuildID);
+            Press(info, "Btn_GuildJoin");
+            Assert.Equal(777L, Request<GS_GUILD_MEMBER_APPLICANT_REQ>(ePACKET_ID.GS_GUILD_MEMBER_APPLICANT_REQ).i64GuildID);
             Assert.Equal(UIGuildInfo_Window.eSTATE.CREATE, form.GetState);
 
             GS_GUILD_MEMBER_JOIN_ACK joined = new GS_GUILD_MEMBER_JOIN_ACK();
             joined.OnAcquire();
             joined.i32Result = (int)eRESULT.R_OK;
             joined.i64UserID = 30;
-            joined.i64TargetUserID = 20;
-            joined._GuildMemberInfo = Member(20, "Me", 1);
-            Answer(server, ePACKET_ID.GS_GUILD_MEMBER_JOIN_ACK, joined);
-
-            Assert.Equal((byte)1, User.Instance.GuildInfo.GetGrade(20));
+            joined.i64TargetUserID = me;
+            joined._GuildMemberInfo = Member(me, "Me", 1);
+            FromStart.Send(ePACKET_ID.GS_GUILD_MEMBER_JOIN_ACK, joined);
+            Assert.True(FromStart.RunUntil(() => User.Instance.GuildInfo.GetGrade(me) == 1));
             Assert.False(form.Visible);
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            FromStart.Reset();
         }
     }
 
-    // job: a member's duty. The duty popup, opened for a sub master as the member list opens it, offers the other
-    // duties only; its member button asks the server to make him a plain member, and the server's answer changes
-    // his duty in the guild and closes the popup.
+    // Job: a guild master's screens. The game server's guild info makes the user master of guild 501 (two sub masters,
+    // a member, an applicant, three history entries); the lobby's guild button enters the guild camp, whose info button
+    // opens the guild info form on the user's guild. Each step goes through the form's own buttons and the server's
+    // answers: the notice, an applicant let in, members' duties, the history, the join settings, the introduction, and
+    // at last the master's duty handed over and the guild left.
     [Fact]
-    public void DutyPopupMakesASubMasterAPlainMember()
+    public void GuildMasterRunsTheGuildFromTheGuildCampsInfoButtonAndLeavesIt()
     {
-        using (Session session = new Session())
+        try
         {
-            GameServer server = session.Server;
-            InGuild(3);
-            User.Instance.GuildInfo.AddGuildMemberInfo(Member(12, "Sora", 2));
-            User.Instance.SetSendPacket(ePACKET_ID.GS_GUILD_MEMBER_GRADE_CHANGE_REQ, 0f);
+            UILobbyMain main = FromStart.ToLobby("Rika", 1000);
+            long me = User.Instance.UserID;
+            GS_GUILD_INFO_ACK guild = new GS_GUILD_INFO_ACK();
+            guild.OnAcquire();
+            guild.i32Result = (int)eRESULT.R_OK;
+            guild._GuildBaseInfo.i64GuildID = 501;
+            guild._GuildBaseInfo.byGuildLevel = 1;
+            TKMarshal.StringChar("Knights", ref guild._GuildBaseInfo.strGuildName);
+            TKMarshal.StringChar("Old notice", ref guild._GuildBaseInfo.strGuildNotice);
+            guild._GuildMemberInfo[0] = Member(me, "Me", 3);
+            guild._GuildMemberInfo[1] = Member(12, "Sora", 2);
+            guild._GuildMemberInfo[2] = Member(13, "Yuna", 2);
+            guild._GuildMemberInfo[3] = Member(14, "Mio", 1);
+            guild._GuildApplicantInfo[0].i64UserID = 15;
+            TKMarshal.StringChar("Kai", ref guild._GuildApplicantInfo[0].strName);
+            guild._GuildHistoryInfo[0] = History(eGUILD_HISTORY_TYPE.MEMBER_JOIN, 1000, "Sora");
+            guild._GuildHistoryInfo[1] = History(eGUILD_HISTORY_TYPE.MEMBER_DELETE, 3000, "Rika");
+            guild._GuildHistoryInfo[2] = History(eGUILD_HISTORY_TYPE.CREATE, 2000, "Me");
+            FromStart.Send(ePACKET_ID.GS_GUILD_INFO_ACK, guild);
+            Assert.True(FromStart.RunUntil(() => User.Instance.GetGuildID() == 501L));
+            Assert.Equal("Knights", User.Instance.GuildInfo.GetGuildName());
+            Assert.Equal((short)4, User.Instance.GuildInfo.GetGuildMemberNum());
+            Assert.Equal(me, User.Instance.GuildInfo.GetGuildMasterInfo().i64UserID);
 
-            UIGuild_DutyChange popup = UIFormManager.Instance.OpenUIForm<UIGuild_DutyChange>("Popup_GuildDutyChange");
-            popup.SetMemberInfo(User.Instance.GuildInfo.GetGuildMemberInfoByUserID(12));
-            Transform center = UIForm.FindControl(popup.transform, "Anchor_Center");
-            Assert.False(UIForm.FindControl(center, "Btn_GuildMaster2").GetComponent<UIButton>().isEnabled);
-            UIForm.FindControl(center, "Btn_GuildPeoPle").GetComponent<UIButton>().OnClick();
+            Press(main.transform, "Btn_Guild");
+            UIIndoorGuildCamp camp = Form<UIIndoorGuildCamp>("Lobby_InDoor_GuildCamp");
+            Press(camp.transform, "Btn_Guild_Info");
+            UIGuildInfo_Window form = Form<UIGuildInfo_Window>("GuildInfo_Window");
+            Assert.Equal(UIGuildInfo_Window.eSTATE.JOIN, form.GetState);
+            Transform myGuild = UIForm.FindControl(form.transform, "Left_Window_MyGuild");
+            Assert.Equal("Knights", UIForm.FindControl(myGuild, "Label_GuildCreate").GetComponent<UILabel>().text);
 
-            GS_GUILD_MEMBER_GRADE_CHANGE_REQ req = Request<GS_GUILD_MEMBER_GRADE_CHANGE_REQ>(server, ePACKET_ID.GS_GUILD_MEMBER_GRADE_CHANGE_REQ);
-            Assert.Equal(12L, req.i64TargetUserID);
-            Assert.Equal((byte)1, req.byChangeGrade);
+            // the notice: OK on the unchanged notice sends nothing and closes the form; two edits in a row are each
+            // sent, the first one's answer freeing the second
+            Press(myGuild, "Btn_ChangeNotice");
+            UIGuild_Notice notice = Form<UIGuild_Notice>("GuildInfo_Notice");
+            Assert.Equal("Old notice", Control<UILabel>(notice, "Label_Text_Input").text);
+            Assert.Equal("Old notice", Control<UIInput>(notice, "Input").value);
+            Press(notice.transform, "Btn_OK");
+            Assert.False(notice.Visible);
+            Assert.False(Sent(ePACKET_ID.GS_GUILD_NOTICE_WRITE_REQ));
+            foreach (string text in new[] { "War at nine", "War at ten" })
+            {
+                PlayerLoop.Step(0.6f);
+                Press(myGuild, "Btn_ChangeNotice");
+                notice = Form<UIGuild_Notice>("GuildInfo_Notice");
+                Control<UIInput>(notice, "Input").value = text;
+                Press(notice.transform, "Btn_OK");
+                Assert.Equal(text, TKMarshal.NEWString(Request<GS_GUILD_NOTICE_REQ>(ePACKET_ID.GS_GUILD_NOTICE_WRITE_REQ).strGuildNotice));
+                GS_GUILD_NOTICE_ACK written = new GS_GUILD_NOTICE_ACK();
+                written.i32Result = 0;
+                TKMarshal.StringChar(text, ref written.strGuildNotice);
+                FromStart.Send(ePACKET_ID.GS_GUILD_NOTICE_ACK, written);
+                Assert.True(FromStart.RunUntil(() => TKMarshal.NEWString(User.Instance.GuildInfo.m_GuildBaseInfo.strGuildNotice) == text));
+            }
 
-            GS_GUILD_MEMBER_GRADE_CHANGE_ACK ack = new GS_GUILD_MEMBER_GRADE_CHANGE_ACK();
-            ack.i32Result = (int)eRESULT.R_OK;
-            ack.i64UserID = 20;
-            ack.i64TargetUserID = 12;
-            ack.byChangeGrade = 1;
-            Answer(server, ePACKET_ID.GS_GUILD_MEMBER_GRADE_CHANGE_ACK, ack);
+            // an applicant let in: the request list's accept button; the server's answer adds him (and its history entry
+            // takes the place of the one with the date it names)
+            Press(form.transform, "Right_Window/Grid/Btn_Request");
+            Press(System.Array.Find(form.GetComponentsInChildren<UIGuildRequest_List>(), row => row.m_i64UserID == 15).transform, "m_btJoin");
+            Assert.Equal(15L, Request<GS_GUILD_MEMBER_JOIN_REQ>(ePACKET_ID.GS_GUILD_MEMBER_JOIN_REQ).i64TargetUserID);
+            GS_GUILD_MEMBER_JOIN_ACK joined = new GS_GUILD_MEMBER_JOIN_ACK();
+            joined.OnAcquire();
+            joined.i32Result = (int)eRESULT.R_OK;
+            joined.i64UserID = me;
+            joined.i64TargetUserID = 15;
+            joined._GuildMemberInfo = Member(15, "Kai", 1);
+            joined._GuildHistoryInfo = History(eGUILD_HISTORY_TYPE.MEMBER_JOIN, 4000, "Kai");
+            joined.i64RegDate_Update = 1000;
+            FromStart.Send(ePACKET_ID.GS_GUILD_MEMBER_JOIN_ACK, joined);
+            Assert.True(FromStart.RunUntil(() => User.Instance.GuildInfo.GetGuildMemberNum() == 5));
+            Press(form.transform, "Right_Window/Grid/Btn_PeopleInfo");
 
-            Assert.Equal((byte)1, User.Instance.GuildInfo.GetGrade(12));
-            Assert.Equal((byte)3, User.Instance.GuildInfo.GetGrade(20));
-            Assert.False(popup.Visible);
-        }
-    }
+            // duties: a third sub master is refused (the guild's limit is 2); a sub master is offered the other duties
+            // only and made a plain member, his entry changed, not added again; then a member can be made sub master
+            Transform duty = Duty(form, 14);
+            Press(duty, "Btn_GuildMaster2");
+            Assert.False(Sent(ePACKET_ID.GS_GUILD_MEMBER_GRADE_CHANGE_REQ));
+            Press(duty, "Btn_Exit");
+            duty = Duty(form, 12);
+            Assert.False(UIForm.FindControl(duty, "Btn_GuildMaster2").GetComponent<UIButton>().isEnabled);
+            Press(duty, "Btn_GuildPeoPle");
+            GS_GUILD_MEMBER_GRADE_CHANGE_REQ change = Request<GS_GUILD_MEMBER_GRADE_CHANGE_REQ>(ePACKET_ID.GS_GUILD_MEMBER_GRADE_CHANGE_REQ);
+            Assert.Equal(12L, change.i64TargetUserID);
+            Assert.Equal((byte)1, change.byChangeGrade);
+            GS_GUILD_MEMBER_GRADE_CHANGE_ACK changed = new GS_GUILD_MEMBER_GRADE_CHANGE_ACK();
+            changed.i32Result = (int)eRESULT.R_OK;
+            changed.i64UserID = me;
+            changed.i64TargetUserID = 12;
+            changed.byChangeGrade = 1;
+            FromStart.Send(ePACKET_ID.GS_GUILD_MEMBER_GRADE_CHANGE_ACK, changed);
+            Assert.True(FromStart.RunUntil(() => User.Instance.GuildInfo.GetGrade(12) == 1));
+            Assert.Equal((byte)3, User.Instance.GuildInfo.GetGrade(me));
+            Assert.Equal((short)5, User.Instance.GuildInfo.GetGuildMemberNum());
+            Assert.Equal(1, User.Instance.GuildInfo.GetGuildMemberTargeGradeNum(2));
+            Assert.False(UIFormManager.Instance.FindUIForm<UIGuild_DutyChange>("Popup_GuildDutyChange").Visible);
+            PlayerLoop.Step(1f);
+            duty = Duty(form, 14);
+            Press(duty, "Btn_GuildMaster2");
+            change = Request<GS_GUILD_MEMBER_GRADE_CHANGE_REQ>(ePACKET_ID.GS_GUILD_MEMBER_GRADE_CHANGE_REQ);
+            Assert.Equal(14L, change.i64TargetUserID);
+            Assert.Equal((byte)2, change.byChangeGrade);
+            Press(duty, "Btn_Exit");
 
-    // A member is made sub master only while the guild has fewer sub masters than the guild's limit.
-    [Fact]
-    public void DutyPopupMakesASubMasterOnlyUnderTheGuildsLimit()
-    {
-        using (Session session = new Session())
-        {
-            InGuild(3);
-            User.Instance.GuildInfo.AddGuildMemberInfo(Member(12, "Sora", 1));
-            User.Instance.GuildInfo.AddGuildMemberInfo(Member(13, "Yuna", 2));
-            UIGuild_DutyChange popup = UIFormManager.Instance.OpenUIForm<UIGuild_DutyChange>("Popup_GuildDutyChange");
-            popup.SetMemberInfo(User.Instance.GuildInfo.GetGuildMemberInfoByUserID(12));
-            UIButton subMaster = UIForm.FindControl(UIForm.FindControl(popup.transform, "Anchor_Center"), "Btn_GuildMaster2").GetComponent<UIButton>();
-
-            Constants(eCommonConstantType.GUILD_SUB_MASTER_MAX, 1f);
-            User.Instance.SetSendPacket(ePACKET_ID.GS_GUILD_MEMBER_GRADE_CHANGE_REQ, 0f);
-            subMaster.OnClick();
-            Assert.Null(Next(session.Server, ePACKET_ID.GS_GUILD_MEMBER_GRADE_CHANGE_REQ, 300));
-
-            Constants(eCommonConstantType.GUILD_SUB_MASTER_MAX, 2f);
-            subMaster.OnClick();
-            GS_GUILD_MEMBER_GRADE_CHANGE_REQ req = Request<GS_GUILD_MEMBER_GRADE_CHANGE_REQ>(session.Server, ePACKET_ID.GS_GUILD_MEMBER_GRADE_CHANGE_REQ);
-            Assert.Equal(12L, req.i64TargetUserID);
-            Assert.Equal((byte)2, req.byChangeGrade);
-            popup.Close();
-        }
-    }
-
-    static cl_GuildHistoryInfo History(byte type, long regDate, string target)
-    {
-        cl_GuildHistoryInfo history = new cl_GuildHistoryInfo();
-        history.OnAcquire();
-        history.byType = type;
-        history.i64RegDate = regDate;
-        TKMarshal.StringChar(target, ref history.strTargetName);
-        return history;
-    }
-
-    // job: the guild's history. With news in the history the info form's history button shows its mark; the button
-    // opens the history form, which lists the entries newest first and clears the mark.
-    [Fact]
-    public void HistoryButtonOpensTheHistoryNewestFirstAndClearsItsMark()
-    {
-        using (Session session = new Session())
-        {
-            InGuild(1);
-            User.Instance.GuildInfo.AddGuildHistoryInfo(History((byte)eGUILD_HISTORY_TYPE.MEMBER_JOIN, 1000, "Sora"), 0);
-            User.Instance.GuildInfo.AddGuildHistoryInfo(History((byte)eGUILD_HISTORY_TYPE.MEMBER_DELETE, 3000, "Rika"), 0);
-            User.Instance.GuildInfo.AddGuildHistoryInfo(History((byte)eGUILD_HISTORY_TYPE.CREATE, 2000, "Me"), 0);
-            Constants();
-
-            UIGuildInfo_Window form = UIFormManager.Instance.OpenUIForm<UIGuildInfo_Window>("GuildInfo_Window");
+            // the history: back in the camp, then in the form again, the history button shows the news; it opens the
+            // history, newest first, and clears its mark
+            Press(UIFormManager.Instance.FindUIForm<UIPanelTitle>(UIFormManager.PANELTITLE).transform, "Btn_Back");
+            Assert.False(form.Visible);
+            Assert.True(UIForm.FindControl(camp.transform, "Btn_Guild_Info/Sprite_InvNotice").gameObject.activeSelf);
+            Press(camp.transform, "Btn_Guild_Info");
+            form = Form<UIGuildInfo_Window>("GuildInfo_Window");
             Transform historyButton = UIForm.FindControl(form.transform, "Left_Window_MyGuild/Btn_GuildHistory");
             Assert.True(UIForm.FindControl(historyButton, "Sprite_Notice").gameObject.activeSelf);
-            historyButton.GetComponent<UIButton>().OnClick();
-
-            UIGuild_History history = UIFormManager.Instance.FindUIForm<UIGuild_History>("Guild_History");
-            Assert.True(history.Visible);
+            Press(form.transform, "Left_Window_MyGuild/Btn_GuildHistory");
+            UIGuild_History history = Form<UIGuild_History>("Guild_History");
             List<long> dates = new List<long>();
             foreach (object row in Control<ScrollGrid.CustomGrid>(history, "Right_Window/Scroll View_History_List/History_Grid")._dataManager._TotalDataList)
                 dates.Add(((UIGuild_History_List.clGuild_History_List)row)._GuildHistoryInfo.i64RegDate);
-            Assert.Equal(new long[] { 3000, 2000, 1000 }, dates.ToArray());
+            Assert.Equal(new long[] { 4000, 3000, 2000 }, dates.ToArray());
             Assert.False(User.Instance.GuildInfo.GuildHistory);
             Assert.False(UIForm.FindControl(historyButton, "Sprite_Notice").gameObject.activeSelf);
-        }
-    }
+            Press(history.transform, "Right_Window/Btn_Exit");
 
-    // the info form's own checks stop a request before it goes out: a guild without a name, a leader below the
-    // level the guild needs, a master who would disband a guild that still has members
-    [Fact]
-    public void GuildInfoFormSendsNothingWhenItsChecksFail()
-    {
-        using (Session session = new Session())
-        {
-            User.Instance.SetSendPacket(ePACKET_ID.GS_GUILD_CREATE_REQ, 0f);
-            User.Instance.SetSendPacket(ePACKET_ID.GS_GUILD_DELETE_REQ, 0f);
-            Constants(eCommonConstantType.MIN_GUILD_MAKE_LEVEL, 10f, eCommonConstantType.GUILD_MAKE_GOLD, 0f);
-            User.Instance.HerosInvetory.GetLeaderHeroInfo().SetLevel(9);
-            UIFormManager.Instance.CloseUIForm<UIGuild_SelectSymbol>("Guild_Select_Pattern");
-            UIGuildInfo_Window form = UIFormManager.Instance.OpenUIForm<UIGuildInfo_Window>("GuildInfo_Window");
-            PlayerLoop.RunFrames(35);
-            Transform create = UIForm.FindControl(form.transform, "Left_Window_GuildCreate");
-            UIButton createButton = UIForm.FindControl(create, "Btn_GuildCreate").GetComponent<UIButton>();
-            createButton.OnClick();
-            UIForm.FindControl(create, "GuildName_Slot").GetComponent<UIInput>().value = "Knights";
-            createButton.OnClick();
-            UIGuild_SelectSymbol symbol = UIFormManager.Instance.FindUIForm<UIGuild_SelectSymbol>("Guild_Select_Pattern");
-            Assert.True(symbol == null || !symbol.Visible);
+            // the join settings: the settings button opens the popup; a new fighting power asked of applicants goes to
+            // the server, whose answer sets the guild's join condition
+            Press(myGuild, "Btn_Guild_Set");
+            UIGuildInfo_Window_Popup settings = Form<UIGuildInfo_Window_Popup>("GuildInfo_Window_Popup");
+            Control<UIInput>(settings, "Anchor_Center/Leader_Efficiency_Input").value = "12,000";
+            Press(settings.transform, "Anchor_Center/Btn_Efficiency_Apply");
+            GS_GUILD_AUTO_JOIN_REQ join = Request<GS_GUILD_AUTO_JOIN_REQ>(ePACKET_ID.GS_GUILD_AUTO_JOIN_REQ);
+            Assert.Equal(12000, join.i32JoinFightPower);
+            Assert.False(Control<UIButton>(settings, "Anchor_Center/Btn_Efficiency_Apply").isEnabled);
+            GS_GUILD_AUTO_JOIN_ACK set = new GS_GUILD_AUTO_JOIN_ACK();
+            set.i32Result = (int)eRESULT.R_OK;
+            set.i32JoinFightPower = 12000;
+            set.i16JoinLevel = join.i16JoinLevel;
+            FromStart.Send(ePACKET_ID.GS_GUILD_AUTO_JOIN_ACK, set);
+            Assert.True(FromStart.RunUntil(() => User.Instance.GuildInfo.m_GuildBaseInfo.i32JoinFightPower == 12000));
+            Assert.Equal("12,000", Control<UIInput>(settings, "Anchor_Center/Leader_Efficiency_Input").value);
 
-            InGuild(3);
-            form = UIFormManager.Instance.OpenUIForm<UIGuildInfo_Window>("GuildInfo_Window");
-            PlayerLoop.RunFrames(35);
-            UIForm.FindControl(form.transform, "Left_Window_MyGuild/Btn_GuildCreate").GetComponent<UIButton>().OnClick();
+            // the introduction: the popup's introduce button opens the writing form; OK sends the new text, and the
+            // server's answer sets it as the guild's introduction
+            Press(settings.transform, "Anchor_Center/Btn_GuildIntroduce");
+            UIGuildIntroduce_Write write = Form<UIGuildIntroduce_Write>("GuildIntroduce_Write");
+            Control<UIInput>(write, "Input").value = "Raids every night";
+            Press(write.transform, "Btn_OK");
+            Assert.Equal("Raids every night", TKMarshal.NEWString(Request<GS_GUILD_INTRODUCE_REQ>(ePACKET_ID.GS_GUILD_INTRODUCE_REQ).strIntroduce));
+            Assert.False(write.Visible);
+            GS_GUILD_INTRODUCE_ACK introduced = new GS_GUILD_INTRODUCE_ACK();
+            introduced.i32Result = (int)eRESULT.R_OK;
+            TKMarshal.StringChar("Raids every night", ref introduced.strIntroduce);
+            FromStart.Send(ePACKET_ID.GS_GUILD_INTRODUCE_ACK, introduced);
+            Assert.True(FromStart.RunUntil(() => TKMarshal.NEWString(User.Instance.GuildInfo.m_GuildBaseInfo.strIntroduce) == "Raids every night"));
+            Press(settings.transform, "Anchor_Center/Btn_Exit");
 
+            // leaving: a master can't disband a guild that still has members; handed to Sora, the master's duty makes
+            // the user a plain member, whose leave button confirms and asks the server to take the user out; the
+            // server's answer leaves the user without a guild and closes the form
+            Press(myGuild, "Btn_GuildCreate");
             UIMessageBox box = UIFormManager.Instance.FindUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX);
             Assert.True(box == null || !box.Visible);
-            Assert.Null(Next(session.Server, ePACKET_ID.GS_GUILD_CREATE_REQ, 300));
-            Assert.Null(Next(session.Server, ePACKET_ID.GS_GUILD_DELETE_REQ, 300));
+            Assert.False(Sent(ePACKET_ID.GS_GUILD_DELETE_REQ));
             Assert.Equal(501L, User.Instance.GetGuildID());
+            Press(Duty(form, 12), "Btn_GuildMaster");
+            OkMessageBox();
+            change = Request<GS_GUILD_MEMBER_GRADE_CHANGE_REQ>(ePACKET_ID.GS_GUILD_MEMBER_GRADE_CHANGE_REQ);
+            Assert.Equal((byte)3, change.byChangeGrade);
+            changed.i64TargetUserID = 12;
+            changed.byChangeGrade = 3;
+            FromStart.Send(ePACKET_ID.GS_GUILD_MEMBER_GRADE_CHANGE_ACK, changed);
+            Assert.True(FromStart.RunUntil(() => User.Instance.GuildInfo.GetGrade(me) == 1));
+            Press(myGuild, "Btn_GuildCreate");
+            OkMessageBox();
+            Assert.Equal(me, Request<GS_GUILD_MEMBER_DELETE_REQ>(ePACKET_ID.GS_GUILD_MEMBER_DELETE_REQ).i64TargetUserID);
+            GS_GUILD_MEMBER_DELETE_ACK left = new GS_GUILD_MEMBER_DELETE_ACK();
+            left.i32Result = (int)eRESULT.R_OK;
+            left.i64UserID = me;
+            left.i64TargetUserID = me;
+            FromStart.Send(ePACKET_ID.GS_GUILD_MEMBER_DELETE_ACK, left);
+            Assert.True(FromStart.RunUntil(() => User.Instance.GetGuildID() == 0L));
+            Assert.Null(User.Instance.GuildInfo.GetGuildMemberInfoByUserID(me));
+            Assert.Equal((byte)0, User.Instance.GuildInfo.GetGrade(me));
+            Assert.Equal((short)0, User.Instance.GuildInfo.GetGuildMemberNum());
+            Assert.False(form.Visible);
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
-    }
-
-    // job: the guild's join settings. The master's settings button on the info form opens the settings popup; a
-    // new fighting power asked of applicants goes to the server, whose answer sets the guild's join condition.
-    [Fact]
-    public void SettingsPopupSetsTheFightingPowerAGuildAsksOfApplicants()
-    {
-        using (Session session = new Session())
+        finally
         {
-            InGuild(3);
-            User.Instance.SetSendPacket(ePACKET_ID.GS_GUILD_AUTO_JOIN_REQ, 0f);
-            Constants();
-            UIGuildInfo_Window form = UIFormManager.Instance.OpenUIForm<UIGuildInfo_Window>("GuildInfo_Window");
-            UIForm.FindControl(form.transform, "Left_Window_MyGuild/Btn_Guild_Set").GetComponent<UIButton>().OnClick();
-
-            UIGuildInfo_Window_Popup popup = UIFormManager.Instance.FindUIForm<UIGuildInfo_Window_Popup>("GuildInfo_Window_Popup");
-            Assert.True(popup.Visible);
-            Control<UIInput>(popup, "Anchor_Center/Leader_Efficiency_Input").value = "12,000";
-            Control<UIButton>(popup, "Anchor_Center/Btn_Efficiency_Apply").OnClick();
-
-            GS_GUILD_AUTO_JOIN_REQ req = Request<GS_GUILD_AUTO_JOIN_REQ>(session.Server, ePACKET_ID.GS_GUILD_AUTO_JOIN_REQ);
-            Assert.Equal(12000, req.i32JoinFightPower);
-            Assert.False(Control<UIButton>(popup, "Anchor_Center/Btn_Efficiency_Apply").isEnabled);
-
-            GS_GUILD_AUTO_JOIN_ACK ack = new GS_GUILD_AUTO_JOIN_ACK();
-            ack.i32Result = (int)eRESULT.R_OK;
-            ack.i32JoinFightPower = 12000;
-            ack.i16JoinLevel = req.i16JoinLevel;
-            Answer(session.Server, ePACKET_ID.GS_GUILD_AUTO_JOIN_ACK, ack);
-
-            Assert.Equal(12000, User.Instance.GuildInfo.m_GuildBaseInfo.i32JoinFightPower);
-            Assert.Equal("12,000", Control<UIInput>(popup, "Anchor_Center/Leader_Efficiency_Input").value);
-        }
-    }
-
-    // job: the guild's introduction. The settings popup's introduce button opens the writing form; OK sends the new
-    // text, and the server's answer sets it as the guild's introduction.
-    [Fact]
-    public void IntroduceFormSendsTheGuildsNewIntroduction()
-    {
-        using (Session session = new Session())
-        {
-            InGuild(3);
-            User.Instance.SetSendPacket(ePACKET_ID.GS_GUILD_ADVANCE_REQ, 0f);
-            UIGuildInfo_Window_Popup popup = UIFormManager.Instance.OpenUIForm<UIGuildInfo_Window_Popup>("GuildInfo_Window_Popup");
-            Control<UIButton>(popup, "Anchor_Center/Btn_GuildIntroduce").OnClick();
-
-            UIGuildIntroduce_Write write = UIFormManager.Instance.FindUIForm<UIGuildIntroduce_Write>("GuildIntroduce_Write");
-            Control<UIInput>(write, "Input").value = "Raids every night";
-            Control<UIButton>(write, "Btn_OK").OnClick();
-
-            GS_GUILD_INTRODUCE_REQ req = Request<GS_GUILD_INTRODUCE_REQ>(session.Server, ePACKET_ID.GS_GUILD_INTRODUCE_REQ);
-            Assert.Equal("Raids every night", TKMarshal.NEWString(req.strIntroduce));
-            Assert.False(write.Visible);
-
-            GS_GUILD_INTRODUCE_ACK ack = new GS_GUILD_INTRODUCE_ACK();
-            ack.i32Result = (int)eRESULT.R_OK;
-            TKMarshal.StringChar("Raids every night", ref ack.strIntroduce);
-            Answer(session.Server, ePACKET_ID.GS_GUILD_INTRODUCE_ACK, ack);
-
-            Assert.Equal("Raids every night", TKMarshal.NEWString(User.Instance.GuildInfo.m_GuildBaseInfo.strIntroduce));
+            FromStart.Reset();
         }
     }
 }

@@ -116,6 +116,7 @@ public partial class User
         InitCompleteDungeon();
         InitStoreDataAll();
         Init3DLoadContent();
+        m_dicSendPacketTime.Clear();
     }
 
     /// <summary>The player owns the hero of the unlock already.</summary>
