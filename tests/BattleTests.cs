@@ -640,8 +640,9 @@ public class BattleTests : System.IDisposable
     }
 
     // Job: the other battle stages - from the game's start, the lobby's challenge button opens the challenge screen, whose
-    // temple button opens the depravity temple (its floors open no entry form yet, so the start answer comes unasked);
-    // the game server's answer to the depravity temple's start takes the game into
+    // temple button opens the depravity temple, whose floor icon opens the temple popup on the floor's battle; the popup's
+    // start button asks the game server to start the temple's area and stage (the team is the one the server's user data
+    // gives), and the server's answer takes the game into
     // StgBattleDT with the battle of the answer's index, which puts the temple team on the map and runs its waves;
     // holding the attack button (once the stage has loaded) the leader clears the goblins and the boss, which ends it won:
     // the finish goes to the game server with the temple's area and stage (depravity_temple_info) and the boss's hp, and
@@ -656,7 +657,16 @@ public class BattleTests : System.IDisposable
             UILobbyChallenge challenge = null;
             Assert.True(FromStart.RunUntil(() => (challenge = UIFormManager.Instance.FindUIForm<UILobbyChallenge>("Lobby_Challenge")) != null && challenge.Visible), FromStart.Stages());
             UIForm.FindControl(challenge.transform, "Btn_DepravityTemple").GetComponent<UIButton>().OnClick();
-            Assert.True(UIFormManager.Instance.FindUIForm<UIDepravityTemple>("Depravity_Temple").Visible);
+            UIDepravityTemple temple = UIFormManager.Instance.FindUIForm<UIDepravityTemple>("Depravity_Temple");
+            Assert.True(temple.Visible);
+            Assert.Single(temple.GetComponentsInChildren<UIDungeonIcon>()).BtnClick_OnUIButtonClick();    // the temple's one floor, 1-1
+            UIDepravityTemplePopup popup = UIFormManager.Instance.FindUIForm<UIDepravityTemplePopup>("Depravity_Temple_Popup");
+            Assert.True(popup.Visible);
+            UIForm.FindControl(popup.transform, "Btn_Start").GetComponent<UIButton>().OnClick();
+            PROTOCOL.GAME.GS_DEPRAVITY_TEMPLE_START_REQ start = new PROTOCOL.GAME.GS_DEPRAVITY_TEMPLE_START_REQ();
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_DEPRAVITY_TEMPLE_START_REQ).Body, 0, start);
+            Assert.Equal(1, start.Area);
+            Assert.Equal(1, start.Stage);
 
             PROTOCOL.GAME.GS_DEPRAVITY_TEMPLE_START_ACK ack = new PROTOCOL.GAME.GS_DEPRAVITY_TEMPLE_START_ACK();
             ack.i32Result = 0;
