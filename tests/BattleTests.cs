@@ -640,8 +640,9 @@ public class BattleTests : System.IDisposable
     }
 
     // Job: the other battle stages - from the game's start, the lobby's challenge button opens the challenge screen, whose
-    // temple button opens the depravity temple (its floors open no entry form yet, so the start answer comes unasked);
-    // the game server's answer to the depravity temple's start takes the game into
+    // temple button opens the depravity temple, whose floor icon opens the temple popup on the floor's battle; the popup's
+    // start button asks the game server to start the temple's area and stage (the team is the one the server's user data
+    // gives), and the server's answer takes the game into
     // StgBattleDT with the battle of the answer's index, which puts the temple team on the map and runs its waves;
     // holding the attack button (once the stage has loaded) the leader clears the goblins and the boss, which ends it won:
     // the finish goes to the game server with the temple's area and stage (depravity_temple_info) and the boss's hp, and
@@ -656,7 +657,16 @@ public class BattleTests : System.IDisposable
             UILobbyChallenge challenge = null;
             Assert.True(FromStart.RunUntil(() => (challenge = UIFormManager.Instance.FindUIForm<UILobbyChallenge>("Lobby_Challenge")) != null && challenge.Visible), FromStart.Stages());
             UIForm.FindControl(challenge.transform, "Btn_DepravityTemple").GetComponent<UIButton>().OnClick();
-            Assert.True(UIFormManager.Instance.FindUIForm<UIDepravityTemple>("Depravity_Temple").Visible);
+            UIDepravityTemple temple = UIFormManager.Instance.FindUIForm<UIDepravityTemple>("Depravity_Temple");
+            Assert.True(temple.Visible);
+            Assert.Single(temple.GetComponentsInChildren<UIDungeonIcon>()).BtnClick_OnUIButtonClick();    // the temple's one floor, 1-1
+            UIDepravityTemplePopup popup = UIFormManager.Instance.FindUIForm<UIDepravityTemplePopup>("Depravity_Temple_Popup");
+            Assert.True(popup.Visible);
+            UIForm.FindControl(popup.transform, "Btn_Start").GetComponent<UIButton>().OnClick();
+            PROTOCOL.GAME.GS_DEPRAVITY_TEMPLE_START_REQ start = new PROTOCOL.GAME.GS_DEPRAVITY_TEMPLE_START_REQ();
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_DEPRAVITY_TEMPLE_START_REQ).Body, 0, start);
+            Assert.Equal(1, start.Area);
+            Assert.Equal(1, start.Stage);
 
             PROTOCOL.GAME.GS_DEPRAVITY_TEMPLE_START_ACK ack = new PROTOCOL.GAME.GS_DEPRAVITY_TEMPLE_START_ACK();
             ack.i32Result = 0;
@@ -765,99 +775,150 @@ public class BattleTests : System.IDisposable
         return body.ToArray();
     }
 
-    // Job: the PvP stage entered and played - the battle server's room message takes the game into StgBattlePVP,
-    // the server's list of both teams puts them on the arena, the stage tells the server it is ready; the battle
-    // server's messages play the fight and its finish message ends the battle with the result of the player's side.
-    // Both sides field the same kind, whose model bundle both actors ask for at once: both finish loading.
-    // The result comes up in its PvP menu; the game server's point notice shows the player's new PvP point and the
-    // lobby button asks the game server to go back to the lobby.
+    // Job: PvP from the lobby to its finish - from the start, the lobby's challenge button opens the challenge screen,
+    // whose hero duel button opens the PvP lobby; its start button opens the match screen, which loads the player's
+    // leader from its parts and asks the game server for a rival. The rival's answer shows him; the match screen then
+    // asks the game server for the room, whose answer names the battle server: the client connects to it and, on its
+    // greeting, joins the PvP room. The battle server's room message takes the game into StgBattlePVP, its list of
+    // both teams puts them on the arena, the stage tells the server it is ready; the battle server's messages play
+    // the fight and its finish message ends the battle with the result of the player's side. Both sides field the
+    // same kind, whose model bundle both actors ask for at once: both finish loading. The result comes up in its PvP
+    // menu; the game server's point notice shows the player's new PvP point and the lobby button asks the game server
+    // to go back to the lobby.
     [Fact]
-    public void PvP_BattleServersRoomMessageEntersStgBattlePVPAndItsFinishMessageEndsTheFight()
+    public void PvP_LobbyStartMatchesARivalAndTheBattleServerPlaysTheFightInStgBattlePVP()
     {
-        PrepareBattle(1002, 1003);
-        TableText.Instance.LoadTextList_TXT(Root);
-        new GameObject("GameMain").AddComponent<GameMain>();
-        using (ServerStandIn.GameServer game = new ServerStandIn.GameServer())
-        using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
+        try
         {
-            Assert.True(PROTOCOL.BaseNet_Game.GetInstance().ConnectGameServer(game.Address, game.Port));
-            Assert.True(PROTOCOL.BaseNet_Battle.GetInstance().ConnectBattleServer(server.Address, server.Port));
-            PROTOCOL.BATTLE.BS_PVP_BATTLE_CREATE_NFY room = new PROTOCOL.BATTLE.BS_PVP_BATTLE_CREATE_NFY();
-            room.i64Battleunique = 88;
-            room.i32BattleMapID = 1003;
-            room.i32BattleType = (int)Teldetec.COMMON.eBattleRoomType.eBattleRoomType_PVP;
-            room.subPacketCnt = 2;
-            PvPBattlRoomUser me = new PvPBattlRoomUser();
-            me.UID = 5001;
-            me.allyType = (byte)Teldetec.COMMON.eAllyType.eAllyType_Ally1;
-            PvPBattlRoomUser other = new PvPBattlRoomUser();
-            other.UID = 6001;
-            other.allyType = (byte)Teldetec.COMMON.eAllyType.eAllyType_Ally2;
-            server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_PVP_BATTLE_CREATE_NFY, Body(room, me, other));
+            UILobbyMain main = FromStart.ToLobby("Rika", 0, FromStart.Hero(11, 1001, 10), FromStart.Hero(12, 1002, 10));
+            UIForm.FindControl(main.transform, "Btn_Start_Challange").GetComponent<UIButton>().OnClick();
+            UILobbyChallenge challenge = null;
+            Assert.True(FromStart.RunUntil(() => (challenge = UIFormManager.Instance.FindUIForm<UILobbyChallenge>("Lobby_Challenge")) != null && challenge.Visible), FromStart.Stages());
+            UIForm.FindControl(challenge.transform, "Btn_HeroDuel").GetComponent<UIButton>().OnClick();
+            UIPVP_LobbyMain lobby = UIFormManager.Instance.FindUIForm<UIPVP_LobbyMain>("PVP_LOBBY_MAIN");
+            Assert.True(lobby.Visible);
 
-            PROTOCOL.BATTLE.BS_BATTLE_CREATE_CHARACTER_ALL_ACK teams = new PROTOCOL.BATTLE.BS_BATTLE_CREATE_CHARACTER_ALL_ACK();
-            teams.BattleType = (int)Teldetec.COMMON.eBattleRoomType.eBattleRoomType_PVP;
-            foreach (Teldetec.COMMON.CREATE_PLAYER_INFO empty in teams.CreatePlayerInfo)
-                empty.Result = (int)eRESULT.R_FAIL;
-            teams.CreatePlayerInfo[0] = Unit(1, 101, 1002, 5001, Teldetec.COMMON.eAllyType.eAllyType_Ally1, 10f, 10f);
-            teams.CreatePlayerInfo[1] = Unit(1, 201, 1002, 6001, Teldetec.COMMON.eAllyType.eAllyType_Ally2, 10f, 20f);
-            server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_CREATE_CHARACTER_ALL_ACK, TKMarshal.Serialize(teams));
+            ActorPartLoad[] before = Object.FindObjectsOfType<ActorPartLoad>();
 
-            // the stage's loading ends by starting the battle clock and leaving the characters' creation
-            Assert.True(PlayerLoop.RunUntil(() => ActorManager.Instance.GetActor(201) != null && !User.Instance.IsCreateBattleChar, 600));
-            Assert.Equal("StgBattlePVP", InHouse.Framework.StageSystem.GetCurrentStageName());
-            Assert.True(BattleTimer.Instance.IsPlay());
-            Assert.Equal(1002, ActorManager.Instance.GetActorList(User.Instance.MyAllyType)[0].PlayData.Kind);
-            Actor rival = ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType)[0];
-            Assert.True(rival.PlayData.Kind == 1002 && rival.FinishLoad && ActorManager.Instance.GetActor(101).FinishLoad);
-            Assert.Equal(88L, User.Instance.BattleRoomUnique);
-            ServerStandIn.ReceivedPacket got;
-            while ((got = server.WaitPacket(2000)) != null && got.Type != (int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_PVP_BATTLE_BATTLEUSERSTATE_REQ) { }
-            Assert.NotNull(got);    // the stage told the battle server it is ready
+            UIForm.FindControl(lobby.transform, "Btn_StartBattle").GetComponent<UIButton>().OnClick();
 
-            Actor hero = ActorManager.Instance.GetActor(101);
-            Assert.Equal(1000, hero.PlayData.HP);
+            Assert.NotNull(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_AI_PVP_BATTLE_MATCHING_REQ));
+            UIPVP_LobbyBattleMatch match = UIFormManager.Instance.FindUIForm<UIPVP_LobbyBattleMatch>("PVP_LOBBY_BattleMatch");
+            Assert.True(match.Visible);
+            Assert.False(lobby.Visible);
+            PlayerLoop.RunFrames(10);       // the leader's animation, bone, parts and weapon load one after another
+            ActorPartLoad model = System.Array.Find(Object.FindObjectsOfType<ActorPartLoad>(), each => System.Array.IndexOf(before, each) < 0);
+            Assert.Equal(1, model.transform.childCount);
+            Assert.Equal(4, model.transform.GetChild(0).childCount);      // the bone holds head, arms and body
+            Assert.Equal(Vector3.one * 10000f, model.transform.position);  // kept out of sight until the rival is there
 
-            // the battle server plays the fight: the rival hits the hero, the hero steps to a point
-            PROTOCOL.BATTLE.BS_EPU_HIT_NFY hit = new PROTOCOL.BATTLE.BS_EPU_HIT_NFY();
-            hit.Unique = 201;
-            hit.TargetUnique = 101;
-            hit.Damage = 400;
-            hit.HP = 600;
-            server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_EPU_HIT_NFY, TKMarshal.Serialize(hit));
-            PROTOCOL.BATTLE.BS_EPU_MOVETO_ACK move = new PROTOCOL.BATTLE.BS_EPU_MOVETO_ACK();
-            move.Unique = 101;
-            move.x = 14f;
-            move.z = 10f;
-            server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_EPU_MOVETO_ACK, TKMarshal.Serialize(move));
-            Assert.True(PlayerLoop.RunUntil(() => hero.PlayData.HP == 600 && hero.Position.x > 13.5f, 600));
+            PROTOCOL.GAME.GS_AI_PVP_BATTLE_MATCHING_ACK rival = new PROTOCOL.GAME.GS_AI_PVP_BATTLE_MATCHING_ACK();
+            rival.i32Result = 0;
+            rival.PVP_RANK_DATA[0].UserID = 6001;
+            TKMarshal.StringChar("Rival", ref rival.PVP_RANK_DATA[0].name);
+            rival.PvP_AI_ENEMY_HERO_DATA[0]._Hero[0] = FromStart.Hero(21, 1001, 10);
+            rival._Hero_Leader = FromStart.Hero(21, 1001, 10);
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_AI_PVP_BATTLE_MATCHING_ACK, rival);
+            PROTOCOL.GAME.GS_AI_PVP_BATTLE_ROOM_CREATE_REQ create = new PROTOCOL.GAME.GS_AI_PVP_BATTLE_ROOM_CREATE_REQ();
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_AI_PVP_BATTLE_ROOM_CREATE_REQ).Body, 0, create);
+            Assert.Equal((int)Teldetec.COMMON.ePvP_AI_SELECT_ENEMY_HERO.eSELECT_ENEMY_HERO_1, create.SelectIndex);
+            Assert.Equal("Rival", UIForm.FindControl(match.transform, "Label_UserName_2").GetComponent<UILabel>().text);
+            Assert.NotEqual(Vector3.one * 10000f, model.transform.position);    // both leaders in sight
 
-            PROTOCOL.BATTLE.BS_EPU_DIE_ACK die = new PROTOCOL.BATTLE.BS_EPU_DIE_ACK();
-            die.Unique = 201;
-            server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_EPU_DIE_ACK, TKMarshal.Serialize(die));
-            PROTOCOL.BATTLE.BS_PvP_BATTLE_FINISH_NFY finish = new PROTOCOL.BATTLE.BS_PvP_BATTLE_FINISH_NFY();
-            finish.BattleResult = (int)Teldetec.COMMON.eAllyType.eAllyType_Ally1;
-            finish.DieUnique = 201;
-            server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_PvP_BATTLE_FINISH_NFY, TKMarshal.Serialize(finish));
-            Assert.True(PlayerLoop.RunUntil(() => UIBattlePVP.Instance.IsFinish, 300));
-            Assert.True(UIBattlePVP.Instance.IsVictory);
-            Assert.True(Camera.main.GetComponent<ActionCameraController>().BattleResult);    // the win's camera move
+            using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
+            {
+                PROTOCOL.GAME.GS_AI_PVP_BATTLE_ROOM_CREATE_ACK created = new PROTOCOL.GAME.GS_AI_PVP_BATTLE_ROOM_CREATE_ACK();
+                created.i32result = 0;
+                FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_AI_PVP_BATTLE_ROOM_CREATE_ACK, created);
+                PROTOCOL.GAME.GS_PVPBATTLE_CONNECT_NFY address = new PROTOCOL.GAME.GS_PVPBATTLE_CONNECT_NFY();
+                address.result = (int)eRESULT.R_OK;
+                address.unique = 88;
+                address.Port = server.Port;
+                TKMarshal.StringChar(server.Address, ref address.BattleServerIP);
+                FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_PVPBATTLE_CONNECT_NFY, address);
+                Assert.True(FromStart.RunUntil(() => server.WaitClient(0)), FromStart.Stages());
+                server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_GAME_SERVER_CONNECT_NFY, TKMarshal.Serialize(new PROTOCOL.BATTLE.BS_GAME_SERVER_CONNECT_NFY()));
+                PROTOCOL.BATTLE.BS_BATTLE_GAME_SERVER_CONNECT_PVP_REQ join = new PROTOCOL.BATTLE.BS_BATTLE_GAME_SERVER_CONNECT_PVP_REQ();
+                TKMarshal.DeSerialize(FromStart.Wait(server, (int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_GAME_SERVER_CONNECT_PVP_REQ).Body, 0, join);
+                Assert.Equal(88L, join.PVPUnique);
+                Assert.Equal(User.Instance.UserID, join.UserID);
 
-            UIBattleFinishNormal_Renew result = null;
-            Assert.True(PlayerLoop.RunUntil(() => (result = UIFormManager.Instance.FindUIForm<UIBattleFinishNormal_Renew>("Battle_Normal_Finish2")) != null && result.Visible, 600));
-            Assert.True(UIForm.FindControl(result.transform, "PVP_Window").gameObject.activeSelf);
-            PROTOCOL.GAME.GS_RANK_BATTLE_FINISH_BATTLEPOINT_NFY point = new PROTOCOL.GAME.GS_RANK_BATTLE_FINISH_BATTLEPOINT_NFY();
-            point.RankType = (int)Teldetec.COMMON.eBattleRANK_Type.eRANK_Type_PVP;
-            point.BattleData.BattlePoint = 1234;
-            game.Send((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_RANK_BATTLE_FINISH_BATTLEPOINT_NFY, TKMarshal.Serialize(point));
-            Assert.True(PlayerLoop.RunUntil(() => User.Instance.Rank_BattleInfo[0].BattlePoint == 1234, 300));
-            Assert.Equal("1234 pt", UIForm.FindControl(result.transform, "AllScore_Label").GetComponent<UILabel>().text);
-            UIForm.FindControl(result.transform, "Btn_GoToTown_PVP").GetComponent<UIButton>().OnClick();
-            while ((got = game.WaitPacket(2000)) != null && got.Type != (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_LOBBYROOM_MYIN_REQ) { }
-            Assert.NotNull(got);
-            PROTOCOL.BaseNet_Game.GetInstance().Quit();
-            PROTOCOL.BaseNet_Battle.GetInstance().Quit();
-            ActorManager.Instance.RemoveAll();
+                PROTOCOL.BATTLE.BS_PVP_BATTLE_CREATE_NFY room = new PROTOCOL.BATTLE.BS_PVP_BATTLE_CREATE_NFY();
+                room.i64Battleunique = 88;
+                room.i32BattleMapID = 1003;
+                room.i32BattleType = (int)Teldetec.COMMON.eBattleRoomType.eBattleRoomType_PVP;
+                room.subPacketCnt = 2;
+                PvPBattlRoomUser me = new PvPBattlRoomUser();
+                me.UID = User.Instance.UserID;
+                me.allyType = (byte)Teldetec.COMMON.eAllyType.eAllyType_Ally1;
+                PvPBattlRoomUser other = new PvPBattlRoomUser();
+                other.UID = 6001;
+                other.allyType = (byte)Teldetec.COMMON.eAllyType.eAllyType_Ally2;
+                server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_PVP_BATTLE_CREATE_NFY, Body(room, me, other));
+
+                PROTOCOL.BATTLE.BS_BATTLE_CREATE_CHARACTER_ALL_ACK teams = new PROTOCOL.BATTLE.BS_BATTLE_CREATE_CHARACTER_ALL_ACK();
+                teams.BattleType = (int)Teldetec.COMMON.eBattleRoomType.eBattleRoomType_PVP;
+                foreach (Teldetec.COMMON.CREATE_PLAYER_INFO empty in teams.CreatePlayerInfo)
+                    empty.Result = (int)eRESULT.R_FAIL;
+                teams.CreatePlayerInfo[0] = Unit(1, 101, 1002, User.Instance.UserID, Teldetec.COMMON.eAllyType.eAllyType_Ally1, 10f, 10f);
+                teams.CreatePlayerInfo[1] = Unit(1, 201, 1002, 6001, Teldetec.COMMON.eAllyType.eAllyType_Ally2, 10f, 20f);
+                server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_CREATE_CHARACTER_ALL_ACK, TKMarshal.Serialize(teams));
+
+                // the stage's loading ends by starting the battle clock and leaving the characters' creation
+                Assert.True(FromStart.RunUntil(() => ActorManager.Instance.GetActor(201) != null && !User.Instance.IsCreateBattleChar, 600), FromStart.Stages());
+                Assert.Equal("StgBattlePVP", InHouse.Framework.StageSystem.GetCurrentStageName());
+                Assert.True(BattleTimer.Instance.IsPlay());
+                Assert.Equal(1002, ActorManager.Instance.GetActorList(User.Instance.MyAllyType)[0].PlayData.Kind);
+                Actor opponent = ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType)[0];
+                Assert.True(opponent.PlayData.Kind == 1002 && opponent.FinishLoad && ActorManager.Instance.GetActor(101).FinishLoad);
+                Assert.Equal(88L, User.Instance.BattleRoomUnique);
+                Assert.NotNull(FromStart.Wait(server, (int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_PVP_BATTLE_BATTLEUSERSTATE_REQ));    // the stage told the battle server it is ready
+
+                Actor hero = ActorManager.Instance.GetActor(101);
+                Assert.Equal(1000, hero.PlayData.HP);
+
+                // the battle server plays the fight: the rival hits the hero, the hero steps to a point
+                PROTOCOL.BATTLE.BS_EPU_HIT_NFY hit = new PROTOCOL.BATTLE.BS_EPU_HIT_NFY();
+                hit.Unique = 201;
+                hit.TargetUnique = 101;
+                hit.Damage = 400;
+                hit.HP = 600;
+                server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_EPU_HIT_NFY, TKMarshal.Serialize(hit));
+                PROTOCOL.BATTLE.BS_EPU_MOVETO_ACK move = new PROTOCOL.BATTLE.BS_EPU_MOVETO_ACK();
+                move.Unique = 101;
+                move.x = 14f;
+                move.z = 10f;
+                server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_EPU_MOVETO_ACK, TKMarshal.Serialize(move));
+                Assert.True(FromStart.RunUntil(() => hero.PlayData.HP == 600 && hero.Position.x > 13.5f, 600));
+
+                PROTOCOL.BATTLE.BS_EPU_DIE_ACK die = new PROTOCOL.BATTLE.BS_EPU_DIE_ACK();
+                die.Unique = 201;
+                server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_EPU_DIE_ACK, TKMarshal.Serialize(die));
+                PROTOCOL.BATTLE.BS_PvP_BATTLE_FINISH_NFY finish = new PROTOCOL.BATTLE.BS_PvP_BATTLE_FINISH_NFY();
+                finish.BattleResult = (int)Teldetec.COMMON.eAllyType.eAllyType_Ally1;
+                finish.DieUnique = 201;
+                server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_PvP_BATTLE_FINISH_NFY, TKMarshal.Serialize(finish));
+                Assert.True(FromStart.RunUntil(() => UIBattlePVP.Instance.IsFinish, 300));
+                Assert.True(UIBattlePVP.Instance.IsVictory);
+                Assert.True(Camera.main.GetComponent<ActionCameraController>().BattleResult);    // the win's camera move
+
+                UIBattleFinishNormal_Renew result = null;
+                Assert.True(FromStart.RunUntil(() => (result = UIFormManager.Instance.FindUIForm<UIBattleFinishNormal_Renew>("Battle_Normal_Finish2")) != null && result.Visible, 600));
+                Assert.True(UIForm.FindControl(result.transform, "PVP_Window").gameObject.activeSelf);
+                PROTOCOL.GAME.GS_RANK_BATTLE_FINISH_BATTLEPOINT_NFY point = new PROTOCOL.GAME.GS_RANK_BATTLE_FINISH_BATTLEPOINT_NFY();
+                point.RankType = (int)Teldetec.COMMON.eBattleRANK_Type.eRANK_Type_PVP;
+                point.BattleData.BattlePoint = 1234;
+                FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_RANK_BATTLE_FINISH_BATTLEPOINT_NFY, point);
+                Assert.True(FromStart.RunUntil(() => User.Instance.Rank_BattleInfo[0].BattlePoint == 1234, 300));
+                Assert.Equal("1234 pt", UIForm.FindControl(result.transform, "AllScore_Label").GetComponent<UILabel>().text);
+                UIForm.FindControl(result.transform, "Btn_GoToTown_PVP").GetComponent<UIButton>().OnClick();
+                Assert.NotNull(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_LOBBYROOM_MYIN_REQ));
+                Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+            }
+        }
+        finally
+        {
+            FromStart.Reset();
         }
     }
 
@@ -1113,25 +1174,14 @@ public class BattleTests : System.IDisposable
     [Fact]
     public void Tutorial_NewAccountsFirstEventPlaysTheFirstBattleInStgTutorialAndReportsItDone()
     {
-        using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
+        try
         {
-            PrepareBattle();
-            Application.platform = RuntimePlatform.WindowsEditor;
-            Assert.True(PROTOCOL.BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            new GameObject("GameMain").AddComponent<GameMain>();
-            PlayerLoop.RunFrames(5);
-
-            PROTOCOL.GAME.GS_USER_DATA_NFY data = new PROTOCOL.GAME.GS_USER_DATA_NFY();
-            data.EventTriggerData.Episode = 1;
-            data.EventTriggerData.EventIdx = 1;
-            data.i64CorrectTime = System.DateTime.Now.Ticks;
-            Receive(PROTOCOL.GAME.ID.ePACKET_ID.GS_USER_DATA_NFY, data);
-            PROTOCOL.GAME.GS_USER_DATA_CHECK_NFY check = new PROTOCOL.GAME.GS_USER_DATA_CHECK_NFY();
-            check.result = 1;
-            Receive(PROTOCOL.GAME.ID.ePACKET_ID.GS_USER_DATA_CHECK_NFY, check);
+            FromStart.ToLogin();
+            FromStart.NextEvent = new Teldetec.COMMON.clEVENTTRIGGER_DATA { Episode = 1, EventIdx = 1 };
+            FromStart.LogIn("rika", "", 0, 1);
 
             List<Actor> enemies = null;
-            Assert.True(PlayerLoop.RunUntil(() => (enemies = ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType)).Count == 1 && enemies[0].FinishLoad, 900));
+            Assert.True(PlayerLoop.RunUntil(() => (enemies = ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType)).Count == 1 && enemies[0].FinishLoad, 3000), FromStart.Stages());
             Assert.Equal("StgTutorial", InHouse.Framework.StageSystem.GetCurrentStageName());
             Assert.Equal(10000, SpawnManager.Instance.CurrentBattleMapID);
             Assert.Equal(Teldetec.COMMON.eBattleRoomType.eBattleRoomType_TUTORIAL, User.Instance.eRoomType);
@@ -1142,36 +1192,43 @@ public class BattleTests : System.IDisposable
 
             UIBattle_Main main = ActorManager.Instance.GetUIBattle_Main;
             main.Btn_press(null, true);
-            ServerStandIn.ReceivedPacket done = null;
-            Assert.True(PlayerLoop.RunUntil(() => (done = server.WaitPacket(1)) != null, 900));
+            ServerStandIn.ReceivedPacket done = FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_EVENTTRIGGER_DATA_REQ);
             main.Btn_press(null, false);
             Assert.True(enemies[0].PlayData.isDie());
-            Assert.Equal((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_EVENTTRIGGER_DATA_REQ, done.Type);
             PROTOCOL.GAME.GS_EVENTTRIGGER_DATA_REQ req = new PROTOCOL.GAME.GS_EVENTTRIGGER_DATA_REQ();
             TKMarshal.DeSerialize(done.Body, 0, req);
             Assert.Equal(0, req.data.Episode);
             Assert.Equal(1, req.data.EventIdx);
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            FromStart.Reset();
         }
     }
 
     // ---------------------------------------------------------------- defense stage
 
-    // Job: the defense stage - the team edit screen set up for the guard post (the defense stage table's map) takes
-    // the game into StgDefense with its start button; the stage asks the game server for the room, puts the guard
-    // (unit 9501) on its post and sends the waves' goblins one at a time; leaving the battle reports it to the game
-    // server, whose answer pays the gold earned.
+    // Job: the defense stage - from the game's start, the lobby's barracks button opens the barracks, whose test battle button
+    // lists the defense stages (the table StgInitialize loads); the guard post's row opens the team edit set up for its map
+    // (the defense team of the game server's user data), whose start button takes the game into StgDefense; the stage asks
+    // the game server for the room, puts the guard (unit 9501) on its post and sends the waves' goblins one at a time;
+    // leaving the battle reports it to the game server, whose answer pays the gold earned.
     [Fact]
     public void Defense_StartButtonEntersStgDefenseWhichGuardsThePostAgainstTheWavesUntilTheBattleIsLeft()
     {
         try
         {
-            FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1002, 10), FromStart.Hero(12, 1003, 10), FromStart.Hero(13, 1002, 10), FromStart.Hero(14, 1003, 10));
-            TableDefense_StageInfo.Instance.LoadTXT(Root, "ndt/battle/defense_battle/defense_battle");
-            WaveManager.Instance.LoadFile(0, 20001, 1, 1, "battle/defense/level_0_20001_1");
-            SpawnManager.Instance.DefenseStageUnique = 1;
-            UIBattleTeamEdit edit = UIFormManager.Instance.OpenUIForm<UIBattleTeamEdit>("Lobby_Bat_TeamEdit_Dlg");
-            GameObject mapEdit = Object.Instantiate(Resources.Load("Map/@map_edit") as GameObject);    // the team edit map's art: a blank stand-in
-            edit.InitTeamEditInDeffenseStage(TableDefense_StageInfo.Instance.GetDefenseStageInfo(1), mapEdit);
+            UILobbyMain lobby = FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1002, 10), FromStart.Hero(12, 1003, 10), FromStart.Hero(13, 1002, 10), FromStart.Hero(14, 1003, 10));
+            UIForm.FindControl(lobby.transform, "Menu_RightIconSlot/Btn_Barracks").GetComponent<UIButton>().OnClick();
+            UIIndoorBarracks barracks = null;
+            Assert.True(FromStart.RunUntil(() => (barracks = UIFormManager.Instance.FindUIForm<UIIndoorBarracks>("Lobby_InDoor_Barracks")) != null && barracks.Visible, 600), FromStart.Stages());
+            UIButton testBattle = UIForm.FindControl(barracks.transform, "Btn_TestBattle").GetComponent<UIButton>();
+            Assert.True(testBattle.gameObject.activeInHierarchy);
+            testBattle.OnClick();
+            UIDefense_Stage_Slot stage = Assert.Single(UIFormManager.Instance.FindUIForm<UIDefense_Stage_Info>("Defense_Stage_Info").GetComponentsInChildren<UIDefense_Stage_Slot>());    // the guard post
+            stage.GetComponentInChildren<UIButton>().OnClick();
+            UIBattleTeamEdit edit = UIFormManager.Instance.FindUIForm<UIBattleTeamEdit>("Lobby_Bat_TeamEdit_Dlg");
             PlayerLoop.RunFrames(10);
             UIForm.FindControl(edit.transform, "Btn_Start").GetComponent<UIButton>().OnClick();
 
@@ -1180,7 +1237,7 @@ public class BattleTests : System.IDisposable
             created.i32result = 0;
             created.i64Battleunique = 88;
             created.i32RandomMapIndex = 1;
-            Receive(PROTOCOL.GAME.ID.ePACKET_ID.GS_DEFENSE_BATTLE_ROOM_CREATE_ACK, created);
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_DEFENSE_BATTLE_ROOM_CREATE_ACK, created);
 
             List<Actor> enemies = null;
             Assert.True(PlayerLoop.RunUntil(() => (enemies = ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType)).Count > 0, 900));
@@ -1206,9 +1263,10 @@ public class BattleTests : System.IDisposable
             paid.i32Result = 0;
             paid.i64AddMoney = 50;
             paid.i64AfterMoney = 1050;
-            Receive(PROTOCOL.GAME.ID.ePACKET_ID.GS_DEFENSE_BATTLE_FINISH_ACK, paid);
-            Assert.Equal(1050L, User.Instance.Money());
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_DEFENSE_BATTLE_FINISH_ACK, paid);
+            Assert.True(FromStart.RunUntil(() => User.Instance.Money() == 1050L));
             Assert.True(UIFormManager.Instance.FindUIForm<UIBattleFinishNormal_Reward>("Battle_Normal_Finish_Reward").Visible);
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally
         {
@@ -1218,23 +1276,36 @@ public class BattleTests : System.IDisposable
 
     // ---------------------------------------------------------------- maze stage
 
-    // Job: the maze stage - the game server's answer to the maze start takes the lobby into StgBattleMaze on the
-    // floor's battle, which puts the maze team on the map and runs the floor's wave; holding the attack button the
-    // leader (the wizard, whose normal attack is a shot) clears the last wave, which is the floor's clear condition, and the cleared floor goes to the game server.
+    // Job: the maze stage - from the game's start, the lobby's challenge button opens the challenge screen, whose maze
+    // button lists the maze floors (maze_battle_info); the first floor's entry form asks the game server to start it, and
+    // the server's answer takes the lobby into StgBattleMaze on the floor's battle, which puts the maze team on the map
+    // and runs the floor's wave (its wave file loaded with the battle table); holding the attack button the leader
+    // (the wizard, whose normal attack is a shot) clears the last wave, which is the floor's clear condition, and the
+    // cleared floor goes to the game server.
     [Fact]
     public void Maze_StartAnswerEntersStgBattleMazeAndTheClearedFloorIsReportedToTheGameServer()
     {
         try
         {
-            FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1003, 10), FromStart.Hero(12, 1002, 10));
-            TableMazeBattle_Info.Instance.LoadTXT(Root, "ndt/battle/maze_battle/maze_battle_info");
-            WaveManager.Instance.LoadFile(0, 20002, 1, 1, "battle/maze/level_0_20002_1");
+            UILobbyMain lobby = FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1003, 10), FromStart.Hero(12, 1002, 10));
+            UIForm.FindControl(lobby.transform, "Btn_Start_Challange").GetComponent<UIButton>().OnClick();
+            UILobbyChallenge challenge = null;
+            Assert.True(FromStart.RunUntil(() => (challenge = UIFormManager.Instance.FindUIForm<UILobbyChallenge>("Lobby_Challenge")) != null && challenge.Visible), FromStart.Stages());
+            UIForm.FindControl(challenge.transform, "Btn_Maze").GetComponent<UIButton>().OnClick();
+            UIMazeBattle_StageSelect floors = UIFormManager.Instance.FindUIForm<UIMazeBattle_StageSelect>("Lobby_MazeBattle_StageSelect");
+            Assert.True(floors.Visible);
+            floors.GetMazeStageInfo(1).StageListItem.Button_EnterStage.OnClick();
+            UIEnterBattle_MazeBattle entry = UIFormManager.Instance.FindUIForm<UIEnterBattle_MazeBattle>("Maze_Battle_EnterInfo");
+            UIForm.FindControl(entry.transform, "Btn_Single_Enter").GetComponent<UIButton>().OnClick();
+            PROTOCOL.GAME.GS_MAZE_BATTLE_START_REQ asked = new PROTOCOL.GAME.GS_MAZE_BATTLE_START_REQ();
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_MAZE_BATTLE_START_REQ).Body, 0, asked);
+            Assert.Equal(1, asked.i32FloorID);
 
             PROTOCOL.GAME.GS_MAZE_BATTLE_START_ACK start = new PROTOCOL.GAME.GS_MAZE_BATTLE_START_ACK();
             start.i32Result = 0;
             start.i32FloorID = 1;
             start.i64StartTimeSec = Teldetec.COMMON.COMMON_Type.GetCorrectTimeSec();
-            Receive(PROTOCOL.GAME.ID.ePACKET_ID.GS_MAZE_BATTLE_START_ACK, start);
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_MAZE_BATTLE_START_ACK, start);
 
             List<Actor> enemies = null;
             Assert.True(PlayerLoop.RunUntil(() => InHouse.Framework.StageSystem.GetCurrentStageName() == "StgBattleMaze" && BattleTimer.Instance.IsPlay()
@@ -1264,39 +1335,35 @@ public class BattleTests : System.IDisposable
 
     // ---------------------------------------------------------------- event stage
 
-    // Job: the event stage - the first story event of episode 1 (its trigger file, loaded by the event manager for
-    // the event the server names, as the event table counts them) moves the game into StgEvent, the staging space,
-    // where the player's leader is put on once the stage has loaded; the trigger's exit action then fades out and
-    // asks the game server for the lobby room.
+    // Job: the event stage - the first story event of episode 1 (its trigger file, loaded by StgInitialize for the
+    // event the server's user data names, the tutorial done) goes off in the lobby and moves the game into StgEvent,
+    // the staging space, where the player's leader is put on once the stage has loaded; the trigger's exit action
+    // then fades out and asks the game server for the lobby room.
     [Fact]
     public void Event_TriggerEntersStgEventPutsTheLeaderOnAndLeavesForTheLobby()
     {
-        using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
+        try
         {
-            PrepareBattle(1001);
-            TableHero_Default_Shape.Instance.LoadTXT(Root, "ndt/char/hero_default_shape");
-            Assert.True(PROTOCOL.BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            new GameObject("GameMain").AddComponent<GameMain>();
-            PlayerLoop.RunFrames(3);
-            TableEventInfo.Instance.LoadTXT(Root, "ndt/eventinfo");
-            EventManager.Instance.InitEventData();
-            EventManager.Instance.LoadEventInfo();
-            User.Instance.m_EventTrigger.Episode = 1;    // the event the server's user data names, set as StgInitialize sets it
-            User.Instance.m_EventTrigger.EventIdx = 1;
-            Assert.True(EventManager.Instance.SetEventKIND(User.Instance.m_EventTrigger));
-            EventManager.Instance.NOWEPISODE = 1;
-            EventManager.Instance.ActiveUpdate = true;
+            FromStart.ToLogin();
+            FromStart.NextEvent = new Teldetec.COMMON.clEVENTTRIGGER_DATA { Episode = 1, EventIdx = 1, TutorialStep = 1 << 1 };
+            FromStart.LogIn("rika", "Rika", 0, 0, FromStart.Hero(11, 1001, 1));
+            FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_LOBBYROOM_MYIN_REQ);
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_LOBBYROOM_MYIN_ACK, new PROTOCOL.GAME.GS_LOBBYROOM_MYIN_ACK());
 
             Assert.True(PlayerLoop.RunUntil(() => EventManager.Instance.EventMap_LoadComplete && ActorManager.Instance.GetAllActorList().Count == 2
-                && ActorManager.Instance.GetAllActorList().TrueForAll(actor => actor.FinishLoad), 600));
+                && ActorManager.Instance.GetAllActorList().TrueForAll(actor => actor.FinishLoad), 900), FromStart.Stages());
             Assert.Equal("StgEvent", InHouse.Framework.StageSystem.GetCurrentStageName());
+            Assert.Equal(new[] { "StgStart", "Stg1stSystemCheck", "StgLogin", "StgNPatchLauncher", "StgInitialize", "StgLobby", "StgEvent" }, FromStart.Entered);
             Assert.True(EventManager.Instance.IsEventActive);
             Assert.Equal(1001, ActorManager.Instance.GetAllActorList()[0].PlayData.Kind);
             Assert.Equal(1002, ActorManager.Instance.GetAllActorList()[1].PlayData.Kind);    // a second hero, added by the trigger
 
-            ServerStandIn.ReceivedPacket lobby = null;
-            Assert.True(PlayerLoop.RunUntil(() => (lobby = server.WaitPacket(1)) != null, 600));
-            Assert.Equal((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_LOBBYROOM_MYIN_REQ, lobby.Type);
+            Assert.NotNull(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_LOBBYROOM_MYIN_REQ));
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            FromStart.Reset();
         }
     }
 }

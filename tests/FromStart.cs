@@ -23,6 +23,9 @@ public static class FromStart
     // The game server stand-in the game is connected to (null before ToLobby / after Reset).
     public static GameServer Server;
 
+    // The event that the game server's user data names at the next log in (episode, event, the tutorials done); none unless set.
+    public static clEVENTTRIGGER_DATA NextEvent;
+
     static void OnLog(string text, string stack, LogType type)
     {
         if (type == LogType.Exception)
@@ -88,10 +91,14 @@ public static class FromStart
         TKMarshal.StringChar(name, ref user.UserName);
         user.Money = gold;
         user.i64CorrectTime = System.DateTime.Now.Ticks;     // the server's clock
+        user.EventTriggerData = NextEvent ?? user.EventTriggerData;
+        NextEvent = null;
         for (int i = 0; i < user._ActionPower.Length; i++)
             user._ActionPower[i].byActionPowerType = (byte)i;
         user._ActionPower[(int)eACTIONPOWER_TYPE.SCENARIO].i32ActionPower = 20;   // the will that story stages take
-        user._ActionPower[(int)eACTIONPOWER_TYPE.RAID].i32ActionPower = 3;        // the raid entries
+        user._ActionPower[(int)eACTIONPOWER_TYPE.MAZE].i32ActionPower = 5;       // the maze's entries
+        user._ActionPower[(int)eACTIONPOWER_TYPE.PVP].i32ActionPower = 5;        // the hero duel's entries
+        user._ActionPower[(int)eACTIONPOWER_TYPE.RAID].i32ActionPower = 3;       // the raid entries
         for (int i = 0; i < user._BattleStateHero.Length; i++)
         {
             user._BattleStateHero[i].BattlestateType = i;    // each battle's team: the first four heroes, the story's the leader and the next
