@@ -1081,9 +1081,9 @@ public class BattleTests : System.IDisposable
     // normal button opens the raid entry on it; making a raid party asks the game server for it, whose answer opens the
     // party's matching room as its maker; its start button asks for the matching, and the game server's notice names the raid's battle
     // server. On the world raid map StgRaid loads the map's world raid cut scenes (start, appear, finish, phase) before
-    // the fight; the battle server's appearance scene plays the boss's (the Ogre Lord's) cut scene, whose intro names it,
-    // and starts the fight; the boss stands, and the server's finish message with another result than the win (31)
-    // ends the raid lost.
+    // the fight; the battle server's appearance scene plays the boss's (the Ogre Lord's) cut scene, whose intro names
+    // it a moment after it opens, and starts the fight; the boss stands, and the server's finish message with another
+    // result than the win (31) ends the raid lost.
     [Fact]
     public void WorldBoss_RaidRoomOnAWorldRaidMapLoadsItsCutScenesAndAFinishWithoutTheWinEndsItLost()
     {
@@ -1136,6 +1136,7 @@ public class BattleTests : System.IDisposable
                 UIRaid_BattleIntro intro = null;
                 Assert.True(FromStart.RunUntil(() => (intro = UIFormManager.Instance.FindUIForm<UIRaid_BattleIntro>("Battle_Raid_Intro")) != null, 300));
                 UILabel name = UIForm.FindControl(intro.transform, "Label_Name").GetComponent<UILabel>();
+                Assert.False(name.gameObject.activeSelf);    // the name shows a moment after the intro opens
                 Assert.True(FromStart.RunUntil(() => name.gameObject.activeInHierarchy, 300));
                 Assert.Equal("Ogre Lord", name.text);
                 Assert.True(FromStart.RunUntil(() => Camera.main.GetComponent<WorldBoss_AppearAction>() == null, 300));

@@ -26,23 +26,6 @@ public class UiBattleTests
             System.Threading.Thread.Sleep(5);
     }
 
-    // Job: raids and the world boss - the boss intro names the raid boss a moment after the intro action sets it.
-    [Fact]
-    public void RaidIntroShowsTheBossNameAfterItsDelay()
-    {
-        UIRaid_BattleIntro intro = UIFormManager.Instance.OpenUIForm<UIRaid_BattleIntro>("Battle_Raid_Intro");
-        UILabel name = Control<UILabel>(intro, "Label_Name");
-        Assert.False(name.gameObject.activeSelf);
-
-        intro.setDungeonBossName(true, "Golem King");
-        Assert.False(name.gameObject.activeSelf);
-
-        PlayerLoop.RunFrames(20);
-
-        Assert.True(name.gameObject.activeSelf);
-        Assert.Equal("Golem King", name.text);
-    }
-
     // Job: the result and its rewards - the receive path adds the items, shows the list, OK empties it and runs the callback.
     [Fact]
     public void RewardViewListsTheReceivedItemsAndOkClosesIt()
