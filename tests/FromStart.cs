@@ -90,6 +90,7 @@ public static class FromStart
         GS_USER_DATA_NFY user = new GS_USER_DATA_NFY();
         TKMarshal.StringChar(name, ref user.UserName);
         user.Money = gold;
+        user.i64Hearts = 500;      // the hearts that the camp's and the shop's prices take
         user.i64CorrectTime = System.DateTime.Now.Ticks;     // the server's clock
         user.EventTriggerData = NextEvent ?? user.EventTriggerData;
         NextEvent = null;

@@ -17,6 +17,14 @@ public class UiLobbyTests
         return UIForm.FindControl(form.transform, name).GetComponent<T>();
     }
 
+    // A shown button of the form pressed, as a player presses it.
+    static void Press(UIForm form, string name)
+    {
+        UIButton button = Control<UIButton>(form, name);
+        Assert.True(button.gameObject.activeInHierarchy, name + " not shown");
+        button.OnClick();
+    }
+
     // Job: opening and closing forms and message boxes through UIFormManager.
     [Fact]
     public void MessageBoxOpensAndItsOkButtonRunsTheCallbackAndCloses()
@@ -132,112 +140,40 @@ public class UiLobbyTests
         Assert.False(popup.Visible);
     }
 
-    // Job: friends (two requests in a row). The friends form's search asks the game server for a player by name;
-    // the found player's row asks him as a friend, and the answer adds him. Each answer frees the next search and request.
+    // Job: the terms, shown over the login screen at the first start. A detail button puts the web view form over the
+    // screen and the device opens that terms page; confirm is refused until both terms are ticked; ticking both enables
+    // it, and confirming records the first login and closes the form.
     [Fact]
-    public void FriendSearchRowAsksTheFoundPlayerAsAFriendTwiceInARow()
+    public void TermsAtTheFirstLoginOpenTheirPageAndConfirmNeedsBothBoxesTicked()
     {
-        using (GameServer server = new GameServer())
+        try
         {
-            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            foreach (ePACKET_ID id in new[] { ePACKET_ID.GS_FRIEND_FIND_REQ, ePACKET_ID.GS_FRIEND_REQUEST_REQ })
-                foundation.NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(id, true);
-            UIFriend form = UIFormManager.Instance.OpenUIForm<UIFriend>("Lobby_Community_FriendsList", TsLoadRequest.LoadType.None, "UI Root (2D)");
-            ScrollGrid.CustomGrid grid = Control<ScrollGrid.CustomGrid>(form, "Friend_Search_List/Grid");
-            foreach (string name in new[] { "Alice", "Bob" })
-            {
-                PlayerLoop.Step(0.6f);
-                Control<UIInput>(form, "Friend_Search_List/SerchFriends").value = name;
-                Control<UIButton>(form, "Friend_Search_List/Btn_Magnifier").OnClick();
-                GS_FRIEND_FIND_REQ find = new GS_FRIEND_FIND_REQ();
-                TKMarshal.DeSerialize(Sent(server, ePACKET_ID.GS_FRIEND_FIND_REQ, 5000).Body, 0, find);
-                Assert.Equal(name, TKMarshal.NEWString(find.FindName));
-                GS_FRIEND_FIND_ACK found = new GS_FRIEND_FIND_ACK();
-                found.Info = Friend(name);
-                ServerAnswers(server, ePACKET_ID.GS_FRIEND_FIND_ACK, found);
-                PlayerLoop.Step(0.6f);
+            PlayerPrefs.DeleteKey("FIRST_LOGIN");
+            FromStart.ToLogin();
+            UIAccessTerms terms = UIFormManager.Instance.FindUIForm<UIAccessTerms>("LOGIN_ACCESSTERMS");
+            Assert.True(terms.Visible);
 
-                UIFriendListItem row = ((UIFriendListItem.FriendItemInfo)grid._dataManager._TotalDataList[0]).FriendListItem;
-                UIForm.FindControl(row.transform, "_buttonFriendRequest").GetComponent<UIButton>().OnClick();
-                GS_FRIEND_REQUEST_REQ req = new GS_FRIEND_REQUEST_REQ();
-                TKMarshal.DeSerialize(Sent(server, ePACKET_ID.GS_FRIEND_REQUEST_REQ, 5000).Body, 0, req);
-                Assert.Equal(name, TKMarshal.NEWString(req.TargetName));
-                GS_FRIEND_REQUEST_ACK ack = new GS_FRIEND_REQUEST_ACK();
-                ack.iResult = (int)eRESULT.R_OK;
-                ack.Info = Friend(name);
-                ServerAnswers(server, ePACKET_ID.GS_FRIEND_REQUEST_ACK, ack);
-                Assert.NotNull(User.Instance.FriendManager.GetFriendInfo(name));
-            }
-            form.Close();
-            User.Instance.FriendManager.InitFriendInfo();
-            BaseNet_Game.GetInstance().Quit();
+            Control<UIButton>(terms, "Btn_Detail_02").OnClick();
+            Assert.True(UIFormManager.Instance.FindUIForm<UI_WebView>("UI_WebView").Visible);
+            Assert.Equal("http://terms.example/common/center/unitedprivacy_mobile.html", Application.LastOpenedURL);
+
+            UIButton confirm = Control<UIButton>(terms, "Btn_Confirm");
+            Control<UIToggle>(terms, "Btn_OK_01").value = true;
+            Assert.False(confirm.isEnabled);
+            confirm.OnClick();
+            Assert.False(PlayerPrefs.HasKey("FIRST_LOGIN"));
+            Assert.True(terms.Visible);
+
+            Control<UIToggle>(terms, "Btn_OK_02").value = true;
+            Assert.True(confirm.isEnabled);
+            confirm.OnClick();
+
+            Assert.Equal(1, PlayerPrefs.GetInt("FIRST_LOGIN"));
+            Assert.False(terms.Visible);
         }
-    }
-
-    // Job: options (terms and policies). The terms form opened as the first lobby entry opens it; a detail button
-    // puts the web view form over the screen and the device opens that terms page.
-    [Fact]
-    public void TermsDetailButtonOpensTheWebViewFormAndThePage()
-    {
-        UIAccessTerms terms = UIFormManager.Instance.OpenUIForm<UIAccessTerms>("LOGIN_ACCESSTERMS");
-        terms.Init(UIAccessTerms.eAccessTermsType.eCreateAccount);
-
-        Control<UIButton>(terms, "Btn_Detail_02").OnClick();
-
-        Assert.True(UIFormManager.Instance.FindUIForm<UI_WebView>("UI_WebView").Visible);
-        Assert.Equal("http://terms.example/common/center/unitedprivacy_mobile.html", Application.LastOpenedURL);
-    }
-
-    // Confirm is refused until both terms are ticked; ticking both enables it, and confirming records the
-    // first login and closes the form.
-    [Fact]
-    public void TermsConfirmNeedsBothBoxesTicked()
-    {
-        PlayerPrefs.DeleteKey("FIRST_LOGIN");
-        UIAccessTerms terms = UIFormManager.Instance.OpenUIForm<UIAccessTerms>("LOGIN_ACCESSTERMS");
-        terms.Init(UIAccessTerms.eAccessTermsType.eCreateAccount);
-        UIButton confirm = Control<UIButton>(terms, "Btn_Confirm");
-
-        Control<UIToggle>(terms, "Btn_OK_01").value = true;
-        Assert.False(confirm.isEnabled);
-        confirm.OnClick();
-        Assert.False(PlayerPrefs.HasKey("FIRST_LOGIN"));
-        Assert.True(terms.Visible);
-
-        Control<UIToggle>(terms, "Btn_OK_02").value = true;
-        Assert.True(confirm.isEnabled);
-        confirm.OnClick();
-
-        Assert.Equal(1, PlayerPrefs.GetInt("FIRST_LOGIN"));
-        Assert.False(terms.Visible);
-    }
-
-    // Job: options (coupon). The coupon box opened as the options form opens it sends the typed number to the
-    // game server; a second press waits for the answer; a taken coupon's answer closes the box.
-    [Fact]
-    public void CouponBoxSendsTheNumberAndClosesWhenTheCouponIsTaken()
-    {
-        using (GameServer server = new GameServer())
+        finally
         {
-            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            User.Instance.SetSendPacket(ePACKET_ID.GS_COUPON_USE_REQ, 0f);
-            UICouponBox box = UIFormManager.Instance.OpenUIForm<UICouponBox>("CouponBox", TsLoadRequest.LoadType.None, "UI Root (2D)");
-            Control<UIInput>(box, "Input_Coupon").value = " SPRING2026 ";
-
-            Control<UIButton>(box, "Button_OK").OnClick();
-            Control<UIButton>(box, "Button_OK").OnClick();
-
-            ReceivedPacket got = server.WaitPacket(5000);
-            Assert.Equal((int)ePACKET_ID.GS_COUPON_USE_REQ, got.Type);
-            GS_COUPON_USE_REQ req = new GS_COUPON_USE_REQ();
-            TKMarshal.DeSerialize(got.Body, 0, req);
-            Assert.Equal("SPRING2026", TKMarshal.NEWString(req.Coupon_Number));
-            Assert.Null(server.WaitPacket(300));
-
-            box.Process_CouponUse(new GS_COUPON_USE_ACK());
-            Assert.False(box.Visible);
-            Assert.True(User.Instance.IsSendPacket(ePACKET_ID.GS_COUPON_USE_REQ));
-            BaseNet_Game.GetInstance().Quit();
+            FromStart.Reset();
         }
     }
 
@@ -287,57 +223,66 @@ public class UiLobbyTests
         return shown.ToArray();
     }
 
-    // Job: guides (help). The help form opens on the first main title: it shows that title's explanation and lists
-    // the main titles with its sub titles under it; pressing the open main title again folds its sub titles away.
+    // Job: guides (help). The lobby's help button opens the help form on the first main title: it shows that title's
+    // explanation and lists the main titles with its sub titles under it; pressing the open main title again folds its
+    // sub titles away.
     [Fact]
     public void HelpOpensOnTheFirstMainTitleAndPressingItFoldsItsSubTitles()
     {
-        TableHelp_Info.Instance.LoadTXT(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/", "ndt/help_info");
-        UIHelpInfo help = UIFormManager.Instance.OpenUIForm<UIHelpInfo>("Help_Info");
-        ScrollGrid.CustomGrid grid = Control<ScrollGrid.CustomGrid>(help, "Grid_Products");
+        try
+        {
+            UILobbyMain main = FromStart.ToLobby("Rika", 1000);
+            Assert.True(UIForm.FindControl(main.transform, "Btn_Help_Info").gameObject.activeInHierarchy);
+            Control<UIButton>(main, "Btn_Help_Info").OnClick();
 
-        help.OpenHelpInfo(0);
+            UIHelpInfo help = UIFormManager.Instance.FindUIForm<UIHelpInfo>("Help_Info");
+            ScrollGrid.CustomGrid grid = Control<ScrollGrid.CustomGrid>(help, "Grid_Products");
+            Assert.Equal(10, help.GetSelectUniqueIdx());
+            Assert.Equal(new[] { 10, 11, 12, 20 }, Shown(grid));
+            Assert.Equal(foundation.NrTSingleton<TableText>.Instance.GetText("interface", "help_10_explain"), Control<UILabel>(help, "Label_Content").text);
 
-        Assert.Equal(10, help.GetSelectUniqueIdx());
-        Assert.Equal(new[] { 10, 11, 12, 20 }, Shown(grid));
-        Assert.Equal(foundation.NrTSingleton<TableText>.Instance.GetText("interface", "help_10_explain"), Control<UILabel>(help, "Label_Content").text);
+            help.SelectHelpTitle(10);      // what the open main title's row button runs (the blank title rows get no row script)
 
-        help.SelectHelpTitle(10);
-
-        Assert.Equal(new[] { 10, 20 }, Shown(grid));
+            Assert.Equal(new[] { 10, 20 }, Shown(grid));
+        }
+        finally
+        {
+            FromStart.Reset();
+        }
     }
 
-    // Job: the lobby camp. The slot purchase box shows the price of the third slot from the server's common
-    // constants; with hearts enough its purchase button asks the game server to open that slot and closes.
+    // Job: the lobby camp. The lobby's challenge button opens the challenge screen, whose barracks button opens the camp;
+    // its locked third slot's unlock button opens the slot purchase box with the price of the third slot (common
+    // constants); with hearts enough its purchase button asks the game server to open that slot and closes.
     [Fact]
     public void CampSlotPurchaseShowsThePriceAndAsksTheServerToOpenTheSlot()
     {
-        using (GameServer server = new GameServer())
+        try
         {
-            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            User.Instance.SetSendPacket(ePACKET_ID.GS_CAMP_SLOT_OPEN_REQ, 0f);
-            TableCommon_Constant constants = foundation.NrTSingleton<TableCommon_Constant>.Instance;
-            constants.Initialize();
-            COMMON_CONSTANT_DATA price = new COMMON_CONSTANT_DATA();
-            price.i16CommonConstantType = (short)eCommonConstantType.CAMP_SLOT_EXTEND_01;
-            price.fValue = 300f;
-            constants.AddData(price);
-            User.Instance.SetHearts(500, false);
+            UILobbyMain main = FromStart.ToLobby("Rika", 1000);
+            Control<UIButton>(main, "Btn_Start_Challange").OnClick();
+            UILobbyChallenge challenge = null;
+            Assert.True(FromStart.RunUntil(() => (challenge = UIFormManager.Instance.FindUIForm<UILobbyChallenge>("Lobby_Challenge")) != null && challenge.Visible), FromStart.Stages());
+            Control<UIButton>(challenge, "Btn_Barracks").OnClick();
+            UILobby_Camp_Main camp = UIFormManager.Instance.FindUIForm<UILobby_Camp_Main>("Lobby_Camp_Main");
+            UIButton unlock = Control<UIButton>(camp, "DLG_Camp_Main/Slot03/Locked/Btn_Unlock");
+            Assert.True(unlock.gameObject.activeInHierarchy);
+            unlock.OnClick();
 
-            UILobby_Camp_Slot_Confirm box = UIFormManager.Instance.OpenUIForm<UILobby_Camp_Slot_Confirm>("Lobby_Camp_Slot_Confirm", TsLoadRequest.LoadType.None, "UI Root (2D)");
+            UILobby_Camp_Slot_Confirm box = UIFormManager.Instance.FindUIForm<UILobby_Camp_Slot_Confirm>("Camp_Slot_Confirm");
             Transform window = UIForm.FindControl(box.transform, "Window");
-            box.SetInfo(2);
-            Assert.Equal("300", UIForm.FindControl(window, "Label_Cash_Price").GetComponent<UILabel>().text);
+            Assert.Equal("100", UIForm.FindControl(window, "Label_Cash_Price").GetComponent<UILabel>().text);
 
             UIForm.FindControl(window, "ButtonPurcahse").GetComponent<UIButton>().OnClick();
 
-            ReceivedPacket got = server.WaitPacket(5000);
-            Assert.Equal((int)ePACKET_ID.GS_CAMP_SLOT_OPEN_REQ, got.Type);
             GS_CAMP_SLOT_OPEN_REQ req = new GS_CAMP_SLOT_OPEN_REQ();
-            TKMarshal.DeSerialize(got.Body, 0, req);
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_CAMP_SLOT_OPEN_REQ).Body, 0, req);
             Assert.Equal(2, req.bySlotIndex);
             Assert.False(box.Visible);
-            BaseNet_Game.GetInstance().Quit();
+        }
+        finally
+        {
+            FromStart.Reset();
         }
     }
 
@@ -358,37 +303,6 @@ public class UiLobbyTests
         mail.BaseData.MailID = id;
         mail.BaseData.MailType = (short)type;
         return mail;
-    }
-
-    // Job: mail. The mail box opens on its gift tab and asks the game server for that list; the list the server
-    // answers fills the gift grid and the mail count on the form's next frame.
-    [Fact]
-    public void MailBoxAsksForTheGiftListAndShowsTheServersAnswer()
-    {
-        using (GameServer server = new GameServer())
-        {
-            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            User.Instance.MailManager.InitRequestListUpdate(eMailType.Gift_Gift);
-            UIMail mail = UIFormManager.Instance.OpenUIForm<UIMail>("Lobby_Community_Mail");
-
-            ReceivedPacket got = server.WaitPacket(5000);
-            Assert.Equal((int)ePACKET_ID.GS_MAIL_GETLIST_REQ, got.Type);
-            GS_MAIL_GETLIST_REQ req = new GS_MAIL_GETLIST_REQ();
-            TKMarshal.DeSerialize(got.Body, 0, req);
-            Assert.Equal((short)eMailType.Gift_Gift, req.MailType);
-
-            GS_MAIL_GETLIST_ACK ack = new GS_MAIL_GETLIST_ACK();
-            ack.MailType = (short)eMailType.Gift_Gift;
-            ack.subPacketCnt = ack.subMaxCnt = ack.NowListCount = 2;
-            ServerAnswers(server, ePACKET_ID.GS_MAIL_GETLIST_ACK, ack, Mail(501, eMailType.Gift_Gift), Mail(502, eMailType.Gift_Gift));
-            mail.UpdateForm();
-
-            ScrollGrid.CustomGrid grid = Control<ScrollGrid.CustomGrid>(mail, "Lobby_Community_Mail/List_Gift/Grid_Gift");
-            Assert.Equal(2, grid._dataManager._TotalDataCount);
-            Assert.Equal(502L, ((UIMailListItem.MailListItem_Info)grid._dataManager._TotalDataList[1]).MailInfo.BaseData.MailID);
-            Assert.StartsWith("(2 / ", Control<UILabel>(mail, "Lobby_Community_Mail/Label_MailNum").text);
-            BaseNet_Game.GetInstance().Quit();
-        }
     }
 
     // Job: the lobby main screen as the start reaches it: a new mail lights its post button; with the normal
@@ -415,19 +329,37 @@ public class UiLobbyTests
         }
     }
 
-    // Job: the lobby's building buttons: the post button opens the mail box, the friends button the friend list,
-    // whose search tab asks the server for recommended friends, and the shop button the store.
+    // Job: the lobby's building buttons: the post button opens the mail box on its gift tab, which asks the game server
+    // for that list; the list the server answers fills the gift grid and the mail count. The friends button opens the
+    // friend list, whose search tab asks the server for recommended friends; its search asks the server for a player by
+    // name, the found player's row asks him as a friend and the answer adds him, each answer freeing the next search and
+    // request (twice in a row).
     [Fact]
-    public void LobbyButtonsOpenTheMailBoxTheFriendsAndTheShop()
+    public void LobbyButtonsOpenTheMailBoxAndTheFriends()
     {
         try
         {
             UILobbyMain main = FromStart.ToLobby("Rika", 12345);
+            FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_MAIL_GETLIST_REQ);      // the lobby's own mail list, empty
+            GS_MAIL_GETLIST_ACK ack = new GS_MAIL_GETLIST_ACK();
+            ack.MailType = (short)eMailType.MYMAIL;
+            FromStart.Send(ePACKET_ID.GS_MAIL_GETLIST_ACK, ack);
+            Assert.True(FromStart.RunUntil(() => User.Instance.MailManager.UpdateMailState == CMailManager.eUpdateMailState.FinishUpdate));
+            PlayerLoop.Step(0.6f);
 
             Control<UIButton>(main, "Btn_OpenPost").OnClick();
-            PlayerLoop.RunFrames(30);
+            GS_MAIL_GETLIST_REQ req = new GS_MAIL_GETLIST_REQ();
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_MAIL_GETLIST_REQ).Body, 0, req);
+            Assert.Equal((short)eMailType.Gift_Gift, req.MailType);
             UIMail mail = UIFormManager.Instance.FindUIForm<UIMail>("Lobby_Community_Mail");
             Assert.True(mail != null && mail.Visible, FromStart.Stages());
+            ack.MailType = (short)eMailType.Gift_Gift;
+            ack.subPacketCnt = ack.subMaxCnt = ack.NowListCount = 2;
+            FromStart.Send(ePACKET_ID.GS_MAIL_GETLIST_ACK, ack, Mail(501, eMailType.Gift_Gift), Mail(502, eMailType.Gift_Gift));
+            ScrollGrid.CustomGrid gifts = Control<ScrollGrid.CustomGrid>(mail, "Lobby_Community_Mail/List_Gift/Grid_Gift");
+            Assert.True(FromStart.RunUntil(() => gifts._dataManager._TotalDataCount == 2));
+            Assert.Equal(502L, ((UIMailListItem.MailListItem_Info)gifts._dataManager._TotalDataList[1]).MailInfo.BaseData.MailID);
+            Assert.StartsWith("(2 / ", Control<UILabel>(mail, "Lobby_Community_Mail/Label_MailNum").text);
             mail.CallbackClose();
 
             Control<UIButton>(main, "Btn_Friends").OnClick();
@@ -438,12 +370,32 @@ public class UiLobbyTests
             search.value = true;
             EventDelegate.Execute(search.onChange);
             FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_FRIEND_RECOMMANDLIST_GET_REQ);
-            friends.CallbackClose();
+            FromStart.Send(ePACKET_ID.GS_FRIEND_RECOMMANDLIST_GET_ACK, new GS_FRIEND_RECOMMANDLIST_GET_ACK());
+            ScrollGrid.CustomGrid found = Control<ScrollGrid.CustomGrid>(friends, "Friend_Search_List/Grid");
+            foreach (string name in new[] { "Alice", "Bob" })
+            {
+                PlayerLoop.Step(0.6f);
+                Control<UIInput>(friends, "Friend_Search_List/SerchFriends").value = name;
+                Control<UIButton>(friends, "Friend_Search_List/Btn_Magnifier").OnClick();
+                GS_FRIEND_FIND_REQ find = new GS_FRIEND_FIND_REQ();
+                TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_FRIEND_FIND_REQ).Body, 0, find);
+                Assert.Equal(name, TKMarshal.NEWString(find.FindName));
+                GS_FRIEND_FIND_ACK answer = new GS_FRIEND_FIND_ACK();
+                answer.Info = Friend(name);
+                FromStart.Send(ePACKET_ID.GS_FRIEND_FIND_ACK, answer);
+                Assert.True(FromStart.RunUntil(() => found._dataManager._TotalDataCount == 1 && ((UIFriendListItem.FriendItemInfo)found._dataManager._TotalDataList[0]).FriendListItem != null));
 
-            Control<UIButton>(main, "Btn_OpenShop").OnClick();
-            PlayerLoop.RunFrames(30);
-            UIIndoorStore shop = UIFormManager.Instance.FindUIForm<UIIndoorStore>("Lobby_Indoor_Shop2");
-            Assert.True(shop != null && shop.Visible, FromStart.Stages());
+                UIFriendListItem row = ((UIFriendListItem.FriendItemInfo)found._dataManager._TotalDataList[0]).FriendListItem;
+                UIForm.FindControl(row.transform, "_buttonFriendRequest").GetComponent<UIButton>().OnClick();
+                GS_FRIEND_REQUEST_REQ ask = new GS_FRIEND_REQUEST_REQ();
+                TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_FRIEND_REQUEST_REQ).Body, 0, ask);
+                Assert.Equal(name, TKMarshal.NEWString(ask.TargetName));
+                GS_FRIEND_REQUEST_ACK added = new GS_FRIEND_REQUEST_ACK();
+                added.iResult = (int)eRESULT.R_OK;
+                added.Info = Friend(name);
+                FromStart.Send(ePACKET_ID.GS_FRIEND_REQUEST_ACK, added);
+                Assert.True(FromStart.RunUntil(() => User.Instance.FriendManager.GetFriendInfo(name) != null));
+            }
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally
@@ -452,8 +404,8 @@ public class UiLobbyTests
         }
     }
 
-    // Job: options and quality settings. The lobby's option button puts the option form over the lobby; its low
-    // graphics and music-off buttons set the quality and mute the music, and save both for the next start;
+    // Job: options, quality settings and the coupon. The lobby's option button puts the option form over the lobby; its
+    // low graphics and music-off buttons set the quality and mute the music, and save both for the next start;
     // closing it brings the lobby screens back.
     [Fact]
     public void OptionFormSavesLowGraphicsAndMusicOffAndClosingReturnsToTheLobby()
@@ -479,6 +431,21 @@ public class UiLobbyTests
             Assert.Equal(3, PlayerPrefs.GetInt("GraphicsSetting"));
             Assert.True(TsAudio.IsMuteAudioType(EAudioType.BGM));
             Assert.Equal(1, PlayerPrefs.GetInt("BgmSetting"));
+
+            // its coupon button opens the coupon box, which sends the typed number to the game server; a second press
+            // waits for the answer; a taken coupon's answer closes the box
+            Control<UIButton>(option, "Btn_Coupon").OnClick();
+            UICouponBox box = UIFormManager.Instance.FindUIForm<UICouponBox>("CouponBox");
+            Control<UIInput>(box, "Input_Coupon").value = " SPRING2026 ";
+            Control<UIButton>(box, "Button_OK").OnClick();
+            Control<UIButton>(box, "Button_OK").OnClick();
+            GS_COUPON_USE_REQ coupon = new GS_COUPON_USE_REQ();
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_COUPON_USE_REQ).Body, 0, coupon);
+            Assert.Equal("SPRING2026", TKMarshal.NEWString(coupon.Coupon_Number));
+            Assert.Null(Sent(FromStart.Server, ePACKET_ID.GS_COUPON_USE_REQ, 300));
+            FromStart.Send(ePACKET_ID.GS_COUPON_USE_ACK, new GS_COUPON_USE_ACK());
+            Assert.True(FromStart.RunUntil(() => !box.Visible));
+            Assert.True(User.Instance.IsSendPacket(ePACKET_ID.GS_COUPON_USE_REQ));
 
             Control<UIButton>(option, "Button_Close").OnClick();
 
@@ -577,30 +544,72 @@ public class UiLobbyTests
         }
     }
 
-    // Job: the shop. From the start into the lobby (the start loads the tables), the lobby's shop opens the store
-    // with a button for each tab that the tab table opens, named by its text.
+    // Job: the shop. From the start into the lobby (the start loads the tables), the lobby's shop button opens the store
+    // with a button for each tab that the tab table opens, named by its text. The package tab lists the store table's
+    // package; its buy button's confirm box asks the game server to check the product; the server's go-ahead hands the
+    // product to the store's billing, which answers unpaid: nothing is granted or recorded. The equipment tab's goods
+    // priced in gold (item 999999) is bought with gold enough: the game server's answer sets the gold left; with too
+    // little left it is refused on the spot with the gold message and nothing is sent.
     [Fact]
-    public void ShopOpensWithTheTabsOfTheTabTable()
+    public void ShopSellsTheGoodsOfItsTabsThroughTheirBuyButtons()
     {
         try
         {
-            FromStart.ToLobby("Rika", 1000);
-            GameObject tabButton = (GameObject)Resources.Load("Mobile/UI/Controls/Shop_Button_Tab");    // the tab button's art holds its script
-            if (tabButton.GetComponent<UIStore_TabButton>() == null)
-                tabButton.AddComponent<UIStore_TabButton>();
-
-            UILobby.Instance.Open_Shop();
-
-            UIIndoorStore store = UIFormManager.Instance.FindUIForm<UIIndoorStore>("Lobby_Indoor_Shop2");
-            Assert.True(store.Visible);
+            UILobbyMain main = FromStart.ToLobby("Rika", 999);
+            Press(main, "Btn_OpenShop");
+            UIIndoorStore store = null;
+            Assert.True(FromStart.RunUntil(() => (store = UIFormManager.Instance.FindUIForm<UIIndoorStore>("Lobby_Indoor_Shop2")) != null && store.Visible));
             List<string> tabs = Control<ScrollGrid.CustomGrid>(store, "Btn_Tabs")._dataManager._TotalDataList.ConvertAll(tab => ((UIStore_TabButton.StoreTabButtonInfo)tab).Text_Button);
-            Assert.Equal(new[] { "Packages", "Gold" }, tabs.ToArray());
-            UIFormManager.Instance.CloseUIForm<UIIndoorStore>("Lobby_Indoor_Shop2");
+            Assert.Equal(new[] { "Packages", "Equipment", "Gold" }, tabs.ToArray());
+
+            UIIndoorStoreConfirm confirm = Buy(store, eSTORE_TAP.PACKAGE, 31);
+            Press(confirm, "Window/ButtonPurcahse");
+            Assert.False(confirm.Visible);
+            GS_BILLING_INVENTORY_CHECK_REQ check = new GS_BILLING_INVENTORY_CHECK_REQ();
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_BILLING_INVENTORY_CHECK_REQ).Body, 0, check);
+            Assert.Equal(31L, check.i64ItemMallIndex);
+            GS_BILLING_INVENTORY_CHECK_ACK cleared = new GS_BILLING_INVENTORY_CHECK_ACK();
+            TKMarshal.StringChar("pkg_starter_01", ref cleared.productID);
+            FromStart.Send(ePACKET_ID.GS_BILLING_INVENTORY_CHECK_ACK, cleared);
+            Assert.True(FromStart.RunUntil(() => BillingManager.LastProductID == "pkg_starter_01"));
+            Assert.Equal(500L, User.Instance.Hearts);
+            Assert.Null(Sent(FromStart.Server, ePACKET_ID.GS_BILLING_ITEM_RECODE_REQ, 300));
+
+            Press(Buy(store, eSTORE_TAP.EQUIPMENT, 13), "Window/ButtonPurcahse");
+            GS_PURCHASE_PRICE_REQ req = new GS_PURCHASE_PRICE_REQ();
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_PURCHASE_PRICE_REQ).Body, 0, req);
+            Assert.Equal((short)13, req.i16Index);
+            GS_PURCHASE_PRICE_ACK ack = new GS_PURCHASE_PRICE_ACK();
+            ack.i32Result = 0;
+            ack.i64NeedMoney = 500;
+            ack.i64AfterMoney = 499;
+            ack._StoreData.i16StoreIndex = 13;
+            FromStart.Send(ePACKET_ID.GS_PURCHASE_PRICE_ACK, ack);
+            Assert.True(FromStart.RunUntil(() => User.Instance.Money() == 499));
+            UIFormManager.Instance.CloseUIForm<UIItemReward_View>("ItemReward_View");
+            PlayerLoop.Step(2.1f);     // the goods' buy button is off for two seconds after a press
+
+            Press(Buy(store, eSTORE_TAP.EQUIPMENT, 13), "Window/ButtonPurcahse");
+            UIMessageBox box = UIFormManager.Instance.FindUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX);
+            Assert.True(box.Visible);
+            Assert.Equal(foundation.NrTSingleton<TableText>.Instance.GetTextByInterface("851"), Control<UILabel>(box, "note").text);
+            Assert.Null(Sent(FromStart.Server, ePACKET_ID.GS_PURCHASE_PRICE_REQ, 300));
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally
         {
             FromStart.Reset();
         }
+    }
+
+    // The store's tab button pressed, then the shown buy button of the goods (store table index) on it: its confirm box.
+    static UIIndoorStoreConfirm Buy(UIIndoorStore store, eSTORE_TAP tap, short index)
+    {
+        Control<ScrollGrid.CustomGrid>(store, "Btn_Tabs").transform.Find("Button_Tab0" + (int)tap + "/_btnTab").GetComponent<UIButton>().OnClick();
+        ScrollGrid.CustomGrid goods = Control<ScrollGrid.CustomGrid>(store, "DLG_Shop/Products_Area/Grid_Products");
+        UIIndoorStoreItem.clStoreItemInfo item = (UIIndoorStoreItem.clStoreItemInfo)goods._dataManager._TotalDataList.Find(row => ((UIIndoorStoreItem.clStoreItemInfo)row)._Item_Store.i16Index == index);
+        item._StoreItem.GetBtnBuyCash().GetComponent<UIButton>().OnClick();
+        return UIFormManager.Instance.FindUIForm<UIIndoorStoreConfirm>("Lobby_Indoor_Shop_Confirm");
     }
 
     static string[] ChatLines(Define.eChattingTabType tab)
@@ -643,79 +652,6 @@ public class UiLobbyTests
 
             string[] lines = ChatLines(Define.eChattingTabType.eNormal_Tab);
             Assert.Equal(new[] { "Rika: hello all", "Alice: hi Rika" }, lines[(lines.Length - 2)..]);
-            BaseNet_Game.GetInstance().Quit();
-        }
-    }
-
-    // Job: the shop's paid packages. The store table's package row lands under its tap; its confirm box's buy button
-    // asks the game server to check the product; the server's go-ahead hands the product to the store's billing,
-    // which answers unpaid: nothing is granted, nothing more is sent.
-    [Fact]
-    public void PaidPackageTheServerClearsIsNotPaidAndGrantsNothing()
-    {
-        using (GameServer server = new GameServer())
-        {
-            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            User.Instance.SetHearts(100, false);
-            TableItem_Store.Instance.LoadTXT(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/", "ndt/item/item_store");
-            Assert.Contains(TableItem_Store.Instance.GetItem_StoreTap((short)eSTORE_TAP.PACKAGE), row => row.i16Index == 31);
-
-            UIIndoorStoreConfirm confirm = UIFormManager.Instance.OpenUIForm<UIIndoorStoreConfirm>("Lobby_Indoor_Shop_Confirm", TsLoadRequest.LoadType.None);
-            confirm.SetStoreItemInfo(31, eSTORE_SELECT_WEAPON.MAX, 1);
-            Control<UIButton>(confirm, "Window/ButtonPurcahse").OnClick();
-            Assert.False(confirm.Visible);
-
-            ReceivedPacket got = server.WaitPacket(5000);
-            Assert.Equal((int)ePACKET_ID.GS_BILLING_INVENTORY_CHECK_REQ, got.Type);
-            GS_BILLING_INVENTORY_CHECK_REQ req = new GS_BILLING_INVENTORY_CHECK_REQ();
-            TKMarshal.DeSerialize(got.Body, 0, req);
-            Assert.Equal(31L, req.i64ItemMallIndex);
-
-            GS_BILLING_INVENTORY_CHECK_ACK ack = new GS_BILLING_INVENTORY_CHECK_ACK();
-            TKMarshal.StringChar("pkg_starter_01", ref ack.productID);
-            ServerAnswers(server, ePACKET_ID.GS_BILLING_INVENTORY_CHECK_ACK, ack);
-
-            Assert.Equal("pkg_starter_01", BillingManager.LastProductID);
-            Assert.Equal(100L, User.Instance.Hearts);
-            Assert.Null(server.WaitPacket(300));
-            BaseNet_Game.GetInstance().Quit();
-        }
-    }
-
-    // Job: the shop (gold goods). With too little gold, a goods priced in gold (item 999999) is refused on the spot
-    // with the gold message and nothing is sent; with gold enough its buy button asks the game server, whose
-    // answer sets the gold left.
-    [Fact]
-    public void GoldPricedGoodsIsRefusedWithTooLittleGoldAndBoughtWithEnough()
-    {
-        using (GameServer server = new GameServer())
-        {
-            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            User.Instance.SetSendPacket(ePACKET_ID.GS_PURCHASE_PRICE_REQ, 0f);
-            TableItem_Store.Instance.LoadTXT(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/", "ndt/item/item_store");
-            foreach (long gold in new long[] { 499, 1200 })
-            {
-                User.Instance.SetMoney(gold, false);
-                UIIndoorStoreConfirm confirm = UIFormManager.Instance.OpenUIForm<UIIndoorStoreConfirm>("Lobby_Indoor_Shop_Confirm", TsLoadRequest.LoadType.None);
-                confirm.SetStoreItemInfo(13, eSTORE_SELECT_WEAPON.MAX, 1);
-                Control<UIButton>(confirm, "Window/ButtonPurcahse").OnClick();
-            }
-            UIMessageBox box = UIFormManager.Instance.FindUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX);
-            Assert.True(box.Visible);
-            Assert.Equal(foundation.NrTSingleton<TableText>.Instance.GetTextByInterface("851"), Control<UILabel>(box, "note").text);
-            box.Close();
-
-            GS_PURCHASE_PRICE_REQ req = new GS_PURCHASE_PRICE_REQ();
-            TKMarshal.DeSerialize(Sent(server, ePACKET_ID.GS_PURCHASE_PRICE_REQ, 5000).Body, 0, req);
-            Assert.Equal((short)13, req.i16Index);
-            Assert.Null(Sent(server, ePACKET_ID.GS_PURCHASE_PRICE_REQ, 300));    // the refused one was never sent
-            GS_PURCHASE_PRICE_ACK ack = new GS_PURCHASE_PRICE_ACK();
-            ack.i32Result = 0;
-            ack.i64NeedMoney = 500;
-            ack.i64AfterMoney = 700;
-            ack._StoreData.i16StoreIndex = 13;
-            ServerAnswers(server, ePACKET_ID.GS_PURCHASE_PRICE_ACK, ack);
-            Assert.Equal(700L, User.Instance.Money());
             BaseNet_Game.GetInstance().Quit();
         }
     }
@@ -812,34 +748,26 @@ public class UiLobbyTests
     [Fact]
     public void EventMissionButtonOpensTheListAndTheFinalRewardMarksTheNewUserEvent()
     {
-        using (GameServer server = new GameServer())
+        try
         {
-            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            string root = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/";
-            TableAchieve_Event_Info.Instance.LoadTXT(root, "ndt/achieve_event_info");
-            TableAchieve_Event_Detail.Instance.LoadTXT(root, "ndt/achieve_event_detail");
-            foreach (ePACKET_ID id in new[] { ePACKET_ID.GS_ACHIEVEMENT_REWARD_REQ, ePACKET_ID.GS_COMPLETE_ACHIEVEMENT_EVENT_REQ })
-                foundation.NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(id, true);
-            PlayerLoop.Step(0.6f);
+            FromStart.ToLobby("Rika", 1000);
+            UILobbyContent_Achievement content = UIFormManager.Instance.FindUIForm<UILobbyContent_Achievement>("Lobby_Content_Achievement");
             GS_ACHIEVEMENT_LIST_ACK missions = new GS_ACHIEVEMENT_LIST_ACK();
             missions.IsAll = true;
             missions.subPacketCnt = missions.subMaxCnt = 2;
-            ServerAnswers(server, ePACKET_ID.GS_ACHIEVEMENT_LIST_ACK, missions,
+            FromStart.Send(ePACKET_ID.GS_ACHIEVEMENT_LIST_ACK, missions,
                 Achievement(1201, eACHIEVEMENT_TYPE.NEW, 201, 10, eACHIEVEMENT_STATE.COMPLETE),
                 Achievement(1202, eACHIEVEMENT_TYPE.NEW, 202, 1, eACHIEVEMENT_STATE.END));
-            UILobbyContent_Achievement content = UIFormManager.Instance.OpenUIForm<UILobbyContent_Achievement>("Lobby_Content_Achievement", TsLoadRequest.LoadType.None, "UI Root (2D)");
-
             GS_ACHIEVEMENT_EVENT_INFO_ACK info = new GS_ACHIEVEMENT_EVENT_INFO_ACK();
             info.Event_Info.AchievementType = (byte)eACHIEVEMENT_TYPE.EVENT;
             info.New_Info.AchievementType = (byte)eACHIEVEMENT_TYPE.NEW;
             info.New_Info.AchievementIndex = 7;
-            ServerAnswers(server, ePACKET_ID.GS_ACHIEVEMENT_EVENT_INFO_ACK, info);
-            PlayerLoop.Step();
-
-            Assert.Equal((short)7, User.Instance.AchievementManager.New_Index);
+            FromStart.Send(ePACKET_ID.GS_ACHIEVEMENT_EVENT_INFO_ACK, info);
+            Assert.True(FromStart.RunUntil(() => User.Instance.AchievementManager.New_Index == 7));
+            PlayerLoop.Step(0.6f);
             Assert.True(UIForm.FindControl(content.transform, "Content_Event").gameObject.activeSelf);
 
-            Control<UIButton>(content, "Content_Event/Button_Click").OnClick();
+            Press(content, "Content_Event/Button_Click");
             UIAchievementEventList list = UIFormManager.Instance.FindUIForm<UIAchievementEventList>("QuestGuide_Event");
             Assert.True(list.Visible);
             Assert.Equal(2, Control<ScrollGrid.CustomGrid>(list, "Grid_Achievement")._dataManager._TotalDataCount);
@@ -849,58 +777,65 @@ public class UiLobbyTests
             AchievementInfo done = User.Instance.AchievementManager.GetAchievementDataByIndex(eACHIEVEMENT_TYPE.NEW, 201);
             UIForm.FindControl(done.AchievementListItem.transform, "_btnReward").GetComponent<UIButton>().OnClick();
             GS_ACHIEVEMENT_REWARD_REQ req = new GS_ACHIEVEMENT_REWARD_REQ();
-            TKMarshal.DeSerialize(Sent(server, ePACKET_ID.GS_ACHIEVEMENT_REWARD_REQ, 5000).Body, 0, req);
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_ACHIEVEMENT_REWARD_REQ).Body, 0, req);
             Assert.Equal(201, req.AchievementIndex);
             Assert.False(Control<UIButton>(list, "Btn_FinalReward").isEnabled);
             GS_ACHIEVEMENT_REWARD_ACK rewarded = new GS_ACHIEVEMENT_REWARD_ACK();
             rewarded.i32Result = 0;
             rewarded.AchievementInfo = Achievement(1201, eACHIEVEMENT_TYPE.NEW, 201, 10, eACHIEVEMENT_STATE.END);
-            ServerAnswers(server, ePACKET_ID.GS_ACHIEVEMENT_REWARD_ACK, rewarded);
-            Control<UIButton>(list, "Btn_FinalReward").OnClick();
-            GS_COMPLETE_ACHIEVEMENT_EVENT_REQ final = new GS_COMPLETE_ACHIEVEMENT_EVENT_REQ();
-            TKMarshal.DeSerialize(Sent(server, ePACKET_ID.GS_COMPLETE_ACHIEVEMENT_EVENT_REQ, 5000).Body, 0, final);
-            Assert.Equal((byte)eACHIEVEMENT_TYPE.NEW, final.AchievementType);
-            Assert.Equal((short)7, final.EventIndex);
+            FromStart.Send(ePACKET_ID.GS_ACHIEVEMENT_REWARD_ACK, rewarded);
+            UIButton final = Control<UIButton>(list, "Btn_FinalReward");
+            Assert.True(FromStart.RunUntil(() => final.isEnabled));
+            final.OnClick();
+            GS_COMPLETE_ACHIEVEMENT_EVENT_REQ complete = new GS_COMPLETE_ACHIEVEMENT_EVENT_REQ();
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_COMPLETE_ACHIEVEMENT_EVENT_REQ).Body, 0, complete);
+            Assert.Equal((byte)eACHIEVEMENT_TYPE.NEW, complete.AchievementType);
+            Assert.Equal((short)7, complete.EventIndex);
 
             GS_COMPLETE_ACHIEVEMENT_EVENT_ACK reward = new GS_COMPLETE_ACHIEVEMENT_EVENT_ACK();
             reward.Event_Info.AchievementType = (byte)eACHIEVEMENT_TYPE.NEW;
             reward.Event_Info.AchievementIndex = 7;
             reward.Event_Info.IsFinishReward = true;
-            ServerAnswers(server, ePACKET_ID.GS_COMPLETE_ACHIEVEMENT_EVENT_ACK, reward);
+            FromStart.Send(ePACKET_ID.GS_COMPLETE_ACHIEVEMENT_EVENT_ACK, reward);
 
-            Assert.True(User.Instance.AchievementManager.GetAchevementEventInfo(eACHIEVEMENT_TYPE.NEW).IsFinishReward);
+            Assert.True(FromStart.RunUntil(() => User.Instance.AchievementManager.GetAchevementEventInfo(eACHIEVEMENT_TYPE.NEW).IsFinishReward));
             Assert.False(User.Instance.AchievementManager.GetAchevementEventInfo(eACHIEVEMENT_TYPE.EVENT).IsFinishReward);
             Assert.True(UIForm.FindControl(list.transform, "Sprite_FinalReward").gameObject.activeSelf);
-            BaseNet_Game.GetInstance().Quit();
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            FromStart.Reset();
         }
     }
 
-    // Job: achievements. The achievement list on its battle tab shows the table's battle rows with the progress the
-    // server's list gives; the server's answer to a reward turns that row to done and shows the reward.
+    // Job: achievements. The lobby's achievement button opens the achievement list; on its battle tab it shows the
+    // table's battle rows with the progress the server's list gives; the server's answer to a reward turns that row to
+    // done and shows the reward.
     [Fact]
     public void AchievementListShowsTheTableRowsWithTheServersProgressAndReward()
     {
-        using (GameServer server = new GameServer())
+        try
         {
-            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            TableAchieve_Detail.Instance.LoadTXT(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/", "ndt/achieve_detail");
-            UIFormManager.Instance.CloseUIForm<UIItemReward_View>("ItemReward_View");
-            foundation.NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(ePACKET_ID.GS_ACHIEVEMENT_REWARD_REQ, true);
-            UIAchievementList list = UIFormManager.Instance.OpenUIForm<UIAchievementList>("Achievement_List", TsLoadRequest.LoadType.None, "UI Root (2D)");
+            FromStart.ToLobby("Rika", 1000);
+            UILobbyContent_Achievement content = UIFormManager.Instance.FindUIForm<UILobbyContent_Achievement>("Lobby_Content_Achievement");
+            PlayerLoop.Step(0.6f);
+            Press(content, "Content_Achievement/Button_Click");
+            UIAchievementList list = UIFormManager.Instance.FindUIForm<UIAchievementList>("Achievement_List");
             Control<UIToggle>(list, "Btn_Battle").value = true;
             PlayerLoop.Step(0.2f);
 
             GS_ACHIEVEMENT_LIST_ACK ack = new GS_ACHIEVEMENT_LIST_ACK();
             ack.IsAll = true;
             ack.subPacketCnt = ack.subMaxCnt = 3;
-            ServerAnswers(server, ePACKET_ID.GS_ACHIEVEMENT_LIST_ACK, ack,
+            FromStart.Send(ePACKET_ID.GS_ACHIEVEMENT_LIST_ACK, ack,
                 Achievement(11, eACHIEVEMENT_TYPE.BATTLE, 1, 40, eACHIEVEMENT_STATE.COMPLETE),
                 Achievement(12, eACHIEVEMENT_TYPE.BATTLE, 2, 10, eACHIEVEMENT_STATE.COMPLETE),
                 Achievement(13, eACHIEVEMENT_TYPE.SOLDIER, 3, 1, eACHIEVEMENT_STATE.COMPLETE));
+            ScrollGrid.CustomGrid grid = Control<ScrollGrid.CustomGrid>(list, "Grid_Achievement");
+            Assert.True(FromStart.RunUntil(() => grid._dataManager._TotalDataCount == 2));
             PlayerLoop.Step(0.6f);
 
-            ScrollGrid.CustomGrid grid = Control<ScrollGrid.CustomGrid>(list, "Grid_Achievement");
-            Assert.Equal(2, grid._dataManager._TotalDataCount);
             AchievementInfo monsters = User.Instance.AchievementManager.GetAchievementDataByIndex(eACHIEVEMENT_TYPE.BATTLE, 1);
             Assert.Contains(monsters, grid._dataManager._TotalDataList);
             Assert.Equal(eACHIEVEMENT_TERM.monster_kill, monsters.detail.AchievementTerm);
@@ -913,21 +848,26 @@ public class UiLobbyTests
             AchievementInfo pvp = User.Instance.AchievementManager.GetAchievementDataByIndex(eACHIEVEMENT_TYPE.BATTLE, 2);
             UIForm.FindControl(pvp.AchievementListItem.transform, "_btnReward").GetComponent<UIButton>().OnClick();
             GS_ACHIEVEMENT_REWARD_REQ req = new GS_ACHIEVEMENT_REWARD_REQ();
-            TKMarshal.DeSerialize(Sent(server, ePACKET_ID.GS_ACHIEVEMENT_REWARD_REQ, 5000).Body, 0, req);
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_ACHIEVEMENT_REWARD_REQ).Body, 0, req);
             Assert.Equal(2, req.AchievementIndex);
             GS_ACHIEVEMENT_REWARD_ACK reward = new GS_ACHIEVEMENT_REWARD_ACK();
             reward.i32Result = 0;
             reward.AchievementInfo = Achievement(12, eACHIEVEMENT_TYPE.BATTLE, 2, 10, eACHIEVEMENT_STATE.END);
-            ServerAnswers(server, ePACKET_ID.GS_ACHIEVEMENT_REWARD_ACK, reward);
+            FromStart.Send(ePACKET_ID.GS_ACHIEVEMENT_REWARD_ACK, reward);
+            Assert.True(FromStart.RunUntil(() => pvp.info.ACHIEVEMENT_State == (byte)eACHIEVEMENT_STATE.END));
             PlayerLoop.Step(0.6f);
             UIForm.FindControl(monsters.AchievementListItem.transform, "_btnReward").GetComponent<UIButton>().OnClick();
-            TKMarshal.DeSerialize(Sent(server, ePACKET_ID.GS_ACHIEVEMENT_REWARD_REQ, 5000).Body, 0, req);
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_ACHIEVEMENT_REWARD_REQ).Body, 0, req);
             Assert.Equal(1, req.AchievementIndex);
 
             Assert.Equal((byte)eACHIEVEMENT_STATE.END, User.Instance.AchievementManager.GetAchievementDataByIndex(eACHIEVEMENT_TYPE.BATTLE, 2).info.ACHIEVEMENT_State);
             Assert.Equal(2, grid._dataManager._TotalDataCount);
             Assert.True(UIFormManager.Instance.FindUIForm<UIItemReward_View>("ItemReward_View").Visible);
-            BaseNet_Game.GetInstance().Quit();
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            FromStart.Reset();
         }
     }
 
@@ -966,68 +906,55 @@ public class UiLobbyTests
 
     // Job: quests (missions). The lobby's mission button opens the mission list under its own title, which asks the
     // game server to check the missions; opened again before the answer it does not ask twice; after the answer and
-    // half a second it asks again.
+    // half a second it asks again. A reward the server refuses closes the list and tells why on the notice line.
     [Fact]
     public void MissionButtonOpensTheListWhichAsksTheServerOnceUntilItAnswers()
     {
-        using (GameServer server = new GameServer())
+        try
         {
-            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            foundation.NrTSingleton<CheckPacketManager>.Instance.SetPacketEnable(ePACKET_ID.GS_MISSION_CHECK_REQ, true);
-            PlayerLoop.Step(0.6f); // a check sent before has had its half second
-            UILobbyContent_Achievement content = UIFormManager.Instance.OpenUIForm<UILobbyContent_Achievement>("Lobby_Content_Achievement", TsLoadRequest.LoadType.None, "UI Root (2D)");
-            PlayerLoop.Step();
+            FromStart.ToLobby("Rika", 1000);
+            UILobbyContent_Achievement content = UIFormManager.Instance.FindUIForm<UILobbyContent_Achievement>("Lobby_Content_Achievement");
+            PlayerLoop.Step(0.6f);
 
-            Control<UIButton>(content, "Content_Mission/Button_Click").OnClick();
+            Press(content, "Content_Mission/Button_Click");
 
             UIMissionList missions = UIFormManager.Instance.FindUIForm<UIMissionList>("Mission_List");
             Assert.True(missions.Visible);
             Assert.True(UIFormManager.Instance.IsTitleGameObjectData(missions.gameObject.name));
-            Assert.NotNull(Sent(server, ePACKET_ID.GS_MISSION_CHECK_REQ, 5000));
-            missions.Open();
-            Assert.Null(Sent(server, ePACKET_ID.GS_MISSION_CHECK_REQ, 300));
+            FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_MISSION_CHECK_REQ);
+            Press(content, "Content_Mission/Button_Click");
+            Assert.Null(Sent(FromStart.Server, ePACKET_ID.GS_MISSION_CHECK_REQ, 300));
 
-            GS_MISSION_CHECK_ACK ack = new GS_MISSION_CHECK_ACK();
-            ServerAnswers(server, ePACKET_ID.GS_MISSION_CHECK_ACK, ack);
+            FromStart.Send(ePACKET_ID.GS_MISSION_CHECK_ACK, new GS_MISSION_CHECK_ACK());
             PlayerLoop.Step(0.6f);
-            missions.Open();
-            Assert.NotNull(Sent(server, ePACKET_ID.GS_MISSION_CHECK_REQ, 5000));
+            Assert.True(FromStart.RunUntil(() => foundation.NrTSingleton<CheckPacketManager>.Instance.CheckPacketEnable(ePACKET_ID.GS_MISSION_CHECK_REQ, false)));
+            Press(content, "Content_Mission/Button_Click");
+            FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_MISSION_CHECK_REQ);
 
             // The daily tab shows the mission table's daily rows that the server's mission list names.
-            TableMission_Detail.Instance.LoadTXT(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/", "ndt/mission_detail");
             Control<UIToggle>(missions, "Btn_Daily").value = true;
             PlayerLoop.Step(0.2f);
             GS_ACHIEVEMENT_LIST_ACK list = new GS_ACHIEVEMENT_LIST_ACK();
             list.IsMission = list.IsAll = true;
             list.subPacketCnt = list.subMaxCnt = 2;
-            ServerAnswers(server, ePACKET_ID.GS_ACHIEVEMENT_LIST_ACK, list,
+            FromStart.Send(ePACKET_ID.GS_ACHIEVEMENT_LIST_ACK, list,
                 Achievement(101, eACHIEVEMENT_TYPE.DAILY, 101, 1, eACHIEVEMENT_STATE.NOT_COMPLETE),
                 Achievement(102, eACHIEVEMENT_TYPE.DAILY, 102, 0, eACHIEVEMENT_STATE.NOT_COMPLETE));
-            Assert.Equal(2, Control<ScrollGrid.CustomGrid>(missions, "Grid_Mission")._dataManager._TotalDataCount);
+            ScrollGrid.CustomGrid grid = Control<ScrollGrid.CustomGrid>(missions, "Grid_Mission");
+            Assert.True(FromStart.RunUntil(() => grid._dataManager._TotalDataCount == 2));
             Assert.Equal(eACHIEVEMENT_TERM.all_complete, User.Instance.AchievementManager.GetAchievementDataByIndex(eACHIEVEMENT_TYPE.DAILY, 102).detail.AchievementTerm);
-            BaseNet_Game.GetInstance().Quit();
-        }
-    }
 
-    // A reward the server refuses closes the mission and achievement lists and tells why on the notice line.
-    [Fact]
-    public void RefusedAchievementRewardClosesTheListsAndTellsWhy()
-    {
-        using (GameServer server = new GameServer())
-        {
-            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            string root = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/";
-            ValtaNix.NTextManager.Instance.LoadFromGroupListContext(new ValtaNix.NDataReader().GetFileString(root + "ndt/textgrouplist.ndt"), root, true, "[TextFiles]");
-            UIMissionList missions = UIFormManager.Instance.OpenUIForm<UIMissionList>("Mission_List", TsLoadRequest.LoadType.None, "UI Root (2D)");
-
-            GS_ACHIEVEMENT_REWARD_ACK ack = new GS_ACHIEVEMENT_REWARD_ACK();
-            ack.i32Result = (int)eRESULT.FAIL_NOT_ACHIEVEMENT_REWARD;
-            ack.AchievementInfo.ACHIEVEMENT_Type = (byte)eACHIEVEMENT_TYPE.DAILY;
-            ServerAnswers(server, ePACKET_ID.GS_ACHIEVEMENT_REWARD_ACK, ack);
-
-            Assert.False(missions.Visible);
+            GS_ACHIEVEMENT_REWARD_ACK refused = new GS_ACHIEVEMENT_REWARD_ACK();
+            refused.i32Result = (int)eRESULT.FAIL_NOT_ACHIEVEMENT_REWARD;
+            refused.AchievementInfo.ACHIEVEMENT_Type = (byte)eACHIEVEMENT_TYPE.DAILY;
+            FromStart.Send(ePACKET_ID.GS_ACHIEVEMENT_REWARD_ACK, refused);
+            Assert.True(FromStart.RunUntil(() => !missions.Visible));
             Assert.Equal("This reward cannot be received.", UINoticeMessageManager.Instance.LastNotice);
-            BaseNet_Game.GetInstance().Quit();
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            FromStart.Reset();
         }
     }
 }
