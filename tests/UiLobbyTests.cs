@@ -153,7 +153,7 @@ public class UiLobbyTests
             UIAccessTerms terms = UIFormManager.Instance.FindUIForm<UIAccessTerms>("LOGIN_ACCESSTERMS");
             Assert.True(terms.Visible);
 
-            Control<UIButton>(terms, "Btn_Detail_02").OnClick();
+            Press(terms, "Btn_Detail_02");
             Assert.True(UIFormManager.Instance.FindUIForm<UI_WebView>("UI_WebView").Visible);
             Assert.Equal("http://terms.example/common/center/unitedprivacy_mobile.html", Application.LastOpenedURL);
 
@@ -232,8 +232,7 @@ public class UiLobbyTests
         try
         {
             UILobbyMain main = FromStart.ToLobby("Rika", 1000);
-            Assert.True(UIForm.FindControl(main.transform, "Btn_Help_Info").gameObject.activeInHierarchy);
-            Control<UIButton>(main, "Btn_Help_Info").OnClick();
+            Press(main, "Btn_Help_Info");
 
             UIHelpInfo help = UIFormManager.Instance.FindUIForm<UIHelpInfo>("Help_Info");
             ScrollGrid.CustomGrid grid = Control<ScrollGrid.CustomGrid>(help, "Grid_Products");
@@ -260,14 +259,11 @@ public class UiLobbyTests
         try
         {
             UILobbyMain main = FromStart.ToLobby("Rika", 1000);
-            Control<UIButton>(main, "Btn_Start_Challange").OnClick();
+            Press(main, "Btn_Start_Challange");
             UILobbyChallenge challenge = null;
             Assert.True(FromStart.RunUntil(() => (challenge = UIFormManager.Instance.FindUIForm<UILobbyChallenge>("Lobby_Challenge")) != null && challenge.Visible), FromStart.Stages());
-            Control<UIButton>(challenge, "Btn_Barracks").OnClick();
-            UILobby_Camp_Main camp = UIFormManager.Instance.FindUIForm<UILobby_Camp_Main>("Lobby_Camp_Main");
-            UIButton unlock = Control<UIButton>(camp, "DLG_Camp_Main/Slot03/Locked/Btn_Unlock");
-            Assert.True(unlock.gameObject.activeInHierarchy);
-            unlock.OnClick();
+            Press(challenge, "Btn_Barracks");
+            Press(UIFormManager.Instance.FindUIForm<UILobby_Camp_Main>("Lobby_Camp_Main"), "DLG_Camp_Main/Slot03/Locked/Btn_Unlock");
 
             UILobby_Camp_Slot_Confirm box = UIFormManager.Instance.FindUIForm<UILobby_Camp_Slot_Confirm>("Camp_Slot_Confirm");
             Transform window = UIForm.FindControl(box.transform, "Window");
@@ -347,7 +343,7 @@ public class UiLobbyTests
             Assert.True(FromStart.RunUntil(() => User.Instance.MailManager.UpdateMailState == CMailManager.eUpdateMailState.FinishUpdate));
             PlayerLoop.Step(0.6f);
 
-            Control<UIButton>(main, "Btn_OpenPost").OnClick();
+            Press(main, "Btn_OpenPost");
             GS_MAIL_GETLIST_REQ req = new GS_MAIL_GETLIST_REQ();
             TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_MAIL_GETLIST_REQ).Body, 0, req);
             Assert.Equal((short)eMailType.Gift_Gift, req.MailType);
@@ -362,7 +358,7 @@ public class UiLobbyTests
             Assert.StartsWith("(2 / ", Control<UILabel>(mail, "Lobby_Community_Mail/Label_MailNum").text);
             mail.CallbackClose();
 
-            Control<UIButton>(main, "Btn_Friends").OnClick();
+            Press(main, "Btn_Friends");
             PlayerLoop.RunFrames(30);
             UIFriend friends = UIFormManager.Instance.FindUIForm<UIFriend>("Lobby_Community_FriendsList");
             Assert.True(friends != null && friends.Visible, FromStart.Stages());
@@ -376,7 +372,7 @@ public class UiLobbyTests
             {
                 PlayerLoop.Step(0.6f);
                 Control<UIInput>(friends, "Friend_Search_List/SerchFriends").value = name;
-                Control<UIButton>(friends, "Friend_Search_List/Btn_Magnifier").OnClick();
+                Press(friends, "Friend_Search_List/Btn_Magnifier");
                 GS_FRIEND_FIND_REQ find = new GS_FRIEND_FIND_REQ();
                 TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_FRIEND_FIND_REQ).Body, 0, find);
                 Assert.Equal(name, TKMarshal.NEWString(find.FindName));
@@ -434,11 +430,11 @@ public class UiLobbyTests
 
             // its coupon button opens the coupon box, which sends the typed number to the game server; a second press
             // waits for the answer; a taken coupon's answer closes the box
-            Control<UIButton>(option, "Btn_Coupon").OnClick();
+            Press(option, "Btn_Coupon");
             UICouponBox box = UIFormManager.Instance.FindUIForm<UICouponBox>("CouponBox");
             Control<UIInput>(box, "Input_Coupon").value = " SPRING2026 ";
-            Control<UIButton>(box, "Button_OK").OnClick();
-            Control<UIButton>(box, "Button_OK").OnClick();
+            Press(box, "Button_OK");
+            Press(box, "Button_OK");
             GS_COUPON_USE_REQ coupon = new GS_COUPON_USE_REQ();
             TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_COUPON_USE_REQ).Body, 0, coupon);
             Assert.Equal("SPRING2026", TKMarshal.NEWString(coupon.Coupon_Number));
