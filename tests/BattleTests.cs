@@ -25,6 +25,7 @@ public class BattleTests : System.IDisposable
         User.Instance.HerosInvetory.InitHeroInfo();
         User.Instance.m_EventTrigger.Init();
         User.Instance.IsNewGameName = false;
+        User.Instance.IsAutoBattle = Teldetec.COMMON.BATTLE_AUTOTYPE.NONE;
         EventManager.Instance.InitEventData();
         User.Instance.eRoomType = _roomType;
         SpawnManager.Instance.CurrentScenarioID = _scenario;
@@ -385,43 +386,6 @@ public class BattleTests : System.IDisposable
 
     // ---------------------------------------------------------------- tutorial steps
 
-    // Job: a tutorial step run by its trigger - the raid tutorial switches the raid boss's attack pattern on:
-    // the step finds the boss among the actors by its kind and asks the battle server to activate it.
-    [Fact]
-    public void Tutorial_RaidBossStepAsksTheBattleServerToActivateTheBossOfItsKind()
-    {
-        using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
-        {
-            Assert.True(PROTOCOL.BaseNet_Battle.GetInstance().ConnectBattleServer(server.Address, server.Port));
-            Actor boss = Actor.CreateActor(new GameObject("raid"), Vector3.zero, "mon_ogre_king");
-            boss.PlayData.Kind = 2101;
-            boss.CharUnique = 7001;
-            ActorManager.Instance.AddActor(boss, User.Instance.MyAllyType, 7001);
-            EventTriggerManager manager = EventTriggerManager.Instance;
-            manager.InitEventData();
-            EventKind kind = Kind(4, 1);
-            manager.AddTriggerGroup(kind, EventTriggerEditUtil.LoadText(
-                "<EventTriggers><Trigger Name=\"boss\" Enable=\"True\"><Event Type=\"Event_Loop\" />" +
-                "<Action Type=\"Action_Tutorial_RaidBossActive\"><Field Name=\"RaidBossUnique\" Value=\"2101\" />" +
-                "<Field Name=\"ActivePattern\" Value=\"True\" /></Action></Trigger></EventTriggers>"));
-            manager.onTriggerEvent = null;
-            manager.SetActive(kind, true);
-
-            manager.OnEvent(4, typeof(Event_Loop));
-            manager.Update();
-
-            ServerStandIn.ReceivedPacket got = server.WaitPacket(5000);
-            Assert.NotNull(got);
-            Assert.Equal((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_RAIDBOSS_ACTIVE_REQ, got.Type);
-            PROTOCOL.BATTLE.BS_RAIDBOSS_ACTIVE_REQ req = new PROTOCOL.BATTLE.BS_RAIDBOSS_ACTIVE_REQ();
-            TKMarshal.DeSerialize(got.Body, 0, req);
-            Assert.Equal(7001L, req.BossUnique);
-            Assert.True(req.ActivePattern);
-            PROTOCOL.BaseNet_Battle.GetInstance().Quit();
-            ActorManager.Instance.RemoveAll();
-        }
-    }
-
     // ---------------------------------------------------------------- battle stage
 
     static readonly string Root = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/";
@@ -489,19 +453,31 @@ public class BattleTests : System.IDisposable
         return ack;
     }
 
-    // Enters the first stage as the game does on the game server's answer to the room creation, and runs frames
-    // until the first wave stands on the map; returns the enemies' list.
+    // From the game's start (login, lobby) the lobby's story button opens the stage select, whose second stage (floor 2)
+    // opens the entry form; its start asks the game server for the room, whose answer takes the game into StgBattle;
+    // frames run until the first wave stands on the map and the battle clock runs. Returns the enemies' list
+    // (the caller ends the run with FromStart.Reset()).
     internal static List<Actor> EnterFirstStage()
     {
-        PrepareBattle(1001, 1002);
-        new GameObject("GameMain").AddComponent<GameMain>();
-        UIFormManager.Instance.OpenUIForm<UIEnterBattle_Scenario>("Battle_Enter_Select2");
-
-        byte[] packet = PROTOCOL.SendPacketBase.MakePacket((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_BATTLE_ROOM_CREATE_ACK, RoomCreated(1));
-        PROTOCOL.BaseNet_Game.GetInstance().Receive(packet, PROTOCOL.BaseNet.HEADER_SIZE, new PROTOCOL.BASE.PacketHeader((int)PROTOCOL.GAME.ID.ePACKET_ID.GS_BATTLE_ROOM_CREATE_ACK));
+        FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1001, 10), FromStart.Hero(12, 1002, 10));
+        UIForm.FindControl(UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3").transform, "Btn_Start_Story").GetComponent<UIButton>().OnClick();
+        UIBattleStageSelect select = null;
+        Assert.True(FromStart.RunUntil(() => (select = UIFormManager.Instance.FindUIForm<UIBattleStageSelect>("Lobby_Bat_StageSelect")) != null && select.Visible), FromStart.Stages());
+        select.BtnClick_EnterStage(2);    // the second stage's slot: Green Field, floor 2
+        UIEnterBattle_Scenario enter = UIFormManager.Instance.FindUIForm<UIEnterBattle_Scenario>("Battle_Enter_Select2");
+        UIButton single = UIForm.FindControl(enter.transform, "Btn_Single_Enter").GetComponent<UIButton>();
+        Assert.Equal("x 5", UIForm.FindControl(single.transform, "Label_Num").GetComponent<UILabel>().text);    // the will the stage takes
+        single.OnClick();
+        PROTOCOL.GAME.GS_BATTLE_ROOM_CREATE_REQ req = new PROTOCOL.GAME.GS_BATTLE_ROOM_CREATE_REQ();
+        TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_ROOM_SCENARIO_CREATE_REQ).Body, 0, req);
+        Assert.Equal(new int[] { 1, 1, 2, 1 }, new int[] { req.ScenarioID, req.BattleMapID, req.FloorUnique, req.DifficultyLevel });
+        Assert.False(single.isEnabled);    // not sent twice while the room is made
+        FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_BATTLE_ROOM_CREATE_ACK, RoomCreated(2));
 
         List<Actor> enemies = null;
-        Assert.True(PlayerLoop.RunUntil(() => BattleTimer.Instance.IsPlay() && (enemies = ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType)).Count == 2, 600));
+        Assert.True(FromStart.RunUntil(() => BattleTimer.Instance.IsPlay() && !InHouse.Framework.StageAid.Progress.isWorking
+            && (enemies = ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType)).Count == 2, 900), FromStart.Stages());
+        Assert.Equal("StgBattle", InHouse.Framework.StageSystem.GetCurrentStageName());
         return enemies;
     }
 
@@ -517,25 +493,7 @@ public class BattleTests : System.IDisposable
     {
         try
         {
-            FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1001, 10), FromStart.Hero(12, 1002, 10));
-            UIForm.FindControl(UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3").transform, "Btn_Start_Story").GetComponent<UIButton>().OnClick();
-            UIBattleStageSelect select = null;
-            Assert.True(FromStart.RunUntil(() => (select = UIFormManager.Instance.FindUIForm<UIBattleStageSelect>("Lobby_Bat_StageSelect")) != null && select.Visible), FromStart.Stages());
-            select.BtnClick_EnterStage(2);    // the second stage's slot: Green Field, floor 2
-            UIEnterBattle_Scenario enter = UIFormManager.Instance.FindUIForm<UIEnterBattle_Scenario>("Battle_Enter_Select2");
-            UIButton single = UIForm.FindControl(enter.transform, "Btn_Single_Enter").GetComponent<UIButton>();
-            Assert.Equal("x 5", UIForm.FindControl(single.transform, "Label_Num").GetComponent<UILabel>().text);    // the will the stage takes
-            single.OnClick();
-            PROTOCOL.GAME.GS_BATTLE_ROOM_CREATE_REQ req = new PROTOCOL.GAME.GS_BATTLE_ROOM_CREATE_REQ();
-            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_ROOM_SCENARIO_CREATE_REQ).Body, 0, req);
-            Assert.Equal(new int[] { 1, 1, 2, 1 }, new int[] { req.ScenarioID, req.BattleMapID, req.FloorUnique, req.DifficultyLevel });
-            Assert.False(single.isEnabled);    // not sent twice while the room is made
-            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_BATTLE_ROOM_CREATE_ACK, RoomCreated(2));
-
-            List<Actor> enemies = null;
-            Assert.True(FromStart.RunUntil(() => BattleTimer.Instance.IsPlay() && !InHouse.Framework.StageAid.Progress.isWorking
-                && (enemies = ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType)).Count == 2, 900), FromStart.Stages());
-            Assert.Equal("StgBattle", InHouse.Framework.StageSystem.GetCurrentStageName());
+            List<Actor> enemies = EnterFirstStage();
             Assert.Equal(3, ActorCreateAgent.LoadEnemyCount);
             Actor leader = ActorManager.Instance.GetActor(User.Instance.FocusUnique);
             Assert.Equal(1001, leader.PlayData.Kind);
@@ -724,26 +682,43 @@ public class BattleTests : System.IDisposable
     [Fact]
     public void Skill_KnightsSkillHitsTheGoblinsAtItsHitTimeAndItsPassiveAnswersTheHit()
     {
-        List<Actor> goblins = EnterFirstStage();
-        Actor knight = ActorManager.Instance.GetActor(User.Instance.FocusUnique);
-        Skill skill = knight.SkillMgr.GetSkillByIndex(0);
-        Assert.Equal(101, skill.Skill_Unique);
-        double hp = goblins[0].PlayData.HP;
-        Assert.Equal(hp, goblins[0].PlayData.MAX_HP);
-        Assert.Equal(0f, knight.PlayData.BUFF_P_Critical);
+        try
+        {
+            List<Actor> goblins = EnterFirstStage();
+            Actor knight = ActorManager.Instance.GetActor(User.Instance.FocusUnique);
+            Skill skill = knight.SkillMgr.GetSkillByIndex(0);
+            Assert.Equal(101, skill.Skill_Unique);
+            Assert.Equal(goblins[0].PlayData.HP, goblins[0].PlayData.MAX_HP);
+            Assert.Equal(0f, knight.PlayData.BUFF_P_Critical);
 
-        Assert.True(PlayerLoop.RunUntil(() => knight.MonoSpuSingle.StateID == MonoSPU_Single.eStateID.SKILL, 300));
-        float cast = Time.time;
-        Assert.True(PlayerLoop.RunUntil(() => goblins[0].PlayData.HP < hp, 60));
-        Assert.InRange(Time.time - cast, 0.45f, 0.55f);
+            Assert.True(FromStart.RunUntil(() => knight.MonoSpuSingle.StateID == MonoSPU_Single.eStateID.SKILL, 300));
+            float cast = Time.time;
+            // the blow's frame: every goblin loses HP at once (another unit's hit takes from one); each goblin's HP
+            // on the frame before it, so that only the skill's damage is read
+            double[] before = null, now = null;
+            Assert.True(FromStart.RunUntil(() =>
+            {
+                now = goblins.ConvertAll(goblin => goblin.PlayData.HP).ToArray();
+                bool hit = before != null;
+                for (int i = 0; hit && i < now.Length; i++)
+                    hit = now[i] < before[i];
+                before = hit ? before : now;
+                return hit;
+            }, 60));
+            Assert.InRange(Time.time - cast, 0.45f, 0.55f);
 
-        NrTableBattle_Skill_Detail detail = skill.Skill_Detail;
-        int damage = (int)(detail.fDamage + (skill.Skill_Level - 1) * detail.fInc_Damage
-            + Teldetec.COMMON.COMMON_Type.GetSkillDamage_P_atk(knight.PlayData.MinAttack, 0, skill.Skill_Level, detail.damage_p_atk, detail.fInc_damage_p_atk));
-        foreach (Actor goblin in goblins)
-            Assert.Contains(hp - goblin.PlayData.HP, new double[] { damage, damage * 1.5 });
-        Assert.Equal(15f, knight.PlayData.BUFF_P_Critical);
-        Assert.False(skill.Skill_OnCharged);
+            NrTableBattle_Skill_Detail detail = skill.Skill_Detail;
+            int damage = (int)(detail.fDamage + (skill.Skill_Level - 1) * detail.fInc_Damage
+                + Teldetec.COMMON.COMMON_Type.GetSkillDamage_P_atk(knight.PlayData.MinAttack, 0, skill.Skill_Level, detail.damage_p_atk, detail.fInc_damage_p_atk));
+            for (int i = 0; i < now.Length; i++)
+                Assert.Contains(before[i] - now[i], new double[] { damage, damage * 1.5 });
+            Assert.Equal(15f, knight.PlayData.BUFF_P_Critical);
+            Assert.False(skill.Skill_OnCharged);
+        }
+        finally
+        {
+            FromStart.Reset();
+        }
     }
 
     // ---------------------------------------------------------------- PvP and raid stages
@@ -1001,7 +976,9 @@ public class BattleTests : System.IDisposable
     // on it, its matching button asks the game server for a raid room on that boss, whose answer seats the players it sends;
     // the game server's notice names the raid's battle server, whose raid room message takes the game into StgRaid,
     // which waits for the team and the raid's enemies the server sends, loads them and starts the battle; the
-    // server's boss spawn, the hits it reckons and its finish message (31: the raid is won) end the raid won.
+    // server's boss spawn, the hits it reckons and its finish message (31: the raid is won) end the raid won. On the way the
+    // HUD's auto buttons ask the battle server for auto attack and auto skills and show its answers (the raid's own auto
+    // setting starting off), and the raid tutorial's step asks the battle server to activate the boss of its kind.
     [Fact]
     public void Raid_BattleServersRaidRoomMessageEntersStgRaidAndTheRaidIsWonWhenTheBossFalls()
     {
@@ -1043,6 +1020,51 @@ public class BattleTests : System.IDisposable
                 Actor ogre = EnterRaid(server, 302, 2101);
                 Assert.Equal(Teldetec.COMMON.eAllyType.eAllyType_Ally2, ogre.AllyType);
                 Assert.Equal(MonoSPU.eStateID.STAY, ogre.MonoSPU.StateID);
+
+                // the HUD's auto button asks the raid's battle server for auto attack and the answer lights the auto ring;
+                // the auto skill button then asks for auto skills and the answer checks it
+                UIBattle_Main hud = ActorManager.Instance.GetUIBattle_Main;
+                UIButton auto = UIForm.FindControl(hud.transform, "Btn_AutoBattle").GetComponent<UIButton>();
+                Assert.True(auto.gameObject.activeInHierarchy);
+                SFXEffect[] rings = auto.GetComponentsInChildren<SFXEffect>(true);
+                Assert.Equal(2, rings.Length);
+                Assert.False(rings[0].gameObject.activeSelf || rings[1].gameObject.activeSelf);
+                auto.OnClick();
+                PROTOCOL.BATTLE.BS_BATTLE_SET_AUTO_BATTLE_REQ autoReq = new PROTOCOL.BATTLE.BS_BATTLE_SET_AUTO_BATTLE_REQ();
+                TKMarshal.DeSerialize(FromStart.Wait(server, (int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_SET_AUTO_BATTLE_REQ).Body, 0, autoReq);
+                Assert.Equal(new long[] { 99, (long)Teldetec.COMMON.BATTLE_AUTOTYPE.AUTO_BATTLE }, new long[] { autoReq.Battleunique, autoReq.bIsAutoBattle });
+                Assert.Equal(Teldetec.COMMON.BATTLE_AUTOTYPE.NONE, User.Instance.IsAutoBattle);
+                PROTOCOL.BATTLE.BS_BATTLE_SET_AUTO_BATTLE_ACK autoAck = new PROTOCOL.BATTLE.BS_BATTLE_SET_AUTO_BATTLE_ACK();
+                autoAck.AutoType = (byte)Teldetec.COMMON.BATTLE_AUTOTYPE.AUTO_BATTLE;
+                server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_SET_AUTO_BATTLE_ACK, TKMarshal.Serialize(autoAck));
+                Assert.True(FromStart.RunUntil(() => User.Instance.IsAutoBattle == Teldetec.COMMON.BATTLE_AUTOTYPE.AUTO_BATTLE));
+                Assert.True(rings[0].gameObject.activeSelf);
+                Assert.False(rings[1].gameObject.activeSelf);
+                UIForm.FindControl(hud.transform, "Btn_AutoSkill").GetComponent<UIButton>().OnClick();
+                FromStart.Wait(server, (int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_SET_AUTO_SKILL_REQ);
+                PROTOCOL.BATTLE.BS_BATTLE_SET_AUTO_SKILL_ACK autoSkill = new PROTOCOL.BATTLE.BS_BATTLE_SET_AUTO_SKILL_ACK();
+                autoSkill.bIsAutoSKill = true;
+                server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_SET_AUTO_SKILL_ACK, TKMarshal.Serialize(autoSkill));
+                GameObject check = UIForm.FindControl(hud.transform, "Checkmark_AutoSkill").gameObject;
+                Assert.True(FromStart.RunUntil(() => check.activeSelf));
+
+                // the raid tutorial's step switches the boss's attack pattern on: it finds the boss among the actors by its
+                // kind and asks the battle server to activate it (no trigger file ships that names the step: its trigger here)
+                EventTriggerManager manager = EventTriggerManager.Instance;
+                manager.InitEventData();
+                EventKind kind = Kind(4, 1);
+                manager.AddTriggerGroup(kind, EventTriggerEditUtil.LoadText(
+                    "<EventTriggers><Trigger Name=\"boss\" Enable=\"True\"><Event Type=\"Event_Loop\" />" +
+                    "<Action Type=\"Action_Tutorial_RaidBossActive\"><Field Name=\"RaidBossUnique\" Value=\"2101\" />" +
+                    "<Field Name=\"ActivePattern\" Value=\"True\" /></Action></Trigger></EventTriggers>"));
+                manager.onTriggerEvent = null;
+                manager.SetActive(kind, true);
+                manager.OnEvent(4, typeof(Event_Loop));
+                manager.Update();
+                PROTOCOL.BATTLE.BS_RAIDBOSS_ACTIVE_REQ active = new PROTOCOL.BATTLE.BS_RAIDBOSS_ACTIVE_REQ();
+                TKMarshal.DeSerialize(FromStart.Wait(server, (int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_RAIDBOSS_ACTIVE_REQ).Body, 0, active);
+                Assert.Equal(301L, active.BossUnique);
+                Assert.True(active.ActivePattern);
 
                 // the battle server keeps the boss's HP: its sync gives it, its hits take from it
                 PROTOCOL.BATTLE.BS_BATTLE_SYNCHRO_HP_NFY sync = new PROTOCOL.BATTLE.BS_BATTLE_SYNCHRO_HP_NFY();

@@ -65,25 +65,6 @@ public class UiBattleTests
         Assert.Equal("shop", moved);
     }
 
-    // The battle clock counts only while the battle plays: pauses are left out, Clear starts it over.
-    [Fact]
-    public void BattleTimerCountsOnlyWhilePlaying()
-    {
-        BattleTimer.Instance.Clear();
-        BattleTimer.Instance.Play();
-        PlayerLoop.RunFrames(30);
-        BattleTimer.Instance.Stop();
-        float played = BattleTimer.Instance.PlayTime;
-        PlayerLoop.RunFrames(30);
-
-        Assert.False(BattleTimer.Instance.IsPlay());
-        Assert.InRange(played, 0.9f, 1.1f);
-        Assert.Equal(played, BattleTimer.Instance.PlayTime);
-
-        BattleTimer.Instance.Clear();
-        Assert.Equal(0f, BattleTimer.Instance.PlayTime);
-    }
-
     // Job: the PvP lobby and matching - a player the server announces fills the first free slot of his side with
     // his hero's portrait and name; when he leaves the slot waits again.
     [Fact]
@@ -183,112 +164,50 @@ public class UiBattleTests
         }
     }
 
-    static void SetTeam(eBattleStateType type)
-    {
-        cl_BATTLESTATE_HERO team = new cl_BATTLESTATE_HERO();
-        team.BattlestateType = (int)type;
-        team.i64HeroID[0] = 11;
-        team.i64HeroID[1] = 12;
-        User.Instance.HerosInvetory.SET_BATTLESTATE_HERO(team);
-    }
-
-    // The battle server's answer, read by the client's battle receive path.
-    static void AnswerBattle(GameServer server, PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID id, object packet)
-    {
-        server.Send((int)id, TKMarshal.Serialize(packet));
-        for (int i = 0; i < 400 && BaseNet_Battle.GetInstance().Update() == 0; i++)
-            System.Threading.Thread.Sleep(5);
-    }
-
-    // Job: the battle HUD - the battle stage makes the battle scene's UIBattle and opens the HUD; its auto button asks the battle server for auto
-    // attack and the answer lights the auto ring; the auto skill button then asks for auto skills and the answer checks it.
-    [Fact]
-    public void BattleHudAutoButtonsAskTheBattleServerAndShowItsAnswer()
-    {
-        TableEffect_Unit.Instance.LoadTXT(Root, "ndt/effect_unit");
-        foundation.NrTSingleton<TableCommon_Constant>.Instance.Initialize();
-        foundation.NrTSingleton<QualityManager>.Instance.Initialize();
-        eBattleRoomType roomType = User.Instance.eRoomType;
-        User.Instance.eRoomType = eBattleRoomType.eBattleRoomType_RAID;
-        User.Instance.BattleRoomUnique = 9001;
-        User.Instance.IsAutoBattle = BATTLE_AUTOTYPE.NONE;
-        using (GameServer server = new GameServer())
-        {
-            Assert.True(BaseNet_Battle.GetInstance().ConnectBattleServer(server.Address, server.Port));
-            GameObject scene = new GameObject("UIBattle", typeof(UIBattle));
-            UIBattle_Main hud = UIFormManager.Instance.OpenUIForm<UIBattle_Main>("Battle_Main");
-            PlayerLoop.RunFrames(2);        // the scene starts, then the button effects load
-            Assert.True(hud.Visible);
-            UIButton auto = Control<UIButton>(hud, "Btn_AutoBattle");
-            SFXEffect[] rings = auto.GetComponentsInChildren<SFXEffect>(true);
-            Assert.Equal(2, rings.Length);
-            Assert.False(rings[0].gameObject.activeSelf || rings[1].gameObject.activeSelf);
-
-            auto.OnClick();
-
-            ReceivedPacket got = server.WaitPacket(3000);
-            Assert.Equal((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_SET_AUTO_BATTLE_REQ, got.Type);
-            PROTOCOL.BATTLE.BS_BATTLE_SET_AUTO_BATTLE_REQ req = new PROTOCOL.BATTLE.BS_BATTLE_SET_AUTO_BATTLE_REQ();
-            TKMarshal.DeSerialize(got.Body, 0, req);
-            Assert.Equal(new long[] { 9001, (long)BATTLE_AUTOTYPE.AUTO_BATTLE }, new long[] { req.Battleunique, req.bIsAutoBattle });
-            Assert.Equal(BATTLE_AUTOTYPE.NONE, User.Instance.IsAutoBattle);
-            PROTOCOL.BATTLE.BS_BATTLE_SET_AUTO_BATTLE_ACK ack = new PROTOCOL.BATTLE.BS_BATTLE_SET_AUTO_BATTLE_ACK();
-            ack.AutoType = (byte)BATTLE_AUTOTYPE.AUTO_BATTLE;
-            AnswerBattle(server, PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_SET_AUTO_BATTLE_ACK, ack);
-
-            Assert.Equal(BATTLE_AUTOTYPE.AUTO_BATTLE, User.Instance.IsAutoBattle);
-            Assert.True(rings[0].gameObject.activeSelf);
-            Assert.False(rings[1].gameObject.activeSelf);
-
-            Control<UIButton>(hud, "Btn_AutoSkill").OnClick();
-            got = server.WaitPacket(3000);
-            Assert.Equal((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_SET_AUTO_SKILL_REQ, got.Type);
-            PROTOCOL.BATTLE.BS_BATTLE_SET_AUTO_SKILL_ACK skill = new PROTOCOL.BATTLE.BS_BATTLE_SET_AUTO_SKILL_ACK();
-            skill.bIsAutoSKill = true;
-            AnswerBattle(server, PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_SET_AUTO_SKILL_ACK, skill);
-
-            Assert.True(Control<UISprite>(hud, "Checkmark_AutoSkill").gameObject.activeSelf);
-            BaseNet_Battle.GetInstance().Quit();
-            Object.Destroy(scene);
-            PlayerLoop.RunFrames(1);        // the battle scene leaves and closes its screens
-            User.Instance.IsAutoBattle = BATTLE_AUTOTYPE.NONE;
-            User.Instance.eRoomType = roomType;
-        }
-    }
-
-    // Job: the battle HUD - in the battle stage (entered on the room answer) the HUD's option button pauses the battle
+    // Job: the battle HUD - in the story battle (entered from the game's start) the HUD's option button pauses the battle
     // under the pause popup, which stands in for the HUD; its play button closes it and the battle clock runs again.
+    // The clock counts only while the battle plays, from the fight's start (the stage starts it over).
     [Fact]
     public void BattleHudPauseButtonPausesTheBattleStageUntilPlay()
     {
         eBattleRoomType roomType = User.Instance.eRoomType;
         int scenario = SpawnManager.Instance.CurrentScenarioID, map = SpawnManager.Instance.CurrentBattleMapID, floor = SpawnManager.Instance.CurrentFloorUnique, randomMap = User.Instance.RandomMapIndex;
-        BattleTests.EnterFirstStage();
-        UIBattle_Main hud = ActorManager.Instance.GetUIBattle_Main;
+        try
+        {
+            BattleTests.EnterFirstStage();
+            UIBattle_Main hud = ActorManager.Instance.GetUIBattle_Main;
+            Assert.InRange(BattleTimer.Instance.PlayTime, 0f, Time.time);
 
-        Control<UIButton>(hud, "OptionButton").OnClick();
+            Control<UIButton>(hud, "OptionButton").OnClick();
 
-        UIForm pause = UIFormManager.Instance.FindUIForm<UIForm>("Pause_Popup");
-        Assert.True(pause.Visible);
-        Assert.False(hud.Visible);
-        Assert.Equal(0f, Time.timeScale);
-        Assert.False(BattleTimer.Instance.IsPlay());
-        Assert.True(Battle.Instance.StopTimer);
+            UIForm pause = UIFormManager.Instance.FindUIForm<UIForm>("Pause_Popup");
+            Assert.True(pause.Visible);
+            Assert.False(hud.Visible);
+            Assert.Equal(0f, Time.timeScale);
+            Assert.False(BattleTimer.Instance.IsPlay());
+            Assert.True(Battle.Instance.StopTimer);
+            float played = BattleTimer.Instance.PlayTime;
+            PlayerLoop.RunFrames(30);
+            Assert.Equal(played, BattleTimer.Instance.PlayTime);
 
-        Control<UIButton>(pause, "Btn_Play").OnClick();
+            Control<UIButton>(pause, "Btn_Play").OnClick();
 
-        Assert.False(pause.Visible);
-        Assert.True(hud.Visible);
-        Assert.Equal(1f, Time.timeScale);
-        Assert.True(BattleTimer.Instance.IsPlay());
-        Assert.False(Battle.Instance.StopTimer);
-        InHouse.Framework.StageSystem.GetCurrentStage().OnExit();     // the battle stage left, nothing of it running on
-        new InHouse.Framework.StageSystem();
-        PlayerLoop.Reset();
-        User.Instance.eRoomType = roomType;
-        SpawnManager.Instance.CurrentScenarioID = scenario;
-        SpawnManager.Instance.CurrentBattleMapID = map;
-        SpawnManager.Instance.CurrentFloorUnique = floor;
-        User.Instance.RandomMapIndex = randomMap;
+            Assert.False(pause.Visible);
+            Assert.True(hud.Visible);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.True(BattleTimer.Instance.IsPlay());
+            Assert.False(Battle.Instance.StopTimer);
+            PlayerLoop.RunFrames(30);
+            Assert.InRange(BattleTimer.Instance.PlayTime - played, 0.9f, 1.1f);
+        }
+        finally
+        {
+            FromStart.Reset();
+            User.Instance.eRoomType = roomType;
+            SpawnManager.Instance.CurrentScenarioID = scenario;
+            SpawnManager.Instance.CurrentBattleMapID = map;
+            SpawnManager.Instance.CurrentFloorUnique = floor;
+            User.Instance.RandomMapIndex = randomMap;
+        }
     }
 }

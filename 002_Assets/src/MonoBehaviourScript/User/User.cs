@@ -530,13 +530,13 @@ public partial class User : MonoBehaviour
         long optionMask = GetUserSubDataValue( eUSERSUBDATA_TYPE.OPTIONMASK );
         if ( (optionMask & (long)OPTION_COSTUME_FLAG.BATTLE_AUTO) != 0 )
         {
-            return BATTLE_AUTOTYPE.AUTOBATTLE_ON;
+            return BATTLE_AUTOTYPE.AUTO_BATTLE;
         }
         else if ( (optionMask & (long)OPTION_COSTUME_FLAG.SKILL_AUTO) != 0 )
         {
-            return BATTLE_AUTOTYPE.AUTOBATTLE_SKILL;
+            return BATTLE_AUTOTYPE.AUTO_SKILL;
         }
-        return BATTLE_AUTOTYPE.AUTOBATTLE_OFF;
+        return BATTLE_AUTOTYPE.NONE;
     }
 
     public BATTLE_AUTOTYPE GetAutoBattle_Maze()
@@ -544,13 +544,13 @@ public partial class User : MonoBehaviour
         long optionMask = GetUserSubDataValue(eUSERSUBDATA_TYPE.OPTIONMASK);
         if ((optionMask & (long)OPTION_COSTUME_FLAG.BATTLE_AUTO_MAZE) != 0)
         {
-            return BATTLE_AUTOTYPE.AUTOBATTLE_ON;
+            return BATTLE_AUTOTYPE.AUTO_BATTLE;
         }
         else if ((optionMask & (long)OPTION_COSTUME_FLAG.SKILL_AUTO_MAZE) != 0)
         {
-            return BATTLE_AUTOTYPE.AUTOBATTLE_SKILL;
+            return BATTLE_AUTOTYPE.AUTO_SKILL;
         }
-        return BATTLE_AUTOTYPE.AUTOBATTLE_OFF;
+        return BATTLE_AUTOTYPE.NONE;
     }
 
     public BATTLE_AUTOTYPE GetAutoBattle_PvP()
@@ -558,13 +558,13 @@ public partial class User : MonoBehaviour
         long optionMask = GetUserSubDataValue(eUSERSUBDATA_TYPE.OPTIONMASK);
         if ((optionMask & (long)OPTION_COSTUME_FLAG.BATTLE_AUTO_PVP) != 0)
         {
-            return BATTLE_AUTOTYPE.AUTOBATTLE_ON;
+            return BATTLE_AUTOTYPE.AUTO_BATTLE;
         }
         else if ((optionMask & (long)OPTION_COSTUME_FLAG.SKILL_AUTO_PVP) != 0)
         {
-            return BATTLE_AUTOTYPE.AUTOBATTLE_SKILL;
+            return BATTLE_AUTOTYPE.AUTO_SKILL;
         }
-        return BATTLE_AUTOTYPE.AUTOBATTLE_OFF;
+        return BATTLE_AUTOTYPE.NONE;
     }
 
     public BATTLE_AUTOTYPE GetAutoBattle_Raid()
@@ -572,13 +572,13 @@ public partial class User : MonoBehaviour
         long optionMask = GetUserSubDataValue(eUSERSUBDATA_TYPE.OPTIONMASK);
         if ((optionMask & (long)OPTION_COSTUME_FLAG.BATTLE_AUTO_RAID) != 0)
         {
-            return BATTLE_AUTOTYPE.AUTOBATTLE_ON;
+            return BATTLE_AUTOTYPE.AUTO_BATTLE;
         }
         else if ((optionMask & (long)OPTION_COSTUME_FLAG.SKILL_AUTO_RAID) != 0)
         {
-            return BATTLE_AUTOTYPE.AUTOBATTLE_SKILL;
+            return BATTLE_AUTOTYPE.AUTO_SKILL;
         }
-        return BATTLE_AUTOTYPE.AUTOBATTLE_OFF;
+        return BATTLE_AUTOTYPE.NONE;
     }
 
     public BATTLE_AUTOTYPE GetAutoBattle_GuildRaid()
@@ -586,13 +586,13 @@ public partial class User : MonoBehaviour
         long optionMask = GetUserSubDataValue(eUSERSUBDATA_TYPE.OPTIONMASK);
         if ((optionMask & (long)OPTION_COSTUME_FLAG.BATTLE_AUTO_GUILD_RAID) != 0)
         {
-            return BATTLE_AUTOTYPE.AUTOBATTLE_ON;
+            return BATTLE_AUTOTYPE.AUTO_BATTLE;
         }
         else if ((optionMask & (long)OPTION_COSTUME_FLAG.SKILL_AUTO_GUILD_RAID) != 0)
         {
-            return BATTLE_AUTOTYPE.AUTOBATTLE_SKILL;
+            return BATTLE_AUTOTYPE.AUTO_SKILL;
         }
-        return BATTLE_AUTOTYPE.AUTOBATTLE_OFF;
+        return BATTLE_AUTOTYPE.NONE;
     }
 
     public bool IsAutoSkill()
