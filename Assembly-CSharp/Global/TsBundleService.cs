@@ -36,6 +36,7 @@ public class TsBundleService : MonoBehaviour
 	{
 		if (wItem.isCompleteAsyncOp)
 		{
+			yield return null;     // a held item answers a frame later too, as a download does (the caller goes on setting up first)
 			progress.IncProgress();
 			if (_IsPartItem(wItem.itemType) && wItem.safeBundle != null)
 				_HoldNameList(wItem.safeBundle, wItem.itemType);
