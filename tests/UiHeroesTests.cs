@@ -38,6 +38,14 @@ public class UiHeroesTests
 		return UIForm.FindControl(form.transform, name).GetComponent<T>();
 	}
 
+	// A shown button of the form pressed, as a player presses it.
+	static void Press(UIForm form, string name)
+	{
+		UIButton button = Control<UIButton>(form, name);
+		Assert.True(button.gameObject.activeInHierarchy, name + " not shown");
+		button.OnClick();
+	}
+
 	// The server's answer through the receive path: header, packet, then its sub packets, handed to NrReceiveGame.
 	static void Receive(ePACKET_ID id, params object[] parts)
 	{
@@ -163,54 +171,6 @@ public class UiHeroesTests
 		Assert.True(Control<UIButton>(popup, "Btn_OK").isEnabled);
 	}
 
-	static void LoadSkillTables()
-	{
-		LoadHeroTables();
-		TableBattle_Skill_Info.Instance.LoadTXT(Root, "ndt/battle_skill_info");
-		TablePassive_Info.Instance.LoadTXT(Root, "ndt/passive/passive_info");
-		TableSkill_Upgrade.Instance.LoadTXT(Root, "ndt/skill_upgrade");
-		TableBattle_Skill_Unlock.Instance.LoadTXT(Root, "ndt/battle_skill_unlock");
-	}
-
-	// Job: a hero's skill tree. The skill screen shows the hero's skills from charinfo; a chosen skill below the
-	// highest level of the hero's grade (skill upgrade table) shows its upgrade button, which asks the game server to
-	// raise it; the answer keeps the new levels in the hero inventory and the skill shows its new level.
-	[Fact]
-	public void SkillUpgradeAsksTheServerAndTheAnswerShowsTheNewLevel()
-	{
-		LoadSkillTables();
-		ReceiveHeroes(Owned(11, 1001, 5), Owned(21, 1002, 5));
-		using (GameServer server = new GameServer())
-		{
-			Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-			UIHeroManagement_HeroSkill skill = UIFormManager.Instance.OpenUIForm<UIHeroManagement_HeroSkill>("HeroManagement_HeroSkill", TsLoadRequest.LoadType.None, "UI Root (2D)");
-			skill.SetHero(21);
-			Assert.Equal("Archer", Control<UILabel>(skill, "DLG_HeroSkill/Label_HeroName").text);
-
-			Control<UIButton>(skill, "Sprite_Skill01/Btn_BG").OnClick();
-			Assert.True(UIForm.FindControl(skill.transform, "DLG_HeroSkill/SkillComplete").gameObject.activeSelf);
-			Assert.Equal("0/5", Control<UILabel>(skill, "Sprite_Skill01/Label_SubTitle_UseSkill (2)").text);
-			Control<UIButton>(skill, "DLG_HeroSkill/SkillComplete/Btn_Go").OnClick();
-
-			ReceivedPacket got = server.WaitPacket(Wait);
-			Assert.Equal((int)ePACKET_ID.GS_SKILL_LEVEL_UP_REQ, got.Type);
-			GS_SKILL_LEVEL_UP_REQ req = new GS_SKILL_LEVEL_UP_REQ();
-			TKMarshal.DeSerialize(got.Body, 0, req);
-			Assert.Equal(21L, req.i64HeroID);
-			Assert.Equal((short)0, req.i16SkillIndex);
-
-			GS_SKILL_LEVEL_UP_ACK ack = new GS_SKILL_LEVEL_UP_ACK();
-			ack.i32Result = (int)eRESULT.R_OK;
-			ack.i64HeroID = 21;
-			ack.i64SkillLevel = 2;
-			Receive(ePACKET_ID.GS_SKILL_LEVEL_UP_ACK, ack);
-
-			Assert.Equal(2L, User.Instance.HerosInvetory.GetHeroInfoByID(21).i64SkillLevel);
-			Assert.Equal("2/5", Control<UILabel>(skill, "Sprite_Skill01/Label_SubTitle_UseSkill (2)").text);
-			BaseNet_Game.GetInstance().Quit();
-		}
-	}
-
 	static void LoadUnlockTables()
 	{
 		LoadHeroTables();
@@ -219,78 +179,83 @@ public class UiHeroesTests
 	}
 
 	// The unlock progress the game server keeps for the user (GS_HERO_UNLOCK_CONDITION_GET_ACK).
-	static void ReceiveUnlockProgress(short condition, long value)
+	static void SendUnlockProgress(short condition, long value)
 	{
 		GS_HERO_UNLOCK_CONDITION_GET_ACK ack = new GS_HERO_UNLOCK_CONDITION_GET_ACK();
 		ack.subPacketCnt = 1;
 		clHERO_UNLOCK_CONDITION progress = new clHERO_UNLOCK_CONDITION();
 		progress.i16ConditionUnique = condition;
 		progress.i64Value = value;
-		Receive(ePACKET_ID.GS_HERO_UNLOCK_CONDITION_GET_ACK, ack, progress);
+		FromStart.Send(ePACKET_ID.GS_HERO_UNLOCK_CONDITION_GET_ACK, ack, progress);
+		Assert.True(FromStart.RunUntil(() => User.Instance.GetHeroUnlockCondition(condition) == value));
 	}
 
-	static UIHeroManagement_HeroEmployInfo_Renew OpenEmployInfo(int unlockUnique)
-	{
-		UIHeroManagement_HeroEmployInfo_Renew info = UIFormManager.Instance.OpenUIForm<UIHeroManagement_HeroEmployInfo_Renew>("HeroManagement_EmployInfo_Renew", TsLoadRequest.LoadType.None, "UI Root (2D)");
-		info.SetHeroUnlockUnique(unlockUnique, false);
-		return info;
-	}
-
-	// Job: employing (unlocking) a hero. The archer (unlock 2: the knight owned) shows its hire button once the
-	// server's unlock progress meets the condition; hiring asks the server to unlock it; the answer puts the new
-	// hero in the inventory, and the archer then shows as employed, without the hire button.
+	// Job: employing (unlocking) a hero. From the start with an archer for leader, hero management's employ button asks
+	// the game server for the unlocks and its answer lists the heroes to hire; the knight's card (unlock 1) opens its
+	// employ info, whose hire button shows only once the server's unlock progress meets the condition. Hiring asks the
+	// server to unlock it; a refusal adds no hero and the notice says why (here the level of the character it needs);
+	// an accepted hire puts the new hero in the inventory, and the knight then shows as employed, without the hire button.
 	[Fact]
 	public void HiringAHeroSendsItsUnlockAndTheAnswerAddsTheHero()
 	{
-		LoadUnlockTables();
-		ReceiveHeroes(Owned(11, 1001, 5));
-		ReceiveUnlockProgress(2, 1);
-		using (GameServer server = new GameServer())
+		try
 		{
-			Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-			User.Instance.SetSendPacket(ePACKET_ID.GS_HERO_UNLOCK_SET_REQ, 0f);
-			UIHeroManagement_HeroEmployInfo_Renew info = OpenEmployInfo(2);
+			FromStart.ToLobby("Rika", 0, Owned(21, 1002, 5));
+			SendUnlockProgress(1, 0);
+			Press(UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3"), "Btn_Hero");
+			Press(UIFormManager.Instance.FindUIForm<UIHeroManagement_Main>("HeroManagement_Main"), "DLG_HeroManage_EntranceMenu/Button_HeroEmploy");
+			FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_HEROUNLOCK_INFO_REQ);
+			FromStart.Send(ePACKET_ID.GS_HEROUNLOCK_INFO_ACK, new GS_HEROUNLOCK_INFO_ACK());
+			UIHeroManagement_HeroHire list = UIFormManager.Instance.FindUIForm<UIHeroManagement_HeroHire>("HeroManagement_HeroHire");
+			UIHeroManagement_HeroHireCard knight = null;
+			Assert.True(FromStart.RunUntil(() => list.GetCenterObjectInScroll() != null && (knight = list.GetCenterObjectInScroll().GetComponent<UIHeroManagement_HeroHireCard>()).UnlockUnique == 1));
+			Assert.True(knight.BtnHeroDetail.activeInHierarchy);
+			knight.BtnHeroDetail.GetComponent<UIButton>().OnClick();
+			UIHeroManagement_HeroEmployInfo_Renew info = UIFormManager.Instance.FindUIForm<UIHeroManagement_HeroEmployInfo_Renew>("HeroManagement_EmployInfo_Renew");
 			UIButton hire = Control<UIButton>(info, "DLG_HeroDetail/Button_Set/Btn_Hire");
-			Assert.Equal("Archer", Control<UILabel>(info, "DLG_HeroDetail/Label_HeroName").text);
-			Assert.True(hire.gameObject.activeSelf);
+			Assert.Equal("Knight", Control<UILabel>(info, "DLG_HeroDetail/Label_HeroName").text);
+			Assert.False(hire.gameObject.activeSelf);
+			Assert.True(Control<UIButton>(info, "DLG_HeroDetail/Button_Set/Btn_CannotHire").gameObject.activeSelf);
 
-			hire.OnClick();
-
-			ReceivedPacket got = server.WaitPacket(Wait);
-			Assert.Equal((int)ePACKET_ID.GS_HERO_UNLOCK_SET_REQ, got.Type);
-			GS_HERO_UNLOCK_SET_REQ req = new GS_HERO_UNLOCK_SET_REQ();
-			TKMarshal.DeSerialize(got.Body, 0, req);
-			Assert.Equal((short)2, req.i16UnlockUnique);
-			Assert.Equal(0L, req.i64HeroID);
+			SendUnlockProgress(1, 1);
+			Press(UIFormManager.Instance.FindUIForm<UIPanelTitle>(UIFormManager.PANELTITLE), "Btn_Back");
+			knight.BtnHeroDetail.GetComponent<UIButton>().OnClick();
+			Assert.True(hire.gameObject.activeInHierarchy);
 
 			GS_HERO_UNLOCK_SET_ACK ack = new GS_HERO_UNLOCK_SET_ACK();
-			ack.i32Result = (int)eRESULT.R_OK;
-			ack.i16UnlockUnique = 2;
+			ack.i32Result = (int)COMMON_Type.eHEROUNLOCKRESULT.eHEROUNLOCKRESULT_NOHAVECHARMINLEVEL;
+			ack.i16UnlockUnique = 1;
 			ack.i64ItemID = -1;
-			ack._HeroInfo = Owned(22, 1002, 1);
-			Receive(ePACKET_ID.GS_HERO_UNLOCK_SET_ACK, ack);
+			ack._HeroInfo = Owned(22, 1001, 1);
+			foreach (int answer in new[] { ack.i32Result, (int)eRESULT.R_OK })
+			{
+				PlayerLoop.Step(1.1f);    // the hire button sends again after its timer
+				hire.OnClick();
+				GS_HERO_UNLOCK_SET_REQ req = new GS_HERO_UNLOCK_SET_REQ();
+				TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_HERO_UNLOCK_SET_REQ).Body, 0, req);
+				Assert.Equal((short)1, req.i16UnlockUnique);
+				Assert.Equal(0L, req.i64HeroID);
+				ack.i32Result = answer;
+				FromStart.Send(ePACKET_ID.GS_HERO_UNLOCK_SET_ACK, ack);
+				if (answer != (int)eRESULT.R_OK)
+				{
+					Assert.True(FromStart.RunUntil(() => Notified("The character level is too low.")));
+					Assert.False(User.Instance.HerosInvetory.IsHaveHeroByCharKind(1001));
+					Assert.True(hire.gameObject.activeInHierarchy);
+				}
+			}
+			Assert.True(FromStart.RunUntil(() => User.Instance.HerosInvetory.IsHaveHeroByCharKind(1001)));
 
-			Assert.True(User.Instance.HerosInvetory.IsHaveHeroByCharKind(1002));
-			info.SetHeroUnlockUnique(2, false);
+			Press(UIFormManager.Instance.FindUIForm<UIPanelTitle>(UIFormManager.PANELTITLE), "Btn_Back");
+			knight.BtnHeroDetail.GetComponent<UIButton>().OnClick();
 			Assert.False(hire.gameObject.activeSelf);
 			Assert.True(Control<UISprite>(info, "DLG_HeroDetail/Sprite_UnlockResult").gameObject.activeSelf);
-			BaseNet_Game.GetInstance().Quit();
+			Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
 		}
-	}
-
-	// Until the server's unlock progress meets the condition the hero can't be hired: the cannot-hire button shows.
-	[Fact]
-	public void HeroWhoseUnlockConditionIsNotMetCannotBeHired()
-	{
-		LoadUnlockTables();
-		ReceiveHeroes(Owned(11, 1001, 5));
-		ReceiveUnlockProgress(2, 0);
-
-		UIHeroManagement_HeroEmployInfo_Renew info = OpenEmployInfo(2);
-
-		Assert.False(Control<UIButton>(info, "DLG_HeroDetail/Button_Set/Btn_Hire").gameObject.activeSelf);
-		Assert.True(Control<UIButton>(info, "DLG_HeroDetail/Button_Set/Btn_CannotHire").gameObject.activeSelf);
-		Assert.False(Control<UISprite>(info, "DLG_HeroDetail/Sprite_UnlockResult").gameObject.activeSelf);
+		finally
+		{
+			FromStart.Reset();
+		}
 	}
 
 	// Job: promoting a hero. The hero info's promotion button opens the promotion screen of the archer: it shows what
@@ -379,74 +344,51 @@ public class UiHeroesTests
 		return false;
 	}
 
-	// A hire the server refuses adds no hero: the notice says why (here the level of the character it needs) and
-	// the archer is still there to be hired.
-	[Fact]
-	public void RefusedHireAddsNoHeroAndTellsWhy()
-	{
-		LoadUnlockTables();
-		ValtaNix.NTextManager.Instance._contextLoader = new ValtaNix.ContextLoader.AtFile();
-		ValtaNix.NTextManager.Instance.LoadFromGroupListContext(new ValtaNix.NDataReader().GetFileString(Root + "ndt/textgrouplist.ndt"), Root, true, "[TextFiles]");
-		ReceiveHeroes(Owned(11, 1001, 5));
-		ReceiveUnlockProgress(2, 1);
-		UIHeroManagement_HeroEmployInfo_Renew info = OpenEmployInfo(2);
-
-		GS_HERO_UNLOCK_SET_ACK ack = new GS_HERO_UNLOCK_SET_ACK();
-		ack.i32Result = (int)COMMON_Type.eHEROUNLOCKRESULT.eHEROUNLOCKRESULT_NOHAVECHARMINLEVEL;
-		ack.i16UnlockUnique = 2;
-		ack._HeroInfo = Owned(22, 1002, 1);
-		Receive(ePACKET_ID.GS_HERO_UNLOCK_SET_ACK, ack);
-
-		Assert.True(Notified("The character level is too low."));
-		Assert.False(User.Instance.HerosInvetory.IsHaveHeroByCharKind(1002));
-		info.SetHeroUnlockUnique(2, false);
-		Assert.True(Control<UIButton>(info, "DLG_HeroDetail/Button_Set/Btn_Hire").gameObject.activeSelf);
-	}
-
 	static long[] TeamSent(GameServer server)
 	{
-		ReceivedPacket got = server.WaitPacket(Wait);
-		Assert.Equal((int)ePACKET_ID.GS_BATTLESTATE_HERO_REQ, got.Type);
 		GS_BATTLESTATE_HERO_REQ req = new GS_BATTLESTATE_HERO_REQ();
-		TKMarshal.DeSerialize(got.Body, 0, req);
+		TKMarshal.DeSerialize(FromStart.Wait(server, (int)ePACKET_ID.GS_BATTLESTATE_HERO_REQ).Body, 0, req);
 		Assert.Equal((int)eBattleStateType.eBattleStateType_SingleBattle, req.BattleStateHero.BattlestateType);
 		return req.BattleStateHero.i64HeroID;
 	}
 
-	// Job: editing the battle team. A hero dropped on a slot of the team edit asks the game server for the new
-	// team: a hero from outside takes the slot, and the server's answer shows its card there; a member dropped on
-	// another member's slot swaps places with it.
+	// Job: editing the battle team. From the start, hero management's team edit menu opens the story's team edit on
+	// the team the game server gave at login; a hero dropped on a slot asks the server for the new team: a hero from
+	// outside takes the slot, and the server's answer shows its card there; a member dropped on another member's slot
+	// swaps places with it.
 	[Fact]
 	public void HeroDroppedOnATeamSlotAsksTheServerForTheNewTeam()
 	{
-		LoadHeroTables();
-		ReceiveHeroes(Owned(11, 1001, 5), Owned(21, 1002, 5), Owned(31, 1003, 5));
-		GS_BATTLESTATE_HERO_ACK team = new GS_BATTLESTATE_HERO_ACK();
-		team.iResult = (int)eRESULT.R_OK;
-		team.BattleStateHero.i64HeroID[0] = 11;
-		team.BattleStateHero.i64HeroID[1] = 21;
-		Receive(ePACKET_ID.GS_BATTLESTATE_HERO_ACK, team);
-		using (GameServer server = new GameServer())
+		try
 		{
-			Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-			UIBattleTeamEdit2 edit = UIFormManager.Instance.OpenUIForm<UIBattleTeamEdit2>("HeroList_TeamEdit2", TsLoadRequest.LoadType.None, "UI Root (2D)");
-			edit.JustShow();
-			edit.OpenHeroList(eBattleRoomType.eBattleRoomType_PVE);
+			FromStart.ToLobby("Rika", 0, Owned(11, 1001, 5), Owned(21, 1002, 5), Owned(31, 1003, 5));
+			GameServer server = FromStart.Server;
+			Press(UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3"), "Btn_Hero");
+			Press(UIFormManager.Instance.FindUIForm<UIHeroManagement_Main>("HeroManagement_Main"), "DLG_HeroManage_EntranceMenu/Button_TeamEdit");
+			Press(UIFormManager.Instance.FindUIForm<UIHeroManagement_TeamEdit>("HeroManagement_TeamEdit"), "DLG_HeroManage_TeamEdit/Button_Scenario");
+			UIBattleTeamEdit2 edit = UIFormManager.Instance.FindUIForm<UIBattleTeamEdit2>("HeroList_TeamEdit2");
+			Assert.True(edit.Visible);
 
 			edit.DragDropEnd(UIForm.FindControl(edit.transform, "4_Suporter1/Sprite_SolIcnSlot").gameObject, 31);
 			Assert.Equal(new long[] { 11, 21, 31, 0, 0, 0, 0 }, TeamSent(server));
 
 			// the server's answer keeps the new team and the slot shows the hero's card
+			GS_BATTLESTATE_HERO_ACK team = new GS_BATTLESTATE_HERO_ACK();
+			team.iResult = (int)eRESULT.R_OK;
+			team.BattleStateHero.i64HeroID[0] = 11;
+			team.BattleStateHero.i64HeroID[1] = 21;
 			team.BattleStateHero.i64HeroID[2] = 31;
-			Receive(ePACKET_ID.GS_BATTLESTATE_HERO_ACK, team);
+			FromStart.Send(ePACKET_ID.GS_BATTLESTATE_HERO_ACK, team);
+			Assert.True(FromStart.RunUntil(() => User.Instance.HerosInvetory.IsBattleStateHero(eBattleStateType.eBattleStateType_SingleBattle, 31)));
 			Assert.Equal(31L, Control<Transform>(edit, "4_Suporter1").GetComponentInChildren<UISoldierCard>().HeroSerialNumber);
-			Assert.True(User.Instance.HerosInvetory.IsBattleStateHero(eBattleStateType.eBattleStateType_SingleBattle, 31));
 
 			edit.DragDropEnd(UIForm.FindControl(edit.transform, "4_Leader/Sprite_SolIcnSlot").gameObject, 21);
 			Assert.Equal(new long[] { 21, 11, 31, 0, 0, 0, 0 }, TeamSent(server));
-
-			edit.Close();
-			BaseNet_Game.GetInstance().Quit();
+			Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+		}
+		finally
+		{
+			FromStart.Reset();
 		}
 	}
 
@@ -588,18 +530,19 @@ public class UiHeroesTests
 	}
 
 	// Job: hero skills. Hero management's skill button opens the skill tab's hero list with the user's heroes; a hero's
-	// card there opens that hero's skills.
+	// card there opens that hero's skills from charinfo; a chosen skill below the highest level of the hero's grade
+	// (skill upgrade table) shows its upgrade button, which asks the game server to raise it; the answer keeps the new
+	// levels in the hero inventory and the skill shows its new level.
 	[Fact]
-	public void SkillListListsTheHeroesAndACardOpensThatHerosSkills()
+	public void SkillUpgradeAsksTheServerAndTheAnswerShowsTheNewLevel()
 	{
-		LoadHeroTables();
 		try
 		{
 			FromStart.ToLobby("Rika", 0, Owned(11, 1001, 5), Owned(21, 1002, 7));
-			Control<UIButton>(UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3"), "Btn_Hero").OnClick();
+			Press(UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3"), "Btn_Hero");
 			UIHeroManagement_Main main = UIFormManager.Instance.FindUIForm<UIHeroManagement_Main>("HeroManagement_Main");
 
-			Control<UIButton>(main, "DLG_HeroManage_EntranceMenu/Button_HeroSkill").OnClick();
+			Press(main, "DLG_HeroManage_EntranceMenu/Button_HeroSkill");
 
 			UIHeroManagement_HeroSkillList list = UIFormManager.Instance.FindUIForm<UIHeroManagement_HeroSkillList>("HeroManagement_HeroList_Skill");
 			Assert.True(list.Visible);
@@ -607,9 +550,29 @@ public class UiHeroesTests
 
 			Card(list, "DLG_SolList/Grid_Sol", 21).SendMessage("OnClick");
 
-			UIHeroManagement_HeroSkill skills = UIFormManager.Instance.FindUIForm<UIHeroManagement_HeroSkill>("HeroManagement_HeroSkill");
-			Assert.True(skills.Visible);
-			Assert.EndsWith("Archer", Control<UILabel>(skills, "DLG_HeroSkill/Label_HeroName").text);
+			UIHeroManagement_HeroSkill skill = UIFormManager.Instance.FindUIForm<UIHeroManagement_HeroSkill>("HeroManagement_HeroSkill");
+			Assert.True(skill.Visible);
+			Assert.EndsWith("Archer", Control<UILabel>(skill, "DLG_HeroSkill/Label_HeroName").text);
+
+			Press(skill, "Sprite_Skill01/Btn_BG");
+			Assert.True(UIForm.FindControl(skill.transform, "DLG_HeroSkill/SkillComplete").gameObject.activeInHierarchy);
+			Assert.Equal("0/5", Control<UILabel>(skill, "Sprite_Skill01/Label_SubTitle_UseSkill (2)").text);
+			Press(skill, "DLG_HeroSkill/SkillComplete/Btn_Go");
+
+			GS_SKILL_LEVEL_UP_REQ req = new GS_SKILL_LEVEL_UP_REQ();
+			TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_SKILL_LEVEL_UP_REQ).Body, 0, req);
+			Assert.Equal(21L, req.i64HeroID);
+			Assert.Equal((short)0, req.i16SkillIndex);
+
+			GS_SKILL_LEVEL_UP_ACK ack = new GS_SKILL_LEVEL_UP_ACK();
+			ack.i32Result = (int)eRESULT.R_OK;
+			ack.i64HeroID = 21;
+			ack.i64SkillLevel = 2;
+			FromStart.Send(ePACKET_ID.GS_SKILL_LEVEL_UP_ACK, ack);
+
+			Assert.True(FromStart.RunUntil(() => User.Instance.HerosInvetory.GetHeroInfoByID(21).i64SkillLevel == 2L));
+			Assert.Equal("2/5", Control<UILabel>(skill, "Sprite_Skill01/Label_SubTitle_UseSkill (2)").text);
+			Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
 		}
 		finally
 		{

@@ -463,18 +463,6 @@ public class UiLobbyTests
         }
     }
 
-    static readonly string Root = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/";
-
-    // The texts, then the tables that name their texts, as the start loads them.
-    static void LoadTexts()
-    {
-        ValtaNix.NTextManager.Instance._contextLoader = new ValtaNix.ContextLoader.AtFile();
-        ValtaNix.NTextManager.Instance.LoadFromGroupListContext(new ValtaNix.NDataReader { UseFileNameEncryption = true }.GetFileString(Root + "ndt/textgrouplist.ndt"), Root, true, "[TextFiles]");
-        TableItem_Equipment.Instance.LoadTXT(Root, "ndt/item/item_equipment");
-        TableItem_Good.Instance.LoadTXT(Root, "ndt/item/item_goods");
-        TableItem_Material.Instance.LoadTXT(Root, "ndt/item/item_material");
-    }
-
     // Job: the shop (secret store). From the start into the lobby, the lobby's secret store button asks the game server
     // for the store's goods; the server's list opens the store under its own title, and with no renewal used yet its
     // reset button is on; a listed slot shows its goods (secret store table) by name and price, its buy button shows
@@ -687,54 +675,57 @@ public class UiLobbyTests
         }
     }
 
-    // Job: guides (guide quests). The server's notice of a finished guide quest marks it finished (a guild guide quest
-    // stays apart); the guide quest form lists the quests of its group (guide quest table) and how many are done; its
-    // reward button asks the game server for that quest's reward, and the server's answer shows the reward.
+    // Job: guides (guide quests). From the start into the lobby, the server's notice of a finished guide quest marks it
+    // finished (a guild guide quest stays apart); the lobby's guide quest button opens the guide quest form, which lists
+    // the quests of its group (guide quest table) and how many are done; its reward button asks the game server for that
+    // quest's reward, and the server's answer shows the reward.
     [Fact]
     public void FinishedGuideQuestsRewardButtonAsksTheServerAndTheAnswerShowsTheReward()
     {
-        using (GameServer server = new GameServer())
+        try
         {
-            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            User.Instance.GuideQuestManager.InitGuideQuest();
-            UIFormManager.Instance.CloseUIForm<UIItemReward_View>("ItemReward_View");
+            FromStart.ToLobby("Rika", 1000);
             GS_GUIDE_QUEST_INFO_NFY nfy = new GS_GUIDE_QUEST_INFO_NFY();
             nfy.i32Result = 0;
             nfy.QuestType = (short)eQUEST_TYPE.QUEST_GUIDE;
             nfy.info.QuestNumber = 3;
             nfy.info.IsComplete = true;
-            ServerAnswers(server, ePACKET_ID.GS_GUIDE_QUEST_INFO_NFY, nfy);
+            FromStart.Send(ePACKET_ID.GS_GUIDE_QUEST_INFO_NFY, nfy);
             nfy.QuestType = (short)eQUEST_TYPE.QUEST_GUIDE_GUILD;
             nfy.info.QuestNumber = 7;
             nfy.info.IsComplete = false;
-            ServerAnswers(server, ePACKET_ID.GS_GUIDE_QUEST_INFO_NFY, nfy);
-
+            FromStart.Send(ePACKET_ID.GS_GUIDE_QUEST_INFO_NFY, nfy);
+            Assert.True(FromStart.RunUntil(() => User.Instance.GuideQuestManager.GuildQuest.QuestNumber == 7));
             Assert.Equal(3, User.Instance.GuideQuestManager.GuideQuest.QuestNumber);
             Assert.True(User.Instance.GuideQuestManager.GuideQuest.IsComplete);
-            Assert.Equal(7, User.Instance.GuideQuestManager.GuildQuest.QuestNumber);
 
-            LoadTexts();
-            TableGuide_Quest.Instance.LoadTXT(Root, "ndt/guide_quest");
-            UIGuideQuestShortcut guide = UIFormManager.Instance.OpenUIForm<UIGuideQuestShortcut>("QuestGuideShortcut_List2", TsLoadRequest.LoadType.None, "UI Root (2D)");
+            UIForm notices = UIFormManager.Instance.FindUIForm<UIContentsNotification>("ContentsNotification");
+            UIButton open = Control<UIContentViewInfo_GuideQuest>(notices, "Content_GuideQuest").Button_GuideQuest;
+            Assert.True(open.gameObject.activeInHierarchy, FromStart.Stages());
+            open.OnClick();
+            UIGuideQuestShortcut guide = UIFormManager.Instance.FindUIForm<UIGuideQuestShortcut>("QuestGuideShortcut_List2");
+            Assert.True(guide.Visible);
             Assert.Equal("First Steps", Control<UILabel>(guide, "QuestGuide_Left/Label_Title").text);
             Assert.Equal(3, Control<ScrollGrid.CustomGrid>(guide, "QuestGuide_Left/Grid")._dataManager._TotalDataCount);
             Assert.Equal("2 / 3", Control<UILabel>(guide, "QuestGuide_Left/QuestRpt_Progress_Label").text);
             Control<UIButton>(guide, "QuestGuide_Right/Quest_Ing/Btn_Reward").OnClick();
 
-            ReceivedPacket got = server.WaitPacket(5000);
-            Assert.Equal((int)ePACKET_ID.GS_GUIDE_QUEST_REWARD_REQ, got.Type);
             GS_GUIDE_QUEST_REWARD_REQ req = new GS_GUIDE_QUEST_REWARD_REQ();
-            TKMarshal.DeSerialize(got.Body, 0, req);
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_GUIDE_QUEST_REWARD_REQ).Body, 0, req);
             Assert.Equal(3, req.QuestNumber);
             Assert.Equal((short)eQUEST_TYPE.QUEST_GUIDE, req.QuestType);
 
             GS_GUIDE_QUEST_REWARD_ACK ack = new GS_GUIDE_QUEST_REWARD_ACK();
             ack.i32Result = 0;
             ack.QuestType = (short)eQUEST_TYPE.QUEST_GUIDE;
-            ServerAnswers(server, ePACKET_ID.GS_GUIDE_QUEST_REWARD_ACK, ack);
-
-            Assert.True(UIFormManager.Instance.FindUIForm<UIItemReward_View>("ItemReward_View").Visible);
-            BaseNet_Game.GetInstance().Quit();
+            FromStart.Send(ePACKET_ID.GS_GUIDE_QUEST_REWARD_ACK, ack);
+            UIItemReward_View reward = null;
+            Assert.True(FromStart.RunUntil(() => (reward = UIFormManager.Instance.FindUIForm<UIItemReward_View>("ItemReward_View")) != null && reward.Visible));
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            FromStart.Reset();
         }
     }
 
