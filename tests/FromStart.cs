@@ -26,6 +26,9 @@ public static class FromStart
     // The event that the game server's user data names at the next log in (episode, event, the tutorials done); none unless set.
     public static clEVENTTRIGGER_DATA NextEvent;
 
+    // The items that the game server's item notice gives at the next log in (bag items); none unless set.
+    public static clClient_Item_Info[] NextItems;
+
     static void OnLog(string text, string stack, LogType type)
     {
         if (type == LogType.Exception)
@@ -110,6 +113,13 @@ public static class FromStart
         List<object> parts = new List<object> { nfy };
         parts.AddRange(heroes);
         Send(ePACKET_ID.GS_USER_HEROS_INFO_NFY, parts.ToArray());
+        if (NextItems != null)
+        {
+            parts = new List<object> { new GS_USER_ITEMS_INFO_NFY { subPacketCnt = NextItems.Length } };
+            parts.AddRange(NextItems);
+            Send(ePACKET_ID.GS_USER_ITEMS_INFO_NFY, parts.ToArray());
+            NextItems = null;
+        }
         GS_USER_INFO_ACK info = new GS_USER_INFO_ACK();
         info.byconsent = 1;         // agreed to the private info terms
         Send(ePACKET_ID.GS_USER_INFO_ACK, info);

@@ -17,17 +17,6 @@ public class ItemsTests
         return UIForm.FindControl(form.transform, name).GetComponent<T>();
     }
 
-    // The server's answer through the game connection's receive path: header, then the packet and its sub packets.
-    static void Answer(ePACKET_ID id, params object[] parts)
-    {
-        List<byte> packet = new List<byte>(new byte[BaseNet.HEADER_SIZE]);
-        foreach (object part in parts)
-            packet.AddRange(TKMarshal.Serialize(part));
-        PacketHeader header = new PacketHeader((int)id);
-        header.size = (ushort)packet.Count;
-        BaseNet_Game.GetInstance().Receive(packet.ToArray(), BaseNet.HEADER_SIZE, header);
-    }
-
     // The game server's answer, read off the connection by the connection's own Update (the receive path).
     static void Answer(GameServer server, ePACKET_ID id, params object[] parts)
     {
@@ -50,15 +39,6 @@ public class ItemsTests
         return packet;
     }
 
-    static ITEM_INFO Info(int unique, eItem_Type type)
-    {
-        ITEM_INFO info = new ITEM_INFO();
-        info.i32ItemUnique = unique;
-        info.eItemType = type;
-        foundation.NrTSingleton<ItemManager>.Instance.AddItemInfo(ref info);
-        return info;
-    }
-
     static clClient_Item_Info Held(long id, int unique, short pos, byte grade)
     {
         clClient_Item_Info held = new clClient_Item_Info();
@@ -71,78 +51,43 @@ public class ItemsTests
         return held;
     }
 
-    // The item tables as the start loads them: the texts first (the names are read as the rows load), then the items.
-    static void LoadItemTables()
+    // Held items in the normal bag (stones, materials).
+    static clClient_Item_Info Normal(long id, int unique, long count)
     {
-        LoadTexts();
-        TableItem_Equipment.Instance.LoadTXT(Root, "ndt/item/item_equipment");
-        TableItem_Good.Instance.LoadTXT(Root, "ndt/item/item_goods");
-        TableItem_Material.Instance.LoadTXT(Root, "ndt/item/item_material");
+        clClient_Item_Info held = Held(id, unique, 0, 1);
+        held.Item.i16PosType = (short)eITEM_POSTYPE.INVEN_NORMAL;
+        held.Item.i64ItemNum = count;
+        return held;
     }
 
-    // The items the server sends at login (GS_USER_ITEMS_INFO_NFY): two helmets and boots in the equipment bag.
-    static void HoldItems()
+    static ITEM Item(short pos)
     {
-        LoadItemTables();
-        User.Instance.ItemInventory.InitInvenInfo();
-        GS_USER_ITEMS_INFO_NFY nfy = new GS_USER_ITEMS_INFO_NFY();
-        nfy.subPacketCnt = 3;
-        Answer(ePACKET_ID.GS_USER_ITEMS_INFO_NFY, nfy, Held(501, 21101, 0, 2), Held(502, 21201, 1, 5), Held(503, 21102, 2, 4));
+        return User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, pos);
     }
 
-    // From the start into the lobby, whose smithy button opens the smithy (its cut scenes move the lobby's 3D view's
-    // camera up to the smith); the game server the game is connected to.
-    static GameServer InSmithy()
+    // From the start into the lobby (the game server's item notice at login gives the items held), whose smithy button
+    // opens the smithy (its cut scenes move the lobby's 3D view's camera up to the smith).
+    static UIIndoorSmithy InSmithy(long gold, params clClient_Item_Info[] items)
     {
-        UILobbyMain main = FromStart.ToLobby("Rika", 0);
-        Control<UIButton>(main, "Btn_OpenSmith").OnClick();
-        Assert.True(FromStart.RunUntil(() => UIFormManager.Instance.FindUIForm<UIIndoorSmithy>("Lobby_InDoor_Smithy") != null), FromStart.Stages());
-        return FromStart.Server;
+        FromStart.NextItems = items;
+        Press(FromStart.ToLobby("Rika", gold), "Btn_OpenSmith");
+        UIIndoorSmithy smithy = null;
+        Assert.True(FromStart.RunUntil(() => (smithy = UIFormManager.Instance.FindUIForm<UIIndoorSmithy>("Lobby_InDoor_Smithy")) != null), FromStart.Stages());
+        return smithy;
     }
 
-    // The inventory opened as the lobby's bag button opens it.
-    static UIInventoryBox OpenInventoryWithItems()
+    // A menu of the smithy on a held item, as its own entry opens it (no button of the smithy's screens leads there:
+    // only its shortcut entry, which nothing sets, calls it).
+    static T SmithyMenu<T>(UIIndoorSmithy smithy, UIIndoorSmithy.eSmithyPosition menu, short pos, string name) where T : UIForm
     {
-        HoldItems();
-        return UIFormManager.Instance.OpenUIForm<UIInventoryBox>("Lobby_Inventory_Full", TsLoadRequest.LoadType.None, "UI Root (2D)");
+        smithy.OpenSmithyMenu(menu, Item(pos), 0);
+        return UIFormManager.Instance.FindUIForm<T>(name);
     }
 
     static List<object> InventoryTab(UIInventoryBox box, string tab)
     {
         Control<UIButton>(box, "Lobby_Inventory_Full/Sort_Category/" + tab).OnClick();
         return Control<ScrollGrid.CustomGrid>(box, "Lobby_Inventory_Full/Grid_Item")._dataManager._TotalDataList;
-    }
-
-    // Job: the inventory with its sort and filter. A tab button shows only that kind of item, the highest grade first.
-    [Fact]
-    public void InventoryTabShowsOnlyItsKindHighestGradeFirst()
-    {
-        UIInventoryBox box = OpenInventoryWithItems();
-
-        List<object> shown = InventoryTab(box, "Btn_Helmet");
-
-        Assert.Equal(2, shown.Count);
-        Assert.Equal(503L, ((UIInventory_Item.InventoryItemInfo)shown[0]).clItem.i64ItemID);
-        Assert.Equal(501L, ((UIInventory_Item.InventoryItemInfo)shown[1]).clItem.i64ItemID);
-        Assert.Equal(502L, ((UIInventory_Item.InventoryItemInfo)InventoryTab(box, "Btn_Boots")[0]).clItem.i64ItemID);
-    }
-
-    // The bag lists the items of a kind by grade, then rank (both highest first), then item number.
-    [Fact]
-    public void BagListsByGradeThenRankThenItemNumber()
-    {
-        CInventory bag = new CInventory();
-        Info(20104, eItem_Type.HELMET);
-        Info(20105, eItem_Type.HELMET);
-        ITEM[] held = { Held(601, 20105, 0, 3).Item, Held(602, 20104, 1, 3).Item, Held(603, 20105, 2, 3).Item, Held(604, 20104, 3, 4).Item };
-        held[2].byItemRank = 2;
-        foreach (ITEM item in held)
-            bag.AddItem(item);
-
-        List<ITEM> listed = new List<ITEM>();
-        bag.GetItemsByItemPosTypeAndSort(eITEM_POSTYPE.INVEN_EQUIPMENT, eItem_Type.HELMET, listed);
-
-        Assert.Equal(new long[] { 604, 603, 602, 601 }, listed.ConvertAll(item => item.i64ItemID).ToArray());
     }
 
     static Transform ShownPanel(UIForm form)
@@ -153,81 +98,52 @@ public class ItemsTests
         return null;
     }
 
-    // Job: an item's detail. An item pressed in the inventory opens its detail with its name and grade; the lock
-    // button asks the game server to lock it and closes the detail; the server's answer locks the held item.
-    [Fact]
-    public void ItemDetailShowsTheItemAndItsLockButtonLocksIt()
+    // The lobby's button, pressed as the player presses it (only when it shows).
+    static void Press(UIForm form, string button)
     {
-        using (GameServer server = new GameServer())
+        UIButton pressed = Control<UIButton>(form, button);
+        Assert.True(pressed.gameObject.activeInHierarchy, button);
+        pressed.OnClick();
+    }
+
+    // Job: the inventory with its sort and filter, and an item's detail. The items come with the game server's item
+    // notice at login; the lobby's bag button opens the inventory; a tab button shows only that kind of item, by grade,
+    // then rank (both highest first), then item number. An item pressed opens its detail with its name and grade; the
+    // lock button asks the game server to lock it and closes the detail; the server's answer locks the held item.
+    [Fact]
+    public void InventoryTabListsItsKindByGradeRankAndNumberAndTheDetailsLockButtonLocksIt()
+    {
+        try
         {
-            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_LOCK_REQ, 0f);
-            List<object> shown = InventoryTab(OpenInventoryWithItems(), "Btn_Helmet");
+            clClient_Item_Info ranked = Held(505, 21102, 4, 3);
+            ranked.Item.byItemRank = 2;
+            FromStart.NextItems = new[] { Held(501, 21101, 0, 2), Held(502, 21201, 1, 5), Held(503, 21102, 2, 4), Held(504, 21102, 3, 3), ranked, Held(506, 21101, 5, 3) };
+            Press(FromStart.ToLobby("Rika", 0), "Btn_OpenInventory");
+            UIInventoryBox box = null;
+            Assert.True(FromStart.RunUntil(() => (box = UIFormManager.Instance.FindUIForm<UIInventoryBox>("Lobby_Inventory_Full")) != null && box.Visible), FromStart.Stages());
 
-            ((UIInventory_Item.InventoryItemInfo)shown[0])._UIInventory_Item.BtnClick();
+            List<object> shown = InventoryTab(box, "Btn_Helmet");
+            Assert.Equal(new long[] { 503, 505, 506, 504, 501 }, shown.ConvertAll(item => ((UIInventory_Item.InventoryItemInfo)item).clItem.i64ItemID).ToArray());
+            Assert.Equal(502L, ((UIInventory_Item.InventoryItemInfo)InventoryTab(box, "Btn_Boots")[0]).clItem.i64ItemID);
 
+            ((UIInventory_Item.InventoryItemInfo)InventoryTab(box, "Btn_Helmet")[0])._UIInventory_Item.BtnClick();
             UIItemDetailViewManager detail = UIFormManager.Instance.FindUIForm<UIItemDetailViewManager>("Popup_ItemDetailView");
             Transform panel = ShownPanel(detail);
             Assert.Equal("[fff4d3]Iron Helmet", UIForm.FindControl(panel, "Label_Title").GetComponent<UILabel>().text);
             Assert.Equal("+4", UIForm.FindControl(panel, "Label_Rank").GetComponent<UILabel>().text);
 
             UIForm.FindControl(panel, "Btn_Lock").GetComponent<UIButton>().OnClick();
-
-            ReceivedPacket got = server.WaitPacket(5000);
-            Assert.Equal((int)ePACKET_ID.GS_ITEM_LOCK_REQ, got.Type);
             GS_ITEM_LOCK_REQ req = new GS_ITEM_LOCK_REQ();
-            TKMarshal.DeSerialize(got.Body, 0, req);
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_ITEM_LOCK_REQ).Body, 0, req);
             Assert.Equal(503L, req.i64ItemID);
             Assert.Equal(1, req.iLock);
             Assert.False(detail.Visible);
 
             GS_ITEM_LOCK_ACK ack = new GS_ITEM_LOCK_ACK();
             ack.i32Result = 0; ack.iLock = 1; ack.i64ItemID = 503; ack.i16PosType = req.i16PosType; ack.i16ItemPos = 2; ack.i64StateAtb = 2;
-            Answer(server, ePACKET_ID.GS_ITEM_LOCK_ACK, ack);
-            Assert.True(User.Instance.ItemInventory.GetItemByPosTypeItemPos(req.i16PosType, 2).IsStateAtb(2));
-            BaseNet_Game.GetInstance().Quit();
-        }
-    }
-
-    // Job: dismantling. The dismantle form, given an item as the smithy's dismantle button gives it, shows what the
-    // dismantle costs (equipment dismantle table, by the item's evolution group) and asks the game server to
-    // dismantle it; the answer takes the item out of the bag, puts the stones got in and closes the form.
-    [Fact]
-    public void DismantleSendsTheItemAndTheAnswerSwapsItForWhatCame()
-    {
-        try
-        {
-            GameServer server = InSmithy();
-            User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_EQUIP_DECOMPOSITION_REQ, 0f);
-            TableEquip_Decomposition.Instance.LoadTXT(Root, "ndt/item/equip_decomposition");
-            User.Instance.SetMoney(1000, false);
-            HoldItems();
-            UISmithy_Item_Dismantle form = UIFormManager.Instance.GetUIForm<UISmithy_Item_Dismantle>("Smithy_Item_Item_Dismantle", "UI Root (2D)", TsLoadRequest.LoadType.None);
-            form.Open();
-            form.SetDismantleItem(User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 1));
-            Assert.Equal("300", Control<UILabel>(form, "DLG_Dismantle_Window/Label_Dismantle_Gold").text);
-
-            Control<UIButton>(form, "DLG_Dismantle_Window/Btn_Dismantle_Start").OnClick();
-
-            GS_ITEM_EQUIP_DECOMPOSITION_REQ req = Sent<GS_ITEM_EQUIP_DECOMPOSITION_REQ>(server, ePACKET_ID.GS_ITEM_EQUIP_DECOMPOSITION_REQ);
-            Assert.Equal(502L, req.i64ItemID);
-
-            GS_ITEM_EQUIP_DECOMPOSITION_ACK ack = new GS_ITEM_EQUIP_DECOMPOSITION_ACK();
-            ack.i32Result = 0;
-            ack._NeedItemData.clItem.i16PosType = req.i16PosType;
-            ack._NeedItemData.clItem.i16ItemPos = req.i16ItemPos;
-            ack._NewItemData[0].clItem = Held(601, 60012, 0, 1).Item;
-            ack._NewItemData[0].clItem.i16PosType = (short)eITEM_POSTYPE.INVEN_NORMAL;
-            ack._NewItemData[0].clItem.i64ItemNum = 3;
-            ack._NewItemData[0].bItemAdd = true;
-            Answer(server, ePACKET_ID.GS_ITEM_EQUIP_DECOMPOSITION_ACK, ack);
-
-            Assert.False(form.Visible);
-            Assert.Equal(0L, User.Instance.ItemInventory.GetItemByPosTypeItemPos(req.i16PosType, req.i16ItemPos).i64ItemID);
-            ITEM stones = User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_NORMAL, 0);
-            Assert.Equal(60012, stones.i32ItemUnique);
-            Assert.Equal(3L, stones.i64ItemNum);
-            BaseNet_Game.GetInstance().Quit();
+            FromStart.Send(ePACKET_ID.GS_ITEM_LOCK_ACK, ack);
+            Assert.True(FromStart.RunUntil(() => User.Instance.ItemInventory.GetItemByPosTypeItemPos(req.i16PosType, 2).IsStateAtb(2)));
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally
         {
@@ -235,24 +151,42 @@ public class ItemsTests
         }
     }
 
-    // More items the server tells of (GS_USER_ITEMS_INFO_NFY).
-    static void Hold(params clClient_Item_Info[] items)
+    // Job: dismantling. The smithy's dismantle menu, given an item, shows what the dismantle costs (equipment dismantle
+    // table, by the item's evolution group) and asks the game server to dismantle it; the answer takes the item out of
+    // the bag, puts the stones got in and closes the form.
+    [Fact]
+    public void DismantleSendsTheItemAndTheAnswerSwapsItForWhatCame()
     {
-        GS_USER_ITEMS_INFO_NFY nfy = new GS_USER_ITEMS_INFO_NFY();
-        nfy.subPacketCnt = (short)items.Length;
-        List<object> parts = new List<object>(items);
-        parts.Insert(0, nfy);
-        Answer(ePACKET_ID.GS_USER_ITEMS_INFO_NFY, parts.ToArray());
-    }
+        try
+        {
+            UIIndoorSmithy smithy = InSmithy(1000, Held(501, 21101, 0, 2), Held(502, 21201, 1, 5), Held(503, 21102, 2, 4));
+            UISmithy_Item_Dismantle form = SmithyMenu<UISmithy_Item_Dismantle>(smithy, UIIndoorSmithy.eSmithyPosition.eItemDismantle, 1, "Smithy_Item_Item_Dismantle");
+            Assert.Equal("300", Control<UILabel>(form, "DLG_Dismantle_Window/Label_Dismantle_Gold").text);
 
-    // Option stones in the normal bag (the material table marks their item kind as an option-change material).
-    static void HoldStones(long id, long count)
-    {
-        LoadItemTables();
-        clClient_Item_Info stones = Held(id, 60012, 0, 1);
-        stones.Item.i16PosType = (short)eITEM_POSTYPE.INVEN_NORMAL;
-        stones.Item.i64ItemNum = count;
-        Hold(stones);
+            Control<UIButton>(form, "DLG_Dismantle_Window/Btn_Dismantle_Start").OnClick();
+
+            GS_ITEM_EQUIP_DECOMPOSITION_REQ req = Sent<GS_ITEM_EQUIP_DECOMPOSITION_REQ>(FromStart.Server, ePACKET_ID.GS_ITEM_EQUIP_DECOMPOSITION_REQ);
+            Assert.Equal(502L, req.i64ItemID);
+
+            GS_ITEM_EQUIP_DECOMPOSITION_ACK ack = new GS_ITEM_EQUIP_DECOMPOSITION_ACK();
+            ack.i32Result = 0;
+            ack._NeedItemData.clItem.i16PosType = req.i16PosType;
+            ack._NeedItemData.clItem.i16ItemPos = req.i16ItemPos;
+            ack._NewItemData[0].clItem = Normal(601, 60012, 3).Item;
+            ack._NewItemData[0].bItemAdd = true;
+            Answer(FromStart.Server, ePACKET_ID.GS_ITEM_EQUIP_DECOMPOSITION_ACK, ack);
+
+            Assert.False(form.Visible);
+            Assert.Equal(0L, User.Instance.ItemInventory.GetItemByPosTypeItemPos(req.i16PosType, req.i16ItemPos).i64ItemID);
+            ITEM stones = User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_NORMAL, 0);
+            Assert.Equal(60012, stones.i32ItemUnique);
+            Assert.Equal(3L, stones.i64ItemNum);
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            FromStart.Reset();
+        }
     }
 
     // The game's texts, as the start loads them (the notices and rune names shown).
@@ -275,37 +209,33 @@ public class ItemsTests
         return false;
     }
 
-    // Job: changing an item's options. The smithy gives the option form a helmet, which shows its option by name,
-    // value and the range it may take (item option and option group tables); the option stones are picked
-    // from the material list; the start button asks the game server to change the helmet's options; the answer
-    // closes the form and gives the held item its new options (an item not strengthened takes the base values).
+    // Job: changing an item's options. The smithy's option menu, given the boots, takes the option stones picked from
+    // the material list, but too few for the boots' grade: a notice says so and nothing is sent. Given a helmet, it shows
+    // its option by name, value and the range it may take (item option and option group tables); with the stones picked
+    // the start button asks the game server to change the helmet's options; the answer closes the form and gives the held
+    // item its new options (an item not strengthened takes the base values).
     [Fact]
     public void OptionChangeStartSendsTheItemAndTheAnswerGivesItItsNewOptions()
     {
         try
         {
-            GameServer server = InSmithy();
-            User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_RANDOM_OPTION_CHANGE_ACK, 0f);
-            TableItem_Option_Change.Instance.LoadTXT(Root, "ndt/item/item_option_change");
-            TableItem_Option_Type.Instance.LoadTXT(Root, "ndt/item/item_option_type");
-            TableItem_Option.Instance.LoadTXT(Root, "ndt/item/item_option");
-            TableItem_OptionGroup.Instance.LoadTXT(Root, "ndt/item/item_option_group");
-            LoadTexts();
-            HoldItems();
-            HoldStones(801, 10);
-            ITEM held = User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 2);
-            held._ItemOption[0].byOptionType = (byte)eItemOption_Type.ADD_MAX_HP;
-            held._ItemOption[0].i32OptionValue = 150;
-            UISmithy_Item_Option form = UIFormManager.Instance.GetUIForm<UISmithy_Item_Option>("Smithy_Item_Option", "UI Root (2D)", TsLoadRequest.LoadType.None);
-            form.SetSelectItem(held);
+            clClient_Item_Info helm = Held(503, 21102, 2, 4);
+            helm.Item._ItemOption[0].byOptionType = (byte)eItemOption_Type.ADD_MAX_HP;
+            helm.Item._ItemOption[0].i32OptionValue = 150;
+            UIIndoorSmithy smithy = InSmithy(0, Held(501, 21101, 0, 2), Held(502, 21201, 1, 5), helm, Normal(801, 60012, 4));
+            UISmithy_Item_Option form = SmithyMenu<UISmithy_Item_Option>(smithy, UIIndoorSmithy.eSmithyPosition.eItemOptionChange, 1, "Smithy_Item_Option");
+            Listed(form, "DLG_Inven/Grid_InventoryMaterial", 801).BtnClick();
+            Control<UIButton>(form, "DLG_Option/Btn_Option_Start").OnClick();
+            Assert.True(Notified("You do not have enough materials."));
+
+            SmithyMenu<UISmithy_Item_Option>(smithy, UIIndoorSmithy.eSmithyPosition.eItemOptionChange, 2, "Smithy_Item_Option");
             Assert.Equal(new[] { "[008bff]Max HP", "[008bff]150", "[100~200]" }, new[] { Control<UILabel>(form, "DLG_Option/Label_Option1").text,
                 Control<UILabel>(form, "DLG_Option/Label_Up1").text, Control<UILabel>(form, "DLG_Option/Label_MinMax1").text });
-
             Listed(form, "DLG_Inven/Grid_InventoryMaterial", 801).BtnClick();
             Control<UIButton>(form, "DLG_Option/Btn_Option_Start").OnClick();
 
-            GS_ITEM_RANDOM_OPTION_CHANGE_REQ req = Sent<GS_ITEM_RANDOM_OPTION_CHANGE_REQ>(server, ePACKET_ID.GS_ITEM_RANDOM_OPTION_CHANGE_REQ);
-            Assert.Equal(503L, req.i64ItemID);
+            GS_ITEM_RANDOM_OPTION_CHANGE_REQ req = Sent<GS_ITEM_RANDOM_OPTION_CHANGE_REQ>(FromStart.Server, ePACKET_ID.GS_ITEM_RANDOM_OPTION_CHANGE_REQ);
+            Assert.Equal(503L, req.i64ItemID);    // the first one sent: the boots' was not
             Assert.Equal(2, req.i16ItemPos);
 
             GS_ITEM_RANDOM_OPTION_CHANGE_ACK ack = new GS_ITEM_RANDOM_OPTION_CHANGE_ACK();
@@ -315,41 +245,16 @@ public class ItemsTests
             ack.i64ItemID = 503;
             ack._ItemOption[0].byOptionType = 3;
             ack._ItemOption[0].i32BaseOptionValue = 120;
-            Answer(server, ePACKET_ID.GS_ITEM_RANDOM_OPTION_CHANGE_ACK, ack);
+            Answer(FromStart.Server, ePACKET_ID.GS_ITEM_RANDOM_OPTION_CHANGE_ACK, ack);
 
             Assert.False(form.Visible);
-            ITEM helm = User.Instance.ItemInventory.GetItemByPosTypeItemPos(req.i16PosType, 2);
-            Assert.Equal(3, helm._ItemOption[0].byOptionType);
-            Assert.Equal(120, helm._ItemOption[0].i32OptionValue);
-            BaseNet_Game.GetInstance().Quit();
+            Assert.Equal(3, Item(2)._ItemOption[0].byOptionType);
+            Assert.Equal(120, Item(2)._ItemOption[0].i32OptionValue);
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally
         {
             FromStart.Reset();
-        }
-    }
-
-    // Too few option stones for the helmet's grade: a notice says so and nothing is sent.
-    [Fact]
-    public void OptionChangeWithTooFewStonesIsNotSent()
-    {
-        using (GameServer server = new GameServer())
-        {
-            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_RANDOM_OPTION_CHANGE_ACK, 0f);
-            LoadTexts();
-            TableItem_Option_Change.Instance.LoadTXT(Root, "ndt/item/item_option_change");
-            HoldItems();
-            HoldStones(801, 2);
-            UISmithy_Item_Option form = UIFormManager.Instance.GetUIForm<UISmithy_Item_Option>("Smithy_Item_Option", "UI Root (2D)", TsLoadRequest.LoadType.None);
-            form.SetSelectItem(User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 2));
-
-            Listed(form, "DLG_Inven/Grid_InventoryMaterial", 801).BtnClick();
-            Control<UIButton>(form, "DLG_Option/Btn_Option_Start").OnClick();
-
-            Assert.True(Notified("You do not have enough materials."));
-            Assert.Null(server.WaitPacket(300));
-            BaseNet_Game.GetInstance().Quit();
         }
     }
 
@@ -364,41 +269,46 @@ public class ItemsTests
         return null;
     }
 
-    // Job: making an item. The smithy gives the compose form a helmet (of the item table); a helmet of its grade
-    // strengthened to the top rank is picked from the material list; the start button asks the game server to
-    // compose them into the next evolution group (as the evolution link table says); the answer closes the form,
-    // turns the base item into the item made, uses up the material item and sets the gold left.
+    // Job: making an item. The smithy's compose menu, given a helmet (of the item table), refuses without sending: with
+    // no material picked a notice asks for one; given a helmet of the next grade and a top-rank one of its grade picked,
+    // the shop offer opens as the gold the compose costs is missing. Given the first helmet and a helmet of its grade
+    // strengthened to the top rank picked from the material list, the start button asks the game server to compose them
+    // into the next evolution group (as the evolution link table says); the answer closes the form, turns the base item
+    // into the item made, uses up the material item and sets the gold left.
     [Fact]
     public void ComposeStartSendsBaseAndMaterialAndTheAnswerMakesTheItem()
     {
-        using (GameServer server = new GameServer())
+        try
         {
-            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_EVOLUTION_REQ, 0f);
-            User.Instance.SetMoney(5000, false);
-            LoadItemTables();
-            TableItem_Evolution_Info.Instance.LoadTXT(Root, "ndt/item/item_evolution_info");
-            TableItem_Evolution_Group_Link.Instance.LoadTXT(Root, "ndt/item/item_evolution_group_link");
-            User.Instance.ItemInventory.InitInvenInfo();
-            clClient_Item_Info material = Held(504, 21101, 3, 1);
+            clClient_Item_Info material = Held(504, 21101, 3, 1), top = Held(506, 21102, 6, 2);
             material.Item.byItemRank = (byte)eITEM_RANK.MITHRIL_3;
-            Hold(Held(501, 21101, 0, 1), material);
-            UISmithy_Item_Compose form = UIFormManager.Instance.GetUIForm<UISmithy_Item_Compose>("Lobby_Smithy_Item_Compose", "UI Root (2D)", TsLoadRequest.LoadType.None);
-            form.SetSelectItem(User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 0));
+            top.Item.byItemRank = (byte)eITEM_RANK.MITHRIL_3;
+            UIIndoorSmithy smithy = InSmithy(3000, Held(501, 21101, 0, 1), material, Held(505, 21102, 5, 2), top);
+            UISmithy_Item_Compose form = SmithyMenu<UISmithy_Item_Compose>(smithy, UIIndoorSmithy.eSmithyPosition.eItemCompose, 0, "Lobby_Smithy_Item_Compose");
+            UIButton start = Control<UIButton>(form, "DLG_Compose_Start/Btn_Compose_Start");
+            start.OnClick();
+            Assert.True(Notified("Choose the material item."));
 
+            SmithyMenu<UISmithy_Item_Compose>(smithy, UIIndoorSmithy.eSmithyPosition.eItemCompose, 5, "Lobby_Smithy_Item_Compose");
+            Listed(form, "DLG_Inven/Grid_InventoryMaterial", 506).BtnClick();
+            start.OnClick();
+            Assert.True(UIFormManager.Instance.FindUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX).Visible);
+            UIFormManager.Instance.CloseUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX);
+
+            SmithyMenu<UISmithy_Item_Compose>(smithy, UIIndoorSmithy.eSmithyPosition.eItemCompose, 0, "Lobby_Smithy_Item_Compose");
             Listed(form, "DLG_Inven/Grid_InventoryMaterial", 504).BtnClick();
             Assert.Equal("2,000", Control<UILabel>(form, "DLG_Compose_Start/Label_Consume_Gold").text);
-            Control<UIButton>(form, "DLG_Compose_Start/Btn_Compose_Start").OnClick();
+            start.OnClick();
 
-            GS_ITEM_EVOLUTION_REQ req = Sent<GS_ITEM_EVOLUTION_REQ>(server, ePACKET_ID.GS_ITEM_EVOLUTION_REQ);
-            Assert.Equal(501L, req.i64ItemID_Dest);
+            GS_ITEM_EVOLUTION_REQ req = Sent<GS_ITEM_EVOLUTION_REQ>(FromStart.Server, ePACKET_ID.GS_ITEM_EVOLUTION_REQ);
+            Assert.Equal(501L, req.i64ItemID_Dest);    // the first one sent: none went before
             Assert.Equal(504L, req.i64ItemID_Material);
             Assert.Equal(3, req.i16ItemPos_Material);
             Assert.Equal(102, req.i16MakeEvolutionGroup);
 
             GS_ITEM_EVOLUTION_ACK ack = new GS_ITEM_EVOLUTION_ACK();
             ack.i32Result = 0;
-            ack.i64AfterMoney = 3000;
+            ack.i64AfterMoney = 1000;
             ack.i16PosType_Dest = req.i16PosType_Dest;
             ack.i16ItemPos_Dest = req.i16ItemPos_Dest;
             ack.i64ItemID_Dest = 501;
@@ -406,46 +316,17 @@ public class ItemsTests
             ack.i16ItemPos_Material = req.i16ItemPos_Material;
             ack.i64ItemID_Material = 504;
             ack._NewItem = Held(501, 21102, 0, 2).Item;
-            Answer(server, ePACKET_ID.GS_ITEM_EVOLUTION_ACK, ack);
+            Answer(FromStart.Server, ePACKET_ID.GS_ITEM_EVOLUTION_ACK, ack);
 
             Assert.False(form.Visible);
-            Assert.Equal(21102, User.Instance.ItemInventory.GetItemByPosTypeItemPos(req.i16PosType_Dest, 0).i32ItemUnique);
-            Assert.Equal(0L, User.Instance.ItemInventory.GetItemByPosTypeItemPos(req.i16PosType_Material, 3).i64ItemID);
-            Assert.Equal(3000L, User.Instance.Money());
-            BaseNet_Game.GetInstance().Quit();
+            Assert.Equal(21102, Item(0).i32ItemUnique);
+            Assert.Equal(0L, Item(3).i64ItemID);
+            Assert.Equal(1000L, User.Instance.Money());
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
-    }
-
-    // Compose refuses without sending: with no material picked a notice asks for one; with the material but not
-    // the gold the compose costs, the shop offer opens.
-    [Fact]
-    public void ComposeRefusesWithoutMaterialOrGold()
-    {
-        using (GameServer server = new GameServer())
+        finally
         {
-            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_EVOLUTION_REQ, 0f);
-            User.Instance.SetMoney(1000, false);
-            LoadItemTables();
-            TableItem_Evolution_Info.Instance.LoadTXT(Root, "ndt/item/item_evolution_info");
-            TableItem_Evolution_Group_Link.Instance.LoadTXT(Root, "ndt/item/item_evolution_group_link");
-            User.Instance.ItemInventory.InitInvenInfo();
-            clClient_Item_Info material = Held(504, 21101, 3, 1);
-            material.Item.byItemRank = (byte)eITEM_RANK.MITHRIL_3;
-            Hold(Held(501, 21101, 0, 1), material);
-            UISmithy_Item_Compose form = UIFormManager.Instance.GetUIForm<UISmithy_Item_Compose>("Lobby_Smithy_Item_Compose", "UI Root (2D)", TsLoadRequest.LoadType.None);
-            form.SetSelectItem(User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 0));
-            UIButton start = Control<UIButton>(form, "DLG_Compose_Start/Btn_Compose_Start");
-
-            start.OnClick();
-            Assert.True(Notified("Choose the material item."));
-
-            Listed(form, "DLG_Inven/Grid_InventoryMaterial", 504).BtnClick();
-            start.OnClick();
-            Assert.True(UIFormManager.Instance.FindUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX).Visible);
-            Assert.Null(server.WaitPacket(300));
-            UIFormManager.Instance.CloseUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX);
-            BaseNet_Game.GetInstance().Quit();
+            FromStart.Reset();
         }
     }
 
@@ -530,7 +411,8 @@ public class ItemsTests
 
     // Job: the lucky roulette. The lobby's roulette button opens the inn (its keeper greets the player), which makes the wheel and its
     // item-got popup; the start button asks the game server for a spin; the answer puts the item won (a helmet of the item
-    // table) in the bag and sets the wheel going; when it stops the helmet is revealed and the popup shows what came.
+    // table) in the bag and sets the wheel going; when it stops the helmet is revealed and the popup shows what came; its OK
+    // button closes it and tells the form that waits for it, once.
     [Fact]
     public void RouletteStartAsksForASpinAndTheAnswerPutsTheItemWonInTheBag()
     {
@@ -538,16 +420,7 @@ public class ItemsTests
         {
             UILobbyMain main = FromStart.ToLobby("Rika", 0);
             GameServer server = FromStart.Server;
-            LoadItemTables();
-            TableEffect_Unit.Instance.LoadTXT(Root, "ndt/effect_unit");    // the reveal's effect
-            foreach (eCommonConstantType constant in new[] { eCommonConstantType.ROULETTE_POWER_MAX, eCommonConstantType.ROULETTE_COST_FRIEND_POINT })
-            {
-                COMMON_CONSTANT_DATA data = new COMMON_CONSTANT_DATA();    // as the server's table data gives them
-                data.i16CommonConstantType = (short)constant;
-                data.fValue = 30f;
-                TableCommon_Constant.Instance.AddData(data);
-            }
-            Control<UIButton>(main, "Menu_RightIconSlot/Btn_Roulette").OnClick();    // the inn's map (with the wheel) loaded, the inn opened on its roulette
+            Control<UIButton>(main, "Menu_RightIconSlot/Btn_Roulette").OnClick();    // (its slot panel starts hidden, tab too) the inn's map (with the wheel) loaded, the inn opened on its roulette
             UIIndoorInn inn = null;
             Assert.True(PlayerLoop.RunUntil(() => (inn = UIFormManager.Instance.FindUIForm<UIIndoorInn>("Lobby_InDoor_Inn")) != null && inn.Visible, 600));
             UILuckyRoulette roulette = UIFormManager.Instance.FindUIForm<UILuckyRoulette>("Inn_LuckyRoulette");
@@ -573,6 +446,12 @@ public class ItemsTests
             Assert.True(UIFormManager.Instance.FindUIForm<UICutScene_ItemRandom>("Lobby_Direct_ItemRandom").Visible);
             Assert.Equal(21101, itemGet.ItemData.clItem.i32ItemUnique);
             Assert.Equal("x1", Control<UILabel>(itemGet, "Label_ItemNum").text);
+            int closed = 0;
+            itemGet.OnClickClose = () => closed++;    // as an opener that waits for it sets it (the item dismantle's result would)
+            Control<UIButton>(itemGet, "Btn_OK").OnClick();
+            Assert.False(itemGet.Visible);
+            Assert.Equal(1, closed);
+            Assert.Null(itemGet.OnClickClose);
             UIFormManager.Instance.CloseUIForm<UICutScene_ItemRandom>("Lobby_Direct_ItemRandom");
             inn.Close();
         }
@@ -655,32 +534,6 @@ public class ItemsTests
         }
     }
 
-    // Dismantle and the lucky roulette show what came in the item-got popup; its OK button closes it and
-    // tells the form that opened it, once.
-    [Fact]
-    public void ItemGotPopupShowsTheItemAndItsOkButtonClosesAndTellsTheOpener()
-    {
-        UILuckyRoulette_ItemGet itemGet = UIFormManager.Instance.GetUIForm<UILuckyRoulette_ItemGet>(
-            "Inn_LuckyRoulette_ItemGet", "UI Root (2D)", TsLoadRequest.LoadType.None);
-        cl_ITEM_DATA got = new cl_ITEM_DATA();
-        got.clItem.i32ItemUnique = 50001;
-        got.clItem.i64ItemNum = 3;
-        int closed = 0;
-
-        itemGet.SetItem(got);
-        itemGet.Open();
-        itemGet.OnClickClose = () => closed++;
-
-        Assert.True(itemGet.Visible);
-        Assert.Equal(50001, itemGet.ItemData.clItem.i32ItemUnique);
-        Assert.Equal("x3", Control<UILabel>(itemGet, "Label_ItemNum").text);
-
-        Control<UIButton>(itemGet, "Btn_OK").OnClick();
-        Assert.False(itemGet.Visible);
-        Assert.Equal(1, closed);
-        Assert.Null(itemGet.OnClickClose);
-    }
-
     // The server sends rune counts after each change: they replace the held count, a rune at 0 leaves the
     // inventory, and the "new" state bit is cleared for all runes at once.
     [Fact]
@@ -758,33 +611,39 @@ public class ItemsTests
         Assert.False(runeGet.Visible);
     }
 
-    // Job: strengthening at the smithy. The smithy gives the strengthen form an awakened helmet, which shows its
-    // defence without what the awakening adds (item awake table) and its option by name (item option type table)
-    // and value; another helmet is picked from the material list; the start button
-    // asks the game server to strengthen the one with the other; the answer raises the rank of the held item, uses
-    // up the material item and sets the gold left.
+    // Job: strengthening at the smithy. The smithy's strengthen menu refuses without sending: an item at the top rank is
+    // not taken (a notice says so); for a strengthened helmet a locked item is not offered as material, and when the gold
+    // the cost needs is missing the shop offer opens. Given an awakened helmet, it shows its defence without what the
+    // awakening adds (item awake table) and its option by name (item option type table) and value; another helmet is
+    // picked from the material list; the start button asks the game server to strengthen the one with the other; the
+    // answer raises the rank of the held item, uses up the material item and sets the gold left.
     [Fact]
     public void StrengthenStartSendsTheItemAndItsMaterialAndTheAnswerRaisesItsRank()
     {
         try
         {
-            GameServer server = InSmithy();
-            User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_RANK_SET_REQ, 0f);
-            TableItem_RankUp.Instance.LoadTXT(Root, "ndt/item/item_rankup");
-            TableItem_Option_Type.Instance.LoadTXT(Root, "ndt/item/item_option_type");
-            TableItem_Awake.Instance.LoadTXT(Root, "ndt/item/item_awake");
-            LoadTexts();
-            HoldItems();
-            clClient_Item_Info awakened = Held(503, 21102, 2, 4);
+            clClient_Item_Info awakened = Held(503, 21102, 2, 4), top = Held(505, 21102, 3, 4), locked = Held(506, 21101, 4, 2), ranked = Held(507, 21102, 5, 4);
             awakened.Item.byAwakeLevel = 1;
-            Hold(awakened);
-            ITEM helm = User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 2);
-            foundation.NrTSingleton<ItemManager>.Instance.ItemMakeByItemData(ref helm);    // its stats, as the smithy answers make them
-            Assert.Equal(30, helm.PHY_Defense);
-            helm._ItemOption[0].byOptionType = (byte)eItemOption_Type.ADD_MAX_HP;
-            helm._ItemOption[0].i32OptionValue = 120;
-            UISmithy_Strength3 form = UIFormManager.Instance.GetUIForm<UISmithy_Strength3>("Lobby_InDoor_Smithy_Strength_3", "UI Root (2D)", TsLoadRequest.LoadType.None);
-            form.OnClick_Item(helm);
+            awakened.Item.PHY_Defense = 30;    // the stats as the server works them out and sends them
+            awakened.Item._ItemOption[0].byOptionType = (byte)eItemOption_Type.ADD_MAX_HP;
+            awakened.Item._ItemOption[0].i32OptionValue = 120;
+            top.Item.byItemRank = (byte)eITEM_RANK.MITHRIL_3;
+            locked.Item.i64StateAtb = 2;
+            ranked.Item.byItemRank = 1;
+            UIIndoorSmithy smithy = InSmithy(100, Held(501, 21101, 0, 2), Held(502, 21201, 1, 5), awakened, top, locked, ranked);
+            UISmithy_Strength3 form = SmithyMenu<UISmithy_Strength3>(smithy, UIIndoorSmithy.eSmithyPosition.eStrength, 3, "Lobby_InDoor_Smithy_Strength_3");
+            Assert.True(Notified("This item is already at its highest rank."));
+            Assert.NotEqual(505L, form.StrengthItem_ITEM.i64ItemID);
+
+            SmithyMenu<UISmithy_Strength3>(smithy, UIIndoorSmithy.eSmithyPosition.eStrength, 5, "Lobby_InDoor_Smithy_Strength_3");
+            Assert.Null(Listed(form, "DLG_Strength_Material_Inven/Grid_InventoryMaterial", 506));
+            Listed(form, "DLG_Strength_Material_Inven/Grid_InventoryMaterial", 501).BtnClick();
+            Control<UIButton>(form, "Btn_Strength_Start").OnClick();
+            Assert.True(UIFormManager.Instance.FindUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX).Visible);
+            UIFormManager.Instance.CloseUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX);
+
+            SmithyMenu<UISmithy_Strength3>(smithy, UIIndoorSmithy.eSmithyPosition.eStrength, 2, "Lobby_InDoor_Smithy_Strength_3");
+            Assert.Equal(30, Item(2).PHY_Defense);
             Assert.Equal("Max HP", Control<UILabel>(form, "Label_RandomStat01").text);
             Assert.Equal("120", Control<UILabel>(form, "Label_RandomStat01LowNum").text);
             Assert.Equal("[ffe082]20", Control<UILabel>(form, "Label_Stat01LowNum").text);
@@ -792,8 +651,8 @@ public class ItemsTests
             Listed(form, "DLG_Strength_Material_Inven/Grid_InventoryMaterial", 501).BtnClick();
             Control<UIButton>(form, "Btn_Strength_Start").OnClick();
 
-            GS_ITEM_RANK_SET_REQ req = Sent<GS_ITEM_RANK_SET_REQ>(server, ePACKET_ID.GS_ITEM_RANK_SET_REQ);
-            Assert.Equal(2, req.i16ItemPos_Dest);
+            GS_ITEM_RANK_SET_REQ req = Sent<GS_ITEM_RANK_SET_REQ>(FromStart.Server, ePACKET_ID.GS_ITEM_RANK_SET_REQ);
+            Assert.Equal(2, req.i16ItemPos_Dest);    // the first one sent: the refused ones were not
             Assert.Equal(501L, req.i64ItemID_Material[0]);
             Assert.Equal(-1L, req.i64ItemID_Material[1]);
 
@@ -806,52 +665,16 @@ public class ItemsTests
             ack.i16PosType_Material[0] = req.i16PosType_Material[0];
             ack.i64ItemID_Material[0] = 501;
             ack.i16ItemPos_Material[0] = req.i16ItemPos_Material[0];
-            Answer(server, ePACKET_ID.GS_ITEM_RANK_SET_ACK, ack);
+            Answer(FromStart.Server, ePACKET_ID.GS_ITEM_RANK_SET_ACK, ack);
 
-            Assert.Equal(1, User.Instance.ItemInventory.GetItemByPosTypeItemPos(req.i16PosType_Dest, 2).byItemRank);
-            Assert.Equal(0L, User.Instance.ItemInventory.GetItemByPosTypeItemPos(req.i16PosType_Dest, 0).i64ItemID);
+            Assert.Equal(1, Item(2).byItemRank);
+            Assert.Equal(0L, Item(0).i64ItemID);
             Assert.Equal(420L, User.Instance.Money());
-            BaseNet_Game.GetInstance().Quit();
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally
         {
             FromStart.Reset();
-        }
-    }
-
-    // Strengthening refuses without sending: an item at the top rank is not taken (a notice says so), a locked
-    // item is not offered as material, and when the gold the cost needs is missing the shop offer opens instead.
-    [Fact]
-    public void StrengthenRefusesTopRankItemsLockedMaterialsAndMissingGold()
-    {
-        using (GameServer server = new GameServer())
-        {
-            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_RANK_SET_REQ, 0f);
-            LoadTexts();
-            TableItem_RankUp.Instance.LoadTXT(Root, "ndt/item/item_rankup");
-            User.Instance.SetMoney(100, false);
-            HoldItems();
-            clClient_Item_Info top = Held(505, 21102, 3, 4), locked = Held(506, 21101, 4, 2), ranked = Held(507, 21102, 5, 4);
-            top.Item.byItemRank = (byte)eITEM_RANK.MITHRIL_3;
-            locked.Item.i64StateAtb = 2;
-            ranked.Item.byItemRank = 1;
-            Hold(top, locked, ranked);
-            UISmithy_Strength3 form = UIFormManager.Instance.GetUIForm<UISmithy_Strength3>("Lobby_InDoor_Smithy_Strength_3", "UI Root (2D)", TsLoadRequest.LoadType.None);
-
-            form.OnClick_Item(User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 3));
-            Assert.True(Notified("This item is already at its highest rank."));
-            Assert.NotEqual(505L, form.StrengthItem_ITEM.i64ItemID);
-
-            form.OnClick_Item(User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 5));
-            Assert.Null(Listed(form, "DLG_Strength_Material_Inven/Grid_InventoryMaterial", 506));
-            Listed(form, "DLG_Strength_Material_Inven/Grid_InventoryMaterial", 501).BtnClick();
-            Control<UIButton>(form, "Btn_Strength_Start").OnClick();
-
-            Assert.True(UIFormManager.Instance.FindUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX).Visible);
-            Assert.Null(server.WaitPacket(300));
-            UIFormManager.Instance.CloseUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX);
-            BaseNet_Game.GetInstance().Quit();
         }
     }
 
