@@ -29,6 +29,9 @@ public static class FromStart
     // The items that the game server's item notice gives at the next log in (bag items); none unless set.
     public static clClient_Item_Info[] NextItems;
 
+    // What a test adds to the game server's user data at the next log in (expeditions, ...); nothing unless set.
+    public static System.Action<GS_USER_DATA_NFY> NextUserData;
+
     static void OnLog(string text, string stack, LogType type)
     {
         if (type == LogType.Exception)
@@ -107,6 +110,9 @@ public static class FromStart
             for (int j = 0; j < heroes.Length && j < (i == (int)eBattleStateType.eBattleStateType_SingleBattle ? 2 : 4); j++)
                 user._BattleStateHero[i].i64HeroID[j] = heroes[j].i64HeroID;
         }
+        if (NextUserData != null)
+            NextUserData(user);
+        NextUserData = null;
         Send(ePACKET_ID.GS_USER_DATA_NFY, user);
         GS_USER_HEROS_INFO_NFY nfy = new GS_USER_HEROS_INFO_NFY();
         nfy.subPacketCnt = heroes.Length;

@@ -164,39 +164,47 @@ public class UiBattleTests
         }
     }
 
-    // Job: expeditions - the expedition screen opens on the expedition sent today; its time has run out, so only the
-    // return button shows, and it asks the game server to complete that expedition (not at once, for a price).
+    // Job: expeditions - the game server's user data names today's four expeditions and the one sent, whose time has run
+    // out; the lobby's challenge button and the challenge screen's expedition button open the expedition screen on it, so
+    // only the return button shows, and it asks the game server to complete that expedition (not at once, for a price).
     [Fact]
     public void ExpeditionScreenReturnsTheSentExpeditionWhoseTimeHasRunOut()
     {
-        foundation.NrTSingleton<TableCommon_Constant>.Instance.Initialize();
-        for (int i = 0; i < 4; i++)
+        try
         {
-            User.Instance.m_ExpeditionData[i].i16ExpditionIndex = (short)(i + 1);
-            User.Instance.m_ExpeditionData[i].byGroup = (byte)(i + 1);
-            User.Instance.m_ExpeditionInfo.i16Index[i] = (short)(i + 1);    // today's four expeditions, none done
-            User.Instance.m_ExpeditionInfo.byComplete[i] = 0;
-        }
-        User.Instance.m_ExpeditionInfo.i16ExpeditionIndex = 3;              // sent, and back by now
-        User.Instance.m_ExpeditionInfo.i64ExpeditionTime = 0;
-        using (GameServer server = new GameServer())
-        {
-            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            UIExpedition_Info info = UIFormManager.Instance.OpenUIForm<UIExpedition_Info>("Expedition_Info", TsLoadRequest.LoadType.None, "UI Root (2D)");
+            FromStart.NextUserData = user =>
+            {
+                for (int i = 0; i < 4; i++)
+                {
+                    user._ExpeditionData[i].i16ExpditionIndex = (short)(i + 1);
+                    user._ExpeditionData[i].byGroup = (byte)(i + 1);
+                    user._ExpeditionInfo.i16Index[i] = (short)(i + 1);    // today's four expeditions, none done
+                }
+                user._ExpeditionInfo.i16ExpeditionIndex = 3;              // sent, and back by now
+            };
+            UILobbyMain lobby = FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1001, 10));
+            Assert.True(Control<UIButton>(lobby, "Btn_Start_Challange").gameObject.activeInHierarchy);
+            Control<UIButton>(lobby, "Btn_Start_Challange").OnClick();
+            UILobbyChallenge challenge = null;
+            Assert.True(FromStart.RunUntil(() => (challenge = UIFormManager.Instance.FindUIForm<UILobbyChallenge>("Lobby_Challenge")) != null && challenge.Visible), FromStart.Stages());
+            Assert.True(Control<UIButton>(challenge, "Btn_Expedition").gameObject.activeInHierarchy);
+            Control<UIButton>(challenge, "Btn_Expedition").OnClick();
+            UIExpedition_Info info = UIFormManager.Instance.FindUIForm<UIExpedition_Info>("Expedition_Info");
             Assert.False(Control<UIButton>(info, "Btn_StartExpedition").gameObject.activeSelf);
             Assert.False(Control<UIButton>(info, "Btn_Commit").gameObject.activeSelf);
             Assert.Contains(info.GetComponentsInChildren<UIExpedition_Quest>(true), row => row.GetQuestIndex() == 3);    // its list's rows
 
             Control<UIButton>(info, "Btn_Return").OnClick();
 
-            ReceivedPacket got = server.WaitPacket(5000);
-            Assert.Equal((int)ePACKET_ID.GS_EXPEDITION_COMPLETE_REQ, got.Type);
             GS_EXPEDITION_COMPLETE_REQ req = new GS_EXPEDITION_COMPLETE_REQ();
-            TKMarshal.DeSerialize(got.Body, 0, req);
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_EXPEDITION_COMPLETE_REQ).Body, 0, req);
             Assert.Equal(3, req.i16ExpeditionIndex);
             Assert.False(req.bRightNow);
             Assert.False(Control<UIButton>(info, "Btn_Return").enabled);
-            BaseNet_Game.GetInstance().Quit();
+        }
+        finally
+        {
+            FromStart.Reset();
         }
     }
 
