@@ -52,9 +52,9 @@ public class ItemsTests
     }
 
     // Held items in the normal bag (stones, materials).
-    static clClient_Item_Info Normal(long id, int unique, long count)
+    static clClient_Item_Info Normal(long id, int unique, short pos, long count)
     {
-        clClient_Item_Info held = Held(id, unique, 0, 1);
+        clClient_Item_Info held = Held(id, unique, pos, 1);
         held.Item.i16PosType = (short)eITEM_POSTYPE.INVEN_NORMAL;
         held.Item.i64ItemNum = count;
         return held;
@@ -172,7 +172,7 @@ public class ItemsTests
             ack.i32Result = 0;
             ack._NeedItemData.clItem.i16PosType = req.i16PosType;
             ack._NeedItemData.clItem.i16ItemPos = req.i16ItemPos;
-            ack._NewItemData[0].clItem = Normal(601, 60012, 3).Item;
+            ack._NewItemData[0].clItem = Normal(601, 60012, 0, 3).Item;
             ack._NewItemData[0].bItemAdd = true;
             Answer(FromStart.Server, ePACKET_ID.GS_ITEM_EQUIP_DECOMPOSITION_ACK, ack);
 
@@ -222,7 +222,7 @@ public class ItemsTests
             clClient_Item_Info helm = Held(503, 21102, 2, 4);
             helm.Item._ItemOption[0].byOptionType = (byte)eItemOption_Type.ADD_MAX_HP;
             helm.Item._ItemOption[0].i32OptionValue = 150;
-            UIIndoorSmithy smithy = InSmithy(0, Held(501, 21101, 0, 2), Held(502, 21201, 1, 5), helm, Normal(801, 60012, 4));
+            UIIndoorSmithy smithy = InSmithy(0, Held(501, 21101, 0, 2), Held(502, 21201, 1, 5), helm, Normal(801, 60012, 0, 4));
             UISmithy_Item_Option form = SmithyMenu<UISmithy_Item_Option>(smithy, UIIndoorSmithy.eSmithyPosition.eItemOptionChange, 1, "Smithy_Item_Option");
             Listed(form, "DLG_Inven/Grid_InventoryMaterial", 801).BtnClick();
             Control<UIButton>(form, "DLG_Option/Btn_Option_Start").OnClick();
@@ -704,28 +704,49 @@ public class ItemsTests
         Assert.False(scene.Visible);
     }
 
-    // Job: dismantling a stone. The server's answer (the stones got) plays the stone cut-scene, which closes into
-    // the item explanation showing the new stone and how many came.
+    // Job: dismantling a stone. The smithy's dismantle button opens the stone dismantle form, whose list holds the stones
+    // that dismantle (material table's attribute, material composition table); the stone picked and the dismantle button
+    // ask the game server to split one; the answer (the stone left, the stones got) plays the stone cut-scene, which closes
+    // into the item explanation showing the new stone and how many came.
     [Fact]
-    public void StoneDismantleCutSceneClosesIntoTheItemExplanationOfWhatCame()
+    public void StoneDismantleSendsTheStoneAndTheAnswerPlaysTheCutSceneIntoWhatCame()
     {
-        UICutScene_StoneMake scene = UIFormManager.Instance.GetUIForm<UICutScene_StoneMake>("Lobby_Direct_StoneMake",
-            "UI Root (2D)", TsLoadRequest.LoadType.None);
-        cl_ITEM_DATA made = new cl_ITEM_DATA();
-        made.clItem.i32ItemUnique = 60012;
-        made.clItem.i64ItemNum = 9;
+        try
+        {
+            UIIndoorSmithy smithy = InSmithy(1000, Normal(801, 60013, 0, 2), Normal(802, 60012, 1, 5));
+            Press(smithy, "Btn_Dismantle");
+            UISmithy_Stone_Dismantle form = UIFormManager.Instance.FindUIForm<UISmithy_Stone_Dismantle>("Smithy_Stone_Dismantle");
+            UISmithy_Stone_Evolution_StoneItem stone = null;
+            foreach (UISmithy_Stone_Evolution_StoneItem row in Control<Transform>(form, "DLG_Inven/Grid_InventoryMaterial").GetComponentsInChildren<UISmithy_Stone_Evolution_StoneItem>())
+                stone = row.ItemUnique == 60013 ? row : stone;
+            stone.GetComponentInChildren<UIButton>().OnClick();
+            Press(form, "DLG_Dismantle/Btn_Auto_Dismantle");
 
-        scene.Open();
-        scene.StartDirectItemGet(made, 77, 0, 4, 1);
-        Assert.Equal("x4", Control<UILabel>(scene, "Label_ItemCount").text);
-        Assert.Equal(1, scene.Kind);
+            GS_ITEM_SPLIT_REQ req = Sent<GS_ITEM_SPLIT_REQ>(FromStart.Server, ePACKET_ID.GS_ITEM_SPLIT_REQ);
+            Assert.Equal(new long[] { 1, 0 }, new long[] { req.i64ItemNum, req.i16ItemPos });
+            GS_ITEM_SPLIT_ACK ack = new GS_ITEM_SPLIT_ACK();
+            ack.i32Result = 0;
+            ack._NeedItemData.clItem = Normal(801, 60013, 0, 1).Item;
+            ack._NewItemData.clItem = Normal(802, 60012, 1, 9).Item;
+            Answer(FromStart.Server, ePACKET_ID.GS_ITEM_SPLIT_ACK, ack);
 
-        PlayerLoop.RunUntil(() => !scene.Visible, 300);
+            UICutScene_StoneMake scene = UIFormManager.Instance.FindUIForm<UICutScene_StoneMake>("Lobby_Direct_StoneMake");
+            Assert.True(scene.Visible);
+            Assert.Equal("x4", Control<UILabel>(scene, "Label_ItemCount").text);
+            Assert.Equal(1, scene.Kind);
+            Assert.True(FromStart.RunUntil(() => !scene.Visible));
 
-        UIItemExplain explain = UIFormManager.Instance.FindUIForm<UIItemExplain>("Item_Explain");
-        Assert.NotNull(explain);
-        Assert.True(explain.Visible);
-        Assert.Equal(60012, explain.ItemUnique);
-        Assert.Equal(4, explain.ItemNum);
+            UIItemExplain explain = UIFormManager.Instance.FindUIForm<UIItemExplain>("Item_Explain");
+            Assert.NotNull(explain);
+            Assert.True(explain.Visible);
+            Assert.Equal(60012, explain.ItemUnique);
+            Assert.Equal(4, explain.ItemNum);
+            Assert.Equal(new long[] { 1, 9 }, new[] { User.Instance.ItemInventory.GetItemNumByItemUnique(60013), User.Instance.ItemInventory.GetItemNumByItemUnique(60012) });
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            FromStart.Reset();
+        }
     }
 }
