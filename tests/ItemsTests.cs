@@ -66,13 +66,13 @@ public class ItemsTests
     }
 
     // From the start into the lobby (the game server's item notice at login gives the items held), whose smithy button
-    // opens the smithy (its cut scenes move the lobby's 3D view's camera up to the smith).
+    // opens the smithy (its cut scenes move the lobby's 3D view's camera up to the smith, once he has loaded).
     static UIIndoorSmithy InSmithy(long gold, params clClient_Item_Info[] items)
     {
         FromStart.NextItems = items;
         Press(FromStart.ToLobby("Rika", gold), "Btn_OpenSmith");
         UIIndoorSmithy smithy = null;
-        Assert.True(FromStart.RunUntil(() => (smithy = UIFormManager.Instance.FindUIForm<UIIndoorSmithy>("Lobby_InDoor_Smithy")) != null), FromStart.Stages());
+        Assert.True(FromStart.RunUntil(() => (smithy = UIFormManager.Instance.FindUIForm<UIIndoorSmithy>("Lobby_InDoor_Smithy")) != null && smithy.GetNPCObject() != null), FromStart.Stages());
         return smithy;
     }
 
@@ -153,7 +153,8 @@ public class ItemsTests
 
     // Job: dismantling. The smithy's dismantle menu, given an item, shows what the dismantle costs (equipment dismantle
     // table, by the item's evolution group) and asks the game server to dismantle it; the answer takes the item out of
-    // the bag, puts the stones got in and closes the form.
+    // the bag, puts the stones got in, closes the form and plays the smith's cut-scene, whose result is the reward view
+    // listing what came; its OK empties the list and closes the cut-scene.
     [Fact]
     public void DismantleSendsTheItemAndTheAnswerSwapsItForWhatCame()
     {
@@ -181,6 +182,19 @@ public class ItemsTests
             ITEM stones = User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_NORMAL, 0);
             Assert.Equal(60012, stones.i32ItemUnique);
             Assert.Equal(3L, stones.i64ItemNum);
+
+            UICutScene_ItemEvolution scene = UIFormManager.Instance.FindUIForm<UICutScene_ItemEvolution>("Lobby_Direct_ItemEvolution");
+            Assert.True(FromStart.RunUntil(() => smithy.GetNPCObject().GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("strengthen1")), FromStart.Stages());
+            smithy.GetNPCObject().GetComponentInChildren<NmAnimationEventFunction>().Hit();    // the smith's hammer blow, as its clip calls it
+            UIItemReward_View view = null;    // the cut-scene's result: the reward view of what came
+            Assert.True(FromStart.RunUntil(() => (view = UIFormManager.Instance.FindUIForm<UIItemReward_View>("ItemReward_View")) != null && view.Visible, 600), FromStart.Stages());
+            Assert.Equal(1, view.GetItemCount());
+            Assert.Equal("60012 x3", Control<UILabel>(view, "Label_ItemList").text);
+            Assert.True(scene.Visible);
+            Control<UIButton>(view, "Btn_Ok").OnClick();
+            Assert.False(scene.Visible);    // its OK ran what the cut-scene set: its close
+            Assert.Equal(0, view.GetItemCount());
+            Assert.False(view.Visible);
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally

@@ -43,29 +43,6 @@ public class UiBattleTests
         Assert.Equal("Golem King", name.text);
     }
 
-    // Job: the result and its rewards - the receive path adds the items, shows the list, OK empties it and runs the callback.
-    [Fact]
-    public void RewardViewListsTheReceivedItemsAndOkClosesIt()
-    {
-        UIItemReward_View view = UIFormManager.Instance.OpenUIForm<UIItemReward_View>("ItemReward_View");
-        ITEM sword = new ITEM();
-        sword.i32ItemUnique = 1101;
-        sword.i64ItemNum = 2;
-        view.AddItemList(sword);
-        bool closed = false;
-
-        view.ShowItemList(false, () => closed = true);
-
-        Assert.Equal(1, view.GetItemCount());
-        Assert.Equal("1101 x2", Control<UILabel>(view, "Label_ItemList").text);
-
-        Control<UIButton>(view, "Btn_Ok").OnClick();
-
-        Assert.True(closed);
-        Assert.Equal(0, view.GetItemCount());
-        Assert.False(view.Visible);
-    }
-
     // Job: the result - after a lost battle the fail popup's buttons run the moves that the battle form set.
     [Fact]
     public void FailPopupButtonRunsTheMoveTheBattleFormSet()

@@ -22,6 +22,12 @@ public class NmAnimationEventFunction : MonoBehaviour
 			_func(eventType, o);
 	}
 
+	/// <summary>Called by the strike frame of a clip that is no attack (the smith's hammer blow): HIT.</summary>
+	public void Hit()
+	{
+		_Send(Char_Define.eCharAnimationEventType.HIT, null);
+	}
+
 	/// <summary>Called by the hit frames of an attack clip (HIT0, HIT1, HIT2, HIT4).</summary>
 	public void Hit(int index)
 	{
