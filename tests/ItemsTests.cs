@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using PROTOCOL;
-using PROTOCOL.BASE;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
 using ServerStandIn;
@@ -98,7 +97,7 @@ public class ItemsTests
         return null;
     }
 
-    // The lobby's button, pressed as the player presses it (only when it shows).
+    // A form's button, pressed as the player presses it (only when it shows).
     static void Press(UIForm form, string button)
     {
         UIButton pressed = Control<UIButton>(form, button);
