@@ -96,6 +96,7 @@ public static class FromStart
         GS_USER_DATA_NFY user = new GS_USER_DATA_NFY();
         TKMarshal.StringChar(name, ref user.UserName);
         user.Money = gold;
+        user.i64Hearts = 500;      // the hearts that the camp's and the shop's prices take
         user.i64CorrectTime = System.DateTime.Now.Ticks;     // the server's clock
         user.EventTriggerData = NextEvent ?? user.EventTriggerData;
         NextEvent = null;
@@ -104,6 +105,7 @@ public static class FromStart
         user._ActionPower[(int)eACTIONPOWER_TYPE.SCENARIO].i32ActionPower = 20;   // the will that story stages take
         user._ActionPower[(int)eACTIONPOWER_TYPE.MAZE].i32ActionPower = 5;       // the maze's entries
         user._ActionPower[(int)eACTIONPOWER_TYPE.PVP].i32ActionPower = 5;        // the hero duel's entries
+        user._ActionPower[(int)eACTIONPOWER_TYPE.RAID].i32ActionPower = 3;       // the raid entries
         for (int i = 0; i < user._BattleStateHero.Length; i++)
         {
             user._BattleStateHero[i].BattlestateType = i;    // each battle's team: the first four heroes, the story's the leader and the next

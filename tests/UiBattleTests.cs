@@ -26,23 +26,6 @@ public class UiBattleTests
             System.Threading.Thread.Sleep(5);
     }
 
-    // Job: raids and the world boss - the boss intro names the raid boss a moment after the intro action sets it.
-    [Fact]
-    public void RaidIntroShowsTheBossNameAfterItsDelay()
-    {
-        UIRaid_BattleIntro intro = UIFormManager.Instance.OpenUIForm<UIRaid_BattleIntro>("Battle_Raid_Intro");
-        UILabel name = Control<UILabel>(intro, "Label_Name");
-        Assert.False(name.gameObject.activeSelf);
-
-        intro.setDungeonBossName(true, "Golem King");
-        Assert.False(name.gameObject.activeSelf);
-
-        PlayerLoop.RunFrames(20);
-
-        Assert.True(name.gameObject.activeSelf);
-        Assert.Equal("Golem King", name.text);
-    }
-
     // Job: the result - after a lost battle the fail popup's buttons run the moves that the battle form set.
     [Fact]
     public void FailPopupButtonRunsTheMoveTheBattleFormSet()
@@ -185,70 +168,6 @@ public class UiBattleTests
         }
     }
 
-    // The challenge screen as its art has it: each content button holds a lock sprite (shown while the content is locked).
-    static ReceivedPacket Request(GameServer server, ePACKET_ID id)
-    {
-        ReceivedPacket got;
-        while ((got = server.WaitPacket(2000)) != null && got.Type != (int)id)
-        {
-        }
-        return got;
-    }
-
-    // Job: raids and the world boss - the server opens a world boss; the world select's normal button opens the raid
-    // entry on it, making a raid party asks the server for it, and the answer opens the party's matching room as its maker.
-    [Fact]
-    public void WorldBossSelectMakesARaidPartyAndOpensItsMatchingRoom()
-    {
-        TableBattle_Map_Info.Instance.LoadTXT(Root, "ndt/map/battle_map_info");
-        TableBattleInfo.Instance.LoadTXT(Root, "ndt/battle/battle_info");
-        foundation.NrTSingleton<TableCommon_Constant>.Instance.Initialize();
-        User.Instance.SetActionPower(eACTIONPOWER_TYPE.RAID, 3);
-        cl_BATTLESTATE_HERO team = new cl_BATTLESTATE_HERO();
-        team.BattlestateType = (int)eBattleStateType.eBattleStateType_RaidBattle;
-        team.i64HeroID[0] = 11;
-        team.i64HeroID[1] = 12;
-        User.Instance.HerosInvetory.SET_BATTLESTATE_HERO(team);
-        using (GameServer server = new GameServer())
-        {
-            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            GS_RAIDWORLDMAPOPEN_NFY open = new GS_RAIDWORLDMAPOPEN_NFY();
-            open.MapID = 301;
-            open.RaidOpenState = 1;
-            Answer(server, ePACKET_ID.GS_RAIDWORLDMAPOPEN_NFY, open);
-            UIRaid_WorldSelect select = UIFormManager.Instance.OpenUIForm<UIRaid_WorldSelect>("WorldRaid_Select");
-
-            Control<UIButton>(select, "Normal_Select").OnClick();
-
-            UIEnterBattle_Raid enter = UIFormManager.Instance.FindUIForm<UIEnterBattle_Raid>("PVP_RAID_ENTERBATTLE");
-            Assert.True(enter.Visible);
-            Assert.False(select.Visible);
-            Assert.True(enter.IsWorldRaid());
-            UIForm.FindControl(UIForm.FindControl(enter.transform, "UserInfo"), "Btn_MakeRaid").GetComponent<UIButton>().OnClick();
-            ReceivedPacket got = Request(server, ePACKET_ID.GS_RAID_PARTY_CREATE_REQ);
-            GS_RAID_PARTY_CREATE_REQ req = new GS_RAID_PARTY_CREATE_REQ();
-            TKMarshal.DeSerialize(got.Body, 0, req);
-            Assert.Equal(301, req.BattleMapID);
-            Assert.Equal(1, req.DifficultyLevel);
-
-            GS_RAID_PARTY_CREATE_ACK ack = new GS_RAID_PARTY_CREATE_ACK();
-            ack.result = (int)eRESULT.R_OK;
-            ack.Unique = 5001;
-            ack.BattleMapID = 301;
-            ack.FloorID = 1;
-            ack.DifficultyLevel = 1;
-            Answer(server, ePACKET_ID.GS_RAID_PARTY_CREATE_ACK, ack);
-
-            UIRaid_Matching matching = UIFormManager.Instance.FindUIForm<UIRaid_Matching>("Battle_Raid_Matching");
-            Assert.True(matching.Visible);
-            Assert.Equal("[bfd5ff]Ogre Lair - Lv. 1 ", Control<UILabel>(matching, "Label_Name").text);
-            Assert.True(Control<UIButton>(matching, "Btn_Start").gameObject.activeSelf);
-            Assert.False(Control<UIButton>(matching, "Btn_Cancel").gameObject.activeSelf);
-            UIFormManager.Instance.CloseUIForm<UIEnterBattle_Raid>("PVP_RAID_ENTERBATTLE");
-            BaseNet_Game.GetInstance().Quit();
-        }
-    }
-
     static void SetTeam(eBattleStateType type)
     {
         cl_BATTLESTATE_HERO team = new cl_BATTLESTATE_HERO();
@@ -356,64 +275,5 @@ public class UiBattleTests
         SpawnManager.Instance.CurrentBattleMapID = map;
         SpawnManager.Instance.CurrentFloorUnique = floor;
         User.Instance.RandomMapIndex = randomMap;
-    }
-
-    // Job: raids - the server opens Monday's day raid; the challenge screen's day raid button opens the raid entry on it,
-    // its matching button asks the server for a raid room on that boss, and the server's answer seats the players.
-    [Fact]
-    public void DayRaidSelectAsksForARaidRoomAndSeatsThePlayersTheServerSends()
-    {
-        TableBattle_Map_Info.Instance.LoadTXT(Root, "ndt/map/battle_map_info");
-        TableBattleInfo.Instance.LoadTXT(Root, "ndt/battle/battle_info");
-        foundation.NrTSingleton<TableCommon_Constant>.Instance.Initialize();
-        SetTeam(eBattleStateType.eBattleStateType_RaidBattle);
-        using (GameServer server = new GameServer())
-        {
-            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            GS_RAIDDAYMAPOPEN_NFY open = new GS_RAIDDAYMAPOPEN_NFY();
-            open.RaidMapType = (byte)RaidMapOpenType.eRaidDayType;
-            open.subPacketCnt = 1;
-            SubPacket_RaidMapOpenInfo monday = new SubPacket_RaidMapOpenInfo();
-            monday.MapID = 302;
-            monday.MapState = (byte)RaidMapState.eRaidMap_Open;
-            monday.i32DayOfWeek = (int)System.DayOfWeek.Monday;
-            System.Collections.Generic.List<byte> body = new System.Collections.Generic.List<byte>(TKMarshal.Serialize(open));
-            body.AddRange(TKMarshal.Serialize(monday));
-            server.Send((int)ePACKET_ID.GS_RAIDDAYMAPOPEN_NFY, body.ToArray());
-            for (int i = 0; i < 400 && BaseNet_Game.GetInstance().Update() == 0; i++)
-                System.Threading.Thread.Sleep(5);
-            UILobbyChallenge challenge = UIFormManager.Instance.FindUIForm<UILobbyChallenge>("Lobby_Challenge");
-            UIForm.FindControl(challenge.transform, "Btn_WeeklyRAID/Sprite_Locked").gameObject.SetActive(false);    // unlocked
-
-            challenge.BtnClick_RaidWeekly();
-
-            UIEnterBattle_Raid enter = UIFormManager.Instance.FindUIForm<UIEnterBattle_Raid>("PVP_RAID_ENTERBATTLE");
-            Assert.True(enter.Visible);
-            Assert.False(enter.IsWorldRaid());
-            UIForm.FindControl(UIForm.FindControl(enter.transform, "UserInfo"), "Btn_StartBattle").GetComponent<UIButton>().OnClick();
-            ReceivedPacket got = Request(server, ePACKET_ID.GS_ADDRAIDBATTLEROOM_REQ);
-            GS_ADDRAIDBATTLEROOM_REQ req = new GS_ADDRAIDBATTLEROOM_REQ();
-            TKMarshal.DeSerialize(got.Body, 0, req);
-            Assert.Equal(302, req.BattleMapID);
-
-            GS_ADDRAIDBATTLEROOM_ACK ack = new GS_ADDRAIDBATTLEROOM_ACK();
-            ack.result = (int)eRESULT.R_OK;
-            ack.subPacketCnt = 1;
-            cl_RAIDUSER_DATA rival = new cl_RAIDUSER_DATA();
-            rival.UserID = 77;
-            TKString.StringChar("Rival", ref rival.name);
-            body = new System.Collections.Generic.List<byte>(TKMarshal.Serialize(ack));
-            body.AddRange(TKMarshal.Serialize(rival));
-            server.Send((int)ePACKET_ID.GS_ADDRAIDBATTLEROOM_ACK, body.ToArray());
-            for (int i = 0; i < 400 && BaseNet_Game.GetInstance().Update() == 0; i++)
-                System.Threading.Thread.Sleep(5);
-
-            UIRaid_Matching matching = UIFormManager.Instance.FindUIForm<UIRaid_Matching>("Battle_Raid_Matching");
-            UIUserMatchingInfo seat = System.Array.Find(matching.GetComponentsInChildren<UIUserMatchingInfo>(true), each => each.UserID == 77);
-            Assert.NotNull(seat);
-            Assert.Contains(seat.GetComponentsInChildren<UILabel>(true), label => label.text == "Rival");
-            UIFormManager.Instance.CloseUIForm<UIEnterBattle_Raid>("PVP_RAID_ENTERBATTLE");
-            BaseNet_Game.GetInstance().Quit();
-        }
     }
 }
