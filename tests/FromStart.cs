@@ -26,6 +26,12 @@ public static class FromStart
     // The event that the game server's user data names at the next log in (episode, event, the tutorials done); none unless set.
     public static clEVENTTRIGGER_DATA NextEvent;
 
+    // The items that the game server's item notice gives at the next log in (bag items); none unless set.
+    public static clClient_Item_Info[] NextItems;
+
+    // What a test adds to the game server's user data at the next log in (expeditions, ...); nothing unless set.
+    public static System.Action<GS_USER_DATA_NFY> NextUserData;
+
     static void OnLog(string text, string stack, LogType type)
     {
         if (type == LogType.Exception)
@@ -106,12 +112,22 @@ public static class FromStart
             for (int j = 0; j < heroes.Length && j < (i == (int)eBattleStateType.eBattleStateType_SingleBattle ? 2 : 4); j++)
                 user._BattleStateHero[i].i64HeroID[j] = heroes[j].i64HeroID;
         }
+        if (NextUserData != null)
+            NextUserData(user);
+        NextUserData = null;
         Send(ePACKET_ID.GS_USER_DATA_NFY, user);
         GS_USER_HEROS_INFO_NFY nfy = new GS_USER_HEROS_INFO_NFY();
         nfy.subPacketCnt = heroes.Length;
         List<object> parts = new List<object> { nfy };
         parts.AddRange(heroes);
         Send(ePACKET_ID.GS_USER_HEROS_INFO_NFY, parts.ToArray());
+        if (NextItems != null)
+        {
+            parts = new List<object> { new GS_USER_ITEMS_INFO_NFY { subPacketCnt = NextItems.Length } };
+            parts.AddRange(NextItems);
+            Send(ePACKET_ID.GS_USER_ITEMS_INFO_NFY, parts.ToArray());
+            NextItems = null;
+        }
         GS_USER_INFO_ACK info = new GS_USER_INFO_ACK();
         info.byconsent = 1;         // agreed to the private info terms
         Send(ePACKET_ID.GS_USER_INFO_ACK, info);
