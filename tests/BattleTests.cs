@@ -1221,7 +1221,12 @@ public class BattleTests : System.IDisposable
         try
         {
             UILobbyMain lobby = FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1002, 10), FromStart.Hero(12, 1003, 10), FromStart.Hero(13, 1002, 10), FromStart.Hero(14, 1003, 10));
-            UIForm.FindControl(lobby.transform, "Menu_RightIconSlot/Btn_Barracks").GetComponent<UIButton>().OnClick();
+            UIButton tab = UIForm.FindControl(lobby.transform, "Menu_RightIconSlot/Btn_Tap").GetComponent<UIButton>();
+            Assert.True(tab.gameObject.activeInHierarchy);
+            tab.OnClick();    // the right icon slot's tab (shown while its panel is slid out) slides the panel in
+            UIButton barracksButton = UIForm.FindControl(lobby.transform, "Menu_RightIconSlot/Btn_Barracks").GetComponent<UIButton>();
+            Assert.True(barracksButton.gameObject.activeInHierarchy);
+            barracksButton.OnClick();
             UIIndoorBarracks barracks = null;
             Assert.True(FromStart.RunUntil(() => (barracks = UIFormManager.Instance.FindUIForm<UIIndoorBarracks>("Lobby_InDoor_Barracks")) != null && barracks.Visible, 600), FromStart.Stages());
             UIButton testBattle = UIForm.FindControl(barracks.transform, "Btn_TestBattle").GetComponent<UIButton>();

@@ -433,7 +433,12 @@ public class ItemsTests
         {
             UILobbyMain main = FromStart.ToLobby("Rika", 0);
             GameServer server = FromStart.Server;
-            Control<UIButton>(main, "Menu_RightIconSlot/Btn_Roulette").OnClick();    // (its slot panel starts hidden, tab too) the inn's map (with the wheel) loaded, the inn opened on its roulette
+            UIButton tab = Control<UIButton>(main, "Menu_RightIconSlot/Btn_Tap");
+            Assert.True(tab.gameObject.activeInHierarchy);
+            tab.OnClick();    // the right icon slot's tab (shown while its panel is slid out) slides the panel in
+            UIButton rouletteButton = Control<UIButton>(main, "Menu_RightIconSlot/Btn_Roulette");
+            Assert.True(rouletteButton.gameObject.activeInHierarchy);
+            rouletteButton.OnClick();    // the inn's map (with the wheel) loaded, the inn opened on its roulette
             UIIndoorInn inn = null;
             Assert.True(PlayerLoop.RunUntil(() => (inn = UIFormManager.Instance.FindUIForm<UIIndoorInn>("Lobby_InDoor_Inn")) != null && inn.Visible, 600));
             UILuckyRoulette roulette = UIFormManager.Instance.FindUIForm<UILuckyRoulette>("Inn_LuckyRoulette");

@@ -3,6 +3,7 @@ using UnityEngine;
 // A part of a form that slides in and out: _trMovePanel moves from _vBasePos (hidden) to _vTargerPos (shown)
 // in _fMoveSpeed seconds. Forms hold one per sliding window, bind its controls through the form and call
 // Show/Hide (sliding, then _Callback_MoveShow/_Callback_MoveHide) or ShowDirect/HideDirect (at once).
+// A panel slid out stays active at _vBasePos (a tab on it stays in reach); one that must vanish does so in its _Callback_MoveHide.
 public class CMovePanel
 {
     public Transform _trMovePanel = null;
@@ -72,7 +73,6 @@ public class CMovePanel
             return;
         _bShow = false;
         _trMovePanel.localPosition = _vBasePos;
-        _trMovePanel.gameObject.SetActive(false);
     }
 
     public virtual void Close()
@@ -86,7 +86,5 @@ public class CMovePanel
 
     protected virtual void _Callback_MoveHide()
     {
-        if (_trMovePanel != null)
-            _trMovePanel.gameObject.SetActive(false);
     }
 }
