@@ -43,17 +43,6 @@ public class ActorInstanceCreatorLobby : MonoBehaviour
 	{
 		yield return true;
 		
-		if( InHouse.Framework.StageSystem.GetCurrentStageID() != (int)StageType.Castle
-			&& InHouse.Framework.StageSystem.GetCurrentStageID() != (int)StageType.LobbyGrow
-			&& InHouse.Framework.StageSystem.GetCurrentStageID() != (int)StageType.LobbySpa
-			)
-		{
-			gameObject.AddComponent<UnityEngine.NavMeshAgent>();
-
-			NavGridAgentMono navGridAgentMono = gameObject.AddComponent<NavGridAgentMono>();
-			navGridAgentMono.Init();
-		}
-
 		if(_isHero)
 		{
 			ActorPartLoad loadParthChar = gameObject.AddComponent<ActorPartLoad>();
@@ -77,6 +66,17 @@ public class ActorInstanceCreatorLobby : MonoBehaviour
 			wItem.SetItemType(TsBundle.ItemType.USER_ASSETB);
 			
 			TsImmortal.bundleService.RequestDownloadCoroutine(wItem, TsBundle.DownGroup.DEFAULT, true);
+		}
+
+		if( InHouse.Framework.StageSystem.GetCurrentStageID() != (int)StageType.Castle
+			&& InHouse.Framework.StageSystem.GetCurrentStageID() != (int)StageType.LobbyGrow
+			&& InHouse.Framework.StageSystem.GetCurrentStageID() != (int)StageType.LobbySpa
+			)
+		{
+			gameObject.AddComponent<UnityEngine.NavMeshAgent>();
+
+			NavGridAgentMono navGridAgentMono = gameObject.AddComponent<NavGridAgentMono>();
+			navGridAgentMono.Init();
 		}
 	}
 	
