@@ -610,10 +610,7 @@ public class BattleTests : System.IDisposable
     {
         try
         {
-            UILobbyMain lobby = FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1001, 10), FromStart.Hero(12, 1002, 10));
-            UIForm.FindControl(lobby.transform, "Btn_Start_Challange").GetComponent<UIButton>().OnClick();
-            UILobbyChallenge challenge = null;
-            Assert.True(FromStart.RunUntil(() => (challenge = UIFormManager.Instance.FindUIForm<UILobbyChallenge>("Lobby_Challenge")) != null && challenge.Visible), FromStart.Stages());
+            UILobbyChallenge challenge = OpenChallenge(FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1001, 10), FromStart.Hero(12, 1002, 10)));
             UIForm.FindControl(challenge.transform, "Btn_DepravityTemple").GetComponent<UIButton>().OnClick();
             UIDepravityTemple temple = UIFormManager.Instance.FindUIForm<UIDepravityTemple>("Depravity_Temple");
             Assert.True(temple.Visible);
@@ -765,10 +762,7 @@ public class BattleTests : System.IDisposable
     {
         try
         {
-            UILobbyMain main = FromStart.ToLobby("Rika", 0, FromStart.Hero(11, 1001, 10), FromStart.Hero(12, 1002, 10));
-            UIForm.FindControl(main.transform, "Btn_Start_Challange").GetComponent<UIButton>().OnClick();
-            UILobbyChallenge challenge = null;
-            Assert.True(FromStart.RunUntil(() => (challenge = UIFormManager.Instance.FindUIForm<UILobbyChallenge>("Lobby_Challenge")) != null && challenge.Visible), FromStart.Stages());
+            UILobbyChallenge challenge = OpenChallenge(FromStart.ToLobby("Rika", 0, FromStart.Hero(11, 1001, 10), FromStart.Hero(12, 1002, 10)));
             UIForm.FindControl(challenge.transform, "Btn_HeroDuel").GetComponent<UIButton>().OnClick();
             UIPVP_LobbyMain lobby = UIFormManager.Instance.FindUIForm<UIPVP_LobbyMain>("PVP_LOBBY_MAIN");
             Assert.True(lobby.Visible);
@@ -1315,10 +1309,7 @@ public class BattleTests : System.IDisposable
     {
         try
         {
-            UILobbyMain lobby = FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1003, 10), FromStart.Hero(12, 1002, 10));
-            UIForm.FindControl(lobby.transform, "Btn_Start_Challange").GetComponent<UIButton>().OnClick();
-            UILobbyChallenge challenge = null;
-            Assert.True(FromStart.RunUntil(() => (challenge = UIFormManager.Instance.FindUIForm<UILobbyChallenge>("Lobby_Challenge")) != null && challenge.Visible), FromStart.Stages());
+            UILobbyChallenge challenge = OpenChallenge(FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1003, 10), FromStart.Hero(12, 1002, 10)));
             UIForm.FindControl(challenge.transform, "Btn_Maze").GetComponent<UIButton>().OnClick();
             UIMazeBattle_StageSelect floors = UIFormManager.Instance.FindUIForm<UIMazeBattle_StageSelect>("Lobby_MazeBattle_StageSelect");
             Assert.True(floors.Visible);
