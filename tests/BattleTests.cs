@@ -453,8 +453,8 @@ public class BattleTests : System.IDisposable
         return ack;
     }
 
-    // From the game's start (login, lobby) the lobby's story button opens the stage select, whose second stage (floor 2)
-    // opens the entry form; its start asks the game server for the room, whose answer takes the game into StgBattle;
+    // From the game's start (login, lobby) the lobby's story button opens the stage select on the first episode's floors,
+    // whose second stage's icon (Green Field, floor 2) opens the entry form; its start asks the game server for the room, whose answer takes the game into StgBattle;
     // frames run until the first wave stands on the map and the battle clock runs. Returns the enemies' list
     // (the caller ends the run with FromStart.Reset()).
     internal static List<Actor> EnterFirstStage()
@@ -463,7 +463,9 @@ public class BattleTests : System.IDisposable
         UIForm.FindControl(UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3").transform, "Btn_Start_Story").GetComponent<UIButton>().OnClick();
         UIBattleStageSelect select = null;
         Assert.True(FromStart.RunUntil(() => (select = UIFormManager.Instance.FindUIForm<UIBattleStageSelect>("Lobby_Bat_StageSelect")) != null && select.Visible), FromStart.Stages());
-        select.BtnClick_EnterStage(2);    // the second stage's slot: Green Field, floor 2
+        UIDungeonIcon[] stages = select.GetComponentsInChildren<UIDungeonIcon>();
+        Assert.Equal(new[] { 1, 2, 3 }, System.Array.ConvertAll(stages, stage => stage.FloorID));    // Green Field's floors
+        stages[1].BtnClick_OnUIButtonClick();
         UIEnterBattle_Scenario enter = UIFormManager.Instance.FindUIForm<UIEnterBattle_Scenario>("Battle_Enter_Select2");
         UIButton single = UIForm.FindControl(enter.transform, "Btn_Single_Enter").GetComponent<UIButton>();
         Assert.Equal("x 5", UIForm.FindControl(single.transform, "Label_Num").GetComponent<UILabel>().text);    // the will the stage takes
@@ -487,7 +489,8 @@ public class BattleTests : System.IDisposable
     // the map and starts the waves and the battle clock; holding the attack button the leader kills the goblins of the
     // first wave, which brings on the ogre king's wave, and the battle ends won when the boss falls: the finish goes
     // to the game server with the time played, and its answer shows the won result with the reward (the gold to the
-    // purse, the fang to the bag).
+    // purse, the fang to the bag); the result's town button asks for the lobby room, whose answer takes the game back
+    // to StgLobby and its main screen.
     [Fact]
     public void Battle_RoomCreatedAnswerEntersStgBattleAndTheBattleIsWonWhenTheBossFalls()
     {
@@ -540,6 +543,8 @@ public class BattleTests : System.IDisposable
             Assert.Equal("100", UIForm.FindControl(result.transform, "Reward_Gold/Gold_Label").GetComponent<UILabel>().text);
             Assert.Equal(1L, User.Instance.ItemInventory.GetItemNumByItemUnique(10001));
             Assert.Equal("Goblin Fang", foundation.NrTSingleton<ItemManager>.Instance.GetItemInfo(10001).strName);
+            UIForm.FindControl(result.transform, "Btn_GoToTown").GetComponent<UIButton>().OnClick();
+            FromStart.InLobby();
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally
@@ -604,7 +609,8 @@ public class BattleTests : System.IDisposable
     // StgBattleDT with the battle of the answer's index, which puts the temple team on the map and runs its waves;
     // holding the attack button (once the stage has loaded) the leader clears the goblins and the boss, which ends it won:
     // the finish goes to the game server with the temple's area and stage (depravity_temple_info) and the boss's hp, and
-    // its answer shows the won result with the stage's reward (depravity_temple_reward) and keeps the stage as cleared.
+    // its answer shows the won result with the stage's reward (depravity_temple_reward) and keeps the stage as cleared;
+    // the result's town button takes the game back to the lobby.
     [Fact]
     public void Battle_TempleStartAnswerEntersStgBattleDTWithTheTempleTeamAndItsWave()
     {
@@ -663,6 +669,8 @@ public class BattleTests : System.IDisposable
             Assert.Equal("500", UIForm.FindControl(result.transform, "Reward_Gold/Gold_Label").GetComponent<UILabel>().text);
             Assert.Single(result.GetComponentsInChildren<UIBattleResult_Reward_Item>(true));    // the stage's reward item (the fang) beside its gold
             Assert.Equal(401, User.Instance.m_NewDepravityTempleManager.GetClearBattleIndex());    // the cleared stage, as the temple shows it
+            UIForm.FindControl(result.transform, "Btn_GoToTown").GetComponent<UIButton>().OnClick();
+            FromStart.InLobby();
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally
@@ -756,7 +764,7 @@ public class BattleTests : System.IDisposable
     // the fight and its finish message ends the battle with the result of the player's side. Both sides field the
     // same kind, whose model bundle both actors ask for at once: both finish loading. The result comes up in its PvP
     // menu; the game server's point notice shows the player's new PvP point and the lobby button asks the game server
-    // to go back to the lobby.
+    // for the lobby room, whose answer takes the game back to the lobby.
     [Fact]
     public void PvP_LobbyStartMatchesARivalAndTheBattleServerPlaysTheFightInStgBattlePVP()
     {
@@ -881,7 +889,7 @@ public class BattleTests : System.IDisposable
                 Assert.True(FromStart.RunUntil(() => User.Instance.Rank_BattleInfo[0].BattlePoint == 1234, 300));
                 Assert.Equal("1234 pt", UIForm.FindControl(result.transform, "AllScore_Label").GetComponent<UILabel>().text);
                 UIForm.FindControl(result.transform, "Btn_GoToTown_PVP").GetComponent<UIButton>().OnClick();
-                Assert.NotNull(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_LOBBYROOM_MYIN_REQ));
+                FromStart.InLobby();
                 Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
             }
         }
@@ -1230,7 +1238,8 @@ public class BattleTests : System.IDisposable
     // lists the defense stages (the table StgInitialize loads); the guard post's row opens the team edit set up for its map
     // (the defense team of the game server's user data), whose start button takes the game into StgDefense; the stage asks
     // the game server for the room, puts the guard (unit 9501) on its post and sends the waves' goblins one at a time;
-    // leaving the battle reports it to the game server, whose answer pays the gold earned.
+    // leaving the battle reports it to the game server, whose answer pays the gold earned; the reward's OK button takes
+    // the game back to the lobby.
     [Fact]
     public void Defense_StartButtonEntersStgDefenseWhichGuardsThePostAgainstTheWavesUntilTheBattleIsLeft()
     {
@@ -1287,7 +1296,10 @@ public class BattleTests : System.IDisposable
             paid.i64AfterMoney = 1050;
             FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_DEFENSE_BATTLE_FINISH_ACK, paid);
             Assert.True(FromStart.RunUntil(() => User.Instance.Money() == 1050L));
-            Assert.True(UIFormManager.Instance.FindUIForm<UIBattleFinishNormal_Reward>("Battle_Normal_Finish_Reward").Visible);
+            UIBattleFinishNormal_Reward reward = UIFormManager.Instance.FindUIForm<UIBattleFinishNormal_Reward>("Battle_Normal_Finish_Reward");
+            Assert.True(reward.Visible);
+            UIForm.FindControl(reward.transform, "Button_Ok").GetComponent<UIButton>().OnClick();
+            FromStart.InLobby();
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally
@@ -1303,7 +1315,7 @@ public class BattleTests : System.IDisposable
     // the server's answer takes the lobby into StgBattleMaze on the floor's battle, which puts the maze team on the map
     // and runs the floor's wave (its wave file loaded with the battle table); holding the attack button the leader
     // (the wizard, whose normal attack is a shot) clears the last wave, which is the floor's clear condition, and the
-    // cleared floor goes to the game server.
+    // cleared floor goes to the game server, whose answer shows the result; its town button takes the game back to the lobby.
     [Fact]
     public void Maze_StartAnswerEntersStgBattleMazeAndTheClearedFloorIsReportedToTheGameServer()
     {
@@ -1345,6 +1357,17 @@ public class BattleTests : System.IDisposable
             TKMarshal.DeSerialize(finish.Body, 0, req);
             Assert.Equal(1, req.i32FloorID);
             Assert.Equal(1, req.byClear);
+
+            PROTOCOL.GAME.GS_MAZE_BATTLE_FINISH_ACK cleared = new PROTOCOL.GAME.GS_MAZE_BATTLE_FINISH_ACK();
+            cleared.i32Result = 0;
+            cleared.i32FloorID = 1;
+            cleared.byClear = 1;
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_MAZE_BATTLE_FINISH_ACK, cleared);
+            UIBattleFinishNormal_Renew result = null;
+            Assert.True(FromStart.RunUntil(() => (result = UIFormManager.Instance.FindUIForm<UIBattleFinishNormal_Renew>("Battle_Normal_Finish2")) != null && result.Visible, 600));
+            UIForm.FindControl(result.transform, "Btn_GoToTown").GetComponent<UIButton>().OnClick();
+            FromStart.InLobby();
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally
         {
@@ -1357,7 +1380,7 @@ public class BattleTests : System.IDisposable
     // Job: the event stage - the first story event of episode 1 (its trigger file, loaded by StgInitialize for the
     // event the server's user data names, the tutorial done) goes off in the lobby and moves the game into StgEvent,
     // the staging space, where the player's leader is put on once the stage has loaded; the trigger's exit action
-    // then fades out and asks the game server for the lobby room.
+    // then fades out and asks the game server for the lobby room, whose answer takes the game back to the lobby.
     [Fact]
     public void Event_TriggerEntersStgEventPutsTheLeaderOnAndLeavesForTheLobby()
     {
@@ -1377,7 +1400,7 @@ public class BattleTests : System.IDisposable
             Assert.Equal(1001, ActorManager.Instance.GetAllActorList()[0].PlayData.Kind);
             Assert.Equal(1002, ActorManager.Instance.GetAllActorList()[1].PlayData.Kind);    // a second hero, added by the trigger
 
-            Assert.NotNull(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_LOBBYROOM_MYIN_REQ));
+            FromStart.InLobby();    // the exit's lobby room answer
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally

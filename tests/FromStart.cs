@@ -153,10 +153,17 @@ public static class FromStart
     {
         ToLogin();
         LogIn("rika", name, gold, 0, heroes.Length > 0 ? heroes : new clHeroInfo[] { Hero(11, 1001, 1) });
+        return InLobby();
+    }
+
+    // The game asks the game server for the lobby room (at the start, or back from a battle or an event), whose answer
+    // takes it into StgLobby; frames run until the lobby stage has done its loading and its main form shows.
+    public static UILobbyMain InLobby()
+    {
         Wait(Server, (int)ePACKET_ID.GS_LOBBYROOM_MYIN_REQ);
         Send(ePACKET_ID.GS_LOBBYROOM_MYIN_ACK, new GS_LOBBYROOM_MYIN_ACK());
         Assert.True(RunUntil(() => StageSystem.GetCurrentStage() is GameStage.StgLobby && !StageSystem.GetCurrentStage().IsWorkingPrework
-            && UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3").Visible, 3000), "no lobby: " + Stages());
+            && UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3") != null && UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3").Visible, 3000), "no lobby: " + Stages());
         return UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3");
     }
 

@@ -1,13 +1,17 @@
+using System.Collections.Generic;
 using foundation;
 
 /// <summary>
 /// The scenario stage select form ("Lobby_Bat_StageSelect"): the stages of an episode by floor and difficulty.
 /// Entering a stage (BtnClick_EnterStage with the battle table index) keeps the choice that the scenario event
 /// check reads and opens the entry form "Battle_Enter_Select2" on that stage, which asks the server for a new
-/// battle room; it is opened from the lobby map (eLobby) or from a battle result (eBattle).
+/// battle room; it is opened from the lobby map (eLobby) or from a battle result (eBattle). Opened before a stage
+/// was chosen, it shows the episode of the first stage of the player's last scenario: an icon (UIDungeonIcon) a floor.
 /// </summary>
 public class UIBattleStageSelect : UIForm
 {
+	public const string STAGE_PREFAB = "Mobile/UI/Controls/DungeonIcon";
+
 	public enum eEnterPath
 	{
 		eLobby,
@@ -22,6 +26,8 @@ public class UIBattleStageSelect : UIForm
 	private short _i16CurrDifficultLevel = 0;
 	private short _i16RankGroupIndex = -1;
 	private UIButton _btnClose;
+	private UIGrid _gridStage;
+	private List<UIDungeonIcon> _listStage = new List<UIDungeonIcon>();
 
 	public eEnterPath EnterPath { get { return _eEnterPath; } set { _eEnterPath = value; } }
 	/// <summary>Set while the scenario's start event (story before the battle) is shown.</summary>
@@ -35,11 +41,38 @@ public class UIBattleStageSelect : UIForm
 	public override void BindUIControls()
 	{
 		BindControl(ref _btnClose, "Btn_Close");
+		BindControl(ref _gridStage, "Grid_Stage");
 	}
 
 	public override void BindUIEvents()
 	{
 		BindEvent(_btnClose, BtnClick_Close);
+	}
+
+	public override void Open()
+	{
+		base.Open();
+		if (_i32ScenarioNum == 0)
+			SetShortCut(NrTSingleton<TableBattleInfo>.Instance.GetBattleInfoByScenarioIDifficultyLevel(User.Instance.GetLastScenarioID(), 1));
+		SetStageList();
+	}
+
+	/// <summary>The floors of the episode on the chosen difficulty, in the battle table's order, each entering its stage.</summary>
+	private void SetStageList()
+	{
+		int count = 0;
+		for (NrTableBattleInfo info; (info = NrTSingleton<TableBattleInfo>.Instance.Get(_i32ScenarioNum, _i32EpisodeNum, count + 1, _i16CurrDifficultLevel)) != null; ++count)
+		{
+			if (_listStage.Count <= count)
+				_listStage.Add(MelreLix.ResourcesUtility.AddChildPrefab(STAGE_PREFAB, _gridStage.transform, false).GetComponent<UIDungeonIcon>());
+			_listStage[count].gameObject.SetActive(true);
+			_listStage[count].SetDungeonInfo(info.i16Index, _i32EpisodeNum);
+			_listStage[count].Click = BtnClick_EnterStage;
+			_listStage[count].EnterDungeon();
+		}
+		for (int i = count; i < _listStage.Count; ++i)
+			_listStage[i].gameObject.SetActive(false);
+		_gridStage.Reposition();
 	}
 
 	/// <summary>Chooses the stage of the battle table row i16Index and opens its entry form.</summary>
