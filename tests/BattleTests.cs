@@ -483,6 +483,14 @@ public class BattleTests : System.IDisposable
         return enemies;
     }
 
+    // Frames run until the battle's result form shows (the finish answer came).
+    static UIBattleFinishNormal_Renew ResultShown()
+    {
+        UIBattleFinishNormal_Renew result = null;
+        Assert.True(FromStart.RunUntil(() => (result = UIFormManager.Instance.FindUIForm<UIBattleFinishNormal_Renew>("Battle_Normal_Finish2")) != null && result.Visible, 600), FromStart.Stages());
+        return result;
+    }
+
     // Job: a battle stage entered and played - from the game's start (login, lobby) the lobby's story button opens
     // the stage select, whose second stage (floor 2) opens the entry form; its start asks the game server for the room, whose
     // answer takes the game into StgBattle on the map's own grid, which preloads the waves' enemies, puts the team on
@@ -536,8 +544,7 @@ public class BattleTests : System.IDisposable
             fang.clItem.i16PosType = (short)Teldetec.COMMON.eITEM_POSTYPE.INVEN_NORMAL;
             fang.bItemAdd = true;
             FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_SINGLE_BATTLE_FINISH_ACK, won, gold, fang);
-            UIBattleFinishNormal_Renew result = null;
-            Assert.True(FromStart.RunUntil(() => (result = UIFormManager.Instance.FindUIForm<UIBattleFinishNormal_Renew>("Battle_Normal_Finish2")) != null && result.Visible, 600));
+            UIBattleFinishNormal_Renew result = ResultShown();
             Assert.Single(result.GetComponentsInChildren<UIBattleResult_Reward_Item>(true));    // the fang's card
             Assert.Equal(purse + 100, User.Instance.Money());
             Assert.Equal("100", UIForm.FindControl(result.transform, "Reward_Gold/Gold_Label").GetComponent<UILabel>().text);
@@ -664,8 +671,7 @@ public class BattleTests : System.IDisposable
             won.LastArea = 1;
             won.LastStage = 1;
             FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_DEPRAVITY_TEMPLE_FINISH_ACK, won);
-            UIBattleFinishNormal_Renew result = null;
-            Assert.True(FromStart.RunUntil(() => (result = UIFormManager.Instance.FindUIForm<UIBattleFinishNormal_Renew>("Battle_Normal_Finish2")) != null && result.Visible, 600));
+            UIBattleFinishNormal_Renew result = ResultShown();
             Assert.Equal("500", UIForm.FindControl(result.transform, "Reward_Gold/Gold_Label").GetComponent<UILabel>().text);
             Assert.Single(result.GetComponentsInChildren<UIBattleResult_Reward_Item>(true));    // the stage's reward item (the fang) beside its gold
             Assert.Equal(401, User.Instance.m_NewDepravityTempleManager.GetClearBattleIndex());    // the cleared stage, as the temple shows it
@@ -879,8 +885,7 @@ public class BattleTests : System.IDisposable
                 Assert.True(UIBattlePVP.Instance.IsVictory);
                 Assert.True(Camera.main.GetComponent<ActionCameraController>().BattleResult);    // the win's camera move
 
-                UIBattleFinishNormal_Renew result = null;
-                Assert.True(FromStart.RunUntil(() => (result = UIFormManager.Instance.FindUIForm<UIBattleFinishNormal_Renew>("Battle_Normal_Finish2")) != null && result.Visible, 600));
+                UIBattleFinishNormal_Renew result = ResultShown();
                 Assert.True(UIForm.FindControl(result.transform, "PVP_Window").gameObject.activeSelf);
                 PROTOCOL.GAME.GS_RANK_BATTLE_FINISH_BATTLEPOINT_NFY point = new PROTOCOL.GAME.GS_RANK_BATTLE_FINISH_BATTLEPOINT_NFY();
                 point.RankType = (int)Teldetec.COMMON.eBattleRANK_Type.eRANK_Type_PVP;
@@ -1363,8 +1368,7 @@ public class BattleTests : System.IDisposable
             cleared.i32FloorID = 1;
             cleared.byClear = 1;
             FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_MAZE_BATTLE_FINISH_ACK, cleared);
-            UIBattleFinishNormal_Renew result = null;
-            Assert.True(FromStart.RunUntil(() => (result = UIFormManager.Instance.FindUIForm<UIBattleFinishNormal_Renew>("Battle_Normal_Finish2")) != null && result.Visible, 600));
+            UIBattleFinishNormal_Renew result = ResultShown();
             UIForm.FindControl(result.transform, "Btn_GoToTown").GetComponent<UIButton>().OnClick();
             FromStart.InLobby();
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
