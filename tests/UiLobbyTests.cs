@@ -944,4 +944,46 @@ public class UiLobbyTests
             FromStart.Reset();
         }
     }
+
+    // Job: the lobby's tables and texts. From the start into the lobby (a level 1 leader halfway to level 2), the
+    // lobby's frames make its button effects with none missing from the effect table, and its exp bar reads the leader
+    // levels; the guild button's create side refuses a name with special characters with its notice; a refused guide
+    // quest reward shows the text of its result in the server result texts.
+    [Fact]
+    public void LobbyMakesItsEffectsAndShowsItsExpAndTheTextsOfARefusedNameAndAResult()
+    {
+        List<string> errors = new List<string>();
+        Application.LogCallback onLog = (text, stack, type) => { if (type == LogType.Error) errors.Add(text); };
+        Application.logMessageReceived += onLog;
+        try
+        {
+            clHeroInfo leader = FromStart.Hero(11, 1001, 1);
+            leader.Exp = 50;
+            UILobbyMain main = FromStart.ToLobby("Rika", 1000, leader);
+            FromStart.RunUntil(() => false, 60);
+            Assert.DoesNotContain(errors, e => e.Contains("EffectInfo is NULL"));
+            Assert.Equal("[fff4da]50.0%", Control<UILabel>(main, "Label_ExpRate").text);
+
+            Press(main, "Btn_Guild");
+            Transform create = UIForm.FindControl(UIFormManager.Instance.FindUIForm<UIGuildInfo_Window>("GuildInfo_Window").transform, "Left_Window_GuildCreate");
+            UIForm.FindControl(create, "GuildName_Slot").GetComponent<UIInput>().value = "Knights!";
+            UIButton createButton = UIForm.FindControl(create, "Btn_GuildCreate").GetComponent<UIButton>();
+            Assert.True(FromStart.RunUntil(() => createButton.isEnabled, 60));
+            createButton.OnClick();
+            UIForm notify = UIFormManager.Instance.FindUIForm<UIForm>(UIFormManager.NOTIFY);
+            Assert.Contains(notify.GetComponentsInChildren<UINoticeMessage>(), line => line.Text == "A guild name cannot hold special characters.");
+
+            GS_GUIDE_QUEST_REWARD_ACK refused = new GS_GUIDE_QUEST_REWARD_ACK();
+            refused.i32Result = (int)eRESULT.FAIL_NOT_ACHIEVEMENT_REWARD;
+            refused.QuestType = (short)eQUEST_TYPE.QUEST_GUIDE;
+            FromStart.Send(ePACKET_ID.GS_GUIDE_QUEST_REWARD_ACK, refused);
+            Assert.True(FromStart.RunUntil(() => System.Array.Exists(notify.GetComponentsInChildren<UINoticeMessage>(), line => line.Text == "This reward cannot be received.")));
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            Application.logMessageReceived -= onLog;
+            FromStart.Reset();
+        }
+    }
 }
