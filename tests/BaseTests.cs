@@ -497,6 +497,25 @@ public class BaseTests
         }
     }
 
+    // Job: the common constants at the log in - those the game server's table data sends stand as sent (the friend
+    // limit, 45) over the shipped ones StgInitialize loads after the log in; the shipped file gives the others
+    [Fact]
+    public void CommonConstantsSentAtTheLogInStandOverTheShippedOnes()
+    {
+        try
+        {
+            FromStart.ToLobby("Rika", 1000);
+
+            TableCommon_Constant constants = foundation.NrTSingleton<TableCommon_Constant>.Instance;
+            Assert.Equal(45f, constants.Get_CommonConstantInfo(eCommonConstantType.FRIEND_COUNT_LIMIT).Value);
+            Assert.Equal(30f, constants.Get_CommonConstantInfo(eCommonConstantType.FRIEND_REQUEST_LIMIT).Value);
+        }
+        finally
+        {
+            FromStart.Reset();
+        }
+    }
+
     // the roulette's spin goes to the game server under the roulette play id, with the player's id
     [Fact]
     public void RouletteSpinGoesToTheServerAsTheRoulettePlayRequest()

@@ -1226,68 +1226,115 @@ public class BattleTests : System.IDisposable
 
     // ---------------------------------------------------------------- defense stage
 
-    // Job: the defense stage - from the game's start, the lobby's barracks button opens the barracks, whose test battle button
-    // lists the defense stages (the table StgInitialize loads); the guard post's row opens the team edit set up for its map
-    // (the defense team of the game server's user data), whose start button takes the game into StgDefense; the stage asks
-    // the game server for the room, puts the guard (unit 9501) on its post and sends the waves' goblins one at a time;
-    // leaving the battle reports it to the game server, whose answer pays the gold earned.
+    // From the game's start into the guard post's defense: the lobby's barracks button opens the barracks, whose test
+    // battle button lists the defense stages (the table StgInitialize loads); the guard post's row opens the team edit set
+    // up for its map (the defense team of the game server's user data), whose start button takes the game into StgDefense;
+    // the stage asks the game server for the room and, on its answer, puts the guard (unit 9501) on its post and sends
+    // the waves' goblins one at a time. Returns the guard.
+    static Actor EnterDefense()
+    {
+        UILobbyMain lobby = FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1002, 10), FromStart.Hero(12, 1003, 10), FromStart.Hero(13, 1002, 10), FromStart.Hero(14, 1003, 10));
+        UIButton tab = UIForm.FindControl(lobby.transform, "Menu_RightIconSlot/Btn_Tap").GetComponent<UIButton>();
+        Assert.True(tab.gameObject.activeInHierarchy);
+        tab.OnClick();    // the right icon slot's tab (shown while its panel is slid out) slides the panel in
+        UIButton barracksButton = UIForm.FindControl(lobby.transform, "Menu_RightIconSlot/Btn_Barracks").GetComponent<UIButton>();
+        Assert.True(barracksButton.gameObject.activeInHierarchy);
+        barracksButton.OnClick();
+        UIIndoorBarracks barracks = null;
+        Assert.True(FromStart.RunUntil(() => (barracks = UIFormManager.Instance.FindUIForm<UIIndoorBarracks>("Lobby_InDoor_Barracks")) != null && barracks.Visible, 600), FromStart.Stages());
+        UIButton testBattle = UIForm.FindControl(barracks.transform, "Btn_TestBattle").GetComponent<UIButton>();
+        Assert.True(testBattle.gameObject.activeInHierarchy);
+        testBattle.OnClick();
+        UIDefense_Stage_Slot stage = Assert.Single(UIFormManager.Instance.FindUIForm<UIDefense_Stage_Info>("Defense_Stage_Info").GetComponentsInChildren<UIDefense_Stage_Slot>());    // the guard post
+        stage.GetComponentInChildren<UIButton>().OnClick();
+        UIBattleTeamEdit edit = UIFormManager.Instance.FindUIForm<UIBattleTeamEdit>("Lobby_Bat_TeamEdit_Dlg");
+        PlayerLoop.RunFrames(10);
+        UIForm.FindControl(edit.transform, "Btn_Start").GetComponent<UIButton>().OnClick();
+
+        Assert.NotNull(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_DEFENSE_BATTLE_ROOM_CREATE_REQ));
+        PROTOCOL.GAME.GS_DEFENSE_BATTLE_ROOM_CREATE_ACK created = new PROTOCOL.GAME.GS_DEFENSE_BATTLE_ROOM_CREATE_ACK();
+        created.i32result = 0;
+        created.i64Battleunique = 88;
+        created.i32RandomMapIndex = 1;
+        FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_DEFENSE_BATTLE_ROOM_CREATE_ACK, created);
+        Assert.True(PlayerLoop.RunUntil(() => ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType).Count > 0, 900), FromStart.Stages());
+        return ActorManager.Instance.GetActor(Battle.Instance.GuardCharUnique);
+    }
+
+    // The defense's report to the game server (the stage and the gold earned: 10 for each 30 s played, up to 1000), and
+    // the server's answer paying it, which shows the result: the gold got.
+    static void ReportedAndPaid(long gold)
+    {
+        PROTOCOL.GAME.GS_DEFENSE_BATTLE_FINISH_REQ report = new PROTOCOL.GAME.GS_DEFENSE_BATTLE_FINISH_REQ();
+        TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_DEFENSE_BATTLE_FINISH_REQ).Body, 0, report);
+        Assert.Equal(1, report.i32DefenseStageUnique);
+        Assert.Equal(gold, report.i64AddMoney);
+        PROTOCOL.GAME.GS_DEFENSE_BATTLE_FINISH_ACK paid = new PROTOCOL.GAME.GS_DEFENSE_BATTLE_FINISH_ACK();
+        paid.i32Result = 0;
+        paid.i64AddMoney = gold;
+        paid.i64AfterMoney = 1000 + gold;
+        FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_DEFENSE_BATTLE_FINISH_ACK, paid);
+        Assert.True(FromStart.RunUntil(() => User.Instance.Money() == 1000 + gold));
+        UIBattleFinishNormal_Reward result = UIFormManager.Instance.FindUIForm<UIBattleFinishNormal_Reward>("Battle_Normal_Finish_Reward");
+        Assert.True(result.Visible);
+        Assert.Equal(gold.ToString(), UIForm.FindControl(result.transform, "Label_Money").GetComponent<UILabel>().text);
+    }
+
+    // Job: the defense stage - entered from the guard post's row, the guard stands on its post and the defense team's
+    // heroes on the post's entry cells; the waves' goblins come on one at a time, for minutes (fallen ones back in the
+    // wave's pool come on again), and the play time counts. The pause popup (the HUD's option button) leaves it: its exit
+    // and OK buttons report the stage and the gold earned by the play time, the answer's result shows, and its OK button
+    // asks the game server for the lobby.
     [Fact]
-    public void Defense_StartButtonEntersStgDefenseWhichGuardsThePostAgainstTheWavesUntilTheBattleIsLeft()
+    public void Defense_WavesComeOnPastAMinuteAndThePausePopupsExitReportsTheGoldEarned()
     {
         try
         {
-            UILobbyMain lobby = FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1002, 10), FromStart.Hero(12, 1003, 10), FromStart.Hero(13, 1002, 10), FromStart.Hero(14, 1003, 10));
-            UIButton tab = UIForm.FindControl(lobby.transform, "Menu_RightIconSlot/Btn_Tap").GetComponent<UIButton>();
-            Assert.True(tab.gameObject.activeInHierarchy);
-            tab.OnClick();    // the right icon slot's tab (shown while its panel is slid out) slides the panel in
-            UIButton barracksButton = UIForm.FindControl(lobby.transform, "Menu_RightIconSlot/Btn_Barracks").GetComponent<UIButton>();
-            Assert.True(barracksButton.gameObject.activeInHierarchy);
-            barracksButton.OnClick();
-            UIIndoorBarracks barracks = null;
-            Assert.True(FromStart.RunUntil(() => (barracks = UIFormManager.Instance.FindUIForm<UIIndoorBarracks>("Lobby_InDoor_Barracks")) != null && barracks.Visible, 600), FromStart.Stages());
-            UIButton testBattle = UIForm.FindControl(barracks.transform, "Btn_TestBattle").GetComponent<UIButton>();
-            Assert.True(testBattle.gameObject.activeInHierarchy);
-            testBattle.OnClick();
-            UIDefense_Stage_Slot stage = Assert.Single(UIFormManager.Instance.FindUIForm<UIDefense_Stage_Info>("Defense_Stage_Info").GetComponentsInChildren<UIDefense_Stage_Slot>());    // the guard post
-            stage.GetComponentInChildren<UIButton>().OnClick();
-            UIBattleTeamEdit edit = UIFormManager.Instance.FindUIForm<UIBattleTeamEdit>("Lobby_Bat_TeamEdit_Dlg");
-            PlayerLoop.RunFrames(10);
-            UIForm.FindControl(edit.transform, "Btn_Start").GetComponent<UIButton>().OnClick();
-
-            Assert.NotNull(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_DEFENSE_BATTLE_ROOM_CREATE_REQ));
-            PROTOCOL.GAME.GS_DEFENSE_BATTLE_ROOM_CREATE_ACK created = new PROTOCOL.GAME.GS_DEFENSE_BATTLE_ROOM_CREATE_ACK();
-            created.i32result = 0;
-            created.i64Battleunique = 88;
-            created.i32RandomMapIndex = 1;
-            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_DEFENSE_BATTLE_ROOM_CREATE_ACK, created);
-
-            List<Actor> enemies = null;
-            Assert.True(PlayerLoop.RunUntil(() => (enemies = ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType)).Count > 0, 900));
+            Actor guard = EnterDefense();
             Assert.Equal("StgDefense", InHouse.Framework.StageSystem.GetCurrentStageName());
             Assert.Equal(Teldetec.COMMON.eBattleRoomType.eBattleRoomType_DEFENSE, User.Instance.eRoomType);
             Assert.Equal(20001, SpawnManager.Instance.CurrentBattleMapID);
-            Actor guard = ActorManager.Instance.GetActor(Battle.Instance.GuardCharUnique);
             Assert.Equal(9501, guard.PlayData.Kind);
             Assert.Equal(NavGridMain.GetWorldPosition(528), guard.Position);
-            Assert.Equal(2001, enemies[0].PlayData.Kind);
+            Assert.Equal(2001, ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType)[0].PlayData.Kind);
             List<Actor> team = ActorManager.Instance.GetActorList(User.Instance.MyAllyType);
             Assert.Equal(5, team.Count);    // the guard and the defense team's four heroes, on the post's entry cells
             Assert.Equal(NavGridMain.GetWorldPosition(132), team.Find(actor => actor.PlayData.BattleSlot == 2).Position);
-            Assert.True(PlayerLoop.RunUntil(() => Battle.Instance.i64TotalKillCount > 0, 1800));
 
-            ActorManager.Instance.GetUIBattle_Main.BtnClick_GoToLobby(null);
-            ServerStandIn.ReceivedPacket finish = FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_DEFENSE_BATTLE_FINISH_REQ);
-            PROTOCOL.GAME.GS_DEFENSE_BATTLE_FINISH_REQ report = new PROTOCOL.GAME.GS_DEFENSE_BATTLE_FINISH_REQ();
-            TKMarshal.DeSerialize(finish.Body, 0, report);
-            Assert.Equal(1, report.i32DefenseStageUnique);
-            Assert.Equal(System.Math.Min(1000L, Battle.Instance.PlayTimeSec / 30 * 10), report.i64AddMoney);    // 10 gold each 30 s, up to 1000
-            PROTOCOL.GAME.GS_DEFENSE_BATTLE_FINISH_ACK paid = new PROTOCOL.GAME.GS_DEFENSE_BATTLE_FINISH_ACK();
-            paid.i32Result = 0;
-            paid.i64AddMoney = 50;
-            paid.i64AfterMoney = 1050;
-            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_DEFENSE_BATTLE_FINISH_ACK, paid);
-            Assert.True(FromStart.RunUntil(() => User.Instance.Money() == 1050L));
-            Assert.True(UIFormManager.Instance.FindUIForm<UIBattleFinishNormal_Reward>("Battle_Normal_Finish_Reward").Visible);
+            Assert.True(PlayerLoop.RunUntil(() => Battle.Instance.PlayTimeSec > 60, 2400));    // 1/30 s frames
+            Assert.True(Battle.Instance.i64TotalKillCount > 10, "kills: " + Battle.Instance.i64TotalKillCount);    // more than the four goblins the waves hold
+            Assert.False(guard.PlayData.isDie());
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+
+            UIForm.FindControl(ActorManager.Instance.GetUIBattle_Main.transform, "OptionButton").GetComponent<UIButton>().OnClick();
+            UIForm pause = UIFormManager.Instance.FindUIForm<UIForm>("Pause_Popup");
+            UIForm.FindControl(pause.transform, "Btn_Exit").GetComponent<UIButton>().OnClick();
+            UIForm.FindControl(pause.transform, "Btn_Ok").GetComponent<UIButton>().OnClick();
+            ReportedAndPaid(20);
+            UIForm.FindControl(UIFormManager.Instance.FindUIForm<UIForm>("Battle_Normal_Finish_Reward").transform, "Button_Ok").GetComponent<UIButton>().OnClick();
+            Assert.NotNull(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_LOBBYROOM_MYIN_REQ));
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            FromStart.Reset();
+        }
+    }
+
+    // Job: the guard's fall ends the defense - the waves stop, the defeat notice shows, and the stage and the gold earned
+    // by the play time go to the game server, whose answer shows the result.
+    [Fact]
+    public void Defense_GuardsFallEndsTheDefenseAndReportsTheGoldEarned()
+    {
+        try
+        {
+            Actor guard = EnterDefense();
+            Assert.True(PlayerLoop.RunUntil(() => Battle.Instance.PlayTimeSec >= 30, 1200));
+
+            guard.MonoSpuSingle.SetDie();    // the goblins' last blow
+
+            Assert.True(Battle.Instance.IsFinishBattle);
+            ReportedAndPaid(10);
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally

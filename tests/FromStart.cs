@@ -92,6 +92,10 @@ public static class FromStart
         TKMarshal.DeSerialize(Wait(Server, (int)ePACKET_ID.GS_GAME_SERVER_CONNECT_REQ).Body, 0, connect);
         Assert.Equal("KEY-1001", TKMarshal.NEWString(connect.AUTHKEY));     // the key the login server handed out
         Server.Send((int)ePACKET_ID.GS_GAME_SERVER_CONNECT_ACK, TKMarshal.Serialize(new GS_GAME_SERVER_CONNECT_ACK()));
+        GS_TABLE_DATA_ACK table = new GS_TABLE_DATA_ACK();     // the common constants the server sets (the friend limit)
+        table._Common_Constant[1].i16CommonConstantType = (short)eCommonConstantType.FRIEND_COUNT_LIMIT;
+        table._Common_Constant[1].fValue = 45f;
+        Send(ePACKET_ID.GS_TABLE_DATA_ACK, table);
 
         GS_USER_DATA_NFY user = new GS_USER_DATA_NFY();
         TKMarshal.StringChar(name, ref user.UserName);

@@ -243,8 +243,10 @@ public partial class MonoSPU_Single
 	}
 
 	// ---------------------------------------------------------------- waiting (the unit stands still until a stage lets it go)
+	// (a preloaded enemy waits so in the pool; a fallen one back in it waits to come on again alive)
 	void EnterWait(params ValueType[] lists)
 	{
+		m_actor.m_bCheckEnterDie = false;
 		if (_navGridAgent != null)
 			_navGridAgent.Stop();
 		m_actor.SetAnimation(Char_Define.eCharAnimationType.BStay1, 0.04f);

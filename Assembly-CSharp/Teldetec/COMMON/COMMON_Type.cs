@@ -160,11 +160,14 @@ namespace Teldetec.COMMON
         public const long ITEM_STATEATB_SELL = 0x01;
 
         // ---- time, corrected by the server's clock -------------------------------------------------
-        private static long s_i64ServerTimeGapTicks;
+        // The server's clock as the log in gave it, run on by the engine's real time since then.
+        private static long s_i64ServerTicks;
+        private static float s_fServerTicksRealtime;
 
         public static void SetControlServerTimeTicks(long i64ServerTicks)
         {
-            s_i64ServerTimeGapTicks = i64ServerTicks - DateTime.Now.Ticks;
+            s_i64ServerTicks = i64ServerTicks;
+            s_fServerTicksRealtime = UnityEngine.Time.realtimeSinceStartup;
         }
 
         public static long GetNowTimeTicks()
@@ -174,7 +177,9 @@ namespace Teldetec.COMMON
 
         public static long GetCorrectTimeTicks()
         {
-            return DateTime.Now.Ticks + s_i64ServerTimeGapTicks;
+            if (s_i64ServerTicks == 0)
+                return DateTime.Now.Ticks;
+            return s_i64ServerTicks + (long)((UnityEngine.Time.realtimeSinceStartup - s_fServerTicksRealtime) * TimeSpan.TicksPerSecond);
         }
 
         public static DateTime GetCorrectTime()

@@ -100,6 +100,11 @@ public class TableCommon_Constant : NrTSingleton<TableCommon_Constant>
                 continue;
             }
 
+            if (m_CommonConstant[(int)table.CommonConstantType].CommonConstantType != eCommonConstantType.eCommonConstant_NONE)
+            {
+                continue;   // the game server sent it
+            }
+
             m_CommonConstant[(int)table.CommonConstantType].Add(table);
         }
     }

@@ -540,7 +540,7 @@ public class ActorManager
             pActor.PlayData.ClearUIName();
             pActor.PlayData.IsFighting = false;	
 
-			if(User.Instance.IsRepeatBattle())
+			if(User.Instance.IsRepeatBattle() || User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_DEFENSE)
 			{
 				pActor.MonoSpuSingle.InitTime();
 				pActor.MonoSpuSingle.ChangeState(pActor.MonoSpuSingle.spuWait);		

@@ -350,6 +350,10 @@ internal class UIBattle_Pause : UIForm
                 User.Instance.Send_GS_LOBBYROOM_MYIN_REQ(false);
             }
         }
+        else if (User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_DEFENSE)
+        {
+            ActorManager.Instance.GetUIBattle_Main.BtnClick_GoToLobby(null);    // a defense is left by reporting its gold
+        }
         else
         {
             //현재 게임 종룔

@@ -551,6 +551,7 @@ public class Battle : MonoBehaviour
                 {
                     m_FinishTime.Stop();
                     IsFinishReq = false;
+                    ActorManager.Instance.GetUIBattle_Main.BtnClick_GoToLobby(null);    // the defense's gold goes to the game server
                 }
             }
             if (m_RewardDelayTime.CheckTime())

@@ -211,7 +211,7 @@ public partial class MonoSPU_Single : MonoBehaviour
 		}
 		else
 		{
-			if (User.Instance.IsRepeatBattle() == false)
+			if (User.Instance.IsRepeatBattle() == false && User.Instance.eRoomType != eBattleRoomType.eBattleRoomType_DEFENSE)
 				ActorManager.Instance.AddRemoveActorUpdate(m_actor.CharUnique);
 			else
 				ActorManager.Instance.RefreshSummonActor(m_actor.CharUnique);
