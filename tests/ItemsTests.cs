@@ -75,12 +75,24 @@ public class ItemsTests
         return smithy;
     }
 
-    // A menu of the smithy on a held item, as its own entry opens it (no button of the smithy's screens leads there:
-    // only its shortcut entry, which nothing sets, calls it).
-    static T SmithyMenu<T>(UIIndoorSmithy smithy, UIIndoorSmithy.eSmithyPosition menu, short pos, string name) where T : UIForm
+    // A menu of the smithy on a held item, as the player reaches it from the smithy's item choice (shown by the smithy's
+    // equipment list button or by the back button of the menu open): the item pressed on the defence tab, then that
+    // menu's button on the item's detail.
+    static T SmithyMenu<T>(UIIndoorSmithy.eSmithyPosition menu, long itemID, string name) where T : UIForm
     {
-        smithy.OpenSmithyMenu(menu, Item(pos), 0);
+        UISmithy_Item_Select2 select = UIFormManager.Instance.FindUIForm<UISmithy_Item_Select2>("Lobby_Smithy_Item_Select");
+        Press(select, "DLG_Fusion_Inven/Btn_Fusion_Inven_Shield");
+        Listed(select, "DLG_Fusion_Inven/Grid_InventoryItem", itemID).BtnClick();
+        UIButton button = UIForm.FindControl(ShownPanel(UIFormManager.Instance.FindUIForm<UIItemDetailViewManager>("Popup_ItemDetailView")), "Btn_" + menu.ToString().Substring(1)).GetComponent<UIButton>();
+        Assert.True(button.gameObject.activeInHierarchy);
+        button.OnClick();
         return UIFormManager.Instance.FindUIForm<T>(name);
+    }
+
+    // The title bar's back button: the open screen's close.
+    static void Back()
+    {
+        Control<UIButton>(UIFormManager.Instance.FindUIForm<UIPanelTitle>(UIFormManager.PANELTITLE), "Btn_Back").OnClick();
     }
 
     static List<object> InventoryTab(UIInventoryBox box, string tab)
@@ -150,7 +162,7 @@ public class ItemsTests
         }
     }
 
-    // Job: dismantling. The smithy's dismantle menu, given an item, shows what the dismantle costs (equipment dismantle
+    // Job: dismantling. The smithy's dismantle menu, opened on an item from the item's detail in the smithy's item choice, shows what the dismantle costs (equipment dismantle
     // table, by the item's evolution group) and asks the game server to dismantle it; the answer takes the item out of
     // the bag, puts the stones got in, closes the form and plays the smith's cut-scene, whose result is the reward view
     // listing what came; its OK empties the list and closes the cut-scene.
@@ -160,7 +172,8 @@ public class ItemsTests
         try
         {
             UIIndoorSmithy smithy = InSmithy(1000, Held(501, 21101, 0, 2), Held(502, 21201, 1, 5), Held(503, 21102, 2, 4));
-            UISmithy_Item_Dismantle form = SmithyMenu<UISmithy_Item_Dismantle>(smithy, UIIndoorSmithy.eSmithyPosition.eItemDismantle, 1, "Smithy_Item_Item_Dismantle");
+            Press(smithy, "Btn_EquipList");
+            UISmithy_Item_Dismantle form = SmithyMenu<UISmithy_Item_Dismantle>(UIIndoorSmithy.eSmithyPosition.eItemDismantle, 502, "Smithy_Item_Item_Dismantle");
             Assert.Equal("300", Control<UILabel>(form, "DLG_Dismantle_Window/Label_Dismantle_Gold").text);
 
             Control<UIButton>(form, "DLG_Dismantle_Window/Btn_Dismantle_Start").OnClick();
@@ -222,7 +235,7 @@ public class ItemsTests
         return false;
     }
 
-    // Job: changing an item's options. The smithy's option menu, given the boots, takes the option stones picked from
+    // Job: changing an item's options. The smithy's option menu, opened on the boots from the smithy's item choice, takes the option stones picked from
     // the material list, but too few for the boots' grade: a notice says so and nothing is sent. Given a helmet, it shows
     // its option by name, value and the range it may take (item option and option group tables); with the stones picked
     // the start button asks the game server to change the helmet's options; the answer closes the form and gives the held
@@ -236,12 +249,14 @@ public class ItemsTests
             helm.Item._ItemOption[0].byOptionType = (byte)eItemOption_Type.ADD_MAX_HP;
             helm.Item._ItemOption[0].i32OptionValue = 150;
             UIIndoorSmithy smithy = InSmithy(0, Held(501, 21101, 0, 2), Held(502, 21201, 1, 5), helm, Normal(801, 60012, 0, 4));
-            UISmithy_Item_Option form = SmithyMenu<UISmithy_Item_Option>(smithy, UIIndoorSmithy.eSmithyPosition.eItemOptionChange, 1, "Smithy_Item_Option");
+            Press(smithy, "Btn_EquipList");
+            UISmithy_Item_Option form = SmithyMenu<UISmithy_Item_Option>(UIIndoorSmithy.eSmithyPosition.eItemOptionChange, 502, "Smithy_Item_Option");
             Listed(form, "DLG_Inven/Grid_InventoryMaterial", 801).BtnClick();
             Control<UIButton>(form, "DLG_Option/Btn_Option_Start").OnClick();
             Assert.True(Notified("You do not have enough materials."));
 
-            SmithyMenu<UISmithy_Item_Option>(smithy, UIIndoorSmithy.eSmithyPosition.eItemOptionChange, 2, "Smithy_Item_Option");
+            Back();
+            SmithyMenu<UISmithy_Item_Option>(UIIndoorSmithy.eSmithyPosition.eItemOptionChange, 503, "Smithy_Item_Option");
             Assert.Equal(new[] { "[008bff]Max HP", "[008bff]150", "[100~200]" }, new[] { Control<UILabel>(form, "DLG_Option/Label_Option1").text,
                 Control<UILabel>(form, "DLG_Option/Label_Up1").text, Control<UILabel>(form, "DLG_Option/Label_MinMax1").text });
             Listed(form, "DLG_Inven/Grid_InventoryMaterial", 801).BtnClick();
@@ -282,7 +297,7 @@ public class ItemsTests
         return null;
     }
 
-    // Job: making an item. The smithy's compose menu, given a helmet (of the item table), refuses without sending: with
+    // Job: making an item. The smithy's compose menu, opened on a helmet (of the item table) from the smithy's item choice, refuses without sending: with
     // no material picked a notice asks for one; given a helmet of the next grade and a top-rank one of its grade picked,
     // the shop offer opens as the gold the compose costs is missing. Given the first helmet and a helmet of its grade
     // strengthened to the top rank picked from the material list, the start button asks the game server to compose them
@@ -297,18 +312,21 @@ public class ItemsTests
             material.Item.byItemRank = (byte)eITEM_RANK.MITHRIL_3;
             top.Item.byItemRank = (byte)eITEM_RANK.MITHRIL_3;
             UIIndoorSmithy smithy = InSmithy(3000, Held(501, 21101, 0, 1), material, Held(505, 21102, 5, 2), top);
-            UISmithy_Item_Compose form = SmithyMenu<UISmithy_Item_Compose>(smithy, UIIndoorSmithy.eSmithyPosition.eItemCompose, 0, "Lobby_Smithy_Item_Compose");
+            Press(smithy, "Btn_EquipList");
+            UISmithy_Item_Compose form = SmithyMenu<UISmithy_Item_Compose>(UIIndoorSmithy.eSmithyPosition.eItemCompose, 501, "Lobby_Smithy_Item_Compose");
             UIButton start = Control<UIButton>(form, "DLG_Compose_Start/Btn_Compose_Start");
             start.OnClick();
             Assert.True(Notified("Choose the material item."));
 
-            SmithyMenu<UISmithy_Item_Compose>(smithy, UIIndoorSmithy.eSmithyPosition.eItemCompose, 5, "Lobby_Smithy_Item_Compose");
+            Back();
+            SmithyMenu<UISmithy_Item_Compose>(UIIndoorSmithy.eSmithyPosition.eItemCompose, 505, "Lobby_Smithy_Item_Compose");
             Listed(form, "DLG_Inven/Grid_InventoryMaterial", 506).BtnClick();
             start.OnClick();
             Assert.True(UIFormManager.Instance.FindUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX).Visible);
             UIFormManager.Instance.CloseUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX);
 
-            SmithyMenu<UISmithy_Item_Compose>(smithy, UIIndoorSmithy.eSmithyPosition.eItemCompose, 0, "Lobby_Smithy_Item_Compose");
+            Back();
+            SmithyMenu<UISmithy_Item_Compose>(UIIndoorSmithy.eSmithyPosition.eItemCompose, 501, "Lobby_Smithy_Item_Compose");
             Listed(form, "DLG_Inven/Grid_InventoryMaterial", 504).BtnClick();
             Assert.Equal("2,000", Control<UILabel>(form, "DLG_Compose_Start/Label_Consume_Gold").text);
             start.OnClick();
@@ -629,7 +647,7 @@ public class ItemsTests
         Assert.False(runeGet.Visible);
     }
 
-    // Job: strengthening at the smithy. The smithy's strengthen menu refuses without sending: an item at the top rank is
+    // Job: strengthening at the smithy. The smithy's strengthen menu, opened on an item from the smithy's item choice (the back button returns to it), refuses without sending: an item at the top rank is
     // not taken (a notice says so); for a strengthened helmet a locked item is not offered as material, and when the gold
     // the cost needs is missing the shop offer opens. Given an awakened helmet, it shows its defence without what the
     // awakening adds (item awake table) and its option by name (item option type table) and value; another helmet is
@@ -649,18 +667,21 @@ public class ItemsTests
             locked.Item.i64StateAtb = 2;
             ranked.Item.byItemRank = 1;
             UIIndoorSmithy smithy = InSmithy(100, Held(501, 21101, 0, 2), Held(502, 21201, 1, 5), awakened, top, locked, ranked);
-            UISmithy_Strength3 form = SmithyMenu<UISmithy_Strength3>(smithy, UIIndoorSmithy.eSmithyPosition.eStrength, 3, "Lobby_InDoor_Smithy_Strength_3");
+            Press(smithy, "Btn_EquipList");
+            UISmithy_Strength3 form = SmithyMenu<UISmithy_Strength3>(UIIndoorSmithy.eSmithyPosition.eStrength, 505, "Lobby_InDoor_Smithy_Strength_3");
             Assert.True(Notified("This item is already at its highest rank."));
             Assert.NotEqual(505L, form.StrengthItem_ITEM.i64ItemID);
 
-            SmithyMenu<UISmithy_Strength3>(smithy, UIIndoorSmithy.eSmithyPosition.eStrength, 5, "Lobby_InDoor_Smithy_Strength_3");
+            Back();
+            SmithyMenu<UISmithy_Strength3>(UIIndoorSmithy.eSmithyPosition.eStrength, 507, "Lobby_InDoor_Smithy_Strength_3");
             Assert.Null(Listed(form, "DLG_Strength_Material_Inven/Grid_InventoryMaterial", 506));
             Listed(form, "DLG_Strength_Material_Inven/Grid_InventoryMaterial", 501).BtnClick();
             Control<UIButton>(form, "Btn_Strength_Start").OnClick();
             Assert.True(UIFormManager.Instance.FindUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX).Visible);
             UIFormManager.Instance.CloseUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX);
 
-            SmithyMenu<UISmithy_Strength3>(smithy, UIIndoorSmithy.eSmithyPosition.eStrength, 2, "Lobby_InDoor_Smithy_Strength_3");
+            Back();
+            SmithyMenu<UISmithy_Strength3>(UIIndoorSmithy.eSmithyPosition.eStrength, 503, "Lobby_InDoor_Smithy_Strength_3");
             Assert.Equal(30, Item(2).PHY_Defense);
             Assert.Equal("Max HP", Control<UILabel>(form, "Label_RandomStat01").text);
             Assert.Equal("120", Control<UILabel>(form, "Label_RandomStat01LowNum").text);

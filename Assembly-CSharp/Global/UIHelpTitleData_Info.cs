@@ -6,4 +6,5 @@ public struct UIHelpTitleData_Info
 	public int nUniqueIdx;
 	public eHELP_TYPE HelpType;
 	public string strTitle;
+	public UIHelpInfoList HelpInfoList;	// the row that shows it
 }

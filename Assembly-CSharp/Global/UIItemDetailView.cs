@@ -21,6 +21,11 @@ public class UIItemDetailView : UIItemDetailPopup
 	private long _i64BuyCost;
 	private UISecretStore_Reset.eCOST_KIND _eBuyCostKind;
 	private UIButton _btnBuy;
+	private UIButton[] _btnSmithyMenu;
+
+	// The smithy's menus that its item choice offers on the item shown, each on its button (Btn_Strength, ...).
+	static readonly UIIndoorSmithy.eSmithyPosition[] SmithyMenus = { UIIndoorSmithy.eSmithyPosition.eStrength,
+		UIIndoorSmithy.eSmithyPosition.eItemCompose, UIIndoorSmithy.eSmithyPosition.eItemOptionChange, UIIndoorSmithy.eSmithyPosition.eItemDismantle };
 
 	public ITEM ShownItem { get { return _shownItem; } }
 	public long HeroID { get { return _i64HeroID; } }
@@ -58,6 +63,8 @@ public class UIItemDetailView : UIItemDetailPopup
 		_i32BuyListIndex = -1;
 		if (_btnBuy != null)
 			NGUITools.SetActive(_btnBuy.gameObject, false);
+		for (int i = 0; _btnSmithyMenu != null && i < _btnSmithyMenu.Length; i++)
+			NGUITools.SetActive(_btnSmithyMenu[i].gameObject, false);
 
 		SetInfo(item, equipPosType, 0, eWEAPON_TYPE.MAX_WEAPON_NUM, ToWindowState(eWindowState), vPos, null);
 	}
@@ -75,6 +82,23 @@ public class UIItemDetailView : UIItemDetailPopup
 			_btnBuy.onClick.Add(new EventDelegate(BtnClick_Buy));
 		}
 		NGUITools.SetActive(_btnBuy.gameObject, true);
+	}
+
+	// The smithy's menu buttons shown under the item: each opens that menu of the smithy on the item and its hero.
+	public void ShowSmithyMenu()
+	{
+		if (_btnSmithyMenu == null)
+		{
+			_btnSmithyMenu = new UIButton[SmithyMenus.Length];
+			for (int i = 0; i < SmithyMenus.Length; i++)
+			{
+				UIIndoorSmithy.eSmithyPosition menu = SmithyMenus[i];
+				_btnSmithyMenu[i] = global::UIForm.FindControl(GoPanel.transform, "Btn_" + menu.ToString().Substring(1)).GetComponent<UIButton>();
+				_btnSmithyMenu[i].onClick.Add(new EventDelegate(() => UIFormManager.Instance.FindUIForm<UIIndoorSmithy>("Lobby_InDoor_Smithy").OpenSmithyMenu(menu, _shownItem, _i64HeroID)));
+			}
+		}
+		for (int i = 0; i < _btnSmithyMenu.Length; i++)
+			NGUITools.SetActive(_btnSmithyMenu[i].gameObject, true);
 	}
 
 	// The buy button: asks the game server to sell the slot (its answer fills the bag or purse and closes the popup).

@@ -631,10 +631,11 @@ public class UISmithy_Item_Select2_CMovePanel : CMovePanel
             form.SetInfo(item.Item,
                 item.EquipItemPosType,
                 eWEAPON_TYPE.WEAPON_NONE,
-                UIItemDetailViewManager.eWINDOW_STATE.NORMAL,
+                UIItemDetailViewManager.eWINDOW_STATE.SMITHY,
                 UIItemDetailViewManager.eWindowPosition.eNormal,
                 eUI_FORM.INVENTORY,
                 0);
+            form.OpenSmithyMenu();
         }
     }
 

@@ -144,11 +144,11 @@ public class UIFriendListItem : MonoBehaviour
         }
         else if (FriendState == eFRIEND_STATE.eFRIEND_STATE_REQUEST)
         {
-            _SetInfo_Request(_FriendInfo.FriendInfo);
+            _SetInfo_Accept(_FriendInfo.FriendInfo);
         }
         else if (FriendState == eFRIEND_STATE.eFRIEND_STATE_ACCEPT)
         {
-            _SetInfo_Accept(_FriendInfo.FriendInfo);
+            _SetInfo_Request(_FriendInfo.FriendInfo);
         }
         else if (FriendState == eFRIEND_STATE.eFRIEND_STATE_NONE)
         {

@@ -308,5 +308,6 @@ public class UIItemDetailViewManager : UIForm
 
     public void OpenSmithyMenu()
     {
+        _itemDetailPopup[(int)eItemPopupType.EquipItemPopup].ShowSmithyMenu();
     }
 }
