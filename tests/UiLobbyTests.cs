@@ -120,24 +120,50 @@ public class UiLobbyTests
         return info;
     }
 
-    // Job: friends. The recommended-friends popup lists the players in its grid; one asked as a friend leaves
-    // the list; the close button empties the list and closes the popup.
+    // Job: friends, a request accepted. A player's request to be friends, passed on by the game server, shows in the
+    // friend list's accept tab with its accept button; the button asks the game server to accept him, and the answer
+    // moves him to the friend list.
     [Fact]
-    public void RecommendedFriendLeavesTheListAndCloseEmptiesIt()
+    public void FriendRequestShowsInTheAcceptTabAndItsAcceptButtonMakesHimAFriend()
     {
-        UIFriendRecommandList_Popup popup = UIFormManager.Instance.OpenUIForm<UIFriendRecommandList_Popup>("Lobby_Community_FriendRecommendList");
-        ScrollGrid.CustomGrid grid = Control<ScrollGrid.CustomGrid>(popup, "Recommend_List/Grid");
-        grid.InsertRange(0, new List<object> { Friend("Alice"), Friend("Bob"), Friend("Carol") });
+        try
+        {
+            UILobbyMain main = FromStart.ToLobby("Rika", 1000);
+            Teldetec.COMMON.cl_GS_FriendInfo asking = Friend("Dana");
+            asking.FriendID = 77;
+            asking.FriendState = (byte)eFRIEND_STATE.eFRIEND_STATE_REQUEST;
+            GS_FRIEND_INFO_NFY notice = new GS_FRIEND_INFO_NFY();
+            notice.subPacketCnt = notice.subMaxCnt = 1;
+            FromStart.Send(ePACKET_ID.GS_FRIEND_INFO_NFY, notice, asking);
+            Assert.True(FromStart.RunUntil(() => User.Instance.FriendManager.GetFriendInfo(77) != null));
 
-        popup.RemoveList("Bob");
+            Press(main, "Btn_Friends");
+            PlayerLoop.RunFrames(30);
+            UIFriend friends = UIFormManager.Instance.FindUIForm<UIFriend>("Lobby_Community_FriendsList");
+            UIToggle tab = Control<UIToggle>(friends, "Btn_Accept");
+            tab.value = true;
+            EventDelegate.Execute(tab.onChange);
+            ScrollGrid.CustomGrid accept = Control<ScrollGrid.CustomGrid>(friends, "Friend_Accept_List/Grid");
+            Assert.True(FromStart.RunUntil(() => accept._dataManager._TotalDataCount == 1 && ((UIFriendListItem.FriendItemInfo)accept._dataManager._TotalDataList[0]).FriendListItem != null));
+            UIButton button = UIForm.FindControl(((UIFriendListItem.FriendItemInfo)accept._dataManager._TotalDataList[0]).FriendListItem.transform, "_buttonFriendAccept").GetComponent<UIButton>();
+            Assert.True(button.gameObject.activeSelf);
+            button.OnClick();
 
-        Assert.Equal(2, grid._dataManager._TotalDataCount);
-        Assert.Equal("Carol", TKMarshal.NEWString(((Teldetec.COMMON.cl_GS_FriendInfo)grid._dataManager._TotalDataList[1]).Name));
-
-        Control<UIButton>(popup, "Btn_Close").OnClick();
-
-        Assert.Equal(0, grid._dataManager._TotalDataCount);
-        Assert.False(popup.Visible);
+            GS_FRIEND_ACCEPT_REQ req = new GS_FRIEND_ACCEPT_REQ();
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_FRIEND_ACCEPT_REQ).Body, 0, req);
+            Assert.Equal(77L, req.FriendID);
+            GS_FRIEND_ACCEPT_ACK ack = new GS_FRIEND_ACCEPT_ACK();
+            ack.iResult = (int)eRESULT.R_OK;
+            ack.FriendID = 77;
+            FromStart.Send(ePACKET_ID.GS_FRIEND_ACCEPT_ACK, ack);
+            Assert.True(FromStart.RunUntil(() => User.Instance.FriendManager.GetFriendCount(eFRIEND_STATE.eFRIEND_STATE_FRIEND) == 1));
+            Assert.Equal(77L, User.Instance.FriendManager.GetFriendListByType(Define.eFriendListType.FRIEND_LIST_FRIEND)[0].FriendID);
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            FromStart.Reset();
+        }
     }
 
     // Job: the terms, shown over the login screen at the first start. A detail button puts the web view form over the
@@ -223,9 +249,19 @@ public class UiLobbyTests
         return shown.ToArray();
     }
 
+    // The shown title button of the help list's row that shows a title (a row shows its main or its sub title button).
+    static UIButton HelpRow(UIHelpInfo help, string title)
+    {
+        foreach (UIHelpInfoList row in Control<Transform>(help, "Grid_Products").GetComponentsInChildren<UIHelpInfoList>())
+            foreach (string kind in new[] { "m_MainTitle", "m_SubTitle" })
+                if (UIForm.FindControl(row.transform, kind + "Btn").gameObject.activeSelf && UIForm.FindControl(row.transform, kind + "Name").GetComponent<UILabel>().text == title)
+                    return UIForm.FindControl(row.transform, kind + "Btn").GetComponent<UIButton>();
+        return null;
+    }
+
     // Job: guides (help). The lobby's help button opens the help form on the first main title: it shows that title's
-    // explanation and lists the main titles with its sub titles under it; pressing the open main title again folds its
-    // sub titles away.
+    // explanation and lists the main titles with its sub titles under it, each row showing its title; a sub title's row
+    // pressed shows that title's explanation; the open main title's row pressed again folds its sub titles away.
     [Fact]
     public void HelpOpensOnTheFirstMainTitleAndPressingItFoldsItsSubTitles()
     {
@@ -240,9 +276,13 @@ public class UiLobbyTests
             Assert.Equal(new[] { 10, 11, 12, 20 }, Shown(grid));
             Assert.Equal(foundation.NrTSingleton<TableText>.Instance.GetText("interface", "help_10_explain"), Control<UILabel>(help, "Label_Content").text);
 
-            help.SelectHelpTitle(10);      // what the open main title's row button runs (the blank title rows get no row script)
+            HelpRow(help, "Skills").OnClick();
+            Assert.Equal(11, help.GetSelectUniqueIdx());
+            Assert.Equal(foundation.NrTSingleton<TableText>.Instance.GetText("interface", "help_11_explain"), Control<UILabel>(help, "Label_Content").text);
 
+            HelpRow(help, "Battle").OnClick();
             Assert.Equal(new[] { 10, 20 }, Shown(grid));
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally
         {
