@@ -162,10 +162,11 @@ public class ItemsTests
         }
     }
 
-    // Job: dismantling. The smithy's dismantle menu, opened on an item from the item's detail in the smithy's item choice, shows what the dismantle costs (equipment dismantle
-    // table, by the item's evolution group) and asks the game server to dismantle it; the answer takes the item out of
-    // the bag, puts the stones got in, closes the form and plays the smith's cut-scene, whose result is the reward view
-    // listing what came; its OK empties the list and closes the cut-scene.
+    // Job: dismantling. The smithy's dismantle menu, opened on an item from the item's detail in the smithy's item
+    // choice, shows what the dismantle costs (equipment dismantle table, by the item's evolution group) and asks the
+    // game server to dismantle it; the answer takes the item out of the bag, puts the stones got in, closes the form
+    // and plays the smith's cut-scene, whose result is the reward view listing what came; its OK empties the list and
+    // closes the cut-scene.
     [Fact]
     public void DismantleSendsTheItemAndTheAnswerSwapsItForWhatCame()
     {
@@ -235,11 +236,12 @@ public class ItemsTests
         return false;
     }
 
-    // Job: changing an item's options. The smithy's option menu, opened on the boots from the smithy's item choice, takes the option stones picked from
-    // the material list, but too few for the boots' grade: a notice says so and nothing is sent. Given a helmet, it shows
-    // its option by name, value and the range it may take (item option and option group tables); with the stones picked
-    // the start button asks the game server to change the helmet's options; the answer closes the form and gives the held
-    // item its new options (an item not strengthened takes the base values).
+    // Job: changing an item's options. The smithy's option menu, opened on the boots from the smithy's item choice,
+    // takes the option stones picked from the material list, but too few for the boots' grade: a notice says so and
+    // nothing is sent. Given a helmet, it shows its option by name, value and the range it may take (item option and
+    // option group tables); with the stones picked the start button asks the game server to change the helmet's
+    // options; the answer closes the form and gives the held item its new options (an item not strengthened takes the
+    // base values).
     [Fact]
     public void OptionChangeStartSendsTheItemAndTheAnswerGivesItItsNewOptions()
     {
@@ -297,12 +299,12 @@ public class ItemsTests
         return null;
     }
 
-    // Job: making an item. The smithy's compose menu, opened on a helmet (of the item table) from the smithy's item choice, refuses without sending: with
-    // no material picked a notice asks for one; given a helmet of the next grade and a top-rank one of its grade picked,
-    // the shop offer opens as the gold the compose costs is missing. Given the first helmet and a helmet of its grade
-    // strengthened to the top rank picked from the material list, the start button asks the game server to compose them
-    // into the next evolution group (as the evolution link table says); the answer closes the form, turns the base item
-    // into the item made, uses up the material item and sets the gold left.
+    // Job: making an item. The smithy's compose menu, opened on a helmet (of the item table) from the smithy's item
+    // choice, refuses without sending: with no material picked a notice asks for one; given a helmet of the next grade
+    // and a top-rank one of its grade picked, the shop offer opens as the gold the compose costs is missing. Given the
+    // first helmet and a helmet of its grade strengthened to the top rank picked from the material list, the start
+    // button asks the game server to compose them into the next evolution group (as the evolution link table says); the
+    // answer closes the form, turns the base item into the item made, uses up the material item and sets the gold left.
     [Fact]
     public void ComposeStartSendsBaseAndMaterialAndTheAnswerMakesTheItem()
     {
@@ -647,12 +649,13 @@ public class ItemsTests
         Assert.False(runeGet.Visible);
     }
 
-    // Job: strengthening at the smithy. The smithy's strengthen menu, opened on an item from the smithy's item choice (the back button returns to it), refuses without sending: an item at the top rank is
-    // not taken (a notice says so); for a strengthened helmet a locked item is not offered as material, and when the gold
-    // the cost needs is missing the shop offer opens. Given an awakened helmet, it shows its defence without what the
-    // awakening adds (item awake table) and its option by name (item option type table) and value; another helmet is
-    // picked from the material list; the start button asks the game server to strengthen the one with the other; the
-    // answer raises the rank of the held item, uses up the material item and sets the gold left.
+    // Job: strengthening at the smithy. The smithy's strengthen menu, opened on an item from the smithy's item choice
+    // (the back button returns to it), refuses without sending: an item at the top rank is not taken (a notice says
+    // so); for a strengthened helmet a locked item is not offered as material, and when the gold the cost needs is
+    // missing the shop offer opens. Given an awakened helmet, it shows its defence without what the awakening adds
+    // (item awake table) and its option by name (item option type table) and value; another helmet is picked from the
+    // material list; the start button asks the game server to strengthen the one with the other; the answer raises the
+    // rank of the held item, uses up the material item and sets the gold left.
     [Fact]
     public void StrengthenStartSendsTheItemAndItsMaterialAndTheAnswerRaisesItsRank()
     {
