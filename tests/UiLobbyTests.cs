@@ -177,20 +177,53 @@ public class UiLobbyTests
         }
     }
 
-    // Job: the agit screens. Choosing the forge on the agit main opens its item making menu; going back to the
-    // agit main (NONE) closes every building menu; the lobby's material button opens the material box inside,
-    // which shows the iron and wood the game server sent.
+    // Job: the agit. The lobby's agit button enters the agit under the loading effect: the agit main shows and the game
+    // server is told; its forge button opens the forge's item making with no exception; the forge's close brings the
+    // agit main's menus and the title back, whose back button leaves the agit for the lobby and tells the game server.
     [Fact]
-    public void AgitBuildingChoiceOpensItsMenuAndBackClosesThem()
+    public void AgitIsEnteredFromTheLobbyItsForgeOpensAndTheTitlesBackLeavesIt()
+    {
+        try
+        {
+            UILobbyMain main = FromStart.ToLobby("Rika", 1000);
+            Press(main, "Btn_MyAgit");
+
+            UIMyAgitMain agitMain = null;
+            Assert.True(FromStart.RunUntil(() => (agitMain = UIFormManager.Instance.FindUIForm<UIMyAgitMain>(UIAgit_Manager.AGIT_MAIN)) != null && agitMain.Visible), FromStart.Stages());
+            GS_AGIT_MOVE_PLACE_REQ moved = new GS_AGIT_MOVE_PLACE_REQ();
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_AGIT_MOVE_PLACE_REQ).Body, 0, moved);
+            Assert.Equal((byte)ePlayerLocation.Location_Agit, moved.byPlayerLocation);
+
+            Press(agitMain, "ImgBtn_OpenMenu_2");
+            UIForm forge = foundation.NrTSingleton<UIAgit_Manager>.Instance.GetUIForm(UIAgit_Manager.eAGIT_UI_TYPE.BUILDING_MAKEITEM);
+            Assert.True(FromStart.RunUntil(() => (forge = foundation.NrTSingleton<UIAgit_Manager>.Instance.GetUIForm(UIAgit_Manager.eAGIT_UI_TYPE.BUILDING_MAKEITEM)) != null && forge.Visible), FromStart.Stages());
+            Assert.IsType<UIAgit_ItemMakeMain>(forge);
+            PlayerLoop.RunFrames(60);    // the agit main's buildings keep their work times each frame
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+
+            Press(forge, "Button_Close");
+            UIPanelTitle title = null;
+            Assert.True(FromStart.RunUntil(() => (title = UIFormManager.Instance.FindUIForm<UIPanelTitle>(UIFormManager.PANELTITLE)) != null && title.Visible), FromStart.Stages());
+            Assert.False(forge.Visible);
+            Press(title, "Btn_Back");
+
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_AGIT_MOVE_PLACE_REQ).Body, 0, moved);
+            Assert.Equal((byte)ePlayerLocation.Location_Lobby, moved.byPlayerLocation);
+            Assert.False(agitMain.Visible);
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            FromStart.Reset();
+        }
+    }
+
+    // Job: the material box. The lobby's material button opens the agit's material box, which shows the iron and wood
+    // the game server sent.
+    [Fact]
+    public void MaterialBoxFromTheLobbyShowsTheServersIronAndWood()
     {
         UIAgit_Manager agit = foundation.NrTSingleton<UIAgit_Manager>.Instance;
-        agit.SetAgitMenu(eAGIT_BUILDING_TYPE.FORGE);
-        UIForm forge = agit.GetUIForm(UIAgit_Manager.eAGIT_UI_TYPE.BUILDING_MAKEITEM);
-        Assert.True(forge.Visible);
-
-        agit.SetAgitMenu(eAGIT_BUILDING_TYPE.NONE);
-        Assert.False(forge.Visible);
-
         try
         {
             UILobbyMain main = FromStart.ToLobby("Rika", 1000);

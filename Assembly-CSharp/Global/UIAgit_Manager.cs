@@ -49,11 +49,16 @@ public class UIAgit_Manager : NrTSingleton<UIAgit_Manager>
 		return UIFormManager.Instance.OpenUIForm(FORM_NAME[(int)eType], FORM_CLASS[(int)eType]);
 	}
 
+	// A building's menu closed in the agit: the agit main's camera goes back from the building and its menus show again.
 	public void CloseAgitMenu(eAGIT_UI_TYPE eType)
 	{
 		UIForm form = GetUIForm(eType);
-		if (form != null && form.Visible)
-			form.Close();
+		if (form == null || !form.Visible)
+			return;
+		form.Close();
+		UIMyAgitMain agitMain = UIFormManager.Instance.FindUIForm<UIMyAgitMain>(AGIT_MAIN);
+		if (agitMain != null && agitMain.Visible && _eCurrentBuilding > eAGIT_BUILDING_TYPE.NONE && _eCurrentBuilding < eAGIT_BUILDING_TYPE.MAX)
+			agitMain.BtnClick_BackMenu();
 	}
 
 	public void CloseAllMenu()
@@ -92,7 +97,7 @@ public class UIAgit_Manager : NrTSingleton<UIAgit_Manager>
 			agitMain.SendMessage("InitBuildingObj");
 	}
 
-	// The title's back button leaves the agit for the lobby.
+	// The title's back button leaves the agit for the lobby (the lobby main's way out, under its loading effect).
 	public void SetBackButtonForExitAgit()
 	{
 		UIFormManager.Instance.OpenNewTitle(NrTSingleton<TableText>.Instance.GetTextByInterface("agit"), ExitAgit);
@@ -100,11 +105,8 @@ public class UIAgit_Manager : NrTSingleton<UIAgit_Manager>
 
 	void ExitAgit()
 	{
-		CloseAllMenu();
-		UIForm agitMain = UIFormManager.Instance.FindUIForm<UIForm>(AGIT_MAIN);
-		if (agitMain != null)
-			agitMain.Close();
 		UIFormManager.Instance.RemoveAllTitleData();
+		UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3").ExitAgit();
 	}
 
 	public void Send_GS_AGIT_ITEM_MAKE_START_REQ(byte byMakeSkillType, byte byMakeSkillLevel, byte bySlotIndex, short i16MakeGroup)

@@ -1,7 +1,8 @@
 // Stand-in for Unity's Resources: text assets from real files under a Resources folder; other art
 // that isn't there comes back as a blank placeholder (a GameObject whose Find/GetComponent make blanks on demand).
 // A prefab's plain layout, "<path>.children" beside where the prefab would be (one child path a line), lays those
-// children into its placeholder: the ones the code finds only by walking the children and comparing names.
+// children into its placeholder: the ones the code finds only by walking the children and comparing names, or whose
+// parent it reads (a name laid out deeper is not made again as a blank direct child).
 using System;
 using System.Collections.Generic;
 using System.IO;

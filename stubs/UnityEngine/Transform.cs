@@ -61,7 +61,7 @@ namespace UnityEngine
                 foreach (Transform c in t.m_Children) if (c.m_GameObject.m_Name == part) { next = c; break; }
                 if (next == null)
                 {
-                    if (!t.m_GameObject.m_Placeholder) return null;
+                    if (!t.m_GameObject.m_Placeholder || t.HasDescendant(part)) return null;    // a prefab's layout holds it deeper
                     next = t.CreatePlaceholderChild(part);
                 }
                 t = next;
@@ -69,6 +69,13 @@ namespace UnityEngine
             return t;
         }
         public Transform FindChild(string name) { return Find(name); }
+
+        bool HasDescendant(string name)
+        {
+            foreach (Transform c in m_Children)
+                if (c.m_GameObject.m_Name == name || c.HasDescendant(name)) return true;
+            return false;
+        }
 
         internal Transform CreatePlaceholderChild(string name)
         {

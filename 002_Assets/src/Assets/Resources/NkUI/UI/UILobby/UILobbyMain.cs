@@ -98,6 +98,8 @@ public class UILobbyMain : UIForm
     }
 
     private UIButton _btnAgitWorkSupport;
+    private UIButton _btnMyAgit;
+    private UIButton _btnGuildAgit;
 
     private Transform _tfHeroInfo;
     private UIButton _btnOpenShop;
@@ -185,6 +187,8 @@ public class UILobbyMain : UIForm
         BindControl(ref _uiJoyStick, "JoyStick");
 
         BindControl(ref _btnAgitWorkSupport, "Btn_FriendHelp");
+        BindControl(ref _btnMyAgit, "Btn_MyAgit");
+        BindControl(ref _btnGuildAgit, "Btn_GuildAgit");
 
         BindControl(ref _tfHeroInfo, "Hero_info");
 
@@ -226,6 +230,8 @@ public class UILobbyMain : UIForm
         BindEvent(_btnTeamEdit, new EventDelegate.Callback(this.BtnClick_TeamEdit));
 
         BindEvent(_btnAgitWorkSupport, new EventDelegate.Callback(BtnClick_AgitWorkSupport));
+        BindEvent(_btnMyAgit, new EventDelegate.Callback(BtnClick_MoveMyAgit));
+        BindEvent(_btnGuildAgit, new EventDelegate.Callback(BtnClick_GuildAgit));
 
         BindEvent(_btnScenario, new EventDelegate.Callback(this.BtnClick_OpenScenario));
         BindEvent(_btnChallange, new EventDelegate.Callback(this.BtnClick_OpenChallange));
@@ -593,6 +599,8 @@ public class UILobbyMain : UIForm
     void _MoveStage()
     {
         CancelInvoke("_MoveStage");
+        UIMyAgitMain agitMain = UIFormManager.Instance.FindUIForm<UIMyAgitMain>("Agit_Main_MyAgit");
+        new AgitSwitchManager().SwitchMap(agitMain != null && agitMain.Visible ? ePlayerLocation.Location_Lobby : ePlayerLocation.Location_Agit);
     }
 
     void BtnClick_EnterBuildingButton( NrTableBuildInfo buildingInfo )
