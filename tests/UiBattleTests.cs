@@ -70,41 +70,6 @@ public class UiBattleTests
         Assert.False(User.Instance.dicPvpUserData.ContainsKey(77));
     }
 
-    // Job: the cut-scenes - a hero bought in the shop is unlocked by the server's answer, which plays the hero-get
-    // cut-scene: the card comes face down; when its clip ends the hero's name and the OK button show.
-    [Fact]
-    public void HeroUnlockAnswerPlaysTheHeroGetCutScene()
-    {
-        TableCharInfo.Instance.LoadTXT(Root, "ndt/charinfo");
-        TableHero_Unlock_Info.Instance.LoadTXT(Root, "ndt/char/hero_unlock_info");
-        TableEffect_Unit.Instance.LoadTXT(Root, "ndt/effect_unit");
-        using (GameServer server = new GameServer())
-        {
-            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            GS_HERO_UNLOCK_SET_ACK ack = new GS_HERO_UNLOCK_SET_ACK();
-            ack.i32Result = (int)eRESULT.R_OK;
-            ack.i64ItemID = -1;
-            ack.i16StoreIndex = 1;
-            ack.i16UnlockUnique = 1;    // hero_unlock_info 1: the knight
-
-            Answer(server, ePACKET_ID.GS_HERO_UNLOCK_SET_ACK, ack);
-            PlayerLoop.RunFrames(1);    // the cut-scene's effect has loaded
-
-            UICutScene_HeroGet cutScene = UIFormManager.Instance.FindUIForm<UICutScene_HeroGet>("Lobby_Direct_HeroGet");
-            Assert.True(cutScene.Visible);
-            UILabel cardName = cutScene.GetComponentInChildren<HeroGet>(true).CardName.GetComponentInChildren<UILabel>(true);
-            Assert.Equal("Knight", cardName.text);
-            Assert.False(cardName.gameObject.activeInHierarchy);
-            Assert.False(Control<UIButton>(cutScene, "Btn_Ok").gameObject.activeSelf);
-
-            cutScene.GetComponentInChildren<EffectDirectAnimationEventFunction>(true).AnimationEvent();
-
-            Assert.True(cardName.gameObject.activeInHierarchy);
-            Assert.True(Control<UIButton>(cutScene, "Btn_Ok").gameObject.activeSelf);
-            BaseNet_Game.GetInstance().Quit();
-        }
-    }
-
     // Job: expeditions - the game server's user data names today's four expeditions and the one sent, whose time has run
     // out; the lobby's challenge button and the challenge screen's expedition button open the expedition screen on it, so
     // only the return button shows, and it asks the game server to complete that expedition (not at once, for a price).

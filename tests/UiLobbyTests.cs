@@ -619,6 +619,56 @@ public class UiLobbyTests
         }
     }
 
+    // Job: the hero-get cut-scene. The package tab's hero (the archer, priced in gold) bought with its buy button asks
+    // the game server to unlock that hero for the store's goods; the server's answer adds the hero, takes the gold and
+    // plays the hero-get cut-scene: the card comes face down; when its clip ends the hero's name and the OK button show.
+    [Fact]
+    public void HeroBoughtInTheShopPlaysTheHeroGetCutScene()
+    {
+        try
+        {
+            UILobbyMain main = FromStart.ToLobby("Rika", 1000);
+            Press(main, "Btn_OpenShop");
+            UIIndoorStore store = null;
+            Assert.True(FromStart.RunUntil(() => (store = UIFormManager.Instance.FindUIForm<UIIndoorStore>("Lobby_Indoor_Shop2")) != null && store.Visible));
+            Press(Buy(store, eSTORE_TAP.PACKAGE, 14), "Window/ButtonPurcahse");
+
+            GS_HERO_UNLOCK_SET_REQ req = new GS_HERO_UNLOCK_SET_REQ();
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_HERO_UNLOCK_SET_REQ).Body, 0, req);
+            Assert.Equal((short)2, req.i16UnlockUnique);    // hero_unlock_info 2: the archer
+            Assert.Equal((short)14, req.i16StoreIndex);
+            GS_HERO_UNLOCK_SET_ACK ack = new GS_HERO_UNLOCK_SET_ACK();
+            ack.i32Result = (int)eRESULT.R_OK;
+            ack.i64ItemID = -1;
+            ack.i64NeedMoney = 300;
+            ack.i64AfterMoney = 700;
+            ack.i16StoreIndex = 14;
+            ack.i16UnlockUnique = 2;
+            ack._HeroInfo = FromStart.Hero(12, 1002, 1);
+            FromStart.Send(ePACKET_ID.GS_HERO_UNLOCK_SET_ACK, ack);
+
+            UICutScene_HeroGet cutScene = null;
+            Assert.True(FromStart.RunUntil(() => (cutScene = UIFormManager.Instance.FindUIForm<UICutScene_HeroGet>("Lobby_Direct_HeroGet")) != null && cutScene.Visible), FromStart.Stages());
+            PlayerLoop.RunFrames(1);    // the cut-scene's effect has loaded
+            Assert.Equal(700L, User.Instance.Money());
+            Assert.NotNull(User.Instance.HerosInvetory.GetHeroInfoByID(12));
+            UILabel cardName = cutScene.GetComponentInChildren<HeroGet>(true).CardName.GetComponentInChildren<UILabel>(true);
+            Assert.Equal("Archer", cardName.text);
+            Assert.False(cardName.gameObject.activeInHierarchy);
+            Assert.False(Control<UIButton>(cutScene, "Btn_Ok").gameObject.activeSelf);
+
+            cutScene.GetComponentInChildren<EffectDirectAnimationEventFunction>(true).AnimationEvent();
+
+            Assert.True(cardName.gameObject.activeInHierarchy);
+            Assert.True(Control<UIButton>(cutScene, "Btn_Ok").gameObject.activeSelf);
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            FromStart.Reset();
+        }
+    }
+
     // The store's tab button pressed, then the shown buy button of the goods (store table index) on it: its confirm box.
     static UIIndoorStoreConfirm Buy(UIIndoorStore store, eSTORE_TAP tap, short index)
     {
