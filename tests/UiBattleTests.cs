@@ -1,7 +1,6 @@
 using PROTOCOL;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
-using ServerStandIn;
 using Teldetec.COMMON;
 using UnityEngine;
 using Xunit;
@@ -11,19 +10,9 @@ using Xunit;
 [Collection("network")]
 public class UiBattleTests
 {
-    static readonly string Root = System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources") + "/";
-
     static T Control<T>(UIForm form, string name) where T : Component
     {
         return UIForm.FindControl(form.transform, name).GetComponent<T>();
-    }
-
-    // The game server's answer, sent by the stand-in and read by the client's receive path (NrReceiveGame).
-    static void Answer(GameServer server, ePACKET_ID id, object packet)
-    {
-        server.Send((int)id, TKMarshal.Serialize(packet));
-        for (int i = 0; i < 400 && BaseNet_Game.GetInstance().Update() == 0; i++)
-            System.Threading.Thread.Sleep(5);
     }
 
     // Job: the result - after a lost battle the fail popup's buttons run the moves that the battle form set.
