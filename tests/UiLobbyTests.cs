@@ -572,10 +572,7 @@ public class UiLobbyTests
     {
         try
         {
-            UILobbyMain main = FromStart.ToLobby("Rika", 999);
-            Press(main, "Btn_OpenShop");
-            UIIndoorStore store = null;
-            Assert.True(FromStart.RunUntil(() => (store = UIFormManager.Instance.FindUIForm<UIIndoorStore>("Lobby_Indoor_Shop2")) != null && store.Visible));
+            UIIndoorStore store = OpenShop(999);
             List<string> tabs = Control<ScrollGrid.CustomGrid>(store, "Btn_Tabs")._dataManager._TotalDataList.ConvertAll(tab => ((UIStore_TabButton.StoreTabButtonInfo)tab).Text_Button);
             Assert.Equal(new[] { "Packages", "Equipment", "Gold" }, tabs.ToArray());
 
@@ -627,10 +624,7 @@ public class UiLobbyTests
     {
         try
         {
-            UILobbyMain main = FromStart.ToLobby("Rika", 1000);
-            Press(main, "Btn_OpenShop");
-            UIIndoorStore store = null;
-            Assert.True(FromStart.RunUntil(() => (store = UIFormManager.Instance.FindUIForm<UIIndoorStore>("Lobby_Indoor_Shop2")) != null && store.Visible));
+            UIIndoorStore store = OpenShop(1000);
             Press(Buy(store, eSTORE_TAP.PACKAGE, 14), "Window/ButtonPurcahse");
 
             GS_HERO_UNLOCK_SET_REQ req = new GS_HERO_UNLOCK_SET_REQ();
@@ -667,6 +661,15 @@ public class UiLobbyTests
         {
             FromStart.Reset();
         }
+    }
+
+    // From the start into the lobby with the gold given, whose shop button opens the store.
+    static UIIndoorStore OpenShop(long gold)
+    {
+        Press(FromStart.ToLobby("Rika", gold), "Btn_OpenShop");
+        UIIndoorStore store = null;
+        Assert.True(FromStart.RunUntil(() => (store = UIFormManager.Instance.FindUIForm<UIIndoorStore>("Lobby_Indoor_Shop2")) != null && store.Visible));
+        return store;
     }
 
     // The store's tab button pressed, then the shown buy button of the goods (store table index) on it: its confirm box.
