@@ -203,20 +203,53 @@ public class UiLobbyTests
         }
     }
 
-    // Job: the agit screens. Choosing the forge on the agit main opens its item making menu; going back to the
-    // agit main (NONE) closes every building menu; the lobby's material button opens the material box inside,
-    // which shows the iron and wood the game server sent.
+    // Job: the agit. The lobby's agit button enters the agit under the loading effect: the agit main shows and the game
+    // server is told; its forge button opens the forge's item making with no exception; the forge's close brings the
+    // agit main's menus and the title back, whose back button leaves the agit for the lobby and tells the game server.
     [Fact]
-    public void AgitBuildingChoiceOpensItsMenuAndBackClosesThem()
+    public void AgitIsEnteredFromTheLobbyItsForgeOpensAndTheTitlesBackLeavesIt()
+    {
+        try
+        {
+            UILobbyMain main = FromStart.ToLobby("Rika", 1000);
+            Press(main, "Btn_MyAgit");
+
+            UIMyAgitMain agitMain = null;
+            Assert.True(FromStart.RunUntil(() => (agitMain = UIFormManager.Instance.FindUIForm<UIMyAgitMain>(UIAgit_Manager.AGIT_MAIN)) != null && agitMain.Visible), FromStart.Stages());
+            GS_AGIT_MOVE_PLACE_REQ moved = new GS_AGIT_MOVE_PLACE_REQ();
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_AGIT_MOVE_PLACE_REQ).Body, 0, moved);
+            Assert.Equal((byte)ePlayerLocation.Location_Agit, moved.byPlayerLocation);
+
+            Press(agitMain, "ImgBtn_OpenMenu_2");
+            UIForm forge = foundation.NrTSingleton<UIAgit_Manager>.Instance.GetUIForm(UIAgit_Manager.eAGIT_UI_TYPE.BUILDING_MAKEITEM);
+            Assert.True(FromStart.RunUntil(() => (forge = foundation.NrTSingleton<UIAgit_Manager>.Instance.GetUIForm(UIAgit_Manager.eAGIT_UI_TYPE.BUILDING_MAKEITEM)) != null && forge.Visible), FromStart.Stages());
+            Assert.IsType<UIAgit_ItemMakeMain>(forge);
+            PlayerLoop.RunFrames(60);    // the agit main's buildings keep their work times each frame
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+
+            Press(forge, "Button_Close");
+            UIPanelTitle title = null;
+            Assert.True(FromStart.RunUntil(() => (title = UIFormManager.Instance.FindUIForm<UIPanelTitle>(UIFormManager.PANELTITLE)) != null && title.Visible), FromStart.Stages());
+            Assert.False(forge.Visible);
+            Press(title, "Btn_Back");
+
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_AGIT_MOVE_PLACE_REQ).Body, 0, moved);
+            Assert.Equal((byte)ePlayerLocation.Location_Lobby, moved.byPlayerLocation);
+            Assert.False(agitMain.Visible);
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            FromStart.Reset();
+        }
+    }
+
+    // Job: the material box. The lobby's material button opens the agit's material box, which shows the iron and wood
+    // the game server sent.
+    [Fact]
+    public void MaterialBoxFromTheLobbyShowsTheServersIronAndWood()
     {
         UIAgit_Manager agit = foundation.NrTSingleton<UIAgit_Manager>.Instance;
-        agit.SetAgitMenu(eAGIT_BUILDING_TYPE.FORGE);
-        UIForm forge = agit.GetUIForm(UIAgit_Manager.eAGIT_UI_TYPE.BUILDING_MAKEITEM);
-        Assert.True(forge.Visible);
-
-        agit.SetAgitMenu(eAGIT_BUILDING_TYPE.NONE);
-        Assert.False(forge.Visible);
-
         try
         {
             UILobbyMain main = FromStart.ToLobby("Rika", 1000);
@@ -579,10 +612,7 @@ public class UiLobbyTests
     {
         try
         {
-            UILobbyMain main = FromStart.ToLobby("Rika", 999);
-            Press(main, "Btn_OpenShop");
-            UIIndoorStore store = null;
-            Assert.True(FromStart.RunUntil(() => (store = UIFormManager.Instance.FindUIForm<UIIndoorStore>("Lobby_Indoor_Shop2")) != null && store.Visible));
+            UIIndoorStore store = OpenShop(999);
             List<string> tabs = Control<ScrollGrid.CustomGrid>(store, "Btn_Tabs")._dataManager._TotalDataList.ConvertAll(tab => ((UIStore_TabButton.StoreTabButtonInfo)tab).Text_Button);
             Assert.Equal(new[] { "Packages", "Equipment", "Gold" }, tabs.ToArray());
 
@@ -624,6 +654,62 @@ public class UiLobbyTests
         {
             FromStart.Reset();
         }
+    }
+
+    // Job: the hero-get cut-scene. The package tab's hero (the archer, priced in gold) bought with its buy button asks
+    // the game server to unlock that hero for the store's goods; the server's answer adds the hero, takes the gold and
+    // plays the hero-get cut-scene: the card comes face down; when its clip ends the hero's name and the OK button show.
+    [Fact]
+    public void HeroBoughtInTheShopPlaysTheHeroGetCutScene()
+    {
+        try
+        {
+            UIIndoorStore store = OpenShop(1000);
+            Press(Buy(store, eSTORE_TAP.PACKAGE, 14), "Window/ButtonPurcahse");
+
+            GS_HERO_UNLOCK_SET_REQ req = new GS_HERO_UNLOCK_SET_REQ();
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_HERO_UNLOCK_SET_REQ).Body, 0, req);
+            Assert.Equal((short)2, req.i16UnlockUnique);    // hero_unlock_info 2: the archer
+            Assert.Equal((short)14, req.i16StoreIndex);
+            GS_HERO_UNLOCK_SET_ACK ack = new GS_HERO_UNLOCK_SET_ACK();
+            ack.i32Result = (int)eRESULT.R_OK;
+            ack.i64ItemID = -1;
+            ack.i64NeedMoney = 300;
+            ack.i64AfterMoney = 700;
+            ack.i16StoreIndex = 14;
+            ack.i16UnlockUnique = 2;
+            ack._HeroInfo = FromStart.Hero(12, 1002, 1);
+            FromStart.Send(ePACKET_ID.GS_HERO_UNLOCK_SET_ACK, ack);
+
+            UICutScene_HeroGet cutScene = null;
+            Assert.True(FromStart.RunUntil(() => (cutScene = UIFormManager.Instance.FindUIForm<UICutScene_HeroGet>("Lobby_Direct_HeroGet")) != null && cutScene.Visible), FromStart.Stages());
+            PlayerLoop.RunFrames(1);    // the cut-scene's effect has loaded
+            Assert.Equal(700L, User.Instance.Money());
+            Assert.NotNull(User.Instance.HerosInvetory.GetHeroInfoByID(12));
+            UILabel cardName = cutScene.GetComponentInChildren<HeroGet>(true).CardName.GetComponentInChildren<UILabel>(true);
+            Assert.Equal("Archer", cardName.text);
+            Assert.False(cardName.gameObject.activeInHierarchy);
+            Assert.False(Control<UIButton>(cutScene, "Btn_Ok").gameObject.activeSelf);
+
+            cutScene.GetComponentInChildren<EffectDirectAnimationEventFunction>(true).AnimationEvent();
+
+            Assert.True(cardName.gameObject.activeInHierarchy);
+            Assert.True(Control<UIButton>(cutScene, "Btn_Ok").gameObject.activeSelf);
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            FromStart.Reset();
+        }
+    }
+
+    // From the start into the lobby with the gold given, whose shop button opens the store.
+    static UIIndoorStore OpenShop(long gold)
+    {
+        Press(FromStart.ToLobby("Rika", gold), "Btn_OpenShop");
+        UIIndoorStore store = null;
+        Assert.True(FromStart.RunUntil(() => (store = UIFormManager.Instance.FindUIForm<UIIndoorStore>("Lobby_Indoor_Shop2")) != null && store.Visible));
+        return store;
     }
 
     // The store's tab button pressed, then the shown buy button of the goods (store table index) on it: its confirm box.
