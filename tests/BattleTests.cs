@@ -439,14 +439,14 @@ public class BattleTests : System.IDisposable
         User.Instance.HerosInvetory.SET_BATTLESTATE_HERO(team);
     }
 
-    // The game server's answer to the room creation of Green Field's floor (its area 1).
-    static PROTOCOL.GAME.GS_BATTLE_ROOM_CREATE_ACK RoomCreated(int floor)
+    // The game server's answer to the room creation of a story map's floor (its area 1).
+    static PROTOCOL.GAME.GS_BATTLE_ROOM_CREATE_ACK RoomCreated(int map, int floor)
     {
         PROTOCOL.GAME.GS_BATTLE_ROOM_CREATE_ACK ack = new PROTOCOL.GAME.GS_BATTLE_ROOM_CREATE_ACK();
         ack.i32result = (int)eRESULT.R_OK;
         ack.i64Battleunique = 77;
         ack.ScenarioID = 1;
-        ack.BattleMapID = 1;
+        ack.BattleMapID = map;
         ack.FloorUnique = floor;
         ack.DifficultyLevel = 1;
         ack.i32RandomMapIndex = 1;
@@ -459,20 +459,26 @@ public class BattleTests : System.IDisposable
     // (the caller ends the run with FromStart.Reset()).
     internal static List<Actor> EnterFirstStage()
     {
-        FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1001, 10), FromStart.Hero(12, 1002, 10));
+        return EnterStage(2, 1, 2, FromStart.Hero(11, 1001, 10), FromStart.Hero(12, 1002, 10));    // Green Field, floor 2
+    }
+
+    // The same with the team of the heroes given, into the stage of the battle table's row on the map's floor.
+    internal static List<Actor> EnterStage(short row, int map, int floor, params Teldetec.COMMON.clHeroInfo[] heroes)
+    {
+        FromStart.ToLobby("Rika", 1000, heroes);
         UIForm.FindControl(UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3").transform, "Btn_Start_Story").GetComponent<UIButton>().OnClick();
         UIBattleStageSelect select = null;
         Assert.True(FromStart.RunUntil(() => (select = UIFormManager.Instance.FindUIForm<UIBattleStageSelect>("Lobby_Bat_StageSelect")) != null && select.Visible), FromStart.Stages());
-        select.BtnClick_EnterStage(2);    // the second stage's slot: Green Field, floor 2
+        select.BtnClick_EnterStage(row);
         UIEnterBattle_Scenario enter = UIFormManager.Instance.FindUIForm<UIEnterBattle_Scenario>("Battle_Enter_Select2");
         UIButton single = UIForm.FindControl(enter.transform, "Btn_Single_Enter").GetComponent<UIButton>();
         Assert.Equal("x 5", UIForm.FindControl(single.transform, "Label_Num").GetComponent<UILabel>().text);    // the will the stage takes
         single.OnClick();
         PROTOCOL.GAME.GS_BATTLE_ROOM_CREATE_REQ req = new PROTOCOL.GAME.GS_BATTLE_ROOM_CREATE_REQ();
         TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_ROOM_SCENARIO_CREATE_REQ).Body, 0, req);
-        Assert.Equal(new int[] { 1, 1, 2, 1 }, new int[] { req.ScenarioID, req.BattleMapID, req.FloorUnique, req.DifficultyLevel });
+        Assert.Equal(new int[] { 1, map, floor, 1 }, new int[] { req.ScenarioID, req.BattleMapID, req.FloorUnique, req.DifficultyLevel });
         Assert.False(single.isEnabled);    // not sent twice while the room is made
-        FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_BATTLE_ROOM_CREATE_ACK, RoomCreated(2));
+        FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_BATTLE_ROOM_CREATE_ACK, RoomCreated(map, floor));
 
         List<Actor> enemies = null;
         Assert.True(FromStart.RunUntil(() => BattleTimer.Instance.IsPlay() && !InHouse.Framework.StageAid.Progress.isWorking
@@ -487,7 +493,7 @@ public class BattleTests : System.IDisposable
     // the map and starts the waves and the battle clock; holding the attack button the leader kills the goblins of the
     // first wave, which brings on the ogre king's wave, and the battle ends won when the boss falls: the finish goes
     // to the game server with the time played, and its answer shows the won result with the reward (the gold to the
-    // purse, the fang to the bag).
+    // purse, two fangs and a horn to the bag, each in its slot).
     [Fact]
     public void Battle_RoomCreatedAnswerEntersStgBattleAndTheBattleIsWonWhenTheBossFalls()
     {
@@ -522,28 +528,73 @@ public class BattleTests : System.IDisposable
             long purse = User.Instance.Money();    // the purse before the pay
             PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_ACK won = new PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_ACK();
             won.iResult = 0;
-            won.subPacketCnt = 2;
-            Teldetec.COMMON.cl_ITEM_DATA gold = new Teldetec.COMMON.cl_ITEM_DATA(), fang = new Teldetec.COMMON.cl_ITEM_DATA();
+            won.subPacketCnt = 3;
+            Teldetec.COMMON.cl_ITEM_DATA gold = new Teldetec.COMMON.cl_ITEM_DATA();
             gold.clItem.i32ItemUnique = 999999;
             gold.clItem.i64ItemNum = purse + 100;    // the purse after the pay, as the server counts it
             gold.bItemAdd = true;
-            fang.clItem.i64ItemID = 801;
-            fang.clItem.i32ItemUnique = 10001;
-            fang.clItem.i64ItemNum = 1;
-            fang.clItem.i16PosType = (short)Teldetec.COMMON.eITEM_POSTYPE.INVEN_NORMAL;
-            fang.bItemAdd = true;
-            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_SINGLE_BATTLE_FINISH_ACK, won, gold, fang);
+            Teldetec.COMMON.cl_ITEM_DATA[] goods = { new Teldetec.COMMON.cl_ITEM_DATA(), new Teldetec.COMMON.cl_ITEM_DATA() };
+            for (short i = 0; i < 2; i++)    // two fangs and a horn, each in the bag slot the server gives it
+            {
+                goods[i].clItem.i64ItemID = 801 + i;
+                goods[i].clItem.i32ItemUnique = 10001 + i;
+                goods[i].clItem.i64ItemNum = 2 - i;
+                goods[i].clItem.i16PosType = (short)Teldetec.COMMON.eITEM_POSTYPE.INVEN_NORMAL;
+                goods[i].clItem.i16ItemPos = i;
+                goods[i].bItemAdd = true;
+            }
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_SINGLE_BATTLE_FINISH_ACK, won, gold, goods[0], goods[1]);
             UIBattleFinishNormal_Renew result = null;
             Assert.True(FromStart.RunUntil(() => (result = UIFormManager.Instance.FindUIForm<UIBattleFinishNormal_Renew>("Battle_Normal_Finish2")) != null && result.Visible, 600));
-            Assert.Single(result.GetComponentsInChildren<UIBattleResult_Reward_Item>(true));    // the fang's card
+            Assert.Equal(2, result.GetComponentsInChildren<UIBattleResult_Reward_Item>(true).Length);    // the fangs' and the horn's cards
             Assert.Equal(purse + 100, User.Instance.Money());
             Assert.Equal("100", UIForm.FindControl(result.transform, "Reward_Gold/Gold_Label").GetComponent<UILabel>().text);
-            Assert.Equal(1L, User.Instance.ItemInventory.GetItemNumByItemUnique(10001));
+            Assert.Equal(2L, User.Instance.ItemInventory.GetItemNumByItemUnique(10001));
+            Assert.Equal(1L, User.Instance.ItemInventory.GetItemNumByItemUnique(10002));
             Assert.Equal("Goblin Fang", foundation.NrTSingleton<ItemManager>.Instance.GetItemInfo(10001).strName);
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally
         {
+            FromStart.Reset();
+        }
+    }
+
+    // Job: a lost story battle - two level 1 heroes on Dark Forest 3 (its monsters of the stage's level 13) fall one
+    // after the other, the partner coming in for the fallen leader: the retry popup shows (its retry acts only in
+    // PvP); giving up sends the lost finish, whose answer shows the result and then the fail popup, whose shop button
+    // takes the game back to town for the shop.
+    [Fact]
+    public void Battle_TeamThatFallsGetsTheRetryPopupAndGivingUpShowsTheFailPopup()
+    {
+        try
+        {
+            EnterStage(6, 2, 3, FromStart.Hero(11, 1001, 1), FromStart.Hero(12, 1002, 1));
+            UIBattleFinish_FailRetryPopup retry = null;
+            Assert.True(FromStart.RunUntil(() => (retry = UIFormManager.Instance.FindUIForm<UIBattleFinish_FailRetryPopup>("Battle_Fail_Result_Retry")) != null && retry.Visible, 3000), FromStart.Stages());
+            Assert.True(ActorManager.Instance.GetActorList(User.Instance.MyAllyType).TrueForAll(hero => hero.PlayData.isDie()));
+            Assert.False(UIBattle.Instance.FinishResult);
+            UIForm.FindControl(retry.transform, "Btn_Retry").GetComponent<UIButton>().OnClick();
+            Assert.True(retry.Visible);
+
+            UIForm.FindControl(retry.transform, "Btn_GiveUp").GetComponent<UIButton>().OnClick();
+            PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_REQ finish = new PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_REQ();
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_SINGLE_BATTLE_FINISH_REQ).Body, 0, finish);
+            Assert.Equal(32, finish.iResult);    // lost
+            Assert.False(retry.Visible);
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_SINGLE_BATTLE_FINISH_ACK, new PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_ACK { iResult = 0 });
+            UIBattleFinish_FailPopup fail = null;
+            Assert.True(FromStart.RunUntil(() => (fail = UIFormManager.Instance.FindUIForm<UIBattleFinish_FailPopup>("Battle_Fail_Result_Dlg")) != null && fail.Visible, 600), FromStart.Stages());
+            Assert.True(UIFormManager.Instance.FindUIForm<UIBattleFinishNormal_Renew>("Battle_Normal_Finish2").Visible);
+
+            UIForm.FindControl(fail.transform, "Btn_Shop").GetComponent<UIButton>().OnClick();
+            FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_LOBBYROOM_MYIN_REQ);
+            Assert.Equal(Define.eBuildingType.Shop, User.Instance.EnterLobbyState);
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            User.Instance.EnterLobbyState = Define.eBuildingType.none;
             FromStart.Reset();
         }
     }

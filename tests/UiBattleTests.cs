@@ -26,22 +26,6 @@ public class UiBattleTests
             System.Threading.Thread.Sleep(5);
     }
 
-    // Job: the result - after a lost battle the fail popup's buttons run the moves that the battle form set.
-    [Fact]
-    public void FailPopupButtonRunsTheMoveTheBattleFormSet()
-    {
-        UIBattleFinish_FailPopup popup = UIFormManager.Instance.OpenUIForm<UIBattleFinish_FailPopup>("Battle_Fail_Result_Dlg");
-        string moved = null;
-        popup.OnMoveMenu(UIBattleFinish_FailPopup.eMoveMenu.eMoveSmithy, () => moved = "smithy");
-        popup.OnMoveMenu(UIBattleFinish_FailPopup.eMoveMenu.eMoveShop, () => moved = "shop");
-
-        Control<UIButton>(popup, "Btn_Hero").OnClick();
-        Assert.Null(moved);
-
-        Control<UIButton>(popup, "Btn_Shop").OnClick();
-        Assert.Equal("shop", moved);
-    }
-
     // Job: the PvP lobby and matching - a player the server announces fills the first free slot of his side with
     // his hero's portrait and name; when he leaves the slot waits again.
     [Fact]

@@ -85,12 +85,14 @@ public partial class MonoSPU_Single
 		return true;
 	}
 
-	// ---------------------------------------------------------------- hit motion
+	// ---------------------------------------------------------------- hit motion (as long as the unit's hit animation, then back to stay)
 	void EnterAniMotion(params ValueType[] lists)
 	{
 		if (m_actor.PlayData.CharInfo != null && m_actor.PlayData.CharInfo._CharAniInfo != null
 			&& m_actor.PlayData.CharInfo._CharAniInfo.IsAnimation(ActorManager.Instance.GetCharAniType(Char_Define.eCharAnimationType.Damage1)))
 			m_actor.SetAnimationAttack(Char_Define.eCharAnimationType.Damage1);
+		_cAniMotionTime.Set(m_actor.GetAnimationLength(Char_Define.eCharAnimationType.Damage1));
+		_cAniMotionTime.Play();
 
 		if (_eStateID == eStateID.SKILL)
 		{
@@ -102,11 +104,14 @@ public partial class MonoSPU_Single
 
 	bool UpdateAniMotion()
 	{
+		if (_cAniMotionTime.CheckTime())
+			ChangeState(spuStay);
 		return true;
 	}
 
 	void ExitAniMotion()
 	{
+		_cAniMotionTime.Stop();
 	}
 
 	// ---------------------------------------------------------------- dash of a skill

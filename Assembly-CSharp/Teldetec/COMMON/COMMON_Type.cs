@@ -409,11 +409,11 @@ namespace Teldetec.COMMON
         {
             switch (eWeapon)
             {
-                case eWEAPON_TYPE.WEAPON_SWORD: return eBattleConstantType.STR_HERO_SIGHT;
-                case eWEAPON_TYPE.WEAPON_BOW: return eBattleConstantType.DEX_HERO_SIGHT;
-                case eWEAPON_TYPE.WEAPON_SPEAR:
-                case eWEAPON_TYPE.WEAPON_AXE: return eBattleConstantType.VIT_HERO_SIGHT;
-                case eWEAPON_TYPE.WEAPON_STAFF: return eBattleConstantType.INT_HERO_SIGHT;
+                case eWEAPON_TYPE.WEAPON_SWORD: return eBattleConstantType.DAMAGE_CORRECTION_RATE_SWORD;
+                case eWEAPON_TYPE.WEAPON_SPEAR: return eBattleConstantType.DAMAGE_CORRECTION_RATE_SPEAR;
+                case eWEAPON_TYPE.WEAPON_AXE: return eBattleConstantType.DAMAGE_CORRECTION_RATE_AXE;
+                case eWEAPON_TYPE.WEAPON_BOW: return eBattleConstantType.DAMAGE_CORRECTION_RATE_BOW;
+                case eWEAPON_TYPE.WEAPON_STAFF: return eBattleConstantType.DAMAGE_CORRECTION_RATE_STAFF;
             }
             return eBattleConstantType.eBattleConstant_NONE;
         }
