@@ -93,13 +93,13 @@ public static class FromStart
         Assert.Equal("KEY-1001", TKMarshal.NEWString(connect.AUTHKEY));     // the key the login server handed out
         Server.Send((int)ePACKET_ID.GS_GAME_SERVER_CONNECT_ACK, TKMarshal.Serialize(new GS_GAME_SERVER_CONNECT_ACK()));
 
-        GS_TABLE_DATA_ACK table = new GS_TABLE_DATA_ACK();     // the battle constants: each weapon's damage rate as is
+        GS_TABLE_DATA_ACK battleConstants = new GS_TABLE_DATA_ACK();     // the server's battle constants: each weapon's damage rate as is
         for (int i = 0; i < 5; i++)
         {
-            table._Battle_ConstantInfo[i + 1].i16BattleConstantType = (short)(eBattleConstantType.DAMAGE_CORRECTION_RATE_SWORD + i);
-            table._Battle_ConstantInfo[i + 1].fValue = 1f;
+            battleConstants._Battle_ConstantInfo[i + 1].i16BattleConstantType = (short)(eBattleConstantType.DAMAGE_CORRECTION_RATE_SWORD + i);
+            battleConstants._Battle_ConstantInfo[i + 1].fValue = 1f;
         }
-        Send(ePACKET_ID.GS_TABLE_DATA_ACK, table);
+        Send(ePACKET_ID.GS_TABLE_DATA_ACK, battleConstants);
 
         GS_USER_DATA_NFY user = new GS_USER_DATA_NFY();
         TKMarshal.StringChar(name, ref user.UserName);
