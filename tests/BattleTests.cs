@@ -459,11 +459,12 @@ public class BattleTests : System.IDisposable
     // (the caller ends the run with FromStart.Reset()).
     internal static List<Actor> EnterFirstStage()
     {
-        return EnterStage(2, FromStart.Hero(11, 1001, 10), FromStart.Hero(12, 1002, 10));    // Green Field, floor 2
+        return EnterStage(2, 1, 2, FromStart.Hero(11, 1001, 10), FromStart.Hero(12, 1002, 10));    // Green Field, floor 2
     }
 
-    // The same with the team of the heroes given, into the stage of Green Field's floor given.
-    internal static List<Actor> EnterStage(int floor, params Teldetec.COMMON.clHeroInfo[] heroes)
+    // The same with the team of the heroes given, into the stage of the battle table's row on the map's floor: a floor
+    // of the first episode by its icon, another episode's stage as the game's shortcuts (guide quests) enter it.
+    internal static List<Actor> EnterStage(short row, int map, int floor, params Teldetec.COMMON.clHeroInfo[] heroes)
     {
         FromStart.ToLobby("Rika", 1000, heroes);
         UIForm.FindControl(UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3").transform, "Btn_Start_Story").GetComponent<UIButton>().OnClick();
@@ -471,16 +472,19 @@ public class BattleTests : System.IDisposable
         Assert.True(FromStart.RunUntil(() => (select = UIFormManager.Instance.FindUIForm<UIBattleStageSelect>("Lobby_Bat_StageSelect")) != null && select.Visible), FromStart.Stages());
         UIDungeonIcon[] stages = select.GetComponentsInChildren<UIDungeonIcon>();
         Assert.Equal(new[] { 1, 2, 3 }, System.Array.ConvertAll(stages, stage => stage.FloorID));    // Green Field's floors
-        stages[floor - 1].BtnClick_OnUIButtonClick();
+        if (map == 1)
+            stages[floor - 1].BtnClick_OnUIButtonClick();
+        else
+            select.BtnClick_EnterStage(row);
         UIEnterBattle_Scenario enter = UIFormManager.Instance.FindUIForm<UIEnterBattle_Scenario>("Battle_Enter_Select2");
         UIButton single = UIForm.FindControl(enter.transform, "Btn_Single_Enter").GetComponent<UIButton>();
         Assert.Equal("x 5", UIForm.FindControl(single.transform, "Label_Num").GetComponent<UILabel>().text);    // the will the stage takes
         single.OnClick();
         PROTOCOL.GAME.GS_BATTLE_ROOM_CREATE_REQ req = new PROTOCOL.GAME.GS_BATTLE_ROOM_CREATE_REQ();
         TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_ROOM_SCENARIO_CREATE_REQ).Body, 0, req);
-        Assert.Equal(new int[] { 1, 1, floor, 1 }, new int[] { req.ScenarioID, req.BattleMapID, req.FloorUnique, req.DifficultyLevel });
+        Assert.Equal(new int[] { 1, map, floor, 1 }, new int[] { req.ScenarioID, req.BattleMapID, req.FloorUnique, req.DifficultyLevel });
         Assert.False(single.isEnabled);    // not sent twice while the room is made
-        FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_BATTLE_ROOM_CREATE_ACK, RoomCreated(1, floor));
+        FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_BATTLE_ROOM_CREATE_ACK, RoomCreated(map, floor));
 
         List<Actor> enemies = null;
         Assert.True(FromStart.RunUntil(() => BattleTimer.Instance.IsPlay() && !InHouse.Framework.StageAid.Progress.isWorking
@@ -572,7 +576,7 @@ public class BattleTests : System.IDisposable
         }
     }
 
-    // Job: a lost story battle - two level 1 heroes on Green Field 3 (chosen on the stage select, its monsters of the stage's level 8) fall one
+    // Job: a lost story battle - two level 1 heroes on Dark Forest 3 (its monsters of the stage's level 13) fall one
     // after the other, the partner coming in for the fallen leader: the retry popup shows (its retry acts only in
     // PvP); giving up sends the lost finish, whose answer shows the result and then the fail popup, whose shop button
     // takes the game back to town for the shop.
@@ -581,7 +585,7 @@ public class BattleTests : System.IDisposable
     {
         try
         {
-            EnterStage(3, FromStart.Hero(11, 1001, 1), FromStart.Hero(12, 1002, 1));
+            EnterStage(6, 2, 3, FromStart.Hero(11, 1001, 1), FromStart.Hero(12, 1002, 1));
             UIBattleFinish_FailRetryPopup retry = null;
             Assert.True(FromStart.RunUntil(() => (retry = UIFormManager.Instance.FindUIForm<UIBattleFinish_FailRetryPopup>("Battle_Fail_Result_Retry")) != null && retry.Visible, 3000), FromStart.Stages());
             Assert.True(ActorManager.Instance.GetActorList(User.Instance.MyAllyType).TrueForAll(hero => hero.PlayData.isDie()));
