@@ -203,6 +203,30 @@ public class UiLobbyTests
         }
     }
 
+    // Job: the world map. The right icon slot's world map button opens the lobby map: the camera goes up over the
+    // lobby, its buildings marked locked or open by the content limits; its exit takes the camera down and closes it.
+    [Fact]
+    public void WorldMapOpensFromTheRightIconSlotAndItsExitClosesIt()
+    {
+        try
+        {
+            UILobbyMain main = FromStart.ToLobby("Rika", 0);
+            Press(main, "Menu_RightIconSlot/Btn_Tap");
+            Press(main, "Menu_RightIconSlot/Btn_OpenWorldMap");
+            UILobbyMap map = null;
+            Assert.True(FromStart.RunUntil(() => (map = UIFormManager.Instance.FindUIForm<UILobbyMap>("Lobby_LobbyMap")) != null && map.Visible, 600), FromStart.Stages());
+            Assert.False(Control<UIButton>(map, "ImgBtn_Barracks").gameObject.activeSelf);    // the map hides the barracks
+            Assert.True(FromStart.RunUntil(() => Control<UIButton>(map, "Title/ImgBtn_Exit").gameObject.activeInHierarchy, 600));    // the camera up
+            Press(map, "Title/ImgBtn_Exit");
+            Assert.True(FromStart.RunUntil(() => !map.Visible && main.Visible, 600));
+            Assert.True(FromStart.Exceptions.Count == 0, string.Join("\n", FromStart.Exceptions));
+        }
+        finally
+        {
+            FromStart.Reset();
+        }
+    }
+
     // Job: the agit. The lobby's agit button enters the agit under the loading effect: the agit main shows and the game
     // server is told; its forge button opens the forge's item making with no exception; the forge's close brings the
     // agit main's menus and the title back, whose back button leaves the agit for the lobby and tells the game server.
