@@ -1299,9 +1299,9 @@ public class BattleTests : System.IDisposable
     // up for its map (the defense team of the game server's user data), whose start button takes the game into StgDefense;
     // the stage asks the game server for the room and, on its answer, puts the guard (unit 9501) on its post and sends
     // the waves' goblins one at a time. Returns the guard.
-    static Actor EnterDefense()
+    static Actor EnterDefense(params Teldetec.COMMON.clHeroInfo[] team)
     {
-        UILobbyMain lobby = FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1002, 10), FromStart.Hero(12, 1003, 10), FromStart.Hero(13, 1002, 10), FromStart.Hero(14, 1003, 10));
+        UILobbyMain lobby = FromStart.ToLobby("Rika", 1000, team);
         UIButton tab = UIForm.FindControl(lobby.transform, "Menu_RightIconSlot/Btn_Tap").GetComponent<UIButton>();
         Assert.True(tab.gameObject.activeInHierarchy);
         tab.OnClick();    // the right icon slot's tab (shown while its panel is slid out) slides the panel in
@@ -1358,7 +1358,7 @@ public class BattleTests : System.IDisposable
     {
         try
         {
-            Actor guard = EnterDefense();
+            Actor guard = EnterDefense(FromStart.Hero(11, 1002, 10), FromStart.Hero(12, 1003, 10), FromStart.Hero(13, 1002, 10), FromStart.Hero(14, 1003, 10));
             Assert.Equal("StgDefense", InHouse.Framework.StageSystem.GetCurrentStageName());
             Assert.Equal(Teldetec.COMMON.eBattleRoomType.eBattleRoomType_DEFENSE, User.Instance.eRoomType);
             Assert.Equal(20001, SpawnManager.Instance.CurrentBattleMapID);
@@ -1389,20 +1389,24 @@ public class BattleTests : System.IDisposable
         }
     }
 
-    // Job: the guard's fall ends the defense - the waves stop, the defeat notice shows, and the stage and the gold earned
-    // by the play time go to the game server, whose answer shows the result.
+    // Job: the guard's fall ends the defense - with a weak team (two level 1 heroes) the goblins fell the heroes and go
+    // on to the guard, the nearest left; its fall stops the waves, the defeat notice shows, and the stage and the gold
+    // earned by the play time go to the game server, whose answer shows the result.
     [Fact]
     public void Defense_GuardsFallEndsTheDefenseAndReportsTheGoldEarned()
     {
         try
         {
-            Actor guard = EnterDefense();
-            Assert.True(PlayerLoop.RunUntil(() => Battle.Instance.PlayTimeSec >= 30, 1200));
-
-            guard.MonoSpuSingle.SetDie();    // the goblins' last blow
-
-            Assert.True(Battle.Instance.IsFinishBattle);
-            ReportedAndPaid(10);
+            Actor guard = EnterDefense(FromStart.Hero(11, 1001, 1), FromStart.Hero(12, 1003, 1));
+            long played = 0;    // the play time when the report goes (4 s after the fall)
+            for (int i = 0; i < 6000 && (!Battle.Instance.IsFinishBattle || Battle.Instance.IsFinishReq); i++)
+            {
+                played = Battle.Instance.PlayTimeSec;
+                PlayerLoop.Step(0.1f);
+            }
+            Assert.True(guard.PlayData.isDie());
+            Assert.True(ActorManager.Instance.GetActorList(User.Instance.MyAllyType).TrueForAll(actor => actor.PlayData.isDie()));
+            ReportedAndPaid(played / 30 * 10);
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally
