@@ -454,7 +454,7 @@ public class BattleTests : System.IDisposable
     }
 
     // From the game's start (login, lobby) the lobby's story button opens the stage select on the first episode's floors,
-    // whose second stage's icon (Green Field, floor 2) opens the entry form; its start asks the game server for the room, whose answer takes the game into StgBattle;
+    // whose second stage's icon (Green Field, floor 2) opens the entry form (its title the stage and difficulty); its start asks the game server for the room, whose answer takes the game into StgBattle;
     // frames run until the first wave stands on the map and the battle clock runs. Returns the enemies' list
     // (the caller ends the run with FromStart.Reset()).
     internal static List<Actor> EnterFirstStage()
@@ -477,6 +477,7 @@ public class BattleTests : System.IDisposable
         else
             select.BtnClick_EnterStage(row);
         UIEnterBattle_Scenario enter = UIFormManager.Instance.FindUIForm<UIEnterBattle_Scenario>("Battle_Enter_Select2");
+        Assert.EndsWith(" " + (map + 1) + "-" + floor + "(Normal)", UIForm.FindControl(enter.transform, "Label_Win_Title").GetComponent<UILabel>().text);    // its difficulty in the title
         UIButton single = UIForm.FindControl(enter.transform, "Btn_Single_Enter").GetComponent<UIButton>();
         Assert.Equal("x 5", UIForm.FindControl(single.transform, "Label_Num").GetComponent<UILabel>().text);    // the will the stage takes
         single.OnClick();
@@ -1351,7 +1352,7 @@ public class BattleTests : System.IDisposable
     // Job: the defense stage - entered from the guard post's row, the guard stands on its post and the defense team's
     // heroes on the post's entry cells; the waves' goblins come on one at a time, for minutes (fallen ones back in the
     // wave's pool come on again), and the play time counts. The pause popup (the HUD's option button) leaves it: its exit
-    // and OK buttons report the stage and the gold earned by the play time, the answer's result shows, and its OK button
+    // and OK buttons report the stage and the gold earned by the play time with the leaving notice, the answer's result shows, and its OK button
     // asks the game server for the lobby room, whose answer takes the game back to the lobby.
     [Fact]
     public void Defense_WavesComeOnPastAMinuteAndThePausePopupsExitReportsTheGoldEarned()
@@ -1378,6 +1379,7 @@ public class BattleTests : System.IDisposable
             UIForm pause = UIFormManager.Instance.FindUIForm<UIForm>("Pause_Popup");
             UIForm.FindControl(pause.transform, "Btn_Exit").GetComponent<UIButton>().OnClick();
             UIForm.FindControl(pause.transform, "Btn_Ok").GetComponent<UIButton>().OnClick();
+            Assert.Contains(UIFormManager.Instance.FindUIForm<UIForm>(UIFormManager.NOTIFY).GetComponentsInChildren<UINoticeMessage>(), line => line.Text == "You left the battle.");
             ReportedAndPaid(20);
             UIForm.FindControl(UIFormManager.Instance.FindUIForm<UIForm>("Battle_Normal_Finish_Reward").transform, "Button_Ok").GetComponent<UIButton>().OnClick();
             FromStart.InLobby();

@@ -16,9 +16,10 @@ public static class FromStart
     static GameServer _login;
     static int _loginPort;
 
-    // The stages entered since the start, and the exceptions the log got.
+    // The stages entered since the start, and the exceptions and errors the log got.
     public static readonly List<string> Entered = new List<string>();
     public static readonly List<string> Exceptions = new List<string>();
+    public static readonly List<string> Errors = new List<string>();
 
     // The game server stand-in the game is connected to (null before ToLobby / after Reset).
     public static GameServer Server;
@@ -36,6 +37,8 @@ public static class FromStart
     {
         if (type == LogType.Exception)
             Exceptions.Add(text + "\n" + stack);
+        if (type == LogType.Error)
+            Errors.Add(text);
     }
 
     // A singleton as the game makes it at its start (a flag set before the clock's reset would wait on the old time;
@@ -251,5 +254,6 @@ public static class FromStart
         PlayerLoop.Reset();
         Entered.Clear();
         Exceptions.Clear();
+        Errors.Clear();
     }
 }

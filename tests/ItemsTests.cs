@@ -410,7 +410,7 @@ public class ItemsTests
     }
 
     // Job: runes evolved. On the evolve tab the rune and its material are put in (as the rune list's OK button
-    // puts the picked rune); the evolve button asks the game server to evolve it; a refused answer (not enough
+    // puts the picked rune); the evolve button refuses with a notice while the material is missing, then asks the game server to evolve it; a refused answer (not enough
     // runes) leaves the runes and the gold as they were, an accepted one takes the rune evolved and adds the rune
     // it became.
     [Fact]
@@ -422,8 +422,11 @@ public class ItemsTests
             runes.DecRuneInveNum(7202, 0);
             runes.DecRuneInveNum(7002, 0);
             User.Instance.SetMoney(900, false);
+            LoadTexts();
             UIRuneManager form = RuneScreen(server, "Button_Tab_Evolution", 7002, COMMON_Type.eRUNETYPE.RUNETYPE_HP, 3);
             form.InsertRune(Rune(7002, COMMON_Type.eRUNETYPE.RUNETYPE_HP));
+            Control<UIButton>(form, "Button_Evolve").OnClick();    // no material yet: refused
+            Assert.True(Notified("You do not have enough material runes."));
             form.InsertRune(Rune(7002, COMMON_Type.eRUNETYPE.RUNETYPE_HP));
 
             Control<UIButton>(form, "Button_Evolve").OnClick();

@@ -193,8 +193,9 @@ public class UiHeroesTests
 	// Job: employing (unlocking) a hero. From the start with an archer for leader, hero management's employ button asks
 	// the game server for the unlocks and its answer lists the heroes to hire; the knight's card (unlock 1) opens its
 	// employ info, whose hire button shows only once the server's unlock progress meets the condition. Hiring asks the
-	// server to unlock it; a refusal adds no hero and the notice says why (here the level of the character it needs);
-	// an accepted hire puts the new hero in the inventory, and the knight then shows as employed, without the hire button.
+	// server to unlock it; a refusal adds no hero and the notice says why on one line (here the level of the character it needs);
+	// an accepted hire puts the new hero in the inventory, and the knight then shows as employed, without the hire button;
+	// no effect the screens make is missing from the effect table.
 	[Fact]
 	public void HiringAHeroSendsItsUnlockAndTheAnswerAddsTheHero()
 	{
@@ -240,6 +241,7 @@ public class UiHeroesTests
 				if (answer != (int)eRESULT.R_OK)
 				{
 					Assert.True(FromStart.RunUntil(() => Notified("The character level is too low.")));
+					Assert.Single(UIFormManager.Instance.FindUIForm<UIForm>(UIFormManager.NOTIFY).GetComponentsInChildren<UINoticeMessage>());    // one notice, one line
 					Assert.False(User.Instance.HerosInvetory.IsHaveHeroByCharKind(1001));
 					Assert.True(hire.gameObject.activeInHierarchy);
 				}
@@ -250,6 +252,7 @@ public class UiHeroesTests
 			knight.BtnHeroDetail.GetComponent<UIButton>().OnClick();
 			Assert.False(hire.gameObject.activeSelf);
 			Assert.True(Control<UISprite>(info, "DLG_HeroDetail/Sprite_UnlockResult").gameObject.activeSelf);
+			Assert.DoesNotContain(FromStart.Errors, e => e.Contains("EffectInfo is NULL"));    // the hire cards' stamp, the hire button's glow
 			Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
 		}
 		finally

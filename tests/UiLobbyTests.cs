@@ -121,7 +121,7 @@ public class UiLobbyTests
     }
 
     // Job: friends, a request accepted. A player's request to be friends, passed on by the game server, shows in the
-    // friend list's accept tab with its accept button; the button asks the game server to accept him, and the answer
+    // friend list's accept tab with its accept button and the tab's count; the button asks the game server to accept him, and the answer
     // moves him to the friend list.
     [Fact]
     public void FriendRequestShowsInTheAcceptTabAndItsAcceptButtonMakesHimAFriend()
@@ -145,6 +145,7 @@ public class UiLobbyTests
             EventDelegate.Execute(tab.onChange);
             ScrollGrid.CustomGrid accept = Control<ScrollGrid.CustomGrid>(friends, "Friend_Accept_List/Grid");
             Assert.True(FromStart.RunUntil(() => accept._dataManager._TotalDataCount == 1 && ((UIFriendListItem.FriendItemInfo)accept._dataManager._TotalDataList[0]).FriendListItem != null));
+            Assert.Equal("Requests received 1/30", Control<UILabel>(friends, "Label_FriendNum").text);
             UIButton button = UIForm.FindControl(((UIFriendListItem.FriendItemInfo)accept._dataManager._TotalDataList[0]).FriendListItem.transform, "_buttonFriendAccept").GetComponent<UIButton>();
             Assert.True(button.gameObject.activeSelf);
             button.OnClick();

@@ -8,6 +8,12 @@ public class UINoticeMessage : MonoBehaviour
 
     public string Text { get { return _label != null ? _label.text : string.Empty; } }
 
+    // a line shows only while it holds a notice
+    private void Awake()
+    {
+        gameObject.SetActive(false);
+    }
+
     public void SetNotice(string text, float showTime, float fPosY)
     {
         if (_label == null)
