@@ -683,6 +683,7 @@ public class UiLobbyTests
     // Job: the hero-get cut-scene. The package tab's hero (the archer, priced in gold) bought with its buy button asks
     // the game server to unlock that hero for the store's goods; the server's answer adds the hero, takes the gold and
     // plays the hero-get cut-scene: the card comes face down; when its clip ends the hero's name and the OK button show.
+    // OK's view transition opens the hero-hire greeting; its press takes the view back; each form closes with its transition.
     [Fact]
     public void HeroBoughtInTheShopPlaysTheHeroGetCutScene()
     {
@@ -719,6 +720,54 @@ public class UiLobbyTests
 
             Assert.True(cardName.gameObject.activeInHierarchy);
             Assert.True(Control<UIButton>(cutScene, "Btn_Ok").gameObject.activeSelf);
+
+            Press(cutScene, "Btn_Ok");
+            ViewTransitionClip(cutScene);
+            UICutScene_HeroHire hire = UIFormManager.Instance.FindUIForm<UICutScene_HeroHire>("Lobby_Direct_HeroHire");
+            UIHeroMessageBox talk = null;
+            Assert.True(FromStart.RunUntil(() => (talk = UIFormManager.Instance.FindUIForm<UIHeroMessageBox>("HeroTalkBox")) != null && talk.Visible), FromStart.Stages());
+            Assert.Equal("My arrows fly for you.", Control<UILabel>(talk, "Label_Talk").text);
+            Press(hire, "Btn_BG");
+            ViewTransitionClip(hire);
+            Assert.True(FromStart.RunUntil(() => !hire.Visible && !cutScene.Visible), FromStart.Stages());
+            Assert.True(UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3").Visible);
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            FromStart.Reset();
+        }
+    }
+
+    // The view transition that the form started has loaded and its clip comes to its turn (the view changes under it).
+    static void ViewTransitionClip(UIForm form)
+    {
+        PlayerLoop.Step();
+        System.Array.Find(form.GetComponentsInChildren<SFXEffect>(), fx => fx.name == "FX_UI_VIEWTRANSITION").GetComponentInChildren<EffectDirectAnimationEventFunction>(true).EffectEnd();
+    }
+
+    // Job: the entry popups past the first episode. The lobby opens with its popups (the 30 day pack's); closed, its
+    // shop button opens the store, which shows the shop's popups in turn; the last one closed ends them.
+    [Fact]
+    public void ShopShowsItsPopupsInTurnPastTheFirstEpisode()
+    {
+        try
+        {
+            FromStart.NextEvent = new clEVENTTRIGGER_DATA { Episode = 2, EventIdx = 1 };
+            UILobbyMain main = FromStart.ToLobby("Rika", 1000);
+            UIPackagePopup popup = UIFormManager.Instance.FindUIForm<UIPackagePopup>("Package_Popup");
+            Assert.True(popup != null && popup.Visible, FromStart.Stages());
+            Press(popup, "Btn_Exit");
+            Assert.False(PackagePopupManager.Instance.IsOpenPopup);
+
+            Press(main, "Btn_OpenShop");
+            UIIndoorStore store = null;
+            Assert.True(FromStart.RunUntil(() => (store = UIFormManager.Instance.FindUIForm<UIIndoorStore>("Lobby_Indoor_Shop2")) != null && store.Visible), FromStart.Stages());
+            Assert.True(popup.Visible && PackagePopupManager.Instance.IsOpenPopup);
+            Press(popup, "Btn_Exit");
+            Assert.False(popup.Visible);
+            Assert.False(PackagePopupManager.Instance.IsOpenPopup);
+            Assert.True(store.Visible);
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally
