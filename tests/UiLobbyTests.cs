@@ -355,14 +355,7 @@ public class UiLobbyTests
     {
         try
         {
-            UILobbyMain main = FromStart.ToLobby("Rika", 1000);
-            Press(main, "Btn_Start_Challange");
-            UILobbyChallenge challenge = null;
-            Assert.True(FromStart.RunUntil(() => (challenge = UIFormManager.Instance.FindUIForm<UILobbyChallenge>("Lobby_Challenge")) != null && challenge.Visible), FromStart.Stages());
-            Press(challenge, "Btn_Barracks");
-            Press(UIFormManager.Instance.FindUIForm<UILobby_Camp_Main>("Lobby_Camp_Main"), "DLG_Camp_Main/Slot03/Locked/Btn_Unlock");
-
-            UILobby_Camp_Slot_Confirm box = UIFormManager.Instance.FindUIForm<UILobby_Camp_Slot_Confirm>("Camp_Slot_Confirm");
+            UILobby_Camp_Slot_Confirm box = CampSlotBox(FromStart.ToLobby("Rika", 1000));
             Transform window = UIForm.FindControl(box.transform, "Window");
             Assert.Equal("100", UIForm.FindControl(window, "Label_Cash_Price").GetComponent<UILabel>().text);
 
@@ -377,6 +370,18 @@ public class UiLobbyTests
         {
             FromStart.Reset();
         }
+    }
+
+    // The lobby's challenge button, the challenge screen's barracks button and the camp's locked third slot's unlock
+    // button: the slot purchase box.
+    static UILobby_Camp_Slot_Confirm CampSlotBox(UILobbyMain main)
+    {
+        Press(main, "Btn_Start_Challange");
+        UILobbyChallenge challenge = null;
+        Assert.True(FromStart.RunUntil(() => (challenge = UIFormManager.Instance.FindUIForm<UILobbyChallenge>("Lobby_Challenge")) != null && challenge.Visible), FromStart.Stages());
+        Press(challenge, "Btn_Barracks");
+        Press(UIFormManager.Instance.FindUIForm<UILobby_Camp_Main>("Lobby_Camp_Main"), "DLG_Camp_Main/Slot03/Locked/Btn_Unlock");
+        return UIFormManager.Instance.FindUIForm<UILobby_Camp_Slot_Confirm>("Camp_Slot_Confirm");
     }
 
     // The game server's answer, as the receive path hands it to the NrReceiveGame handler of its packet id.
@@ -638,7 +643,7 @@ public class UiLobbyTests
         {
             UIIndoorStore store = OpenShop(999);
             List<string> tabs = Control<ScrollGrid.CustomGrid>(store, "Btn_Tabs")._dataManager._TotalDataList.ConvertAll(tab => ((UIStore_TabButton.StoreTabButtonInfo)tab).Text_Button);
-            Assert.Equal(new[] { "Packages", "Equipment", "Gold" }, tabs.ToArray());
+            Assert.Equal(new[] { "Packages", "Equipment", "Gold", "Hearts" }, tabs.ToArray());
 
             UIIndoorStoreConfirm confirm = Buy(store, eSTORE_TAP.PACKAGE, 31);
             Press(confirm, "Window/ButtonPurcahse");
@@ -768,6 +773,47 @@ public class UiLobbyTests
             Assert.False(popup.Visible);
             Assert.False(PackagePopupManager.Instance.IsOpenPopup);
             Assert.True(store.Visible);
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            FromStart.Reset();
+        }
+    }
+
+    // Job: the hearts goods. With too few hearts the camp slot's purchase asks whether to go to the shop; its OK opens
+    // the shop on the hearts tab, whose goods are priced in money with the cancellation notice; the buy button asks the
+    // game server to check the product, whose go-ahead hands it to billing, which answers unpaid: no hearts come.
+    [Fact]
+    public void TooFewHeartsLeadToTheShopsHeartsGoodsSoldThroughBilling()
+    {
+        try
+        {
+            FromStart.NextUserData = user => user.i64Hearts = 50;
+            Press(CampSlotBox(FromStart.ToLobby("Rika", 1000)), "Window/ButtonPurcahse");
+            UIMessageBox box = UIFormManager.Instance.FindUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX);
+            Assert.Equal(foundation.NrTSingleton<TableText>.Instance.GetTextByInterface("850"), Control<UILabel>(box, "note").text);
+            Press(box, "ButtonOK");
+
+            UIIndoorStore store = null;
+            Assert.True(FromStart.RunUntil(() => (store = UIFormManager.Instance.FindUIForm<UIIndoorStore>("Lobby_Indoor_Shop2")) != null && store.Visible), FromStart.Stages());
+            List<object> goods = Control<ScrollGrid.CustomGrid>(store, "DLG_Shop/Products_Area/Grid_Products")._dataManager._TotalDataList;
+            UIIndoorStoreItem.clStoreItemInfo hearts = (UIIndoorStoreItem.clStoreItemInfo)Assert.Single(goods);
+            Assert.Equal((short)eSTORE_TAP.HEARTS, hearts._Item_Store.i16StoreTap);
+            hearts._StoreItem.GetBtnBuyCash().GetComponent<UIButton>().OnClick();
+            UIIndoorStoreConfirm confirm = UIFormManager.Instance.FindUIForm<UIIndoorStoreConfirm>("Lobby_Indoor_Shop_Confirm");
+            Assert.Equal("A purchase can be cancelled as the terms of use allow.", Control<UILabel>(confirm, "Window/Label_Cancle").text);
+            Press(confirm, "Window/ButtonPurcahse");
+
+            GS_BILLING_INVENTORY_CHECK_REQ check = new GS_BILLING_INVENTORY_CHECK_REQ();
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_BILLING_INVENTORY_CHECK_REQ).Body, 0, check);
+            Assert.Equal("hearts_100", TKMarshal.NEWString(check.productID));
+            GS_BILLING_INVENTORY_CHECK_ACK cleared = new GS_BILLING_INVENTORY_CHECK_ACK();
+            TKMarshal.StringChar("hearts_100", ref cleared.productID);
+            FromStart.Send(ePACKET_ID.GS_BILLING_INVENTORY_CHECK_ACK, cleared);
+            Assert.True(FromStart.RunUntil(() => BillingManager.LastProductID == "hearts_100"));
+            Assert.Equal(50L, User.Instance.Hearts);
+            Assert.Null(Sent(FromStart.Server, ePACKET_ID.GS_BILLING_ITEM_RECODE_REQ, 300));
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally
