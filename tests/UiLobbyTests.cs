@@ -760,8 +760,8 @@ public class UiLobbyTests
         {
             FromStart.NextEvent = new clEVENTTRIGGER_DATA { Episode = 2, EventIdx = 1 };
             UILobbyMain main = FromStart.ToLobby("Rika", 1000);
-            UIPackagePopup popup = UIFormManager.Instance.FindUIForm<UIPackagePopup>("Package_Popup");
-            Assert.True(popup != null && popup.Visible, FromStart.Stages());
+            UIPackagePopup popup = null;
+            Assert.True(FromStart.RunUntil(() => (popup = UIFormManager.Instance.FindUIForm<UIPackagePopup>("Package_Popup")) != null && popup.Visible), FromStart.Stages());
             Press(popup, "Btn_Exit");
             Assert.False(PackagePopupManager.Instance.IsOpenPopup);
 
