@@ -356,14 +356,7 @@ public class UiLobbyTests
     {
         try
         {
-            UILobbyMain main = FromStart.ToLobby("Rika", 1000);
-            Press(main, "Btn_Start_Challange");
-            UILobbyChallenge challenge = null;
-            Assert.True(FromStart.RunUntil(() => (challenge = UIFormManager.Instance.FindUIForm<UILobbyChallenge>("Lobby_Challenge")) != null && challenge.Visible), FromStart.Stages());
-            Press(challenge, "Btn_Barracks");
-            Press(UIFormManager.Instance.FindUIForm<UILobby_Camp_Main>("Lobby_Camp_Main"), "DLG_Camp_Main/Slot03/Locked/Btn_Unlock");
-
-            UILobby_Camp_Slot_Confirm box = UIFormManager.Instance.FindUIForm<UILobby_Camp_Slot_Confirm>("Camp_Slot_Confirm");
+            UILobby_Camp_Slot_Confirm box = CampSlotBox(FromStart.ToLobby("Rika", 1000));
             Transform window = UIForm.FindControl(box.transform, "Window");
             Assert.Equal("100", UIForm.FindControl(window, "Label_Cash_Price").GetComponent<UILabel>().text);
 
@@ -378,6 +371,18 @@ public class UiLobbyTests
         {
             FromStart.Reset();
         }
+    }
+
+    // The lobby's challenge button, the challenge screen's barracks button and the camp's locked third slot's unlock
+    // button: the slot purchase box.
+    static UILobby_Camp_Slot_Confirm CampSlotBox(UILobbyMain main)
+    {
+        Press(main, "Btn_Start_Challange");
+        UILobbyChallenge challenge = null;
+        Assert.True(FromStart.RunUntil(() => (challenge = UIFormManager.Instance.FindUIForm<UILobbyChallenge>("Lobby_Challenge")) != null && challenge.Visible), FromStart.Stages());
+        Press(challenge, "Btn_Barracks");
+        Press(UIFormManager.Instance.FindUIForm<UILobby_Camp_Main>("Lobby_Camp_Main"), "DLG_Camp_Main/Slot03/Locked/Btn_Unlock");
+        return UIFormManager.Instance.FindUIForm<UILobby_Camp_Slot_Confirm>("Camp_Slot_Confirm");
     }
 
     // The game server's answer, as the receive path hands it to the NrReceiveGame handler of its packet id.
@@ -639,7 +644,7 @@ public class UiLobbyTests
         {
             UIIndoorStore store = OpenShop(999);
             List<string> tabs = Control<ScrollGrid.CustomGrid>(store, "Btn_Tabs")._dataManager._TotalDataList.ConvertAll(tab => ((UIStore_TabButton.StoreTabButtonInfo)tab).Text_Button);
-            Assert.Equal(new[] { "Packages", "Equipment", "Gold" }, tabs.ToArray());
+            Assert.Equal(new[] { "Packages", "Equipment", "Gold", "Hearts" }, tabs.ToArray());
 
             UIIndoorStoreConfirm confirm = Buy(store, eSTORE_TAP.PACKAGE, 31);
             Press(confirm, "Window/ButtonPurcahse");
@@ -684,6 +689,7 @@ public class UiLobbyTests
     // Job: the hero-get cut-scene. The package tab's hero (the archer, priced in gold) bought with its buy button asks
     // the game server to unlock that hero for the store's goods; the server's answer adds the hero, takes the gold and
     // plays the hero-get cut-scene: the card comes face down; when its clip ends the hero's name and the OK button show.
+    // OK's view transition opens the hero-hire greeting; its press takes the view back; each form closes with its transition.
     [Fact]
     public void HeroBoughtInTheShopPlaysTheHeroGetCutScene()
     {
@@ -720,6 +726,95 @@ public class UiLobbyTests
 
             Assert.True(cardName.gameObject.activeInHierarchy);
             Assert.True(Control<UIButton>(cutScene, "Btn_Ok").gameObject.activeSelf);
+
+            Press(cutScene, "Btn_Ok");
+            ViewTransitionClip(cutScene);
+            UICutScene_HeroHire hire = UIFormManager.Instance.FindUIForm<UICutScene_HeroHire>("Lobby_Direct_HeroHire");
+            UIHeroMessageBox talk = null;
+            Assert.True(FromStart.RunUntil(() => (talk = UIFormManager.Instance.FindUIForm<UIHeroMessageBox>("HeroTalkBox")) != null && talk.Visible), FromStart.Stages());
+            Assert.Equal("My arrows fly for you.", Control<UILabel>(talk, "Label_Talk").text);
+            Press(hire, "Btn_BG");
+            ViewTransitionClip(hire);
+            Assert.True(FromStart.RunUntil(() => !hire.Visible && !cutScene.Visible), FromStart.Stages());
+            Assert.True(UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3").Visible);
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            FromStart.Reset();
+        }
+    }
+
+    // The view transition that the form started has loaded and its clip comes to its turn (the view changes under it).
+    static void ViewTransitionClip(UIForm form)
+    {
+        PlayerLoop.Step();
+        System.Array.Find(form.GetComponentsInChildren<SFXEffect>(), fx => fx.name == "FX_UI_VIEWTRANSITION").GetComponentInChildren<EffectDirectAnimationEventFunction>(true).EffectEnd();
+    }
+
+    // Job: the entry popups past the first episode. The lobby opens with its popups (the 30 day pack's); closed, its
+    // shop button opens the store, which shows the shop's popups in turn; the last one closed ends them.
+    [Fact]
+    public void ShopShowsItsPopupsInTurnPastTheFirstEpisode()
+    {
+        try
+        {
+            FromStart.NextEvent = new clEVENTTRIGGER_DATA { Episode = 2, EventIdx = 1 };
+            UILobbyMain main = FromStart.ToLobby("Rika", 1000);
+            UIPackagePopup popup = null;
+            Assert.True(FromStart.RunUntil(() => (popup = UIFormManager.Instance.FindUIForm<UIPackagePopup>("Package_Popup")) != null && popup.Visible), FromStart.Stages());
+            Press(popup, "Btn_Exit");
+            Assert.False(PackagePopupManager.Instance.IsOpenPopup);
+
+            Press(main, "Btn_OpenShop");
+            UIIndoorStore store = null;
+            Assert.True(FromStart.RunUntil(() => (store = UIFormManager.Instance.FindUIForm<UIIndoorStore>("Lobby_Indoor_Shop2")) != null && store.Visible), FromStart.Stages());
+            Assert.True(popup.Visible && PackagePopupManager.Instance.IsOpenPopup);
+            Press(popup, "Btn_Exit");
+            Assert.False(popup.Visible);
+            Assert.False(PackagePopupManager.Instance.IsOpenPopup);
+            Assert.True(store.Visible);
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            FromStart.Reset();
+        }
+    }
+
+    // Job: the hearts goods. With too few hearts the camp slot's purchase asks whether to go to the shop; its OK opens
+    // the shop on the hearts tab, whose goods are priced in money with the cancellation notice; the buy button asks the
+    // game server to check the product, whose go-ahead hands it to billing, which answers unpaid: no hearts come.
+    [Fact]
+    public void TooFewHeartsLeadToTheShopsHeartsGoodsSoldThroughBilling()
+    {
+        try
+        {
+            FromStart.NextUserData = user => user.i64Hearts = 50;
+            Press(CampSlotBox(FromStart.ToLobby("Rika", 1000)), "Window/ButtonPurcahse");
+            UIMessageBox box = UIFormManager.Instance.FindUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX);
+            Assert.Equal(foundation.NrTSingleton<TableText>.Instance.GetTextByInterface("850"), Control<UILabel>(box, "note").text);
+            Press(box, "ButtonOK");
+
+            UIIndoorStore store = null;
+            Assert.True(FromStart.RunUntil(() => (store = UIFormManager.Instance.FindUIForm<UIIndoorStore>("Lobby_Indoor_Shop2")) != null && store.Visible), FromStart.Stages());
+            List<object> goods = Control<ScrollGrid.CustomGrid>(store, "DLG_Shop/Products_Area/Grid_Products")._dataManager._TotalDataList;
+            UIIndoorStoreItem.clStoreItemInfo hearts = (UIIndoorStoreItem.clStoreItemInfo)Assert.Single(goods);
+            Assert.Equal((short)eSTORE_TAP.HEARTS, hearts._Item_Store.i16StoreTap);
+            hearts._StoreItem.GetBtnBuyCash().GetComponent<UIButton>().OnClick();
+            UIIndoorStoreConfirm confirm = UIFormManager.Instance.FindUIForm<UIIndoorStoreConfirm>("Lobby_Indoor_Shop_Confirm");
+            Assert.Equal("Tap here for the terms of purchase and refund.", Control<UILabel>(confirm, "Window/Label_Cancle").text);
+            Press(confirm, "Window/ButtonPurcahse");
+
+            GS_BILLING_INVENTORY_CHECK_REQ check = new GS_BILLING_INVENTORY_CHECK_REQ();
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_BILLING_INVENTORY_CHECK_REQ).Body, 0, check);
+            Assert.Equal("hearts_100", TKMarshal.NEWString(check.productID));
+            GS_BILLING_INVENTORY_CHECK_ACK cleared = new GS_BILLING_INVENTORY_CHECK_ACK();
+            TKMarshal.StringChar("hearts_100", ref cleared.productID);
+            FromStart.Send(ePACKET_ID.GS_BILLING_INVENTORY_CHECK_ACK, cleared);
+            Assert.True(FromStart.RunUntil(() => BillingManager.LastProductID == "hearts_100"));
+            Assert.Equal(50L, User.Instance.Hearts);
+            Assert.Null(Sent(FromStart.Server, ePACKET_ID.GS_BILLING_ITEM_RECODE_REQ, 300));
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally
