@@ -1033,10 +1033,47 @@ public class BattleTests : System.IDisposable
         return ogre;
     }
 
-    // Job: the raid stage entered and played - from the game's start (login, lobby) the lobby's challenge button opens
-    // the challenge screen; the game server's answer opens Monday's day raid, the day raid button opens the raid entry
-    // on it, its matching button asks the game server for a raid room on that boss, whose answer seats the players it sends;
-    // the game server's notice names the raid's battle server, whose raid room message takes the game into StgRaid,
+    // From the game's start into the day raid as the player enters it: the lobby's challenge button opens the challenge
+    // screen, the game server's answer opens Thursday's day raid (Goblin Fort, map 302), the day raid button opens the raid
+    // entry on it, its start button asks the game server for a raid room on that map, whose answer seats the players it
+    // sends; then the raid's battle server takes the game into StgRaid with the boss of the kind given. Returns the boss.
+    static Actor EnterDayRaid(ServerStandIn.GameServer server, int bossKind)
+    {
+        UILobbyChallenge challenge = OpenChallenge(FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1002, 10), FromStart.Hero(12, 1003, 10)));
+        PROTOCOL.GAME.GS_RAIDDAYMAPOPEN_NFY open = new PROTOCOL.GAME.GS_RAIDDAYMAPOPEN_NFY();
+        open.RaidMapType = (byte)Teldetec.COMMON.RaidMapOpenType.eRaidDayType;
+        open.subPacketCnt = 1;
+        PROTOCOL.GAME.SubPacket_RaidMapOpenInfo thursday = new PROTOCOL.GAME.SubPacket_RaidMapOpenInfo();
+        thursday.MapID = 302;
+        thursday.MapState = (byte)Teldetec.COMMON.RaidMapState.eRaidMap_Open;
+        thursday.i32DayOfWeek = (int)System.DayOfWeek.Thursday;
+        FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_RAIDDAYMAPOPEN_NFY, open, thursday);
+        FromStart.RunUntil(() => false, 10);    // frames for the notice to be read
+        UIForm.FindControl(challenge.transform, "Btn_WeeklyRAID").GetComponent<UIButton>().OnClick();
+
+        UIEnterBattle_Raid enter = UIFormManager.Instance.FindUIForm<UIEnterBattle_Raid>("PVP_RAID_ENTERBATTLE");
+        Assert.True(enter.Visible);
+        Assert.False(enter.IsWorldRaid());
+        UIForm.FindControl(UIForm.FindControl(enter.transform, "UserInfo"), "Btn_StartBattle").GetComponent<UIButton>().OnClick();
+        PROTOCOL.GAME.GS_ADDRAIDBATTLEROOM_REQ req = new PROTOCOL.GAME.GS_ADDRAIDBATTLEROOM_REQ();
+        TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_ADDRAIDBATTLEROOM_REQ).Body, 0, req);
+        Assert.Equal(302, req.BattleMapID);
+        PROTOCOL.GAME.GS_ADDRAIDBATTLEROOM_ACK ack = new PROTOCOL.GAME.GS_ADDRAIDBATTLEROOM_ACK();
+        ack.result = (int)eRESULT.R_OK;
+        ack.subPacketCnt = 1;
+        Teldetec.COMMON.cl_RAIDUSER_DATA rival = new Teldetec.COMMON.cl_RAIDUSER_DATA();
+        rival.UserID = 77;
+        TKString.StringChar("Rival", ref rival.name);
+        FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_ADDRAIDBATTLEROOM_ACK, ack, rival);
+        UIRaid_Matching matching = UIFormManager.Instance.FindUIForm<UIRaid_Matching>("Battle_Raid_Matching");
+        UIUserMatchingInfo seat = null;
+        Assert.True(FromStart.RunUntil(() => (seat = System.Array.Find(matching.GetComponentsInChildren<UIUserMatchingInfo>(true), each => each.UserID == 77)) != null), FromStart.Stages());
+        Assert.Contains(seat.GetComponentsInChildren<UILabel>(true), label => label.text == "Rival");
+        return EnterRaid(server, 302, bossKind);
+    }
+
+    // Job: the raid stage entered and played - from the game's start (login, lobby) the day raid is entered from the
+    // challenge screen's raid list (EnterDayRaid): the game server's notice names the raid's battle server, whose raid room message takes the game into StgRaid,
     // which waits for the team and the raid's enemies the server sends, loads them and starts the battle; the
     // server's boss spawn, the hits it reckons and its finish message (31: the raid is won) end the raid won. On the way the
     // HUD's auto buttons ask the battle server for auto attack and auto skills and show its answers (the raid's own auto
@@ -1046,40 +1083,9 @@ public class BattleTests : System.IDisposable
     {
         try
         {
-            UILobbyChallenge challenge = OpenChallenge(FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1002, 10), FromStart.Hero(12, 1003, 10)));
-            PROTOCOL.GAME.GS_RAIDDAYMAPOPEN_NFY open = new PROTOCOL.GAME.GS_RAIDDAYMAPOPEN_NFY();
-            open.RaidMapType = (byte)Teldetec.COMMON.RaidMapOpenType.eRaidDayType;
-            open.subPacketCnt = 1;
-            PROTOCOL.GAME.SubPacket_RaidMapOpenInfo monday = new PROTOCOL.GAME.SubPacket_RaidMapOpenInfo();
-            monday.MapID = 302;
-            monday.MapState = (byte)Teldetec.COMMON.RaidMapState.eRaidMap_Open;
-            monday.i32DayOfWeek = (int)System.DayOfWeek.Monday;
-            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_RAIDDAYMAPOPEN_NFY, open, monday);
-            FromStart.RunUntil(() => false, 10);    // frames for the notice to be read
-            UIForm.FindControl(challenge.transform, "Btn_WeeklyRAID").GetComponent<UIButton>().OnClick();
-
-            UIEnterBattle_Raid enter = UIFormManager.Instance.FindUIForm<UIEnterBattle_Raid>("PVP_RAID_ENTERBATTLE");
-            Assert.True(enter.Visible);
-            Assert.False(enter.IsWorldRaid());
-            UIForm.FindControl(UIForm.FindControl(enter.transform, "UserInfo"), "Btn_StartBattle").GetComponent<UIButton>().OnClick();
-            PROTOCOL.GAME.GS_ADDRAIDBATTLEROOM_REQ req = new PROTOCOL.GAME.GS_ADDRAIDBATTLEROOM_REQ();
-            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_ADDRAIDBATTLEROOM_REQ).Body, 0, req);
-            Assert.Equal(302, req.BattleMapID);
-            PROTOCOL.GAME.GS_ADDRAIDBATTLEROOM_ACK ack = new PROTOCOL.GAME.GS_ADDRAIDBATTLEROOM_ACK();
-            ack.result = (int)eRESULT.R_OK;
-            ack.subPacketCnt = 1;
-            Teldetec.COMMON.cl_RAIDUSER_DATA rival = new Teldetec.COMMON.cl_RAIDUSER_DATA();
-            rival.UserID = 77;
-            TKString.StringChar("Rival", ref rival.name);
-            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_ADDRAIDBATTLEROOM_ACK, ack, rival);
-            UIRaid_Matching matching = UIFormManager.Instance.FindUIForm<UIRaid_Matching>("Battle_Raid_Matching");
-            UIUserMatchingInfo seat = null;
-            Assert.True(FromStart.RunUntil(() => (seat = System.Array.Find(matching.GetComponentsInChildren<UIUserMatchingInfo>(true), each => each.UserID == 77)) != null), FromStart.Stages());
-            Assert.Contains(seat.GetComponentsInChildren<UILabel>(true), label => label.text == "Rival");
-
             using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
             {
-                Actor ogre = EnterRaid(server, 302, 2101);
+                Actor ogre = EnterDayRaid(server, 2101);
                 Assert.Equal(Teldetec.COMMON.eAllyType.eAllyType_Ally2, ogre.AllyType);
                 Assert.Equal(MonoSPU.eStateID.STAY, ogre.MonoSPU.StateID);
 
@@ -1151,6 +1157,87 @@ public class BattleTests : System.IDisposable
                 Assert.True(PlayerLoop.RunUntil(() => UIBattle.Instance.IsBattleFinish, 300));
                 Assert.True(UIBattle.Instance.FinishResult);
                 Assert.Equal(MonoSPU.eStateID.DIE, ogre.MonoSPU.StateID);
+                Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+            }
+        }
+        finally
+        {
+            FromStart.Reset();
+        }
+    }
+
+    // Job: the day raid's boss - entered from the raid list, the battle server's appearance scene plays the week boss's
+    // intro: the boss's appear clip ends in the intro naming it (the Goblin Chief, raid_boss_info's boss of map 302), and the
+    // fight goes on. The boss's fall (the battle server's finish, then the game server's raid finish) plays the week boss's
+    // finish and shows the won result, whose town button asks for the lobby room, which takes the game back to the lobby.
+    [Fact]
+    public void DayRaid_IntroNamesTheGoblinChiefAndItsFallShowsTheWonResultWhoseTownButtonGoesToTheLobby()
+    {
+        try
+        {
+            using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
+            {
+                Actor chief = EnterDayRaid(server, 2103);
+                PROTOCOL.BATTLE.BS_BATTLE_ROOM_USER_EVENTSCENE_NFY appear = new PROTOCOL.BATTLE.BS_BATTLE_ROOM_USER_EVENTSCENE_NFY();
+                appear.byBattleEventScene = (byte)Teldetec.COMMON.eBattleRoomEventScene.APPEAR;
+                appear.BattleMapID = 302;
+                appear.FloorUnique = 1;
+                server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_ROOM_USER_EVENTSCENE_NFY, TKMarshal.Serialize(appear));
+                Assert.True(FromStart.RunUntil(() => Camera.main.transform.IsChildOf(chief.Root3DGameObject.transform), 300), FromStart.Stages());    // on the boss's action camera
+                chief.Root3DGameObject.GetComponent<NmAnimationEventFunction>().ProductionEnd();    // the end of the boss's appear clip, as the clip calls it
+                UIRaid_BattleIntro intro = UIFormManager.Instance.FindUIForm<UIRaid_BattleIntro>("Battle_Raid_Intro");
+                UILabel name = UIForm.FindControl(intro.transform, "Label_Boss_Name").GetComponent<UILabel>();
+                Assert.True(FromStart.RunUntil(() => name.text.Length > 0, 300), FromStart.Stages());    // set as the boss effect comes on
+                Assert.Equal("Goblin Chief", name.text);
+                Assert.True(intro.Visible);
+                FromStart.Wait(server, (int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_ROOM_USER_EVENTSCENE_REQ);    // the intro's end
+                Assert.True(ActorManager.Instance.GetUIBattle_Main.Visible);
+
+                PROTOCOL.BATTLE.BS_EPU_DIE_ACK die = new PROTOCOL.BATTLE.BS_EPU_DIE_ACK();
+                die.Unique = 301;
+                server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_EPU_DIE_ACK, TKMarshal.Serialize(die));
+                RaidFinished(server, true, 301);
+                UIBattleFinishNormal_Renew result = ResultShown();
+                Assert.True(UIBattle.Instance.FinishResult);
+                UIForm.FindControl(result.transform, "Btn_GoToTown").GetComponent<UIButton>().OnClick();
+                FromStart.InLobby();
+                Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+            }
+        }
+        finally
+        {
+            FromStart.Reset();
+        }
+    }
+
+    // The raid's end as its servers send it: the battle server's finish (31 the raid won, 2 lost; the unit that fell),
+    // then the game server's raid finish with the result.
+    static void RaidFinished(ServerStandIn.GameServer server, bool won, long fallen)
+    {
+        PROTOCOL.BATTLE.BS_BATTLE_FINISH_NFY finish = new PROTOCOL.BATTLE.BS_BATTLE_FINISH_NFY();
+        finish.BattleResult = won ? 31 : 2;
+        finish.DieUnique = fallen;
+        server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_FINISH_NFY, TKMarshal.Serialize(finish));
+        Assert.True(FromStart.RunUntil(() => UIBattle.Instance.IsBattleFinish, 300));
+        PROTOCOL.GAME.GS_BATTLE_FINISH_RAID_NFY raid = new PROTOCOL.GAME.GS_BATTLE_FINISH_RAID_NFY();
+        raid.iResult = (int)eRESULT.R_OK;
+        raid.BattleResult = (int)(won ? BATTLE_RESULT.WIN : BATTLE_RESULT.RESULT_LOSE);
+        FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_BATTLE_FINISH_RAID_NFY, raid);
+    }
+
+    // Job: a lost day raid - the battle server's finish with another result than the win (a hero fell) and the game
+    // server's raid finish show the lost result.
+    [Fact]
+    public void DayRaid_LostFinishShowsTheLostResult()
+    {
+        try
+        {
+            using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
+            {
+                EnterDayRaid(server, 2103);
+                RaidFinished(server, false, 101);
+                ResultShown();
+                Assert.False(UIBattle.Instance.FinishResult);
                 Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
             }
         }

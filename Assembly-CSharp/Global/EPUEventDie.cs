@@ -1,4 +1,4 @@
-/// <summary>A character dies as the battle server says; a monster that drops an item adds to the battle's drop count.</summary>
+/// <summary>A character dies as the battle server says; a boss is the battle's fallen boss; a monster that drops an item adds to the battle's drop count.</summary>
 public class EPUEventDie : EPUEvent
 {
 	public long Unique;
@@ -22,6 +22,8 @@ public class EPUEventDie : EPUEvent
 		if (ForceDie)
 			actor.PlayData.SetHP(0.0);
 		actor.MonoSPU.ChangeState(actor.MonoSPU.spuDie);
+		if (actor.PlayData.CharInfo.eEnemyKind >= Teldetec.COMMON.eEnemyKind.Boss)
+			UIBattle.Instance.BossActor = actor;    // the fallen boss, whose finish the raid's end plays (as a single battle's boss sets it)
 		if (DropItemType > 0 && DropItemNum > 0 && UIBattle.Instance != null)
 			UIBattle.Instance.AddDropItemCount();
 	}

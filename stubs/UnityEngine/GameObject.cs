@@ -157,6 +157,7 @@ namespace UnityEngine
         {
             Component c = FindInChildren(type, includeInactive);
             GameObject art = c == null ? FindPlaceholder(includeInactive) : null;
+            if (art == this) art = m_Transform.Find(type.Name).gameObject;    // a part of the art below it, not its root
             if (art != null) c = art.CreateBlankComponent(type);
             return c;
         }

@@ -127,7 +127,7 @@ class WeekBoss_IntroAction : MonoBehaviour
 				if (actor == null)
 					continue;
 
-				if (actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.Boss)
+				if (actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.WeekBoss)
 				{
 					if (actor.animator == null)
 					{
