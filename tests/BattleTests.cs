@@ -1247,6 +1247,57 @@ public class BattleTests : System.IDisposable
         }
     }
 
+    // From the game's start to the world raid select: the lobby's challenge button opens the challenge screen, the game
+    // server's answer opens a world boss (Ogre Lair, map 301), and the world raid button opens its select.
+    static UIRaid_WorldSelect WorldRaidSelect()
+    {
+        UILobbyChallenge challenge = OpenChallenge(FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1002, 10), FromStart.Hero(12, 1003, 10)));
+        PROTOCOL.GAME.GS_RAIDWORLDMAPOPEN_NFY open = new PROTOCOL.GAME.GS_RAIDWORLDMAPOPEN_NFY();
+        open.MapID = 301;
+        open.RaidOpenState = 1;
+        FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_RAIDWORLDMAPOPEN_NFY, open);
+        Assert.True(FromStart.RunUntil(() => UILobbyChallenge.dicWorldRaid_Normal.ContainsKey(301)));
+        UIForm.FindControl(challenge.transform, "Btn_WorldRAID").GetComponent<UIButton>().OnClick();
+        return UIFormManager.Instance.FindUIForm<UIRaid_WorldSelect>("WorldRaid_Select");
+    }
+
+    // Job: the hard world raid - the world raid select's hard button opens the raid entry on the hard world raid's map
+    // (900, set when a world raid opens); making a raid party asks the game server for it on that map, whose answer
+    // opens the party's matching room as its maker, as the normal one does.
+    [Fact]
+    public void WorldBoss_HardButtonOpensTheHardWorldRaidsEntryAndItsPartysMatching()
+    {
+        try
+        {
+            UIRaid_WorldSelect select = WorldRaidSelect();
+            UIForm.FindControl(select.transform, "Hard_Select").GetComponent<UIButton>().OnClick();
+
+            UIEnterBattle_Raid enter = UIFormManager.Instance.FindUIForm<UIEnterBattle_Raid>("PVP_RAID_ENTERBATTLE");
+            Assert.True(enter != null && enter.Visible, FromStart.Stages());
+            Assert.False(select.Visible);
+            UIForm.FindControl(UIForm.FindControl(enter.transform, "UserInfo"), "Btn_MakeRaid").GetComponent<UIButton>().OnClick();
+            PROTOCOL.GAME.GS_RAID_PARTY_CREATE_REQ req = new PROTOCOL.GAME.GS_RAID_PARTY_CREATE_REQ();
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_RAID_PARTY_CREATE_REQ).Body, 0, req);
+            Assert.Equal(900, req.BattleMapID);
+            PROTOCOL.GAME.GS_RAID_PARTY_CREATE_ACK party = new PROTOCOL.GAME.GS_RAID_PARTY_CREATE_ACK();
+            party.result = (int)eRESULT.R_OK;
+            party.Unique = 5002;
+            party.BattleMapID = 900;
+            party.FloorID = 1;
+            party.DifficultyLevel = req.DifficultyLevel;
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_RAID_PARTY_CREATE_ACK, party);
+            UIRaid_Matching matching = null;
+            Assert.True(FromStart.RunUntil(() => (matching = UIFormManager.Instance.FindUIForm<UIRaid_Matching>("Battle_Raid_Matching")) != null && matching.Visible), FromStart.Stages());
+            Assert.Equal("[bfd5ff]Ogre Lair - Lv. 1 ", UIForm.FindControl(matching.transform, "Label_Name").GetComponent<UILabel>().text);
+            Assert.True(UIForm.FindControl(matching.transform, "Btn_Start").gameObject.activeSelf);
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            FromStart.Reset();
+        }
+    }
+
     // Job: the world boss raid - from the game's start (login, lobby) the lobby's challenge button opens the challenge
     // screen; the game server's answer opens a world boss (Ogre Lair), the world raid button opens its select, whose
     // normal button opens the raid entry on it; making a raid party asks the game server for it, whose answer opens the
@@ -1260,14 +1311,7 @@ public class BattleTests : System.IDisposable
     {
         try
         {
-            UILobbyChallenge challenge = OpenChallenge(FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1002, 10), FromStart.Hero(12, 1003, 10)));
-            PROTOCOL.GAME.GS_RAIDWORLDMAPOPEN_NFY open = new PROTOCOL.GAME.GS_RAIDWORLDMAPOPEN_NFY();
-            open.MapID = 301;
-            open.RaidOpenState = 1;
-            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_RAIDWORLDMAPOPEN_NFY, open);
-            Assert.True(FromStart.RunUntil(() => UILobbyChallenge.dicWorldRaid_Normal.ContainsKey(301)));
-            UIForm.FindControl(challenge.transform, "Btn_WorldRAID").GetComponent<UIButton>().OnClick();
-            UIRaid_WorldSelect select = UIFormManager.Instance.FindUIForm<UIRaid_WorldSelect>("WorldRaid_Select");
+            UIRaid_WorldSelect select = WorldRaidSelect();
             UIForm.FindControl(select.transform, "Normal_Select").GetComponent<UIButton>().OnClick();
 
             UIEnterBattle_Raid enter = UIFormManager.Instance.FindUIForm<UIEnterBattle_Raid>("PVP_RAID_ENTERBATTLE");
@@ -1468,6 +1512,28 @@ public class BattleTests : System.IDisposable
             ReportedAndPaid(20);
             UIForm.FindControl(UIFormManager.Instance.FindUIForm<UIForm>("Battle_Normal_Finish_Reward").transform, "Button_Ok").GetComponent<UIButton>().OnClick();
             FromStart.InLobby();
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            FromStart.Reset();
+        }
+    }
+
+    // Job: the defense's pause popup - its exit button asks whether to leave with the battle's own warning (interface 860),
+    // not the hard mode's (the guard post, map 20001, is no hard mode map).
+    [Fact]
+    public void Defense_PausePopupsExitWarnsAsTheBattlesOwnNotTheHardModes()
+    {
+        try
+        {
+            EnterDefense(FromStart.Hero(11, 1002, 10), FromStart.Hero(12, 1003, 10));
+            UIForm.FindControl(ActorManager.Instance.GetUIBattle_Main.transform, "OptionButton").GetComponent<UIButton>().OnClick();
+            UIForm pause = UIFormManager.Instance.FindUIForm<UIForm>("Pause_Popup");
+            UIForm.FindControl(pause.transform, "Btn_Exit").GetComponent<UIButton>().OnClick();
+
+            Assert.Equal("[ffc09a]Leave now and the battle ends here.\n", UIForm.FindControl(pause.transform, "Label_Desc").GetComponent<UILabel>().text);
+            Assert.True(UIForm.FindControl(pause.transform, "Btn_Ok").gameObject.activeSelf);
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally

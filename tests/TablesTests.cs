@@ -60,7 +60,7 @@ public class TablesTests
 		Assert.Equal(new long[] { 10001, 10002 }, stage.DropItemList.ToArray());
 		Assert.Equal(3, TableBattleInfo.Instance.GetFloorCount_ByScenarioID_MapID(1, 1));
 		Assert.Equal("Dark Forest", TableBattle_Map_Info.Instance.GetBattleMapName(1, 2));
-		Assert.Equal(new[] { 301 }, TableBattle_Map_Info.Instance.tableWorldMapID_List.ToArray());
+		Assert.Equal(new[] { 301, 900 }, TableBattle_Map_Info.Instance.tableWorldMapID_List.ToArray());    // the world raid and the hard world raid
 	}
 
 	[Fact]

@@ -339,10 +339,11 @@ namespace Teldetec.COMMON
             return i64ActorUserID == i64MyUserID;
         }
 
-        /// <summary>Hard mode maps are numbered from 10000 on.</summary>
+        /// <summary>Hard mode maps are the 900s, as the hard world raid's (900, UILobbyChallenge); the normal world raids
+        /// (the 300s) and the tutorial, defense and maze maps (10000 on) are not.</summary>
         public static bool IsHardMode(int i32BattleMapID)
         {
-            return i32BattleMapID >= 10000;
+            return i32BattleMapID >= 900 && i32BattleMapID < 1000;
         }
 
         public static int ConvertPVPCharKind_Player(int i32Kind)

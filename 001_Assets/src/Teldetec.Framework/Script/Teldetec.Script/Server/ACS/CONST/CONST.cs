@@ -372,9 +372,9 @@ namespace Teldetec.COMMON
 		eRANK_Type_Maxslot = eRANK_Type_RAID,
 		eRANK_Type_MAX,
 		AI_PVP,
-		BATTLE_RANK_4,
-		BATTLE_RANK_BATTLE_HERO,
-		BATTLE_RANK_TYPE_DIA,
+		BATTLE_RANK_4 = eRANK_Type_RAID,	// the raid's rank battle, which the hard mode raid asks running
+		BATTLE_RANK_BATTLE_HERO = eRANK_Type_RAID,
+		BATTLE_RANK_TYPE_DIA = eRANK_Type_RAID,
 	}
 	public enum eBattleRaidUserState : int
 	{
