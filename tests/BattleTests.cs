@@ -1262,6 +1262,34 @@ public class BattleTests : System.IDisposable
         return UIFormManager.Instance.FindUIForm<UIRaid_WorldSelect>("WorldRaid_Select");
     }
 
+    // The world raid select's button opens the raid entry on its map; making a raid party asks the game server for it on
+    // that map, whose answer opens the party's matching room as its maker.
+    static UIRaid_Matching RaidMatching(string button, int map, long unique)
+    {
+        UIRaid_WorldSelect select = WorldRaidSelect();
+        UIForm.FindControl(select.transform, button).GetComponent<UIButton>().OnClick();
+        UIEnterBattle_Raid enter = UIFormManager.Instance.FindUIForm<UIEnterBattle_Raid>("PVP_RAID_ENTERBATTLE");
+        Assert.True(enter != null && enter.Visible, FromStart.Stages());
+        Assert.False(select.Visible);
+        Assert.True(enter.IsWorldRaid());
+        UIForm.FindControl(UIForm.FindControl(enter.transform, "UserInfo"), "Btn_MakeRaid").GetComponent<UIButton>().OnClick();
+        PROTOCOL.GAME.GS_RAID_PARTY_CREATE_REQ req = new PROTOCOL.GAME.GS_RAID_PARTY_CREATE_REQ();
+        TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_RAID_PARTY_CREATE_REQ).Body, 0, req);
+        Assert.Equal(map, req.BattleMapID);
+        Assert.Equal(1, req.DifficultyLevel);
+        PROTOCOL.GAME.GS_RAID_PARTY_CREATE_ACK party = new PROTOCOL.GAME.GS_RAID_PARTY_CREATE_ACK();
+        party.result = (int)eRESULT.R_OK;
+        party.Unique = unique;
+        party.BattleMapID = map;
+        party.FloorID = 1;
+        party.DifficultyLevel = 1;
+        FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_RAID_PARTY_CREATE_ACK, party);
+        UIRaid_Matching matching = null;
+        Assert.True(FromStart.RunUntil(() => (matching = UIFormManager.Instance.FindUIForm<UIRaid_Matching>("Battle_Raid_Matching")) != null && matching.Visible), FromStart.Stages());
+        Assert.Equal("[bfd5ff]Ogre Lair - Lv. 1 ", UIForm.FindControl(matching.transform, "Label_Name").GetComponent<UILabel>().text);
+        return matching;
+    }
+
     // Job: the hard world raid - the world raid select's hard button opens the raid entry on the hard world raid's map
     // (900, set when a world raid opens); making a raid party asks the game server for it on that map, whose answer
     // opens the party's matching room as its maker, as the normal one does.
@@ -1270,26 +1298,7 @@ public class BattleTests : System.IDisposable
     {
         try
         {
-            UIRaid_WorldSelect select = WorldRaidSelect();
-            UIForm.FindControl(select.transform, "Hard_Select").GetComponent<UIButton>().OnClick();
-
-            UIEnterBattle_Raid enter = UIFormManager.Instance.FindUIForm<UIEnterBattle_Raid>("PVP_RAID_ENTERBATTLE");
-            Assert.True(enter != null && enter.Visible, FromStart.Stages());
-            Assert.False(select.Visible);
-            UIForm.FindControl(UIForm.FindControl(enter.transform, "UserInfo"), "Btn_MakeRaid").GetComponent<UIButton>().OnClick();
-            PROTOCOL.GAME.GS_RAID_PARTY_CREATE_REQ req = new PROTOCOL.GAME.GS_RAID_PARTY_CREATE_REQ();
-            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_RAID_PARTY_CREATE_REQ).Body, 0, req);
-            Assert.Equal(900, req.BattleMapID);
-            PROTOCOL.GAME.GS_RAID_PARTY_CREATE_ACK party = new PROTOCOL.GAME.GS_RAID_PARTY_CREATE_ACK();
-            party.result = (int)eRESULT.R_OK;
-            party.Unique = 5002;
-            party.BattleMapID = 900;
-            party.FloorID = 1;
-            party.DifficultyLevel = req.DifficultyLevel;
-            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_RAID_PARTY_CREATE_ACK, party);
-            UIRaid_Matching matching = null;
-            Assert.True(FromStart.RunUntil(() => (matching = UIFormManager.Instance.FindUIForm<UIRaid_Matching>("Battle_Raid_Matching")) != null && matching.Visible), FromStart.Stages());
-            Assert.Equal("[bfd5ff]Ogre Lair - Lv. 1 ", UIForm.FindControl(matching.transform, "Label_Name").GetComponent<UILabel>().text);
+            UIRaid_Matching matching = RaidMatching("Hard_Select", 900, 5002);
             Assert.True(UIForm.FindControl(matching.transform, "Btn_Start").gameObject.activeSelf);
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
@@ -1312,28 +1321,7 @@ public class BattleTests : System.IDisposable
     {
         try
         {
-            UIRaid_WorldSelect select = WorldRaidSelect();
-            UIForm.FindControl(select.transform, "Normal_Select").GetComponent<UIButton>().OnClick();
-
-            UIEnterBattle_Raid enter = UIFormManager.Instance.FindUIForm<UIEnterBattle_Raid>("PVP_RAID_ENTERBATTLE");
-            Assert.True(enter.Visible);
-            Assert.False(select.Visible);
-            Assert.True(enter.IsWorldRaid());
-            UIForm.FindControl(UIForm.FindControl(enter.transform, "UserInfo"), "Btn_MakeRaid").GetComponent<UIButton>().OnClick();
-            PROTOCOL.GAME.GS_RAID_PARTY_CREATE_REQ req = new PROTOCOL.GAME.GS_RAID_PARTY_CREATE_REQ();
-            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_RAID_PARTY_CREATE_REQ).Body, 0, req);
-            Assert.Equal(301, req.BattleMapID);
-            Assert.Equal(1, req.DifficultyLevel);
-            PROTOCOL.GAME.GS_RAID_PARTY_CREATE_ACK party = new PROTOCOL.GAME.GS_RAID_PARTY_CREATE_ACK();
-            party.result = (int)eRESULT.R_OK;
-            party.Unique = 5001;
-            party.BattleMapID = 301;
-            party.FloorID = 1;
-            party.DifficultyLevel = 1;
-            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_RAID_PARTY_CREATE_ACK, party);
-            UIRaid_Matching matching = null;
-            Assert.True(FromStart.RunUntil(() => (matching = UIFormManager.Instance.FindUIForm<UIRaid_Matching>("Battle_Raid_Matching")) != null && matching.Visible), FromStart.Stages());
-            Assert.Equal("[bfd5ff]Ogre Lair - Lv. 1 ", UIForm.FindControl(matching.transform, "Label_Name").GetComponent<UILabel>().text);
+            UIRaid_Matching matching = RaidMatching("Normal_Select", 301, 5001);
             UIButton start = UIForm.FindControl(matching.transform, "Btn_Start").GetComponent<UIButton>();
             Assert.True(start.gameObject.activeSelf);
             Assert.False(UIForm.FindControl(matching.transform, "Btn_Cancel").gameObject.activeSelf);
