@@ -1188,7 +1188,7 @@ public class BattleTests : System.IDisposable
                 chief.Root3DGameObject.GetComponent<NmAnimationEventFunction>().ProductionEnd();    // the end of the boss's appear clip, as the clip calls it
                 UIRaid_BattleIntro intro = UIFormManager.Instance.FindUIForm<UIRaid_BattleIntro>("Battle_Raid_Intro");
                 UILabel name = UIForm.FindControl(intro.transform, "Label_Boss_Name").GetComponent<UILabel>();
-                Assert.True(FromStart.RunUntil(() => name.text.Length > 0, 300), FromStart.Stages());    // set as the boss effect comes on
+                Assert.True(FromStart.RunUntil(() => name.gameObject.activeSelf, 300), FromStart.Stages());    // shown 0.3 s after the boss effect came on, the intro's form opened again meanwhile
                 Assert.Equal("Goblin Chief", name.text);
                 Assert.True(intro.Visible);
                 FromStart.Wait(server, (int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_ROOM_USER_EVENTSCENE_REQ);    // the intro's end

@@ -1155,12 +1155,16 @@ public class UiLobbyTests
             Assert.True(missions.Visible);
             Assert.True(UIFormManager.Instance.IsTitleGameObjectData(missions.gameObject.name));
             FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_MISSION_CHECK_REQ);
+            UIPanelTitle title = UIFormManager.Instance.FindUIForm<UIPanelTitle>(UIFormManager.PANELTITLE);
+            Press(title, "Btn_Back");
+            Assert.False(missions.Visible);
             Press(content, "Content_Mission/Button_Click");
             Assert.Null(Sent(FromStart.Server, ePACKET_ID.GS_MISSION_CHECK_REQ, 300));
 
             FromStart.Send(ePACKET_ID.GS_MISSION_CHECK_ACK, new GS_MISSION_CHECK_ACK());
             PlayerLoop.Step(0.6f);
             Assert.True(FromStart.RunUntil(() => foundation.NrTSingleton<CheckPacketManager>.Instance.CheckPacketEnable(ePACKET_ID.GS_MISSION_CHECK_REQ, false)));
+            Press(title, "Btn_Back");
             Press(content, "Content_Mission/Button_Click");
             FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_MISSION_CHECK_REQ);
 

@@ -170,11 +170,12 @@ public partial class UIFormManager
     #endregion
 
     #region open, close
+    // A form already open and shown is left as it is (a boss intro opens its form again while the boss's name shows on it).
     public T OpenUIForm<T>(string strName, TsLoadRequest.LoadType loadType = TsLoadRequest.LoadType.None, string strRoot = ROOT_2D) where T : UIForm
     {
         T form = GetUIForm<T>(strName, strRoot, loadType);
-        if (form == null)
-            return null;
+        if (form == null || (form.IsOpened && form.Visible))
+            return form;
         form.OpenInitialize();
         form.Open();
         return form;
