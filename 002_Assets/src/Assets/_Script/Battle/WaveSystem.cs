@@ -1300,7 +1300,7 @@ public class WaveSystem
                     if (_siWaveCount == i)
                         continue;
 
-                    m_i32WaveData[i] = i;
+                    m_i32WaveData[count] = i;
                     count++;
                 }
 
