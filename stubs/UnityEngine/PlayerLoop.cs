@@ -44,6 +44,7 @@ namespace UnityEngine
             StepTriggers();
             StepCoroutines(typeof(WaitForFixedUpdate));
             foreach (MonoBehaviour mb in live) if (IsRunning(mb) && mb.m_Started) CallMessage(mb, "Update", null, false);
+            RunDestroys();    // as the engine destroys after the Update loop: no later call of the frame (an Invoke) reaches what was destroyed
             StepAgents(Time.deltaTime);
             StepCoroutines(null);
             foreach (MonoBehaviour mb in live) if (IsRunning(mb) && mb.m_Started) CallMessage(mb, "LateUpdate", null, false);
