@@ -91,7 +91,7 @@ namespace UnityEngine
         public static bool GetButtonUp(string buttonName) { return false; }
         public static float GetAxis(string axisName) { float v; return s_Axes.TryGetValue(axisName, out v) ? v : 0f; }
         public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
-        public static void ResetInputAxes() { s_Axes.Clear(); s_Held.Clear(); }
+        public static void ResetInputAxes() { s_Axes.Clear(); s_Held.Clear(); s_Down.Clear(); s_Up.Clear(); }
     }
 
     public sealed partial class Handheld

@@ -94,6 +94,7 @@ namespace UnityEngine
             s_Destroys.Clear();
             s_EndOfFrame.Clear();
             Time.ResetClock();
+            Input.ResetInputAxes();    // a key pressed at a frame of the old clock is not pressed again when the new one gets there
         }
 
         static bool IsRunning(MonoBehaviour mb)
