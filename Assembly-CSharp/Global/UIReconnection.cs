@@ -24,11 +24,13 @@ public class UIReconnection : UIForm
 			_labelTime.text = string.Empty;
 	}
 
-	// The automatic login tries again after restTime seconds.
+	// Connecting again: the automatic login tries again after restTime seconds.
 	public void AutoLogin(float restTime)
 	{
 		if (!Visible)
 			Open();
+		if (_labelMessage != null)
+			_labelMessage.text = foundation.NrTSingleton<TableTextBeforePatch>.Instance.GetText("40");
 		if (_labelTime != null)
 			_labelTime.text = Mathf.CeilToInt(restTime).ToString();
 	}

@@ -1,5 +1,6 @@
 // Stand-in for the game's servers (game, battle, login and auth servers): a TCP listener on this machine that
-// takes what the client sends, cuts it into packets by the header, and sends back what it is handed.
+// takes what the client sends, cuts it into packets by the header, and sends back what it is handed; a client whose
+// connection ended is taken back when it connects again.
 using System;
 using System.Collections.Concurrent;
 using System.IO;
@@ -61,14 +62,25 @@ namespace ServerStandIn
             }
         }
 
-        // Closes the client's connection (as a server going down does).
+        // Closes the client's connection (as a server going down does); what is sent next waits for the client to come back.
         public void Disconnect()
         {
+            _accepted.Reset();
             if (_client != null)
                 _client.Close();
         }
 
         private void Run()
+        {
+            while (!_stopped)
+            {
+                Serve();
+                _accepted.Reset();
+            }
+        }
+
+        // One client's connection, from its accept to its end.
+        private void Serve()
         {
             try
             {

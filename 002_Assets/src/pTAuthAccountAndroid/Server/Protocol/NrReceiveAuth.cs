@@ -333,7 +333,9 @@ namespace PROTOCOL
 				#region 접속
 
 				// ok 로그인 으로 가는 길
-				BaseNet_Game.GetInstance().ConnectGameServer(TKMarshal.NEWString(ack.IP), ack.port);
+				User.Instance.GameServerIP = TKMarshal.NEWString(ack.IP);
+				User.Instance.GameServerPort = ack.port;
+				BaseNet_Game.GetInstance().ConnectGameServer(User.Instance.GameServerIP, User.Instance.GameServerPort);
 
 				// 성공
 				string s = TKMarshal.NEWString(ack.AUTHKEY);
