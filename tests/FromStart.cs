@@ -33,6 +33,9 @@ public static class FromStart
     // What a test adds to the game server's user data at the next log in (expeditions, ...); nothing unless set.
     public static System.Action<GS_USER_DATA_NFY> NextUserData;
 
+    // How the player starts the next log in, handed the login server: the login screen's Btn_Login unless set.
+    public static System.Action<GameServer> Press;
+
     static void OnLog(string text, string stack, LogType type)
     {
         if (type == LogType.Exception)
@@ -78,7 +81,12 @@ public static class FromStart
         _loginPort = NetSetting.LoginServerPort;
         NetSetting.LoginServerPort = _login.Port;
         UIForm.FindControl(login.transform, "Input_ID").GetComponent<UIInput>().value = id;
-        UIForm.FindControl(login.transform, "Btn_Login").GetComponent<UIButton>().OnClick();
+        System.Action<GameServer> press = Press;
+        Press = null;
+        if (press != null)
+            press(_login);
+        else
+            UIForm.FindControl(login.transform, "Btn_Login").GetComponent<UIButton>().OnClick();
         _login.Send((int)eLOGIN_PACKET_ID.LS_ENCRYPTKEY_NFY, TKMarshal.Serialize(new LS_ENCRYPTKEY_NFY()));
         LS_USER_LOGIN_REQ sent = new LS_USER_LOGIN_REQ();
         TKMarshal.DeSerialize(Wait(_login, (int)eLOGIN_PACKET_ID.LS_USER_LOGIN_REQ).Body, 0, sent);

@@ -97,6 +97,89 @@ public class StartTests
         }
     }
 
+    // Job: a created account: the login screen's Btn_AccountCreation opens the form with its texts, which refuses an
+    // empty ID; its OK sends the new account to the login server, whose answer is told in a box whose OK logs in with
+    // it; the new account goes through the patch event's intro (the librarian's talk, the books, the prologues) to its
+    // start button, which takes it on through StgInitialize to the character creation.
+    [Fact]
+    public void CreatedAccountPlaysThePatchEventIntroOnToCharacterCreation()
+    {
+        try
+        {
+            UILogin login = FromStart.ToLogin();
+            FromStart.Press = server =>
+            {
+                Control<UIButton>(login, "Btn_AccountCreation").OnClick();
+                UIAccountCreation form = UIFormManager.Instance.FindUIForm<UIAccountCreation>("LOGIN_ACCOUNTCREATION");
+                Assert.Equal(new[] { "Create account", "OK", "Cancel" }, new[] { Control<UILabel>(form, "Title").text, Control<UILabel>(form, "LabelOk").text, Control<UILabel>(form, "LabelCancel").text });
+                Control<UIButton>(form, "Btn_OK").OnClick();
+                Assert.Equal("Please enter an account ID.", Control<UILabel>(UIFormManager.Instance.FindUIForm<UIForm>(UIFormManager.SYSTEMMESSAGEBOX), "note").text);
+                Control<UIInput>(form, "Input_AC_ID").value = "rika";
+                Control<UIButton>(form, "Btn_OK").OnClick();
+                server.Send((int)eLOGIN_PACKET_ID.LS_ENCRYPTKEY_NFY, TKMarshal.Serialize(new LS_ENCRYPTKEY_NFY()));
+                LS_CREATE_USER_REQ create = new LS_CREATE_USER_REQ();
+                TKMarshal.DeSerialize(FromStart.Wait(server, (int)eLOGIN_PACKET_ID.LS_CREATE_USER_REQ).Body, 0, create);
+                Assert.Equal("rika", TKMarshal.NEWString(create.ID));
+                server.Send((int)eLOGIN_PACKET_ID.LS_CREATE_USER_ACK, TKMarshal.Serialize(new LS_CREATE_USER_ACK { i32result = (int)ACK_RESULT.USER_LOGIN_CREATE_USER_SUCCESS }));
+                UIMessageBox box = null;
+                Assert.True(FromStart.RunUntil(() => (box = UIFormManager.Instance.FindUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX)) != null && box.Visible));
+                Assert.Equal("Your account has been created.", Control<UILabel>(box, "note").text);
+                server.Disconnect();      // the request's connection let go: the login comes on a new one
+                Control<UIButton>(box, "ButtonOK").OnClick();
+            };
+            FromStart.LogIn("rika", "", 0, 1);
+
+            UINPatchLauncher launcher = null;
+            Assert.True(FromStart.RunUntil(() => (launcher = UIFormManager.Instance.FindUIForm<UINPatchLauncher>("PREDOWNLOAD")) != null
+                && UIForm.FindControl(launcher.transform, "Prolog_Info").gameObject.activeSelf, 5000), FromStart.Stages());
+            Assert.Equal("Start", Control<UILabel>(launcher, "Prolog_Info/BtnLabel").text);
+            Control<UIButton>(launcher, "Prolog_Info/Btn_Enter").OnClick();
+            Assert.True(FromStart.RunUntil(() => FromStart.Entered.Contains("StgNewCharacter"), 3000), FromStart.Stages());
+            Assert.Equal(new string[] { "StgStart", "Stg1stSystemCheck", "StgLogin", "StgNPatchLauncher", "StgPatchEvent", "StgInitialize", "StgNewCharacter" }, FromStart.Entered.ToArray());
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            FromStart.Reset();
+        }
+    }
+
+    // Job: a lost game server: the server drops the game during a story battle; the battle's finish finds it gone and
+    // opens RECONNECTION, whose retry connects again to the game server that the login named and hands it the login's
+    // key; the server's go-ahead takes the game back through the patch launcher to StgInitialize to load the user again.
+    [Fact]
+    public void LostGameServerIsConnectedAgainByTheReconnectionForm()
+    {
+        using (new BattleTests())    // what the battle leaves in the game's singletons, taken back
+        try
+        {
+            List<Actor> enemies = BattleTests.EnterFirstStage();
+            FromStart.Server.Disconnect();
+            UIBattle_Main hud = ActorManager.Instance.GetUIBattle_Main;
+            hud.Btn_press(null, true);
+            Assert.True(FromStart.RunUntil(() => enemies.Count == 3, 900));
+            hud.Btn_press(null, true);    // the boss's bar reopened the battle screen, which lets the button go
+            Assert.True(FromStart.RunUntil(() => UIBattle.Instance.IsBattleFinish, 900));
+            hud.Btn_press(null, false);
+
+            UIForm reconnection = UIFormManager.Instance.FindUIForm<UIForm>("RECONNECTION");
+            Assert.True(reconnection.Visible);
+            Assert.True(FromStart.RunUntil(() => FromStart.Server.WaitClient(0)), FromStart.Stages());
+            Assert.Equal("Connecting to the server...", Control<UILabel>(reconnection, "Label_Message").text);
+            FromStart.Server.Send((int)ePACKET_ID.GS_GAME_SERVER_CONNECT_NFY, TKMarshal.Serialize(new GS_GAME_SERVER_CONNECT_NFY()));
+            GS_GAME_SERVER_CONNECT_REQ connect = new GS_GAME_SERVER_CONNECT_REQ();
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_GAME_SERVER_CONNECT_REQ).Body, 0, connect);
+            Assert.Equal("KEY-1001", TKMarshal.NEWString(connect.AUTHKEY));
+            FromStart.Send(ePACKET_ID.GS_GAME_SERVER_CONNECT_ACK, new GS_GAME_SERVER_CONNECT_ACK());
+            Assert.True(FromStart.RunUntil(() => FromStart.Entered.FindAll(stage => stage == "StgInitialize").Count == 2), FromStart.Stages());
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            FromStart.Reset();
+        }
+    }
+
     // Job: an existing account: the login screen's own button logs in through the login server, connects to the
     // game server that it names with the key it hands out; with the user's data in, the game loads its tables in
     // StgInitialize, enters the lobby room and shows the lobby's main form with the player's name and gold.

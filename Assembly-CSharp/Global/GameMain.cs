@@ -18,6 +18,10 @@ public class GameMain : MonoBehaviour
 	{
 		s_instance = this;
 		DontDestroyOnLoad(gameObject);
+		// the first scene's 3D view under the UI, kept through the stages as the UI root is: its camera shows the models of the forms
+		GameObject view = new GameObject("View UI (3D)");
+		DontDestroyOnLoad(view);
+		new GameObject("Camera", typeof(Camera)).transform.parent = view.transform;
 		foundation.NrTSingleton<QualityManager>.Instance.Initialize();
 		_stageSystem = new StageSystem();
 		System.Type firstStage = System.Type.GetType(FirstStage);

@@ -136,7 +136,7 @@ public class ActorInstanceCreatorLobby : MonoBehaviour
 
 			navGridWideObstacle.RenewObstacle();
 		}
-		else if(actor.AllyType == Teldetec.COMMON.eAllyType.NPC)
+		else if(actor.AllyType == Teldetec.COMMON.eAllyType.NPC || actor.AllyType == Teldetec.COMMON.eAllyType.Patch_NPC)
 		{
 			gameObject.AddComponent<Actor_Controller>();
 			gameObject.AddComponent<MonoSPU_Lobby>();

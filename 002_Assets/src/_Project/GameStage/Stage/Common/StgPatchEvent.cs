@@ -148,7 +148,7 @@ namespace GameStage
 			yield return true;
 			//////////////////////
 			// NPC
-			ActorCreateAgent.CreateNPC (0L, new Vector3(-51f, -32, 198f), "iris_cinema_library", "bundle/npc/iris_cinema_library", Char_Define.eCharAnimationType.Stay1, Teldetec.COMMON.eAllyType.eAllyType_Ally1 );
+			ActorCreateAgent.CreateNPC (0L, new Vector3(-51f, -32, 198f), "iris_cinema_library", "bundle/npc/iris_cinema_library", Char_Define.eCharAnimationType.Stay1, Teldetec.COMMON.eAllyType.Patch_NPC );
 
 		}
 
