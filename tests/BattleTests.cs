@@ -559,6 +559,8 @@ public class BattleTests : System.IDisposable
                 goods[i].clItem.i16ItemPos = i;
                 goods[i].bItemAdd = true;
             }
+            won._ScenarioRankRewardInfo.i16RankGroupIndex = 1;    // the episode's rank group: 2 stars so far
+            won._ScenarioRankRewardInfo.i32CurRankPoint = 2;
             FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_SINGLE_BATTLE_FINISH_ACK, won, gold, goods[0], goods[1]);
             UIBattleFinishNormal_Renew result = ResultShown();
             Assert.Equal(2, result.GetComponentsInChildren<UIBattleResult_Reward_Item>(true).Length);    // the fangs' and the horn's cards
@@ -569,6 +571,13 @@ public class BattleTests : System.IDisposable
             Assert.Equal("Goblin Fang", foundation.NrTSingleton<ItemManager>.Instance.GetItemInfo(10001).strName);
             UIForm.FindControl(result.transform, "Btn_GoToTown").GetComponent<UIButton>().OnClick();
             FromStart.InLobby();
+
+            // the stage select shows the episode's rank reward; its list button lists the episode's rank rewards
+            UIForm.FindControl(UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3").transform, "Btn_Start_Story").GetComponent<UIButton>().OnClick();
+            Transform rank = UIForm.FindControl(UIFormManager.Instance.FindUIForm<UIBattleStageSelect>("Lobby_Bat_StageSelect").transform, "DLG_Rank_Reward");
+            Assert.Equal("2/3", UIForm.FindControl(rank, "Label_Progress_Info").GetComponent<UILabel>().text);
+            UIForm.FindControl(rank, "Btn_RewardList").GetComponent<UIButton>().OnClick();
+            Assert.Equal(3, UIFormManager.Instance.FindUIForm<UIScenarioRankReward>("Rank_RewardList").RewardList.Count);
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally
@@ -1422,6 +1431,8 @@ public class BattleTests : System.IDisposable
     static Actor EnterDefense(params Teldetec.COMMON.clHeroInfo[] team)
     {
         UILobbyMain lobby = FromStart.ToLobby("Rika", 1000, team);
+        Teldetec.COMMON.clRUNE_EQUIP_INFO rune = new Teldetec.COMMON.clRUNE_EQUIP_INFO { eRuneType = Teldetec.COMMON.COMMON_Type.eRUNETYPE.RUNETYPE_ATTACK, i32RuneUnique = 7101, i64RuneNum = 1 };
+        FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_RUNE_EQUIP_INFO_ACK, new PROTOCOL.GAME.GS_RUNE_EQUIP_INFO_ACK { subPacketCnt = 1 }, rune);    // an attack rune in the page in use
         UIButton tab = UIForm.FindControl(lobby.transform, "Menu_RightIconSlot/Btn_Tap").GetComponent<UIButton>();
         Assert.True(tab.gameObject.activeInHierarchy);
         tab.OnClick();    // the right icon slot's tab (shown while its panel is slid out) slides the panel in
@@ -1437,6 +1448,13 @@ public class BattleTests : System.IDisposable
         stage.GetComponentInChildren<UIButton>().OnClick();
         UIBattleTeamEdit edit = UIFormManager.Instance.FindUIForm<UIBattleTeamEdit>("Lobby_Bat_TeamEdit_Dlg");
         PlayerLoop.RunFrames(10);
+        UIButton runes = UIForm.FindControl(edit.transform, "Button_Detailinfo").GetComponent<UIButton>();
+        runes.OnClick();    // the rune detail shows what the page's runes add up to; the next press hides it
+        UIRuneDetailInfo detail = UIFormManager.Instance.FindUIForm<UIRuneDetailInfo>("Popup_RuneDetail");
+        Assert.Equal("Attack +6%\n", UIForm.FindControl(detail.transform, "Label_StatName").GetComponent<UILabel>().text);
+        Assert.True(detail.Visible);
+        runes.OnClick();
+        Assert.False(detail.Visible);
         UIForm.FindControl(edit.transform, "Btn_Start").GetComponent<UIButton>().OnClick();
 
         Assert.NotNull(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_DEFENSE_BATTLE_ROOM_CREATE_REQ));

@@ -7,6 +7,8 @@ using foundation;
 /// check reads and opens the entry form "Battle_Enter_Select2" on that stage, which asks the server for a new
 /// battle room; it is opened from the lobby map (eLobby) or from a battle result (eBattle). Opened before a stage
 /// was chosen, it shows the episode of the first stage of the player's last scenario: an icon (UIDungeonIcon) a floor.
+/// Its rank reward part (UIStageSelect_RankReward, "DLG_Rank_Reward") shows the episode's rank reward and opens the
+/// reward list and the repeat rewards of all stages.
 /// </summary>
 public class UIBattleStageSelect : UIForm
 {
@@ -28,6 +30,7 @@ public class UIBattleStageSelect : UIForm
 	private UIButton _btnClose;
 	private UIGrid _gridStage;
 	private List<UIDungeonIcon> _listStage = new List<UIDungeonIcon>();
+	private UIStageSelect_RankReward _rankReward = new UIStageSelect_RankReward();
 
 	public eEnterPath EnterPath { get { return _eEnterPath; } set { _eEnterPath = value; } }
 	/// <summary>Set while the scenario's start event (story before the battle) is shown.</summary>
@@ -42,6 +45,7 @@ public class UIBattleStageSelect : UIForm
 	{
 		BindControl(ref _btnClose, "Btn_Close");
 		BindControl(ref _gridStage, "Grid_Stage");
+		_rankReward.Init(this);
 	}
 
 	public override void BindUIEvents()
@@ -55,6 +59,17 @@ public class UIBattleStageSelect : UIForm
 		if (_i32ScenarioNum == 0)
 			SetShortCut(NrTSingleton<TableBattleInfo>.Instance.GetBattleInfoByScenarioIDifficultyLevel(User.Instance.GetLastScenarioID(), 1));
 		SetStageList();
+	}
+
+	public override void Close()
+	{
+		base.Close();
+		_rankReward.Close();
+	}
+
+	public override void UpdateForm()
+	{
+		_rankReward.Update();
 	}
 
 	/// <summary>The floors of the episode on the chosen difficulty, in the battle table's order, each entering its stage.</summary>
@@ -111,16 +126,17 @@ public class UIBattleStageSelect : UIForm
 			UIFormManager.Instance.OpenNewTitle(NrTSingleton<TableText>.Instance.GetTextByInterface("231"), BtnClick_Close, gameObject.name);
 	}
 
-	/// <summary>The server's rank reward group of the episode (GS_SINGLE_BATTLE_FINISH_ACK).</summary>
+	/// <summary>The server's rank reward group of the episode (GS_SINGLE_BATTLE_FINISH_ACK), shown by the rank reward part.</summary>
 	public void SetEpisodeRankRewardInfo(short i16RankGroupIndex)
 	{
 		_i16RankGroupIndex = i16RankGroupIndex;
+		_rankReward.SetEpisodeRankRewardInfo(i16RankGroupIndex);
 	}
 
-	/// <summary>After repeat rewards were received (free pass): shows the stages again with their reward marks.</summary>
+	/// <summary>After repeat rewards were received: the rank reward part marks its all-get button while more wait.</summary>
 	public void CheckAllGetBattleRepeatReward()
 	{
-		UpdateForm();
+		_rankReward.CheckAllGetBattleRepeatReward();
 	}
 
 	public void BtnClick_Close()

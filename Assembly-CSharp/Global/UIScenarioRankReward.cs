@@ -3,10 +3,13 @@ using foundation;
 
 /// <summary>
 /// The rank reward list of a scenario episode ("Rank_RewardList", opened from the stage select's reward button):
-/// every reward of the episode's rank group (ndt scenario rank reward table) with the rank points it needs.
+/// every reward of the episode's rank group (ndt scenario rank reward table) with the rank points it needs, a row
+/// (REWARD_PREFAB) each.
 /// </summary>
 public class UIScenarioRankReward : UIForm
 {
+	public const string REWARD_PREFAB = "Mobile/UI/Controls/Rank_Reward_List";
+
 	private UIButton _btnClose;
 	private ScrollGrid.CustomGrid _gridReward;
 	private List<object> _listReward = new List<object>();
@@ -44,7 +47,7 @@ public class UIScenarioRankReward : UIForm
 
 		if (_gridReward != null)
 		{
-			_gridReward.Init(_listReward, _gridReward._serializeInfo.rollingObjPrefab);
+			_gridReward.Init(_listReward, Teldetec.Memory.ResourceCache.LoadFromResources(REWARD_PREFAB) as UnityEngine.GameObject);
 			_gridReward.InsertRange(0, listNew);
 			_gridReward.CenterOnTarget(0, true);
 		}

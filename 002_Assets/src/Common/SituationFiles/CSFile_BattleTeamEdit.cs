@@ -4483,7 +4483,7 @@ public class UIBattleTeamEdit : UIForm
 
     private void BtnClick_RuneDetailInfo()
     {
-        UIRuneDetailInfo ui = UIFormManager.Instance.OpenUIForm<UIRuneDetailInfo>("Popup_RuneDetail", TsLoadRequest.LoadType.None, "UI Root (2D)"); 
+        UIRuneDetailInfo ui = UIFormManager.Instance.GetUIForm<UIRuneDetailInfo>("Popup_RuneDetail", "UI Root (2D)", TsLoadRequest.LoadType.None); 
         if (null != ui)
         {
             ui.Visible = !ui.Visible;
