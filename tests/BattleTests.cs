@@ -846,6 +846,25 @@ public class BattleTests : System.IDisposable
             UIPVP_LobbyMain lobby = UIFormManager.Instance.FindUIForm<UIPVP_LobbyMain>("PVP_LOBBY_MAIN");
             Assert.True(lobby.Visible);
 
+            // the player's rank among 50 with its grade emblem; the daily reward's count and slots, a reached one claimed
+            PROTOCOL.GAME.GS_RANK_BY_MYRANK_ACK ranks = new PROTOCOL.GAME.GS_RANK_BY_MYRANK_ACK { RankType = 1, Max_UserNum = 50, subPacketCnt = 1 };
+            Teldetec.COMMON.RANK_USER_BATTLEDATA_INFO mine = new Teldetec.COMMON.RANK_USER_BATTLEDATA_INFO { UserID = User.Instance.UserID, Rank = 5 };
+            mine.BATTLEDATA.Grade = 2;
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_RANK_BY_MYRANK_ACK, ranks, mine);
+            PROTOCOL.GAME.GS_ONEDAY_REWARD_GET_ACK daily = new PROTOCOL.GAME.GS_ONEDAY_REWARD_GET_ACK();
+            daily.Info.OneDayBattleType = (int)Teldetec.COMMON.eONEDAY_BATTLE_TYPE.ePVP;
+            daily.Info.BattleCnt = 3;
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_ONEDAY_REWARD_GET_ACK, daily);
+            UILabel count = UIForm.FindControl(lobby.transform, "Label_ExpNum_1").GetComponent<UILabel>();
+            Assert.True(FromStart.RunUntil(() => count.text == "3 / 5"), count.text);
+            Assert.Equal("Rank 5 (Top 10.0%)", UIForm.FindControl(lobby.transform, "Label_Rank").GetComponent<UILabel>().text);
+            UISprite emblem = UIForm.FindControl(lobby.transform, "Sprite_GradeMark").GetComponent<UISprite>();
+            Assert.True(emblem.gameObject.activeSelf && emblem.spriteName == "Icon_Rank_B");
+            Assert.Equal("2 matches", UIForm.FindControl(lobby.transform, "2_Inning/Label_Win").GetComponent<UILabel>().text);
+            UIForm.FindControl(lobby.transform, "Reward_Button").GetComponent<UIButton>().OnClick();
+            FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_ONEDAY_REWARD_SEND_MAIL_REQ);
+            WeeklyRewardsListed(lobby.transform, "Btn_RankReward", typeof(UIWeeklyReward_PVPList));
+
             ActorPartLoad[] before = Object.FindObjectsOfType<ActorPartLoad>();
 
             UIForm.FindControl(lobby.transform, "Btn_StartBattle").GetComponent<UIButton>().OnClick();
@@ -967,6 +986,19 @@ public class BattleTests : System.IDisposable
         {
             FromStart.Reset();
         }
+    }
+
+    // The weekly ranking reward button opens the rewards popup, a row a grade (the lowest the whole field, the highest
+    // the first rank); its close button closes it.
+    static void WeeklyRewardsListed(Transform form, string button, System.Type row)
+    {
+        UIForm.FindControl(form, button).GetComponent<UIButton>().OnClick();
+        UIPVP_Weekly_RankingReward weekly = UIFormManager.Instance.FindUIForm<UIPVP_Weekly_RankingReward>("PVP_Weekly_Rewards");
+        Component[] rows = weekly.GetComponentsInChildren(row);
+        Assert.Equal(4, rows.Length);
+        Assert.Contains(rows[0].GetComponentsInChildren<UILabel>(true), label => label.text == "Top 100%");
+        Assert.Contains(rows[3].GetComponentsInChildren<UILabel>(true), label => label.text == "Rank 1");
+        UIForm.FindControl(weekly.transform, "Btn_Close").GetComponent<UIButton>().OnClick();
     }
 
     // Opens the challenge screen with the lobby's challenge button, as the player does; the screen asks the game
@@ -1271,9 +1303,9 @@ public class BattleTests : System.IDisposable
         return UIFormManager.Instance.FindUIForm<UIRaid_WorldSelect>("WorldRaid_Select");
     }
 
-    // The world raid select's button opens the raid entry on its map; making a raid party asks the game server for it on
-    // that map, whose answer opens the party's matching room as its maker.
-    static UIRaid_Matching RaidMatching(string button, int map, long unique)
+    // The world raid select's button opens the raid entry on its map (what the test checks there, atEntry); making a
+    // raid party asks the game server for it on that map, whose answer opens the party's matching room as its maker.
+    static UIRaid_Matching RaidMatching(string button, int map, long unique, System.Action<UIEnterBattle_Raid> atEntry = null)
     {
         UIRaid_WorldSelect select = WorldRaidSelect();
         UIForm.FindControl(select.transform, button).GetComponent<UIButton>().OnClick();
@@ -1281,6 +1313,8 @@ public class BattleTests : System.IDisposable
         Assert.True(enter != null && enter.Visible, FromStart.Stages());
         Assert.False(select.Visible);
         Assert.True(enter.IsWorldRaid());
+        if (atEntry != null)
+            atEntry(enter);
         UIForm.FindControl(UIForm.FindControl(enter.transform, "UserInfo"), "Btn_MakeRaid").GetComponent<UIButton>().OnClick();
         PROTOCOL.GAME.GS_RAID_PARTY_CREATE_REQ req = new PROTOCOL.GAME.GS_RAID_PARTY_CREATE_REQ();
         TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_RAID_PARTY_CREATE_REQ).Body, 0, req);
@@ -1307,7 +1341,22 @@ public class BattleTests : System.IDisposable
     {
         try
         {
-            UIRaid_Matching matching = RaidMatching("Hard_Select", 900, 5002);
+            UIRaid_Matching matching = RaidMatching("Hard_Select", 900, 5002, enter =>
+            {
+                // the daily challenge's phases reached and its seven slots, a reached reward claimed; the weekly rewards by grade
+                PROTOCOL.GAME.GS_ONEDAY_REWARD_GET_ACK daily = new PROTOCOL.GAME.GS_ONEDAY_REWARD_GET_ACK();
+                daily.Info.OneDayBattleType = (int)Teldetec.COMMON.eONEDAY_BATTLE_TYPE.eRAID;
+                daily.Info.PhaseIndex = 3;
+                FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_ONEDAY_REWARD_GET_ACK, daily);
+                UILabel count = UIForm.FindControl(enter.transform, "Label_ExpNum_1").GetComponent<UILabel>();
+                Assert.True(FromStart.RunUntil(() => count.text == "3 / 7"), count.text);
+                Assert.Equal("Reach phase 7", UIForm.FindControl(enter.transform, "7_Inning/Label_Win").GetComponent<UILabel>().text);
+                UIForm.FindControl(enter.transform, "Reward_Button").GetComponent<UIButton>().OnClick();
+                PROTOCOL.GAME.GS_ONEDAY_REWARD_SEND_MAIL_REQ claim = new PROTOCOL.GAME.GS_ONEDAY_REWARD_SEND_MAIL_REQ();
+                TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_ONEDAY_REWARD_SEND_MAIL_REQ).Body, 0, claim);
+                Assert.Equal((int)Teldetec.COMMON.eONEDAY_BATTLE_TYPE.eRAID, claim.OneDayBattleType);
+                WeeklyRewardsListed(enter.transform, "Btn_TeamSetting", typeof(UIWeeklyReward_RaidList));
+            });
             Assert.True(UIForm.FindControl(matching.transform, "Btn_Start").gameObject.activeSelf);
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }

@@ -575,7 +575,7 @@ public partial class User : MonoBehaviour
 	}
 	public bool IsShowRankingList(eBattleRANK_Type rankType)
 	{
-		if (rankType == eBattleRANK_Type.AI_PVP && !this.IsBattleRank(eBattleRANK_Type.AI_PVP))
+		if (rankType == eBattleRANK_Type.eRANK_Type_PVP && !this.IsBattleRank(eBattleRANK_Type.eRANK_Type_PVP))
 		{
 			return false;
 		}
@@ -588,7 +588,7 @@ public partial class User : MonoBehaviour
 		{
 			num = 3;
 		}
-		return (rankType == eBattleRANK_Type.AI_PVP && User.Instance.i32MaxAIPVP_UserNum >= num) || (rankType == eBattleRANK_Type.eRANK_Type_RAID && User.Instance.i32MaxRaid_UserNum >= num);
+		return (rankType == eBattleRANK_Type.eRANK_Type_PVP && User.Instance.i32MaxAIPVP_UserNum >= num) || (rankType == eBattleRANK_Type.eRANK_Type_RAID && User.Instance.i32MaxRaid_UserNum >= num);
 	}
 	public bool IsOnedayRewardCheckATB(long _ATB, eONEDAY_BATTLE_TYPE onedayType)
 	{
@@ -613,7 +613,7 @@ public partial class User : MonoBehaviour
 			uIForm2.InitRewardButton();
 			return;
 		}
-		if (onedayType == eONEDAY_BATTLE_TYPE.ONEDAY_VALSIEGE)
+		if (onedayType == eONEDAY_BATTLE_TYPE.eRAID)
 		{
 			UIEnterBattle_Raid uIForm3 = UIFormManager.Instance.GetUIForm<UIEnterBattle_Raid>("PVP_RAID_ENTERBATTLE", "UI Root (2D)", TsLoadRequest.LoadType.None);
 			uIForm3.InitRewardButton();

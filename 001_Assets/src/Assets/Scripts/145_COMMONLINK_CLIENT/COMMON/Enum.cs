@@ -786,8 +786,8 @@ namespace Teldetec.COMMON
 		eRAID,
         eMAX
         ,
-        CHALLENGEMODE_REWARD,
-        ONEDAY_VALSIEGE,
+        CHALLENGEMODE_REWARD = eRAID,	// the raid's daily challenge reward
+        ONEDAY_VALSIEGE = eRAID,
     }
     public enum eONEDAY_REWARD_INDEX
     {

@@ -91,7 +91,7 @@ public class UIHardMode_RewardInfo
 	public void CheckGetReward()
 	{
 		long days = (long)Teldetec.COMMON.COMMON_Type.GetOneDayRewardByIndex(m_byteRewardIndex);
-        if (User.Instance.IsOnedayRewardCheckATB(days, Teldetec.COMMON.eONEDAY_BATTLE_TYPE.CHALLENGEMODE_REWARD))
+        if (User.Instance.IsOnedayRewardCheckATB(days, Teldetec.COMMON.eONEDAY_BATTLE_TYPE.eRAID))
         {
 			m_spRewardIcon.color = new Color(118.0f / 255.0f, 118.0f / 255.0f, 118.0f / 255.0f, 1f);
 			m_spRewardComplete.gameObject.SetActive(true);
