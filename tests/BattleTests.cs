@@ -561,6 +561,8 @@ public class BattleTests : System.IDisposable
             }
             won._ScenarioRankRewardInfo.i16RankGroupIndex = 1;    // the episode's rank group: 2 stars so far
             won._ScenarioRankRewardInfo.i32CurRankPoint = 2;
+            won._BattleRepeatRewardInfo.i16RepeatGroupIndex = 2;    // the stage's repeat group, played the 10 times its reward needs
+            won._BattleRepeatRewardInfo.i16RepeatCount = 10;
             FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_SINGLE_BATTLE_FINISH_ACK, won, gold, goods[0], goods[1]);
             UIBattleFinishNormal_Renew result = ResultShown();
             Assert.Equal(2, result.GetComponentsInChildren<UIBattleResult_Reward_Item>(true).Length);    // the fangs' and the horn's cards
@@ -578,6 +580,22 @@ public class BattleTests : System.IDisposable
             Assert.Equal("2/3", UIForm.FindControl(rank, "Label_Progress_Info").GetComponent<UILabel>().text);
             UIForm.FindControl(rank, "Btn_RewardList").GetComponent<UIButton>().OnClick();
             Assert.Equal(3, UIFormManager.Instance.FindUIForm<UIScenarioRankReward>("Rank_RewardList").RewardList.Count);
+
+            // its all-get button lists the repeat rewards by episode and difficulty; the first line's button takes them
+            UIForm.FindControl(rank, "Btn_AllGet").GetComponent<UIButton>().OnClick();
+            UILobbyStageSelectRewardList line = UIFormManager.Instance.FindUIForm<UILobbyStageSelectReward>("Lobby_StageSelect_Reward").GetComponentInChildren<UILobbyStageSelectRewardList>();
+            Assert.Contains(line.GetComponentsInChildren<UILabel>(true), label => label.text == "Claim 1 rewards");
+            line.GetComponentInChildren<UIButton>().OnClick();
+            PROTOCOL.GAME.GS_BATTLE_REPEAT_REWARD_REQ take = new PROTOCOL.GAME.GS_BATTLE_REPEAT_REWARD_REQ();
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_BATTLE_REPEAT_REWARD_REQ).Body, 0, take);
+            Assert.Equal((short)2, take.i16RepeatGroupIndex[0]);
+            PROTOCOL.GAME.GS_BATTLE_REPEAT_REWARD_ACK taken = new PROTOCOL.GAME.GS_BATTLE_REPEAT_REWARD_ACK { i32Result = 0, i32Count = 1 };
+            taken._BattleRepeatRewardInfo[0].i16RepeatGroupIndex = 2;
+            taken._RewardItem[0] = goods[0];
+            taken._RewardItem[0].clItem.i64ItemNum = 7;    // five more fangs
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_BATTLE_REPEAT_REWARD_ACK, taken);
+            Assert.True(FromStart.RunUntil(() => User.Instance.ItemInventory.GetItemNumByItemUnique(10001) == 7));
+            Assert.True(UIFormManager.Instance.FindUIForm<UIItemReward_View>("ItemReward_View").Visible);
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally
