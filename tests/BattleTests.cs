@@ -454,7 +454,8 @@ public class BattleTests : System.IDisposable
     }
 
     // From the game's start (login, lobby) the lobby's story button opens the stage select on the first episode's floors,
-    // whose second stage's icon (Green Field, floor 2) opens the entry form (its title the stage and difficulty); its start asks the game server for the room, whose answer takes the game into StgBattle;
+    // whose second stage's icon (Green Field, floor 2) opens the entry form (its title the stage and difficulty, the stage's quest, its
+    // repeat reward that the game server's count of plays has reached, its drops); its start asks the game server for the room, whose answer takes the game into StgBattle;
     // frames run until the first wave stands on the map and the battle clock runs. Returns the enemies' list
     // (the caller ends the run with FromStart.Reset()).
     internal static List<Actor> EnterFirstStage()
@@ -467,6 +468,11 @@ public class BattleTests : System.IDisposable
     internal static List<Actor> EnterStage(short row, int map, int floor, params Teldetec.COMMON.clHeroInfo[] heroes)
     {
         FromStart.ToLobby("Rika", 1000, heroes);
+        PROTOCOL.GAME.GS_COMPLETEDUNGEON_DATA_NFY played = new PROTOCOL.GAME.GS_COMPLETEDUNGEON_DATA_NFY();    // the stage played often enough for its repeat reward
+        played._BattleRepeatRewardInfo[0].i16RepeatGroupIndex = row;
+        played._BattleRepeatRewardInfo[0].i16RepeatCount = 10;
+        FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_COMPLETEDUNGEON_DATA_NFY, played);
+        Assert.True(FromStart.RunUntil(() => User.Instance.GetBattleRepeatReward(row).i16RepeatCount == 10));
         UIForm.FindControl(UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3").transform, "Btn_Start_Story").GetComponent<UIButton>().OnClick();
         UIBattleStageSelect select = null;
         Assert.True(FromStart.RunUntil(() => (select = UIFormManager.Instance.FindUIForm<UIBattleStageSelect>("Lobby_Bat_StageSelect")) != null && select.Visible), FromStart.Stages());
@@ -478,6 +484,10 @@ public class BattleTests : System.IDisposable
             select.BtnClick_EnterStage(row);
         UIEnterBattle_Scenario enter = UIFormManager.Instance.FindUIForm<UIEnterBattle_Scenario>("Battle_Enter_Select2");
         Assert.EndsWith(" " + (map + 1) + "-" + floor + "(Normal)", UIForm.FindControl(enter.transform, "Label_Win_Title").GetComponent<UILabel>().text);    // its difficulty in the title
+        Assert.NotEmpty(UIForm.FindControl(enter.transform, "Label_Quest_Name").GetComponent<UILabel>().text);    // the stage's quest
+        Assert.Equal("10 / 10", UIForm.FindControl(enter.transform, "QuestRpt_Progress_Label").GetComponent<UILabel>().text);    // its repeat reward reached
+        Assert.True(UIForm.FindControl(enter.transform, "Btn_GetReward").gameObject.activeSelf);
+        Assert.Contains("Icon_Goblin_Fang", System.Array.ConvertAll(enter.GetComponentsInChildren<UIAcquirableItem>(true), item => item.GetComponentInChildren<UISprite>(true).spriteName));    // its drops after the exp and gold
         UIButton single = UIForm.FindControl(enter.transform, "Btn_Single_Enter").GetComponent<UIButton>();
         Assert.Equal("x 5", UIForm.FindControl(single.transform, "Label_Num").GetComponent<UILabel>().text);    // the will the stage takes
         single.OnClick();
@@ -502,7 +512,8 @@ public class BattleTests : System.IDisposable
         return result;
     }
 
-    // Job: a battle stage entered and played - from the game's start (login, lobby) the lobby's story button opens
+    // Job: a battle stage entered and played - from the game's start (login, lobby) as an account past the first episode
+    // (whose battle room lasts its end time, PvEBattleRoomEndTime, before it is sent back to town) the lobby's story button opens
     // the stage select, whose second stage (floor 2) opens the entry form; its start asks the game server for the room, whose
     // answer takes the game into StgBattle on the map's own grid, which preloads the waves' enemies, puts the team on
     // the map and starts the waves and the battle clock; holding the attack button the leader kills the goblins of the
@@ -515,6 +526,7 @@ public class BattleTests : System.IDisposable
     {
         try
         {
+            FromStart.NextEvent = new Teldetec.COMMON.clEVENTTRIGGER_DATA { Episode = 2, EventIdx = 1 };    // past the first episode
             List<Actor> enemies = EnterFirstStage();
             Assert.Equal(3, ActorCreateAgent.LoadEnemyCount);
             Actor leader = ActorManager.Instance.GetActor(User.Instance.FocusUnique);
@@ -1036,7 +1048,7 @@ public class BattleTests : System.IDisposable
 
     // From the game's start into the day raid as the player enters it: the lobby's challenge button opens the challenge
     // screen, the game server's answer opens Thursday's day raid (Goblin Fort, map 302), the day raid button opens the raid
-    // entry on it, its start button asks the game server for a raid room on that map, whose answer seats the players it
+    // entry on it (listing the raid's drops), its start button asks the game server for a raid room on that map, whose answer seats the players it
     // sends; then the raid's battle server takes the game into StgRaid with the boss of the kind given. Returns the boss.
     static Actor EnterDayRaid(ServerStandIn.GameServer server, int bossKind)
     {
@@ -1055,6 +1067,7 @@ public class BattleTests : System.IDisposable
         UIEnterBattle_Raid enter = UIFormManager.Instance.FindUIForm<UIEnterBattle_Raid>("PVP_RAID_ENTERBATTLE");
         Assert.True(enter.Visible);
         Assert.False(enter.IsWorldRaid());
+        Assert.Contains("Icon_Goblin_Fang", System.Array.ConvertAll(enter.GetComponentsInChildren<UIAcquirableItem>(true), item => item.GetComponentInChildren<UISprite>(true).spriteName));    // the raid's drops
         UIForm.FindControl(UIForm.FindControl(enter.transform, "UserInfo"), "Btn_StartBattle").GetComponent<UIButton>().OnClick();
         PROTOCOL.GAME.GS_ADDRAIDBATTLEROOM_REQ req = new PROTOCOL.GAME.GS_ADDRAIDBATTLEROOM_REQ();
         TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_ADDRAIDBATTLEROOM_REQ).Body, 0, req);
@@ -1292,14 +1305,37 @@ public class BattleTests : System.IDisposable
 
     // Job: the hard world raid - the world raid select's hard button opens the raid entry on the hard world raid's map
     // (900, set when a world raid opens); making a raid party asks the game server for it on that map, whose answer
-    // opens the party's matching room as its maker, as the normal one does.
+    // opens the party's matching room as its maker, as the normal one does; its start button asks for the matching and
+    // the battle server takes the game into StgRaid on the Ogre Lair's area. The boss wave's warp turns the boss (the
+    // Ogre Lord) to its phase 2 rotation (raid_boss_pos); its fall ends the raid won, and the won result's town button
+    // takes the game back to the lobby.
     [Fact]
     public void WorldBoss_HardButtonOpensTheHardWorldRaidsEntryAndItsPartysMatching()
     {
         try
         {
             UIRaid_Matching matching = RaidMatching("Hard_Select", 900, 5002);
-            Assert.True(UIForm.FindControl(matching.transform, "Btn_Start").gameObject.activeSelf);
+            UIButton start = UIForm.FindControl(matching.transform, "Btn_Start").GetComponent<UIButton>();
+            Assert.True(start.gameObject.activeSelf);
+            start.OnClick();
+            FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_RAID_PARTY_USER_STATE_CHANGE_REQ);
+            using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
+            {
+                Actor ogre = EnterRaid(server, 900, 2102);
+                PROTOCOL.BATTLE.BS_BATTLE_WAVE_WARP_ACK warp = new PROTOCOL.BATTLE.BS_BATTLE_WAVE_WARP_ACK();
+                warp.RandomMapIndex = 1;
+                warp.BossWave = true;
+                warp.subPacketCnt = 1;
+                server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_WAVE_WARP_ACK, Body(warp, new PROTOCOL.BATTLE.WARP_POS { CharUnique = 301, x = 10f, z = 20f }));
+                Assert.True(FromStart.RunUntil(() => Mathf.Approximately(ogre.transform.localRotation.eulerAngles.y, 180f)), FromStart.Stages());
+
+                PROTOCOL.BATTLE.BS_EPU_DIE_ACK die = new PROTOCOL.BATTLE.BS_EPU_DIE_ACK();
+                die.Unique = 301;
+                server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_EPU_DIE_ACK, TKMarshal.Serialize(die));
+                RaidFinished(server, true, 301);
+                UIForm.FindControl(ResultShown().transform, "Btn_GoToTown").GetComponent<UIButton>().OnClick();
+                FromStart.InLobby();
+            }
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally
