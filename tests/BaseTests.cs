@@ -471,8 +471,7 @@ public class BaseTests
     // ---- the common constants the game server hands out ---------------------------------------------
 
     // the server's table data (sent after login), received through the receive path, sets the common constants
-    // that the screens read under their declared names (the roulette's friend point cost, the friend limit);
-    // a name past the server's list has no value and reads 0
+    // that the screens read under their declared names (the roulette's friend point cost, the friend limit)
     [Fact]
     public void ServersCommonConstantsAreReadUnderTheirDeclaredNames()
     {
@@ -491,8 +490,6 @@ public class BaseTests
             TableCommon_Constant constants = foundation.NrTSingleton<TableCommon_Constant>.Instance;
             Assert.Equal(5, constants.GetCommonConstantValueByType(eCommonConstantType.ROULETTE_COST_FRIEND_POINT));
             Assert.Equal(30f, constants.Get_CommonConstantInfo(eCommonConstantType.FRIEND_COUNT_LIMIT).Value);
-            Assert.Equal(0, constants.GetCommonConstantValueByType(eCommonConstantType.eMazeStageShowCount));
-            Assert.Null(constants.Get_CommonConstantInfo(eCommonConstantType.eMazeStageShowCount));
             BaseNet_Game.GetInstance().Quit();
         }
     }

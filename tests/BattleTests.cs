@@ -1276,7 +1276,7 @@ public class BattleTests : System.IDisposable
     }
 
     // The world raid select's button opens the raid entry on its map; making a raid party asks the game server for it on
-    // that map, whose answer opens the party's matching room as its maker.
+    // that map, whose answer opens the party's matching room as its maker, which reads its constants (no failure logged).
     static UIRaid_Matching RaidMatching(string button, int map, long unique)
     {
         UIRaid_WorldSelect select = WorldRaidSelect();
@@ -1300,6 +1300,8 @@ public class BattleTests : System.IDisposable
         UIRaid_Matching matching = null;
         Assert.True(FromStart.RunUntil(() => (matching = UIFormManager.Instance.FindUIForm<UIRaid_Matching>("Battle_Raid_Matching")) != null && matching.Visible), FromStart.Stages());
         Assert.Equal("[bfd5ff]Ogre Lair - Lv. 1 ", UIForm.FindControl(matching.transform, "Label_Name").GetComponent<UILabel>().text);
+        FromStart.RunUntil(() => false, 5);
+        Assert.Empty(FromStart.Errors.FindAll(error => error.StartsWith("GetCommonConstant")));    // the start vote's wait read from the constants
         return matching;
     }
 

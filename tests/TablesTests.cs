@@ -323,7 +323,7 @@ public class TablesTests
 
 		Assert.Equal(0, TableCommon_Constant.Instance.GetCommonConstantValueByType(eCommonConstantType.SKILL_RESET_ART));
 		Assert.Equal(0, TableCommon_Constant.Instance.GetCommonConstantValueByType(eCommonConstantType.eCommonConstant_NONE));
-		Assert.Null(TableCommon_Constant.Instance.Get_CommonConstantInfo(eCommonConstantType.eCommonConstant_Max));
+		Assert.Null(TableCommon_Constant.Instance.Get_CommonConstantInfo((eCommonConstantType)1000));
 		Assert.Null(TableGuildWar_Grade_Info.Instance.GetGradeByRatingPoint(-1));
 		Assert.Null(TableAgit_Building_Info.Instance.GetAgit_Building_Info((byte)eAGIT_BUILDING_TYPE.MAX));
 		Assert.Null(TableAgit_Building_Upgrade.Instance.GetAgit_Building_Upgrade_Info((byte)eAGIT_BUILDING_TYPE.FORGE, 11));

@@ -54,7 +54,7 @@ public class NrTableCommon_Constant
 /// </summary>
 public class TableCommon_Constant : NrTSingleton<TableCommon_Constant>
 {
-    private const int COMMON_CONSTANT_MAX = 143;
+    private static readonly int COMMON_CONSTANT_MAX = System.Enum.GetValues(typeof(eCommonConstantType)).Length;    // every constant named, those past eCommonConstant_Max too
 
     private bool _isLoaded = false;
     private NrTableCommon_Constant[] m_CommonConstant = new NrTableCommon_Constant[COMMON_CONSTANT_MAX];
