@@ -95,9 +95,11 @@ public static class FromStart
         TKMarshal.DeSerialize(Wait(Server, (int)ePACKET_ID.GS_GAME_SERVER_CONNECT_REQ).Body, 0, connect);
         Assert.Equal("KEY-1001", TKMarshal.NEWString(connect.AUTHKEY));     // the key the login server handed out
         Server.Send((int)ePACKET_ID.GS_GAME_SERVER_CONNECT_ACK, TKMarshal.Serialize(new GS_GAME_SERVER_CONNECT_ACK()));
-        GS_TABLE_DATA_ACK table = new GS_TABLE_DATA_ACK();     // the constants the server sets: the friend limit, each weapon's damage rate as is
+        GS_TABLE_DATA_ACK table = new GS_TABLE_DATA_ACK();     // the constants the server sets: the friend limit, the most bought at once, each weapon's damage rate as is
         table._Common_Constant[1].i16CommonConstantType = (short)eCommonConstantType.FRIEND_COUNT_LIMIT;
         table._Common_Constant[1].fValue = 45f;
+        table._Common_Constant[2].i16CommonConstantType = (short)eCommonConstantType.ONCE_MAX_PURCHASE;
+        table._Common_Constant[2].fValue = 10f;
         for (int i = 0; i < 5; i++)
         {
             table._Battle_ConstantInfo[i + 1].i16BattleConstantType = (short)(eBattleConstantType.DAMAGE_CORRECTION_RATE_SWORD + i);

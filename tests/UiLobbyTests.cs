@@ -636,17 +636,20 @@ public class UiLobbyTests
     // package; its buy button's confirm box asks the game server to check the product; the server's go-ahead hands the
     // product to the store's billing, which answers unpaid: nothing is granted or recorded. The equipment tab's goods
     // priced in gold (item 999999) is bought with gold enough: the game server's answer sets the gold left; with too
-    // little left it is refused on the spot with the gold message and nothing is sent.
+    // little left it is refused on the spot with the gold message and nothing is sent. The gold tab's goods at stepped
+    // prices opens the quantity select, whose arrows count up to what the hearts buy (and the server's most at once).
     [Fact]
     public void ShopSellsTheGoodsOfItsTabsThroughTheirBuyButtons()
     {
         try
         {
+            FromStart.NextUserData = user => user.i64Hearts = 1000;
             UIIndoorStore store = OpenShop(999);
             List<string> tabs = Control<ScrollGrid.CustomGrid>(store, "Btn_Tabs")._dataManager._TotalDataList.ConvertAll(tab => ((UIStore_TabButton.StoreTabButtonInfo)tab).Text_Button);
             Assert.Equal(new[] { "Packages", "Equipment", "Gold", "Hearts" }, tabs.ToArray());
 
             UIIndoorStoreConfirm confirm = Buy(store, eSTORE_TAP.PACKAGE, 31);
+            Assert.Equal("icon_package", Control<UISprite>(confirm, "Window/Sprite_ItemIcon").spriteName);     // an item's goods
             Press(confirm, "Window/ButtonPurcahse");
             Assert.False(confirm.Visible);
             GS_BILLING_INVENTORY_CHECK_REQ check = new GS_BILLING_INVENTORY_CHECK_REQ();
@@ -656,7 +659,7 @@ public class UiLobbyTests
             TKMarshal.StringChar("pkg_starter_01", ref cleared.productID);
             FromStart.Send(ePACKET_ID.GS_BILLING_INVENTORY_CHECK_ACK, cleared);
             Assert.True(FromStart.RunUntil(() => BillingManager.LastProductID == "pkg_starter_01"));
-            Assert.Equal(500L, User.Instance.Hearts);
+            Assert.Equal(1000L, User.Instance.Hearts);
             Assert.Null(Sent(FromStart.Server, ePACKET_ID.GS_BILLING_ITEM_RECODE_REQ, 300));
 
             Press(Buy(store, eSTORE_TAP.EQUIPMENT, 13), "Window/ButtonPurcahse");
@@ -678,6 +681,13 @@ public class UiLobbyTests
             Assert.True(box.Visible);
             Assert.Equal(foundation.NrTSingleton<TableText>.Instance.GetTextByInterface("851"), Control<UILabel>(box, "note").text);
             Assert.Null(Sent(FromStart.Server, ePACKET_ID.GS_PURCHASE_PRICE_REQ, 300));
+
+            Buy(store, eSTORE_TAP.GOLD, 12);      // 300, then 400 hearts: two for 700 of the 1000 hearts, a third is past them
+            UIIndoorStoreNumSelect count = UIFormManager.Instance.FindUIForm<UIIndoorStoreNumSelect>("Lobby_Indoor_Shop_NumSelect");
+            Press(count, "Window/Btn_Right");
+            Assert.Equal("2,000 for 700", Control<UILabel>(count, "Window/Label_Num").text + " for " + Control<UILabel>(count, "Window/Label_Cash_Price").text);
+            Press(count, "Window/Btn_Right");
+            Assert.Equal("300", Control<UILabel>(count, "Window/Label_Cash_Price").text);
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally
@@ -745,6 +755,56 @@ public class UiLobbyTests
         }
     }
 
+    // Job: the random boxes. The package tab's hero box, bought with gold, plays the hero box: after its direction the
+    // card comes face down; tapped, it turns and the OK button closes the box. The item box of eleven plays the bundle box:
+    // its eleven cards come face down with the button that turns them all; once all are turned it closes the box.
+    [Fact]
+    public void RandomBoxesBoughtInTheShopTurnTheirCardsAndClose()
+    {
+        try
+        {
+            UIIndoorStore store = OpenShop(1000);
+            Press(Buy(store, eSTORE_TAP.PACKAGE, 32), "Window/ButtonPurcahse");
+            FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_PURCHASE_PRICE_REQ);
+            GS_PURCHASE_PRICE_ACK ack = new GS_PURCHASE_PRICE_ACK { i32Result = 0, i32ItemUnique = 50031, i64NeedMoney = 300, i64AfterMoney = 700 };
+            ack._HeroInfo[0] = FromStart.Hero(12, 1002, 1);
+            ack._HeroGetShowData[0].i32CharKind = 1002;
+            FromStart.Send(ePACKET_ID.GS_PURCHASE_PRICE_ACK, ack);
+            UICutScene_HeroRandomBox heroBox = null;
+            Assert.True(FromStart.RunUntil(() => (heroBox = UIFormManager.Instance.FindUIForm<UICutScene_HeroRandomBox>("Lobby_Direct_HeroRandomBox")) != null && heroBox.Visible), FromStart.Stages());
+            PlayerLoop.Step(3.6f);
+            PlayerLoop.RunFrames(2);     // the card has come
+            heroBox.GetComponentInChildren<EffectClickEvent>().OnClick();
+            Press(heroBox, "Btn_Ok");
+            Assert.False(heroBox.Visible);
+
+            Press(Buy(store, eSTORE_TAP.PACKAGE, 33), "Window/ButtonPurcahse");
+            FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_PURCHASE_PRICE_REQ);
+            ack = new GS_PURCHASE_PRICE_ACK { i32Result = 0, i32ItemUnique = 50032, i64NeedMoney = 500, i64AfterMoney = 200, subPacketCnt = 1 };
+            for (int i = 0; i < 11; i++)
+                ack._PackItemShowDataInfo[i].Add(60012, 1, 0, 1);
+            cl_ITEM_DATA stones = new cl_ITEM_DATA { bItemAdd = true };
+            stones.clItem.i64ItemID = 902;
+            stones.clItem.i32ItemUnique = 60012;
+            stones.clItem.i64ItemNum = 11;
+            FromStart.Send(ePACKET_ID.GS_PURCHASE_PRICE_ACK, ack, stones);
+            UICutScene_ItemRandomBox itemBox = null;
+            Assert.True(FromStart.RunUntil(() => (itemBox = UIFormManager.Instance.FindUIForm<UICutScene_ItemRandomBox>("Lobby_Direct_ItemRandomBox")) != null && itemBox.Visible), FromStart.Stages());
+            PlayerLoop.Step(3.9f);
+            PlayerLoop.RunFrames(2);     // the eleven cards have come
+            Assert.Equal(11, itemBox.GetComponentsInChildren<RandomItemBox>().Length);
+            Press(itemBox, "Btn_Ok");
+            Assert.True(FromStart.RunUntil(() => itemBox.IsEffectFinish, 600));
+            Press(itemBox, "Btn_Ok");
+            Assert.False(itemBox.Visible);
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            FromStart.Reset();
+        }
+    }
+
     // The view transition that the form started has loaded and its clip comes to its turn (the view changes under it).
     static void ViewTransitionClip(UIForm form)
     {
@@ -753,7 +813,8 @@ public class UiLobbyTests
     }
 
     // Job: the entry popups past the first episode. The lobby opens with its popups (the 30 day pack's); closed, its
-    // shop button opens the store, which shows the shop's popups in turn; the last one closed ends them.
+    // shop button opens the store, which shows the shop's popups in turn; the last one closed ends them. Once the 30 day
+    // pack is owned and today's gold taken, the lobby's pack button shows the daily gold and that today's is taken.
     [Fact]
     public void ShopShowsItsPopupsInTurnPastTheFirstEpisode()
     {
@@ -774,6 +835,18 @@ public class UiLobbyTests
             Assert.False(popup.Visible);
             Assert.False(PackagePopupManager.Instance.IsOpenPopup);
             Assert.True(store.Visible);
+
+            Control<UIButton>(UIFormManager.Instance.FindUIForm<UIPanelTitle>(UIFormManager.PANELTITLE), "Btn_Back").OnClick();
+            GS_PACKAGE_INFO_NFY packs = new GS_PACKAGE_INFO_NFY();    // the 30 day pack owned, today's gold taken
+            packs.PackageTypeInfo[1] = new PACKAGE_TYPE_INFO { i16PackageType = (short)ePACKAGE_TYPE.DAYS_30, i32NowPackageID = 50030,
+                i64EndDate = System.DateTime.Now.AddDays(20).Ticks, i64LastGetInfo = COMMON_Type.GetCorrectTime().Ticks };
+            FromStart.Send(ePACKET_ID.GS_PACKAGE_INFO_NFY, packs);
+            Assert.True(FromStart.RunUntil(() => User.Instance.PackageData.GetTypeInfo(ePACKAGE_TYPE.DAYS_30).i32NowPackageID == 50030));
+            Press(main, "Btn_30DayPack");
+            UIPackageRewardPopup reward = UIFormManager.Instance.FindUIForm<UIPackageRewardPopup>("PackageReward");
+            Assert.Equal("300 Gold: Today's reward has already been received. Come back tomorrow for the next.",
+                Control<UILabel>(reward, "Label_Num").text + ": " + Control<UILabel>(reward, "Label_Day_GetItem").text);
+            Press(reward, "Button_OK");
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally

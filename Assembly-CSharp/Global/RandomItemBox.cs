@@ -7,7 +7,8 @@ using UnityEngine;
 /// </summary>
 public class RandomItemBox : MonoBehaviour
 {
-	/// <summary>The card's place among the box's cards (set on the model): the index of what it shows.</summary>
+	/// <summary>The card's place among the box's cards (set on the model, else its place among its siblings): the index
+	/// of what it shows.</summary>
 	public int CardIndex;
 	public GameObject CardItem;
 	public GameObject CardLabel;
@@ -21,6 +22,8 @@ public class RandomItemBox : MonoBehaviour
 
 	private void Awake()
 	{
+		if (CardIndex == 0)
+			CardIndex = transform.GetSiblingIndex();
 		CardItem = _Child(CardItem, "CardItem");
 		CardLabel = _Child(CardLabel, "CardLabel");
 		CardStar = _Child(CardStar, "CardStar");

@@ -1,5 +1,5 @@
-// Stand-in for Unity's animation: Animator and Animation keep the state they are told to play; clips have a length;
-// curves evaluate their keys.
+// Stand-in for Unity's animation: Animator and Animation keep the state they are told to play (an animator starts in its
+// default state where the art names one); clips have a length; curves evaluate their keys.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -99,6 +99,9 @@ namespace UnityEngine
         public bool fireEvents { get; set; } = true;
         /// <summary>The name of the state last played.</summary>
         public string CurrentStateName { get { return m_StateName; } }
+        /// <summary>The state it enters when made: its controller's default state (a blank prefab's layout names it).</summary>
+        [SerializeField] internal string m_DefaultState;
+        internal override void OnAdded() { if (m_DefaultState != null) Play(m_DefaultState); }
 
         public static int StringToHash(string name) { return name == null ? 0 : name.GetHashCode(); }
 

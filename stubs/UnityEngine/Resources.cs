@@ -2,7 +2,9 @@
 // that isn't there comes back as a blank placeholder (a GameObject whose Find/GetComponent make blanks on demand).
 // A prefab's plain layout, "<path>.children" beside where the prefab would be (one child path a line), lays those
 // children into its placeholder: the ones the code finds only by walking the children and comparing names, or whose
-// parent it reads (a name laid out deeper is not made again as a blank direct child).
+// parent it reads (a name laid out deeper is not made again as a blank direct child). After a child's path may come the
+// scripts it holds, which the code looks for below the prefab's root (GetComponent(s)InChildren), and its animator as
+// Animator=<the state the animator starts in>.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -76,7 +78,18 @@ namespace UnityEngine
                 GameObject.s_All.Remove(go);
                 string layout = FindFile(path + ".children");
                 if (layout != null)
-                    foreach (string child in File.ReadAllLines(layout)) go.m_Transform.Find(child.Trim());
+                    foreach (string line in File.ReadAllLines(layout))
+                    {
+                        string[] parts = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+                        if (parts.Length == 0) continue;
+                        Transform child = go.m_Transform.Find(parts[0]);
+                        for (int i = 1; i < parts.Length; i++)
+                        {
+                            string[] script = parts[i].Split('=');
+                            Component c = child.gameObject.GetComponent(script[0]);
+                            if (script.Length > 1) ((Animator)c).m_DefaultState = script[1];
+                        }
+                    }
                 if (typeof(Component).IsAssignableFrom(type)) return go.GetComponent(type);
                 return go;
             }
