@@ -53,6 +53,7 @@ public static class FromStart
     {
         Reset();
         Fresh<TableCommon_Constant>();
+        typeof(PackagePopupManager).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);    // no entry popup shown yet
         Application.platform = RuntimePlatform.WindowsEditor;
         Application.logMessageReceived += OnLog;
         User.Instance.UserID = 0;
