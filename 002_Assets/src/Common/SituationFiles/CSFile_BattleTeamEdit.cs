@@ -1217,7 +1217,7 @@ public class UIBattleTeamEdit : UIForm
                     {
                         GS_GUILD_PARTY_BATTLE_START_REQ req = ObjectPools.Acquire<GS_GUILD_PARTY_BATTLE_START_REQ>();
 
-                        req.i32GuildBattleType  = (int)eGuildBattleType.GUILD_BATTLE_SUPPRESSION;
+                        req.i32GuildBattleType  = (int)eGuildBattleType.RAID;
                         req.ClientNowTimeTick   = COMMON_Type.GetCorrectTimeTicks();
                         req.GuildID             = User.Instance.GetGuildID();
                         req.BattleIndex         = info.i16BattleIndex;
@@ -2955,7 +2955,7 @@ public class UIBattleTeamEdit : UIForm
 					GS_GUILD_BATTLE_START_REQ req = ObjectPools.Acquire<GS_GUILD_BATTLE_START_REQ>();
 
 					req.GuildID				= User.Instance.GetGuildID();
-					req.i32GuildBattleType	= (Int32)eGuildBattleType.GUILD_BATTLE_SUPPRESSION; // 길드 대기 버튼 작동하도록
+					req.i32GuildBattleType	= (Int32)eGuildBattleType.RAID; // 길드 대기 버튼 작동하도록
 					req.ClientNowTimeTick	= COMMON_Type.GetNowTimeTicks();
 					req.BattleIndex			= clInfo.i16BattleIndex;
 					

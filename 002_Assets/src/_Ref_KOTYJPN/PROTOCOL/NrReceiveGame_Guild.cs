@@ -604,10 +604,10 @@ namespace PROTOCOL
 
 						switch((eGUILD_SEARCH_TPYE)kPACKET.i16GuildSeartchType)
 						{
-							case eGUILD_SEARCH_TPYE.eGUILD_SEARCH_BY_GUILD_NAME:
+							case eGUILD_SEARCH_TPYE.GUILD_SEARCH_NAME_TYPE:
 								kGulidUI.SetGuildSearchList(kPACKET.GuildListInfo, kPACKET.i32PageIndex, kPACKET.i32MaxPageIndex);
 								break;
-							case eGUILD_SEARCH_TPYE.eGUILD_SEARCH_BY_GUILD_LIST:
+							case eGUILD_SEARCH_TPYE.GUILD_SEARCH_LEADER_TYPE:
 								kGulidUI.SetGuildList(kPACKET.GuildListInfo, kPACKET.i32PageIndex, kPACKET.i32MaxPageIndex);
 								break;
 						}

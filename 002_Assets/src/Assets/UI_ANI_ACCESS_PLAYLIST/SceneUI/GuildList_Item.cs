@@ -102,7 +102,7 @@ public class UIGuildInfo_List : MonoBehaviour
 			if ( _GuildListInfo.i16Ranking > 0 && _GuildListInfo.i64GuildContribute > 0 )
 			{
 				m_strText = NrTSingleton<TableText>.Instance.GetTextByInterface ( "1936" );
-				m_strText = m_strText.Replace ( "@rank@", _GuildListInfo.i16Ranking.ToString() );
+				m_strText = m_strText.Replace ( "{rank}", _GuildListInfo.i16Ranking.ToString() );
 			}
 			else
 			{

@@ -112,12 +112,10 @@ namespace Teldetec.COMMON
 	{
 		NORMAL,
 		RANK,
+		MAX,
 		GUILD_SEARCH_LEADER_TYPE,
 		GUILD_SEARCH_NAME_TYPE,
 		NAME,
-		eGUILD_SEARCH_BY_GUILD_LIST,
-		eGUILD_SEARCH_BY_GUILD_NAME,
-		MAX
 	}
 
 	public enum eGetItem
@@ -139,7 +137,6 @@ namespace Teldetec.COMMON
 		eGuildBattleType_MAX,
 		BanEtaliasRule,
 		GUILD_BATTLE_LAIDS,
-		GUILD_BATTLE_SUPPRESSION,
 		GUILD_DAYRAID,
 		Guild_Normal,
 		Guild_Peak,

@@ -246,7 +246,7 @@ public class UIBattlePVP :  MonoBehaviour
 		SetActiveTeamEdit( false );
 
 		if (User.Instance.GuildBattleType == eGuildBattleType.PVP ||
-		    User.Instance.GuildBattleType == eGuildBattleType.GUILD_BATTLE_SUPPRESSION ||
+		    User.Instance.GuildBattleType == eGuildBattleType.RAID ||
 		    User.Instance.GuildBattleType == eGuildBattleType.GUILD_BATTLE_LAIDS)
 			_goGuildCamp	= GameObject.Find( "@map_guild_camp" );
 

@@ -115,7 +115,7 @@ public class UIGuild_Suppression : UIForm
         guildPeopleListForm.InitSelectUserList();
 
         PROTOCOL.GAME.GS_GUILD_BATTLE_MEMBER_HERO_REQ RecvResult = Core.Memory.ObjectPools.Acquire<PROTOCOL.GAME.GS_GUILD_BATTLE_MEMBER_HERO_REQ>();
-        RecvResult.i32GuildBattleType = (int)eGuildBattleType.GUILD_BATTLE_SUPPRESSION;
+        RecvResult.i32GuildBattleType = (int)eGuildBattleType.RAID;
         PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_GUILD_BATTLE_MEMBER_HERO_REQ, RecvResult);
         Core.Memory.ObjectPools.Release(RecvResult);
     }
@@ -131,7 +131,7 @@ public class UIGuild_Suppression : UIForm
         Send_ONEDAY_REWARD_GET();
 
         PROTOCOL.GAME.GS_GUILD_BATTLE_DATA_GET_REQ kPacket = Core.Memory.ObjectPools.Acquire<PROTOCOL.GAME.GS_GUILD_BATTLE_DATA_GET_REQ>();
-        kPacket.i32GuildBattleType = (int)eGuildBattleType.GUILD_BATTLE_SUPPRESSION;
+        kPacket.i32GuildBattleType = (int)eGuildBattleType.RAID;
         PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_GUILD_BATTLE_DATA_GET_REQ, kPacket);
         Core.Memory.ObjectPools.Release(kPacket);
 
@@ -340,7 +340,7 @@ public class UIGuild_Suppression : UIForm
 
         PROTOCOL.GAME.GS_GUILD_BATTLE_START_REQ kPacket = Core.Memory.ObjectPools.Acquire<PROTOCOL.GAME.GS_GUILD_BATTLE_START_REQ>();
         kPacket.GuildID = User.Instance.GetGuildID();
-        kPacket.i32GuildBattleType = (int)eGuildBattleType.GUILD_BATTLE_SUPPRESSION;
+        kPacket.i32GuildBattleType = (int)eGuildBattleType.RAID;
         kPacket.ClientNowTimeTick = COMMON_Type.GetNowTimeTicks();
 
         for (int i = 0; i < 4; ++i)
