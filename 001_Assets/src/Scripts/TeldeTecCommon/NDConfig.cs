@@ -232,7 +232,6 @@ namespace Teldetec.COMMON
 	{
 		eRaidDayType,
 		eRaidWorldType,
-		GUILD,
 		GUILD_RAID,
 	}
 	

@@ -181,6 +181,7 @@ public class UIIndoorGuildCamp : UIForm
         BindEvent(_btnGuildRaid, new EventDelegate.Callback(BtnClick_Raid));
         BindEvent(_btnGuildInfo, new EventDelegate.Callback(BtnClick_GuildInfo));
         BindEvent(_btnHelpInfo, new EventDelegate.Callback(BtnClick_HelpInfo));
+        BindEvent(_btnBuildBoard, new EventDelegate.Callback(BtnClick_OpenBoard));
 
         //Send Chatting to Guild
         BindEvent(_btnSendChatting, new EventDelegate.Callback(SendGuildMessage));
@@ -236,7 +237,7 @@ public class UIIndoorGuildCamp : UIForm
             form.SetLeftMenu(true);
         }
 
-        User.Instance.Send_GS_RAIDMAPOPEN_REQ(RaidMapOpenType.GUILD);
+        User.Instance.Send_GS_RAIDMAPOPEN_REQ(RaidMapOpenType.GUILD_RAID);
         User.Instance.ShowGuildProduceInfo();
 
         User.Instance.ContentsType = Define.eContentsType.Guild;
