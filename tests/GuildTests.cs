@@ -124,6 +124,12 @@ public class GuildTests
         return form;
     }
 
+    // the title bar's back button
+    static void Back()
+    {
+        Press(UIFormManager.Instance.FindUIForm<UIPanelTitle>(UIFormManager.PANELTITLE).transform, "Btn_Back");
+    }
+
     static void OkMessageBox()
     {
         Press(UIFormManager.Instance.FindUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX).transform, "ButtonOK");
@@ -167,10 +173,43 @@ public class GuildTests
         return UIForm.FindControl(Form<UIGuild_DutyChange>("Popup_GuildDutyChange").transform, "Anchor_Center");
     }
 
+    // the game server's guild list answer to a list request (its name and search type echoed): one guild
+    static void GuildList(GS_GUILD_LIST_REQ req, long guildID, string name, short rank)
+    {
+        GS_GUILD_LIST_ACK ack = new GS_GUILD_LIST_ACK();
+        ack.OnAcquire();
+        ack.i32Result = (int)eRESULT.R_OK;
+        ack.strGuildName = req.strGuildName;
+        ack.i16GuildSeartchType = req.i16GuildSeartchType;
+        ack.GuildListInfo[0].i64GuildID = guildID;
+        ack.GuildListInfo[0].i16Ranking = rank;
+        ack.GuildListInfo[0].i64GuildContribute = 500;
+        TKMarshal.StringChar(name, ref ack.GuildListInfo[0].strGuildName);
+        FromStart.Send(ePACKET_ID.GS_GUILD_LIST_ACK, ack);
+    }
+
+    // a guild's row in the info form's list that shows
+    static Transform Row(UIForm form, long guildID)
+    {
+        UIGuildInfo_List row = null;
+        Assert.True(FromStart.RunUntil(() => (row = System.Array.Find(form.GetComponentsInChildren<UIGuildInfo_List>(), r => r.m_i64GuildID == guildID)) != null), "no guild " + guildID);
+        return row.transform;
+    }
+
+    // the info form's search: the name typed in, the list's magnifier pressed
+    static void Search(UIForm form, string list, string name)
+    {
+        PlayerLoop.Step(2f);
+        UIForm.FindControl(form.transform, "Right_Window/" + list + "/SerchFriends").GetComponent<UIInput>().value = name;
+        Press(form.transform, "Right_Window/" + list + "/Btn_Magnifier");
+    }
+
     // Job: making a guild. From the game's start (the leader at the level and the user with the gold a guild takes), the
     // lobby's guild button opens the guild info form on its create side, which asks the game server for the recommended
-    // guilds; the create button first asks for a symbol, then confirms, and sends the name; the server's answer makes
-    // the user the guild's member and closes the form.
+    // guilds; its ranking and found tabs list the guilds the server's list answers hold (ranking, leader and name
+    // searches), the ranking's reward button the rank grades; the create button first asks for a symbol, picked in the
+    // symbol picker, then confirms, and sends the name; the server's answer makes the user the guild's member and
+    // closes the form.
     [Fact]
     public void LobbyGuildButtonMakesAGuildThroughTheInfoFormsCreateButton()
     {
@@ -184,10 +223,48 @@ public class GuildTests
             Assert.True(create.gameObject.activeSelf);
             Request<GS_GUILD_RECOMMAND_INFO_REQ>(ePACKET_ID.GS_GUILD_RECOMMAND_INFO_REQ);
 
+            // the ranking tab lists the server's guilds by rank, with their emblems; a leader search lists its answer there
+            Press(form.transform, "Right_Window/Grid/Btn_Ranking");
+            GuildList(Request<GS_GUILD_LIST_REQ>(ePACKET_ID.GS_GUILD_LIST_REQ), 901, "Owls", 1);
+            Assert.Equal("Rank 1", UIForm.FindControl(Row(form, 901), "m_lbRanking").GetComponent<UILabel>().text);
+            Assert.Equal(1f, UIForm.FindControl(Row(form, 901), "m_RankingMark").GetComponent<UISprite>().color.a);
+            Search(form, "Ranking_List", "Cro");
+            GS_GUILD_LIST_REQ leader = Request<GS_GUILD_LIST_REQ>(ePACKET_ID.GS_GUILD_LIST_REQ);
+            Assert.Equal((short)eGUILD_SEARCH_TPYE.GUILD_SEARCH_LEADER_TYPE, leader.i16GuildSeartchType);
+            GuildList(leader, 902, "Crows", 2);
+            Assert.Equal("Rank 2", UIForm.FindControl(Row(form, 902), "m_lbRanking").GetComponent<UILabel>().text);
+
+            // the rank reward list shows the grades, the top one first
+            Press(form.transform, "Right_Window/Ranking_List/Btn_RewardInfo");
+            UIGuild_RankRewardInfo rewards = Form<UIGuild_RankRewardInfo>("GuildRanking_List");
+            List<int> grades = new List<int>();
+            foreach (UIGuild_RankRewardControl.GuildRankInfo grade in Control<ScrollGrid.CustomGrid>(rewards, "RankingWindow/Grid")._dataManager._TotalDataList)
+                grades.Add(grade.i32RankingUnique);
+            Assert.Equal(new[] { 4, 3, 2, 1 }, grades.ToArray());
+            Press(rewards.transform, "RankingWindow/Btn_Exit");
+
+            // the found tab's search refuses an empty name and lists the guild found by name
+            Press(form.transform, "Right_Window/Grid/Btn_Found");
+            Search(form, "Found_List", "");
+            Assert.False(Sent(ePACKET_ID.GS_GUILD_LIST_REQ));
+            Search(form, "Found_List", "Hawks");
+            GuildList(Request<GS_GUILD_LIST_REQ>(ePACKET_ID.GS_GUILD_LIST_REQ), 903, "Hawks", 0);
+            Row(form, 903);
+
             UIForm.FindControl(create, "GuildName_Slot").GetComponent<UIInput>().value = "Knights";
             Assert.False(UIForm.FindControl(create, "Btn_GuildCreate").GetComponent<UIButton>().isEnabled);
             Press(create, "Btn_GuildCreate");
-            Assert.True(UIFormManager.Instance.FindUIForm<UIGuild_SelectSymbol>("Guild_Select_Pattern").Visible);
+
+            // the symbol picker offers the marks and colours; its random button picks others, which OK puts on the form
+            UIGuild_SelectSymbol symbol = Form<UIGuild_SelectSymbol>("Guild_Select_Pattern");
+            Assert.Equal(3, Control<ScrollGrid.CustomGrid>(symbol, "TopGrid")._dataManager._TotalDataList.Count);
+            Assert.Equal(4, Control<ScrollGrid.CustomGrid>(symbol, "BottomGrid")._dataManager._TotalDataList.Count);
+            Press(symbol.transform, "Btn_Random");
+            Press(symbol.transform, "Btn_OK");
+            Assert.False(symbol.Visible);
+            UISprite mark = UIForm.FindControl(create, "Sprite_Mark").GetComponent<UISprite>();
+            Assert.Contains(mark.spriteName, new[] { "Guild_Mark_02", "Guild_Mark_03" });
+            Assert.Equal(1f, mark.color.a);
             Press(create, "Btn_GuildCreate");
             Assert.Equal("Found a guild", Control<UILabel>(UIFormManager.Instance.FindUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX), "Title").text);
             OkMessageBox();
@@ -239,9 +316,7 @@ public class GuildTests
             recommended.GuildListInfo[0].i64GuildID = 777;
             TKMarshal.StringChar("Dragons", ref recommended.GuildListInfo[0].strGuildName);
             FromStart.Send(ePACKET_ID.GS_GUILD_RECOMMAND_INFO_ACK, recommended);
-            UIGuildInfo_List row = null;
-            Assert.True(FromStart.RunUntil(() => (row = System.Array.Find(form.GetComponentsInChildren<UIGuildInfo_List>(), r => r.m_i64GuildID == 777)) != null));
-            Press(row.transform, "m_btDetailInfo");
+            Press(Row(form, 777), "m_btDetailInfo");
             Assert.Equal(777L, Request<GS_GUILD_DETAIL_INFO_REQ>(ePACKET_ID.GS_GUILD_DETAIL_INFO_REQ).i64GuildID);
 
             GS_GUILD_DETAIL_INFO_ACK detail = new GS_GUILD_DETAIL_INFO_ACK();
@@ -278,15 +353,17 @@ public class GuildTests
     }
 
     // Job: a guild master's screens. The game server's guild info makes the user master of guild 501 (two sub masters,
-    // a member, an applicant, three history entries); the lobby's guild button enters the guild camp, whose info button
-    // opens the guild info form on the user's guild. Each step goes through the form's own buttons and the server's
-    // answers: the notice, an applicant let in, members' duties, the history, the join settings, the introduction, and
-    // at last the master's duty handed over and the guild left.
+    // a member, an applicant, three history entries, a member's production under way); the lobby's guild button enters
+    // the guild camp, which shows last week's rank reward and whose board, raid and smithy buttons open their screens;
+    // its info button opens the guild info form on the user's guild. Each step goes through the form's own buttons and
+    // the server's answers: the notice, an applicant let in, members' duties, the history, the join settings, the
+    // introduction, and at last the master's duty handed over and the guild left.
     [Fact]
     public void GuildMasterRunsTheGuildFromTheGuildCampsInfoButtonAndLeavesIt()
     {
         try
         {
+            FromStart.NextItems = new[] { ItemsTests.Normal(601, 70001, 5, 1), ItemsTests.Normal(602, 10001, 6, 3), ItemsTests.Normal(603, 10002, 7, 1) };
             UILobbyMain main = FromStart.ToLobby("Rika", 1000);
             long me = User.Instance.UserID;
             GS_GUILD_INFO_ACK guild = new GS_GUILD_INFO_ACK();
@@ -305,6 +382,9 @@ public class GuildTests
             guild._GuildHistoryInfo[0] = History(eGUILD_HISTORY_TYPE.MEMBER_JOIN, 1000, "Sora");
             guild._GuildHistoryInfo[1] = History(eGUILD_HISTORY_TYPE.MEMBER_DELETE, 3000, "Rika");
             guild._GuildHistoryInfo[2] = History(eGUILD_HISTORY_TYPE.CREATE, 2000, "Me");
+            guild._GuildMakeItemData[0].i64UserID = 12;
+            guild._GuildMakeItemData[0].i32ItemUnique = 70002;
+            guild._GuildMakeItemData[0].i64WorkLoad = 100;
             FromStart.Send(ePACKET_ID.GS_GUILD_INFO_ACK, guild);
             Assert.True(FromStart.RunUntil(() => User.Instance.GetGuildID() == 501L));
             Assert.Equal("Knights", User.Instance.GuildInfo.GetGuildName());
@@ -313,6 +393,62 @@ public class GuildTests
 
             Press(main.transform, "Btn_Guild");
             UIIndoorGuildCamp camp = Form<UIIndoorGuildCamp>("Lobby_InDoor_GuildCamp");
+
+            // the camp asks for the guild's raid map and for last week's rank reward, whose answer shows in its popup
+            GS_RAIDMAPOPEN_ACK maps = new GS_RAIDMAPOPEN_ACK();
+            maps.RaidMapType = Request<GS_RAIDMAPOPEN_REQ>(ePACKET_ID.GS_RAIDMAPOPEN_REQ).RaidMapType;
+            maps.ConquerRaidMapOpenInfo.MapID = 301;
+            FromStart.Send(ePACKET_ID.GS_RAIDMAPOPEN_ACK, maps);
+            GS_GUILD_NOTICE_BOARD_INFO_ACK board = new GS_GUILD_NOTICE_BOARD_INFO_ACK();
+            board.OnAcquire();
+            board._GuildNoticeBoardInfo[0].i64NoticeBoardID = 1;
+            TKMarshal.StringChar("Sora", ref board._GuildNoticeBoardInfo[0].strName);
+            TKMarshal.StringChar("Raid at nine", ref board._GuildNoticeBoardInfo[0].strText);
+            FromStart.Send(ePACKET_ID.GS_GUILD_NOTICE_BOARD_INFO_ACK, board);
+            Request<GS_GUILD_RANK_WEEKLY_REWARD_SEND_MAIL_REQ>(ePACKET_ID.GS_GUILD_RANKREWARDDATA_SEND_MAIL_REQ);
+            GS_GUILD_RANK_WEEKLY_REWARD_SEND_MAIL_ACK weekly = new GS_GUILD_RANK_WEEKLY_REWARD_SEND_MAIL_ACK { RankType = 1, Guildclass = 4, PreviousGrade = 2, PreviousRank = 12, LastPreviousRank = 200, subPacketCnt = 2 };
+            FromStart.Send(ePACKET_ID.GS_GUILD_RANK_WEEKLY_REWARD_SEND_MAIL_ACK, weekly, new clMailInfo { ItemData = { ItemUnique = 988888, ItemNum = 130 } }, new clMailInfo { ItemData = { ItemUnique = 999999, ItemNum = 26000 } });
+            UIGuild_Weekly_Rewards popup = Form<UIGuild_Weekly_Rewards>("Guild_Weekly_Rewards");
+            Assert.Equal("Last week's rank: 12 (top 6%)", Control<UILabel>(popup, "Label_Guild_Ranking").text);
+            Assert.Equal("+30 bonus", Control<UILabel>(popup, "Label_Art_Bonus").text);
+            Assert.Equal("26,000", Control<UILabel>(popup, "Label_Gold_Reward").text);
+            Press(popup.transform, "Button_OK");
+
+            // the board button shows the members' notices
+            Press(camp.transform, "Btn_GoBoard");
+            UIGuild_Board boardForm = Form<UIGuild_Board>("Guild_Board");
+            Assert.Contains("[Sora] : Raid at nine", Control<UILabel>(boardForm, "Label_Notice").text);
+            Press(boardForm.transform, "Button_Close");
+
+            // the raid button opens the subjugation of the guild's raid map: the battle data answered shows the battles
+            // left, and Start with no party picked is refused for it
+            Press(camp.transform, "MenuSet/Btn_Guild_Raid");
+            UIGuild_Suppression raid = Form<UIGuild_Suppression>("Guild_Suppression");
+            GS_GUILD_BATTLE_DATA_GET_ACK battles = new GS_GUILD_BATTLE_DATA_GET_ACK();
+            battles.GuildBattleData.i32GuildBattleType = Request<GS_GUILD_BATTLE_DATA_GET_REQ>(ePACKET_ID.GS_GUILD_BATTLE_DATA_GET_REQ).i32GuildBattleType;
+            battles.GuildBattleData.BattleNum = 3;
+            battles.GuildBattleData.ReSetTime = 1;
+            FromStart.Send(ePACKET_ID.GS_GUILD_BATTLE_DATA_GET_ACK, battles);
+            Assert.True(FromStart.RunUntil(() => Control<UILabel>(raid, "Right_Window/Label_MyWin").text == "Battles left: 3"));
+            Press(raid.transform, "Right_Window/Btn_StartBattle");
+            OkMessageBox();
+            Assert.True(ItemsTests.Notified("Your battle members are not ready."));
+            Back();
+
+            // the smithy lists the members' productions under way; Produce lists the designs held, one picked shows its
+            // name, and Enter asks the game server to make it
+            Press(camp.transform, "MenuSet/Btn_Guild_Smithy");
+            UIGuild_ProduceSelect produce = Form<UIGuild_ProduceSelect>("Guild_ProduceSelect");
+            Assert.Single(Control<ScrollGrid.CustomGrid>(produce, "DLG_GuildProduce/Grid_GuildClan")._dataManager._TotalDataList);
+            Press(produce.transform, "DLG_MyProduce/Btn/Btn_Produce");
+            object design = Assert.Single(Control<ScrollGrid.CustomGrid>(produce, "DLG_ProduceInventory/Inventory_Weapon/Item_WindowNormal")._dataManager._TotalDataList);
+            ((UIInventory_Item.InventoryItemInfo)design)._UIInventory_Item.BtnClick();
+            Assert.Equal("Iron Sword Design", Control<UILabel>(produce, "DLG_MyProduce/Label_ProduceItem").text);
+            Press(produce.transform, "DLG_MyProduce/Btn/Btn_Enter");
+            Assert.Equal((short)5, Request<GS_GUILD_MAKE_ITEM_START_REQ>(ePACKET_ID.GS_GUILD_MAKE_ITEM_START_REQ).i16ItemPos);
+            Back();
+            Back();
+
             Press(camp.transform, "Btn_Guild_Info");
             UIGuildInfo_Window form = Form<UIGuildInfo_Window>("GuildInfo_Window");
             Assert.Equal(UIGuildInfo_Window.eSTATE.JOIN, form.GetState);
@@ -393,7 +529,7 @@ public class GuildTests
 
             // the history: back in the camp, then in the form again, the history button shows the news; it opens the
             // history, newest first, and clears its mark
-            Press(UIFormManager.Instance.FindUIForm<UIPanelTitle>(UIFormManager.PANELTITLE).transform, "Btn_Back");
+            Back();
             Assert.False(form.Visible);
             Assert.True(UIForm.FindControl(camp.transform, "Btn_Guild_Info/Sprite_InvNotice").gameObject.activeSelf);
             Press(camp.transform, "Btn_Guild_Info");

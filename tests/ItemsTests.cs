@@ -51,7 +51,7 @@ public class ItemsTests
     }
 
     // Held items in the normal bag (stones, materials).
-    static clClient_Item_Info Normal(long id, int unique, short pos, long count)
+    internal static clClient_Item_Info Normal(long id, int unique, short pos, long count)
     {
         clClient_Item_Info held = Held(id, unique, pos, 1);
         held.Item.i16PosType = (short)eITEM_POSTYPE.INVEN_NORMAL;
@@ -224,7 +224,7 @@ public class ItemsTests
     }
 
     // The notices that are showing (the notify form shows the last three).
-    static bool Notified(string text)
+    internal static bool Notified(string text)
     {
         UIForm notify = UIFormManager.Instance.FindUIForm<UIForm>(UIFormManager.NOTIFY);
         for (int i = 1; notify != null && i <= 3; i++)
