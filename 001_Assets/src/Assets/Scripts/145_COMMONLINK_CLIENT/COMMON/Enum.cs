@@ -1132,8 +1132,8 @@ namespace Teldetec.COMMON
 		BOW,
 		STAFF,
 		RANDOM,
+		MAX,
 		POINT,
-		MAX
 	}
 	public enum eSTORE_TAP
 	{

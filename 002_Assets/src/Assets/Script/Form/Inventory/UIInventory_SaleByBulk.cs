@@ -597,23 +597,23 @@ public class UIInventory_SaleByBulk : UIForm
 		else if (_ItemInfo.GetItemRankType() == eITEM_RANK_TYPE.DEFENSE)
 		{
 			eItem_Type eItemType = _ItemInfo.eItemType;
-			if (eItemType != eItem_Type.ArmorHeadUpper)
+			if (eItemType != eItem_Type.HELMET)
 			{
 				switch (eItemType)
 				{
-				case eItem_Type.ArmorLeftUpper:
+				case eItem_Type.ARMOR:
 					if (!this.IsItemSaleAtb(this.m_i32ItemSaleAtbKind[2]))
 					{
 						return false;
 					}
 					return true;
-				case eItem_Type.ArmorRightUpper:
+				case eItem_Type.GLOVE:
 					if (!this.IsItemSaleAtb(this.m_i32ItemSaleAtbKind[3]))
 					{
 						return false;
 					}
 					return true;
-				case eItem_Type.ArmorLeftLower:
+				case eItem_Type.BOOTS:
 					if (!this.IsItemSaleAtb(this.m_i32ItemSaleAtbKind[4]))
 					{
 						return false;
