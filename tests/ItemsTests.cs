@@ -120,7 +120,8 @@ public class ItemsTests
     // Job: the inventory with its sort and filter, and an item's detail. The items come with the game server's item
     // notice at login; the lobby's bag button opens the inventory; a tab button shows only that kind of item, by grade,
     // then rank (both highest first), then item number. An item pressed opens its detail with its name and grade; the
-    // lock button asks the game server to lock it and closes the detail; the server's answer locks the held item.
+    // lock button asks the game server to lock it and closes the detail; the server's answer locks the held item. The
+    // bulk sale sells the items of the kinds and grades chosen.
     [Fact]
     public void InventoryTabListsItsKindByGradeRankAndNumberAndTheDetailsLockButtonLocksIt()
     {
@@ -128,6 +129,7 @@ public class ItemsTests
         {
             clClient_Item_Info ranked = Held(505, 21102, 4, 3);
             ranked.Item.byItemRank = 2;
+            PlayerPrefs.DeleteKey("ItemSaleAtb");      // the bulk sale's last choice
             FromStart.NextItems = new[] { Held(501, 21101, 0, 2), Held(502, 21201, 1, 5), Held(503, 21102, 2, 4), Held(504, 21102, 3, 3), ranked, Held(506, 21101, 5, 3) };
             Press(FromStart.ToLobby("Rika", 0), "Btn_OpenInventory");
             UIInventoryBox box = null;
@@ -154,6 +156,14 @@ public class ItemsTests
             ack.i32Result = 0; ack.iLock = 1; ack.i64ItemID = 503; ack.i16PosType = req.i16PosType; ack.i16ItemPos = 2; ack.i64StateAtb = 2;
             FromStart.Send(ePACKET_ID.GS_ITEM_LOCK_ACK, ack);
             Assert.True(FromStart.RunUntil(() => User.Instance.ItemInventory.GetItemByPosTypeItemPos(req.i16PosType, 2).IsStateAtb(2)));
+
+            // the bulk sale, from weapons of normal grade (its first choice) to helmets of high grade, sends the helmet
+            Press(box, "Lobby_Inventory_Full/Btn_SelectSale");
+            UIInventory_SaleByBulk sale = UIFormManager.Instance.FindUIForm<UIInventory_SaleByBulk>("Inventory_SaleByBulk");
+            foreach (string choice in new[] { "Item_Kind/Btn_Weapon", "Item_Kind/Btn_Helmet", "Item_Class/Btn_Normal", "Item_Class/Btn_HighRank", "Btn_OK" })
+                Press(sale, "Sale_Window/" + choice);
+            GS_ITEMS_SELL_REQ sell = Sent<GS_ITEMS_SELL_REQ>(FromStart.Server, ePACKET_ID.GS_ITEMS_SELL_REQ);
+            Assert.Equal(new long[] { 501, 0 }, sell.i64ItemID[..2]);
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally
@@ -445,9 +455,10 @@ public class ItemsTests
         }
     }
 
-    // Job: the lucky roulette. The lobby's roulette button opens the inn (its keeper greets the player), which makes the wheel and its
-    // item-got popup; the start button asks the game server for a spin; the answer puts the item won (a helmet of the item
-    // table) in the bag and sets the wheel going; when it stops the helmet is revealed and the popup shows what came; its OK
+    // Job: the lucky roulette. The lobby's roulette button opens the inn (its keeper greets the player), which makes the wheel
+    // with the roulette table's goods on its slots and its item-got popup; the start button asks the game server for a
+    // spin; the answer puts the item won (the helmet of slot 3) in the bag and sets the wheel going; it stops on that slot,
+    // the helmet is revealed and the popup shows what came; its OK
     // button closes it and tells the form that waits for it, once.
     [Fact]
     public void RouletteStartAsksForASpinAndTheAnswerPutsTheItemWonInTheBag()
@@ -467,6 +478,8 @@ public class ItemsTests
             UILuckyRoulette roulette = UIFormManager.Instance.FindUIForm<UILuckyRoulette>("Inn_LuckyRoulette");
             Assert.True(roulette.Visible);
             UILuckyRoulette_ItemGet itemGet = UIFormManager.Instance.FindUIForm<UILuckyRoulette_ItemGet>("Inn_LuckyRoulette_ItemGet");
+            Transform wheel = UIForm.FindControl(roulette.transform, "Sprite_Roulette");
+            Assert.Equal("Leather Helmet", wheel.Find("Roulette_Slot_3/_lbRewardItemCount").GetComponent<UILabel>().text);    // the roulette table's third slot
 
             Control<UIButton>(roulette, "Btn_Start").OnClick();
             Assert.Equal(User.Instance.UserID, Sent<GS_ROULETTE_PLAY_REQ>(server, ePACKET_ID.GS_ROULETTE_PLAY_REQ).i64UserID);
@@ -483,6 +496,7 @@ public class ItemsTests
             Assert.False(itemGet.Visible);
 
             Assert.True(PlayerLoop.RunUntil(() => itemGet.Visible, 3000));    // the wheel slows to a stop, the helmet is revealed
+            Assert.InRange(wheel.localEulerAngles.z, 360 - 36 * 2.5f, 360 - 36 * 1.5f);    // slot 3 (of ten) under the pointer
             Assert.False(UIForm.FindControl(roulette.transform, "Sprite_Roulette").GetComponent<UIRoulette>().IsActionRoulette());
             Assert.True(UIFormManager.Instance.FindUIForm<UICutScene_ItemRandom>("Lobby_Direct_ItemRandom").Visible);
             Assert.Equal(21101, itemGet.ItemData.clItem.i32ItemUnique);

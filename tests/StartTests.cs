@@ -99,7 +99,8 @@ public class StartTests
 
     // Job: an existing account: the login screen's own button logs in through the login server, connects to the
     // game server that it names with the key it hands out; with the user's data in, the game loads its tables in
-    // StgInitialize, enters the lobby room and shows the lobby's main form with the player's name and gold.
+    // StgInitialize, enters the lobby room and shows the lobby's main form with the player's name and gold; the user
+    // info's points drop-down lists the contents that take points.
     [Fact]
     public void ExistingAccountGoesFromTheLoginButtonIntoTheLobby()
     {
@@ -111,8 +112,14 @@ public class StartTests
             Assert.Null(UIFormManager.Instance.FindUIForm<UILogin>("LOGIN"));
             Assert.Equal(new string[] { "StgStart", "Stg1stSystemCheck", "StgLogin", "StgNPatchLauncher", "StgInitialize", "StgLobby" }, FromStart.Entered.ToArray());
             Assert.Equal("[f5ce89]Rika", Control<UILabel>(main, "Label_UserName").text);
-            Assert.Equal("[fff4da]12,345", Control<UILabel>(UIFormManager.Instance.FindUIForm<UILobbyUserInfo>("Lobby_UserInfo"), "Label_GoldNum").text);
+            UILobbyUserInfo info = UIFormManager.Instance.FindUIForm<UILobbyUserInfo>("Lobby_UserInfo");
+            Assert.Equal("[fff4da]12,345", Control<UILabel>(info, "Label_GoldNum").text);
             PlayerLoop.RunFrames(900);
+
+            // the points drop-down lists the contents that take points, those of a guild only in a guild
+            Control<UIButton>(info, "Btn_HowPoint_Down").OnClick();
+            List<object> points = Control<ScrollGrid.CustomGrid>(info, "Contents_List/Grid_List")._dataManager._TotalDataList;
+            Assert.Equal("Scenario DailyRaid Raid PVP MAZE_BATTLE DEPARAVITY_TEMPLE EXPEDITION ROULETTE", string.Join(" ", points.ConvertAll(point => ((UIContentsPoints.PointType)point).eType)));
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally

@@ -348,15 +348,29 @@ public class UiLobbyTests
         }
     }
 
-    // Job: the lobby camp. The lobby's challenge button opens the challenge screen, whose barracks button opens the camp;
-    // its locked third slot's unlock button opens the slot purchase box with the price of the third slot (common
-    // constants); with hearts enough its purchase button asks the game server to open that slot and closes.
+    // Job: the lobby camp. With a hero training since ten minutes, the lobby's content notice tells it; the lobby's
+    // challenge button opens the challenge screen, whose barracks button opens the camp with its grade's exp (camp
+    // table) and the slot's exp so far; its locked third slot's unlock button opens the slot purchase box with the price
+    // of the third slot (common constants); with hearts enough its purchase button asks the game server to open that
+    // slot and closes. The upgrade button opens the upgrade, whose button asks the server for grade 2; at grade 2 a
+    // leader below the next grade's level is refused and nothing is asked.
     [Fact]
     public void CampSlotPurchaseShowsThePriceAndAsksTheServerToOpenTheSlot()
     {
         try
         {
-            UILobby_Camp_Slot_Confirm box = CampSlotBox(FromStart.ToLobby("Rika", 1000));
+            FromStart.NextUserData = user => { user._CampHeroData[0].i64HeroID = 12; user._CampHeroData[0].i64StartTimeSec = COMMON_Type.GetCorrectTimeSec() - 600; };
+            UILobbyMain main = FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1001, 10), FromStart.Hero(12, 1002, 1));
+            UIForm notices = UIFormManager.Instance.FindUIForm<UIContentsNotification>("ContentsNotification");
+            UIContentViewInfo_Normal notice = null;
+            Assert.True(FromStart.RunUntil(() => (notice = notices.GetComponentInChildren<UIContentViewInfo_Normal>(true)) != null));
+            Assert.Equal("Heroes in training: 1/4", notice.GetComponentInChildren<UILabel>(true).text);
+
+            UILobby_Camp_Slot_Confirm box = CampSlotBox(main);
+            UILobby_Camp_Main camp = UIFormManager.Instance.FindUIForm<UILobby_Camp_Main>("Lobby_Camp_Main");
+            Assert.Equal("10", Control<UILabel>(camp, "DLG_Camp_Main/Upgrade/EXP_01").text);
+            PlayerLoop.Step();
+            Assert.Equal("100", Control<UILabel>(camp, "DLG_Camp_Main/Slot01/Training/Label_EXP").text);
             Transform window = UIForm.FindControl(box.transform, "Window");
             Assert.Equal("100", UIForm.FindControl(window, "Label_Cash_Price").GetComponent<UILabel>().text);
 
@@ -366,6 +380,24 @@ public class UiLobbyTests
             TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_CAMP_SLOT_OPEN_REQ).Body, 0, req);
             Assert.Equal(2, req.bySlotIndex);
             Assert.False(box.Visible);
+
+            Press(camp, "DLG_Camp_Main/Upgrade/Btn_Upgrade");
+            Press(UIFormManager.Instance.FindUIForm<UILobby_Camp_Upgrade>("Lobby_Camp_Upgrade"), "Window/Button_Upgrade");
+            GS_CAMP_UPGRADE_REQ upgrade = new GS_CAMP_UPGRADE_REQ();
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_CAMP_UPGRADE_REQ).Body, 0, upgrade);
+            Assert.Equal(2, upgrade.byGrade);
+            GS_CAMP_UPGRADE_ACK upgraded = new GS_CAMP_UPGRADE_ACK();
+            upgraded.i32Result = 0;
+            upgraded.i16UserSubDataType = (short)eUSERSUBDATA_TYPE.CAMP_INFO;
+            upgraded.i64UserSubDataValue = 2 << 8;
+            FromStart.Send(ePACKET_ID.GS_CAMP_UPGRADE_ACK, upgraded);
+            Assert.True(FromStart.RunUntil(() => User.Instance.GetCampGrade() == 2));
+            PlayerLoop.Step(1.1f);     // the upgrade request waits a second before it can go again
+            Press(camp, "DLG_Camp_Main/Upgrade/Btn_Upgrade");
+            Press(UIFormManager.Instance.FindUIForm<UILobby_Camp_Upgrade>("Lobby_Camp_Upgrade"), "Window/Button_Upgrade");
+            Assert.True(UIFormManager.Instance.FindUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX).Visible);
+            Assert.Null(Sent(FromStart.Server, ePACKET_ID.GS_CAMP_UPGRADE_REQ, 300));
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally
         {
@@ -404,14 +436,17 @@ public class UiLobbyTests
         return mail;
     }
 
-    // Job: the lobby main screen as the start reaches it: a new mail lights its post button; with the normal
-    // attendance's days all taken, its attendance button opens the reward form of the next attendance.
+    // Job: the lobby main screen as the start reaches it: with no hero training its content notice shows no row; a new
+    // mail lights its post button; with the normal attendance's days all taken, its attendance button opens the reward
+    // form of the next attendance.
     [Fact]
     public void LobbyMainShowsNewMailAndItsAttendanceButtonOpensTheAttendanceReward()
     {
         try
         {
             UILobbyMain main = FromStart.ToLobby("Rika", 12345);
+            PlayerLoop.Step(2.1f);     // the content notices are looked at every two seconds: no hero trains, no notice
+            Assert.Empty(UIFormManager.Instance.FindUIForm<UIContentsNotification>("ContentsNotification").GetComponentsInChildren<UIContentViewInfo_Normal>(true));
 
             User.Instance.MailManager.SetNewMailNotify(eMailType.Gift_Point, true);
             Assert.True(Control<UISprite>(main, "Btn_OpenPost/Sprite_Notice").gameObject.activeSelf);
@@ -429,7 +464,8 @@ public class UiLobbyTests
     }
 
     // Job: the lobby's building buttons: the post button opens the mail box on its gift tab, which asks the game server
-    // for that list; the list the server answers fills the gift grid and the mail count. The friends button opens the
+    // for that list; the list the server answers fills the gift grid and the mail count, a system mail showing its sender
+    // and message (mail tables). The friends button opens the
     // friend list, whose search tab asks the server for recommended friends; its search asks the server for a player by
     // name, the found player's row asks him as a friend and the answer adds him, each answer freeing the next search and
     // request (twice in a row).
@@ -454,10 +490,16 @@ public class UiLobbyTests
             Assert.True(mail != null && mail.Visible, FromStart.Stages());
             ack.MailType = (short)eMailType.Gift_Gift;
             ack.subPacketCnt = ack.subMaxCnt = ack.NowListCount = 2;
-            FromStart.Send(ePACKET_ID.GS_MAIL_GETLIST_ACK, ack, Mail(501, eMailType.Gift_Gift), Mail(502, eMailType.Gift_Gift));
+            clMailInfo bought = Mail(502, eMailType.Gift_Gift);     // the shop's mail (system sender and message)
+            bought.BaseData.SenderIndex = 4;
+            bought.BaseData.MessageIndex = 18;
+            FromStart.Send(ePACKET_ID.GS_MAIL_GETLIST_ACK, ack, Mail(501, eMailType.Gift_Gift), bought);
             ScrollGrid.CustomGrid gifts = Control<ScrollGrid.CustomGrid>(mail, "Lobby_Community_Mail/List_Gift/Grid_Gift");
             Assert.True(FromStart.RunUntil(() => gifts._dataManager._TotalDataCount == 2));
             Assert.Equal(502L, ((UIMailListItem.MailListItem_Info)gifts._dataManager._TotalDataList[1]).MailInfo.BaseData.MailID);
+            UIMailListItem shopMail = System.Array.Find(gifts.GetComponentsInChildren<UIMailListItem>(), item => item.MailID == 502);
+            Assert.Equal("Shop", UIForm.FindControl(shopMail.transform, "_labelSenderName").GetComponent<UILabel>().text);
+            Assert.Contains("Thank you for your purchase.", UIForm.FindControl(shopMail.transform, "_labelMessage").GetComponent<UILabel>().text);
             Assert.StartsWith("(2 / ", Control<UILabel>(mail, "Lobby_Community_Mail/Label_MailNum").text);
             mail.CallbackClose();
 
@@ -636,7 +678,8 @@ public class UiLobbyTests
     // package; its buy button's confirm box asks the game server to check the product; the server's go-ahead hands the
     // product to the store's billing, which answers unpaid: nothing is granted or recorded. The equipment tab's goods
     // priced in gold (item 999999) is bought with gold enough: the game server's answer sets the gold left; with too
-    // little left it is refused on the spot with the gold message and nothing is sent.
+    // little left it is refused on the spot with the gold message and nothing is sent. The weapon choice box's buy
+    // button opens the weapon select.
     [Fact]
     public void ShopSellsTheGoodsOfItsTabsThroughTheirBuyButtons()
     {
@@ -678,6 +721,13 @@ public class UiLobbyTests
             Assert.True(box.Visible);
             Assert.Equal(foundation.NrTSingleton<TableText>.Instance.GetTextByInterface("851"), Control<UILabel>(box, "note").text);
             Assert.Null(Sent(FromStart.Server, ePACKET_ID.GS_PURCHASE_PRICE_REQ, 300));
+
+            // the weapon choice box opens the weapon select, a button for each weapon type and one for a random one
+            PlayerLoop.Step(2.1f);
+            Buy(store, eSTORE_TAP.EQUIPMENT, 16);
+            UIIndoorStoreSelect select = UIFormManager.Instance.FindUIForm<UIIndoorStoreSelect>("Lobby_Indoor_Store_Select");
+            Assert.True(select != null && select.Visible, FromStart.Stages());
+            Assert.Equal("Random", Control<UILabel>(select, "Select_Window/ItemSelect/Shop_BuyItem2_AllRandom/Label_ProductName").text);
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally
@@ -1043,8 +1093,9 @@ public class UiLobbyTests
     }
 
     // Job: achievements. The lobby's achievement button opens the achievement list; on its battle tab it shows the
-    // table's battle rows with the progress the server's list gives; the server's answer to a reward turns that row to
-    // done and shows the reward.
+    // table's battle rows with their titles and the progress the server's list gives; the server's answer to a reward
+    // turns that row to done and shows the reward. A row going on has its Go button, which leads to its building; the
+    // server's notice of an achievement done slides in its title.
     [Fact]
     public void AchievementListShowsTheTableRowsWithTheServersProgressAndReward()
     {
@@ -1064,7 +1115,7 @@ public class UiLobbyTests
             FromStart.Send(ePACKET_ID.GS_ACHIEVEMENT_LIST_ACK, ack,
                 Achievement(11, eACHIEVEMENT_TYPE.BATTLE, 1, 40, eACHIEVEMENT_STATE.COMPLETE),
                 Achievement(12, eACHIEVEMENT_TYPE.BATTLE, 2, 10, eACHIEVEMENT_STATE.COMPLETE),
-                Achievement(13, eACHIEVEMENT_TYPE.SOLDIER, 3, 1, eACHIEVEMENT_STATE.COMPLETE));
+                Achievement(13, eACHIEVEMENT_TYPE.SOLDIER, 3, 0, eACHIEVEMENT_STATE.NOT_COMPLETE));
             ScrollGrid.CustomGrid grid = Control<ScrollGrid.CustomGrid>(list, "Grid_Achievement");
             Assert.True(FromStart.RunUntil(() => grid._dataManager._TotalDataCount == 2));
             PlayerLoop.Step(0.6f);
@@ -1096,6 +1147,24 @@ public class UiLobbyTests
             Assert.Equal((byte)eACHIEVEMENT_STATE.END, User.Instance.AchievementManager.GetAchievementDataByIndex(eACHIEVEMENT_TYPE.BATTLE, 2).info.ACHIEVEMENT_State);
             Assert.Equal(2, grid._dataManager._TotalDataCount);
             Assert.True(UIFormManager.Instance.FindUIForm<UIItemReward_View>("ItemReward_View").Visible);
+            Assert.Equal("Monster Hunter", UIForm.FindControl(monsters.AchievementListItem.transform, "_lbAchievementName").GetComponent<UILabel>().text);
+
+            // the hero tab's leader row, going on: its Go button closes the list and opens the heroes (achievement shortcuts)
+            Control<UIToggle>(list, "Btn_Merc").value = true;
+            PlayerLoop.Step(0.2f);
+            AchievementInfo leader = User.Instance.AchievementManager.GetAchievementDataByIndex(eACHIEVEMENT_TYPE.SOLDIER, 3);
+            UIForm.FindControl(leader.AchievementListItem.transform, "_btnAction").GetComponent<UIButton>().OnClick();
+            Assert.False(list.Visible);
+            UIHeroManagement_Main heroes = null;
+            Assert.True(FromStart.RunUntil(() => (heroes = UIFormManager.Instance.FindUIForm<UIHeroManagement_Main>("HeroManagement_Main")) != null && heroes.Visible), FromStart.Stages());
+
+            // the server's notice that it is done slides its title in
+            GS_ACHIEVEMENT_COMPLETE_NFY done = new GS_ACHIEVEMENT_COMPLETE_NFY();
+            done.subPacketCnt = done.subMaxCnt = 1;
+            FromStart.Send(ePACKET_ID.GS_ACHIEVEMENT_COMPLETE_NFY, done, new ACHIEVEMENT_COMPLETE_INFO { AchievementType = (byte)eACHIEVEMENT_TYPE.SOLDIER, Index = 3, UpdateValue = 1 });
+            UIAchievementFinish_Notify slide = null;
+            Assert.True(FromStart.RunUntil(() => (slide = UIFormManager.Instance.FindUIForm<UIAchievementFinish_Notify>("Complete_Slide")) != null && slide.Visible), FromStart.Stages());
+            Assert.Equal("Leader's Training", Control<UILabel>(slide, "Label_Title").text);
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally

@@ -588,7 +588,7 @@ public class TableManager : foundation.NrTSingleton<TableManager>
     {
         for (int i = 0; i < (int)COMMON_Type.eCONTENTNOTICE.MAX; ++i)
         {
-            if (m_strContentNotice[i].Equals(strCompare) == true)
+            if (((COMMON_Type.eCONTENTNOTICE)i).ToString().ToLower().Equals(strCompare) == true)
                 return (COMMON_Type.eCONTENTNOTICE)i;
         }
 
