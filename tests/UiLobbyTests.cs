@@ -348,15 +348,29 @@ public class UiLobbyTests
         }
     }
 
-    // Job: the lobby camp. The lobby's challenge button opens the challenge screen, whose barracks button opens the camp;
-    // its locked third slot's unlock button opens the slot purchase box with the price of the third slot (common
-    // constants); with hearts enough its purchase button asks the game server to open that slot and closes.
+    // Job: the lobby camp. With a hero training since ten minutes, the lobby's content notice tells it; the lobby's
+    // challenge button opens the challenge screen, whose barracks button opens the camp with its grade's exp (camp
+    // table) and the slot's exp so far; its locked third slot's unlock button opens the slot purchase box with the price
+    // of the third slot (common constants); with hearts enough its purchase button asks the game server to open that
+    // slot and closes. The upgrade button opens the upgrade, whose button asks the server for grade 2; at grade 2 a
+    // leader below the next grade's level is refused and nothing is asked.
     [Fact]
     public void CampSlotPurchaseShowsThePriceAndAsksTheServerToOpenTheSlot()
     {
         try
         {
-            UILobby_Camp_Slot_Confirm box = CampSlotBox(FromStart.ToLobby("Rika", 1000));
+            FromStart.NextUserData = user => { user._CampHeroData[0].i64HeroID = 12; user._CampHeroData[0].i64StartTimeSec = COMMON_Type.GetCorrectTimeSec() - 600; };
+            UILobbyMain main = FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1001, 10), FromStart.Hero(12, 1002, 1));
+            UIForm notices = UIFormManager.Instance.FindUIForm<UIContentsNotification>("ContentsNotification");
+            UIContentViewInfo_Normal notice = null;
+            Assert.True(FromStart.RunUntil(() => (notice = notices.GetComponentInChildren<UIContentViewInfo_Normal>(true)) != null));
+            Assert.Equal("Heroes in training: 1/4", notice.GetComponentInChildren<UILabel>(true).text);
+
+            UILobby_Camp_Slot_Confirm box = CampSlotBox(main);
+            UILobby_Camp_Main camp = UIFormManager.Instance.FindUIForm<UILobby_Camp_Main>("Lobby_Camp_Main");
+            Assert.Equal("10", Control<UILabel>(camp, "DLG_Camp_Main/Upgrade/EXP_01").text);
+            PlayerLoop.Step();
+            Assert.Equal("100", Control<UILabel>(camp, "DLG_Camp_Main/Slot01/Training/Label_EXP").text);
             Transform window = UIForm.FindControl(box.transform, "Window");
             Assert.Equal("100", UIForm.FindControl(window, "Label_Cash_Price").GetComponent<UILabel>().text);
 
@@ -366,6 +380,24 @@ public class UiLobbyTests
             TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_CAMP_SLOT_OPEN_REQ).Body, 0, req);
             Assert.Equal(2, req.bySlotIndex);
             Assert.False(box.Visible);
+
+            Press(camp, "DLG_Camp_Main/Upgrade/Btn_Upgrade");
+            Press(UIFormManager.Instance.FindUIForm<UILobby_Camp_Upgrade>("Lobby_Camp_Upgrade"), "Window/Button_Upgrade");
+            GS_CAMP_UPGRADE_REQ upgrade = new GS_CAMP_UPGRADE_REQ();
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_CAMP_UPGRADE_REQ).Body, 0, upgrade);
+            Assert.Equal(2, upgrade.byGrade);
+            GS_CAMP_UPGRADE_ACK upgraded = new GS_CAMP_UPGRADE_ACK();
+            upgraded.i32Result = 0;
+            upgraded.i16UserSubDataType = (short)eUSERSUBDATA_TYPE.CAMP_INFO;
+            upgraded.i64UserSubDataValue = 2 << 8;
+            FromStart.Send(ePACKET_ID.GS_CAMP_UPGRADE_ACK, upgraded);
+            Assert.True(FromStart.RunUntil(() => User.Instance.GetCampGrade() == 2));
+            PlayerLoop.Step(1.1f);     // the upgrade request waits a second before it can go again
+            Press(camp, "DLG_Camp_Main/Upgrade/Btn_Upgrade");
+            Press(UIFormManager.Instance.FindUIForm<UILobby_Camp_Upgrade>("Lobby_Camp_Upgrade"), "Window/Button_Upgrade");
+            Assert.True(UIFormManager.Instance.FindUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX).Visible);
+            Assert.Null(Sent(FromStart.Server, ePACKET_ID.GS_CAMP_UPGRADE_REQ, 300));
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally
         {
@@ -404,14 +436,17 @@ public class UiLobbyTests
         return mail;
     }
 
-    // Job: the lobby main screen as the start reaches it: a new mail lights its post button; with the normal
-    // attendance's days all taken, its attendance button opens the reward form of the next attendance.
+    // Job: the lobby main screen as the start reaches it: with no hero training its content notice shows no row; a new
+    // mail lights its post button; with the normal attendance's days all taken, its attendance button opens the reward
+    // form of the next attendance.
     [Fact]
     public void LobbyMainShowsNewMailAndItsAttendanceButtonOpensTheAttendanceReward()
     {
         try
         {
             UILobbyMain main = FromStart.ToLobby("Rika", 12345);
+            PlayerLoop.Step(2.1f);     // the content notices are looked at every two seconds: no hero trains, no notice
+            Assert.Empty(UIFormManager.Instance.FindUIForm<UIContentsNotification>("ContentsNotification").GetComponentsInChildren<UIContentViewInfo_Normal>(true));
 
             User.Instance.MailManager.SetNewMailNotify(eMailType.Gift_Point, true);
             Assert.True(Control<UISprite>(main, "Btn_OpenPost/Sprite_Notice").gameObject.activeSelf);
@@ -429,7 +464,8 @@ public class UiLobbyTests
     }
 
     // Job: the lobby's building buttons: the post button opens the mail box on its gift tab, which asks the game server
-    // for that list; the list the server answers fills the gift grid and the mail count. The friends button opens the
+    // for that list; the list the server answers fills the gift grid and the mail count, a system mail showing its sender
+    // and message (mail tables). The friends button opens the
     // friend list, whose search tab asks the server for recommended friends; its search asks the server for a player by
     // name, the found player's row asks him as a friend and the answer adds him, each answer freeing the next search and
     // request (twice in a row).
@@ -454,10 +490,16 @@ public class UiLobbyTests
             Assert.True(mail != null && mail.Visible, FromStart.Stages());
             ack.MailType = (short)eMailType.Gift_Gift;
             ack.subPacketCnt = ack.subMaxCnt = ack.NowListCount = 2;
-            FromStart.Send(ePACKET_ID.GS_MAIL_GETLIST_ACK, ack, Mail(501, eMailType.Gift_Gift), Mail(502, eMailType.Gift_Gift));
+            clMailInfo bought = Mail(502, eMailType.Gift_Gift);     // the shop's mail (system sender and message)
+            bought.BaseData.SenderIndex = 4;
+            bought.BaseData.MessageIndex = 18;
+            FromStart.Send(ePACKET_ID.GS_MAIL_GETLIST_ACK, ack, Mail(501, eMailType.Gift_Gift), bought);
             ScrollGrid.CustomGrid gifts = Control<ScrollGrid.CustomGrid>(mail, "Lobby_Community_Mail/List_Gift/Grid_Gift");
             Assert.True(FromStart.RunUntil(() => gifts._dataManager._TotalDataCount == 2));
             Assert.Equal(502L, ((UIMailListItem.MailListItem_Info)gifts._dataManager._TotalDataList[1]).MailInfo.BaseData.MailID);
+            UIMailListItem shopMail = System.Array.Find(gifts.GetComponentsInChildren<UIMailListItem>(), item => item.MailID == 502);
+            Assert.Equal("Shop", UIForm.FindControl(shopMail.transform, "_labelSenderName").GetComponent<UILabel>().text);
+            Assert.Contains("Thank you for your purchase.", UIForm.FindControl(shopMail.transform, "_labelMessage").GetComponent<UILabel>().text);
             Assert.StartsWith("(2 / ", Control<UILabel>(mail, "Lobby_Community_Mail/Label_MailNum").text);
             mail.CallbackClose();
 
@@ -636,17 +678,21 @@ public class UiLobbyTests
     // package; its buy button's confirm box asks the game server to check the product; the server's go-ahead hands the
     // product to the store's billing, which answers unpaid: nothing is granted or recorded. The equipment tab's goods
     // priced in gold (item 999999) is bought with gold enough: the game server's answer sets the gold left; with too
-    // little left it is refused on the spot with the gold message and nothing is sent.
+    // little left it is refused on the spot with the gold message and nothing is sent. The gold tab's goods at stepped
+    // prices opens the quantity select, whose arrows count up to what the hearts buy (and the server's most at once).
+    // The weapon choice box's buy button opens the weapon select.
     [Fact]
     public void ShopSellsTheGoodsOfItsTabsThroughTheirBuyButtons()
     {
         try
         {
+            FromStart.NextUserData = user => user.i64Hearts = 1000;
             UIIndoorStore store = OpenShop(999);
             List<string> tabs = Control<ScrollGrid.CustomGrid>(store, "Btn_Tabs")._dataManager._TotalDataList.ConvertAll(tab => ((UIStore_TabButton.StoreTabButtonInfo)tab).Text_Button);
             Assert.Equal(new[] { "Packages", "Equipment", "Gold", "Hearts" }, tabs.ToArray());
 
             UIIndoorStoreConfirm confirm = Buy(store, eSTORE_TAP.PACKAGE, 31);
+            Assert.Equal("icon_package", Control<UISprite>(confirm, "Window/Sprite_ItemIcon").spriteName);     // an item's goods
             Press(confirm, "Window/ButtonPurcahse");
             Assert.False(confirm.Visible);
             GS_BILLING_INVENTORY_CHECK_REQ check = new GS_BILLING_INVENTORY_CHECK_REQ();
@@ -656,7 +702,7 @@ public class UiLobbyTests
             TKMarshal.StringChar("pkg_starter_01", ref cleared.productID);
             FromStart.Send(ePACKET_ID.GS_BILLING_INVENTORY_CHECK_ACK, cleared);
             Assert.True(FromStart.RunUntil(() => BillingManager.LastProductID == "pkg_starter_01"));
-            Assert.Equal(500L, User.Instance.Hearts);
+            Assert.Equal(1000L, User.Instance.Hearts);
             Assert.Null(Sent(FromStart.Server, ePACKET_ID.GS_BILLING_ITEM_RECODE_REQ, 300));
 
             Press(Buy(store, eSTORE_TAP.EQUIPMENT, 13), "Window/ButtonPurcahse");
@@ -678,6 +724,20 @@ public class UiLobbyTests
             Assert.True(box.Visible);
             Assert.Equal(foundation.NrTSingleton<TableText>.Instance.GetTextByInterface("851"), Control<UILabel>(box, "note").text);
             Assert.Null(Sent(FromStart.Server, ePACKET_ID.GS_PURCHASE_PRICE_REQ, 300));
+
+            Buy(store, eSTORE_TAP.GOLD, 12);      // 300, then 400 hearts: two for 700 of the 1000 hearts, a third is past them
+            UIIndoorStoreNumSelect count = UIFormManager.Instance.FindUIForm<UIIndoorStoreNumSelect>("Lobby_Indoor_Shop_NumSelect");
+            Press(count, "Window/Btn_Right");
+            Assert.Equal("2,000 for 700", Control<UILabel>(count, "Window/Label_Num").text + " for " + Control<UILabel>(count, "Window/Label_Cash_Price").text);
+            Press(count, "Window/Btn_Right");
+            Assert.Equal("300", Control<UILabel>(count, "Window/Label_Cash_Price").text);
+
+            // the weapon choice box opens the weapon select, a button for each weapon type and one for a random one
+            PlayerLoop.Step(2.1f);
+            Buy(store, eSTORE_TAP.EQUIPMENT, 16);
+            UIIndoorStoreSelect select = UIFormManager.Instance.FindUIForm<UIIndoorStoreSelect>("Lobby_Indoor_Store_Select");
+            Assert.True(select != null && select.Visible, FromStart.Stages());
+            Assert.Equal("Random", Control<UILabel>(select, "Select_Window/ItemSelect/Shop_BuyItem2_AllRandom/Label_ProductName").text);
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally
@@ -745,6 +805,56 @@ public class UiLobbyTests
         }
     }
 
+    // Job: the random boxes. The package tab's hero box, bought with gold, plays the hero box: after its direction the
+    // card comes face down; tapped, it turns and the OK button closes the box. The item box of eleven plays the bundle box:
+    // its eleven cards come face down with the button that turns them all; once all are turned it closes the box.
+    [Fact]
+    public void RandomBoxesBoughtInTheShopTurnTheirCardsAndClose()
+    {
+        try
+        {
+            UIIndoorStore store = OpenShop(1000);
+            Press(Buy(store, eSTORE_TAP.PACKAGE, 32), "Window/ButtonPurcahse");
+            FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_PURCHASE_PRICE_REQ);
+            GS_PURCHASE_PRICE_ACK ack = new GS_PURCHASE_PRICE_ACK { i32Result = 0, i32ItemUnique = 50031, i64NeedMoney = 300, i64AfterMoney = 700 };
+            ack._HeroInfo[0] = FromStart.Hero(12, 1002, 1);
+            ack._HeroGetShowData[0].i32CharKind = 1002;
+            FromStart.Send(ePACKET_ID.GS_PURCHASE_PRICE_ACK, ack);
+            UICutScene_HeroRandomBox heroBox = null;
+            Assert.True(FromStart.RunUntil(() => (heroBox = UIFormManager.Instance.FindUIForm<UICutScene_HeroRandomBox>("Lobby_Direct_HeroRandomBox")) != null && heroBox.Visible), FromStart.Stages());
+            PlayerLoop.Step(3.6f);
+            PlayerLoop.RunFrames(2);     // the card has come
+            heroBox.GetComponentInChildren<EffectClickEvent>().OnClick();
+            Press(heroBox, "Btn_Ok");
+            Assert.False(heroBox.Visible);
+
+            Press(Buy(store, eSTORE_TAP.PACKAGE, 33), "Window/ButtonPurcahse");
+            FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_PURCHASE_PRICE_REQ);
+            ack = new GS_PURCHASE_PRICE_ACK { i32Result = 0, i32ItemUnique = 50032, i64NeedMoney = 500, i64AfterMoney = 200, subPacketCnt = 1 };
+            for (int i = 0; i < 11; i++)
+                ack._PackItemShowDataInfo[i].Add(60012, 1, 0, 1);
+            cl_ITEM_DATA stones = new cl_ITEM_DATA { bItemAdd = true };
+            stones.clItem.i64ItemID = 902;
+            stones.clItem.i32ItemUnique = 60012;
+            stones.clItem.i64ItemNum = 11;
+            FromStart.Send(ePACKET_ID.GS_PURCHASE_PRICE_ACK, ack, stones);
+            UICutScene_ItemRandomBox itemBox = null;
+            Assert.True(FromStart.RunUntil(() => (itemBox = UIFormManager.Instance.FindUIForm<UICutScene_ItemRandomBox>("Lobby_Direct_ItemRandomBox")) != null && itemBox.Visible), FromStart.Stages());
+            PlayerLoop.Step(3.9f);
+            PlayerLoop.RunFrames(2);     // the eleven cards have come
+            Assert.Equal(11, itemBox.GetComponentsInChildren<RandomItemBox>().Length);
+            Press(itemBox, "Btn_Ok");
+            Assert.True(FromStart.RunUntil(() => itemBox.IsEffectFinish, 600));
+            Press(itemBox, "Btn_Ok");
+            Assert.False(itemBox.Visible);
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            FromStart.Reset();
+        }
+    }
+
     // The view transition that the form started has loaded and its clip comes to its turn (the view changes under it).
     static void ViewTransitionClip(UIForm form)
     {
@@ -753,7 +863,8 @@ public class UiLobbyTests
     }
 
     // Job: the entry popups past the first episode. The lobby opens with its popups (the 30 day pack's); closed, its
-    // shop button opens the store, which shows the shop's popups in turn; the last one closed ends them.
+    // shop button opens the store, which shows the shop's popups in turn; the last one closed ends them. Once the 30 day
+    // pack is owned and today's gold taken, the lobby's pack button shows the daily gold and that today's is taken.
     [Fact]
     public void ShopShowsItsPopupsInTurnPastTheFirstEpisode()
     {
@@ -774,6 +885,18 @@ public class UiLobbyTests
             Assert.False(popup.Visible);
             Assert.False(PackagePopupManager.Instance.IsOpenPopup);
             Assert.True(store.Visible);
+
+            Control<UIButton>(UIFormManager.Instance.FindUIForm<UIPanelTitle>(UIFormManager.PANELTITLE), "Btn_Back").OnClick();
+            GS_PACKAGE_INFO_NFY packs = new GS_PACKAGE_INFO_NFY();    // the 30 day pack owned, today's gold taken
+            packs.PackageTypeInfo[1] = new PACKAGE_TYPE_INFO { i16PackageType = (short)ePACKAGE_TYPE.DAYS_30, i32NowPackageID = 50030,
+                i64EndDate = System.DateTime.Now.AddDays(20).Ticks, i64LastGetInfo = COMMON_Type.GetCorrectTime().Ticks };
+            FromStart.Send(ePACKET_ID.GS_PACKAGE_INFO_NFY, packs);
+            Assert.True(FromStart.RunUntil(() => User.Instance.PackageData.GetTypeInfo(ePACKAGE_TYPE.DAYS_30).i32NowPackageID == 50030));
+            Press(main, "Btn_30DayPack");
+            UIPackageRewardPopup reward = UIFormManager.Instance.FindUIForm<UIPackageRewardPopup>("PackageReward");
+            Assert.Equal("300 Gold: Today's reward has already been received. Come back tomorrow for the next.",
+                Control<UILabel>(reward, "Label_Num").text + ": " + Control<UILabel>(reward, "Label_Day_GetItem").text);
+            Press(reward, "Button_OK");
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally
@@ -1043,8 +1166,9 @@ public class UiLobbyTests
     }
 
     // Job: achievements. The lobby's achievement button opens the achievement list; on its battle tab it shows the
-    // table's battle rows with the progress the server's list gives; the server's answer to a reward turns that row to
-    // done and shows the reward.
+    // table's battle rows with their titles and the progress the server's list gives; the server's answer to a reward
+    // turns that row to done and shows the reward. A row going on has its Go button, which leads to its building; the
+    // server's notice of an achievement done slides in its title.
     [Fact]
     public void AchievementListShowsTheTableRowsWithTheServersProgressAndReward()
     {
@@ -1064,7 +1188,7 @@ public class UiLobbyTests
             FromStart.Send(ePACKET_ID.GS_ACHIEVEMENT_LIST_ACK, ack,
                 Achievement(11, eACHIEVEMENT_TYPE.BATTLE, 1, 40, eACHIEVEMENT_STATE.COMPLETE),
                 Achievement(12, eACHIEVEMENT_TYPE.BATTLE, 2, 10, eACHIEVEMENT_STATE.COMPLETE),
-                Achievement(13, eACHIEVEMENT_TYPE.SOLDIER, 3, 1, eACHIEVEMENT_STATE.COMPLETE));
+                Achievement(13, eACHIEVEMENT_TYPE.SOLDIER, 3, 0, eACHIEVEMENT_STATE.NOT_COMPLETE));
             ScrollGrid.CustomGrid grid = Control<ScrollGrid.CustomGrid>(list, "Grid_Achievement");
             Assert.True(FromStart.RunUntil(() => grid._dataManager._TotalDataCount == 2));
             PlayerLoop.Step(0.6f);
@@ -1096,6 +1220,24 @@ public class UiLobbyTests
             Assert.Equal((byte)eACHIEVEMENT_STATE.END, User.Instance.AchievementManager.GetAchievementDataByIndex(eACHIEVEMENT_TYPE.BATTLE, 2).info.ACHIEVEMENT_State);
             Assert.Equal(2, grid._dataManager._TotalDataCount);
             Assert.True(UIFormManager.Instance.FindUIForm<UIItemReward_View>("ItemReward_View").Visible);
+            Assert.Equal("Monster Hunter", UIForm.FindControl(monsters.AchievementListItem.transform, "_lbAchievementName").GetComponent<UILabel>().text);
+
+            // the hero tab's leader row, going on: its Go button closes the list and opens the heroes (achievement shortcuts)
+            Control<UIToggle>(list, "Btn_Merc").value = true;
+            PlayerLoop.Step(0.2f);
+            AchievementInfo leader = User.Instance.AchievementManager.GetAchievementDataByIndex(eACHIEVEMENT_TYPE.SOLDIER, 3);
+            UIForm.FindControl(leader.AchievementListItem.transform, "_btnAction").GetComponent<UIButton>().OnClick();
+            Assert.False(list.Visible);
+            UIHeroManagement_Main heroes = null;
+            Assert.True(FromStart.RunUntil(() => (heroes = UIFormManager.Instance.FindUIForm<UIHeroManagement_Main>("HeroManagement_Main")) != null && heroes.Visible), FromStart.Stages());
+
+            // the server's notice that it is done slides its title in
+            GS_ACHIEVEMENT_COMPLETE_NFY done = new GS_ACHIEVEMENT_COMPLETE_NFY();
+            done.subPacketCnt = done.subMaxCnt = 1;
+            FromStart.Send(ePACKET_ID.GS_ACHIEVEMENT_COMPLETE_NFY, done, new ACHIEVEMENT_COMPLETE_INFO { AchievementType = (byte)eACHIEVEMENT_TYPE.SOLDIER, Index = 3, UpdateValue = 1 });
+            UIAchievementFinish_Notify slide = null;
+            Assert.True(FromStart.RunUntil(() => (slide = UIFormManager.Instance.FindUIForm<UIAchievementFinish_Notify>("Complete_Slide")) != null && slide.Visible), FromStart.Stages());
+            Assert.Equal("Leader's Training", Control<UILabel>(slide, "Label_Title").text);
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally
