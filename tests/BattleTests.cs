@@ -881,18 +881,10 @@ public class BattleTests : System.IDisposable
             Teldetec.COMMON.RANK_USER_BATTLEDATA_INFO mine = new Teldetec.COMMON.RANK_USER_BATTLEDATA_INFO { UserID = User.Instance.UserID, Rank = 5 };
             mine.BATTLEDATA.Grade = 2;
             FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_RANK_BY_MYRANK_ACK, ranks, mine);
-            PROTOCOL.GAME.GS_ONEDAY_REWARD_GET_ACK daily = new PROTOCOL.GAME.GS_ONEDAY_REWARD_GET_ACK();
-            daily.Info.OneDayBattleType = (int)Teldetec.COMMON.eONEDAY_BATTLE_TYPE.ePVP;
-            daily.Info.BattleCnt = 3;
-            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_ONEDAY_REWARD_GET_ACK, daily);
-            UILabel count = UIForm.FindControl(lobby.transform, "Label_ExpNum_1").GetComponent<UILabel>();
-            Assert.True(FromStart.RunUntil(() => count.text == "3 / 5"), count.text);
+            DailyRewardClaimed(lobby.transform, Teldetec.COMMON.eONEDAY_BATTLE_TYPE.ePVP, "3 / 5", "2_Inning/Label_Win", "2 matches");
             Assert.Equal("Rank 5 (Top 10.0%)", UIForm.FindControl(lobby.transform, "Label_Rank").GetComponent<UILabel>().text);
             UISprite emblem = UIForm.FindControl(lobby.transform, "Sprite_GradeMark").GetComponent<UISprite>();
             Assert.True(emblem.gameObject.activeSelf && emblem.spriteName == "Icon_Rank_B");
-            Assert.Equal("2 matches", UIForm.FindControl(lobby.transform, "2_Inning/Label_Win").GetComponent<UILabel>().text);
-            UIForm.FindControl(lobby.transform, "Reward_Button").GetComponent<UIButton>().OnClick();
-            FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_ONEDAY_REWARD_SEND_MAIL_REQ);
             WeeklyRewardsListed(lobby.transform, "Btn_RankReward", typeof(UIWeeklyReward_PVPList));
 
             ActorPartLoad[] before = Object.FindObjectsOfType<ActorPartLoad>();
@@ -1016,6 +1008,23 @@ public class BattleTests : System.IDisposable
         {
             FromStart.Reset();
         }
+    }
+
+    // The game server's daily reward record (3 battles, phase 3) shows the form's count and its slots (one slot's label
+    // checked); its reward button claims the reached rewards of the daily reward's type.
+    static void DailyRewardClaimed(Transform form, Teldetec.COMMON.eONEDAY_BATTLE_TYPE type, string count, string slot, string slotText)
+    {
+        PROTOCOL.GAME.GS_ONEDAY_REWARD_GET_ACK daily = new PROTOCOL.GAME.GS_ONEDAY_REWARD_GET_ACK();
+        daily.Info.OneDayBattleType = (int)type;
+        daily.Info.BattleCnt = daily.Info.PhaseIndex = 3;
+        FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_ONEDAY_REWARD_GET_ACK, daily);
+        UILabel label = UIForm.FindControl(form, "Label_ExpNum_1").GetComponent<UILabel>();
+        Assert.True(FromStart.RunUntil(() => label.text == count), label.text);
+        Assert.Equal(slotText, UIForm.FindControl(form, slot).GetComponent<UILabel>().text);
+        UIForm.FindControl(form, "Reward_Button").GetComponent<UIButton>().OnClick();
+        PROTOCOL.GAME.GS_ONEDAY_REWARD_SEND_MAIL_REQ claim = new PROTOCOL.GAME.GS_ONEDAY_REWARD_SEND_MAIL_REQ();
+        TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_ONEDAY_REWARD_SEND_MAIL_REQ).Body, 0, claim);
+        Assert.Equal((int)type, claim.OneDayBattleType);
     }
 
     // The weekly ranking reward button opens the rewards popup, a row a grade (the lowest the whole field, the highest
@@ -1382,17 +1391,7 @@ public class BattleTests : System.IDisposable
             UIRaid_Matching matching = RaidMatching("Hard_Select", 900, 5002, enter =>
             {
                 // the daily challenge's phases reached and its seven slots, a reached reward claimed; the weekly rewards by grade
-                PROTOCOL.GAME.GS_ONEDAY_REWARD_GET_ACK daily = new PROTOCOL.GAME.GS_ONEDAY_REWARD_GET_ACK();
-                daily.Info.OneDayBattleType = (int)Teldetec.COMMON.eONEDAY_BATTLE_TYPE.eRAID;
-                daily.Info.PhaseIndex = 3;
-                FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_ONEDAY_REWARD_GET_ACK, daily);
-                UILabel count = UIForm.FindControl(enter.transform, "Label_ExpNum_1").GetComponent<UILabel>();
-                Assert.True(FromStart.RunUntil(() => count.text == "3 / 7"), count.text);
-                Assert.Equal("Reach phase 7", UIForm.FindControl(enter.transform, "7_Inning/Label_Win").GetComponent<UILabel>().text);
-                UIForm.FindControl(enter.transform, "Reward_Button").GetComponent<UIButton>().OnClick();
-                PROTOCOL.GAME.GS_ONEDAY_REWARD_SEND_MAIL_REQ claim = new PROTOCOL.GAME.GS_ONEDAY_REWARD_SEND_MAIL_REQ();
-                TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_ONEDAY_REWARD_SEND_MAIL_REQ).Body, 0, claim);
-                Assert.Equal((int)Teldetec.COMMON.eONEDAY_BATTLE_TYPE.eRAID, claim.OneDayBattleType);
+                DailyRewardClaimed(enter.transform, Teldetec.COMMON.eONEDAY_BATTLE_TYPE.eRAID, "3 / 7", "7_Inning/Label_Win", "Reach phase 7");
                 WeeklyRewardsListed(enter.transform, "Btn_TeamSetting", typeof(UIWeeklyReward_RaidList));
             });
             UIButton start = UIForm.FindControl(matching.transform, "Btn_Start").GetComponent<UIButton>();
