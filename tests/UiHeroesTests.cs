@@ -325,6 +325,12 @@ public class UiHeroesTests
 				Assert.True(UIFormManager.Instance.FindUIForm<UIHeroMessageBox>("HeroTalkBox").Visible);
 				Control<UIButton>(scene, "Btn_BG").OnClick();
 				Assert.False(scene.Visible);
+
+				// the leader's promotion shows the grade it rises to and the stones it takes (LeaderHeroGrade)
+				Control<UIButton>(OpenHeroInfo(11), "Btn_Promotion").OnClick();
+				Assert.Equal("Win_I_WorrGradeS2", Control<UISprite>(evolve, "DLG_HeroDetail/Sprite_Grade").spriteName);
+				Assert.Equal("[ffffff]Have 10 Hero Soul Stone", Control<UILabel>(evolve, "DLG_HeroDetail/DLG_Evolve_Conditions/Condition_name01").text);
+				Assert.Equal("[ffffff]20/10", Control<UILabel>(evolve, "DLG_HeroDetail/DLG_Evolve_Conditions/Condition_numbers01").text);
 				BaseNet_Game.GetInstance().Quit();
 			}
 		}
@@ -644,9 +650,25 @@ public class UiHeroesTests
 				Receive(ePACKET_ID.GS_HERO_CONSTELLATION_TIER_UP_ACK, ack);
 
 				Assert.Equal("1/5", count.text);
+				Assert.Equal("Attack +[FF7C00]2[-]%", Control<UILabel>(popup, "Grade_Info/Label_Before").text);    // the tier's bonus now and at the next star
+				Assert.Equal("Attack +[FF7C00]3[-]%", Control<UILabel>(popup, "Grade_Info/Label_Afrer").text);
 				byte lastStar = 0;
 				Assert.Equal(1, User.Instance.HerosInvetory.GetHeroStarCountbyHeroID(11, 0, ref lastStar));
 				Assert.Equal(20, User.Instance.HerosInvetory.GetHeroInfoByID(11).i32Potential);
+
+				// the constellation's reset, potential and awakening requests, each under its own packet id
+				Control<UIButton>(constellation, "Button_Reset").OnClick();
+				Control<UIButton>(UIFormManager.Instance.FindUIForm<UIForm>(UIFormManager.MESSAGEBOX), "ButtonOK").OnClick();
+				FromStart.Wait(server, (int)ePACKET_ID.GS_HERO_CONSTELLATION_TIER_UP_INIT_REQ);
+				Control<UIButton>(constellation, "Btn_Make").OnClick();
+				Control<UIButton>(UIFormManager.Instance.FindUIForm<UIForm>("HeroManagement_Constellation_Process"), "Btn_Process").OnClick();
+				FromStart.Wait(server, (int)ePACKET_ID.GS_HERO_CONSTELLATION_POTENTIAL_REQ);
+				ack.ConstellationLv = 95;    // all its stars risen, the knight awakens
+				Receive(ePACKET_ID.GS_HERO_CONSTELLATION_TIER_UP_ACK, ack);
+				Control<UIButton>(constellation, "Btn_Hero_Promotion").OnClick();
+				Control<UIButton>(UIFormManager.Instance.FindUIForm<UIForm>("HeroManagement_Constellation_Awake"), "Btn_Awake").OnClick();
+				Control<UIButton>(UIFormManager.Instance.FindUIForm<UIForm>(UIFormManager.SYSTEMMESSAGEBOX), "Button").OnClick();
+				FromStart.Wait(server, (int)ePACKET_ID.GS_HERO_RARITY_UP_REQ);
 				BaseNet_Game.GetInstance().Quit();
 			}
 		}
