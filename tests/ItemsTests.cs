@@ -238,7 +238,9 @@ public class ItemsTests
 
     // Job: changing an item's options. The smithy's option menu, opened on the boots from the smithy's item choice,
     // takes the option stones picked from the material list, but too few for the boots' grade: a notice says so and
-    // nothing is sent. Given a helmet, it shows its option by name, value and the range it may take (item option and
+    // nothing is sent. The detail's awaken and set change buttons open those menus on the helmet, which take the stone
+    // and the tool picked (item awake and set change tables) and ask the server to awaken it and change its set.
+    // Given a helmet, it shows its option by name, value and the range it may take (item option and
     // option group tables); with the stones picked the start button asks the game server to change the helmet's
     // options; the answer closes the form and gives the held item its new options (an item not strengthened takes the
     // base values).
@@ -250,12 +252,24 @@ public class ItemsTests
             clClient_Item_Info helm = Held(503, 21102, 2, 4);
             helm.Item._ItemOption[0].byOptionType = (byte)eItemOption_Type.ADD_MAX_HP;
             helm.Item._ItemOption[0].i32OptionValue = 150;
-            UIIndoorSmithy smithy = InSmithy(0, Held(501, 21101, 0, 2), Held(502, 21201, 1, 5), helm, Normal(801, 60012, 0, 4));
+            UIIndoorSmithy smithy = InSmithy(3000, Held(501, 21101, 0, 2), Held(502, 21201, 1, 5), helm, Normal(801, 60012, 0, 4), Normal(802, 60014, 1, 1), Normal(803, 60015, 2, 2));
             Press(smithy, "Btn_EquipList");
             UISmithy_Item_Option form = SmithyMenu<UISmithy_Item_Option>(UIIndoorSmithy.eSmithyPosition.eItemOptionChange, 502, "Smithy_Item_Option");
             Listed(form, "DLG_Inven/Grid_InventoryMaterial", 801).BtnClick();
             Control<UIButton>(form, "DLG_Option/Btn_Option_Start").OnClick();
             Assert.True(Notified("You do not have enough materials."));
+
+            // the detail's awaken and set change menus on the helmet take their stone and send their requests
+            Back();
+            UIForm awake = SmithyMenu<UIForm>(UIIndoorSmithy.eSmithyPosition.eItemAwake, 503, "Smithy_Item_Awake");
+            Listed(awake, "DLG_Inven/Grid_InventoryMaterial", 802).BtnClick();
+            Control<UIButton>(awake, "DLG_Awake/Btn_Awake_Start").OnClick();
+            Assert.Equal(2, Sent<GS_ITEM_AWAKE_REQ>(FromStart.Server, ePACKET_ID.GS_ITEM_AWAKE_REQ).i16ItemPos);
+            Back();
+            UIForm setChange = SmithyMenu<UIForm>(UIIndoorSmithy.eSmithyPosition.eItemSetChange, 503, "Smithy_Item_Set_Change");
+            Listed(setChange, "DLG_Inven/Grid_InventoryMaterial", 803).BtnClick();
+            Control<UIButton>(setChange, "DLG_Item_Set_Change/Btn_Item_Set_Change_Start").OnClick();
+            Assert.Equal(503L, Sent<GS_ITEM_SET_CHANGE_REQ>(FromStart.Server, ePACKET_ID.GS_ITEM_SET_CHANGE_REQ).i64ItemID);
 
             Back();
             SmithyMenu<UISmithy_Item_Option>(UIIndoorSmithy.eSmithyPosition.eItemOptionChange, 503, "Smithy_Item_Option");

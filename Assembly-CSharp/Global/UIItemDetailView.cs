@@ -25,7 +25,8 @@ public class UIItemDetailView : UIItemDetailPopup
 
 	// The smithy's menus that its item choice offers on the item shown, each on its button (Btn_Strength, ...).
 	static readonly UIIndoorSmithy.eSmithyPosition[] SmithyMenus = { UIIndoorSmithy.eSmithyPosition.eStrength,
-		UIIndoorSmithy.eSmithyPosition.eItemCompose, UIIndoorSmithy.eSmithyPosition.eItemOptionChange, UIIndoorSmithy.eSmithyPosition.eItemDismantle };
+		UIIndoorSmithy.eSmithyPosition.eItemCompose, UIIndoorSmithy.eSmithyPosition.eItemAwake, UIIndoorSmithy.eSmithyPosition.eItemOptionChange,
+		UIIndoorSmithy.eSmithyPosition.eItemDismantle, UIIndoorSmithy.eSmithyPosition.eItemSetChange };
 
 	public ITEM ShownItem { get { return _shownItem; } }
 	public long HeroID { get { return _i64HeroID; } }
