@@ -229,7 +229,8 @@ public class UiLobbyTests
     }
 
     // Job: the agit. The lobby's agit button enters the agit under the loading effect: the agit main shows and the game
-    // server is told; its forge button opens the forge's item making with no exception; the forge's close brings the
+    // server is told; its forge button opens the forge's item making with no exception, whose empty slot opens the make
+    // popup listing what can be made and sending the make request; the forge's close brings the
     // agit main's menus and the title back, whose back button leaves the agit for the lobby and tells the game server.
     [Fact]
     public void AgitIsEnteredFromTheLobbyItsForgeOpensAndTheTitlesBackLeavesIt()
@@ -251,6 +252,23 @@ public class UiLobbyTests
             Assert.IsType<UIAgit_ItemMakeMain>(forge);
             PlayerLoop.RunFrames(60);    // the agit main's buildings keep their work times each frame
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+
+            // an empty make slot opens the make popup: it lists what the helmet making skill makes (item production),
+            // and the leather helmet's make button, its goblin fangs held in the agit, asks the server to make it
+            GS_AGIT_BUILDING_GET_ACK buildings = new GS_AGIT_BUILDING_GET_ACK();
+            buildings._Agit_Make_Skill[1].byMakeSkillType = buildings._Agit_Make_Skill[1].byMakeSkillLevel = 1;
+            FromStart.Send(ePACKET_ID.GS_AGIT_BUILDING_GET_ACK, buildings);
+            FromStart.Send(ePACKET_ID.GS_AGIT_INVENTORY_GET_ACK, new GS_AGIT_INVENTORY_GET_ACK { subPacketCnt = 1 }, new Agit_Inventory_Item { i32ItemUnique = 10001, i64ItemNum = 2 });
+            Assert.True(FromStart.RunUntil(() => User.Instance.GetAgitInventoryItemNum(10001) == 2));
+            Press(forge, "Btn_Slot_1");
+            UIAgit_ItemMake make = UIFormManager.Instance.FindUIForm<UIAgit_ItemMake>("Agit_Menu_Forge_Make");
+            List<object> listed = Control<ScrollGrid.CustomGrid>(make, "DLG_forge_Make/Grid_MakeList")._dataManager._TotalDataList;
+            Assert.Equal(21101, ((UIAgit_ItemMakeList.Agit_MakeListInfo)Assert.Single(listed)).ItemUnique);
+            UIForm.FindControl(make.GetComponentInChildren<UIAgit_ItemMakeList>().transform, "_btnStartItemMake").GetComponent<UIButton>().OnClick();
+            GS_AGIT_ITEM_MAKE_START_REQ started = new GS_AGIT_ITEM_MAKE_START_REQ();
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_AGIT_ITEM_MAKE_START_REQ).Body, 0, started);
+            Assert.Equal(new[] { 1, 1, 0, 101 }, new int[] { started.byMakeSkillType, started.byMakeSkillLevel, started.bySlotIndex, started.i16MakeGroup });
+            make.Close();
 
             Press(forge, "Button_Close");
             UIPanelTitle title = null;

@@ -214,11 +214,9 @@ public class TableManager : foundation.NrTSingleton<TableManager>
 
     public eMAKE_SKILL_TYPE GetMakeSkillTypeByString(string strCompare)
     {
-        for (int i = 0; i < (int)eMAKE_SKILL_TYPE.MAX; ++i)
-        {
-            if (m_strMakeSkillType[i].Equals(strCompare) == true)
-                return (eMAKE_SKILL_TYPE)i;
-        }
+        eMAKE_SKILL_TYPE eType;
+        if (Enum.TryParse(strCompare, true, out eType) == true && eType < eMAKE_SKILL_TYPE.MAX)
+            return eType;
 
         return eMAKE_SKILL_TYPE.MAX;
     }
