@@ -508,14 +508,24 @@ public class BattleTests : System.IDisposable
     // the map and starts the waves and the battle clock; holding the attack button the leader kills the goblins of the
     // first wave, which brings on the ogre king's wave, and the battle ends won when the boss falls: the finish goes
     // to the game server with the time played, and its answer shows the won result with the reward (the gold to the
-    // purse, two fangs and a horn to the bag, each in its slot); the result's town button asks for the lobby room, whose
-    // answer takes the game back to StgLobby and its main screen.
+    // purse, two fangs and a horn to the bag, each in its slot, the stage cleared with three stars); the result's town
+    // button asks for the lobby room, whose answer takes the game back to StgLobby and its main screen. There the stage's
+    // entry sweeps the three-star stage with the player's sweep tickets: the server's answer shows the sweep's reward.
     [Fact]
     public void Battle_RoomCreatedAnswerEntersStgBattleAndTheBattleIsWonWhenTheBossFalls()
     {
         try
         {
-            List<Actor> enemies = EnterFirstStage();
+            Teldetec.COMMON.clClient_Item_Info tickets = new Teldetec.COMMON.clClient_Item_Info();
+            tickets.Item.i64ItemID = 900;
+            tickets.Item.i32ItemUnique = 420056;
+            tickets.Item.i64ItemNum = 5;
+            tickets.Item.i16PosType = (short)Teldetec.COMMON.eITEM_POSTYPE.INVEN_NORMAL;
+            tickets.Item.i16ItemPos = 5;
+            FromStart.NextItems = new[] { tickets };
+            Teldetec.COMMON.clHeroInfo knight = FromStart.Hero(11, 1001, 10);
+            knight.i32FightPower = 1000;    // the stage's recommended battle power, as a sweep needs
+            List<Actor> enemies = EnterStage(2, 1, 2, knight, FromStart.Hero(12, 1002, 10));
             Assert.Equal(3, ActorCreateAgent.LoadEnemyCount);
             Actor leader = ActorManager.Instance.GetActor(User.Instance.FocusUnique);
             Assert.Equal(1001, leader.PlayData.Kind);
@@ -545,6 +555,9 @@ public class BattleTests : System.IDisposable
             PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_ACK won = new PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_ACK();
             won.iResult = 0;
             won.subPacketCnt = 3;
+            won._CompleteDungeonData.i16Index = 2;
+            won._CompleteDungeonData.byRankPoint = 3;
+            won._ActionPower.i32ActionPower = 15;    // the will left (byActionPowerType 0: the story's)
             Teldetec.COMMON.cl_ITEM_DATA gold = new Teldetec.COMMON.cl_ITEM_DATA();
             gold.clItem.i32ItemUnique = 999999;
             gold.clItem.i64ItemNum = purse + 100;    // the purse after the pay, as the server counts it
@@ -569,6 +582,20 @@ public class BattleTests : System.IDisposable
             Assert.Equal("Goblin Fang", foundation.NrTSingleton<ItemManager>.Instance.GetItemInfo(10001).strName);
             UIForm.FindControl(result.transform, "Btn_GoToTown").GetComponent<UIButton>().OnClick();
             FromStart.InLobby();
+
+            UIForm.FindControl(UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3").transform, "Btn_Start_Story").GetComponent<UIButton>().OnClick();
+            UIBattleStageSelect select = null;
+            Assert.True(FromStart.RunUntil(() => (select = UIFormManager.Instance.FindUIForm<UIBattleStageSelect>("Lobby_Bat_StageSelect")) != null && select.Visible));
+            select.GetComponentsInChildren<UIDungeonIcon>()[1].BtnClick_OnUIButtonClick();
+            UIEnterBattle_Scenario enter = UIFormManager.Instance.FindUIForm<UIEnterBattle_Scenario>("Battle_Enter_Select2");
+            Assert.Equal("[ffffff]5/5", UIForm.FindControl(enter.transform, "Label_Battle_Clear_Num").GetComponent<UILabel>().text);
+            UIForm.FindControl(enter.transform, "Btn_Battle_Clear_Start").GetComponent<UIButton>().OnClick();
+            PROTOCOL.GAME.GS_SCENARIO_FREEPASS_REQ sweep = new PROTOCOL.GAME.GS_SCENARIO_FREEPASS_REQ();
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_ROOM_SCENARIO_QUICK_REQ).Body, 0, sweep);
+            Assert.Equal(2, sweep.i16BattleIndex);
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_SCENARIO_FREEPASS_ACK, new PROTOCOL.GAME.GS_SCENARIO_FREEPASS_ACK { i32Result = 0, i32MaxCount = sweep.i32MaxCount, i16BattleIndex = 2 });
+            UIFreePassResult reward = null;
+            Assert.True(FromStart.RunUntil(() => (reward = UIFormManager.Instance.FindUIForm<UIFreePassResult>("Battle_Clear_Reward_Info")) != null && reward.Visible), FromStart.Stages());
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally

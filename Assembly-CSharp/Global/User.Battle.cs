@@ -43,29 +43,14 @@ public partial class User
         }
     }
 
+    // Each clear stands at its stage's index, where the stage entry's three-star check reads it.
     public void SetCompleteDungeon(clCOMPLETEDUNGEON_DATA _Data)
     {
-        if (_Data == null || _Data.i16Index <= 0)
+        if (_Data == null || _Data.i16Index <= 0 || _Data.i16Index >= m_COMPLETEDUNGEON.Length)
         {
             return;
         }
-        int i32Empty = -1;
-        for (int i = 0; i < m_COMPLETEDUNGEON.Length; ++i)
-        {
-            if (m_COMPLETEDUNGEON[i].i16Index == _Data.i16Index)
-            {
-                m_COMPLETEDUNGEON[i].Add(_Data);
-                return;
-            }
-            if (i32Empty < 0 && m_COMPLETEDUNGEON[i].i16Index <= 0)
-            {
-                i32Empty = i;
-            }
-        }
-        if (i32Empty >= 0)
-        {
-            m_COMPLETEDUNGEON[i32Empty].Add(_Data);
-        }
+        m_COMPLETEDUNGEON[_Data.i16Index].Add(_Data);
     }
 
     public clCOMPLETEDUNGEON_DATA GetCompleteDungeon(short i16Index)
