@@ -405,7 +405,8 @@ public class UiLobbyTests
     }
 
     // Job: the lobby main screen as the start reaches it: a new mail lights its post button; with the normal
-    // attendance's days all taken, its attendance button opens the reward form of the next attendance.
+    // attendance's days all taken, its attendance button opens the reward form of the next attendance; the hero frame
+    // opens the player's info.
     [Fact]
     public void LobbyMainShowsNewMailAndItsAttendanceButtonOpensTheAttendanceReward()
     {
@@ -421,6 +422,9 @@ public class UiLobbyTests
             Control<UIButton>(main, "Btn_Attendance").OnClick();
 
             Assert.True(UIFormManager.Instance.FindUIForm<UIAttendanceReward>("Attendance_Reward").Visible);
+            Press(main, "Btn_InfoFrame");
+            Assert.True(UIFormManager.Instance.FindUIForm<UISummonerMain>("SummonerInfo_dlg").Visible);
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally
         {

@@ -226,6 +226,7 @@ public class UILobbyMain : UIForm
         BindEvent(_btnMaterialInventory, new EventDelegate.Callback(this.BtnClick_OpenMaterialInventory));
 
         BindEvent(_btnHeromanagement, new EventDelegate.Callback(this.BtnClick_HeroManagement));
+        BindEvent(_btnHeroInfo, new EventDelegate.Callback(this.BtnClick_HeroInfo));
 
         BindEvent(_btnTeamEdit, new EventDelegate.Callback(this.BtnClick_TeamEdit));
 
