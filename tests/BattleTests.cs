@@ -694,7 +694,8 @@ public class BattleTests : System.IDisposable
 
     // Job: the other battle stages - from the game's start, the lobby's challenge button opens the challenge screen, whose
     // temple button opens the depravity temple, whose floor icon opens the temple popup on the floor's battle; the popup's
-    // start button asks the game server to start the temple's area and stage (the team is the one the server's user data
+    // team edit lists the player's friends (TeamFriends_Select), and the friend chosen there lends his hero (the game
+    // server's answer), which the team edit names and which fights beside the temple team; the popup's start button asks the game server to start the temple's area and stage (the team is the one the server's user data
     // gives), and the server's answer takes the game into
     // StgBattleDT with the battle of the answer's index, which puts the temple team on the map and runs its waves;
     // holding the attack button (once the stage has loaded) the leader clears the goblins and the boss, which ends it won:
@@ -713,6 +714,31 @@ public class BattleTests : System.IDisposable
             Assert.Single(temple.GetComponentsInChildren<UIDungeonIcon>()).BtnClick_OnUIButtonClick();    // the temple's one floor, 1-1
             UIDepravityTemplePopup popup = UIFormManager.Instance.FindUIForm<UIDepravityTemplePopup>("Depravity_Temple_Popup");
             Assert.True(popup.Visible);
+
+            Teldetec.COMMON.cl_GS_FriendInfo dana = new Teldetec.COMMON.cl_GS_FriendInfo { UserID = 7001, FriendID = 71, LeaderKind = 1003, LeaderLevel = 10 };
+            dana.FriendState = (byte)Teldetec.COMMON.eFRIEND_STATE.eFRIEND_STATE_FRIEND;
+            TKMarshal.StringChar("Dana", ref dana.Name);
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_FRIEND_INFO_NFY, new PROTOCOL.GAME.GS_FRIEND_INFO_NFY { subPacketCnt = 1, subMaxCnt = 1 }, dana);
+            Assert.True(FromStart.RunUntil(() => User.Instance.FriendManager.FriendCount == 1));
+            UIForm.FindControl(popup.transform, "Btn_TeamSelect").GetComponent<UIButton>().OnClick();
+            UIBattleTeamEdit2 edit = UIFormManager.Instance.FindUIForm<UIBattleTeamEdit2>("HeroList_TeamEdit2");
+            UIForm.FindControl(edit.transform, "3_Hero_1_Friend/Btn_FriendsList").GetComponent<UIButton>().OnClick();
+            UIBattleTeam_FriendsSelect friends = UIFormManager.Instance.FindUIForm<UIBattleTeam_FriendsSelect>("TeamFriends_Select");
+            ScrollGrid.CustomGrid list = UIForm.FindControl(friends.transform, "Grid_Friends_List").GetComponent<ScrollGrid.CustomGrid>();
+            UIBattleTeam_FriendsList.clFriendInfo row = null;
+            Assert.True(FromStart.RunUntil(() => list._dataManager._TotalDataCount == 1 && (row = (UIBattleTeam_FriendsList.clFriendInfo)list._dataManager._TotalDataList[0]).FriendItem != null));
+            Assert.Equal("Dana", row.FriendItem.m_lbName.text);
+            row.FriendItem.m_btnSelect.OnClick();
+            UIForm.FindControl(friends.transform, "Button_OK").GetComponent<UIButton>().OnClick();
+            PROTOCOL.GAME.GS_DEPRAVITY_TEMPLE_FRIEND_HERO_REQ call = new PROTOCOL.GAME.GS_DEPRAVITY_TEMPLE_FRIEND_HERO_REQ();
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_DEPRAVITY_TEMPLE_FRIEND_HERO_REQ).Body, 0, call);
+            Assert.Equal(7001L, call.FriendUserID);
+            PROTOCOL.GAME.GS_DEPRAVITY_TEMPLE_FRIEND_HERO_ACK lent = new PROTOCOL.GAME.GS_DEPRAVITY_TEMPLE_FRIEND_HERO_ACK { FriendUserID = 7001 };
+            lent.Heroinfo = FromStart.Hero(7101, 1003, 10);
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_DEPRAVITY_TEMPLE_FRIEND_HERO_ACK, lent);
+            Assert.True(FromStart.RunUntil(() => UIForm.FindControl(edit.transform, "Label_Friend").GetComponent<UILabel>().text == "Dana"));    // the friend's hero in the team
+            edit.CallbackClose();
+
             UIForm.FindControl(popup.transform, "Btn_Start").GetComponent<UIButton>().OnClick();
             PROTOCOL.GAME.GS_DEPRAVITY_TEMPLE_START_REQ start = new PROTOCOL.GAME.GS_DEPRAVITY_TEMPLE_START_REQ();
             TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_DEPRAVITY_TEMPLE_START_REQ).Body, 0, start);
@@ -729,7 +755,8 @@ public class BattleTests : System.IDisposable
             Assert.Equal(Teldetec.COMMON.eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE, User.Instance.eRoomType);
             Assert.Equal(401, SpawnManager.Instance.BattleInfoIndex);
             List<Actor> team = ActorManager.Instance.GetActorList(User.Instance.MyAllyType);
-            Assert.Equal(2, team.Count);
+            Assert.Equal(3, team.Count);
+            Assert.Contains(team, hero => hero.PlayData.Kind == 1003);    // the friend's hero beside the temple team
             Assert.NotNull(team[0].MonoSpuSingle);    // a single player's battle: each unit runs the single state machine
             Assert.NotNull(ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType)[0].MonoSpuSingle);
 

@@ -546,7 +546,7 @@ public static partial class Define
 		FRIEND_LIST_FIND	= 1,
 		FRIEND_LIST_ACCEPT	= 2,
 		FRIEND_LIST_REQUEST = 3,
-		ALL					= 5,
+		ALL					= FRIEND_LIST_FRIEND,	// all the player's friends: the friend list
 		FRIEND_LIST_MAX		= 4, 
 	};
 
