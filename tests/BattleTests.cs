@@ -1132,7 +1132,8 @@ public class BattleTests : System.IDisposable
     // which waits for the team and the raid's enemies the server sends, loads them and starts the battle; the
     // server's boss spawn, the hits it reckons and its finish message (31: the raid is won) end the raid won. On the way the
     // HUD's auto buttons ask the battle server for auto attack and auto skills and show its answers (the raid's own auto
-    // setting starting off), and the raid tutorial's step asks the battle server to activate the boss of its kind.
+    // setting starting off), the leader that the server stuns is freed by the player's shakes on the get-out command, and
+    // the raid tutorial's step asks the battle server to activate the boss of its kind.
     [Fact]
     public void Raid_BattleServersRaidRoomMessageEntersStgRaidAndTheRaidIsWonWhenTheBossFalls()
     {
@@ -1170,6 +1171,29 @@ public class BattleTests : System.IDisposable
                 server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_SET_AUTO_SKILL_ACK, TKMarshal.Serialize(autoSkill));
                 GameObject check = UIForm.FindControl(hud.transform, "Checkmark_AutoSkill").gameObject;
                 Assert.True(FromStart.RunUntil(() => check.activeSelf));
+
+                // the battle server stuns the leader with an escape left to the player: the get-out command shows, and
+                // shaking the finger over it raises the leader's get-out value to the server's, which asks to wake him
+                PROTOCOL.BATTLE.BS_EPU_PROBLEM_ACK stun = new PROTOCOL.BATTLE.BS_EPU_PROBLEM_ACK();
+                stun.Unique = 101;
+                stun.byType = (byte)Teldetec.COMMON.StateType.Stun;
+                stun.Time = 5f;
+                stun.byGetOutType = (byte)Teldetec.COMMON.SkillGetOutType.ESCAPE_USER;
+                stun.iGetOutValue = 3;
+                server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_EPU_PROBLEM_ACK, TKMarshal.Serialize(stun));
+                UIBattleGetOutCommand command = null;
+                Assert.True(FromStart.RunUntil(() => (command = UIFormManager.Instance.FindUIForm<UIBattleGetOutCommand>("Battle_GetOut_Command")) != null && command.Visible));
+                UICamera.lastTouchPosition = new Vector2(100f, 100f);
+                command.SendMessage("OnPress", true);
+                foreach (float x in new[] { 150f, 100f, 150f })
+                {
+                    UICamera.lastTouchPosition = new Vector2(x, 100f);
+                    command.SendMessage("OnDrag", Vector2.zero);
+                }
+                command.SendMessage("OnPress", false);
+                PROTOCOL.BATTLE.BS_BATTLE_AWAKE_REQ awake = new PROTOCOL.BATTLE.BS_BATTLE_AWAKE_REQ();
+                TKMarshal.DeSerialize(FromStart.Wait(server, (int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_AWAKE_REQ).Body, 0, awake);
+                Assert.Equal(new long[] { 99, 101 }, new long[] { awake.Battleunique, awake.CharUnique });
 
                 // the raid tutorial's step switches the boss's attack pattern on: it finds the boss among the actors by its
                 // kind and asks the battle server to activate it (no trigger file ships that names the step: its trigger here)
