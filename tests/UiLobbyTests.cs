@@ -856,37 +856,52 @@ public class UiLobbyTests
     }
 
     // Job: chat. The lobby starts the chat as its stage does; a line typed in the chat box goes to the game server
-    // and shows in the normal tab under the player's name; a line the server passes on from another player joins it.
+    // and shows in the normal tab under the player's name; a line the server passes on from another player in the lobby
+    // joins it, and tapping his name in the opened chat box opens the user menu for him, whose friend button asks him.
     [Fact]
     public void ChatSendsTheTypedLineAndKeepsTheLinesTheServerPassesOn()
     {
-        using (GameServer server = new GameServer())
+        try
         {
-            Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-            User.Instance.Name = "Rika";
-            foundation.NrTSingleton<NrChattingManager>.Instance.ManualStart();
+            FromStart.ToLobby("Rika", 1000);
             UIChattingWindow window = UIFormManager.Instance.FindUIForm<UIChattingWindow>("Lobby_Community_Chatting");
             Assert.True(window.Visible);
 
             Control<UIInput>(window, "DLG_Chatting/Label_InputChat").value = "hello all";
             Control<UIButton>(window, "DLG_Chatting/Btn_SendMessage").OnClick();
-
-            ReceivedPacket got = server.WaitPacket(5000);
-            Assert.Equal((int)ePACKET_ID.GS_CHAT_REQ, got.Type);
             GS_CHAT_REQ req = new GS_CHAT_REQ();
-            TKMarshal.DeSerialize(got.Body, 0, req);
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_CHAT_REQ).Body, 0, req);
             Assert.Equal("hello all", TKMarshal.NEWString(req.CHAT));
             Assert.Equal((short)Define.eChat_Type.eNOMAL_CHAT, req.ChatType);
 
-            GS_CHAT_NFY nfy = new GS_CHAT_NFY();
-            nfy.ChatType = (short)Define.eChat_Type.eNOMAL_CHAT;
+            GS_LOBBYROOM_OTHER_CHAR_INFO_NFY alice = new GS_LOBBYROOM_OTHER_CHAR_INFO_NFY { uid = 77, LobbyCharUnique = 7701, Kind = 1001, Level = 1 };
+            TKMarshal.StringChar("Alice", ref alice.NAME);
+            FromStart.Send(ePACKET_ID.GS_LOBBYROOM_OTHER_CHAR_INFO_NFY, alice);
+            Assert.True(FromStart.RunUntil(() => ActorManager.Instance.GetActor_UserID(77) != null));    // she stands in the lobby
+            GS_CHAT_NFY nfy = new GS_CHAT_NFY { UserID = 77, ChatType = (short)Define.eChat_Type.eNOMAL_CHAT };
             TKMarshal.StringChar("Alice", ref nfy.UserName);
             TKMarshal.StringChar("hi Rika", ref nfy.CHAT);
-            ServerAnswers(server, ePACKET_ID.GS_CHAT_NFY, nfy);
+            FromStart.Send(ePACKET_ID.GS_CHAT_NFY, nfy);
+            Assert.True(FromStart.RunUntil(() => ChatLines(Define.eChattingTabType.eNormal_Tab)[^1] == "Alice: hi Rika"));
+            Assert.Equal("Rika: hello all", ChatLines(Define.eChattingTabType.eNormal_Tab)[^2]);
 
-            string[] lines = ChatLines(Define.eChattingTabType.eNormal_Tab);
-            Assert.Equal(new[] { "Rika: hello all", "Alice: hi Rika" }, lines[(lines.Length - 2)..]);
-            BaseNet_Game.GetInstance().Quit();
+            Control<UIButton>(window, "Lobby-Chatting/Button_Chatting").OnClick();
+            UIChattingMessage line = null;
+            Assert.True(FromStart.RunUntil(() => (line = System.Array.Find(Control<Transform>(window, "DLG_Chatting/Grid_Tab01").GetComponentsInChildren<UIChattingMessage>(),
+                row => System.Array.Exists(row.GetComponentsInChildren<UILabel>(true), label => label.text == "[Alice]"))) != null));
+            line.GetComponentInChildren<UIButton>().OnClick();
+            UIChattingSubMenu menu = UIFormManager.Instance.FindUIForm<UIChattingSubMenu>("Lobby_Community_Chatting_SubMenu");
+            Assert.True(menu.Visible);
+            Assert.Equal("[FBC432]Alice", Control<UILabel>(menu, "Label_UserName").text);
+            Press(menu, "Button_AddFriend");
+            GS_FRIEND_REQUEST_REQ ask = new GS_FRIEND_REQUEST_REQ();
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_FRIEND_REQUEST_REQ).Body, 0, ask);
+            Assert.Equal("Alice", TKMarshal.NEWString(ask.TargetName));
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            FromStart.Reset();
         }
     }
 

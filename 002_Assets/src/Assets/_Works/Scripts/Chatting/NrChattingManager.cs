@@ -299,6 +299,14 @@ public class NrChattingManager : NrTSingleton<NrChattingManager>
 		}
 	}
 
+	public void BtnClick_UserName(string strUserName)
+	{
+		if (_tUIChattingManager != null)
+		{
+			_tUIChattingManager.BtnClick_UserName(strUserName);
+		}
+	}
+
 	public void SetUserSubMenu(long i64UserID)
 	{
 		UIBattleTeamEdit ui_BattleTeamEdit = UIFormManager.Instance.FindUIForm<UIBattleTeamEdit>("Lobby_Bat_TeamEdit_Dlg");

@@ -104,6 +104,9 @@ public class UIChattingSubMenu : UIForm
 	public void SetSubMenu(string strUserName)
 	{
 		_labelUserName.text = MelreLix.StringBuilder.StringFormat("[FBC432]" + strUserName);
+
+		Actor actor = ActorManager.Instance.GetAllActorList().Find(each => each.PlayData.UserName == strUserName);
+		_i64UserID = actor != null ? actor.UserID : 0;
 	}
 
 	public void SetUserMenu(long i64UserID)

@@ -76,6 +76,7 @@ public class UIChattingMessage : MonoBehaviour
 
 		_buttonUserName.onClick.Clear();
 		_buttonUserName.onClick.Add(new EventDelegate(BtnClick_UserName));
+		ClickName = NrTSingleton<NrChattingManager>.Instance.BtnClick_UserName;
 
 		SetMessagePosition(sizeX);
 	}
