@@ -1129,8 +1129,8 @@ namespace Teldetec.COMMON
 		BOW,
 		STAFF,
 		RANDOM,
+		MAX,
 		POINT,
-		MAX
 	}
 	public enum eSTORE_TAP
 	{
