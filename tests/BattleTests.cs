@@ -519,15 +519,27 @@ public class BattleTests : System.IDisposable
     // the map and starts the waves and the battle clock; holding the attack button the leader kills the goblins of the
     // first wave, which brings on the ogre king's wave, and the battle ends won when the boss falls: the finish goes
     // to the game server with the time played, and its answer shows the won result with the reward (the gold to the
-    // purse, two fangs and a horn to the bag, each in its slot); the result's town button asks for the lobby room, whose
-    // answer takes the game back to StgLobby and its main screen.
+    // purse, two fangs and a horn to the bag, each in its slot, the stage cleared with three stars); the result's town
+    // button asks for the lobby room, whose answer takes the game back to StgLobby and its main screen. There the stage
+    // select shows the episode's rank reward (the finish answer's stars) and lists its rank rewards, its all-get button
+    // takes the repeat rewards the stage's plays reached, and the stage's entry sweeps the three-star stage with the
+    // player's sweep tickets: the server's answer shows the sweep's reward.
     [Fact]
     public void Battle_RoomCreatedAnswerEntersStgBattleAndTheBattleIsWonWhenTheBossFalls()
     {
         try
         {
             FromStart.NextEvent = new Teldetec.COMMON.clEVENTTRIGGER_DATA { Episode = 2, EventIdx = 1 };    // past the first episode
-            List<Actor> enemies = EnterFirstStage();
+            Teldetec.COMMON.clClient_Item_Info tickets = new Teldetec.COMMON.clClient_Item_Info();
+            tickets.Item.i64ItemID = 900;
+            tickets.Item.i32ItemUnique = 420056;
+            tickets.Item.i64ItemNum = 5;
+            tickets.Item.i16PosType = (short)Teldetec.COMMON.eITEM_POSTYPE.INVEN_NORMAL;
+            tickets.Item.i16ItemPos = 5;
+            FromStart.NextItems = new[] { tickets };
+            Teldetec.COMMON.clHeroInfo knight = FromStart.Hero(11, 1001, 10);
+            knight.i32FightPower = 1000;    // the stage's recommended battle power, as a sweep needs
+            List<Actor> enemies = EnterStage(2, 1, 2, knight, FromStart.Hero(12, 1002, 10));
             Assert.Equal(3, ActorCreateAgent.LoadEnemyCount);
             Actor leader = ActorManager.Instance.GetActor(User.Instance.FocusUnique);
             Assert.Equal(1001, leader.PlayData.Kind);
@@ -557,6 +569,9 @@ public class BattleTests : System.IDisposable
             PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_ACK won = new PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_ACK();
             won.iResult = 0;
             won.subPacketCnt = 3;
+            won._CompleteDungeonData.i16Index = 2;
+            won._CompleteDungeonData.byRankPoint = 3;
+            won._ActionPower.i32ActionPower = 15;    // the will left (byActionPowerType 0: the story's)
             Teldetec.COMMON.cl_ITEM_DATA gold = new Teldetec.COMMON.cl_ITEM_DATA();
             gold.clItem.i32ItemUnique = 999999;
             gold.clItem.i64ItemNum = purse + 100;    // the purse after the pay, as the server counts it
@@ -586,9 +601,11 @@ public class BattleTests : System.IDisposable
             UIForm.FindControl(result.transform, "Btn_GoToTown").GetComponent<UIButton>().OnClick();
             FromStart.InLobby();
 
-            // the stage select shows the episode's rank reward; its list button lists the episode's rank rewards
             UIForm.FindControl(UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3").transform, "Btn_Start_Story").GetComponent<UIButton>().OnClick();
-            Transform rank = UIForm.FindControl(UIFormManager.Instance.FindUIForm<UIBattleStageSelect>("Lobby_Bat_StageSelect").transform, "DLG_Rank_Reward");
+            UIBattleStageSelect select = null;
+            Assert.True(FromStart.RunUntil(() => (select = UIFormManager.Instance.FindUIForm<UIBattleStageSelect>("Lobby_Bat_StageSelect")) != null && select.Visible));
+            // the stage select shows the episode's rank reward; its list button lists the episode's rank rewards
+            Transform rank = UIForm.FindControl(select.transform, "DLG_Rank_Reward");
             Assert.Equal("2/3", UIForm.FindControl(rank, "Label_Progress_Info").GetComponent<UILabel>().text);
             UIForm.FindControl(rank, "Btn_RewardList").GetComponent<UIButton>().OnClick();
             Assert.Equal(3, UIFormManager.Instance.FindUIForm<UIScenarioRankReward>("Rank_RewardList").RewardList.Count);
@@ -608,6 +625,18 @@ public class BattleTests : System.IDisposable
             FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_BATTLE_REPEAT_REWARD_ACK, taken);
             Assert.True(FromStart.RunUntil(() => User.Instance.ItemInventory.GetItemNumByItemUnique(10001) == 7));
             Assert.True(UIFormManager.Instance.FindUIForm<UIItemReward_View>("ItemReward_View").Visible);
+
+            // the second stage's entry sweeps the three-star stage with the held tickets
+            select.GetComponentsInChildren<UIDungeonIcon>()[1].BtnClick_OnUIButtonClick();
+            UIEnterBattle_Scenario enter = UIFormManager.Instance.FindUIForm<UIEnterBattle_Scenario>("Battle_Enter_Select2");
+            Assert.Equal("[ffffff]5/5", UIForm.FindControl(enter.transform, "Label_Battle_Clear_Num").GetComponent<UILabel>().text);
+            UIForm.FindControl(enter.transform, "Btn_Battle_Clear_Start").GetComponent<UIButton>().OnClick();
+            PROTOCOL.GAME.GS_SCENARIO_FREEPASS_REQ sweep = new PROTOCOL.GAME.GS_SCENARIO_FREEPASS_REQ();
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_ROOM_SCENARIO_QUICK_REQ).Body, 0, sweep);
+            Assert.Equal(2, sweep.i16BattleIndex);
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_SCENARIO_FREEPASS_ACK, new PROTOCOL.GAME.GS_SCENARIO_FREEPASS_ACK { i32Result = 0, i32MaxCount = sweep.i32MaxCount, i16BattleIndex = 2 });
+            UIFreePassResult reward = null;
+            Assert.True(FromStart.RunUntil(() => (reward = UIFormManager.Instance.FindUIForm<UIFreePassResult>("Battle_Clear_Reward_Info")) != null && reward.Visible), FromStart.Stages());
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally
@@ -706,7 +735,8 @@ public class BattleTests : System.IDisposable
 
     // Job: the other battle stages - from the game's start, the lobby's challenge button opens the challenge screen, whose
     // temple button opens the depravity temple, whose floor icon opens the temple popup on the floor's battle; the popup's
-    // start button asks the game server to start the temple's area and stage (the team is the one the server's user data
+    // team edit lists the player's friends (TeamFriends_Select), and the friend chosen there lends his hero (the game
+    // server's answer), which the team edit names and which fights beside the temple team; the popup's start button asks the game server to start the temple's area and stage (the team is the one the server's user data
     // gives), and the server's answer takes the game into
     // StgBattleDT with the battle of the answer's index, which puts the temple team on the map and runs its waves;
     // holding the attack button (once the stage has loaded) the leader clears the goblins and the boss, which ends it won:
@@ -725,6 +755,31 @@ public class BattleTests : System.IDisposable
             Assert.Single(temple.GetComponentsInChildren<UIDungeonIcon>()).BtnClick_OnUIButtonClick();    // the temple's one floor, 1-1
             UIDepravityTemplePopup popup = UIFormManager.Instance.FindUIForm<UIDepravityTemplePopup>("Depravity_Temple_Popup");
             Assert.True(popup.Visible);
+
+            Teldetec.COMMON.cl_GS_FriendInfo dana = new Teldetec.COMMON.cl_GS_FriendInfo { UserID = 7001, FriendID = 71, LeaderKind = 1003, LeaderLevel = 10 };
+            dana.FriendState = (byte)Teldetec.COMMON.eFRIEND_STATE.eFRIEND_STATE_FRIEND;
+            TKMarshal.StringChar("Dana", ref dana.Name);
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_FRIEND_INFO_NFY, new PROTOCOL.GAME.GS_FRIEND_INFO_NFY { subPacketCnt = 1, subMaxCnt = 1 }, dana);
+            Assert.True(FromStart.RunUntil(() => User.Instance.FriendManager.FriendCount == 1));
+            UIForm.FindControl(popup.transform, "Btn_TeamSelect").GetComponent<UIButton>().OnClick();
+            UIBattleTeamEdit2 edit = UIFormManager.Instance.FindUIForm<UIBattleTeamEdit2>("HeroList_TeamEdit2");
+            UIForm.FindControl(edit.transform, "3_Hero_1_Friend/Btn_FriendsList").GetComponent<UIButton>().OnClick();
+            UIBattleTeam_FriendsSelect friends = UIFormManager.Instance.FindUIForm<UIBattleTeam_FriendsSelect>("TeamFriends_Select");
+            ScrollGrid.CustomGrid list = UIForm.FindControl(friends.transform, "Grid_Friends_List").GetComponent<ScrollGrid.CustomGrid>();
+            UIBattleTeam_FriendsList.clFriendInfo row = null;
+            Assert.True(FromStart.RunUntil(() => list._dataManager._TotalDataCount == 1 && (row = (UIBattleTeam_FriendsList.clFriendInfo)list._dataManager._TotalDataList[0]).FriendItem != null));
+            Assert.Equal("Dana", row.FriendItem.m_lbName.text);
+            row.FriendItem.m_btnSelect.OnClick();
+            UIForm.FindControl(friends.transform, "Button_OK").GetComponent<UIButton>().OnClick();
+            PROTOCOL.GAME.GS_DEPRAVITY_TEMPLE_FRIEND_HERO_REQ call = new PROTOCOL.GAME.GS_DEPRAVITY_TEMPLE_FRIEND_HERO_REQ();
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_DEPRAVITY_TEMPLE_FRIEND_HERO_REQ).Body, 0, call);
+            Assert.Equal(7001L, call.FriendUserID);
+            PROTOCOL.GAME.GS_DEPRAVITY_TEMPLE_FRIEND_HERO_ACK lent = new PROTOCOL.GAME.GS_DEPRAVITY_TEMPLE_FRIEND_HERO_ACK { FriendUserID = 7001 };
+            lent.Heroinfo = FromStart.Hero(7101, 1003, 10);
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_DEPRAVITY_TEMPLE_FRIEND_HERO_ACK, lent);
+            Assert.True(FromStart.RunUntil(() => UIForm.FindControl(edit.transform, "Label_Friend").GetComponent<UILabel>().text == "Dana"));    // the friend's hero in the team
+            edit.CallbackClose();
+
             UIForm.FindControl(popup.transform, "Btn_Start").GetComponent<UIButton>().OnClick();
             PROTOCOL.GAME.GS_DEPRAVITY_TEMPLE_START_REQ start = new PROTOCOL.GAME.GS_DEPRAVITY_TEMPLE_START_REQ();
             TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_DEPRAVITY_TEMPLE_START_REQ).Body, 0, start);
@@ -741,7 +796,8 @@ public class BattleTests : System.IDisposable
             Assert.Equal(Teldetec.COMMON.eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE, User.Instance.eRoomType);
             Assert.Equal(401, SpawnManager.Instance.BattleInfoIndex);
             List<Actor> team = ActorManager.Instance.GetActorList(User.Instance.MyAllyType);
-            Assert.Equal(2, team.Count);
+            Assert.Equal(3, team.Count);
+            Assert.Contains(team, hero => hero.PlayData.Kind == 1003);    // the friend's hero beside the temple team
             Assert.NotNull(team[0].MonoSpuSingle);    // a single player's battle: each unit runs the single state machine
             Assert.NotNull(ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType)[0].MonoSpuSingle);
 
@@ -1159,7 +1215,8 @@ public class BattleTests : System.IDisposable
     // which waits for the team and the raid's enemies the server sends, loads them and starts the battle; the
     // server's boss spawn, the hits it reckons and its finish message (31: the raid is won) end the raid won. On the way the
     // HUD's auto buttons ask the battle server for auto attack and auto skills and show its answers (the raid's own auto
-    // setting starting off), and the raid tutorial's step asks the battle server to activate the boss of its kind.
+    // setting starting off), the leader that the server stuns is freed by the player's shakes on the get-out command, and
+    // the raid tutorial's step asks the battle server to activate the boss of its kind.
     [Fact]
     public void Raid_BattleServersRaidRoomMessageEntersStgRaidAndTheRaidIsWonWhenTheBossFalls()
     {
@@ -1197,6 +1254,29 @@ public class BattleTests : System.IDisposable
                 server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_SET_AUTO_SKILL_ACK, TKMarshal.Serialize(autoSkill));
                 GameObject check = UIForm.FindControl(hud.transform, "Checkmark_AutoSkill").gameObject;
                 Assert.True(FromStart.RunUntil(() => check.activeSelf));
+
+                // the battle server stuns the leader with an escape left to the player: the get-out command shows, and
+                // shaking the finger over it raises the leader's get-out value to the server's, which asks to wake him
+                PROTOCOL.BATTLE.BS_EPU_PROBLEM_ACK stun = new PROTOCOL.BATTLE.BS_EPU_PROBLEM_ACK();
+                stun.Unique = 101;
+                stun.byType = (byte)Teldetec.COMMON.StateType.Stun;
+                stun.Time = 5f;
+                stun.byGetOutType = (byte)Teldetec.COMMON.SkillGetOutType.ESCAPE_USER;
+                stun.iGetOutValue = 3;
+                server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_EPU_PROBLEM_ACK, TKMarshal.Serialize(stun));
+                UIBattleGetOutCommand command = null;
+                Assert.True(FromStart.RunUntil(() => (command = UIFormManager.Instance.FindUIForm<UIBattleGetOutCommand>("Battle_GetOut_Command")) != null && command.Visible));
+                UICamera.lastTouchPosition = new Vector2(100f, 100f);
+                command.SendMessage("OnPress", true);
+                foreach (float x in new[] { 150f, 100f, 150f })
+                {
+                    UICamera.lastTouchPosition = new Vector2(x, 100f);
+                    command.SendMessage("OnDrag", Vector2.zero);
+                }
+                command.SendMessage("OnPress", false);
+                PROTOCOL.BATTLE.BS_BATTLE_AWAKE_REQ awake = new PROTOCOL.BATTLE.BS_BATTLE_AWAKE_REQ();
+                TKMarshal.DeSerialize(FromStart.Wait(server, (int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_AWAKE_REQ).Body, 0, awake);
+                Assert.Equal(new long[] { 99, 101 }, new long[] { awake.Battleunique, awake.CharUnique });
 
                 // the raid tutorial's step switches the boss's attack pattern on: it finds the boss among the actors by its
                 // kind and asks the battle server to activate it (no trigger file ships that names the step: its trigger here)
