@@ -454,7 +454,8 @@ public class BattleTests : System.IDisposable
     }
 
     // From the game's start (login, lobby) the lobby's story button opens the stage select on the first episode's floors,
-    // whose second stage's icon (Green Field, floor 2) opens the entry form (its title the stage and difficulty); its start asks the game server for the room, whose answer takes the game into StgBattle;
+    // whose second stage's icon (Green Field, floor 2) opens the entry form (its title the stage and difficulty, the stage's quest, its
+    // repeat reward that the game server's count of plays has reached, its drops); its start asks the game server for the room, whose answer takes the game into StgBattle;
     // frames run until the first wave stands on the map and the battle clock runs. Returns the enemies' list
     // (the caller ends the run with FromStart.Reset()).
     internal static List<Actor> EnterFirstStage()
@@ -467,6 +468,11 @@ public class BattleTests : System.IDisposable
     internal static List<Actor> EnterStage(short row, int map, int floor, params Teldetec.COMMON.clHeroInfo[] heroes)
     {
         FromStart.ToLobby("Rika", 1000, heroes);
+        PROTOCOL.GAME.GS_COMPLETEDUNGEON_DATA_NFY played = new PROTOCOL.GAME.GS_COMPLETEDUNGEON_DATA_NFY();    // the stage played often enough for its repeat reward
+        played._BattleRepeatRewardInfo[0].i16RepeatGroupIndex = row;
+        played._BattleRepeatRewardInfo[0].i16RepeatCount = 10;
+        FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_COMPLETEDUNGEON_DATA_NFY, played);
+        Assert.True(FromStart.RunUntil(() => User.Instance.GetBattleRepeatReward(row).i16RepeatCount == 10));
         UIForm.FindControl(UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3").transform, "Btn_Start_Story").GetComponent<UIButton>().OnClick();
         UIBattleStageSelect select = null;
         Assert.True(FromStart.RunUntil(() => (select = UIFormManager.Instance.FindUIForm<UIBattleStageSelect>("Lobby_Bat_StageSelect")) != null && select.Visible), FromStart.Stages());
@@ -478,6 +484,10 @@ public class BattleTests : System.IDisposable
             select.BtnClick_EnterStage(row);
         UIEnterBattle_Scenario enter = UIFormManager.Instance.FindUIForm<UIEnterBattle_Scenario>("Battle_Enter_Select2");
         Assert.EndsWith(" " + (map + 1) + "-" + floor + "(Normal)", UIForm.FindControl(enter.transform, "Label_Win_Title").GetComponent<UILabel>().text);    // its difficulty in the title
+        Assert.NotEmpty(UIForm.FindControl(enter.transform, "Label_Quest_Name").GetComponent<UILabel>().text);    // the stage's quest
+        Assert.Equal("10 / 10", UIForm.FindControl(enter.transform, "QuestRpt_Progress_Label").GetComponent<UILabel>().text);    // its repeat reward reached
+        Assert.True(UIForm.FindControl(enter.transform, "Btn_GetReward").gameObject.activeSelf);
+        Assert.Contains("Icon_Goblin_Fang", System.Array.ConvertAll(enter.GetComponentsInChildren<UIAcquirableItem>(true), item => item.GetComponentInChildren<UISprite>(true).spriteName));    // its drops after the exp and gold
         UIButton single = UIForm.FindControl(enter.transform, "Btn_Single_Enter").GetComponent<UIButton>();
         Assert.Equal("x 5", UIForm.FindControl(single.transform, "Label_Num").GetComponent<UILabel>().text);    // the will the stage takes
         single.OnClick();
@@ -502,20 +512,34 @@ public class BattleTests : System.IDisposable
         return result;
     }
 
-    // Job: a battle stage entered and played - from the game's start (login, lobby) the lobby's story button opens
+    // Job: a battle stage entered and played - from the game's start (login, lobby) as an account past the first episode
+    // (whose battle room lasts its end time, PvEBattleRoomEndTime, before it is sent back to town) the lobby's story button opens
     // the stage select, whose second stage (floor 2) opens the entry form; its start asks the game server for the room, whose
     // answer takes the game into StgBattle on the map's own grid, which preloads the waves' enemies, puts the team on
     // the map and starts the waves and the battle clock; holding the attack button the leader kills the goblins of the
     // first wave, which brings on the ogre king's wave, and the battle ends won when the boss falls: the finish goes
     // to the game server with the time played, and its answer shows the won result with the reward (the gold to the
-    // purse, two fangs and a horn to the bag, each in its slot); the result's town button asks for the lobby room, whose
-    // answer takes the game back to StgLobby and its main screen.
+    // purse, two fangs and a horn to the bag, each in its slot, the stage cleared with three stars); the result's town
+    // button asks for the lobby room, whose answer takes the game back to StgLobby and its main screen. There the stage
+    // select shows the episode's rank reward (the finish answer's stars) and lists its rank rewards, its all-get button
+    // takes the repeat rewards the stage's plays reached, and the stage's entry sweeps the three-star stage with the
+    // player's sweep tickets: the server's answer shows the sweep's reward.
     [Fact]
     public void Battle_RoomCreatedAnswerEntersStgBattleAndTheBattleIsWonWhenTheBossFalls()
     {
         try
         {
-            List<Actor> enemies = EnterFirstStage();
+            FromStart.NextEvent = new Teldetec.COMMON.clEVENTTRIGGER_DATA { Episode = 2, EventIdx = 1 };    // past the first episode
+            Teldetec.COMMON.clClient_Item_Info tickets = new Teldetec.COMMON.clClient_Item_Info();
+            tickets.Item.i64ItemID = 900;
+            tickets.Item.i32ItemUnique = 420056;
+            tickets.Item.i64ItemNum = 5;
+            tickets.Item.i16PosType = (short)Teldetec.COMMON.eITEM_POSTYPE.INVEN_NORMAL;
+            tickets.Item.i16ItemPos = 5;
+            FromStart.NextItems = new[] { tickets };
+            Teldetec.COMMON.clHeroInfo knight = FromStart.Hero(11, 1001, 10);
+            knight.i32FightPower = 1000;    // the stage's recommended battle power, as a sweep needs
+            List<Actor> enemies = EnterStage(2, 1, 2, knight, FromStart.Hero(12, 1002, 10));
             Assert.Equal(3, ActorCreateAgent.LoadEnemyCount);
             Actor leader = ActorManager.Instance.GetActor(User.Instance.FocusUnique);
             Assert.Equal(1001, leader.PlayData.Kind);
@@ -545,6 +569,9 @@ public class BattleTests : System.IDisposable
             PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_ACK won = new PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_ACK();
             won.iResult = 0;
             won.subPacketCnt = 3;
+            won._CompleteDungeonData.i16Index = 2;
+            won._CompleteDungeonData.byRankPoint = 3;
+            won._ActionPower.i32ActionPower = 15;    // the will left (byActionPowerType 0: the story's)
             Teldetec.COMMON.cl_ITEM_DATA gold = new Teldetec.COMMON.cl_ITEM_DATA();
             gold.clItem.i32ItemUnique = 999999;
             gold.clItem.i64ItemNum = purse + 100;    // the purse after the pay, as the server counts it
@@ -559,6 +586,10 @@ public class BattleTests : System.IDisposable
                 goods[i].clItem.i16ItemPos = i;
                 goods[i].bItemAdd = true;
             }
+            won._ScenarioRankRewardInfo.i16RankGroupIndex = 1;    // the episode's rank group: 2 stars so far
+            won._ScenarioRankRewardInfo.i32CurRankPoint = 2;
+            won._BattleRepeatRewardInfo.i16RepeatGroupIndex = 2;    // the stage's repeat group, played the 10 times its reward needs
+            won._BattleRepeatRewardInfo.i16RepeatCount = 10;
             FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_SINGLE_BATTLE_FINISH_ACK, won, gold, goods[0], goods[1]);
             UIBattleFinishNormal_Renew result = ResultShown();
             Assert.Equal(2, result.GetComponentsInChildren<UIBattleResult_Reward_Item>(true).Length);    // the fangs' and the horn's cards
@@ -569,6 +600,43 @@ public class BattleTests : System.IDisposable
             Assert.Equal("Goblin Fang", foundation.NrTSingleton<ItemManager>.Instance.GetItemInfo(10001).strName);
             UIForm.FindControl(result.transform, "Btn_GoToTown").GetComponent<UIButton>().OnClick();
             FromStart.InLobby();
+
+            UIForm.FindControl(UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3").transform, "Btn_Start_Story").GetComponent<UIButton>().OnClick();
+            UIBattleStageSelect select = null;
+            Assert.True(FromStart.RunUntil(() => (select = UIFormManager.Instance.FindUIForm<UIBattleStageSelect>("Lobby_Bat_StageSelect")) != null && select.Visible));
+            // the stage select shows the episode's rank reward; its list button lists the episode's rank rewards
+            Transform rank = UIForm.FindControl(select.transform, "DLG_Rank_Reward");
+            Assert.Equal("2/3", UIForm.FindControl(rank, "Label_Progress_Info").GetComponent<UILabel>().text);
+            UIForm.FindControl(rank, "Btn_RewardList").GetComponent<UIButton>().OnClick();
+            Assert.Equal(3, UIFormManager.Instance.FindUIForm<UIScenarioRankReward>("Rank_RewardList").RewardList.Count);
+
+            // its all-get button lists the repeat rewards by episode and difficulty; the first line's button takes them
+            UIForm.FindControl(rank, "Btn_AllGet").GetComponent<UIButton>().OnClick();
+            UILobbyStageSelectRewardList line = UIFormManager.Instance.FindUIForm<UILobbyStageSelectReward>("Lobby_StageSelect_Reward").GetComponentInChildren<UILobbyStageSelectRewardList>();
+            Assert.Contains(line.GetComponentsInChildren<UILabel>(true), label => label.text == "Claim 1 rewards");
+            line.GetComponentInChildren<UIButton>().OnClick();
+            PROTOCOL.GAME.GS_BATTLE_REPEAT_REWARD_REQ take = new PROTOCOL.GAME.GS_BATTLE_REPEAT_REWARD_REQ();
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_BATTLE_REPEAT_REWARD_REQ).Body, 0, take);
+            Assert.Equal((short)2, take.i16RepeatGroupIndex[0]);
+            PROTOCOL.GAME.GS_BATTLE_REPEAT_REWARD_ACK taken = new PROTOCOL.GAME.GS_BATTLE_REPEAT_REWARD_ACK { i32Result = 0, i32Count = 1 };
+            taken._BattleRepeatRewardInfo[0].i16RepeatGroupIndex = 2;
+            taken._RewardItem[0] = goods[0];
+            taken._RewardItem[0].clItem.i64ItemNum = 7;    // five more fangs
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_BATTLE_REPEAT_REWARD_ACK, taken);
+            Assert.True(FromStart.RunUntil(() => User.Instance.ItemInventory.GetItemNumByItemUnique(10001) == 7));
+            Assert.True(UIFormManager.Instance.FindUIForm<UIItemReward_View>("ItemReward_View").Visible);
+
+            // the second stage's entry sweeps the three-star stage with the held tickets
+            select.GetComponentsInChildren<UIDungeonIcon>()[1].BtnClick_OnUIButtonClick();
+            UIEnterBattle_Scenario enter = UIFormManager.Instance.FindUIForm<UIEnterBattle_Scenario>("Battle_Enter_Select2");
+            Assert.Equal("[ffffff]5/5", UIForm.FindControl(enter.transform, "Label_Battle_Clear_Num").GetComponent<UILabel>().text);
+            UIForm.FindControl(enter.transform, "Btn_Battle_Clear_Start").GetComponent<UIButton>().OnClick();
+            PROTOCOL.GAME.GS_SCENARIO_FREEPASS_REQ sweep = new PROTOCOL.GAME.GS_SCENARIO_FREEPASS_REQ();
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_ROOM_SCENARIO_QUICK_REQ).Body, 0, sweep);
+            Assert.Equal(2, sweep.i16BattleIndex);
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_SCENARIO_FREEPASS_ACK, new PROTOCOL.GAME.GS_SCENARIO_FREEPASS_ACK { i32Result = 0, i32MaxCount = sweep.i32MaxCount, i16BattleIndex = 2 });
+            UIFreePassResult reward = null;
+            Assert.True(FromStart.RunUntil(() => (reward = UIFormManager.Instance.FindUIForm<UIFreePassResult>("Battle_Clear_Reward_Info")) != null && reward.Visible), FromStart.Stages());
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally
@@ -667,7 +735,8 @@ public class BattleTests : System.IDisposable
 
     // Job: the other battle stages - from the game's start, the lobby's challenge button opens the challenge screen, whose
     // temple button opens the depravity temple, whose floor icon opens the temple popup on the floor's battle; the popup's
-    // start button asks the game server to start the temple's area and stage (the team is the one the server's user data
+    // team edit lists the player's friends (TeamFriends_Select), and the friend chosen there lends his hero (the game
+    // server's answer), which the team edit names and which fights beside the temple team; the popup's start button asks the game server to start the temple's area and stage (the team is the one the server's user data
     // gives), and the server's answer takes the game into
     // StgBattleDT with the battle of the answer's index, which puts the temple team on the map and runs its waves;
     // holding the attack button (once the stage has loaded) the leader clears the goblins and the boss, which ends it won:
@@ -686,6 +755,31 @@ public class BattleTests : System.IDisposable
             Assert.Single(temple.GetComponentsInChildren<UIDungeonIcon>()).BtnClick_OnUIButtonClick();    // the temple's one floor, 1-1
             UIDepravityTemplePopup popup = UIFormManager.Instance.FindUIForm<UIDepravityTemplePopup>("Depravity_Temple_Popup");
             Assert.True(popup.Visible);
+
+            Teldetec.COMMON.cl_GS_FriendInfo dana = new Teldetec.COMMON.cl_GS_FriendInfo { UserID = 7001, FriendID = 71, LeaderKind = 1003, LeaderLevel = 10 };
+            dana.FriendState = (byte)Teldetec.COMMON.eFRIEND_STATE.eFRIEND_STATE_FRIEND;
+            TKMarshal.StringChar("Dana", ref dana.Name);
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_FRIEND_INFO_NFY, new PROTOCOL.GAME.GS_FRIEND_INFO_NFY { subPacketCnt = 1, subMaxCnt = 1 }, dana);
+            Assert.True(FromStart.RunUntil(() => User.Instance.FriendManager.FriendCount == 1));
+            UIForm.FindControl(popup.transform, "Btn_TeamSelect").GetComponent<UIButton>().OnClick();
+            UIBattleTeamEdit2 edit = UIFormManager.Instance.FindUIForm<UIBattleTeamEdit2>("HeroList_TeamEdit2");
+            UIForm.FindControl(edit.transform, "3_Hero_1_Friend/Btn_FriendsList").GetComponent<UIButton>().OnClick();
+            UIBattleTeam_FriendsSelect friends = UIFormManager.Instance.FindUIForm<UIBattleTeam_FriendsSelect>("TeamFriends_Select");
+            ScrollGrid.CustomGrid list = UIForm.FindControl(friends.transform, "Grid_Friends_List").GetComponent<ScrollGrid.CustomGrid>();
+            UIBattleTeam_FriendsList.clFriendInfo row = null;
+            Assert.True(FromStart.RunUntil(() => list._dataManager._TotalDataCount == 1 && (row = (UIBattleTeam_FriendsList.clFriendInfo)list._dataManager._TotalDataList[0]).FriendItem != null));
+            Assert.Equal("Dana", row.FriendItem.m_lbName.text);
+            row.FriendItem.m_btnSelect.OnClick();
+            UIForm.FindControl(friends.transform, "Button_OK").GetComponent<UIButton>().OnClick();
+            PROTOCOL.GAME.GS_DEPRAVITY_TEMPLE_FRIEND_HERO_REQ call = new PROTOCOL.GAME.GS_DEPRAVITY_TEMPLE_FRIEND_HERO_REQ();
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_DEPRAVITY_TEMPLE_FRIEND_HERO_REQ).Body, 0, call);
+            Assert.Equal(7001L, call.FriendUserID);
+            PROTOCOL.GAME.GS_DEPRAVITY_TEMPLE_FRIEND_HERO_ACK lent = new PROTOCOL.GAME.GS_DEPRAVITY_TEMPLE_FRIEND_HERO_ACK { FriendUserID = 7001 };
+            lent.Heroinfo = FromStart.Hero(7101, 1003, 10);
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_DEPRAVITY_TEMPLE_FRIEND_HERO_ACK, lent);
+            Assert.True(FromStart.RunUntil(() => UIForm.FindControl(edit.transform, "Label_Friend").GetComponent<UILabel>().text == "Dana"));    // the friend's hero in the team
+            edit.CallbackClose();
+
             UIForm.FindControl(popup.transform, "Btn_Start").GetComponent<UIButton>().OnClick();
             PROTOCOL.GAME.GS_DEPRAVITY_TEMPLE_START_REQ start = new PROTOCOL.GAME.GS_DEPRAVITY_TEMPLE_START_REQ();
             TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_DEPRAVITY_TEMPLE_START_REQ).Body, 0, start);
@@ -702,7 +796,8 @@ public class BattleTests : System.IDisposable
             Assert.Equal(Teldetec.COMMON.eBattleRoomType.eBattleRoomType_DEPRAVITY_TEMPLE, User.Instance.eRoomType);
             Assert.Equal(401, SpawnManager.Instance.BattleInfoIndex);
             List<Actor> team = ActorManager.Instance.GetActorList(User.Instance.MyAllyType);
-            Assert.Equal(2, team.Count);
+            Assert.Equal(3, team.Count);
+            Assert.Contains(team, hero => hero.PlayData.Kind == 1003);    // the friend's hero beside the temple team
             Assert.NotNull(team[0].MonoSpuSingle);    // a single player's battle: each unit runs the single state machine
             Assert.NotNull(ActorManager.Instance.GetEnemyActorList(User.Instance.MyAllyType)[0].MonoSpuSingle);
 
@@ -837,6 +932,17 @@ public class BattleTests : System.IDisposable
             UIPVP_LobbyMain lobby = UIFormManager.Instance.FindUIForm<UIPVP_LobbyMain>("PVP_LOBBY_MAIN");
             Assert.True(lobby.Visible);
 
+            // the player's rank among 50 with its grade emblem; the daily reward's count and slots, a reached one claimed
+            PROTOCOL.GAME.GS_RANK_BY_MYRANK_ACK ranks = new PROTOCOL.GAME.GS_RANK_BY_MYRANK_ACK { RankType = 1, Max_UserNum = 50, subPacketCnt = 1 };
+            Teldetec.COMMON.RANK_USER_BATTLEDATA_INFO mine = new Teldetec.COMMON.RANK_USER_BATTLEDATA_INFO { UserID = User.Instance.UserID, Rank = 5 };
+            mine.BATTLEDATA.Grade = 2;
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_RANK_BY_MYRANK_ACK, ranks, mine);
+            DailyRewardClaimed(lobby.transform, Teldetec.COMMON.eONEDAY_BATTLE_TYPE.ePVP, "3 / 5", "2_Inning/Label_Win", "2 matches");
+            Assert.Equal("Rank 5 (Top 10.0%)", UIForm.FindControl(lobby.transform, "Label_Rank").GetComponent<UILabel>().text);
+            UISprite emblem = UIForm.FindControl(lobby.transform, "Sprite_GradeMark").GetComponent<UISprite>();
+            Assert.True(emblem.gameObject.activeSelf && emblem.spriteName == "Icon_Rank_B");
+            WeeklyRewardsListed(lobby.transform, "Btn_RankReward", typeof(UIWeeklyReward_PVPList));
+
             ActorPartLoad[] before = Object.FindObjectsOfType<ActorPartLoad>();
 
             UIForm.FindControl(lobby.transform, "Btn_StartBattle").GetComponent<UIButton>().OnClick();
@@ -960,6 +1066,36 @@ public class BattleTests : System.IDisposable
         }
     }
 
+    // The game server's daily reward record (3 battles, phase 3) shows the form's count and its slots (one slot's label
+    // checked); its reward button claims the reached rewards of the daily reward's type.
+    static void DailyRewardClaimed(Transform form, Teldetec.COMMON.eONEDAY_BATTLE_TYPE type, string count, string slot, string slotText)
+    {
+        PROTOCOL.GAME.GS_ONEDAY_REWARD_GET_ACK daily = new PROTOCOL.GAME.GS_ONEDAY_REWARD_GET_ACK();
+        daily.Info.OneDayBattleType = (int)type;
+        daily.Info.BattleCnt = daily.Info.PhaseIndex = 3;
+        FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_ONEDAY_REWARD_GET_ACK, daily);
+        UILabel label = UIForm.FindControl(form, "Label_ExpNum_1").GetComponent<UILabel>();
+        Assert.True(FromStart.RunUntil(() => label.text == count), label.text);
+        Assert.Equal(slotText, UIForm.FindControl(form, slot).GetComponent<UILabel>().text);
+        UIForm.FindControl(form, "Reward_Button").GetComponent<UIButton>().OnClick();
+        PROTOCOL.GAME.GS_ONEDAY_REWARD_SEND_MAIL_REQ claim = new PROTOCOL.GAME.GS_ONEDAY_REWARD_SEND_MAIL_REQ();
+        TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_ONEDAY_REWARD_SEND_MAIL_REQ).Body, 0, claim);
+        Assert.Equal((int)type, claim.OneDayBattleType);
+    }
+
+    // The weekly ranking reward button opens the rewards popup, a row a grade (the lowest the whole field, the highest
+    // the first rank); its close button closes it.
+    static void WeeklyRewardsListed(Transform form, string button, System.Type row)
+    {
+        UIForm.FindControl(form, button).GetComponent<UIButton>().OnClick();
+        UIPVP_Weekly_RankingReward weekly = UIFormManager.Instance.FindUIForm<UIPVP_Weekly_RankingReward>("PVP_Weekly_Rewards");
+        Component[] rows = weekly.GetComponentsInChildren(row);
+        Assert.Equal(4, rows.Length);
+        Assert.Contains(rows[0].GetComponentsInChildren<UILabel>(true), label => label.text == "Top 100%");
+        Assert.Contains(rows[3].GetComponentsInChildren<UILabel>(true), label => label.text == "Rank 1");
+        UIForm.FindControl(weekly.transform, "Btn_Close").GetComponent<UIButton>().OnClick();
+    }
+
     // Opens the challenge screen with the lobby's challenge button, as the player does; the screen asks the game
     // server which raids are open.
     static UILobbyChallenge OpenChallenge(UILobbyMain lobby)
@@ -1036,7 +1172,7 @@ public class BattleTests : System.IDisposable
 
     // From the game's start into the day raid as the player enters it: the lobby's challenge button opens the challenge
     // screen, the game server's answer opens Thursday's day raid (Goblin Fort, map 302), the day raid button opens the raid
-    // entry on it, its start button asks the game server for a raid room on that map, whose answer seats the players it
+    // entry on it (listing the raid's drops), its start button asks the game server for a raid room on that map, whose answer seats the players it
     // sends; then the raid's battle server takes the game into StgRaid with the boss of the kind given. Returns the boss.
     static Actor EnterDayRaid(ServerStandIn.GameServer server, int bossKind)
     {
@@ -1055,6 +1191,7 @@ public class BattleTests : System.IDisposable
         UIEnterBattle_Raid enter = UIFormManager.Instance.FindUIForm<UIEnterBattle_Raid>("PVP_RAID_ENTERBATTLE");
         Assert.True(enter.Visible);
         Assert.False(enter.IsWorldRaid());
+        Assert.Contains("Icon_Goblin_Fang", System.Array.ConvertAll(enter.GetComponentsInChildren<UIAcquirableItem>(true), item => item.GetComponentInChildren<UISprite>(true).spriteName));    // the raid's drops
         UIForm.FindControl(UIForm.FindControl(enter.transform, "UserInfo"), "Btn_StartBattle").GetComponent<UIButton>().OnClick();
         PROTOCOL.GAME.GS_ADDRAIDBATTLEROOM_REQ req = new PROTOCOL.GAME.GS_ADDRAIDBATTLEROOM_REQ();
         TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_ADDRAIDBATTLEROOM_REQ).Body, 0, req);
@@ -1078,7 +1215,8 @@ public class BattleTests : System.IDisposable
     // which waits for the team and the raid's enemies the server sends, loads them and starts the battle; the
     // server's boss spawn, the hits it reckons and its finish message (31: the raid is won) end the raid won. On the way the
     // HUD's auto buttons ask the battle server for auto attack and auto skills and show its answers (the raid's own auto
-    // setting starting off), and the raid tutorial's step asks the battle server to activate the boss of its kind.
+    // setting starting off), the leader that the server stuns is freed by the player's shakes on the get-out command, and
+    // the raid tutorial's step asks the battle server to activate the boss of its kind.
     [Fact]
     public void Raid_BattleServersRaidRoomMessageEntersStgRaidAndTheRaidIsWonWhenTheBossFalls()
     {
@@ -1116,6 +1254,29 @@ public class BattleTests : System.IDisposable
                 server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_SET_AUTO_SKILL_ACK, TKMarshal.Serialize(autoSkill));
                 GameObject check = UIForm.FindControl(hud.transform, "Checkmark_AutoSkill").gameObject;
                 Assert.True(FromStart.RunUntil(() => check.activeSelf));
+
+                // the battle server stuns the leader with an escape left to the player: the get-out command shows, and
+                // shaking the finger over it raises the leader's get-out value to the server's, which asks to wake him
+                PROTOCOL.BATTLE.BS_EPU_PROBLEM_ACK stun = new PROTOCOL.BATTLE.BS_EPU_PROBLEM_ACK();
+                stun.Unique = 101;
+                stun.byType = (byte)Teldetec.COMMON.StateType.Stun;
+                stun.Time = 5f;
+                stun.byGetOutType = (byte)Teldetec.COMMON.SkillGetOutType.ESCAPE_USER;
+                stun.iGetOutValue = 3;
+                server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_EPU_PROBLEM_ACK, TKMarshal.Serialize(stun));
+                UIBattleGetOutCommand command = null;
+                Assert.True(FromStart.RunUntil(() => (command = UIFormManager.Instance.FindUIForm<UIBattleGetOutCommand>("Battle_GetOut_Command")) != null && command.Visible));
+                UICamera.lastTouchPosition = new Vector2(100f, 100f);
+                command.SendMessage("OnPress", true);
+                foreach (float x in new[] { 150f, 100f, 150f })
+                {
+                    UICamera.lastTouchPosition = new Vector2(x, 100f);
+                    command.SendMessage("OnDrag", Vector2.zero);
+                }
+                command.SendMessage("OnPress", false);
+                PROTOCOL.BATTLE.BS_BATTLE_AWAKE_REQ awake = new PROTOCOL.BATTLE.BS_BATTLE_AWAKE_REQ();
+                TKMarshal.DeSerialize(FromStart.Wait(server, (int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_AWAKE_REQ).Body, 0, awake);
+                Assert.Equal(new long[] { 99, 101 }, new long[] { awake.Battleunique, awake.CharUnique });
 
                 // the raid tutorial's step switches the boss's attack pattern on: it finds the boss among the actors by its
                 // kind and asks the battle server to activate it (no trigger file ships that names the step: its trigger here)
@@ -1262,9 +1423,10 @@ public class BattleTests : System.IDisposable
         return UIFormManager.Instance.FindUIForm<UIRaid_WorldSelect>("WorldRaid_Select");
     }
 
-    // The world raid select's button opens the raid entry on its map; making a raid party asks the game server for it on
-    // that map, whose answer opens the party's matching room as its maker.
-    static UIRaid_Matching RaidMatching(string button, int map, long unique)
+    // The world raid select's button opens the raid entry on its map (what the test checks there, atEntry); making a
+    // raid party asks the game server for it on that map, whose answer opens the party's matching room as its maker,
+    // which reads its constants (no failure logged).
+    static UIRaid_Matching RaidMatching(string button, int map, long unique, System.Action<UIEnterBattle_Raid> atEntry = null)
     {
         UIRaid_WorldSelect select = WorldRaidSelect();
         UIForm.FindControl(select.transform, button).GetComponent<UIButton>().OnClick();
@@ -1272,6 +1434,8 @@ public class BattleTests : System.IDisposable
         Assert.True(enter != null && enter.Visible, FromStart.Stages());
         Assert.False(select.Visible);
         Assert.True(enter.IsWorldRaid());
+        if (atEntry != null)
+            atEntry(enter);
         UIForm.FindControl(UIForm.FindControl(enter.transform, "UserInfo"), "Btn_MakeRaid").GetComponent<UIButton>().OnClick();
         PROTOCOL.GAME.GS_RAID_PARTY_CREATE_REQ req = new PROTOCOL.GAME.GS_RAID_PARTY_CREATE_REQ();
         TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_RAID_PARTY_CREATE_REQ).Body, 0, req);
@@ -1287,19 +1451,50 @@ public class BattleTests : System.IDisposable
         UIRaid_Matching matching = null;
         Assert.True(FromStart.RunUntil(() => (matching = UIFormManager.Instance.FindUIForm<UIRaid_Matching>("Battle_Raid_Matching")) != null && matching.Visible), FromStart.Stages());
         Assert.Equal("[bfd5ff]Ogre Lair - Lv. 1 ", UIForm.FindControl(matching.transform, "Label_Name").GetComponent<UILabel>().text);
+        FromStart.RunUntil(() => false, 5);
+        Assert.Empty(FromStart.Errors.FindAll(error => error.StartsWith("GetCommonConstant")));    // the start vote's wait read from the constants
         return matching;
     }
 
     // Job: the hard world raid - the world raid select's hard button opens the raid entry on the hard world raid's map
-    // (900, set when a world raid opens); making a raid party asks the game server for it on that map, whose answer
-    // opens the party's matching room as its maker, as the normal one does.
+    // (900, set when a world raid opens), which shows its daily challenge reward and its weekly ranking rewards; making a
+    // raid party asks the game server for it on that map, whose answer opens the party's matching room as its maker, as
+    // the normal one does; its start button asks for the matching and
+    // the battle server takes the game into StgRaid on the Ogre Lair's area. The boss wave's warp turns the boss (the
+    // Ogre Lord) to its phase 2 rotation (raid_boss_pos); its fall ends the raid won, and the won result's town button
+    // takes the game back to the lobby.
     [Fact]
     public void WorldBoss_HardButtonOpensTheHardWorldRaidsEntryAndItsPartysMatching()
     {
         try
         {
-            UIRaid_Matching matching = RaidMatching("Hard_Select", 900, 5002);
-            Assert.True(UIForm.FindControl(matching.transform, "Btn_Start").gameObject.activeSelf);
+            UIRaid_Matching matching = RaidMatching("Hard_Select", 900, 5002, enter =>
+            {
+                // the daily challenge's phases reached and its seven slots, a reached reward claimed; the weekly rewards by grade
+                DailyRewardClaimed(enter.transform, Teldetec.COMMON.eONEDAY_BATTLE_TYPE.eRAID, "3 / 7", "7_Inning/Label_Win", "Reach phase 7");
+                WeeklyRewardsListed(enter.transform, "Btn_TeamSetting", typeof(UIWeeklyReward_RaidList));
+            });
+            UIButton start = UIForm.FindControl(matching.transform, "Btn_Start").GetComponent<UIButton>();
+            Assert.True(start.gameObject.activeSelf);
+            start.OnClick();
+            FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_RAID_PARTY_USER_STATE_CHANGE_REQ);
+            using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
+            {
+                Actor ogre = EnterRaid(server, 900, 2102);
+                PROTOCOL.BATTLE.BS_BATTLE_WAVE_WARP_ACK warp = new PROTOCOL.BATTLE.BS_BATTLE_WAVE_WARP_ACK();
+                warp.RandomMapIndex = 1;
+                warp.BossWave = true;
+                warp.subPacketCnt = 1;
+                server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_WAVE_WARP_ACK, Body(warp, new PROTOCOL.BATTLE.WARP_POS { CharUnique = 301, x = 10f, z = 20f }));
+                Assert.True(FromStart.RunUntil(() => Mathf.Approximately(ogre.transform.localRotation.eulerAngles.y, 180f)), FromStart.Stages());
+
+                PROTOCOL.BATTLE.BS_EPU_DIE_ACK die = new PROTOCOL.BATTLE.BS_EPU_DIE_ACK();
+                die.Unique = 301;
+                server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_EPU_DIE_ACK, TKMarshal.Serialize(die));
+                RaidFinished(server, true, 301);
+                UIForm.FindControl(ResultShown().transform, "Btn_GoToTown").GetComponent<UIButton>().OnClick();
+                FromStart.InLobby();
+            }
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally
@@ -1422,6 +1617,8 @@ public class BattleTests : System.IDisposable
     static Actor EnterDefense(params Teldetec.COMMON.clHeroInfo[] team)
     {
         UILobbyMain lobby = FromStart.ToLobby("Rika", 1000, team);
+        Teldetec.COMMON.clRUNE_EQUIP_INFO rune = new Teldetec.COMMON.clRUNE_EQUIP_INFO { eRuneType = Teldetec.COMMON.COMMON_Type.eRUNETYPE.RUNETYPE_ATTACK, i32RuneUnique = 7101, i64RuneNum = 1 };
+        FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_RUNE_EQUIP_INFO_ACK, new PROTOCOL.GAME.GS_RUNE_EQUIP_INFO_ACK { subPacketCnt = 1 }, rune);    // an attack rune in the page in use
         UIButton tab = UIForm.FindControl(lobby.transform, "Menu_RightIconSlot/Btn_Tap").GetComponent<UIButton>();
         Assert.True(tab.gameObject.activeInHierarchy);
         tab.OnClick();    // the right icon slot's tab (shown while its panel is slid out) slides the panel in
@@ -1437,6 +1634,13 @@ public class BattleTests : System.IDisposable
         stage.GetComponentInChildren<UIButton>().OnClick();
         UIBattleTeamEdit edit = UIFormManager.Instance.FindUIForm<UIBattleTeamEdit>("Lobby_Bat_TeamEdit_Dlg");
         PlayerLoop.RunFrames(10);
+        UIButton runes = UIForm.FindControl(edit.transform, "Button_Detailinfo").GetComponent<UIButton>();
+        runes.OnClick();    // the rune detail shows what the page's runes add up to; the next press hides it
+        UIRuneDetailInfo detail = UIFormManager.Instance.FindUIForm<UIRuneDetailInfo>("Popup_RuneDetail");
+        Assert.Equal("Attack +6%\n", UIForm.FindControl(detail.transform, "Label_StatName").GetComponent<UILabel>().text);
+        Assert.True(detail.Visible);
+        runes.OnClick();
+        Assert.False(detail.Visible);
         UIForm.FindControl(edit.transform, "Btn_Start").GetComponent<UIButton>().OnClick();
 
         Assert.NotNull(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_DEFENSE_BATTLE_ROOM_CREATE_REQ));

@@ -112,12 +112,10 @@ namespace Teldetec.COMMON
 	{
 		NORMAL,
 		RANK,
+		MAX,
 		GUILD_SEARCH_LEADER_TYPE,
 		GUILD_SEARCH_NAME_TYPE,
 		NAME,
-		eGUILD_SEARCH_BY_GUILD_LIST,
-		eGUILD_SEARCH_BY_GUILD_NAME,
-		MAX
 	}
 
 	public enum eGetItem
@@ -139,7 +137,6 @@ namespace Teldetec.COMMON
 		eGuildBattleType_MAX,
 		BanEtaliasRule,
 		GUILD_BATTLE_LAIDS,
-		GUILD_BATTLE_SUPPRESSION,
 		GUILD_DAYRAID,
 		Guild_Normal,
 		Guild_Peak,
@@ -701,13 +698,13 @@ namespace Teldetec.COMMON
 		MAKE_WEAPON_AXE,
 		MAKE_WEAPON_BOW,
 		MAKE_WEAPON_STAFF,		
-		ACCESSORY_COMMON,
-		ACCESSORY_JEWELRY,
-		EQUIPMENT,
-		IRREGULAR,
-		ITEM_SKILL_NO,
-		SHAPE,
 		MAX,
+		ACCESSORY_COMMON = MAKE_BOOTS,
+		ACCESSORY_JEWELRY = MAKE_WEAPON_STAFF,
+		EQUIPMENT = MAKE_ACCESSORY,
+		IRREGULAR = MAKE_WEAPON_SWORD,
+		ITEM_SKILL_NO = NONE,
+		SHAPE = MAKE_HELMET,
 	}
 	public enum eMASTER_LEVEL
 	{
@@ -786,8 +783,8 @@ namespace Teldetec.COMMON
 		eRAID,
         eMAX
         ,
-        CHALLENGEMODE_REWARD,
-        ONEDAY_VALSIEGE,
+        CHALLENGEMODE_REWARD = eRAID,	// the raid's daily challenge reward
+        ONEDAY_VALSIEGE = eRAID,
     }
     public enum eONEDAY_REWARD_INDEX
     {
@@ -1132,8 +1129,8 @@ namespace Teldetec.COMMON
 		BOW,
 		STAFF,
 		RANDOM,
+		MAX,
 		POINT,
-		MAX
 	}
 	public enum eSTORE_TAP
 	{
