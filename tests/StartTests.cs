@@ -45,8 +45,7 @@ public class StartTests
 
     // Job: a new account: the game server's data check finds no game name yet, so the game goes through the
     // patch launcher to StgInitialize, which reads its tables without waiting for user data and moves on to
-    // the character creation stage; the body picked, the leader's pick screen's select button opens the name form,
-    // which refuses an empty name, asks the server whether the name is free and then asks to take it.
+    // the character creation stage, whose form shows.
     [Fact]
     public void NewAccountWithoutGameNameLoadsOnToCharacterCreation()
     {
@@ -60,35 +59,7 @@ public class StartTests
             Assert.True(User.Instance.IsNewGameName);
             Assert.True(User.Instance.IsTableLoadComplete);
             Assert.True(FromStart.RunUntil(() => !StageSystem.GetCurrentStage().IsWorkingPrework, 3000));
-            UINewCharacter newChar = UIFormManager.Instance.FindUIForm<UINewCharacter>("New_Character");
-            Assert.True(newChar.Visible);
-
-            Control<UIButton>(newChar, "Btn_ChooseM").OnClick();
-            PlayerLoop.Step();
-            foreach (EffectDirectAnimationEventFunction clip in Object.FindObjectsOfType<EffectDirectAnimationEventFunction>())
-                clip.EffectEnd();     // the view transition effect's clip
-            UIHeroSelect_Menu select = UIFormManager.Instance.FindUIForm<UIHeroSelect_Menu>("Hero_Select_Menu");
-            Assert.True(select != null && select.Visible, FromStart.Stages());
-
-            UIButton selectButton = Control<UIButton>(select, "Char_Info/Btn_Select");
-            Assert.True(FromStart.RunUntil(() => selectButton.isEnabled));     // after the weapon's animation
-            selectButton.OnClick();
-            UIGameNameCreation nameForm = UIFormManager.Instance.FindUIForm<UIGameNameCreation>("LOGIN_GAMENAME");
-            Assert.True(nameForm.Visible);
-            Control<UIButton>(nameForm, "Btn_OK").OnClick();          // no name typed: refused
-            Assert.Equal("Please enter a name.", Control<UILabel>(nameForm, "Label_Info02").text);
-            Control<UIInput>(nameForm, "Input_AC_Name").value = "Rika";
-            Control<UIButton>(nameForm, "Btn_OK").OnClick();
-            GS_USER_NAME_CHECK_REQ check = new GS_USER_NAME_CHECK_REQ();
-            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_USER_NAME_CHECK_REQ).Body, 0, check);
-            Assert.Equal("Rika", TKMarshal.NEWString(check.name));
-            FromStart.Send(ePACKET_ID.GS_USER_NAME_CHECK_ACK, new GS_USER_NAME_CHECK_ACK());
-            Assert.True(FromStart.RunUntil(() => !UIForm.FindControl(nameForm.transform, "MakeName").gameObject.activeSelf));   // the name shown as free
-            Control<UIButton>(nameForm, "Btn_OK").OnClick();          // the name is free: confirmed
-            GS_USER_NAME_SET_REQ set = new GS_USER_NAME_SET_REQ();
-            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_USER_NAME_SET_REQ).Body, 0, set);
-            Assert.Equal("Rika", TKMarshal.NEWString(set.Name));
-            Assert.Equal(1011, set.LeaderKind);
+            Assert.True(UIFormManager.Instance.FindUIForm<UINewCharacter>("New_Character").Visible);
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally
@@ -100,9 +71,11 @@ public class StartTests
     // Job: a created account: the login screen's Btn_AccountCreation opens the form with its texts, which refuses an
     // empty ID; its OK sends the new account to the login server, whose answer is told in a box whose OK logs in with
     // it; the new account goes through the patch event's intro (the librarian's talk, the books, the prologues) to its
-    // start button, which takes it on through StgInitialize to the character creation.
+    // start button, which takes it on through StgInitialize to the character creation; the body picked, the leader's
+    // pick screen's select button opens the name form, which refuses an empty name, asks the server whether the name is
+    // free and then asks to take it; the server's go-ahead with the leader loads the named account into the lobby.
     [Fact]
-    public void CreatedAccountPlaysThePatchEventIntroOnToCharacterCreation()
+    public void CreatedAccountPlaysThePatchEventIntroAndIsNamedOnIntoTheLobby()
     {
         try
         {
@@ -136,6 +109,40 @@ public class StartTests
             Control<UIButton>(launcher, "Prolog_Info/Btn_Enter").OnClick();
             Assert.True(FromStart.RunUntil(() => FromStart.Entered.Contains("StgNewCharacter"), 3000), FromStart.Stages());
             Assert.Equal(new string[] { "StgStart", "Stg1stSystemCheck", "StgLogin", "StgNPatchLauncher", "StgPatchEvent", "StgInitialize", "StgNewCharacter" }, FromStart.Entered.ToArray());
+            Assert.True(FromStart.RunUntil(() => !StageSystem.GetCurrentStage().IsWorkingPrework, 3000));
+            UINewCharacter newChar = UIFormManager.Instance.FindUIForm<UINewCharacter>("New_Character");
+            Assert.True(newChar.Visible);
+
+            Control<UIButton>(newChar, "Btn_ChooseM").OnClick();
+            PlayerLoop.Step();
+            foreach (EffectDirectAnimationEventFunction clip in Object.FindObjectsOfType<EffectDirectAnimationEventFunction>())
+                clip.EffectEnd();     // the view transition effect's clip
+            UIHeroSelect_Menu select = UIFormManager.Instance.FindUIForm<UIHeroSelect_Menu>("Hero_Select_Menu");
+            Assert.True(select != null && select.Visible, FromStart.Stages());
+
+            UIButton selectButton = Control<UIButton>(select, "Char_Info/Btn_Select");
+            Assert.True(FromStart.RunUntil(() => selectButton.isEnabled));     // after the weapon's animation
+            selectButton.OnClick();
+            UIGameNameCreation nameForm = UIFormManager.Instance.FindUIForm<UIGameNameCreation>("LOGIN_GAMENAME");
+            Assert.True(nameForm.Visible);
+            Control<UIButton>(nameForm, "Btn_OK").OnClick();          // no name typed: refused
+            Assert.Equal("Please enter a name.", Control<UILabel>(nameForm, "Label_Info02").text);
+            Control<UIInput>(nameForm, "Input_AC_Name").value = "Rika";
+            Control<UIButton>(nameForm, "Btn_OK").OnClick();
+            GS_USER_NAME_CHECK_REQ check = new GS_USER_NAME_CHECK_REQ();
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_USER_NAME_CHECK_REQ).Body, 0, check);
+            Assert.Equal("Rika", TKMarshal.NEWString(check.name));
+            FromStart.Send(ePACKET_ID.GS_USER_NAME_CHECK_ACK, new GS_USER_NAME_CHECK_ACK());
+            Assert.True(FromStart.RunUntil(() => !UIForm.FindControl(nameForm.transform, "MakeName").gameObject.activeSelf));   // the name shown as free
+            Control<UIButton>(nameForm, "Btn_OK").OnClick();          // the name is free: confirmed
+            GS_USER_NAME_SET_REQ set = new GS_USER_NAME_SET_REQ();
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_USER_NAME_SET_REQ).Body, 0, set);
+            Assert.Equal("Rika", TKMarshal.NEWString(set.Name));
+            Assert.Equal(1011, set.LeaderKind);
+            FromStart.Send(ePACKET_ID.GS_USER_NAME_SET_ACK, new GS_USER_NAME_SET_ACK());
+            FromStart.Send(ePACKET_ID.GS_USER_HEROS_INFO_NFY, new GS_USER_HEROS_INFO_NFY { subPacketCnt = 1 }, FromStart.Hero(11, set.LeaderKind, 1));   // the leader picked
+            FromStart.Send(ePACKET_ID.GS_USER_DATA_CHECK_NFY, new GS_USER_DATA_CHECK_NFY());     // the account named: on to the game
+            FromStart.InLobby();
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally
