@@ -249,7 +249,8 @@ public class ItemsTests
     // Job: changing an item's options. The smithy's option menu, opened on the boots from the smithy's item choice,
     // takes the option stones picked from the material list, but too few for the boots' grade: a notice says so and
     // nothing is sent. The detail's awaken and set change buttons open those menus on the helmet, which take the stone
-    // and the tool picked (item awake and set change tables) and ask the server to awaken it and change its set.
+    // and the tool picked (item awake and set change tables) and ask the server to awaken it and change its set; the
+    // set change lists the other sets of the helmet's kind (the armour sets but its own).
     // Given a helmet, it shows its option by name, value and the range it may take (item option and
     // option group tables); with the stones picked the start button asks the game server to change the helmet's
     // options; the answer closes the form and gives the held item its new options (an item not strengthened takes the
@@ -277,6 +278,11 @@ public class ItemsTests
             Assert.Equal(2, Sent<GS_ITEM_AWAKE_REQ>(FromStart.Server, ePACKET_ID.GS_ITEM_AWAKE_REQ).i16ItemPos);
             Back();
             UIForm setChange = SmithyMenu<UIForm>(UIIndoorSmithy.eSmithyPosition.eItemSetChange, 503, "Smithy_Item_Set_Change");
+            List<eSetType> sets = new List<eSetType>();    // the rows shown: the armour sets but the helmet's own
+            foreach (Transform row in UIForm.FindControl(setChange.transform, "DLG_Item_Set_Change/Grid_ItemSet"))
+                if (row.gameObject.activeInHierarchy && row.GetComponent<UISmithy_SetChange_Grid>() != null)
+                    sets.Add(row.GetComponent<UISmithy_SetChange_Grid>().SetType);
+            Assert.Equal(new[] { eSetType.SWORD, eSetType.ARROWS, eSetType.MOON, eSetType.HEART, eSetType.THUNDER, eSetType.PAUNCH }, sets);
             Listed(setChange, "DLG_Inven/Grid_InventoryMaterial", 803).BtnClick();
             Control<UIButton>(setChange, "DLG_Item_Set_Change/Btn_Item_Set_Change_Start").OnClick();
             Assert.Equal(503L, Sent<GS_ITEM_SET_CHANGE_REQ>(FromStart.Server, ePACKET_ID.GS_ITEM_SET_CHANGE_REQ).i64ItemID);

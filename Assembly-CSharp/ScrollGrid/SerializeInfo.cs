@@ -8,7 +8,7 @@ namespace ScrollGrid
 	{
 		public Arrangement arrangement = Arrangement.Vertical;
 		public float cellWidth = 200f;
-		public float cellHeight = 200f;
+		public float cellHeight = 100f;
 		public int maxPerLine = 1;
 		public GameObject rollingObjPrefab = null;
 		public GameObject loadingUIPrefab = null;

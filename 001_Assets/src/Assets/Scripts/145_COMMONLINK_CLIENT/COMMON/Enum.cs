@@ -1188,12 +1188,12 @@ namespace Teldetec.COMMON
 		STAR = 15,
 
 
-		AMULET,
-		MAX,
-		NECKLACE,
-		PANTS,
-		RING,
-		WEAPON,
+		AMULET = PAUNCH + 1,
+		MAX = STAR + 1,
+		NECKLACE = STAR,
+		PANTS = PAUNCH,
+		RING = EXCLAMATION,
+		WEAPON = SHIELD,
 	}
 	public enum eSkillCameraActionStep
 	{

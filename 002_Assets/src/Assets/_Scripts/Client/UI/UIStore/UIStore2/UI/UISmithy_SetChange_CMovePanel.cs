@@ -121,7 +121,7 @@ public class UISmithy_SetChange_CMovePanel : CMovePanel
 		form.BindControl(_trMovePanel, ref _lbMoney_User, "Label_My_Gold");
 		form.BindControl(_trMovePanel, ref _trChangeSet, "Grid_ItemSet");
 
-		form.BindControl(_trChangeSet, ref _setTypeGrid, "Grid_ItemSet");
+		form.BindControl(_trMovePanel, ref _setTypeGrid, "Grid_ItemSet");
 
 	}
 	private void _bindUIEvents(UIForm form)
@@ -392,7 +392,7 @@ public class UISmithy_SetChange_CMovePanel : CMovePanel
 				++n;
 			}
 		}
-		else
+		else if ((int) eSetType.RING <= itemInfo.bySetGroup && itemInfo.bySetGroup <= (int) eSetType.NECKLACE)
 		{
 			for (int i = (int)eSetType.RING; i < (int)eSetType.MAX; ++i)
 			{
