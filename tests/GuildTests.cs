@@ -354,7 +354,8 @@ public class GuildTests
 
     // Job: a guild master's screens. The game server's guild info makes the user master of guild 501 (two sub masters,
     // a member, an applicant, three history entries, a member's production under way); the lobby's guild button enters
-    // the guild camp, which shows last week's rank reward and whose board, raid and smithy buttons open their screens;
+    // the guild camp, which shows last week's rank reward and whose board, raid and smithy buttons open their screens
+    // (the raid's auto party picks four members, with whom it starts);
     // its info button opens the guild info form on the user's guild. Each step goes through the form's own buttons and
     // the server's answers: the notice, an applicant let in, members' duties, the history, the join settings, the
     // introduction, and at last the master's duty handed over and the guild left.
@@ -364,7 +365,7 @@ public class GuildTests
         try
         {
             FromStart.NextItems = new[] { ItemsTests.Normal(601, 70001, 5, 1), ItemsTests.Normal(602, 10001, 6, 3), ItemsTests.Normal(603, 10002, 7, 1) };
-            UILobbyMain main = FromStart.ToLobby("Rika", 1000);
+            UILobbyMain main = FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1001, 1), FromStart.Hero(21, 1002, 1));
             long me = User.Instance.UserID;
             GS_GUILD_INFO_ACK guild = new GS_GUILD_INFO_ACK();
             guild.OnAcquire();
@@ -433,6 +434,27 @@ public class GuildTests
             Press(raid.transform, "Right_Window/Btn_StartBattle");
             OkMessageBox();
             Assert.True(ItemsTests.Notified("Your battle members are not ready."));
+
+            // the auto party button asks for the members' heroes: four members with two heroes each fill the four slots,
+            // and Start asks for the battle of the raid map's stage with them
+            Press(raid.transform, "Btn_TeamAutoSetting");
+            List<object> answer = new List<object> { new GS_GUILD_BATTLE_MEMBER_HERO_ACK { result = (int)eRESULT.R_OK, subPacketCnt = 4,
+                i32GuildBattleType = Request<GS_GUILD_BATTLE_MEMBER_HERO_REQ>(ePACKET_ID.GS_GUILD_BATTLE_MEMBER_HERO_REQ).i32GuildBattleType } };
+            foreach (long id in new long[] { 12, 13, 14, 16 })
+            {
+                GUILD_BATTLE_USER_INFO member = new GUILD_BATTLE_USER_INFO { UserID = id };
+                TKMarshal.StringChar("Member" + id, ref member.name);
+                member._AI_HERO_DATA._Hero[0] = FromStart.Hero(id * 10 + 1, 1001, 5);
+                member._AI_HERO_DATA._Hero[1] = FromStart.Hero(id * 10 + 2, 1002, 5);
+                answer.Add(member);
+            }
+            FromStart.Send(ePACKET_ID.GS_GUILD_BATTLE_MEMBER_HERO_ACK, answer.ToArray());
+            Assert.True(FromStart.RunUntil(() => Control<UILabel>(raid, "Left_Window/Label_User3").text == "Member16"));
+            Press(raid.transform, "Right_Window/Btn_StartBattle");
+            OkMessageBox();
+            GS_GUILD_BATTLE_START_REQ start = Request<GS_GUILD_BATTLE_START_REQ>(ePACKET_ID.GS_GUILD_BATTLE_START_REQ);
+            Assert.Equal(103, start.BattleIndex);
+            Assert.Equal(new long[] { 12, 13, 14, 16, 0 }, start.MatchUserID);
             Back();
 
             // the smithy lists the members' productions under way; Produce lists the designs held, one picked shows its

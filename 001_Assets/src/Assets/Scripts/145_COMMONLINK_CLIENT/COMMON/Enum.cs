@@ -135,12 +135,10 @@ namespace Teldetec.COMMON
 		RAID,
 
 		eGuildBattleType_MAX,
-		BanEtaliasRule,
 		GUILD_BATTLE_LAIDS,
 		GUILD_DAYRAID,
 		Guild_Normal,
 		Guild_Peak,
-		IntiligeTylerRule,
 		Invalidation,
 		NON_GUILD_BATTLE,
 		NORMAL,
@@ -149,6 +147,8 @@ namespace Teldetec.COMMON
 		count,
 		eGuildBattleType_Attack,
 		eGuildBattleType_Normal,
+		IntiligeTylerRule = RAID,	// the guild's suppression, whose party the member list picks
+		BanEtaliasRule = PVP,	// the guild PvP, the member list's other battle
 	}
 
 	public enum eGuildRankType
