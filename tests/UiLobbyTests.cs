@@ -414,6 +414,7 @@ public class UiLobbyTests
             Press(camp, "DLG_Camp_Main/Upgrade/Btn_Upgrade");
             Press(UIFormManager.Instance.FindUIForm<UILobby_Camp_Upgrade>("Lobby_Camp_Upgrade"), "Window/Button_Upgrade");
             Assert.True(UIFormManager.Instance.FindUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX).Visible);
+            Assert.Equal("Your leader's level is too low to upgrade the camp.", Control<UILabel>(UIFormManager.Instance.FindUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX), "note").text);
             Assert.Null(Sent(FromStart.Server, ePACKET_ID.GS_CAMP_UPGRADE_REQ, 300));
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
@@ -1316,7 +1317,7 @@ public class UiLobbyTests
     }
 
     // Job: quests (missions). The lobby's mission button opens the mission list under its own title, which asks the
-    // game server to check the missions; opened again before the answer it does not ask twice; after the answer and
+    // game server to check the missions; opened again before the answer it does not ask twice and says to try later; after the answer and
     // half a second it asks again. A reward the server refuses closes the list and tells why on the notice line.
     [Fact]
     public void MissionButtonOpensTheListWhichAsksTheServerOnceUntilItAnswers()
@@ -1338,6 +1339,7 @@ public class UiLobbyTests
             Assert.False(missions.Visible);
             Press(content, "Content_Mission/Button_Click");
             Assert.Null(Sent(FromStart.Server, ePACKET_ID.GS_MISSION_CHECK_REQ, 300));
+            Assert.Contains(UIFormManager.Instance.FindUIForm<UIForm>(UIFormManager.NOTIFY).GetComponentsInChildren<UINoticeMessage>(), line => line.Text == "That can't be done right now. Please try again later.");
 
             FromStart.Send(ePACKET_ID.GS_MISSION_CHECK_ACK, new GS_MISSION_CHECK_ACK());
             PlayerLoop.Step(0.6f);
