@@ -927,10 +927,22 @@ public class BattleTests : System.IDisposable
     {
         try
         {
-            UILobbyChallenge challenge = OpenChallenge(FromStart.ToLobby("Rika", 0, FromStart.Hero(11, 1001, 10), FromStart.Hero(12, 1002, 10)));
+            UILobbyMain main = FromStart.ToLobby("Rika", 0, FromStart.Hero(11, 1001, 10), FromStart.Hero(12, 1002, 10));
+            // last week's grade: the PvP lobby asks for its mailed reward, whose popup names the rank kind, grade and ranks
+            PROTOCOL.GAME.GS_RANK_BATTLE_DATA_NFY week = new PROTOCOL.GAME.GS_RANK_BATTLE_DATA_NFY { RankType = 1 };
+            week._Info.BATTLEDATA.PreviousGrade = 3;
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_RANK_BATTLE_DATA_NFY, week);
+            Assert.True(FromStart.RunUntil(() => User.Instance.Rank_BattleInfo[0].PreviousGrade == 3));
+            UILobbyChallenge challenge = OpenChallenge(main);
             UIForm.FindControl(challenge.transform, "Btn_HeroDuel").GetComponent<UIButton>().OnClick();
             UIPVP_LobbyMain lobby = UIFormManager.Instance.FindUIForm<UIPVP_LobbyMain>("PVP_LOBBY_MAIN");
             Assert.True(lobby.Visible);
+            FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_RANK_WEEKLY_REWARD_SEND_MAIL_REQ);
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_RANK_WEEKLY_REWARD_SEND_MAIL_ACK, new PROTOCOL.GAME.GS_RANK_WEEKLY_REWARD_SEND_MAIL_ACK { RankType = 1, PreviousGrade = 3, PreviousRank = 12, LastPreviousRank = 15 });
+            UIWeeklyRewardPopup popup = null;
+            Assert.True(FromStart.RunUntil(() => (popup = UIFormManager.Instance.FindUIForm<UIWeeklyRewardPopup>("PVP_Raid_Weekly_Reward")) != null));
+            Assert.Equal("PvP 3 / 12 (15)", UIForm.FindControl(popup.transform, "Label_Rank").GetComponent<UILabel>().text);
+            UIForm.FindControl(popup.transform, "Button_Close").GetComponent<UIButton>().OnClick();
 
             // the player's rank among 50 with its grade emblem; the daily reward's count and slots, a reached one claimed
             PROTOCOL.GAME.GS_RANK_BY_MYRANK_ACK ranks = new PROTOCOL.GAME.GS_RANK_BY_MYRANK_ACK { RankType = 1, Max_UserNum = 50, subPacketCnt = 1 };
@@ -1084,7 +1096,7 @@ public class BattleTests : System.IDisposable
     }
 
     // The weekly ranking reward button opens the rewards popup, a row a grade (the lowest the whole field, the highest
-    // the first rank); its close button closes it.
+    // the first rank, with its gold); its close button closes it.
     static void WeeklyRewardsListed(Transform form, string button, System.Type row)
     {
         UIForm.FindControl(form, button).GetComponent<UIButton>().OnClick();
@@ -1093,6 +1105,7 @@ public class BattleTests : System.IDisposable
         Assert.Equal(4, rows.Length);
         Assert.Contains(rows[0].GetComponentsInChildren<UILabel>(true), label => label.text == "Top 100%");
         Assert.Contains(rows[3].GetComponentsInChildren<UILabel>(true), label => label.text == "Rank 1");
+        Assert.Contains(rows[3].GetComponentsInChildren<UILabel>(true), label => label.text == "100 Gold");
         UIForm.FindControl(weekly.transform, "Btn_Close").GetComponent<UIButton>().OnClick();
     }
 

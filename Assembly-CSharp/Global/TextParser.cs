@@ -3,7 +3,7 @@ using System.Text;
 using foundation;
 
 /// <summary>
-/// Fills the parameters of a table text: "{name}" in the text is replaced by the value given after "name".
+/// Fills the parameters of a table text: "{name}" or "@name@" in the text is replaced by the value given after "name".
 /// ReplaceParam(ref result, text, "name", value, ...); the text and the pairs may also come in one object array.
 /// </summary>
 public class TextParser : NrTSingleton<TextParser>
@@ -12,7 +12,7 @@ public class TextParser : NrTSingleton<TextParser>
 	{
 	}
 
-	/// <summary>strResult = the text with each "{key}" replaced by its value; args are the text, then key, value, key, value, ...</summary>
+	/// <summary>strResult = the text with each "{key}" and "@key@" replaced by its value; args are the text, then key, value, key, value, ...</summary>
 	public void ReplaceParam(ref string strResult, params object[] args)
 	{
 		List<object> list = new List<object>();
@@ -31,6 +31,7 @@ public class TextParser : NrTSingleton<TextParser>
 				continue;
 			string value = list[i + 1] == null ? string.Empty : list[i + 1].ToString();
 			sb.Replace("{" + list[i].ToString() + "}", value);
+			sb.Replace("@" + list[i].ToString() + "@", value);
 		}
 		strResult = sb.ToString();
 	}

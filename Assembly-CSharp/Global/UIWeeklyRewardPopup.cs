@@ -28,7 +28,7 @@ public class UIWeeklyRewardPopup : UIForm
 	public void SetRewardData(eBattleRANK_Type eRankType, int i32Grade, int i32Rank, int i32LastRank, List<clMailInfo> listMail)
 	{
 		if (_lbRank != null)
-			_lbRank.text = string.Format("{0} {1} / {2} ({3})", eRankType, i32Grade, i32Rank, i32LastRank);
+			_lbRank.text = string.Format("{0} {1} / {2} ({3})", TableText.Instance.GetTextByInterface(eRankType == eBattleRANK_Type.eRANK_Type_RAID ? "403" : "402"), i32Grade, i32Rank, i32LastRank);
 
 		StringBuilder sb = new StringBuilder();
 		for (int i = 0; listMail != null && i < listMail.Count; i++)
