@@ -254,15 +254,15 @@ public class ItemsTests
     // Given a helmet, it shows its option by name, value and the range it may take (item option and
     // option group tables); with the stones picked the start button asks the game server to change the helmet's
     // options; the answer closes the form and gives the held item its new options (an item not strengthened takes the
-    // base values).
+    // base values). The smith's blow then shows the old and new option, whose buttons keep the new one or take it back.
     [Fact]
     public void OptionChangeStartSendsTheItemAndTheAnswerGivesItItsNewOptions()
     {
         try
         {
             clClient_Item_Info helm = Held(503, 21102, 2, 4);
-            helm.Item._ItemOption[0].byOptionType = (byte)eItemOption_Type.ADD_MAX_HP;
-            helm.Item._ItemOption[0].i32OptionValue = 150;
+            helm.Item._ItemOption[0].byOptionType = (byte)eItemOption_Type.ADD_PHY_DEFENSE;
+            helm.Item._ItemOption[0].i32OptionValue = 9;
             UIIndoorSmithy smithy = InSmithy(3000, Held(501, 21101, 0, 2), Held(502, 21201, 1, 5), helm, Normal(801, 60012, 0, 4), Normal(802, 60014, 1, 1), Normal(803, 60015, 2, 2));
             Press(smithy, "Btn_EquipList");
             UISmithy_Item_Option form = SmithyMenu<UISmithy_Item_Option>(UIIndoorSmithy.eSmithyPosition.eItemOptionChange, 502, "Smithy_Item_Option");
@@ -289,7 +289,7 @@ public class ItemsTests
 
             Back();
             SmithyMenu<UISmithy_Item_Option>(UIIndoorSmithy.eSmithyPosition.eItemOptionChange, 503, "Smithy_Item_Option");
-            Assert.Equal(new[] { "[008bff]Max HP", "[008bff]150", "[100~200]" }, new[] { Control<UILabel>(form, "DLG_Option/Label_Option1").text,
+            Assert.Equal(new[] { "[008bff]Physical Defense", "[008bff]9", "[5~15]" }, new[] { Control<UILabel>(form, "DLG_Option/Label_Option1").text,
                 Control<UILabel>(form, "DLG_Option/Label_Up1").text, Control<UILabel>(form, "DLG_Option/Label_MinMax1").text });
             Listed(form, "DLG_Inven/Grid_InventoryMaterial", 801).BtnClick();
             Control<UIButton>(form, "DLG_Option/Btn_Option_Start").OnClick();
@@ -304,12 +304,40 @@ public class ItemsTests
             ack.i16ItemPos = 2;
             ack.i64ItemID = 503;
             ack._ItemOption[0].byOptionType = 3;
-            ack._ItemOption[0].i32BaseOptionValue = 120;
+            ack._ItemOption[0].i32OptionValue = ack._ItemOption[0].i32BaseOptionValue = 177;
+            ack.m_ItemRandomOptionChange = helm.Item;    // the helmet as it was
             Answer(FromStart.Server, ePACKET_ID.GS_ITEM_RANDOM_OPTION_CHANGE_ACK, ack);
 
             Assert.False(form.Visible);
             Assert.Equal(3, Item(2)._ItemOption[0].byOptionType);
-            Assert.Equal(120, Item(2)._ItemOption[0].i32OptionValue);
+            Assert.Equal(177, Item(2)._ItemOption[0].i32OptionValue);
+
+            // go back to the old option (the answer gives it back), then on a second change keep the new one
+            foreach (byte revert in new byte[] { 1, 0 })
+            {
+                if (revert == 0)
+                {
+                    Listed(form, "DLG_Inven/Grid_InventoryMaterial", 801).BtnClick();
+                    Control<UIButton>(form, "DLG_Option/Btn_Option_Start").OnClick();
+                    Sent<GS_ITEM_RANDOM_OPTION_CHANGE_REQ>(FromStart.Server, ePACKET_ID.GS_ITEM_RANDOM_OPTION_CHANGE_REQ);
+                    Answer(FromStart.Server, ePACKET_ID.GS_ITEM_RANDOM_OPTION_CHANGE_ACK, ack);
+                }
+                Assert.True(FromStart.RunUntil(() => smithy.GetNPCObject().GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("strengthen1")), FromStart.Stages());
+                smithy.GetNPCObject().GetComponentInChildren<NmAnimationEventFunction>().Hit();
+                UIForm finish = null;
+                Assert.True(FromStart.RunUntil(() => (finish = UIFormManager.Instance.FindUIForm<UIForm>("Smithy_Item_Option_Finish")) != null && finish.Visible, 600), FromStart.Stages());
+                Assert.Equal(new[] { "[008bff]Physical Defense", "[008bff]9", "[008bff]Max HP", "[008bff]177" }, System.Array.ConvertAll(new[] { "Label_Before_RandomStat1",
+                    "Label_Before_RandomStat1_Value", "Label_RandomStat1", "Label_RandomStat1_Value" }, l => Control<UILabel>(finish, l).text));
+                Press(finish, revert == 1 ? "Btn_Before" : "Btn_After");
+                GS_ITEM_RANDOM_OPTION_CHANGE_REVERT_REQ back = Sent<GS_ITEM_RANDOM_OPTION_CHANGE_REVERT_REQ>(FromStart.Server, ePACKET_ID.GS_ITEM_RANDOM_OPTION_CHANGE_REVERT_REQ);
+                Assert.Equal((503L, revert), (back.i64ItemID, back.byRevert));
+                GS_ITEM_RANDOM_OPTION_CHANGE_REVERT_ACK reverted = new GS_ITEM_RANDOM_OPTION_CHANGE_REVERT_ACK { i32Result = 0, i16PosType = back.i16PosType, i16ItemPos = 2, i64ItemID = 503, byRevert = revert };
+                reverted._ItemOption[0].byOptionType = (byte)eItemOption_Type.ADD_PHY_DEFENSE;
+                reverted._ItemOption[0].i32OptionValue = reverted._ItemOption[0].i32BaseOptionValue = 9;
+                reverted._ItemData.clItem = Item(2);
+                Answer(FromStart.Server, ePACKET_ID.GS_ITEM_RANDOM_OPTION_CHANGE_REVERT_ACK, reverted);
+                Assert.Equal(revert == 1 ? 9 : 177, Item(2)._ItemOption[0].i32OptionValue);
+            }
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally

@@ -114,7 +114,7 @@ namespace Teldetec.COMMON
         }
         public enum eSmithyItemType
         {
-            UPGRADE = 0, EVOLUTION, AWAKE, OPTION, OPTION_CHANGE, SET, DISMANTLE,
+            UPGRADE = 0, EVOLUTION, AWAKE, OPTION, OPTION_CHANGE = OPTION, SET, DISMANTLE,
             eItemDismantle = DISMANTLE, eItemWeaponChange, eItemWeaponLevelUp,
         }
         public enum eSummonerSkillCode
