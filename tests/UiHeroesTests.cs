@@ -539,9 +539,9 @@ public class UiHeroesTests
 	}
 
 	// Job: hero skills. Hero management's skill button opens the skill tab's hero list with the user's heroes; a hero's
-	// card there opens that hero's skills from charinfo; a chosen skill below the highest level of the hero's grade
-	// (skill upgrade table) shows its upgrade button, which asks the game server to raise it; the answer keeps the new
-	// levels in the hero inventory and the skill shows its new level.
+	// card there opens that hero's skills from charinfo (the leader's with a tab for its weapon's combination skill); a
+	// chosen skill below the highest level of the hero's grade (skill upgrade table) shows its upgrade button, which asks
+	// the game server to raise it; the answer keeps the new levels in the hero inventory and the skill shows its new level.
 	[Fact]
 	public void SkillUpgradeAsksTheServerAndTheAnswerShowsTheNewLevel()
 	{
@@ -557,9 +557,14 @@ public class UiHeroesTests
 			Assert.True(list.Visible);
 			Assert.Equal(2, Cards(list, "DLG_SolList/Grid_Sol").Count);
 
-			Card(list, "DLG_SolList/Grid_Sol", 21).SendMessage("OnClick");
-
+			Card(list, "DLG_SolList/Grid_Sol", 11).SendMessage("OnClick");
 			UIHeroManagement_HeroSkill skill = UIFormManager.Instance.FindUIForm<UIHeroManagement_HeroSkill>("HeroManagement_HeroSkill");
+			Press(skill, "DLG_HeroSkill/Btn_Combo_Skill");
+			Assert.Equal("Charge[FF7C00]Lv.1", Control<UILabel>(skill, "SkillInfo_Before/Label_Skill_Title_Before").text);
+			Press(skill, "DLG_HeroSkill/Btn_Battle_Skill");
+			Assert.Equal("Shield Bash[FF7C00]Lv.0", Control<UILabel>(skill, "SkillInfo_Before/Label_Skill_Title_Before").text);
+
+			Card(list, "DLG_SolList/Grid_Sol", 21).SendMessage("OnClick");
 			Assert.True(skill.Visible);
 			Assert.EndsWith("Archer", Control<UILabel>(skill, "DLG_HeroSkill/Label_HeroName").text);
 

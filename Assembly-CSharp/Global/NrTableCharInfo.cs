@@ -80,7 +80,7 @@ public class NrTableCharInfo
 	public float fDefaultRimPower;
 	public Color colorShotRim = Color.white;
 	public short[] i16SkillUnique = new short[(int)SkillIndex.MAX];
-	public short[] i16Combination_SkillUnique = new short[0];
+	public short[] i16Combination_SkillUnique = new short[(int)eCOMBINATION_SKILL_INDEX.MAX];
 	public List<short> BossSkillUnique = new List<short>();
 	public int siBulletUnique;
 	public int siRootAniKey;
@@ -139,7 +139,12 @@ public class NrTableCharInfo
 				short.TryParse(slots[i].Trim(), out i16SkillUnique[i]);
 		}
 		if (row.GetColumn((int)eCOLUMN.eCombination_SkillUnique, ref strTemp))
-			i16Combination_SkillUnique = _ParseShorts(strTemp).ToArray();
+		{
+			// one skill a weapon's slot (eCOMBINATION_SKILL_INDEX); 0 where the character has none
+			string[] slots = strTemp.Split(';');
+			for (int i = 0; i < slots.Length && i < i16Combination_SkillUnique.Length; ++i)
+				short.TryParse(slots[i].Trim(), out i16Combination_SkillUnique[i]);
+		}
 		if (row.GetColumn((int)eCOLUMN.eBossSkillUnique, ref strTemp))
 			BossSkillUnique = _ParseShorts(strTemp);
 		row.GetColumn((int)eCOLUMN.eBulletUnique, ref siBulletUnique);
