@@ -596,7 +596,8 @@ public class UiHeroesTests
 
 	// Job: constellations. From the hero management's constellation menu a hero's card opens its constellation;
 	// a star opens its popup, whose rise button asks the game server to raise the star; the answer keeps the
-	// star's count and the hero's potential, and the popup shows the new count.
+	// star's count and the hero's potential, and the popup shows the new count. A skill star (one that changes a skill
+	// of the hero's) opens the skill popup instead, whose button asks to raise it.
 	[Fact]
 	public void ConstellationStarRiseAsksTheServerAndTheAnswerShowsTheNewCount()
 	{
@@ -613,6 +614,7 @@ public class UiHeroesTests
 			stars.subPacketCnt = 1;
 			clHeroConstellation knightStars = new clHeroConstellation();
 			knightStars.i64HeroID = 11;
+			knightStars.byTierCount[17] = 5;    // the star before the knight's passive skill star risen to its top
 			Receive(ePACKET_ID.GS_USER_HEROS_CONSTELLATION_NFY, stars, knightStars);
 			using (GameServer server = new GameServer())
 			{
@@ -660,6 +662,16 @@ public class UiHeroesTests
 				byte lastStar = 0;
 				Assert.Equal(1, User.Instance.HerosInvetory.GetHeroStarCountbyHeroID(11, 0, ref lastStar));
 				Assert.Equal(20, User.Instance.HerosInvetory.GetHeroInfoByID(11).i32Potential);
+
+				foreach (UIConstellation_StarPoint star in constellation.GetComponentsInChildren<UIConstellation_StarPoint>(true))
+					if (star.GetTierIndex() == 18) star.StarButton.GetComponent<UIButton>().OnClick();
+				UIForm skillPopup = UIFormManager.Instance.FindUIForm<UIConstellation_SkillPopup>("HeroManagement_Constellation_SkillPopup");
+				Assert.True(skillPopup != null && skillPopup.Visible);
+				Assert.Equal("icon_passive_501", Control<UISprite>(skillPopup, "Skill_Grade_Info/Sprite_Icn_SkillBefore").spriteName);    // the skill it raises
+				Control<UIButton>(skillPopup, "Btn_SkillUp").OnClick();
+				TKMarshal.DeSerialize(FromStart.Wait(server, (int)ePACKET_ID.GS_HERO_CONSTELLATION_TIER_UP_REQ).Body, 0, req);
+				Assert.Equal((short)18, req.TierIndex);
+				Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
 
 				// the constellation's reset, potential and awakening requests, each under its own packet id
 				Control<UIButton>(constellation, "Button_Reset").OnClick();
