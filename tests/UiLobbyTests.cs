@@ -884,9 +884,11 @@ public class UiLobbyTests
         System.Array.Find(form.GetComponentsInChildren<SFXEffect>(), fx => fx.name == "FX_UI_VIEWTRANSITION").GetComponentInChildren<EffectDirectAnimationEventFunction>(true).EffectEnd();
     }
 
-    // Job: the entry popups past the first episode. The lobby opens with its popups (the 30 day pack's); closed, its
-    // shop button opens the store, which shows the shop's popups in turn; the last one closed ends them. Once the 30 day
-    // pack is owned and today's gold taken, the lobby's pack button shows the daily gold and that today's is taken.
+    // Job: the entry popups past the first episode. The lobby opens with its popups (the 30 day pack's, the growth pack's)
+    // in turn; closed, its shop button opens the store, which shows the shop's popups in turn; the last one closed ends them.
+    // With no 30 day pack, the lobby's pack button shows the pack's popup with its price; marked not to show today, its buy
+    // goes to billing, which answers unpaid. Once the pack is owned (its last day) and today's gold taken, the button shows
+    // the daily gold and that today's is taken; buying again shows the pack's popup, still marked.
     [Fact]
     public void ShopShowsItsPopupsInTurnPastTheFirstEpisode()
     {
@@ -896,6 +898,8 @@ public class UiLobbyTests
             UILobbyMain main = FromStart.ToLobby("Rika", 1000);
             UIPackagePopup popup = null;
             Assert.True(FromStart.RunUntil(() => (popup = UIFormManager.Instance.FindUIForm<UIPackagePopup>("Package_Popup")) != null && popup.Visible), FromStart.Stages());
+            Press(popup, "Btn_Exit");
+            Assert.True(popup.Visible && Control<Transform>(popup, "Various_Pack").gameObject.activeSelf);
             Press(popup, "Btn_Exit");
             Assert.False(PackagePopupManager.Instance.IsOpenPopup);
 
@@ -909,16 +913,62 @@ public class UiLobbyTests
             Assert.True(store.Visible);
 
             Control<UIButton>(UIFormManager.Instance.FindUIForm<UIPanelTitle>(UIFormManager.PANELTITLE), "Btn_Back").OnClick();
-            GS_PACKAGE_INFO_NFY packs = new GS_PACKAGE_INFO_NFY();    // the 30 day pack owned, today's gold taken
+            Press(main, "Btn_30DayPack");
+            Assert.True(popup.Visible);
+            Assert.Equal("\\ 5,500", Control<UILabel>(popup, "3Btn_Pack/Label_Buy2").text);
+            Control<UIToggle>(popup, "Btn_Check").value = true;
+            Press(popup, "3Btn_Pack/Button_Buy2");
+            BillingRefuses("pkg_30day");
+            Press(popup, "Btn_Exit");
+
+            GS_PACKAGE_INFO_NFY packs = new GS_PACKAGE_INFO_NFY();    // the 30 day pack owned to its last day, today's gold taken
             packs.PackageTypeInfo[1] = new PACKAGE_TYPE_INFO { i16PackageType = (short)ePACKAGE_TYPE.DAYS_30, i32NowPackageID = 50030,
-                i64EndDate = System.DateTime.Now.AddDays(20).Ticks, i64LastGetInfo = COMMON_Type.GetCorrectTime().Ticks };
+                i64EndDate = System.DateTime.Now.AddHours(12).Ticks, i64LastGetInfo = COMMON_Type.GetCorrectTime().Ticks };
             FromStart.Send(ePACKET_ID.GS_PACKAGE_INFO_NFY, packs);
             Assert.True(FromStart.RunUntil(() => User.Instance.PackageData.GetTypeInfo(ePACKAGE_TYPE.DAYS_30).i32NowPackageID == 50030));
             Press(main, "Btn_30DayPack");
             UIPackageRewardPopup reward = UIFormManager.Instance.FindUIForm<UIPackageRewardPopup>("PackageReward");
             Assert.Equal("300 Gold: Today's reward has already been received. Come back tomorrow for the next.",
                 Control<UILabel>(reward, "Label_Num").text + ": " + Control<UILabel>(reward, "Label_Day_GetItem").text);
-            Press(reward, "Button_OK");
+            Press(reward, "Button_GoBuy");
+            Assert.True(popup.Visible && Control<UIToggle>(popup, "Btn_Check").value);
+            Assert.Equal("\\ 5,500", Control<UILabel>(popup, "3Btn_Pack/Label_Buy2").text);
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            PlayerPrefs.DeleteKey("Popup_Package_30Day_Rika");
+            FromStart.Reset();
+        }
+    }
+
+    // The game server clears the product the game asked it to check, which goes to billing; billing answers unpaid, so
+    // no purchase is recorded.
+    static void BillingRefuses(string product)
+    {
+        GS_BILLING_INVENTORY_CHECK_REQ check = new GS_BILLING_INVENTORY_CHECK_REQ();
+        TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_BILLING_INVENTORY_CHECK_REQ).Body, 0, check);
+        FromStart.Send(ePACKET_ID.GS_BILLING_INVENTORY_CHECK_ACK, new GS_BILLING_INVENTORY_CHECK_ACK { productID = check.productID });
+        Assert.True(FromStart.RunUntil(() => BillingManager.LastProductID == product));
+        Assert.Null(Sent(FromStart.Server, ePACKET_ID.GS_BILLING_ITEM_RECODE_REQ, 300));
+    }
+
+    // Job: the growth pack. The lobby's growth pack button shows the growth popup for the leader's level: its price, the
+    // gold at once and the gold at each level reached; its buy button asks the game server to check the goods, whose
+    // go-ahead hands them to billing, which answers unpaid.
+    [Fact]
+    public void GrowthPackButtonShowsItsRewardsSoldThroughBilling()
+    {
+        try
+        {
+            Press(FromStart.ToLobby("Rika", 1000), "Btn_GrowthPack");
+            UIPackagePopup popup = UIFormManager.Instance.FindUIForm<UIPackagePopup>("Package_Popup");
+            Assert.True(popup != null && popup.Visible, FromStart.Stages());
+            List<object> rewards = Control<ScrollGrid.CustomGrid>(popup, "Various_Pack/Grid_Package")._dataManager._TotalDataList;
+            Assert.Equal("\\ 11,000: 0 500, 10 1000, 20 2000, 30 3000", Control<UILabel>(popup, "Various_Pack/Label_Buy").text + ": " + string.Join(", ",
+                rewards.ConvertAll(row => ((UIPackageGrowthListItem.PackageGrowthListItemInfo)row).TargetLevel + " " + ((UIPackageGrowthListItem.PackageGrowthListItemInfo)row).RewardNum)));
+            Press(popup, "Various_Pack/Button_Buy");
+            BillingRefuses("pkg_growth");
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally

@@ -833,10 +833,10 @@ namespace Teldetec.COMMON
         GROWTH,
         LEVEL,
         NONE,
-        PKT_GOLD_1,
-        PackageStore,
-        eTYPE_NOTIFY,
-        MAX
+        PKT_GOLD_1 = DAYS_30,
+        PackageStore = NONE + 2,
+        eTYPE_NOTIFY = DAYS_30,
+        MAX = NONE + 4
     }
 	public enum ePACKAGE_TYPE
 	{
@@ -870,8 +870,8 @@ namespace Teldetec.COMMON
         FINISH,
         POPUP_PACKAGE,
         POPUP_PACKAGE_PART,
-        TutorialScenario,
-        eMARKET_SINGLE,
+        TutorialScenario = DAY30,
+        eMARKET_SINGLE = POPUP_PACKAGE_PART + 2,
         MAX
 	}
 
