@@ -636,4 +636,93 @@ public class GuildTests
             FromStart.Reset();
         }
     }
+
+    // Job: the guild PvP. From the game's start (four heroes, a member of guild 501), the lobby's guild button enters
+    // the guild camp, whose PvP button asks for the guild PvP's battle data; the answer opens Guild_PVP on the guild's
+    // battles. Its daily reward, auto team, team edit and Start buttons each go to the server or the screen they mean.
+    [Fact]
+    public void GuildCampsPvPButtonOpensTheGuildPvPAndStartsItsMatch()
+    {
+        try
+        {
+            UILobbyMain main = FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1001, 5), FromStart.Hero(21, 1002, 5), FromStart.Hero(31, 1003, 5), FromStart.Hero(41, 1004, 5));
+            GS_GUILD_INFO_ACK guild = new GS_GUILD_INFO_ACK();
+            guild.OnAcquire();
+            guild.i32Result = (int)eRESULT.R_OK;
+            guild._GuildBaseInfo.i64GuildID = 501;
+            TKMarshal.StringChar("Knights", ref guild._GuildBaseInfo.strGuildName);
+            guild._GuildMemberInfo[0] = Member(User.Instance.UserID, "Me", 3);
+            FromStart.Send(ePACKET_ID.GS_GUILD_INFO_ACK, guild);
+            Assert.True(FromStart.RunUntil(() => User.Instance.GetGuildID() == 501L));
+
+            // the lobby's day check asks for the conquer's and the guild PvP's data; the server answers both
+            GS_GUILD_BATTLE_DATA_GET_ACK battles = new GS_GUILD_BATTLE_DATA_GET_ACK();
+            for (int i = 0; i < 2; i++)
+            {
+                Assert.Equal(battles.GuildBattleData.i32GuildBattleType = i, Request<GS_GUILD_BATTLE_DATA_GET_REQ>(ePACKET_ID.GS_GUILD_BATTLE_DATA_GET_REQ).i32GuildBattleType);
+                FromStart.Send(ePACKET_ID.GS_GUILD_BATTLE_DATA_GET_ACK, battles);
+            }
+            Press(main.transform, "Btn_Guild");
+            UIIndoorGuildCamp camp = Form<UIIndoorGuildCamp>("Lobby_InDoor_GuildCamp");
+            Press(camp.transform, "MenuSet/Btn_Guild_PvP");
+            Assert.Equal(1, battles.GuildBattleData.i32GuildBattleType = Request<GS_GUILD_BATTLE_DATA_GET_REQ>(ePACKET_ID.GS_GUILD_BATTLE_DATA_GET_REQ).i32GuildBattleType);
+            battles.GuildBattleData.ReSetTime = 1;
+            battles.GuildBattleData.BattleCnt = 4;
+            battles.GuildBattleData.VictorCnt = 3;
+            FromStart.Send(ePACKET_ID.GS_GUILD_BATTLE_DATA_GET_ACK, battles);
+            UIPVP_Guild pvp = Form<UIPVP_Guild>("Guild_PVP");
+            Assert.Equal("Knights", Control<UILabel>(pvp, "Label_GuildName").text);
+            Assert.Equal("Battles left: 0", Control<UILabel>(pvp, "Label_MyWin").text);
+            Assert.Equal("Battles 4 · Wins 3", Control<UILabel>(pvp, "Label_MyRecord").text);
+
+            // the daily reward: none reached sends nothing; four battles reach two steps, whose mail the button asks for
+            GS_ONEDAY_REWARD_GET_ACK oneDay = new GS_ONEDAY_REWARD_GET_ACK();
+            oneDay.Info.OneDayBattleType = Request<GS_ONEDAY_REWARD_GET_REQ>(ePACKET_ID.GS_ONEDAY_REWARD_GET_REQ).OneDayBattleType;
+            FromStart.Send(ePACKET_ID.GS_ONEDAY_REWARD_GET_ACK, oneDay);
+            Assert.True(FromStart.RunUntil(() => Control<UILabel>(pvp, "Label_ExpNum_1").text == "0 / 5"));
+            Press(pvp.transform, "Reward_Button");
+            Assert.False(Sent(ePACKET_ID.GS_ONEDAY_REWARD_SEND_MAIL_REQ));
+            oneDay.Info.BattleCnt = 4;
+            FromStart.Send(ePACKET_ID.GS_ONEDAY_REWARD_GET_ACK, oneDay);
+            Assert.True(FromStart.RunUntil(() => Control<UILabel>(pvp, "Label_ExpNum_1").text == "4 / 5"));
+            Press(pvp.transform, "Reward_Button");
+            Assert.Equal((int)eONEDAY_BATTLE_TYPE.eGUILD_PVP, Request<GS_ONEDAY_REWARD_SEND_MAIL_REQ>(ePACKET_ID.GS_ONEDAY_REWARD_SEND_MAIL_REQ).OneDayBattleType);
+
+            // the auto team asks for the guild PvP's team of the user's heroes; team edit opens on the guild PvP
+            Press(pvp.transform, "Btn_TeamEdit_Auto");
+            GS_BATTLESTATE_HERO_REQ team = Request<GS_BATTLESTATE_HERO_REQ>(ePACKET_ID.GS_BATTLESTATE_HERO_REQ);
+            Assert.Equal((int)eBattleStateType.eBattleStateType_GuildPVPBattle, team.BattleStateHero.BattlestateType);
+            Assert.Equal(new long[] { 11, 21, 31, 41 }, team.BattleStateHero.i64HeroID[0..4]);
+            Press(pvp.transform, "Btn_TeamEdit");
+            UIBattleTeamEdit2 edit = Form<UIBattleTeamEdit2>("HeroList_TeamEdit2");
+            Assert.Equal(eBattleRoomType.eBattleRoomType_PVP_GUILD, edit.BattleRoomType);
+            Back();
+
+            // Start with no battles left is refused; with battles left it opens the match and asks for the enemy
+            Press(pvp.transform, "Btn_StartBattle");
+            Assert.True(ItemsTests.Notified("You have no battles left."));
+            Press(camp.transform, "MenuSet/Btn_Guild_PvP");
+            Request<GS_GUILD_BATTLE_DATA_GET_REQ>(ePACKET_ID.GS_GUILD_BATTLE_DATA_GET_REQ);
+            battles.GuildBattleData.BattleNum = 2;
+            FromStart.Send(ePACKET_ID.GS_GUILD_BATTLE_DATA_GET_ACK, battles);
+            Assert.True(FromStart.RunUntil(() => Control<UILabel>(pvp, "Label_MyWin").text == "Battles left: 2"));
+            Press(pvp.transform, "Btn_StartBattle");
+            UIPVP_GuildBattleMatch match = Form<UIPVP_GuildBattleMatch>("Guild_PVP_BattleMatch");
+            Assert.Equal(1, Request<GS_GUILD_PVP_MATCH_GET_REQ>(ePACKET_ID.GS_GUILD_PVP_MATCH_GET_REQ).i32GuildBattleType);
+            GS_GUILD_PVP_MATCH_GET_ACK enemy = new GS_GUILD_PVP_MATCH_GET_ACK { i32Result = (int)eRESULT.R_OK };
+            TKMarshal.StringChar("Owls", ref enemy.RANK_GUILD_BATTLEDATA_INFO.GuildName);
+            TKMarshal.StringChar("Kai", ref enemy.name);
+            enemy.PvP_AI_ENEMY_HERO_DATA._Hero[0] = enemy._Hero_Leader = FromStart.Hero(91, 1001, 5);
+            FromStart.Send(ePACKET_ID.GS_GUILD_PVP_MATCH_GET_ACK, enemy);
+            Assert.True(FromStart.RunUntil(() => Control<UILabel>(match, "Label_GuildName2").text == "Owls"));
+            Assert.Equal("Kai", Control<UILabel>(match, "Label_UserName2").text);
+            GS_GUILD_BATTLE_START_REQ start = Request<GS_GUILD_BATTLE_START_REQ>(ePACKET_ID.GS_GUILD_BATTLE_START_REQ);
+            Assert.Equal((1, 2001, 501L), (start.i32GuildBattleType, start.BattleIndex, start.GuildID));
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            FromStart.Reset();
+        }
+    }
 }

@@ -141,7 +141,6 @@ namespace Teldetec.COMMON
 		Guild_Peak,
 		Invalidation,
 		NON_GUILD_BATTLE,
-		NORMAL,
 		WorldBoss,
 		_NONE_GUILD_BATTLE_ID,
 		count,
@@ -149,6 +148,7 @@ namespace Teldetec.COMMON
 		eGuildBattleType_Normal,
 		IntiligeTylerRule = RAID,	// the guild's suppression, whose party the member list picks
 		BanEtaliasRule = PVP,	// the guild PvP, the member list's other battle
+		NORMAL = PVP,	// the guild PvP, the battle the Guild_PVP form asks for
 	}
 
 	public enum eGuildRankType
