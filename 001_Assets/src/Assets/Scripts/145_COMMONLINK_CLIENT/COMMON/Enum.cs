@@ -832,11 +832,11 @@ namespace Teldetec.COMMON
         DAYS_30,
         GROWTH,
         LEVEL,
+        MAX,
         NONE,
+        PackageStore,
         PKT_GOLD_1 = DAYS_30,
-        PackageStore = NONE + 2,
-        eTYPE_NOTIFY = DAYS_30,
-        MAX = NONE + 4
+        eTYPE_NOTIFY = DAYS_30
     }
 	public enum ePACKAGE_TYPE
 	{
@@ -868,11 +868,11 @@ namespace Teldetec.COMMON
         PREMIUM,
         POPUP_30DAY_REWARD,
         FINISH,
+        MAX,
         POPUP_PACKAGE,
         POPUP_PACKAGE_PART,
-        TutorialScenario = DAY30,
-        eMARKET_SINGLE = POPUP_PACKAGE_PART + 2,
-        MAX
+        eMARKET_SINGLE,
+        TutorialScenario = DAY30
 	}
 
 	public enum ePOPUP_VIEW_LOCATION
