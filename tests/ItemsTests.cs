@@ -121,7 +121,8 @@ public class ItemsTests
     // notice at login; the lobby's bag button opens the inventory; a tab button shows only that kind of item, by grade,
     // then rank (both highest first), then item number. An item pressed opens its detail with its name and grade; the
     // lock button asks the game server to lock it and closes the detail; the server's answer locks the held item. The
-    // bulk sale sells the items of the kinds and grades chosen.
+    // bulk sale sells the items of the kinds and grades chosen. The smithy's item choice offers a hero's empty slot the
+    // held items of its kind, and one picked asks the game server to equip it.
     [Fact]
     public void InventoryTabListsItsKindByGradeRankAndNumberAndTheDetailsLockButtonLocksIt()
     {
@@ -130,7 +131,8 @@ public class ItemsTests
             clClient_Item_Info ranked = Held(505, 21102, 4, 3);
             ranked.Item.byItemRank = 2;
             PlayerPrefs.DeleteKey("ItemSaleAtb");      // the bulk sale's last choice
-            FromStart.NextItems = new[] { Held(501, 21101, 0, 2), Held(502, 21201, 1, 5), Held(503, 21102, 2, 4), Held(504, 21102, 3, 3), ranked, Held(506, 21101, 5, 3) };
+            FromStart.NextItems = new[] { Held(501, 21101, 0, 2), Held(502, 21201, 1, 5), Held(503, 21102, 2, 4), Held(504, 21102, 3, 3), ranked, Held(506, 21101, 5, 3),
+                Held(507, 21001, 6, 1), Held(508, 21301, 7, 1), Held(509, 21401, 8, 1), Held(510, 21501, 9, 2), Held(511, 21601, 10, 1) };
             Press(FromStart.ToLobby("Rika", 0), "Btn_OpenInventory");
             UIInventoryBox box = null;
             Assert.True(FromStart.RunUntil(() => (box = UIFormManager.Instance.FindUIForm<UIInventoryBox>("Lobby_Inventory_Full")) != null && box.Visible), FromStart.Stages());
@@ -138,6 +140,8 @@ public class ItemsTests
             List<object> shown = InventoryTab(box, "Btn_Helmet");
             Assert.Equal(new long[] { 503, 505, 506, 504, 501 }, shown.ConvertAll(item => ((UIInventory_Item.InventoryItemInfo)item).clItem.i64ItemID).ToArray());
             Assert.Equal(502L, ((UIInventory_Item.InventoryItemInfo)InventoryTab(box, "Btn_Boots")[0]).clItem.i64ItemID);
+            foreach ((string tab, long[] ids) in new[] { ("Btn_Weapon", new long[] { 507 }), ("Btn_Armor", new long[] { 508 }), ("Btn_Glove", new long[] { 509 }), ("Btn_Jewelry", new long[] { 510, 511 }) })
+                Assert.Equal(ids, InventoryTab(box, tab).ConvertAll(item => ((UIInventory_Item.InventoryItemInfo)item).clItem.i64ItemID).ToArray());
 
             ((UIInventory_Item.InventoryItemInfo)InventoryTab(box, "Btn_Helmet")[0])._UIInventory_Item.BtnClick();
             UIItemDetailViewManager detail = UIFormManager.Instance.FindUIForm<UIItemDetailViewManager>("Popup_ItemDetailView");
@@ -164,6 +168,27 @@ public class ItemsTests
                 Press(sale, "Sale_Window/" + choice);
             GS_ITEMS_SELL_REQ sell = Sent<GS_ITEMS_SELL_REQ>(FromStart.Server, ePACKET_ID.GS_ITEMS_SELL_REQ);
             Assert.Equal(new long[] { 501, 0 }, sell.i64ItemID[..2]);
+
+            // the hero's empty weapon slot offers the sword, its ring slot the ring; the ring picked goes to the ring slot
+            Back();
+            Press(UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3"), "Btn_OpenSmith");
+            UIIndoorSmithy smithy = null;
+            Assert.True(FromStart.RunUntil(() => (smithy = UIFormManager.Instance.FindUIForm<UIIndoorSmithy>("Lobby_InDoor_Smithy")) != null && smithy.GetNPCObject() != null), FromStart.Stages());
+            Press(smithy, "Btn_EquipList");
+            UISmithy_Item_Select2 select = UIFormManager.Instance.FindUIForm<UISmithy_Item_Select2>("Lobby_Smithy_Item_Select");
+            UISmithy_HeroEquipInfo hero = ((UISmithy_HeroEquipInfo.clEquipItemInfo)Assert.Single(Control<ScrollGrid.CustomGrid>(select, "DLG_Fusion_Inven/Grid_InventoryHero")._dataManager._TotalDataList))._UISmithy_HeroEquipInfo;
+            UIHeroManagement_WearableItem.WearableItemInfo offered = null;
+            foreach ((eEQUIPITEM_POSTYPE slot, long id) in new[] { (eEQUIPITEM_POSTYPE.WEAPON, 507L), (eEQUIPITEM_POSTYPE.RING, 510L) })
+            {
+                System.Array.Find(hero.GetComponentsInChildren<UIInventory_Item>(true), item => item.EquipItemPosType == slot).BtnClick();
+                UIHeroManagement_WearableItemList list = UIFormManager.Instance.FindUIForm<UIHeroManagement_WearableItemList>("UIHeroManagement_WearableItemList");
+                offered = (UIHeroManagement_WearableItem.WearableItemInfo)Assert.Single(Control<ScrollGrid.CustomGrid>(list, "DLG_ItemList/Grid_Item")._dataManager._TotalDataList);
+                Assert.Equal(id, offered.clItem.i64ItemID);
+            }
+            PlayerLoop.Step();    // the offered row makes its item card at its start
+            offered._UIHeroManagement_WearableItem.GetComponentInChildren<UIInventory_Item>().BtnClick();
+            GS_ITEM_MOVE_REQ move = Sent<GS_ITEM_MOVE_REQ>(FromStart.Server, ePACKET_ID.GS_ITEM_MOVE_REQ);
+            Assert.Equal(new long[] { 11, (short)eITEM_POSTYPE.HEROEQUIPPED, (short)eEQUIPITEM_POSTYPE.RING, 510 }, new long[] { move.i64HeroID, move.i16PosType_src, move.i16ItemPos_src, move.i64ItemID_src });
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally

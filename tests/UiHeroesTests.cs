@@ -589,6 +589,39 @@ public class UiHeroesTests
 		}
 	}
 
+	// Job: experience books. Hero management's experience book button opens the book screen on the leader, listing the
+	// experience books (item soul stone table) with the number held; a held book chosen, the count buttons raise and
+	// lower how many to use, and OK asks the game server to use that many of the book's bag slot on the hero.
+	[Fact]
+	public void ExpBookScreenListsTheBooksAndItsOkAsksToUseTheChosenCount()
+	{
+		try
+		{
+			FromStart.NextItems = new[] { ItemsTests.Normal(701, 20101, 0, 3), ItemsTests.Normal(702, 20102, 1, 1) };
+			FromStart.ToLobby("Rika", 0, Owned(11, 1001, 5));
+			Press(UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3"), "Btn_Hero");
+			Press(UIFormManager.Instance.FindUIForm<UIHeroManagement_Main>("HeroManagement_Main"), "DLG_HeroManage_EntranceMenu/Button_EXPBook");
+			UIHeroManagement_ExpBook form = UIFormManager.Instance.FindUIForm<UIHeroManagement_ExpBook>("HeroManagement_EXPBook");
+			Assert.Equal(new[] { "Small Experience Book", "Experience Book", "Large Experience Book" }, Cards(form, "Select_Book/Grid_ItemList").ConvertAll(book => ((ITEM_INFO)book).strName));
+
+			form.SelectEXPBookItem(20101, true);    // the book row's button (the row's script comes with its prefab)
+			Press(form, "Btn_CountUp");
+			Press(form, "Btn_CountUp");
+			Press(form, "Btn_CountDown");
+			Assert.Equal("1", Control<UIInput>(form, "Input").value);
+			Press(form, "Btn_OK");
+
+			GS_ITEM_USE_EXP_BOOK_REQ req = new GS_ITEM_USE_EXP_BOOK_REQ();
+			TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_ITEM_USE_EXP_BOOK_REQ).Body, 0, req);
+			Assert.Equal(new long[] { 11, (short)eITEM_POSTYPE.INVEN_NORMAL, 0, 1 }, new long[] { req.i64HeroID, req.i16PosType, req.i16ItemPos, req.i64ItemNum });
+			Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+		}
+		finally
+		{
+			FromStart.Reset();
+		}
+	}
+
 	// Job: constellations. From the hero management's constellation menu a hero's card opens its constellation;
 	// a star opens its popup, whose rise button asks the game server to raise the star; the answer keeps the
 	// star's count and the hero's potential, and the popup shows the new count.

@@ -485,7 +485,7 @@ public class CInventory
 			{
 				continue;
 			}
-			if (COMMON.COMMON_Type.GetItemRankType(eItemType) == COMMON.eITEM_RANK_TYPE.NONE || COMMON.COMMON_Type.GetItemRankType(eItemType) == COMMON.eITEM_RANK_TYPE.COMMON || COMMON.COMMON_Type.GetItemRankType(eItemType) == COMMON.eITEM_RANK_TYPE.QUEST)
+			if (COMMON.COMMON_Type.GetItemRankType(eItemType) == COMMON.eITEM_RANK_TYPE.NONE || COMMON.COMMON_Type.GetItemRankType(eItemType) == COMMON.eITEM_RANK_TYPE.COMMON || COMMON.COMMON_Type.GetItemRankType(eItemType) == COMMON.eITEM_RANK_TYPE.QUEST || eItemType > COMMON.eItem_Type.MAX)
 			{
 				if (itemInfo.GetItemRankType() != COMMON.COMMON_Type.GetItemRankType(eItemType))
 				{

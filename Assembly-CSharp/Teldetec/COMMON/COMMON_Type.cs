@@ -437,13 +437,15 @@ namespace Teldetec.COMMON
                 case eItem_Type.SPEAR:
                 case eItem_Type.AXE:
                 case eItem_Type.BOW:
-                case eItem_Type.STAFF: return eITEM_RANK_TYPE.WEAPON;
+                case eItem_Type.STAFF:
+                case eItem_Type.Weapon: return eITEM_RANK_TYPE.WEAPON;
                 case eItem_Type.HELMET:
                 case eItem_Type.ARMOR:
                 case eItem_Type.GLOVE:
                 case eItem_Type.BOOTS: return eITEM_RANK_TYPE.DEFENSE;
                 case eItem_Type.RING:
-                case eItem_Type.BRACELET: return eITEM_RANK_TYPE.ACCESSORY;
+                case eItem_Type.BRACELET:
+                case eItem_Type.Jewelry: return eITEM_RANK_TYPE.ACCESSORY;
                 case eItem_Type.CAP:
                 case eItem_Type.DRESS: return eITEM_RANK_TYPE.COSTUME;
             }
