@@ -354,7 +354,8 @@ public class GuildTests
 
     // Job: a guild master's screens. The game server's guild info makes the user master of guild 501 (two sub masters,
     // a member, an applicant, three history entries, a member's production under way); the lobby's guild button enters
-    // the guild camp, which shows last week's rank reward and whose board, raid and smithy buttons open their screens
+    // the guild camp, which shows the guild's chat lines under their names and last week's rank reward and whose board,
+    // raid and smithy buttons open their screens
     // (the raid's auto party picks four members, with whom it starts);
     // its info button opens the guild info form on the user's guild. Each step goes through the form's own buttons and
     // the server's answers: the notice, an applicant let in, members' duties, the history, the join settings, the
@@ -386,6 +387,10 @@ public class GuildTests
             guild._GuildMakeItemData[0].i64UserID = 12;
             guild._GuildMakeItemData[0].i32ItemUnique = 70002;
             guild._GuildMakeItemData[0].i64WorkLoad = 100;
+            GS_CHAT_NFY line = new GS_CHAT_NFY { UserID = 12, ChatType = (short)Define.eChat_Type.eGUILD_CHAT };
+            TKMarshal.StringChar("Hana", ref line.UserName);
+            TKMarshal.StringChar("pvp at nine", ref line.CHAT);
+            FromStart.Send(ePACKET_ID.GS_CHAT_NFY, line);
             FromStart.Send(ePACKET_ID.GS_GUILD_INFO_ACK, guild);
             Assert.True(FromStart.RunUntil(() => User.Instance.GetGuildID() == 501L));
             Assert.Equal("Knights", User.Instance.GuildInfo.GetGuildName());
@@ -394,6 +399,9 @@ public class GuildTests
 
             Press(main.transform, "Btn_Guild");
             UIIndoorGuildCamp camp = Form<UIIndoorGuildCamp>("Lobby_InDoor_GuildCamp");
+
+            // the guild line received before entering shows in the camp's chat under its name
+            Assert.Contains(camp.GetComponentsInChildren<UIGuild_Chatting>(), row => string.Join(" ", System.Array.ConvertAll(row.GetComponentsInChildren<UILabel>(true), label => label.text)) == "[Hana] pvp at nine");
 
             // the camp asks for the guild's raid map and for last week's rank reward, whose answer shows in its popup
             GS_RAIDMAPOPEN_ACK maps = new GS_RAIDMAPOPEN_ACK();

@@ -487,7 +487,8 @@ public class UiLobbyTests
 
     // Job: the lobby's building buttons: the post button opens the mail box on its gift tab, which asks the game server
     // for that list; the list the server answers fills the gift grid and the mail count, a system mail showing its sender
-    // and message (mail tables). The friends button opens the
+    // and message (mail tables); on the message tab a message row is drawn as one, its delete asks for the message
+    // type, and Delete All's answer empties the list. The friends button opens the
     // friend list, whose search tab asks the server for recommended friends; its search asks the server for a player by
     // name, the found player's row asks him as a friend and the answer adds him, each answer freeing the next search and
     // request (twice in a row).
@@ -523,6 +524,29 @@ public class UiLobbyTests
             Assert.Equal("Shop", UIForm.FindControl(shopMail.transform, "_labelSenderName").GetComponent<UILabel>().text);
             Assert.Contains("Thank you for your purchase.", UIForm.FindControl(shopMail.transform, "_labelMessage").GetComponent<UILabel>().text);
             Assert.StartsWith("(2 / ", Control<UILabel>(mail, "Lobby_Community_Mail/Label_MailNum").text);
+
+            // the message tab: a message row is drawn as a message, its delete asks for the message type, and Delete
+            // All's answer empties the list
+            PlayerLoop.Step(0.6f);
+            Control<UIToggle>(mail, "Lobby_Community_Mail/Btn_Mail").value = true;
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_MAIL_GETLIST_REQ).Body, 0, req);
+            ack.MailType = req.MailType;
+            FromStart.Send(ePACKET_ID.GS_MAIL_GETLIST_ACK, ack, Mail(601, eMailType.Message), Mail(602, eMailType.Message));
+            ScrollGrid.CustomGrid messages = Control<ScrollGrid.CustomGrid>(mail, "Lobby_Community_Mail/List_Mail/Grid_Mail");
+            UIMailListItem message = null;
+            Assert.True(FromStart.RunUntil(() => (message = System.Array.Find(messages.GetComponentsInChildren<UIMailListItem>(), item => item.MailID == 601)) != null));
+            Assert.True(UIForm.FindControl(message.transform, "_trNormal").gameObject.activeSelf);
+            Assert.False(UIForm.FindControl(message.transform, "_trGift").gameObject.activeSelf);
+            PlayerLoop.Step();
+            UIForm.FindControl(message.transform, "_buttonDelete").GetComponent<UIButton>().OnClick();
+            GS_MAIL_DELETE_REQ delete = new GS_MAIL_DELETE_REQ();
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_MAIL_DELETE_REQ).Body, 0, delete);
+            Assert.Equal((short)eMailType.Message, delete.MailType);
+            Press(mail, "Lobby_Community_Mail/Btn_Message/Btn_DeleteAll");
+            FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_MAIL_DELETE_ALL_REQ);
+            FromStart.Send(ePACKET_ID.GS_MAIL_DELETE_ALL_ACK, new GS_MAIL_DELETE_ALL_ACK { Result = (int)eRESULT.R_OK, MailType = req.MailType });
+            Assert.True(FromStart.RunUntil(() => messages._dataManager._TotalDataCount == 0), FromStart.Stages());
+            Assert.Equal("(0 / 100)", Control<UILabel>(mail, "Lobby_Community_Mail/Label_MailNum").text);
             mail.CallbackClose();
 
             Press(main, "Btn_Friends");
@@ -1204,8 +1228,9 @@ public class UiLobbyTests
 
     // Job: achievements. The lobby's achievement button opens the achievement list; on its battle tab it shows the
     // table's battle rows with their titles and the progress the server's list gives; the server's answer to a reward
-    // turns that row to done and shows the reward. A row going on has its Go button, which leads to its building; the
-    // server's notice of an achievement done slides in its title.
+    // turns that row to done and shows the reward; the general tab lists the server's general achievement with its
+    // title. A row going on has its Go button, which leads to its building; the server's notice of an achievement done
+    // slides in its title.
     [Fact]
     public void AchievementListShowsTheTableRowsWithTheServersProgressAndReward()
     {
@@ -1221,11 +1246,12 @@ public class UiLobbyTests
 
             GS_ACHIEVEMENT_LIST_ACK ack = new GS_ACHIEVEMENT_LIST_ACK();
             ack.IsAll = true;
-            ack.subPacketCnt = ack.subMaxCnt = 3;
+            ack.subPacketCnt = ack.subMaxCnt = 4;
             FromStart.Send(ePACKET_ID.GS_ACHIEVEMENT_LIST_ACK, ack,
                 Achievement(11, eACHIEVEMENT_TYPE.BATTLE, 1, 40, eACHIEVEMENT_STATE.COMPLETE),
                 Achievement(12, eACHIEVEMENT_TYPE.BATTLE, 2, 10, eACHIEVEMENT_STATE.COMPLETE),
-                Achievement(13, eACHIEVEMENT_TYPE.SOLDIER, 3, 0, eACHIEVEMENT_STATE.NOT_COMPLETE));
+                Achievement(13, eACHIEVEMENT_TYPE.SOLDIER, 3, 0, eACHIEVEMENT_STATE.NOT_COMPLETE),
+                Achievement(14, eACHIEVEMENT_TYPE.GENERAL, 4, 3, eACHIEVEMENT_STATE.NOT_COMPLETE));
             ScrollGrid.CustomGrid grid = Control<ScrollGrid.CustomGrid>(list, "Grid_Achievement");
             Assert.True(FromStart.RunUntil(() => grid._dataManager._TotalDataCount == 2));
             PlayerLoop.Step(0.6f);
@@ -1258,6 +1284,13 @@ public class UiLobbyTests
             Assert.Equal(2, grid._dataManager._TotalDataCount);
             Assert.True(UIFormManager.Instance.FindUIForm<UIItemReward_View>("ItemReward_View").Visible);
             Assert.Equal("Monster Hunter", UIForm.FindControl(monsters.AchievementListItem.transform, "_lbAchievementName").GetComponent<UILabel>().text);
+
+            // the general tab lists the server's general achievement
+            Control<UIToggle>(list, "Btn_General").value = true;
+            PlayerLoop.Step(0.2f);
+            AchievementInfo friends = User.Instance.AchievementManager.GetAchievementDataByIndex(eACHIEVEMENT_TYPE.GENERAL, 4);
+            Assert.Equal(new object[] { friends }, grid._dataManager._TotalDataList);
+            Assert.Equal("Good Friend", UIForm.FindControl(friends.AchievementListItem.transform, "_lbAchievementName").GetComponent<UILabel>().text);
 
             // the hero tab's leader row, going on: its Go button closes the list and opens the heroes (achievement shortcuts)
             Control<UIToggle>(list, "Btn_Merc").value = true;
