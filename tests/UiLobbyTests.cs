@@ -1081,10 +1081,11 @@ public class UiLobbyTests
         }
     }
 
-    // Job: guides (guide quests). From the start into the lobby, the server's notice of a finished guide quest marks it
-    // finished (a guild guide quest stays apart); the lobby's guide quest button opens the guide quest form, which lists
-    // the quests of its group (guide quest table) and how many are done; its reward button asks the game server for that
-    // quest's reward, and the server's answer shows the reward.
+    // Job: guides (guide quests). From the start into the lobby, the server's notice of the guide quest under way (a guild
+    // guide quest stays apart); the lobby's guide quest button opens the guide quest form, which lists the quests of its
+    // group (guide quest table), how many are done and the group's reward in gold; the quest's shortcut goes to the
+    // building its text names (the smithy). The server's notice marks it finished; the form's reward button then asks
+    // the game server for that quest's reward, and the server's answer shows the reward.
     [Fact]
     public void FinishedGuideQuestsRewardButtonAsksTheServerAndTheAnswerShowsTheReward()
     {
@@ -1095,15 +1096,12 @@ public class UiLobbyTests
             nfy.i32Result = 0;
             nfy.QuestType = (short)eQUEST_TYPE.QUEST_GUIDE;
             nfy.info.QuestNumber = 3;
-            nfy.info.IsComplete = true;
             FromStart.Send(ePACKET_ID.GS_GUIDE_QUEST_INFO_NFY, nfy);
             nfy.QuestType = (short)eQUEST_TYPE.QUEST_GUIDE_GUILD;
             nfy.info.QuestNumber = 7;
-            nfy.info.IsComplete = false;
             FromStart.Send(ePACKET_ID.GS_GUIDE_QUEST_INFO_NFY, nfy);
             Assert.True(FromStart.RunUntil(() => User.Instance.GuideQuestManager.GuildQuest.QuestNumber == 7));
             Assert.Equal(3, User.Instance.GuideQuestManager.GuideQuest.QuestNumber);
-            Assert.True(User.Instance.GuideQuestManager.GuideQuest.IsComplete);
 
             UIForm notices = UIFormManager.Instance.FindUIForm<UIContentsNotification>("ContentsNotification");
             UIButton open = Control<UIContentViewInfo_GuideQuest>(notices, "Content_GuideQuest").Button_GuideQuest;
@@ -1114,6 +1112,18 @@ public class UiLobbyTests
             Assert.Equal("First Steps", Control<UILabel>(guide, "QuestGuide_Left/Label_Title").text);
             Assert.Equal(3, Control<ScrollGrid.CustomGrid>(guide, "QuestGuide_Left/Grid")._dataManager._TotalDataCount);
             Assert.Equal("2 / 3", Control<UILabel>(guide, "QuestGuide_Left/QuestRpt_Progress_Label").text);
+            Assert.Equal("1,000 Gold", Control<UILabel>(guide, "QuestGuide_Left/Label_ItemNum").text);    // the group's reward
+            Control<UIButton>(guide, "QuestGuide_Right/Quest_Ing/Btn_ShortCut").OnClick();    // quest 3: "Visit the smithy."
+            UIIndoorSmithy smithy = null;
+            Assert.True(FromStart.RunUntil(() => (smithy = UIFormManager.Instance.FindUIForm<UIIndoorSmithy>("Lobby_InDoor_Smithy")) != null && smithy.Visible));
+
+            nfy.QuestType = (short)eQUEST_TYPE.QUEST_GUIDE;
+            nfy.info.QuestNumber = 3;
+            nfy.info.IsComplete = true;
+            FromStart.Send(ePACKET_ID.GS_GUIDE_QUEST_INFO_NFY, nfy);
+            Assert.True(FromStart.RunUntil(() => User.Instance.GuideQuestManager.GuideQuest.IsComplete));
+            open.OnClick();
+            Assert.True(guide.Visible);
             Control<UIButton>(guide, "QuestGuide_Right/Quest_Ing/Btn_Reward").OnClick();
 
             GS_GUIDE_QUEST_REWARD_REQ req = new GS_GUIDE_QUEST_REWARD_REQ();
