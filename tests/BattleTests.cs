@@ -1186,8 +1186,9 @@ public class BattleTests : System.IDisposable
     // From the game's start into the day raid as the player enters it: the lobby's challenge button opens the challenge
     // screen, the game server's answer opens Thursday's day raid (Goblin Fort, map 302), the day raid button opens the raid
     // entry on it (listing the raid's drops), its start button asks the game server for a raid room on that map, whose answer seats the players it
-    // sends; then the raid's battle server takes the game into StgRaid with the boss of the kind given. Returns the boss.
-    static Actor EnterDayRaid(ServerStandIn.GameServer server, int bossKind)
+    // sends; then the raid's battle server takes the game into StgRaid with the boss of the kind given (what the test
+    // checks at the entry first, atEntry). Returns the boss.
+    static Actor EnterDayRaid(ServerStandIn.GameServer server, int bossKind, System.Action<UIEnterBattle_Raid> atEntry = null)
     {
         UILobbyChallenge challenge = OpenChallenge(FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1002, 10), FromStart.Hero(12, 1003, 10)));
         PROTOCOL.GAME.GS_RAIDDAYMAPOPEN_NFY open = new PROTOCOL.GAME.GS_RAIDDAYMAPOPEN_NFY();
@@ -1205,6 +1206,8 @@ public class BattleTests : System.IDisposable
         Assert.True(enter.Visible);
         Assert.False(enter.IsWorldRaid());
         Assert.Contains("Icon_Goblin_Fang", System.Array.ConvertAll(enter.GetComponentsInChildren<UIAcquirableItem>(true), item => item.GetComponentInChildren<UISprite>(true).spriteName));    // the raid's drops
+        if (atEntry != null)
+            atEntry(enter);
         UIForm.FindControl(UIForm.FindControl(enter.transform, "UserInfo"), "Btn_StartBattle").GetComponent<UIButton>().OnClick();
         PROTOCOL.GAME.GS_ADDRAIDBATTLEROOM_REQ req = new PROTOCOL.GAME.GS_ADDRAIDBATTLEROOM_REQ();
         TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_ADDRAIDBATTLEROOM_REQ).Body, 0, req);
@@ -1400,8 +1403,42 @@ public class BattleTests : System.IDisposable
         FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_BATTLE_FINISH_RAID_NFY, raid);
     }
 
+    // The day raid entry's label reads the entries left today (full: the day's number); its buy button's notice says they
+    // are full; with fewer (the game server's notice) it opens the box, whose OK asks the game server; once the server's
+    // answer has used up the day's buys, its notice says so.
+    static void BuyDayRaidEntries(UIEnterBattle_Raid enter)
+    {
+        UILabel left = UIForm.FindControl(enter.transform, "Label_UsePoint").GetComponent<UILabel>();
+        UIButton buy = UIForm.FindControl(enter.transform, "Btn_Buy_RaidPoint").GetComponent<UIButton>();
+        System.Func<UINoticeMessage[]> notices = () => UIFormManager.Instance.FindUIForm<UIForm>(UIFormManager.NOTIFY).GetComponentsInChildren<UINoticeMessage>();
+        Assert.Equal("Day raid entries left today: 3", left.text);
+        buy.OnClick();
+        Assert.Contains(notices(), line => line.Text == "Your day raid entries are already full.");
+        PROTOCOL.GAME.GS_USER_DAYRAIDCNT_NFY count = new PROTOCOL.GAME.GS_USER_DAYRAIDCNT_NFY();
+        count.RaidData.DayRaidNum = 1;
+        count.RaidData.DayRaidUpdateTime = Teldetec.COMMON.COMMON_Type.GetCorrectTimeTicks() + System.TimeSpan.TicksPerHour;
+        FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_USER_DAYRAIDCNT_NFY, count);
+        Assert.True(FromStart.RunUntil(() => left.text == "Day raid entries left today: 1"), left.text);
+        buy.OnClick();
+        UIMessageBox box = UIFormManager.Instance.FindUIForm<UIMessageBox>(UIFormManager.MESSAGEBOX);
+        Assert.Equal("Buy Day Raid Entries", UIForm.FindControl(box.transform, "Title").GetComponent<UILabel>().text);
+        Assert.Equal("You can buy 5 more times today.\n50", UIForm.FindControl(box.transform, "note").GetComponent<UILabel>().text);
+        Transform ok = UIForm.FindControl(box.transform, "ButtonOK");
+        Assert.Equal("Buy", UIForm.FindControl(ok, "Label").GetComponent<UILabel>().text);
+        ok.GetComponent<UIButton>().OnClick();
+        FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_DAYRAIDCNT_CHANGE_GEM_TO_POINT_REQ);
+        PROTOCOL.GAME.GS_DAYRAIDCNT_USEPOINT_BUY_ACK bought = new PROTOCOL.GAME.GS_DAYRAIDCNT_USEPOINT_BUY_ACK();
+        bought.DayRaidNum = 2;
+        bought.AddChargeCnt = 5;
+        bought.HEARTS_NUM = 450;
+        FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_DAYRAIDCNT_USEPOINT_BUY_ACK, bought);
+        Assert.True(FromStart.RunUntil(() => left.text == "Day raid entries left today: 2"), left.text);
+        buy.OnClick();
+        Assert.Contains(notices(), line => line.Text == "You cannot buy any more day raid entries today.");
+    }
+
     // Job: a lost day raid - the battle server's finish with another result than the win (a hero fell) and the game
-    // server's raid finish show the lost result.
+    // server's raid finish show the lost result. On the way the raid entry's buy button buys day raid entries (BuyDayRaidEntries).
     [Fact]
     public void DayRaid_LostFinishShowsTheLostResult()
     {
@@ -1409,7 +1446,7 @@ public class BattleTests : System.IDisposable
         {
             using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
             {
-                EnterDayRaid(server, 2103);
+                EnterDayRaid(server, 2103, BuyDayRaidEntries);
                 RaidFinished(server, false, 101);
                 ResultShown();
                 Assert.False(UIBattle.Instance.FinishResult);
