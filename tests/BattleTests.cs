@@ -1869,7 +1869,18 @@ public class BattleTests : System.IDisposable
             FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_MAZE_BATTLE_FINISH_ACK, cleared);
             UIBattleFinishNormal_Renew result = ResultShown();
             UIForm.FindControl(result.transform, "Btn_GoToTown").GetComponent<UIButton>().OnClick();
-            FromStart.InLobby();
+
+            // back in the lobby the maze select opens centred on the next floor (floor 2, a cell of 100 down the list);
+            // its Right button moves the list on and Left moves it back
+            UIForm.FindControl(OpenChallenge(FromStart.InLobby()).transform, "Btn_Maze").GetComponent<UIButton>().OnClick();
+            floors = UIFormManager.Instance.FindUIForm<UIMazeBattle_StageSelect>("Lobby_MazeBattle_StageSelect");
+            Transform list = UIForm.FindControl(floors.transform, "Grid_ItemList").GetComponentInParent<UIPanel>().transform;
+            Assert.True(FromStart.RunUntil(() => list.localPosition.y == 100f), "at " + list.localPosition);
+            UIForm.FindControl(floors.transform, "Button_Right").GetComponent<UIButton>().OnClick();
+            Assert.True(FromStart.RunUntil(() => list.localPosition.y > 100f), "at " + list.localPosition);
+            float moved = list.localPosition.y;
+            UIForm.FindControl(floors.transform, "Button_Left").GetComponent<UIButton>().OnClick();
+            Assert.True(FromStart.RunUntil(() => list.localPosition.y < moved), "at " + list.localPosition);
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally
