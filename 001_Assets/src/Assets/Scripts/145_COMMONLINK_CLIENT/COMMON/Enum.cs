@@ -141,7 +141,6 @@ namespace Teldetec.COMMON
 		Guild_Peak,
 		Invalidation,
 		NON_GUILD_BATTLE,
-		NORMAL,
 		WorldBoss,
 		_NONE_GUILD_BATTLE_ID,
 		count,
@@ -149,6 +148,7 @@ namespace Teldetec.COMMON
 		eGuildBattleType_Normal,
 		IntiligeTylerRule = RAID,	// the guild's suppression, whose party the member list picks
 		BanEtaliasRule = PVP,	// the guild PvP, the member list's other battle
+		NORMAL = PVP,	// the guild PvP, the battle the Guild_PVP form asks for
 	}
 
 	public enum eGuildRankType
@@ -833,10 +833,10 @@ namespace Teldetec.COMMON
         GROWTH,
         LEVEL,
         NONE,
-        PKT_GOLD_1,
-        PackageStore,
-        eTYPE_NOTIFY,
-        MAX
+        PKT_GOLD_1 = DAYS_30,
+        PackageStore = NONE + 2,
+        eTYPE_NOTIFY = DAYS_30,
+        MAX = NONE + 4
     }
 	public enum ePACKAGE_TYPE
 	{
@@ -870,8 +870,8 @@ namespace Teldetec.COMMON
         FINISH,
         POPUP_PACKAGE,
         POPUP_PACKAGE_PART,
-        TutorialScenario,
-        eMARKET_SINGLE,
+        TutorialScenario = DAY30,
+        eMARKET_SINGLE = POPUP_PACKAGE_PART + 2,
         MAX
 	}
 
