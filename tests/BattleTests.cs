@@ -1185,7 +1185,7 @@ public class BattleTests : System.IDisposable
 
     // From the game's start into the day raid as the player enters it: the lobby's challenge button opens the challenge
     // screen, the game server's answer opens Thursday's day raid (Goblin Fort, map 302), the day raid button opens the raid
-    // entry on it (listing the raid's drops), its start button asks the game server for a raid room on that map, whose answer seats the players it
+    // entry on it (listing the raid's drops; its help shows the day raid's), its start button asks the game server for a raid room on that map, whose answer seats the players it
     // sends; then the raid's battle server takes the game into StgRaid with the boss of the kind given. Returns the boss.
     static Actor EnterDayRaid(ServerStandIn.GameServer server, int bossKind)
     {
@@ -1204,6 +1204,7 @@ public class BattleTests : System.IDisposable
         UIEnterBattle_Raid enter = UIFormManager.Instance.FindUIForm<UIEnterBattle_Raid>("PVP_RAID_ENTERBATTLE");
         Assert.True(enter.Visible);
         Assert.False(enter.IsWorldRaid());
+        UiLobbyTests.HelpShows(enter.transform, "Btn_HelpInfo", 205);
         Assert.Contains("Icon_Goblin_Fang", System.Array.ConvertAll(enter.GetComponentsInChildren<UIAcquirableItem>(true), item => item.GetComponentInChildren<UISprite>(true).spriteName));    // the raid's drops
         UIForm.FindControl(UIForm.FindControl(enter.transform, "UserInfo"), "Btn_StartBattle").GetComponent<UIButton>().OnClick();
         PROTOCOL.GAME.GS_ADDRAIDBATTLEROOM_REQ req = new PROTOCOL.GAME.GS_ADDRAIDBATTLEROOM_REQ();

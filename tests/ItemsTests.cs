@@ -330,7 +330,7 @@ public class ItemsTests
     }
 
     // Job: making an item. The smithy's compose menu, opened on a helmet (of the item table) from the smithy's item
-    // choice, refuses without sending: with no material picked a notice asks for one; given a helmet of the next grade
+    // choice (its help shows the compose's), refuses without sending: with no material picked a notice asks for one; given a helmet of the next grade
     // and a top-rank one of its grade picked, the shop offer opens as the gold the compose costs is missing. Given the
     // first helmet and a helmet of its grade strengthened to the top rank picked from the material list, the start
     // button asks the game server to compose them into the next evolution group (as the evolution link table says); the
@@ -346,6 +346,7 @@ public class ItemsTests
             UIIndoorSmithy smithy = InSmithy(3000, Held(501, 21101, 0, 1), material, Held(505, 21102, 5, 2), top);
             Press(smithy, "Btn_EquipList");
             UISmithy_Item_Compose form = SmithyMenu<UISmithy_Item_Compose>(UIIndoorSmithy.eSmithyPosition.eItemCompose, 501, "Lobby_Smithy_Item_Compose");
+            UiLobbyTests.HelpShows(form.transform, "Btn_HelpInfo", 503);
             UIButton start = Control<UIButton>(form, "DLG_Compose_Start/Btn_Compose_Start");
             start.OnClick();
             Assert.True(Notified("Choose the material item."));

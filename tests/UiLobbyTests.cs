@@ -335,6 +335,17 @@ public class UiLobbyTests
         return null;
     }
 
+    // A screen's help button pressed: the help form opens on that screen's help and shows its explanation; its exit closes it.
+    internal static void HelpShows(Transform screen, string button, int index)
+    {
+        UIForm.FindControl(screen, button).GetComponent<UIButton>().OnClick();
+        UIHelpInfo help = UIFormManager.Instance.FindUIForm<UIHelpInfo>("Help_Info");
+        string explain = foundation.NrTSingleton<TableText>.Instance.GetText("interface", "help_" + index + "_explain");
+        Assert.Equal(new object[] { index, explain }, new object[] { help.GetSelectUniqueIdx(), Control<UILabel>(help, "Label_Content").text });
+        Assert.NotEmpty(explain);
+        Press(help, "Btn_Exit");
+    }
+
     // Job: guides (help). The lobby's help button opens the help form on the first main title: it shows that title's
     // explanation and lists the main titles with its sub titles under it, each row showing its title; a sub title's row
     // pressed shows that title's explanation; the open main title's row pressed again folds its sub titles away.
@@ -349,7 +360,7 @@ public class UiLobbyTests
             UIHelpInfo help = UIFormManager.Instance.FindUIForm<UIHelpInfo>("Help_Info");
             ScrollGrid.CustomGrid grid = Control<ScrollGrid.CustomGrid>(help, "Grid_Products");
             Assert.Equal(10, help.GetSelectUniqueIdx());
-            Assert.Equal(new[] { 10, 11, 12, 20 }, Shown(grid));
+            Assert.Equal(new[] { 10, 11, 12, 20, 201, 301, 402, 501, 701, 801, 901, 1001, 1101, 1201 }, Shown(grid));
             Assert.Equal(foundation.NrTSingleton<TableText>.Instance.GetText("interface", "help_10_explain"), Control<UILabel>(help, "Label_Content").text);
 
             HelpRow(help, "Skills").OnClick();
@@ -357,7 +368,7 @@ public class UiLobbyTests
             Assert.Equal(foundation.NrTSingleton<TableText>.Instance.GetText("interface", "help_11_explain"), Control<UILabel>(help, "Label_Content").text);
 
             HelpRow(help, "Battle").OnClick();
-            Assert.Equal(new[] { 10, 20 }, Shown(grid));
+            Assert.Equal(new[] { 10, 20, 201, 301, 402, 501, 701, 801, 901, 1001, 1101, 1201 }, Shown(grid));
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally

@@ -222,7 +222,7 @@ public class UIEnterBattle_Raid : UIForm
         {
             nNotifyID = (int)eTEXTID.HELP_WORLD_RAID;
         }
-        else if (m_eBATTLE_MAPTYPE == Teldetec.COMMON.eBATTLE_MAPTYPE.scenario)
+        else if (m_eBATTLE_MAPTYPE == Teldetec.COMMON.eBATTLE_MAPTYPE.dayraid)
         {
             nNotifyID = (int)eTEXTID.HELP_DAY_RAID;
         }
