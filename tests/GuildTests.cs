@@ -354,8 +354,8 @@ public class GuildTests
 
     // Job: a guild master's screens. The game server's guild info makes the user master of guild 501 (two sub masters,
     // a member, an applicant, three history entries, a member's production under way); the lobby's guild button enters
-    // the guild camp, which shows last week's rank reward and whose help, PvP, board, raid and smithy buttons open their
-    // screens (the raid's auto party picks four members, with whom it starts);
+    // the guild camp, which shows last week's rank reward and whose board, raid and smithy buttons open their screens
+    // (the raid's auto party picks four members, with whom it starts);
     // its info button opens the guild info form on the user's guild. Each step goes through the form's own buttons and
     // the server's answers: the notice, an applicant let in, members' duties, the history, the join settings, the
     // introduction, and at last the master's duty handed over and the guild left.
@@ -414,16 +414,6 @@ public class GuildTests
             Assert.Equal("+30 bonus", Control<UILabel>(popup, "Label_Art_Bonus").text);
             Assert.Equal("26,000", Control<UILabel>(popup, "Label_Gold_Reward").text);
             Press(popup.transform, "Button_OK");
-            // the camp's help; its PvP button asks for the guild PvP's data, and the server's answers (to the lobby's
-            // daily guild PvP check, then to this) open the guild PvP with its help
-            UiLobbyTests.HelpShows(camp.transform, "Btn_HelpInfo", 301);
-            Press(camp.transform, "MenuSet/Btn_Guild_PvP");
-            Request<GS_GUILD_BATTLE_DATA_GET_REQ>(ePACKET_ID.GS_GUILD_BATTLE_DATA_GET_REQ);
-            GS_GUILD_BATTLE_DATA_GET_ACK pvp = new GS_GUILD_BATTLE_DATA_GET_ACK { GuildBattleData = { i32GuildBattleType = (int)COMMON_Type.eGUILDBATTLETYPE.eGBT_PVP } };
-            FromStart.Send(ePACKET_ID.GS_GUILD_BATTLE_DATA_GET_ACK, pvp);
-            FromStart.Send(ePACKET_ID.GS_GUILD_BATTLE_DATA_GET_ACK, pvp);
-            UiLobbyTests.HelpShows(Form<UIPVP_Guild>("Guild_PVP").transform, "Btn_HelpInfo", 305);
-            Back();
 
             // the board button shows the members' notices
             Press(camp.transform, "Btn_GoBoard");
@@ -649,7 +639,8 @@ public class GuildTests
 
     // Job: the guild PvP. From the game's start (four heroes, a member of guild 501), the lobby's guild button enters
     // the guild camp, whose PvP button asks for the guild PvP's battle data; the answer opens Guild_PVP on the guild's
-    // battles. Its daily reward, auto team, team edit and Start buttons each go to the server or the screen they mean.
+    // battles; the camp's and Guild_PVP's help buttons show their helps. Its daily reward, auto team, team edit and Start
+    // buttons each go to the server or the screen they mean.
     [Fact]
     public void GuildCampsPvPButtonOpensTheGuildPvPAndStartsItsMatch()
     {
@@ -674,6 +665,7 @@ public class GuildTests
             }
             Press(main.transform, "Btn_Guild");
             UIIndoorGuildCamp camp = Form<UIIndoorGuildCamp>("Lobby_InDoor_GuildCamp");
+            UiLobbyTests.HelpShows(camp.transform, "Btn_HelpInfo", 301);
             Press(camp.transform, "MenuSet/Btn_Guild_PvP");
             Assert.Equal(1, battles.GuildBattleData.i32GuildBattleType = Request<GS_GUILD_BATTLE_DATA_GET_REQ>(ePACKET_ID.GS_GUILD_BATTLE_DATA_GET_REQ).i32GuildBattleType);
             battles.GuildBattleData.ReSetTime = 1;
@@ -681,6 +673,7 @@ public class GuildTests
             battles.GuildBattleData.VictorCnt = 3;
             FromStart.Send(ePACKET_ID.GS_GUILD_BATTLE_DATA_GET_ACK, battles);
             UIPVP_Guild pvp = Form<UIPVP_Guild>("Guild_PVP");
+            UiLobbyTests.HelpShows(pvp.transform, "Btn_HelpInfo", 305);
             Assert.Equal("Knights", Control<UILabel>(pvp, "Label_GuildName").text);
             Assert.Equal("Battles left: 0", Control<UILabel>(pvp, "Label_MyWin").text);
             Assert.Equal("Battles 4 · Wins 3", Control<UILabel>(pvp, "Label_MyRecord").text);
