@@ -498,7 +498,8 @@ public class UiLobbyTests
 
     // Job: the lobby's building buttons: the post button opens the mail box on its gift tab, which asks the game server
     // for that list; the list the server answers fills the gift grid and the mail count, a system mail showing its sender
-    // and message (mail tables). The friends button opens the
+    // and message (mail tables); on the message tab a message row is drawn as one, its delete asks for the message
+    // type, and Delete All's answer empties the list. The friends button opens the
     // friend list, whose search tab asks the server for recommended friends; its search asks the server for a player by
     // name, the found player's row asks him as a friend and the answer adds him, each answer freeing the next search and
     // request (twice in a row).
@@ -534,6 +535,29 @@ public class UiLobbyTests
             Assert.Equal("Shop", UIForm.FindControl(shopMail.transform, "_labelSenderName").GetComponent<UILabel>().text);
             Assert.Contains("Thank you for your purchase.", UIForm.FindControl(shopMail.transform, "_labelMessage").GetComponent<UILabel>().text);
             Assert.StartsWith("(2 / ", Control<UILabel>(mail, "Lobby_Community_Mail/Label_MailNum").text);
+
+            // the message tab: a message row is drawn as a message, its delete asks for the message type, and Delete
+            // All's answer empties the list
+            PlayerLoop.Step(0.6f);
+            Control<UIToggle>(mail, "Lobby_Community_Mail/Btn_Mail").value = true;
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_MAIL_GETLIST_REQ).Body, 0, req);
+            ack.MailType = req.MailType;
+            FromStart.Send(ePACKET_ID.GS_MAIL_GETLIST_ACK, ack, Mail(601, eMailType.Message), Mail(602, eMailType.Message));
+            ScrollGrid.CustomGrid messages = Control<ScrollGrid.CustomGrid>(mail, "Lobby_Community_Mail/List_Mail/Grid_Mail");
+            UIMailListItem message = null;
+            Assert.True(FromStart.RunUntil(() => (message = System.Array.Find(messages.GetComponentsInChildren<UIMailListItem>(), item => item.MailID == 601)) != null));
+            Assert.True(UIForm.FindControl(message.transform, "_trNormal").gameObject.activeSelf);
+            Assert.False(UIForm.FindControl(message.transform, "_trGift").gameObject.activeSelf);
+            PlayerLoop.Step();
+            UIForm.FindControl(message.transform, "_buttonDelete").GetComponent<UIButton>().OnClick();
+            GS_MAIL_DELETE_REQ delete = new GS_MAIL_DELETE_REQ();
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_MAIL_DELETE_REQ).Body, 0, delete);
+            Assert.Equal((short)eMailType.Message, delete.MailType);
+            Press(mail, "Lobby_Community_Mail/Btn_Message/Btn_DeleteAll");
+            FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_MAIL_DELETE_ALL_REQ);
+            FromStart.Send(ePACKET_ID.GS_MAIL_DELETE_ALL_ACK, new GS_MAIL_DELETE_ALL_ACK { Result = (int)eRESULT.R_OK, MailType = req.MailType });
+            Assert.True(FromStart.RunUntil(() => messages._dataManager._TotalDataCount == 0), FromStart.Stages());
+            Assert.Equal("(0 / 100)", Control<UILabel>(mail, "Lobby_Community_Mail/Label_MailNum").text);
             mail.CallbackClose();
 
             Press(main, "Btn_Friends");
@@ -895,9 +919,11 @@ public class UiLobbyTests
         System.Array.Find(form.GetComponentsInChildren<SFXEffect>(), fx => fx.name == "FX_UI_VIEWTRANSITION").GetComponentInChildren<EffectDirectAnimationEventFunction>(true).EffectEnd();
     }
 
-    // Job: the entry popups past the first episode. The lobby opens with its popups (the 30 day pack's); closed, its
-    // shop button opens the store, which shows the shop's popups in turn; the last one closed ends them. Once the 30 day
-    // pack is owned and today's gold taken, the lobby's pack button shows the daily gold and that today's is taken.
+    // Job: the entry popups past the first episode. The lobby opens with its popups (the 30 day pack's, the growth pack's)
+    // in turn; closed, its shop button opens the store, which shows the shop's popups in turn; the last one closed ends them.
+    // With no 30 day pack, the lobby's pack button shows the pack's popup with its price; marked not to show today, its buy
+    // goes to billing, which answers unpaid. Once the pack is owned (its last day) and today's gold taken, the button shows
+    // the daily gold and that today's is taken; buying again shows the pack's popup, still marked.
     [Fact]
     public void ShopShowsItsPopupsInTurnPastTheFirstEpisode()
     {
@@ -907,6 +933,8 @@ public class UiLobbyTests
             UILobbyMain main = FromStart.ToLobby("Rika", 1000);
             UIPackagePopup popup = null;
             Assert.True(FromStart.RunUntil(() => (popup = UIFormManager.Instance.FindUIForm<UIPackagePopup>("Package_Popup")) != null && popup.Visible), FromStart.Stages());
+            Press(popup, "Btn_Exit");
+            Assert.True(popup.Visible && Control<Transform>(popup, "Various_Pack").gameObject.activeSelf);
             Press(popup, "Btn_Exit");
             Assert.False(PackagePopupManager.Instance.IsOpenPopup);
 
@@ -920,16 +948,62 @@ public class UiLobbyTests
             Assert.True(store.Visible);
 
             Control<UIButton>(UIFormManager.Instance.FindUIForm<UIPanelTitle>(UIFormManager.PANELTITLE), "Btn_Back").OnClick();
-            GS_PACKAGE_INFO_NFY packs = new GS_PACKAGE_INFO_NFY();    // the 30 day pack owned, today's gold taken
+            Press(main, "Btn_30DayPack");
+            Assert.True(popup.Visible);
+            Assert.Equal("\\ 5,500", Control<UILabel>(popup, "3Btn_Pack/Label_Buy2").text);
+            Control<UIToggle>(popup, "Btn_Check").value = true;
+            Press(popup, "3Btn_Pack/Button_Buy2");
+            BillingRefuses("pkg_30day");
+            Press(popup, "Btn_Exit");
+
+            GS_PACKAGE_INFO_NFY packs = new GS_PACKAGE_INFO_NFY();    // the 30 day pack owned to its last day, today's gold taken
             packs.PackageTypeInfo[1] = new PACKAGE_TYPE_INFO { i16PackageType = (short)ePACKAGE_TYPE.DAYS_30, i32NowPackageID = 50030,
-                i64EndDate = System.DateTime.Now.AddDays(20).Ticks, i64LastGetInfo = COMMON_Type.GetCorrectTime().Ticks };
+                i64EndDate = System.DateTime.Now.AddHours(12).Ticks, i64LastGetInfo = COMMON_Type.GetCorrectTime().Ticks };
             FromStart.Send(ePACKET_ID.GS_PACKAGE_INFO_NFY, packs);
             Assert.True(FromStart.RunUntil(() => User.Instance.PackageData.GetTypeInfo(ePACKAGE_TYPE.DAYS_30).i32NowPackageID == 50030));
             Press(main, "Btn_30DayPack");
             UIPackageRewardPopup reward = UIFormManager.Instance.FindUIForm<UIPackageRewardPopup>("PackageReward");
             Assert.Equal("300 Gold: Today's reward has already been received. Come back tomorrow for the next.",
                 Control<UILabel>(reward, "Label_Num").text + ": " + Control<UILabel>(reward, "Label_Day_GetItem").text);
-            Press(reward, "Button_OK");
+            Press(reward, "Button_GoBuy");
+            Assert.True(popup.Visible && Control<UIToggle>(popup, "Btn_Check").value);
+            Assert.Equal("\\ 5,500", Control<UILabel>(popup, "3Btn_Pack/Label_Buy2").text);
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            PlayerPrefs.DeleteKey("Popup_Package_30Day_Rika");
+            FromStart.Reset();
+        }
+    }
+
+    // The game server clears the product the game asked it to check, which goes to billing; billing answers unpaid, so
+    // no purchase is recorded.
+    static void BillingRefuses(string product)
+    {
+        GS_BILLING_INVENTORY_CHECK_REQ check = new GS_BILLING_INVENTORY_CHECK_REQ();
+        TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_BILLING_INVENTORY_CHECK_REQ).Body, 0, check);
+        FromStart.Send(ePACKET_ID.GS_BILLING_INVENTORY_CHECK_ACK, new GS_BILLING_INVENTORY_CHECK_ACK { productID = check.productID });
+        Assert.True(FromStart.RunUntil(() => BillingManager.LastProductID == product));
+        Assert.Null(Sent(FromStart.Server, ePACKET_ID.GS_BILLING_ITEM_RECODE_REQ, 300));
+    }
+
+    // Job: the growth pack. The lobby's growth pack button shows the growth popup for the leader's level: its price, the
+    // gold at once and the gold at each level reached; its buy button asks the game server to check the goods, whose
+    // go-ahead hands them to billing, which answers unpaid.
+    [Fact]
+    public void GrowthPackButtonShowsItsRewardsSoldThroughBilling()
+    {
+        try
+        {
+            Press(FromStart.ToLobby("Rika", 1000), "Btn_GrowthPack");
+            UIPackagePopup popup = UIFormManager.Instance.FindUIForm<UIPackagePopup>("Package_Popup");
+            Assert.True(popup != null && popup.Visible, FromStart.Stages());
+            List<object> rewards = Control<ScrollGrid.CustomGrid>(popup, "Various_Pack/Grid_Package")._dataManager._TotalDataList;
+            Assert.Equal("\\ 11,000: 0 500, 10 1000, 20 2000, 30 3000", Control<UILabel>(popup, "Various_Pack/Label_Buy").text + ": " + string.Join(", ",
+                rewards.ConvertAll(row => ((UIPackageGrowthListItem.PackageGrowthListItemInfo)row).TargetLevel + " " + ((UIPackageGrowthListItem.PackageGrowthListItemInfo)row).RewardNum)));
+            Press(popup, "Various_Pack/Button_Buy");
+            BillingRefuses("pkg_growth");
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally
@@ -1092,10 +1166,11 @@ public class UiLobbyTests
         }
     }
 
-    // Job: guides (guide quests). From the start into the lobby, the server's notice of a finished guide quest marks it
-    // finished (a guild guide quest stays apart); the lobby's guide quest button opens the guide quest form, which lists
-    // the quests of its group (guide quest table) and how many are done; its reward button asks the game server for that
-    // quest's reward, and the server's answer shows the reward.
+    // Job: guides (guide quests). From the start into the lobby, the server's notice of the guide quest under way (a guild
+    // guide quest stays apart); the lobby's guide quest button opens the guide quest form, which lists the quests of its
+    // group (guide quest table), how many are done and the group's reward in gold; the quest's shortcut goes to the
+    // building its text names (the smithy). The server's notice marks it finished; the form's reward button then asks
+    // the game server for that quest's reward, and the server's answer shows the reward.
     [Fact]
     public void FinishedGuideQuestsRewardButtonAsksTheServerAndTheAnswerShowsTheReward()
     {
@@ -1106,15 +1181,12 @@ public class UiLobbyTests
             nfy.i32Result = 0;
             nfy.QuestType = (short)eQUEST_TYPE.QUEST_GUIDE;
             nfy.info.QuestNumber = 3;
-            nfy.info.IsComplete = true;
             FromStart.Send(ePACKET_ID.GS_GUIDE_QUEST_INFO_NFY, nfy);
             nfy.QuestType = (short)eQUEST_TYPE.QUEST_GUIDE_GUILD;
             nfy.info.QuestNumber = 7;
-            nfy.info.IsComplete = false;
             FromStart.Send(ePACKET_ID.GS_GUIDE_QUEST_INFO_NFY, nfy);
             Assert.True(FromStart.RunUntil(() => User.Instance.GuideQuestManager.GuildQuest.QuestNumber == 7));
             Assert.Equal(3, User.Instance.GuideQuestManager.GuideQuest.QuestNumber);
-            Assert.True(User.Instance.GuideQuestManager.GuideQuest.IsComplete);
 
             UIForm notices = UIFormManager.Instance.FindUIForm<UIContentsNotification>("ContentsNotification");
             UIButton open = Control<UIContentViewInfo_GuideQuest>(notices, "Content_GuideQuest").Button_GuideQuest;
@@ -1125,6 +1197,18 @@ public class UiLobbyTests
             Assert.Equal("First Steps", Control<UILabel>(guide, "QuestGuide_Left/Label_Title").text);
             Assert.Equal(3, Control<ScrollGrid.CustomGrid>(guide, "QuestGuide_Left/Grid")._dataManager._TotalDataCount);
             Assert.Equal("2 / 3", Control<UILabel>(guide, "QuestGuide_Left/QuestRpt_Progress_Label").text);
+            Assert.Equal("1,000 Gold", Control<UILabel>(guide, "QuestGuide_Left/Label_ItemNum").text);    // the group's reward
+            Control<UIButton>(guide, "QuestGuide_Right/Quest_Ing/Btn_ShortCut").OnClick();    // quest 3: "Visit the smithy."
+            UIIndoorSmithy smithy = null;
+            Assert.True(FromStart.RunUntil(() => (smithy = UIFormManager.Instance.FindUIForm<UIIndoorSmithy>("Lobby_InDoor_Smithy")) != null && smithy.Visible));
+
+            nfy.QuestType = (short)eQUEST_TYPE.QUEST_GUIDE;
+            nfy.info.QuestNumber = 3;
+            nfy.info.IsComplete = true;
+            FromStart.Send(ePACKET_ID.GS_GUIDE_QUEST_INFO_NFY, nfy);
+            Assert.True(FromStart.RunUntil(() => User.Instance.GuideQuestManager.GuideQuest.IsComplete));
+            open.OnClick();
+            Assert.True(guide.Visible);
             Control<UIButton>(guide, "QuestGuide_Right/Quest_Ing/Btn_Reward").OnClick();
 
             GS_GUIDE_QUEST_REWARD_REQ req = new GS_GUIDE_QUEST_REWARD_REQ();
@@ -1215,8 +1299,9 @@ public class UiLobbyTests
 
     // Job: achievements. The lobby's achievement button opens the achievement list; on its battle tab it shows the
     // table's battle rows with their titles and the progress the server's list gives; the server's answer to a reward
-    // turns that row to done and shows the reward. A row going on has its Go button, which leads to its building; the
-    // server's notice of an achievement done slides in its title.
+    // turns that row to done and shows the reward; the general tab lists the server's general achievement with its
+    // title. A row going on has its Go button, which leads to its building; the server's notice of an achievement done
+    // slides in its title.
     [Fact]
     public void AchievementListShowsTheTableRowsWithTheServersProgressAndReward()
     {
@@ -1232,11 +1317,12 @@ public class UiLobbyTests
 
             GS_ACHIEVEMENT_LIST_ACK ack = new GS_ACHIEVEMENT_LIST_ACK();
             ack.IsAll = true;
-            ack.subPacketCnt = ack.subMaxCnt = 3;
+            ack.subPacketCnt = ack.subMaxCnt = 4;
             FromStart.Send(ePACKET_ID.GS_ACHIEVEMENT_LIST_ACK, ack,
                 Achievement(11, eACHIEVEMENT_TYPE.BATTLE, 1, 40, eACHIEVEMENT_STATE.COMPLETE),
                 Achievement(12, eACHIEVEMENT_TYPE.BATTLE, 2, 10, eACHIEVEMENT_STATE.COMPLETE),
-                Achievement(13, eACHIEVEMENT_TYPE.SOLDIER, 3, 0, eACHIEVEMENT_STATE.NOT_COMPLETE));
+                Achievement(13, eACHIEVEMENT_TYPE.SOLDIER, 3, 0, eACHIEVEMENT_STATE.NOT_COMPLETE),
+                Achievement(14, eACHIEVEMENT_TYPE.GENERAL, 4, 3, eACHIEVEMENT_STATE.NOT_COMPLETE));
             ScrollGrid.CustomGrid grid = Control<ScrollGrid.CustomGrid>(list, "Grid_Achievement");
             Assert.True(FromStart.RunUntil(() => grid._dataManager._TotalDataCount == 2));
             PlayerLoop.Step(0.6f);
@@ -1269,6 +1355,13 @@ public class UiLobbyTests
             Assert.Equal(2, grid._dataManager._TotalDataCount);
             Assert.True(UIFormManager.Instance.FindUIForm<UIItemReward_View>("ItemReward_View").Visible);
             Assert.Equal("Monster Hunter", UIForm.FindControl(monsters.AchievementListItem.transform, "_lbAchievementName").GetComponent<UILabel>().text);
+
+            // the general tab lists the server's general achievement
+            Control<UIToggle>(list, "Btn_General").value = true;
+            PlayerLoop.Step(0.2f);
+            AchievementInfo friends = User.Instance.AchievementManager.GetAchievementDataByIndex(eACHIEVEMENT_TYPE.GENERAL, 4);
+            Assert.Equal(new object[] { friends }, grid._dataManager._TotalDataList);
+            Assert.Equal("Good Friend", UIForm.FindControl(friends.AchievementListItem.transform, "_lbAchievementName").GetComponent<UILabel>().text);
 
             // the hero tab's leader row, going on: its Go button closes the list and opens the heroes (achievement shortcuts)
             Control<UIToggle>(list, "Btn_Merc").value = true;

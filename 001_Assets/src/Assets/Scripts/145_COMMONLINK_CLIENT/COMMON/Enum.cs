@@ -747,10 +747,10 @@ namespace Teldetec.COMMON
 		CashItem,
 		FRIEND,
 		ITEM,
-		MT_NORMAL,
-		MYMAIL,
-		REC_MAIL,
-		SYSTEM,
+		MT_NORMAL = Message,
+		MYMAIL = 11,
+		REC_MAIL = Message,
+		SYSTEM = 13,
 		eCount,
 		whisper,
 		Max
@@ -832,11 +832,11 @@ namespace Teldetec.COMMON
         DAYS_30,
         GROWTH,
         LEVEL,
+        MAX,
         NONE,
-        PKT_GOLD_1,
         PackageStore,
-        eTYPE_NOTIFY,
-        MAX
+        PKT_GOLD_1 = DAYS_30,
+        eTYPE_NOTIFY = DAYS_30
     }
 	public enum ePACKAGE_TYPE
 	{
@@ -868,11 +868,11 @@ namespace Teldetec.COMMON
         PREMIUM,
         POPUP_30DAY_REWARD,
         FINISH,
+        MAX,
         POPUP_PACKAGE,
         POPUP_PACKAGE_PART,
-        TutorialScenario,
         eMARKET_SINGLE,
-        MAX
+        TutorialScenario = DAY30
 	}
 
 	public enum ePOPUP_VIEW_LOCATION
