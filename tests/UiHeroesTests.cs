@@ -539,9 +539,9 @@ public class UiHeroesTests
 	}
 
 	// Job: hero skills. Hero management's skill button opens the skill tab's hero list with the user's heroes; a hero's
-	// card there opens that hero's skills from charinfo; a chosen skill below the highest level of the hero's grade
-	// (skill upgrade table) shows its upgrade button, which asks the game server to raise it; the answer keeps the new
-	// levels in the hero inventory and the skill shows its new level.
+	// card there opens that hero's skills from charinfo (the leader's with a tab for its weapon's combination skill); a
+	// chosen skill below the highest level of the hero's grade (skill upgrade table) shows its upgrade button, which asks
+	// the game server to raise it; the answer keeps the new levels in the hero inventory and the skill shows its new level.
 	[Fact]
 	public void SkillUpgradeAsksTheServerAndTheAnswerShowsTheNewLevel()
 	{
@@ -557,9 +557,14 @@ public class UiHeroesTests
 			Assert.True(list.Visible);
 			Assert.Equal(2, Cards(list, "DLG_SolList/Grid_Sol").Count);
 
-			Card(list, "DLG_SolList/Grid_Sol", 21).SendMessage("OnClick");
-
+			Card(list, "DLG_SolList/Grid_Sol", 11).SendMessage("OnClick");
 			UIHeroManagement_HeroSkill skill = UIFormManager.Instance.FindUIForm<UIHeroManagement_HeroSkill>("HeroManagement_HeroSkill");
+			Press(skill, "DLG_HeroSkill/Btn_Combo_Skill");
+			Assert.Equal("Charge[FF7C00]Lv.1", Control<UILabel>(skill, "SkillInfo_Before/Label_Skill_Title_Before").text);
+			Press(skill, "DLG_HeroSkill/Btn_Battle_Skill");
+			Assert.Equal("Shield Bash[FF7C00]Lv.0", Control<UILabel>(skill, "SkillInfo_Before/Label_Skill_Title_Before").text);
+
+			Card(list, "DLG_SolList/Grid_Sol", 21).SendMessage("OnClick");
 			Assert.True(skill.Visible);
 			Assert.EndsWith("Archer", Control<UILabel>(skill, "DLG_HeroSkill/Label_HeroName").text);
 
@@ -624,7 +629,8 @@ public class UiHeroesTests
 
 	// Job: constellations. From the hero management's constellation menu a hero's card opens its constellation;
 	// a star opens its popup, whose rise button asks the game server to raise the star; the answer keeps the
-	// star's count and the hero's potential, and the popup shows the new count.
+	// star's count and the hero's potential, and the popup shows the new count. A skill star (one that changes a skill
+	// of the hero's) opens the skill popup instead, whose button asks to raise it.
 	[Fact]
 	public void ConstellationStarRiseAsksTheServerAndTheAnswerShowsTheNewCount()
 	{
@@ -641,6 +647,7 @@ public class UiHeroesTests
 			stars.subPacketCnt = 1;
 			clHeroConstellation knightStars = new clHeroConstellation();
 			knightStars.i64HeroID = 11;
+			knightStars.byTierCount[17] = 5;    // the star before the knight's passive skill star risen to its top
 			Receive(ePACKET_ID.GS_USER_HEROS_CONSTELLATION_NFY, stars, knightStars);
 			using (GameServer server = new GameServer())
 			{
@@ -688,6 +695,16 @@ public class UiHeroesTests
 				byte lastStar = 0;
 				Assert.Equal(1, User.Instance.HerosInvetory.GetHeroStarCountbyHeroID(11, 0, ref lastStar));
 				Assert.Equal(20, User.Instance.HerosInvetory.GetHeroInfoByID(11).i32Potential);
+
+				foreach (UIConstellation_StarPoint star in constellation.GetComponentsInChildren<UIConstellation_StarPoint>(true))
+					if (star.GetTierIndex() == 18) star.StarButton.GetComponent<UIButton>().OnClick();
+				UIForm skillPopup = UIFormManager.Instance.FindUIForm<UIConstellation_SkillPopup>("HeroManagement_Constellation_SkillPopup");
+				Assert.True(skillPopup != null && skillPopup.Visible);
+				Assert.Equal("icon_passive_501", Control<UISprite>(skillPopup, "Skill_Grade_Info/Sprite_Icn_SkillBefore").spriteName);    // the skill it raises
+				Control<UIButton>(skillPopup, "Btn_SkillUp").OnClick();
+				TKMarshal.DeSerialize(FromStart.Wait(server, (int)ePACKET_ID.GS_HERO_CONSTELLATION_TIER_UP_REQ).Body, 0, req);
+				Assert.Equal((short)18, req.TierIndex);
+				Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
 
 				// the constellation's reset, potential and awakening requests, each under its own packet id
 				Control<UIButton>(constellation, "Button_Reset").OnClick();
