@@ -1227,7 +1227,7 @@ public class BattleTests : System.IDisposable
     }
 
     // Job: the raid stage entered and played - from the game's start (login, lobby) the day raid is entered from the
-    // challenge screen's raid list (EnterDayRaid): the game server's notice names the raid's battle server, whose raid room message takes the game into StgRaid,
+    // challenge screen's raid list (EnterDayRaid; the entry's help button shows the day raid's help): the game server's notice names the raid's battle server, whose raid room message takes the game into StgRaid,
     // which waits for the team and the raid's enemies the server sends, loads them and starts the battle; the
     // server's boss spawn, the hits it reckons and its finish message (31: the raid is won) end the raid won. On the way the
     // HUD's auto buttons ask the battle server for auto attack and auto skills and show its answers (the raid's own auto
@@ -1240,7 +1240,7 @@ public class BattleTests : System.IDisposable
         {
             using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
             {
-                Actor ogre = EnterDayRaid(server, 2101);
+                Actor ogre = EnterDayRaid(server, 2101, enter => UiLobbyTests.HelpShows(enter.transform, "Btn_HelpInfo", 205));
                 Assert.Equal(Teldetec.COMMON.eAllyType.eAllyType_Ally2, ogre.AllyType);
                 Assert.Equal(MonoSPU.eStateID.STAY, ogre.MonoSPU.StateID);
 

@@ -647,7 +647,8 @@ public class GuildTests
 
     // Job: the guild PvP. From the game's start (four heroes, a member of guild 501), the lobby's guild button enters
     // the guild camp, whose PvP button asks for the guild PvP's battle data; the answer opens Guild_PVP on the guild's
-    // battles. Its daily reward, auto team, team edit and Start buttons each go to the server or the screen they mean.
+    // battles; the camp's and Guild_PVP's help buttons show their helps. Its daily reward, auto team, team edit and Start
+    // buttons each go to the server or the screen they mean.
     [Fact]
     public void GuildCampsPvPButtonOpensTheGuildPvPAndStartsItsMatch()
     {
@@ -672,6 +673,7 @@ public class GuildTests
             }
             Press(main.transform, "Btn_Guild");
             UIIndoorGuildCamp camp = Form<UIIndoorGuildCamp>("Lobby_InDoor_GuildCamp");
+            UiLobbyTests.HelpShows(camp.transform, "Btn_HelpInfo", 301);
             Press(camp.transform, "MenuSet/Btn_Guild_PvP");
             Assert.Equal(1, battles.GuildBattleData.i32GuildBattleType = Request<GS_GUILD_BATTLE_DATA_GET_REQ>(ePACKET_ID.GS_GUILD_BATTLE_DATA_GET_REQ).i32GuildBattleType);
             battles.GuildBattleData.ReSetTime = 1;
@@ -679,6 +681,7 @@ public class GuildTests
             battles.GuildBattleData.VictorCnt = 3;
             FromStart.Send(ePACKET_ID.GS_GUILD_BATTLE_DATA_GET_ACK, battles);
             UIPVP_Guild pvp = Form<UIPVP_Guild>("Guild_PVP");
+            UiLobbyTests.HelpShows(pvp.transform, "Btn_HelpInfo", 305);
             Assert.Equal("Knights", Control<UILabel>(pvp, "Label_GuildName").text);
             Assert.Equal("Battles left: 0", Control<UILabel>(pvp, "Label_MyWin").text);
             Assert.Equal("Battles 4 · Wins 3", Control<UILabel>(pvp, "Label_MyRecord").text);
