@@ -609,7 +609,9 @@ public class UiHeroesTests
 			UIHeroManagement_ExpBook form = UIFormManager.Instance.FindUIForm<UIHeroManagement_ExpBook>("HeroManagement_EXPBook");
 			Assert.Equal(new[] { "Small Experience Book", "Experience Book", "Large Experience Book" }, Cards(form, "Select_Book/Grid_ItemList").ConvertAll(book => ((ITEM_INFO)book).strName));
 
-			form.SelectEXPBookItem(20101, true);    // the book row's button (the row's script comes with its prefab)
+			foreach (UIHeroManagement_ExpBookList row in Control<ScrollGrid.CustomGrid>(form, "Select_Book/Grid_ItemList").GetComponentsInChildren<UIHeroManagement_ExpBookList>(true))
+				if (row.ItemUnique == 20101)
+					row.GetComponentInChildren<UIButton>(true).OnClick();
 			Press(form, "Btn_CountUp");
 			Press(form, "Btn_CountUp");
 			Press(form, "Btn_CountDown");
@@ -634,10 +636,6 @@ public class UiHeroesTests
 	[Fact]
 	public void ConstellationStarRiseAsksTheServerAndTheAnswerShowsTheNewCount()
 	{
-		LoadHeroTables();
-		TableSkillTree_Info.Instance.LoadTXT(Root, "ndt/skilltree/skill_tree_info");
-		TableSkillTree_ButtonPos.Instance.LoadTXT(Root, "ndt/skilltree/skill_tree_button_pos");
-		TableSkillTree_Exp.Instance.LoadTXT(Root, "ndt/skilltree/skill_tree_exp");
 		clHeroInfo knight = Owned(11, 1001, 5);
 		knight.i32Potential = 30;
 		try
