@@ -38,7 +38,7 @@ public class ItemsTests
         return packet;
     }
 
-    static clClient_Item_Info Held(long id, int unique, short pos, byte grade)
+    internal static clClient_Item_Info Held(long id, int unique, short pos, byte grade)
     {
         clClient_Item_Info held = new clClient_Item_Info();
         held.Item.i64ItemID = id;
@@ -47,6 +47,14 @@ public class ItemsTests
         held.Item.i16PosType = (short)eITEM_POSTYPE.INVEN_EQUIPMENT;
         held.Item.i16ItemPos = pos;
         held.Item.byItemGrade = grade;
+        return held;
+    }
+
+    // Held items in the costume bag.
+    internal static clClient_Item_Info Costume(long id, int unique, short pos)
+    {
+        clClient_Item_Info held = Held(id, unique, pos, 1);
+        held.Item.i16PosType = (short)eITEM_POSTYPE.INVEN_COSTUME;
         return held;
     }
 
@@ -122,7 +130,7 @@ public class ItemsTests
     // then rank (both highest first), then item number. An item pressed opens its detail with its name and grade; the
     // lock button asks the game server to lock it and closes the detail; the server's answer locks the held item. The
     // bulk sale sells the items of the kinds and grades chosen. The smithy's item choice offers a hero's empty slot the
-    // held items of its kind, and one picked asks the game server to equip it.
+    // held items of its kind, and one picked asks the game server to equip it; its costume tab lists the costumes.
     [Fact]
     public void InventoryTabListsItsKindByGradeRankAndNumberAndTheDetailsLockButtonLocksIt()
     {
@@ -132,7 +140,7 @@ public class ItemsTests
             ranked.Item.byItemRank = 2;
             PlayerPrefs.DeleteKey("ItemSaleAtb");      // the bulk sale's last choice
             FromStart.NextItems = new[] { Held(501, 21101, 0, 2), Held(502, 21201, 1, 5), Held(503, 21102, 2, 4), Held(504, 21102, 3, 3), ranked, Held(506, 21101, 5, 3),
-                Held(507, 21001, 6, 1), Held(508, 21301, 7, 1), Held(509, 21401, 8, 1), Held(510, 21501, 9, 2), Held(511, 21601, 10, 1) };
+                Held(507, 21001, 6, 1), Held(508, 21301, 7, 1), Held(509, 21401, 8, 1), Held(510, 21501, 9, 2), Held(511, 21601, 10, 1), Costume(512, 21701, 0), Costume(513, 21801, 1) };
             Press(FromStart.ToLobby("Rika", 0), "Btn_OpenInventory");
             UIInventoryBox box = null;
             Assert.True(FromStart.RunUntil(() => (box = UIFormManager.Instance.FindUIForm<UIInventoryBox>("Lobby_Inventory_Full")) != null && box.Visible), FromStart.Stages());
@@ -140,7 +148,7 @@ public class ItemsTests
             List<object> shown = InventoryTab(box, "Btn_Helmet");
             Assert.Equal(new long[] { 503, 505, 506, 504, 501 }, shown.ConvertAll(item => ((UIInventory_Item.InventoryItemInfo)item).clItem.i64ItemID).ToArray());
             Assert.Equal(502L, ((UIInventory_Item.InventoryItemInfo)InventoryTab(box, "Btn_Boots")[0]).clItem.i64ItemID);
-            foreach ((string tab, long[] ids) in new[] { ("Btn_Weapon", new long[] { 507 }), ("Btn_Armor", new long[] { 508 }), ("Btn_Glove", new long[] { 509 }), ("Btn_Jewelry", new long[] { 510, 511 }) })
+            foreach ((string tab, long[] ids) in new[] { ("Btn_Weapon", new long[] { 507 }), ("Btn_Armor", new long[] { 508 }), ("Btn_Glove", new long[] { 509 }), ("Btn_Jewelry", new long[] { 510, 511 }), ("Btn_Material", new long[] { 512, 513 }) })
                 Assert.Equal(ids, InventoryTab(box, tab).ConvertAll(item => ((UIInventory_Item.InventoryItemInfo)item).clItem.i64ItemID).ToArray());
 
             ((UIInventory_Item.InventoryItemInfo)InventoryTab(box, "Btn_Helmet")[0])._UIInventory_Item.BtnClick();
@@ -189,6 +197,8 @@ public class ItemsTests
             offered._UIHeroManagement_WearableItem.GetComponentInChildren<UIInventory_Item>().BtnClick();
             GS_ITEM_MOVE_REQ move = Sent<GS_ITEM_MOVE_REQ>(FromStart.Server, ePACKET_ID.GS_ITEM_MOVE_REQ);
             Assert.Equal(new long[] { 11, (short)eITEM_POSTYPE.HEROEQUIPPED, (short)eEQUIPITEM_POSTYPE.RING, 510 }, new long[] { move.i64HeroID, move.i16PosType_src, move.i16ItemPos_src, move.i64ItemID_src });
+            Press(select, "DLG_Fusion_Inven/Btn_Fusion_Inven_Costume");
+            Assert.Equal(new long[] { 512, 513 }, Shown(select, "DLG_Fusion_Inven/Grid_InventoryItem"));
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally
@@ -380,6 +390,12 @@ public class ItemsTests
             if (listed.clItem.i64ItemID == itemID)
                 return listed._UIInventory_Item;
         return null;
+    }
+
+    // The items a form's list shows.
+    static long[] Shown(UIForm form, string grid)
+    {
+        return Control<ScrollGrid.CustomGrid>(form, grid)._dataManager._TotalDataList.ConvertAll(item => ((UIInventory_Item.InventoryItemInfo)item).clItem.i64ItemID).ToArray();
     }
 
     // Job: making an item. The smithy's compose menu, opened on a helmet (of the item table) from the smithy's item
@@ -746,7 +762,8 @@ public class ItemsTests
     // missing the shop offer opens. Given an awakened helmet, it shows its defence without what the awakening adds
     // (item awake table) and its option by name (item option type table) and value; another helmet is picked from the
     // material list; the start button asks the game server to strengthen the one with the other; the answer raises the
-    // rank of the held item, uses up the material item and sets the gold left.
+    // rank of the held item, uses up the material item and sets the gold left. Its weapon and jewelry tabs list the
+    // held items of their kind.
     [Fact]
     public void StrengthenStartSendsTheItemAndItsMaterialAndTheAnswerRaisesItsRank()
     {
@@ -760,7 +777,7 @@ public class ItemsTests
             top.Item.byItemRank = (byte)eITEM_RANK.MITHRIL_3;
             locked.Item.i64StateAtb = 2;
             ranked.Item.byItemRank = 1;
-            UIIndoorSmithy smithy = InSmithy(100, Held(501, 21101, 0, 2), Held(502, 21201, 1, 5), awakened, top, locked, ranked);
+            UIIndoorSmithy smithy = InSmithy(100, Held(501, 21101, 0, 2), Held(502, 21201, 1, 5), awakened, top, locked, ranked, Held(508, 21001, 6, 1), Held(509, 21501, 7, 1), Held(510, 21601, 8, 1));
             Press(smithy, "Btn_EquipList");
             UISmithy_Strength3 form = SmithyMenu<UISmithy_Strength3>(UIIndoorSmithy.eSmithyPosition.eStrength, 505, "Lobby_InDoor_Smithy_Strength_3");
             Assert.True(Notified("This item is already at its highest rank."));
@@ -803,6 +820,12 @@ public class ItemsTests
             Assert.Equal(1, Item(2).byItemRank);
             Assert.Equal(0L, Item(0).i64ItemID);
             Assert.Equal(420L, User.Instance.Money());
+
+            // the weapon tab lists the sword, the jewelry tab the ring and the bracelet
+            Press(form, "Btn_Strength_Inven_Weapon");
+            Assert.Equal(new long[] { 508 }, Shown(form, "Grid_InventoryItem"));
+            Press(form, "Btn_Strength_Inven_Jewelry");
+            Assert.Equal(new long[] { 509, 510 }, Shown(form, "Grid_InventoryItem"));
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally

@@ -415,7 +415,8 @@ public class UiHeroesTests
 	}
 
 	// Job: the hero list and a hero's info. The lobby's hero button opens hero management on the list of the user's
-	// heroes; a hero's card opens its info: name, level and the stats of its level and grade (hero_detail).
+	// heroes; a hero's card opens its info: name, level and the stats of its level and grade (hero_detail). Its
+	// accessory tab lists the held ring and bracelet, its costume tab the costumes of the costume bag.
 	[Fact]
 	public void HeroListShowsTheHeroesAndACardOpensTheHerosInfo()
 	{
@@ -423,6 +424,7 @@ public class UiHeroesTests
 		TableHero_Detail.Instance.LoadTXT(Root, "ndt/hero_detail");
 		try
 		{
+			FromStart.NextItems = new[] { ItemsTests.Held(510, 21501, 0, 1), ItemsTests.Held(511, 21601, 1, 1), ItemsTests.Costume(512, 21701, 0), ItemsTests.Costume(513, 21801, 1) };
 			FromStart.ToLobby("Rika", 0, Owned(11, 1001, 5), Owned(21, 1002, 7));
 
 			Control<UIButton>(UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3"), "Btn_Hero").OnClick();
@@ -439,6 +441,11 @@ public class UiHeroesTests
 			Assert.EndsWith("Lv.[e3e8ff]7", Control<UILabel>(info, "Label_Lv").text);
 			Assert.Equal("192", Control<UILabel>(info, "Label_Stat_Attack_num").text);     // 120 at level 1, 12 a level
 			Assert.Equal("1440", Control<UILabel>(info, "Label_Stat_HP_num").text);
+			foreach ((string tab, long[] ids) in new[] { ("Btn_Accessory", new long[] { 510, 511 }), ("Btn_Costume", new long[] { 512, 513 }) })
+			{
+				Press(info, tab);
+				Assert.Equal(ids, Cards(info, "Grid_ItemList").ConvertAll(item => ((UIHeroManagement_WearableItem.WearableItemInfo)item).clItem.i64ItemID).ToArray());
+			}
 		}
 		finally
 		{

@@ -438,6 +438,7 @@ namespace Teldetec.COMMON
                 case eItem_Type.AXE:
                 case eItem_Type.BOW:
                 case eItem_Type.STAFF:
+                case eItem_Type.WEAPON:
                 case eItem_Type.Weapon: return eITEM_RANK_TYPE.WEAPON;
                 case eItem_Type.HELMET:
                 case eItem_Type.ARMOR:
@@ -445,9 +446,12 @@ namespace Teldetec.COMMON
                 case eItem_Type.BOOTS: return eITEM_RANK_TYPE.DEFENSE;
                 case eItem_Type.RING:
                 case eItem_Type.BRACELET:
+                case eItem_Type.ACCESSORY_1:
+                case eItem_Type.NECKLACE:
                 case eItem_Type.Jewelry: return eITEM_RANK_TYPE.ACCESSORY;
                 case eItem_Type.CAP:
-                case eItem_Type.DRESS: return eITEM_RANK_TYPE.COSTUME;
+                case eItem_Type.DRESS:
+                case eItem_Type.Costume_Production: return eITEM_RANK_TYPE.COSTUME;
             }
             return eITEM_RANK_TYPE.NONE;
         }
