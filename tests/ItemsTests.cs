@@ -119,9 +119,10 @@ public class ItemsTests
 
     // Job: the inventory with its sort and filter, and an item's detail. The items come with the game server's item
     // notice at login; the lobby's bag button opens the inventory; a tab button shows only that kind of item, by grade,
-    // then rank (both highest first), then item number. An item pressed opens its detail with its name and grade; the
-    // lock button asks the game server to lock it and closes the detail; the server's answer locks the held item. The
-    // bulk sale sells the items of the kinds and grades chosen. The smithy's item choice offers a hero's empty slot the
+    // then rank (both highest first), then item number. An item pressed opens its detail with its name and grade, its
+    // item type and a weapon's weapon type; the lock button asks the game server to lock it and closes the detail; the
+    // server's answer locks the held item. The bulk sale sells the items of the kinds and grades chosen; the sale mode
+    // sells the items picked, a new one too but not a locked one. The smithy's item choice offers a hero's empty slot the
     // held items of its kind, and one picked asks the game server to equip it.
     [Fact]
     public void InventoryTabListsItsKindByGradeRankAndNumberAndTheDetailsLockButtonLocksIt()
@@ -130,6 +131,7 @@ public class ItemsTests
         {
             clClient_Item_Info ranked = Held(505, 21102, 4, 3);
             ranked.Item.byItemRank = 2;
+            ranked.Item.i64StateAtb = 1;    // newly gained
             PlayerPrefs.DeleteKey("ItemSaleAtb");      // the bulk sale's last choice
             FromStart.NextItems = new[] { Held(501, 21101, 0, 2), Held(502, 21201, 1, 5), Held(503, 21102, 2, 4), Held(504, 21102, 3, 3), ranked, Held(506, 21101, 5, 3),
                 Held(507, 21001, 6, 1), Held(508, 21301, 7, 1), Held(509, 21401, 8, 1), Held(510, 21501, 9, 2), Held(511, 21601, 10, 1) };
@@ -142,6 +144,13 @@ public class ItemsTests
             Assert.Equal(502L, ((UIInventory_Item.InventoryItemInfo)InventoryTab(box, "Btn_Boots")[0]).clItem.i64ItemID);
             foreach ((string tab, long[] ids) in new[] { ("Btn_Weapon", new long[] { 507 }), ("Btn_Armor", new long[] { 508 }), ("Btn_Glove", new long[] { 509 }), ("Btn_Jewelry", new long[] { 510, 511 }) })
                 Assert.Equal(ids, InventoryTab(box, tab).ConvertAll(item => ((UIInventory_Item.InventoryItemInfo)item).clItem.i64ItemID).ToArray());
+            foreach ((string tab, int row, string kind, string stat) in new[] { ("Btn_Weapon", 0, "Weapon", "Slash\n[ffffff]1"), ("Btn_Jewelry", 1, "Accessory", "\n[ffffff]1") })
+            {
+                ((UIInventory_Item.InventoryItemInfo)InventoryTab(box, tab)[row])._UIInventory_Item.BtnClick();
+                Transform shownPanel = ShownPanel(UIFormManager.Instance.FindUIForm<UIItemDetailViewManager>("Popup_ItemDetailView"));
+                Assert.Equal(kind, UIForm.FindControl(shownPanel, "Label").GetComponent<UILabel>().text);
+                Assert.Equal(stat, UIForm.FindControl(shownPanel, "Label_StatNum.02").GetComponent<UILabel>().text);
+            }
 
             ((UIInventory_Item.InventoryItemInfo)InventoryTab(box, "Btn_Helmet")[0])._UIInventory_Item.BtnClick();
             UIItemDetailViewManager detail = UIFormManager.Instance.FindUIForm<UIItemDetailViewManager>("Popup_ItemDetailView");
@@ -168,6 +177,15 @@ public class ItemsTests
                 Press(sale, "Sale_Window/" + choice);
             GS_ITEMS_SELL_REQ sell = Sent<GS_ITEMS_SELL_REQ>(FromStart.Server, ePACKET_ID.GS_ITEMS_SELL_REQ);
             Assert.Equal(new long[] { 501, 0 }, sell.i64ItemID[..2]);
+
+            // in sell mode the locked helmet is not picked, the newly gained one is, and the sale sends it
+            List<object> helmets = InventoryTab(box, "Btn_Helmet");
+            Press(box, "Lobby_Inventory_Full/Btn_SalebyBulk");
+            for (int row = 0; row < 2; row++)
+                ((UIInventory_Item.InventoryItemInfo)helmets[row])._UIInventory_Item.BtnClick();
+            Press(box, "Lobby_Inventory_Full/Btn_SalebyBulk");
+            Press(UIFormManager.Instance.FindUIForm<UIItemAllSell>("ITEM_ALLSELL"), "Button");
+            Assert.Equal(new long[] { 505, 0 }, Sent<GS_ITEMS_SELL_REQ>(FromStart.Server, ePACKET_ID.GS_ITEMS_SELL_REQ).i64ItemID[..2]);
 
             // the hero's empty weapon slot offers the sword, its ring slot the ring; the ring picked goes to the ring slot
             Back();

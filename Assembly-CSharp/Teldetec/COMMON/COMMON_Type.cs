@@ -157,7 +157,7 @@ namespace Teldetec.COMMON
 
         // ---- values --------------------------------------------------------------------------------
         public static readonly Color COLOR_TAP_NOSELECT = new Color(0.5f, 0.5f, 0.5f, 1f);
-        public const long ITEM_STATEATB_SELL = 0x01;
+        public const long ITEM_STATEATB_SELL = 0x02;
 
         // ---- time, corrected by the server's clock -------------------------------------------------
         // The server's clock as the log in gave it, run on by the engine's real time since then.

@@ -157,7 +157,7 @@ public static class Define_Item
                 }
                 break;
 
-            case Teldetec.COMMON.eWEAPON_TYPE.SLASH:
+            case Teldetec.COMMON.eWEAPON_TYPE.WEAPON_SWORD:
                 {
                     strIndex = foundation.NrTSingleton<TableText>.Instance.GetText("interface", "1035");
                 }
@@ -169,7 +169,7 @@ public static class Define_Item
                 }
                 break;
 
-            case Teldetec.COMMON.eWEAPON_TYPE.PIERCE:
+            case Teldetec.COMMON.eWEAPON_TYPE.WEAPON_SPEAR:
                 {
                     strIndex = foundation.NrTSingleton<TableText>.Instance.GetText("interface", "1040");
                 }

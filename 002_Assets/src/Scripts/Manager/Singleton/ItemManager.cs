@@ -343,7 +343,7 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
             case eItem_Type.ACC_Necklace:
                 rt = foundation.NrTSingleton<TableText>.Instance.GetText("interface", "1056");
                 break;
-            case eItem_Type.ACC_Cape:
+            case eItem_Type.BRACELET:
                 rt = foundation.NrTSingleton<TableText>.Instance.GetText("interface", "1056");
                 break;
             case eItem_Type.RING:
@@ -1254,8 +1254,8 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
             case eItem_Type.ARMOR:
             case eItem_Type.GLOVE:
             case eItem_Type.BOOTS:
-            case eItem_Type.ACC_Necklace:
-            case eItem_Type.ACC_Cape:
+            case eItem_Type.RING:
+            case eItem_Type.BRACELET:
             case eItem_Type.ACC_Leg_Armor:
             case eItem_Type.ACC_Pendant:
                 return true;
