@@ -1183,11 +1183,17 @@ public class BattleTests : System.IDisposable
         return ogre;
     }
 
+    // The title bar's text.
+    static string Title()
+    {
+        return UIForm.FindControl(UIFormManager.Instance.FindUIForm<UIPanelTitle>(UIFormManager.PANELTITLE).transform, "Label_Title").GetComponent<UILabel>().text;
+    }
+
     // From the game's start into the day raid as the player enters it: the lobby's challenge button opens the challenge
     // screen, the game server's answer opens Thursday's day raid (Goblin Fort, map 302), the day raid button opens the raid
-    // entry on it (listing the raid's drops), its start button asks the game server for a raid room on that map, whose answer seats the players it
-    // sends; then the raid's battle server takes the game into StgRaid with the boss of the kind given (what the test
-    // checks at the entry first, atEntry). Returns the boss.
+    // entry on it (titled, listing the raid's drops), its start button asks the game server for a raid room on that map,
+    // whose answer seats the players it sends; then the raid's battle server takes the game into StgRaid with the boss of
+    // the kind given (what the test checks at the entry first, atEntry). Returns the boss.
     static Actor EnterDayRaid(ServerStandIn.GameServer server, int bossKind, System.Action<UIEnterBattle_Raid> atEntry = null)
     {
         UILobbyChallenge challenge = OpenChallenge(FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1002, 10), FromStart.Hero(12, 1003, 10)));
@@ -1205,6 +1211,7 @@ public class BattleTests : System.IDisposable
         UIEnterBattle_Raid enter = UIFormManager.Instance.FindUIForm<UIEnterBattle_Raid>("PVP_RAID_ENTERBATTLE");
         Assert.True(enter.Visible);
         Assert.False(enter.IsWorldRaid());
+        Assert.Equal("Day Raid", Title());
         Assert.Contains("Icon_Goblin_Fang", System.Array.ConvertAll(enter.GetComponentsInChildren<UIAcquirableItem>(true), item => item.GetComponentInChildren<UISprite>(true).spriteName));    // the raid's drops
         if (atEntry != null)
             atEntry(enter);
@@ -1473,9 +1480,9 @@ public class BattleTests : System.IDisposable
         return UIFormManager.Instance.FindUIForm<UIRaid_WorldSelect>("WorldRaid_Select");
     }
 
-    // The world raid select's button opens the raid entry on its map (what the test checks there, atEntry); making a
-    // raid party asks the game server for it on that map, whose answer opens the party's matching room as its maker,
-    // which reads its constants (no failure logged).
+    // The world raid select's button opens the raid entry on its map, titled (what the test checks there, atEntry);
+    // making a raid party asks the game server for it on that map, whose answer opens the party's matching room as its
+    // maker, which reads its constants (no failure logged).
     static UIRaid_Matching RaidMatching(string button, int map, long unique, System.Action<UIEnterBattle_Raid> atEntry = null)
     {
         UIRaid_WorldSelect select = WorldRaidSelect();
@@ -1484,6 +1491,7 @@ public class BattleTests : System.IDisposable
         Assert.True(enter != null && enter.Visible, FromStart.Stages());
         Assert.False(select.Visible);
         Assert.True(enter.IsWorldRaid());
+        Assert.Equal("World Raid", Title());
         if (atEntry != null)
             atEntry(enter);
         UIForm.FindControl(UIForm.FindControl(enter.transform, "UserInfo"), "Btn_MakeRaid").GetComponent<UIButton>().OnClick();

@@ -6,7 +6,7 @@ namespace foundation
     {
         public static class TEXT_ID
         {
-            public const string DAY_RAID = "2560";
+            public const string DAY_RAID = "2566";
             public const string WORLD_RAID = "2561";
             public const string TODAY_REMAIN_CHALLENGE_COUNT = "2562";
             public const string DAY_CHALLENGE_BUY_MAX_COUNT = "2563";
