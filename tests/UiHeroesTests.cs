@@ -540,8 +540,9 @@ public class UiHeroesTests
 
 	// Job: hero skills. Hero management's skill button opens the skill tab's hero list with the user's heroes; a hero's
 	// card there opens that hero's skills from charinfo (the leader's with a tab for its weapon's combination skill); a
-	// chosen skill below the highest level of the hero's grade (skill upgrade table) shows its upgrade button, which asks
-	// the game server to raise it; the answer keeps the new levels in the hero inventory and the skill shows its new level.
+	// chosen skill shows its explanation with its numbers at the next level (skill detail table); one below the highest
+	// level of the hero's grade (skill upgrade table) shows its upgrade button, which asks the game server to raise it;
+	// the answer keeps the new levels in the hero inventory and the skill shows its new level.
 	[Fact]
 	public void SkillUpgradeAsksTheServerAndTheAnswerShowsTheNewLevel()
 	{
@@ -569,6 +570,7 @@ public class UiHeroesTests
 			Assert.EndsWith("Archer", Control<UILabel>(skill, "DLG_HeroSkill/Label_HeroName").text);
 
 			Press(skill, "Sprite_Skill01/Btn_BG");
+			Assert.Equal("Shoots three arrows for [FF7C00]1.10[-] damage each.", Control<UILabel>(skill, "DLG_HeroSkill/SkillComplete/Label_Skill_DESC").text);
 			Assert.True(UIForm.FindControl(skill.transform, "DLG_HeroSkill/SkillComplete").gameObject.activeInHierarchy);
 			Assert.Equal("0/5", Control<UILabel>(skill, "Sprite_Skill01/Label_SubTitle_UseSkill (2)").text);
 			Press(skill, "DLG_HeroSkill/SkillComplete/Btn_Go");
