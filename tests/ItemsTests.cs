@@ -38,7 +38,7 @@ public class ItemsTests
         return packet;
     }
 
-    static clClient_Item_Info Held(long id, int unique, short pos, byte grade)
+    internal static clClient_Item_Info Held(long id, int unique, short pos, byte grade)
     {
         clClient_Item_Info held = new clClient_Item_Info();
         held.Item.i64ItemID = id;

@@ -455,82 +455,49 @@ public class UiHeroesTests
 		return UIFormManager.Instance.FindUIForm<UIHeroManagement_HeroInfo>("HeroDetailInfo_dlg_4");
 	}
 
-	// Job: equipping items on a hero. The hero info's auto-equip button asks the game server to put the best item
-	// of the equipment bag on the hero (the armour, to the armour slot); the answer moves it from the bag to the
-	// hero and the armour slot of the hero info shows it.
-	[Fact]
-	public void AutoEquipAsksTheServerAndTheAnswerPutsTheArmourOnTheHero()
+	// The game server's answer to the item move asked next: the hero's item put on its slot from the bag's slot, or off to it.
+	static void ItemMoved(long itemId, eEQUIPITEM_POSTYPE slot, short bag, bool on)
 	{
-		LoadHeroTables();
-		TableHero_Detail.Instance.LoadTXT(Root, "ndt/hero_detail");
+		GS_ITEM_MOVE_REQ req = new GS_ITEM_MOVE_REQ();
+		TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_ITEM_MOVE_REQ).Body, 0, req);
+		Assert.Equal(new long[] { 21, itemId, (short)slot }, new long[] { req.i64HeroID, req.i64ItemID_src, req.i16ItemPos_src });
+		GS_ITEM_MOVE_ACK ack = new GS_ITEM_MOVE_ACK();
+		ack.i32Result = 0;
+		ack.i64HeroID_src = ack.i64HeroID_Origin = 21;
+		ack.i64ItemID_src = itemId;
+		ack.i16PosType_src = (short)(on ? eITEM_POSTYPE.HEROEQUIPPED : eITEM_POSTYPE.INVEN_EQUIPMENT);
+		ack.i16ItemPos_src = on ? (short)slot : bag;
+		ack.i16PosType_Origin = (short)(on ? eITEM_POSTYPE.INVEN_EQUIPMENT : eITEM_POSTYPE.HEROEQUIPPED);
+		ack.i16ItemPos_Origin = on ? bag : (short)slot;
+		ack.i16ItemMoveContent = req.i16ItemMoveContent;
+		FromStart.Send(ePACKET_ID.GS_ITEM_MOVE_ACK, ack);
+	}
+
+	// Job: equipping items on a hero. The hero info's auto-equip button asks the game server to put the best item of the
+	// equipment bag on the hero, and each answer moves it from the bag to the hero and asks for the next slot (the helmet,
+	// then the armour), which the hero info's slots show; the un-equip button takes them off to the bag in the same way.
+	[Fact]
+	public void AutoEquipPutsOnEachBetterItemAnswerAfterAnswerAndUnequipTakesEachOff()
+	{
 		try
 		{
+			FromStart.NextItems = new[] { ItemsTests.Held(601, 21301, 4, 1), ItemsTests.Held(602, 21101, 5, 1) };
 			FromStart.ToLobby("Rika", 0, Owned(11, 1001, 5), Owned(21, 1002, 7));
-			User.Instance.ItemInventory.InitInvenInfo();
-			ITEM_INFO mail = new ITEM_INFO();
-			mail.i32ItemUnique = 30101;
-			mail.eItemType = eItem_Type.ARMOR;
-			foundation.NrTSingleton<ItemManager>.Instance.AddItemInfo(ref mail);
-			clClient_Item_Info held = new clClient_Item_Info();
-			held.Item.i64ItemID = 601;
-			held.Item.i32ItemUnique = 30101;
-			held.Item.i64ItemNum = 1;
-			held.Item.i16PosType = (short)eITEM_POSTYPE.INVEN_EQUIPMENT;
-			held.Item.i16ItemPos = 4;
-			GS_USER_ITEMS_INFO_NFY items = new GS_USER_ITEMS_INFO_NFY();
-			items.subPacketCnt = 1;
-			Receive(ePACKET_ID.GS_USER_ITEMS_INFO_NFY, items, held);
-			using (GameServer server = new GameServer())
-			{
-				Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));
-				User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_MOVE_REQ, 0f);
-				UIHeroManagement_HeroInfo info = OpenHeroInfo(21);
+			UIHeroManagement_HeroInfo info = OpenHeroInfo(21);
+			UIInventory_Item armour = Control<UIInventory_Item>(info, "DLG_HeroInfo/InventoryItem3/InventoryItem(Clone)");
 
-				Control<UIButton>(info, "Btn_Auto_Equip").OnClick();
+			Press(info, "Btn_Auto_Equip");
+			ItemMoved(602, eEQUIPITEM_POSTYPE.HELMET, 5, true);
+			ItemMoved(601, eEQUIPITEM_POSTYPE.ARMOR, 4, true);
+			Assert.True(FromStart.RunUntil(() => armour.ItemID == 601L));
+			Assert.Equal(602L, Control<UIInventory_Item>(info, "DLG_HeroInfo/InventoryItem2/InventoryItem(Clone)").ItemID);
 
-				ReceivedPacket got = FromStart.Wait(server, (int)ePACKET_ID.GS_ITEM_MOVE_REQ);
-				Assert.Equal((int)ePACKET_ID.GS_ITEM_MOVE_REQ, got.Type);
-				GS_ITEM_MOVE_REQ req = new GS_ITEM_MOVE_REQ();
-				TKMarshal.DeSerialize(got.Body, 0, req);
-				Assert.Equal(21L, req.i64HeroID);
-				Assert.Equal(601L, req.i64ItemID_src);
-				Assert.Equal((short)eEQUIPITEM_POSTYPE.ARMOR, req.i16ItemPos_src);
-
-				GS_ITEM_MOVE_ACK ack = new GS_ITEM_MOVE_ACK();
-				ack.i32Result = 0;
-				ack.i64HeroID_src = 21;
-				ack.i64HeroID_Origin = 21;
-				ack.i16PosType_src = req.i16PosType_src;
-				ack.i16ItemPos_src = req.i16ItemPos_src;
-				ack.i64ItemID_src = 601;
-				ack.i16PosType_Origin = req.i16PosType_Origin;
-				ack.i16ItemPos_Origin = req.i16ItemPos_Origin;
-				ack.i16ItemMoveContent = req.i16ItemMoveContent;
-				Receive(ePACKET_ID.GS_ITEM_MOVE_ACK, ack);
-
-				Assert.Equal(601L, User.Instance.ItemInventory.GetHeroEquipItemByItemPos(21, (short)eEQUIPITEM_POSTYPE.ARMOR).i64ItemID);
-				Assert.Equal(0L, User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 4).i64ItemID);
-				Assert.Equal(601L, Control<UIInventory_Item>(info, "DLG_HeroInfo/InventoryItem3/InventoryItem(Clone)").ItemID);    // the armour slot
-
-				// the un-equip button takes it off: the answer moves it to the bag and the armour slot is empty at once
-				User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_MOVE_REQ, 0f);
-				PlayerLoop.Step(5.1f);    // the hero info's buttons come back after their timer
-				Control<UIButton>(info, "Btn_Unequip").OnClick();
-				TKMarshal.DeSerialize(FromStart.Wait(server, (int)ePACKET_ID.GS_ITEM_MOVE_REQ).Body, 0, req);
-				Assert.Equal(601L, req.i64ItemID_src);
-				ack.i16PosType_src = (short)eITEM_POSTYPE.INVEN_EQUIPMENT;
-				ack.i16ItemPos_src = 4;
-				ack.i16PosType_Origin = (short)eITEM_POSTYPE.HEROEQUIPPED;
-				ack.i16ItemPos_Origin = (short)eEQUIPITEM_POSTYPE.ARMOR;
-				ack.i16ItemMoveContent = req.i16ItemMoveContent;
-				Receive(ePACKET_ID.GS_ITEM_MOVE_ACK, ack);
-
-				Assert.Equal(601L, User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 4).i64ItemID);
-				Assert.Equal(0L, Control<UIInventory_Item>(info, "DLG_HeroInfo/InventoryItem3/InventoryItem(Clone)").ItemID);
-				User.Instance.SetSendPacket(ePACKET_ID.GS_ITEM_MOVE_REQ, 0f);
-				PlayerLoop.Step(5.1f);
-				BaseNet_Game.GetInstance().Quit();
-			}
+			Press(info, "Btn_Unequip");
+			ItemMoved(602, eEQUIPITEM_POSTYPE.HELMET, 5, false);
+			ItemMoved(601, eEQUIPITEM_POSTYPE.ARMOR, 4, false);
+			Assert.True(FromStart.RunUntil(() => User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 4).i64ItemID == 601L));
+			Assert.Equal(0L, armour.ItemID);
+			Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
 		}
 		finally
 		{

@@ -9,6 +9,7 @@ namespace PROTOCOL
         {
             int err;
             var aPacket = (PROTOCOL.GAME.GS_ITEM_MOVE_ACK) DeserializePacket(btBuffer, iIndex, out err, typeof(PROTOCOL.GAME.GS_ITEM_MOVE_ACK));
+            User.Instance.SetSendPacket(PROTOCOL.GAME.ID.ePACKET_ID.GS_ITEM_MOVE_REQ, 0f);
             if (aPacket.i32Result == 0)
             {
                 Teldetec.COMMON.ITEM _destItem = null;
