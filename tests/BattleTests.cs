@@ -1553,11 +1553,24 @@ public class BattleTests : System.IDisposable
         }
     }
 
+    // The world raid entries left, as the game server's action power notice sets them.
+    static void RaidEntries(int left)
+    {
+        PROTOCOL.GAME.GS_ACTIONPOW_ADDACTIONPOW_NFY entries = new PROTOCOL.GAME.GS_ACTIONPOW_ADDACTIONPOW_NFY();
+        entries.i32Result = (int)eRESULT.R_OK;
+        entries._ActionPower.byActionPowerType = (byte)Teldetec.COMMON.eACTIONPOWER_TYPE.RAID;
+        entries._ActionPower.i32ActionPower = left;
+        FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_ACTIONPOW_ADDACTIONPOW_NFY, entries);
+        Assert.True(FromStart.RunUntil(() => User.Instance.GetActionPower(Teldetec.COMMON.eACTIONPOWER_TYPE.RAID) == left));
+    }
+
     // Job: the world boss raid - from the game's start (login, lobby) the lobby's challenge button opens the challenge
     // screen; the game server's answer opens a world boss (Ogre Lair), the world raid button opens its select, whose
-    // normal button opens the raid entry on it; making a raid party asks the game server for it, whose answer opens the
-    // party's matching room as its maker; its start button asks for the matching, and the game server's notice names the raid's battle
-    // server. On the world raid map StgRaid loads the map's world raid cut scenes (start, appear, finish, phase) before
+    // normal button opens the raid entry on it (with no entries left, its start and make buttons refuse with a notice);
+    // making a raid party asks the game server for it, whose answer opens the party's matching room as its maker; its
+    // start button asks for the matching, the game server's ready notice counts the raid's start down, and the game
+    // server's notice names the raid's battle server, whose answer that a battle item is used up is told by a notice.
+    // On the world raid map StgRaid loads the map's world raid cut scenes (start, appear, finish, phase) before
     // the fight; the battle server's appearance scene plays the boss's (the Ogre Lord's) cut scene, whose intro names
     // it a moment after it opens, and starts the fight; the boss stands, and the server's finish message with another
     // result than the win (31) ends the raid lost.
@@ -1566,7 +1579,14 @@ public class BattleTests : System.IDisposable
     {
         try
         {
-            UIRaid_Matching matching = RaidMatching("Normal_Select", 301, 5001);
+            UIRaid_Matching matching = RaidMatching("Normal_Select", 301, 5001, enter =>
+            {
+                RaidEntries(0);    // none left: the start and make buttons refuse with their notice
+                foreach (string button in new[] { "Btn_StartBattle", "Btn_MakeRaid" })
+                    UIForm.FindControl(UIForm.FindControl(enter.transform, "UserInfo"), button).GetComponent<UIButton>().OnClick();
+                Assert.Equal(2, System.Array.FindAll(UIFormManager.Instance.FindUIForm<UIForm>(UIFormManager.NOTIFY).GetComponentsInChildren<UINoticeMessage>(), line => line.Text == "You have no world raid entries left.").Length);
+                RaidEntries(3);
+            });
             UIButton start = UIForm.FindControl(matching.transform, "Btn_Start").GetComponent<UIButton>();
             Assert.True(start.gameObject.activeSelf);
             Assert.False(UIForm.FindControl(matching.transform, "Btn_Cancel").gameObject.activeSelf);
@@ -1574,10 +1594,18 @@ public class BattleTests : System.IDisposable
             PROTOCOL.GAME.GS_RAID_PARTY_USER_STATE_CHANGE_REQ matchReq = new PROTOCOL.GAME.GS_RAID_PARTY_USER_STATE_CHANGE_REQ();
             TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_RAID_PARTY_USER_STATE_CHANGE_REQ).Body, 0, matchReq);
             Assert.Equal(5001L, matchReq.PartyUnique);
+            PROTOCOL.GAME.GS_RAIDSTARTREADY_NFY ready = new PROTOCOL.GAME.GS_RAIDSTARTREADY_NFY();
+            ready.RaidStartTimeTick = System.DateTime.Now.Ticks + 10 * System.TimeSpan.TicksPerSecond;
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_RAIDSTARTREADY_NFY, ready);
+            Assert.True(FromStart.RunUntil(() => ItemsTests.Notified("The raid starts in 10 seconds.")));
 
             using (ServerStandIn.GameServer server = new ServerStandIn.GameServer())
             {
                 Actor ogre = EnterRaid(server, 301, 2102);
+                PROTOCOL.BATTLE.BS_BATTLE_USER_USE_ITEM_ACK used = new PROTOCOL.BATTLE.BS_BATTLE_USER_USE_ITEM_ACK();
+                used.i16Result = (short)eRESULT.ERROR_BATTLE_USER_ITEM_EMPTY;
+                server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_USER_USE_ITEM_ACK, TKMarshal.Serialize(used));
+                Assert.True(FromStart.RunUntil(() => ItemsTests.Notified("You have none of this item left.")));
                 PROTOCOL.BATTLE.BS_BATTLE_ROOM_USER_EVENTSCENE_NFY appear = new PROTOCOL.BATTLE.BS_BATTLE_ROOM_USER_EVENTSCENE_NFY();
                 appear.byBattleEventScene = (byte)Teldetec.COMMON.eBattleRoomEventScene.APPEAR;
                 appear.BattleMapID = 301;

@@ -195,6 +195,7 @@ public class UiHeroesTests
 	// employ info, whose hire button shows only once the server's unlock progress meets the condition. Hiring asks the
 	// server to unlock it; a refusal adds no hero and the notice says why on one line (here the level of the character it needs);
 	// an accepted hire puts the new hero in the inventory, and the knight then shows as employed, without the hire button;
+	// a hero ticket's use that the server refuses (the most heroes held) is told by its notice;
 	// no effect the screens make is missing from the effect table.
 	[Fact]
 	public void HiringAHeroSendsItsUnlockAndTheAnswerAddsTheHero()
@@ -252,6 +253,8 @@ public class UiHeroesTests
 			knight.BtnHeroDetail.GetComponent<UIButton>().OnClick();
 			Assert.False(hire.gameObject.activeSelf);
 			Assert.True(Control<UISprite>(info, "DLG_HeroDetail/Sprite_UnlockResult").gameObject.activeSelf);
+			FromStart.Send(ePACKET_ID.GS_ITEM_USE_ACK, new GS_ITEM_USE_ACK { result = (int)eRESULT.R_FAIL_ITEM_USE });
+			Assert.True(FromStart.RunUntil(() => Notified("You cannot hold any more heroes.")));
 			Assert.DoesNotContain(FromStart.Errors, e => e.Contains("EffectInfo is NULL"));    // the hire cards' stamp, the hire button's glow
 			Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
 		}
@@ -415,7 +418,8 @@ public class UiHeroesTests
 	}
 
 	// Job: the hero list and a hero's info. The lobby's hero button opens hero management on the list of the user's
-	// heroes; a hero's card opens its info: name, level and the stats of its level and grade (hero_detail).
+	// heroes; a hero's card opens its info: name, level and the stats of its level and grade (hero_detail). The
+	// leader's info changes its weapon on the hero select menu, whose help button shows that menu's help.
 	[Fact]
 	public void HeroListShowsTheHeroesAndACardOpensTheHerosInfo()
 	{
@@ -439,6 +443,10 @@ public class UiHeroesTests
 			Assert.EndsWith("Lv.[e3e8ff]7", Control<UILabel>(info, "Label_Lv").text);
 			Assert.Equal("192", Control<UILabel>(info, "Label_Stat_Attack_num").text);     // 120 at level 1, 12 a level
 			Assert.Equal("1440", Control<UILabel>(info, "Label_Stat_HP_num").text);
+
+			Card(list, "DLG_SolList/Grid_Sol", 11).SendMessage("OnClick");
+			Press(info, "Btn_ChangeWeapon");
+			UiLobbyTests.HelpShows(UIFormManager.Instance.FindUIForm<UIHeroSelect_Menu>("Hero_Select_Menu").transform, "Btn_HelpInfo", 603);
 		}
 		finally
 		{

@@ -5,5 +5,5 @@ public enum NotifyType
     Notify_29 = 29,
     Notify_42 = 42,
     Notify_173 = 173,
-    ItemEmpty = 174,    // the battle use item slot is empty
+    ItemEmpty = 406,    // the battle use item slot is empty
 }

@@ -4,6 +4,6 @@ public static class XmlHelp_Define
 	public static class eType
 	{
 		/// <summary>The hero setting-up (hero select) page.</summary>
-		public const int xmlType_Hero_SettingUp = 605;
+		public const int xmlType_Hero_SettingUp = 603;
 	}
 }

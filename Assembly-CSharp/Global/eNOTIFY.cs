@@ -2,5 +2,5 @@
 /// are at the most the player may hold).</summary>
 public enum eNOTIFY
 {
-	AVAILABLE_HERO_MAX_POSSESION = 0,
+	AVAILABLE_HERO_MAX_POSSESION = 408,
 }
