@@ -453,10 +453,11 @@ public class BattleTests : System.IDisposable
         return ack;
     }
 
-    // From the game's start (login, lobby) the lobby's story button opens the stage select on the first episode's floors,
-    // whose second stage's icon (Green Field, floor 2) opens the entry form (its title the stage and difficulty, the stage's quest, its
-    // repeat reward that the game server's count of plays has reached, its drops); its start asks the game server for the room, whose answer takes the game into StgBattle;
-    // frames run until the first wave stands on the map and the battle clock runs. Returns the enemies' list
+    // From the game's start (login, lobby) the lobby's story button opens the stage select on the first episode's floors
+    // (the third, its final boss's, drawn as a boss stage), whose second stage's icon (Green Field, floor 2) opens the
+    // entry form (its title the stage and difficulty, the stage's quest, its repeat reward that the game server's count
+    // of plays has reached, its drops); its start asks the game server for the room, whose answer takes the game into
+    // StgBattle; frames run until the first wave stands on the map and the battle clock runs. Returns the enemies' list
     // (the caller ends the run with FromStart.Reset()).
     internal static List<Actor> EnterFirstStage()
     {
@@ -478,6 +479,7 @@ public class BattleTests : System.IDisposable
         Assert.True(FromStart.RunUntil(() => (select = UIFormManager.Instance.FindUIForm<UIBattleStageSelect>("Lobby_Bat_StageSelect")) != null && select.Visible), FromStart.Stages());
         UIDungeonIcon[] stages = select.GetComponentsInChildren<UIDungeonIcon>();
         Assert.Equal(new[] { 1, 2, 3 }, System.Array.ConvertAll(stages, stage => stage.FloorID));    // Green Field's floors
+        Assert.True(UIForm.FindControl(stages[2].transform, "_tranBoss").gameObject.activeSelf);
         if (map == 1)
             stages[floor - 1].BtnClick_OnUIButtonClick();
         else
@@ -513,17 +515,17 @@ public class BattleTests : System.IDisposable
     }
 
     // Job: a battle stage entered and played - from the game's start (login, lobby) as an account past the first episode
-    // (whose battle room lasts its end time, PvEBattleRoomEndTime, before it is sent back to town) the lobby's story button opens
-    // the stage select, whose second stage (floor 2) opens the entry form; its start asks the game server for the room, whose
-    // answer takes the game into StgBattle on the map's own grid, which preloads the waves' enemies, puts the team on
-    // the map and starts the waves and the battle clock; holding the attack button the leader kills the goblins of the
-    // first wave, which brings on the ogre king's wave, and the battle ends won when the boss falls: the finish goes
-    // to the game server with the time played, and its answer shows the won result with the reward (the gold to the
-    // purse, two fangs and a horn to the bag, each in its slot, the stage cleared with three stars); the result's town
-    // button asks for the lobby room, whose answer takes the game back to StgLobby and its main screen. There the stage
-    // select shows the episode's rank reward (the finish answer's stars) and lists its rank rewards, its all-get button
-    // takes the repeat rewards the stage's plays reached, and the stage's entry sweeps the three-star stage with the
-    // player's sweep tickets: the server's answer shows the sweep's reward.
+    // (whose battle room lasts its end time, PvEBattleRoomEndTime, before it is sent back to town) the lobby's story
+    // button opens the stage select, whose second stage (floor 2) opens the entry form; its start asks the game server
+    // for the room, whose answer takes the game into StgBattle on the map's own grid, which preloads the waves' enemies,
+    // puts the team on the map and starts the waves and the battle clock; holding the attack button the leader kills the
+    // goblins of the first wave, which brings on the ogre king's wave, and the battle ends won when the boss falls: the
+    // finish goes to the game server with the time played, and its answer shows the won result with the reward (the gold
+    // to the purse, two fangs and a sword to their bags, each in its slot and on its card with its name, the stage
+    // cleared with three stars); the result's town button asks for the lobby room, whose answer takes the game back to
+    // StgLobby and its main screen. There the stage select shows the episode's rank reward (the finish answer's stars)
+    // and lists its rank rewards, its all-get button takes the repeat rewards the stage's plays reached, and the stage's
+    // entry sweeps the three-star stage with the player's sweep tickets: the server's answer shows the sweep's reward.
     [Fact]
     public void Battle_RoomCreatedAnswerEntersStgBattleAndTheBattleIsWonWhenTheBossFalls()
     {
@@ -577,12 +579,12 @@ public class BattleTests : System.IDisposable
             gold.clItem.i64ItemNum = purse + 100;    // the purse after the pay, as the server counts it
             gold.bItemAdd = true;
             Teldetec.COMMON.cl_ITEM_DATA[] goods = { new Teldetec.COMMON.cl_ITEM_DATA(), new Teldetec.COMMON.cl_ITEM_DATA() };
-            for (short i = 0; i < 2; i++)    // two fangs and a horn, each in the bag slot the server gives it
+            for (short i = 0; i < 2; i++)    // two fangs and a sword, each in the bag and slot the server gives it
             {
                 goods[i].clItem.i64ItemID = 801 + i;
-                goods[i].clItem.i32ItemUnique = 10001 + i;
+                goods[i].clItem.i32ItemUnique = i == 0 ? 10001 : 21001;
                 goods[i].clItem.i64ItemNum = 2 - i;
-                goods[i].clItem.i16PosType = (short)Teldetec.COMMON.eITEM_POSTYPE.INVEN_NORMAL;
+                goods[i].clItem.i16PosType = i;    // the normal bag, the equipment bag
                 goods[i].clItem.i16ItemPos = i;
                 goods[i].bItemAdd = true;
             }
@@ -592,11 +594,13 @@ public class BattleTests : System.IDisposable
             won._BattleRepeatRewardInfo.i16RepeatCount = 10;
             FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_SINGLE_BATTLE_FINISH_ACK, won, gold, goods[0], goods[1]);
             UIBattleFinishNormal_Renew result = ResultShown();
-            Assert.Equal(2, result.GetComponentsInChildren<UIBattleResult_Reward_Item>(true).Length);    // the fangs' and the horn's cards
+            Assert.Equal(2, result.GetComponentsInChildren<UIBattleResult_Reward_Item>(true).Length);    // the fangs' and the sword's cards
+            Assert.Equal(new[] { "1 [fff1da]Goblin Fang", "1 [fff1da]Iron Sword" }, System.Array.ConvertAll(result.GetComponentsInChildren<UIBattleRewardItem>(true),
+                card => card.transform.Find("_goItem").childCount + " " + card.transform.Find("_labelItemName").GetComponent<UILabel>().text));
             Assert.Equal(purse + 100, User.Instance.Money());
             Assert.Equal("100", UIForm.FindControl(result.transform, "Reward_Gold/Gold_Label").GetComponent<UILabel>().text);
             Assert.Equal(2L, User.Instance.ItemInventory.GetItemNumByItemUnique(10001));
-            Assert.Equal(1L, User.Instance.ItemInventory.GetItemNumByItemUnique(10002));
+            Assert.Equal(1L, User.Instance.ItemInventory.GetItemNumByItemUnique(21001));
             Assert.Equal("Goblin Fang", foundation.NrTSingleton<ItemManager>.Instance.GetItemInfo(10001).strName);
             UIForm.FindControl(result.transform, "Btn_GoToTown").GetComponent<UIButton>().OnClick();
             FromStart.InLobby();

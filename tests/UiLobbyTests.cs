@@ -496,6 +496,46 @@ public class UiLobbyTests
         }
     }
 
+    // Job: the attendance stamps. With the game server's schedules of the normal and the special attendance, a day each,
+    // the lobby's attendance button opens the normal attendance, which claims the day; the server's answer stamps it.
+    // The special attendance button opens the attendance reward on the special attendance, whose claim is stamped too.
+    [Fact]
+    public void ClaimedAttendanceDaysGetTheirStampInEachPopup()
+    {
+        try
+        {
+            UILobbyMain main = FromStart.ToLobby("Rika", 1000);
+            GS_ATTENDANCE_SCHEDULE_INFO_ACK schedules = new GS_ATTENDANCE_SCHEDULE_INFO_ACK { subPacketCnt = 2 };
+            List<object> parts = new List<object> { schedules };
+            foreach (byte type in new byte[] { (byte)eATTENDANCE_TYPE.NORMAL, (byte)eATTENDANCE_TYPE.SPECIAL })
+            {
+                schedules._Attendance_Schedule_Info[parts.Count - 1] = new NrTableAttendance_Schedule_Info { i16AttendanceIndex = type, byAttendanceType = type, byActive = 1,
+                    i64StartTime = System.DateTime.Now.AddDays(-1).Ticks, i64EndTime = System.DateTime.Now.AddDays(1).Ticks, i16MinLevel = 1, i16MaxLevel = 99 };
+                parts.Add(new ATTENDANCE_REWARD_INFO { i16AttendanceIndex = type, byAttendanceType = type, byDay = 1, i32RewardItemUnique = 999999, i64RewardItemNum = 100 });
+            }
+            FromStart.Send(ePACKET_ID.GS_ATTENDANCE_SCHEDULE_INFO_ACK, parts.ToArray());
+            Assert.True(FromStart.RunUntil(() => User.Instance.IsAttendanceSchedule((byte)eATTENDANCE_TYPE.SPECIAL)));    // (the lobby showed before it came)
+            foreach (string button in new[] { "Btn_Attendance", "Btn_Special_Attendance" })
+            {
+                Control<UIButton>(main, button).OnClick();
+                GS_ATTENDANCE_REWARD_REQ claim = new GS_ATTENDANCE_REWARD_REQ();
+                TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_ATTENDANCE_REWARD_REQ).Body, 0, claim);
+                GS_ATTENDANCE_REWARD_ACK taken = new GS_ATTENDANCE_REWARD_ACK { i32Result = (int)eRESULT.R_OK };
+                taken._AttendanceData = new ATTENDANCE_DATA { byType = claim.byAttendanceType, byDay = 1, i64AttendaceTime = COMMON_Type.GetCorrectTimeTicks(), i16AttendanceIndex = claim.byAttendanceType };
+                FromStart.Send(ePACKET_ID.GS_ATTENDANCE_REWARD_ACK, taken);
+                UIForm popup = button == "Btn_Attendance" ? UIFormManager.Instance.FindUIForm<UIAttendance>("Attendance_Reward_02") : UIFormManager.Instance.FindUIForm<UIAttendanceReward>("Attendance_Reward");
+                Assert.True(FromStart.RunUntil(() => popup.GetComponentInChildren<UIAttendance_Reward_Day>(true).transform.Find("m_spCheckStemp").gameObject.activeSelf), button);
+            }
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            User.Instance.InitAttendanceReward();    // no schedule nor day taken left for the next log in
+            System.Array.ForEach(User.Instance.m_AttendanceData, data => data.Init());
+            FromStart.Reset();
+        }
+    }
+
     // Job: the lobby's building buttons: the post button opens the mail box on its gift tab, which asks the game server
     // for that list; the list the server answers fills the gift grid and the mail count, a system mail showing its sender
     // and message (mail tables); on the message tab a message row is drawn as one, its delete asks for the message
@@ -990,13 +1030,15 @@ public class UiLobbyTests
 
     // Job: the growth pack. The lobby's growth pack button shows the growth popup for the leader's level: its price, the
     // gold at once and the gold at each level reached; its buy button asks the game server to check the goods, whose
-    // go-ahead hands them to billing, which answers unpaid.
+    // go-ahead hands them to billing, which answers unpaid. With the pack owned (the server's package notice) the gold at
+    // once shows taken and the row of level 10, which the leader has reached, is next and can be received.
     [Fact]
     public void GrowthPackButtonShowsItsRewardsSoldThroughBilling()
     {
         try
         {
-            Press(FromStart.ToLobby("Rika", 1000), "Btn_GrowthPack");
+            UILobbyMain main = FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1001, 10));
+            Press(main, "Btn_GrowthPack");
             UIPackagePopup popup = UIFormManager.Instance.FindUIForm<UIPackagePopup>("Package_Popup");
             Assert.True(popup != null && popup.Visible, FromStart.Stages());
             List<object> rewards = Control<ScrollGrid.CustomGrid>(popup, "Various_Pack/Grid_Package")._dataManager._TotalDataList;
@@ -1004,6 +1046,17 @@ public class UiLobbyTests
                 rewards.ConvertAll(row => ((UIPackageGrowthListItem.PackageGrowthListItemInfo)row).TargetLevel + " " + ((UIPackageGrowthListItem.PackageGrowthListItemInfo)row).RewardNum)));
             Press(popup, "Various_Pack/Button_Buy");
             BillingRefuses("pkg_growth");
+            GS_PACKAGE_INFO_NFY packs = new GS_PACKAGE_INFO_NFY();
+            packs.PackageBuyInfo[0] = new PACKAGE_BUY_INFO { i32Package_SellGroupID = 35, i16BuyCount = 1 };
+            packs.PackageTypeInfo[2] = new PACKAGE_TYPE_INFO { i16PackageType = (short)ePACKAGE_TYPE.GROWTH, i32NowPackageID = 50033 };
+            FromStart.Send(ePACKET_ID.GS_PACKAGE_INFO_NFY, packs);
+            Assert.True(FromStart.RunUntil(() => User.Instance.PackageData.GetTypeInfo(ePACKAGE_TYPE.GROWTH).i32NowPackageID == 50033));
+            Press(popup, "Btn_Exit");
+            Press(main, "Btn_GrowthPack");
+            UIPackageGrowthListItem[] rows = popup.GetComponentsInChildren<UIPackageGrowthListItem>(true);
+            Assert.True(rows[0].transform.Find("_Complete").gameObject.activeSelf);
+            Assert.True(rows[1].transform.Find("_Sprite_Order").gameObject.activeSelf && rows[1].transform.Find("_Btn_Receive").GetComponent<UIButton>().isEnabled);
+            Assert.False(rows[2].transform.Find("_Btn_Receive").GetComponent<UIButton>().isEnabled);    // level 20's, not reached
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally

@@ -395,13 +395,13 @@ namespace Teldetec.COMMON
 		COSTUME,
 		MAX,
 		COMMON,
-		NORMAL,
 		OVER,
-		RARE,
-		UNCOMMNMON,
 		XP_ITEM,
 		eRT_MAGIC,
 		QUEST,
+		NORMAL = NONE,
+		RARE = DEFENSE,
+		UNCOMMNMON = WEAPON,
 	}
     public enum eITEM_SALE_KIND
     {
@@ -820,10 +820,10 @@ namespace Teldetec.COMMON
 		Completed = 0,
 		NextTarget,
 		NoReady,
-		GET,
-		OPENED,
-		RECEIVE,
-		MAX
+		MAX,
+		GET = Completed,
+		OPENED = NoReady,
+		RECEIVE = NextTarget
 	}
 
 	public enum ePACKAGE_POPUP_TYPE
@@ -1263,8 +1263,8 @@ namespace Teldetec.COMMON
 		none = 0,
 		midboss,
 		finalboss,
-		STAGE_BOSS_TYPE_BOSS,
-		MAX
+		MAX,
+		STAGE_BOSS_TYPE_BOSS = finalboss
 	}
 	public enum eStage_Specialize
 	{

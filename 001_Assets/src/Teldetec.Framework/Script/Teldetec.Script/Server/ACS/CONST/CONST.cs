@@ -136,10 +136,10 @@ namespace Teldetec.COMMON
 		LEVEL = 2,
 		SPECIAL = 10,
 		MAX = 11,
-		EVENT,
-		MARBLE_GAME_BUY,
-		TOWER_BUY,
 		eATTENDANCE_TYPE_ROULETTE,
+		EVENT = NORMAL,
+		MARBLE_GAME_BUY = SPECIAL,
+		TOWER_BUY = LEVEL,
 	}
 	public enum eAchievementCondition : int
 	{
