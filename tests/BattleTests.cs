@@ -913,7 +913,8 @@ public class BattleTests : System.IDisposable
     }
 
     // Job: PvP from the lobby to its finish - from the start, the lobby's challenge button opens the challenge screen,
-    // whose hero duel button opens the PvP lobby; its start button opens the match screen, which loads the player's
+    // whose hero duel button opens the PvP lobby, whose team setting edits the PvP team that it shows; its start button
+    // opens the match screen, which loads the player's
     // leader from its parts and asks the game server for a rival. The rival's answer shows him; the match screen then
     // asks the game server for the room, whose answer names the battle server: the client connects to it and, on its
     // greeting, joins the PvP room. The battle server's room message takes the game into StgBattlePVP, its list of
@@ -954,6 +955,16 @@ public class BattleTests : System.IDisposable
             UISprite emblem = UIForm.FindControl(lobby.transform, "Sprite_GradeMark").GetComponent<UISprite>();
             Assert.True(emblem.gameObject.activeSelf && emblem.spriteName == "Icon_Rank_B");
             WeeklyRewardsListed(lobby.transform, "Btn_RankReward", typeof(UIWeeklyReward_PVPList));
+
+            // the team setting edits the PvP team: a hero dropped on the leader's slot asks for the PvP team, whose answer the lobby shows
+            UIForm.FindControl(lobby.transform, "Btn_TeamSetting").GetComponent<UIButton>().OnClick();
+            UIBattleTeamEdit2 edit = UIFormManager.Instance.FindUIForm<UIBattleTeamEdit2>("HeroList_TeamEdit2");
+            edit.DragDropEnd(UIForm.FindControl(edit.transform, "4_Leader/Sprite_SolIcnSlot").gameObject, 12);
+            PROTOCOL.GAME.GS_BATTLESTATE_HERO_REQ team = new PROTOCOL.GAME.GS_BATTLESTATE_HERO_REQ();
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_BATTLESTATE_HERO_REQ).Body, 0, team);
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_BATTLESTATE_HERO_ACK, new PROTOCOL.GAME.GS_BATTLESTATE_HERO_ACK { iResult = 0, BattleStateHero = team.BattleStateHero });
+            Assert.True(FromStart.RunUntil(() => UIForm.FindControl(lobby.transform, "SolCard_Slot1").GetComponentInChildren<UISoldierCard>().HeroSerialNumber == 12));
+            edit.CallbackClose();
 
             ActorPartLoad[] before = Object.FindObjectsOfType<ActorPartLoad>();
 

@@ -231,7 +231,8 @@ public class UiLobbyTests
     // Job: the agit. The lobby's agit button enters the agit under the loading effect: the agit main shows and the game
     // server is told; its forge button opens the forge's item making with no exception, whose empty slot opens the make
     // popup listing what can be made and sending the make request; the forge's close brings the
-    // agit main's menus and the title back, whose back button leaves the agit for the lobby and tells the game server.
+    // agit main's menus and the title back; the wood, iron and crystal mines' collect buttons collect and show the count;
+    // the title's back button leaves the agit for the lobby and tells the game server.
     [Fact]
     public void AgitIsEnteredFromTheLobbyItsForgeOpensAndTheTitlesBackLeavesIt()
     {
@@ -257,6 +258,8 @@ public class UiLobbyTests
             // and the leather helmet's make button, its goblin fangs held in the agit, asks the server to make it
             GS_AGIT_BUILDING_GET_ACK buildings = new GS_AGIT_BUILDING_GET_ACK();
             buildings._Agit_Make_Skill[1].byMakeSkillType = buildings._Agit_Make_Skill[1].byMakeSkillLevel = 1;
+            buildings._Agit_Building[5] = new Agit_Building { byBuildingType = 5, byLevel = 1 };
+            buildings._Agit_Building[6] = new Agit_Building { byBuildingType = 6, byLevel = 1 };
             FromStart.Send(ePACKET_ID.GS_AGIT_BUILDING_GET_ACK, buildings);
             FromStart.Send(ePACKET_ID.GS_AGIT_INVENTORY_GET_ACK, new GS_AGIT_INVENTORY_GET_ACK { subPacketCnt = 1 }, new Agit_Inventory_Item { i32ItemUnique = 10001, i64ItemNum = 2 });
             Assert.True(FromStart.RunUntil(() => User.Instance.GetAgitInventoryItemNum(10001) == 2));
@@ -274,6 +277,18 @@ public class UiLobbyTests
             UIPanelTitle title = null;
             Assert.True(FromStart.RunUntil(() => (title = UIFormManager.Instance.FindUIForm<UIPanelTitle>(UIFormManager.PANELTITLE)) != null && title.Visible), FromStart.Stages());
             Assert.False(forge.Visible);
+
+            // the mines' collect buttons ask the game server to collect; the wood's and the iron's answers show the count collected
+            Press(agitMain, "RecBtn_7");
+            FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_AGIT_PRODUCTION_CRYSTAL_REQ);
+            Press(agitMain, "RecBtn_5");
+            FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_AGIT_PRODUCTION_WOOD_REQ);
+            FromStart.Send(ePACKET_ID.GS_AGIT_PRODUCTION_WOOD_ACK, new GS_AGIT_PRODUCTION_WOOD_ACK { i32Result = 0, byBuildingType = 5, i64Wood_After = 1000 });
+            Press(agitMain, "RecBtn_6");
+            FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_AGIT_PRODUCTION_IRON_REQ);
+            FromStart.Send(ePACKET_ID.GS_AGIT_PRODUCTION_IRON_ACK, new GS_AGIT_PRODUCTION_IRON_ACK { i32Result = 0, byBuildingType = 6, i64Iron_After = 800 });
+            Assert.True(FromStart.RunUntil(() => Control<UILabel>(agitMain, "Label_ResNum_6").text == "[fff4da]+800"));
+            Assert.Equal("[fff4da]+1000", Control<UILabel>(agitMain, "Label_ResNum_5").text);
             Press(title, "Btn_Back");
 
             TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_AGIT_MOVE_PLACE_REQ).Body, 0, moved);
@@ -1422,7 +1437,8 @@ public class UiLobbyTests
 
     // Job: quests (missions). The lobby's mission button opens the mission list under its own title, which asks the
     // game server to check the missions; opened again before the answer it does not ask twice and says to try later; after the answer and
-    // half a second it asks again. A reward the server refuses closes the list and tells why on the notice line.
+    // half a second it asks again. The daily all-complete mission is listed first with its background and its reward
+    // button not yet enabled. A reward the server refuses closes the list and tells why on the notice line.
     [Fact]
     public void MissionButtonOpensTheListWhichAsksTheServerOnceUntilItAnswers()
     {
@@ -1463,7 +1479,15 @@ public class UiLobbyTests
                 Achievement(102, eACHIEVEMENT_TYPE.DAILY, 102, 0, eACHIEVEMENT_STATE.NOT_COMPLETE));
             ScrollGrid.CustomGrid grid = Control<ScrollGrid.CustomGrid>(missions, "Grid_Mission");
             Assert.True(FromStart.RunUntil(() => grid._dataManager._TotalDataCount == 2));
-            Assert.Equal(eACHIEVEMENT_TERM.all_complete, User.Instance.AchievementManager.GetAchievementDataByIndex(eACHIEVEMENT_TYPE.DAILY, 102).detail.AchievementTerm);
+            AchievementInfo all = User.Instance.AchievementManager.GetAchievementDataByIndex(eACHIEVEMENT_TYPE.DAILY, 102);
+            Assert.Equal(eACHIEVEMENT_TERM.all_complete, all.detail.AchievementTerm);
+            // the all-complete row comes first, with its background and its reward button shown but not yet enabled
+            Assert.Same(all, grid._dataManager._TotalDataList[0]);
+            PlayerLoop.Step(0.6f);
+            UIButton reward = UIForm.FindControl(all.AchievementListItem.transform, "_btnReward").GetComponent<UIButton>();
+            Assert.True(reward.gameObject.activeSelf && !reward.isEnabled);
+            Assert.False(UIForm.FindControl(all.AchievementListItem.transform, "_btnAction").gameObject.activeSelf);
+            Assert.True(UIForm.FindControl(all.AchievementListItem.transform, "_spAllComplete_Daily_BG").gameObject.activeSelf);
 
             GS_ACHIEVEMENT_REWARD_ACK refused = new GS_ACHIEVEMENT_REWARD_ACK();
             refused.i32Result = (int)eRESULT.FAIL_NOT_ACHIEVEMENT_REWARD;

@@ -543,9 +543,7 @@ namespace Teldetec.COMMON
 		depravity_temple_challenge_achieve,
 		expedition_challenge_achieve,
 		secret_store_reset,
-		MAX,
-		EMPTY,
-		ONEWAY
+		MAX
 	}
 
 	public enum eACHIEVEMENT_TYPE
@@ -668,10 +666,10 @@ namespace Teldetec.COMMON
 		END,
 		ENVIRONMENT_LAB,
 		MINE,
-		STORAGE,
 		PUB,
 		BUILDER_HUT,
 		TOWER,
+		STORAGE = WOOD,
 	}
 
 	public enum eAGIT_INVEN_ADD_TYPE

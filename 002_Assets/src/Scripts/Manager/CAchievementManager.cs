@@ -694,7 +694,7 @@ public class CAchievementManager
 					continue;
 				if( _Mission[i].detail.AchievementType != type )
 					continue;
-				if( _Mission[i].detail.AchievementTerm == eACHIEVEMENT_TERM.EMPTY)
+				if( _Mission[i].detail.AchievementTerm == eACHIEVEMENT_TERM.all_complete)
 				{
 					lists.Add( _Mission[i] );
 				}

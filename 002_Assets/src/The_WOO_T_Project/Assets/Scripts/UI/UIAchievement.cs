@@ -210,7 +210,7 @@ public class UIAchievementInfo : MonoBehaviour {
 		if( _lbActionText != null ) {
 			if( _clAchievementInfo.info.ACHIEVEMENT_State == ( byte )Teldetec.COMMON.eACHIEVEMENT_STATE.NOT_COMPLETE ) {
 				// 일일 미션,
-				if( clAchievementInfo.detail.AchievementType >= eACHIEVEMENT_TYPE.DAILY && clAchievementInfo.detail.AchievementTerm == eACHIEVEMENT_TERM.ONEWAY ) {
+				if( clAchievementInfo.detail.AchievementType >= eACHIEVEMENT_TYPE.DAILY && clAchievementInfo.detail.AchievementTerm == eACHIEVEMENT_TERM.all_complete ) {
 					_btnAction.gameObject.SetActive( false );
 					_btnReward.gameObject.SetActive( true );
 					_btnReward.isEnabled = false;
@@ -247,7 +247,7 @@ public class UIAchievementInfo : MonoBehaviour {
 		}
 
 		if( _spAllComplete_Daily_BG != null ) {
-			if( clAchievementInfo.detail.AchievementType >= eACHIEVEMENT_TYPE.DAILY && clAchievementInfo.detail.AchievementTerm == eACHIEVEMENT_TERM.ONEWAY ) {
+			if( clAchievementInfo.detail.AchievementType >= eACHIEVEMENT_TYPE.DAILY && clAchievementInfo.detail.AchievementTerm == eACHIEVEMENT_TERM.all_complete ) {
 				_spAllComplete_Daily_BG.gameObject.SetActive( true );
 			} else {
 				_spAllComplete_Daily_BG.gameObject.SetActive( false );
