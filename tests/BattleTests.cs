@@ -26,6 +26,7 @@ public class BattleTests : System.IDisposable
         User.Instance.m_EventTrigger.Init();
         User.Instance.IsNewGameName = false;
         User.Instance.IsAutoBattle = Teldetec.COMMON.BATTLE_AUTOTYPE.NONE;
+        User.Instance.SetUserSubData(Teldetec.COMMON.eUSERSUBDATA_TYPE.OPTIONMASK, 0);    // the player's auto setting
         EventManager.Instance.InitEventData();
         User.Instance.eRoomType = _roomType;
         SpawnManager.Instance.CurrentScenarioID = _scenario;
@@ -467,12 +468,19 @@ public class BattleTests : System.IDisposable
     // of the first episode by its icon, another episode's stage as the game's shortcuts (guide quests) enter it.
     internal static List<Actor> EnterStage(short row, int map, int floor, params Teldetec.COMMON.clHeroInfo[] heroes)
     {
+        return EnterStage(false, row, map, floor, heroes);
+    }
+
+    // The same, and with repeat the stage cleared with three stars, which lets the entry form's repeat button start it.
+    static List<Actor> EnterStage(bool repeat, short row, int map, int floor, params Teldetec.COMMON.clHeroInfo[] heroes)
+    {
         FromStart.ToLobby("Rika", 1000, heroes);
         PROTOCOL.GAME.GS_COMPLETEDUNGEON_DATA_NFY played = new PROTOCOL.GAME.GS_COMPLETEDUNGEON_DATA_NFY();    // the stage played often enough for its repeat reward
         played._BattleRepeatRewardInfo[0].i16RepeatGroupIndex = row;
         played._BattleRepeatRewardInfo[0].i16RepeatCount = 10;
-        FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_COMPLETEDUNGEON_DATA_NFY, played);
-        Assert.True(FromStart.RunUntil(() => User.Instance.GetBattleRepeatReward(row).i16RepeatCount == 10));
+        played.subPacketCnt = repeat ? 1 : 0;
+        FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_COMPLETEDUNGEON_DATA_NFY, repeat ? new object[] { played, new Teldetec.COMMON.clCOMPLETEDUNGEON_DATA { i16Index = row, byRankPoint = 3 } } : new object[] { played });
+        Assert.True(FromStart.RunUntil(() => User.Instance.GetBattleRepeatReward(row).i16RepeatCount == 10 && (User.Instance.GetCompleteDungeon(row) != null) == repeat));
         UIForm.FindControl(UIFormManager.Instance.FindUIForm<UILobbyMain>("Lobby_Main3").transform, "Btn_Start_Story").GetComponent<UIButton>().OnClick();
         UIBattleStageSelect select = null;
         Assert.True(FromStart.RunUntil(() => (select = UIFormManager.Instance.FindUIForm<UIBattleStageSelect>("Lobby_Bat_StageSelect")) != null && select.Visible), FromStart.Stages());
@@ -490,7 +498,7 @@ public class BattleTests : System.IDisposable
         Assert.Contains("Icon_Goblin_Fang", System.Array.ConvertAll(enter.GetComponentsInChildren<UIAcquirableItem>(true), item => item.GetComponentInChildren<UISprite>(true).spriteName));    // its drops after the exp and gold
         UIButton single = UIForm.FindControl(enter.transform, "Btn_Single_Enter").GetComponent<UIButton>();
         Assert.Equal("x 5", UIForm.FindControl(single.transform, "Label_Num").GetComponent<UILabel>().text);    // the will the stage takes
-        single.OnClick();
+        UIForm.FindControl(enter.transform, repeat ? "Btn_Again" : "Btn_Single_Enter").GetComponent<UIButton>().OnClick();
         PROTOCOL.GAME.GS_BATTLE_ROOM_CREATE_REQ req = new PROTOCOL.GAME.GS_BATTLE_ROOM_CREATE_REQ();
         TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_ROOM_SCENARIO_CREATE_REQ).Body, 0, req);
         Assert.Equal(new int[] { 1, map, floor, 1 }, new int[] { req.ScenarioID, req.BattleMapID, req.FloorUnique, req.DifficultyLevel });
@@ -684,6 +692,30 @@ public class BattleTests : System.IDisposable
         }
     }
 
+    // Job: the auto battle setting - with the player's setting off, the story battle's heroes wait for the player's commands:
+    // none attacks or casts, the goblins stay unhurt. The stage's repeat battle (the entry form's repeat button, the stage
+    // cleared with three stars) turns auto on at its start: auto attack, and the heroes fight on their own.
+    [Fact]
+    public void AutoBattle_HeroesWaitWithAutoOffAndTheRepeatBattleTurnsAutoOn()
+    {
+        try
+        {
+            List<Actor> goblins = EnterFirstStage();
+            PlayerLoop.RunFrames(150);
+            Assert.True(goblins.TrueForAll(goblin => goblin.PlayData.HP == goblin.PlayData.MAX_HP));
+            Assert.True(ActorManager.Instance.GetActorList(User.Instance.MyAllyType).TrueForAll(hero => hero.MonoApu.ActionType == MonoAPU.eActionType.eNO_USE));
+
+            goblins = EnterStage(true, 2, 1, 2, FromStart.Hero(11, 1001, 10), FromStart.Hero(12, 1002, 10));
+            Assert.Equal(Teldetec.COMMON.BATTLE_AUTOTYPE.AUTO_BATTLE, User.Instance.IsAutoBattle);
+            Assert.True(FromStart.RunUntil(() => goblins.Exists(goblin => goblin.PlayData.HP < goblin.PlayData.MAX_HP)));
+        }
+        finally
+        {
+            User.Instance.EnableRepeatBattle(false);
+            FromStart.Reset();
+        }
+    }
+
     // Job: a tutorial step run by its trigger - the tutorial's trigger action names the step "form the team with the
     // owned heroes" (TutorialManager keeps one ITutorialStep for each step at the start of the game): the step puts
     // the battle team's leader on the map's entry cell and its partner aside, and lets the trigger go on once they loaded.
@@ -836,8 +868,8 @@ public class BattleTests : System.IDisposable
         }
     }
 
-    // Job: skills, damage and passives - in the story battle the knight's skill is one its unit uses by itself once
-    // charged (SKILL_AUTO_USE): the knight's AI casts it on the goblins, the blow lands at the hit time of the knight's
+    // Job: skills, damage and passives - in the story battle, with the HUD's auto set to attack and skills, the knight's skill
+    // is one its unit uses by itself once charged (SKILL_AUTO_USE): the knight's AI casts it on the goblins, the blow lands at the hit time of the knight's
     // skill animation (char_hittime), and every goblin in the skill's circle loses the skill's damage in whole points
     // (its base damage and its share of the knight's attack; this battle sets no defense or element factors, and a
     // critical adds half); the knight's passive that answers a skill hit raises its critical rate for a while.
@@ -847,6 +879,9 @@ public class BattleTests : System.IDisposable
         try
         {
             List<Actor> goblins = EnterFirstStage();
+            UIButton auto = UIForm.FindControl(ActorManager.Instance.GetUIBattle_Main.transform, "Btn_AutoBattle").GetComponent<UIButton>();
+            auto.OnClick();    // the HUD's auto button: auto attack, then attack and skills
+            auto.OnClick();
             Actor knight = ActorManager.Instance.GetActor(User.Instance.FocusUnique);
             Skill skill = knight.SkillMgr.GetSkillByIndex(0);
             Assert.Equal(101, skill.Skill_Unique);
@@ -1661,7 +1696,8 @@ public class BattleTests : System.IDisposable
 
     // From the game's start into the guard post's defense: the lobby's barracks button opens the barracks, whose test
     // battle button lists the defense stages (the table StgInitialize loads); the guard post's row opens the team edit set
-    // up for its map (the defense team of the game server's user data), whose start button takes the game into StgDefense;
+    // up for its map (the defense team of the game server's user data), whose start button takes the game into StgDefense
+    // (whose HUD has no auto button: the heroes fight by the player's auto setting, which the game server's notice sets);
     // the stage asks the game server for the room and, on its answer, puts the guard (unit 9501) on its post and sends
     // the waves' goblins one at a time. Returns the guard.
     static Actor EnterDefense(params Teldetec.COMMON.clHeroInfo[] team)
@@ -1669,6 +1705,7 @@ public class BattleTests : System.IDisposable
         UILobbyMain lobby = FromStart.ToLobby("Rika", 1000, team);
         Teldetec.COMMON.clRUNE_EQUIP_INFO rune = new Teldetec.COMMON.clRUNE_EQUIP_INFO { eRuneType = Teldetec.COMMON.COMMON_Type.eRUNETYPE.RUNETYPE_ATTACK, i32RuneUnique = 7101, i64RuneNum = 1 };
         FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_RUNE_EQUIP_INFO_ACK, new PROTOCOL.GAME.GS_RUNE_EQUIP_INFO_ACK { subPacketCnt = 1 }, rune);    // an attack rune in the page in use
+        FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_RAID_USER_SUB_DATA_NFY, new PROTOCOL.GAME.GS_RAID_USER_SUB_DATA_NFY { i16UserSubDataType = (short)Teldetec.COMMON.eUSERSUBDATA_TYPE.OPTIONMASK, i64UserSubDataValue = (long)User.OPTION_COSTUME_FLAG.SKILL_AUTO });    // the player's auto setting: attack and skills
         UIButton tab = UIForm.FindControl(lobby.transform, "Menu_RightIconSlot/Btn_Tap").GetComponent<UIButton>();
         Assert.True(tab.gameObject.activeInHierarchy);
         tab.OnClick();    // the right icon slot's tab (shown while its panel is slid out) slides the panel in
