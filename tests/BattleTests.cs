@@ -883,6 +883,36 @@ public class BattleTests : System.IDisposable
         }
     }
 
+    // Job: a hero tagged in is invulnerable for a moment - in the story battle the ogre king casts its skill (its AI
+    // pattern) at the leader; the battle's tag button puts the archer in the leader's place, and the skill that lands in
+    // the archer's invulnerable moment takes nothing from him, while the king's plain hit a moment later does.
+    [Fact]
+    public void Tag_EnemySkillInTheTaggedHerosInvulnerableMomentDoesNoDamageAndAPlainHitAfterDoes()
+    {
+        try
+        {
+            List<Actor> enemies = EnterFirstStage();
+            UIBattle_Main main = ActorManager.Instance.GetUIBattle_Main;
+            main.Btn_press(null, true);
+            Assert.True(FromStart.RunUntil(() => Battle.Instance.i64TotalKillCount == 2 && enemies.Count == 3, 900));
+            main.Btn_press(null, false);
+            MonoSPU_Single king = enemies[2].MonoSpuSingle;
+            Assert.True(FromStart.RunUntil(() => king.StateID == MonoSPU_Single.eStateID.CASTING, 600));
+            UIForm.FindControl(UIFormManager.Instance.FindUIForm<UICharacters>("CHARACTERS").transform, "SubCharInfo").GetComponent<UIButton>().OnClick();
+            Actor archer = ActorManager.Instance.GetActor(User.Instance.FocusUnique);
+            Assert.Equal(1002, archer.PlayData.Kind);
+            double hp = archer.PlayData.HP;
+            Assert.True(FromStart.RunUntil(() => king.StateID != MonoSPU_Single.eStateID.CASTING && king.StateID != MonoSPU_Single.eStateID.SKILL, 120));
+            Assert.Equal(hp, archer.PlayData.HP);
+            Assert.True(FromStart.RunUntil(() => archer.PlayData.HP < hp, 150));
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            FromStart.Reset();
+        }
+    }
+
     // ---------------------------------------------------------------- PvP and raid stages
 
     static Teldetec.COMMON.CREATE_PLAYER_INFO Unit(byte slot, long unique, int kind, long uid, Teldetec.COMMON.eAllyType ally, float x, float z)
@@ -1293,6 +1323,14 @@ public class BattleTests : System.IDisposable
                 PROTOCOL.BATTLE.BS_BATTLE_AWAKE_REQ awake = new PROTOCOL.BATTLE.BS_BATTLE_AWAKE_REQ();
                 TKMarshal.DeSerialize(FromStart.Wait(server, (int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_BATTLE_AWAKE_REQ).Body, 0, awake);
                 Assert.Equal(new long[] { 99, 101 }, new long[] { awake.Battleunique, awake.CharUnique });
+
+                // the server's taunt (status 9) shows on the leader as the stun does: he is taunted and his skills are silenced
+                Actor leader = ActorManager.Instance.GetActor(101);
+                stun.byType = 9;
+                stun.byGetOutType = 0;
+                server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_EPU_PROBLEM_ACK, TKMarshal.Serialize(stun));
+                Assert.True(FromStart.RunUntil(() => leader.ProblemState == Teldetec.COMMON.StateType.Terror));
+                Assert.True(hud.SkillIcons.TrueForAll(icon => icon.SpriteSilence.gameObject.activeSelf));
 
                 // the raid tutorial's step switches the boss's attack pattern on: it finds the boss among the actors by its
                 // kind and asks the battle server to activate it (no trigger file ships that names the step: its trigger here)
@@ -1817,7 +1855,7 @@ public class BattleTests : System.IDisposable
     // Job: the maze stage - from the game's start, the lobby's challenge button opens the challenge screen, whose maze
     // button lists the maze floors (maze_battle_info); the first floor's entry form asks the game server to start it, and
     // the server's answer takes the lobby into StgBattleMaze on the floor's battle, which puts the maze team on the map
-    // and runs the floor's wave (its wave file loaded with the battle table); holding the attack button the leader
+    // and runs the floor's wave (its wave file loaded with the battle table), the clear condition's label counting the waves; holding the attack button the leader
     // (the wizard, whose normal attack is a shot) clears the last wave, which is the floor's clear condition, and the
     // cleared floor goes to the game server, whose answer shows the result; its town button takes the game back to the lobby.
     [Fact]
@@ -1852,6 +1890,7 @@ public class BattleTests : System.IDisposable
             Assert.Equal(1003, ActorManager.Instance.GetActor(User.Instance.FocusUnique).PlayData.Kind);
 
             UIBattle_Main main = ActorManager.Instance.GetUIBattle_Main;
+            Assert.Equal("Wave 1/1", UIForm.FindControl(main.transform, "MazeTimer/label_Condition").GetComponent<UILabel>().text);    // the floor's clear condition: its waves
             main.Btn_press(null, true);
             ServerStandIn.ReceivedPacket finish = FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_MAZE_BATTLE_FINISH_REQ);
             main.Btn_press(null, false);

@@ -528,7 +528,7 @@ public partial class MonoSPU_Single : MonoBehaviour {
 			{
 				bool bIsMove = false;				
 				
-				if (m_actor.PlayData.CharInfo.eChartype == eCharType.Enemy) 
+				if (m_actor.PlayData.CharInfo.eChartype == eCharType.Enemy && m_actor.MonoApu != null) 
 				{
 					bIsMove = m_actor.MonoApu.Move();
 				}

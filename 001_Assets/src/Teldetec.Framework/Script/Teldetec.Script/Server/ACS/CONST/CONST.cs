@@ -602,7 +602,7 @@ namespace Teldetec.COMMON
 		ALLMONSTER,
 		CLEAR,
 		SURVIVAL,
-		TIMELY,
+		TIMELY = WAVECOUNT,
 	}
 	public enum eCOMBINATION_SKILL_INDEX
 	{
@@ -930,9 +930,9 @@ namespace Teldetec.COMMON
 		DEFENSE_TYPE1,
 		DefenceStun,
 		DefenseFront,
-		Non_Attackable,
 		PROTECTED,
 		SUMMON,
+		Non_Attackable = eUnbeatable,
 	}
 	public enum eDropItemType
 	{
