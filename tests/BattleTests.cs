@@ -930,6 +930,7 @@ public class BattleTests : System.IDisposable
     {
         try
         {
+            UnityEngine.Random.InitState(2);    // where the archer comes in: within the king's plain hit
             List<Actor> enemies = EnterFirstStage();
             UIBattle_Main main = ActorManager.Instance.GetUIBattle_Main;
             main.Btn_press(null, true);
