@@ -696,6 +696,40 @@ public class BattleTests : System.IDisposable
         }
     }
 
+    // Job: the first story stage won by the starting team - from the game's start, Green Field 1 entered with the level 1
+    // knight and archer, the HUD's auto button on attack and skills: the heroes kill the goblins and then the ogre king,
+    // whose AI pattern casts its skill; the won finish goes to the game server, whose answer shows the result's rewards.
+    [Fact]
+    public void Battle_StartingTeamOnAutoWinsTheFirstStageAgainstTheOgreKingsSkill()
+    {
+        try
+        {
+            List<Actor> enemies = EnterStage(1, 1, 1, FromStart.Hero(11, 1001, 1), FromStart.Hero(12, 1002, 1));
+            UIButton auto = UIForm.FindControl(ActorManager.Instance.GetUIBattle_Main.transform, "Btn_AutoBattle").GetComponent<UIButton>();
+            auto.OnClick();
+            auto.OnClick();
+            bool cast = false;    // the king cast its skill on the way
+            Assert.True(FromStart.RunUntil(() => (cast |= enemies.Count == 3 && enemies[2].MonoSpuSingle.StateID == MonoSPU_Single.eStateID.CASTING)
+                && UIBattle.Instance.IsBattleFinish, 3000), FromStart.Stages());
+            Assert.True(UIBattle.Instance.FinishResult);
+            Assert.Equal(2101, enemies[2].PlayData.Kind);
+            PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_REQ finish = new PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_REQ();
+            TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_SINGLE_BATTLE_FINISH_REQ).Body, 0, finish);
+            Assert.Equal(31, finish.iResult);    // won
+            Teldetec.COMMON.cl_ITEM_DATA fang = new Teldetec.COMMON.cl_ITEM_DATA { bItemAdd = true };
+            fang.clItem.i64ItemID = 801;
+            fang.clItem.i32ItemUnique = 10001;
+            fang.clItem.i64ItemNum = 1;
+            FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_SINGLE_BATTLE_FINISH_ACK, new PROTOCOL.GAME.GS_SINGLE_BATTLE_FINISH_ACK { iResult = 0, subPacketCnt = 1 }, fang);
+            Assert.Equal("[fff1da]Goblin Fang", ResultShown().GetComponentInChildren<UIBattleRewardItem>(true).transform.Find("_labelItemName").GetComponent<UILabel>().text);
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            FromStart.Reset();
+        }
+    }
+
     // Job: the auto battle setting - with the player's setting off, the story battle's heroes wait for the player's commands:
     // none attacks or casts, the goblins stay unhurt. The stage's repeat battle (the entry form's repeat button, the stage
     // cleared with three stars) turns auto on at its start: auto attack, and the heroes fight on their own.
