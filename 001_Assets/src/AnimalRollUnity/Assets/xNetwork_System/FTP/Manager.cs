@@ -715,7 +715,7 @@ namespace ValtaNix.FTP
 						continue;
                     }
 
-					string file						= finfo.FullName.Substring(this.LocalPath.Length + 1);
+					string file						= finfo.FullName.Substring(System.IO.Path.GetFullPath(this.LocalPath).TrimEnd(System.IO.Path.DirectorySeparatorChar, System.IO.Path.AltDirectorySeparatorChar).Length + 1);
 					string path						= Path.GetDirectoryName(file);
 					string key_url					= file.Replace('\\', '/');
 					string dir_url					= path.Replace('\\', '/');
@@ -877,6 +877,7 @@ namespace ValtaNix.FTP
 					#endregion
 
 					Output.WriteLine("Delete!");
+					return true;
 				}
 
 				bool bNotInclude	= false;
@@ -913,6 +914,7 @@ namespace ValtaNix.FTP
 					catch (System.Exception exc)
 					{
 						Output.WriteLine(exc.Message);
+						return false;
 					}
 				}
 
@@ -961,6 +963,7 @@ namespace ValtaNix.FTP
 
 							System.Net.FtpWebResponse ftpWebResponse = (System.Net.FtpWebResponse)ftpWebRequest.GetResponse();
 							dtModified = ftpWebResponse.LastModified;
+							ftpWebResponse.Close();
 						}
 						//서브폴더가 없을 수 있기에 검사
 						string dir = System.IO.Path.GetDirectoryName(file_path);
@@ -988,6 +991,7 @@ namespace ValtaNix.FTP
 				catch(System.Exception e)
 				{
 					Output.WriteLine(e.Message);
+					return false;
 				}
 			}
 
@@ -1102,6 +1106,7 @@ namespace ValtaNix.FTP
 							System.Net.FtpWebResponse ftpWebResponse = (System.Net.FtpWebResponse)ftpWebRequest.GetResponse();
 							
 							dtModified = ftpWebResponse.LastModified;
+							ftpWebResponse.Close();
 						}
 						if (dtModified == System.IO.File.GetLastWriteTime(file_path))
 						{
@@ -1127,6 +1132,7 @@ namespace ValtaNix.FTP
 				catch (Exception exc)
 				{
 					Output.WriteLine(exc.Message);
+					return false;
 				}
 			}
 
@@ -1254,7 +1260,7 @@ namespace ValtaNix.FTP
 			Output.WriteLine(" -  {0}", this.RootURL);
 			Output.WriteLine(string.Empty);
 
-			this.__RecursiveDeleteDir(this.RootURL, this.UserName, this.Password);
+			return this.__RecursiveDeleteDir(this.RootURL, this.UserName, this.Password);
 
 			return true;
 		}
