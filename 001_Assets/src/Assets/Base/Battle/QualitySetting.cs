@@ -16,9 +16,9 @@ public class QualitySetting : MonoBehaviour
         QualityManager.Instance.SetLODLevel(QualityManager.eQuality.MEDIUM, _iLodLevel[1]);
         QualityManager.Instance.SetLODLevel(QualityManager.eQuality.HIGH, _iLodLevel[2]);
 
-        QualityManager.Instance.SetBlendWeight(QualityManager.eQuality.LOW, 1);
-        QualityManager.Instance.SetBlendWeight(QualityManager.eQuality.MEDIUM, 2);
-        QualityManager.Instance.SetBlendWeight(QualityManager.eQuality.HIGH, 4);
+        QualityManager.Instance.SetBlendWeight(QualityManager.eQuality.LOW, _iBlendWeight[0]);
+        QualityManager.Instance.SetBlendWeight(QualityManager.eQuality.MEDIUM, _iBlendWeight[1]);
+        QualityManager.Instance.SetBlendWeight(QualityManager.eQuality.HIGH, _iBlendWeight[2]);
 
         QualityManager.Instance.SetLayerMask(QualityManager.eQuality.LOW, _iLayerMask[0]);
         QualityManager.Instance.SetLayerMask(QualityManager.eQuality.MEDIUM, _iLayerMask[1]);
