@@ -465,7 +465,9 @@ namespace RPU
 
 			internal AsyncWait GetAsyncWait()
 			{
-				return asyncWait_ = AsyncWait.awaitPool.Acquire();
+				if (asyncWait_ == null)
+					asyncWait_ = AsyncWait.awaitPool.Acquire();
+				return asyncWait_;
 			}
 
 			internal void AddCallback(WWWDownloadCallback cc)
@@ -725,6 +727,7 @@ namespace RPU
 				}
 
 				downloadQueue_.Clear();
+				currentDownloadList_.Clear();
 			}
 
 			internal void Release(RWWW rwww)
