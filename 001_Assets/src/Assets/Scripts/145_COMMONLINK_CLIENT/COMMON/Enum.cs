@@ -1143,7 +1143,7 @@ namespace Teldetec.COMMON
 		ETC,//기타
 		RAID,//시련
 		PVP,//PVP
-		GUILD = 8, // 길드
+		GUILD = 9, // 길드
 		EVENT = 10,//EVNET
 		CRYSTAL,//크리스탈
 		MAX,
