@@ -614,11 +614,17 @@ namespace Core.NavMeshPlus
                     --prev;
                 }
             }
-            for (int i = 0; i < N4; i++)
+            try
             {
-                yield return neighbor[i];
+                for (int i = 0; i < N4; i++)
+                {
+                    yield return neighbor[i];
+                }
             }
-            s_stackOrder.Pop();
+            finally
+            {
+                s_stackOrder.Pop();
+            }
         }
 
         static int[] GetOrderArray_()
@@ -732,11 +738,12 @@ namespace Core.NavMeshPlus
 			if(usePathCache == false || pathList.Count <= 0 || dicItems.TryGetValue(MakeKey(beg,end), out item))
                 return;
 
+            item    = itemPool.Acquire();
+
             clPathList tPath    = pathsPool.Acquire();
             tPath.Clear();
             tPath.AddRange(pathList);
 
-            item    = itemPool.Acquire();
             item.time   = Time.time;
             item.keyGrid= MakeKey(beg,end);
             item.paths  = tPath;
