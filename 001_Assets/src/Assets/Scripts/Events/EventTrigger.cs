@@ -168,15 +168,22 @@ namespace EventTriggerSystem
                             _prev_op = null;
                             _prev_item = null;
                         }
+                        else
+                        {
+                            _stack.Push(null);
+                        }
                     }
                     else if (_op_close != null)
                     {
                         if (_stack.Count > 0)
                         {
                             _prev_op = _stack.Pop();
-                            _prev_op.rItem = _prev_item;
+                            if (_prev_op != null)
+                            {
+                                _prev_op.rItem = _prev_item;
 
-                            _prev_item = _prev_op;
+                                _prev_item = _prev_op;
+                            }
                         }
                     }
                     else
