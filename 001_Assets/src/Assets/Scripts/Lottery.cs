@@ -200,7 +200,7 @@ namespace Teldetec.COMMON
         {
             lock (_LotteryItemList)
             {
-                int nLucky = GetRandomMin_Max(0, (int)_TotalProb);
+                int nLucky = GetRandomMin_Max(0, (int)GetTotalProb(_LotterItemUnique));
                 System.Int64 nCast = 0;
                 System.Int64 luckyKey = -1;
                 var lotteryItemList = _LotteryItemList[_LotterItemUnique];
@@ -234,7 +234,7 @@ namespace Teldetec.COMMON
         {
             lock (_LotteryItemList)
             {
-                int nLucky = GetRandomMin_Max(0, (int)_TotalProb);
+                int nLucky = GetRandomMin_Max(0, (int)GetTotalProb(_LotterItemUnique));
                 System.Int64 nCast = 0;
                 System.Int64 luckyKey = -1;
                 var lotteryItemList = _LotteryItemList[_LotterItemUnique];
@@ -257,11 +257,20 @@ namespace Teldetec.COMMON
             }
         }
 
+        private System.Int64 GetTotalProb(System.Int64 _LotterItemUnique)
+        {
+            System.Int64 total = 0;
+            var lotteryItemList = _LotteryItemList[_LotterItemUnique];
+            for (int i = 0; i < lotteryItemList.Count; ++i)
+                total += lotteryItemList[i].Prob;
+            return total;
+        }
+
         public System.Int64 LotteryingInt64GetItemNoClear(System.Int64 _LotterItemUnique)
         {
             lock (_LotteryItemList)
             {
-            int nLucky = GetRandomMin_Max(0, (int)_TotalProb);
+            int nLucky = GetRandomMin_Max(0, (int)GetTotalProb(_LotterItemUnique));
             System.Int64 nCast = 0;
             System.Int64 luckyKey = -1;
             var lotteryItemList = _LotteryItemList[_LotterItemUnique];
@@ -287,7 +296,7 @@ namespace Teldetec.COMMON
         {
             lock (_LotteryItemList)
             {
-            int nLucky = GetRandomMin_Max(0, (int)_TotalProb);
+            int nLucky = GetRandomMin_Max(0, (int)GetTotalProb(_LotterItemUnique));
             System.Int64 nCast = 0;
             string Key = string.Empty;
             var lotteryItemList = _LotteryItemList[_LotterItemUnique];
