@@ -420,15 +420,15 @@ namespace Core.NavMeshPlus
             {
 
                 int ix = pnt.x, iz = pnt.y;
-                this[iz - 1, ix - 1].SelfCheckBoundary(true);
-                this[iz, ix - 1].SelfCheckBoundary(true);
-                this[iz + 1, ix - 1].SelfCheckBoundary(true);
-                this[iz - 1, ix].SelfCheckBoundary(true);
+                this[iz - 1, ix - 1]?.SelfCheckBoundary(true);
+                this[iz, ix - 1]?.SelfCheckBoundary(true);
+                this[iz + 1, ix - 1]?.SelfCheckBoundary(true);
+                this[iz - 1, ix]?.SelfCheckBoundary(true);
                 this[iz, ix].SelfCheckBoundary(false);
-                this[iz + 1, ix].SelfCheckBoundary(true);
-                this[iz - 1, ix + 1].SelfCheckBoundary(true);
-                this[iz, ix + 1].SelfCheckBoundary(true);
-                this[iz + 1, ix + 1].SelfCheckBoundary(true);
+                this[iz + 1, ix]?.SelfCheckBoundary(true);
+                this[iz - 1, ix + 1]?.SelfCheckBoundary(true);
+                this[iz, ix + 1]?.SelfCheckBoundary(true);
+                this[iz + 1, ix + 1]?.SelfCheckBoundary(true);
             }
         }
 
@@ -728,12 +728,14 @@ namespace Core.NavMeshPlus
         void SelfCheckCellBoundary_(int ix, int iz)
         {
             var cell = this[iz, ix];
+            if (cell == null)
+                return;
 
             if (cell.isNavigable == false)
             {
                 this[iz, ix].SelfCheckBoundary(false);
             }
-            else if (this[iz, ix - 1].isNavigable && this[iz - 1, ix].isNavigable && this[iz + 1, ix].isNavigable && this[iz, ix + 1].isNavigable && this[iz - 1, ix - 1].isNavigable && this[iz + 1, ix - 1].isNavigable && this[iz - 1, ix + 1].isNavigable && this[iz + 1, ix + 1].isNavigable)
+            else if (this[iz, ix - 1]?.isNavigable == true && this[iz - 1, ix]?.isNavigable == true && this[iz + 1, ix]?.isNavigable == true && this[iz, ix + 1]?.isNavigable == true && this[iz - 1, ix - 1]?.isNavigable == true && this[iz + 1, ix - 1]?.isNavigable == true && this[iz - 1, ix + 1]?.isNavigable == true && this[iz + 1, ix + 1]?.isNavigable == true)
             {
 
                 this[iz, ix].SelfCheckBoundary(false);
