@@ -324,7 +324,7 @@ namespace Core.NavMeshPlus
             {
                 cntx.gCells.EnableObstacle(pnt, onOff);
                 if (onOff)
-                    cntx.staticObstacles.Add(pnt, obj);
+                    cntx.staticObstacles[pnt] = obj;
                 else
                     cntx.staticObstacles.Remove(pnt);
 
