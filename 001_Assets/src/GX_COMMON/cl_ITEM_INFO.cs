@@ -139,6 +139,8 @@ namespace Teldetec.COMMON
 			strHF_BundlePath						= ItemInfo.strHF_BundlePath;
 			strHM_BundlePath						= ItemInfo.strHM_BundlePath;
 	        i16EvolutionGroup                       = ItemInfo.i16EvolutionGroup;
+			Symbol_icon								= ItemInfo.Symbol_icon;
+			strTextKeyCompose						= ItemInfo.strTextKeyCompose;
 			bySetGroup								= ItemInfo.bySetGroup;
 			strPlace								= ItemInfo.strPlace;
 			bySeason								= ItemInfo.bySeason;
