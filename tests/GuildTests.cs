@@ -86,6 +86,8 @@ public class GuildTests
         defense._GuildWar_Battle_Result[0].i64UserID = 77;
         defense._GuildWar_Battle_Result[0].byBattleResult = 4;
         TKMarshal.StringChar("Raider", ref defense._GuildWar_Battle_Result[0].strName);
+        ack._GuildWar_Defense[1].byPosIndex = 40;      // the line's last slot
+        ack._GuildWar_Defense[1].i64UserID = 43;
         ack = Receive(ack);
         for (int i = 0; i < 40; i++)
             manager.Add_Defense_Info(ack._GuildWar_Defense[i]);
@@ -100,7 +102,8 @@ public class GuildTests
         Assert.Equal((byte)3, manager.GetHeroSlotNumByUserID(42, 901));
         Assert.Equal((byte)0, manager.GetHeroSlotNumByUserID(42, 999));
         Assert.Null(manager.GetGuild_Defense_Info().Get_Defense_Info(0));
-        Assert.Null(manager.GetGuild_Defense_Info().Get_Defense_Info(40));
+        Assert.Equal(43L, manager.GetGuild_Defense_Info().Get_Defense_Info(40).i64UserID);
+        Assert.Null(manager.GetGuild_Defense_Info().Get_Defense_Info(41));
     }
 
     static T Control<T>(UIForm form, string path) where T : Component

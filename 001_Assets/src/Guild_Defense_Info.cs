@@ -49,7 +49,7 @@ public class cl_Guild_Defense_Info
 
     public void Add_Defense_Info(cl_GuildWar_Defense _GuildWar_Defense)
     {
-        if(0 > _GuildWar_Defense.byPosIndex || _GuildWar_Defense.byPosIndex >= 40)
+        if(0 > _GuildWar_Defense.byPosIndex || _GuildWar_Defense.byPosIndex > 40)
             return;
 
         if(_GuildWar_Defense.byPosIndex-1 >= 0)
@@ -58,7 +58,7 @@ public class cl_Guild_Defense_Info
 
     public void Set_Defense_Info(Int64 i64GuildID, Int64 i64UserID, byte byPosIndex)
     {
-        if(0 >= byPosIndex || byPosIndex >= 40)
+        if(0 >= byPosIndex || byPosIndex > 40)
             return;
 
         m_GuildWarDefense[byPosIndex-1].i64GuildID = i64GuildID;
@@ -68,7 +68,7 @@ public class cl_Guild_Defense_Info
 
     public cl_GuildWar_Defense Get_Defense_Info(byte byPosIndex)
     {
-        if(0 >= byPosIndex || byPosIndex >= 40)
+        if(0 >= byPosIndex || byPosIndex > 40)
             return null;
 
         return m_GuildWarDefense[byPosIndex-1];
