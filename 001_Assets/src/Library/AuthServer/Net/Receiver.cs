@@ -105,7 +105,10 @@ namespace ValtaNix.AuthServer
 
                 
 			}catch(Exception)
-			{ }
+			{
+                _eRecvState = RecvState.Recv_Header;
+                _parent.Handle.Occur_PacketError(PACKETERRORTYPE.RECVERR);
+            }
 
 		}
 
