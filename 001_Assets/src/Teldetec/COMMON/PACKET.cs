@@ -599,7 +599,7 @@ namespace Teldetec.COMMON
         {
             this.FriendID = info.FriendID;
             this.FriendUserID = info.FriendUserID;
-            this.FriendUserName = info.FriendUserName;
+            TKString.CharChar(info.FriendUserName, ref this.FriendUserName);
             this.Result = info.Result;
         }
     }
