@@ -619,6 +619,7 @@ namespace Teldetec.COMMON
         {
             this.UserID = _INFO.UserID;
             this.Rank = _INFO.Rank;
+            this.LeaderHeroID = _INFO.LeaderHeroID;
             TKMarshal.CharChar(_INFO.name, ref this.name);
             BATTLEDATA.Set(_INFO.BATTLEDATA);
         }
@@ -736,6 +737,7 @@ namespace Teldetec.COMMON
             {
                 _Hero[i].Set(data._Hero[i]);
                 _HeroEquipItemData[i].Set(data._HeroEquipItemData[i]);
+                _HeroConstellation[i].Add(data._HeroConstellation[i]);
             }
         }
     }
