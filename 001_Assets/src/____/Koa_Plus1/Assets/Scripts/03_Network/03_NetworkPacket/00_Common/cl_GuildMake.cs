@@ -210,6 +210,8 @@ public class cl_GuildInfo
 		for( i=0; i<100; i++ )
 			m_GuildNoticeBoardInfo[ i ].OnAcquire();
 
+		m_ListGuildNoticeBoardInfo.Clear();
+
 		m_strGuildName = string.Empty;
 		m_bNewMember = false;
 	}
@@ -779,6 +781,8 @@ public class cl_GuildInfo
 			
 			m_GuildNoticeBoardInfo[ i ].OnAcquire();
 
+			SortNoticeBoard();
+
 			break;
 		}
 	}
@@ -801,6 +805,8 @@ public class cl_GuildInfo
 		{
 			m_GuildNoticeBoardInfo[ i ].OnAcquire();
 		}
+
+		m_ListGuildNoticeBoardInfo.Clear();
 	}
 }
 
