@@ -138,7 +138,7 @@ namespace Teldetec.COMMON
 
         public void Add(SELECT_FRIEND_INFO Data)
         {
-            FriendUserID = 0;
+            FriendUserID = Data.FriendUserID;
             Heroinfo.Set(Data.Heroinfo);
             HeroEquipItemData.Set(Data.HeroEquipItemData);
             HeroConstellation.Add(Data.HeroConstellation);            
