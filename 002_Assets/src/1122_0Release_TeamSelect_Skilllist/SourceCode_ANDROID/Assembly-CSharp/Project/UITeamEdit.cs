@@ -81,7 +81,8 @@ public class UITeamEdit : MonoBehaviour
 				_uiCharacterCard[battleSlot-1].SetMemeber(true);
 			}
 			
-			_CharacterDictionary[HeroInfo.i64HeroID].SetMemeber(true);
+			if (1 <= battleSlot && 8 > battleSlot)
+				_CharacterDictionary[HeroInfo.i64HeroID].SetMemeber(true);
 			
 			Core.Memory.ObjectPools.Release(HeroInfo);
 		}
