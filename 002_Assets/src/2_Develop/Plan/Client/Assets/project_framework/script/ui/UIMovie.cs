@@ -113,6 +113,8 @@ public class UIMovie : UIForm {
 
     private void _onFinish_FadeIn()
     {
+        _EnableUI(true);
+
         if (_onFinish != null)
             _onFinish();
 
