@@ -151,5 +151,21 @@ public class UIMovieCtrl : UIForm
     private void _onVideoError(MediaPlayerCtrl.MEDIAPLAYER_ERROR errorCode, MediaPlayerCtrl.MEDIAPLAYER_ERROR errorCodeExtra)
     {
         Debug.LogError(string.Format("VideoError = {0}, {1}", errorCode.ToString(), errorCodeExtra.ToString()));
+
+        TsPlatform.IsPlayMovie = false;
+
+        if (OnFinish != null)
+        {
+            OnFinish();
+        }
+
+        _Background.gameObject.SetActive(false);
+        if (_MovieCtrl != null)
+        {
+            Destroy(_MovieCtrl.gameObject);
+            _MovieCtrl = null;
+        }
+
+        UIFormManager.Instance.CloseUIForm<UIMovieCtrl>("MovieCtrl");
     }
 }
