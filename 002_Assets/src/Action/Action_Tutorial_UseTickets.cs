@@ -35,6 +35,9 @@ public class Action_Tutorial_UseTickets : EventTriggerSystem.Action
     public override void Init()
     {
         if (_uiPubEmploy == null)
+            _uiPubEmploy = Object.FindObjectOfType<UIPub_Employ>();
+
+        if (_uiPubEmploy == null)
         {
             Debug.LogError("Action_Tutorial_UseTickets - Error 0 " + TicketUnique + " ");
 
