@@ -84,6 +84,12 @@ public class Action_SelectHeroByArea : EventTriggerSystem.Action
                     break;
                 }
             }
+
+            if (_selectHero == null)
+            {
+                _bError = true;
+                return;
+            }
         }
 
 
