@@ -169,7 +169,10 @@ public class Action_ShowUITargetPoint : EventTriggerSystem.Action
 
         bool showPoint = false;
 
-        SetPointPosition();
+        if (_isClick == false)
+        {
+            SetPointPosition();
+        }
         if (JustShow && _cShowTime.CheckTime())
         {
             showPoint = true;
@@ -236,7 +239,7 @@ public class Action_ShowUITargetPoint : EventTriggerSystem.Action
                     pos = TutorialManager.Instance.WorldToUIPos(_findUI.transform.position);
                 }
 
-                if (_collider == null || _button == null)
+                if (_collider == null || (_button == null && _toggle == null))
                 {
                     if (TargetType == eTargetType.Other)
                     {
@@ -265,7 +268,7 @@ public class Action_ShowUITargetPoint : EventTriggerSystem.Action
                     _AdjustPivot(_findUI, ref pos);
                 }
 
-                if (_collider == null || _button == null)
+                if (_collider == null || (_button == null && _toggle == null))
                 {
                     CreateButtonClick(_findUI);
                     _findUILayer = _findUI.layer;
