@@ -1172,7 +1172,7 @@ public class UIBattleFinishNormal_Renew : UIForm
                     {
                         this._charExpInfo[i].i32CurrentLevel++;
 
-                        if (User.Instance.HerosInvetory.IsLeader(this._charExpInfo[i].i64CharUnique))
+                        if (User.Instance.HerosInvetory.IsLeader(this._charExpInfo[i].i64HeroID))
                         {
                             NrTableUserLevelExp nrTableUserLevelExp2 = NrTSingleton<TableUserLevelExp>.Instance.Get(this._charExpInfo[i].i32CurrentLevel);
                             if (nrTableUserLevelExp2 != null)
