@@ -607,6 +607,10 @@ public class UIChattingBox : CMovePanel
 		}
 		if (listObject.Count <= 0)
 		{
+			if (_gridChatMessage[(int)eType] != null)
+			{
+				_gridChatMessage[(int)eType].RemoveRange(0, m_ListChattingObject[(int)eType].Count);
+			}
 			_gridChatMessage[(int)eType].CenterOnTarget(updateStartIndex + listObject.Count, true);
 			_scrollviewChattingView[(int)eType].UpdatePosition();
 			return;
@@ -704,7 +708,7 @@ public class UIChattingBox : CMovePanel
 				listObject.Add(queueArray[index]);
 				queueArray[index].isActive = true;
 			}
-			updateStartIndex = queueArray.Length - listObject.Count;
+			updateStartIndex = m_ListChattingObject[(int)eType].Count;
 		}
 		if (listObject.Count <= 0)
 		{
