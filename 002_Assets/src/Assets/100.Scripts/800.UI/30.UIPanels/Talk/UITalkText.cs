@@ -57,7 +57,7 @@ public class UITalkText : MonoBehaviour
       center.y += _addValue;
       _bUseCapsuleCollider = false;
 
-      if (transform.position.y > center.y)
+      if (transform == null || transform.position.y > center.y)
       {
         _bUseCapsuleCollider = true;
         transform = component.transform;
