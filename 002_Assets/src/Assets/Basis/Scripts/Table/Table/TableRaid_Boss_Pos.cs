@@ -4,6 +4,7 @@ using UnityEngine;
 using MelreLix;
 using foundation;
 using ValtaNix;
+using System.Globalization;
 
 public class NrTableRaid_Boss_Pos
 {	
@@ -30,20 +31,20 @@ public class NrTableRaid_Boss_Pos
 			row.GetColumn((i*3)+1, out Phase1_PosCell[i]);
 			row.GetColumn((i*3)+2, ref strTemp );
 			strArray = strTemp.Split('_');
-			Phase1_Rotation[i] = new Vector3( float.Parse(strArray[0]), float.Parse(strArray[1]), float.Parse(strArray[2]) );
+			Phase1_Rotation[i] = new Vector3( float.Parse(strArray[0], CultureInfo.InvariantCulture), float.Parse(strArray[1], CultureInfo.InvariantCulture), float.Parse(strArray[2], CultureInfo.InvariantCulture) );
 			row.GetColumn((i*3)+3, ref strTemp );
 			strArray = strTemp.Split('_');
-			Phase1_Position[i] = new Vector3( float.Parse(strArray[0]), float.Parse(strArray[1]), float.Parse(strArray[2]) );
+			Phase1_Position[i] = new Vector3( float.Parse(strArray[0], CultureInfo.InvariantCulture), float.Parse(strArray[1], CultureInfo.InvariantCulture), float.Parse(strArray[2], CultureInfo.InvariantCulture) );
 		}
 		for ( int i = 0; i < 3; i++ )
 		{
 			row.GetColumn((i*3)+10, out Phase2_PosCell[i]);
 			row.GetColumn((i*3)+11, ref strTemp );
 			strArray = strTemp.Split('_');
-			Phase2_Rotation[i] = new Vector3( float.Parse(strArray[0]), float.Parse(strArray[1]), float.Parse(strArray[2]) );
+			Phase2_Rotation[i] = new Vector3( float.Parse(strArray[0], CultureInfo.InvariantCulture), float.Parse(strArray[1], CultureInfo.InvariantCulture), float.Parse(strArray[2], CultureInfo.InvariantCulture) );
 			row.GetColumn((i*3)+12, ref strTemp );
 			strArray = strTemp.Split('_');
-			Phase2_Position[i] = new Vector3( float.Parse(strArray[0]), float.Parse(strArray[1]), float.Parse(strArray[2]) );
+			Phase2_Position[i] = new Vector3( float.Parse(strArray[0], CultureInfo.InvariantCulture), float.Parse(strArray[1], CultureInfo.InvariantCulture), float.Parse(strArray[2], CultureInfo.InvariantCulture) );
 		}
 	}
 }
