@@ -41,6 +41,9 @@ public class UINavi : MonoBehaviour {
 
 		_myActor = ActorManager.Instance.GetActor(_nActorID);
 
+		if(_myActor == null)
+			return;
+
 		if(_myActor.AllyType != User.Instance.MyAllyType)
 		{
 			_naviPortrait.spriteName = "enemy";
