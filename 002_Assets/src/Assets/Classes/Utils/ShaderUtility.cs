@@ -148,7 +148,6 @@ namespace MelreLix
                     Color temp = tempMaterial.GetColor("_TintColor");
                     temp.a = fAlpha;
                     tempMaterial.SetColor("_TintColor", temp);
-                    return;
                 }
             }
         }
