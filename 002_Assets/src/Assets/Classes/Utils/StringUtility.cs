@@ -143,7 +143,7 @@ namespace MelreLix
         public static string AddEllipsis(string strValue)
         {
             string result = string.Empty;
-            result = StringBuilder.StringFormat(strValue + "...");
+            result = StringBuilder.StringFormat("{0}...", strValue);
             return result;
         }
 
