@@ -274,6 +274,19 @@ public class UIHeroUnlockManager : NrTSingleton<UIHeroUnlockManager>
 					_dicGroup[mapinfo.HeroClass].TypeInfos[(int)charInfo.eHeroRace] = new HeroUnlockTypeInfo();
 				}
 				_dicGroup[mapinfo.HeroClass].TypeInfos[(int)charInfo.eHeroRace].Head.Add(mapinfo);
+				HeroUnlockTypeInfo headtypeinfo = _dicGroup[mapinfo.HeroClass].TypeInfos[(int)charInfo.eHeroRace];
+				if(headtypeinfo.StartLine  > info.i16LineIndex )
+				{
+					headtypeinfo.StartLine  = info.i16LineIndex;
+				}
+				if(headtypeinfo.MaxLine    < info.i16LineIndex )
+				{
+					headtypeinfo.MaxLine    = info.i16LineIndex;
+				}
+				if(headtypeinfo.MaxColumnIndex < info.i16ColumnIndex )
+				{
+					headtypeinfo.MaxColumnIndex = info.i16ColumnIndex;
+				}
 			}
 			else
 			{
