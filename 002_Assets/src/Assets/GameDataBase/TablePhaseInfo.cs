@@ -171,12 +171,16 @@ public class TablePhaseInfo : NrTSingleton<TablePhaseInfo>
             if (false == TablePhaseInfoList[battleIndex].ContainsKey(phaseT))
                 continue;
 
+            phase = phaseT;
+
             if (TablePhaseInfoList[battleIndex][phaseT].fHPLimit <= curHp)
                 continue;
 
-            phase = phaseT;
             break;
         }
+
+        if (false == TablePhaseInfoList[battleIndex].ContainsKey(phase))
+            return null;
 
         return TablePhaseInfoList[battleIndex][phase];
     }
