@@ -86,7 +86,10 @@ public class WorldBoss_PhaseAction : MonoBehaviour
 
         Actor pkMyActor = ActorManager.Instance.GetActor(focusUnique);
         if (null == pkMyActor)
+        {
+            _onFinish();
             return;
+        }
 
         NrTableBattle_Map_Area pkMapData = foundation.NrTSingleton<TableBattle_Map_Area>.Instance.Get(SpawnManager.Instance.CurrentScenarioID, SpawnManager.Instance.CurrentBattleMapID, User.Instance.RandomMapIndex);
 
