@@ -98,6 +98,7 @@ public class NrTableHero_Unlock_Info
         for (int i = 0; i < 5; i++)
             fHeroStat[i] = nrUnlockInfo.fHeroStat[i];
         this.i32ShowOrder = nrUnlockInfo.i32ShowOrder;
+        this.i16HeroGroup = nrUnlockInfo.i16HeroGroup;
     }
 
     public long GetConditionValueByConditionUnique(short _i16ConditionUnique)
