@@ -356,6 +356,7 @@ public class UINewCharacter : UIForm
 
 		// main 카메라 on
 		NrTSingleton<ViewUIManager>.Instance.SetEnable_Camera(false);
+		NrTSingleton<ViewUIManager>.Instance.ViewCamera.clearFlags = eCameraClearFlag;
 		_mainCamera.gameObject.SetActive(true);
 
 		_btnChooseF.enabled = true;
