@@ -162,7 +162,8 @@ public partial class MonoSPU_Single : MonoBehaviour {		//1.공격
 					_cHitTime.Set(m_HitTime);
 					_cHitTime.Play();
 
-					if(m_actor.PlayData.CharInfo.IsCharAtb((long)Teldetec.COMMON.CHAR_ATB.HIT_MOVE) == true && m_actor.AllyType == User.Instance.MyAllyType)
+					if((m_actor.PlayData.CharInfo.IsCharAtb((long)Teldetec.COMMON.CHAR_ATB.HIT_MOVE) == true && m_actor.AllyType == User.Instance.MyAllyType) ||
+						(m_actor.PlayData.CharInfo.IsCharAtb((long)Teldetec.COMMON.CHAR_ATB.HIT_ATTACK) == true && m_actor.PlayData.CharInfo.IsCloseRange() == true))
 					{
 						m_AttackMovePos = COMMON_Type.Math_Line1(m_actor.Position.x, m_actor.Position.z, a_TargetActor.Position.x, a_TargetActor.Position.z, 5.0f);
 						m_AttackMovePos.y = m_actor.Position.y;
@@ -659,7 +660,7 @@ public partial class MonoSPU_Single : MonoBehaviour {		//1.공격
 					v_VectorTarget.Normalize();
 
 
-					float d1 = Vector3.Dot(v_VectorBack, v_VectorTarget);
+					float d1 = Mathf.Clamp(Vector3.Dot(v_VectorBack, v_VectorTarget), -1.0f, 1.0f);
 					float rad1 = (float)Math.Acos(d1);
 
 					float d2 = Vector3.Dot(v_VectorBack, v_VectorCom);
@@ -809,7 +810,7 @@ public partial class MonoSPU_Single : MonoBehaviour {		//1.공격
 			}
 
 			// Move, Run Animation 지정
-			if ((int)TableCharInfo.Instance.Get(m_actor.PlayData.Kind).eEnemyKind >= (int)eEnemyKind.FIXED_TURRET)
+			if ((int)TableCharInfo.Instance.Get(m_actor.PlayData.Kind).eEnemyKind >= (int)eEnemyKind.FIXED_TURRET && m_actor.PlayData.TargetActor != null)
 			{ // 이동 못하는 종류의 Enemy
 				m_actor.PlayData.TargetActor.PlayData.LineEnable = false;
 				MelreLix.HighlightingSystem.SetOutline(m_actor.PlayData.TargetActor.GetSkinnedMeshRenderer(), Color.red, false, 0.002f);
