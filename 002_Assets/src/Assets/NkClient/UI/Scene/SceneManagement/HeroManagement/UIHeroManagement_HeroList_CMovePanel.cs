@@ -282,15 +282,14 @@ public class UIHeroManagement_HeroList_CMovePanel : CMovePanel
                 continue;
             //eLimitUnique에 해당하는 조건이 존재하지않으면, 다음 i
 
-            bIsEvolutionLimitOpen = false;
-            if (User.Instance.IsHeroUnlockConditionComplete(i16LimitUnique, i64LimitDetailUnique) == 0)
+            if (User.Instance.IsHeroUnlockConditionComplete(i16LimitUnique, i64LimitDetailUnique) != 0)
             {
-                bIsEvolutionLimitOpen = true;
+                bIsEvolutionLimitOpen = false;
             }
             ++i32ConditionCount;
         }
 
-        bIsEvolutionLimitOpen = SetEvolveNeedItemInfo(kNrTableHero_Unlock_Info.i32NeedItemUnique, kNrTableHero_Unlock_Info.i64NeddItemNum, i32ConditionCount);
+        bIsEvolutionLimitOpen = SetEvolveNeedItemInfo(kNrTableHero_Unlock_Info.i32NeedItemUnique, kNrTableHero_Unlock_Info.i64NeddItemNum, i32ConditionCount) && bIsEvolutionLimitOpen;
 
         return bIsEvolutionLimitOpen;
     }
