@@ -226,6 +226,10 @@ namespace PROTOCOL
                         _itemReward.ShowItemList(false, User.Instance.ShowQuestComplete_NoResult);
                     }
                 }
+                else
+                {
+                    _itemReward.ShowItemList(false, User.Instance.ShowQuestComplete_NoResult);
+                }
                           
                 User.Instance.GuideQuestManager.UpdateGuideQuest(_info.info, (eQUEST_TYPE) _info.QuestType);
            
