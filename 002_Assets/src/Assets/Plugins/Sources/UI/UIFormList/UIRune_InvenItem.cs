@@ -168,6 +168,10 @@ public class UIRune_InvenItem
 
 
 		NrTableRune_Info runeTable			= TableRune_Info.Instance.GetRuneInfo(i32RuneUnique);
+		if (runeTable == null)
+		{
+			return;
+		}
 		string strRuneName					= string.Empty;
 
 		strRuneName 						= TableText.Instance.GetText(runeTable.strTextTypeName, runeTable.strTextKeyName);
@@ -270,6 +274,7 @@ public class UIRune_InvenItem
 		
 		TsAudioManager.Container.RequestAudioClip("UI_COMMON", "BUTTON", "OK", NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay);
 		
+		_createItemSlot();
 		_gridRuneInInventory.repositionNow	= true;
 		
 	}
@@ -342,6 +347,7 @@ public class UIRune_InvenItem
 				break;
 			}
 		}
+		_createItemSlot();
 		_gridRuneInInventory.repositionNow		= true;
 	}
 
