@@ -1061,7 +1061,7 @@ public class UIBattleTeamEdit2 : UIForm
 			
 			heroInfo.Init();
 			User.Instance.HerosInvetory.GetHeroInfoByID(unitRollingObjWnd.HeroSerialNumber, ref heroInfo);
-			short prev_grade	= heroInfo.GetGrade();
+			short prev_grade	= unitRollingObjWnd.HeroGrade;
 			short prev_rarity	= heroInfo.byRarity;
 
 			if (prev_rarity  != unitRollingObjWnd.HeroRarity || prev_grade != heroInfo.GetGrade() )
