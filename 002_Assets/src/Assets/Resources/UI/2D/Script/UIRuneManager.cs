@@ -340,6 +340,12 @@ public class UIRuneManager : UIForm
 	{
 		for( int i = 0; i < (int)COMMON_Type.eRUNETYPE.Max; i++ )
 		{
+			for( int j = 0; _listRuneItem[i] != null && j < _listRuneItem[i].Count; j++ )
+			{
+				_listRuneItem[i][j].i32RuneUnique = 0;
+				_listRuneItem[i][j].i64RuneNum = 0;
+			}
+
 			clRUNE_EQUIP_INFO[] tRuneEquipInfo = User.Instance.RuneInventory.GetRuneEquipInfo( _siRunePageNum, (COMMON_Type.eRUNETYPE)i );
 
 			if( tRuneEquipInfo == null )
@@ -1221,7 +1227,7 @@ public class UIRuneManager : UIForm
 		string strText = string.Empty;
 
 		short sCurRunePageIndex = User.Instance.GetCurUseRunePageIndex();
-		short sTryRunePageIndex = (short)( sCurRunePageIndex + 1 );
+		short sTryRunePageIndex = (short)User.Instance.GetMaxRunePageCount();
 
 		NrTableRunePage_Info tRunePageInfo = NrTSingleton<TableRunePage_Info>.Instance.GetRunePageInfo( sTryRunePageIndex );
 
@@ -1298,7 +1304,7 @@ public class UIRuneManager : UIForm
 	private void Send_GS_ADD_RUNE_PAGE_REQ( GameObject go )
 	{
 		short sCurRunePageIndex = User.Instance.GetCurUseRunePageIndex();
-		short sTryRunePageIndex = (short)( sCurRunePageIndex + 1 );
+		short sTryRunePageIndex = (short)User.Instance.GetMaxRunePageCount();
 
 		NrTableRunePage_Info tRunePageInfo = NrTSingleton<TableRunePage_Info>.Instance.GetRunePageInfo( sTryRunePageIndex );
 
