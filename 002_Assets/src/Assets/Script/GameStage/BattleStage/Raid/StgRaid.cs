@@ -387,12 +387,14 @@ namespace GameStage
 				{
 					Debug.LogError("mapArea == null  _siBattleMapID=" + _siBattleMapID + "  _siFloorID=" + _siFloorID);
 				}
+				else
+				{
+					NavGridMain.SwitchContext( mapArea.cid );
 
-				NavGridMain.SwitchContext( mapArea.cid );
-
-				Vector3 v3Forward = Vector3.Normalize( Quaternion.Euler( mapArea.Camera_Rotation[0] ) * Vector3.forward );
-				Camera.main.transform.forward = v3Forward;
-				Camera.main.fieldOfView = mapArea.CameraFov;
+					Vector3 v3Forward = Vector3.Normalize( Quaternion.Euler( mapArea.Camera_Rotation[0] ) * Vector3.forward );
+					Camera.main.transform.forward = v3Forward;
+					Camera.main.fieldOfView = mapArea.CameraFov;
+				}
 				CameraBattle.Instance.GetCameraShake.ShakeInit();
 			}
 			
