@@ -59,9 +59,12 @@ public class WeekBoss_FinishAction : MonoBehaviour
 			}
 		}
 
-		Camera.main.gameObject.transform.parent = pActionCam.transform;
-		Camera.main.transform.localPosition = Vector3.zero;
-		Camera.main.transform.localRotation = Quaternion.AngleAxis(180f, Vector3.up);
+		if (pActionCam != null)
+		{
+			Camera.main.gameObject.transform.parent = pActionCam.transform;
+			Camera.main.transform.localPosition = Vector3.zero;
+			Camera.main.transform.localRotation = Quaternion.AngleAxis(180f, Vector3.up);
+		}
 
 		float fDelayTime = 0f;
 
