@@ -227,10 +227,13 @@ class WeekBoss_IntroAction : MonoBehaviour
 		_oriCamClearFlags = Camera.main.clearFlags;
 		_oriCamCullingMask = Camera.main.cullingMask;
 
-		Camera.main.gameObject.transform.parent = _actionCam.transform;
-		Camera.main.transform.localPosition = Vector3.zero;
-		Camera.main.transform.localRotation = Quaternion.AngleAxis(180f, Vector3.up);
-		if (TsAudioManager.Instance.CurrentAudioListener != null)
+		if (_actionCam != null)
+		{
+			Camera.main.gameObject.transform.parent = _actionCam.transform;
+			Camera.main.transform.localPosition = Vector3.zero;
+			Camera.main.transform.localRotation = Quaternion.AngleAxis(180f, Vector3.up);
+		}
+		if (TsAudioManager.Instance.CurrentAudioListener != null && _actionCam != null)
 		{
 			TsAudioManager.Instance.CurrentAudioListener.gameObject.transform.parent = _actionCam;
 			TsAudioManager.Instance.CurrentAudioListener.gameObject.transform.localPosition = Vector3.zero;
@@ -373,7 +376,8 @@ class WeekBoss_IntroAction : MonoBehaviour
 
 		_bossActor.animator.speed = 1.0f;
 		_uiIntro.setDungeonBossName(false, string.Empty);
-		_actionCam.gameObject.SetActive(false);
+		if (_actionCam != null)
+			_actionCam.gameObject.SetActive(false);
 	}
 
 	void _onFinish()
@@ -495,7 +499,8 @@ class WeekBoss_IntroAction : MonoBehaviour
 			DestroyImmediate(_CameraObj);
 		}
 
-		_actionCam.gameObject.SetActive(false);
+		if (_actionCam != null)
+			_actionCam.gameObject.SetActive(false);
 		if (_fadeRay != null)
 		{
 			_fadeRay.enabled = true;
