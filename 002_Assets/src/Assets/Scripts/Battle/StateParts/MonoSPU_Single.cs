@@ -400,6 +400,7 @@ public partial class MonoSPU_Single : MonoBehaviour {
                     if (_bIsWarningAlramOn == true)
                     {
                         this.CancelInvoke("WarningAlramOn");
+                        _bIsWarningAlramOn = false;
                     }
                 }
             }
