@@ -414,6 +414,8 @@ namespace GameStage
                 return;
 
             Teldetec.COMMON.clHeroInfo heroInfo = User.Instance.HerosInvetory.GetHeroInfoByID(i64HeroID);
+            if (heroInfo == null)
+                return;
             Teldetec.COMMON.clCHAR_EQUIPITEM_DATA itemData = User.Instance.ItemInventory.GetHeroEquipItemDataByHeroID(heroInfo.i64HeroID);
             _CreateActor(heroInfo, itemData, null, slot);
         }
