@@ -144,7 +144,7 @@ public class GroupCenter : MonoBehaviour
 		int count = actorList.Count;
 		for (int i = 0; i < count; i++)
 		{
-			if (!(actorList[i] == null) && (Teldetec.COMMON.COMMON_Type.IsMyChar(User.Instance.UserID, actorList[i].UserID, User.Instance.eRoomType, actorList[i].PlayData.BattleSlot) || !actorList[i].PlayData.isDie()))
+			if (!(actorList[i] == null) && (Teldetec.COMMON.COMMON_Type.IsMyChar(User.Instance.UserID, actorList[i].UserID, User.Instance.eRoomType, actorList[i].PlayData.BattleSlot) && !actorList[i].PlayData.isDie()))
 			{
 				if (!User.Instance.IsBattletypeScenario())
 				{
@@ -196,7 +196,7 @@ public class GroupCenter : MonoBehaviour
 			}
 			BS_PVP_BATTLE_CHANGE_CHAR_REQ pvpChangeCharReq = ObjectPools.Acquire<BS_PVP_BATTLE_CHANGE_CHAR_REQ>();
 			pvpChangeCharReq.i64RoomUnique = User.Instance.BattleRoomUnique;
-			pvpChangeCharReq.i64CharUnique = User.Instance.FocusUnique;
+			pvpChangeCharReq.i64CharUnique = id;
 			pvpChangeCharReq.bIsTouched = true;
 			SendBattlePacket.GetInstance().SendObject(268435881u, pvpChangeCharReq);
 			ObjectPools.Release(pvpChangeCharReq);
@@ -209,7 +209,7 @@ public class GroupCenter : MonoBehaviour
 			}
 			BS_BATTLE_CHANGE_CHAR_REQ changeCharReq = ObjectPools.Acquire<BS_BATTLE_CHANGE_CHAR_REQ>();
 			changeCharReq.i64RoomUnique = User.Instance.BattleRoomUnique;
-			changeCharReq.i64CharUnique = User.Instance.FocusUnique;
+			changeCharReq.i64CharUnique = id;
 			changeCharReq.bIsTouched = true;
 			SendBattlePacket.GetInstance().SendObject(268435879u, changeCharReq);
 			ObjectPools.Release(changeCharReq);
@@ -456,7 +456,7 @@ public class GroupCenter : MonoBehaviour
 	{
 		this._v3TempD = touchPos;
 		UIBattleGetOutCommand getOutCommand = UIFormManager.Instance.GetUIForm<UIBattleGetOutCommand>("Battle_GetOut_Command", "UI Root (2D)", TsLoadRequest.LoadType.None);
-		if (getOutCommand.gameObject.activeInHierarchy)
+		if (getOutCommand != null && getOutCommand.gameObject.activeInHierarchy)
 		{
 			if (!User.Instance.IsBattlePVP() && !User.Instance.IsBattlePVP_Practice())
 			{
