@@ -207,6 +207,7 @@ public class Bullet : MonoBehaviour
             }
 		}
 		_sfxEffect.transform.LookAt (_vTargetPos);
+		_CalcTotalTime();
     }
     /// <summary>
     /// RecycleBullet_NonTarget
@@ -238,6 +239,7 @@ public class Bullet : MonoBehaviour
         _vTargetPos = sourceActor.Position + (vDir * fDis);
         _vTargetPos.y = _vStartPos.y;
         _sfxEffect.transform.LookAt (_vTargetPos);
+        _CalcTotalTime();
     }
     /// <summary>
     /// RecycleSkillBullet
@@ -261,6 +263,7 @@ public class Bullet : MonoBehaviour
 		}
 		
 		_sfxEffect.transform.LookAt (_vTargetPos);
+		_CalcTotalTime();
     }
 	/// <summary>
 	/// RecycleBullet_MultiShot_Target
@@ -303,6 +306,7 @@ public class Bullet : MonoBehaviour
 		}
 		_sfxEffect.transform.LookAt (_vTargetPos);
 		_eBulletMoveType = eBulletMoveType.eBULLET_MOVE_TYPE_CURVE;
+		_CalcTotalTime();
 	}
     /// <summary>
     /// RecycleRemove
@@ -505,6 +509,12 @@ public class Bullet : MonoBehaviour
         _fTotalTime = _fEndTime - _fStartTime;
         _vOldPos = Vector3.zero;
 		_sfxEffect.transform.LookAt (_vTargetPos);
+    }
+    private void _CalcTotalTime()
+    {
+        float fDistance = Vector3.Distance(_vStartPos, _vTargetPos);
+        _fEndTime = _fStartTime + (fDistance / _fSpeed);
+        _fTotalTime = _fEndTime - _fStartTime;
     }
     public void OnTriggerEnter(Collider collider)
     {
