@@ -28,6 +28,7 @@ namespace GameStage
 		private int				_nServerVersion			= -1;
 		private int				_nLocalVersion			= -1;
 		private string			_strDownloadZipFileName	= string.Empty;
+		private bool			_bUnZipFailed			= false;
 
 		private Stack< ZipFileInfo > _CompressionFileInfo = new Stack< ZipFileInfo >();
 
@@ -179,8 +180,12 @@ namespace GameStage
 						{
 							int size = 2048;
 							byte[] data = new byte[ size ];
-							size = sourceData.Read( data, 0, data.Length );
-							string context = System.Text.Encoding.UTF8.GetString( data );
+							MemoryStream ostream = new MemoryStream();
+							while((size = sourceData.Read( data, 0, data.Length )) > 0)
+							{
+								ostream.Write( data, 0, size );
+							}
+							string context = System.Text.Encoding.UTF8.GetString( ostream.ToArray() );
 							_CompressZipFileVersion( context );
 						}
 					}
@@ -395,6 +400,7 @@ namespace GameStage
 				if(false == _UnZipFiles( wItem.safeBytes, _strLocalFilePath ))
 				{
 					Debug.LogError( "Filed~!! UnZipe!!" );
+					_bUnZipFailed = true;
 				}
 
 				GC.Collect();
@@ -413,7 +419,10 @@ namespace GameStage
 				{
 					if( TsPlatform.IsAndroid )
 					{
-						_SaveLocalFile();
+						if(false == _bUnZipFailed)
+						{
+							_SaveLocalFile();
+						}
 					}
 					else if( TsPlatform.IsIPhone )
 					{
