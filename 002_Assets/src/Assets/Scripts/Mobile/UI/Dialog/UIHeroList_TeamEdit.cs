@@ -720,6 +720,8 @@ public class UIHeroList_TeamEdit : UIForm
 
         for (int i = 0; i < 8; i++)
         {
+            if (_toggleFilterOption[i] == null)
+                continue;
             if (i == ((int) _eFilterOption))
             {
                 _toggleFilterOption[i].value = true;
