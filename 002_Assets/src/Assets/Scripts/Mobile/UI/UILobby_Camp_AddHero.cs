@@ -196,6 +196,7 @@ public class UILobby_Camp_AddHero : UIForm
             
             // 초기화 시키기 때문에 추가하는 값임.
             Temp.Add(Camp_AddHero);
+            m_ListHeroInfo.Add(heroInfo);
         }
 
         if (m_cgHeroList != null)
