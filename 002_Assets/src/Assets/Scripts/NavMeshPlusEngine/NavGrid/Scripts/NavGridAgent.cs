@@ -270,6 +270,7 @@ public class NavGridAgent
     public void Update()
 	{
         if (pathStack.Count == 0) {
+            CheckBlocking();
             return;
         }
 
