@@ -41,7 +41,7 @@ public class NavGridObstacle : MonoBehaviour {
 	{
 		//움직이는 장애물
 		if (isMovingObstacle) {
-			NavGridMain.SetMovigObstacleGridNavigable (targetTransform.position,contextName, false);
+			NavGridMain.SetMovigObstacleGridNavigable (curPos,contextName, false);
 		}
 	}
 
@@ -66,10 +66,10 @@ public class NavGridObstacle : MonoBehaviour {
     //! 장애물이 움직일 경우 cell을 초기화해준다.
     void CheckMovingPosition()
     {
-        if (this.transform.position != curPos)
+        if (targetTransform.position != curPos)
         {
             NavGridMain.SetMovigObstacleGridNavigable(curPos,contextName, true);
-            curPos = this.transform.position;
+            curPos = targetTransform.position;
             NavGridMain.SetMovigObstacleGridNavigable(curPos, contextName, false);
         }
     }
