@@ -13,6 +13,8 @@ namespace PROTOCOL
 {
     partial class NrReceiveBattle : BaseReceive
     {
+        private static List<long> s_ValidActorList = new List<long>();
+
         public static int BS_MOVINGATTACK_NFY(byte[] btBuffer, int iIndex)
         {
             int Ret = 0;
@@ -257,7 +259,7 @@ namespace PROTOCOL
 
             BS_RE_BATTLE_ROOM_ACTOR_CHECK_ACK Packet = (BS_RE_BATTLE_ROOM_ACTOR_CHECK_ACK)ReceivePakcet.DeserializePacket(btBuffer, iIndex, out Ret, typeof(BS_RE_BATTLE_ROOM_ACTOR_CHECK_ACK));
 
-            List<long> ValidLis = new List<long>();
+            List<long> ValidLis = s_ValidActorList;
 
             int readIndex = Ret;
 
@@ -287,6 +289,7 @@ namespace PROTOCOL
 
             if (Packet.ResiduumPacketCnt == 0)
             {
+                s_ValidActorList = new List<long>();
                 List<Actor> CurrentActorLis = ActorManager.Instance.GetAllActorList();
 
                 int CurrentActorCnt = CurrentActorLis.Count;
