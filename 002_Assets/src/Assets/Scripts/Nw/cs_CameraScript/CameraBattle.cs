@@ -61,6 +61,8 @@ public class CameraBattle : MonoBehaviour
 
 	bool _UseCutScene = false;
 
+	Coroutine _updateCoroutine = null;
+
 	GameObject goCameraPosCalc = null;
 
 	public float _fCameraMoveSpeed = 0.1f;
@@ -222,17 +224,23 @@ public class CameraBattle : MonoBehaviour
 		CameraBattle.Instance.EngageZoomInDistance = tRange * -1.0f;
 		_bPVPMode = false;
 
-		StartCoroutine (UpdateCoroutine ());
+		if (_updateCoroutine == null)
+			_updateCoroutine = StartCoroutine (UpdateCoroutine ());
 	}
 
 	public void OnEnable()
 	{
-		StartCoroutine(UpdateCoroutine());
+		if (_updateCoroutine == null)
+			_updateCoroutine = StartCoroutine(UpdateCoroutine());
 	}
 
 	public void OnDisable()
 	{
-		StopCoroutine(UpdateCoroutine());
+		if (_updateCoroutine != null)
+		{
+			StopCoroutine(_updateCoroutine);
+			_updateCoroutine = null;
+		}
 	}
 
 	void Start()
