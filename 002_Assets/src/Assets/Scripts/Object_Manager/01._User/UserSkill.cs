@@ -408,7 +408,11 @@ public class UserSkill
             for (int i = 0, count = actorLists.Count; i < count; i++)
             {
                 if (actorLists[i].PlayData.LineEnable)
+                {
                         MelreLix.HighlightingSystem.SetOutline(actorLists[i].GetSkinnedMeshRenderer(), MelreLix.ShaderUtility.OUTLINE_COLOR_GREEN, false, _OutLineAmount);
+                        actorLists[i].PlayData.LineEnable = false;
+                        actorLists[i].PlayData.PreLineEnable = false;
+                }
             }
     }
 
@@ -1292,7 +1296,7 @@ public class UserSkill
             Actor targetActor = ActorManager.Instance.GetActor(_targetActorLists[i]);
             if (targetActor == null)
                 continue;
-            if(targetActor.PlayData.isDie())
+            if(targetActor.PlayData.isDie() && _battle_skill_info.eSkillType != Teldetec.COMMON.SkillType.REVIVAL)
                 continue;
             if (targetActor.PlayData.IsFighting == false)
                 continue;
