@@ -743,7 +743,7 @@ public class PassiveManager : NrTSingleton<PassiveManager>
 				}
 				
 				// 나 자신은 패스 
-				if( COMMON_Type.IsMyChar( User.Instance.UserID, ActorList[i].UserID , User.Instance.eRoomType, ActorList[i].PlayData.BattleSlot ) == true ) {
+				if( _actor.CharUnique == ActorList[i].CharUnique ) {
 					continue;
 				}				
 				
