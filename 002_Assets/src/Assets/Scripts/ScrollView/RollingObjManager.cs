@@ -270,6 +270,7 @@ namespace ScrollGrid
 
 		public int GetCurrentStartDataIdxInScrollView_HeightLength( bool isTop )
 		{
+			bool isStartIdxFound = false;
 			if( _rollingObjList == null )
 				return RollingObject.DEFAULT_IDX;
 
@@ -299,8 +300,11 @@ namespace ScrollGrid
 
 				if( objectBounds.extents.y > -constraintOffset.y )
 				{
-					if( currentStartDataIdx == 0 )
+					if( isStartIdxFound == false )
+					{
 						currentStartDataIdx = rollingObj._idx;
+						isStartIdxFound = true;
+					}
 
 					if( currentStartDataIdx > rollingObj._idx )
 						currentStartDataIdx = rollingObj._idx;
