@@ -278,7 +278,7 @@ namespace PROTOCOL
 						if(pkRewardItemInfo.IsItemAtb(512L)
 						   && iCurItemSlot >= 0 && uiItemReward.GetItemCount() == 1)
 						{
-							User.Instance.ShowPackItemRandom(pkRewardItemInfo, rewardItem[0], bReceiveRewardItem, true, string.Empty);
+							User.Instance.ShowPackItemRandom(pkRewardItemInfo, rewardItem[iCurItemSlot], bReceiveRewardItem, true, string.Empty);
 							UIFormManager.Instance.CloseUIForm<UIItemReward_View>("ItemReward_View");
 							UIFormManager.Instance.CloseUIForm<UIItem_Recommend>("Item_Recommend");
 						}
@@ -560,7 +560,7 @@ namespace PROTOCOL
                                 if (pkItemInfo.IsItemAtb(512L)
                                     && iCurItemSlot >= 0)
                                 {
-                                    User.Instance.ShowPackItemRandom(pkItemInfo, rewardItem[0], bReceiveRewardItem, false, string.Empty);
+                                    User.Instance.ShowPackItemRandom(pkItemInfo, rewardItem[iCurItemSlot], bReceiveRewardItem, false, string.Empty);
                                 }
                                 else
                                 {
