@@ -303,8 +303,8 @@ public class UIEnterBattle_Scenario : UIForm
 		
 		if ( m_BattleInfo == null )
 			Debug.LogError( "SetScenarioInfo BattleInfo == null:" + _i32BattleMapID + " : " + _i32Floor + " : " + _i16CurrDifficultLevel );
-
-		m_lbNeedWill.text = StringBuilder.StringFormat( "x {0}", m_BattleInfo.i32NeedWill ) ;
+		else
+			m_lbNeedWill.text = StringBuilder.StringFormat( "x {0}", m_BattleInfo.i32NeedWill ) ;
 
 		NrTableBattle_Map_Info mapInfo = NrTSingleton< TableBattle_Map_Info >.Instance.Get( _i32ScenarioID, i32BattleMapID );
 		if ( mapInfo != null )
