@@ -22,6 +22,14 @@ public static partial class NGUITools
 		for (int i = 0; i < t.childCount; ++i) t.GetChild(i).gameObject.SetActive(state);
 	}
 
+	public static GameObject GetRoot(GameObject go)
+	{
+		if (go == null) return null;
+		Transform t = go.transform;
+		while (t.parent != null) t = t.parent;
+		return t.gameObject;
+	}
+
 	public static GameObject AddChild(GameObject parent)
 	{
 		GameObject go = new GameObject();

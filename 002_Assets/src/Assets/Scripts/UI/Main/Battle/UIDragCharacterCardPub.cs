@@ -10,6 +10,7 @@ public class UIDragCharacterCardPub : MonoBehaviour
 	void Start()
 	{
 		_uiDragScrollView = GetComponent<UIDragScrollView>();
+		_targetPosition = NGUITools.GetRoot(gameObject);
 	}
 
 	public void Init(BoxCollider boxCollider)
