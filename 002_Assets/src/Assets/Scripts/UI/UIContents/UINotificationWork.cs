@@ -235,7 +235,10 @@ public class NotificationWork
 		}
 		if (!this._isContainsNotifyData(contentsNotificationData) && contentsNotificationData.ContentNoticeState == Teldetec.COMMON.COMMON_Type.eCONTENTNOTICESTATE.CNS_SHOW && this._addNotification(contentsNotificationData))
 		{
-			this.m_ListContentNotice.Add(contentsNotificationData);
+			if (!this.m_ListContentNotice.Contains(contentsNotificationData))
+			{
+				this.m_ListContentNotice.Add(contentsNotificationData);
+			}
 		}
 	}
 
@@ -245,6 +248,10 @@ public class NotificationWork
 		if (contentsNotificationData.ContentNotice == Teldetec.COMMON.COMMON_Type.eCONTENTNOTICE.CN_CAMP)
 		{
 			result = this._addNotiNormal(contentsNotificationData);
+		}
+		else if (contentsNotificationData.ContentNotice == Teldetec.COMMON.COMMON_Type.eCONTENTNOTICE.CN_RAID)
+		{
+			result = this._addNotiRaid(contentsNotificationData);
 		}
 		return result;
 	}
