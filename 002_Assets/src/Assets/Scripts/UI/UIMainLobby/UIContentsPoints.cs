@@ -98,7 +98,7 @@ public class UIContentsPoints : MonoBehaviour
 
                     string dayRaidText = string.Format("{0}/{1}", dayRaidCount, 3);
 
-                    if (User.Instance.m_NewDepravityTempleManager.IsPlayState())
+                    if (dayRaidCount > 0)
                     {
                         _lbPointCount.text = dayRaidText;
 
