@@ -576,7 +576,7 @@ public class UIPVP_GuildBattleMatch : UIForm
         {
             for (int i = 0; i < 2; i++)
             {
-                if (!m_isCharLoad[i])
+                if (!m_isCharLoad[i] && m_go3DModel[i] == null)
                 {
                     m_go3DModel[i] = gameObject;
                     _SetFinishLoadChar(gameObject, i);
