@@ -98,9 +98,9 @@ public static class UIPanelCache
             return null;
         }
 
-        if (NGUITools.GetActive(panel.gameObject))
+        if (!NGUITools.GetActive(panel.gameObject))
         {
-            return null;
+            NGUITools.SetActive(panel.gameObject, true);
         }
 
         NGUITools.SetActiveChildren(panel.gameObject, false);
