@@ -68,7 +68,7 @@ public class UIAccessTerms : UIForm
 	{
 		base.Open();
 		
-		_SetComformButton(false);
+		_SetComformButton(_eATtype == eAccessTermsType.eLobby);
 		_toggleOk1.value = false;
 		_toggleOk2.value = false;
 		
@@ -103,19 +103,20 @@ public class UIAccessTerms : UIForm
 	{
 		_toggleOk1.gameObject.SetActive(isShow);
 		_toggleOk2.gameObject.SetActive(isShow);
+		_SetComformButton(!isShow);
 	}
 	
 	// 동의함 버튼
 	private void ConfirmAccess()
 	{
-		if( _toggleOk1.value == false )
+		if( _eATtype == eAccessTermsType.eCreateAccount && _toggleOk1.value == false )
 		{
 			string strText = TableTextBeforePatch.Instance.GetText("83");
 			UIFormManager.Instance.OpenNotify(strText, 2.5f, 0f);
 			return;
 		}
 		
-		if( _toggleOk2.value == false )
+		if( _eATtype == eAccessTermsType.eCreateAccount && _toggleOk2.value == false )
 		{
 			string strText = TableTextBeforePatch.Instance.GetText("84");
 			UIFormManager.Instance.OpenNotify(strText, 2.5f, 0f);
