@@ -41,6 +41,7 @@ public class PanelUtility
 			tgeneralAlpha.from = fFrom;
 			tgeneralAlpha.to = fTo;
 			tgeneralAlpha.duration = 0.5f;
+			tgeneralAlpha.onFinished.Clear();
 			tgeneralAlpha.ResetToBeginning();
 			tgeneralAlpha.PlayForward();
 			if( null != delegateFinish )
