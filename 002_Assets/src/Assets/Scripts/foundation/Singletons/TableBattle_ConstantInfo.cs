@@ -111,7 +111,7 @@ public class NrTableBattle_ConstantInfo
 		row.GetColumn(0, ref str);
 		this.BattleConstantType = NrTSingleton<TableManager>.Instance.GetBattleConstantTypeByString(str);
 		row.GetColumn(1, ref str);
-		this.Value = float.Parse(str);
+		this.Value = float.Parse(str, System.Globalization.CultureInfo.InvariantCulture);
 
 		return this.BattleConstantType;
 	}
