@@ -371,6 +371,12 @@ public class TableBattle_Map_Area : NrTSingleton<TableBattle_Map_Area>
 				case 3:
 					return kNrTableBattle_Map_Area.EnemyPos_3;
 
+				case 4:
+					return kNrTableBattle_Map_Area.EnemyPos_4;
+
+				case 5:
+					return kNrTableBattle_Map_Area.EnemyPos_5;
+
 				default:
 					return kNrTableBattle_Map_Area.EnemyPos_1;
 			}
@@ -411,6 +417,11 @@ public class TableBattle_Map_Area : NrTSingleton<TableBattle_Map_Area>
 			}
 		}
 		
+		if (iMax == int.MinValue)
+		{
+			return 0;
+		}
+
 		return UnityEngine.Random.Range(iMin, iMax + 1);
 	}
 
