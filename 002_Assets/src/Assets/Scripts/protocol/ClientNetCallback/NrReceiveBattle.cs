@@ -182,7 +182,10 @@ namespace PROTOCOL
                 }
             }
 
-            UIBattlePVP.Instance.SetFinishInfo(null, receivedPacket.BattleResult, 0, 0);
+            if (UIBattlePVP.Instance != null)
+            {
+                UIBattlePVP.Instance.SetFinishInfo(null, receivedPacket.BattleResult, 0, 0);
+            }
 
             //해금 시간 체크
             for (int idx = 0; idx < 20; idx++)
