@@ -543,7 +543,7 @@ namespace PROTOCOL
 
                 NrTableAchieve_Event_Info table = NrTSingleton<TableAchieve_Event_Info>.Instance.GetInfo(kPacket.Event_Info.AchievementIndex);
 
-                if (TsPlatform.IsEditor == true)
+                if (TsPlatform.IsEditor == true && table != null)
                 {
                     Debug.Log("GS_COMPLETE_ACHIEVEMENT_EVENT_ACK RewardItem  : " + table.CompleteRewardUnique + " ItemNum:" + table.CompleteRewardNum);
                 }
@@ -553,7 +553,7 @@ namespace PROTOCOL
                 ITEM[] addItemInfo = null;
                 bool isMail = false;
 
-                ITEM_INFO pkItemInfo = NrTSingleton<ItemManager>.Instance.GetItemInfo(table.CompleteRewardUnique);
+                ITEM_INFO pkItemInfo = (table != null) ? NrTSingleton<ItemManager>.Instance.GetItemInfo(table.CompleteRewardUnique) : null;
                 if (pkItemInfo != null && pkItemInfo.IsItemAtb((long)eITEM_ATB.IA_RANDOM_BOX) == false)
                 {
                     itemReward = UIFormManager.Instance.OpenUIForm<UIItemReward_View>("ItemReward_View", TsLoadRequest.LoadType.None);
@@ -621,7 +621,7 @@ namespace PROTOCOL
                                 }
                                 else
                                 {
-                                    User.Instance.ShowPackItemRandom(pkItemInfo, addItemInfo[0], isMail, true);
+                                    User.Instance.ShowPackItemRandom(pkItemInfo, addItemInfo[successItemReward_Index], isMail, true);
                                 }
                             }
                             else
