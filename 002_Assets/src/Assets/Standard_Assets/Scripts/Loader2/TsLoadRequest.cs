@@ -75,7 +75,7 @@ public class TsLoadRequest
     private void __AddExtension()
     {
         if (!_fileName.Contains("_mobile_and"))
-            _filePath += "_mobile_and";
+            _filePath = _filePath.EndsWith(".assetbundle") ? _filePath.Substring(0, _filePath.Length - ".assetbundle".Length) + "_mobile_and.assetbundle" : _filePath + "_mobile_and";
         if (!_filePath.Contains(".assetbundle"))
             _filePath += ".assetbundle";
     }
