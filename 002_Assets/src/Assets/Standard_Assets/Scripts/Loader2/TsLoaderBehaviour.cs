@@ -76,7 +76,10 @@ public class TsLoaderBehaviour : MonoBehaviour
 
     private void ReferCountAdd(TsLoader loader)
     {
-        loader.LoadObject.Increment();
+        if (loader.LoadObject != null)
+        {
+            loader.LoadObject.Increment();
+        }
     }
 
     void OnDestroy()
@@ -92,7 +95,10 @@ public class TsLoaderBehaviour : MonoBehaviour
         {
             for (int i = 0; i < loaders.Count; i++)
             {
-                loaders[i].LoadObject.Decrement();
+                if (loaders[i].LoadObject != null)
+                {
+                    loaders[i].LoadObject.Decrement();
+                }
             }
         }
     }
