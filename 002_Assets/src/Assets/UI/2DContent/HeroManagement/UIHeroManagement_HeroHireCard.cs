@@ -319,6 +319,12 @@ public class UIHeroManagement_HeroHireCard : MonoBehaviour
 	void _addCondition(NrTableHero_Unlock_Info nrUnlockInfo )
 	{
 		byte addCondition = 0;
+		for( int i = 0; i < _lbHeroTerm.Length; i++ )
+		{
+			if( _lbHeroTerm[ i ] != null )
+				_lbHeroTerm[ i ].gameObject.SetActive( false );
+		}
+
 		for( int i = 0; i < nrUnlockInfo.i16ConditionUnique.Length; i++ )
 		{
 			if( nrUnlockInfo.i16ConditionUnique.Length <= i )
@@ -385,7 +391,10 @@ public class UIHeroManagement_HeroHireCard : MonoBehaviour
 				, NrTSingleton<TableText>.Instance.GetTextByUnlockCondition( "21" ), "item", _item.strName, "num", nrUnlockInfo.i64NeddItemNum );
 
 			if( addCondition < _lbHeroTerm.Length && _lbHeroTerm[ addCondition ] != null )
+			{
+				_lbHeroTerm[ addCondition ].gameObject.SetActive( true );
 				_lbHeroTerm[ addCondition ].text = string.Format( "{0}{1}", strPrefix, strUIText );
+			}
 		}
 	}
 	
