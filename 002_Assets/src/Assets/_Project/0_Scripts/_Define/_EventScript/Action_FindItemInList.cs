@@ -159,6 +159,8 @@ public class Action_FindItemInList : EventTriggerSystem.Action
             }
 
             _goGrid = GameObject.Find(GridName);
+            if (_goGrid != null)
+                _CheckGridType();
             return true;
         }
 
