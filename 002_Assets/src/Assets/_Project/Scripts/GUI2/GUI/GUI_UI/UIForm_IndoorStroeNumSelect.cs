@@ -92,6 +92,7 @@ public class UIIndoorStoreNumSelect : UIForm
 		}
 		
 		m_eStoreSelectWeapon		= eStoreSelectWeapon;
+		m_ItemInfo_Need				= itemInfo;
 
 		m_sPriceIcon.gameObject.SetActive(true);
 		m_sPriceIcon.spriteName		= itemInfo.strIconFile;
@@ -172,7 +173,7 @@ public class UIIndoorStoreNumSelect : UIForm
 
 	private long GetItemNum_Need(long i64ItemNum)
 	{
-		long i64ItemNum_Need			= m_Item_Store.i64ItemNum_Need;
+		long i64ItemNum_Need			= m_Item_Store.i64ItemNum_Need * i64ItemNum;
 		NrTableItem_Store_Progressive item_store_Progressive	= null;
 
 		if(m_Item_Store.i32ItemUnique_Need == (int)eSTORE_CONSUME_ITEM.eSTORE_CONSUME_HEART &&
