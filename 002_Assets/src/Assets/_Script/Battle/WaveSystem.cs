@@ -415,7 +415,7 @@ public class WaveSystem
                             enemy.INVOKE_TIME = enemyInfo.INVOKE_TIME;
                             if (enemy.PATROL_INDEX[0] == 0 || enemy.PATROL_INDEX[1] == 0)//정찰 컨디션에 정찰 타입이 잘못 입력 되어 있을 경우
                             {
-                                enemyInfo.CREATE_TYPE = Teldetec.COMMON.eENEMY_CREATE_TYPE.ONCE;
+                                enemy.CREATE_TYPE = Teldetec.COMMON.eENEMY_CREATE_TYPE.ONCE;
                             }
 
                         }
@@ -511,6 +511,7 @@ public class WaveSystem
         }
 
         _waveWarpCount = 0;
+        _waveWarpActors.Clear();
         _startTime = Time.realtimeSinceStartup;
 
         //이벤트 던전이면
@@ -777,6 +778,7 @@ public class WaveSystem
     }
 
     private int _waveWarpCount = 0;
+    private HashSet<Actor> _waveWarpActors = new HashSet<Actor>();
     private void _GoToWarpGate()
     {
         Vector3 targetPosition = WarpEffectPosition();
@@ -818,7 +820,8 @@ public class WaveSystem
                         actor.navMeshAgent.enabled = false;
                 }
 
-                _waveWarpCount++;
+                if (_waveWarpActors.Add(actor))
+                    _waveWarpCount++;
             }
         }
 
@@ -873,7 +876,7 @@ public class WaveSystem
                 NrTableRaidAttackPoint RaidPoint = foundation.NrTSingleton<TableRaidAttackPoint>.Instance.Get_RaidAttackPointInfo((long)_siBattleMapID, (long)_siWaveMap, 0L);
                 for (int j = 0; j < 20; j++)
                 {
-                    if (j > RaidPoint.GetCount())
+                    if (j >= RaidPoint.GetCount())
                     {
                         actor.TargetPoint[j] = Vector3.zero;
                     }
