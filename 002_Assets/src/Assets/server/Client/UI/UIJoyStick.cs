@@ -54,6 +54,7 @@ public class UIJoyStick : MonoBehaviour {
 
         _cSendPacketTime.Set(0.2f);
         _v3Destination = Vector3.zero;
+        _v3OriginPosition = gameObject.transform.localPosition;
         InitJoyStickPosition();
     }
 
