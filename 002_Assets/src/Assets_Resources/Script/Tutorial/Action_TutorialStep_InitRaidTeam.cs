@@ -102,7 +102,7 @@ public class Action_TutorialStep_InitRaidTeam : ITutorialStep
                 }
             }
 
-            if (nFinish == actors.Count)
+            if (actors.Count > 0 && nFinish == actors.Count)
             {
                 CameraBattle.Instance.SetWaveClearEvent(false, actors[0].CharUnique);
 
