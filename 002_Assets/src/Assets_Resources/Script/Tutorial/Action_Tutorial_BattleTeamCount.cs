@@ -154,7 +154,7 @@ public class Action_Tutorial_BattleTeamCount : EventTriggerSystem.Action
 
         User.clBattleState_Info saveHero = new User.clBattleState_Info();
         saveHero.i32BattleStateType = (int)eBattleStateType.eBattleStateType_RaidBattle;
-        saveHero.arrI64HeroID[1] = heroBattleState.i64HeroID[1];
+        saveHero.arrI64HeroID[0] = heroBattleState.i64HeroID[0];
         User.Instance.Send_GS_BATTLESTATE_HERO_REQ(saveHero);
 
         if (heroBattleState.i64HeroID[0] == 0) return;
@@ -192,7 +192,7 @@ public class Action_Tutorial_BattleTeamCount : EventTriggerSystem.Action
 
         User.clBattleState_Info saveHero = new User.clBattleState_Info();
         saveHero.i32BattleStateType = (int)eBattleStateType.eBattleStateType_PvPBattle;
-        saveHero.arrI64HeroID[1] = heroBattleState.i64HeroID[1];
+        saveHero.arrI64HeroID[0] = heroBattleState.i64HeroID[0];
         User.Instance.Send_GS_BATTLESTATE_HERO_REQ(saveHero);
 
         if (heroBattleState.i64HeroID[0] == 0) return;
