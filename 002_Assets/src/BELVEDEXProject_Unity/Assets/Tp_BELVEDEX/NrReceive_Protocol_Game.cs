@@ -295,7 +295,7 @@ namespace PROTOCOL
                         {
                             Debug.LogError("heroUnlockInfo null");
                         }
-                        if (heroUnlockInfo == null || User.Instance.HerosInvetory.GetHeroInfoByHeroGroup(heroUnlockInfo.i16HeroGroup) != null)
+                        if (heroUnlockInfo != null && User.Instance.HerosInvetory.GetHeroInfoByHeroGroup(heroUnlockInfo.i16HeroGroup) != null)
                         {
                             clHeroInfo heroInfo = User.Instance.HerosInvetory.GetHeroInfoByHeroGroup(heroUnlockInfo.i16HeroGroup);
                             NrTableCharInfo charInfo = NrTSingleton<TableCharInfo>.Instance.Get(heroUnlockInfo.i32CharKind);
