@@ -239,6 +239,8 @@ public class UIItemDetailPopup
 
         _btnEquip[0].onClick.Clear();
         _btnEquip[0].onClick.Add(new EventDelegate(new EventDelegate.Callback(BtnClick_ChangeEquipItem)));
+        _btnEquip[1].onClick.Clear();
+        _btnEquip[1].onClick.Add(new EventDelegate(new EventDelegate.Callback(BtnClick_ChangeEquipItem2)));
 
         _item.AddItem(item);
         _eEquipItemPosType = equipPosType;
