@@ -73,7 +73,7 @@ namespace PROTOCOL
                             UIFormManager.Instance.OpenNotify (NrTSingleton<TableText>.Instance.GetTextByNotify ("227") , 1.5f);
                         }
                         else
-                            User.Instance.ShowPackItemRandom(equippedReward, reward_items[0], rewardPostItem, true);
+                            User.Instance.ShowPackItemRandom(equippedReward, reward_items[index], rewardPostItem, true);
                     }
                     else
                     {
