@@ -252,7 +252,7 @@ namespace GameStage
 						int.TryParse(localToken[i], out local);
 						_bAppDownLoad = _CheckVersion(local, server);
 
-						if (_bAppDownLoad)
+						if (_bAppDownLoad || local > server)
 							break;
 					}
 				}
