@@ -89,6 +89,7 @@ public class UIWearableUseItemList : UIForm
             if (tableInfo.i32BattleSkillUnique <= 0) continue;
             if (item0 != null && item0.i32ItemUnique == items[i].i32ItemUnique) continue;
             if (item1 != null && item1.i32ItemUnique == items[i].i32ItemUnique) continue;
+            insertList.Add(items[i]);
         }
         _gridItemList.Init(_listUseItem, _objListItem);
         _gridItemList.InsertRange(0, insertList);
