@@ -78,8 +78,8 @@ public class StgBattlePVP : StageBase
 		// 길드캠프 배경지도
 		if (User.Instance.ContentsType == Define.eContentsType.Guild)
 		{
-			bundlePath = StringBuilder.StringFormat("bundle/map/guild_camp{0}.assetbundle", new object[] { TsPlatform.GetPlatformfix() });
-			StartTaskSerial(CommonTasks.LoadLevelSubScene(bundlePath, TsBundle.Option.IndependentFromStageStackName, true));
+			string guildBundlePath = StringBuilder.StringFormat("bundle/map/guild_camp{0}.assetbundle", new object[] { TsPlatform.GetPlatformfix() });
+			StartTaskSerial(CommonTasks.LoadLevelSubScene(guildBundlePath, TsBundle.Option.IndependentFromStageStackName, true));
 
 			StartTaskSerial(LightProbeSwitcher.Instance.Load(LightProbeSwitcher.LightProbeMapKey.eLightProbeMapKey_GuildCamp, string.Empty
 				));
