@@ -1903,14 +1903,13 @@ public class UIHeroManagement_HeroInfo_CMovePanel : CMovePanel
             if (unlockcondition == null)
                 continue;
 
-            bEnough = false;
-            if (User.Instance.IsHeroUnlockConditionComplete(unlockconditionindex, unlockconditionvalue) == 0)
-                bEnough = true;
+            if (User.Instance.IsHeroUnlockConditionComplete(unlockconditionindex, unlockconditionvalue) != 0)
+                bEnough = false;
 
             iConditionCount++;
         }
 
-        bEnough = SetEvolveNeedItemInfo(evloveinfo.i32NeedItemUnique, evloveinfo.i64NeddItemNum, iConditionCount);
+        bEnough = SetEvolveNeedItemInfo(evloveinfo.i32NeedItemUnique, evloveinfo.i64NeddItemNum, iConditionCount) && bEnough;
 
         return bEnough;
     }
