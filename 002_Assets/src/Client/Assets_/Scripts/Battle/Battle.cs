@@ -1021,11 +1021,11 @@ public class Battle : MonoBehaviour
 
         if (_isRBTeamFightPower)
         {
-            if (atkActor.PlayData.CharInfo.eChartype == Teldetec.COMMON.eCharType.Enemy)
+            if (atkActor.PlayData.CharInfo.eChartype == Teldetec.COMMON.eCharType.Enemy && !atkActor.PlayData.CharInfo.IsBoss())
             {
                 damage *= foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.GetFloatValue(Teldetec.COMMON.eBattleConstantType.RECOMMEND_BAMONSTER);
             }
-            else if (atkActor.PlayData.CharInfo.eChartype == Teldetec.COMMON.eCharType.Enemy)
+            else if (atkActor.PlayData.CharInfo.eChartype == Teldetec.COMMON.eCharType.Enemy && atkActor.PlayData.CharInfo.IsBoss())
             {
                 damage *= foundation.NrTSingleton<TableBattle_ConstantInfo>.Instance.GetFloatValue(Teldetec.COMMON.eBattleConstantType.RECOMMEND_BABOSS);
             }
