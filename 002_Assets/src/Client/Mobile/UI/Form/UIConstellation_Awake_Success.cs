@@ -162,6 +162,7 @@ public class UIConstellation_Awake_Success : UIForm
 		skillTree.SkillTreeSet(CharInfo.szSkillTreeGroup, heroConstellation, rarityByte);
 		User.Instance.HerosInvetory.GetHero_Ability(heroInfo.i64HeroID, ref itemAbility, ref charAbility, rarityByte);
 		
+		addHp = CBattleManager.Instance.GetStatValue(Hero_DetailInfo, itemAbility, charAbility, item_option, skillTree, eHERO_DETAIL_STAT.INC_HP);
 		_label_OldHP.text = StringBuilder.StringFormat("{0}", new object[] { (int)Math.Round((double)charAbility.MaxHP + addHp) });
 		
 		attackAdd = (int)CBattleManager.Instance.GetStatValue(Hero_DetailInfo, itemAbility, charAbility, item_option, skillTree, eHERO_DETAIL_STAT.INC_ATTACK);
