@@ -251,7 +251,8 @@ public class UIFriendDlg : CMovePanel
 		if (inn != null && inn.Visible == true)
 		{// 버튼에 갈때 클로즈 내부에서 처리
 			inn.SetPubState(UIIndoorInn.ePubState.eMain);
-			search.Close();
+			if (search != null)
+				search.Close();
 		}
 		else
 			User.Instance.IsEnterBuilding = false;
