@@ -690,6 +690,7 @@ public class UIPackagePopup : UIForm
 		}
 
 		PackagePopupManager.Instance.SetPopup_View(_NowPackagePopupType, _toggleCheck_DoNotView.value);
+		_DoNotView = _toggleCheck_DoNotView.value;
 	}
 
 	private void BtnClick_Withdraw()
