@@ -63,8 +63,6 @@ public class ActorCreateAgent
         tempModel.SetCharEquipItemData( temp ,isShowCap ,isShowDress );
         tempModel.CreateCharacter();
 
-        ObjectPools.Release(temp);
-
         actor.PlayData.MAX_HP = MaxHP;
         actor.PlayData.HP = HP;
 
@@ -165,6 +163,7 @@ public class ActorCreateAgent
             actor.PlayData.ElementType = elementType;
         }
 
+        ObjectPools.Release(temp);
         ObjectPools.Release(temp_Constellation);
     }
 
@@ -727,7 +726,7 @@ public class ActorCreateAgent
                 NrTableBattle_Map_Area tableMapArea = NrTSingleton<TableBattle_Map_Area>.Instance.Get(SpawnManager.Instance.CurrentScenarioID, SpawnManager.Instance.CurrentBattleMapID, User.Instance.RandomMapIndex);
                 if (tableMapArea != null)//카메라 시점하고 같은 방향으로만 움직이게 
                 {
-                    Vector3 vDir = tableMapArea.Camera_View - actor.transform.position;
+                    Vector3 vDir = tableMapArea.Camera_View - new Vector3( x, y, z );
                     vDir.y = 0;
                     actor.transform.localRotation = Quaternion.LookRotation(vDir);
                 }  
