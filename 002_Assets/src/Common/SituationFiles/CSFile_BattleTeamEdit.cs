@@ -3601,11 +3601,11 @@ public class UIBattleTeamEdit : UIForm
 
             if (_eBattleType == eBattleRoomType.eBattleRoomType_RAID)
             {
-                if (_isRaidMultiMode)
+                if (_isRaidMultiMode && slot + 1 < _vecAttributePosMulti.Length)
                 {
                     _uiHeroAttribute[slot].transform.localPosition = _vecAttributePosMulti[slot + 1];
                 }
-                else
+                else if (!_isRaidMultiMode && slot + 1 < _vecAttributePosRaid.Length)
                 {
                     _uiHeroAttribute[slot].transform.localPosition = _vecAttributePosRaid[slot + 1];
                 }                
@@ -3632,7 +3632,8 @@ public class UIBattleTeamEdit : UIForm
             }
             else
             {
-                _uiHeroAttribute[slot].transform.localScale = _vecAttributeScale[slot + 1];
+                if (slot + 1 < _vecAttributeScale.Length)
+                    _uiHeroAttribute[slot].transform.localScale = _vecAttributeScale[slot + 1];
             }
             
             if (_eBattleType != eBattleRoomType.eBattleRoomType_RAID)
@@ -4593,7 +4594,8 @@ public class UIBattleTeamEdit : UIForm
     {
         if (clRaidMemberData.UserID <= 0)
         {
-            _outRaidMemberData.Initialize();
+            if (null != _outRaidMemberData)
+                _outRaidMemberData.Initialize();
         }
         else
         {
