@@ -183,11 +183,11 @@ public class WorldBoss_AppearAction : MonoBehaviour
         CameraBattle.Instance.OnEnable();
 
         Actor actor = ActorManager.Instance.GetActor(User.Instance.FocusUnique);
-        if (null == actor) return;
+        if (null == actor) { _onFinish(); return; }
 
         NrTableBattle_Map_Area tMapArea = foundation.NrTSingleton<TableBattle_Map_Area>.Instance.Get(SpawnManager.Instance.CurrentScenarioID, SpawnManager.Instance.CurrentBattleMapID, User.Instance.RandomMapIndex);
 
-        float distance = tMapArea.Camera_Distance;
+        float distance = 0.0f;
         float fov = 45.0f;
         if (tMapArea != null)
         {
