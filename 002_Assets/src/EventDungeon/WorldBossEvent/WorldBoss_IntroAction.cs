@@ -26,7 +26,7 @@ class WorldBoss_IntroAction : UnityEngine.MonoBehaviour
 
         NrTableBattle_Map_Area tMapArea = foundation.NrTSingleton<TableBattle_Map_Area>.Instance.Get(SpawnManager.Instance.CurrentScenarioID, SpawnManager.Instance.CurrentBattleMapID, User.Instance.RandomMapIndex);
 
-        float distance = tMapArea.Camera_Distance;
+        float distance = 0.0f;
         float fov = 45.0f;
         if (tMapArea != null)
         {
