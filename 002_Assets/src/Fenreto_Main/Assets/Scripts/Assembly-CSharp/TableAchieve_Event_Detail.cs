@@ -64,6 +64,9 @@ public class TableAchieve_Event_Detail : NrTSingleton<TableAchieve_Event_Detail>
 		lock (_lock)
 		{
 			_dicAchievement_Type.Clear();
+			_dicAchievement_Detail.Clear();
+			_dicAchievement_Group.Clear();
+			_listAllData.Clear();
 			NDataReader dr = new NDataReader();
 			if (MonoPatch.Helper_TxtToGameData(strRootPath, filepath, ref dr))
 				CommonParse(dr);
@@ -149,7 +152,13 @@ public class TableAchieve_Event_Detail : NrTSingleton<TableAchieve_Event_Detail>
 				continue;
 			}
 
+			_dicAchievement_Type[eACHIEVEMENT_TYPE.MAX].Remove(data);
 			data.AchievementType = eData.EventType;
+			if (false == _dicAchievement_Type.ContainsKey(data.AchievementType))
+			{
+				_dicAchievement_Type.Add(data.AchievementType, new List<NrAchieve_Detail>());
+			}
+			_dicAchievement_Type[data.AchievementType].Add(data);
 		}
 	}
 }
