@@ -171,6 +171,7 @@ public class UIHeroMessageBox : UIForm
 			this._HeroMessagePortrait[2].HidePortrait(false);
 			this._HeroMessageBox[1].HideMessage(false);
 			this._HeroMessageBox[2].HideMessage(false);
+			this._HeroMessagePortrait[3].HidePortrait(false);
 			this._HeroMessagePortrait[0].SetScale(true);
 			this._HeroMessagePortrait[1].SetScale(false);
 		}
@@ -180,11 +181,13 @@ public class UIHeroMessageBox : UIForm
 			this._HeroMessagePortrait[2].HidePortrait(false);
 			this._HeroMessageBox[1].HideMessage(false);
 			this._HeroMessageBox[2].HideMessage(false);
+			this._HeroMessagePortrait[3].HidePortrait(false);
 			this._HeroMessagePortrait[0].SetScale(false);
 			this._HeroMessagePortrait[1].SetScale(true);
 		}
 		else if (type == TutorialManager.eMessageType.Npc)
 		{
+			this._HeroMessagePortrait[3].HidePortrait(false);
 			this._HeroMessagePortrait[(int)type].ShowPortrait(name, charcode, expression);
 			this._HeroMessagePortrait[0].HidePortrait(false);
 			this._HeroMessagePortrait[1].HidePortrait(false);
