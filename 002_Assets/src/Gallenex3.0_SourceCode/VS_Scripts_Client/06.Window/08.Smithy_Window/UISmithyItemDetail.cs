@@ -307,14 +307,14 @@ public class UISmithyItemDetail : UIForm
 		{
 			this._lbItemGrade.text = string.Empty;
 		}
-		if (itemInfo.eItemType == eItem_Type.ITEM_CLASS_GUILD_MOVE_TICKET)
+		if (itemInfo != null && itemInfo.eItemType == eItem_Type.ITEM_CLASS_GUILD_MOVE_TICKET)
 		{
 			this.SetActiveItemCount(false);
 			this._labelEquipButton.text = NrTSingleton<TableText>.Instance.GetTextByInterface("1140");
 			this._uiButton.onClick.Clear();
 			this._uiButton.onClick.Add(new EventDelegate(new EventDelegate.Callback(this.BtnClick_OpenTicket)));
 		}
-		else if (itemInfo.eItemType == eItem_Type.ITEM_CLASS_EQUIP)
+		else if (itemInfo != null && itemInfo.eItemType == eItem_Type.ITEM_CLASS_EQUIP)
 		{
 			this.SetActiveItemCount(true);
 			if (winState == UIItemDetailManager.eWindowState.eInventory)
@@ -362,7 +362,7 @@ public class UISmithyItemDetail : UIForm
 		this._uiSprite.spriteName = text;
 		this.m_i16ItemPos = i16ItemPos;
 		bool flag = true;
-		if (this._labelEquipButton.text.Equals(NrTSingleton<TableText>.Instance.GetText("interface", "1141")) && itemInfo.IsItemAtb(134217728L))
+		if (this._labelEquipButton.text.Equals(NrTSingleton<TableText>.Instance.GetText("interface", "1141")) && itemInfo != null && itemInfo.IsItemAtb(134217728L))
 		{
 			this._uiButton.isEnabled = false;
 			this._btnCountUp.isEnabled = false;
