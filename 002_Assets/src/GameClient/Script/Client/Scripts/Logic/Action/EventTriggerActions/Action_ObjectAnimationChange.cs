@@ -13,6 +13,8 @@ public class Action_ObjectAnimationChange : EventTriggerSystem.Action {
 	public override void Init()
 	{
 		GameObject go = GameObject.Find(ParentObjectName);
+		if (go == null)
+			return;
 		Transform tParent = go.transform;
 
 		var childCount = tParent.childCount;
