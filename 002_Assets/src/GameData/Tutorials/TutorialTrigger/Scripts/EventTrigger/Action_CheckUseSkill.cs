@@ -53,7 +53,16 @@ public class Action_CheckUseSkill : Action
         if( _targetActor == null)
         {
             _targetActor = ActorManager.Instance.GetActor_Kind( HeroKind);
-            if( _targetActor != null) { _targetSkill = _targetActor.SkillMgr.GetSkillByUnique( CheckSkillID); }
+            if( _targetActor != null)
+            {
+                _targetSkill = _targetActor.SkillMgr.GetSkillByUnique( CheckSkillID);
+                if( _targetSkill == null)
+                {
+                    _bError = true;
+                    _strError = MelreLix.StringBuilder.StringFormat( "Action_CheckUseSkill - Invalid Skill In Hero : Skill({0}), Hero({1})", CheckSkillID, HeroKind);
+                    return false;
+                }
+            }
             return true;
         }
 
