@@ -92,7 +92,7 @@ namespace PROTOCOL
 				return remainTotalDataSize;
 			}
 
-			if (actor.SkillMgr.GetSkillByIndex(nfy.i16SkillIndex).IsMultiDamage())
+			if (actor.SkillMgr.GetSkillByIndex(nfy.i16SkillIndex) != null && actor.SkillMgr.GetSkillByIndex(nfy.i16SkillIndex).IsMultiDamage())
 			{
 				actor.SkillMgr.GetSkillByIndex(nfy.i16SkillIndex).InitMultiDamagePos();
 				actor.SkillMgr.GetSkillByIndex(nfy.i16SkillIndex).InitRaidBossProjector_Count();
