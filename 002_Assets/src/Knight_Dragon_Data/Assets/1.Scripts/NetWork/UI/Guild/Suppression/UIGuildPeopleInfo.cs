@@ -84,8 +84,8 @@ public class UIGuildPeopleInfo
 					solCard[i].SetHeroElement(_pTable_CharInfo.ElementType);
 					solCard[i].SetCompareElement(eStageElementType);
 
-                    solCard[0].SetHeroElement(_pTable_CharInfo.ElementType);
-                    solCard[0].SetCompareElement(eStageElementType);
+                    solCard[i].SetHeroElement(_pTable_CharInfo.ElementType);
+                    solCard[i].SetCompareElement(eStageElementType);
 				}
 				else
 				{
