@@ -370,13 +370,15 @@ public class EffectManager {
                         return se;
                     }
                 }
+                se = null;
             }
         }
         else if (createEffect)
         {
             SFXEffect.BaseData baseData = EffectUtility.MakeEffectBaseData(effectCode);
             IncreaseEffectPool(baseData, EffectUtility.OnCallbak, effectCode, 1, false);
-            se = GetEffectPool(effectCode, 0f, true);
+            List<SFXEffect> list = _dicEffectPool[effectCode].effect;
+            if (list.Count > 0) se = list[list.Count - 1];
         }
         return se;
     }
