@@ -441,6 +441,8 @@ namespace MelreLix
 
                 if (_A._HeroSortData.i64HeroID != _B._HeroSortData.i64HeroID && User.Instance.GetLeaderHeroID() == _A._HeroSortData.i64HeroID)
                     return -1;
+                if (_A._HeroSortData.i64HeroID != _B._HeroSortData.i64HeroID && User.Instance.GetLeaderHeroID() == _B._HeroSortData.i64HeroID)
+                    return 1;
                 return 0;
             }
             else if (bIsCamp == true)
