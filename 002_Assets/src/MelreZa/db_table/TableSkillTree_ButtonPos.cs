@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using ValtaNix;
 using System.Runtime.InteropServices;
+using System.Globalization;
 
 using DarkTonic.MasterAudio;
 
@@ -27,7 +28,7 @@ public class NrTableSkillTree_ButtonPos
         {
             row.GetColumn(i+3, ref _tmp);
             _tmpcode = _tmp.Split('_');
-            ButtonPos[i] = new Vector3(float.Parse(_tmpcode[0]), float.Parse(_tmpcode[1]));
+            ButtonPos[i] = new Vector3(float.Parse(_tmpcode[0], CultureInfo.InvariantCulture), float.Parse(_tmpcode[1], CultureInfo.InvariantCulture));
         }
     }
 }
