@@ -98,7 +98,10 @@ public class EventCutSceneActorInfo
 		for ( int idx = 0; idx < 5; ++idx )
 		{
 			if ( positions.Length <= idx )
+			{
+				_MovePosition[idx] = Vector3.zero;
 				continue;
+			}
 
             _MovePosition[idx] = positions[idx];
 			if ( _MovePosition[idx] == Vector3.zero )
