@@ -299,6 +299,11 @@ public class UIHeroManagement_Constellation_HeroList : CMovePanel
 
     public override void Close()
     {
+        if (m_ConstellationLine == null)
+        {
+            return;
+        }
+
         int iCount = 27;
         for (int i = 0; i < iCount; ++i)
         {
