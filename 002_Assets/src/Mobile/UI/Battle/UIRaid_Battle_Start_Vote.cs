@@ -174,6 +174,10 @@ public class UIRaid_Battle_Start_Vote : UIForm
 				{
 					nrTableBattle_Map_Info = uIForm.GetBattleMapInfo();
 				}
+				if (nrTableBattle_Map_Info == null)
+				{
+					continue;
+				}
 				if (COMMON_Type.IsHardMode(nrTableBattle_Map_Info.MapID))
 				{
 					text = MelreLix.StringBuilder.StringFormat("{0} - {1}", nrTableBattle_Map_Info.strMapName, NrTSingleton<TableText>.Instance.GetTextByInterface("2494"));
