@@ -205,7 +205,7 @@ public class UIEnterBattle_Raid : UIForm
 
         PROTOCOL.GAME.GS_RANK_WEEKLY_REWARD_SEND_MAIL_REQ pSendPacket = Core.Memory.ObjectPools.Acquire<PROTOCOL.GAME.GS_RANK_WEEKLY_REWARD_SEND_MAIL_REQ>();
         pSendPacket.RankType = (int)Teldetec.COMMON.COMMON_Type.RankType.DAY_RAID;
-        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_RANK_WEEKLY_REWARD_REQ, pSendPacket);
+        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_RANK_WEEKLY_REWARD_SEND_MAIL_REQ, pSendPacket);
         Core.Memory.ObjectPools.Release(pSendPacket);
     }
 
