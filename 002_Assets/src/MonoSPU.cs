@@ -602,9 +602,9 @@ public class MonoSPU : MonoBehaviour
             dHp = fHP;
         }
 
-        if (User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_PVP && m_actor.PlayData.HP <= 10.0f)
+        if (User.Instance.eRoomType == eBattleRoomType.eBattleRoomType_PVP && dHp <= 10.0f)
         {
-            m_actor.PlayData.HP = 10.0f;
+            dHp = 10.0f;
         }
 
         m_actor.PlayData.SetHP(dHp, hitType);
@@ -1558,12 +1558,13 @@ public class MonoSPU : MonoBehaviour
 
         m_actor.PlayData.TargetActor = targetActor;
 
-		if (COMMON_Type.IsMyChar(User.Instance.UserID, m_actor.UserID, User.Instance.eRoomType, m_actor.PlayData.BattleSlot) == true)
+		if (COMMON_Type.IsMyChar(User.Instance.UserID, m_actor.UserID, User.Instance.eRoomType, m_actor.PlayData.BattleSlot) == true && m_actor.PlayData.TargetActor != null)
 			m_actor.PlayData.TargetActor.PlayData.SetDefaultGrid(true);
 
         if (m_actor.PlayData.CharInfo.eEnemyKind != eEnemyKind.BOSS_CREATURE_VALKYRIE3
             && m_actor.PlayData.CharInfo.eEnemyKind != eEnemyKind.NPC_VALKYRIE
-            && m_actor.PlayData.CharInfo.eEnemyKind != eEnemyKind.NPC_USER)
+            && m_actor.PlayData.CharInfo.eEnemyKind != eEnemyKind.NPC_USER
+            && m_actor.PlayData.TargetActor != null)
         {
             Vector3 targetPos = m_actor.PlayData.TargetActor.Position;
             targetPos.y = m_actor.Position.y;
@@ -1681,7 +1682,7 @@ public class MonoSPU : MonoBehaviour
 		if(m_actor.PlayData.CharInfo != null && m_actor.PlayData.CharInfo.IsCharAtb((long)CHAR_ATB.IS_NARELDRAKE) == true)
 		{
 			
-			Vector3 targetPos = m_actor.PlayData.TargetActor.Position;
+			Vector3 targetPos = (m_actor.PlayData.TargetActor != null) ? m_actor.PlayData.TargetActor.Position : TargetPosition;
 			targetPos.y = m_actor.Position.y;
 			
 			transform.LookAt(targetPos, Vector3.up);
@@ -1798,7 +1799,7 @@ public class MonoSPU : MonoBehaviour
         if (COMMON_Type.IsMyChar(User.Instance.UserID, m_actor.UserID, User.Instance.eRoomType, m_actor.PlayData.BattleSlot) == true && m_actor.PlayData.TargetActor != null)
             m_actor.PlayData.TargetActor.PlayData.SetDefaultGrid(false);
 
-		if(m_actor.PlayData.CharInfo.eEnemyKind >= eEnemyKind.Boss)
+		if(m_actor.PlayData.CharInfo.eEnemyKind >= eEnemyKind.Boss && m_actor.PlayData.TargetActor != null)
 		{
 			m_actor.PlayData.TargetActor.PlayData.LineEnable = false;
 			MelreLix.HighlightingSystem.SetOutline(m_actor.PlayData.TargetActor.GetSkinnedMeshRenderer(), Color.red, false );
@@ -1941,7 +1942,7 @@ public class MonoSPU : MonoBehaviour
 
         m_actor.PlayData.TargetActor = ActorManager.Instance.GetActor( targetUniqeID );
 
-        if (COMMON_Type.IsMyChar(User.Instance.UserID, m_actor.UserID, User.Instance.eRoomType, m_actor.PlayData.BattleSlot) == true)
+        if (COMMON_Type.IsMyChar(User.Instance.UserID, m_actor.UserID, User.Instance.eRoomType, m_actor.PlayData.BattleSlot) == true && m_actor.PlayData.TargetActor != null)
             m_actor.PlayData.TargetActor.PlayData.SetDefaultGrid(true);
 
             if (m_actor.PlayData.CharPose == Pose.BATTLE)
@@ -2201,6 +2202,9 @@ public class MonoSPU : MonoBehaviour
         }
 
 		
+		if (m_Skill == null || m_Skill.Skill_Info == null)
+			return true;
+
 		if (m_Skill.Skill_Info.eSkillType == SkillType.DEBUFF_FIELD_MOVE)
 		{
 			// 타겟을 따라가기
@@ -2290,12 +2294,13 @@ public class MonoSPU : MonoBehaviour
         IsHit = false;
         _cHitTime.Stop();
 
-        m_Skill.InitNonTargetAreaPos();
+        if (m_Skill != null)
+            m_Skill.InitNonTargetAreaPos();
 		_animationEventFunction.CheckHitData();
         
         m_actor.SetAnimationSpeed(1.0f);
 
-        if (m_Skill.SKill_Position.Camera_ChangePosition != Vector3.zero)
+        if (m_Skill != null && m_Skill.SKill_Position.Camera_ChangePosition != Vector3.zero)
         {
             if (User.Instance.RoomState != eBattleRoomState.ATTACK_TROOP)
             {
@@ -2306,6 +2311,7 @@ public class MonoSPU : MonoBehaviour
 		m_actor.animator.cullingMode = AnimatorCullingMode.CullUpdateTransforms;
  
         if (m_actor.PlayData.CharInfo.eEnemyKind == eEnemyKind.BOSS_CREATURE_VALKYRIE3
+            && m_Skill != null && m_Skill.Skill_Info != null
             && m_Skill.Skill_Info.eProjectorType == ProjectorType.PROJECTOR_BOX_TYPE
             && m_Skill.Skill_Info.eTargetType == TargetType.MULTI )
         {
@@ -2345,7 +2351,7 @@ public class MonoSPU : MonoBehaviour
 
         m_Skill = m_actor.SkillMgr.GetSkillByIndex(i16SkillIndex);
 
-        if (m_Skill == null) { Debug.LogError("EnterCasting == null " + i16SkillIndex + " " + m_actor.name + " CharUnique:" + m_actor.CharUnique); }
+        if (m_Skill == null) { Debug.LogError("EnterCasting == null " + i16SkillIndex + " " + m_actor.name + " CharUnique:" + m_actor.CharUnique); return; }
 
         // 스킬 쿨타이밍 GUI표시
         long skillUnique = m_Skill.Skill_Unique;
