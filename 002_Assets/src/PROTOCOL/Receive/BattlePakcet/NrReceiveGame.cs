@@ -167,7 +167,7 @@ namespace PROTOCOL
 						{
 							User.Instance.i16HeroGetConditionUnique = (short)cl_ITEM_DATA.i32SenderIndex;
 							NrTableHero_Unlock_Info heroUnlockInfo = foundation.NrTSingleton<TableHero_Unlock_Info>.Instance.GetHeroUnlockInfo(User.Instance.i16HeroGetConditionUnique);
-							if (heroUnlockInfo == null || User.Instance.HerosInvetory.GetHeroInfoByHeroGroup(heroUnlockInfo.i16HeroGroup) != null)
+							if (heroUnlockInfo != null && User.Instance.HerosInvetory.GetHeroInfoByHeroGroup(heroUnlockInfo.i16HeroGroup) != null)
 							{
 								clHeroInfo heroInfoByHeroGroup = User.Instance.HerosInvetory.GetHeroInfoByHeroGroup(heroUnlockInfo.i16HeroGroup);
 								NrTableCharInfo nrTableCharInfo = foundation.NrTSingleton<TableCharInfo>.Instance.Get(heroUnlockInfo.i32CharKind);
