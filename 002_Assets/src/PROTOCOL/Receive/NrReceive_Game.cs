@@ -44,7 +44,8 @@ namespace PROTOCOL
 						var bAdd = User.Instance.SetItemAddDec(kItemData, true);
 						if (true == bAdd)
 						{
-							nGiftItemIndex = i;
+							if (0 > nGiftItemIndex)
+								nGiftItemIndex = i;
 							kGiftItem[i] = kItemData.clItem;
 
 							if (0 < kItemData.i16MailType)
@@ -144,11 +145,11 @@ namespace PROTOCOL
 						{
 							if (COMMON_Type.eITEMPACK_GETTPYE.WHEEL != kItemInfo.eItemPack_GetType)
 							{
-								ITEM_INFO kGiftItemInfo = NrTSingleton<ItemManager>.Instance.GetItemInfo(kGiftItem[0].i32ItemUnique);
+								ITEM_INFO kGiftItemInfo = NrTSingleton<ItemManager>.Instance.GetItemInfo(kGiftItem[nGiftItemIndex].i32ItemUnique);
 								if (kItemInfo.GetItemRankType() != eITEM_RANK_TYPE.NONE ||
 									kGiftItemInfo.GetItemRankType() != eITEM_RANK_TYPE.NONE)
 								{
-									User.Instance.ShowPackItemRandom(kItemInfo, kGiftItem[0], bIsExistSender, true, string.Empty);
+									User.Instance.ShowPackItemRandom(kItemInfo, kGiftItem[nGiftItemIndex], bIsExistSender, true, string.Empty);
 									UIFormManager.Instance.CloseUIForm<UIItemReward_View>("ItemReward_View");
 								}
 							}
