@@ -151,6 +151,8 @@ public class MonoAPUBoss : MonoBehaviour
             return ;
         if(ActionType == eSearchActionType.eSTAY && m_actor.MonoSpuSingle.StateID != MonoSPU_Single.eStateID.STAY)
             return;
+        if (ActionType == eSearchActionType.eTARGET_DIE_AFTER && m_targetActor != null && !m_targetActor.PlayData.isDie())
+            return;
 
         m_targetActor = null;
         m_targetUnique = 0;
