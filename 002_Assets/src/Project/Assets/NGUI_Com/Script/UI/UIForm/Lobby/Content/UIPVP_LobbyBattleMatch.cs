@@ -784,7 +784,7 @@ public class UIPVP_LobbyBattleMatch : UIForm
 			{
 				for (int i = 0; i < (int)eBATTLE_PVP_USER_COUNT.eBATTLE_PVP_USER_COUNT; ++i)
 				{
-					if (m_isCharLoad[i] == false)
+					if (m_isCharLoad[i] == false && m_go3DModel[i] == null)
 					{
 						m_go3DModel[i] = model;
 						_SetFinishLoadChar(model, i);
