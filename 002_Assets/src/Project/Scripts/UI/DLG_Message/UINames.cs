@@ -283,6 +283,7 @@ public class UINames : UIForm
 			{
 				TEXT._criticalSprite = null;
 				_criticalImg.Release();
+				_criticalImg = null;
 			}
 		}
 	}
