@@ -65,8 +65,6 @@ public class UISmithy_Item_Transcend : UIForm
 	{
 		this.Close();
 		
-		this.Initialize();
-		
 		UIIndoorSmithy  indoorSmithy = UIFormManager.Instance.GetUIForm<UIIndoorSmithy> ("Lobby_InDoor_Smithy", "UI Root (2D)", TsLoadRequest.LoadType.None);
 
         if (indoorSmithy != null)
@@ -84,6 +82,8 @@ public class UISmithy_Item_Transcend : UIForm
 			
 			indoorSmithy.Back_ItemSelect(oeState);
 		}
+		
+		this.Initialize();
 	}
 	
 	public override void CallbackClose()
@@ -752,7 +752,7 @@ public class UISmithy_Item_Transcend_TranscendWindow_CMovePanel : CMovePanel
 			                                                                               TableItem_Evolution_Group_Link.eGROUP_TYPE.TRANS);
 			ITEM_INFO		clItemInfo_Next = NrTSingleton<ItemManager>.Instance.GetItemInfo(i32NextUnique);
 
-			if (clItemInfo_Next == null && isNoMaterial)
+			if (clItemInfo_Next == null)
 			{
 				this._initCost();
 				return;
