@@ -88,7 +88,7 @@ public class UICutScene_ItemMake : UIForm
 	{
         SFXEffect.BaseData data = EffectUtility.MakeEffectBaseData( _anchorCenter.gameObject, "FX_DIRECT_GUILDITEM" );
 		
-		SFXEffect effect = EffectManager.Instance.CreateEffect( data, _EffectCallback );
+		SFXEffect effect = _sfxEffect = EffectManager.Instance.CreateEffect( data, _EffectCallback );
 		effect.transform.localScale = Vector3.one;
 
         if (true == _isInGuild)
