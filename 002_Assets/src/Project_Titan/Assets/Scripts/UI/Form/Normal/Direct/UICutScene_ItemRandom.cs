@@ -157,7 +157,7 @@ public class UICutScene_ItemRandom : UIForm
         }
 
         if (_effect != null)
-            Destroy(_effect);
+            Destroy(_effect.gameObject);
 
         _effect = null;
     }
