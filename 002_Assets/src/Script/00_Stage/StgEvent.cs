@@ -140,7 +140,10 @@ namespace GameStage
 				}
 
 				_LoadedMap.MapObject = mapObject;
-				_LoadedMap.MapObject.SetActive(false);
+				if (_LoadedMap.MapObject != null)
+				{
+					_LoadedMap.MapObject.SetActive(false);
+				}
 			}
 
 			info.EventMapLoadInfo = _LoadedMap;
