@@ -68,6 +68,10 @@ public partial class ActorPartLoad : MonoBehaviour
 
     public void LoadNewChar(int charKind, bool isHigh)
     {
+        _isLoadAnimation = false;
+        _isLoadSkeleton = false;
+        _isLoadModelMesh = false;
+        _isLoadItemWeapon = false;
         _eCharLoadType = CharLoadType.eNewChar;
         _loadProcessStep = eProcessStep.ANIMATION;
 		_charKind = charKind;
