@@ -385,13 +385,13 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
         if (item.PHY_Defense != 0)
         {
             m_StringBuilder.AppendFormat("{0}\n", item.PHY_Defense);
-			strInfo 		= MelreLix.StringBuilder.StringFormat("[ffe082]{0}\n", foundation.NrTSingleton<TableText>.Instance.GetText("interface", "1062"));
+			strInfo 		+= MelreLix.StringBuilder.StringFormat("[ffe082]{0}\n", foundation.NrTSingleton<TableText>.Instance.GetText("interface", "1062"));
         }
 
         if (item.MAG_Defense != 0)
         {
             m_StringBuilder.AppendFormat("{0}\n", item.MAG_Defense);
-			strInfo 		= MelreLix.StringBuilder.StringFormat("[ffe082]{0}\n", foundation.NrTSingleton<TableText>.Instance.GetText("interface", "1063"));
+			strInfo 		+= MelreLix.StringBuilder.StringFormat("[ffe082]{0}\n", foundation.NrTSingleton<TableText>.Instance.GetText("interface", "1063"));
         }
 
         eITEM_POSTYPE eItemPosType = Define_Item.GetItemPosTypeByItemType(itemInfo.eItemType);
@@ -400,14 +400,14 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
         {
             if (itemInfo.GetWeaponType() == eHeroWeaponType)
             {
-				strInfo 		=    MelreLix.StringBuilder.StringFormat("[ffe082]{0}\n", foundation.NrTSingleton<TableText>.Instance.GetText("interface", "1064"));
+				strInfo 		+=    MelreLix.StringBuilder.StringFormat("[ffe082]{0}\n", foundation.NrTSingleton<TableText>.Instance.GetText("interface", "1064"));
                 string strWeaponType = Define_Item.GetWeaponTypeToString(itemInfo.GetWeaponType());
                 m_StringBuilder.AppendFormat("{0}\n", strWeaponType);
                 uilabelEquipState1.text = string.Empty;
             }
             else
             {
-				strInfo 		= MelreLix.StringBuilder.StringFormat("[ffe082]{0}\n", foundation.NrTSingleton<TableText>.Instance.GetText("interface", "1064"));
+				strInfo 		+= MelreLix.StringBuilder.StringFormat("[ffe082]{0}\n", foundation.NrTSingleton<TableText>.Instance.GetText("interface", "1064"));
                 string strWeaponType = Define_Item.GetWeaponTypeToString(itemInfo.GetWeaponType());
                 m_StringBuilder.AppendFormat("[ffffff]{0}\n", strWeaponType);
 
@@ -418,7 +418,7 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
         {
             if (eItemPosType == eITEM_POSTYPE.INVEN_EQUIPMENT)
             {
-				strInfo 		= MelreLix.StringBuilder.StringFormat("{0}\n", foundation.NrTSingleton<TableText>.Instance.GetText("interface", "1064"));
+				strInfo 		+= MelreLix.StringBuilder.StringFormat("{0}\n", foundation.NrTSingleton<TableText>.Instance.GetText("interface", "1064"));
                 m_StringBuilder.AppendFormat("{0}\n", Define_Item.GetWeaponTypeToString(itemInfo.GetWeaponType()));
             }
             uilabelEquipState1.text = string.Empty;
@@ -430,13 +430,13 @@ public class ItemManager : foundation.NrTSingleton<ItemManager>
             if (rt >= 0)
             {
                 m_StringBuilder.AppendFormat("[ffffff]{0}", itemInfo.i16UseLevel);
-				strInfo 		= MelreLix.StringBuilder.StringFormat("[ffe082]{0}", foundation.NrTSingleton<TableText>.Instance.GetText("interface", "1066"));
+				strInfo 		+= MelreLix.StringBuilder.StringFormat("[ffe082]{0}", foundation.NrTSingleton<TableText>.Instance.GetText("interface", "1066"));
                 uilabelEquipState2.text = string.Empty;
             }
             else
             {
 				m_StringBuilder.AppendFormat("{0}{1}", "[ffffff]", itemInfo.i16UseLevel);
-			strInfo 		= MelreLix.StringBuilder.StringFormat("{0}{1}", "[ffe082]", foundation.NrTSingleton<TableText>.Instance.GetText("interface", "1066"));
+			strInfo 		+= MelreLix.StringBuilder.StringFormat("{0}{1}", "[ffe082]", foundation.NrTSingleton<TableText>.Instance.GetText("interface", "1066"));
 				uilabelEquipState2.text	= MelreLix.StringBuilder.StringFormat("{0}{1}", "[F60403]", foundation.NrTSingleton<TableText>.Instance.GetText("interface", "1065"));
 				Vector3 VT3Position = uilabelEquipState2.transform.localPosition;
 				
