@@ -548,7 +548,7 @@ public class NormalBoss_AppearAction : MonoBehaviour
                 RenderSettings.fogEndDistance = _fOriLinearFogEnd;
                 _Finish();
             }
-            else
+            else if (!_cRenerSettingTime.isPlay())
             {
                 return;
             }
@@ -755,6 +755,8 @@ public class NormalBoss_AppearAction : MonoBehaviour
                 {
                     strText = strText.Trim();
                     
+                    if (iSave >= _BossMessage.Length)
+                        System.Array.Resize(ref _BossMessage, iSave + 1);
                     _BossMessage[iSave] = strText;
                     iSave++;
 
@@ -769,6 +771,8 @@ public class NormalBoss_AppearAction : MonoBehaviour
             {
                 strText = strText.Trim();
                 
+                if (iSave >= _BossMessage.Length)
+                    System.Array.Resize(ref _BossMessage, iSave + 1);
                 _BossMessage[iSave] = strText;
                 iSave++;
             }
