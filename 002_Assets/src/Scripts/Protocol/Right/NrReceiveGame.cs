@@ -709,7 +709,7 @@ namespace PROTOCOL
                     bMoveTo = true;
                 }
 
-                if (bSkipWarp == true)
+                if (bSkipWarp == false)
                 {
                     bSkipWarp = true;
 
