@@ -61,9 +61,6 @@ public class StageBoss_AppearAction : MonoBehaviour
 
 	private void OnOffActorBuff(Actor tempActor, bool bActive)
 	{
-		if (bActive == false)
-			_listSFXEffect.Clear();
-			
 		SFXEffect[] childrneneffect = tempActor.gameObject.GetComponentsInChildren<SFXEffect>();
 		int iCount = childrneneffect.Length;
 		for (int i = 0; i < iCount; i++)
@@ -84,6 +81,7 @@ public class StageBoss_AppearAction : MonoBehaviour
 		mainCam.farClipPlane = 150.0f;
 
 		_listActor = ActorManager.Instance.GetActorList(eAllyType.eAllyType_Ally2);
+		_listSFXEffect.Clear();
 
 		for (int i = 0; i < _listActor.Count; i++)
 		{
@@ -190,7 +188,7 @@ public class StageBoss_AppearAction : MonoBehaviour
 		if (_uiPlayCount != null)
 		{
 			_uiPlayCount.SetAlarmColor();
-			if( _uiPlayCount._isSkipClicked )
+			if( _uiPlayCount._isSkipClicked && _bStartIntro )
 			{
 				_uiPlayCount._isSkipClicked = false;
 				_onFinish();
