@@ -77,6 +77,17 @@ public class UIDragCharacterCard : MonoBehaviour
 	{
 		_bOnDrag = false;
 		_bOnClick = false;
+		
+		if( _DragScrollView != null )
+		{
+			_DragScrollView.enabled = true;
+		}
+		
+		if( _goClone != null )
+		{
+			Destroy( _goClone );
+			_goClone = null;
+		}
 	}
 	
 	public void OnClick()
