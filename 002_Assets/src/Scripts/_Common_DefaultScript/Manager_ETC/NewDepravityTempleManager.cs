@@ -582,7 +582,7 @@ public class NewDepravityTempleManager
 			if( m_DepravityTempleBossInfo[i].Area == 0 || m_DepravityTempleBossInfo[i].Stage == 0 )
 				continue;
 
-			if( m_DepravityTempleBossInfo[i].BossHP == 0)
+			if( m_DepravityTempleBossInfo[i].BossHP < 0)
 			{
 				short BattleIndex = NrTSingleton<TableDepravity_Temple_Info>.Instance.GetBattleIndex( (short)m_DepravityTempleBossInfo[i].Area, m_DepravityTempleBossInfo[i].Stage );
 
