@@ -9,6 +9,8 @@ public class SkillManager : MonoBehaviour {
 
     private Skill[] skillList = new Skill[20];
 
+    private Coroutine _updateCoroutine = null;
+
 
     public SkillManager()
 	{
@@ -493,17 +495,21 @@ public class SkillManager : MonoBehaviour {
 
 	void Awake()
 	{
-		StartCoroutine( UpdateCoroutine() );
+		if( _updateCoroutine == null )
+			_updateCoroutine = StartCoroutine( UpdateCoroutine() );
 	}
 	
 	void OnEnable()
 	{
-		StartCoroutine( UpdateCoroutine() );
+		if( _updateCoroutine == null )
+			_updateCoroutine = StartCoroutine( UpdateCoroutine() );
 	}
 
 	void OnDisable()
 	{
-		StopCoroutine( UpdateCoroutine() );
+		if( _updateCoroutine != null )
+			StopCoroutine( _updateCoroutine );
+		_updateCoroutine = null;
 	}
 
     IEnumerator   UpdateCoroutine()
