@@ -1414,6 +1414,7 @@ public class Play_Data : MonoBehaviour
             }
 
             DelBnD(BnDLists[i]);
+            BnDLists[i].Init();
         }
     }
 
@@ -2370,7 +2371,8 @@ public class Play_Data : MonoBehaviour
         {
             _uiBattleMain.Hide();
         }
-        _uiBattleMain.SetMaxHP(_fHP);
+        _uiBattleMain.SetMaxHP(MAX_HP);
+        _uiBattleMain.SetHP(_fHP);
 
         if (_CharInfo.eEnemyKind == eEnemyKind.Boss)
         {
