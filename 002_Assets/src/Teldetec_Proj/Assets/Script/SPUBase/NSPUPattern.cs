@@ -223,7 +223,7 @@ public class APUPattern
 			
 			for( int i = 0;i<20;++i)
 			{
-				if (i > findData.GetCount())
+				if (i >= findData.GetCount())
 				{
 					actor.TargetPoint[i] = Vector3.zero;
 					continue;
