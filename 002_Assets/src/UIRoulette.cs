@@ -505,7 +505,7 @@ public class UIRoulette : MonoBehaviour
 			
 			float dampPower = Mathf.Abs(_fDampPower);
 			
-			if (dampPower > 0.01f)
+			if (dampPower <= 0.01f)
 			{
 				_fDampPower = 0.0f;
 				
