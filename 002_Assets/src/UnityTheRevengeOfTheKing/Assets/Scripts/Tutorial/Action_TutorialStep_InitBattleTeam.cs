@@ -51,6 +51,7 @@ public class Action_TutorialStep_InitBattleTeam : ITutorialStep
 			}
 			else
 			{
+				equipItems = null;
 				if (equipItems == null)
 				{
 					equipItems = new Teldetec.COMMON.ITEM[9];
