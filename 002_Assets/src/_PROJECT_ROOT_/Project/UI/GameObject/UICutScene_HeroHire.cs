@@ -331,7 +331,13 @@ public class UICutScene_HeroHire : UIForm
 			else
 			{
 				Debug.LogError("_root3DGameObject is null");
+				_isAnimationEnd = true;
 			}
+		}
+		else
+		{
+			Debug.LogError("Hero model bundle could not be loaded");
+			_isAnimationEnd = true;
 		}
 	}
 }
