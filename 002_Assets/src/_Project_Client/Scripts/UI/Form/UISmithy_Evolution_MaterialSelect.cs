@@ -204,7 +204,7 @@ public class UISmithy_Evolution_MaterialSelect : CMovePanel
             _lbEvolutionPrice.text = MelreLix.StringBuilder.StringFormat("[fe0303]{0}", tableEvolveInfoTemp.i64NeedGold);
         }
         
-        SetButtonEnable(true);
+        SetButtonEnable(isEvolvable);
     }
 
     public bool IsEvolutionMaterial(ITEM _Item_Dest, ITEM_INFO _ItemInfo_Dest, ITEM _Item_Material)
