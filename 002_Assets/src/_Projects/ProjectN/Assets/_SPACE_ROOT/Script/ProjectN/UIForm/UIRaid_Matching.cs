@@ -322,7 +322,7 @@ public class UIRaid_Matching : UIForm
                         break;
                     }
                 }
-                if ( isEquip == true )
+                if ( isEquip == true && !isRemoveMember )
                 {
                     Debug.LogError( "isEquip == true" );
                     return;
