@@ -227,7 +227,11 @@ namespace PROTOCOL
                             _setUIByContentsType();
                         }
                     }
+                    else
+                        _setUIByContentsType();
                 }
+                else
+                    _setUIByContentsType();
             }
             else
             {
