@@ -96,7 +96,7 @@ public class UIEmployMaterialCard : MonoBehaviour {
 
 	private void _onSelectHeroCard()
 	{
-		if( _onSelect != null )
+		if( _onSelect != null && _clHeroInfo != null )
 			_onSelect( _clHeroInfo.i64HeroID );
 	}
 }
