@@ -1484,6 +1484,7 @@ public class Actor : MonoBehaviour
 		
 		if( null != m_twPosition )
 		{ 
+			m_twPosition.SetOnFinished( new EventDelegate.Callback( FinishPosition ) );
 			m_i32TwPositionStep = 0;
 			m_twPosition.from = this.Position;
 			m_twPosition.to = vTargetPos;
@@ -1529,6 +1530,7 @@ public class Actor : MonoBehaviour
 		
 		if( null != m_twPosition )
 		{ 
+			m_twPosition.SetOnFinished( new EventDelegate.Callback( FinishFlying ) );
 			m_i32TwPositionStep = 0;
 			m_twPosition.from = this.Position;
 			m_twPosition.to = vTargetPos;
