@@ -347,6 +347,8 @@ public class HeroSelect_Menu_Right : CMovePanel
             _lbSkillLevel[i].text = MelreLix.StringBuilder.StringFormat("[FF7C00]Lv.{0}", iSkillLevel);
         }
 
+        _selectSkillIcon = 0;
+        _btnShowSkillAction.isEnabled = true;
         if (!_selectSkill[0].gameObject.activeSelf)
         {
             _selectSkill[0].gameObject.SetActive(true);
