@@ -72,6 +72,8 @@ namespace UnityEngine
 			for ( int i = 0; i < names.Length; i++ )
 			{
 				int layer = LayerMask.NameToLayer( names[i] );
+				if ( layer < 0 )
+					continue;
 				bits |= ( 1u << layer );
 			}
 
