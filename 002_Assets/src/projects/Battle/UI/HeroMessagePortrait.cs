@@ -119,7 +119,7 @@ internal class HeroMessagePortrait : CMovePanel
             }
         }
 
-        name = name.Replace("$USERNAME$", User.Instance.Name);
+        name = (name ?? string.Empty).Replace("$USERNAME$", User.Instance.Name);
 
 		if (_labelName.text == name && _currentCharCode == charcode && ACTIVE)
 		{
