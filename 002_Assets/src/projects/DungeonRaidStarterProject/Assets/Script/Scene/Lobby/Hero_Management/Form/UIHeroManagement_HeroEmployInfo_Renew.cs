@@ -765,14 +765,18 @@ public class UIHeroManagement_HeroEmployInfo_Renew : UIForm
 				continue;
 			}
 
-			bUnlockRequirement = false;
+			bool bConditionComplete = false;
 
 			if( User.Instance.IsHeroUnlockConditionComplete(i16ConditionUnique, i64ConditionValue) == 0 )
 			{
-				bUnlockRequirement = true;
+				bConditionComplete = true;
+			}
+			else
+			{
+				bUnlockRequirement = false;
 			}
 			
-			NrTSingleton<TableHero_Unlock_Condition>.Instance.GetHeroUnlockConditionInfoText( i16ConditionUnique, i64ConditionValue, Hero_Unlock_Condition, bUnlockRequirement, ref strTextKey, ref strValue );
+			NrTSingleton<TableHero_Unlock_Condition>.Instance.GetHeroUnlockConditionInfoText( i16ConditionUnique, i64ConditionValue, Hero_Unlock_Condition, bConditionComplete, ref strTextKey, ref strValue );
 			
 			m_lbCondition[i].gameObject.SetActive(true);
 			m_lbConditionValue[i].gameObject.SetActive(true);
