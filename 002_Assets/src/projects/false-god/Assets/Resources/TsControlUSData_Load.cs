@@ -68,7 +68,7 @@ public partial class TsControlUSData_Load
 					{
 						string dur = reader.GetAttribute( "Duration" );
 						
-						cutsceneinfo.Duration = float.Parse( dur );
+						cutsceneinfo.Duration = float.Parse( dur, System.Globalization.CultureInfo.InvariantCulture );
 					}
 				}
 			}
