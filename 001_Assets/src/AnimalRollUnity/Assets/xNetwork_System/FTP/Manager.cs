@@ -807,7 +807,7 @@ namespace ValtaNix.FTP
 				{
 					if (this.bDelete == true)
 					{
-						string dir				= dinfo.FullName.Substring(this.LocalPath.Length + 1);
+						string dir				= dinfo.FullName.Substring(System.IO.Path.GetFullPath(this.LocalPath).TrimEnd(System.IO.Path.DirectorySeparatorChar, System.IO.Path.AltDirectorySeparatorChar).Length + 1);
 						if (dinfo.Extension == ".delete")
 						{
 							string myURL			= string.Format("{0}{1}/{2}", root_uri, Path.GetDirectoryName(dir), Path.GetFileNameWithoutExtension(dir));
