@@ -170,6 +170,12 @@ public class PatchTests
             Assert.Equal(9, manager.RemoteFtpList.TotalFileSize);
             Assert.Equal("bundle-v2", File.ReadAllText(Path.Combine(back, "bundle.assetbundle")));
             Assert.True(ValtaNix.FTP.Manager.IsExists(url + "/bundle.assetbundle", "patch", "secret"));
+
+            // a folder given with a trailing separator keeps its files' names on the server
+            string folder = NewDir();
+            File.WriteAllText(Path.Combine(folder, "hero.assetbundle"), "hero-v2");
+            Assert.True(manager.UploadDir(url + "/folder", folder + Path.DirectorySeparatorChar, "--id:patch", "--pw:secret"));
+            Assert.Equal("hero-v2", File.ReadAllText(Path.Combine(serverRoot, "patch", "folder", "hero.assetbundle")));
         }
         finally
         {
@@ -189,6 +195,7 @@ public class PatchTests
             string url = $"ftp://127.0.0.1:{port}/patch";
             Assert.False(ValtaNix.FTP.Manager.Start(ValtaNix.FTP.TYPE.UPLOAD, url, Path.Combine(serverRoot, "none"), "--id:patch", "--pw:secret"));
             Assert.False(ValtaNix.FTP.Manager.IsExists($"ftp://127.0.0.1:{port}/none.assetbundle", "patch", "secret"));
+            Assert.False(new ValtaNix.FTP.Manager().DeleteDir($"ftp://127.0.0.1:{port}/none", "--id:patch", "--pw:secret"));
         }
         finally
         {
