@@ -800,7 +800,7 @@ public class UIChattingBox : CMovePanel
 					listObject.Add(queueArray[index]);
 					queueArray[index].isActive = true;
 				}
-				updateStartIndex = queueArray.Length - listObject.Count;
+				updateStartIndex = m_ListChattingObject[iTabIndex].Count;
 			}
 			if (listObject.Count <= 0)
 			{
