@@ -3,6 +3,7 @@ using Teldetec.COMMON;
 using ValtaNix;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using MelreLix;
@@ -71,9 +72,9 @@ public class NrTableBattle_Map_Area
 			row.GetColumn(5, ref str);
 			strSpillt = str.Split('&');
 
-			Camera_View = new Vector3(float.Parse(strSpillt[0]),
-									  float.Parse(strSpillt[1]),
-									  float.Parse(strSpillt[2]));
+			Camera_View = new Vector3(float.Parse(strSpillt[0], CultureInfo.InvariantCulture),
+									  float.Parse(strSpillt[1], CultureInfo.InvariantCulture),
+									  float.Parse(strSpillt[2], CultureInfo.InvariantCulture));
 		}
 
 		{
@@ -85,9 +86,9 @@ public class NrTableBattle_Map_Area
 			for (int i = 0; i < strSpillt.Length; i++)
 			{
 				string[] rate = strSpillt[i].Split('&');
-				Camera_Rotation.Add(new Vector3(float.Parse(rate[0]),
-											    float.Parse(rate[1]),
-											    float.Parse(rate[2])));
+				Camera_Rotation.Add(new Vector3(float.Parse(rate[0], CultureInfo.InvariantCulture),
+											    float.Parse(rate[1], CultureInfo.InvariantCulture),
+											    float.Parse(rate[2], CultureInfo.InvariantCulture)));
 			}
 		}
 
