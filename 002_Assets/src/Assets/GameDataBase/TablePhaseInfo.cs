@@ -3,6 +3,7 @@ using ValtaNix;
 using foundation;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class NrTablePhaseInfo
 {
@@ -35,11 +36,11 @@ public class NrTablePhaseInfo
         string[] colorParse = null;
         row.GetColumn(6, out color);
         colorParse = color.Split('_');
-        cHpBarColor = new Color(float.Parse(colorParse[0]) / 255f, float.Parse(colorParse[1]) / 255f, float.Parse(colorParse[2]) / 255f, float.Parse(colorParse[3]));
+        cHpBarColor = new Color(float.Parse(colorParse[0], CultureInfo.InvariantCulture) / 255f, float.Parse(colorParse[1], CultureInfo.InvariantCulture) / 255f, float.Parse(colorParse[2], CultureInfo.InvariantCulture) / 255f, float.Parse(colorParse[3], CultureInfo.InvariantCulture));
 
         row.GetColumn(7, out color);
         colorParse = color.Split('_');
-        cNext_HpBarColor = new Color(float.Parse(colorParse[0]) / 255f, float.Parse(colorParse[1]) / 255f, float.Parse(colorParse[2]) / 255f, float.Parse(colorParse[3]));
+        cNext_HpBarColor = new Color(float.Parse(colorParse[0], CultureInfo.InvariantCulture) / 255f, float.Parse(colorParse[1], CultureInfo.InvariantCulture) / 255f, float.Parse(colorParse[2], CultureInfo.InvariantCulture) / 255f, float.Parse(colorParse[3], CultureInfo.InvariantCulture));
     }
 }
 
