@@ -841,7 +841,7 @@ public class UserSkill
             {
                 val.y = 0.0f;
                 val.Normalize();
-                float dot2 = UnityEngine.Vector3.Dot(v1, val);
+                float dot2 = UnityEngine.Mathf.Clamp(UnityEngine.Vector3.Dot(v1, val), -1f, 1f);
                 float radian2 = (float)System.Math.Acos(dot2);
                 if (radian2 <= radian)
                 {
