@@ -821,7 +821,7 @@ public class Skill
 			Vector3 vector4 = target - this._actor.Position;
 			vector4.y = 0f;
 			vector4.Normalize();
-			float fEpsilon = Vector3.Dot(vector2, vector4);
+			float fEpsilon = Mathf.Clamp(Vector3.Dot(vector2, vector4), -1f, 1f);
 			float num = (float)Math.Acos((double)fEpsilon);
 			float fEpsilon2 = Vector3.Dot(vector2, vector3);
 			float num2 = (float)Math.Acos((double)fEpsilon2);
@@ -1639,7 +1639,7 @@ public class Skill
 					{
 						vector5.y = 0f;
 						vector5.Normalize();
-						float fEpsilon2 = Vector3.Dot(vector3, vector5);
+						float fEpsilon2 = Mathf.Clamp(Vector3.Dot(vector3, vector5), -1f, 1f);
 						float num3 = (float)Math.Acos((double)fEpsilon2);
 						if (num3 <= num2)
 						{
