@@ -137,14 +137,16 @@ namespace GameStage
 				{
 					Debug.LogError( "mapArea is null" + _siBattleMapID + " " +   _siFloorID );
 				}
+				else
+				{
+					Core.NavMeshPlus.NavGridMain.SwitchContext( mapArea.cid );
 
-				Core.NavMeshPlus.NavGridMain.SwitchContext( mapArea.cid );
 
+					Vector3 v3Forward = Vector3.Normalize( Quaternion.Euler( mapArea.Camera_Rotation[ 0 ] ) * Vector3.forward );
 
-				Vector3 v3Forward = Vector3.Normalize( Quaternion.Euler( mapArea.Camera_Rotation[ 0 ] ) * Vector3.forward );
-
-				Camera.main.transform.forward = v3Forward;
-				Camera.main.fieldOfView = mapArea.CameraFov;
+					Camera.main.transform.forward = v3Forward;
+					Camera.main.fieldOfView = mapArea.CameraFov;
+				}
 
 				CameraShake cs = Camera.main.gameObject.GetComponent<CameraShake>();
 				if( cs == null )
