@@ -663,7 +663,7 @@ public class ItemsTests
     // Job: runes equipped. The rune screen opens on its equip tab with the held runes listed; the rune picked in
     // the list and the OK button ask the game server to set it in the first empty slot of its type; the answer
     // takes it from the held runes and sets it in that slot of the page, which the screen then shows filled, so
-    // the next rune goes to the slot after it.
+    // the next rune goes to the slot after it; the page list's other page shows that page's own (empty) slots.
     [Fact]
     public void RuneEquipSendsThePickedRuneAndTheAnswerSetsItInTheFirstEmptySlot()
     {
@@ -672,6 +672,7 @@ public class ItemsTests
             CRuneInventory runes = User.Instance.RuneInventory;
             runes.AllClearRuneEquipInfo();
             runes.DecRuneInveNum(7001, 0);
+            User.Instance.SetUserSubData(eUSERSUBDATA_TYPE.RUNE_PAGE_INFO, 2);    // two pages, the first in use
             UIRuneManager form = RuneScreen(server, "Button_Tab_Equip", 7001, COMMON_Type.eRUNETYPE.RUNETYPE_ATTACK, 2);
             form.Open();
             Assert.Equal(COMMON_Type.eRuneManageState.EQUIP, form.eRuneManageState);
@@ -693,6 +694,12 @@ public class ItemsTests
             RuneLine(form, "Icon_Rune_Attack_01").BtnClick();
             Control<UIButton>(form, "Button_Ok").OnClick();
             Assert.Equal(1, Sent<GS_RUNE_ONE_EQUIP_REQ>(server, ePACKET_ID.GS_RUNE_ONE_EQUIP_REQ).RuneEquipInfo.i16InvenIndex);
+
+            // the page list's second page (nothing set in it) shows its slots empty, not the first page's rune
+            UIPopupList page = Control<UIPopupList>(form, "Page");
+            page.value = page.items[1];
+            Assert.Equal(0, form.GetChangingEquipInfo()[(int)COMMON_Type.eRUNETYPE.RUNETYPE_ATTACK][0].i32RuneUnique);
+            User.Instance.SetUserSubData(eUSERSUBDATA_TYPE.RUNE_PAGE_INFO, 0);
             BaseNet_Game.GetInstance().Quit();
         }
     }
