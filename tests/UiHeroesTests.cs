@@ -69,6 +69,19 @@ public class UiHeroesTests
 		return hero;
 	}
 
+	// The server's answer to unlock 3: archer 21 is promoted to the wizard (1003), grade 2.
+	static GS_HERO_UNLOCK_SET_ACK WizardUnlocked()
+	{
+		GS_HERO_UNLOCK_SET_ACK ack = new GS_HERO_UNLOCK_SET_ACK();
+		ack.i32Result = (int)eRESULT.R_OK;
+		ack.i16UnlockUnique = 3;
+		ack.i64ItemID = -1;
+		ack.i64HeroID = 21;
+		ack._HeroInfo = Owned(21, 1003, 5);
+		ack._HeroInfo.SetGrade(2);
+		return ack;
+	}
+
 	// The user's heroes as the game server sends them after login (GS_USER_HEROS_INFO_NFY); the first is the leader.
 	static void ReceiveHeroes(params clHeroInfo[] heroes)
 	{
@@ -307,14 +320,7 @@ public class UiHeroesTests
 				Assert.Equal((short)3, req.i16UnlockUnique);
 				Assert.Equal(21L, req.i64HeroID);
 
-				GS_HERO_UNLOCK_SET_ACK ack = new GS_HERO_UNLOCK_SET_ACK();
-				ack.i32Result = (int)eRESULT.R_OK;
-				ack.i16UnlockUnique = 3;
-				ack.i64ItemID = -1;
-				ack.i64HeroID = 21;
-				ack._HeroInfo = Owned(21, 1003, 5);
-				ack._HeroInfo.SetGrade(2);
-				Receive(ePACKET_ID.GS_HERO_UNLOCK_SET_ACK, ack);
+				Receive(ePACKET_ID.GS_HERO_UNLOCK_SET_ACK, WizardUnlocked());
 
 				Assert.Equal(1003, User.Instance.HerosInvetory.GetHeroInfoByID(21).Kind);
 				Assert.Equal(2, User.Instance.HerosInvetory.GetHeroInfoByID(21).GetGrade());
@@ -367,7 +373,7 @@ public class UiHeroesTests
 	// Job: editing the battle team. From the start, hero management's team edit menu opens the story's team edit on
 	// the team the game server gave at login; a hero dropped on a slot asks the server for the new team: a hero from
 	// outside takes the slot, and the server's answer shows its card there; a member dropped on another member's slot
-	// swaps places with it.
+	// swaps places with it; a hero promoted while the edit is open shows its new grade on its card.
 	[Fact]
 	public void HeroDroppedOnATeamSlotAsksTheServerForTheNewTeam()
 	{
@@ -396,6 +402,13 @@ public class UiHeroesTests
 
 			edit.DragDropEnd(UIForm.FindControl(edit.transform, "4_Leader/Sprite_SolIcnSlot").gameObject, 21);
 			Assert.Equal(new long[] { 21, 11, 31, 0, 0, 0, 0 }, TeamSent(server));
+
+			// the archer promoted while the team edit is open (the server's answer to its unlock): its card in the list is
+			// drawn again with the wizard's grade
+			Assert.Equal(1, Card(edit, "Grid_Sol", 21).HeroGrade);
+			FromStart.Send(ePACKET_ID.GS_HERO_UNLOCK_SET_ACK, WizardUnlocked());
+			Assert.True(FromStart.RunUntil(() => User.Instance.HerosInvetory.GetHeroInfoByID(21).GetGrade() == 2));
+			Assert.Equal(2, Card(edit, "Grid_Sol", 21).HeroGrade);
 			Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
 		}
 		finally
