@@ -616,6 +616,7 @@ public class MonoSPU : MonoBehaviour
                 && _bIsWarningAlramOn == true)
             {
                 this.CancelInvoke("WarningAlramOn");
+                _bIsWarningAlramOn = false;
             }
         }
     }
