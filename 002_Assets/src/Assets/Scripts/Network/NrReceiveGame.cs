@@ -206,7 +206,7 @@ namespace PROTOCOL
                             {
                                 strText = NrTSingleton<TableText>.Instance.GetTextByNotify("229");
                             }
-                            User.Instance.ShowPackItemRandom(itemInfo, itemArten[0], isSend, true, strText);
+                            User.Instance.ShowPackItemRandom(itemInfo, itemArten[search_ofs], isSend, true, strText);
                         }
                         else
                         {
