@@ -18,6 +18,7 @@ public class UIDragCharacterCard : MonoBehaviour
 	void Start () 
 	{
 		_DragScrollView = GetComponent<UIDragScrollView>();
+		_targetPosition = NGUITools.GetRoot(gameObject);
 	}
 	
 	//	Update is called once per frame
