@@ -218,6 +218,41 @@ public class StartTests
         }
     }
 
+    // Job: the points drop-down's daily raid row follows the daily raid's own attempts: after the player took the
+    // depravity temple's day reward (the server's answer), the row with attempts left is not marked done.
+    [Fact]
+    public void PointsDropDownKeepsTheDailyRaidOpenAfterTheTemplesDayReward()
+    {
+        NewDepravityTempleManager temple = User.Instance.m_NewDepravityTempleManager;    // the logout (UserInit) keeps the temple's state: the other tests' temple comes back after
+        User.Instance.m_NewDepravityTempleManager = new NewDepravityTempleManager();
+        try
+        {
+            // two of the three day raid tickets left, the next back in an hour
+            FromStart.NextUserData = user => { user.USER_DAYRAID_DATA.DayRaidNum = 2; user.USER_DAYRAID_DATA.DayRaidUpdateTime = Teldetec.COMMON.COMMON_Type.GetCorrectTimeTicks() + System.TimeSpan.TicksPerHour; };
+            FromStart.ToLobby("Rika", 12345);
+            UILobbyUserInfo info = UIFormManager.Instance.FindUIForm<UILobbyUserInfo>("Lobby_UserInfo");
+            PlayerLoop.RunFrames(900);
+            GS_DEPRAVITY_TEMPLE_BATTLE_END_REWARD_ACK reward = new GS_DEPRAVITY_TEMPLE_BATTLE_END_REWARD_ACK();
+            reward.result = 0;
+            FromStart.Send(ePACKET_ID.GS_DEPRAVITY_TEMPLE_BATTLE_END_REWARD_ACK, reward);
+            Assert.True(FromStart.RunUntil(() => !User.Instance.m_NewDepravityTempleManager.IsPlayState()));
+
+            Control<UIButton>(info, "Btn_HowPoint_Down").OnClick();
+            PlayerLoop.RunFrames(10);
+            UIContentsPoints dailyRaid = System.Array.Find(Control<ScrollGrid.CustomGrid>(info, "Contents_List/Grid_List").GetComponentsInChildren<UIContentsPoints>(true),
+                row => row._eType == NrTablePoint_List.eTypePoint.DailyRaid);
+            Assert.NotNull(dailyRaid);
+            Assert.Equal("2/3", UIForm.FindControl(dailyRaid.transform, "_lbPointCount").GetComponent<UILabel>().text);
+            Assert.False(UIForm.FindControl(dailyRaid.transform, "_spCompelete").gameObject.activeSelf);
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            User.Instance.m_NewDepravityTempleManager = temple;
+            FromStart.Reset();
+        }
+    }
+
     // Error path: the account logs in on another device: the game server's notice, handled in the lobby, closes the
     // connection while its packets are handled; the player is told and offered the way back to the login.
     [Fact]
