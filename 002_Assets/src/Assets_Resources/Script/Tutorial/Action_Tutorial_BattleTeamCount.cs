@@ -65,7 +65,7 @@ public class Action_Tutorial_BattleTeamCount : EventTriggerSystem.Action
                 }
             }
 
-            if (nFinish == actors.Count)
+            if (actors.Count > 0 && nFinish == actors.Count)
             {
                 CameraBattle.Instance.SetWaveClearEvent(false, actors[0].CharUnique);
                 return true;
