@@ -526,7 +526,8 @@ namespace PROTOCOL
 
 			listUser.Sort(PvPBattlRoomUser.CompareByContributionDESC);
 
-			UIBattlePVP.Instance.SetFinishInfo(listUser, packet.BattleResult, packet.AddMoney, packet.currentMoney);
+			if (UIBattlePVP.Instance != null)
+				UIBattlePVP.Instance.SetFinishInfo(listUser, packet.BattleResult, packet.AddMoney, packet.currentMoney);
 
 			for (int i = 0; i < 20; i++)
 			{
