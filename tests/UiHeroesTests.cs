@@ -300,6 +300,7 @@ public class UiHeroesTests
 			stones.Item.i64ItemNum = 20;
 			stones.Item.i16PosType = (short)eITEM_POSTYPE.INVEN_NORMAL;
 			Receive(ePACKET_ID.GS_USER_ITEMS_INFO_NFY, items, stones);
+			SendUnlockProgress(3, 1);    // the wizard's unlock condition met (the promotion needs it besides the stones)
 			using (GameServer server = new GameServer())
 			{
 				Assert.True(BaseNet_Game.GetInstance().ConnectGameServer(server.Address, server.Port));

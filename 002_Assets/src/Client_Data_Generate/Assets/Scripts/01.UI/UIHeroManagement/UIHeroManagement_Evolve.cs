@@ -463,6 +463,7 @@ public class UIHeroManagement_Evolve : UIForm
 	{
 		int iCount = 0;
 		bool isEnable = true;
+		bool isCondition = true;
 		short i16ConditionUnique_Current = 0;
 		long i64ConditionValue_Current = 0;
 		
@@ -519,6 +520,7 @@ public class UIHeroManagement_Evolve : UIForm
 			}
 			else
 			{
+				isCondition = false;
 				m_spConditionCheck[iCount].gameObject.SetActive(false);
 				m_spConditionUnCheck[iCount].gameObject.SetActive(true);
 			}
@@ -526,7 +528,7 @@ public class UIHeroManagement_Evolve : UIForm
 			iCount++;
 		}
 
-		isEnable = SetEvolveNeedItemInfo(m_HeroUnlockInfo.i32NeedItemUnique, m_HeroUnlockInfo.i64NeddItemNum, iCount);
+		isEnable = SetEvolveNeedItemInfo(m_HeroUnlockInfo.i32NeedItemUnique, m_HeroUnlockInfo.i64NeddItemNum, iCount) && isCondition;
 
 		return isEnable;
 	}
