@@ -43,6 +43,62 @@ public class StartTests
         }
     }
 
+    // Job: the app version check. A release build reads the version from the patch server's first list before the
+    // login; a client newer than that version (2.0 against 1.5, a lower part smaller) is not sent to the store for an
+    // update but goes on to the login screen.
+    [Fact]
+    public void ClientNewerThanThePatchServersVersionGoesOnToTheLogin()
+    {
+        TsPlatform.eBuildType buildType = TsPlatform.BuildType;
+        string version = TsPlatform.VersionInfo;
+        var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        listener.Start();
+        int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+        listener.Stop();
+        System.Net.HttpListener http = new System.Net.HttpListener();
+        http.Prefixes.Add("http://127.0.0.1:" + port + "/");
+        http.Start();
+        bool listRead = false;
+        new System.Threading.Thread(() =>
+        {
+            try
+            {
+                while (http.IsListening)
+                {
+                    System.Net.HttpListenerContext context = http.GetContext();
+                    byte[] body = System.Text.Encoding.UTF8.GetBytes("version = 1.5\r\n");
+                    if (context.Request.Url.AbsolutePath == "/final/package/first.patchlist.txt")
+                        listRead = true;
+                    else
+                        context.Response.StatusCode = 404;
+                    context.Response.OutputStream.Write(body, 0, body.Length);
+                    context.Response.Close();
+                }
+            }
+            catch (System.Exception) { }    // stopped
+        }) { IsBackground = true }.Start();
+        try
+        {
+            TsPlatform.BuildType = TsPlatform.eBuildType.LIVE;
+            TsPlatform.VersionInfo = "2.0";
+            TsBundle.Option.SetProtocolRootPath(TsBundle.Protocol.HTTP, "http://127.0.0.1:" + port + "/");
+            UILogin login = FromStart.ToLogin();
+
+            Assert.True(listRead);
+            Assert.Equal(new string[] { "StgStart", "Stg1stSystemCheck", "StgLogin" }, FromStart.Entered.ToArray());
+            Assert.True(login.Visible);
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            http.Stop();
+            TsPlatform.BuildType = buildType;
+            TsPlatform.VersionInfo = version;
+            TsBundle.Option.SetProtocolRootPath(TsBundle.Protocol.HTTP, string.Empty);
+            FromStart.Reset();
+        }
+    }
+
     // Job: a new account: the game server's data check finds no game name yet, so the game goes through the
     // patch launcher to StgInitialize, which reads its tables without waiting for user data and moves on to
     // the character creation stage, whose form shows.
