@@ -452,6 +452,8 @@ namespace MelreLix
 
                 if (_A._HeroSortData.i64HeroID != _B._HeroSortData.i64HeroID && User.Instance.GetLeaderHeroID() == _A._HeroSortData.i64HeroID)
                     return -1;
+                if (_A._HeroSortData.i64HeroID != _B._HeroSortData.i64HeroID && User.Instance.GetLeaderHeroID() == _B._HeroSortData.i64HeroID)
+                    return 1;
                 return 0;
             }
             else if (bIsSmithy == true)
@@ -461,6 +463,8 @@ namespace MelreLix
 
                 if (_A._HeroSortData.i64HeroID != _B._HeroSortData.i64HeroID && User.Instance.GetLeaderHeroID() == _A._HeroSortData.i64HeroID)
                     return -1;
+                if (_A._HeroSortData.i64HeroID != _B._HeroSortData.i64HeroID && User.Instance.GetLeaderHeroID() == _B._HeroSortData.i64HeroID)
+                    return 1;
                 return 0;
             }
             else if (bIsGuildPeopleList == true)
@@ -470,6 +474,8 @@ namespace MelreLix
 
                 if (_A._HeroSortData.i64HeroID != _B._HeroSortData.i64HeroID && User.Instance.GetLeaderHeroID() == _A._HeroSortData.i64HeroID)
                     return -1;
+                if (_A._HeroSortData.i64HeroID != _B._HeroSortData.i64HeroID && User.Instance.GetLeaderHeroID() == _B._HeroSortData.i64HeroID)
+                    return 1;
                 return 0;
             }
             else if (bIsFriend == true)
@@ -479,6 +485,8 @@ namespace MelreLix
 
                 if (_A._HeroSortData.i64HeroID != _B._HeroSortData.i64HeroID && User.Instance.GetLeaderHeroID() == _A._HeroSortData.i64HeroID)
                     return -1;
+                if (_A._HeroSortData.i64HeroID != _B._HeroSortData.i64HeroID && User.Instance.GetLeaderHeroID() == _B._HeroSortData.i64HeroID)
+                    return 1;
                 return 0;
             }
 
@@ -486,6 +494,8 @@ namespace MelreLix
             UIHeroManagement_HeroSkillCard.HeroSkillCardInfo _skillB = (UIHeroManagement_HeroSkillCard.HeroSkillCardInfo)obj_b;
             if (_skillA._HeroSortData.i64HeroID != _skillB._HeroSortData.i64HeroID && User.Instance.GetLeaderHeroID() == _skillA._HeroSortData.i64HeroID)
                 return -1;
+            if (_skillA._HeroSortData.i64HeroID != _skillB._HeroSortData.i64HeroID && User.Instance.GetLeaderHeroID() == _skillB._HeroSortData.i64HeroID)
+                return 1;
             return 0;
         }
         public static int SortByHeroInfoAttack(object obj_a, object obj_b)
