@@ -976,7 +976,7 @@ public class UiLobbyTests
 
     // Job: the entry popups past the first episode. The lobby opens with its popups (the 30 day pack's, the growth pack's)
     // in turn; closed, its shop button opens the store, which shows the shop's popups in turn; the last one closed ends them.
-    // With no 30 day pack, the lobby's pack button shows the pack's popup with its price; marked not to show today, its buy
+    // With no 30 day pack, the lobby's pack button shows the pack's popup with its price; a mark not to show today taken back clears the setting; marked again, its buy
     // goes to billing, which answers unpaid. Once the pack is owned (its last day) and today's gold taken, the button shows
     // the daily gold and that today's is taken; buying again shows the pack's popup, still marked.
     [Fact]
@@ -1006,6 +1006,9 @@ public class UiLobbyTests
             Press(main, "Btn_30DayPack");
             Assert.True(popup.Visible);
             Assert.Equal("\\ 5,500", Control<UILabel>(popup, "3Btn_Pack/Label_Buy2").text);
+            Control<UIToggle>(popup, "Btn_Check").value = true;
+            Control<UIToggle>(popup, "Btn_Check").value = false;    // unchecked again in the same popup: the setting cleared
+            Assert.Equal(0, PlayerPrefs.GetInt("Popup_Package_30Day_Rika"));
             Control<UIToggle>(popup, "Btn_Check").value = true;
             Press(popup, "3Btn_Pack/Button_Buy2");
             BillingRefuses("pkg_30day");
