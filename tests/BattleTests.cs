@@ -1606,9 +1606,11 @@ public class BattleTests : System.IDisposable
     // The world raid select's button opens the raid entry on its map, titled (what the test checks there, atEntry);
     // making a raid party asks the game server for it on that map, whose answer opens the party's matching room as its
     // maker, which reads its constants (no failure logged).
-    static UIRaid_Matching RaidMatching(string button, int map, long unique, System.Action<UIEnterBattle_Raid> atEntry = null)
+    static UIRaid_Matching RaidMatching(string button, int map, long unique, System.Action<UIEnterBattle_Raid> atEntry = null, System.Action atSelect = null)
     {
         UIRaid_WorldSelect select = WorldRaidSelect();
+        if (atSelect != null)
+            atSelect();
         UIForm.FindControl(select.transform, button).GetComponent<UIButton>().OnClick();
         UIEnterBattle_Raid enter = UIFormManager.Instance.FindUIForm<UIEnterBattle_Raid>("PVP_RAID_ENTERBATTLE");
         Assert.True(enter != null && enter.Visible, FromStart.Stages());
@@ -1638,7 +1640,8 @@ public class BattleTests : System.IDisposable
     }
 
     // Job: the hard world raid - the world raid select's hard button opens the raid entry on the hard world raid's map
-    // (900, set when a world raid opens), which shows its daily challenge reward and its weekly ranking rewards; making a
+    // (900, set when a world raid opens), which asks the game server for last week's raid grade reward by mail (its answer's
+    // popup names the grade), shows its daily challenge reward and its weekly ranking rewards; making a
     // raid party asks the game server for it on that map, whose answer opens the party's matching room as its maker, as
     // the normal one does; its start button asks for the matching and
     // the battle server takes the game into StgRaid on the Ogre Lair's area. The boss wave's warp turns the boss (the
@@ -1651,9 +1654,25 @@ public class BattleTests : System.IDisposable
         {
             UIRaid_Matching matching = RaidMatching("Hard_Select", 900, 5002, enter =>
             {
+                // last week's raid grade: the hard entry asks for its mailed reward, whose popup names the rank kind, grade and ranks
+                PROTOCOL.GAME.GS_RANK_WEEKLY_REWARD_SEND_MAIL_REQ mail = new PROTOCOL.GAME.GS_RANK_WEEKLY_REWARD_SEND_MAIL_REQ();
+                TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)PROTOCOL.GAME.ID.ePACKET_ID.GS_RANK_WEEKLY_REWARD_SEND_MAIL_REQ).Body, 0, mail);
+                Assert.Equal((int)Teldetec.COMMON.COMMON_Type.RankType.DAY_RAID, mail.RankType);
+                FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_RANK_WEEKLY_REWARD_SEND_MAIL_ACK, new PROTOCOL.GAME.GS_RANK_WEEKLY_REWARD_SEND_MAIL_ACK { RankType = 2, PreviousGrade = 3, PreviousRank = 12, LastPreviousRank = 15 });
+                UIWeeklyRewardPopup popup = null;
+                Assert.True(FromStart.RunUntil(() => (popup = UIFormManager.Instance.FindUIForm<UIWeeklyRewardPopup>("PVP_Raid_Weekly_Reward")) != null));
+                Assert.Equal("Raid 3 / 12 (15)", UIForm.FindControl(popup.transform, "Label_Rank").GetComponent<UILabel>().text);
+                UIForm.FindControl(popup.transform, "Button_Close").GetComponent<UIButton>().OnClick();
+
                 // the daily challenge's phases reached and its seven slots, a reached reward claimed; the weekly rewards by grade
                 DailyRewardClaimed(enter.transform, Teldetec.COMMON.eONEDAY_BATTLE_TYPE.eRAID, "3 / 7", "7_Inning/Label_Win", "Reach phase 7");
                 WeeklyRewardsListed(enter.transform, "Btn_TeamSetting", typeof(UIWeeklyReward_RaidList));
+            }, () =>
+            {
+                PROTOCOL.GAME.GS_RANK_BATTLE_DATA_NFY week = new PROTOCOL.GAME.GS_RANK_BATTLE_DATA_NFY { RankType = (int)Teldetec.COMMON.COMMON_Type.RankType.DAY_RAID };
+                week._Info.BATTLEDATA.PreviousGrade = 3;
+                FromStart.Send(PROTOCOL.GAME.ID.ePACKET_ID.GS_RANK_BATTLE_DATA_NFY, week);
+                Assert.True(FromStart.RunUntil(() => User.Instance.Rank_BattleInfo[1].PreviousGrade == 3));
             });
             UIButton start = UIForm.FindControl(matching.transform, "Btn_Start").GetComponent<UIButton>();
             Assert.True(start.gameObject.activeSelf);
