@@ -52,20 +52,25 @@ public class FloatingText : MonoBehaviour
     // ---------------------------------------------------------------------------
 
     // Coroutin __________________________________________________________________
+    private Coroutine _updateCoroutine = null;
     void Awake()
     {
         if (_label == null)
             Debug.LogError("could not find thd UILabel for the floating text.");
 
-        StartCoroutine(CoroutineUpdate());
+        if (_updateCoroutine == null)
+            _updateCoroutine = StartCoroutine(CoroutineUpdate());
     }
     void OnEnable()
     {
-        StartCoroutine(CoroutineUpdate());
+        if (_updateCoroutine == null)
+            _updateCoroutine = StartCoroutine(CoroutineUpdate());
     }
     void OnDisable()
     {
-        StopCoroutine(CoroutineUpdate());
+        if (_updateCoroutine != null)
+            StopCoroutine(_updateCoroutine);
+        _updateCoroutine = null;
     }
     void Start()
     {
