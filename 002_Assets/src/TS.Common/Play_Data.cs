@@ -1585,6 +1585,7 @@ public class Play_Data : MonoBehaviour
             }
 
             DelPassiveBnD(PassiveBnDLists[i]);
+            PassiveBnDLists[i].Init();
         }
     }
 
