@@ -99,19 +99,19 @@ public partial class TsControlUSData_Load
             actor.ActorName = reader.GetAttribute("Name");
 
             text = reader.GetAttribute( "pos_x" );
-            actor.StartPosition.x = float.Parse(text);
+            actor.StartPosition.x = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
             text = reader.GetAttribute("pos_y" );
-            actor.StartPosition.y = float.Parse(text);
+            actor.StartPosition.y = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
             text = reader.GetAttribute("pos_z" );
-            actor.StartPosition.z = float.Parse(text);
+            actor.StartPosition.z = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
             text = reader.GetAttribute("rot_x" );
-            actor.StartRotation.x = float.Parse(text);
+            actor.StartRotation.x = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
             text = reader.GetAttribute("rot_y" );
-            actor.StartRotation.y = float.Parse(text);
+            actor.StartRotation.y = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
             text = reader.GetAttribute("rot_z" );
-            actor.StartRotation.z = float.Parse(text);
+            actor.StartRotation.z = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
             text = reader.GetAttribute("rot_w" );
-            actor.StartRotation.w = float.Parse(text);
+            actor.StartRotation.w = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
 
 			while( go )
 			{
@@ -157,7 +157,7 @@ public partial class TsControlUSData_Load
 
 			string text = string.Empty;
 			text = reader.GetAttribute("FOV");
-			camera.FieldOfView = float.Parse(text);
+			camera.FieldOfView = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
 			
 			while( go )
 			{
@@ -285,10 +285,10 @@ public partial class TsControlUSData_Load
             info.AniType = ActorManager.Instance.GetCharAniTypeByString(info.AnimationName);
             
             text = reader.GetAttribute("duration");
-            info.Duration = float.Parse(text);
+            info.Duration = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
 
             text = reader.GetAttribute("StartTime");
-            info.StartTime = float.Parse(text);
+            info.StartTime = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
 
             text = reader.GetAttribute("CrossFade");
 
@@ -324,25 +324,25 @@ public partial class TsControlUSData_Load
 				if( reader.NodeType == XmlNodeType.Element && !reader.IsEmptyElement
 				   && reader.Name.CompareTo("localPosition") == 0 )
 				{
-					text = reader.GetAttribute("m00"); camera.MatWorld.m00 = float.Parse(text);
-					text = reader.GetAttribute("m01"); camera.MatWorld.m01 = float.Parse(text);
-					text = reader.GetAttribute("m02"); camera.MatWorld.m02 = float.Parse(text);
-					text = reader.GetAttribute("m03"); camera.MatWorld.m03 = float.Parse(text);
+					text = reader.GetAttribute("m00"); camera.MatWorld.m00 = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+					text = reader.GetAttribute("m01"); camera.MatWorld.m01 = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+					text = reader.GetAttribute("m02"); camera.MatWorld.m02 = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+					text = reader.GetAttribute("m03"); camera.MatWorld.m03 = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
 
-					text = reader.GetAttribute("m10"); camera.MatWorld.m10 = float.Parse(text);
-					text = reader.GetAttribute("m11"); camera.MatWorld.m11 = float.Parse(text);
-					text = reader.GetAttribute("m12"); camera.MatWorld.m12 = float.Parse(text);
-					text = reader.GetAttribute("m13"); camera.MatWorld.m13 = float.Parse(text);
+					text = reader.GetAttribute("m10"); camera.MatWorld.m10 = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+					text = reader.GetAttribute("m11"); camera.MatWorld.m11 = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+					text = reader.GetAttribute("m12"); camera.MatWorld.m12 = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+					text = reader.GetAttribute("m13"); camera.MatWorld.m13 = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
 
-					text = reader.GetAttribute("m20"); camera.MatWorld.m20 = float.Parse(text);
-					text = reader.GetAttribute("m21"); camera.MatWorld.m21 = float.Parse(text);
-					text = reader.GetAttribute("m22"); camera.MatWorld.m22 = float.Parse(text);
-					text = reader.GetAttribute("m23"); camera.MatWorld.m23 = float.Parse(text);
+					text = reader.GetAttribute("m20"); camera.MatWorld.m20 = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+					text = reader.GetAttribute("m21"); camera.MatWorld.m21 = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+					text = reader.GetAttribute("m22"); camera.MatWorld.m22 = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+					text = reader.GetAttribute("m23"); camera.MatWorld.m23 = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
 
-					text = reader.GetAttribute("m30"); camera.MatWorld.m30 = float.Parse(text);
-					text = reader.GetAttribute("m31"); camera.MatWorld.m31 = float.Parse(text);
-					text = reader.GetAttribute("m32"); camera.MatWorld.m32 = float.Parse(text);
-					text = reader.GetAttribute("m33"); camera.MatWorld.m33 = float.Parse(text);
+					text = reader.GetAttribute("m30"); camera.MatWorld.m30 = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+					text = reader.GetAttribute("m31"); camera.MatWorld.m31 = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+					text = reader.GetAttribute("m32"); camera.MatWorld.m32 = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+					text = reader.GetAttribute("m33"); camera.MatWorld.m33 = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
 					
 					ReadIntermalCurve(reader, ref camera._curvePosition[0]);
 					ReadIntermalCurve(reader, ref camera._curvePosition[1]);
@@ -387,10 +387,10 @@ public partial class TsControlUSData_Load
 				if( reader.NodeType == XmlNodeType.Element && !reader.IsEmptyElement
 				   && reader.Name.CompareTo("localRotation") == 0 )
 				{
-					text = reader.GetAttribute("Parent_x"); camera.ParentRotation.x = float.Parse(text);
-					text = reader.GetAttribute("Parent_y"); camera.ParentRotation.y = float.Parse(text);
-					text = reader.GetAttribute("Parent_z"); camera.ParentRotation.z = float.Parse(text);
-					text = reader.GetAttribute("Parent_w"); camera.ParentRotation.w = float.Parse(text);
+					text = reader.GetAttribute("Parent_x"); camera.ParentRotation.x = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+					text = reader.GetAttribute("Parent_y"); camera.ParentRotation.y = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+					text = reader.GetAttribute("Parent_z"); camera.ParentRotation.z = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+					text = reader.GetAttribute("Parent_w"); camera.ParentRotation.w = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
 					
 					if( camera.ParentRotation.x == 0.0f &&
 					   camera.ParentRotation.y == 0.0f &&
@@ -563,19 +563,19 @@ public partial class TsControlUSData_Load
 			string text = string.Empty;
 
 			text = reader.GetAttribute("inTangent");
-			keyframe.inTangent = float.Parse(text);
+			keyframe.inTangent = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
 
 			text = reader.GetAttribute("outTangent");
-			keyframe.outTangent = float.Parse(text);
+			keyframe.outTangent = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
 
 			text = reader.GetAttribute("tangentMode");
 			keyframe.tangentMode = int.Parse(text);
 
 			text = reader.GetAttribute("time");
-			keyframe.time = float.Parse(text);
+			keyframe.time = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
 			
 			text = reader.GetAttribute("value");
-			keyframe.value = float.Parse(text);
+			keyframe.value = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
 		}
 		catch(System.Exception e)
 		{
@@ -628,10 +628,10 @@ public partial class TsControlUSData_Load
 
             string text = string.Empty;
             text = reader.GetAttribute("FireTime");
-            evt.FireTime = float.Parse(text);
+            evt.FireTime = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
 
             text = reader.GetAttribute("Duration");
-            float duration = float.Parse(text);
+            float duration = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
 
             text = reader.GetAttribute("Power");
 
@@ -669,7 +669,7 @@ public partial class TsControlUSData_Load
 
             string text = string.Empty;
             text = reader.GetAttribute("FireTime");
-            observerInfo.FireTime = float.Parse(text);
+            observerInfo.FireTime = float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
             observerInfo.CameraName = reader.GetAttribute("Name");
 
             info.Observers.Add(observerInfo);
