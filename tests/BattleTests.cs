@@ -756,11 +756,17 @@ public class BattleTests : System.IDisposable
 
     // Job: a tutorial step run by its trigger - the tutorial's trigger action names the step "form the team with the
     // owned heroes" (TutorialManager keeps one ITutorialStep for each step at the start of the game): the step puts
-    // the battle team's leader on the map's entry cell and its partner aside, and lets the trigger go on once they loaded.
+    // the battle team's leader on the map's entry cell and its partner aside, and lets the trigger go on once they loaded;
+    // the leader's equipment (the game server's notice) stays his when the partner has none.
     [Fact]
     public void Tutorial_TriggerRunsTheTeamStepWhichPutsTheBattleTeamOnTheMap()
     {
         PrepareBattle(1002, 1003);
+        User.Instance.ItemInventory.InitInvenInfo();
+        Teldetec.COMMON.clCHAR_EQUIPITEM_DATA worn = new Teldetec.COMMON.clCHAR_EQUIPITEM_DATA { i64HeroID = 11 };
+        worn.EQUIPITEM[(int)Teldetec.COMMON.eEQUIPITEM_POSTYPE.RING].i64ItemID = 510;
+        worn.EQUIPITEM[(int)Teldetec.COMMON.eEQUIPITEM_POSTYPE.RING].i32ItemUnique = 21501;
+        Receive(PROTOCOL.GAME.ID.ePACKET_ID.GS_USER_HERO_EQUIPITEM_INFO_NFY, new PROTOCOL.GAME.GS_USER_HERO_EQUIPITEM_INFO_NFY { subPacketCnt = 1 }, worn);
         System.Collections.IEnumerator map = GameStage.CommonTasks.LoadLevelSubScene("bundle/map/green_field" + TsPlatform.GetPlatformfix() + ".assetbundle", TsBundle.Option.IndependentFromStageStackName);
         Assert.True(PlayerLoop.RunUntil(() => !map.MoveNext(), 60));    // the map and its grid, loaded as a battle stage loads them
         User.Instance.RandomMapIndex = 1;
@@ -798,6 +804,8 @@ public class BattleTests : System.IDisposable
         Assert.Equal(team[0].CharUnique, User.Instance.FocusUnique);
         Assert.True(team[1].PlayData.Kind == 1003 && team[1].FinishLoad);
         Assert.Equal(MonoAPU.eActionType.eNO_USE, team[0].MonoApu.ActionType);
+        Assert.Equal(21501, User.Instance.ItemInventory.GetHeroEquipItemDataByHeroID(11).EQUIPITEM[(int)Teldetec.COMMON.eEQUIPITEM_POSTYPE.RING].i32ItemUnique);
+        User.Instance.ItemInventory.InitInvenInfo();
         ActorManager.Instance.RemoveAll();
         Object.DestroyImmediate(Battle.Instance.gameObject);
         Object.DestroyImmediate(cam);
@@ -1794,6 +1802,21 @@ public class BattleTests : System.IDisposable
     {
         byte[] bytes = PROTOCOL.SendPacketBase.MakePacket((int)id, packet);
         PROTOCOL.BaseNet_Game.GetInstance().Receive(bytes, PROTOCOL.BaseNet.HEADER_SIZE, new PROTOCOL.BASE.PacketHeader((int)id));
+    }
+
+    // A game server packet with its parts (a notice and the entries it counts).
+    static void Receive(PROTOCOL.GAME.ID.ePACKET_ID id, params object[] parts)
+    {
+        System.IO.MemoryStream ms = new System.IO.MemoryStream();
+        ms.Write(new byte[PROTOCOL.BaseNet.HEADER_SIZE], 0, PROTOCOL.BaseNet.HEADER_SIZE);
+        foreach (object part in parts)
+        {
+            byte[] bytes = TKMarshal.Serialize(part);
+            ms.Write(bytes, 0, bytes.Length);
+        }
+        PROTOCOL.BASE.PacketHeader header = new PROTOCOL.BASE.PacketHeader((int)id);
+        header.size = (ushort)ms.Length;
+        PROTOCOL.BaseNet_Game.GetInstance().Receive(ms.ToArray(), PROTOCOL.BaseNet.HEADER_SIZE, header);
     }
 
     // Job: the tutorial stage - a new account's user data names the first tutorial event; StgInitialize starts it,
