@@ -22,7 +22,7 @@ public class EPUEventDie : EPUEvent
 		if (ForceDie)
 			actor.PlayData.SetHP(0.0);
 		actor.MonoSPU.ChangeState(actor.MonoSPU.spuDie);
-		if (actor.PlayData.CharInfo.eEnemyKind >= Teldetec.COMMON.eEnemyKind.Boss)
+		if (actor.PlayData.CharInfo.eEnemyKind >= Teldetec.COMMON.eEnemyKind.Boss && UIBattle.Instance != null)
 			UIBattle.Instance.BossActor = actor;    // the fallen boss, whose finish the raid's end plays (as a single battle's boss sets it)
 		if (DropItemType > 0 && DropItemNum > 0 && UIBattle.Instance != null)
 			UIBattle.Instance.AddDropItemCount();
