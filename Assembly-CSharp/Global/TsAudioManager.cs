@@ -58,6 +58,15 @@ public class TsAudioManager
     public AudioSource Play(string name, AudioClip clip, EAudioType type, bool loop)
     {
         FirstInit();
+        for (int i = _listPlaying.Count - 1; i >= 0; i--)
+        {
+            AudioSource played = _listPlaying[i].Value;
+            if (played != null && (played.loop || played.isPlaying))
+                continue;
+            if (played != null)
+                Object.Destroy(played.gameObject);
+            _listPlaying.RemoveAt(i);
+        }
         GameObject goAudio = new GameObject("_Audio: " + name);
         goAudio.transform.parent = _goRoot.transform;
         AudioSource source = goAudio.AddComponent<AudioSource>();
