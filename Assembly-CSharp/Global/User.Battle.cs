@@ -98,9 +98,16 @@ public partial class User
         dicPvpUserData[data.UserID] = data;
 
         cl_PVPUSER_DATA myData;
-        if (dicPvpUserData.TryGetValue(UserID, out myData) && myData.UserBattleAlly == data.UserBattleAlly && !MyTeamUserList.Contains(data.UserID))
+        if (!dicPvpUserData.TryGetValue(UserID, out myData))
         {
-            MyTeamUserList.Add(data.UserID);
+            return;
+        }
+        foreach (KeyValuePair<long, cl_PVPUSER_DATA> pair in dicPvpUserData)
+        {
+            if (pair.Value.UserBattleAlly == myData.UserBattleAlly && !MyTeamUserList.Contains(pair.Key))
+            {
+                MyTeamUserList.Add(pair.Key);
+            }
         }
     }
 
