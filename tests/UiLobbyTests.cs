@@ -959,6 +959,8 @@ public class UiLobbyTests
             Assert.True(FromStart.RunUntil(() => itemBox.IsEffectFinish, 600));
             Press(itemBox, "Btn_Ok");
             Assert.False(itemBox.Visible);
+            // each card's sound, once finished, is let go as the next one plays: only the last is still held
+            Assert.Single(TsAudioManager.Instance.GetPlaying(EAudioType.UI));
             Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
         }
         finally
