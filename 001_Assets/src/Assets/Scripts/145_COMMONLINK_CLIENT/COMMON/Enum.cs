@@ -146,8 +146,6 @@ namespace Teldetec.COMMON
 		count,
 		eGuildBattleType_Attack,
 		eGuildBattleType_Normal,
-		IntiligeTylerRule = RAID,	// the guild's suppression, whose party the member list picks
-		BanEtaliasRule = PVP,	// the guild PvP, the member list's other battle
 		NORMAL = PVP,	// the guild PvP, the battle the Guild_PVP form asks for
 	}
 

@@ -186,7 +186,7 @@ public class UIGuildBattle_PeopleList : UIForm
         }
 
         // 선택된 길드원 정보를 보내 UIGuild_Suppression의 정보도 셋팅
-        if(_guildBattleType == eGuildBattleType.IntiligeTylerRule)
+        if(_guildBattleType == eGuildBattleType.RAID)
         {
 			UIGuild_Suppression tempSuppressionUI = UIFormManager.Instance.GetUIForm<UIGuild_Suppression>("Guild_Suppression", "UI Root (2D)", TsLoadRequest.LoadType.None);
 			if (tempSuppressionUI != null)
@@ -200,9 +200,9 @@ public class UIGuildBattle_PeopleList : UIForm
 
         int maxMemberIndex = 0;
 
-        if(_guildBattleType == eGuildBattleType.IntiligeTylerRule)
+        if(_guildBattleType == eGuildBattleType.RAID)
             maxMemberIndex = (int)eGuildBattleRank.BestMemverMaxCount;
-        else if(_guildBattleType == eGuildBattleType.BanEtaliasRule)
+        else if(_guildBattleType == eGuildBattleType.PVP)
             maxMemberIndex = (int)eGuildBattleRank.BestMemverMaxCount;
 
         if(_grGuildPeopleList == null)
@@ -412,7 +412,7 @@ public class UIGuildBattle_PeopleList : UIForm
 
     public void BtnClick_Confirm()
     {
-        if(_guildBattleType == eGuildBattleType.IntiligeTylerRule)
+        if(_guildBattleType == eGuildBattleType.RAID)
         {
 			UIGuild_Suppression tempSuppressionUI = UIFormManager.Instance.GetUIForm<UIGuild_Suppression>("Guild_Suppression", "UI Root (2D)", TsLoadRequest.LoadType.None);
 			if (tempSuppressionUI != null)
