@@ -1103,7 +1103,7 @@ public class MonoSPU : MonoBehaviour
 
     public bool IsPossibleRotateState()
     {
-		if (StateID == eStateID.PROBLEM && _eStateType != StateType.STATE8 && _eStateType != StateType.STATE10)
+		if (StateID == eStateID.PROBLEM && _eStateType != StateType.Silence && _eStateType != StateType.Cognition)
 		{
 			return false;
 		}
@@ -2582,7 +2582,7 @@ public class MonoSPU : MonoBehaviour
                 }
                 break;
 
-            case StateType.STATE3:
+            case StateType.Charm:
                 {
                     // 끌려감
                     TargetPosition = (Vector3)lists[5];
@@ -2629,17 +2629,17 @@ public class MonoSPU : MonoBehaviour
                 }
                 break;
 
-            case StateType.STATE7:
+            case StateType.Groggy:
                 {
                     // 넉백
                 }
                 break;
             #endregion
 
-            case StateType.STATE9:
+            case StateType.Terror:
                 {
                     // HIGH 도발
-                    m_actor.ProblemState = StateType.STATE9;
+                    m_actor.ProblemState = StateType.Terror;
 
                     TargetPosition = (Vector3)lists[5];
                     m_actor.SetProblemState_UI(true);
@@ -2647,7 +2647,7 @@ public class MonoSPU : MonoBehaviour
                 break;
 
             // AI
-            case StateType.STATE10:
+            case StateType.Cognition:
                 {
                     TargetPosition = (Vector3)lists[5];
                     TargetPosition.y = m_actor.Position.y;
@@ -2679,11 +2679,11 @@ public class MonoSPU : MonoBehaviour
 				break;
 				
 
-            case StateType.STATE8:
-            case StateType.STATE14:
-            case StateType.STATE15:
-			case StateType.STATE16:	// no move
-            case StateType.STATE19:
+            case StateType.Silence:
+            case StateType.Oppression:
+            case StateType.Bind:
+			case StateType.Norecover:	// no move
+            case StateType.Debuff:
             {
                 m_actor.SetProblemState(_eStateType, (float)lists[1]);
                 return;
@@ -2793,7 +2793,7 @@ public class MonoSPU : MonoBehaviour
             }
         }
 
-		if (_eStateType == StateType.STATE3 || _eStateType == StateType.STATE9)
+		if (_eStateType == StateType.Charm || _eStateType == StateType.Terror)
         {
 			Vector3 vPosition;
 
@@ -2864,7 +2864,7 @@ public class MonoSPU : MonoBehaviour
         if (_eStateType == StateType.Stun || _eStateType == StateType.Sleep ||
             _eStateType == StateType.Airborne || _eStateType == StateType.Flying ||
 			_eStateType == StateType.Knockback || _eStateType == StateType.Pull ||
-			_eStateType == StateType.STATE9 || m_actor.ProblemState == StateType.Shock)
+			_eStateType == StateType.Terror || m_actor.ProblemState == StateType.Shock)
         {
             m_actor.SetProblemState_UI(false);
         }
@@ -2882,7 +2882,7 @@ public class MonoSPU : MonoBehaviour
             // 날아갔다가 돌아옴(MoveTo)
             m_actor.Position = _v3KnockbackPos;
         }
-        else if (_eStateType == StateType.Sleep || _eStateType == StateType.STATE9)
+        else if (_eStateType == StateType.Sleep || _eStateType == StateType.Terror)
         {
             m_actor.ProblemState = StateType.NONE;
         }

@@ -445,15 +445,6 @@ namespace Teldetec.COMMON
 		s_Sacrifice,
 		s_StandUp,
 		s_UpperSmash,
-		STATE10 = Cognition,
-		STATE14 = Oppression,
-		STATE15 = Bind,
-		STATE16 = Norecover,
-		STATE19 = Debuff,
-		STATE3 = Charm,
-		STATE7 = Groggy,
-		STATE8 = Silence,
-		STATE9 = Terror,
 	};	
 
 	public enum TargetType
