@@ -168,20 +168,20 @@ public class UIAgit_ItemMake_MovePanel : CMovePanel
         switch (sortItemType)
         {
             case eSortItemType.eAll:
-                eMakeStart = eMAKE_SKILL_TYPE.SHAPE;
-                eMakeEnd = eMAKE_SKILL_TYPE.ACCESSORY_JEWELRY;
+                eMakeStart = eMAKE_SKILL_TYPE.MAKE_HELMET;
+                eMakeEnd = eMAKE_SKILL_TYPE.MAKE_WEAPON_STAFF;
                 break;
             case eSortItemType.eWeapon:
-                eMakeStart = eMAKE_SKILL_TYPE.IRREGULAR;
-                eMakeEnd = eMAKE_SKILL_TYPE.ACCESSORY_JEWELRY;
+                eMakeStart = eMAKE_SKILL_TYPE.MAKE_WEAPON_SWORD;
+                eMakeEnd = eMAKE_SKILL_TYPE.MAKE_WEAPON_STAFF;
                 break;
             case eSortItemType.eArmor:
-                eMakeStart = eMAKE_SKILL_TYPE.SHAPE;
-                eMakeEnd = eMAKE_SKILL_TYPE.ACCESSORY_COMMON;
+                eMakeStart = eMAKE_SKILL_TYPE.MAKE_HELMET;
+                eMakeEnd = eMAKE_SKILL_TYPE.MAKE_BOOTS;
                 break;
             case eSortItemType.eAccesory:
-                eMakeStart = eMAKE_SKILL_TYPE.EQUIPMENT;
-                eMakeEnd = eMAKE_SKILL_TYPE.EQUIPMENT;
+                eMakeStart = eMAKE_SKILL_TYPE.MAKE_ACCESSORY;
+                eMakeEnd = eMAKE_SKILL_TYPE.MAKE_ACCESSORY;
                 break;
         }
 
