@@ -110,21 +110,21 @@ public class UIAgitBuildingInfo
 			this._listWorkType.Add(Teldetec.COMMON.eAGIT_WORK_TYPE.UPGRADE_WORKSHOP);
 			this._listWorkType.Add(Teldetec.COMMON.eAGIT_WORK_TYPE.MAKING_1_TYPE);
 			this._listWorkType.Add(Teldetec.COMMON.eAGIT_WORK_TYPE.MAKING_2_TYPE);
-			this._listWorkType.Add(Teldetec.COMMON.eAGIT_WORK_TYPE.STANMINA_UPGRADE);
-			this._listWorkType.Add(Teldetec.COMMON.eAGIT_WORK_TYPE.POWER_UPGRADE);
-			this._listWorkType.Add(Teldetec.COMMON.eAGIT_WORK_TYPE.INTELLIGENCE_UPGRADE);
-			this._listWorkType.Add(Teldetec.COMMON.eAGIT_WORK_TYPE.ARMORMETAL_UPGRADE);
-			this._listWorkType.Add(Teldetec.COMMON.eAGIT_WORK_TYPE.WAPONLIGHT_UPGRADE);
-			this._listWorkType.Add(Teldetec.COMMON.eAGIT_WORK_TYPE.PREP_FEASTING_UPGRADE);
-			this._listWorkType.Add(Teldetec.COMMON.eAGIT_WORK_TYPE.CRIT_UPGRADE);
-			this._listWorkType.Add(Teldetec.COMMON.eAGIT_WORK_TYPE.COUNTER_UPGRADE);
-			this._listWorkType.Add(Teldetec.COMMON.eAGIT_WORK_TYPE.AR_MARGIN_UPGRADE);
-			this._listWorkType.Add(Teldetec.COMMON.eAGIT_WORK_TYPE.CRIT_MARGIN_UPGRADE);
-			this._listWorkType.Add(Teldetec.COMMON.eAGIT_WORK_TYPE.REINFORCE_UPGRADE);
-			this._listWorkType.Add(Teldetec.COMMON.eAGIT_WORK_TYPE.AVOID_UPGRADE);
-			this._listWorkType.Add(Teldetec.COMMON.eAGIT_WORK_TYPE.FORCE_RECOVERY_TIME_UPGRADE);
-			this._listWorkType.Add(Teldetec.COMMON.eAGIT_WORK_TYPE.CRIT_DEF_UPGRADE);
-			this._listWorkType.Add(Teldetec.COMMON.eAGIT_WORK_TYPE.COUNTER_DEF_UPGRADE);
+			this._listWorkType.Add(Teldetec.COMMON.eAGIT_WORK_TYPE.MAKE_SKILL_MAKE_HELMET);
+			this._listWorkType.Add(Teldetec.COMMON.eAGIT_WORK_TYPE.MAKE_SKILL_MAKE_ARMOR);
+			this._listWorkType.Add(Teldetec.COMMON.eAGIT_WORK_TYPE.MAKE_SKILL_MAKE_GLOVE);
+			this._listWorkType.Add(Teldetec.COMMON.eAGIT_WORK_TYPE.MAKE_SKILL_MAKE_BOOTS);
+			this._listWorkType.Add(Teldetec.COMMON.eAGIT_WORK_TYPE.MAKE_SKILL_MAKE_ACCESSORY);
+			this._listWorkType.Add(Teldetec.COMMON.eAGIT_WORK_TYPE.MAKE_SKILL_MAKE_WEAPON_SWORD);
+			this._listWorkType.Add(Teldetec.COMMON.eAGIT_WORK_TYPE.MAKE_SKILL_MAKE_WEAPON_SPEAR);
+			this._listWorkType.Add(Teldetec.COMMON.eAGIT_WORK_TYPE.MAKE_SKILL_MAKE_WEAPON_AXE);
+			this._listWorkType.Add(Teldetec.COMMON.eAGIT_WORK_TYPE.MAKE_SKILL_MAKE_WEAPON_BOW);
+			this._listWorkType.Add(Teldetec.COMMON.eAGIT_WORK_TYPE.MAKE_SKILL_MAKE_WEAPON_STAFF);
+			this._listWorkType.Add(Teldetec.COMMON.eAGIT_WORK_TYPE.ITEM_MAKE_1);
+			this._listWorkType.Add(Teldetec.COMMON.eAGIT_WORK_TYPE.ITEM_MAKE_2);
+			this._listWorkType.Add(Teldetec.COMMON.eAGIT_WORK_TYPE.ITEM_MAKE_3);
+			this._listWorkType.Add(Teldetec.COMMON.eAGIT_WORK_TYPE.ITEM_MAKE_4);
+			this._listWorkType.Add(Teldetec.COMMON.eAGIT_WORK_TYPE.ITEM_MAKE_5);
 			break;
 		case Teldetec.COMMON.eAGIT_BUILDING_TYPE.ENVIRONMENT_LAB:
 			this._listWorkType.Add(Teldetec.COMMON.eAGIT_WORK_TYPE.UPGRADE_ENVIRMENT_LAB);
@@ -268,18 +268,18 @@ public class UIAgitBuildingInfo
 				}
 				break;
 			}
-			case Teldetec.COMMON.eAGIT_WORK_TYPE.STANMINA_UPGRADE:
-			case Teldetec.COMMON.eAGIT_WORK_TYPE.POWER_UPGRADE:
-			case Teldetec.COMMON.eAGIT_WORK_TYPE.INTELLIGENCE_UPGRADE:
-			case Teldetec.COMMON.eAGIT_WORK_TYPE.ARMORMETAL_UPGRADE:
-			case Teldetec.COMMON.eAGIT_WORK_TYPE.WAPONLIGHT_UPGRADE:
-			case Teldetec.COMMON.eAGIT_WORK_TYPE.PREP_FEASTING_UPGRADE:
-			case Teldetec.COMMON.eAGIT_WORK_TYPE.CRIT_UPGRADE:
-			case Teldetec.COMMON.eAGIT_WORK_TYPE.COUNTER_UPGRADE:
-			case Teldetec.COMMON.eAGIT_WORK_TYPE.AR_MARGIN_UPGRADE:
-			case Teldetec.COMMON.eAGIT_WORK_TYPE.CRIT_MARGIN_UPGRADE:
+			case Teldetec.COMMON.eAGIT_WORK_TYPE.MAKE_SKILL_MAKE_HELMET:
+			case Teldetec.COMMON.eAGIT_WORK_TYPE.MAKE_SKILL_MAKE_ARMOR:
+			case Teldetec.COMMON.eAGIT_WORK_TYPE.MAKE_SKILL_MAKE_GLOVE:
+			case Teldetec.COMMON.eAGIT_WORK_TYPE.MAKE_SKILL_MAKE_BOOTS:
+			case Teldetec.COMMON.eAGIT_WORK_TYPE.MAKE_SKILL_MAKE_ACCESSORY:
+			case Teldetec.COMMON.eAGIT_WORK_TYPE.MAKE_SKILL_MAKE_WEAPON_SWORD:
+			case Teldetec.COMMON.eAGIT_WORK_TYPE.MAKE_SKILL_MAKE_WEAPON_SPEAR:
+			case Teldetec.COMMON.eAGIT_WORK_TYPE.MAKE_SKILL_MAKE_WEAPON_AXE:
+			case Teldetec.COMMON.eAGIT_WORK_TYPE.MAKE_SKILL_MAKE_WEAPON_BOW:
+			case Teldetec.COMMON.eAGIT_WORK_TYPE.MAKE_SKILL_MAKE_WEAPON_STAFF:
 			{
-				byte b3 = (byte)(work_Data - Teldetec.COMMON.eAGIT_WORK_TYPE.STANMINA_UPGRADE + 1);
+				byte b3 = (byte)(work_Data - Teldetec.COMMON.eAGIT_WORK_TYPE.MAKE_SKILL_MAKE_HELMET + 1);
 				Agit_Make_Skill agitMakeSkill = User.Instance.GetAgitMakeSkill(b3);
 				if (agitMakeSkill.byMakeSkillType == 0 && agitMakeSkill.byMakeSkillLevel == 0)
 				{
@@ -296,11 +296,11 @@ public class UIAgitBuildingInfo
 				}
 				break;
 			}
-			case Teldetec.COMMON.eAGIT_WORK_TYPE.REINFORCE_UPGRADE:
-			case Teldetec.COMMON.eAGIT_WORK_TYPE.AVOID_UPGRADE:
-			case Teldetec.COMMON.eAGIT_WORK_TYPE.FORCE_RECOVERY_TIME_UPGRADE:
-			case Teldetec.COMMON.eAGIT_WORK_TYPE.CRIT_DEF_UPGRADE:
-			case Teldetec.COMMON.eAGIT_WORK_TYPE.COUNTER_DEF_UPGRADE:
+			case Teldetec.COMMON.eAGIT_WORK_TYPE.ITEM_MAKE_1:
+			case Teldetec.COMMON.eAGIT_WORK_TYPE.ITEM_MAKE_2:
+			case Teldetec.COMMON.eAGIT_WORK_TYPE.ITEM_MAKE_3:
+			case Teldetec.COMMON.eAGIT_WORK_TYPE.ITEM_MAKE_4:
+			case Teldetec.COMMON.eAGIT_WORK_TYPE.ITEM_MAKE_5:
 				break;
 			case Teldetec.COMMON.eAGIT_WORK_TYPE.AGIT_STRATEGY_BENEFIT_1:
 			case Teldetec.COMMON.eAGIT_WORK_TYPE.AGIT_STRATEGY_BENEFIT_2:
@@ -394,7 +394,7 @@ public class UIAgitBuildingInfo
 			NrTableAgit_Building_Info agit_Building_Info = foundation.NrTSingleton<TableAgit_Building_Info>.Instance.GetAgit_Building_Info((byte)this._AgitType);
 			if (agit_Building_Info != null)
 			{
-				if (currentWorkData >= Teldetec.COMMON.eAGIT_WORK_TYPE.STANMINA_UPGRADE && currentWorkData <= Teldetec.COMMON.eAGIT_WORK_TYPE.CRIT_MARGIN_UPGRADE)
+				if (currentWorkData >= Teldetec.COMMON.eAGIT_WORK_TYPE.MAKE_SKILL_MAKE_HELMET && currentWorkData <= Teldetec.COMMON.eAGIT_WORK_TYPE.MAKE_SKILL_MAKE_WEAPON_STAFF)
 				{
 					this.Label_Action.text = foundation.NrTSingleton<TableText>.Instance.GetTextByInterface("615");
 				}
@@ -470,7 +470,7 @@ public class UIAgitBuildingInfo
 	public short GetMakingItemCount()
 	{
 		short itemCount = 0;
-		for (Teldetec.COMMON.eAGIT_WORK_TYPE eAGIT_WORK_TYPE = Teldetec.COMMON.eAGIT_WORK_TYPE.REINFORCE_UPGRADE; eAGIT_WORK_TYPE <= Teldetec.COMMON.eAGIT_WORK_TYPE.COUNTER_DEF_UPGRADE; eAGIT_WORK_TYPE++)
+		for (Teldetec.COMMON.eAGIT_WORK_TYPE eAGIT_WORK_TYPE = Teldetec.COMMON.eAGIT_WORK_TYPE.ITEM_MAKE_1; eAGIT_WORK_TYPE <= Teldetec.COMMON.eAGIT_WORK_TYPE.ITEM_MAKE_5; eAGIT_WORK_TYPE++)
 		{
 			if (this._listWorkType.Contains(eAGIT_WORK_TYPE))
 			{
@@ -487,7 +487,7 @@ public class UIAgitBuildingInfo
 	public short GetCompleteItemCount()
 	{
 		short completeCount = 0;
-		for (Teldetec.COMMON.eAGIT_WORK_TYPE eAGIT_WORK_TYPE = Teldetec.COMMON.eAGIT_WORK_TYPE.REINFORCE_UPGRADE; eAGIT_WORK_TYPE <= Teldetec.COMMON.eAGIT_WORK_TYPE.COUNTER_DEF_UPGRADE; eAGIT_WORK_TYPE++)
+		for (Teldetec.COMMON.eAGIT_WORK_TYPE eAGIT_WORK_TYPE = Teldetec.COMMON.eAGIT_WORK_TYPE.ITEM_MAKE_1; eAGIT_WORK_TYPE <= Teldetec.COMMON.eAGIT_WORK_TYPE.ITEM_MAKE_5; eAGIT_WORK_TYPE++)
 		{
 			if (this._listWorkType.Contains(eAGIT_WORK_TYPE))
 			{
