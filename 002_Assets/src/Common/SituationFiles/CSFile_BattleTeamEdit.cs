@@ -2964,7 +2964,7 @@ public class UIBattleTeamEdit : UIForm
 				}
 				else
 				{
-					if (COMMON_Type.IsHardMode(_iBattleMapID) && !User.Instance.IsBattleRank(eBattleRANK_Type.BATTLE_RANK_BATTLE_HERO))
+					if (COMMON_Type.IsHardMode(_iBattleMapID) && !User.Instance.IsBattleRank(eBattleRANK_Type.eRANK_Type_RAID))
 					{
 						UIFormManager.Instance.OpenNotify(NrTSingleton<TableText>.Instance.GetTextByNotify("345"), 2.5f, 0f);
 						TsAudioManager.Container.RequestAudioClip("UI_COMMON", "FAIL", "COMMON", new TsBundle.PostProcPerItem(NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay));

@@ -324,7 +324,7 @@ public class UIRaidInfo
 
 		if(Teldetec.COMMON.COMMON_Type.IsHardMode(_i32MapID))
 		{
-			if(!User.Instance.IsBattleRank(Teldetec.COMMON.eBattleRANK_Type.BATTLE_RANK_TYPE_DIA)){
+			if(!User.Instance.IsBattleRank(Teldetec.COMMON.eBattleRANK_Type.eRANK_Type_RAID)){
 				UIFormManager.Instance.OpenNotify(NrTSingleton<TableText>.Instance.GetTextByNotify("345"),2.5f);
 				TsAudioManager.Container.RequestAudioClip("UI_COMMON","FAIL","COMMON",NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay);
 				return;
@@ -413,7 +413,7 @@ public class UIRaidInfo
 		
 		if(Teldetec.COMMON.COMMON_Type.IsHardMode(_i32MapID))
 		{
-			if(!User.Instance.IsBattleRank(Teldetec.COMMON.eBattleRANK_Type.BATTLE_RANK_TYPE_DIA)){
+			if(!User.Instance.IsBattleRank(Teldetec.COMMON.eBattleRANK_Type.eRANK_Type_RAID)){
 				UIFormManager.Instance.OpenNotify(NrTSingleton<TableText>.Instance.GetTextByNotify("345") ,2.5f);
 				TsAudioManager.Container.RequestAudioClip("UI_COMMON","FAIL","COMMON",NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay);
 				return;

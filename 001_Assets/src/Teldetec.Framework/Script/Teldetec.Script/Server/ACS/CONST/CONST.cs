@@ -357,9 +357,6 @@ namespace Teldetec.COMMON
 		eRANK_Type_Maxslot = eRANK_Type_RAID,
 		eRANK_Type_MAX,
 		AI_PVP = eRANK_Type_PVP,	// the PvP rank battle, the hero duel's
-		BATTLE_RANK_4 = eRANK_Type_RAID,	// the raid's rank battle, which the hard mode raid asks running
-		BATTLE_RANK_BATTLE_HERO = eRANK_Type_RAID,
-		BATTLE_RANK_TYPE_DIA = eRANK_Type_RAID,
 	}
 	public enum eBattleRaidUserState : int
 	{

@@ -463,7 +463,7 @@ public class UIRaid_Matching : UIForm
 	{
 		if ( COMMON_Type.IsHardMode(_iBattleMapID) == true )
         {
-            if (User.Instance.IsBattleRank(eBattleRANK_Type.BATTLE_RANK_4) == false)
+            if (User.Instance.IsBattleRank(eBattleRANK_Type.eRANK_Type_RAID) == false)
             {
                 UIFormManager.Instance.OpenNotify(foundation.NrTSingleton<TableText>.Instance.GetTextByNotify( "345" ), 2.5f, 0);
 				TsAudioManager.Container.RequestAudioClip("UI_COMMON", "FAIL", "COMMON", NrAudioClipDownloaded.OnEventAudioClipDownloadedImmedatePlay);
