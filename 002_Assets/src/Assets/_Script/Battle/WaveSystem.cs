@@ -517,7 +517,7 @@ public class WaveSystem
         //이벤트 던전이면
         if (User.Instance.IsBattleType(Teldetec.COMMON.eBattleRoomType.eBattleRoomType_MAZE))
         {
-            if (Battle.Instance.MazeBattleInfo.eClearCondition == Teldetec.COMMON.eCLEARCONDITION.TIMELY)
+            if (Battle.Instance.MazeBattleInfo.eClearCondition == Teldetec.COMMON.eCLEARCONDITION.WAVECOUNT)
             {
                 ActorManager.Instance.GetUIBattle_Main.SetWaveCount(m_i16WaveUseCount, _waveUnit.WAVE_COUNT);
             }

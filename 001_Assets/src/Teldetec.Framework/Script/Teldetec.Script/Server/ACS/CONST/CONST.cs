@@ -584,7 +584,6 @@ namespace Teldetec.COMMON
 		ALLMONSTER,
 		CLEAR,
 		SURVIVAL,
-		TIMELY = WAVECOUNT,
 	}
 	public enum eCOMBINATION_SKILL_INDEX
 	{
