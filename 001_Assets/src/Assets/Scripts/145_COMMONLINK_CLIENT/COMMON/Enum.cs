@@ -828,8 +828,6 @@ namespace Teldetec.COMMON
         MAX,
         NONE,
         PackageStore,
-        PKT_GOLD_1 = DAYS_30,
-        eTYPE_NOTIFY = DAYS_30
     }
 	public enum ePACKAGE_TYPE
 	{
@@ -865,7 +863,6 @@ namespace Teldetec.COMMON
         POPUP_PACKAGE,
         POPUP_PACKAGE_PART,
         eMARKET_SINGLE,
-        TutorialScenario = DAY30
 	}
 
 	public enum ePOPUP_VIEW_LOCATION

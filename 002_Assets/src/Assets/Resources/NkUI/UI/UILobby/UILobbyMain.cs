@@ -1644,7 +1644,7 @@ public class UILobbyMain : UIForm
             if( ui != null )
             {
                 System.Collections.Generic.List<NrTablePopup_Info> info = NrTSingleton<TablePopup_Info>.Instance.GetInfo_Type( ePOPUP_TYPE.DAY30 );
-                ui.OpenPackageType_TableInfo( ePACKAGE_POPUP_TYPE.eTYPE_NOTIFY , info[0] );
+                ui.OpenPackageType_TableInfo( ePACKAGE_POPUP_TYPE.DAYS_30 , info[0] );
             }
         }
     }

@@ -196,8 +196,8 @@ public class UIPackageRewardPopup : UIForm
         UIPackagePopup pop = UIFormManager.Instance.OpenUIForm<UIPackagePopup>("Package_Popup");
         if (null != pop)
         {
-            List<NrTablePopup_Info> _info = TablePopup_Info.Instance.GetInfo_Type(ePOPUP_TYPE.TutorialScenario);
-            pop.OpenPackageType_TableInfo(ePACKAGE_POPUP_TYPE.PKT_GOLD_1, _info[0]);
+            List<NrTablePopup_Info> _info = TablePopup_Info.Instance.GetInfo_Type(ePOPUP_TYPE.DAY30);
+            pop.OpenPackageType_TableInfo(ePACKAGE_POPUP_TYPE.DAYS_30, _info[0]);
         }
     }
 }
