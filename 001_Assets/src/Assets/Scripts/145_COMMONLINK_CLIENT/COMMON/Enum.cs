@@ -146,8 +146,6 @@ namespace Teldetec.COMMON
 		count,
 		eGuildBattleType_Attack,
 		eGuildBattleType_Normal,
-		IntiligeTylerRule = RAID,	// the guild's suppression, whose party the member list picks
-		BanEtaliasRule = PVP,	// the guild PvP, the member list's other battle
 		NORMAL = PVP,	// the guild PvP, the battle the Guild_PVP form asks for
 	}
 
@@ -699,12 +697,7 @@ namespace Teldetec.COMMON
 		MAKE_WEAPON_BOW,
 		MAKE_WEAPON_STAFF,		
 		MAX,
-		ACCESSORY_COMMON = MAKE_BOOTS,
-		ACCESSORY_JEWELRY = MAKE_WEAPON_STAFF,
-		EQUIPMENT = MAKE_ACCESSORY,
-		IRREGULAR = MAKE_WEAPON_SWORD,
 		ITEM_SKILL_NO = NONE,
-		SHAPE = MAKE_HELMET,
 	}
 	public enum eMASTER_LEVEL
 	{
@@ -835,8 +828,6 @@ namespace Teldetec.COMMON
         MAX,
         NONE,
         PackageStore,
-        PKT_GOLD_1 = DAYS_30,
-        eTYPE_NOTIFY = DAYS_30
     }
 	public enum ePACKAGE_TYPE
 	{
@@ -872,7 +863,6 @@ namespace Teldetec.COMMON
         POPUP_PACKAGE,
         POPUP_PACKAGE_PART,
         eMARKET_SINGLE,
-        TutorialScenario = DAY30
 	}
 
 	public enum ePOPUP_VIEW_LOCATION
