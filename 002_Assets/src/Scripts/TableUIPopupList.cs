@@ -111,7 +111,7 @@ public class TableUIPopupList : foundation.NrTSingleton<TableUIPopupList>
 
 	public bool IsCloseNoLimit( string strPrefabName )
 	{
-		if(IsUIPopupList(strPrefabName) == true && m_DicPopupList[ strPrefabName ].i16CloseNoLimit != (short)0)
+		if(IsUIPopupList(strPrefabName) == true && m_DicPopupList[ strPrefabName ].i16CloseNoLimit != 0)
 			return true;
 
 		return false;

@@ -132,7 +132,7 @@ namespace PROTOCOL
 
             if (kRuneInvenAddack.i32Result == 0)
             {
-                User.Instance.RuneInventory.AddRuneInveNum((int)kRuneInvenAddack.i32RuneUnique, (Teldetec.COMMON.COMMON_Type.eRUNETYPE)kRuneInvenAddack.eRuneType, kRuneInvenAddack.i64AfterRuneNum, kRuneInvenAddack.i64StateAtb);
+                User.Instance.RuneInventory.AddRuneInveNum((int)kRuneInvenAddack.i32RuneUnique, kRuneInvenAddack.eRuneType, kRuneInvenAddack.i64AfterRuneNum, kRuneInvenAddack.i64StateAtb);
             }
 
             if (TsPlatform.IsEditor == true)

@@ -445,7 +445,7 @@ public class UIItemDetailPopup
             {
                 strItemIconName = foundation.NrTSingleton<ItemManager>.Instance.GetItemIconName(iteminfo);
                 strItemName = iteminfo.strName;
-                _spriteItemGrade.spriteName = foundation.NrTSingleton<ItemManager>.Instance.GetItemGradeName((eItem_Rarity)iteminfo.eItemRarity, item.byItemGrade);
+                _spriteItemGrade.spriteName = foundation.NrTSingleton<ItemManager>.Instance.GetItemGradeName(iteminfo.eItemRarity, item.byItemGrade);
             }
             if (winState == UIItemDetailManager.eWindowState.eEquiped)
                 _itemName.text = StringBuilder.StringFormat("[fff4d3]{0}   {1}", strItemName, foundation.NrTSingleton<TableText>.Instance.GetText("interface", "1125"));

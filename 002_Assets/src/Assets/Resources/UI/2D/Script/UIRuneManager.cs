@@ -1227,7 +1227,7 @@ public class UIRuneManager : UIForm
 		string strText = string.Empty;
 
 		short sCurRunePageIndex = User.Instance.GetCurUseRunePageIndex();
-		short sTryRunePageIndex = (short)User.Instance.GetMaxRunePageCount();
+		short sTryRunePageIndex = User.Instance.GetMaxRunePageCount();
 
 		NrTableRunePage_Info tRunePageInfo = NrTSingleton<TableRunePage_Info>.Instance.GetRunePageInfo( sTryRunePageIndex );
 
@@ -1304,7 +1304,7 @@ public class UIRuneManager : UIForm
 	private void Send_GS_ADD_RUNE_PAGE_REQ( GameObject go )
 	{
 		short sCurRunePageIndex = User.Instance.GetCurUseRunePageIndex();
-		short sTryRunePageIndex = (short)User.Instance.GetMaxRunePageCount();
+		short sTryRunePageIndex = User.Instance.GetMaxRunePageCount();
 
 		NrTableRunePage_Info tRunePageInfo = NrTSingleton<TableRunePage_Info>.Instance.GetRunePageInfo( sTryRunePageIndex );
 

@@ -148,7 +148,7 @@ namespace PROTOCOL
 						{
 							ITEM kTempItem = new ITEM();
 							kTempItem.AddItem(recvData._RewardItem[i].clItem);
-							eITEM_POSTYPE ePostype = Define_Item.GetItemPosTypeByItemType((eItem_Type)pkItemInfo.eItemType);
+							eITEM_POSTYPE ePostype = Define_Item.GetItemPosTypeByItemType(pkItemInfo.eItemType);
 							if (ePostype != eITEM_POSTYPE.INVEN_COSTUME && ePostype != eITEM_POSTYPE.INVEN_EQUIPMENT)
 							{
 								kTempItem.i64ItemNum -= lOldNum;
@@ -247,7 +247,7 @@ namespace PROTOCOL
 					    {
 					    	ITEM kTempItem = new ITEM();
 					    	kTempItem.AddItem(recvData._RewardItem[i].clItem);
-					    	eITEM_POSTYPE ePostype = Define_Item.GetItemPosTypeByItemType((eItem_Type)pkItemInfo.eItemType);
+					    	eITEM_POSTYPE ePostype = Define_Item.GetItemPosTypeByItemType(pkItemInfo.eItemType);
 					    	if (ePostype != eITEM_POSTYPE.INVEN_COSTUME && ePostype != eITEM_POSTYPE.INVEN_EQUIPMENT)
 					    	{
 					    		kTempItem.i64ItemNum -= lOldNum;

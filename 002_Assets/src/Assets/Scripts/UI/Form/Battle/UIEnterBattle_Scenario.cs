@@ -928,7 +928,7 @@ public class UIEnterBattle_Scenario : UIForm
 			reqPacket.BattleMapID					= _i32BattleMapID;
 			reqPacket.FloorUnique					= _i32Floor;
 			reqPacket.DifficultyLevel				= ( _i16CurrDifficultLevel == 0 ) ? ( Int16 )0 : _i16CurrDifficultLevel;// 시리즈 던전의 경우
-			reqPacket.IsSingle						= (byte)1;
+			reqPacket.IsSingle						= 1;
 			reqPacket.bAutoSkill					= bAutoSkill;
 			reqPacket.bRepeatBattle					= User.Instance.IsRepeatBattle();
 
@@ -943,7 +943,7 @@ public class UIEnterBattle_Scenario : UIForm
 			reqPacket.BattleMapID				= _i32BattleMapID;
 			reqPacket.FloorUnique				= _i32Floor;
 			reqPacket.DifficultyLevel			= ( _i16CurrDifficultLevel == 0 ) ? ( Int16 )0 : _i16CurrDifficultLevel;// 시리즈 던전의 경우
-			reqPacket.IsSingle					= ( byte )1;
+			reqPacket.IsSingle					= 1;
 			reqPacket.bAutoSkill				= bAutoSkill;
 			reqPacket.bRepeatBattle				= User.Instance.IsRepeatBattle();
 
