@@ -679,7 +679,7 @@ public class ItemsTests
             RuneLine(form, "Icon_Rune_Attack_01").BtnClick();
             Control<UIButton>(form, "Button_Ok").OnClick();
             GS_RUNE_ONE_EQUIP_REQ req = Sent<GS_RUNE_ONE_EQUIP_REQ>(server, ePACKET_ID.GS_RUNE_ONE_EQUIP_REQ);
-            Assert.Equal(new[] { 1, 7001, 0 }, new[] { (int)req.iEquip, req.RuneEquipInfo.i32RuneUnique, (int)req.RuneEquipInfo.i16InvenIndex });
+            Assert.Equal(new[] { 1, 7001, 0 }, new[] { req.iEquip, req.RuneEquipInfo.i32RuneUnique, req.RuneEquipInfo.i16InvenIndex });
 
             GS_RUNE_ONE_EQUIP_ACK ack = new GS_RUNE_ONE_EQUIP_ACK();
             ack.i32Result = 0;

@@ -110,6 +110,6 @@ public static class Char_Define
 	/// <summary>Skill level that a character of the given level uses until the server sends the real one.</summary>
 	public static int TempGetSkillLevel(short level)
 	{
-		return level < 1 ? 1 : (int)level;
+		return level < 1 ? 1 : level;
 	}
 }

@@ -73,7 +73,7 @@ public class CutSceneManager : MonoBehaviour
 			return false;
 		}
 
-		GameObject goScene = Instantiate(prefab) as GameObject;
+		GameObject goScene = Instantiate(prefab);
 		goScene.name = eType.ToString();
 		goScene.transform.parent = transform;
 		goScene.SetActive(false);

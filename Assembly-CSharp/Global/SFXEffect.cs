@@ -117,7 +117,7 @@ public class SFXEffect : MonoBehaviour
 		if (prefab != null)
 			EffectManager.Instance.FinalizeLoad3DModel(code, ID, prefab);
 		if (!FinishLoad)
-			FinalizeLoad3DModel(code, ID, prefab != null ? Instantiate(prefab) as GameObject : null);
+			FinalizeLoad3DModel(code, ID, prefab != null ? Instantiate(prefab) : null);
 	}
 
 	public void FinalizeLoad3DModel(string effectCode, uint id, GameObject res)

@@ -78,7 +78,7 @@ public partial class UIFormManager
 
     private GameObject _Instantiate(GameObject goPrefab, string strName, GameObject goParent)
     {
-        GameObject go = UnityEngine.Object.Instantiate(goPrefab) as GameObject;
+        GameObject go = UnityEngine.Object.Instantiate(goPrefab);
         go.name = strName;
         go.transform.parent = goParent.transform;
         go.transform.localPosition = Vector3.zero;
