@@ -22,8 +22,7 @@ public class CutSceneManager : MonoBehaviour
 		{
 			if (_instance == null)
 			{
-				GameObject go = new GameObject("CutSceneManager");
-				_instance = go.AddComponent<CutSceneManager>();
+				_instance = new GameObject("CutSceneManager").AddComponent<CutSceneManager>();
 			}
 			return _instance;
 		}

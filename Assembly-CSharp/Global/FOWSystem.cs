@@ -17,8 +17,7 @@ public class FOWSystem : MonoBehaviour
 		{
 			if (_instance == null)
 			{
-				GameObject go = new GameObject("FOWSystem");
-				_instance = go.AddComponent<FOWSystem>();
+				_instance = new GameObject("FOWSystem").AddComponent<FOWSystem>();
 			}
 			return _instance;
 		}

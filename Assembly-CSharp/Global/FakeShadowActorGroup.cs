@@ -12,8 +12,7 @@ public class FakeShadowActorGroup : MonoBehaviour
 		{
 			if (_instance == null)
 			{
-				GameObject go = new GameObject("FakeShadowActorGroup");
-				_instance = go.AddComponent<FakeShadowActorGroup>();
+				_instance = new GameObject("FakeShadowActorGroup").AddComponent<FakeShadowActorGroup>();
 			}
 			return _instance;
 		}

@@ -12,8 +12,7 @@ public class GridGroup : MonoBehaviour
 		{
 			if (_instance == null)
 			{
-				GameObject go = new GameObject("GridGroup");
-				_instance = go.AddComponent<GridGroup>();
+				_instance = new GameObject("GridGroup").AddComponent<GridGroup>();
 			}
 			return _instance;
 		}

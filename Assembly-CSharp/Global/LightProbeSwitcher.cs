@@ -48,8 +48,7 @@ public class LightProbeSwitcher
     public IEnumerator Load(LightProbeMapKey eKey, string strMapPath = "")
     {
         string strPath = string.IsNullOrEmpty(strMapPath) ? eKey.ToString() : System.IO.Path.GetFileNameWithoutExtension(strMapPath);
-        LightProbes probes = Resources.Load(LIGHTPROBE_PATH + strPath, typeof(LightProbes)) as LightProbes;
-        _dicProbes[eKey] = probes;
+        _dicProbes[eKey] = Resources.Load(LIGHTPROBE_PATH + strPath, typeof(LightProbes)) as LightProbes;
         yield return null;
     }
 

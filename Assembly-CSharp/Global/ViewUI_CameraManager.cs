@@ -115,16 +115,14 @@ public class ViewUI_CameraManager
 	{
 		if (_Camera == null)
 			return;
-		TweenPosition tween = TweenPosition.Begin(_Camera.gameObject, duration, to, true);
-		_SetFinish(tween, finish);
+		_SetFinish(TweenPosition.Begin(_Camera.gameObject, duration, to, true), finish);
 	}
 
 	public void SetTweenRotation(Quaternion to, float duration, EventDelegate finish)
 	{
 		if (_Camera == null)
 			return;
-		TweenRotation tween = TweenRotation.Begin(_Camera.gameObject, duration, to);
-		_SetFinish(tween, finish);
+		_SetFinish(TweenRotation.Begin(_Camera.gameObject, duration, to), finish);
 	}
 
 	/// <summary>Moves the camera to the point (the hero view's camera places turn around the hero).</summary>

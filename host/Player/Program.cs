@@ -18,8 +18,7 @@ public static class Program
 		Directory.SetCurrentDirectory(AppContext.BaseDirectory);
 		Application.platform = RuntimePlatform.WindowsEditor;
 
-		GameObject scene = new GameObject("GameMain");
-		scene.AddComponent<GameMain>();
+		new GameObject("GameMain").AddComponent<GameMain>();
 
 		List<string> entered = new List<string>();
 		int lastChange = 0;
