@@ -235,7 +235,7 @@ public partial class User : MonoBehaviour
 				TKMarshal.StringChar("0", ref lS_USER_AUTHKEY_LOGIN_REQ.PUSHTOKEN);
 			}
 			Debug.LogError("Send_LS_USER_AUTHKEY_LOGIN_REQ");
-			PROTOCOL.SendLoginPacket.GetInstance().SendObject(2097255, lS_USER_AUTHKEY_LOGIN_REQ);
+			PROTOCOL.SendLoginPacket.GetInstance().SendObject(eLOGIN_PACKET_ID.LS_USER_AUTHKEY_LOGIN_REQ, lS_USER_AUTHKEY_LOGIN_REQ);
 			Core.Memory.ObjectPools.Release(lS_USER_AUTHKEY_LOGIN_REQ);
 		}
 		else
