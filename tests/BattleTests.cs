@@ -7,7 +7,7 @@ using Xunit;
 // The engine stand-in is one world for the whole run (objects, frame clock), so the tests take turns.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Battle part: event triggers, grid path search, tutorial steps, unit states, waves.</summary>
+/// <summary>The battle: event triggers, grid path search, tutorial steps, unit states, waves.</summary>
 [Collection("Engine")]
 public class BattleTests : System.IDisposable
 {

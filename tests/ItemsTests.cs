@@ -7,7 +7,7 @@ using Teldetec.COMMON;
 using UnityEngine;
 using Xunit;
 
-// The items part: inventory, smithy and rune forms as the game drives them, and the rules they rest on.
+// The items: inventory, smithy and rune forms as the game drives them, and the rules they rest on.
 [Collection("network")]
 public class ItemsTests
 {

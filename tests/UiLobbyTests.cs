@@ -7,7 +7,7 @@ using Teldetec.COMMON;
 using UnityEngine;
 using Xunit;
 
-// The lobby part as the game drives it: forms opened through UIFormManager on their blank placeholders,
+// The lobby screens as the game drives them: forms opened through UIFormManager on their blank placeholders,
 // their own button handlers pressed, the visible result read back from the bound controls.
 [Collection("network")]
 public class UiLobbyTests

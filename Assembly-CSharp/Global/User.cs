@@ -178,7 +178,7 @@ public partial class User : MonoBehaviour
         return i64Rest > 0 ? i64Rest : 0;
     }
 
-    // The login with the key kept from the last login (the auth server answered; moved here from the network part of User).
+    // The login with the key kept from the last login (the auth server answered).
 	public bool Send_LS_USER_AUTHKEY_LOGIN_REQ()
 	{
 		string authKey = AuthKey.GetAuthKey();
