@@ -28,9 +28,9 @@ public class NrTableAgit_Building_Production
 			return 0;
 
 		long periods = (long)(timeSec * researchMining / i32ProductionSec);
-		long num = (long)(periods * i64ProductionNum * researchRelic);
-		if (i64MaxKeepNum > 0 && num > i64MaxKeepNum)
-			num = i64MaxKeepNum;
-		return num;
+		long produced = (long)(periods * i64ProductionNum * researchRelic);
+		if (i64MaxKeepNum > 0 && produced > i64MaxKeepNum)
+			produced = i64MaxKeepNum;
+		return produced;
 	}
 }
