@@ -22,8 +22,7 @@ public class CutSceneManager : MonoBehaviour
 		{
 			if (_instance == null)
 			{
-				GameObject go = new GameObject("CutSceneManager");
-				_instance = go.AddComponent<CutSceneManager>();
+				_instance = new GameObject("CutSceneManager").AddComponent<CutSceneManager>();
 			}
 			return _instance;
 		}
@@ -73,7 +72,7 @@ public class CutSceneManager : MonoBehaviour
 			return false;
 		}
 
-		GameObject goScene = Instantiate(prefab) as GameObject;
+		GameObject goScene = Instantiate(prefab);
 		goScene.name = eType.ToString();
 		goScene.transform.parent = transform;
 		goScene.SetActive(false);
