@@ -49,7 +49,7 @@ namespace UnityEngine
         object BlankChild(string name, Type type)
         {
             GameObject child = transform.CreatePlaceholderChild(name).gameObject;
-            return type == typeof(GameObject) ? (object)child : child.GetComponent(type);
+            return type == typeof(GameObject) ? child : child.GetComponent(type);
         }
     }
 }

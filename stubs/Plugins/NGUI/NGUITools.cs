@@ -48,7 +48,7 @@ public static partial class NGUITools
 	public static GameObject AddChild(GameObject parent, GameObject prefab)
 	{
 		if (prefab == null) return AddChild(parent);
-		GameObject go = Object.Instantiate(prefab) as GameObject;
+		GameObject go = Object.Instantiate(prefab);
 		if (go != null && parent != null)
 		{
 			Transform t = go.transform;

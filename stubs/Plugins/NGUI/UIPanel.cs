@@ -59,7 +59,7 @@ public partial class UIPanel : UIRect
 		float offsetY = cr.w * 0.5f;
 		Vector2 minArea = new Vector2(cr.x - offsetX, cr.y - offsetY);
 		Vector2 maxArea = new Vector2(cr.x + offsetX, cr.y + offsetY);
-		return (Vector3)NGUIMath.ConstrainRect(min, max, minArea, maxArea);
+		return NGUIMath.ConstrainRect(min, max, minArea, maxArea);
 	}
 
 	public void Refresh() { }

@@ -92,7 +92,7 @@ namespace SimpleJSON
 					case '{':
 					case '[':
 						{
-							JSONNode node = (c == '{') ? (JSONNode)new JSONClass() : new JSONArray();
+							JSONNode node = (c == '{') ? new JSONClass() : new JSONArray();
 							stack.Push(node);
 							if (ctx != null) ctx.Add(tokenName.Trim(), node);
 							tokenName = "";
