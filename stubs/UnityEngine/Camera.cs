@@ -106,8 +106,7 @@ namespace UnityEngine
             Vector3 fwd = transform.forward;
             float along = Vector3.Dot(dir, fwd);
             if (orthographic) return near + fwd * (position.z - nearClipPlane);
-            Vector3 camPos = transform.position;
-            return camPos + dir * (along == 0f ? position.z : position.z / along);
+            return transform.position + dir * (along == 0f ? position.z : position.z / along);
         }
         public Vector3 WorldToScreenPoint(Vector3 position) { return ViewportToScreenPoint(WorldToViewportPoint(position)); }
         public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }

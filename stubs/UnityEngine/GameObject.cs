@@ -273,8 +273,7 @@ namespace UnityEngine
 
         public static GameObject CreatePrimitive(PrimitiveType type)
         {
-            GameObject go = new GameObject(type.ToString());
-            return go;
+            return new GameObject(type.ToString());
         }
 
         // ---- messages ----
@@ -326,8 +325,7 @@ namespace UnityEngine
             foreach (Component c in m_Components)
             {
                 if (c is Transform || c.m_Destroyed) continue;
-                Component copy = c.CloneComponent(go);
-                map[c] = copy;
+                map[c] = c.CloneComponent(go);
             }
             foreach (Transform ch in m_Transform.m_Children)
             {
@@ -342,7 +340,6 @@ namespace UnityEngine
         {
             if (m_Destroyed) return;
             foreach (Transform ch in m_Transform.m_Children.ToArray()) ch.gameObject.DestroyHierarchy();
-            bool wasActive = activeInHierarchy;
             foreach (Component c in m_Components.ToArray())
                 if (!(c is Transform)) c.DestroyComponent();
             if (m_Transform.m_Parent != null) m_Transform.m_Parent.m_Children.Remove(m_Transform);

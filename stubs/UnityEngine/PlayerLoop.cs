@@ -130,8 +130,7 @@ namespace UnityEngine
         static void StepCoroutines(Type phase)
         {
             if (s_Coroutines.Count == 0) return;
-            Coroutine[] list = s_Coroutines.ToArray();
-            foreach (Coroutine c in list)
+            foreach (Coroutine c in s_Coroutines.ToArray())
             {
                 if (c.m_Done) continue;
                 if (c.m_Owner != null && (c.m_Owner.m_Destroyed || !c.m_Owner.m_GameObject.activeInHierarchy)) { c.Stop(); continue; }
@@ -209,12 +208,10 @@ namespace UnityEngine
 
         static MethodInfo PickMethod(Type type, string name, bool withArgument)
         {
-            MethodInfo[] candidates = GetMethods(type, name);
             MethodInfo fallback = null;
-            foreach (MethodInfo m in candidates)
+            foreach (MethodInfo m in GetMethods(type, name))
             {
-                int n = m.GetParameters().Length;
-                if (n == (withArgument ? 1 : 0)) return m;
+                if (m.GetParameters().Length == (withArgument ? 1 : 0)) return m;
                 if (fallback == null) fallback = m;
             }
             return fallback;
@@ -253,8 +250,7 @@ namespace UnityEngine
             }
             try
             {
-                object r = m.Invoke(mb, args);
-                IEnumerator e = r as IEnumerator;
+                IEnumerator e = m.Invoke(mb, args) as IEnumerator;
                 if (e != null && !mb.m_Destroyed) mb.StartCoroutine(e);
             }
             catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException ?? ex); }

@@ -10,8 +10,7 @@ public static partial class NGUIMath
 		UIWidget[] widgets = content.GetComponentsInChildren<UIWidget>();
 		if (widgets == null || widgets.Length == 0)
 		{
-			Vector3 pos = content.position - relativeTo.position;
-			return new Bounds(pos, Vector3.zero);
+			return new Bounds(content.position - relativeTo.position, Vector3.zero);
 		}
 
 		Vector3 vMin = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);

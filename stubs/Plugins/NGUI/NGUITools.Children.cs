@@ -9,8 +9,7 @@ public static partial class NGUITools
 	{
 		if (grid == null)
 			return;
-		int slotCount = grid.transform.childCount;
-		for (int i = slotCount - 1; i >= 0; --i)
+		for (int i = grid.transform.childCount - 1; i >= 0; --i)
 			Destroy(grid.transform.GetChild(i).gameObject);
 		grid.repositionNow = true;
 	}
