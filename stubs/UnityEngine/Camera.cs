@@ -13,7 +13,7 @@ namespace UnityEngine
 
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
-        public int cullingMask = -1;
+        public int cullingMask = Physics.AllLayers;
         public float depth;
         public float nearClipPlane = 0.3f;
         public float farClipPlane = 1000f;
@@ -29,7 +29,7 @@ namespace UnityEngine
         public RenderTexture targetTexture;
         public DepthTextureMode depthTextureMode;
         public RenderingPath renderingPath = RenderingPath.UsePlayerSettings;
-        public int eventMask = -1;
+        public int eventMask = Physics.AllLayers;
         Matrix4x4? m_Projection;
 
         internal override void OnAdded() { s_Cameras.Add(this); }

@@ -78,7 +78,7 @@ namespace UnityEngine
         public bool updateRotation { get; set; } = true;
         public int avoidancePriority { get; set; } = 50;
         public ObstacleAvoidanceType obstacleAvoidanceType { get; set; } = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
-        public int areaMask { get; set; } = -1;
+        public int areaMask { get; set; } = NavMesh.AllAreas;
         public int walkableMask { get { return areaMask; } set { areaMask = value; } }
         public bool isOnNavMesh { get { return true; } }
         public bool isOnOffMeshLink { get { return false; } }

@@ -365,7 +365,7 @@ namespace UnityEngine
         public float spotAngle { get; set; } = 30f;
         public LightShadows shadows { get; set; }
         public float shadowStrength { get; set; } = 1f;
-        public int cullingMask { get; set; } = -1;
+        public int cullingMask { get; set; } = Physics.AllLayers;
         public Texture cookie { get; set; }
     }
 

@@ -28,7 +28,7 @@ public partial class UICamera : MonoBehaviour
 
 	static Dictionary<int, MouseOrTouch> mTouches = new Dictionary<int, MouseOrTouch>();
 
-	public LayerMask eventReceiverMask = -1;
+	public LayerMask eventReceiverMask = Physics.AllLayers;
 
 	public static MouseOrTouch GetTouch(int id)
 	{

@@ -12,8 +12,8 @@ namespace ServerStandIn
 
         protected override byte[] MakeHeader(int type, int bodySize)
         {
-            byte[] header = new byte[5];
-            BitConverter.GetBytes((ushort)(5 + bodySize)).CopyTo(header, 0);
+            byte[] header = new byte[HeaderSize];
+            BitConverter.GetBytes((ushort)(HeaderSize + bodySize)).CopyTo(header, 0);
             BitConverter.GetBytes((ushort)type).CopyTo(header, 3);
             return header;
         }
