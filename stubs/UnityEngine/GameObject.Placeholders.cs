@@ -33,9 +33,9 @@ namespace UnityEngine
             string[] parts = path.Trim('/').Split('/');
             string name = parts[parts.Length - 1];
             System.Type script = PlayerLoop.FindType(name.TrimStart('@', '_'));
-            System.Reflection.FieldInfo own = script == null ? null : script.GetField("NAME", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
-            bool codes = script != null && typeof(MonoBehaviour).IsAssignableFrom(script) && (own == null || name.Equals(own.GetValue(null)));
-            if (UnityEngine.SceneManagement.SceneManager.s_Placeholders.Count == 0 || codes) return null;
+            System.Reflection.FieldInfo nameField = script == null ? null : script.GetField("NAME", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+            bool namedByCode = script != null && typeof(MonoBehaviour).IsAssignableFrom(script) && (nameField == null || name.Equals(nameField.GetValue(null)));
+            if (UnityEngine.SceneManagement.SceneManager.s_Placeholders.Count == 0 || namedByCode) return null;
             s_ArtRoots.RemoveAll(r => r.m_Destroyed);
             if (s_ArtRoots.Exists(r => r.m_Name == parts[0])) return null;
             s_ArtRoots.Add(CreatePlaceholder(parts[0]));

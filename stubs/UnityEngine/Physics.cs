@@ -60,10 +60,10 @@ namespace UnityEngine
         public bool GetSide(Vector3 p) { return GetDistanceToPoint(p) > 0f; }
         public bool Raycast(Ray ray, out float enter)
         {
-            float a = Vector3.Dot(ray.direction, m_Normal);
-            float num = -Vector3.Dot(ray.origin, m_Normal) - m_Distance;
-            if (Mathf.Approximately(a, 0f)) { enter = 0f; return false; }
-            enter = num / a;
+            float vdot = Vector3.Dot(ray.direction, m_Normal);
+            float ndot = -Vector3.Dot(ray.origin, m_Normal) - m_Distance;
+            if (Mathf.Approximately(vdot, 0f)) { enter = 0f; return false; }
+            enter = ndot / vdot;
             return enter > 0f;
         }
     }
