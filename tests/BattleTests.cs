@@ -1024,6 +1024,30 @@ public class BattleTests : System.IDisposable
         return body.ToArray();
     }
 
+    // Job: the challenge screen entered plainly - from the start, the lobby's challenge button opens it on its menu;
+    // left through the title's back button and entered again the same way, it opens on its menu again, the hero duel's
+    // PvP lobby left shut.
+    [Fact]
+    public void ChallengeEnteredAgainWithoutAShortcutOpensOnItsMenu()
+    {
+        try
+        {
+            UILobbyMain main = FromStart.ToLobby("Rika", 0, FromStart.Hero(11, 1001, 10), FromStart.Hero(12, 1002, 10));
+            OpenChallenge(main);
+            UIPVP_LobbyMain duel = UIFormManager.Instance.FindUIForm<UIPVP_LobbyMain>("PVP_LOBBY_MAIN");
+            Assert.True(duel == null || !duel.Visible);
+            UIForm.FindControl(UIFormManager.Instance.FindUIForm<UIPanelTitle>(UIFormManager.PANELTITLE).transform, "Btn_Back").GetComponent<UIButton>().OnClick();
+            OpenChallenge(main);
+            duel = UIFormManager.Instance.FindUIForm<UIPVP_LobbyMain>("PVP_LOBBY_MAIN");
+            Assert.True(duel == null || !duel.Visible);
+            Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+        }
+        finally
+        {
+            FromStart.Reset();
+        }
+    }
+
     // Job: PvP from the lobby to its finish - from the start, the lobby's challenge button opens the challenge screen,
     // whose hero duel button opens the PvP lobby, whose team setting edits the PvP team that it shows; its start button
     // opens the match screen, which loads the player's

@@ -436,7 +436,7 @@ public class UILobbyChallenge : UIForm
 			BtnClick_DepravityTemple();
 		}
 
-		User.Instance.ShortCutInfo.eEnterBuildingType = Define.eBuildingType.PVP;
+		User.Instance.ShortCutInfo.eEnterBuildingType = Define.eBuildingType.none;
 	}
 
 	public void SetNonClickCollider(bool isActive)
