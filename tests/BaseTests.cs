@@ -95,6 +95,21 @@ public class BaseTests
         Assert.Equal(1, shown);
     }
 
+    [Fact]
+    public void NativeAdHandsOnItsContentsAndUrlsOnceLoaded()
+    {
+        DraraVo.NativeAd.NativeAd ad = new DraraVo.NativeAd.NativeAd("spot-native");
+        DraraVo.NativeAd.NativeAdModel model = null;
+        ad.OnNativeAdRequestSucceeded += (s, e) => model = e;
+
+        ad.loadAd();
+
+        Assert.Equal("Ad", model.title);
+        Assert.Equal("{\"title\":\"Ad\"}", ad.getNativeAdContents());
+        Assert.Equal("http://127.0.0.1/impression", ad.getNativeAdImpressionURL());
+        Assert.Equal("http://127.0.0.1/click", ad.getNativeAdClickURL());
+    }
+
     // ---- quest terms of the achievement table -----------------------------------------------------
 
     [Fact]

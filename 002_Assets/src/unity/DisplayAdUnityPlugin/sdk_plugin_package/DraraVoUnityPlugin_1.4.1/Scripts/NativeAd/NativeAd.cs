@@ -70,16 +70,16 @@ namespace DraraVo.NativeAd
 			nativeAdPlugin.destroyAd();
 		}
 
-		public void getNativeAdContents(){
-			nativeAdPlugin.getNativeAdContents();
+		public string getNativeAdContents(){
+			return nativeAdPlugin.getNativeAdContents();
 		}
 
-		public void getNativeAdImpressionURL(){
-			nativeAdPlugin.getNativeAdImpressionURL();
+		public string getNativeAdImpressionURL(){
+			return nativeAdPlugin.getNativeAdImpressionURL();
 		}
 
-		public void getNativeAdClickURL(){
-			nativeAdPlugin.getNativeAdClickURL();
+		public string getNativeAdClickURL(){
+			return nativeAdPlugin.getNativeAdClickURL();
 		}
 
 		public void impressionAction()
