@@ -790,9 +790,9 @@ namespace Teldetec.COMMON
         eONEDAY_REWARD_6            = (1 << 5),
         eONEDAY_REWARD_7            = (1 << 6),
         eONEDAY_REWARD_8            = (1 << 7),
-        eONEDAY_REWARD_9            = (1 << 7),
-        eONEDAY_REWARD_10           = (1 << 8),
-        eONEDAY_REWARD_11           = (1 << 9),
+        eONEDAY_REWARD_9            = (1 << 8),
+        eONEDAY_REWARD_10           = (1 << 9),
+        eONEDAY_REWARD_11           = (1 << 10),
     }
 	public enum eOccupational
 	{
