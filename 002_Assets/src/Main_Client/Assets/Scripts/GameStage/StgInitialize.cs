@@ -236,7 +236,7 @@ namespace GameStage
         	
         	TableSecretStore_Reset.Instance.LoadTXT(strRootPath, "ndt/secret_store_reset");
         	TableSecretStore_Discount.Instance.LoadTXT(strRootPath, "ndt/secret_store_discount");
-        	TableSecretStore_Reset.Instance.LoadTXT(strRootPath, "ndt/secret_store_slot");
+        	TableSecretStore_Slot.Instance.LoadTXT(strRootPath, "ndt/secret_store_slot");
         	TableWeaponChange.Instance.LoadTXT(strRootPath, "ndt/item/weapon_change");
         	TableRune_Info.Instance.LoadTXT(strRootPath, "ndt/rune/rune_info");
         	TableRuneCompose_Info.Instance.LoadTXT(strRootPath, "ndt/rune/rune_compose_info");
