@@ -15,6 +15,8 @@ public class TsAudioBGM : TsAudio
 
 	public float LoopIntervalTime = 0f;
 
+	public AudioSource Source { get { return _source; } }
+
 	public TsAudioBGM(AudioSource source)
 	{
 		_source = source;

@@ -117,6 +117,8 @@ public class TsAudioManager
         if (type == EAudioType.BGM && TsAudio.IsBGMFadeOut)
             fVolume = 0f;
         List<AudioSource> list = GetPlaying(type);
+        if (type == EAudioType.BGM && TsAudioBGM.CurrentBGM != null)
+            list.Add(TsAudioBGM.CurrentBGM.Source);    // the music that an adapter plays
         for (int i = 0; i < list.Count; i++)
         {
             list[i].volume = fVolume;
