@@ -53,6 +53,7 @@ public class Action_InitBattleTeam : EventTriggerSystem.Action {
 
 			spawnPosition = Core.NavMeshPlus.NavGridMain.GetWorldPosition(mapArea.Entry_1);
 			ActorCreateAgent.CreatePlayer(1, nHeroUnique, TeamSlot_1, User.Instance.UserID, User.Instance.Name, 0, 0, true, 25, spawnPosition, 0, usGrade, byRarity, true, equipItem, 0, 0, 0, User.Instance.MyAllyType, null, true);
+			_LeaderUnique = nHeroUnique;
 		}
 
 		if (TeamSlot_2 > 0)
