@@ -811,6 +811,32 @@ public class BattleTests : System.IDisposable
         Object.DestroyImmediate(cam);
     }
 
+    // Job: the tutorial's step "hero compose cutscene done" run by its trigger waits for the hero compose cutscene
+    // (Lobby_Direct_HeroMix, shown here as the compose's answer shows it) and lets the trigger go on once it closed.
+    [Fact]
+    public void Tutorial_HeroComposeCutSceneStepGoesOnWhenTheCutSceneCloses()
+    {
+        TutorialManager.Instance.Initialize();
+        EventTriggerManager manager = EventTriggerManager.Instance;
+        manager.InitEventData();
+        EventKind kind = Kind(0, 1);
+        manager.AddTriggerGroup(kind, EventTriggerEditUtil.LoadText(
+            "<EventTriggers><Trigger Name=\"compose\" Enable=\"True\"><Event Type=\"Event_Loop\" />" +
+            "<Action Type=\"Action_TutorialStep\"><Field Name=\"Step\" Value=\"영웅합성연출완료체크\" /></Action></Trigger></EventTriggers>"));
+        List<EventTrigger> ended = new List<EventTrigger>();
+        manager.onTriggerEnd = t => ended.Add(t);
+        manager.onTriggerStart = null;
+        manager.onTriggerEvent = null;
+        manager.SetActive(kind, true);
+        manager.OnEvent(0, typeof(Event_Loop));
+        Assert.False(PlayerLoop.RunUntil(() => { manager.Update(); return ended.Count > 0; }, 10));
+
+        Assert.True(UIFormManager.Instance.OpenUIForm<UICutScene_HeroMix>("Lobby_Direct_HeroMix").Visible);
+        Assert.False(PlayerLoop.RunUntil(() => { manager.Update(); return ended.Count > 0; }, 10));
+        UIFormManager.Instance.CloseUIForm<UICutScene_HeroMix>("Lobby_Direct_HeroMix");
+        Assert.True(PlayerLoop.RunUntil(() => { manager.Update(); return ended.Count > 0; }, 30));
+    }
+
     // Job: the other battle stages - from the game's start, the lobby's challenge button opens the challenge screen, whose
     // temple button opens the depravity temple, whose floor icon opens the temple popup on the floor's battle; the popup's
     // team edit lists the player's friends (TeamFriends_Select), and the friend chosen there lends his hero (the game

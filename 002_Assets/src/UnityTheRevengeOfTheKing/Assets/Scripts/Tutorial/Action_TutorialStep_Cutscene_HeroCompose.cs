@@ -13,11 +13,13 @@ public class Action_TutorialStep_Cutscene_HeroCompose : ITutorialStep
 	}
 	public void Init(string value1, string value2)
 	{
+		_HeroCompose = UIFormManager.Instance.GetUIForm<UICutScene_HeroMix>("Lobby_Direct_HeroMix", "UI Root (2D)", TsLoadRequest.LoadType.None);
 	}
 	public bool Execute()
 	{
 		if (_HeroCompose == null)
 		{
+			_HeroCompose = UIFormManager.Instance.GetUIForm<UICutScene_HeroMix>("Lobby_Direct_HeroMix", "UI Root (2D)", TsLoadRequest.LoadType.None);
 			return true;
 		}
 		_panel = _HeroCompose.UIObject.GetComponent<UIPanel>();
