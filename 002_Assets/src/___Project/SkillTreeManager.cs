@@ -517,7 +517,7 @@ public class SkillTreeManager : foundation.NrTSingleton<SkillTreeManager>
 	
 	private float SkillTreeApplyAttackToWorldBossApply(Actor actor, Actor targetActor , float damage, float value)
 	{
-		if(targetActor.PlayData.CharInfo.eEnemyKind == eEnemyKind.Persistent_Super)
+		if(targetActor.PlayData.CharInfo.eEnemyKind == eEnemyKind.WorldBoss)
 		{
 			return (float)(damage * 0.01)*value;
 		}
