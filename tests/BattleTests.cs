@@ -1057,7 +1057,7 @@ public class BattleTests : System.IDisposable
     // asks the game server for the room, whose answer names the battle server: the client connects to it and, on its
     // greeting, joins the PvP room. The battle server's room message takes the game into StgBattlePVP, its list of
     // both teams puts them on the arena, the stage tells the server it is ready; the battle server's messages play
-    // the fight and its finish message ends the battle with the result of the player's side. Both sides field the
+    // the fight (and set a skill's cool time) and its finish message ends the battle with the result of the player's side. Both sides field the
     // same kind, whose model bundle both actors ask for at once: both finish loading. The result comes up in its PvP
     // menu; the game server's point notice shows the player's new PvP point and the lobby button asks the game server
     // for the lobby room, whose answer takes the game back to the lobby.
@@ -1196,6 +1196,18 @@ public class BattleTests : System.IDisposable
                 move.z = 10f;
                 server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_EPU_MOVETO_ACK, TKMarshal.Serialize(move));
                 Assert.True(FromStart.RunUntil(() => hero.PlayData.HP == 600 && hero.Position.x > 13.5f, 600));
+
+                // the battle server answers a skill use of the hero that the skill is cooling down: the skill's cool
+                // time becomes the one the answer gives
+                PROTOCOL.BATTLE.BS_PVP_EPU_USE_SKILL_ACK cooling = new PROTOCOL.BATTLE.BS_PVP_EPU_USE_SKILL_ACK();
+                cooling.i16Result = (short)eRESULT.CURRENT_COOL_TIME;
+                cooling.Unique = 101;
+                cooling.i16SkillIndex = 0;
+                cooling.ItemCoolTime = 7.5f;
+                server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_PVP_EPU_USE_SKILL_ACK, TKMarshal.Serialize(cooling));
+                Skill skill = hero.SkillMgr.GetSkillByIndex(0);
+                Assert.True(FromStart.RunUntil(() => skill.ITEM_COOL_TIMEMAX != 0f, 300));
+                Assert.Equal(7.5f, skill.ITEM_COOL_TIMEMAX);
 
                 PROTOCOL.BATTLE.BS_EPU_DIE_ACK die = new PROTOCOL.BATTLE.BS_EPU_DIE_ACK();
                 die.Unique = 201;

@@ -474,7 +474,7 @@ namespace PROTOCOL
                                 Skill skill = actor.SkillMgr.GetSkillByIndex(stPacket.i16SkillIndex);
                                 if (skill != null)
                                 {
-                                    skill.ITEM_COOL_TIMEMAX = stPacket.i16SkillIndex;
+                                    skill.ITEM_COOL_TIMEMAX = stPacket.ItemCoolTime;
                                 }
                                 actor.SkillMgr.InitCoolTime(stPacket.i16SkillIndex);
                             }
