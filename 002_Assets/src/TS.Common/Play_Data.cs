@@ -3552,91 +3552,91 @@ public class Play_Data : MonoBehaviour
         //  00000001 : 마법 무효화
         if (_CharInfo.IsCharAtb(eCharAtb.INVALIDATION_ITEM_100))
         {
-            return false;
+            bRet = true;
         }
 
         //  00000002 : 스턴 무효화
         if (_CharInfo.IsCharAtb(eCharAtb.INVALIDATION_ITEM_101) && code.HitCharStateType == StateType.Stun)
         {
-            return false;
+            bRet = true;
         }
 
         //  00000004 : 슬립 무효화
         if (_CharInfo.IsCharAtb(eCharAtb.INVALIDATION_ITEM_102) && code.HitCharStateType == StateType.Sleep)
         {
-            return false;
+            bRet = true;
         }
 
         //  00000008 : 빙결 무효화
         if (_CharInfo.IsCharAtb(eCharAtb.INVALIDATION_ITEM_103) && code.HitCharStateType == StateType.STATE_FREEZE)
         {
-            return false;
+            bRet = true;
         }
 
         //  00000010 : 띄우기 무효화
         if (_CharInfo.IsCharAtb(eCharAtb.INVALIDATION_ITEM_104) && code.HitCharStateType == StateType.Airborne)
         {
-            return false;
+            bRet = true;
         }
 
         //  00000020 : 넉백 무효화
         if (_CharInfo.IsCharAtb(eCharAtb.INVALIDATION_ITEM_105) && code.HitCharStateType == StateType.Knockback)
         {
-            return false;
+            bRet = true;
         }
 
         //  00000040 : 공포 무효화
         if (_CharInfo.IsCharAtb(eCharAtb.INVALIDATION_ITEM_106) && code.HitCharStateType == StateType.Terror)
         {
-            return false;
+            bRet = true;
         }
 
         //  00000080 : 침묵 무효화
         if (_CharInfo.IsCharAtb(eCharAtb.INVALIDATION_ITEM_107) && code.HitCharStateType == StateType.Silence)
         {
-            return false;
+            bRet = true;
         }
 
         //  00000100 : 속박 무효화
         if (_CharInfo.IsCharAtb(eCharAtb.INVALIDATION_ITEM_108) && code.HitCharStateType == StateType.Oppression)
         {
-            return false;
+            bRet = true;
         }
 
         //  00000200 : 당겨지기 무효화
         if (_CharInfo.IsCharAtb(eCharAtb.INVALIDATION_ITEM_109) && code.HitCharStateType == StateType.Pull)
         {
-            return false;
+            bRet = true;
         }
 
         //  00000400 : 구속 무효화
         if (_CharInfo.IsCharAtb(eCharAtb.INVALIDATION_ITEM_110) && code.HitCharStateType == StateType.Bind)
         {
-            return false;
+            bRet = true;
         }
 
         //  00000800 : 감전 무효화
         if (_CharInfo.IsCharAtb(eCharAtb.INVALIDATION_ITEM_111) && code.HitCharStateType == StateType.Shock)
         {
-            return false;
+            bRet = true;
         }
 
         //  00001000 : 힐방해 무효화
         if (_CharInfo.IsCharAtb(eCharAtb.INVALIDATION_ITEM_112) && code.HitCharStateType == StateType.Norecover)
         {
-            return false;
+            bRet = true;
         }
 
         //  00002000 : 도발 무효화
         if (_CharInfo.IsCharAtb(eCharAtb.INVALIDATION_ITEM_113) && code.HitCharStateType == StateType.Provoke)
         {
-            return false;
+            bRet = true;
         }
 
         //  00004000 : 부정적 버프 무효화
         if (_CharInfo.IsCharAtb(eCharAtb.INVALIDATION_ITEM_114) && code.HitCharStateType == StateType.Debuff)
         {
-            return false;
+            bRet = true;
         }
 
         #endregion
