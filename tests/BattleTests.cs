@@ -811,6 +811,32 @@ public class BattleTests : System.IDisposable
         Object.DestroyImmediate(cam);
     }
 
+    // Job: the tutorial's step "hero compose cutscene done" run by its trigger waits for the hero compose cutscene
+    // (Lobby_Direct_HeroMix, shown here as the compose's answer shows it) and lets the trigger go on once it closed.
+    [Fact]
+    public void Tutorial_HeroComposeCutSceneStepGoesOnWhenTheCutSceneCloses()
+    {
+        TutorialManager.Instance.Initialize();
+        EventTriggerManager manager = EventTriggerManager.Instance;
+        manager.InitEventData();
+        EventKind kind = Kind(0, 1);
+        manager.AddTriggerGroup(kind, EventTriggerEditUtil.LoadText(
+            "<EventTriggers><Trigger Name=\"compose\" Enable=\"True\"><Event Type=\"Event_Loop\" />" +
+            "<Action Type=\"Action_TutorialStep\"><Field Name=\"Step\" Value=\"영웅합성연출완료체크\" /></Action></Trigger></EventTriggers>"));
+        List<EventTrigger> ended = new List<EventTrigger>();
+        manager.onTriggerEnd = t => ended.Add(t);
+        manager.onTriggerStart = null;
+        manager.onTriggerEvent = null;
+        manager.SetActive(kind, true);
+        manager.OnEvent(0, typeof(Event_Loop));
+        Assert.False(PlayerLoop.RunUntil(() => { manager.Update(); return ended.Count > 0; }, 10));
+
+        Assert.True(UIFormManager.Instance.OpenUIForm<UICutScene_HeroMix>("Lobby_Direct_HeroMix").Visible);
+        Assert.False(PlayerLoop.RunUntil(() => { manager.Update(); return ended.Count > 0; }, 10));
+        UIFormManager.Instance.CloseUIForm<UICutScene_HeroMix>("Lobby_Direct_HeroMix");
+        Assert.True(PlayerLoop.RunUntil(() => { manager.Update(); return ended.Count > 0; }, 30));
+    }
+
     // Job: the other battle stages - from the game's start, the lobby's challenge button opens the challenge screen, whose
     // temple button opens the depravity temple, whose floor icon opens the temple popup on the floor's battle; the popup's
     // team edit lists the player's friends (TeamFriends_Select), and the friend chosen there lends his hero (the game
@@ -1055,7 +1081,7 @@ public class BattleTests : System.IDisposable
     // asks the game server for the room, whose answer names the battle server: the client connects to it and, on its
     // greeting, joins the PvP room. The battle server's room message takes the game into StgBattlePVP, its list of
     // both teams puts them on the arena, the stage tells the server it is ready; the battle server's messages play
-    // the fight and its finish message ends the battle with the result of the player's side. Both sides field the
+    // the fight (and set a skill's cool time) and its finish message ends the battle with the result of the player's side. Both sides field the
     // same kind, whose model bundle both actors ask for at once: both finish loading. The result comes up in its PvP
     // menu; the game server's point notice shows the player's new PvP point and the lobby button asks the game server
     // for the lobby room, whose answer takes the game back to the lobby.
@@ -1194,6 +1220,18 @@ public class BattleTests : System.IDisposable
                 move.z = 10f;
                 server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_EPU_MOVETO_ACK, TKMarshal.Serialize(move));
                 Assert.True(FromStart.RunUntil(() => hero.PlayData.HP == 600 && hero.Position.x > 13.5f, 600));
+
+                // the battle server answers a skill use of the hero that the skill is cooling down: the skill's cool
+                // time becomes the one the answer gives
+                PROTOCOL.BATTLE.BS_PVP_EPU_USE_SKILL_ACK cooling = new PROTOCOL.BATTLE.BS_PVP_EPU_USE_SKILL_ACK();
+                cooling.i16Result = (short)eRESULT.CURRENT_COOL_TIME;
+                cooling.Unique = 101;
+                cooling.i16SkillIndex = 0;
+                cooling.ItemCoolTime = 7.5f;
+                server.Send((int)PROTOCOL.BATTLE.ID.eBATTLE_PACKET_ID.BS_PVP_EPU_USE_SKILL_ACK, TKMarshal.Serialize(cooling));
+                Skill skill = hero.SkillMgr.GetSkillByIndex(0);
+                Assert.True(FromStart.RunUntil(() => skill.ITEM_COOL_TIMEMAX != 0f, 300));
+                Assert.Equal(7.5f, skill.ITEM_COOL_TIMEMAX);
 
                 PROTOCOL.BATTLE.BS_EPU_DIE_ACK die = new PROTOCOL.BATTLE.BS_EPU_DIE_ACK();
                 die.Unique = 201;
