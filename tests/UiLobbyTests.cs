@@ -450,6 +450,25 @@ public class UiLobbyTests
         }
     }
 
+    // Job: the lobby camp. A hero of grade 1 at level 1, training since ten minutes, is far below its grade's level
+    // limit (hero level limit table): the camp's slot shows the training time, not MAX.
+    [Fact]
+    public void CampSlotShowsTheTrainingTimeOfAHeroBelowItsLevelLimit()
+    {
+        try
+        {
+            FromStart.NextUserData = user => { user._CampHeroData[0].i64HeroID = 12; user._CampHeroData[0].i64StartTimeSec = COMMON_Type.GetCorrectTimeSec() - 600; };
+            CampSlotBox(FromStart.ToLobby("Rika", 1000, FromStart.Hero(11, 1001, 10), FromStart.Hero(12, 1002, 1)));
+            UILobby_Camp_Main camp = UIFormManager.Instance.FindUIForm<UILobby_Camp_Main>("Lobby_Camp_Main");
+            PlayerLoop.Step();
+            Assert.StartsWith("10:0", Control<UILabel>(camp, "DLG_Camp_Main/Slot01/Training/Timer").text);
+        }
+        finally
+        {
+            FromStart.Reset();
+        }
+    }
+
     // The lobby's challenge button, the challenge screen's barracks button and the camp's locked third slot's unlock
     // button: the slot purchase box.
     static UILobby_Camp_Slot_Confirm CampSlotBox(UILobbyMain main)

@@ -215,10 +215,9 @@ public class Camp_Slot_Data
                     if (_CampHeroData != null)
                     {
                         
-                        m_i16MaxLevel = NrTSingleton<TableHero_Level_Limit>.Instance.GetHero_Level_Limit(m_HeroInfo.GetGrade());
-
                         clHeroInfo HeroInfo = User.Instance.HerosInvetory.GetHeroInfoByID(_CampHeroData.i64HeroID);
                         m_HeroInfo.Set( HeroInfo );
+                        m_i16MaxLevel = NrTSingleton<TableHero_Level_Limit>.Instance.GetHero_Level_Limit(m_HeroInfo.GetGrade());
                         NrTableCharInfo TableCharInfo = NrTSingleton<TableCharInfo>.Instance.Get(m_HeroInfo.Kind);
                         if(TableCharInfo!=null)
                         {
