@@ -490,6 +490,8 @@ public class UiHeroesTests
 		GS_ITEM_MOVE_REQ req = new GS_ITEM_MOVE_REQ();
 		TKMarshal.DeSerialize(FromStart.Wait(FromStart.Server, (int)ePACKET_ID.GS_ITEM_MOVE_REQ).Body, 0, req);
 		Assert.Equal(new long[] { 21, itemId, (short)slot }, new long[] { req.i64HeroID, req.i64ItemID_src, req.i16ItemPos_src });
+		if (on)
+			Assert.Equal((short)eITEM_POSTYPE.HEROEQUIPPED, req.i16PosType_src);    // put on the hero's slot
 		GS_ITEM_MOVE_ACK ack = new GS_ITEM_MOVE_ACK();
 		ack.i32Result = 0;
 		ack.i64HeroID_src = ack.i64HeroID_Origin = 21;
@@ -500,6 +502,35 @@ public class UiHeroesTests
 		ack.i16ItemPos_Origin = on ? bag : (short)slot;
 		ack.i16ItemMoveContent = req.i16ItemMoveContent;
 		FromStart.Send(ePACKET_ID.GS_ITEM_MOVE_ACK, ack);
+	}
+
+	// Job: equipping items on a hero. The inventory's equip on a helmet lists the heroes who can wear it; the card of a
+	// hero whose helmet slot is empty asks the game server to put the helmet on that hero's slot, and the answer does.
+	[Fact]
+	public void InventoryEquipOnAHeroWithAnEmptySlotPutsTheItemOnTheHero()
+	{
+		try
+		{
+			FromStart.NextItems = new[] { ItemsTests.Held(602, 21101, 5, 1) };
+			Press(FromStart.ToLobby("Rika", 0, Owned(11, 1001, 5), Owned(21, 1002, 7)), "Btn_OpenInventory");
+			UIInventoryBox box = null;
+			Assert.True(FromStart.RunUntil(() => (box = UIFormManager.Instance.FindUIForm<UIInventoryBox>("Lobby_Inventory_Full")) != null && box.Visible), FromStart.Stages());
+			UIInventory_Inven inven = (UIInventory_Inven)typeof(UIInventoryBox).GetField("_tInven", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(box);
+			inven.BtnClick_EquipItem(User.Instance.ItemInventory.GetItemByPosTypeItemPos((short)eITEM_POSTYPE.INVEN_EQUIPMENT, 5));
+
+			UIWearableSoldierList list = UIFormManager.Instance.FindUIForm<UIWearableSoldierList>("Sol_Item_dlg");
+			Assert.True(list.Visible);
+			foreach (UIWearableSolCard card in list.GetComponentsInChildren<UIWearableSolCard>(true))
+				if (card.IsHero(1002))
+					card.SendMessage("BtnClick_WearableSolCard");
+			ItemMoved(602, eEQUIPITEM_POSTYPE.HELMET, 5, true);
+			Assert.True(FromStart.RunUntil(() => User.Instance.ItemInventory.GetHeroEquipItemByItemPos(21, (short)eEQUIPITEM_POSTYPE.HELMET)?.i64ItemID == 602L));
+			Assert.True(FromStart.Exceptions.Count == 0, FromStart.Stages());
+		}
+		finally
+		{
+			FromStart.Reset();
+		}
 	}
 
 	// Job: equipping items on a hero. The hero info's auto-equip button asks the game server to put the best item of the

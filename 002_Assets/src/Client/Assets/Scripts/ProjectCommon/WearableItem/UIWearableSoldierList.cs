@@ -214,7 +214,7 @@ public class UIWearableSoldierList : UIForm
             else
             {
                 // 교체할게 없으면 바로 장착한다.
-                User.Instance.Send_GS_ITEM_MOVE_REQ(heroInfo.i64HeroID, (byte)eITEM_MOVE_CONTENT.EQUIP_POS_TO_INVEN_POS, (short)Define_Item.GetEquipPosTypeByItemType(itemTable.eItemType), _clickItem, eITEM_MOVE_CONTENT.NORMAL);
+                User.Instance.Send_GS_ITEM_MOVE_REQ(heroInfo.i64HeroID, (short)eITEM_POSTYPE.HEROEQUIPPED, (short)Define_Item.GetEquipPosTypeByItemType(itemTable.eItemType), _clickItem, eITEM_MOVE_CONTENT.NORMAL);
             }
         }
     }
