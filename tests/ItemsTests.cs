@@ -299,6 +299,31 @@ public class ItemsTests
         return false;
     }
 
+    // Job: awakening an item. The smithy's awaken menu, opened on a helmet from the smithy's item choice, lists the
+    // awakening stones held in two stacks; either stack is taken as the awakening's material (item awake table: the
+    // helmet needs no stamp), so the start button asks the game server to awaken the helmet.
+    [Fact]
+    public void AwakeTakesAnyStackOfItsMaterialAsTheMaterial()
+    {
+        try
+        {
+            UIIndoorSmithy smithy = InSmithy(3000, Held(503, 21102, 2, 4), Normal(802, 60014, 1, 1), Normal(804, 60014, 3, 1));
+            Press(smithy, "Btn_EquipList");
+            UIForm awake = SmithyMenu<UIForm>(UIIndoorSmithy.eSmithyPosition.eItemAwake, 503, "Smithy_Item_Awake");
+            long[] stones = Shown(awake, "DLG_Inven/Grid_InventoryMaterial");
+            Assert.Equal(2, stones.Length);
+            Listed(awake, "DLG_Inven/Grid_InventoryMaterial", stones[1]).BtnClick();
+            Control<UIButton>(awake, "DLG_Awake/Btn_Awake_Start").OnClick();
+            GS_ITEM_AWAKE_REQ req = Sent<GS_ITEM_AWAKE_REQ>(FromStart.Server, ePACKET_ID.GS_ITEM_AWAKE_REQ);
+            Assert.Equal(2, req.i16ItemPos);
+            Assert.Equal(0, req.byStamp);
+        }
+        finally
+        {
+            FromStart.Reset();
+        }
+    }
+
     // Job: changing an item's options. The smithy's option menu, opened on the boots from the smithy's item choice,
     // takes the option stones picked from the material list, but too few for the boots' grade: a notice says so and
     // nothing is sent. The detail's awaken and set change buttons open those menus on the helmet, which take the stone

@@ -111,6 +111,7 @@ public class UISmithy_Item_Awake_MaterialWindow_CMovePanel : CMovePanel
         ITEM_INFO clItemInfo = ItemManager.Instance.GetItemInfo(clickItem.i32ItemUnique);
         if (clItemInfo == null)
             return;
+        NrTableItem_Awake clTableItem_Awake_Next = NrTSingleton<TableItem_Awake>.Instance.GetAwakeInfo((int)clItemInfo.eItemType, (byte)(clickItem.byAwakeLevel + 1));
 
         ITEM[] item_infos = User.Instance.ItemInventory.GetItemsByItemType(eItem_Type.USE_STAMP);
 
@@ -155,7 +156,7 @@ public class UISmithy_Item_Awake_MaterialWindow_CMovePanel : CMovePanel
             clInventoryItemInfo.bIsEquipItem = false;
             clInventoryItemInfo.bIsStrengthMaterial = true;
 
-            if (i == 0)
+            if (clTableItem_Awake_Next == null || listItemInfo[i].i32ItemUnique != clTableItem_Awake_Next.i32Need_StampUnique)
             {
                 clInventoryItemInfo.OnClick = _onClick_MaterialItem;
             }
