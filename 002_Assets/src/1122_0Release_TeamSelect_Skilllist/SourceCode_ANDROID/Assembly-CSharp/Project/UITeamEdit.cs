@@ -36,6 +36,14 @@ public class UITeamEdit : MonoBehaviour
 			//선택취소.
 			SetBeforeCharacterSelectCancel(_uiCharacterCard[i].HERO_SERIALNUMBER);
 			
+			// a slot that was empty when the team was saved is emptied again.
+			if (_BeforeCharacterList[i] == null)
+			{
+				_uiCharacterCard[i].SetChar(-1, 0, 0);
+				_uiCharacterCard[i].SetMemeber(false);
+				continue;
+			}
+			
 			//팀배치 되돌리기.
 			_uiCharacterCard[i].SetChar(_BeforeCharacterList[i].ActorID, _BeforeCharacterList[i].HERO_SERIALNUMBER, _BeforeCharacterList[i].Inven);
 			_uiCharacterCard[i].BattleSlot = _BeforeCharacterList[i].BattleSlot;
@@ -163,7 +171,7 @@ public class UITeamEdit : MonoBehaviour
 		
 		for (int i = 0; i <= _uiCharacterCard.Length-1; i++)
 		{
-			_BeforeCharacterList.Add(_CharacterDictionary[_uiCharacterCard[i].HERO_SERIALNUMBER]);
+			_BeforeCharacterList.Add(GetCharacterInfo(_uiCharacterCard[i].HERO_SERIALNUMBER));
 		}
 	}
 	
