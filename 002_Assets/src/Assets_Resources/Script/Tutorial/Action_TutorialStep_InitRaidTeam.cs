@@ -86,6 +86,10 @@ public class Action_TutorialStep_InitRaidTeam : ITutorialStep
         {
             for (int i = 0, count = actors.Count ; i < count ; ++i)
             {
+				if(actors[i].PlayData.BattleSlot == (byte)eBattleSoltIndexType.eBattleSoltIndexType_SET1_HERO_1)
+					if(actors[i].UserID == User.Instance.UserID)
+						_LeaderUnique = actors[i].CharUnique;
+
                 if (actors[i].FinishLoad)
                 {
                     ++nFinish;
@@ -95,10 +99,6 @@ public class Action_TutorialStep_InitRaidTeam : ITutorialStep
                 {
                     if (actors[i].PlayData.HP > 1)
                         --actors[i].PlayData.HP;
-
-					if(actors[i].PlayData.BattleSlot == (byte)eBattleSoltIndexType.eBattleSoltIndexType_SET1_HERO_1)
-						if(actors[i].UserID == User.Instance.UserID)
-							_LeaderUnique = actors[i].CharUnique;
                 }
             }
 
