@@ -55,6 +55,24 @@ public class BattleTests : System.IDisposable
         return kind;
     }
 
+    // Starts a trigger of the tutorial step named and gives the list that gets the trigger once it has ended.
+    static List<EventTrigger> StartTutorialStep(string step)
+    {
+        EventTriggerManager manager = EventTriggerManager.Instance;
+        manager.InitEventData();
+        EventKind kind = Kind(0, 1);
+        manager.AddTriggerGroup(kind, EventTriggerEditUtil.LoadText(
+            "<EventTriggers><Trigger Name=\"step\" Enable=\"True\"><Event Type=\"Event_Loop\" />" +
+            "<Action Type=\"Action_TutorialStep\"><Field Name=\"Step\" Value=\"" + step + "\" /></Action></Trigger></EventTriggers>"));
+        List<EventTrigger> ended = new List<EventTrigger>();
+        manager.onTriggerEnd = t => ended.Add(t);
+        manager.onTriggerStart = null;
+        manager.onTriggerEvent = null;
+        manager.SetActive(kind, true);
+        manager.OnEvent(0, typeof(Event_Loop));
+        return ended;
+    }
+
     [Fact]
     public void EventTrigger_GameEventStartsTheTriggerAndItsActionsRunFrameByFrameToTheEnd()
     {
@@ -783,18 +801,7 @@ public class BattleTests : System.IDisposable
         cam.AddComponent<CameraBattle>();
         UIFormManager.Instance.OpenUIForm<UIBattle_Main>("Battle_Main");
         EventTriggerManager manager = EventTriggerManager.Instance;
-        manager.InitEventData();
-        EventKind kind = Kind(0, 1);
-        manager.AddTriggerGroup(kind, EventTriggerEditUtil.LoadText(
-            "<EventTriggers><Trigger Name=\"team\" Enable=\"True\"><Event Type=\"Event_Loop\" />" +
-            "<Action Type=\"Action_TutorialStep\"><Field Name=\"Step\" Value=\"보유한영웅으로팀편성\" /></Action></Trigger></EventTriggers>"));
-        List<EventTrigger> ended = new List<EventTrigger>();
-        manager.onTriggerEnd = t => ended.Add(t);
-        manager.onTriggerStart = null;
-        manager.onTriggerEvent = null;
-        manager.SetActive(kind, true);
-
-        manager.OnEvent(0, typeof(Event_Loop));
+        List<EventTrigger> ended = StartTutorialStep("보유한영웅으로팀편성");
         Assert.True(PlayerLoop.RunUntil(() => { manager.Update(); return ended.Count > 0; }, 300));
 
         List<Actor> team = ActorManager.Instance.GetActorList(User.Instance.MyAllyType);
@@ -818,17 +825,7 @@ public class BattleTests : System.IDisposable
     {
         TutorialManager.Instance.Initialize();
         EventTriggerManager manager = EventTriggerManager.Instance;
-        manager.InitEventData();
-        EventKind kind = Kind(0, 1);
-        manager.AddTriggerGroup(kind, EventTriggerEditUtil.LoadText(
-            "<EventTriggers><Trigger Name=\"compose\" Enable=\"True\"><Event Type=\"Event_Loop\" />" +
-            "<Action Type=\"Action_TutorialStep\"><Field Name=\"Step\" Value=\"영웅합성연출완료체크\" /></Action></Trigger></EventTriggers>"));
-        List<EventTrigger> ended = new List<EventTrigger>();
-        manager.onTriggerEnd = t => ended.Add(t);
-        manager.onTriggerStart = null;
-        manager.onTriggerEvent = null;
-        manager.SetActive(kind, true);
-        manager.OnEvent(0, typeof(Event_Loop));
+        List<EventTrigger> ended = StartTutorialStep("영웅합성연출완료체크");
         Assert.False(PlayerLoop.RunUntil(() => { manager.Update(); return ended.Count > 0; }, 10));
 
         Assert.True(UIFormManager.Instance.OpenUIForm<UICutScene_HeroMix>("Lobby_Direct_HeroMix").Visible);
